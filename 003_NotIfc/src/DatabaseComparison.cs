@@ -139,7 +139,7 @@ namespace NotIfc
             string indent = new string(Enumerable.Repeat(' ', 4 * (3 + depth)).ToArray());
             if (ifcbase == null)
             {
-                Messages.Handle(Messages.Type.ERROR, indent + (isAddOn ? "ADD-ON : " : "") + ImportIO.ToIfcString(ifcId) + " does not exist.");
+                Messages.Handle(Messages.Type.Error, indent + (isAddOn ? "ADD-ON : " : "") + ImportIO.ToIfcString(ifcId) + " does not exist.");
                 return;
             }
             // Owner history and inline entities are not printed, and their references are not
@@ -148,7 +148,7 @@ namespace NotIfc
                 return;
             if (ifcbase is IIfcInline)
                 return;
-            Messages.Handle(Messages.Type.ERROR, indent + (isAddOn ? "ADD-ON : " : "") + ifcbase.ToString());
+            Messages.Handle(Messages.Type.Error, indent + (isAddOn ? "ADD-ON : " : "") + ifcbase.ToString());
             List<IfcId> ids;
             if (isAddOn)
             {
@@ -192,13 +192,13 @@ namespace NotIfc
             // now we have changes for all objects and contexts (all things with guids)
 
             // REMOVE objects no longer occurring
-            Messages.Handle(Messages.Type.ERROR, "======== 1: remove IfcObject and IfcContext which no longer occur ========");
+            Messages.Handle(Messages.Type.Error, "======== 1: remove IfcObject and IfcContext which no longer occur ========");
             // Removal runs before any copy is added, so the rebuild in step 3 only sees ids that
             // are really gone.
             foreach (IfcId ifcId in remove)
             {
                 IfcBase ifcbase = original.GetObject(ifcId);
-                Messages.Handle(Messages.Type.ERROR, "REM : " + ifcbase.ToString());
+                Messages.Handle(Messages.Type.Error, "REM : " + ifcbase.ToString());
                 // The add-on list is dropped as well, so later deep comparisons using origAddOns
                 // do not look up a removed host.
                 original.RemoveObject(ifcId);
@@ -207,11 +207,11 @@ namespace NotIfc
             }
 
             // ADD objects that are new
-            Messages.Handle(Messages.Type.ERROR, "======== 2: add IfcObject and IfcContext which are new ========");
+            Messages.Handle(Messages.Type.Error, "======== 2: add IfcObject and IfcContext which are new ========");
             foreach (IfcId ifcId in add)
             {
                 IfcBase ifcbase = novel.GetObject(ifcId);
-                Messages.Handle(Messages.Type.ERROR, "ADD : " + ifcbase.ToString());
+                Messages.Handle(Messages.Type.Error, "ADD : " + ifcbase.ToString());
                 int origMaxIfcIdInt = original.MaxIfcId();                
                 int origMinIfcIdInt = original.MinIfcId();                
                 // The map turns references to already matched novel entities into their original
@@ -226,18 +226,18 @@ namespace NotIfc
                     for (int i = origMinIfcIdInt - 1; i >= newMinIfcIdInt; --i)
                     {
                         IIfcBase newIa = original.GetObject(new IfcId(i));
-                        Messages.Handle(Messages.Type.ERROR, "          => Spawn " + newIa.GetIfcId().ToString() + "= " + newIa.ToString());
+                        Messages.Handle(Messages.Type.Error, "          => Spawn " + newIa.GetIfcId().ToString() + "= " + newIa.ToString());
                     }
                 if (origMaxIfcIdInt < newMaxIfcIdInt)
                     for (int i = origMaxIfcIdInt + 1; i <= newMaxIfcIdInt; ++i)
                     {
                         IIfcBase newIa = original.GetObject(new IfcId(i));
-                        Messages.Handle(Messages.Type.ERROR, "          => Spawn " + newIa.ToString());
+                        Messages.Handle(Messages.Type.Error, "          => Spawn " + newIa.ToString());
                     }
             }
 
             // Remove IfcRelationships with IfcId that no longer occur while writing the replaced IfcId
-            Messages.Handle(Messages.Type.ERROR, "======== 3: remove IfcId of removed objects from IfcRelationship objects ========");
+            Messages.Handle(Messages.Type.Error, "======== 3: remove IfcId of removed objects from IfcRelationship objects ========");
             // This scans every entity, including the copies added in step 2. It is skipped when
             // nothing was removed.
             if (remove.Count != 0)
@@ -253,16 +253,16 @@ namespace NotIfc
                             // replacement.
                             IfcId? newId = rel.RespawnRelationship(remove);
                             if (newId == null)
-                                Messages.Handle(Messages.Type.WARNING, "Contains removed IfcId (relationship) : " + ifcbase.ToString());
+                                Messages.Handle(Messages.Type.Warning, "Contains removed IfcId (relationship) : " + ifcbase.ToString());
                             else
                             {
-                                Messages.Handle(Messages.Type.ERROR, "REM : " + ifcbase.ToString());
+                                Messages.Handle(Messages.Type.Error, "REM : " + ifcbase.ToString());
                                 if (!newId.Value.IsNull)
-                                    Messages.Handle(Messages.Type.ERROR, "ADD : " + original.GetObject(newId.Value).ToString());
+                                    Messages.Handle(Messages.Type.Error, "ADD : " + original.GetObject(newId.Value).ToString());
                             }
                         }
                         else
-                            Messages.Handle(Messages.Type.WARNING, "Contains removed IfcId (not a relationship) : " + ifcbase.ToString());
+                            Messages.Handle(Messages.Type.Warning, "Contains removed IfcId (not a relationship) : " + ifcbase.ToString());
                     }
                 }
 
@@ -273,7 +273,7 @@ namespace NotIfc
             if (debugCheck)
             {
                 // sanity check (should by construction not add or remove)
-                Messages.Handle(Messages.Type.ERROR, "======== Sanity check deep equality (with add-ons) of IfcContext and IfcObject objects ========");
+                Messages.Handle(Messages.Type.Error, "======== Sanity check deep equality (with add-ons) of IfcContext and IfcObject objects ========");
                 // Separate collections keep the check from changing the real results. After the
                 // merge, every entity should map, so both counts should be zero.
                 Dictionary<IfcId, IfcId> map2 = new Dictionary<IfcId, IfcId>(); // map new ifcId to existing ifcId
@@ -289,32 +289,32 @@ namespace NotIfc
                 for (ushort i = minRange; i < maxRange; ++i)
                     FindChanges(i, true, original, origAddOns, novel, novelAddOns, map2, remove2, add2);
 
-                Messages.Handle(Messages.Type.ERROR, "Sanity check:");
-                Messages.Handle(Messages.Type.ERROR, "    map2.Count = " + map2.Count);
-                Messages.Handle(Messages.Type.ERROR, "    add2.Count = " + add2.Count);
+                Messages.Handle(Messages.Type.Error, "Sanity check:");
+                Messages.Handle(Messages.Type.Error, "    map2.Count = " + map2.Count);
+                Messages.Handle(Messages.Type.Error, "    add2.Count = " + add2.Count);
                 foreach (IfcId ifcId in add2)
-                    Messages.Handle(Messages.Type.ERROR, "        " + novel.GetObject(ifcId).ToString());
-                Messages.Handle(Messages.Type.ERROR, "    remove2.Count = " + remove2.Count);
+                    Messages.Handle(Messages.Type.Error, "        " + novel.GetObject(ifcId).ToString());
+                Messages.Handle(Messages.Type.Error, "    remove2.Count = " + remove2.Count);
                 foreach (IfcId ifcId in remove2)
-                    Messages.Handle(Messages.Type.ERROR, "        " + original.GetObject(ifcId).ToString());
+                    Messages.Handle(Messages.Type.Error, "        " + original.GetObject(ifcId).ToString());
             }
 
             if (debugCheck)
             {
-                Messages.Handle(Messages.Type.ERROR, "======== Sanity check map ========");
+                Messages.Handle(Messages.Type.Error, "======== Sanity check map ========");
                 // Union removes entities returned by both type queries, so each one is counted
                 // once.
                 int numNovel = novel.GetAllEntitiesOfType(IfcClassId.IfcObject).Union(novel.GetAllEntitiesOfType(IfcClassId.IfcContext)).Count();
                 int numOrig = original.GetAllEntitiesOfType(IfcClassId.IfcObject).Union(original.GetAllEntitiesOfType(IfcClassId.IfcContext)).Count();
-                Messages.Handle(Messages.Type.ERROR, "numNovel = " + numNovel);
-                Messages.Handle(Messages.Type.ERROR, "numOrig = " + numOrig);
+                Messages.Handle(Messages.Type.Error, "numNovel = " + numNovel);
+                Messages.Handle(Messages.Type.Error, "numOrig = " + numOrig);
 
                 foreach (IfcBase ifcBase in novel.GetAllEntitiesOfType(IfcClassId.IfcObject).Union(novel.GetAllEntitiesOfType(IfcClassId.IfcContext)))
                 {
                     // Every novel object or context should have been mapped or copied. A missing
                     // key means it went through neither path.
                     if (!map.ContainsKey(ifcBase.IfcId))
-                        Messages.Handle(Messages.Type.WARNING, "map doesn't contain key for " + ifcBase.ToString());
+                        Messages.Handle(Messages.Type.Warning, "map doesn't contain key for " + ifcBase.ToString());
                 }
             }
 
@@ -336,29 +336,29 @@ namespace NotIfc
                 // A relationship mapping overrides an object mapping for the same novel id. A
                 // conflict is only reported as a warning.
                 if (map.TryGetValue(varPoint.Key, out IfcId understand) && understand != varPoint.Value)
-                    Messages.Handle(Messages.Type.WARNING, "relMap [" + varPoint.Key + "," + varPoint.Value + "] doesn't match map [" + varPoint.Key + "," + understand + "]");
+                    Messages.Handle(Messages.Type.Warning, "relMap [" + varPoint.Key + "," + varPoint.Value + "] doesn't match map [" + varPoint.Key + "," + understand + "]");
                 // The merged map lets the relationship copies in step 5 point to original ids of
                 // objects and relationships.
                 map[varPoint.Key] = varPoint.Value;
             }
 
             // REMOVE relationships no longer occurring
-            Messages.Handle(Messages.Type.ERROR, "======== 4: remove IfcRelationship (non-add-on) which no longer occur ========");
+            Messages.Handle(Messages.Type.Error, "======== 4: remove IfcRelationship (non-add-on) which no longer occur ========");
             foreach (IfcId ifcId in remove)
             {
                 IfcBase ifcbase = original.GetObject(ifcId);
-                Messages.Handle(Messages.Type.ERROR, "REM : " + ifcbase.ToString());
+                Messages.Handle(Messages.Type.Error, "REM : " + ifcbase.ToString());
                 original.RemoveObject(ifcId);
                 if (origAddOns.ContainsKey(ifcId))
                     origAddOns.Remove(ifcId);
             }
 
             // ADD relationships that are new
-            Messages.Handle(Messages.Type.ERROR, "======== 5: add IfcRelationship (non-add-on) which are new ========");
+            Messages.Handle(Messages.Type.Error, "======== 5: add IfcRelationship (non-add-on) which are new ========");
             foreach (IfcId ifcId in add)
             {
                 IfcBase ifcbase = novel.GetObject(ifcId);
-                Messages.Handle(Messages.Type.ERROR, "ADD : " + ifcbase.ToString());
+                Messages.Handle(Messages.Type.Error, "ADD : " + ifcbase.ToString());
                 int origMaxIfcIdInt = original.MaxIfcId();
                 int origMinIfcIdInt = original.MinIfcId();
                 // The merged map is used here so new relationships reference matched originals
@@ -370,13 +370,13 @@ namespace NotIfc
                     for (int i = origMinIfcIdInt - 1; i >= newMinIfcIdInt; --i)
                     {
                         IIfcBase newIa = original.GetObject(new IfcId(i));
-                        Messages.Handle(Messages.Type.ERROR, "          => Spawn " + newIa.GetIfcId().ToString() + "= " + newIa.ToString());
+                        Messages.Handle(Messages.Type.Error, "          => Spawn " + newIa.GetIfcId().ToString() + "= " + newIa.ToString());
                     }
                 if (origMaxIfcIdInt < newMaxIfcIdInt)
                     for (int i = origMaxIfcIdInt + 1; i <= newMaxIfcIdInt; ++i)
                     {
                         IIfcBase newIa = original.GetObject(new IfcId(i));
-                        Messages.Handle(Messages.Type.ERROR, "          => Spawn " + newIa.ToString());
+                        Messages.Handle(Messages.Type.Error, "          => Spawn " + newIa.ToString());
                     }
             }
         }

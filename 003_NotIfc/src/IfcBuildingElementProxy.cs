@@ -58,56 +58,56 @@ IfcDatabase db, QN.QGuid globalId_1, Entry<IfcId> ownerHistory_2, Entry<IfcId> n
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2))
       {
          success = false;
-         QN.Messages.Handle(QN.Messages.Type.WARNING, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+         QN.Messages.Handle(QN.Messages.Type.Warning, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
          ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       item = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3))
       {
          success = false;
-         QN.Messages.Handle(QN.Messages.Type.WARNING, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+         QN.Messages.Handle(QN.Messages.Type.Warning, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
          name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       item = (3 < data.Count) ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4))
       {
          success = false;
-         QN.Messages.Handle(QN.Messages.Type.WARNING, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+         QN.Messages.Handle(QN.Messages.Type.Warning, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
          description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       item = (4 < data.Count) ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectType_5))
       {
          success = false;
-         QN.Messages.Handle(QN.Messages.Type.WARNING, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+         QN.Messages.Handle(QN.Messages.Type.Warning, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
          objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       item = (5 < data.Count) ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectPlacement_6))
       {
          success = false;
-         QN.Messages.Handle(QN.Messages.Type.WARNING, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+         QN.Messages.Handle(QN.Messages.Type.Warning, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
          objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       item = (6 < data.Count) ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> representation_7))
       {
          success = false;
-         QN.Messages.Handle(QN.Messages.Type.WARNING, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+         QN.Messages.Handle(QN.Messages.Type.Warning, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
          representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       item = (7 < data.Count) ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8))
       {
          success = false;
-         QN.Messages.Handle(QN.Messages.Type.WARNING, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+         QN.Messages.Handle(QN.Messages.Type.Warning, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
          tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       item = (8 < data.Count) ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcBuildingElementProxyTypeEnum> predefinedType_9))
       {
          success = false;
-         QN.Messages.Handle(QN.Messages.Type.WARNING, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcBuildingElementProxyTypeEnum> from " + item);
+         QN.Messages.Handle(QN.Messages.Type.Warning, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcBuildingElementProxyTypeEnum> from " + item);
          predefinedType_9 = new Entry<IfcBuildingElementProxyTypeEnum>(DataEntry.Null, IfcBuildingElementProxyTypeEnum.NULL);
       }
       return (success, new IfcBuildingElementProxy(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

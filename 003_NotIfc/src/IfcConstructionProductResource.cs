@@ -60,56 +60,56 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
                 {
                     parseArgumentSuccesful = false;
-                    Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Obtevia.Messages.Type.Warning, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 s = (2 < data.Count) ? data[2] : "$";
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
                 {
                     parseArgumentSuccesful = false;
-                    Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Obtevia.Messages.Type.Warning, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 s = (3 < data.Count) ? data[3] : "$";
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
                 {
                     parseArgumentSuccesful = false;
-                    Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Obtevia.Messages.Type.Warning, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 s = (4 < data.Count) ? data[4] : "$";
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
                 {
                     parseArgumentSuccesful = false;
-                    Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Obtevia.Messages.Type.Warning, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 s = (5 < data.Count) ? data[5] : "$";
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> resourceIdentifier_6))
                 {
                     parseArgumentSuccesful = false;
-                    Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Obtevia.Messages.Type.Warning, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     resourceIdentifier_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 s = (6 < data.Count) ? data[6] : "$";
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> resourceGroup_7))
                 {
                     parseArgumentSuccesful = false;
-                    Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Obtevia.Messages.Type.Warning, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     resourceGroup_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 s = (7 < data.Count) ? data[7] : "$";
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcResourceConsumptionEnum> resourceConsumption_8))
                 {
                     parseArgumentSuccesful = false;
-                    Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcResourceConsumptionEnum> from " + s);
+                    Messages.Handle(Obtevia.Messages.Type.Warning, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcResourceConsumptionEnum> from " + s);
                     resourceConsumption_8 = new Entry<IfcResourceConsumptionEnum>(DataEntry.Null, IfcResourceConsumptionEnum.NULL);
                 }
                 s = (8 < data.Count) ? data[8] : "$";
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> baseQuantity_9))
                 {
                     parseArgumentSuccesful = false;
-                    Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Obtevia.Messages.Type.Warning, "IfcConstructionProductResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     baseQuantity_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 return (parseArgumentSuccesful, new IfcConstructionProductResource(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, resourceIdentifier_6, resourceGroup_7, resourceConsumption_8, baseQuantity_9));

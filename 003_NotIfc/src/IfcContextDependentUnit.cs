@@ -71,21 +71,21 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> dimensions_1))
                 {
                     parseArgumentSuccesful = false;
-                    Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcContextDependentUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Obtevia.Messages.Type.Warning, "IfcContextDependentUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     dimensions_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 s = (1 < data.Count) ? data[1] : "$";
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcUnitEnum> unitType_2))
                 {
                     parseArgumentSuccesful = false;
-                    Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcContextDependentUnit " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcUnitEnum> from " + s);
+                    Messages.Handle(Obtevia.Messages.Type.Warning, "IfcContextDependentUnit " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcUnitEnum> from " + s);
                     unitType_2 = new Entry<IfcUnitEnum>(DataEntry.Null, IfcUnitEnum.NULL);
                 }
                 s = (2 < data.Count) ? data[2] : "$";
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
                 {
                     parseArgumentSuccesful = false;
-                    Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcContextDependentUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Obtevia.Messages.Type.Warning, "IfcContextDependentUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 return (parseArgumentSuccesful, new IfcContextDependentUnit(database, id, dimensions_1, unitType_2, name_3));

@@ -75,35 +75,35 @@ namespace NotIfc
 				string ownerHistory_2String = (1 < data.Count) ? data[1] : "$";
 				if (!ImportIO.TryFromIfcString(ownerHistory_2String, out ownerHistory_2)) {
 					parseOK = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<IfcId> from " + ownerHistory_2String);
+					Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<IfcId> from " + ownerHistory_2String);
 					ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // fall back to shut up compiler
 				}
 				Entry<IfcId> name_3;
 				string name_3String = (2 < data.Count) ? data[2] : "$";
 				if (!ImportIO.TryFromIfcString(name_3String, out name_3)) {
 					parseOK = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<IfcId> from " + name_3String);
+					Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<IfcId> from " + name_3String);
 					name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // fall back to shut up compiler
 				}
 				Entry<IfcId> description_4;
 				string description_4String = (3 < data.Count) ? data[3] : "$";
 				if (!ImportIO.TryFromIfcString(description_4String, out description_4)) {
 					parseOK = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<IfcId> from " + description_4String);
+					Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<IfcId> from " + description_4String);
 					description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // fall back to shut up compiler
 				}
 				Entry<IfcId> applicableOccurrence_5;
 				string applicableOccurrence_5String = (4 < data.Count) ? data[4] : "$";
 				if (!ImportIO.TryFromIfcString(applicableOccurrence_5String, out applicableOccurrence_5)) {
 					parseOK = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<IfcId> from " + applicableOccurrence_5String);
+					Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<IfcId> from " + applicableOccurrence_5String);
 					applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // fall back to shut up compiler
 				}
 				Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
 				string hasPropertySets_6String = (5 < data.Count) ? data[5] : "$";
 				if (!ImportIO.TryFromIfcString(hasPropertySets_6String, out hasPropertySets_6)) {
 					parseOK = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + hasPropertySets_6String);
+					Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + hasPropertySets_6String);
 					// Collections fall back to the shared empty collection rather than a null
 					// reference, so later enumeration of the value does not fail.
 					hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); // fall back to shut up compiler
@@ -112,42 +112,42 @@ namespace NotIfc
 				string representationMaps_7String = (6 < data.Count) ? data[6] : "$";
 				if (!ImportIO.TryFromIfcString(representationMaps_7String, out representationMaps_7)) {
 					parseOK = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + representationMaps_7String);
+					Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + representationMaps_7String);
 					representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); // fall back to shut up compiler
 				}
 				Entry<IfcId> tag_8;
 				string tag_8String = (7 < data.Count) ? data[7] : "$";
 				if (!ImportIO.TryFromIfcString(tag_8String, out tag_8)) {
 					parseOK = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<IfcId> from " + tag_8String);
+					Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<IfcId> from " + tag_8String);
 					tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // fall back to shut up compiler
 				}
 				Entry<IfcDoorStyleOperationEnum> operationType_9;
 				string operationType_9String = (8 < data.Count) ? data[8] : "$";
 				if (!ImportIO.TryFromIfcString(operationType_9String, out operationType_9)) {
 					parseOK = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcDoorStyleOperationEnum> from " + operationType_9String);
+					Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcDoorStyleOperationEnum> from " + operationType_9String);
 					operationType_9 = new Entry<IfcDoorStyleOperationEnum>(DataEntry.Null, IfcDoorStyleOperationEnum.NULL); // fall back to shut up compiler
 				}
 				Entry<IfcDoorStyleConstructionEnum> constructionType_10;
 				string constructionType_10String = (9 < data.Count) ? data[9] : "$";
 				if (!ImportIO.TryFromIfcString(constructionType_10String, out constructionType_10)) {
 					parseOK = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcDoorStyleConstructionEnum> from " + constructionType_10String);
+					Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcDoorStyleConstructionEnum> from " + constructionType_10String);
 					constructionType_10 = new Entry<IfcDoorStyleConstructionEnum>(DataEntry.Null, IfcDoorStyleConstructionEnum.NULL); // fall back to shut up compiler
 				}
 				Entry<bool> parameterTakesPrecedence_11;
 				string parameterTakesPrecedence_11String = (10 < data.Count) ? data[10] : "$";
 				if (!ImportIO.TryFromIfcString(parameterTakesPrecedence_11String, out parameterTakesPrecedence_11)) {
 					parseOK = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<bool> from " + parameterTakesPrecedence_11String);
+					Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<bool> from " + parameterTakesPrecedence_11String);
 					parameterTakesPrecedence_11 = new Entry<bool>(DataEntry.Null, false); // fall back to shut up compiler
 				}
 				Entry<bool> sizeable_12;
 				string sizeable_12String = (11 < data.Count) ? data[11] : "$";
 				if (!ImportIO.TryFromIfcString(sizeable_12String, out sizeable_12)) {
 					parseOK = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<bool> from " + sizeable_12String);
+					Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + (id).ToIfcString() + " : Cannot parse Entry<bool> from " + sizeable_12String);
 					sizeable_12 = new Entry<bool>(DataEntry.Null, false); // fall back to shut up compiler
 				}
 				// Construction registers the entity in the database even when parseOK is false.

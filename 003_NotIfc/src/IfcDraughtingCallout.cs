@@ -63,7 +63,7 @@ namespace NotIfc
 				string contents_1String = (0 < data.Count) ? data[0] : "$";
 				if (!ImportIO.TrySelectFromIfcString(contents_1String, database, out contents_1)) {
 					parseOK = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcDraughtingCallout " + (id).ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + contents_1String);
+					Messages.Handle(Messages.Type.Warning, "IfcDraughtingCallout " + (id).ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + contents_1String);
 					contents_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); // fall back to shut up compiler
 				}
 				return (parseOK, new IfcDraughtingCallout(database, id, contents_1));

@@ -52,7 +52,7 @@ namespace NotIfc
             }
             // An unclosed quote is reported, but the line is still returned as it is.
             if (close != ' ')
-                Messages.Handle(Messages.Type.ERROR, "<" + line + "> : string region is not closed...");
+                Messages.Handle(Messages.Type.Error, "<" + line + "> : string region is not closed...");
             return line;
         }
 
@@ -189,7 +189,7 @@ namespace NotIfc
                 if (!ImportIO.TryExtractStrings(ref content, out var chunks)
                     || chunks.Count == 0 || chunks.Last().Item2 != ImplementationLevel)
                 {
-                    Messages.Handle(Messages.Type.ERROR,
+                    Messages.Handle(Messages.Type.Error,
                         "FileDescription.TryParse : " + content + " expected to contain string '2;1' at end.");
                     result = Void;
                     return false;
@@ -400,7 +400,7 @@ namespace NotIfc
                 if (indexOfComma != -1)
                 {
                     regen = regen.Substring(0, indexOfComma);
-                    Messages.Handle(Messages.Type.ERROR, "Too many arguments in FILENAME.");
+                    Messages.Handle(Messages.Type.Error, "Too many arguments in FILENAME.");
                 }
                 if (false == IfcFileTools.TryFromIfcString(regen, chunks, out var authorization))
                 {
@@ -475,7 +475,7 @@ namespace NotIfc
                         if (chunks[0].Item2 != newVer)
                         {
                             content = content.Replace(chunks[0].Item2, newVer);
-                            Messages.Handle(Messages.Type.WARNING, "Treating file schema " + chunks[0].Item2 + " as " + newVer);
+                            Messages.Handle(Messages.Type.Warning, "Treating file schema " + chunks[0].Item2 + " as " + newVer);
                         }
                     }
                     else if (chunks[0].Item2.StartsWith(oldVer, StringComparison.InvariantCultureIgnoreCase))
@@ -484,7 +484,7 @@ namespace NotIfc
                         if (chunks[0].Item2 != oldVer)
                         {
                             content = content.Replace(chunks[0].Item2, oldVer);
-                            Messages.Handle(Messages.Type.WARNING, "Treating file schema " + chunks[0].Item2 + " as " + oldVer);
+                            Messages.Handle(Messages.Type.Warning, "Treating file schema " + chunks[0].Item2 + " as " + oldVer);
                         }
                     }
                 }
@@ -532,7 +532,7 @@ namespace NotIfc
                     --index;
                 if (index == -1)
                 {
-                    Messages.Handle(Messages.Type.ERROR, "Cannot parse " + input);
+                    Messages.Handle(Messages.Type.Error, "Cannot parse " + input);
                     return input;
                 }
                 temp = temp.Substring(0, index).Trim();
@@ -606,7 +606,7 @@ namespace NotIfc
                 {
                     if (ss.Any(c => c == ',' || c == '(' || c == ')'))
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Expected IfcGloballyUniqueId but contains at least one of <,()> : " + ss);
+                        Messages.Handle(Messages.Type.Error, "Expected IfcGloballyUniqueId but contains at least one of <,()> : " + ss);
                         success = false;
                         continue;
                     }
@@ -630,7 +630,7 @@ namespace NotIfc
             if (bracketedLineEnd == -1 || (bracketedLineEnd <= i1)
                 || clean.IndexOf(';', bracketedLineEnd + 1) == -1)
             {
-                Messages.Handle(Messages.Type.ERROR, "Expected #id = IFCENTITY(data);");
+                Messages.Handle(Messages.Type.Error, "Expected #id = IFCENTITY(data);");
                 success = false;
                 return false;
             }
@@ -638,7 +638,7 @@ namespace NotIfc
             var data = clean.Substring(i1 + 1, bracketedLineEnd - i1 - 1).Trim();
             if (ImportIO.TrySplitRecursion(data, out parsed) == false)
             {
-                Messages.Handle(Messages.Type.ERROR, "Cannot chop " + data + " into pieces.");
+                Messages.Handle(Messages.Type.Error, "Cannot chop " + data + " into pieces.");
                 success = false;
                 return false;
             }
@@ -653,12 +653,12 @@ namespace NotIfc
                 if (!qGuid.IsValid)
                 {
                     qGuid = db.SpawnGuid();
-                    Messages.Handle(Messages.Type.WARNING, "In " + ImportIO.ToIfcString(ifcId) + " variable GlobalId = " + origGuid + " is invalid and has been replaced by " + qGuid.IfcGuid);
+                    Messages.Handle(Messages.Type.Warning, "In " + ImportIO.ToIfcString(ifcId) + " variable GlobalId = " + origGuid + " is invalid and has been replaced by " + qGuid.IfcGuid);
                 }
                 else if (db.GetIfcIdForGuid(qGuid).HasValue)
                 {
                     qGuid = db.SpawnGuid();
-                    Messages.Handle(Messages.Type.WARNING, "In " + ImportIO.ToIfcString(ifcId) + " variable GlobalId = " + origGuid + " is duplicate and has been replaced by " + qGuid.IfcGuid);
+                    Messages.Handle(Messages.Type.Warning, "In " + ImportIO.ToIfcString(ifcId) + " variable GlobalId = " + origGuid + " is duplicate and has been replaced by " + qGuid.IfcGuid);
                 }
             }
             return true;
@@ -697,7 +697,7 @@ namespace NotIfc
 
                     if (FileDescription.TryParse(ref line, out description) == false)
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Cannot parse <" + line + "> to file description.");
+                        Messages.Handle(Messages.Type.Error, "Cannot parse <" + line + "> to file description.");
                         success = false;
                     }
                     else if (check)
@@ -705,8 +705,8 @@ namespace NotIfc
                         string regen = description.ToString();
                         if (regen.Where(c => c != ' ').SequenceEqual(line.Where(c => c != ' ')) == false)
                         {
-                            Messages.Handle(Messages.Type.ERROR, "Line  = " + line);
-                            Messages.Handle(Messages.Type.ERROR, "Regen = " + regen);
+                            Messages.Handle(Messages.Type.Error, "Line  = " + line);
+                            Messages.Handle(Messages.Type.Error, "Regen = " + regen);
                             success = false;
                         }
                     }
@@ -720,7 +720,7 @@ namespace NotIfc
                     
                     if (FileName.TryParse(ref line, out name) == false)
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Cannot parse <" + line + "> to file name.");
+                        Messages.Handle(Messages.Type.Error, "Cannot parse <" + line + "> to file name.");
                         success = false;
                     }
                     else if (check)
@@ -728,8 +728,8 @@ namespace NotIfc
                         string regen = name.ToString();
                         if (regen.Where(c => c != ' ').SequenceEqual(line.Where(c => c != ' ')) == false)
                         {
-                            Messages.Handle(Messages.Type.ERROR, "Line  = " + line);
-                            Messages.Handle(Messages.Type.ERROR, "Regen = " + regen);
+                            Messages.Handle(Messages.Type.Error, "Line  = " + line);
+                            Messages.Handle(Messages.Type.Error, "Regen = " + regen);
                             success = false;
                         }
                     }
@@ -743,7 +743,7 @@ namespace NotIfc
 
                     if (FileSchema.TryParse(ref line, out schema) == false)
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Cannot parse <" + line + "> to file schema.");
+                        Messages.Handle(Messages.Type.Error, "Cannot parse <" + line + "> to file schema.");
                         success = false;
                     }
                     else if (check)
@@ -751,8 +751,8 @@ namespace NotIfc
                         string regen = schema.ToString();
                         if (regen.Where(c => c != ' ').SequenceEqual(line.Where(c => c != ' ')) == false)
                         {
-                            Messages.Handle(Messages.Type.ERROR, "Line  = " + line);
-                            Messages.Handle(Messages.Type.ERROR, "Regen = " + regen);
+                            Messages.Handle(Messages.Type.Error, "Line  = " + line);
+                            Messages.Handle(Messages.Type.Error, "Regen = " + regen);
                             success = false;
                         }
                     }
@@ -789,7 +789,7 @@ namespace NotIfc
 
                     if (ImportIO.TryExtractStrings(ref line, out var chunks) == false)
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Cannot extract strings from " + line);
+                        Messages.Handle(Messages.Type.Error, "Cannot extract strings from " + line);
                         success = false;
                         continue;
                     }
@@ -800,7 +800,7 @@ namespace NotIfc
                     var i1 = line.IndexOf('(', indexOfEquals + 1);
                     if (indexOfEquals == -1 || i1 == -1)
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Expected #id = IFCENTITY(data);");
+                        Messages.Handle(Messages.Type.Error, "Expected #id = IFCENTITY(data);");
                         success = false;
                         continue;
                     }
@@ -808,7 +808,7 @@ namespace NotIfc
                     if (false == ImportIO.TryFromIfcString(line.Substring(0, indexOfEquals), out IfcId ifcId)
                         || chunks.Any(x => x.Item1 <= i1))
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Expected #id = IFCENTITY(data);");
+                        Messages.Handle(Messages.Type.Error, "Expected #id = IFCENTITY(data);");
                         success = false;
                         continue;
                     }
@@ -816,7 +816,7 @@ namespace NotIfc
                     var typeStr = line.Substring(indexOfEquals + 1, i1 - indexOfEquals - 1).Trim();
                     if (false == lookup.TryGetValue(typeStr.ToLowerInvariant(), out var entityName))
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Cannot parse " + typeStr + " to Ifc2x3.IfcClassId.");
+                        Messages.Handle(Messages.Type.Error, "Cannot parse " + typeStr + " to Ifc2x3.IfcClassId.");
                         success = false;
                         continue;
                     }
@@ -847,8 +847,8 @@ namespace NotIfc
 
                                 if (false == Check(IfcVersion.IFC2X3, entity, line, out var regen))
                                 {
-                                    Messages.Handle(Messages.Type.ERROR, "Line  = " + line);
-                                    Messages.Handle(Messages.Type.ERROR, "Regen = " + regen);
+                                    Messages.Handle(Messages.Type.Error, "Line  = " + line);
+                                    Messages.Handle(Messages.Type.Error, "Regen = " + regen);
                                     success = false;
                                     // A failed check marks the read as unsuccessful, but the
                                     // entity is already in the store.
@@ -863,7 +863,7 @@ namespace NotIfc
                     }
                     catch (Exception ex)
                     {
-                        Messages.Handle(Messages.Type.ERROR, ex.Message);
+                        Messages.Handle(Messages.Type.Error, ex.Message);
                         success = false;
                     }
                     continue;
@@ -901,7 +901,7 @@ namespace NotIfc
 
                     if (ImportIO.TryExtractStrings(ref line, out var chunks) == false)
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Cannot extract strings from " + line);
+                        Messages.Handle(Messages.Type.Error, "Cannot extract strings from " + line);
                         success = false;
                         continue;
                     }
@@ -910,7 +910,7 @@ namespace NotIfc
                     var i1 = line.IndexOf('(', indexOfEquals + 1);
                     if (indexOfEquals == -1 || i1 == -1)
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Expected #id = IFCENTITY(data);");
+                        Messages.Handle(Messages.Type.Error, "Expected #id = IFCENTITY(data);");
                         success = false;
                         continue;
                     }
@@ -918,7 +918,7 @@ namespace NotIfc
                     if (false == ImportIO.TryFromIfcString(line.Substring(0, indexOfEquals), out IfcId ifcId)
                         || chunks.Any(x => x.Item1 <= i1))
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Expected #id = IFCENTITY(data);");
+                        Messages.Handle(Messages.Type.Error, "Expected #id = IFCENTITY(data);");
                         success = false;
                         continue;
                     }
@@ -926,7 +926,7 @@ namespace NotIfc
                     var typeStr = line.Substring(indexOfEquals + 1, i1 - indexOfEquals - 1).Trim();
                     if (false == lookup.TryGetValue(typeStr.ToLowerInvariant(), out var entityName))
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Cannot parse " + typeStr + " to Ifc4.IfcClassId.");
+                        Messages.Handle(Messages.Type.Error, "Cannot parse " + typeStr + " to Ifc4.IfcClassId.");
                         success = false;
                         continue;
                     }
@@ -954,8 +954,8 @@ namespace NotIfc
 
                                 if (false == Check(IfcVersion.IFC4, entity, line, out var regen))
                                 {
-                                    Messages.Handle(Messages.Type.ERROR, "Line  = " + line);
-                                    Messages.Handle(Messages.Type.ERROR, "Regen = " + regen);
+                                    Messages.Handle(Messages.Type.Error, "Line  = " + line);
+                                    Messages.Handle(Messages.Type.Error, "Regen = " + regen);
                                     success = false;
                                     continue;
                                 }
@@ -968,7 +968,7 @@ namespace NotIfc
                     }
                     catch (Exception ex)
                     {
-                        Messages.Handle(Messages.Type.ERROR, ex.Message);
+                        Messages.Handle(Messages.Type.Error, ex.Message);
                         success = false;
                     }
                     continue;
@@ -1008,7 +1008,7 @@ namespace NotIfc
 
                     if (ImportIO.TryExtractStrings(ref line, out var chunks) == false)
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Cannot extract strings from " + line);
+                        Messages.Handle(Messages.Type.Error, "Cannot extract strings from " + line);
                         success = false;
                         continue;
                     }
@@ -1017,7 +1017,7 @@ namespace NotIfc
                     var i1 = line.IndexOf('(', indexOfEquals + 1);
                     if (indexOfEquals == -1 || i1 == -1)
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Expected #id = IFCENTITY(data);");
+                        Messages.Handle(Messages.Type.Error, "Expected #id = IFCENTITY(data);");
                         success = false;
                         continue;
                     }
@@ -1025,7 +1025,7 @@ namespace NotIfc
                     if (false == ImportIO.TryFromIfcString(line.Substring(0, indexOfEquals), out IfcId ifcId)
                         || chunks.Any(x => x.Item1 <= i1))
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Expected #id = IFCENTITY(data);");
+                        Messages.Handle(Messages.Type.Error, "Expected #id = IFCENTITY(data);");
                         success = false;
                         continue;
                     }
@@ -1033,7 +1033,7 @@ namespace NotIfc
                     var typeStr = line.Substring(indexOfEquals + 1, i1 - indexOfEquals - 1).Trim();
                     if (false == lookup.TryGetValue(typeStr.ToLowerInvariant(), out var entityName))
                     {
-                        Messages.Handle(Messages.Type.ERROR, "Cannot parse " + typeStr + " to Ifc4x3Add2.IfcClassId.");
+                        Messages.Handle(Messages.Type.Error, "Cannot parse " + typeStr + " to Ifc4x3Add2.IfcClassId.");
                         success = false;
                         continue;
                     }
@@ -1061,8 +1061,8 @@ namespace NotIfc
 
                                 if (false == Check(IfcVersion.IFC4X3_ADD2, entity, line, out var regen))
                                 {
-                                    Messages.Handle(Messages.Type.ERROR, "Line  = " + line);
-                                    Messages.Handle(Messages.Type.ERROR, "Regen = " + regen);
+                                    Messages.Handle(Messages.Type.Error, "Line  = " + line);
+                                    Messages.Handle(Messages.Type.Error, "Regen = " + regen);
                                     success = false;
                                     continue;
                                 }
@@ -1075,7 +1075,7 @@ namespace NotIfc
                     }
                     catch (Exception ex)
                     {
-                        Messages.Handle(Messages.Type.ERROR, ex.Message);
+                        Messages.Handle(Messages.Type.Error, ex.Message);
                         success = false;
                     }
                     continue;
@@ -1116,7 +1116,7 @@ namespace NotIfc
             success = success && parseSuccess;
             if (requestedMore)
             {
-                Messages.Handle(Messages.Type.ERROR, "File " + path + " prematurely ended.");
+                Messages.Handle(Messages.Type.Error, "File " + path + " prematurely ended.");
                 file.DataStorage = new Ifc4.IfcDatabase(bucketVersion);
                 return false;
             }
@@ -1125,7 +1125,7 @@ namespace NotIfc
                 (Ifc2x3.IfcDatabase database, bool bodySuccess, bool requestedMoreBody)
                     = ConsumeBody2x3(sr, check);
                 success = success && bodySuccess && !requestedMoreBody;
-                if (requestedMoreBody) Messages.Handle(Messages.Type.ERROR, "File " + path + " prematurely ended.");
+                if (requestedMoreBody) Messages.Handle(Messages.Type.Error, "File " + path + " prematurely ended.");
                 file.DataStorage = database;
             }
             else if (file.FileSchema.Version == IfcVersion.IFC4)
@@ -1133,7 +1133,7 @@ namespace NotIfc
                 (Ifc4.IfcDatabase database, bool bodySuccess, bool requestedMoreBody)
                     = ConsumeBody4(sr, check, bucketVersion);
                 success = success && bodySuccess && !requestedMoreBody;
-                if (requestedMoreBody) Messages.Handle(Messages.Type.ERROR, "File " + path + " prematurely ended.");
+                if (requestedMoreBody) Messages.Handle(Messages.Type.Error, "File " + path + " prematurely ended.");
                 file.DataStorage = database;
             }
             else if (file.FileSchema.Version == IfcVersion.IFC4X3_ADD2)
@@ -1141,25 +1141,25 @@ namespace NotIfc
                 (Ifc4x3Add2.IfcDatabase database, bool bodySuccess, bool requestedMoreBody)
                     = ConsumeBody4x3Add2(sr, check);
                 success = success && bodySuccess && !requestedMoreBody;
-                if (requestedMoreBody) Messages.Handle(Messages.Type.ERROR, "File " + path + " prematurely ended.");
+                if (requestedMoreBody) Messages.Handle(Messages.Type.Error, "File " + path + " prematurely ended.");
                 file.DataStorage = database;
             }
             else if (file.FileSchema.Version == IfcVersion.UNKNOWN)
             {
-                Messages.Handle(Messages.Type.ERROR, "FileSchema not set.");
+                Messages.Handle(Messages.Type.Error, "FileSchema not set.");
                 file.DataStorage = new Ifc4.IfcDatabase(bucketVersion);
                 return false;
             }
             else
             {
-                Messages.Handle(Messages.Type.ERROR, "Unknown FileSchema " + file.FileSchema.Version + ".");
+                Messages.Handle(Messages.Type.Error, "Unknown FileSchema " + file.FileSchema.Version + ".");
                 file.DataStorage = new Ifc4.IfcDatabase(bucketVersion);
                 return false;
             }
             // This branch is never reached, because the UNKNOWN case has already returned above.
             if (file.FileSchema.Version == IfcVersion.UNKNOWN)
             {
-                Messages.Handle(Messages.Type.ERROR, "Not an IFC file? " + path);
+                Messages.Handle(Messages.Type.Error, "Not an IFC file? " + path);
                 file.DataStorage = new Ifc4.IfcDatabase(bucketVersion);
                 return false;
             }
@@ -1183,7 +1183,7 @@ namespace NotIfc
                     // conversion below.
                     goto case IfcVersion.IFC4;
                 case IfcVersion.IFC4X3_ADD2:
-                    Messages.Handle(Messages.Type.ERROR, "Converting Ifc4x3 to Ifc4 NOT SUPPORTED!");
+                    Messages.Handle(Messages.Type.Error, "Converting Ifc4x3 to Ifc4 NOT SUPPORTED!");
                     throw new Exception("Converting Ifc4x3 to Ifc4 NOT SUPPORTED!");
                 case IfcVersion.IFC4:
                     {
@@ -1195,7 +1195,7 @@ namespace NotIfc
                         break;
                     }
                 default:
-                    Messages.Handle(Messages.Type.ERROR, "IfcVersion." + file.FileSchema.Version.ToString());
+                    Messages.Handle(Messages.Type.Error, "IfcVersion." + file.FileSchema.Version.ToString());
                     throw new NotImplementedException("IfcVersion." + file.FileSchema.Version.ToString());
             }
             return file;

@@ -63,7 +63,7 @@ namespace NotIfc
                     // and reported through parsedOK, so the entity is still created and
                     // registered.
                     parsedOK = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcLightSourceAmbient " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Messages.Type.Warning, "IfcLightSourceAmbient " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 //2.ARGUMENT LightColour IfcColourRgb MANDATORY
@@ -71,7 +71,7 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> lightColour_2))
                 {
                     parsedOK = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcLightSourceAmbient " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Messages.Type.Warning, "IfcLightSourceAmbient " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     lightColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 //3.ARGUMENT AmbientIntensity IfcNormalisedRatioMeasure OPT
@@ -79,7 +79,7 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(s, out Entry<double> ambientIntensity_3))
                 {
                     parsedOK = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcLightSourceAmbient " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                    Messages.Handle(Messages.Type.Warning, "IfcLightSourceAmbient " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                     // The fallback is a null entry whose payload is zero. Comparisons and hashes
                     // see it as unset, not as an intensity of zero.
                     ambientIntensity_3 = new Entry<double>(DataEntry.Null, 0);
@@ -89,7 +89,7 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(s, out Entry<double> intensity_4))
                 {
                     parsedOK = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcLightSourceAmbient " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                    Messages.Handle(Messages.Type.Warning, "IfcLightSourceAmbient " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                     intensity_4 = new Entry<double>(DataEntry.Null, 0);
                 }
                 IfcBase def = new IfcLightSourceAmbient(database, id, name_1, lightColour_2, ambientIntensity_3, intensity_4);

@@ -58,7 +58,7 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
                 {
                     parsedOK = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcLightSourceDirectional " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Messages.Type.Warning, "IfcLightSourceDirectional " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 //2.ARGUMENT LightColour IfcColourRgb MANDATORY
@@ -66,7 +66,7 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> lightColour_2))
                 {
                     parsedOK = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcLightSourceDirectional " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Messages.Type.Warning, "IfcLightSourceDirectional " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     lightColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 //3.ARGUMENT AmbientIntensity IfcNormalisedRatioMeasure OPT
@@ -74,7 +74,7 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(s, out Entry<double> ambientIntensity_3))
                 {
                     parsedOK = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcLightSourceDirectional " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                    Messages.Handle(Messages.Type.Warning, "IfcLightSourceDirectional " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                     ambientIntensity_3 = new Entry<double>(DataEntry.Null, 0);
                 }
                 //4.ARGUMENT Intensity IfcNormalisedRatioMeasure OPT
@@ -82,7 +82,7 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(s, out Entry<double> intensity_4))
                 {
                     parsedOK = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcLightSourceDirectional " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                    Messages.Handle(Messages.Type.Warning, "IfcLightSourceDirectional " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                     intensity_4 = new Entry<double>(DataEntry.Null, 0);
                 }
                 //5.ARGUMENT Orientation IfcDirection MANDATORY
@@ -92,7 +92,7 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> orientation_5))
                 {
                     parsedOK = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcLightSourceDirectional " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                    Messages.Handle(Messages.Type.Warning, "IfcLightSourceDirectional " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                     orientation_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 IfcBase def = new IfcLightSourceDirectional(database, id, name_1, lightColour_2, ambientIntensity_3, intensity_4, orientation_5);

@@ -72,7 +72,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out ownerHistory_2))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (2 < data.Count) ? data[2] : "$";
@@ -80,7 +80,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out name_3))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (3 < data.Count) ? data[3] : "$";
@@ -88,7 +88,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out description_4))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (4 < data.Count) ? data[4] : "$";
@@ -96,7 +96,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out objectType_5))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (5 < data.Count) ? data[5] : "$";
@@ -104,7 +104,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out objectPlacement_6))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (6 < data.Count) ? data[6] : "$";
@@ -112,7 +112,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out representation_7))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (7 < data.Count) ? data[7] : "$";
@@ -120,7 +120,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out tag_8))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (8 < data.Count) ? data[8] : "$";
@@ -128,7 +128,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out predefinedType_9))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSensorTypeEnum> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensor " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSensorTypeEnum> from " + s);
 		    			// An enum field that fails to parse falls back to IfcSensorTypeEnum.NULL
 		    			// together with DataEntry.Null.
 		    			predefinedType_9 = new Entry<IfcSensorTypeEnum>(DataEntry.Null, IfcSensorTypeEnum.NULL);

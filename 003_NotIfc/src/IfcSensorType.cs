@@ -67,7 +67,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out ownerHistory_2))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (2 < data.Count) ? data[2] : "$";
@@ -75,7 +75,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out name_3))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (3 < data.Count) ? data[3] : "$";
@@ -83,7 +83,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out description_4))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (4 < data.Count) ? data[4] : "$";
@@ -91,7 +91,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out applicableOccurrence_5))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (5 < data.Count) ? data[5] : "$";
@@ -99,7 +99,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out hasPropertySets_6))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 		    			// The list fallback uses the shared empty collection rather than null, so
 		    			// later code can enumerate it without a null check.
 		    			hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -109,7 +109,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out representationMaps_7))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 		    			representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 		    		}
 		    		s = (7 < data.Count) ? data[7] : "$";
@@ -117,7 +117,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out tag_8))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (8 < data.Count) ? data[8] : "$";
@@ -125,7 +125,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out elementType_9))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 		    			elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		    		}
 		    		s = (9 < data.Count) ? data[9] : "$";
@@ -133,7 +133,7 @@ namespace NotIfc
 		    		if(!s.TryFromIfcString(out predefinedType_10))
 		    		{
 		    			ok = false;
-		    			Messages.Handle(Messages.Type.ERROR, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSensorTypeEnum> from " + s);
+		    			Messages.Handle(Messages.Type.Error, "IfcSensorType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSensorTypeEnum> from " + s);
 		    			predefinedType_10 = new Entry<IfcSensorTypeEnum>(DataEntry.Null, IfcSensorTypeEnum.NULL);
 		    		}
 		    		var instance = new IfcSensorType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10);

@@ -74,84 +74,84 @@ namespace NotIfc
                     // continues. The object is still built and added, and only the returned flag
                     // reports the failure.
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
+                    Messages.Handle(Messages.Type.Error, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
                     ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 sData = data.Count > 2 ? data[2] : "$";
                 if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> name_3))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
+                    Messages.Handle(Messages.Type.Error, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
                     name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 sData = data.Count > 3 ? data[3] : "$";
                 if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> description_4))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
+                    Messages.Handle(Messages.Type.Error, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
                     description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 sData = data.Count > 4 ? data[4] : "$";
                 if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> objectType_5))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
+                    Messages.Handle(Messages.Type.Error, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
                     objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 sData = data.Count > 5 ? data[5] : "$";
                 if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> objectPlacement_6))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
+                    Messages.Handle(Messages.Type.Error, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
                     objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 sData = data.Count > 6 ? data[6] : "$";
                 if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> representation_7))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
+                    Messages.Handle(Messages.Type.Error, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
                     representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 sData = data.Count > 7 ? data[7] : "$";
                 if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> tag_8))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
+                    Messages.Handle(Messages.Type.Error, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sData}");
                     tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 sData = data.Count > 8 ? data[8] : "$";
                 if (!ImportIO.TryFromIfcString(sData, out Entry<int> numberOfRisers_9))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {sData}");
+                    Messages.Handle(Messages.Type.Error, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {sData}");
                     numberOfRisers_9 = new Entry<int>(DataEntry.Null, default);
                 }
                 sData = data.Count > 9 ? data[9] : "$";
                 if (!ImportIO.TryFromIfcString(sData, out Entry<int> numberOfTreads_10))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {sData}");
+                    Messages.Handle(Messages.Type.Error, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {sData}");
                     numberOfTreads_10 = new Entry<int>(DataEntry.Null, default);
                 }
                 sData = data.Count > 10 ? data[10] : "$";
                 if (!ImportIO.TryFromIfcString(sData, out Entry<double> riserHeight_11))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {sData}");
+                    Messages.Handle(Messages.Type.Error, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {sData}");
                     riserHeight_11 = new Entry<double>(DataEntry.Null, default);
                 }
                 sData = data.Count > 11 ? data[11] : "$";
                 if (!ImportIO.TryFromIfcString(sData, out Entry<double> treadLength_12))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {sData}");
+                    Messages.Handle(Messages.Type.Error, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {sData}");
                     treadLength_12 = new Entry<double>(DataEntry.Null, default);
                 }
                 sData = data.Count > 12 ? data[12] : "$";
                 if (!ImportIO.TryFromIfcString(sData, out Entry<IfcStairFlightTypeEnum> predefinedType_13))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcStairFlightTypeEnum> from {sData}");
+                    Messages.Handle(Messages.Type.Error, $"IfcStairFlight {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcStairFlightTypeEnum> from {sData}");
                     predefinedType_13 = new Entry<IfcStairFlightTypeEnum>(DataEntry.Null, IfcStairFlightTypeEnum.NULL);
                 }
                 return (success, new IfcStairFlight(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, numberOfRisers_9, numberOfTreads_10, riserHeight_11, treadLength_12, predefinedType_13));

@@ -312,7 +312,7 @@ namespace NotIfc
                 if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> profileName_1))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                     // The fallback keeps the entry as DataEntry.Null so that it still compares and
                     // hashes the same way as an unset value.
                     profileName_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -321,154 +321,154 @@ namespace NotIfc
                 if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> profileDefinition_2))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                     profileDefinition_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 s = 2 < data.Count ? data[2] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> physicalWeight_3))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     physicalWeight_3 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 3 < data.Count ? data[3] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> perimeter_4))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     perimeter_4 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 4 < data.Count ? data[4] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> minimumPlateThickness_5))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     minimumPlateThickness_5 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 5 < data.Count ? data[5] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> maximumPlateThickness_6))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     maximumPlateThickness_6 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 6 < data.Count ? data[6] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> crossSectionArea_7))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     crossSectionArea_7 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 7 < data.Count ? data[7] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> torsionalConstantX_8))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     torsionalConstantX_8 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 8 < data.Count ? data[8] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> momentOfInertiaYZ_9))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     momentOfInertiaYZ_9 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 9 < data.Count ? data[9] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> momentOfInertiaY_10))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     momentOfInertiaY_10 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 10 < data.Count ? data[10] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> momentOfInertiaZ_11))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     momentOfInertiaZ_11 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 11 < data.Count ? data[11] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> warpingConstant_12))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     warpingConstant_12 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 12 < data.Count ? data[12] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> shearCentreZ_13))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     shearCentreZ_13 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 13 < data.Count ? data[13] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> shearCentreY_14))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     shearCentreY_14 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 14 < data.Count ? data[14] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> shearDeformationAreaZ_15))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     shearDeformationAreaZ_15 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 15 < data.Count ? data[15] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> shearDeformationAreaY_16))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     shearDeformationAreaY_16 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 16 < data.Count ? data[16] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> maximumSectionModulusY_17))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     maximumSectionModulusY_17 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 17 < data.Count ? data[17] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> minimumSectionModulusY_18))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     minimumSectionModulusY_18 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 18 < data.Count ? data[18] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> maximumSectionModulusZ_19))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     maximumSectionModulusZ_19 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 19 < data.Count ? data[19] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> minimumSectionModulusZ_20))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     minimumSectionModulusZ_20 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 20 < data.Count ? data[20] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> torsionalSectionModulus_21))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     torsionalSectionModulus_21 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 21 < data.Count ? data[21] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> centreOfGravityInX_22))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     centreOfGravityInX_22 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 s = 22 < data.Count ? data[22] : "$";
                 if (false == ImportIO.TryFromIfcString(s, out Entry<double> centreOfGravityInY_23))
                 {
                     state = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                     centreOfGravityInY_23 = new Entry<double>(DataEntry.Null, 0d);
                 }
                 // This goes through the public constructor, so the parsed object is added to the

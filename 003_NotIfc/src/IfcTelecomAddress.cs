@@ -83,7 +83,7 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(parse, out Entry<IfcAddressTypeEnum> k))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcAddressTypeEnum> from {parse}");
+                    Messages.Handle(Messages.Type.Error, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcAddressTypeEnum> from {parse}");
                     // A failed parse falls back to a null entry, so the record stays complete and
                     // each failure is reported on its own.
                     k = new Entry<IfcAddressTypeEnum>(DataEntry.Null, IfcAddressTypeEnum.NULL);
@@ -92,21 +92,21 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(parse, out Entry<NotIfc.IfcId> p))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {parse}");
+                    Messages.Handle(Messages.Type.Error, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {parse}");
                     p = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 parse = 2 < data.Count ? data[2] : "$";
                 if (!ImportIO.TryFromIfcString(parse, out Entry<NotIfc.IfcId> s))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {parse}");
+                    Messages.Handle(Messages.Type.Error, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {parse}");
                     s = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 parse = 3 < data.Count ? data[3] : "$";
                 if (!ImportIO.TryFromIfcString(parse, out Entry<ReadOnlyCollection<NotIfc.IfcId>> t))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {parse}");
+                    Messages.Handle(Messages.Type.Error, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {parse}");
                     // List attributes fall back to the shared empty collection rather than a null
                     // list.
                     t = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -115,35 +115,35 @@ namespace NotIfc
                 if (!ImportIO.TryFromIfcString(parse, out Entry<ReadOnlyCollection<NotIfc.IfcId>> u))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {parse}");
+                    Messages.Handle(Messages.Type.Error, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {parse}");
                     u = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
                 }
                 parse = 5 < data.Count ? data[5] : "$";
                 if (!ImportIO.TryFromIfcString(parse, out Entry<NotIfc.IfcId> v))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {parse}");
+                    Messages.Handle(Messages.Type.Error, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {parse}");
                     v = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 parse = 6 < data.Count ? data[6] : "$";
                 if (!ImportIO.TryFromIfcString(parse, out Entry<ReadOnlyCollection<NotIfc.IfcId>> x))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {parse}");
+                    Messages.Handle(Messages.Type.Error, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {parse}");
                     x = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
                 }
                 parse = 7 < data.Count ? data[7] : "$";
                 if (!ImportIO.TryFromIfcString(parse, out Entry<NotIfc.IfcId> @as))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {parse}");
+                    Messages.Handle(Messages.Type.Error, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {parse}");
                     @as = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 parse = 8 < data.Count ? data[8] : "$";
                 if (!ImportIO.TryFromIfcString(parse, out Entry<ReadOnlyCollection<NotIfc.IfcId>> by))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {parse}");
+                    Messages.Handle(Messages.Type.Error, $"IfcTelecomAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {parse}");
                     by = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
                 }
                 // This calls the public constructor, so a parsed record is always added under the

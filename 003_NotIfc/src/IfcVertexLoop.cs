@@ -72,7 +72,7 @@ namespace NotIfc
 				if ( !ImportIO.TryFromIfcString( sLoopVertex, out Entry<IfcId> loopVertex ) )
 				{
 					ok = false;
-					Messages.Handle( Messages.Type.ERROR, $"IfcVertexLoop {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sLoopVertex );
+					Messages.Handle( Messages.Type.Error, $"IfcVertexLoop {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sLoopVertex );
 					// On a parse failure the loop is still created with a null entry and the
 					// failure is reported through ok = false.
 					loopVertex = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );

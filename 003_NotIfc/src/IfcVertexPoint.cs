@@ -71,7 +71,7 @@ namespace NotIfc
 				if ( !ImportIO.TryFromIfcString( sVertexGeometry, out Entry<IfcId> vertexGeometry ) )
 				{
 					ok = false;
-					Messages.Handle( Messages.Type.ERROR, $"IfcVertexPoint {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sVertexGeometry );
+					Messages.Handle( Messages.Type.Error, $"IfcVertexPoint {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sVertexGeometry );
 					// Parse failure keeps a point with a null geometry entry; the caller sees ok =
 					// false.
 					vertexGeometry = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );

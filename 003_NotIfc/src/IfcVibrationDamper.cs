@@ -89,7 +89,7 @@ namespace NotIfc
 				if ( !ImportIO.TryFromIfcString( sOwnerHistory, out Entry<IfcId> ownerHistory ) )
 				{
 					ok = false;
-					Messages.Handle( Messages.Type.ERROR, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sOwnerHistory );
+					Messages.Handle( Messages.Type.Error, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sOwnerHistory );
 					// Each failed field falls back to a null entry, is logged, and clears ok, but
 					// parsing goes on so all errors get reported.
 					ownerHistory = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
@@ -98,49 +98,49 @@ namespace NotIfc
 				if ( !ImportIO.TryFromIfcString( sName, out Entry<IfcId> name ) )
 				{
 					ok = false;
-					Messages.Handle( Messages.Type.ERROR, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sName );
+					Messages.Handle( Messages.Type.Error, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sName );
 					name = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 				}
 				string sDescription = 3 < data.Count ? data[3] : "$";
 				if ( !ImportIO.TryFromIfcString( sDescription, out Entry<IfcId> description ) )
 				{
 					ok = false;
-					Messages.Handle( Messages.Type.ERROR, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sDescription );
+					Messages.Handle( Messages.Type.Error, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sDescription );
 					description = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 				}
 				string sObjectType = 4 < data.Count ? data[4] : "$";
 				if ( !ImportIO.TryFromIfcString( sObjectType, out Entry<IfcId> objectType ) )
 				{
 					ok = false;
-					Messages.Handle( Messages.Type.ERROR, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sObjectType );
+					Messages.Handle( Messages.Type.Error, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sObjectType );
 					objectType = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 				}
 				string sObjectPlacement = 5 < data.Count ? data[5] : "$";
 				if ( !ImportIO.TryFromIfcString( sObjectPlacement, out Entry<IfcId> objectPlacement ) )
 				{
 					ok = false;
-					Messages.Handle( Messages.Type.ERROR, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sObjectPlacement );
+					Messages.Handle( Messages.Type.Error, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sObjectPlacement );
 					objectPlacement = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 				}
 				string sRepresentation = 6 < data.Count ? data[6] : "$";
 				if ( !ImportIO.TryFromIfcString( sRepresentation, out Entry<IfcId> representation ) )
 				{
 					ok = false;
-					Messages.Handle( Messages.Type.ERROR, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sRepresentation );
+					Messages.Handle( Messages.Type.Error, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sRepresentation );
 					representation = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 				}
 				string sTag = 7 < data.Count ? data[7] : "$";
 				if ( !ImportIO.TryFromIfcString( sTag, out Entry<IfcId> tag ) )
 				{
 					ok = false;
-					Messages.Handle( Messages.Type.ERROR, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sTag );
+					Messages.Handle( Messages.Type.Error, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + sTag );
 					tag = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 				}
 				string sPredefinedType = 8 < data.Count ? data[8] : "$";
 				if ( !ImportIO.TryFromIfcString( sPredefinedType, out Entry<IfcVibrationDamperTypeEnum> predefinedType ) )
 				{
 					ok = false;
-					Messages.Handle( Messages.Type.ERROR, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcVibrationDamperTypeEnum> from " + sPredefinedType );
+					Messages.Handle( Messages.Type.Error, $"IfcVibrationDamper {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcVibrationDamperTypeEnum> from " + sPredefinedType );
 					// Failed enum parses fall back to the NULL member with a null entry.
 					predefinedType = new Entry<IfcVibrationDamperTypeEnum>( DataEntry.Null, IfcVibrationDamperTypeEnum.NULL );
 				}

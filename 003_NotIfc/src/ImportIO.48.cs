@@ -519,7 +519,7 @@ namespace NotIfc
                         }
                         else
                         {
-                            Messages.Handle(Messages.Type.ERROR, "Cannot close comment <" + content.Substring(i) + "> in " + content);
+                            Messages.Handle(Messages.Type.Error, "Cannot close comment <" + content.Substring(i) + "> in " + content);
                             return false;
                         }
                     }
@@ -529,7 +529,7 @@ namespace NotIfc
             // still open?
             if (start != defaultValue)
             {
-                Messages.Handle(Messages.Type.ERROR, "Odd number of string delimiters in " + content + "?");
+                Messages.Handle(Messages.Type.Error, "Odd number of string delimiters in " + content + "?");
                 return false;
             }
 
@@ -589,7 +589,7 @@ namespace NotIfc
                     // go negative and split at the wrong commas.
                     if (depth < 0)
                     {
-                        Messages.Handle(Messages.Type.ERROR, "IO.TrySplitRecursion : depth < 0.");
+                        Messages.Handle(Messages.Type.Error, "IO.TrySplitRecursion : depth < 0.");
                         return false;
                     }
                 }
@@ -599,7 +599,7 @@ namespace NotIfc
             // closure checks.
             if (depth != 0)
             {
-                Messages.Handle(Messages.Type.ERROR, "IO.TrySplitRecursion : depth != 0 at data.Length.");
+                Messages.Handle(Messages.Type.Error, "IO.TrySplitRecursion : depth != 0 at data.Length.");
                 return false;
             }
 

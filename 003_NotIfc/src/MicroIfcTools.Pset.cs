@@ -214,7 +214,7 @@ namespace NotIfc
 				{
 					if (!(enumeratedValue.GetData[0] is IString data))
 					{
-						Messages.Handle(Messages.Type.WARNING, "First value of " + property.ToIfcString() + " is " + enumeratedValue.GetData[0].ToIfcString());
+						Messages.Handle(Messages.Type.Warning, "First value of " + property.ToIfcString() + " is " + enumeratedValue.GetData[0].ToIfcString());
 						value = StringProperty.NoValue;
 					}
 					else
@@ -229,7 +229,7 @@ namespace NotIfc
 				diff.StringDiffs.Import(guids, fppId.Value, value);
 				if (enumeratedValue.GetData != null && enumeratedValue.GetData.Length > 1)
 				{
-					Messages.Handle(Messages.Type.WARNING, "Only the first option of " + enumeratedValue.ToIfcString() + " is handled.");
+					Messages.Handle(Messages.Type.Warning, "Only the first option of " + enumeratedValue.ToIfcString() + " is handled.");
 				}
 				return;
 			}

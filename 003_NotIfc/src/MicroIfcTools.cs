@@ -120,7 +120,7 @@ namespace NotIfc
 						int num = FindFriends(guid, GuidRelationEnum.VoidsSubtractionToElement, relations, out var friend);
 						if (num > 1)
 						{
-							Messages.Handle(Messages.Type.WARNING, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} voids {num} elements.");
+							Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} voids {num} elements.");
 						}
 						if (num >= 1)
 						{
@@ -137,7 +137,7 @@ namespace NotIfc
 				int num2 = FindFriends(guid, GuidRelationEnum.FillsElementToOpening, relations, out var friend2);
 				if (num2 > 1)
 				{
-					Messages.Handle(Messages.Type.WARNING, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} fills {num2} openings.");
+					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} fills {num2} openings.");
 				}
 				if (num2 >= 1)
 				{
@@ -146,7 +146,7 @@ namespace NotIfc
 				num2 = FindFriends(guid, GuidRelationEnum.ProductToSpatialStructure, relations, out var friend3);
 				if (num2 > 1)
 				{
-					Messages.Handle(Messages.Type.WARNING, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is contained in {num2} spatial structures.");
+					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is contained in {num2} spatial structures.");
 				}
 				if (num2 >= 1)
 				{
@@ -155,7 +155,7 @@ namespace NotIfc
 				num2 = FindFriends(guid, GuidRelationEnum.AggregatesPartToWhole, relations, out var friend4);
 				if (num2 > 1)
 				{
-					Messages.Handle(Messages.Type.WARNING, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is aggregated in {num2} parents.");
+					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is aggregated in {num2} parents.");
 				}
 				if (num2 >= 1)
 				{
@@ -164,7 +164,7 @@ namespace NotIfc
 				num2 = FindFriends(guid, GuidRelationEnum.NestsPartToWhole, relations, out var friend5);
 				if (num2 > 1)
 				{
-					Messages.Handle(Messages.Type.WARNING, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is nested in {num2} parents.");
+					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is nested in {num2} parents.");
 				}
 				if (num2 >= 1)
 				{
@@ -177,7 +177,7 @@ namespace NotIfc
 				int num3 = FindFriends(guid, GuidRelationEnum.GroupToObjectDef, relations, out var friend6);
 				if (num3 > 1)
 				{
-					Messages.Handle(Messages.Type.WARNING, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is connected to {num3} elements.");
+					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is connected to {num3} elements.");
 				}
 				if (num3 >= 1)
 				{
@@ -186,7 +186,7 @@ namespace NotIfc
 				num3 = FindFriends(guid, GuidRelationEnum.NestsPartToWhole, relations, out var friend7);
 				if (num3 > 1)
 				{
-					Messages.Handle(Messages.Type.WARNING, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is nested in {num3} elements.");
+					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is nested in {num3} elements.");
 				}
 				if (num3 >= 1)
 				{
@@ -199,7 +199,7 @@ namespace NotIfc
 				int num4 = FindFriends(guid, GuidRelationEnum.AggregatesPartToWhole, relations, out var friend8);
 				if (num4 > 1)
 				{
-					Messages.Handle(Messages.Type.WARNING, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is aggregated in {num4} parents.");
+					Messages.Handle(Messages.Type.Warning, $"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is aggregated in {num4} parents.");
 				}
 				if (num4 >= 1)
 				{
@@ -223,7 +223,7 @@ namespace NotIfc
 			QGuid[] array = declarations.Get(new ObjectId(IfcObjectDefinitionEnum.IfcProject)).ToArray();
 			if (array.Length != 1)
 			{
-				Messages.Handle(Messages.Type.WARNING, "Formal Propositions: There shall be at most one project within the exchange context. This is enforced by the global rule IfcSingleProjectInstance.");
+				Messages.Handle(Messages.Type.Warning, "Formal Propositions: There shall be at most one project within the exchange context. This is enforced by the global rule IfcSingleProjectInstance.");
 				return (default(QGuid), null, 0);
 			}
 			QGuid item = array[0];
@@ -314,7 +314,7 @@ namespace NotIfc
 			// nodes, not 11.
 			if (num + 1 != spatialStructureTree.GuidToNode.Count)
 			{
-				Messages.Handle(Messages.Type.WARNING, $"Tree contains {spatialStructureTree.GuidToNode.Count - 1} products but {num} are expected...");
+				Messages.Handle(Messages.Type.Warning, $"Tree contains {spatialStructureTree.GuidToNode.Count - 1} products but {num} are expected...");
 				spatialStructureTree.Valid = false;
 			}
 			return spatialStructureTree;

@@ -7,7 +7,11 @@ namespace Obtevia
       DEBUG,
       INFO,
       WARNING,
-      ERROR
+      ERROR,
+      Debug = DEBUG,
+      Info = INFO,
+      Warning = WARNING,
+      Error = ERROR
     }
 
     /// <summary>

@@ -154,7 +154,7 @@ namespace NotIfc.Ifc2x3
 					return;
 				}
 			}
-			Messages.Handle(Messages.Type.WARNING, "Ifc2x3.IfcMechanicalMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a material : skipping conversion.");
+			Messages.Handle(Messages.Type.Warning, "Ifc2x3.IfcMechanicalMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a material : skipping conversion.");
 		}
 		static void CustomConvertMechanicalConcreteMaterialProperties(Ifc4.IfcDatabase db4, IfcMechanicalConcreteMaterialProperties entity2x3)
 		{
@@ -196,7 +196,7 @@ namespace NotIfc.Ifc2x3
 					return;
 				}
 			}
-			Messages.Handle(Messages.Type.WARNING, "Ifc2x3.IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a material : skipping conversion.");
+			Messages.Handle(Messages.Type.Warning, "Ifc2x3.IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a material : skipping conversion.");
 		}
 		static void CustomConvertMechanicalSteelMaterialProperties(Ifc4.IfcDatabase db4, IfcMechanicalSteelMaterialProperties entity2x3)
 		{
@@ -262,7 +262,7 @@ namespace NotIfc.Ifc2x3
 					}
 					else
 					{
-						Messages.Handle(Messages.Type.WARNING, "Ifc2x3.IfcMechanicalStressMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " has corrupted attribute Relaxations : skipping attribute conversion.");
+						Messages.Handle(Messages.Type.Warning, "Ifc2x3.IfcMechanicalStressMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " has corrupted attribute Relaxations : skipping attribute conversion.");
 					}
 				}
 				if (properties.Count > 0)
@@ -271,7 +271,7 @@ namespace NotIfc.Ifc2x3
 					return;
 				}
 			}
-			Messages.Handle(Messages.Type.WARNING, "Ifc2x3.IfcMechanicalSteelMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a material : skipping conversion.");
+			Messages.Handle(Messages.Type.Warning, "Ifc2x3.IfcMechanicalSteelMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a material : skipping conversion.");
 		}
 		static void CustomConvertThermalMaterialProperties(Ifc4.IfcDatabase db4, IfcThermalMaterialProperties entity2x3)
 		{
@@ -303,7 +303,7 @@ namespace NotIfc.Ifc2x3
 					return;
 				}
 			}
-			Messages.Handle(Messages.Type.WARNING, "Ifc2x3.IfcThermalMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a material : skipping conversion.");
+			Messages.Handle(Messages.Type.Warning, "Ifc2x3.IfcThermalMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a material : skipping conversion.");
 		}
 		static void CustomConvertHygroscopicMaterialProperties(Ifc4.IfcDatabase db4, IfcHygroscopicMaterialProperties entity2x3)
 		{
@@ -337,7 +337,7 @@ namespace NotIfc.Ifc2x3
 					return;
 				}
 			}
-			Messages.Handle(Messages.Type.WARNING, "Ifc2x3.IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a material : skipping conversion.");
+			Messages.Handle(Messages.Type.Warning, "Ifc2x3.IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a material : skipping conversion.");
 		}
 		static void CustomConvertGeneralMaterialProperties(Ifc4.IfcDatabase db4, IfcGeneralMaterialProperties entity2x3)
 		{
@@ -364,7 +364,7 @@ namespace NotIfc.Ifc2x3
 					return;
 				}
 			}
-			Messages.Handle(Messages.Type.WARNING, "Ifc2x3.IfcGeneralMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a material : skipping conversion.");
+			Messages.Handle(Messages.Type.Warning, "Ifc2x3.IfcGeneralMaterialProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a material : skipping conversion.");
 		}
 	}
 }

@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3
 			}
 			// This warning covers both a missing material reference and a material with no
 			// property values.
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, ("Ifc2x3.IfcOpticalMaterialProperties " + entity2x3.IfcId.ToIfcString() + " does not connect properties to a material : skipping conversion."));
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, ("Ifc2x3.IfcOpticalMaterialProperties " + entity2x3.IfcId.ToIfcString() + " does not connect properties to a material : skipping conversion."));
 		}
 		/// <summary>
 		/// Custom handling of IfcWaterProperties
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc2x3
 					return;
 				}
 			}
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, ("Ifc2x3.IfcWaterProperties " + entity2x3.IfcId.ToIfcString() + " does not connect properties to a material : skipping conversion."));
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, ("Ifc2x3.IfcWaterProperties " + entity2x3.IfcId.ToIfcString() + " does not connect properties to a material : skipping conversion."));
 		}
 		/// <summary>
 		/// Custom handling of IfcFuelProperties
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc2x3
 					return;
 				}
 			}
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, ("Ifc2x3.IfcFuelProperties " + entity2x3.IfcId.ToIfcString() + " does not connect properties to a material : skipping conversion."));
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, ("Ifc2x3.IfcFuelProperties " + entity2x3.IfcId.ToIfcString() + " does not connect properties to a material : skipping conversion."));
 		}
 		/// <summary>
 		/// Custom handling of IfcProductsOfCombustionProperties
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc2x3
 					return;
 				}
 			}
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, ("Ifc2x3.IfcProductsOfCombustionProperties " + entity2x3.IfcId.ToIfcString() + " does not connect properties to a material : skipping conversion."));
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, ("Ifc2x3.IfcProductsOfCombustionProperties " + entity2x3.IfcId.ToIfcString() + " does not connect properties to a material : skipping conversion."));
 		}
 		/// <summary>
 		/// Custom handling of IfcExtendedMaterialProperties
@@ -205,7 +205,7 @@ namespace NotIfc.Ifc2x3
 			}
 			else
 			{
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, ("Ifc2x3.IfcExtendedMaterialProperties " + entity2x3.IfcId.ToIfcString() + " does not connect properties to a material : skipping conversion."));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, ("Ifc2x3.IfcExtendedMaterialProperties " + entity2x3.IfcId.ToIfcString() + " does not connect properties to a material : skipping conversion."));
 			}
 		}
 		/// <summary>
@@ -224,7 +224,7 @@ namespace NotIfc.Ifc2x3
 					// remaining styles keep their order.
 					if (styleId.IsNull || (entity2x3.Database.GetClassId(styleId) == IfcClassId.IfcSymbolStyle))
 					{
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Removing " + styleId.ToIfcString() + " from Ifc2x3.PresentationStyleAssignment " + entity2x3.IfcId.ToIfcString() + " attribute Styles.");
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Removing " + styleId.ToIfcString() + " from Ifc2x3.PresentationStyleAssignment " + entity2x3.IfcId.ToIfcString() + " attribute Styles.");
 					}
 					else
 					{
@@ -261,7 +261,7 @@ namespace NotIfc.Ifc2x3
 					// that is where the item id points.
 					if (itemId.IsNull || (_ditchedLayeredItems.Contains(entity2x3.Database.GetClassId(itemId))))
 					{
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Removing " + itemId.ToIfcString() + " from Ifc2x3.PresentationLayerAssignment " + entity2x3.IfcId.ToIfcString() + " attribute AssignedItems.");
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Removing " + itemId.ToIfcString() + " from Ifc2x3.PresentationLayerAssignment " + entity2x3.IfcId.ToIfcString() + " attribute AssignedItems.");
 					}
 					else
 					{
@@ -294,7 +294,7 @@ namespace NotIfc.Ifc2x3
 					// Items are filtered by the same rule as in IfcPresentationLayerAssignment.
 					if (itemId.IsNull || (_ditchedLayeredItems.Contains(entity2x3.Database.GetClassId(itemId))))
 					{
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Removing " + itemId.ToIfcString() + " from Ifc2x3.PresentationLayerWithStyle " + entity2x3.IfcId.ToIfcString() + " attribute AssignedItems.");
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Removing " + itemId.ToIfcString() + " from Ifc2x3.PresentationLayerWithStyle " + entity2x3.IfcId.ToIfcString() + " attribute AssignedItems.");
 					}
 					else
 					{
@@ -321,7 +321,7 @@ namespace NotIfc.Ifc2x3
 					// own warning.
 					if (styleId.IsNull || (entity2x3.Database.GetClassId(styleId) == IfcClassId.IfcNullStyle) || (entity2x3.Database.GetClassId(styleId) == IfcClassId.IfcSymbolStyle))
 					{
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Removing " + styleId.ToIfcString() + " from Ifc2x3.PresentationLayerWithStyle " + entity2x3.IfcId.ToIfcString() + " attribute LayerStyles.");
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Removing " + styleId.ToIfcString() + " from Ifc2x3.PresentationLayerWithStyle " + entity2x3.IfcId.ToIfcString() + " attribute LayerStyles.");
 					}
 					else
 					{
@@ -381,7 +381,7 @@ namespace NotIfc.Ifc2x3
 				// The combined text is a new string in db4, and ObjectType now points to it rather
 				// than to the source string.
 				objectType = new Entry<IfcId>(DataEntry.Value, db4.InsertString(objectTypeValue));
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, "IfcWorkPlan " + entity2x3.IfcId.ToIfcString() + " : Placing UserDefinedControlType " + ImportIO.SelectToIfcString(entity2x3.UserDefinedControlType, entity2x3.Database) + " in ObjectType " + ImportIO.SelectToIfcString(objectType, db4));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "IfcWorkPlan " + entity2x3.IfcId.ToIfcString() + " : Placing UserDefinedControlType " + ImportIO.SelectToIfcString(entity2x3.UserDefinedControlType, entity2x3.Database) + " in ObjectType " + ImportIO.SelectToIfcString(objectType, db4));
 			}
 			new Ifc4.IfcWorkPlan(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, objectType, entity2x3.Identifier, creationDate, entity2x3.Creators, entity2x3.Purpose, duration, totalFloat, startTime, finishTime, ConvertWorkPlanTypeEnum(entity2x3.WorkControlType));
 		}
@@ -403,7 +403,7 @@ namespace NotIfc.Ifc2x3
 				string objectTypeValue = (objectType.Data == DataEntry.Value) ? (entity2x3.Database.GetString(objectType.Value) + "; ") : "";
 				objectTypeValue = objectTypeValue + "UserDefinedControlType = " + entity2x3.Database.GetString(entity2x3.UserDefinedControlType.Value);
 				objectType = new Entry<IfcId>(DataEntry.Value, db4.InsertString(objectTypeValue));
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, "IfcWorkSchedule " + entity2x3.IfcId.ToIfcString() + " : Placing UserDefinedControlType " + ImportIO.SelectToIfcString(entity2x3.UserDefinedControlType, entity2x3.Database) + " in ObjectType " + ImportIO.SelectToIfcString(objectType, db4));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "IfcWorkSchedule " + entity2x3.IfcId.ToIfcString() + " : Placing UserDefinedControlType " + ImportIO.SelectToIfcString(entity2x3.UserDefinedControlType, entity2x3.Database) + " in ObjectType " + ImportIO.SelectToIfcString(objectType, db4));
 			}
 			// The control type enum goes through the schedule-specific mapping, not the work plan
 			// one.
@@ -443,26 +443,26 @@ namespace NotIfc.Ifc2x3
 		{
 			// GlobalId is always dropped, so this warning is issued for every time control. The
 			// warnings below are issued only for attributes that hold a value.
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcScheduleTimeControl " + entity2x3.IfcId.ToIfcString() + " attribute GlobalId = " + entity2x3.GlobalId.ToIfcString() + " cannot be converted to Ifc4.IfcTaskTime : attribute is skipped.");
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcScheduleTimeControl " + entity2x3.IfcId.ToIfcString() + " attribute GlobalId = " + entity2x3.GlobalId.ToIfcString() + " cannot be converted to Ifc4.IfcTaskTime : attribute is skipped.");
 			if (entity2x3.OwnerHistory.Data == DataEntry.Value)
 			{
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcScheduleTimeControl " + entity2x3.IfcId.ToIfcString() + " attribute OwnerHistory = " + entity2x3.OwnerHistory.ToIfcString() + " cannot be converted to Ifc4.IfcTaskTime : attribute is skipped.");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcScheduleTimeControl " + entity2x3.IfcId.ToIfcString() + " attribute OwnerHistory = " + entity2x3.OwnerHistory.ToIfcString() + " cannot be converted to Ifc4.IfcTaskTime : attribute is skipped.");
 			}
 			if (entity2x3.Description.Data == DataEntry.Value)
 			{
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcScheduleTimeControl " + entity2x3.IfcId.ToIfcString() + " attribute Description = " + ImportIO.SelectToIfcString(entity2x3.Description, entity2x3.Database) + " cannot be converted to Ifc4.IfcTaskTime : attribute is skipped.");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcScheduleTimeControl " + entity2x3.IfcId.ToIfcString() + " attribute Description = " + ImportIO.SelectToIfcString(entity2x3.Description, entity2x3.Database) + " cannot be converted to Ifc4.IfcTaskTime : attribute is skipped.");
 			}
 			if (entity2x3.ObjectType.Data == DataEntry.Value)
 			{
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcScheduleTimeControl " + entity2x3.IfcId.ToIfcString() + " attribute ObjectType = " + ImportIO.SelectToIfcString(entity2x3.ObjectType, entity2x3.Database) + " cannot be converted to Ifc4.IfcTaskTime : attribute is skipped.");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcScheduleTimeControl " + entity2x3.IfcId.ToIfcString() + " attribute ObjectType = " + ImportIO.SelectToIfcString(entity2x3.ObjectType, entity2x3.Database) + " cannot be converted to Ifc4.IfcTaskTime : attribute is skipped.");
 			}
 			if (entity2x3.StartFloat.Data == DataEntry.Value)
 			{
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcScheduleTimeControl " + entity2x3.IfcId.ToIfcString() + " attribute StartFloat = " + entity2x3.StartFloat.ToIfcString() + " cannot be converted to Ifc4.IfcTaskTime : attribute is skipped.");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcScheduleTimeControl " + entity2x3.IfcId.ToIfcString() + " attribute StartFloat = " + entity2x3.StartFloat.ToIfcString() + " cannot be converted to Ifc4.IfcTaskTime : attribute is skipped.");
 			}
 			if (entity2x3.FinishFloat.Data == DataEntry.Value)
 			{
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcScheduleTimeControl " + entity2x3.IfcId.ToIfcString() + " attribute FinishFloat = " + entity2x3.FinishFloat.ToIfcString() + " cannot be converted to Ifc4.IfcTaskTime : attribute is skipped.");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcScheduleTimeControl " + entity2x3.IfcId.ToIfcString() + " attribute FinishFloat = " + entity2x3.FinishFloat.ToIfcString() + " cannot be converted to Ifc4.IfcTaskTime : attribute is skipped.");
 			}
 			// The task time keeps the source id. Data origin, the reference after it, and the
 			// duration type are always Null. Time measures become IfcDuration and date selects

@@ -107,7 +107,7 @@ public static partial class Conversion
 			if (entity2x3.ProfileName.Data == DataEntry.Value)
 			{
 				var profileName = entity2x3.Database.GetString(entity2x3.ProfileName.Value);
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcGeneralProfileProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + $" attribute ProfileName = {profileName} deprecated : skipping attribute conversion.");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcGeneralProfileProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + $" attribute ProfileName = {profileName} deprecated : skipping attribute conversion.");
 			}
 
 			// The counter returned here must feed any later spawn. Properties are only collected
@@ -125,7 +125,7 @@ public static partial class Conversion
 
 		// This warning is reached in two cases: there is no profile reference, or a reference
 		// exists but every convertible attribute is unset.
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcGeneralProfileProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a profile definition : skipping conversion.");
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcGeneralProfileProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a profile definition : skipping conversion.");
 	}
 
 	private static void CustomConvertStructuralProfileProperties(NotIfc.Ifc4.IfcDatabase db4, IfcStructuralProfileProperties entity2x3)
@@ -141,7 +141,7 @@ public static partial class Conversion
 			if (entity2x3.ProfileName.Data == DataEntry.Value)
 			{
 				var profileName = entity2x3.Database.GetString(entity2x3.ProfileName.Value);
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcStructuralProfileProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + $" attribute ProfileName = {profileName} deprecated : skipping attribute conversion.");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcStructuralProfileProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + $" attribute ProfileName = {profileName} deprecated : skipping attribute conversion.");
 			}
 
 			// General attributes come first, then structural ones, so property ids rise in that
@@ -156,7 +156,7 @@ public static partial class Conversion
 			}
 		}
 
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcStructuralProfileProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a profile definition : skipping conversion.");
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcStructuralProfileProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a profile definition : skipping conversion.");
 	}
 
 	private static void CustomConvertStructuralSteelProfileProperties(NotIfc.Ifc4.IfcDatabase db4, IfcStructuralSteelProfileProperties entity2x3)
@@ -173,7 +173,7 @@ public static partial class Conversion
 			if (entity2x3.ProfileName.Data == DataEntry.Value)
 			{
 				var profileName = entity2x3.Database.GetString(entity2x3.ProfileName.Value);
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcStructuralSteelProfileProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + $" attribute ProfileName = {profileName} deprecated : skipping attribute conversion.");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcStructuralSteelProfileProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + $" attribute ProfileName = {profileName} deprecated : skipping attribute conversion.");
 			}
 
 			// The order is general, then structural, then the steel-only attributes below; each
@@ -202,7 +202,7 @@ public static partial class Conversion
 			}
 		}
 
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcStructuralSteelProfileProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a profile definition : skipping conversion.");
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcStructuralSteelProfileProperties " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect properties to a profile definition : skipping conversion.");
 	}
 
 	private static void CustomConvertTransportElement(NotIfc.Ifc4.IfcDatabase db4, IfcTransportElement entity2x3)
@@ -304,7 +304,7 @@ public static partial class Conversion
 		// carried into the new entity.
 		if (entity2x3.CausedBy.Data != DataEntry.Null)
 		{
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcStructuralPointAction " + ImportIO.ToIfcString(entity2x3.IfcId) + " : Skipping conversion of attribute (Ifc2x3.IfcStructuralReaction) CausedBy " + ImportIO.ToIfcString(entity2x3.CausedBy));
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcStructuralPointAction " + ImportIO.ToIfcString(entity2x3.IfcId) + " : Skipping conversion of attribute (Ifc2x3.IfcStructuralReaction) CausedBy " + ImportIO.ToIfcString(entity2x3.CausedBy));
 		}
 
 		// AppliedLoad and DestabilizingLoad are passed through unchanged; only GlobalOrLocal goes
@@ -317,7 +317,7 @@ public static partial class Conversion
 		// Any state other than Null triggers the warning. CausedBy is dropped in every case.
 		if (entity2x3.CausedBy.Data != DataEntry.Null)
 		{
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcStructuralLinearAction " + ImportIO.ToIfcString(entity2x3.IfcId) + " : Skipping conversion of attribute (Ifc2x3.IfcStructuralReaction) CausedBy " + ImportIO.ToIfcString(entity2x3.CausedBy));
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcStructuralLinearAction " + ImportIO.ToIfcString(entity2x3.IfcId) + " : Skipping conversion of attribute (Ifc2x3.IfcStructuralReaction) CausedBy " + ImportIO.ToIfcString(entity2x3.CausedBy));
 		}
 
 		// No 2x3 attribute is read for the curve activity type, so it is always written as a set

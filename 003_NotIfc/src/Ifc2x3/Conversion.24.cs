@@ -26,7 +26,7 @@ namespace NotIfc.Ifc2x3
         case IfcClassId.IfcLocalTime:
           if (target != Ifc4.IfcClassId.IfcTime)
           {
-            Handle(Obtevia.Messages.Type.ERROR,"Conversion of Ifc2x3." + classId + " " + original.Value + " to Ifc4." + target + " : missing date.");
+            Handle(Obtevia.Messages.Type.Error,"Conversion of Ifc2x3." + classId + " " + original.Value + " to Ifc4." + target + " : missing date.");
             return new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
           // The date 1970-01-01 only anchors the conversion. Only the time and offset are written
@@ -46,7 +46,7 @@ namespace NotIfc.Ifc2x3
 
             if (dateClassId != (IfcClassId.IfcCalendarDate) || timeClassId != (IfcClassId.IfcLocalTime))
             {
-              Handle(Obtevia.Messages.Type.ERROR,"Conversion of Ifc2x3." + classId + " " + original.Value + " to Ifc4." + target + " : date and/or time component without value.");
+              Handle(Obtevia.Messages.Type.Error,"Conversion of Ifc2x3." + classId + " " + original.Value + " to Ifc4." + target + " : date and/or time component without value.");
               return new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var dtCalendar = TimeImplementation.ConvertCalendarDate((IfcCalendarDate)db2x3.GetObject(dateValue));

@@ -13,7 +13,7 @@ namespace NotIfc.Ifc2x3 {
 			/// </summary>
 			public static DateTime ConvertCalendarDate(IfcCalendarDate entity2x3) {
 				if(entity2x3.DayComponent.Data != DataEntry.Value || entity2x3.MonthComponent.Data != DataEntry.Value || entity2x3.YearComponent.Data != DataEntry.Value) {
-					Messages.Handle(Messages.Type.WARNING, "Cannot convert " + entity2x3.ToIfcString() + " to System.DateTime. Setting date to January 1, 1970.");
+					Messages.Handle(Messages.Type.Warning, "Cannot convert " + entity2x3.ToIfcString() + " to System.DateTime. Setting date to January 1, 1970.");
 					return new DateTime(1970, 1, 1);
 				} else
 					return new DateTime(entity2x3.YearComponent.Value, entity2x3.MonthComponent.Value, entity2x3.DayComponent.Value);

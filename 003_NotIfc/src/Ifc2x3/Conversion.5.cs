@@ -146,7 +146,7 @@ namespace NotIfc.Ifc2x3{
             // receives the NIL entry unchanged. ToIfcString of the 2x3 IfcId puts the source
             // record's id in the message so it can be found in the input model.
             if ( entity2x3.RelatedBuildingElement.Data == DataEntry.Null ) 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "Ifc4.IfcRelSpaceBoundary.RelatedBuildingElement is NOT optional, while Ifc2x3.IfcRelSpaceBoundary " + ImportIO.ToIfcString(entity2x3.IfcId) + " RelatedBuildingElement is NIL.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "Ifc4.IfcRelSpaceBoundary.RelatedBuildingElement is NOT optional, while Ifc2x3.IfcRelSpaceBoundary " + ImportIO.ToIfcString(entity2x3.IfcId) + " RelatedBuildingElement is NIL.");
             // Both boundary enums go through their own converters rather than being copied, since
             // the 2x3 and Ifc4 enum types differ. The positional order after Description is
             // RelatingSpace, RelatedBuildingElement, ConnectionGeometry, then the two enums.
@@ -422,7 +422,7 @@ namespace NotIfc.Ifc2x3{
             // Every 2x3 IfcStructuralCurveConnection triggers this error, not only faulty ones,
             // because the 2x3 entity has no attribute to fill the Ifc4 Axis from. The method only
             // reports it and goes on to build the entity below.
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "Ifc4.IfcStructuralCurveConnection.Axis is NOT optional, while Ifc2x3.IfcStructuralCurveConnection " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not provide a corresponding variable.");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "Ifc4.IfcStructuralCurveConnection.Axis is NOT optional, while Ifc2x3.IfcStructuralCurveConnection " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not provide a corresponding variable.");
             // The last argument stands in for Axis as a Null entry: DataEntry.Null with
             // IfcId.Null, the same pairing used for every filler entry in this file. The argument
             // before it is AppliedCondition, copied as it stands.
@@ -437,7 +437,7 @@ namespace NotIfc.Ifc2x3{
         static void DefaultConvertStructuralCurveMember(Ifc4.IfcDatabase db4, IfcStructuralCurveMember entity2x3) {
             // As for curve connections, this error fires for every curve member because 2x3 has no
             // source for Axis. Nothing here stops the construction that follows.
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "Ifc4.IfcStructuralCurveMember.Axis is NOT optional, while Ifc2x3.IfcStructuralCurveMember " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not provide a corresponding variable.");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "Ifc4.IfcStructuralCurveMember.Axis is NOT optional, while Ifc2x3.IfcStructuralCurveMember " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not provide a corresponding variable.");
             // Axis is passed as a Null entry after the converted predefined type. Both curve
             // member converters share ConvertStructuralCurveMemberTypeEnum, so a change to that
             // mapping affects both.
@@ -452,7 +452,7 @@ namespace NotIfc.Ifc2x3{
         static void DefaultConvertStructuralCurveMemberVarying(Ifc4.IfcDatabase db4, IfcStructuralCurveMemberVarying entity2x3) {
             // Same unconditional Axis error as for IfcStructuralCurveMember. The varying member
             // has no other attribute in 2x3 to draw it from.
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "Ifc4.IfcStructuralCurveMemberVarying.Axis is NOT optional, while Ifc2x3.IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not provide a corresponding variable.");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "Ifc4.IfcStructuralCurveMemberVarying.Axis is NOT optional, while Ifc2x3.IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not provide a corresponding variable.");
             // Identical argument layout to IfcStructuralCurveMember, ending in the Null Axis
             // entry. Keep the two in step if either constructor changes.
             var entity4 = new Ifc4.IfcStructuralCurveMemberVarying(

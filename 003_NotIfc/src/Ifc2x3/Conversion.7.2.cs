@@ -63,7 +63,7 @@ namespace NotIfc.Ifc2x3
 				{
 					string str = entity2x3.Database.GetString(entity2x3.UserDefinedFunction.Value);
 					if (str.Length > 0)
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcElectricDistributionPoint " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute UserDefinedFunction = " + str + " is not converted.");
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcElectricDistributionPoint " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute UserDefinedFunction = " + str + " is not converted.");
 				}
 				new Ifc4.IfcUnitaryControlElement(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, entity2x3.ObjectType, entity2x3.ObjectPlacement, entity2x3.Representation, entity2x3.Tag, ifcUnitaryControlElementType);
 			}
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc2x3
 						}
 						else
 						{
-							Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcElectricDistributionPoint " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute UserDefinedFunction = " + str + " is not converted.");
+							Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcElectricDistributionPoint " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute UserDefinedFunction = " + str + " is not converted.");
 						}
 					}
 				}

@@ -70,20 +70,20 @@ namespace NotIfc.Ifc2x3
         // Approximated values are reported as Info messages that carry the source id, so each loss
         // of detail can be traced to a record. Here LINEARGRILLE becomes GRILLE.
         case IfcAirTerminalTypeEnum.LINEARGRILLE:
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Ifc2x3.IfcAirTerminalType {ifcId.ToIfcString()} : Converting Ifc2x3.IfcAirTerminalTypeEnum.LINEARGRILLE to Ifc4.IfcAirTerminalTypeEnum.GRILLE.");
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Ifc2x3.IfcAirTerminalType {ifcId.ToIfcString()} : Converting Ifc2x3.IfcAirTerminalTypeEnum.LINEARGRILLE to Ifc4.IfcAirTerminalTypeEnum.GRILLE.");
           return new Entry<NotIfc.Ifc4.IfcAirTerminalTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcAirTerminalTypeEnum.GRILLE);
         case IfcAirTerminalTypeEnum.REGISTER: return new Entry<NotIfc.Ifc4.IfcAirTerminalTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcAirTerminalTypeEnum.REGISTER);
         case IfcAirTerminalTypeEnum.DIFFUSER: return new Entry<NotIfc.Ifc4.IfcAirTerminalTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcAirTerminalTypeEnum.DIFFUSER);
         // EYEBALL, IRIS and LINEARDIFFUSER all collapse to DIFFUSER, each with its own Info
         // message. Converting back cannot recover which one it was.
         case IfcAirTerminalTypeEnum.EYEBALL:
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Ifc2x3.IfcAirTerminalType {ifcId.ToIfcString()} : Converting Ifc2x3.IfcAirTerminalTypeEnum.EYEBALL to Ifc4.IfcAirTerminalTypeEnum.DIFFUSER.");
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Ifc2x3.IfcAirTerminalType {ifcId.ToIfcString()} : Converting Ifc2x3.IfcAirTerminalTypeEnum.EYEBALL to Ifc4.IfcAirTerminalTypeEnum.DIFFUSER.");
           return new Entry<NotIfc.Ifc4.IfcAirTerminalTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcAirTerminalTypeEnum.DIFFUSER);
         case IfcAirTerminalTypeEnum.IRIS:
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Ifc2x3.IfcAirTerminalType {ifcId.ToIfcString()} : Converting Ifc2x3.IfcAirTerminalTypeEnum.IRIS to Ifc4.IfcAirTerminalTypeEnum.DIFFUSER.");
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Ifc2x3.IfcAirTerminalType {ifcId.ToIfcString()} : Converting Ifc2x3.IfcAirTerminalTypeEnum.IRIS to Ifc4.IfcAirTerminalTypeEnum.DIFFUSER.");
           return new Entry<NotIfc.Ifc4.IfcAirTerminalTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcAirTerminalTypeEnum.DIFFUSER);
         case IfcAirTerminalTypeEnum.LINEARDIFFUSER:
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Ifc2x3.IfcAirTerminalType {ifcId.ToIfcString()} : Converting Ifc2x3.IfcAirTerminalTypeEnum.LINEARDIFFUSER to Ifc4.IfcAirTerminalTypeEnum.DIFFUSER.");
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Ifc2x3.IfcAirTerminalType {ifcId.ToIfcString()} : Converting Ifc2x3.IfcAirTerminalTypeEnum.LINEARDIFFUSER to Ifc4.IfcAirTerminalTypeEnum.DIFFUSER.");
           return new Entry<NotIfc.Ifc4.IfcAirTerminalTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcAirTerminalTypeEnum.DIFFUSER);
         case IfcAirTerminalTypeEnum.USERDEFINED: return new Entry<NotIfc.Ifc4.IfcAirTerminalTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcAirTerminalTypeEnum.USERDEFINED);
         case IfcAirTerminalTypeEnum.NOTDEFINED: return new Entry<NotIfc.Ifc4.IfcAirTerminalTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcAirTerminalTypeEnum.NOTDEFINED);
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc2x3
         // EARTHFAILUREDEVICE has no same-named target value, so it maps to
         // EARTHLEAKAGECIRCUITBREAKER and an Info message is logged.
         case IfcProtectiveDeviceTypeEnum.EARTHFAILUREDEVICE:
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Ifc2x3.ProtectiveDeviceType {ifcId.ToIfcString()} : Converting Ifc2x3.IfcProtectiveDeviceTypeEnum.EARTHFAILUREDEVICE to Ifc4.IfcProtectiveDeviceTypeEnum.EARTHLEAKAGECIRCUITBREAKER.");
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Ifc2x3.ProtectiveDeviceType {ifcId.ToIfcString()} : Converting Ifc2x3.IfcProtectiveDeviceTypeEnum.EARTHFAILUREDEVICE to Ifc4.IfcProtectiveDeviceTypeEnum.EARTHLEAKAGECIRCUITBREAKER.");
           return new Entry<NotIfc.Ifc4.IfcProtectiveDeviceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcProtectiveDeviceTypeEnum.EARTHLEAKAGECIRCUITBREAKER);
         case IfcProtectiveDeviceTypeEnum.RESIDUALCURRENTCIRCUITBREAKER: return new Entry<NotIfc.Ifc4.IfcProtectiveDeviceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcProtectiveDeviceTypeEnum.RESIDUALCURRENTCIRCUITBREAKER);
         case IfcProtectiveDeviceTypeEnum.RESIDUALCURRENTSWITCH: return new Entry<NotIfc.Ifc4.IfcProtectiveDeviceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcProtectiveDeviceTypeEnum.RESIDUALCURRENTSWITCH);
@@ -216,10 +216,10 @@ namespace NotIfc.Ifc2x3
         // MODIFIEDDELETED becomes DELETED. The "modified" half is lost, and the Info message
         // records that.
         case IfcChangeActionEnum.MODIFIEDADDED:
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Ifc2x3.IfcOwnerHistory {ifcId.ToIfcString()} : Converting Ifc2x3.IfcChangeActionEnum.MODIFIEDADDED to Ifc4.IfcChangeActionEnum.ADDED.");
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Ifc2x3.IfcOwnerHistory {ifcId.ToIfcString()} : Converting Ifc2x3.IfcChangeActionEnum.MODIFIEDADDED to Ifc4.IfcChangeActionEnum.ADDED.");
           return new Entry<NotIfc.Ifc4.IfcChangeActionEnum>(DataEntry.Value, NotIfc.Ifc4.IfcChangeActionEnum.ADDED);
         case IfcChangeActionEnum.MODIFIEDDELETED:
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Ifc2x3.IfcOwnerHistory {ifcId.ToIfcString()} : Converting Ifc2x3.IfcChangeActionEnum.MODIFIEDDELETED to Ifc4.IfcChangeActionEnum.DELETED.");
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Ifc2x3.IfcOwnerHistory {ifcId.ToIfcString()} : Converting Ifc2x3.IfcChangeActionEnum.MODIFIEDDELETED to Ifc4.IfcChangeActionEnum.DELETED.");
           return new Entry<NotIfc.Ifc4.IfcChangeActionEnum>(DataEntry.Value, NotIfc.Ifc4.IfcChangeActionEnum.DELETED);
         case IfcChangeActionEnum.NULL:
         default: return new Entry<NotIfc.Ifc4.IfcChangeActionEnum>(DataEntry.Value, NotIfc.Ifc4.IfcChangeActionEnum.NULL);

@@ -34,7 +34,7 @@ namespace NotIfc.Ifc2x3
                 // that map to the same name pass through silently.
                 case IfcElectricApplianceTypeEnum.COMPUTER:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.COMPUTER to Ifc4.IfcCommunicationsApplianceTypeEnum.COMPUTER.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.COMPUTER to Ifc4.IfcCommunicationsApplianceTypeEnum.COMPUTER.");
                     return (nullAudio, new  Entry<Ifc4.IfcCommunicationsApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcCommunicationsApplianceTypeEnum.COMPUTER), nullElec, nullHeater);
                 }
                 // DIRECTWATERHEATER, INDIRECTWATERHEATER and WATERHEATER all collapse to
@@ -42,7 +42,7 @@ namespace NotIfc.Ifc2x3
                 // apart.
                 case IfcElectricApplianceTypeEnum.DIRECTWATERHEATER:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.DIRECTWATERHEATER to Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGWATERHEATER.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.DIRECTWATERHEATER to Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGWATERHEATER.");
                     return (nullAudio, nullComm, new Entry<Ifc4.IfcElectricApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGWATERHEATER), nullHeater);
                 }
                 case IfcElectricApplianceTypeEnum.DISHWASHER:
@@ -51,12 +51,12 @@ namespace NotIfc.Ifc2x3
                     return (nullAudio, nullComm, new Entry<Ifc4.IfcElectricApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcElectricApplianceTypeEnum.ELECTRICCOOKER), nullHeater);
                 case IfcElectricApplianceTypeEnum.ELECTRICHEATER:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.ELECTRICHEATER to Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGELECTRICHEATER.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.ELECTRICHEATER to Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGELECTRICHEATER.");
                     return (nullAudio, nullComm, new Entry<Ifc4.IfcElectricApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGELECTRICHEATER), nullHeater);
                 }
                 case IfcElectricApplianceTypeEnum.FACSIMILE:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.FACSIMILE to Ifc4.IfcCommunicationsApplianceTypeEnum.FAX.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.FACSIMILE to Ifc4.IfcCommunicationsApplianceTypeEnum.FAX.");
                     return (nullAudio, new Entry<Ifc4.IfcCommunicationsApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcCommunicationsApplianceTypeEnum.FAX), nullElec, nullHeater);
                 }
                 case IfcElectricApplianceTypeEnum.FREESTANDINGFAN:
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc2x3
                     return (nullAudio, nullComm, new Entry<Ifc4.IfcElectricApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcElectricApplianceTypeEnum.HANDDRYER), nullHeater);
                 case IfcElectricApplianceTypeEnum.INDIRECTWATERHEATER:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.INDIRECTWATERHEATER to Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGWATERHEATER.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.INDIRECTWATERHEATER to Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGWATERHEATER.");
                     return (nullAudio, nullComm, new Entry<Ifc4.IfcElectricApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGWATERHEATER), nullHeater);
                 }
                 case IfcElectricApplianceTypeEnum.MICROWAVE:
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc2x3
                     return (nullAudio, nullComm, new Entry<Ifc4.IfcElectricApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcElectricApplianceTypeEnum.PHOTOCOPIER), nullHeater);
                 case IfcElectricApplianceTypeEnum.PRINTER:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.PRINTER to Ifc4.IfcCommunicationsApplianceTypeEnum.PRINTER.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.PRINTER to Ifc4.IfcCommunicationsApplianceTypeEnum.PRINTER.");
                     return (nullAudio, new Entry<Ifc4.IfcCommunicationsApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcCommunicationsApplianceTypeEnum.PRINTER), nullElec, nullHeater);
                 }
                 case IfcElectricApplianceTypeEnum.REFRIGERATOR:
@@ -87,26 +87,26 @@ namespace NotIfc.Ifc2x3
                 // lost in the move to RADIATOR.
                 case IfcElectricApplianceTypeEnum.RADIANTHEATER:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.RADIANTHEATER to Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.RADIANTHEATER to Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR.");
                     return (nullAudio, nullComm, nullElec, new Entry<Ifc4.IfcSpaceHeaterTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR));
                 }
                 case IfcElectricApplianceTypeEnum.SCANNER:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.SCANNER to Ifc4.IfcCommunicationsApplianceTypeEnum.SCANNER.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.SCANNER to Ifc4.IfcCommunicationsApplianceTypeEnum.SCANNER.");
                     return (nullAudio, new Entry<Ifc4.IfcCommunicationsApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcCommunicationsApplianceTypeEnum.SCANNER), nullElec, nullHeater);
                 }
                 case IfcElectricApplianceTypeEnum.TELEPHONE:
                 {
                     // TELEPHONE goes to the audio-visual enum, while the other office devices go
                     // to the communications enum.
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.TELEPHONE to Ifc4.IfcAudioVisualApplianceTypeEnum.TELEPHONE.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.TELEPHONE to Ifc4.IfcAudioVisualApplianceTypeEnum.TELEPHONE.");
                     return (new Entry<Ifc4.IfcAudioVisualApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcAudioVisualApplianceTypeEnum.TELEPHONE), nullComm, nullElec, nullHeater);
                 }
                 case IfcElectricApplianceTypeEnum.TUMBLEDRYER:
                     return (nullAudio, nullComm, new Entry<Ifc4.IfcElectricApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcElectricApplianceTypeEnum.TUMBLEDRYER), nullHeater);
                 case IfcElectricApplianceTypeEnum.TV:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.TV to Ifc4.IfcAudioVisualApplianceTypeEnum.DISPLAY.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.TV to Ifc4.IfcAudioVisualApplianceTypeEnum.DISPLAY.");
                     return (new Entry<Ifc4.IfcAudioVisualApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcAudioVisualApplianceTypeEnum.DISPLAY), nullComm, nullElec, nullHeater);
                 }
                 case IfcElectricApplianceTypeEnum.VENDINGMACHINE:
@@ -115,12 +115,12 @@ namespace NotIfc.Ifc2x3
                     return (nullAudio, nullComm, new Entry<Ifc4.IfcElectricApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcElectricApplianceTypeEnum.WASHINGMACHINE), nullHeater);
                 case IfcElectricApplianceTypeEnum.WATERHEATER:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.WATERHEATER to Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGWATERHEATER.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.WATERHEATER to Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGWATERHEATER.");
                     return (nullAudio, nullComm, new Entry<Ifc4.IfcElectricApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGWATERHEATER), nullHeater);
                 }
                 case IfcElectricApplianceTypeEnum.WATERCOOLER:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.WATERCOOLER to Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGWATERCOOLER.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcElectricApplianceTypeEnum.WATERCOOLER to Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGWATERCOOLER.");
                     return (nullAudio, nullComm, new Entry<Ifc4.IfcElectricApplianceTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcElectricApplianceTypeEnum.FREESTANDINGWATERCOOLER), nullHeater);
                 }
                 case IfcElectricApplianceTypeEnum.USERDEFINED:
@@ -149,7 +149,7 @@ namespace NotIfc.Ifc2x3
             {
                 // This class-change warning adds to the value-change warning already raised by the
                 // enum conversion. A retyped appliance therefore logs two warnings.
-                Messages.Handle(Messages.Type.WARNING, $"Converting Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(entity2x3.IfcId)} to Ifc4.IfcAudioVisualApplianceType.");
+                Messages.Handle(Messages.Type.Warning, $"Converting Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(entity2x3.IfcId)} to Ifc4.IfcAudioVisualApplianceType.");
                 // The new entity takes the Ifc2x3 IfcId and GlobalId and copies every shared
                 // attribute. Only the class and the predefined type differ from the electric
                 // appliance it replaces.
@@ -171,7 +171,7 @@ namespace NotIfc.Ifc2x3
             }
             if (commType.Data == DataEntry.Value)
             {
-                Messages.Handle(Messages.Type.WARNING, $"Converting Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(entity2x3.IfcId)} to Ifc4.IfcCommunicationsApplianceType.");
+                Messages.Handle(Messages.Type.Warning, $"Converting Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(entity2x3.IfcId)} to Ifc4.IfcCommunicationsApplianceType.");
                 new NotIfc.Ifc4.IfcCommunicationsApplianceType(db4,
                     entity2x3.IfcId,
                     entity2x3.GlobalId,
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc2x3
             }
             if (heaterType.Data == DataEntry.Value)
             {
-                Messages.Handle(Messages.Type.WARNING, $"Converting Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(entity2x3.IfcId)} to Ifc4.IfcSpaceHeaterType.");
+                Messages.Handle(Messages.Type.Warning, $"Converting Ifc2x3.IfcElectricApplianceType {ImportIO.ToIfcString(entity2x3.IfcId)} to Ifc4.IfcSpaceHeaterType.");
                 new NotIfc.Ifc4.IfcSpaceHeaterType(db4,
                     entity2x3.IfcId,
                     entity2x3.GlobalId,
@@ -241,19 +241,19 @@ namespace NotIfc.Ifc2x3
                 // recovered from the Ifc4 value.
                 case IfcControllerTypeEnum.PROPORTIONALINTEGRAL:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcControllerType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcControllerTypeEnum.PROPORTIONALINTEGRAL to Ifc4.IfcControllerTypeEnum.PROPORTIONAL.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcControllerType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcControllerTypeEnum.PROPORTIONALINTEGRAL to Ifc4.IfcControllerTypeEnum.PROPORTIONAL.");
                     return new Entry<Ifc4.IfcControllerTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcControllerTypeEnum.PROPORTIONAL);
                 }
                 case IfcControllerTypeEnum.PROPORTIONALINTEGRALDERIVATIVE:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcControllerType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcControllerTypeEnum.PROPORTIONALINTEGRALDERIVATIVE to Ifc4.IfcControllerTypeEnum.PROPORTIONAL.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcControllerType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcControllerTypeEnum.PROPORTIONALINTEGRALDERIVATIVE to Ifc4.IfcControllerTypeEnum.PROPORTIONAL.");
                     return new Entry<Ifc4.IfcControllerTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcControllerTypeEnum.PROPORTIONAL);
                 }
                 // The timing qualifier is dropped, so TIMEDTWOPOSITION and TWOPOSITION end up
                 // identical.
                 case IfcControllerTypeEnum.TIMEDTWOPOSITION:
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"Ifc2x3.IfcControllerType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcControllerTypeEnum.TIMEDTWOPOSITION to Ifc4.IfcControllerTypeEnum.TWOPOSITION.");
+                    Messages.Handle(Messages.Type.Warning, $"Ifc2x3.IfcControllerType {ImportIO.ToIfcString(ifcId)} : Converting Ifc2x3.IfcControllerTypeEnum.TIMEDTWOPOSITION to Ifc4.IfcControllerTypeEnum.TWOPOSITION.");
                     return new Entry<Ifc4.IfcControllerTypeEnum>(DataEntry.Value, NotIfc.Ifc4.IfcControllerTypeEnum.TWOPOSITION);
                 }
                 case IfcControllerTypeEnum.TWOPOSITION:

@@ -14,7 +14,7 @@ namespace NotIfc.Ifc2x3
 				// set records that detail.
 				if (entity2x3.PredefinedType.Value == IfcControllerTypeEnum.PROPORTIONALINTEGRAL || entity2x3.PredefinedType.Value == IfcControllerTypeEnum.PROPORTIONALINTEGRALDERIVATIVE)
 				{
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcControllerType " + ImportIO.ToIfcString(entity2x3.IfcId) + " : No PEnum_ControllerProportionalType spawned for PredefinedType " + entity2x3.PredefinedType.Value.ToString());
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcControllerType " + ImportIO.ToIfcString(entity2x3.IfcId) + " : No PEnum_ControllerProportionalType spawned for PredefinedType " + entity2x3.PredefinedType.Value.ToString());
 				}
 			}
 			// The warning above does not change the enum value passed here.

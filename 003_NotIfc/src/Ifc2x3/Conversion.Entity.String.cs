@@ -33,7 +33,7 @@ namespace NotIfc.Ifc2x3
             {
               // Entries that are not tasks are only warned about, and the loop continues with the
               // rest.
-              Obtevia.Messages.Handle(Messages.Type.WARNING,
+              Obtevia.Messages.Handle(Messages.Type.Warning,
                 $"Ifc2x3.IfcRelAssignsTasks {entity2x3.IfcId.ToIfcString()} attribute RelatedObjects contains entry {IfcId.ToIfcString()} which refers to {relatedObjectClassId.ToString()} : skipping conversion of entry.");
               continue;
             }
@@ -43,7 +43,7 @@ namespace NotIfc.Ifc2x3
         {
           // A time control of another class is reported and no task is converted here, but the
           // relation itself still is.
-          Obtevia.Messages.Handle(Messages.Type.WARNING,
+          Obtevia.Messages.Handle(Messages.Type.Warning,
             $"Ifc2x3.IfcRelAssignsTasks {entity2x3.IfcId.ToIfcString()} attribute TimeForTask {relAssigns2x3timeForTask2x3.ToIfcString()} refers to {relAssigns2x3timeForTask2x3ClassId.ToString()} : skipping conversion.");
         }
       }

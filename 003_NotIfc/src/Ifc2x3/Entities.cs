@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3 {
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> shapeRepresentations_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {ifcString}");
+        Messages.Handle(Messages.Type.Warning, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {ifcString}");
         // On a parse failure the attribute is stored as unset with an empty collection, so later
         // code can test Data without handling a null list.
         shapeRepresentations_1 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -122,28 +122,28 @@ namespace NotIfc.Ifc2x3 {
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> name_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+        Messages.Handle(Messages.Type.Warning, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
         name_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> description_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+        Messages.Handle(Messages.Type.Warning, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
         description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<LOGICAL> productDefinitional_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {ifcString}");
+        Messages.Handle(Messages.Type.Warning, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {ifcString}");
         productDefinitional_4 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
       ifcString = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> partOfProductDefinitidorviRia_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+        Messages.Handle(Messages.Type.Warning, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
         partOfProductDefinitidorviRia_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -407,28 +407,28 @@ namespace NotIfc.Ifc2x3 {
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> contextOfItems_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+        Messages.Handle(Messages.Type.Warning, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
         contextOfItems_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> representationIdentifier_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+        Messages.Handle(Messages.Type.Warning, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
         representationIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> representationType_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+        Messages.Handle(Messages.Type.Warning, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
         representationType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> items_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {ifcString}");
+        Messages.Handle(Messages.Type.Warning, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {ifcString}");
         items_4 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
@@ -633,7 +633,7 @@ namespace NotIfc.Ifc2x3 {
       if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> sbsmBoundary_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcShellBasedSurfaceModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
+        Messages.Handle(Messages.Type.Warning, $"IfcShellBasedSurfaceModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
         // Falls back to unset with an empty collection so the entity can still be built and
         // registered.
         sbsmBoundary_1 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -60,14 +60,14 @@ namespace NotIfc.Ifc2x3 {
 			Entry<ReadOnlyCollection<IfcId>> segments_1 ;
 			if(!ImportIO.TryFromIfcString(item_0, out segments_1)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "Ifc2DCompositeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_0);
+				Messages.Handle(Messages.Type.Warning, "Ifc2DCompositeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_0);
 				segments_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			var item_1 = 1 < data.Count ? data[1] : "$";
 			Entry<LOGICAL> selfIntersect_2 ;
 			if(!ImportIO.TryFromIfcString(item_1, out selfIntersect_2)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "Ifc2DCompositeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + item_1);
+				Messages.Handle(Messages.Type.Warning, "Ifc2DCompositeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + item_1);
 				selfIntersect_2 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
 			}
 			var obj = new Ifc2DCompositeCurve(database, id, segments_1, selfIntersect_2);

@@ -95,56 +95,56 @@ namespace NotIfc.Ifc2x3
                 // parsing goes on. The entity is still built, and the bool result tells the caller
                 // whether every attribute was read cleanly.
                 succeeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<IfcId> from { value }");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<IfcId> from { value }");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> name_3 ))
             {
                 succeeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<IfcId> from { value }");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<IfcId> from { value }");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> description_4 ))
             {
                 succeeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<IfcId> from { value }");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<IfcId> from { value }");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<double> panelDepth_5 ))
             {
                 succeeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<double> from { value }");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<double> from { value }");
                 panelDepth_5 = new Entry<double>(DataEntry.Null, 0.0);
             }
             value = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcDoorPanelOperationEnum> panelOperation_6 ))
             {
                 succeeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<Ifc2x3.IfcDoorPanelOperationEnum> from { value }");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<Ifc2x3.IfcDoorPanelOperationEnum> from { value }");
                 panelOperation_6 = new Entry<IfcDoorPanelOperationEnum>(DataEntry.Null, IfcDoorPanelOperationEnum.NULL);
             }
             value = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<double> panelWidth_7 ))
             {
                 succeeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<double> from { value }");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<double> from { value }");
                 panelWidth_7 = new Entry<double>(DataEntry.Null, 0.0);
             }
             value = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcDoorPanelPositionEnum> panelPosition_8 ))
             {
                 succeeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<Ifc2x3.IfcDoorPanelPositionEnum> from { value }");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<Ifc2x3.IfcDoorPanelPositionEnum> from { value }");
                 panelPosition_8 = new Entry<IfcDoorPanelPositionEnum>(DataEntry.Null, IfcDoorPanelPositionEnum.NULL);
             }
             value = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> shapeAspectStyle_9 ))
             {
                 succeeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<IfcId> from { value }");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorPanelProperties { ImportIO.ToIfcString(id) } : Cannot parse Entry<IfcId> from { value }");
                 shapeAspectStyle_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The entity is built and added to the database even when succeeded is false. Callers

@@ -93,63 +93,63 @@ namespace NotIfc.Ifc2x3
         // A bad field does not abort the parse; it is logged, set to null, and the object is still
         // created with noError false.
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       tmp = (2 < data.Count ? data[2] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> name_3))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       tmp = (3 < data.Count ? data[3] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> description_4))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       tmp = (4 < data.Count ? data[4] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> objectType_5))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       tmp = (5 < data.Count ? data[5] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcLoadGroupTypeEnum> predefinedType_6))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcLoadGroupTypeEnum> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcLoadGroupTypeEnum> from " + tmp);
         predefinedType_6 = new Entry<IfcLoadGroupTypeEnum>(DataEntry.Null, IfcLoadGroupTypeEnum.NULL);
       }
       tmp = (6 < data.Count ? data[6] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcActionTypeEnum> actionType_7))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcActionTypeEnum> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcActionTypeEnum> from " + tmp);
         actionType_7 = new Entry<IfcActionTypeEnum>(DataEntry.Null, IfcActionTypeEnum.NULL);
       }
       tmp = (7 < data.Count ? data[7] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcActionSourceTypeEnum> actionSource_8))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcActionSourceTypeEnum> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcActionSourceTypeEnum> from " + tmp);
         actionSource_8 = new Entry<IfcActionSourceTypeEnum>(DataEntry.Null, IfcActionSourceTypeEnum.NULL);
       }
       tmp = (8 < data.Count ? data[8] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> coefficient_9))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
         coefficient_9 = new Entry<double>(DataEntry.Null, 0); ;
       }
       tmp = (9 < data.Count ? data[9] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> purpose_10))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
         purpose_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // Constructing the object adds it to the database even when some fields failed to parse.

@@ -103,14 +103,14 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> name_1))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       tmp = (1 < data.Count ? data[1] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> linearForceX_2))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
         // A field that fails to parse becomes null with value 0 and is logged. The caller sees the
         // failure only through the returned flag.
         linearForceX_2 = new Entry<double>(DataEntry.Null, 0); ;
@@ -119,35 +119,35 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> linearForceY_3))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
         linearForceY_3 = new Entry<double>(DataEntry.Null, 0); ;
       }
       tmp = (3 < data.Count ? data[3] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> linearForceZ_4))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
         linearForceZ_4 = new Entry<double>(DataEntry.Null, 0); ;
       }
       tmp = (4 < data.Count ? data[4] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> linearMomentX_5))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
         linearMomentX_5 = new Entry<double>(DataEntry.Null, 0); ;
       }
       tmp = (5 < data.Count ? data[5] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> linearMomentY_6))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
         linearMomentY_6 = new Entry<double>(DataEntry.Null, 0); ;
       }
       tmp = (6 < data.Count ? data[6] : "$");
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> linearMomentZ_7))
       {
         noError = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
         linearMomentZ_7 = new Entry<double>(DataEntry.Null, 0); ;
       }
       // Construction registers the object even when some fields failed.

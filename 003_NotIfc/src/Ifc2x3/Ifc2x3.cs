@@ -91,7 +91,7 @@ public static (bool parsed, IfcBase result) TryClassificationFromIfcString(IfcDa
    if (!ImportIO.TryFromIfcString(s, out source_1))
    {
       parsed = false;
-      Messages.Handle(Messages.Type.ERROR, $"IfcClassification {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+      Messages.Handle(Messages.Type.Error, $"IfcClassification {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
       source_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    s = (1 < data.Count) ? data[1] : "$";
@@ -99,7 +99,7 @@ public static (bool parsed, IfcBase result) TryClassificationFromIfcString(IfcDa
    if (!ImportIO.TryFromIfcString(s, out edition_2))
    {
       parsed = false;
-      Messages.Handle(Messages.Type.ERROR, $"IfcClassification {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+      Messages.Handle(Messages.Type.Error, $"IfcClassification {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
       edition_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    s = (2 < data.Count) ? data[2] : "$";
@@ -107,7 +107,7 @@ public static (bool parsed, IfcBase result) TryClassificationFromIfcString(IfcDa
    if (!ImportIO.TryFromIfcString(s, out editionDate_3))
    {
       parsed = false;
-      Messages.Handle(Messages.Type.ERROR, $"IfcClassification {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+      Messages.Handle(Messages.Type.Error, $"IfcClassification {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
       editionDate_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    s = (3 < data.Count) ? data[3] : "$";
@@ -115,7 +115,7 @@ public static (bool parsed, IfcBase result) TryClassificationFromIfcString(IfcDa
    if (!ImportIO.TryFromIfcString(s, out name_4))
    {
       parsed = false;
-      Messages.Handle(Messages.Type.ERROR, $"IfcClassification {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+      Messages.Handle(Messages.Type.Error, $"IfcClassification {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
       name_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    // This goes through the public constructor, so the parsed record is added to the database even
@@ -290,7 +290,7 @@ public static (bool parsed, IfcBase result) TryClassificationItemFromIfcString(I
    if (!ImportIO.TryFromIfcString(s, out notation_1))
    {
       parsed = false;
-      Messages.Handle(Messages.Type.ERROR, $"IfcClassificationItem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+      Messages.Handle(Messages.Type.Error, $"IfcClassificationItem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
       notation_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    s = (1 < data.Count) ? data[1] : "$";
@@ -298,7 +298,7 @@ public static (bool parsed, IfcBase result) TryClassificationItemFromIfcString(I
    if (!ImportIO.TryFromIfcString(s, out itemOf_2))
    {
       parsed = false;
-      Messages.Handle(Messages.Type.ERROR, $"IfcClassificationItem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+      Messages.Handle(Messages.Type.Error, $"IfcClassificationItem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
       itemOf_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    s = (2 < data.Count) ? data[2] : "$";
@@ -306,7 +306,7 @@ public static (bool parsed, IfcBase result) TryClassificationItemFromIfcString(I
    if (!ImportIO.TryFromIfcString(s, out title_3))
    {
       parsed = false;
-      Messages.Handle(Messages.Type.ERROR, $"IfcClassificationItem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+      Messages.Handle(Messages.Type.Error, $"IfcClassificationItem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
       title_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    return (parsed, new IfcClassificationItem(database, id, notation_1, itemOf_2, title_3));
@@ -440,7 +440,7 @@ public static (bool parsed, IfcBase result) TryClassificationItemRelationshipFro
    if (!ImportIO.TryFromIfcString(s, out relatingItem_1))
    {
       parsed = false;
-      Messages.Handle(Messages.Type.ERROR, $"IfcClassificationItemRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+      Messages.Handle(Messages.Type.Error, $"IfcClassificationItemRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
       relatingItem_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    s = (1 < data.Count) ? data[1] : "$";
@@ -448,7 +448,7 @@ public static (bool parsed, IfcBase result) TryClassificationItemRelationshipFro
    if (!ImportIO.TryFromIfcString(s, out relatedItems_2))
    {
       parsed = false;
-      Messages.Handle(Messages.Type.ERROR, $"IfcClassificationItemRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+      Messages.Handle(Messages.Type.Error, $"IfcClassificationItemRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
       // On a failed parse, the list falls back to an empty collection rather than null. The entry
       // is still marked Null.
       relatedItems_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -58,35 +58,35 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> ownerHistory_2 ;
 			if(!ImportIO.TryFromIfcString(item_1, out ownerHistory_2)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_1);
+				Messages.Handle(Messages.Type.Warning, "IfcActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_1);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item_2 = 2 < data.Count ? data[2] : "$";
 			Entry<IfcId> name_3 ;
 			if(!ImportIO.TryFromIfcString(item_2, out name_3)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_2);
+				Messages.Handle(Messages.Type.Warning, "IfcActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_2);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item_3 = 3 < data.Count ? data[3] : "$";
 			Entry<IfcId> description_4 ;
 			if(!ImportIO.TryFromIfcString(item_3, out description_4)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_3);
+				Messages.Handle(Messages.Type.Warning, "IfcActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_3);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item_4 = 4 < data.Count ? data[4] : "$";
 			Entry<IfcId> objectType_5 ;
 			if(!ImportIO.TryFromIfcString(item_4, out objectType_5)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_4);
+				Messages.Handle(Messages.Type.Warning, "IfcActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_4);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item_5 = 5 < data.Count ? data[5] : "$";
 			Entry<IfcId> theActor_6 ;
 			if(!ImportIO.TrySelectFromIfcString(item_5, database, out theActor_6)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item_5);
+				Messages.Handle(Messages.Type.Warning, "IfcActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item_5);
 				theActor_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var obj = new IfcActor(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, theActor_6);

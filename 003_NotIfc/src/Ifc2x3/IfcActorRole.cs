@@ -54,7 +54,7 @@ namespace NotIfc.Ifc2x3
             if (!p.TryFromIfcString(out Entry<IfcRoleEnum> role_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActorRole " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcRoleEnum> from " + p );
+                Messages.Handle(Messages.Type.Warning, "IfcActorRole " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcRoleEnum> from " + p );
                 // On a parse failure the attribute becomes a Null entry and parsing continues.
                 // Every bad attribute is reported, and the object is still created and registered
                 // even though success is false.
@@ -64,14 +64,14 @@ namespace NotIfc.Ifc2x3
             if (!p.TryFromIfcString(out Entry<IfcId /*IfcLabel*/> userDefinedRole_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActorRole " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle(Messages.Type.Warning, "IfcActorRole " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 userDefinedRole_2 = new Entry<IfcId /*IfcLabel*/>(DataEntry.Null, IfcId.Null);
             }
             p = ((2 < data.Count) ? data[2] : "$");
             if (!p.TryFromIfcString(out Entry<IfcId /*IfcText*/> description_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActorRole " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle(Messages.Type.Warning, "IfcActorRole " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 description_3 = new Entry<IfcId /*IfcText*/>(DataEntry.Null, IfcId.Null);
             }
             var result = new IfcActorRole( database, id,  role_1,  userDefinedRole_2,  description_3 );

@@ -45,35 +45,35 @@ namespace NotIfc.Ifc2x3
             if (!p.TryFromIfcString(out Entry<IfcId /*IfcOwnerHistory*/> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle(Messages.Type.Warning, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 ownerHistory_2 = new Entry<IfcId /*IfcOwnerHistory*/>(DataEntry.Null, IfcId.Null);
             }
             p = ((2 < data.Count) ? data[2] : "$");
             if (!p.TryFromIfcString(out Entry<IfcId /*IfcLabel*/> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle(Messages.Type.Warning, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 name_3 = new Entry<IfcId /*IfcLabel*/>(DataEntry.Null, IfcId.Null);
             }
             p = ((3 < data.Count) ? data[3] : "$");
             if (!p.TryFromIfcString(out Entry<IfcId /*IfcText*/> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle(Messages.Type.Warning, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 description_4 = new Entry<IfcId /*IfcText*/>(DataEntry.Null, IfcId.Null);
             }
             p = ((4 < data.Count) ? data[4] : "$");
             if (!p.TryFromIfcString(out Entry<IfcId /*IfcLabel*/> applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle(Messages.Type.Warning, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 applicableOccurrence_5 = new Entry<IfcId /*IfcLabel*/>(DataEntry.Null, IfcId.Null);
             }
             p = ((5 < data.Count) ? data[5] : "$");
             if (!p.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId /*IfcPropertySetDefinition*/>> hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p );
+                Messages.Handle(Messages.Type.Warning, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p );
                 // A collection that fails to parse falls back to a Null entry holding the shared
                 // empty collection rather than a null reference.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId /*IfcPropertySetDefinition*/>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -82,28 +82,28 @@ namespace NotIfc.Ifc2x3
             if (!p.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId /*IfcRepresentationMap*/>> representationMaps_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p );
+                Messages.Handle(Messages.Type.Warning, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p );
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId /*IfcRepresentationMap*/>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             p = ((7 < data.Count) ? data[7] : "$");
             if (!p.TryFromIfcString(out Entry<IfcId /*IfcLabel*/> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle(Messages.Type.Warning, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 tag_8 = new Entry<IfcId /*IfcLabel*/>(DataEntry.Null, IfcId.Null);
             }
             p = ((8 < data.Count) ? data[8] : "$");
             if (!p.TryFromIfcString(out Entry<IfcId /*IfcLabel*/> elementType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle(Messages.Type.Warning, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 elementType_9 = new Entry<IfcId /*IfcLabel*/>(DataEntry.Null, IfcId.Null);
             }
             p = ((9 < data.Count) ? data[9] : "$");
             if (!p.TryFromIfcString(out Entry<IfcActuatorTypeEnum> predefinedType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcActuatorTypeEnum> from " + p );
+                Messages.Handle(Messages.Type.Warning, "IfcActuatorType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcActuatorTypeEnum> from " + p );
                 predefinedType_10 = new Entry<IfcActuatorTypeEnum>(DataEntry.Null, IfcActuatorTypeEnum.NULL);
             }
             var result = new IfcActuatorType( database, id,  globalId_1,  ownerHistory_2,  name_3,  description_4,  applicableOccurrence_5,  hasPropertySets_6,  representationMaps_7,  tag_8,  elementType_9,  predefinedType_10 );

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out name_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out description_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// Failed list fields get an empty collection rather than null, so later set and
 				// list comparisons never see a null list.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out representationMaps_7))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out tag_8))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out elementType_9))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out predefinedType_10))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAirTerminalBoxTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAirTerminalBoxTypeEnum> from " + s);
 				predefinedType_10 = new Entry<IfcAirTerminalBoxTypeEnum>(DataEntry.Null, IfcAirTerminalBoxTypeEnum.NULL);
 			}
 

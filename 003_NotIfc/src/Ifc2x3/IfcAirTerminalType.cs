@@ -127,7 +127,7 @@ namespace NotIfc.Ifc2x3
 				// Every error in the record is reported, and the entity is still built with ok set
 				// to false.
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str0);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str0);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str1, out Entry<IfcId> name_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str1);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str1);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str2, out Entry<IfcId> description_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str2);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str2);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str3, out Entry<IfcId> applicableOccurrence_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str3);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str3);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str4, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str4);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str4);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -167,7 +167,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str5, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str5);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str5);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str6, out Entry<IfcId> tag_8))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str6);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str6);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str7, out Entry<IfcId> elementType_9))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str7);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str7);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -191,7 +191,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str8, out Entry<IfcAirTerminalTypeEnum> predefinedType_10))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAirTerminalTypeEnum> from " + str8);
+				Messages.Handle(Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAirTerminalTypeEnum> from " + str8);
 				predefinedType_10 = new Entry<IfcAirTerminalTypeEnum>(DataEntry.Null, IfcAirTerminalTypeEnum.NULL);
 			}
 

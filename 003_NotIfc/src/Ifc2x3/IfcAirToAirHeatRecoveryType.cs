@@ -77,7 +77,7 @@ namespace NotIfc.Ifc2x3
             if (s.TryFromIfcString(out ownerHistory_2) == false)
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc2x3
             if (s.TryFromIfcString(out name_3) == false)
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
             if (s.TryFromIfcString(out description_4) == false)
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc2x3
             if (s.TryFromIfcString(out applicableOccurrence_5) == false)
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3
             if (s.TryFromIfcString(out hasPropertySets_6) == false)
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // An unparsable collection falls back to the shared empty collection rather than
                 // to null, so later enumeration needs no null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc2x3
             if (s.TryFromIfcString(out representationMaps_7) == false)
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc2x3
             if (s.TryFromIfcString(out tag_8) == false)
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc2x3
             if (s.TryFromIfcString(out elementType_9) == false)
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc2x3
             if (s.TryFromIfcString(out predefinedType_10) == false)
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcAirToAirHeatRecoveryTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcAirToAirHeatRecoveryTypeEnum> from " + s);
                 // An unparsable enum falls back to the NULL member with a Null data flag, which
                 // keeps hashing and comparison on the Null path.
                 predefinedType_10 = new Entry<IfcAirToAirHeatRecoveryTypeEnum>(DataEntry.Null, IfcAirToAirHeatRecoveryTypeEnum.NULL);

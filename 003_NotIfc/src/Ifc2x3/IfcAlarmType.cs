@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
 			if (ImportIO.TryFromIfcString(dataRaw_ownerHistory_2, out Entry<IfcId> ownerHistory_2) == false)
 			{
 				retVal = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataRaw_ownerHistory_2);
+				Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataRaw_ownerHistory_2);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
 			if (ImportIO.TryFromIfcString(dataRaw_name_3, out Entry<IfcId> name_3) == false)
 			{
 				retVal = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataRaw_name_3);
+				Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataRaw_name_3);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc2x3
 			if (ImportIO.TryFromIfcString(dataRaw_description_4, out Entry<IfcId> description_4) == false)
 			{
 				retVal = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataRaw_description_4);
+				Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataRaw_description_4);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc2x3
 			if (ImportIO.TryFromIfcString(dataRaw_applicableOccurrence_5, out Entry<IfcId> applicableOccurrence_5) == false)
 			{
 				retVal = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataRaw_applicableOccurrence_5);
+				Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataRaw_applicableOccurrence_5);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc2x3
 			if (ImportIO.TryFromIfcString(dataRaw_hasPropertySets_6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6) == false)
 			{
 				retVal = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataRaw_hasPropertySets_6);
+				Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataRaw_hasPropertySets_6);
 				// A failed collection parse falls back to the shared empty collection rather than
 				// null. Later copy, hash and compare calls therefore never see a missing list.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc2x3
 			if (ImportIO.TryFromIfcString(dataRaw_representationMaps_7, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7) == false)
 			{
 				retVal = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataRaw_representationMaps_7);
+				Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataRaw_representationMaps_7);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc2x3
 			if (ImportIO.TryFromIfcString(dataRaw_tag_8, out Entry<IfcId> tag_8) == false)
 			{
 				retVal = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataRaw_tag_8);
+				Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataRaw_tag_8);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc2x3
 			if (ImportIO.TryFromIfcString(dataRaw_elementType_9, out Entry<IfcId> elementType_9) == false)
 			{
 				retVal = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataRaw_elementType_9);
+				Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataRaw_elementType_9);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc2x3
 			if (ImportIO.TryFromIfcString(dataRaw_predefinedType_10, out Entry<IfcAlarmTypeEnum> predefinedType_10) == false)
 			{
 				retVal = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcAlarmTypeEnum> from " + dataRaw_predefinedType_10);
+				Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcAlarmTypeEnum> from " + dataRaw_predefinedType_10);
 				// The null fallback for an enum uses the NULL member, so the entry stays typed.
 				predefinedType_10 = new Entry<IfcAlarmTypeEnum>(DataEntry.Null, IfcAlarmTypeEnum.NULL);
 			}

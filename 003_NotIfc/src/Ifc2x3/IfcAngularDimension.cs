@@ -72,7 +72,7 @@ namespace NotIfc.Ifc2x3
 			if (ImportIO.TrySelectFromIfcString(dataRaw_contents_1, database, out Entry<ReadOnlyCollection<IfcId>> contents_1) == false)
 			{
 				retVal = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAngularDimension " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + dataRaw_contents_1);
+				Messages.Handle(Messages.Type.Error, "IfcAngularDimension " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + dataRaw_contents_1);
 				contents_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 

@@ -104,37 +104,37 @@ namespace NotIfc.Ifc2x3 {
 			s = 1 < data.Count ? data[1] : "$"; // OwnerHistory
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$"; // Name
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$"; // Description
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$"; // ObjectType
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$"; // ObjectPlacement
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 6 < data.Count ? data[6] : "$"; // Representation
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (success, new IfcAnnotation(database

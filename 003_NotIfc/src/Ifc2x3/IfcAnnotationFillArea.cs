@@ -88,13 +88,13 @@ namespace NotIfc.Ifc2x3 {
 			s = 0 < data.Count ? data[0] : "$"; // OuterBoundary
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> outerBoundary_1)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAnnotationFillArea " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAnnotationFillArea " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				outerBoundary_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 1 < data.Count ? data[1] : "$"; // InnerBoundaries
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> innerBoundaries_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAnnotationFillArea " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcAnnotationFillArea " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + s);
 				innerBoundaries_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			return (success, new IfcAnnotationFillArea(database

@@ -49,19 +49,19 @@ namespace NotIfc.Ifc2x3
             bool success = true;
             string s = 0 < data.Count ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> item_1)) {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcAnnotationTextOccurrence " 
+                success = false; Messages.Handle(Messages.Type.Error, "IfcAnnotationTextOccurrence " 
                     + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 item_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> styles_2)) {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcAnnotationTextOccurrence " 
+                success = false; Messages.Handle(Messages.Type.Error, "IfcAnnotationTextOccurrence " 
                     + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 styles_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcAnnotationTextOccurrence " 
+                success = false; Messages.Handle(Messages.Type.Error, "IfcAnnotationTextOccurrence " 
                     + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }

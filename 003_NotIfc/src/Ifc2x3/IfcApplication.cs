@@ -64,25 +64,25 @@ namespace NotIfc.Ifc2x3
             bool success = true;
             string s = 0 < data.Count ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicationDeveloper_1)) {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcApplication " 
+                success = false; Messages.Handle(Messages.Type.Error, "IfcApplication " 
                     + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 applicationDeveloper_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> version_2)) {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcApplication " 
+                success = false; Messages.Handle(Messages.Type.Error, "IfcApplication " 
                     + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 version_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicationFullName_3)) {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcApplication " 
+                success = false; Messages.Handle(Messages.Type.Error, "IfcApplication " 
                     + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 applicationFullName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicationIdentifier_4)) {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcApplication " 
+                success = false; Messages.Handle(Messages.Type.Error, "IfcApplication " 
                     + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 applicationIdentifier_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }

@@ -74,14 +74,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> componentOfTotal_1))
             {
                 flag = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcAppliedValueRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Warning, "IfcAppliedValueRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                 componentOfTotal_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<ReadOnlyCollection<IfcId>> components_2))
             {
                 flag = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcAppliedValueRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
+                Messages.Handle(Messages.Type.Warning, "IfcAppliedValueRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
                 // A failed Components parse gets an empty collection rather than null, so later
                 // readers can enumerate it.
                 components_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -90,21 +90,21 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcArithmeticOperatorEnum> arithmeticOperator_3))
             {
                 flag = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcAppliedValueRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcArithmeticOperatorEnum> from " + ifcString);
+                Messages.Handle(Messages.Type.Warning, "IfcAppliedValueRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcArithmeticOperatorEnum> from " + ifcString);
                 arithmeticOperator_3 = new Entry<IfcArithmeticOperatorEnum>(DataEntry.Null, IfcArithmeticOperatorEnum.NULL);
             }
             ifcString = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> name_4))
             {
                 flag = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcAppliedValueRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Warning, "IfcAppliedValueRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                 name_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> description_5))
             {
                 flag = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcAppliedValueRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Warning, "IfcAppliedValueRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                 description_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (flag, new IfcAppliedValueRelationship(database, id, componentOfTotal_1, components_2, arithmeticOperator_3, name_4, description_5));

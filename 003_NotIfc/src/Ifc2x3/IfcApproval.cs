@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out IfcApprovalSelect description_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_1 = new IfcApprovalSelect(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
@@ -92,42 +92,42 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(s, database, out IfcApprovalSelect approvalDateTime_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 approvalDateTime_2 = new IfcApprovalSelect(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out IfcApprovalSelect approvalStatus_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 approvalStatus_3 = new IfcApprovalSelect(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out IfcApprovalSelect approvalLevel_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 approvalLevel_4 = new IfcApprovalSelect(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out IfcApprovalSelect approvalQualifier_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 approvalQualifier_5 = new IfcApprovalSelect(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out IfcApprovalSelect name_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_6 = new IfcApprovalSelect(DataEntry.Null, IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out IfcApprovalSelect identifier_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 identifier_7 = new IfcApprovalSelect(DataEntry.Null, IfcId.Null);
             }
             return (ok, new IfcApproval(database, id, description_1, approvalDateTime_2, approvalStatus_3, approvalLevel_4, approvalQualifier_5, name_6, identifier_7));

@@ -64,21 +64,21 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(s, database, out IfcApprovalSelect actor_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApprovalActorRelationship " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApprovalActorRelationship " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 actor_1 = new IfcApprovalSelect(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out IfcApprovalSelect approval_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApprovalActorRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApprovalActorRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 approval_2 = new IfcApprovalSelect(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out IfcApprovalSelect role_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApprovalActorRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApprovalActorRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 role_3 = new IfcApprovalSelect(DataEntry.Null, IfcId.Null);
             }
             return (ok, new IfcApprovalActorRelationship(database, id, actor_1, approval_2, role_3));

@@ -58,7 +58,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> approvedProperties_1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcApprovalPropertyRelationship)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcApprovalPropertyRelationship)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
                 // On a parse failure the field falls back to unset with an empty collection, and
                 // the object is still built and added; the false flag is the only sign of the
                 // failure.
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> approval_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcApprovalPropertyRelationship)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcApprovalPropertyRelationship)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 approval_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (result, new IfcApprovalPropertyRelationship(database,

@@ -54,7 +54,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatedApproval_1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcApprovalRelationship)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcApprovalRelationship)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 // A field that fails to parse becomes unset; the object is still created and
                 // added, and only the returned flag reports the error.
                 relatedApproval_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -63,21 +63,21 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingApproval_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcApprovalRelationship)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcApprovalRelationship)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 relatingApproval_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             if (2 < data.Count) { s = data[2]; } else s = "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcApprovalRelationship)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcApprovalRelationship)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             if (3 < data.Count) { s = data[3]; } else s = "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcApprovalRelationship)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcApprovalRelationship)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 name_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (result, new IfcApprovalRelationship(database,

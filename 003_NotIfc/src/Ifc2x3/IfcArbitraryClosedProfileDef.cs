@@ -48,7 +48,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcProfileTypeEnum> profileType_1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcArbitraryClosedProfileDef)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcArbitraryClosedProfileDef)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {s}");
                 // A profile type that fails to parse is stored as unset with the NULL enum member,
                 // and parsing continues.
                 profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
@@ -57,14 +57,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> profileName_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcArbitraryClosedProfileDef)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcArbitraryClosedProfileDef)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             if (2 < data.Count) { s = data[2]; } else s = "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> outerCurve_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcArbitraryClosedProfileDef)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcArbitraryClosedProfileDef)} { ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 outerCurve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (result, new IfcArbitraryClosedProfileDef(database,

@@ -81,21 +81,21 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(entry, out Entry<IfcProfileTypeEnum> profileType_1))
             {
                 succeed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcArbitraryOpenProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {entry}");
+                Messages.Handle(Messages.Type.Warning, $"IfcArbitraryOpenProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {entry}");
                 profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
             entry = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<IfcId> profileName_2))
             {
                 succeed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcArbitraryOpenProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry}");
+                Messages.Handle(Messages.Type.Warning, $"IfcArbitraryOpenProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry}");
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entry = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<IfcId> curve_3))
             {
                 succeed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcArbitraryOpenProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry}");
+                Messages.Handle(Messages.Type.Warning, $"IfcArbitraryOpenProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry}");
                 curve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (succeed, new IfcArbitraryOpenProfileDef(database, id, 

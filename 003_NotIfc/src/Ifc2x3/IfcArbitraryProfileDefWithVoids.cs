@@ -83,21 +83,21 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(entry, out Entry<IfcProfileTypeEnum> profileType_1))
             {
                 succeed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcArbitraryProfileDefWithVoids {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {entry}");
+                Messages.Handle(Messages.Type.Warning, $"IfcArbitraryProfileDefWithVoids {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {entry}");
                 profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
             entry = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<IfcId> profileName_2))
             {
                 succeed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcArbitraryProfileDefWithVoids {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry}");
+                Messages.Handle(Messages.Type.Warning, $"IfcArbitraryProfileDefWithVoids {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry}");
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entry = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<IfcId> outerCurve_3))
             {
                 succeed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcArbitraryProfileDefWithVoids {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry}");
+                Messages.Handle(Messages.Type.Warning, $"IfcArbitraryProfileDefWithVoids {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry}");
                 outerCurve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entry = data.Count > 3 ? data[3] : "$";
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(entry, out Entry<ReadOnlyCollection<IfcId>> innerCurves_4))
             {
                 succeed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcArbitraryProfileDefWithVoids {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {entry}");
+                Messages.Handle(Messages.Type.Warning, $"IfcArbitraryProfileDefWithVoids {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {entry}");
                 // The fallback uses the shared empty collection instead of a null value. Later
                 // code that reads Value then sees a list rather than null.
                 innerCurves_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

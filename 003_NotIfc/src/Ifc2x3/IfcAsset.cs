@@ -135,7 +135,7 @@ namespace NotIfc.Ifc2x3
             // A failed attribute does not stop parsing: the error is reported, the attribute is
             // set to a null entry, and the asset is still built and added, with rc false telling
             // the caller the record is incomplete.
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> name_3))
          {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
             name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> description_4))
          {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
             description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> objectType_5))
          {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
             objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -167,7 +167,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> assetID_6))
          {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
             assetID_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> originalValue_7))
          {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
             originalValue_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> currentValue_8))
          {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
             currentValue_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -191,7 +191,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> totalReplacementCost_9))
          {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
             totalReplacementCost_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TrySelectFromIfcString(token, database, out Entry<IfcId> owner_10))
          {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {token}");
             owner_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -209,7 +209,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TrySelectFromIfcString(token, database, out Entry<IfcId> user_11))
          {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {token}");
             user_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -217,7 +217,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> responsiblePerson_12))
          {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
             responsiblePerson_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -225,7 +225,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> incorporationDate_13))
          {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
             incorporationDate_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -233,7 +233,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> depreciatedValue_14))
          {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
+            Messages.Handle(Messages.Type.Error, $"IfcAsset {id.ToIfcString()} : Cannot parse Entry<IfcId> from {token}");
             depreciatedValue_14 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 

@@ -83,84 +83,84 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ProfileType_1str, out Entry<IfcProfileTypeEnum> ProfileType_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {ProfileType_1str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {ProfileType_1str}");
 				ProfileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
 			}
 			var ProfileName_2str = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(ProfileName_2str, out Entry<IfcId> ProfileName_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ProfileName_2str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ProfileName_2str}");
 				ProfileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var Position_3str = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(Position_3str, out Entry<IfcId> Position_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {Position_3str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {Position_3str}");
 				Position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var OverallWidth_4str = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(OverallWidth_4str, out Entry<double> OverallWidth_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {OverallWidth_4str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {OverallWidth_4str}");
 				OverallWidth_4 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			var OverallDepth_5str = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(OverallDepth_5str, out Entry<double> OverallDepth_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {OverallDepth_5str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {OverallDepth_5str}");
 				OverallDepth_5 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			var WebThickness_6str = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(WebThickness_6str, out Entry<double> WebThickness_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {WebThickness_6str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {WebThickness_6str}");
 				WebThickness_6 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			var FlangeThickness_7str = data.Count > 6 ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(FlangeThickness_7str, out Entry<double> FlangeThickness_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {FlangeThickness_7str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {FlangeThickness_7str}");
 				FlangeThickness_7 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			var FilletRadius_8str = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(FilletRadius_8str, out Entry<double> FilletRadius_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {FilletRadius_8str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {FilletRadius_8str}");
 				FilletRadius_8 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			var TopFlangeWidth_9str = data.Count > 8 ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(TopFlangeWidth_9str, out Entry<double> TopFlangeWidth_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {TopFlangeWidth_9str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {TopFlangeWidth_9str}");
 				TopFlangeWidth_9 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			var TopFlangeThickness_10str = data.Count > 9 ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(TopFlangeThickness_10str, out Entry<double> TopFlangeThickness_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {TopFlangeThickness_10str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {TopFlangeThickness_10str}");
 				TopFlangeThickness_10 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			var TopFlangeFilletRadius_11str = data.Count > 10 ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(TopFlangeFilletRadius_11str, out Entry<double> TopFlangeFilletRadius_11))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {TopFlangeFilletRadius_11str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {TopFlangeFilletRadius_11str}");
 				TopFlangeFilletRadius_11 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			var CentreOfGravityInY_12str = data.Count > 11 ? data[11] : "$";
 			if (!ImportIO.TryFromIfcString(CentreOfGravityInY_12str, out Entry<double> CentreOfGravityInY_12))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {CentreOfGravityInY_12str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAsymmetricIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {CentreOfGravityInY_12str}");
 				CentreOfGravityInY_12 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			// The entity is built and registered even when success is false, so the caller

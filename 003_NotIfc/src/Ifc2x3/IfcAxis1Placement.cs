@@ -69,14 +69,14 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(Location_1str, out Entry<IfcId> Location_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAxis1Placement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {Location_1str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAxis1Placement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {Location_1str}");
 				Location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var Axis_2str = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(Axis_2str, out Entry<IfcId> Axis_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAxis1Placement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {Axis_2str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAxis1Placement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {Axis_2str}");
 				Axis_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (success, new IfcAxis1Placement(database, id, Location_1, Axis_2));

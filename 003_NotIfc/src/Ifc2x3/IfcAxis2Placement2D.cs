@@ -70,14 +70,14 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(Location_1str, out Entry<IfcId> Location_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAxis2Placement2D {id.ToIfcString()} : Cannot parse Entry<IfcId> from {Location_1str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAxis2Placement2D {id.ToIfcString()} : Cannot parse Entry<IfcId> from {Location_1str}");
 				Location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var RefDirection_2str = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(RefDirection_2str, out Entry<IfcId> RefDirection_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcAxis2Placement2D {id.ToIfcString()} : Cannot parse Entry<IfcId> from {RefDirection_2str}");
+				Messages.Handle(Messages.Type.Error, $"IfcAxis2Placement2D {id.ToIfcString()} : Cannot parse Entry<IfcId> from {RefDirection_2str}");
 				RefDirection_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (success, new IfcAxis2Placement2D(database, id, Location_1, RefDirection_2));

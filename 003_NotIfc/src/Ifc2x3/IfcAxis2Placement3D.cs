@@ -72,7 +72,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(str_0, out Entry<IfcId> location_1))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.ERROR, $@"IfcAxis2Placement3D {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_0}");
+        Messages.Handle(Messages.Type.Error, $@"IfcAxis2Placement3D {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_0}");
         location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(str_1, out Entry<IfcId> axis_2))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.ERROR, $@"IfcAxis2Placement3D {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_1}");
+        Messages.Handle(Messages.Type.Error, $@"IfcAxis2Placement3D {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_1}");
         axis_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(str_2, out Entry<IfcId> refDirection_3))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.ERROR, $@"IfcAxis2Placement3D {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_2}");
+        Messages.Handle(Messages.Type.Error, $@"IfcAxis2Placement3D {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_2}");
         refDirection_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(degree_2, out Entry<int> degree_3))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcBezierCurve " + id.ToIfcString() + " : Cannot parse Entry<int> from " + degree_2);
+				Messages.Handle(Messages.Type.Error, "IfcBezierCurve " + id.ToIfcString() + " : Cannot parse Entry<int> from " + degree_2);
 				// An unparsable degree becomes a null entry holding 0, and ok_1 reports the
 				// failure.
 				degree_3 = new Entry<int>(DataEntry.Null, default);
@@ -73,28 +73,28 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(controlPointsList_5, out Entry<ReadOnlyCollection<IfcId>> controlPointsList_6))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcBezierCurve " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + controlPointsList_5);
+				Messages.Handle(Messages.Type.Error, "IfcBezierCurve " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + controlPointsList_5);
 				controlPointsList_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			var curveForm_8 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(curveForm_8, out Entry<IfcBSplineCurveForm> curveForm_9))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcBezierCurve " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcBSplineCurveForm> from " + curveForm_8);
+				Messages.Handle(Messages.Type.Error, "IfcBezierCurve " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcBSplineCurveForm> from " + curveForm_8);
 				curveForm_9 = new Entry<IfcBSplineCurveForm>(DataEntry.Null, IfcBSplineCurveForm.NULL);
 			}
 			var closedCurve_11 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(closedCurve_11, out Entry<LOGICAL> closedCurve_12))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcBezierCurve " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + closedCurve_11);
+				Messages.Handle(Messages.Type.Error, "IfcBezierCurve " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + closedCurve_11);
 				closedCurve_12 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
 			}
 			var selfIntersect_14 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(selfIntersect_14, out Entry<LOGICAL> selfIntersect_15))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcBezierCurve " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + selfIntersect_14);
+				Messages.Handle(Messages.Type.Error, "IfcBezierCurve " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + selfIntersect_14);
 				selfIntersect_15 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
 			}
 			return (ok_1, new IfcBezierCurve(database, id, 

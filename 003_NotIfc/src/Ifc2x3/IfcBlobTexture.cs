@@ -68,17 +68,17 @@ namespace NotIfc.Ifc2x3
             var success = true;
             string dataStr;
             dataStr = data.Count > 0 ? data[0] : "$";
-            Entry<bool> repeatS_1; if (!dataStr.TryFromIfcString(out repeatS_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataStr); repeatS_1 = new Entry<bool>(DataEntry.Null, false); }
+            Entry<bool> repeatS_1; if (!dataStr.TryFromIfcString(out repeatS_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataStr); repeatS_1 = new Entry<bool>(DataEntry.Null, false); }
             dataStr = data.Count > 1 ? data[1] : "$";
-            Entry<bool> repeatT_2; if (!dataStr.TryFromIfcString(out repeatT_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataStr); repeatT_2 = new Entry<bool>(DataEntry.Null, false); }
+            Entry<bool> repeatT_2; if (!dataStr.TryFromIfcString(out repeatT_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataStr); repeatT_2 = new Entry<bool>(DataEntry.Null, false); }
             dataStr = data.Count > 2 ? data[2] : "$";
-            Entry<IfcSurfaceTextureEnum> textureType_3; if (!dataStr.TryFromIfcString(out textureType_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcSurfaceTextureEnum> from " + dataStr); textureType_3 = new Entry<IfcSurfaceTextureEnum>(DataEntry.Null, IfcSurfaceTextureEnum.NULL); }
+            Entry<IfcSurfaceTextureEnum> textureType_3; if (!dataStr.TryFromIfcString(out textureType_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcSurfaceTextureEnum> from " + dataStr); textureType_3 = new Entry<IfcSurfaceTextureEnum>(DataEntry.Null, IfcSurfaceTextureEnum.NULL); }
             dataStr = data.Count > 3 ? data[3] : "$";
-            Entry<IfcId> textureTransform_4; if (!dataStr.TryFromIfcString(out textureTransform_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr); textureTransform_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            Entry<IfcId> textureTransform_4; if (!dataStr.TryFromIfcString(out textureTransform_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr); textureTransform_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             dataStr = data.Count > 4 ? data[4] : "$";
-            Entry<IfcId> rasterFormat_5; if (!dataStr.TryFromIfcString(out rasterFormat_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr); rasterFormat_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            Entry<IfcId> rasterFormat_5; if (!dataStr.TryFromIfcString(out rasterFormat_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr); rasterFormat_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             dataStr = data.Count > 5 ? data[5] : "$";
-            Entry<IfcId> rasterCode_6; if (!dataStr.TryFromIfcString(out rasterCode_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr); rasterCode_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            Entry<IfcId> rasterCode_6; if (!dataStr.TryFromIfcString(out rasterCode_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr); rasterCode_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             
             return (success, new IfcBlobTexture(database, id,
                 repeatS_1, repeatT_2, textureType_3, textureTransform_4, rasterFormat_5, rasterCode_6));

@@ -57,13 +57,13 @@ namespace NotIfc.Ifc2x3
             var success = true;
             string dataStr;
             dataStr = data.Count > 0 ? data[0] : "$";
-            Entry<IfcId> position_1; if (!dataStr.TryFromIfcString(out position_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcBlock " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr); position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            Entry<IfcId> position_1; if (!dataStr.TryFromIfcString(out position_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcBlock " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr); position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             dataStr = data.Count > 1 ? data[1] : "$";
-            Entry<double> xLength_2; if (!dataStr.TryFromIfcString(out xLength_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcBlock " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataStr); xLength_2 = new Entry<double>(DataEntry.Null, 0.0); }
+            Entry<double> xLength_2; if (!dataStr.TryFromIfcString(out xLength_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcBlock " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataStr); xLength_2 = new Entry<double>(DataEntry.Null, 0.0); }
             dataStr = data.Count > 2 ? data[2] : "$";
-            Entry<double> yLength_3; if (!dataStr.TryFromIfcString(out yLength_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcBlock " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataStr); yLength_3 = new Entry<double>(DataEntry.Null, 0.0); }
+            Entry<double> yLength_3; if (!dataStr.TryFromIfcString(out yLength_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcBlock " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataStr); yLength_3 = new Entry<double>(DataEntry.Null, 0.0); }
             dataStr = data.Count > 3 ? data[3] : "$";
-            Entry<double> zLength_4; if (!dataStr.TryFromIfcString(out zLength_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcBlock " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataStr); zLength_4 = new Entry<double>(DataEntry.Null, 0.0); }
+            Entry<double> zLength_4; if (!dataStr.TryFromIfcString(out zLength_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcBlock " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataStr); zLength_4 = new Entry<double>(DataEntry.Null, 0.0); }
             
             return (success, new IfcBlock(database, id,
                 position_1, xLength_2, yLength_3, zLength_4));

@@ -120,49 +120,49 @@ namespace NotIfc.Ifc2x3 {
             // false.
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (data.Count > 1) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> linearStiffnessX_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 linearStiffnessX_2 = new Entry<double>(DataEntry.Null, 0d);
             }
             s = (data.Count > 2) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> linearStiffnessY_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 linearStiffnessY_3 = new Entry<double>(DataEntry.Null, 0d);
             }
             s = (data.Count > 3) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> linearStiffnessZ_4)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 linearStiffnessZ_4 = new Entry<double>(DataEntry.Null, 0d);
             }
             s = (data.Count > 4) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> rotationalStiffnessX_5)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 rotationalStiffnessX_5 = new Entry<double>(DataEntry.Null, 0d);
             }
             s = (data.Count > 5) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> rotationalStiffnessY_6)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 rotationalStiffnessY_6 = new Entry<double>(DataEntry.Null, 0d);
             }
             s = (data.Count > 6) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> rotationalStiffnessZ_7)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 rotationalStiffnessZ_7 = new Entry<double>(DataEntry.Null, 0d);
             }
             s = (data.Count > 7) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> warpingStiffness_8)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 warpingStiffness_8 = new Entry<double>(DataEntry.Null, 0d);
             }
             // The object is still built and registered under the given id even when success is

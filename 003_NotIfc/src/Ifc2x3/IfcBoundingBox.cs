@@ -87,25 +87,25 @@ namespace NotIfc.Ifc2x3 {
             // leaves out.
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> corner_1)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 corner_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (data.Count > 1) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> xDim_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 xDim_2 = new Entry<double>(DataEntry.Null, 0d);
             }
             s = (data.Count > 2) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> yDim_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 yDim_3 = new Entry<double>(DataEntry.Null, 0d);
             }
             s = (data.Count > 3) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> zDim_4)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 zDim_4 = new Entry<double>(DataEntry.Null, 0d);
             }
             return (success, new IfcBoundingBox(database, id, corner_1, xDim_2, yDim_3, zDim_4));

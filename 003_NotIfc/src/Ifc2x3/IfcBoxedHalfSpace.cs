@@ -50,11 +50,11 @@ namespace NotIfc.Ifc2x3
       string d;
       // A missing trailing field is read as "$", the unset marker, so short records parse as unset
       // rather than throwing on the index.
-      d = 0 < data.Count ? data[0] : "$"; if (!d.TryFromIfcString(out Entry<IfcId> baseSurface_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcBoxedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d); baseSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
-      d = 1 < data.Count ? data[1] : "$"; if (!d.TryFromIfcString(out Entry<bool> agreementFlag_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcBoxedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + d); agreementFlag_2 = new Entry<bool>(DataEntry.Null, false); };
+      d = 0 < data.Count ? data[0] : "$"; if (!d.TryFromIfcString(out Entry<IfcId> baseSurface_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcBoxedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d); baseSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      d = 1 < data.Count ? data[1] : "$"; if (!d.TryFromIfcString(out Entry<bool> agreementFlag_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcBoxedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + d); agreementFlag_2 = new Entry<bool>(DataEntry.Null, false); };
       // Field indexes start at 0 here because this entity has no global id. The suffixes on the
       // names follow a separate count that starts at 1.
-      d = 2 < data.Count ? data[2] : "$"; if (!d.TryFromIfcString(out Entry<IfcId> enclosure_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcBoxedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d); enclosure_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      d = 2 < data.Count ? data[2] : "$"; if (!d.TryFromIfcString(out Entry<IfcId> enclosure_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcBoxedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d); enclosure_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
       // guid is not applicable to IfcBoxedHalfSpace
       return (ok, new IfcBoxedHalfSpace(database, id, baseSurface_1, agreementFlag_2, enclosure_3));
     }

@@ -135,56 +135,56 @@ public sealed class IfcBuildingElementProxy : IfcBuildingElement
 		if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		str = 2 < data.Count ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		str = 3 < data.Count ? data[3] : "$";
 		if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		str = 4 < data.Count ? data[4] : "$";
 		if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		str = 5 < data.Count ? data[5] : "$";
 		if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		str = 6 < data.Count ? data[6] : "$";
 		if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		str = 7 < data.Count ? data[7] : "$";
 		if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		str = 8 < data.Count ? data[8] : "$";
 		if (!ImportIO.TryFromIfcString(str, out Entry<IfcElementCompositionEnum> compositionType_9))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElementCompositionEnum> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElementCompositionEnum> from " + str);
 			// The fallback entry holds both the null data state and the enum's NULL member.
 			compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
 		}

@@ -67,35 +67,35 @@ public sealed class IfcBuildingElementProxyType : IfcBuildingElementType
         // record is still built with succeeded set to false.
         if (!ImportIO.TryFromIfcString(source, out ownerHistory_2)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (2 < data.Count) ? data[2] : "$";
         Entry<IfcId> name_3;
         if (!ImportIO.TryFromIfcString(source, out name_3)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (3 < data.Count) ? data[3] : "$";
         Entry<IfcId> description_4;
         if (!ImportIO.TryFromIfcString(source, out description_4)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (4 < data.Count) ? data[4] : "$";
         Entry<IfcId> applicableOccurrence_5;
         if (!ImportIO.TryFromIfcString(source, out applicableOccurrence_5)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (5 < data.Count) ? data[5] : "$";
         Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
         if (!ImportIO.TryFromIfcString(source, out hasPropertySets_6)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + source);
 			// A list attribute that fails to parse becomes null with an empty collection instead
 			// of a null reference.
 			hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -104,28 +104,28 @@ public sealed class IfcBuildingElementProxyType : IfcBuildingElementType
         Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
         if (!ImportIO.TryFromIfcString(source, out representationMaps_7)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + source);
 			representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         source = (7 < data.Count) ? data[7] : "$";
         Entry<IfcId> tag_8;
         if (!ImportIO.TryFromIfcString(source, out tag_8)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (8 < data.Count) ? data[8] : "$";
         Entry<IfcId> elementType_9;
         if (!ImportIO.TryFromIfcString(source, out elementType_9)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (9 < data.Count) ? data[9] : "$";
         Entry<Ifc2x3.IfcBuildingElementProxyTypeEnum> predefinedType_10;
         if (!ImportIO.TryFromIfcString(source, out predefinedType_10)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcBuildingElementProxyTypeEnum> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcBuildingElementProxyTypeEnum> from " + source);
             // An unparsed enumeration falls back to its NULL member, marked as null data.
             predefinedType_10 = new Entry<Ifc2x3.IfcBuildingElementProxyTypeEnum>(DataEntry.Null, IfcBuildingElementProxyTypeEnum.NULL);
         }

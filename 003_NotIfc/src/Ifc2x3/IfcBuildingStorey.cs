@@ -58,56 +58,56 @@ public sealed class IfcBuildingStorey : IfcSpatialStructureElement
         Entry<IfcId> ownerHistory_2;
         if (!ImportIO.TryFromIfcString(source, out ownerHistory_2)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (2 < data.Count) ? data[2] : "$";
         Entry<IfcId> name_3;
         if (!ImportIO.TryFromIfcString(source, out name_3)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (3 < data.Count) ? data[3] : "$";
         Entry<IfcId> description_4;
         if (!ImportIO.TryFromIfcString(source, out description_4)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (4 < data.Count) ? data[4] : "$";
         Entry<IfcId> objectType_5;
         if (!ImportIO.TryFromIfcString(source, out objectType_5)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (5 < data.Count) ? data[5] : "$";
         Entry<IfcId> objectPlacement_6;
         if (!ImportIO.TryFromIfcString(source, out objectPlacement_6)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (6 < data.Count) ? data[6] : "$";
         Entry<IfcId> representation_7;
         if (!ImportIO.TryFromIfcString(source, out representation_7)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (7 < data.Count) ? data[7] : "$";
         Entry<IfcId> longName_8;
         if (!ImportIO.TryFromIfcString(source, out longName_8)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + source);
             longName_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         source = (8 < data.Count) ? data[8] : "$";
         Entry<IfcElementCompositionEnum> compositionType_9;
         if (!ImportIO.TryFromIfcString(source, out compositionType_9)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElementCompositionEnum> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElementCompositionEnum> from " + source);
             compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
         }
         source = (9 < data.Count) ? data[9] : "$";
@@ -116,7 +116,7 @@ public sealed class IfcBuildingStorey : IfcSpatialStructureElement
         // marks it as absent.
         if (!ImportIO.TryFromIfcString(source, out elevation_10)) {
             succeed = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + source);
+            Messages.Handle(Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + source);
             elevation_10 = new Entry<double>(DataEntry.Null, 0.0);
         }
 

@@ -83,25 +83,25 @@ namespace NotIfc.Ifc2x3
       var s=0<data.Count?data[0]:"$";
       // Each failed field is logged and replaced by a null entry, so parsing continues and every
       // error in the record is reported, not only the first.
-      if(!ImportIO.TryFromIfcString(s,out Entry<IfcProfileTypeEnum> profileType_1)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {s}"); profileType_1=new Entry<IfcProfileTypeEnum>(DataEntry.Null,IfcProfileTypeEnum.NULL); }
+      if(!ImportIO.TryFromIfcString(s,out Entry<IfcProfileTypeEnum> profileType_1)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {s}"); profileType_1=new Entry<IfcProfileTypeEnum>(DataEntry.Null,IfcProfileTypeEnum.NULL); }
       s=1<data.Count?data[1]:"$";
-      if(!ImportIO.TryFromIfcString(s,out Entry<IfcId> profileName_2)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); profileName_2=new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
+      if(!ImportIO.TryFromIfcString(s,out Entry<IfcId> profileName_2)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); profileName_2=new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
       s=2<data.Count?data[2]:"$";
-      if(!ImportIO.TryFromIfcString(s,out Entry<IfcId> position_3)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); position_3=new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
+      if(!ImportIO.TryFromIfcString(s,out Entry<IfcId> position_3)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); position_3=new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
       s=3<data.Count?data[3]:"$";
       // Numeric fields that fail to parse fall back to null with value 0; the null marker, not the
       // zero, is what separates them from a real zero.
-      if(!ImportIO.TryFromIfcString(s,out Entry<double> depth_4)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); depth_4=new Entry<double>(DataEntry.Null,0); }
+      if(!ImportIO.TryFromIfcString(s,out Entry<double> depth_4)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); depth_4=new Entry<double>(DataEntry.Null,0); }
       s=4<data.Count?data[4]:"$";
-      if(!ImportIO.TryFromIfcString(s,out Entry<double> width_5)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); width_5=new Entry<double>(DataEntry.Null,0); }
+      if(!ImportIO.TryFromIfcString(s,out Entry<double> width_5)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); width_5=new Entry<double>(DataEntry.Null,0); }
       s=5<data.Count?data[5]:"$";
-      if(!ImportIO.TryFromIfcString(s,out Entry<double> wallThickness_6)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); wallThickness_6=new Entry<double>(DataEntry.Null,0); }
+      if(!ImportIO.TryFromIfcString(s,out Entry<double> wallThickness_6)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); wallThickness_6=new Entry<double>(DataEntry.Null,0); }
       s=6<data.Count?data[6]:"$";
-      if(!ImportIO.TryFromIfcString(s,out Entry<double> girth_7)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); girth_7=new Entry<double>(DataEntry.Null,0); }
+      if(!ImportIO.TryFromIfcString(s,out Entry<double> girth_7)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); girth_7=new Entry<double>(DataEntry.Null,0); }
       s=7<data.Count?data[7]:"$";
-      if(!ImportIO.TryFromIfcString(s,out Entry<double> internalFilletRadius_8)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); internalFilletRadius_8=new Entry<double>(DataEntry.Null,0); }
+      if(!ImportIO.TryFromIfcString(s,out Entry<double> internalFilletRadius_8)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); internalFilletRadius_8=new Entry<double>(DataEntry.Null,0); }
       s=8<data.Count?data[8]:"$";
-      if(!ImportIO.TryFromIfcString(s,out Entry<double> centreOfGravityInX_9)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); centreOfGravityInX_9=new Entry<double>(DataEntry.Null,0); }
+      if(!ImportIO.TryFromIfcString(s,out Entry<double> centreOfGravityInX_9)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,$"IfcCShapeProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); centreOfGravityInX_9=new Entry<double>(DataEntry.Null,0); }
       return (okay,new IfcCShapeProfileDef(database,id,profileType_1,profileName_2,position_3,depth_4,width_5,wallThickness_6,girth_7,internalFilletRadius_8,centreOfGravityInX_9));
     }
 

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 // Lists fall back to an empty collection rather than null, so later code can
                 // enumerate them without checks.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcCableCarrierFittingTypeEnum> predefinedType_10))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcCableCarrierFittingTypeEnum> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcCableCarrierFittingTypeEnum> from " + str);
                 // The enum fallback carries both the Null data flag and the NULL member.
                 predefinedType_10 = new Entry<IfcCableCarrierFittingTypeEnum>(DataEntry.Null, IfcCableCarrierFittingTypeEnum.NULL);
             }

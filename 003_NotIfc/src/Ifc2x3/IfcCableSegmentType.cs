@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// A failed set falls back to a null entry holding an empty collection rather than
 				// a null reference, so later enumeration never meets null.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcCableSegmentTypeEnum> predefinedType_10))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcCableSegmentTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCableSegmentType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcCableSegmentTypeEnum> from " + s);
 				predefinedType_10 = new Entry<IfcCableSegmentTypeEnum>(DataEntry.Null, IfcCableSegmentTypeEnum.NULL);
 			}
 

@@ -60,7 +60,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<Int32> dayComponent_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCalendarDate " + id.ToIfcString() + " : Cannot parse Entry<int> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCalendarDate " + id.ToIfcString() + " : Cannot parse Entry<int> from " + s);
 				// An unparsable component becomes null with value 0, and ok is reported as false.
 				dayComponent_1 = new Entry<Int32>(DataEntry.Null, 0);
 			}
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<Int32> monthComponent_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCalendarDate " + id.ToIfcString() + " : Cannot parse Entry<int> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCalendarDate " + id.ToIfcString() + " : Cannot parse Entry<int> from " + s);
 				monthComponent_2 = new Entry<Int32>(DataEntry.Null, 0);
 			}
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<Int32> yearComponent_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCalendarDate " + id.ToIfcString() + " : Cannot parse Entry<int> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCalendarDate " + id.ToIfcString() + " : Cannot parse Entry<int> from " + s);
 				yearComponent_3 = new Entry<Int32>(DataEntry.Null, 0);
 			}
 

@@ -50,7 +50,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<Double>> coordinates_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCartesianPoint " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcCartesianPoint " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
 				// On failure the coordinates become null with an empty list, so Coordinates never
 				// holds a null collection.
 				coordinates_1 = new Entry<ReadOnlyCollection<Double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);

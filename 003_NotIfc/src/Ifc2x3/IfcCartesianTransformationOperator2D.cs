@@ -96,13 +96,13 @@ namespace NotIfc.Ifc2x3
             // On a parse failure the attribute becomes a null entry and ok turns false, but
             // parsing goes on so that every bad attribute is reported and an object is still
             // built.
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis1)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator2D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis1)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator2D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = data.Count > 1 ? data[1] : "$"; //Axis2
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis2)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator2D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis2)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator2D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = data.Count > 2 ? data[2] : "$"; //LocalOrigin
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entLocalOrigin)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator2D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entLocalOrigin = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entLocalOrigin)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator2D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entLocalOrigin = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = data.Count > 3 ? data[3] : "$"; //Scale
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> entScale)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator2D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); entScale = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> entScale)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator2D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); entScale = new Entry<double>(DataEntry.Null, 0); }
             // The public constructor is used here, so the parsed object is registered under the id
             // from the file and is not merged with identical entries.
             return (ok, new IfcCartesianTransformationOperator2D(database, id, entAxis1, entAxis2, entLocalOrigin, entScale));

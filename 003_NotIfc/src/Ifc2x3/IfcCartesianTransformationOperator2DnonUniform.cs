@@ -85,17 +85,17 @@ namespace NotIfc.Ifc2x3
             string s;
             // A missing trailing field is read as "$", so a short list does not throw.
             s = data.Count > 0 ? data[0] : "$"; //Axis1
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis1)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator2DnonUniform + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis1)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator2DnonUniform + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = data.Count > 1 ? data[1] : "$"; //Axis2
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis2)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator2DnonUniform + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis2)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator2DnonUniform + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = data.Count > 2 ? data[2] : "$"; //LocalOrigin
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entLocalOrigin)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator2DnonUniform + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entLocalOrigin = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entLocalOrigin)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator2DnonUniform + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entLocalOrigin = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = data.Count > 3 ? data[3] : "$"; //Scale
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> entScale)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator2DnonUniform + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); entScale = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> entScale)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator2DnonUniform + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); entScale = new Entry<double>(DataEntry.Null, 0); }
             // Scale2 is the fifth field; if it fails to parse it becomes a null entry with value 0
             // and the result is marked not ok.
             s = data.Count > 4 ? data[4] : "$"; //Scale2
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> entScale2)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator2DnonUniform + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); entScale2 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> entScale2)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator2DnonUniform + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); entScale2 = new Entry<double>(DataEntry.Null, 0); }
             // The public constructor registers the parsed object under the id from the file, even
             // when an identical entry already exists.
             return (ok, new IfcCartesianTransformationOperator2DnonUniform(database, id, entAxis1, entAxis2, entLocalOrigin, entScale, entScale2));

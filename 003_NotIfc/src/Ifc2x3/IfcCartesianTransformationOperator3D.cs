@@ -97,16 +97,16 @@ namespace NotIfc.Ifc2x3
             string s;
             // Fields missing from the end of the list are read as "$".
             s = data.Count > 0 ? data[0] : "$"; //Axis1
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis1)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator3D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis1)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator3D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = data.Count > 1 ? data[1] : "$"; //Axis2
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis2)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator3D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis2)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator3D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = data.Count > 2 ? data[2] : "$"; //LocalOrigin
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entLocalOrigin)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator3D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entLocalOrigin = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entLocalOrigin)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator3D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entLocalOrigin = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = data.Count > 3 ? data[3] : "$"; //Scale
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> entScale)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator3D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); entScale = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> entScale)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator3D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); entScale = new Entry<double>(DataEntry.Null, 0); }
             // Axis3 is the fifth field, after Scale, which matches the written order below.
             s = data.Count > 4 ? data[4] : "$"; //Axis3
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis3)) { ok = false; Messages.Handle(Obtevia.Messages.Type.ERROR, IfcClassId.IfcCartesianTransformationOperator3D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entAxis3)) { ok = false; Messages.Handle(Obtevia.Messages.Type.Error, IfcClassId.IfcCartesianTransformationOperator3D + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); entAxis3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             // Parse failures still produce a registered object with null entries; the caller sees
             // them through the false flag.
             return (ok, new IfcCartesianTransformationOperator3D(database, id, entAxis1, entAxis2, entLocalOrigin, entScale, entAxis3));

@@ -103,7 +103,7 @@ public sealed class IfcCartesianTransformationOperator3DnonUniform : IfcCartesia
 		if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> axis1_1))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+			Messages.Handle(Messages.Type.Error, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 			// On a parse error the attribute is set to null, the error is reported and parsing
 			// goes on, so every attribute is checked and the entity is still built; the returned
 			// flag tells the caller it is incomplete.
@@ -113,21 +113,21 @@ public sealed class IfcCartesianTransformationOperator3DnonUniform : IfcCartesia
 		if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> axis2_2))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+			Messages.Handle(Messages.Type.Error, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 			axis2_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		part = 2 < data.Count ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> localOrigin_3))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+			Messages.Handle(Messages.Type.Error, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 			localOrigin_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		part = 3 < data.Count ? data[3] : "$";
 		if (!ImportIO.TryFromIfcString(part, out Entry<double> scale_4))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {part}");
+			Messages.Handle(Messages.Type.Error, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {part}");
 			// The 0 here is only the payload of a null entry; the DataEntry.Null flag is what
 			// marks the value as absent.
 			scale_4 = new Entry<double>(DataEntry.Null, 0);
@@ -136,21 +136,21 @@ public sealed class IfcCartesianTransformationOperator3DnonUniform : IfcCartesia
 		if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> axis3_5))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+			Messages.Handle(Messages.Type.Error, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 			axis3_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		part = 5 < data.Count ? data[5] : "$";
 		if (!ImportIO.TryFromIfcString(part, out Entry<double> scale2_6))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {part}");
+			Messages.Handle(Messages.Type.Error, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {part}");
 			scale2_6 = new Entry<double>(DataEntry.Null, 0);
 		}
 		part = 6 < data.Count ? data[6] : "$";
 		if (!ImportIO.TryFromIfcString(part, out Entry<double> scale3_7))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {part}");
+			Messages.Handle(Messages.Type.Error, $"IfcCartesianTransformationOperator3DnonUniform {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {part}");
 			scale3_7 = new Entry<double>(DataEntry.Null, 0);
 		}
 		// The entity is created and registered even when result is false.

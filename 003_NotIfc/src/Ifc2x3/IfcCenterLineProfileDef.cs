@@ -75,7 +75,7 @@ public sealed class IfcCenterLineProfileDef : IfcArbitraryOpenProfileDef
 		if (!ImportIO.TryFromIfcString(part, out Entry<IfcProfileTypeEnum> profileType_1))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcCenterLineProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {part}");
+			Messages.Handle(Messages.Type.Error, $"IfcCenterLineProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {part}");
 			// A failed parse leaves the type null and marks the result as failed, but the
 			// remaining attributes are still parsed.
 			profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
@@ -84,21 +84,21 @@ public sealed class IfcCenterLineProfileDef : IfcArbitraryOpenProfileDef
 		if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> profileName_2))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcCenterLineProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+			Messages.Handle(Messages.Type.Error, $"IfcCenterLineProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 			profileName_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		part = 2 < data.Count ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> curve_3))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcCenterLineProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+			Messages.Handle(Messages.Type.Error, $"IfcCenterLineProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 			curve_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		part = 3 < data.Count ? data[3] : "$";
 		if (!ImportIO.TryFromIfcString(part, out Entry<double> thickness_4))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcCenterLineProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {part}");
+			Messages.Handle(Messages.Type.Error, $"IfcCenterLineProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {part}");
 			thickness_4 = new Entry<double>(DataEntry.Null, 0);
 		}
 		// The entity is registered even if some attributes failed to parse.

@@ -155,7 +155,7 @@ namespace NotIfc.Ifc2x3
         // A parse failure does not stop the import: it logs a warning, stores a null entry and
         // marks the result unsuccessful, and the entity is still built and added to the database.
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 2 < data.Count ? data[2] : "$";
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out name_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 3 < data.Count ? data[3] : "$";
@@ -171,7 +171,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out description_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 4 < data.Count ? data[4] : "$";
@@ -179,7 +179,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out objectType_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 5 < data.Count ? data[5] : "$";
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out objectPlacement_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 6 < data.Count ? data[6] : "$";
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out representation_7))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 7 < data.Count ? data[7] : "$";
@@ -203,7 +203,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out tag_8))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 8 < data.Count ? data[8] : "$";
@@ -211,7 +211,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out featureLength_9))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
         // Null numeric entries carry 0 as a placeholder value; the Null tag, not the 0, marks them
         // as absent.
         featureLength_9 = new Entry<double>(DataEntry.Null, 0);
@@ -221,7 +221,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out width_10))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
         width_10 = new Entry<double>(DataEntry.Null, 0);
       }
       d = 10 < data.Count ? data[10] : "$";
@@ -229,7 +229,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out height_11))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChamferEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
         height_11 = new Entry<double>(DataEntry.Null, 0);
       }
 

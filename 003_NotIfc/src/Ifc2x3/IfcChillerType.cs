@@ -143,7 +143,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out ownerHistory_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 2 < data.Count ? data[2] : "$";
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out name_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 3 < data.Count ? data[3] : "$";
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out description_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 4 < data.Count ? data[4] : "$";
@@ -167,7 +167,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out applicableOccurrence_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 5 < data.Count ? data[5] : "$";
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out hasPropertySets_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
         // A null collection entry holds a shared empty collection rather than a null reference, so
         // later code can enumerate it without a null check.
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out representationMaps_7))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       d = 7 < data.Count ? data[7] : "$";
@@ -193,7 +193,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out tag_8))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 8 < data.Count ? data[8] : "$";
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out elementType_9))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = 9 < data.Count ? data[9] : "$";
@@ -209,7 +209,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out predefinedType_10))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcChillerTypeEnum> from " + d);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcChillerTypeEnum> from " + d);
         // The NULL enum member is only a placeholder; the Null data tag marks the attribute as
         // absent.
         predefinedType_10 = new Entry<IfcChillerTypeEnum>(DataEntry.Null, IfcChillerTypeEnum.NULL);

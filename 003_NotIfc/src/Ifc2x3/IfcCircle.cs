@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
 			// read as a plain id.
 			if (!ImportIO.TrySelectFromIfcString(stepData, database, out position_1)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCircle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + stepData);
+				Messages.Handle(Messages.Type.Error, "IfcCircle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + stepData);
 				position_1 = new Entry<IfcId /* IfcAxis2Placement */>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
 			Entry<double /* IfcPositiveLengthMeasure */> radius_2;
 			if (!ImportIO.TryFromIfcString(stepData, out radius_2)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCircle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + stepData);
+				Messages.Handle(Messages.Type.Error, "IfcCircle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + stepData);
 				radius_2 = new Entry<double /* IfcPositiveLengthMeasure */>(DataEntry.Null, 0);
 			}
 

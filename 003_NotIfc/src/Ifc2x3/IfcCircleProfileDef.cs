@@ -79,7 +79,7 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcProfileTypeEnum /* .AREA. */> profileType_1;
 			if (!ImportIO.TryFromIfcString(stepData, out profileType_1)) {
             	ok = false;
-	           Messages.Handle(Messages.Type.ERROR, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + stepData);
+	           Messages.Handle(Messages.Type.Error, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + stepData);
 			   profileType_1 = new Entry<IfcProfileTypeEnum /* .AREA. */>(DataEntry.Null, IfcProfileTypeEnum.NULL);
 			}
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcId /* IfcLabel */> profileName_2;
 			if (!ImportIO.TryFromIfcString(stepData, out profileName_2)) {
             	ok = false;
-	           Messages.Handle(Messages.Type.ERROR, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stepData);
+	           Messages.Handle(Messages.Type.Error, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stepData);
 			   profileName_2 = new Entry<IfcId /* IfcLabel */>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcId /* IfcAxis2Placement2D */> position_3;
 			if (!ImportIO.TryFromIfcString(stepData, out position_3)) {
             	ok = false;
-	           Messages.Handle(Messages.Type.ERROR, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stepData);
+	           Messages.Handle(Messages.Type.Error, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stepData);
 			   position_3 = new Entry<IfcId /* IfcAxis2Placement2D */>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
 			Entry<double /* Positive IfcPositiveLengthMeasure */> radius_4;
 			if (!ImportIO.TryFromIfcString(stepData, out radius_4)) {
                 ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + stepData);
+				Messages.Handle(Messages.Type.Error, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + stepData);
 				radius_4 = new Entry<double /* Positive IfcPositiveLengthMeasure */>(DataEntry.Null, 0);
 			}
 

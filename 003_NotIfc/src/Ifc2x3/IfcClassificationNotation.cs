@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
             // On a parse error the message is logged and the field falls back to a null entry
             // holding an empty collection. The instance is still built, and the false result tells
             // the caller.
-            Entry<ReadOnlyCollection<IfcId>/*IfcClassificationNotationFacet*/> notationFacets_1; if(!ImportIO.TryFromIfcString(p0, out notationFacets_1)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcClassificationNotation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p0); notationFacets_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            Entry<ReadOnlyCollection<IfcId>/*IfcClassificationNotationFacet*/> notationFacets_1; if(!ImportIO.TryFromIfcString(p0, out notationFacets_1)) { result = false; Messages.Handle(Messages.Type.Error, "IfcClassificationNotation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p0); notationFacets_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
             // The instance is built and added to the database even when parsing failed.
             var r = new IfcClassificationNotation(database, id,

@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
             var p0 = 0 < data.Count ? data[0] : "$";
             // On a parse error the message is logged and the value falls back to a null entry with
             // IfcId.Null. The instance is still created, and the false result signals the failure.
-            Entry<IfcId/*IfcIdentifier*/> notationValue_1; if(!ImportIO.TryFromIfcString(p0, out notationValue_1)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcClassificationNotationFacet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p0); notationValue_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            Entry<IfcId/*IfcIdentifier*/> notationValue_1; if(!ImportIO.TryFromIfcString(p0, out notationValue_1)) { result = false; Messages.Handle(Messages.Type.Error, "IfcClassificationNotationFacet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p0); notationValue_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             var r = new IfcClassificationNotationFacet(database, id,
                                                   notationValue_1);

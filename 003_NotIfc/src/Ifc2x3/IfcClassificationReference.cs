@@ -168,13 +168,13 @@ namespace NotIfc.Ifc2x3
             // Each attribute is parsed on its own. A failure logs the error, marks the result
             // false and falls back to a null entry, and parsing of the remaining attributes
             // continues.
-            Entry<IfcId> location_1; if(!ImportIO.TryFromIfcString(p0, out location_1)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p0); location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            Entry<IfcId> location_1; if(!ImportIO.TryFromIfcString(p0, out location_1)) { result = false; Messages.Handle(Messages.Type.Error, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p0); location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             var p1 = 1 < data.Count ? data[1] : "$";
-            Entry<IfcId> itemReference_2; if(!ImportIO.TryFromIfcString(p1, out itemReference_2)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p1); itemReference_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            Entry<IfcId> itemReference_2; if(!ImportIO.TryFromIfcString(p1, out itemReference_2)) { result = false; Messages.Handle(Messages.Type.Error, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p1); itemReference_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             var p2 = 2 < data.Count ? data[2] : "$";
-            Entry<IfcId/*IfcLabel*/> name_3; if(!ImportIO.TryFromIfcString(p2, out name_3)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p2); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            Entry<IfcId/*IfcLabel*/> name_3; if(!ImportIO.TryFromIfcString(p2, out name_3)) { result = false; Messages.Handle(Messages.Type.Error, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p2); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             var p3 = 3 < data.Count ? data[3] : "$";
-            Entry<IfcId/*IfcClassification*/> referencedSource_4; if(!ImportIO.TryFromIfcString(p3, out referencedSource_4)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p3); referencedSource_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            Entry<IfcId/*IfcClassification*/> referencedSource_4; if(!ImportIO.TryFromIfcString(p3, out referencedSource_4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p3); referencedSource_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             // The instance is created and registered even if some attributes failed to parse.
             var r = new IfcClassificationReference(database, id,

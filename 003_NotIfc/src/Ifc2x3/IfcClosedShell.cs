@@ -112,7 +112,7 @@ namespace NotIfc.Ifc2x3
             var p0 = 0 < data.Count ? data[0] : "$";
             // On a parse error the message is logged and the faces fall back to a null entry
             // holding an empty collection. The instance is still created.
-            Entry<ReadOnlyCollection<IfcId>/*IfcFace*/> cfsFaces_1; if(!ImportIO.TryFromIfcString(p0, out cfsFaces_1)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcClosedShell " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p0); cfsFaces_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            Entry<ReadOnlyCollection<IfcId>/*IfcFace*/> cfsFaces_1; if(!ImportIO.TryFromIfcString(p0, out cfsFaces_1)) { result = false; Messages.Handle(Messages.Type.Error, "IfcClosedShell " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p0); cfsFaces_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
             var r = new IfcClosedShell(database, id,
                                                   cfsFaces_1);

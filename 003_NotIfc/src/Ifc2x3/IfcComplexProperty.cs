@@ -96,28 +96,28 @@ namespace NotIfc.Ifc2x3
 				success = false;
 				// A field that fails to parse is logged and replaced by a Null entry. The object
 				// is still built and registered, and only success reports the problem.
-				Messages.Handle(Messages.Type.WARNING, "IfcComplexProperty " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcComplexProperty " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcComplexProperty " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcComplexProperty " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> usageName_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcComplexProperty " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcComplexProperty " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				usageName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasProperties_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcComplexProperty " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcComplexProperty " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				// Uses an empty collection rather than null, so later code can enumerate the value
 				// without a null check.
 				hasProperties_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

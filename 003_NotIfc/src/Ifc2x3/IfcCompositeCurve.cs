@@ -83,14 +83,14 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> segments_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCompositeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcCompositeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				segments_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			str = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<LOGICAL> selfIntersect_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCompositeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcCompositeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + str);
 				selfIntersect_2 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
 			}
 

@@ -82,14 +82,14 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcTransitionCode> transition_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcTransitionCode> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcTransitionCode> from " + str);
 				transition_1 = new Entry<IfcTransitionCode>(DataEntry.Null, IfcTransitionCode.NULL);
 			}
 			str = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<bool> sameSense_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + str);
 				// false is only a filler. Data is Null, so the value plays no part in the content
 				// hash or the output.
 				sameSense_2 = new Entry<bool>(DataEntry.Null, false);
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> parentCurve_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				parentCurve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

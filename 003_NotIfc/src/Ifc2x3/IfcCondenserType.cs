@@ -75,35 +75,35 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcId> ownerHistory_2;
 			if (!ImportIO.TryFromIfcString(data_2, out ownerHistory_2)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_2);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_2);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string data_3 = (2 < data.Count) ? data[2] : "$";
 			Entry<IfcId> name_3;
 			if (!ImportIO.TryFromIfcString(data_3, out name_3)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_3);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_3);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string data_4 = (3 < data.Count) ? data[3] : "$";
 			Entry<IfcId> description_4;
 			if (!ImportIO.TryFromIfcString(data_4, out description_4)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_4);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_4);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string data_5 = (4 < data.Count) ? data[4] : "$";
 			Entry<IfcId> applicableOccurrence_5;
 			if (!ImportIO.TryFromIfcString(data_5, out applicableOccurrence_5)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_5);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_5);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string data_6 = (5 < data.Count) ? data[5] : "$";
 			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
 			if (!ImportIO.TryFromIfcString(data_6, out hasPropertySets_6)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_6);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_6);
 				// Collections fall back to an empty collection marked null rather than a null
 				// reference, so later hashing and comparison can still read the value.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -112,28 +112,28 @@ namespace NotIfc.Ifc2x3
 			Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
 			if (!ImportIO.TryFromIfcString(data_7, out representationMaps_7)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_7);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_7);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			string data_8 = (7 < data.Count) ? data[7] : "$";
 			Entry<IfcId> tag_8;
 			if (!ImportIO.TryFromIfcString(data_8, out tag_8)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_8);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_8);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string data_9 = (8 < data.Count) ? data[8] : "$";
 			Entry<IfcId> elementType_9;
 			if (!ImportIO.TryFromIfcString(data_9, out elementType_9)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_9);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_9);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string data_10 = (9 < data.Count) ? data[9] : "$";
 			Entry<IfcCondenserTypeEnum> predefinedType_10;
 			if (!ImportIO.TryFromIfcString(data_10, out predefinedType_10)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcCondenserTypeEnum> from " + data_10);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcCondenserTypeEnum> from " + data_10);
 				// The enumeration falls back to its NULL member, marked as a null entry.
 				predefinedType_10 = new Entry<IfcCondenserTypeEnum>(DataEntry.Null, IfcCondenserTypeEnum.NULL);
 			}

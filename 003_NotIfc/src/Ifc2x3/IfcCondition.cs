@@ -65,28 +65,28 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcId> ownerHistory_2;
 			if (!ImportIO.TryFromIfcString(data_2, out ownerHistory_2)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_2);
+				Messages.Handle(Messages.Type.Error, "IfcCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_2);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string data_3 = (2 < data.Count) ? data[2] : "$";
 			Entry<IfcId> name_3;
 			if (!ImportIO.TryFromIfcString(data_3, out name_3)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_3);
+				Messages.Handle(Messages.Type.Error, "IfcCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_3);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string data_4 = (3 < data.Count) ? data[3] : "$";
 			Entry<IfcId> description_4;
 			if (!ImportIO.TryFromIfcString(data_4, out description_4)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_4);
+				Messages.Handle(Messages.Type.Error, "IfcCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_4);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string data_5 = (4 < data.Count) ? data[4] : "$";
 			Entry<IfcId> objectType_5;
 			if (!ImportIO.TryFromIfcString(data_5, out objectType_5)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_5);
+				Messages.Handle(Messages.Type.Error, "IfcCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_5);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The public constructor adds the instance to the database even after parse failures.

@@ -58,19 +58,19 @@ namespace NotIfc.Ifc2x3
       string textToParse = 1 < data.Count ? data[1] : "$";
       // On a parse failure the field becomes an explicit null and parsing goes on, so every bad
       // field is reported and a record is still built, with result set to false.
-      if (!textToParse.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcConditionCriterion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + textToParse); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!textToParse.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcConditionCriterion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + textToParse); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       textToParse = 2 < data.Count ? data[2] : "$";
-      if (!textToParse.TryFromIfcString(out Entry<IfcId> name_3)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcConditionCriterion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + textToParse); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!textToParse.TryFromIfcString(out Entry<IfcId> name_3)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcConditionCriterion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + textToParse); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       textToParse = 3 < data.Count ? data[3] : "$";
-      if (!textToParse.TryFromIfcString(out Entry<IfcId> description_4)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcConditionCriterion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + textToParse); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!textToParse.TryFromIfcString(out Entry<IfcId> description_4)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcConditionCriterion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + textToParse); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       textToParse = 4 < data.Count ? data[4] : "$";
-      if (!textToParse.TryFromIfcString(out Entry<IfcId> objectType_5)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcConditionCriterion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + textToParse); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!textToParse.TryFromIfcString(out Entry<IfcId> objectType_5)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcConditionCriterion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + textToParse); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       textToParse = 5 < data.Count ? data[5] : "$";
       // Criterion and CriterionDateTime are select types, so parsing needs the database to resolve
       // which record kind the reference names.
-      if (!textToParse.TrySelectFromIfcString(database, out Entry<IfcId> criterion_6)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcConditionCriterion " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + textToParse); criterion_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!textToParse.TrySelectFromIfcString(database, out Entry<IfcId> criterion_6)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcConditionCriterion " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + textToParse); criterion_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       textToParse = 6 < data.Count ? data[6] : "$";
-      if (!textToParse.TrySelectFromIfcString(database, out Entry<IfcId> criterionDateTime_7)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcConditionCriterion " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + textToParse); criterionDateTime_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!textToParse.TrySelectFromIfcString(database, out Entry<IfcId> criterionDateTime_7)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcConditionCriterion " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + textToParse); criterionDateTime_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
       // The record is always constructed and added to the database, even when result is false.
       return (result, new IfcConditionCriterion(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, criterion_6, criterionDateTime_7));

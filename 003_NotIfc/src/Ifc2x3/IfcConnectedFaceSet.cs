@@ -53,7 +53,7 @@ namespace NotIfc.Ifc2x3
       string textToParse = 0 < data.Count ? data[0] : "$";
       // A failed parse falls back to a null entry holding an empty collection rather than a null
       // list.
-      if (!textToParse.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> cfsFaces_1)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcConnectedFaceSet " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + textToParse); cfsFaces_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!textToParse.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> cfsFaces_1)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcConnectedFaceSet " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + textToParse); cfsFaces_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
       return (result, new IfcConnectedFaceSet(database, id, cfsFaces_1));
     }

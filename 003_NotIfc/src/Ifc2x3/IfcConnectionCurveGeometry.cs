@@ -51,9 +51,9 @@ namespace NotIfc.Ifc2x3
       string textToParse = 0 < data.Count ? data[0] : "$";
       // Both fields are select types and need the database to resolve them; a failure logs an
       // error, stores a null entry and sets result to false.
-      if (!textToParse.TrySelectFromIfcString(database, out Entry<IfcId> curveOnRelatingElement_1)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcConnectionCurveGeometry " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + textToParse); curveOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!textToParse.TrySelectFromIfcString(database, out Entry<IfcId> curveOnRelatingElement_1)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcConnectionCurveGeometry " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + textToParse); curveOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       textToParse = 1 < data.Count ? data[1] : "$";
-      if (!textToParse.TrySelectFromIfcString(database, out Entry<IfcId> curveOnRelatedElement_2)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcConnectionCurveGeometry " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + textToParse); curveOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!textToParse.TrySelectFromIfcString(database, out Entry<IfcId> curveOnRelatedElement_2)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcConnectionCurveGeometry " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + textToParse); curveOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
       // The record is built and registered even if parsing failed, so the database stays complete.
       return (result, new IfcConnectionCurveGeometry(database, id, curveOnRelatingElement_1, curveOnRelatedElement_2));

@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str, database, out surfaceOnRelatingElement_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcConnectionSurfaceGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcConnectionSurfaceGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 surfaceOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (1 < data.Count) ? data[1] : "$";
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str, database, out surfaceOnRelatedElement_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcConnectionSurfaceGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcConnectionSurfaceGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 surfaceOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcConnectionSurfaceGeometry(database, id,

@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out name_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcConstraintAggregationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcConstraintAggregationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (1 < data.Count) ? data[1] : "$";
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out description_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcConstraintAggregationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcConstraintAggregationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (2 < data.Count) ? data[2] : "$";
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out relatingConstraint_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcConstraintAggregationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcConstraintAggregationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 relatingConstraint_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (3 < data.Count) ? data[3] : "$";
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out relatedConstraints_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcConstraintAggregationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcConstraintAggregationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
                 // A bad related list falls back to an empty collection rather than null, so later
                 // code that enumerates the list does not fail on a parse error.
                 relatedConstraints_4 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out logicalAggregator_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcConstraintAggregationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcLogicalOperatorEnum> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcConstraintAggregationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcLogicalOperatorEnum> from {str}");
                 // When parsing fails the operator is marked unset and given the NULL enum value.
                 logicalAggregator_5 = new Entry<Ifc2x3.IfcLogicalOperatorEnum>(DataEntry.Null, Ifc2x3.IfcLogicalOperatorEnum.NULL);
             }

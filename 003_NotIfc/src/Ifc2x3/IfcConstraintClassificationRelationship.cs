@@ -50,12 +50,12 @@ public sealed class IfcConstraintClassificationRelationship : IfcBase
 		string s; // single use variable for current input
 		s = (0 < data.Count ? data[0] : "$");
 		Entry<IfcId> classifiedConstraint_1;
-		if (!ImportIO.TryFromIfcString(s, out classifiedConstraint_1)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcConstraintClassificationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); classifiedConstraint_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out classifiedConstraint_1)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcConstraintClassificationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); classifiedConstraint_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		s = (1 < data.Count ? data[1] : "$");
 		Entry<ReadOnlyCollection<IfcId>> relatedClassifications_2;
 		// The classification list is read as a select over ids and needs the database to resolve
 		// it, unlike the plain id field.
-		if (!ImportIO.TrySelectFromIfcString(s, database, out relatedClassifications_2)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcConstraintClassificationRelationship " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s); relatedClassifications_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+		if (!ImportIO.TrySelectFromIfcString(s, database, out relatedClassifications_2)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcConstraintClassificationRelationship " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s); relatedClassifications_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 		return (ok, new IfcConstraintClassificationRelationship(database, id, classifiedConstraint_1, relatedClassifications_2));
 	}
 	public override string ToString()

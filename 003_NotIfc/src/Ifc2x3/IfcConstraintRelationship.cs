@@ -44,18 +44,18 @@ public sealed class IfcConstraintRelationship : IfcBase
 		string s; // single use variable for current input
 		s = (0 < data.Count ? data[0] : "$");
 		Entry<IfcId> name_1;
-		if (!ImportIO.TryFromIfcString(s, out name_1)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out name_1)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		s = (1 < data.Count ? data[1] : "$");
 		Entry<IfcId> description_2;
-		if (!ImportIO.TryFromIfcString(s, out description_2)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out description_2)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		s = (2 < data.Count ? data[2] : "$");
 		Entry<IfcId> relatingConstraint_3;
-		if (!ImportIO.TryFromIfcString(s, out relatingConstraint_3)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); relatingConstraint_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out relatingConstraint_3)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); relatingConstraint_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		s = (3 < data.Count ? data[3] : "$");
 		Entry<ReadOnlyCollection<IfcId>> relatedConstraints_4;
 		// Related constraints are parsed as a plain id list, unlike name and description, which
 		// are written back as selects.
-		if (!ImportIO.TryFromIfcString(s, out relatedConstraints_4)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); relatedConstraints_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+		if (!ImportIO.TryFromIfcString(s, out relatedConstraints_4)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); relatedConstraints_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 		return (ok, new IfcConstraintRelationship(database, id, name_1, description_2, relatingConstraint_3, relatedConstraints_4));
 	}
 	public override string ToString()

@@ -65,7 +65,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// Set-valued fields fall back to a shared empty collection rather than null, so
 				// later enumeration never meets a null list.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcControllerTypeEnum> predefinedType_10))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcControllerTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcControllerTypeEnum> from " + s);
 				predefinedType_10 = new Entry<IfcControllerTypeEnum>(DataEntry.Null, IfcControllerTypeEnum.NULL);
 			}
 

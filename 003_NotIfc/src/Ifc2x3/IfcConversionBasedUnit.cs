@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> dimensions_1))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				dimensions_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcUnitEnum> unitType_2))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcUnitEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcUnitEnum> from " + s);
 				unitType_2 = new Entry<IfcUnitEnum>(DataEntry.Null, IfcUnitEnum.NULL);
 			}
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> conversionFactor_4))
 			{
 				good_4 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				conversionFactor_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 

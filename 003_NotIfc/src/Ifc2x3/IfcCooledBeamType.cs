@@ -43,7 +43,7 @@ namespace NotIfc.Ifc2x3
 				if (!ImportIO.TryFromIfcString(value, out ownerHistory_2)) 
 				{
 					success = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+					Messages.Handle(Messages.Type.Warning, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 					ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 				}
 			}
@@ -53,7 +53,7 @@ namespace NotIfc.Ifc2x3
 				if (!ImportIO.TryFromIfcString(value, out name_3)) 
 				{
 					success = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+					Messages.Handle(Messages.Type.Warning, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 					name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 				}
 			}
@@ -63,7 +63,7 @@ namespace NotIfc.Ifc2x3
 				if (!ImportIO.TryFromIfcString(value, out description_4)) 
 				{
 					success = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+					Messages.Handle(Messages.Type.Warning, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 					description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 				}
 			}
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3
 				if (!ImportIO.TryFromIfcString(value, out applicableOccurrence_5)) 
 				{
 					success = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+					Messages.Handle(Messages.Type.Warning, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 					applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 				}
 			}
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
 				if (!ImportIO.TryFromIfcString(value, out hasPropertySets_6)) 
 				{
 					success = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
+					Messages.Handle(Messages.Type.Warning, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
 					hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 				}
 			}
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
 				if (!ImportIO.TryFromIfcString(value, out representationMaps_7)) 
 				{
 					success = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
+					Messages.Handle(Messages.Type.Warning, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
 					representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 				}
 			}
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
 				if (!ImportIO.TryFromIfcString(value, out tag_8)) 
 				{
 					success = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+					Messages.Handle(Messages.Type.Warning, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 					tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 				}
 			}
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3
 				if (!ImportIO.TryFromIfcString(value, out elementType_9)) 
 				{
 					success = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+					Messages.Handle(Messages.Type.Warning, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 					elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 				}
 			}
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc2x3
 				if (!ImportIO.TryFromIfcString(value, out predefinedType_10)) 
 				{
 					success = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcCooledBeamTypeEnum> from " + value);
+					Messages.Handle(Messages.Type.Warning, "IfcCooledBeamType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcCooledBeamTypeEnum> from " + value);
 					predefinedType_10 = new Entry<IfcCooledBeamTypeEnum>(DataEntry.Null, IfcCooledBeamTypeEnum.NULL);
 				}
 			}

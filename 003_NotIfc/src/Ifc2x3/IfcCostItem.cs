@@ -51,28 +51,28 @@ public sealed class IfcCostItem : IfcControl {
 			// On a parse failure the error is logged and the attribute falls back to a null entry.
 			// The item is still built and registered; only the returned flag reports the bad data.
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 2 ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcId> name_3)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 3 ? data[3] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcId> description_4)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 4 ? data[4] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcId> objectType_5)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 

@@ -47,28 +47,28 @@ public sealed class IfcCostSchedule : IfcControl {
 		tmpString = data.Count > 1 ? data[1] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcId> ownerHistory_2)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 2 ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcId> name_3)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 3 ? data[3] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcId> description_4)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 4 ? data[4] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcId> objectType_5)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -77,35 +77,35 @@ public sealed class IfcCostSchedule : IfcControl {
 		// values, which needs the database. The other attributes are parsed without it.
 		if (!ImportIO.TrySelectFromIfcString(tmpString, database, out Entry<IfcId> submittedBy_6)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + tmpString);
 			submittedBy_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 6 ? data[6] : "$";
 		if (!ImportIO.TrySelectFromIfcString(tmpString, database, out Entry<IfcId> preparedBy_7)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + tmpString);
 			preparedBy_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 7 ? data[7] : "$";
 		if (!ImportIO.TrySelectFromIfcString(tmpString, database, out Entry<IfcId> submittedOn_8)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + tmpString);
 			submittedOn_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 8 ? data[8] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcId> status_9)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			status_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 9 ? data[9] : "$";
 		if (!ImportIO.TrySelectFromIfcString(tmpString, database, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> targetUsers_10)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + tmpString);
 			// A failed TargetUsers falls back to a null entry holding the shared empty collection
 			// rather than a null reference.
 			targetUsers_10 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -114,21 +114,21 @@ public sealed class IfcCostSchedule : IfcControl {
 		tmpString = data.Count > 10 ? data[10] : "$";
 		if (!ImportIO.TrySelectFromIfcString(tmpString, database, out Entry<IfcId> updateDate_11)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + tmpString);
 			updateDate_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 11 ? data[11] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcId> iD_12)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpString);
 			iD_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
 		tmpString = data.Count > 12 ? data[12] : "$";
 		if (!ImportIO.TryFromIfcString(tmpString, out Entry<IfcCostScheduleTypeEnum> predefinedType_13)) {
 			goodData = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcCostScheduleTypeEnum> from " + tmpString);
+			Messages.Handle(Messages.Type.Error, "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcCostScheduleTypeEnum> from " + tmpString);
 			// On failure PredefinedType becomes a null entry with the NULL member. As with every
 			// attribute here, the schedule is still created and only the flag signals the error.
 			predefinedType_13 = new Entry<IfcCostScheduleTypeEnum>(DataEntry.Null, IfcCostScheduleTypeEnum.NULL);

@@ -60,30 +60,30 @@ namespace NotIfc.Ifc2x3
 			bool good = true;
 			item = (0 < data.Count) ? data[0] : "$";
 			Entry<IfcId> name_1;
-			if (!ImportIO.TryFromIfcString(item, out name_1)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(item, out name_1)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (1 < data.Count) ? data[1] : "$";
 			Entry<IfcId> description_2;
-			if (!ImportIO.TryFromIfcString(item, out description_2)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(item, out description_2)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (2 < data.Count) ? data[2] : "$";
 			Entry<IfcId> appliedValue_3;
 			// AppliedValue, ApplicableDate and FixedUntilDate are select types and are resolved
 			// against the database; the other fields parse as plain references.
-			if (!ImportIO.TrySelectFromIfcString(item, database, out appliedValue_3)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item); appliedValue_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TrySelectFromIfcString(item, database, out appliedValue_3)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item); appliedValue_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (3 < data.Count) ? data[3] : "$";
 			Entry<IfcId> unitBasis_4;
-			if (!ImportIO.TryFromIfcString(item, out unitBasis_4)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); unitBasis_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(item, out unitBasis_4)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); unitBasis_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (4 < data.Count) ? data[4] : "$";
 			Entry<IfcId> applicableDate_5;
-			if (!ImportIO.TrySelectFromIfcString(item, database, out applicableDate_5)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item); applicableDate_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TrySelectFromIfcString(item, database, out applicableDate_5)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item); applicableDate_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (5 < data.Count) ? data[5] : "$";
 			Entry<IfcId> fixedUntilDate_6;
-			if (!ImportIO.TrySelectFromIfcString(item, database, out fixedUntilDate_6)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item); fixedUntilDate_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TrySelectFromIfcString(item, database, out fixedUntilDate_6)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item); fixedUntilDate_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (6 < data.Count) ? data[6] : "$";
 			Entry<IfcId> costType_7;
-			if (!ImportIO.TryFromIfcString(item, out costType_7)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); costType_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(item, out costType_7)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); costType_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (7 < data.Count) ? data[7] : "$";
 			Entry<IfcId> condition_8;
-			if (!ImportIO.TryFromIfcString(item, out condition_8)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); condition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(item, out condition_8)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCostValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); condition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (good, new IfcCostValue(database, id, name_1, description_2, appliedValue_3, unitBasis_4, applicableDate_5, fixedUntilDate_6, costType_7, condition_8));
 		}
 

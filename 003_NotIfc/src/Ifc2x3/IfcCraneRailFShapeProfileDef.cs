@@ -116,7 +116,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out profileType_1 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {dataStr}" ) ;
 				// The enum fallback uses the NULL member together with DataEntry.Null, so hashing
 				// and comparison see it as unset, not as a real profile type.
 				profileType_1 = new Entry<IfcProfileTypeEnum> ( DataEntry.Null , IfcProfileTypeEnum.NULL ) ;
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out profileName_2 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
 				profileName_2 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
 			}
 			dataStr = 2 < data.Count ? data [ 2 ] : "$" ; ;
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out position_3 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
 				position_3 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
 			}
 			dataStr = 3 < data.Count ? data [ 3 ] : "$" ; ;
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out overallHeight_4 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
 				// Numeric fallbacks store 0 only as a placeholder; the DataEntry.Null marker is
 				// what says the value is absent.
 				overallHeight_4 = new Entry<double> ( DataEntry.Null , 0 ) ;
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out headWidth_5 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
 				headWidth_5 = new Entry<double> ( DataEntry.Null , 0 ) ;
 			}
 			dataStr = 5 < data.Count ? data [ 5 ] : "$" ; ;
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out radius_6 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
 				radius_6 = new Entry<double> ( DataEntry.Null , 0 ) ;
 			}
 			dataStr = 6 < data.Count ? data [ 6 ] : "$" ; ;
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out headDepth2_7 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
 				headDepth2_7 = new Entry<double> ( DataEntry.Null , 0 ) ;
 			}
 			dataStr = 7 < data.Count ? data [ 7 ] : "$" ; ;
@@ -176,7 +176,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out headDepth3_8 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
 				headDepth3_8 = new Entry<double> ( DataEntry.Null , 0 ) ;
 			}
 			dataStr = 8 < data.Count ? data [ 8 ] : "$" ; ;
@@ -184,7 +184,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out webThickness_9 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
 				webThickness_9 = new Entry<double> ( DataEntry.Null , 0 ) ;
 			}
 			dataStr = 9 < data.Count ? data [ 9 ] : "$" ; ;
@@ -192,7 +192,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out baseDepth1_10 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
 				baseDepth1_10 = new Entry<double> ( DataEntry.Null , 0 ) ;
 			}
 			dataStr = 10 < data.Count ? data [ 10 ] : "$" ; ;
@@ -200,7 +200,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out baseDepth2_11 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
 				baseDepth2_11 = new Entry<double> ( DataEntry.Null , 0 ) ;
 			}
 			dataStr = 11 < data.Count ? data [ 11 ] : "$" ; ;
@@ -208,7 +208,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out centreOfGravityInY_12 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCraneRailFShapeProfileDef {ImportIO.ToIfcString ( id )} : Cannot parse Entry<double> from {dataStr}" ) ;
 				centreOfGravityInY_12 = new Entry<double> ( DataEntry.Null , 0 ) ;
 			}
 			return ( ok , new IfcCraneRailFShapeProfileDef ( database , id , profileType_1 , profileName_2 , position_3 , overallHeight_4 , headWidth_5 , radius_6 , headDepth2_7 , headDepth3_8 , webThickness_9 , baseDepth1_10 , baseDepth2_11 , centreOfGravityInY_12 ) ) ;

@@ -50,7 +50,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out ownerHistory_2 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
 				ownerHistory_2 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
 			}
 			dataStr = 2 < data.Count ? data [ 2 ] : "$" ; ;
@@ -58,7 +58,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out name_3 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
 				name_3 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
 			}
 			dataStr = 3 < data.Count ? data [ 3 ] : "$" ; ;
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out description_4 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
 				description_4 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
 			}
 			dataStr = 4 < data.Count ? data [ 4 ] : "$" ; ;
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out objectType_5 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
 				objectType_5 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
 			}
 			dataStr = 5 < data.Count ? data [ 5 ] : "$" ; ;
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out resourceIdentifier_6 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
 				resourceIdentifier_6 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
 			}
 			dataStr = 6 < data.Count ? data [ 6 ] : "$" ; ;
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out resourceGroup_7 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
 				resourceGroup_7 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
 			}
 			dataStr = 7 < data.Count ? data [ 7 ] : "$" ; ;
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out resourceConsumption_8 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<Ifc2x3.IfcResourceConsumptionEnum> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<Ifc2x3.IfcResourceConsumptionEnum> from {dataStr}" ) ;
 				// An unparsable consumption value becomes the NULL member marked as unset, which
 				// keeps the hash and equality consistent with an empty attribute.
 				resourceConsumption_8 = new Entry<IfcResourceConsumptionEnum> ( DataEntry.Null , IfcResourceConsumptionEnum.NULL ) ;
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( dataStr , out baseQuantity_9 ) )
 			{
 				ok = false ;
-				Obtevia.Messages.Handle ( Obtevia.Messages.Type.ERROR , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
+				Obtevia.Messages.Handle ( Obtevia.Messages.Type.Error , $"IfcCrewResource {ImportIO.ToIfcString ( id )} : Cannot parse Entry<IfcId> from {dataStr}" ) ;
 				baseQuantity_9 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
 			}
 			return ( ok , new IfcCrewResource ( database , id , globalId_1 , ownerHistory_2 , name_3 , description_4 , objectType_5 , resourceIdentifier_6 , resourceGroup_7 , resourceConsumption_8 , baseQuantity_9 ) ) ;

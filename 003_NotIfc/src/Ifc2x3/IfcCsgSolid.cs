@@ -64,7 +64,7 @@ namespace NotIfc.Ifc2x3
       var s=0<data.Count?data[0]:"$";
       // A parse failure is reported and replaced by a null entry, so the object is still created
       // and only the returned flag signals the error.
-      if(!ImportIO.TrySelectFromIfcString(s,database,out Entry<IfcId> treeRootExpression_1)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcCsgSolid {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}"); treeRootExpression_1=new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
+      if(!ImportIO.TrySelectFromIfcString(s,database,out Entry<IfcId> treeRootExpression_1)) { okay=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,$"IfcCsgSolid {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}"); treeRootExpression_1=new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
       return (okay,new IfcCsgSolid(database,id,treeRootExpression_1));
     }
 

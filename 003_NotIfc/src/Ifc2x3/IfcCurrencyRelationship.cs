@@ -79,15 +79,15 @@ namespace NotIfc.Ifc2x3
             bool ok = true;
 
             s = (0 < data.Count) ? data[0] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingMonetaryUnit_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcCurrencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); relatingMonetaryUnit_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingMonetaryUnit_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcCurrencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); relatingMonetaryUnit_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = (1 < data.Count) ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatedMonetaryUnit_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcCurrencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); relatedMonetaryUnit_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatedMonetaryUnit_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcCurrencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); relatedMonetaryUnit_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = (2 < data.Count) ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> exchangeRate_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcCurrencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); exchangeRate_3 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> exchangeRate_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcCurrencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); exchangeRate_3 = new Entry<double>(DataEntry.Null, 0); }
             s = (3 < data.Count) ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> rateDateTime_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcCurrencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); rateDateTime_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> rateDateTime_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcCurrencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); rateDateTime_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = (4 < data.Count) ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> rateSource_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcCurrencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); rateSource_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> rateSource_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcCurrencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); rateSource_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             return (ok, new IfcCurrencyRelationship(database, id, relatingMonetaryUnit_1, relatedMonetaryUnit_2, exchangeRate_3, rateDateTime_4, rateSource_5));
         }

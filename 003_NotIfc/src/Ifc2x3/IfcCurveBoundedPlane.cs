@@ -72,13 +72,13 @@ namespace NotIfc.Ifc2x3
             // A missing field reads as "$", so a short record yields unset entries instead of an
             // index error.
             var s0 = 0 < data.Count ? data[0] : "$";
-            if (!ImportIO.TryFromIfcString(s0, out Entry<IfcId> basisSurface_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcCurveBoundedPlane " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s0); basisSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s0, out Entry<IfcId> basisSurface_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcCurveBoundedPlane " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s0); basisSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s0 = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s0, out Entry<IfcId> outerBoundary_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcCurveBoundedPlane " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s0); outerBoundary_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s0, out Entry<IfcId> outerBoundary_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcCurveBoundedPlane " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s0); outerBoundary_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s0 = 2 < data.Count ? data[2] : "$";
             // A failed parse falls back to an empty collection, so ReferencedIfcIds and the hashes
             // never see a null value from this path.
-            if (!ImportIO.TryFromIfcString(s0, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> innerBoundaries_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcCurveBoundedPlane " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s0); innerBoundaries_3 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(s0, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> innerBoundaries_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcCurveBoundedPlane " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s0); innerBoundaries_3 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             return (success, new IfcCurveBoundedPlane(database, id, basisSurface_1, outerBoundary_2, innerBoundaries_3));
         }
 

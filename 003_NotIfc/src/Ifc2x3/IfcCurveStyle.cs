@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
                 // carries on, so the entity is still built and only the returned flag reports the
                 // failure.
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 Name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // CurveFont
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> CurveFont))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyle " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyle " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 CurveFont = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // CurveWidth
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> CurveWidth))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyle " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyle " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 CurveWidth = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // CurveColour
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> CurveColour))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyle " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyle " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 CurveColour = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // The entity is built with the caller's id through the public constructor, so it is

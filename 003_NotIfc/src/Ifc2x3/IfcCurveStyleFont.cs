@@ -58,7 +58,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> Name))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyleFont " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyleFont " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 Name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // PatternList
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> PatternList))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyleFont " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyleFont " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // On failure the list becomes a null entry holding the shared empty collection, so
                 // later code never meets a null collection from parsing.
                 PatternList = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

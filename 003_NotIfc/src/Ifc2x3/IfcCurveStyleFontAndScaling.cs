@@ -57,7 +57,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> Name))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyleFontAndScaling " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyleFontAndScaling " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 Name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // CurveFont
@@ -65,7 +65,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> CurveFont))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyleFontAndScaling " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyleFontAndScaling " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 CurveFont = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // CurveFontScaling
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<double> CurveFontScaling))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyleFontAndScaling " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyleFontAndScaling " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 CurveFontScaling = new Entry<double>(DataEntry.Null, 0d);
             }
             return (ok, new IfcCurveStyleFontAndScaling(database, id, Name, CurveFont, CurveFontScaling));

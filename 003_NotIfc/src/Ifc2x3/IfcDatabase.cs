@@ -398,7 +398,7 @@ namespace NotIfc.Ifc2x3
                 }
                 else if (db2x3.GetSingleBucket(classId).Count() != 0)
                 {
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO,
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Info,
                                           $"Ifc2x3.{classId.ToString()} are not explicitly converted.");
                 }
             }
@@ -423,7 +423,7 @@ namespace NotIfc.Ifc2x3
                     {
                         // A class with entities but no conversion is reported, and its entities do
                         // not appear in the result.
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO,
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Info,
                                               $"Ifc2x3.{classId.ToString()} are not explicitly converted.");
                     }
 

@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(valueString, database, out Entry<IfcId> definition_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDefinedSymbol {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {valueString}");
+                Messages.Handle(Messages.Type.Error, $"IfcDefinedSymbol {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {valueString}");
                 // When parsing fails, the attribute is stored as an explicit null, so the object
                 // is still created and registered and the caller sees only the false flag.
                 definition_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> target_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDefinedSymbol {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {valueString}");
+                Messages.Handle(Messages.Type.Error, $"IfcDefinedSymbol {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {valueString}");
                 target_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcDefinedSymbol(database, id

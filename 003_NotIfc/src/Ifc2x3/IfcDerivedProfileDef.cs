@@ -72,35 +72,35 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcProfileTypeEnum> profileType_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDerivedProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {valueString}");
+                Messages.Handle(Messages.Type.Error, $"IfcDerivedProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {valueString}");
                 profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
 			valueString = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> profileName_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDerivedProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {valueString}");
+                Messages.Handle(Messages.Type.Error, $"IfcDerivedProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {valueString}");
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			valueString = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> parentProfile_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDerivedProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {valueString}");
+                Messages.Handle(Messages.Type.Error, $"IfcDerivedProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {valueString}");
                 parentProfile_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			valueString = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> operator_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDerivedProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {valueString}");
+                Messages.Handle(Messages.Type.Error, $"IfcDerivedProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {valueString}");
                 operator_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			valueString = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> label_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDerivedProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {valueString}");
+                Messages.Handle(Messages.Type.Error, $"IfcDerivedProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {valueString}");
                 label_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcDerivedProfileDef(database, id

@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(valueString, out Entry<ReadOnlyCollection<IfcId>> elements_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                    $"IfcDerivedUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {valueString}");
                 // A failed element list is stored as null with a shared empty collection, so
                 // readers of Value never get a null collection.
@@ -101,14 +101,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcDerivedUnitEnum> unitType_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDerivedUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcDerivedUnitEnum> from {valueString}");
+                Messages.Handle(Messages.Type.Error, $"IfcDerivedUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcDerivedUnitEnum> from {valueString}");
                 unitType_2 = new Entry<IfcDerivedUnitEnum>(DataEntry.Null, IfcDerivedUnitEnum.NULL);
             }
             valueString = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> userDefinedType_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDerivedUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {valueString}");
+                Messages.Handle(Messages.Type.Error, $"IfcDerivedUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {valueString}");
                 userDefinedType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcDerivedUnit(database, id

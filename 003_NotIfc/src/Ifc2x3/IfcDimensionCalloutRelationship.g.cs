@@ -38,7 +38,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString( txt, out name_1 ) )
             {
                 ok = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcDimensionCalloutRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcDimensionCalloutRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt );
                 name_1 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
             txt = 1 < data.Count ? data[1] : "$";
@@ -46,7 +46,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString( txt, out description_2 ) )
             {
                 ok = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcDimensionCalloutRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcDimensionCalloutRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt );
                 description_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
             txt = 2 < data.Count ? data[2] : "$";
@@ -54,7 +54,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString( txt, out relatingDraughtingCallout_3 ) )
             {
                 ok = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcDimensionCalloutRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcDimensionCalloutRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt );
                 relatingDraughtingCallout_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
             txt = 3 < data.Count ? data[3] : "$";
@@ -62,7 +62,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString( txt, out relatedDraughtingCallout_4 ) )
             {
                 ok = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcDimensionCalloutRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcDimensionCalloutRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt );
                 relatedDraughtingCallout_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
             return ( ok, new IfcDimensionCalloutRelationship( database, id, name_1, description_2, relatingDraughtingCallout_3, relatedDraughtingCallout_4 ) );

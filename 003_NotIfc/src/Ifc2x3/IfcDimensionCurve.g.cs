@@ -38,7 +38,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString( txt, out item_1 ) )
             {
                 ok = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcDimensionCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcDimensionCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt );
                 item_1 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
             txt = 1 < data.Count ? data[1] : "$";
@@ -46,7 +46,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString( txt, out styles_2 ) )
             {
                 ok = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcDimensionCurve " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + txt );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcDimensionCurve " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + txt );
                 styles_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
             }
             txt = 2 < data.Count ? data[2] : "$";
@@ -54,7 +54,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString( txt, out name_3 ) )
             {
                 ok = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcDimensionCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcDimensionCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt );
                 name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
             return ( ok, new IfcDimensionCurve( database, id, item_1, styles_2, name_3 ) );

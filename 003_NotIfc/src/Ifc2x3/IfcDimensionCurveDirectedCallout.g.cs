@@ -38,7 +38,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TrySelectFromIfcString( txt, database, out contents_1 ) )
             {
                 ok = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcDimensionCurveDirectedCallout " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + txt );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcDimensionCurveDirectedCallout " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + txt );
                 contents_1 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
             }
             return ( ok, new IfcDimensionCurveDirectedCallout( database, id, contents_1 ) );

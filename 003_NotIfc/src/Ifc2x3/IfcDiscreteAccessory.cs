@@ -59,49 +59,49 @@ namespace NotIfc.Ifc2x3
 				result = false;
 				// A bad field is logged and replaced by a null entry; parsing goes on so every
 				// faulty field in the record gets reported.
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((2 < data.Count) ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((3 < data.Count) ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value3))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((4 < data.Count) ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value4))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((5 < data.Count) ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value5))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((6 < data.Count) ? data[6] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value6))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((7 < data.Count) ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value7))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			// The record is built and registered even when result is false; the caller decides

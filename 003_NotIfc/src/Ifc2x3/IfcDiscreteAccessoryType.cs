@@ -53,35 +53,35 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((2 < data.Count) ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((3 < data.Count) ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value3))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((4 < data.Count) ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value4))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((5 < data.Count) ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> value5))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 				// A failed list field falls back to an empty collection rather than a null id, so
 				// later code can enumerate it without checks.
 				value5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -90,21 +90,21 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> value6))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 				value6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			text = ((7 < data.Count) ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value7))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((8 < data.Count) ? data[8] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> value8))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				value8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			// The record is registered even if some fields failed; result tells the caller whether

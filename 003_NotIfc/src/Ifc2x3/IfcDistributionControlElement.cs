@@ -69,56 +69,56 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> ownerHistory_2))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             valueString = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> name_3))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             valueString = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> description_4))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             valueString = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> objectType_5))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             valueString = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> objectPlacement_6))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             valueString = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> representation_7))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             valueString = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> tag_8))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             valueString = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(valueString, out Entry<IfcId> controlElementId_9))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + valueString);
                 controlElementId_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (allOk, new IfcDistributionControlElement(database, id,  globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, controlElementId_9));

@@ -79,7 +79,7 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcId> name_3;
 			if (!ImportIO.TryFromIfcString(d, out name_3)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				// Fallback after a parse error: an unset entry with the null id. The object can
 				// still be built, and the error has already been reported.
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
@@ -88,28 +88,28 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcId> description_4;
 			if (!ImportIO.TryFromIfcString(d, out description_4)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			d = (3 < data.Count ? data[3] : "$");
 			Entry<IfcId> applicableOccurrence_5;
 			if (!ImportIO.TryFromIfcString(d, out applicableOccurrence_5)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			d = (4 < data.Count ? data[4] : "$");
 			Entry<IfcId> name_6;
 			if (!ImportIO.TryFromIfcString(d, out name_6)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				name_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			d = (5 < data.Count ? data[5] : "$");
 			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_7;
 			if (!ImportIO.TryFromIfcString(d, out hasPropertySets_7)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
 				// Collection fallback is an unset entry wrapping the shared empty id collection
 				// rather than null, so later enumeration does not fail.
 				hasPropertySets_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -118,21 +118,21 @@ namespace NotIfc.Ifc2x3
 			Entry<ReadOnlyCollection<IfcId>> representationMaps_8;
 			if (!ImportIO.TryFromIfcString(d, out representationMaps_8)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
 				representationMaps_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			d = (7 < data.Count ? data[7] : "$");
 			Entry<IfcId> tag_9;
 			if (!ImportIO.TryFromIfcString(d, out tag_9)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				tag_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			d = (8 < data.Count ? data[8] : "$");
 			Entry<IfcId> elementType_10;
 			if (!ImportIO.TryFromIfcString(d, out elementType_10)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				elementType_10 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			// The bool reports whether every attribute parsed. The object is built and added to

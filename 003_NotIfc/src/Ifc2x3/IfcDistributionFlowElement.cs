@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcId> name_3;
 			if (!ImportIO.TryFromIfcString(d, out name_3)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				// Null fallback keeps construction possible after a logged parse error.
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -76,42 +76,42 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcId> description_4;
 			if (!ImportIO.TryFromIfcString(d, out description_4)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			d = (3 < data.Count ? data[3] : "$");
 			Entry<IfcId> objectType_5;
 			if (!ImportIO.TryFromIfcString(d, out objectType_5)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			d = (4 < data.Count ? data[4] : "$");
 			Entry<IfcId> name_6;
 			if (!ImportIO.TryFromIfcString(d, out name_6)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				name_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			d = (5 < data.Count ? data[5] : "$");
 			Entry<IfcId> objectPlacement_7;
 			if (!ImportIO.TryFromIfcString(d, out objectPlacement_7)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				objectPlacement_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			d = (6 < data.Count ? data[6] : "$");
 			Entry<IfcId> representation_8;
 			if (!ImportIO.TryFromIfcString(d, out representation_8)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				representation_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			d = (7 < data.Count ? data[7] : "$");
 			Entry<IfcId> tag_9;
 			if (!ImportIO.TryFromIfcString(d, out tag_9)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				tag_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			// The object is built, and so added to the database, even when success is false.

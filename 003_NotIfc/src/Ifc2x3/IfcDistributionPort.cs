@@ -60,7 +60,7 @@ namespace NotIfc.Ifc2x3 {
 				// A failed field is logged and set to Null, and parsing continues, so the entity
 				// is still built and the caller learns of the failure only through the flag.
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3 {
 			parsed_1 = s_0.TryFromIfcString(out Entry<IfcId> name_3);
 			if(!parsed_1) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3 {
 			parsed_1 = s_0.TryFromIfcString(out Entry<IfcId> description_4);
 			if(!parsed_1) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3 {
 			parsed_1 = s_0.TryFromIfcString(out Entry<IfcId> objectType_5);
 			if(!parsed_1) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3 {
 			parsed_1 = s_0.TryFromIfcString(out Entry<IfcId> objectPlacement_6);
 			if(!parsed_1) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3 {
 			parsed_1 = s_0.TryFromIfcString(out Entry<IfcId> representation_7);
 			if(!parsed_1) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3 {
 			parsed_1 = s_0.TryFromIfcString(out Entry<IfcFlowDirectionEnum> flowDirection_8);
 			if(!parsed_1) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcFlowDirectionEnum> from " + s_0);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcFlowDirectionEnum> from " + s_0);
 				flowDirection_8 = new Entry<IfcFlowDirectionEnum>(DataEntry.Null, IfcFlowDirectionEnum.NULL);
 			}
 

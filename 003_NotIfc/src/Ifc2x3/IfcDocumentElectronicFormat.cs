@@ -58,7 +58,7 @@ namespace NotIfc.Ifc2x3 {
 			var parsed_1 = s_0.TryFromIfcString(out Entry<IfcId> fileExtension_1);
 			if(!parsed_1) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentElectronicFormat " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentElectronicFormat " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
 				fileExtension_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3 {
 			parsed_1 = s_0.TryFromIfcString(out Entry<IfcId> mimeContentType_2);
 			if(!parsed_1) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentElectronicFormat " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentElectronicFormat " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
 				mimeContentType_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3 {
 			parsed_1 = s_0.TryFromIfcString(out Entry<IfcId> mimeSubtype_3);
 			if(!parsed_1) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentElectronicFormat " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentElectronicFormat " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
 				mimeSubtype_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

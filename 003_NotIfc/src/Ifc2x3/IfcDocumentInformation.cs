@@ -74,49 +74,49 @@ namespace NotIfc.Ifc2x3
 			text = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.IfcId> documentId_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
 				documentId_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.IfcId> name_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
 				name_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.IfcId> description_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
 				description_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> documentReferences_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text );
 				documentReferences_Entry = new NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			text = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.IfcId> purpose_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
 				purpose_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.IfcId> intendedUse_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
 				intendedUse_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.IfcId> scope_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
 				scope_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.IfcId> revision_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
 				revision_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 8 < data.Count ? data[8] : "$";
@@ -124,55 +124,55 @@ namespace NotIfc.Ifc2x3
 			// while the other reference fields use the plain parser.
 			if (!ImportIO.TrySelectFromIfcString(text, database, out NotIfc.Entry<NotIfc.IfcId> documentOwner_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + text );
 				documentOwner_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TrySelectFromIfcString(text, database, out NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> editors_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + text );
 				editors_Entry = new NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			text = 10 < data.Count ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.IfcId> creationTime_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
 				creationTime_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 11 < data.Count ? data[11] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.IfcId> lastRevisionTime_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
 				lastRevisionTime_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 12 < data.Count ? data[12] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.IfcId> electronicFormat_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
 				electronicFormat_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 13 < data.Count ? data[13] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.IfcId> validFrom_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
 				validFrom_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 14 < data.Count ? data[14] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.IfcId> validUntil_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text );
 				validUntil_Entry = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 15 < data.Count ? data[15] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentConfidentialityEnum> confidentiality_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcDocumentConfidentialityEnum> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcDocumentConfidentialityEnum> from " + text );
 				confidentiality_Entry = new NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentConfidentialityEnum>(NotIfc.DataEntry.Null, NotIfc.Ifc2x3.IfcDocumentConfidentialityEnum.NULL);
 			}
 			text = 16 < data.Count ? data[16] : "$";
 			if (!ImportIO.TryFromIfcString(text, out NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentStatusEnum> status_Entry)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcDocumentStatusEnum> from " + text );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcDocumentStatusEnum> from " + text );
 				status_Entry = new NotIfc.Entry<NotIfc.Ifc2x3.IfcDocumentStatusEnum>(NotIfc.DataEntry.Null, NotIfc.Ifc2x3.IfcDocumentStatusEnum.NULL);
 			}
 			// The public constructor is used here, so the parsed record is added to the database

@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3 {
       Entry<IfcId> relatingDocument_1;
       if (!ImportIO.TryFromIfcString(arg, out relatingDocument_1)) {
         allOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDocumentInformationRelationship {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDocumentInformationRelationship {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}");
         // On a parse failure the attribute falls back to unset and parsing continues, so every bad
         // argument gets reported; the caller learns of failure only through the returned flag.
         relatingDocument_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3 {
       Entry<ReadOnlyCollection<IfcId>> relatedDocuments_2;
       if (!ImportIO.TryFromIfcString(arg, out relatedDocuments_2)) {
         allOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDocumentInformationRelationship {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {arg}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDocumentInformationRelationship {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {arg}");
         // The fallback is an empty collection rather than null, so later readers of Value need not
         // handle null here.
         relatedDocuments_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3 {
       Entry<IfcId> relationshipType_3;
       if (!ImportIO.TryFromIfcString(arg, out relationshipType_3)) {
         allOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDocumentInformationRelationship {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDocumentInformationRelationship {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}");
         relationshipType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // The entity is built and added to the database even when allOk is false.

@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3 {
       Entry<IfcId> location_1;
       if (!ImportIO.TryFromIfcString(arg, out location_1)) {
         allOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDocumentReference {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDocumentReference {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}");
         // On failure the attribute becomes unset and parsing continues, so all bad arguments are
         // reported; failure shows only in the returned flag.
         location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -75,14 +75,14 @@ namespace NotIfc.Ifc2x3 {
       Entry<IfcId> itemReference_2;
       if (!ImportIO.TryFromIfcString(arg, out itemReference_2)) {
         allOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDocumentReference {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDocumentReference {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}");
         itemReference_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       arg = (2 < data.Count) ? data[2] : "$";
       Entry<IfcId> name_3;
       if (!ImportIO.TryFromIfcString(arg, out name_3)) {
         allOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDocumentReference {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDocumentReference {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}");
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // The entity is added to the database even when parsing partly failed.

@@ -52,25 +52,25 @@ namespace NotIfc.Ifc2x3
            // A short attribute list is padded with "$", so a record cut off after the tag still
            // yields a door with null height and width.
            s = 1 < data.Count ? data[1] : "$";
-           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
            s = 2 < data.Count ? data[2] : "$";
-           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
            s = 3 < data.Count ? data[3] : "$";
-           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
            s = 4 < data.Count ? data[4] : "$";
-           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
            s = 5 < data.Count ? data[5] : "$";
-           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
            s = 6 < data.Count ? data[6] : "$";
-           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
            s = 7 < data.Count ? data[7] : "$";
-           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+           if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
            s = 8 < data.Count ? data[8] : "$";
            // A failed numeric attribute becomes a null entry holding 0, so the stored 0 must not
            // be read as a real dimension.
-           if (!ImportIO.TryFromIfcString(s, out Entry<double> overallHeight_9)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); overallHeight_9 = new Entry<double>(DataEntry.Null, 0d); }
+           if (!ImportIO.TryFromIfcString(s, out Entry<double> overallHeight_9)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); overallHeight_9 = new Entry<double>(DataEntry.Null, 0d); }
            s = 9 < data.Count ? data[9] : "$";
-           if (!ImportIO.TryFromIfcString(s, out Entry<double> overallWidth_10)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); overallWidth_10 = new Entry<double>(DataEntry.Null, 0d); }
+           if (!ImportIO.TryFromIfcString(s, out Entry<double> overallWidth_10)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); overallWidth_10 = new Entry<double>(DataEntry.Null, 0d); }
            return (ok, new IfcDoor(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, overallHeight_9, overallWidth_10));
        }
 

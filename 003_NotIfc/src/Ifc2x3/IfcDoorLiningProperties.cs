@@ -127,7 +127,7 @@ namespace NotIfc.Ifc2x3
             // reading goes on. One bad field marks the whole result as failed but does not stop
             // the others being read.
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str__);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
 
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<IfcId> name_3))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str__);
             name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<IfcId> description_4))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str__);
             description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
 
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<double> liningDepth_5))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
             // An unset length keeps 0 as its placeholder number; the Null data flag, not the 0,
             // marks it as absent.
             liningDepth_5 = new Entry<double>(DataEntry.Null, 0);
@@ -161,7 +161,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<double> liningThickness_6))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
             liningThickness_6 = new Entry<double>(DataEntry.Null, 0);
          }
 
@@ -169,7 +169,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<double> thresholdDepth_7))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
             thresholdDepth_7 = new Entry<double>(DataEntry.Null, 0);
          }
 
@@ -177,7 +177,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<double> thresholdThickness_8))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
             thresholdThickness_8 = new Entry<double>(DataEntry.Null, 0);
          }
 
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<double> transomThickness_9))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
             transomThickness_9 = new Entry<double>(DataEntry.Null, 0);
          }
 
@@ -193,7 +193,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<double> transomOffset_10))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
             transomOffset_10 = new Entry<double>(DataEntry.Null, 0);
          }
 
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<double> liningOffset_11))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
             liningOffset_11 = new Entry<double>(DataEntry.Null, 0);
          }
 
@@ -209,7 +209,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<double> thresholdOffset_12))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
             thresholdOffset_12 = new Entry<double>(DataEntry.Null, 0);
          }
 
@@ -217,7 +217,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<double> casingThickness_13))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
             casingThickness_13 = new Entry<double>(DataEntry.Null, 0);
          }
 
@@ -225,7 +225,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<double> casingDepth_14))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str__);
             casingDepth_14 = new Entry<double>(DataEntry.Null, 0);
          }
 
@@ -233,7 +233,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(str__, out Entry<IfcId> shapeAspectStyle_15))
          {
             passed = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str__);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str__);
             shapeAspectStyle_15 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
 

@@ -59,7 +59,7 @@ namespace NotIfc.Ifc2x3 {
       bool success = true;
       // An absent field is read as "$"; a parse failure is logged, Name becomes null and success
       // is false, yet the record is still created.
-      s = 0 < data.Count ? data[0] : "$"; if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDraughtingPreDefinedColour {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = 0 < data.Count ? data[0] : "$"; if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDraughtingPreDefinedColour {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       return (success, new IfcDraughtingPreDefinedColour(database, id, name));
     }
 

@@ -60,7 +60,7 @@ namespace NotIfc.Ifc2x3 {
       bool success = true;
       // Fewer fields than expected are read as "$"; a parse failure logs an error, stores null and
       // returns success false, while the record is still built and registered.
-      s = 0 < data.Count ? data[0] : "$"; if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDraughtingPreDefinedCurveFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = 0 < data.Count ? data[0] : "$"; if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDraughtingPreDefinedCurveFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       return (success, new IfcDraughtingPreDefinedCurveFont(database, id, name));
     }
 

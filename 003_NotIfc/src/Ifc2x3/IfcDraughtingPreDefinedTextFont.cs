@@ -56,7 +56,7 @@ namespace NotIfc.Ifc2x3 {
       bool success = true;
       // A missing field reads as "$"; on a parse failure Name is set to null, an error is logged
       // and success is false, but a record is returned anyway.
-      s = 0 < data.Count ? data[0] : "$"; if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDraughtingPreDefinedTextFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      s = 0 < data.Count ? data[0] : "$"; if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDraughtingPreDefinedTextFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       return (success, new IfcDraughtingPreDefinedTextFont(database, id, name));
     }
 

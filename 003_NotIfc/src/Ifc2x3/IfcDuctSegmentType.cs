@@ -36,25 +36,25 @@ namespace NotIfc.Ifc2x3 {
       token = 1 < data.Count ? data[1] : "$";
       // A parse failure is reported and replaced by an unset value, and parsing carries on, so one
       // bad field still yields an entry; the returned flag is false whenever any field failed.
-      if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> arg_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); arg_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> arg_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); arg_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       token = 2 < data.Count ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> arg_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); arg_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> arg_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); arg_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       token = 3 < data.Count ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> arg_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); arg_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> arg_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); arg_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       token = 4 < data.Count ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> arg_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); arg_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> arg_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); arg_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       token = 5 < data.Count ? data[5] : "$";
       // A set that fails to parse falls back to an empty id collection rather than null, so later
       // code can walk it without checks.
-      if (!ImportIO.TryFromIfcString(token, out Entry<ReadOnlyCollection<IfcId>> arg_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token); arg_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(token, out Entry<ReadOnlyCollection<IfcId>> arg_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token); arg_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       token = 6 < data.Count ? data[6] : "$";
-      if (!ImportIO.TryFromIfcString(token, out Entry<ReadOnlyCollection<IfcId>> arg_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token); arg_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(token, out Entry<ReadOnlyCollection<IfcId>> arg_8)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token); arg_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       token = 7 < data.Count ? data[7] : "$";
-      if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> arg_9)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); arg_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> arg_9)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); arg_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       token = 8 < data.Count ? data[8] : "$";
-      if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> arg_10)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); arg_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> arg_10)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); arg_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       token = 9 < data.Count ? data[9] : "$";
-      if (!ImportIO.TryFromIfcString(token, out Entry<IfcDuctSegmentTypeEnum> arg_11)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcDuctSegmentTypeEnum> from " + token); arg_11 = new Entry<IfcDuctSegmentTypeEnum>(DataEntry.Null, IfcDuctSegmentTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(token, out Entry<IfcDuctSegmentTypeEnum> arg_11)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcDuctSegmentTypeEnum> from " + token); arg_11 = new Entry<IfcDuctSegmentTypeEnum>(DataEntry.Null, IfcDuctSegmentTypeEnum.NULL); }
       return (ok, new IfcDuctSegmentType(database, id, globalId_1, arg_3, arg_4, arg_5, arg_6, arg_7, arg_8, arg_9, arg_10, arg_11));
     }
     public override string ToString() {

@@ -54,9 +54,9 @@ namespace NotIfc.Ifc2x3
             // Unlike rooted entities, an edge's fields start at index 0 because there is no global
             // id. Fields that are missing are read as "$".
             var da_0 = 0 < data.Count ? data[0] : "$";
-            if (!(ImportIO.TryFromIfcString(da_0, out Entry<IfcId> edgeStart_1))) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEdge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + da_0); edgeStart_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!(ImportIO.TryFromIfcString(da_0, out Entry<IfcId> edgeStart_1))) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEdge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + da_0); edgeStart_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             var da_1 = 1 < data.Count ? data[1] : "$";
-            if (!(ImportIO.TryFromIfcString(da_1, out Entry<IfcId> edgeEnd_2))) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEdge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + da_1); edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!(ImportIO.TryFromIfcString(da_1, out Entry<IfcId> edgeEnd_2))) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEdge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + da_1); edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             return (ok, new IfcEdge(database, id, edgeStart_1, edgeEnd_2));
         }
 

@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<IfcId> edgeStart_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
                 // A field that fails to parse falls back to a null entry, so the half-built entity
                 // still holds a well-defined value.
                 edgeStart_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -89,21 +89,21 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<IfcId> edgeEnd_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
                 edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataItem = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<IfcId> edgeGeometry_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
                 edgeGeometry_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataItem = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<bool> sameSense_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataItem);
                 // A null boolean entry still needs a payload; false is only a filler and has no
                 // meaning while Data is Null.
                 sameSense_4 = new Entry<bool>(DataEntry.Null, false);

@@ -58,7 +58,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<ReadOnlyCollection<IfcId>> edgeList_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcEdgeLoop " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcEdgeLoop " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataItem);
                 // The fallback is an empty shared collection rather than null, so code that reads
                 // the value never has to handle a null list.
                 edgeList_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -54,31 +54,31 @@ namespace NotIfc.Ifc2x3 {
 			iok = 1 < data.Count ? data[1] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> ownerHistory_2) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			iok = 2 < data.Count ? data[2] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> name_3) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			iok = 3 < data.Count ? data[3] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> description_4) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			iok = 4 < data.Count ? data[4] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			iok = 5 < data.Count ? data[5] : "$";
 			if ( !iok.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + iok );
 				// Collection fields fall back to a null entry holding an empty id collection
 				// rather than a null reference.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -86,25 +86,25 @@ namespace NotIfc.Ifc2x3 {
 			iok = 6 < data.Count ? data[6] : "$";
 			if ( !iok.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representationMaps_7) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + iok );
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			iok = 7 < data.Count ? data[7] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> tag_8) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			iok = 8 < data.Count ? data[8] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> elementType_9) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			iok = 9 < data.Count ? data[9] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcElectricApplianceTypeEnum> predefinedType_10) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcElectricApplianceTypeEnum> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricApplianceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcElectricApplianceTypeEnum> from " + iok );
 				// An unparsable enum becomes a null entry carrying the enum's NULL member.
 				predefinedType_10 = new Entry<IfcElectricApplianceTypeEnum>(DataEntry.Null, IfcElectricApplianceTypeEnum.NULL);
 			}

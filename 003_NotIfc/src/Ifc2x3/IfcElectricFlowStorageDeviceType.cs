@@ -81,7 +81,7 @@ namespace NotIfc.Ifc2x3
                 // the entity is always created, and only the returned flag reports that something
                 // went wrong.
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<IfcId>" + " from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<IfcId>" + " from " + text);
                 ownerHistory_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
             if (ImportIO.TryFromIfcString(text, out name_2) == false)
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<IfcId>" + " from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<IfcId>" + " from " + text);
                 name_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc2x3
             if (ImportIO.TryFromIfcString(text, out description_3) == false)
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<IfcId>" + " from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<IfcId>" + " from " + text);
                 description_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc2x3
             if (ImportIO.TryFromIfcString(text, out applicableOccurrence_4) == false)
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<IfcId>" + " from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<IfcId>" + " from " + text);
                 applicableOccurrence_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc2x3
             if (ImportIO.TryFromIfcString(text, out hasPropertySets_5) == false)
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + text);
                 // Collections that fail to parse fall back to ImportIO.EmptyIfcIdCollection, so
                 // later code can iterate them without a null check.
                 hasPropertySets_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc2x3
             if (ImportIO.TryFromIfcString(text, out representationMaps_6) == false)
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + text);
                 representationMaps_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc2x3
             if (ImportIO.TryFromIfcString(text, out tag_7) == false)
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<IfcId>" + " from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<IfcId>" + " from " + text);
                 tag_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -149,7 +149,7 @@ namespace NotIfc.Ifc2x3
             if (ImportIO.TryFromIfcString(text, out elementType_8) == false)
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<IfcId>" + " from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<IfcId>" + " from " + text);
                 elementType_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc2x3
             if (ImportIO.TryFromIfcString(text, out predefinedType_9) == false)
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<Ifc2x3.IfcElectricFlowStorageDeviceTypeEnum>" + " from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElectricFlowStorageDeviceType {id.ToIfcString()} : Cannot parse " + "Entry<Ifc2x3.IfcElectricFlowStorageDeviceTypeEnum>" + " from " + text);
                 // Enums fall back to the NULL member with a null DataEntry, keeping the value
                 // consistent with an absent attribute.
                 predefinedType_9 = new Entry<IfcElectricFlowStorageDeviceTypeEnum>(DataEntry.Null, IfcElectricFlowStorageDeviceTypeEnum.NULL);

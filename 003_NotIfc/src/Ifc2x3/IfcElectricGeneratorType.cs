@@ -43,39 +43,39 @@ namespace NotIfc.Ifc2x3
       var index_11 = 1;
       string data_11 = (index_11 < data.Count ? data[index_11] : "$");
       Entry<IfcId> ownerHistory_2;
-      if (!ImportIO.TryFromIfcString(data_11, out ownerHistory_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_11); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(data_11, out ownerHistory_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_11); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var index_21 = 2;
       string data_21 = (index_21 < data.Count ? data[index_21] : "$");
       Entry<IfcId> name_3;
-      if (!ImportIO.TryFromIfcString(data_21, out name_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_21); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(data_21, out name_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_21); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var index_31 = 3;
       string data_31 = (index_31 < data.Count ? data[index_31] : "$");
       Entry<IfcId> description_4;
-      if (!ImportIO.TryFromIfcString(data_31, out description_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_31); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(data_31, out description_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_31); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var index_41 = 4;
       string data_41 = (index_41 < data.Count ? data[index_41] : "$");
       Entry<IfcId> applicableOccurrence_5;
-      if (!ImportIO.TryFromIfcString(data_41, out applicableOccurrence_5)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_41); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(data_41, out applicableOccurrence_5)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_41); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var index_51 = 5;
       string data_51 = (index_51 < data.Count ? data[index_51] : "$");
       Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
-      if (!ImportIO.TryFromIfcString(data_51, out hasPropertySets_6)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_51); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(data_51, out hasPropertySets_6)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_51); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       var index_61 = 6;
       string data_61 = (index_61 < data.Count ? data[index_61] : "$");
       Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
-      if (!ImportIO.TryFromIfcString(data_61, out representationMaps_7)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_61); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(data_61, out representationMaps_7)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_61); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       var index_71 = 7;
       string data_71 = (index_71 < data.Count ? data[index_71] : "$");
       Entry<IfcId> tag_8;
-      if (!ImportIO.TryFromIfcString(data_71, out tag_8)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_71); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(data_71, out tag_8)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_71); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var index_81 = 8;
       string data_81 = (index_81 < data.Count ? data[index_81] : "$");
       Entry<IfcId> elementType_9;
-      if (!ImportIO.TryFromIfcString(data_81, out elementType_9)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_81); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(data_81, out elementType_9)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_81); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var index_91 = 9;
       string data_91 = (index_91 < data.Count ? data[index_91] : "$");
       Entry<IfcElectricGeneratorTypeEnum> predefinedType_10;
-      if (!ImportIO.TryFromIfcString(data_91, out predefinedType_10)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElectricGeneratorTypeEnum> from " + data_91); predefinedType_10 = new Entry<IfcElectricGeneratorTypeEnum>(DataEntry.Null, IfcElectricGeneratorTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(data_91, out predefinedType_10)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcElectricGeneratorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElectricGeneratorTypeEnum> from " + data_91); predefinedType_10 = new Entry<IfcElectricGeneratorTypeEnum>(DataEntry.Null, IfcElectricGeneratorTypeEnum.NULL); }
       // The entry is built even after a parse failure, and the constructor adds it to the database
       // either way, so callers that check success must deal with an entry that is already
       // registered.

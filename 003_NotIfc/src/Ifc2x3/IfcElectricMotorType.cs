@@ -60,7 +60,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(obj, out ownerHistory_2))
       {
         accepted = false;
-        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<IfcId> from " + obj);
+        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<IfcId> from " + obj);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       obj = (data.Count > 2 ? data[2] : "$");
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(obj, out name_3))
       {
         accepted = false;
-        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<IfcId> from " + obj);
+        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<IfcId> from " + obj);
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       obj = (data.Count > 3 ? data[3] : "$");
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(obj, out description_4))
       {
         accepted = false;
-        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<IfcId> from " + obj);
+        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<IfcId> from " + obj);
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       obj = (data.Count > 4 ? data[4] : "$");
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(obj, out applicableOccurrence_5))
       {
         accepted = false;
-        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<IfcId> from " + obj);
+        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<IfcId> from " + obj);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       obj = (data.Count > 5 ? data[5] : "$");
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(obj, out hasPropertySets_6))
       {
         accepted = false;
-        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + obj);
+        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + obj);
         // A collection that fails to parse becomes an empty collection marked Null, never a null
         // reference.
         hasPropertySets_6 = new Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(obj, out representationMaps_7))
       {
         accepted = false;
-        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + obj);
+        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + obj);
         representationMaps_7 = new Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       obj = (data.Count > 7 ? data[7] : "$");
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(obj, out tag_8))
       {
         accepted = false;
-        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<IfcId> from " + obj);
+        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<IfcId> from " + obj);
         tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       obj = (data.Count > 8 ? data[8] : "$");
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(obj, out elementType_9))
       {
         accepted = false;
-        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<IfcId> from " + obj);
+        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<IfcId> from " + obj);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       obj = (data.Count > 9 ? data[9] : "$");
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(obj, out predefinedType_10))
       {
         accepted = false;
-        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<Ifc2x3.IfcElectricMotorTypeEnum> from " + obj);
+        global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString((id)) + " : Cannot parse Entry<Ifc2x3.IfcElectricMotorTypeEnum> from " + obj);
         predefinedType_10 = new Entry<IfcElectricMotorTypeEnum>(DataEntry.Null, IfcElectricMotorTypeEnum.NULL);
       }
       return (accepted: accepted, new IfcElectricMotorType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

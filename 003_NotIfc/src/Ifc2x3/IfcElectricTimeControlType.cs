@@ -76,35 +76,35 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+                Messages.Handle(Messages.Type.Error, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 2 ? data[2] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+                Messages.Handle(Messages.Type.Error, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 3 ? data[3] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+                Messages.Handle(Messages.Type.Error, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 4 ? data[4] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> applicableOccurrence_5))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+                Messages.Handle(Messages.Type.Error, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 5 ? data[5] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataString}");
+                Messages.Handle(Messages.Type.Error, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataString}");
                 // A collection that fails to parse becomes a Null entry holding the shared empty
                 // collection, not a null reference, so later content checks and hashing still have
                 // a collection to walk.
@@ -114,28 +114,28 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataString}");
+                Messages.Handle(Messages.Type.Error, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataString}");
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             dataString = data.Count > 7 ? data[7] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag_8))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+                Messages.Handle(Messages.Type.Error, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 8 ? data[8] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> elementType_9))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+                Messages.Handle(Messages.Type.Error, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 9 ? data[9] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcElectricTimeControlTypeEnum> predefinedType_10))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcElectricTimeControlTypeEnum> from {dataString}");
+                Messages.Handle(Messages.Type.Error, $"IfcElectricTimeControlType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcElectricTimeControlTypeEnum> from {dataString}");
                 // The enum falls back to its NULL member inside a Null entry, so the hash reads
                 // only the Data byte for it.
                 predefinedType_10 = new Entry<IfcElectricTimeControlTypeEnum>(DataEntry.Null, IfcElectricTimeControlTypeEnum.NULL);

@@ -49,43 +49,43 @@ namespace NotIfc.Ifc2x3 {
 			iok = 1 < data.Count ? data[1] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> ownerHistory_2) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			iok = 2 < data.Count ? data[2] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> name_3) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			iok = 3 < data.Count ? data[3] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> description_4) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			iok = 4 < data.Count ? data[4] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> objectType_5) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			iok = 5 < data.Count ? data[5] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> objectPlacement_6) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			iok = 6 < data.Count ? data[6] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> representation_7) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			iok = 7 < data.Count ? data[7] : "$";
 			if ( !iok.TryFromIfcString(out Entry<IfcId> tag_8) ) {
 				success = false;
-				Messages.Handle( Messages.Type.WARNING, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
+				Messages.Handle( Messages.Type.Warning, "IfcElectricalElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + iok );
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return ( success: success, newObject: new IfcElectricalElement( database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8 ) );

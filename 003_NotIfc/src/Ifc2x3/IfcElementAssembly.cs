@@ -52,7 +52,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // handle string data[2] as Entry<IfcId> name_3
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // handle string data[3] as Entry<IfcId> description_4
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // handle string data[4] as Entry<IfcId> objectType_5
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out objectType_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // handle string data[5] as Entry<IfcId> objectPlacement_6
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out objectPlacement_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // handle string data[6] as Entry<IfcId> representation_7
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out representation_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // handle string data[7] as Entry<IfcId> tag_8
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out tag_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // handle string data[8] as Entry<IfcAssemblyPlaceEnum> assemblyPlace_9
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out assemblyPlace_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAssemblyPlaceEnum> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAssemblyPlaceEnum> from " + tmpStr);
                 assemblyPlace_9 = new Entry<IfcAssemblyPlaceEnum>(DataEntry.Null, IfcAssemblyPlaceEnum.NULL);
             }
             // handle string data[9] as Entry<IfcElementAssemblyTypeEnum> predefinedType_10
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out predefinedType_10))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElementAssemblyTypeEnum> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementAssembly " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElementAssemblyTypeEnum> from " + tmpStr);
                 predefinedType_10 = new Entry<IfcElementAssemblyTypeEnum>(DataEntry.Null, IfcElementAssemblyTypeEnum.NULL);
             }
             IfcBase ifcObject = new IfcElementAssembly(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, assemblyPlace_9, predefinedType_10);

@@ -52,7 +52,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementQuantity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementQuantity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // handle string data[2] as Entry<IfcId> name_3
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementQuantity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementQuantity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // handle string data[3] as Entry<IfcId> description_4
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementQuantity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementQuantity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // handle string data[4] as Entry<IfcId> methodOfMeasurement_5
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out methodOfMeasurement_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementQuantity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementQuantity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmpStr);
                 methodOfMeasurement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // handle string data[5] as Entry<ReadOnlyCollection<IfcId>> quantities_6
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmpStr, out quantities_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcElementQuantity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + tmpStr);
+                Messages.Handle(Messages.Type.Error, "IfcElementQuantity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + tmpStr);
                 quantities_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             IfcBase ifcObject = new IfcElementQuantity(database, id, globalId_1, ownerHistory_2, name_3, description_4, methodOfMeasurement_5, quantities_6);

@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(s, database, out position_1))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 1 ? data[1] : "$"; // (IfcPositiveLengthMeasure)
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out semiAxis1_2))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 				semiAxis1_2 = new Entry<double>(DataEntry.Null, 0);
 			}
 			s = data.Count > 2 ? data[2] : "$"; // (IfcPositiveLengthMeasure)
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out semiAxis2_3))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 				semiAxis2_3 = new Entry<double>(DataEntry.Null, 0);
 			}
 

@@ -89,7 +89,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out profileType_1))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipseProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipseProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + s);
 				profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
 			}
 			s = data.Count > 1 ? data[1] : "$"; // (IfcLabel)
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out profileName_2))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipseProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipseProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 2 ? data[2] : "$"; // (IfcAxis2Placement2D*)
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out position_3))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipseProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipseProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 3 ? data[3] : "$"; // (IfcPositiveLengthMeasure)
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out semiAxis1_4))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipseProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipseProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 				semiAxis1_4 = new Entry<double>(DataEntry.Null, 0);
 			}
 			s = data.Count > 4 ? data[4] : "$"; // (IfcPositiveLengthMeasure)
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out semiAxis2_5))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipseProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipseProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 				semiAxis2_5 = new Entry<double>(DataEntry.Null, 0);
 			}
 

@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 2 ? data[2] : "$"; // (OPTIONAL IfcLabel)
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out name_3))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 3 ? data[3] : "$"; // (OPTIONAL IfcText)
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out description_4))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 4 ? data[4] : "$"; // (OPTIONAL IfcLabel)
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out objectType_5))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 5 ? data[5] : "$"; // (OPTIONAL IfcObjectPlacement*)
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out objectPlacement_6))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 6 ? data[6] : "$"; // (OPTIONAL IfcProductRepresentation*)
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out representation_7))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 7 ? data[7] : "$"; // (OPTIONAL IfcIdentifier)
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out tag_8))
 			{
 				IFC_valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

@@ -54,28 +54,28 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
          {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcEquipmentStandard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcEquipmentStandard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          s = (2 < data.Count) ? data[2] : "$";
          if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
          {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcEquipmentStandard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcEquipmentStandard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          s = (3 < data.Count) ? data[3] : "$";
          if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
          {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcEquipmentStandard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcEquipmentStandard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          s = (4 < data.Count) ? data[4] : "$";
          if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
          {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcEquipmentStandard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcEquipmentStandard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          return (ok, new IfcEquipmentStandard(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5));

@@ -120,7 +120,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				b=false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				// The Null fallback keeps the constructor and the content hash usable for a record
 				// that failed to parse.
 				ownerHistory_2=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				b=false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				name_3=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// Description
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				b=false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				description_4=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// ApplicableOccurrence
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
 			{
 				b=false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				applicableOccurrence_5=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// HasPropertySets
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				b=false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
 				hasPropertySets_6=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			// RepresentationMaps
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				b=false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
 				representationMaps_7=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			// Tag
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
 			{
 				b=false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				tag_8=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// ElementType
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
 			{
 				b=false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				elementType_9=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// PredefinedType
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcEvaporativeCoolerTypeEnum> predefinedType_10))
 			{
 				b=false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcEvaporativeCoolerTypeEnum> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcEvaporativeCoolerType {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcEvaporativeCoolerTypeEnum> from {s}");
 				// The enum fallback uses the NULL member together with DataEntry.Null, so the hash
 				// skips the value byte for it.
 				predefinedType_10=new Entry<IfcEvaporativeCoolerTypeEnum>(DataEntry.Null, IfcEvaporativeCoolerTypeEnum.NULL);

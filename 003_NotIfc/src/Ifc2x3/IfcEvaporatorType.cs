@@ -73,35 +73,35 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// A failed collection falls back to an empty collection, never a null value, so
 				// later code can enumerate it without a null check.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -110,28 +110,28 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (9 < data.Count) ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcEvaporatorTypeEnum> predefinedType_10))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcEvaporatorTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEvaporatorType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcEvaporatorTypeEnum> from " + s);
 				predefinedType_10 = new Entry<IfcEvaporatorTypeEnum>(DataEntry.Null, IfcEvaporatorTypeEnum.NULL);
 			}
 			return (status, new IfcEvaporatorType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -67,28 +67,28 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> material_1))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtendedMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcExtendedMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				material_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> extendedProperties_2))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtendedMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcExtendedMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				extendedProperties_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_3))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtendedMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcExtendedMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_4))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtendedMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcExtendedMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (status, new IfcExtendedMaterialProperties(database, id, material_1, extendedProperties_2, description_3, name_4));

@@ -113,7 +113,7 @@ public sealed class IfcExternallyDefinedTextFont : IfcExternalReference, IIfcTex
 		if (!ImportIO.TryFromIfcString(arg, out location_1))
 		{
 			good = false;
-			Messages.Handle(Messages.Type.ERROR,
+			Messages.Handle(Messages.Type.Error,
 			"IfcExternallyDefinedTextFont " + id.ToIfcString() +
 			" : Cannot parse Entry<IfcId> from " + arg);
 			location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -123,7 +123,7 @@ public sealed class IfcExternallyDefinedTextFont : IfcExternalReference, IIfcTex
 		if (!ImportIO.TryFromIfcString(arg, out itemReference_2))
 		{
 			good = false;
-			Messages.Handle(Messages.Type.ERROR,
+			Messages.Handle(Messages.Type.Error,
 			"IfcExternallyDefinedTextFont " + id.ToIfcString() +
 			" : Cannot parse Entry<IfcId> from " + arg);
 			itemReference_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -133,7 +133,7 @@ public sealed class IfcExternallyDefinedTextFont : IfcExternalReference, IIfcTex
 		if (!ImportIO.TryFromIfcString(arg, out name_3))
 		{
 			good = false;
-			Messages.Handle(Messages.Type.ERROR,
+			Messages.Handle(Messages.Type.Error,
 			"IfcExternallyDefinedTextFont " + id.ToIfcString() +
 			" : Cannot parse Entry<IfcId> from " + arg);
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

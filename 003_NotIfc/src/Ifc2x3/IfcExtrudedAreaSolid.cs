@@ -113,7 +113,7 @@ public sealed class IfcExtrudedAreaSolid : IfcSweptAreaSolid
 		if (!ImportIO.TryFromIfcString(arg, out sweptArea_1))
 		{
 			good = false;
-			Messages.Handle(Messages.Type.ERROR,
+			Messages.Handle(Messages.Type.Error,
 			"IfcExtrudedAreaSolid " + id.ToIfcString() +
 			" : Cannot parse Entry<IfcId> from " + arg);
 			sweptArea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -123,7 +123,7 @@ public sealed class IfcExtrudedAreaSolid : IfcSweptAreaSolid
 		if (!ImportIO.TryFromIfcString(arg, out position_2))
 		{
 			good = false;
-			Messages.Handle(Messages.Type.ERROR,
+			Messages.Handle(Messages.Type.Error,
 			"IfcExtrudedAreaSolid " + id.ToIfcString() +
 			" : Cannot parse Entry<IfcId> from " + arg);
 			position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -133,7 +133,7 @@ public sealed class IfcExtrudedAreaSolid : IfcSweptAreaSolid
 		if (!ImportIO.TryFromIfcString(arg, out extrudedDirection_3))
 		{
 			good = false;
-			Messages.Handle(Messages.Type.ERROR,
+			Messages.Handle(Messages.Type.Error,
 			"IfcExtrudedAreaSolid " + id.ToIfcString() +
 			" : Cannot parse Entry<IfcId> from " + arg);
 			extrudedDirection_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -143,7 +143,7 @@ public sealed class IfcExtrudedAreaSolid : IfcSweptAreaSolid
 		if (!ImportIO.TryFromIfcString(arg, out depth_4))
 		{
 			good = false;
-			Messages.Handle(Messages.Type.ERROR,
+			Messages.Handle(Messages.Type.Error,
 			"IfcExtrudedAreaSolid " + id.ToIfcString() +
 			" : Cannot parse Entry<double> from " + arg);
 			depth_4 = new Entry<double>(DataEntry.Null, 0);

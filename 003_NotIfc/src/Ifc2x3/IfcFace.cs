@@ -98,7 +98,7 @@ public class IfcFace : IfcTopologicalRepresentationItem
 		if (!ImportIO.TryFromIfcString(arg, out bounds_1))
 		{
 			good = false;
-			Messages.Handle(Messages.Type.ERROR,
+			Messages.Handle(Messages.Type.Error,
 			"IfcFace " + id.ToIfcString() +
 			" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
 			bounds_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

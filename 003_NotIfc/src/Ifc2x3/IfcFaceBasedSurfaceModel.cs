@@ -102,7 +102,7 @@ public sealed class IfcFaceBasedSurfaceModel :
 		if (!ImportIO.TryFromIfcString(arg, out fbsmFaces_1))
 		{
 			good = false;
-			Messages.Handle(Messages.Type.ERROR,
+			Messages.Handle(Messages.Type.Error,
 			"IfcFaceBasedSurfaceModel " + id.ToIfcString() +
 			" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
 			fbsmFaces_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

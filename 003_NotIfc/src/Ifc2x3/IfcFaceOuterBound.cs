@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(arg0, out bound_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcFaceOuterBound {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {arg0}");
+                Messages.Handle(Messages.Type.Error, $"IfcFaceOuterBound {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {arg0}");
                 bound_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             Entry<bool> orientation_2; // infoType LOGICAL
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(arg1, out orientation_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcFaceOuterBound {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {arg1}");
+                Messages.Handle(Messages.Type.Error, $"IfcFaceOuterBound {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {arg1}");
                 orientation_2 = new Entry<bool>(DataEntry.Null, false);
             }
 

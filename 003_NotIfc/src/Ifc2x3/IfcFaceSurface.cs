@@ -77,7 +77,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(arg0, out bounds_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcFaceSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {arg0}");
+                Messages.Handle(Messages.Type.Error, $"IfcFaceSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {arg0}");
                 // A failed bounds argument becomes a null entry holding the shared empty
                 // collection, never a null reference.
                 bounds_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(arg1, out faceSurface_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcFaceSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {arg1}");
+                Messages.Handle(Messages.Type.Error, $"IfcFaceSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {arg1}");
                 faceSurface_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             Entry<bool> sameSense_3; // infoType LOGICAL
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(arg2, out sameSense_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcFaceSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {arg2}");
+                Messages.Handle(Messages.Type.Error, $"IfcFaceSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {arg2}");
                 sameSense_3 = new Entry<bool>(DataEntry.Null, false);
             }
 

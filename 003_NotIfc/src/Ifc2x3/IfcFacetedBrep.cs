@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(arg0, out outer_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcFacetedBrep {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {arg0}");
+                Messages.Handle(Messages.Type.Error, $"IfcFacetedBrep {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {arg0}");
                 outer_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

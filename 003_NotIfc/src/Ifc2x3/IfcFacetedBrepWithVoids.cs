@@ -71,7 +71,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> outer_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcFacetedBrepWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcFacetedBrepWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 // On a parse failure the attribute is stored as null and the object is still
                 // built, so one bad field only lowers the success flag.
                 outer_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> voids_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcFacetedBrepWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcFacetedBrepWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // The fallback uses the shared empty collection, so Voids.Value is non-null after
                 // a failed parse.
                 voids_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -81,14 +81,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> tensionFailureX_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 // A failed number is stored as a null entry with value 0; the 0 is only a
                 // placeholder, and the Null marker is what ToString and comparisons see.
                 tensionFailureX_2 = new Entry<double>(DataEntry.Null, 0);
@@ -97,35 +97,35 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<double> tensionFailureY_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 tensionFailureY_3 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> tensionFailureZ_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 tensionFailureZ_4 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> compressionFailureX_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 compressionFailureX_5 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> compressionFailureY_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 compressionFailureY_6 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> compressionFailureZ_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 compressionFailureZ_7 = new Entry<double>(DataEntry.Null, 0);
             }
             // The object is built and registered even when some fields failed; the returned flag

@@ -81,7 +81,7 @@ namespace NotIfc.Ifc2x3 {
 			s = 1 < data.Count ? data[1] : "$"; // ownerHistory_2
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				// After a parse failure the attribute falls back to a null entry so the entity can
 				// still be constructed. The error has already been reported through Messages.
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
@@ -90,28 +90,28 @@ namespace NotIfc.Ifc2x3 {
 			s = 2 < data.Count ? data[2] : "$"; // name_3
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			// "Description"
 			s = 3 < data.Count ? data[3] : "$"; // description_4
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			// "ApplicableOccurrence"
 			s = 4 < data.Count ? data[4] : "$"; // applicableOccurrence_5
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			// "HasPropertySets"
 			s = 5 < data.Count ? data[5] : "$"; // hasPropertySets_6
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
 				// Collection attributes fall back to an empty id collection rather than a null
 				// reference, so later code can iterate without checks.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
@@ -120,28 +120,28 @@ namespace NotIfc.Ifc2x3 {
 			s = 6 < data.Count ? data[6] : "$"; // representationMaps_7
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}
 			// "Tag"
 			s = 7 < data.Count ? data[7] : "$"; // tag_8
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				tag_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			// "ElementType"
 			s = 8 < data.Count ? data[8] : "$"; // elementType_9
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				elementType_9 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			// "PredefinedType"
 			s = 9 < data.Count ? data[9] : "$"; // predefinedType_10
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcFanTypeEnum> predefinedType_10 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcFanTypeEnum> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcFanTypeEnum> from {s}");
 				predefinedType_10 = new Entry<IfcFanTypeEnum>( DataEntry.Null, IfcFanTypeEnum.NULL );
 			}
 			return (success, new IfcFanType(database, id,globalId_1,ownerHistory_2,name_3,description_4,applicableOccurrence_5,hasPropertySets_6,representationMaps_7,tag_8,elementType_9,predefinedType_10));

@@ -62,49 +62,49 @@ namespace NotIfc.Ifc2x3 {
 			s = 1 < data.Count ? data[1] : "$"; // ownerHistory_2
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			// "Name"
 			s = 2 < data.Count ? data[2] : "$"; // name_3
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			// "Description"
 			s = 3 < data.Count ? data[3] : "$"; // description_4
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			// "ObjectType"
 			s = 4 < data.Count ? data[4] : "$"; // objectType_5
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				objectType_5 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			// "ObjectPlacement"
 			s = 5 < data.Count ? data[5] : "$"; // objectPlacement_6
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			// "Representation"
 			s = 6 < data.Count ? data[6] : "$"; // representation_7
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				representation_7 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			// "Tag"
 			s = 7 < data.Count ? data[7] : "$"; // tag_8
 			if ( ! ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8 ) ) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				tag_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			return (success, new IfcFastener(database, id,globalId_1,ownerHistory_2,name_3,description_4,objectType_5,objectPlacement_6,representation_7,tag_8));

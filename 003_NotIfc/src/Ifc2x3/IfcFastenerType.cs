@@ -65,7 +65,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
+        Messages.Handle(Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> name_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
+        Messages.Handle(Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> description_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
+        Messages.Handle(Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> applicableOccurrence_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
+        Messages.Handle(Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s2, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s2);
+        Messages.Handle(Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s2);
         // Collection attributes fall back to an empty collection rather than a null one.
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s2, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s2);
+        Messages.Handle(Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s2);
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> tag_8))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
+        Messages.Handle(Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> elementType_9))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
+        Messages.Handle(Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

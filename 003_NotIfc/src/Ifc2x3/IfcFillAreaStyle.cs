@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> name_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
+        Messages.Handle(Messages.Type.Error, "IfcFillAreaStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TrySelectFromIfcString(s2, database, out Entry<ReadOnlyCollection<IfcId>> fillStyles_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s2);
+        Messages.Handle(Messages.Type.Error, "IfcFillAreaStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s2);
         fillStyles_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 

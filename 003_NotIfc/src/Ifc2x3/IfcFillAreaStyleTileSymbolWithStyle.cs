@@ -48,7 +48,7 @@ namespace NotIfc.Ifc2x3
 			bool success = true; string d; 
 			// A missing or unparsable symbol becomes a null entry; the record is still built, with
 			// the failure reported through the flag.
-			d = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> symbol_1)) { success = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcFillAreaStyleTileSymbolWithStyle)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d}"); symbol_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			d = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> symbol_1)) { success = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcFillAreaStyleTileSymbolWithStyle)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d}"); symbol_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (success, new IfcFillAreaStyleTileSymbolWithStyle(database, id, symbol_1));
 		}
 

@@ -49,11 +49,11 @@ namespace NotIfc.Ifc2x3
 		public static (bool, IfcBase) TryFillAreaStyleTilesFromIfcString(IfcDatabase database, IfcId id, QGuid guid, List<string> data) 
 		{
 			bool success = true; string d; 
-			d = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> tilingPattern_1)) { success = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcFillAreaStyleTiles)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d}"); tilingPattern_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			d = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> tilingPattern_1)) { success = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcFillAreaStyleTiles)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d}"); tilingPattern_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// A failed tile list falls back to a null entry holding the shared empty collection
 			// rather than null.
-			d = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TrySelectFromIfcString(d, database, out Entry<ReadOnlyCollection<IfcId>> tiles_2)) { success = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcFillAreaStyleTiles)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {d}"); tiles_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
-			d = data.Count > 2 ? data[2] : "$"; if (!ImportIO.TryFromIfcString(d, out Entry<double> tilingScale_3)) { success = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcFillAreaStyleTiles)} {id.ToIfcString()} : Cannot parse Entry<double> from {d}"); tilingScale_3 = new Entry<double>(DataEntry.Null, 0); }
+			d = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TrySelectFromIfcString(d, database, out Entry<ReadOnlyCollection<IfcId>> tiles_2)) { success = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcFillAreaStyleTiles)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {d}"); tiles_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			d = data.Count > 2 ? data[2] : "$"; if (!ImportIO.TryFromIfcString(d, out Entry<double> tilingScale_3)) { success = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcFillAreaStyleTiles)} {id.ToIfcString()} : Cannot parse Entry<double> from {d}"); tilingScale_3 = new Entry<double>(DataEntry.Null, 0); }
 			return (success, new IfcFillAreaStyleTiles(database, id, tilingPattern_1,tiles_2,tilingScale_3));
 		}
 

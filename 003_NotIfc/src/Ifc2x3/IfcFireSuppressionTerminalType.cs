@@ -84,31 +84,31 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> ownerHistory_2))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}			value = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> name_3))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}			value = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> description_4))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}			value = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> applicableOccurrence_5))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}			value = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
 				// Failed collections fall back to an empty id collection marked Null, keeping the
 				// value non-null for later copying and hashing.
 				hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -116,25 +116,25 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(value, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
 				representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}			value = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> tag_8))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}			value = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> elementType_9))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}			value = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcFireSuppressionTerminalTypeEnum> predefinedType_10))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcFireSuppressionTerminalTypeEnum> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcFireSuppressionTerminalTypeEnum> from " + value);
 				// The enum falls back to its NULL member with a Null marker, matching how an
 				// absent value is hashed later.
 				predefinedType_10 = new Entry<IfcFireSuppressionTerminalTypeEnum>(DataEntry.Null, IfcFireSuppressionTerminalTypeEnum.NULL);

@@ -72,43 +72,43 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> ownerHistory_2))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}			value = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> name_3))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}			value = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> description_4))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}			value = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> objectType_5))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}			value = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> objectPlacement_6))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}			value = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> representation_7))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}			value = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> tag_8))
 			{
 				conversionSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcFlowController " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			// The entity is created and registered even on partial failure; the returned flag is

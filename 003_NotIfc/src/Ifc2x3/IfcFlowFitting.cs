@@ -115,49 +115,49 @@ namespace NotIfc.Ifc2x3
                 // caller must check the returned success flag to know whether the data is
                 // complete.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             orig = (2 < data.Count) ? data[2] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             orig = (3 < data.Count) ? data[3] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             orig = (4 < data.Count) ? data[4] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             orig = (5 < data.Count) ? data[5] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             orig = (6 < data.Count) ? data[6] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             orig = (7 < data.Count) ? data[7] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcFlowFitting(database, id, 

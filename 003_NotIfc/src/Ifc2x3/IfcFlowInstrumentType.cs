@@ -128,35 +128,35 @@ namespace NotIfc.Ifc2x3
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             orig = (2 < data.Count) ? data[2] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             orig = (3 < data.Count) ? data[3] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             orig = (4 < data.Count) ? data[4] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             orig = (5 < data.Count) ? data[5] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + orig);
                 // Failed collection fields fall back to an empty collection rather than a null
                 // reference, so later code can enumerate them without a null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -165,28 +165,28 @@ namespace NotIfc.Ifc2x3
             if (false == ImportIO.TryFromIfcString(orig, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + orig);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             orig = (7 < data.Count) ? data[7] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             orig = (8 < data.Count) ? data[8] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcId> elementType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + orig);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             orig = (9 < data.Count) ? data[9] : "$";
             if (false == ImportIO.TryFromIfcString(orig, out Entry<IfcFlowInstrumentTypeEnum> predefinedType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcFlowInstrumentTypeEnum> from " + orig);
+                Messages.Handle(Messages.Type.Error, "IfcFlowInstrumentType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcFlowInstrumentTypeEnum> from " + orig);
                 // A failed enumeration field falls back to the enumeration's NULL member, with the
                 // entry marked as null.
                 predefinedType_10 = new Entry<IfcFlowInstrumentTypeEnum>(DataEntry.Null, IfcFlowInstrumentTypeEnum.NULL);

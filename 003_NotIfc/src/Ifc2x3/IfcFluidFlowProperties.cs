@@ -239,7 +239,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> ownerHistory_2;
 			if(!ImportIO.TryFromIfcString(item0, out ownerHistory_2)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -249,7 +249,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> name_3;
 			if(!ImportIO.TryFromIfcString(item0, out name_3)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -259,7 +259,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> description_4;
 			if(!ImportIO.TryFromIfcString(item0, out description_4)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -269,7 +269,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcPropertySourceEnum> propertySource_5;
 			if(!ImportIO.TryFromIfcString(item0, out propertySource_5)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcPropertySourceEnum> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcPropertySourceEnum> from {item0}");
 				// The enum fallback uses IfcPropertySourceEnum.NULL together with DataEntry.Null,
 				// so the hash and the comparisons see an absent value, not a real enum member.
 				propertySource_5 = new Entry<IfcPropertySourceEnum>(DataEntry.Null, IfcPropertySourceEnum.NULL);
@@ -281,7 +281,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> flowConditionTimeSeries_6;
 			if(!ImportIO.TryFromIfcString(item0, out flowConditionTimeSeries_6)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
 				flowConditionTimeSeries_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -291,7 +291,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> velocityTimeSeries_7;
 			if(!ImportIO.TryFromIfcString(item0, out velocityTimeSeries_7)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
 				velocityTimeSeries_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -301,7 +301,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> flowrateTimeSeries_8;
 			if(!ImportIO.TryFromIfcString(item0, out flowrateTimeSeries_8)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
 				flowrateTimeSeries_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -311,7 +311,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> fluid_9;
 			if(!ImportIO.TryFromIfcString(item0, out fluid_9)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
 				fluid_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -321,7 +321,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> pressureTimeSeries_10;
 			if(!ImportIO.TryFromIfcString(item0, out pressureTimeSeries_10)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
 				pressureTimeSeries_10 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -331,7 +331,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> userDefinedPropertySource_11;
 			if(!ImportIO.TryFromIfcString(item0, out userDefinedPropertySource_11)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
 				userDefinedPropertySource_11 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -341,7 +341,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<double> temperatureSingleValue_12;
 			if(!ImportIO.TryFromIfcString(item0, out temperatureSingleValue_12)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item0}");
 				// A double that fails to parse falls back to 0, but it is marked DataEntry.Null.
 				// The 0 is only a filler, and consumers must check Data before reading Value.
 				temperatureSingleValue_12 = new Entry<double>(DataEntry.Null, 0);
@@ -353,7 +353,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<double> wetBulbTemperatureSingleValue_13;
 			if(!ImportIO.TryFromIfcString(item0, out wetBulbTemperatureSingleValue_13)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item0}");
 				wetBulbTemperatureSingleValue_13 = new Entry<double>(DataEntry.Null, 0);
 			}
 
@@ -363,7 +363,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> wetBulbTemperatureTimeSeries_14;
 			if(!ImportIO.TryFromIfcString(item0, out wetBulbTemperatureTimeSeries_14)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
 				wetBulbTemperatureTimeSeries_14 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -373,7 +373,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> temperatureTimeSeries_15;
 			if(!ImportIO.TryFromIfcString(item0, out temperatureTimeSeries_15)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item0}");
 				temperatureTimeSeries_15 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -386,7 +386,7 @@ namespace NotIfc.Ifc2x3 {
 			// matching writer in ToString must stay SelectToIfcString.
 			if(!ImportIO.TrySelectFromIfcString(item0, database, out flowrateSingleValue_16)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {item0}");
 				flowrateSingleValue_16 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -396,7 +396,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<double> flowConditionSingleValue_17;
 			if(!ImportIO.TryFromIfcString(item0, out flowConditionSingleValue_17)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item0}");
 				flowConditionSingleValue_17 = new Entry<double>(DataEntry.Null, 0);
 			}
 
@@ -406,7 +406,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<double> velocitySingleValue_18;
 			if(!ImportIO.TryFromIfcString(item0, out velocitySingleValue_18)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item0}");
 				velocitySingleValue_18 = new Entry<double>(DataEntry.Null, 0);
 			}
 
@@ -416,7 +416,7 @@ namespace NotIfc.Ifc2x3 {
 			Entry<double> pressureSingleValue_19;
 			if(!ImportIO.TryFromIfcString(item0, out pressureSingleValue_19)) {
 				valid = false;
-				Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item0}");
+				Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcFluidFlowProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item0}");
 				pressureSingleValue_19 = new Entry<double>(DataEntry.Null, 0);
 			}
 

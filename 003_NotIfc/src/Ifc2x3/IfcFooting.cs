@@ -139,56 +139,56 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> ownerHistory_2))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> name_3))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> description_4))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> objectType_5))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> objectPlacement_6))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> representation_7))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> tag_8))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Ifc2x3.IfcFootingTypeEnum> predefinedType_9))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcFootingTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFooting " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcFootingTypeEnum> from " + s);
                 predefinedType_9 = new Entry<Ifc2x3.IfcFootingTypeEnum>(DataEntry.Null, Ifc2x3.IfcFootingTypeEnum.NULL);
             }
             return (b, new IfcFooting(

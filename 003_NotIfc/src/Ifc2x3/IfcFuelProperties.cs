@@ -136,35 +136,35 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> material))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFuelProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFuelProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 material = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> combustionTemperature))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFuelProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFuelProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 combustionTemperature = new Entry<double>(DataEntry.Null, 0);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> carbonContent))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFuelProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFuelProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 carbonContent = new Entry<double>(DataEntry.Null, 0);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> lowerHeatingValue))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFuelProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFuelProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 lowerHeatingValue = new Entry<double>(DataEntry.Null, 0);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> higherHeatingValue))
             {
                 b = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFuelProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFuelProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 higherHeatingValue = new Entry<double>(DataEntry.Null, 0);
             }
             return (b, new IfcFuelProperties(

@@ -59,7 +59,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> ownerHistory_2 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> name_3 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> description_4 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> objectType_5 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> objectPlacement_6 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> representation_7 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 representation_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> tag_8 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElement " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 

@@ -56,7 +56,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> ownerHistory_2 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -64,7 +64,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> name_3 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> description_4 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> applicableOccurrence_5 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p );
                 // A bad collection field becomes a null entry holding the shared empty collection,
                 // not a null reference, so later code can still enumerate it.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p );
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
             }
 
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> tag_8 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( p, out Entry<IfcId> elementType_9 ) )
             {
                 success = false;
-                Messages.Handle( Messages.Type.WARNING, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
+                Messages.Handle( Messages.Type.Warning, "IfcFurnishingElementType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + p );
                 elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 

@@ -69,7 +69,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureStandard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureStandard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureStandard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureStandard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureStandard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureStandard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureStandard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureStandard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 

@@ -60,7 +60,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> applicableOccurrence_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
 				// A failed list field is set to an empty collection rather than a null reference,
 				// so later hashing and comparison can still walk it.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> elementType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcAssemblyPlaceEnum> assemblyPlace_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAssemblyPlaceEnum> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAssemblyPlaceEnum> from " + ifcString);
 				// The enum fallback uses the NULL member, paired with a null entry flag.
 				assemblyPlace_10 = new Entry<IfcAssemblyPlaceEnum>(DataEntry.Null, IfcAssemblyPlaceEnum.NULL);
 			}

@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out material_1))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcGeneralMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcGeneralMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
 				material_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out molecularWeight_2))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcGeneralMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcGeneralMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + property);
 				molecularWeight_2 = new Entry<double>(DataEntry.Null, 0);
 			}
 			
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out porosity_3))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcGeneralMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcGeneralMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + property);
 				porosity_3 = new Entry<double>(DataEntry.Null, 0);
 			}
 			
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out massDensity_4))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcGeneralMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcGeneralMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + property);
 				massDensity_4 = new Entry<double>(DataEntry.Null, 0);
 			}
 			return (valid, new IfcGeneralMaterialProperties(database, id, material_1, molecularWeight_2, porosity_3, massDensity_4));

@@ -58,31 +58,31 @@ namespace NotIfc.Ifc2x3
             Entry<IfcId> profileName_1;
             // On a parse failure the attribute becomes a null entry and parsing continues, so
             // every bad attribute is reported before the object is built with ok set to false.
-            if (!ImportIO.TryFromIfcString(s, out profileName_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); profileName_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out profileName_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); profileName_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             s = 1 < data.Count ? data[1] : "$";
             Entry<IfcId> profileDefinition_2;
-            if (!ImportIO.TryFromIfcString(s, out profileDefinition_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); profileDefinition_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out profileDefinition_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); profileDefinition_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             s = 2 < data.Count ? data[2] : "$";
             Entry<double> physicalWeight_3;
-            if (!ImportIO.TryFromIfcString(s, out physicalWeight_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); physicalWeight_3 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!ImportIO.TryFromIfcString(s, out physicalWeight_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); physicalWeight_3 = new Entry<double>(DataEntry.Null, 0d); }
 
             s = 3 < data.Count ? data[3] : "$";
             Entry<double> perimeter_4;
-            if (!ImportIO.TryFromIfcString(s, out perimeter_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); perimeter_4 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!ImportIO.TryFromIfcString(s, out perimeter_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); perimeter_4 = new Entry<double>(DataEntry.Null, 0d); }
 
             s = 4 < data.Count ? data[4] : "$";
             Entry<double> minimumPlateThickness_5;
-            if (!ImportIO.TryFromIfcString(s, out minimumPlateThickness_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); minimumPlateThickness_5 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!ImportIO.TryFromIfcString(s, out minimumPlateThickness_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); minimumPlateThickness_5 = new Entry<double>(DataEntry.Null, 0d); }
 
             s = 5 < data.Count ? data[5] : "$";
             Entry<double> maximumPlateThickness_6;
-            if (!ImportIO.TryFromIfcString(s, out maximumPlateThickness_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); maximumPlateThickness_6 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!ImportIO.TryFromIfcString(s, out maximumPlateThickness_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); maximumPlateThickness_6 = new Entry<double>(DataEntry.Null, 0d); }
 
             s = 6 < data.Count ? data[6] : "$";
             Entry<double> crossSectionArea_7;
-            if (!ImportIO.TryFromIfcString(s, out crossSectionArea_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); crossSectionArea_7 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!ImportIO.TryFromIfcString(s, out crossSectionArea_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcGeneralProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); crossSectionArea_7 = new Entry<double>(DataEntry.Null, 0d); }
 
             return (ok, new IfcGeneralProfileProperties(database, id, profileName_1, profileDefinition_2, physicalWeight_3, perimeter_4, minimumPlateThickness_5, maximumPlateThickness_6, crossSectionArea_7));
         }

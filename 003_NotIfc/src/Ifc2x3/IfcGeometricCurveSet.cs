@@ -38,7 +38,7 @@ namespace NotIfc.Ifc2x3
             Entry<ReadOnlyCollection<IfcId>> elements_1;
             // A parse failure leaves an empty, null-flagged element collection rather than a null
             // reference, so later code can enumerate Elements safely.
-            if (!ImportIO.TrySelectFromIfcString(s, database, out elements_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcGeometricCurveSet " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s); elements_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TrySelectFromIfcString(s, database, out elements_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcGeometricCurveSet " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s); elements_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
             return (ok, new IfcGeometricCurveSet(database, id, elements_1));
         }

@@ -62,7 +62,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(s, database, out Elements))
             {
                 any = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeometricSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcGeometricSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 // On parse failure the entity is still built with a null entry and an empty
                 // collection, and the false flag reports the error to the caller.
                 Elements = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

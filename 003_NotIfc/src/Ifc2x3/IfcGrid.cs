@@ -56,7 +56,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out OwnerHistory))
             {
                 any = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 // Each failed attribute falls back to a null entry and clears the flag, but
                 // parsing continues so every bad field is reported.
                 OwnerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Name))
             {
                 any = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 Name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Description))
             {
                 any = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 Description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out ObjectType))
             {
                 any = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ObjectType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out ObjectPlacement))
             {
                 any = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ObjectPlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Representation))
             {
                 any = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 Representation = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Indices 7 to 9 hold the U, V and W axis lists; a list with fewer entries yields "$"
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out UAxes))
             {
                 any = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 UAxes = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = 8 < data.Count ? data[8] : "$";
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out VAxes))
             {
                 any = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 VAxes = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = 9 < data.Count ? data[9] : "$";
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out WAxes))
             {
                 any = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 WAxes = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             return (any, new IfcGrid(database, id, globalId_1, OwnerHistory, Name, Description, ObjectType, ObjectPlacement, Representation, UAxes, VAxes, WAxes));

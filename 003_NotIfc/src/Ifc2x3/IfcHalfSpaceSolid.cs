@@ -127,14 +127,14 @@ namespace NotIfc.Ifc2x3
                 // A parse failure is reported and flagged, but the object is still created with a
                 // Null entry, so loading can go on.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcHalfSpaceSolid {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
+                Messages.Handle(Messages.Type.Error, $"IfcHalfSpaceSolid {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
                 baseSurface_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sData = 1 < data.Count ? data[1] : "$";
             if (!sData.TryFromIfcString(out Entry<bool> agreementFlag_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcHalfSpaceSolid {id.ToIfcString()} : Cannot parse Entry<bool> from {sData}");
+                Messages.Handle(Messages.Type.Error, $"IfcHalfSpaceSolid {id.ToIfcString()} : Cannot parse Entry<bool> from {sData}");
                 agreementFlag_2 = new Entry<bool>(DataEntry.Null, false);
             }
 

@@ -155,35 +155,35 @@ namespace NotIfc.Ifc2x3
                 // Null entry. The object is still built, so one bad field does not drop the
                 // record.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
+                Messages.Handle(Messages.Type.Error, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sData = 2 < data.Count ? data[2] : "$";
             if (!sData.TryFromIfcString(out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
+                Messages.Handle(Messages.Type.Error, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sData = 3 < data.Count ? data[3] : "$";
             if (!sData.TryFromIfcString(out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
+                Messages.Handle(Messages.Type.Error, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sData = 4 < data.Count ? data[4] : "$";
             if (!sData.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
+                Messages.Handle(Messages.Type.Error, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sData = 5 < data.Count ? data[5] : "$";
             if (!sData.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {sData}");
+                Messages.Handle(Messages.Type.Error, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {sData}");
                 // The unset fallback for a list keeps a non-null empty collection, so later code
                 // can enumerate it without a null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -192,28 +192,28 @@ namespace NotIfc.Ifc2x3
             if (!sData.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {sData}");
+                Messages.Handle(Messages.Type.Error, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {sData}");
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             sData = 7 < data.Count ? data[7] : "$";
             if (!sData.TryFromIfcString(out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
+                Messages.Handle(Messages.Type.Error, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sData = 8 < data.Count ? data[8] : "$";
             if (!sData.TryFromIfcString(out Entry<IfcId> elementType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
+                Messages.Handle(Messages.Type.Error, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {sData}");
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sData = 9 < data.Count ? data[9] : "$";
             if (!sData.TryFromIfcString(out Entry<IfcHeatExchangerTypeEnum> predefinedType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcHeatExchangerTypeEnum> from {sData}");
+                Messages.Handle(Messages.Type.Error, $"IfcHeatExchangerType {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcHeatExchangerTypeEnum> from {sData}");
                 // The enum fallback is the NULL member with the entry marked Null.
                 predefinedType_10 = new Entry<IfcHeatExchangerTypeEnum>(DataEntry.Null, IfcHeatExchangerTypeEnum.NULL);
             }

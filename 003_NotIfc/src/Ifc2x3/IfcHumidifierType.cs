@@ -134,35 +134,35 @@ namespace NotIfc.Ifc2x3
 			if ( !ImportIO.TryFromIfcString(s, out Entry<IfcId> read_ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				read_ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 2 ? data[2] : "$";
 			if ( !ImportIO.TryFromIfcString(s, out Entry<IfcId> read_name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				read_name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 3 ? data[3] : "$";
 			if ( !ImportIO.TryFromIfcString(s, out Entry<IfcId> read_description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				read_description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 4 ? data[4] : "$";
 			if ( !ImportIO.TryFromIfcString(s, out Entry<IfcId> read_applicableOccurrence_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				read_applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 5 ? data[5] : "$";
 			if ( !ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> read_hasPropertySets_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// Failed collections fall back to an empty collection instead of null, so later
 				// code that walks the ids never meets a null list.
 				read_hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -171,28 +171,28 @@ namespace NotIfc.Ifc2x3
 			if ( !ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> read_representationMaps_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				read_representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = data.Count > 7 ? data[7] : "$";
 			if ( !ImportIO.TryFromIfcString(s, out Entry<IfcId> read_tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				read_tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 8 ? data[8] : "$";
 			if ( !ImportIO.TryFromIfcString(s, out Entry<IfcId> read_elementType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				read_elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 9 ? data[9] : "$";
 			if ( !ImportIO.TryFromIfcString(s, out Entry<IfcHumidifierTypeEnum> read_predefinedType_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcHumidifierTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcHumidifierTypeEnum> from " + s);
 				// NULL is the enum's placeholder for "no value". It pairs with DataEntry.Null so
 				// that hashing and comparison treat the attribute as unset.
 				read_predefinedType_10 = new Entry<IfcHumidifierTypeEnum>(DataEntry.Null, IfcHumidifierTypeEnum.NULL);

@@ -158,14 +158,14 @@ namespace NotIfc.Ifc2x3
 			if ( !ImportIO.TryFromIfcString(s, out Entry<IfcId> read_material_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				read_material_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 1 ? data[1] : "$";
 			if ( !ImportIO.TryFromIfcString(s, out Entry<double> read_upperVaporResistanceFactor_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 				// The 0.0 only fills the slot. Because the entry is marked Null, hashing and
 				// writing treat it as unset.
 				read_upperVaporResistanceFactor_2 = new Entry<double>(DataEntry.Null, 0.0);
@@ -174,28 +174,28 @@ namespace NotIfc.Ifc2x3
 			if ( !ImportIO.TryFromIfcString(s, out Entry<double> read_lowerVaporResistanceFactor_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 				read_lowerVaporResistanceFactor_3 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 3 ? data[3] : "$";
 			if ( !ImportIO.TryFromIfcString(s, out Entry<double> read_isothermalMoistureCapacity_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 				read_isothermalMoistureCapacity_4 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 4 ? data[4] : "$";
 			if ( !ImportIO.TryFromIfcString(s, out Entry<double> read_vaporPermeability_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 				read_vaporPermeability_5 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 5 ? data[5] : "$";
 			if ( !ImportIO.TryFromIfcString(s, out Entry<double> read_moistureDiffusivity_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcHygroscopicMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 				read_moistureDiffusivity_6 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			return (success, new IfcHygroscopicMaterialProperties(database, id, read_material_1, read_upperVaporResistanceFactor_2, read_lowerVaporResistanceFactor_3, read_isothermalMoistureCapacity_4, read_vaporPermeability_5, read_moistureDiffusivity_6));

@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.Ifc2x3.IfcProfileTypeEnum> profileType_1))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + p);
                 profileType_1 = new Entry<NotIfc.Ifc2x3.IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> profileName_2))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
                 profileName_2 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> position_3))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
                 position_3 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<double> overallWidth_4))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p);
                 overallWidth_4 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<double> overallDepth_5))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p);
                 overallDepth_5 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<double> webThickness_6))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p);
                 webThickness_6 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<double> flangeThickness_7))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p);
                 flangeThickness_7 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<double> filletRadius_8))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcIShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p);
                 filletRadius_8 = new Entry<double>(DataEntry.Null, 0);
             }
             // This uses the public constructor, so the parsed entity is always added to the

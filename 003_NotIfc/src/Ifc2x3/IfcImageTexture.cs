@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out repeatS_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + px);
                 repeatS_1 = new Entry<bool>(DataEntry.Null, false);
             }
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out repeatT_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + px);
                 repeatT_2 = new Entry<bool>(DataEntry.Null, false);
             }
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out textureType_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcSurfaceTextureEnum> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcSurfaceTextureEnum> from " + px);
                 textureType_3 = new Entry<IfcSurfaceTextureEnum>(DataEntry.Null, IfcSurfaceTextureEnum.NULL);
             }
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out textureTransform_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
                 textureTransform_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out urlReference_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
                 urlReference_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

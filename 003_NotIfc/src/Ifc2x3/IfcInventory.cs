@@ -67,7 +67,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out inventoryType_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcInventoryTypeEnum> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcInventoryTypeEnum> from " + px);
                 inventoryType_6 = new Entry<IfcInventoryTypeEnum>(DataEntry.Null, IfcInventoryTypeEnum.NULL);
             }
 
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(px, database, out jurisdiction_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + px);
                 jurisdiction_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out responsiblePersons_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + px);
                 // A failed list falls back to a shared empty collection, never to null, so readers
                 // can enumerate it without a null check.
                 responsiblePersons_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out lastUpdateDate_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
                 lastUpdateDate_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out currentValue_10))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
                 currentValue_10 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(px, out originalValue_11))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + px);
                 originalValue_11 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

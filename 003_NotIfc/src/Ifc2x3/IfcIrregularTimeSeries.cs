@@ -67,7 +67,7 @@ namespace NotIfc.Ifc2x3
                 // replaced with a null entry, so the object is still built and the remaining
                 // fields are still checked and reported.
                 accept = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_2))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> startTime_3))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 startTime_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> endTime_4))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 endTime_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcTimeSeriesDataTypeEnum> timeSeriesDataType_5))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcTimeSeriesDataTypeEnum> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcTimeSeriesDataTypeEnum> from {str}");
                 timeSeriesDataType_5 = new Entry<IfcTimeSeriesDataTypeEnum>(DataEntry.Null, IfcTimeSeriesDataTypeEnum.NULL);
             }
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcDataOriginEnum> dataOrigin_6))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcDataOriginEnum> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcDataOriginEnum> from {str}");
                 dataOrigin_6 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
             }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> userDefinedDataOrigin_7))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 userDefinedDataOrigin_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> unit_8))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 unit_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> values_9))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeries {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
                 // A failed Values list becomes a null entry holding the shared empty collection
                 // instead of null, so later readers can enumerate it without a null check.
                 values_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -58,7 +58,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> timeStamp_1))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeriesValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeriesValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 timeStamp_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<ReadOnlyCollection<IfcId>> listValues_2))
             {
                 accept = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcIrregularTimeSeriesValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcIrregularTimeSeriesValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 // A failed list becomes a null entry holding the shared empty collection, so it is
                 // never a null reference.
                 listValues_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -52,7 +52,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> ownerHistory_2))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
                 ownerHistory_2 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> name_3))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
                 name_3 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> description_4))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
                 description_4 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> applicableOccurrence_5))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
                 applicableOccurrence_5 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p);
                 representationMaps_7 = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> tag_8))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
                 tag_8 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> elementType_9))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p);
                 elementType_9 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.Ifc2x3.IfcJunctionBoxTypeEnum> predefinedType_10))
             {
                 parsed = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcJunctionBoxTypeEnum> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcJunctionBoxType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcJunctionBoxTypeEnum> from " + p);
                 predefinedType_10 = new Entry<NotIfc.Ifc2x3.IfcJunctionBoxTypeEnum>(DataEntry.Null, IfcJunctionBoxTypeEnum.NULL);
             }
             // The entity is built and registered even when parsed is false. Unparsed fields are

@@ -152,29 +152,29 @@ namespace NotIfc.Ifc2x3 {
 			// A parse failure does not abort the import: the error is reported, the field falls
 			// back to a Null entry and later fields are still read, so one bad field still yields
 			// an instance with success false.
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcProfileTypeEnum> profileType_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + currentString); profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcProfileTypeEnum> profileType_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + currentString); profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL); }
 			currentString = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcId> profileName_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentString); profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcId> profileName_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentString); profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentString = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcId> position_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentString); position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcId> position_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentString); position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentString = 3 < data.Count ? data[3] : "$";
 			// Numeric fields fall back to a Null entry holding 0; the Null flag, not the 0, marks
 			// the value as absent.
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> depth_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); depth_4 = new Entry<double>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> depth_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); depth_4 = new Entry<double>(DataEntry.Null, 0); }
 			currentString = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> width_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); width_5 = new Entry<double>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> width_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); width_5 = new Entry<double>(DataEntry.Null, 0); }
 			currentString = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> thickness_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); thickness_6 = new Entry<double>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> thickness_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); thickness_6 = new Entry<double>(DataEntry.Null, 0); }
 			currentString = 6 < data.Count ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> filletRadius_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); filletRadius_7 = new Entry<double>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> filletRadius_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); filletRadius_7 = new Entry<double>(DataEntry.Null, 0); }
 			currentString = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> edgeRadius_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); edgeRadius_8 = new Entry<double>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> edgeRadius_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); edgeRadius_8 = new Entry<double>(DataEntry.Null, 0); }
 			currentString = 8 < data.Count ? data[8] : "$";
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> legSlope_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); legSlope_9 = new Entry<double>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> legSlope_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); legSlope_9 = new Entry<double>(DataEntry.Null, 0); }
 			currentString = 9 < data.Count ? data[9] : "$";
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> centreOfGravityInX_10)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); centreOfGravityInX_10 = new Entry<double>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> centreOfGravityInX_10)) { success = false; Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); centreOfGravityInX_10 = new Entry<double>(DataEntry.Null, 0); }
 			currentString = 10 < data.Count ? data[10] : "$";
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> centreOfGravityInY_11)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); centreOfGravityInY_11 = new Entry<double>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<double> centreOfGravityInY_11)) { success = false; Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + currentString); centreOfGravityInY_11 = new Entry<double>(DataEntry.Null, 0); }
 			// The instance is built and registered even when some fields failed to parse, so the
 			// caller must check success rather than the returned value.
 			return (success, new IfcLShapeProfileDef(database, id, profileType_1, profileName_2, position_3, depth_4, width_5, thickness_6, filletRadius_7, edgeRadius_8, legSlope_9, centreOfGravityInX_10, centreOfGravityInY_11));

@@ -95,33 +95,33 @@ namespace NotIfc.Ifc2x3
 			bool ok = true;
 			// --- OwnerHistory ---
 			s = ( 1 < data.Count ) ? data[1] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- Name ---
 			s = ( 2 < data.Count ) ? data[2] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- Description ---
 			s = ( 3 < data.Count ) ? data[3] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- ObjectType ---
 			s = ( 4 < data.Count ) ? data[4] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- ResourceIdentifier ---
 			s = ( 5 < data.Count ) ? data[5] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> resourceIdentifier_6) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); resourceIdentifier_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> resourceIdentifier_6) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); resourceIdentifier_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- ResourceGroup ---
 			s = ( 6 < data.Count ) ? data[6] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> resourceGroup_7) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); resourceGroup_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> resourceGroup_7) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); resourceGroup_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- ResourceConsumption ---
 			s = ( 7 < data.Count ) ? data[7] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcResourceConsumptionEnum> resourceConsumption_8) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.{nameof(IfcResourceConsumptionEnum)}> from "+s); resourceConsumption_8 = new Entry<IfcResourceConsumptionEnum>( DataEntry.Null, IfcResourceConsumptionEnum.NULL ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcResourceConsumptionEnum> resourceConsumption_8) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.{nameof(IfcResourceConsumptionEnum)}> from "+s); resourceConsumption_8 = new Entry<IfcResourceConsumptionEnum>( DataEntry.Null, IfcResourceConsumptionEnum.NULL ); }
 			// --- BaseQuantity ---
 			s = ( 8 < data.Count ) ? data[8] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> baseQuantity_9) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); baseQuantity_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> baseQuantity_9) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); baseQuantity_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- SkillSet ---
 			s = ( 9 < data.Count ) ? data[9] : "$"; // do not recall why some attributes are "$" instead of "".
 			// Each attribute missing from a short data list is read as "$", the null marker, so it
 			// parses as a null entry rather than failing.
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> skillSet_10) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); skillSet_10 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> skillSet_10) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLaborResource)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); skillSet_10 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			return (ok, new IfcLaborResource(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, resourceIdentifier_6, resourceGroup_7, resourceConsumption_8, baseQuantity_9, skillSet_10) );
 		}
 

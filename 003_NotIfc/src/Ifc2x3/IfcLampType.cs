@@ -87,33 +87,33 @@ namespace NotIfc.Ifc2x3
 			bool ok = true;
 			// --- OwnerHistory ---
 			s = ( 1 < data.Count ) ? data[1] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- Name ---
 			s = ( 2 < data.Count ) ? data[2] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- Description ---
 			s = ( 3 < data.Count ) ? data[3] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- ApplicableOccurrence ---
 			s = ( 4 < data.Count ) ? data[4] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- HasPropertySets ---
 			s = ( 5 < data.Count ) ? data[5] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s); hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s); hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection ); }
 			// --- RepresentationMaps ---
 			s = ( 6 < data.Count ) ? data[6] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s); representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s); representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection ); }
 			// --- Tag ---
 			s = ( 7 < data.Count ) ? data[7] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- ElementType ---
 			s = ( 8 < data.Count ) ? data[8] : "$"; // do not recall why some attributes are "$" instead of "".
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+s); elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// --- PredefinedType ---
 			s = ( 9 < data.Count ) ? data[9] : "$"; // do not recall why some attributes are "$" instead of "".
 			// A list shorter than ten entries yields "$" here, so PredefinedType becomes a null
 			// entry rather than an error.
-			if( !ImportIO.TryFromIfcString(s, out Entry<IfcLampTypeEnum> predefinedType_10) ) { ok=false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.{nameof(IfcLampTypeEnum)}> from "+s); predefinedType_10 = new Entry<IfcLampTypeEnum>( DataEntry.Null, IfcLampTypeEnum.NULL ); }
+			if( !ImportIO.TryFromIfcString(s, out Entry<IfcLampTypeEnum> predefinedType_10) ) { ok=false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcLampType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.{nameof(IfcLampTypeEnum)}> from "+s); predefinedType_10 = new Entry<IfcLampTypeEnum>( DataEntry.Null, IfcLampTypeEnum.NULL ); }
 			return (ok, new IfcLampType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10) );
 		}
 

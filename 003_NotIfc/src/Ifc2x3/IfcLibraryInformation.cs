@@ -83,35 +83,35 @@ namespace NotIfc.Ifc2x3
             if (!(ImportIO.TryFromIfcString(attribute_0, out Entry<IfcId> attributeAsIfcIdEntry_0)))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_0}");
+                Messages.Handle(Messages.Type.Error, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_0}");
                 attributeAsIfcIdEntry_0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string attribute_1 = data.Count > 1 ? data[1] : "$";
             if (!(ImportIO.TryFromIfcString(attribute_1, out Entry<IfcId> attributeAsIfcIdEntry_1)))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_1}");
+                Messages.Handle(Messages.Type.Error, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_1}");
                 attributeAsIfcIdEntry_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string attribute_2 = data.Count > 2 ? data[2] : "$";
             if (!(ImportIO.TryFromIfcString(attribute_2, out Entry<IfcId> attributeAsIfcIdEntry_2)))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_2}");
+                Messages.Handle(Messages.Type.Error, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_2}");
                 attributeAsIfcIdEntry_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string attribute_3 = data.Count > 3 ? data[3] : "$";
             if (!(ImportIO.TryFromIfcString(attribute_3, out Entry<IfcId> attributeAsIfcIdEntry_3)))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_3}");
+                Messages.Handle(Messages.Type.Error, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_3}");
                 attributeAsIfcIdEntry_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string attribute_4 = data.Count > 4 ? data[4] : "$";
             if (!(ImportIO.TryFromIfcString(attribute_4, out Entry<ReadOnlyCollection<IfcId>> attributeAsIfcIdEntry_4)))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {attribute_4}");
+                Messages.Handle(Messages.Type.Error, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {attribute_4}");
                 // For a list attribute that fails to parse, the fallback is the shared empty
                 // collection, not null. Later readers of Value therefore find a collection.
                 attributeAsIfcIdEntry_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -59,21 +59,21 @@ namespace NotIfc.Ifc2x3
             if (!(ImportIO.TryFromIfcString(attribute_0, out Entry<IfcId> attributeAsIfcIdEntry_0)))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLibraryReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_0}");
+                Messages.Handle(Messages.Type.Error, $"IfcLibraryReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_0}");
                 attributeAsIfcIdEntry_0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string attribute_1 = data.Count > 1 ? data[1] : "$";
             if (!(ImportIO.TryFromIfcString(attribute_1, out Entry<IfcId> attributeAsIfcIdEntry_1)))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLibraryReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_1}");
+                Messages.Handle(Messages.Type.Error, $"IfcLibraryReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_1}");
                 attributeAsIfcIdEntry_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string attribute_2 = data.Count > 2 ? data[2] : "$";
             if (!(ImportIO.TryFromIfcString(attribute_2, out Entry<IfcId> attributeAsIfcIdEntry_2)))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLibraryReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_2}");
+                Messages.Handle(Messages.Type.Error, $"IfcLibraryReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_2}");
                 attributeAsIfcIdEntry_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (result, new IfcLibraryReference(database, id, attributeAsIfcIdEntry_0, attributeAsIfcIdEntry_1, attributeAsIfcIdEntry_2));

@@ -69,21 +69,21 @@ namespace NotIfc.Ifc2x3
             if (!(ImportIO.TryFromIfcString(attribute_0, out Entry<double> attributeAsDoubleEntry_0)))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightDistributionData {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {attribute_0}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightDistributionData {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {attribute_0}");
                 attributeAsDoubleEntry_0 = new Entry<double>(DataEntry.Null, 0.0);
             }
             string attribute_1 = data.Count > 1 ? data[1] : "$";
             if (!(ImportIO.TryFromIfcString(attribute_1, out Entry<ReadOnlyCollection<double>> attributeAsDoubleEntry_1)))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightDistributionData {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<double>> from {attribute_1}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightDistributionData {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<double>> from {attribute_1}");
                 attributeAsDoubleEntry_1 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
             }
             string attribute_2 = data.Count > 2 ? data[2] : "$";
             if (!(ImportIO.TryFromIfcString(attribute_2, out Entry<ReadOnlyCollection<double>> attributeAsDoubleEntry_2)))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightDistributionData {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<double>> from {attribute_2}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightDistributionData {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<double>> from {attribute_2}");
                 attributeAsDoubleEntry_2 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
             }
             return (result, new IfcLightDistributionData(database, id, attributeAsDoubleEntry_0, attributeAsDoubleEntry_1, attributeAsDoubleEntry_2));

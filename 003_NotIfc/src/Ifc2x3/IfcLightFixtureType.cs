@@ -57,35 +57,35 @@ namespace NotIfc.Ifc2x3
 				// and reported through Success = false, so the entity is still built and
 				// registered.
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i);
+				Messages.Handle(Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			i = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(i, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i);
+				Messages.Handle(Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			i = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(i, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i);
+				Messages.Handle(Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			i = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(i, out Entry<IfcId> applicableOccurrence_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i);
+				Messages.Handle(Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			i = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(i, out Entry<ReadOnlyCollection<IfcId>?> hasPropertySets_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i);
+				Messages.Handle(Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i);
 				// Unparsable collections fall back to a null entry that still carries an empty
 				// collection, so later code never sees a null list.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>?>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -94,28 +94,28 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(i, out Entry<ReadOnlyCollection<IfcId>?> representationMaps_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i);
+				Messages.Handle(Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>?>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			i = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(i, out Entry<IfcId> tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i);
+				Messages.Handle(Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			i = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(i, out Entry<IfcId> elementType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i);
+				Messages.Handle(Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			i = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(i, out Entry<IfcLightFixtureTypeEnum> predefinedType_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcLightFixtureTypeEnum> from " + i);
+				Messages.Handle(Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcLightFixtureTypeEnum> from " + i);
 				predefinedType_10 = new Entry<IfcLightFixtureTypeEnum>(DataEntry.Null, IfcLightFixtureTypeEnum.NULL);
 			}
 			return (success, new IfcLightFixtureType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -50,14 +50,14 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(i, out Entry<IfcLightDistributionCurveEnum> lightDistributionCurve_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightIntensityDistribution " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcLightDistributionCurveEnum> from " + i);
+				Messages.Handle(Messages.Type.Error, "IfcLightIntensityDistribution " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcLightDistributionCurveEnum> from " + i);
 				lightDistributionCurve_1 = new Entry<IfcLightDistributionCurveEnum>(DataEntry.Null, IfcLightDistributionCurveEnum.NULL);
 			}
 			i = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(i, out Entry<ReadOnlyCollection<IfcId>?> distributionData_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightIntensityDistribution " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i);
+				Messages.Handle(Messages.Type.Error, "IfcLightIntensityDistribution " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i);
 				distributionData_2 = new Entry<ReadOnlyCollection<IfcId>?>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			// Parse failures still yield a registered entity with null fallbacks; the caller must

@@ -53,7 +53,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out name_))
 			{
 				isCompleteSuccessfulParsing = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightSourceAmbient " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightSourceAmbient " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				// On a parse failure the field becomes an unset reference and parsing goes on, so
 				// one bad field costs a logged error, not the whole entry.
 				name_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -63,7 +63,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out lightColour_))
 			{
 				isCompleteSuccessfulParsing = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightSourceAmbient " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightSourceAmbient " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				lightColour_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = ((2 < data.Count) ? data[2] : "$");
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out ambientIntensity_))
 			{
 				isCompleteSuccessfulParsing = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightSourceAmbient " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightSourceAmbient " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
 				ambientIntensity_ = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			text = ((3 < data.Count) ? data[3] : "$");
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out intensity_))
 			{
 				isCompleteSuccessfulParsing = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightSourceAmbient " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightSourceAmbient " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
 				intensity_ = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			// The entry is built and added to the database even when the flag is false; callers

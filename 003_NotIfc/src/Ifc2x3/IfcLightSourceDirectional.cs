@@ -56,7 +56,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out name_))
 			{
 				isCompleteSuccessfulParsing = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightSourceDirectional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightSourceDirectional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				name_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = ((1 < data.Count) ? data[1] : "$");
@@ -64,7 +64,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out lightColour_))
 			{
 				isCompleteSuccessfulParsing = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightSourceDirectional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightSourceDirectional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				lightColour_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = ((2 < data.Count) ? data[2] : "$");
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out ambientIntensity_))
 			{
 				isCompleteSuccessfulParsing = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightSourceDirectional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightSourceDirectional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
 				ambientIntensity_ = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			text = ((3 < data.Count) ? data[3] : "$");
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out intensity_))
 			{
 				isCompleteSuccessfulParsing = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightSourceDirectional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightSourceDirectional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
 				intensity_ = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			// Orientation is the fifth argument, after the four inherited fields; the order must
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out orientation_))
 			{
 				isCompleteSuccessfulParsing = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightSourceDirectional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightSourceDirectional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				// A bad orientation is logged and left unset; parsing of the entry still finishes.
 				orientation_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}

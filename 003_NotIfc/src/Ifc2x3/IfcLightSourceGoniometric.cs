@@ -184,7 +184,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> name_1))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -192,7 +192,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> lightColour_2))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 lightColour_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -200,7 +200,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<double> ambientIntensity_3))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 ambientIntensity_3 = new Entry<double>(DataEntry.Null, 0);
             }
@@ -208,7 +208,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<double> intensity_4))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 intensity_4 = new Entry<double>(DataEntry.Null, 0);
             }
@@ -216,7 +216,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> position_5))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 position_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -224,7 +224,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> colourAppearance_6))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 colourAppearance_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -232,7 +232,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<double> colourTemperature_7))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 colourTemperature_7 = new Entry<double>(DataEntry.Null, 0);
             }
@@ -240,7 +240,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<double> luminousFlux_8))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 luminousFlux_8 = new Entry<double>(DataEntry.Null, 0);
             }
@@ -248,7 +248,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcLightEmissionSourceEnum> lightEmissionSource_9))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<" + 
                     "Ifc2x3.IfcLightEmissionSourceEnum" + "> from " + raw);
                 lightEmissionSource_9 = new Entry<IfcLightEmissionSourceEnum>(DataEntry.Null, IfcLightEmissionSourceEnum.NULL);
@@ -259,7 +259,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(raw, database, out Entry<IfcId> lightDistributionDataSource_10))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (" + 
                     "IfcId" + ")> from " + raw);
                 lightDistributionDataSource_10 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);

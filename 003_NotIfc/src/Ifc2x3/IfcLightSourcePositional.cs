@@ -169,7 +169,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> name_1))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -177,7 +177,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> lightColour_2))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 lightColour_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<double> ambientIntensity_3))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 ambientIntensity_3 = new Entry<double>(DataEntry.Null, 0);
             }
@@ -193,7 +193,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<double> intensity_4))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 intensity_4 = new Entry<double>(DataEntry.Null, 0);
             }
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> position_5))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 position_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -209,7 +209,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<double> radius_6))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 radius_6 = new Entry<double>(DataEntry.Null, 0);
             }
@@ -217,7 +217,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<double> constantAttenuation_7))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 constantAttenuation_7 = new Entry<double>(DataEntry.Null, 0);
             }
@@ -225,7 +225,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<double> distanceAttenuation_8))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 distanceAttenuation_8 = new Entry<double>(DataEntry.Null, 0);
             }
@@ -233,7 +233,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(raw, out Entry<double> quadricAttenuation_9))
             {
                 con = false;
-                Messages.Handle(Messages.Type.ERROR, 
+                Messages.Handle(Messages.Type.Error, 
                     "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + raw);
                 quadricAttenuation_9 = new Entry<double>(DataEntry.Null, 0);
             }

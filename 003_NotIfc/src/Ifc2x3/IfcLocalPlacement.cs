@@ -109,7 +109,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataString_1, out Entry<IfcId> placementRelTo_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLocalPlacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_1);
+                Messages.Handle(Messages.Type.Error, "IfcLocalPlacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_1);
                 placementRelTo_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(dataString_2, database, out Entry<IfcId> relativePlacement_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLocalPlacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString_2);
+                Messages.Handle(Messages.Type.Error, "IfcLocalPlacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString_2);
                 relativePlacement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

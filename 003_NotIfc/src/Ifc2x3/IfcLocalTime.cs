@@ -124,7 +124,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataString_1, out Entry<int> hourComponent_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLocalTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + dataString_1);
+                Messages.Handle(Messages.Type.Error, "IfcLocalTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + dataString_1);
                 // On a parse error the attribute becomes a null entry with a zero value, keeping
                 // the object buildable.
                 hourComponent_1 = new Entry<int>(DataEntry.Null, 0);
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataString_2, out Entry<int> minuteComponent_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLocalTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + dataString_2);
+                Messages.Handle(Messages.Type.Error, "IfcLocalTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + dataString_2);
                 minuteComponent_2 = new Entry<int>(DataEntry.Null, 0);
             }
 
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataString_3, out Entry<double> secondComponent_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLocalTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString_3);
+                Messages.Handle(Messages.Type.Error, "IfcLocalTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString_3);
                 secondComponent_3 = new Entry<double>(DataEntry.Null, 0d);
             }
 
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataString_4, out Entry<IfcId> zone_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLocalTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_4);
+                Messages.Handle(Messages.Type.Error, "IfcLocalTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_4);
                 zone_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataString_5, out Entry<int> daylightSavingOffset_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLocalTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + dataString_5);
+                Messages.Handle(Messages.Type.Error, "IfcLocalTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + dataString_5);
                 daylightSavingOffset_5 = new Entry<int>(DataEntry.Null, 0);
             }
 

@@ -87,9 +87,9 @@ namespace NotIfc.Ifc2x3 {
 			currentString = 0 < data.Count ? data[0] : "$";
 			// A missing or unreadable field becomes a Null reference; the item is still created
 			// and success is false.
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcId> mappingSource_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcMappedItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentString); mappingSource_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcId> mappingSource_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcMappedItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentString); mappingSource_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentString = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcId> mappingTarget_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcMappedItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentString); mappingTarget_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcId> mappingTarget_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcMappedItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentString); mappingTarget_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (success, new IfcMappedItem(database, id, mappingSource_1, mappingTarget_2));
 		}
 

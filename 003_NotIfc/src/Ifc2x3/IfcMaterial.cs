@@ -89,7 +89,7 @@ namespace NotIfc.Ifc2x3 {
 			currentString = 0 < data.Count ? data[0] : "$";
 			// An unreadable name becomes a Null entry and the material is still created, with
 			// success reported as false.
-			if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcId> name_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentString); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcId> name_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentString); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (success, new IfcMaterial(database, id, name_1));
 		}
 

@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
         {
           successful_parsing = false;
           Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcMaterialClassificationRelationship " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + tmp
           );
           // After a parse failure the field is set to an unset entry with an empty collection, so
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
         {
           successful_parsing = false;
           Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcMaterialClassificationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp
           );
           classifiedMaterial_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

@@ -78,7 +78,7 @@ namespace NotIfc.Ifc2x3
         {
           successful_parsing = false;
           Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcMaterialDefinitionRepresentation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp
           );
           name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc2x3
         {
           successful_parsing = false;
           Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcMaterialDefinitionRepresentation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp
           );
           description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
         {
           successful_parsing = false;
           Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcMaterialDefinitionRepresentation " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + tmp
           );
           // After a parse failure, the representations become an unset entry with an empty
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
         {
           successful_parsing = false;
           Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcMaterialDefinitionRepresentation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp
           );
           representedMaterial_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

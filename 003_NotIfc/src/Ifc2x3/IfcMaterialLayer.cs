@@ -118,7 +118,7 @@ namespace NotIfc.Ifc2x3
         {
           successful_parsing = false;
           Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcMaterialLayer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp
           );
           material_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc2x3
         {
           successful_parsing = false;
           Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcMaterialLayer " + id.ToIfcString() + " : Cannot parse Entry<double> from " + tmp
           );
           // A thickness that fails to parse is stored as unset with 0, which GetLayerThickness
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc2x3
         {
           successful_parsing = false;
           Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcMaterialLayer " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + tmp
           );
           isVentilated_3 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);

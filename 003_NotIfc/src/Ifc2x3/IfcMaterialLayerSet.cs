@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> materialLayers_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMaterialLayerSet " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcMaterialLayerSet " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // On a parse failure the attribute falls back to unset with an empty collection,
                 // the entity is still created and registered, and only the returned flag reports
                 // the error.
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> layerSetName_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMaterialLayerSet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcMaterialLayerSet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 layerSetName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (ok, new IfcMaterialLayerSet(database, id, materialLayers_1, layerSetName_2));

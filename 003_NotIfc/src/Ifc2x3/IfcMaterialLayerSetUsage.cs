@@ -106,28 +106,28 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> forLayerSet_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcMaterialLayerSetUsage " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 forLayerSet_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcLayerSetDirectionEnum> layerSetDirection_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcLayerSetDirectionEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcMaterialLayerSetUsage " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcLayerSetDirectionEnum> from " + s);
                 layerSetDirection_2 = new Entry<IfcLayerSetDirectionEnum>(DataEntry.Null, IfcLayerSetDirectionEnum.NULL);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcDirectionSenseEnum> directionSense_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcDirectionSenseEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcMaterialLayerSetUsage " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcDirectionSenseEnum> from " + s);
                 directionSense_3 = new Entry<IfcDirectionSenseEnum>(DataEntry.Null, IfcDirectionSenseEnum.NULL);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> offsetFromReferenceLine_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcMaterialLayerSetUsage " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 // Unparseable attributes become unset with a default value; the entity is still
                 // built and added, and only the returned flag signals failure.
                 offsetFromReferenceLine_4 = new Entry<double>(DataEntry.Null, 0);

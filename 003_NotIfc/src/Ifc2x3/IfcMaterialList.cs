@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> materials_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMaterialList " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcMaterialList " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // A parse failure leaves the list unset and empty, but the entity is still added
                 // to the database; the flag carries the error.
                 materials_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

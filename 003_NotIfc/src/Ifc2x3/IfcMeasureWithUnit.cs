@@ -75,14 +75,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(sData, database, out Entry<IfcId> pValueComponent_1))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMeasureWithUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMeasureWithUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
                 pValueComponent_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sData = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TrySelectFromIfcString(sData, database, out Entry<IfcId> pUnitComponent_2))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMeasureWithUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMeasureWithUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
                 pUnitComponent_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (allParsed, new IfcMeasureWithUnit(database, id, pValueComponent_1, pUnitComponent_2));

@@ -82,84 +82,84 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> pMaterial_1))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
                 pMaterial_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sData = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(sData, out Entry<double> pDynamicViscosity_2))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
                 pDynamicViscosity_2 = new Entry<double>(DataEntry.Null, 0.0);
             }
             sData = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(sData, out Entry<double> pYoungModulus_3))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
                 pYoungModulus_3 = new Entry<double>(DataEntry.Null, 0.0);
             }
             sData = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(sData, out Entry<double> pShearModulus_4))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
                 pShearModulus_4 = new Entry<double>(DataEntry.Null, 0.0);
             }
             sData = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(sData, out Entry<double> pPoissonRatio_5))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
                 pPoissonRatio_5 = new Entry<double>(DataEntry.Null, 0.0);
             }
             sData = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(sData, out Entry<double> pThermalExpansionCoefficient_6))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
                 pThermalExpansionCoefficient_6 = new Entry<double>(DataEntry.Null, 0.0);
             }
             sData = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(sData, out Entry<double> pCompressiveStrength_7))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
                 pCompressiveStrength_7 = new Entry<double>(DataEntry.Null, 0.0);
             }
             sData = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(sData, out Entry<double> pMaxAggregateSize_8))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
                 pMaxAggregateSize_8 = new Entry<double>(DataEntry.Null, 0.0);
             }
             sData = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> pAdmixturesDescription_9))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
                 pAdmixturesDescription_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sData = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> pWorkability_10))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
                 pWorkability_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sData = (10 < data.Count) ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(sData, out Entry<double> pProtectivePoreRatio_11))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sData);
                 pProtectivePoreRatio_11 = new Entry<double>(DataEntry.Null, 0.0);
             }
             sData = (11 < data.Count) ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> pWaterImpermeability_12))
             {
                 allParsed = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
+                Messages.Handle(Messages.Type.Warning, "IfcMechanicalConcreteMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
                 pWaterImpermeability_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (allParsed, new IfcMechanicalConcreteMaterialProperties(database, id, pMaterial_1, pDynamicViscosity_2, pYoungModulus_3, pShearModulus_4, pPoissonRatio_5, pThermalExpansionCoefficient_6, pCompressiveStrength_7, pMaxAggregateSize_8, pAdmixturesDescription_9, pWorkability_10, pProtectivePoreRatio_11, pWaterImpermeability_12));

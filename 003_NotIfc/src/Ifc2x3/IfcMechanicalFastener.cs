@@ -76,63 +76,63 @@ namespace NotIfc.Ifc2x3
             field_ownerHistory_2 = data.Count>1 ? data[1] : "$";
             if (!field_ownerHistory_2.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_ownerHistory_2);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_ownerHistory_2);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
             string field_name_3;
                 field_name_3 = data.Count>2 ? data[2] : "$";
             if (!field_name_3.TryFromIfcString(out Entry<IfcId> name_3)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_name_3);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_name_3);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
             string field_description_4;
                 field_description_4 = data.Count>3 ? data[3] : "$";
             if (!field_description_4.TryFromIfcString(out Entry<IfcId> description_4)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_description_4);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_description_4);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
             string field_objectType_5;
                 field_objectType_5 = data.Count>4 ? data[4] : "$";
             if (!field_objectType_5.TryFromIfcString(out Entry<IfcId> objectType_5)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_objectType_5);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_objectType_5);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
             string field_objectPlacement_6;
                 field_objectPlacement_6 = data.Count>5 ? data[5] : "$";
             if (!field_objectPlacement_6.TryFromIfcString(out Entry<IfcId> objectPlacement_6)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_objectPlacement_6);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_objectPlacement_6);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
             string field_representation_7;
                 field_representation_7 = data.Count>6 ? data[6] : "$";
             if (!field_representation_7.TryFromIfcString(out Entry<IfcId> representation_7)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_representation_7);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_representation_7);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
             string field_tag_8;
                 field_tag_8 = data.Count>7 ? data[7] : "$";
             if (!field_tag_8.TryFromIfcString(out Entry<IfcId> tag_8)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_tag_8);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_tag_8);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
             string field_nominalDiameter_9;
                 field_nominalDiameter_9 = data.Count>8 ? data[8] : "$";
             if (!field_nominalDiameter_9.TryFromIfcString(out Entry<double> nominalDiameter_9)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<double> from " + field_nominalDiameter_9);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<double> from " + field_nominalDiameter_9);
 				nominalDiameter_9 = new Entry<double>(DataEntry.Null, 0); 
                 }
             string field_nominalLength_10;
                 field_nominalLength_10 = data.Count>9 ? data[9] : "$";
             if (!field_nominalLength_10.TryFromIfcString(out Entry<double> nominalLength_10)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<double> from " + field_nominalLength_10);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<double> from " + field_nominalLength_10);
 				nominalLength_10 = new Entry<double>(DataEntry.Null, 0); 
                 }
 			return (success, new IfcMechanicalFastener(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, nominalDiameter_9, nominalLength_10));

@@ -63,35 +63,35 @@ namespace NotIfc.Ifc2x3
             field_ownerHistory_2 = data.Count>1 ? data[1] : "$";
             if (!field_ownerHistory_2.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_ownerHistory_2);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_ownerHistory_2);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
             string field_name_3;
                 field_name_3 = data.Count>2 ? data[2] : "$";
             if (!field_name_3.TryFromIfcString(out Entry<IfcId> name_3)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_name_3);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_name_3);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
             string field_description_4;
                 field_description_4 = data.Count>3 ? data[3] : "$";
             if (!field_description_4.TryFromIfcString(out Entry<IfcId> description_4)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_description_4);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_description_4);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
             string field_applicableOccurrence_5;
                 field_applicableOccurrence_5 = data.Count>4 ? data[4] : "$";
             if (!field_applicableOccurrence_5.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_applicableOccurrence_5);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_applicableOccurrence_5);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
             string field_hasPropertySets_6;
                 field_hasPropertySets_6 = data.Count>5 ? data[5] : "$";
             if (!field_hasPropertySets_6.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + field_hasPropertySets_6);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + field_hasPropertySets_6);
 				// Uses the shared empty collection so the value stays non-null even when the entry
 				// is Null.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); 
@@ -100,21 +100,21 @@ namespace NotIfc.Ifc2x3
                 field_representationMaps_7 = data.Count>6 ? data[6] : "$";
             if (!field_representationMaps_7.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + field_representationMaps_7);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + field_representationMaps_7);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); 
                 }
             string field_tag_8;
                 field_tag_8 = data.Count>7 ? data[7] : "$";
             if (!field_tag_8.TryFromIfcString(out Entry<IfcId> tag_8)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_tag_8);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_tag_8);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
             string field_elementType_9;
                 field_elementType_9 = data.Count>8 ? data[8] : "$";
             if (!field_elementType_9.TryFromIfcString(out Entry<IfcId> elementType_9)) {
                 success = false; 
-                Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_elementType_9);
+                Messages.Handle(Messages.Type.Error, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + field_elementType_9);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
                 }
 			return (success, new IfcMechanicalFastenerType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9));

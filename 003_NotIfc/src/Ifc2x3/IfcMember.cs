@@ -69,7 +69,7 @@ namespace NotIfc.Ifc2x3 {
 			string input = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> ownerHistory)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				// On failure the field becomes a null entry so the object can still be built and
 				// added.
 				ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -77,37 +77,37 @@ namespace NotIfc.Ifc2x3 {
 			input = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> name)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> description)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> objectType)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				objectType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> objectPlacement)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				objectPlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> representation)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				representation = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> tag)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMember {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				tag = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The object is created and added to the database even when ok is false, so callers

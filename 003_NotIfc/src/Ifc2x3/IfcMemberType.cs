@@ -74,31 +74,31 @@ namespace NotIfc.Ifc2x3 {
 			string input = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> ownerHistory)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> name)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> description)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> applicableOccurrence)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				applicableOccurrence = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
 				// A failed list falls back to a null entry holding an empty collection, so later
 				// code never sees a null list.
 				hasPropertySets = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -106,19 +106,19 @@ namespace NotIfc.Ifc2x3 {
 			input = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
 				representationMaps = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			input = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> tag)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				tag = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> elementType)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + input);
 				elementType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The predefined type is the tenth field; a failed parse stores the enum's NULL value
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc2x3 {
 			input = (9 < data.Count) ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(input, out Entry<IfcMemberTypeEnum> predefinedType)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcMemberTypeEnum> from " + input);
+				Messages.Handle(Messages.Type.Error, $"IfcMemberType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcMemberTypeEnum> from " + input);
 				predefinedType = new Entry<IfcMemberTypeEnum>(DataEntry.Null, IfcMemberTypeEnum.NULL);
 			}
 			// The object is created and added even when ok is false; the flag is the only sign of

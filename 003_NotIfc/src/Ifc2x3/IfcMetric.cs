@@ -78,7 +78,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out item_0))
             {
                 pass = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 item_0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out item_1))
             {
                 pass = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 item_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out item_2))
             {
                 pass = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcConstraintEnum> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcConstraintEnum> from {s}");
                 item_2 = new Entry<IfcConstraintEnum>(DataEntry.Null, IfcConstraintEnum.NULL);
             }
             s = 3 < data.Count ? data[3] : "$";
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out item_3))
             {
                 pass = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 item_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Fields read with the select parser need the store to resolve them; the others are
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(s, database, out item_4))
             {
                 pass = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 item_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(s, database, out item_5))
             {
                 pass = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 item_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out item_6))
             {
                 pass = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 item_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 7 < data.Count ? data[7] : "$";
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out item_7))
             {
                 pass = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcBenchmarkEnum> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcBenchmarkEnum> from {s}");
                 item_7 = new Entry<IfcBenchmarkEnum>(DataEntry.Null, IfcBenchmarkEnum.NULL);
             }
             s = 8 < data.Count ? data[8] : "$";
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out item_8))
             {
                 pass = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 item_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 9 < data.Count ? data[9] : "$";
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(s, database, out item_9))
             {
                 pass = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMetric {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 item_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

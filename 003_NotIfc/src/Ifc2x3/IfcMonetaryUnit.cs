@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out item_0))
             {
                 pass = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMonetaryUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcCurrencyEnum> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMonetaryUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcCurrencyEnum> from {s}");
                 item_0 = new Entry<IfcCurrencyEnum>(DataEntry.Null, IfcCurrencyEnum.NULL);
             }
 

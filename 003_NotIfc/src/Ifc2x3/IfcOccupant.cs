@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> ownerHistory_2))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOccupant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOccupant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> name_3))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOccupant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOccupant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> description_4))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOccupant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOccupant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> objectType_5))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOccupant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOccupant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(dataStr, database, out Entry<IfcId> theActor_6))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOccupant " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOccupant " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + dataStr);
                 theActor_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString(dataStr, out Entry<IfcOccupantTypeEnum> predefinedType_7))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOccupant " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcOccupantTypeEnum> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOccupant " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcOccupantTypeEnum> from " + dataStr);
                 predefinedType_7 = new Entry<IfcOccupantTypeEnum>(DataEntry.Null, IfcOccupantTypeEnum.NULL);
             }
 

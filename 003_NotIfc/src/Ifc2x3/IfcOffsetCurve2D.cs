@@ -109,7 +109,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> basisCurve_1))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOffsetCurve2D " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOffsetCurve2D " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
                 basisCurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<double> distance_2))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOffsetCurve2D " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOffsetCurve2D " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataStr);
                 // Zero is only the placeholder value carried by a null entry, not a parsed
                 // distance.
                 distance_2 = new Entry<double>(DataEntry.Null, 0);
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString(dataStr, out Entry<LOGICAL> selfIntersect_3))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOffsetCurve2D " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOffsetCurve2D " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + dataStr);
                 selfIntersect_3 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
 

@@ -116,7 +116,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> basisCurve_1))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
                 basisCurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<double> distance_2))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataStr);
                 distance_2 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<LOGICAL> selfIntersect_3))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + dataStr);
                 selfIntersect_3 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
 
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> refDirection_4))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
                 refDirection_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

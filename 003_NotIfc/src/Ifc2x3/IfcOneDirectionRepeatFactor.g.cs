@@ -60,7 +60,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> repeatFactor_1))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOneDirectionRepeatFactor {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcOneDirectionRepeatFactor {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 repeatFactor_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (allOk, new IfcOneDirectionRepeatFactor(database, id,

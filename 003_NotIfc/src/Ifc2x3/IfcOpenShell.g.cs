@@ -60,7 +60,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<ReadOnlyCollection<IfcId>> cfsFaces_1))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOpenShell {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcOpenShell {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataStr}");
                 cfsFaces_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             return (allOk, new IfcOpenShell(database, id,

@@ -71,49 +71,49 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> ownerHistory_2))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> name_3))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> description_4))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> objectType_5))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> objectPlacement_6))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> representation_7))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> tag_8))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (allOk, new IfcOpeningElement(database, id,

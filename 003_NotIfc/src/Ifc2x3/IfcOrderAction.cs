@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3 {
       s = 1 < data.Count ? (data[1]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsedOwnerHistory_2)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         // An unparseable attribute becomes an unset entry, so the returned entity exists but
         // carries the false flag.
         parsedOwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -74,43 +74,43 @@ namespace NotIfc.Ifc2x3 {
       s = 2 < data.Count ? (data[2]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsedName_3)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         parsedName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 3 < data.Count ? (data[3]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsedDescription_4)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         parsedDescription_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 4 < data.Count ? (data[4]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsedObjectType_5)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         parsedObjectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 5 < data.Count ? (data[5]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsedTaskId_6)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         parsedTaskId_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 6 < data.Count ? (data[6]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsedStatus_7)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         parsedStatus_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 7 < data.Count ? (data[7]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsedWorkMethod_8)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         parsedWorkMethod_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 8 < data.Count ? (data[8]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<bool> parsedIsMilestone_9)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
         // The bool fallback is false with the Null flag, so a failed IsMilestone is
         // distinguishable from an explicit false only through Data.
         parsedIsMilestone_9 = new Entry<bool>(DataEntry.Null, false);
@@ -118,13 +118,13 @@ namespace NotIfc.Ifc2x3 {
       s = 9 < data.Count ? (data[9]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<int> parsedPriority_10)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
         parsedPriority_10 = new Entry<int>(DataEntry.Null, 0);
       }
       s = 10 < data.Count ? (data[10]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsedActionID_11)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrderAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         parsedActionID_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // Construction goes through the public constructor, which adds the entity to the database

@@ -72,25 +72,25 @@ namespace NotIfc.Ifc2x3 {
       s = 0 < data.Count ? (data[0]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsedId_1)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrganization " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrganization " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         parsedId_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 1 < data.Count ? (data[1]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsedName_2)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrganization " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrganization " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         parsedName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 2 < data.Count ? (data[2]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsedDescription_3)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrganization " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrganization " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         parsedDescription_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 3 < data.Count ? (data[3]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> parsedRoles_4)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrganization " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrganization " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // Failed collections fall back to an empty shared collection with the Null flag, so later
         // code need not null-check Value.
         parsedRoles_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3 {
       s = 4 < data.Count ? (data[4]) : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> parsedAddresses_5)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOrganization " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOrganization " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         parsedAddresses_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       return (success, new IfcOrganization(database, id, parsedId_1, parsedName_2, parsedDescription_3, parsedRoles_4, parsedAddresses_5));

@@ -59,23 +59,23 @@ namespace NotIfc.Ifc2x3
 			// A parse failure does not stop the import. The error is reported, the attribute
 			// becomes a null entry, and the result is flagged not ok, but the entity is still
 			// created and registered.
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 2 < data.Count ? data[2] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 3 < data.Count ? data[3] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 4 < data.Count ? data[4] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 5 < data.Count ? data[5] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 6 < data.Count ? data[6] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 7 < data.Count ? data[7] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 8 < data.Count ? data[8] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcPileTypeEnum> predefinedType_9)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcPileTypeEnum> from " + str); predefinedType_9 = new Entry<IfcPileTypeEnum>(DataEntry.Null, IfcPileTypeEnum.NULL); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcPileTypeEnum> predefinedType_9)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcPileTypeEnum> from " + str); predefinedType_9 = new Entry<IfcPileTypeEnum>(DataEntry.Null, IfcPileTypeEnum.NULL); }
 			str = 9 < data.Count ? data[9] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcPileConstructionEnum> constructionType_10)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcPileConstructionEnum> from " + str); constructionType_10 = new Entry<IfcPileConstructionEnum>(DataEntry.Null, IfcPileConstructionEnum.NULL); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcPileConstructionEnum> constructionType_10)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPile " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcPileConstructionEnum> from " + str); constructionType_10 = new Entry<IfcPileConstructionEnum>(DataEntry.Null, IfcPileConstructionEnum.NULL); }
 			// The entity is returned and added to the database even when ok is false. Callers must
 			// check the flag to learn that values were replaced by nulls.
 			return (ok, new IfcPile(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9, constructionType_10));

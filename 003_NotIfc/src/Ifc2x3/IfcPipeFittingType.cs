@@ -50,25 +50,25 @@ namespace NotIfc.Ifc2x3
 			str = 1 < data.Count ? data[1] : "$";
 			// On any parse failure, the error is reported, the attribute becomes null, and ok is
 			// set to false. The entity is still constructed and registered.
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 2 < data.Count ? data[2] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 3 < data.Count ? data[3] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 4 < data.Count ? data[4] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 5 < data.Count ? data[5] : "$";
 			// A failed collection parse falls back to a null entry holding the shared empty
 			// collection, so the value is never left as a null reference.
-			if(!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			str = 6 < data.Count ? data[6] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			str = 7 < data.Count ? data[7] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 8 < data.Count ? data[8] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = 9 < data.Count ? data[9] : "$";
-			if(!ImportIO.TryFromIfcString(str, out Entry<IfcPipeFittingTypeEnum> predefinedType_10)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcPipeFittingTypeEnum> from " + str); predefinedType_10 = new Entry<IfcPipeFittingTypeEnum>(DataEntry.Null, IfcPipeFittingTypeEnum.NULL); }
+			if(!ImportIO.TryFromIfcString(str, out Entry<IfcPipeFittingTypeEnum> predefinedType_10)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcPipeFittingTypeEnum> from " + str); predefinedType_10 = new Entry<IfcPipeFittingTypeEnum>(DataEntry.Null, IfcPipeFittingTypeEnum.NULL); }
 			// The entity exists in the database even when ok is false.
 			return (ok, new IfcPipeFittingType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
 		}

@@ -80,14 +80,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out Entry<double> sizeInX_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlanarBox " + id.ToIfcString() + " : Cannot parse Entry<double> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlanarBox " + id.ToIfcString() + " : Cannot parse Entry<double> from " + token);
                 sizeInX_1 = new Entry<double>(DataEntry.Null, 0);
             }
             token = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<double> sizeInY_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlanarBox " + id.ToIfcString() + " : Cannot parse Entry<double> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlanarBox " + id.ToIfcString() + " : Cannot parse Entry<double> from " + token);
                 sizeInY_2 = new Entry<double>(DataEntry.Null, 0);
             }
             token = (2 < data.Count) ? data[2] : "$";
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(token, database, out Entry<IfcId> placement_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlanarBox " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlanarBox " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + token);
                 placement_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcPlanarBox(database, id, sizeInX_1, sizeInY_2, placement_3));

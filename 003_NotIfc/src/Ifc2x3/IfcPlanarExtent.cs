@@ -75,14 +75,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out Entry<double> sizeInX_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlanarExtent " + id.ToIfcString() + " : Cannot parse Entry<double> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlanarExtent " + id.ToIfcString() + " : Cannot parse Entry<double> from " + token);
                 sizeInX_1 = new Entry<double>(DataEntry.Null, 0);
             }
             token = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<double> sizeInY_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlanarExtent " + id.ToIfcString() + " : Cannot parse Entry<double> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlanarExtent " + id.ToIfcString() + " : Cannot parse Entry<double> from " + token);
                 sizeInY_2 = new Entry<double>(DataEntry.Null, 0);
             }
             return (success, new IfcPlanarExtent(database, id, sizeInX_1, sizeInY_2));

@@ -65,7 +65,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> position_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlane " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlane " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
                 position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcPlane(database, id, position_1));

@@ -79,49 +79,49 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcPlate(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

@@ -123,7 +123,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out purpose_1))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAddressTypeEnum> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAddressTypeEnum> from " + str);
         purpose_1 = new Entry<IfcAddressTypeEnum>(DataEntry.Null, IfcAddressTypeEnum.NULL);
       }
       str = 1 < data.Count ? data[1] : "$";
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out description_2))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 2 < data.Count ? data[2] : "$";
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out userDefinedPurpose_3))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         userDefinedPurpose_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 3 < data.Count ? data[3] : "$";
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out internalLocation_4))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         internalLocation_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 4 < data.Count ? data[4] : "$";
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out addressLines_5))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
         // A failed list falls back to an empty collection rather than null, so readers of
         // AddressLines.Value need not null-check after import.
         addressLines_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out postalBox_6))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         postalBox_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 6 < data.Count ? data[6] : "$";
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out town_7))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         town_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 7 < data.Count ? data[7] : "$";
@@ -181,7 +181,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out region_8))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         region_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 8 < data.Count ? data[8] : "$";
@@ -189,7 +189,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out postalCode_9))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         postalCode_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 9 < data.Count ? data[9] : "$";
@@ -197,7 +197,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out country_10))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcPostalAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         country_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return new ValueTuple<bool, IfcBase>(result, new IfcPostalAddress(database, id, purpose_1, description_2, userDefinedPurpose_3, internalLocation_4, addressLines_5, postalBox_6, town_7, region_8, postalCode_9, country_10));

@@ -60,7 +60,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out name_1))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcPreDefinedDimensionSymbol " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcPreDefinedDimensionSymbol " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return new ValueTuple<bool, IfcBase>(result, new IfcPreDefinedDimensionSymbol(database, id, name_1));

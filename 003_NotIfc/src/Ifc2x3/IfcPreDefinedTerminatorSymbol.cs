@@ -72,7 +72,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataString_0, out Entry<IfcId> name_1))
             {
                 dataIsComplete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPreDefinedTerminatorSymbol " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_0);
+                Messages.Handle(Messages.Type.Error, "IfcPreDefinedTerminatorSymbol " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_0);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             

@@ -88,14 +88,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataString_0, out Entry<IfcId> name_1))
             {
                 dataIsComplete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_0);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_0);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var dataString_1 = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(dataString_1, out Entry<IfcId> description_2))
             {
                 dataIsComplete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_1);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_1);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var dataString_2 = data.Count > 2 ? data[2] : "$";
@@ -104,14 +104,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(dataString_2, database, out Entry<ReadOnlyCollection<IfcId>> assignedItems_3))
             {
                 dataIsComplete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString_2);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString_2);
                 assignedItems_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var dataString_3 = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataString_3, out Entry<IfcId> identifier_4))
             {
                 dataIsComplete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_3);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_3);
                 identifier_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             

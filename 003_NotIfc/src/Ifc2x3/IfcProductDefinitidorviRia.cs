@@ -61,11 +61,11 @@ namespace NotIfc.Ifc2x3
       string s;
       // This entity has no guid, so attributes start at data[0], unlike rooted entities such as
       // procedures, which start at data[1].
-      s = 0 < data.Count ? data[0] : "$";	if (!s.TryFromIfcString(out Entry<IfcId> name_1)) { successful = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProductDefinitidorviRia " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);	name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);	}
-      s = 1 < data.Count ? data[1] : "$";	if (!s.TryFromIfcString(out Entry<IfcId> description_2)) { successful = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProductDefinitidorviRia " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);	description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);	}
+      s = 0 < data.Count ? data[0] : "$";	if (!s.TryFromIfcString(out Entry<IfcId> name_1)) { successful = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProductDefinitidorviRia " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);	name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);	}
+      s = 1 < data.Count ? data[1] : "$";	if (!s.TryFromIfcString(out Entry<IfcId> description_2)) { successful = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProductDefinitidorviRia " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);	description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);	}
       // A failed list parse falls back to Null with the shared empty collection, never to a null
       // reference.
-      s = 2 < data.Count ? data[2] : "$";	if (!s.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representations_3)) { successful = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProductDefinitidorviRia " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);	representations_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);	}
+      s = 2 < data.Count ? data[2] : "$";	if (!s.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representations_3)) { successful = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProductDefinitidorviRia " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);	representations_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);	}
       return (successful, new IfcProductDefinitidorviRia(database, id, name_1, description_2, representations_3));
     }
 

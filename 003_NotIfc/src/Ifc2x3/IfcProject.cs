@@ -172,37 +172,37 @@ public sealed class IfcProject : IfcObject
         // still yields an object, with ok_all set to false.
         if(!(ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))) {
             ok_all = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         s = 2 >= data.Count ? "$" : data[2];
         if(!(ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))) {
             ok_all = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         s = 3 >= data.Count ? "$" : data[3];
         if(!(ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))) {
             ok_all = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         s = 4 >= data.Count ? "$" : data[4];
         if(!(ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))) {
             ok_all = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         s = 5 >= data.Count ? "$" : data[5];
         if(!(ImportIO.TryFromIfcString(s, out Entry<IfcId> longName_6))) {
             ok_all = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             longName_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         s = 6 >= data.Count ? "$" : data[6];
         if(!(ImportIO.TryFromIfcString(s, out Entry<IfcId> phase_7))) {
             ok_all = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             phase_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         s = 7 >= data.Count ? "$" : data[7];
@@ -210,13 +210,13 @@ public sealed class IfcProject : IfcObject
         // can enumerate it without a null check.
         if(!(ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationContexts_8))) {
             ok_all = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
             representationContexts_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         s = 8 >= data.Count ? "$" : data[8];
         if(!(ImportIO.TryFromIfcString(s, out Entry<IfcId> unitsInContext_9))) {
             ok_all = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcProject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             unitsInContext_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         // The object is built and registered even when ok_all is false; the caller decides what to

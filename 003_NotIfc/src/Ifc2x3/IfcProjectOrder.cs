@@ -133,7 +133,7 @@ namespace NotIfc.Ifc2x3
                 // The error is reported and a null entry is substituted, so one bad attribute does
                 // not stop the remaining ones from parsing.
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(pstr, out Entry<IfcId> le1_name_3))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -149,7 +149,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(pstr, out Entry<IfcId> le1_description_4))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -157,7 +157,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(pstr, out Entry<IfcId> le1_objectType_5))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(pstr, out Entry<IfcId> le1_iD_6))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_iD_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(pstr, out Entry<IfcProjectOrderTypeEnum> le1_predefinedType_7))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProjectOrderTypeEnum> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProjectOrderTypeEnum> from "+pstr);
                 le1_predefinedType_7 = new Entry<IfcProjectOrderTypeEnum>(DataEntry.Null, IfcProjectOrderTypeEnum.NULL);
             }
 
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(pstr, out Entry<IfcId> le1_status_8))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_status_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The record is created and registered even if some attributes failed to parse.

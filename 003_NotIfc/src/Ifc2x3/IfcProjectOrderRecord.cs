@@ -38,7 +38,7 @@ namespace NotIfc.Ifc2x3 {
 			s = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectOrderRecord " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectOrderRecord " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				// On a parse failure the field falls back to a null entry and parsing continues,
 				// so every bad field is reported and the entity is still created with ok set to
 				// false.
@@ -47,25 +47,25 @@ namespace NotIfc.Ifc2x3 {
 			s = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectOrderRecord " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectOrderRecord " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectOrderRecord " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectOrderRecord " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectOrderRecord " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectOrderRecord " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> records_6)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectOrderRecord " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectOrderRecord " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// A failed collection parse falls back to the shared empty id collection rather
 				// than a null collection.
 				records_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3 {
 			s = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcProjectOrderRecordTypeEnum> predefinedType_7)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectOrderRecord " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcProjectOrderRecordTypeEnum> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectOrderRecord " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcProjectOrderRecordTypeEnum> from " + s);
 				predefinedType_7 = new Entry<IfcProjectOrderRecordTypeEnum>(DataEntry.Null, IfcProjectOrderRecordTypeEnum.NULL);
 			}
 			return (ok, new IfcProjectOrderRecord(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, records_6, predefinedType_7));

@@ -118,19 +118,19 @@ public sealed class IfcProjectionCurve : IfcAnnotationCurveOccurrence
         s = 0 >= data.Count ? "$" : data[0];
         if(!(ImportIO.TryFromIfcString(s, out Entry<IfcId> item_1))) {
             ok_all = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcProjectionCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcProjectionCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             item_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         s = 1 >= data.Count ? "$" : data[1];
         if(!(ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> styles_2))) {
             ok_all = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcProjectionCurve " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcProjectionCurve " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
             styles_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         s = 2 >= data.Count ? "$" : data[2];
         if(!(ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))) {
             ok_all = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcProjectionCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcProjectionCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         return 

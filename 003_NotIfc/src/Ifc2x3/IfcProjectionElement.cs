@@ -130,7 +130,7 @@ namespace NotIfc.Ifc2x3
                 // A parse failure is logged and the attribute becomes a null entry, and parsing
                 // goes on. The caller learns of the failure only through the returned flag.
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(pstr, out Entry<IfcId> le1_name_3))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(pstr, out Entry<IfcId> le1_description_4))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(pstr, out Entry<IfcId> le1_objectType_5))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(pstr, out Entry<IfcId> le1_objectPlacement_6))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(pstr, out Entry<IfcId> le1_representation_7))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(pstr, out Entry<IfcId> le1_tag_8))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
+                Messages.Handle(Messages.Type.Error, "IfcProjectionElement "+ ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+pstr);
                 le1_tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The record is built, and so added to the database, even when r is false. A failed

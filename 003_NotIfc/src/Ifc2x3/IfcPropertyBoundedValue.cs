@@ -49,29 +49,29 @@ namespace NotIfc.Ifc2x3 {
 			s = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			} 		s = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			} 		s = 2 < data.Count ? data[2] : "$";
 			// Bounds and unit are select types, parsed with the database so the referenced value
 			// entity can be resolved.
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> upperBoundValue_3)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				upperBoundValue_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			} 		s = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> lowerBoundValue_4)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				lowerBoundValue_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			} 		s = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> unit_5)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				unit_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			} 		return (ok, new IfcPropertyBoundedValue(database, id, name_1, description_2, upperBoundValue_3, lowerBoundValue_4, unit_5));
 		}

@@ -66,16 +66,16 @@ namespace NotIfc.Ifc2x3
             // A missing trailing field is read as "$", the unset marker. It then parses as an
             // unset entry and no error is raised for it.
             s = 0 < data.Count ? data[0] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingConstraint_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPropertyConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); relatingConstraint_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingConstraint_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPropertyConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); relatingConstraint_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 1 < data.Count ? data[1] : "$";
             // On a parse failure the entry becomes Null with an empty id collection rather than a
             // null reference. Later code that reads Value then never sees null from this path. The
             // entity is still created, and ok reports the failure.
-            if (!ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedProperties_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPropertyConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); relatedProperties_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedProperties_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPropertyConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); relatedProperties_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPropertyConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPropertyConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPropertyConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPropertyConstraintRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             return (ok, new IfcPropertyConstraintRelationship(database, id, relatingConstraint_1, relatedProperties_2, name_3, description_4));
         }
 

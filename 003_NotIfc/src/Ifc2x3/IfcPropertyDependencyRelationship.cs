@@ -70,15 +70,15 @@ namespace NotIfc.Ifc2x3
             s = 0 < data.Count ? data[0] : "$";
             // A field that fails to parse becomes a Null entry and ok is set to false. The entity
             // is still built and registered, so the caller decides what to do with the failure.
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> dependingProperty_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); dependingProperty_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> dependingProperty_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); dependingProperty_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> dependantProperty_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); dependantProperty_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> dependantProperty_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); dependantProperty_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> expression_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); expression_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> expression_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); expression_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             return (ok, new IfcPropertyDependencyRelationship(database, id, dependingProperty_1, dependantProperty_2, name_3, description_4, expression_5));
         }
 

@@ -75,14 +75,14 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> name_1;
 			if (!ImportIO.TryFromIfcString(str, out name_1)) {
 				read = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 1 < data.Count ? data[1] : "$";
 			Entry<IfcId> description_2;
 			if (!ImportIO.TryFromIfcString(str, out description_2)) {
 				read = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
@@ -91,14 +91,14 @@ namespace NotIfc.Ifc2x3 {
 			// and reference are read as plain ids.
 			if (!ImportIO.TrySelectFromIfcString(str, database, out enumerationValues_3)) {
 				read = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				enumerationValues_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			str = 3 < data.Count ? data[3] : "$";
 			Entry<IfcId> enumerationReference_4;
 			if (!ImportIO.TryFromIfcString(str, out enumerationReference_4)) {
 				read = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				enumerationReference_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (read, new IfcPropertyEnumeratedValue(database, id, name_1, description_2, enumerationValues_3, enumerationReference_4));

@@ -59,14 +59,14 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> name_1;
 			if (!ImportIO.TryFromIfcString(str, out name_1)) {
 				read = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeration " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeration " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 1 < data.Count ? data[1] : "$";
 			Entry<ReadOnlyCollection<IfcId>> enumerationValues_2;
 			if (!ImportIO.TrySelectFromIfcString(str, database, out enumerationValues_2)) {
 				read = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeration " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeration " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				enumerationValues_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			str = 2 < data.Count ? data[2] : "$";
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3 {
 			// plain id.
 			if (!ImportIO.TrySelectFromIfcString(str, database, out unit_3)) {
 				read = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeration " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeration " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (read, new IfcPropertyEnumeration(database, id, name_1, enumerationValues_2, unit_3));

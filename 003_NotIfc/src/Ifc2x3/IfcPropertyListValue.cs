@@ -81,21 +81,21 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> name_1;
 			if (!ImportIO.TryFromIfcString(str, out name_1)) {
 				read = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyListValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyListValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 1 < data.Count ? data[1] : "$";
 			Entry<IfcId> description_2;
 			if (!ImportIO.TryFromIfcString(str, out description_2)) {
 				read = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyListValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyListValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
 			Entry<ReadOnlyCollection<IfcId>> listValues_3;
 			if (!ImportIO.TrySelectFromIfcString(str, database, out listValues_3)) {
 				read = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyListValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyListValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				listValues_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			str = 3 < data.Count ? data[3] : "$";
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc2x3 {
 			// description are parsed as plain ids.
 			if (!ImportIO.TrySelectFromIfcString(str, database, out unit_4)) {
 				read = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyListValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyListValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				unit_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (read, new IfcPropertyListValue(database, id, name_1, description_2, listValues_3, unit_4));

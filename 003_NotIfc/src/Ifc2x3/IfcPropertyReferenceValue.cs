@@ -78,19 +78,19 @@ namespace NotIfc.Ifc2x3
 			// than no entity.
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_1)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> usageName_3)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				usageName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
 			// plain entity references above.
 			if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> propertyReference_4)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				propertyReference_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The entity is built and registered even when success is false.

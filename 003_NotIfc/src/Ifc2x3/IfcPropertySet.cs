@@ -81,25 +81,25 @@ namespace NotIfc.Ifc2x3
 			str = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasProperties_5)) { 
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				// On failure the list falls back to an empty collection instead of null, so
 				// readers that skip the null check still get a collection.
 				hasProperties_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

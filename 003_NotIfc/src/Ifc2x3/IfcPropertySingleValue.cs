@@ -97,13 +97,13 @@ namespace NotIfc.Ifc2x3
 			str = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_1)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
@@ -111,13 +111,13 @@ namespace NotIfc.Ifc2x3
 			// type resolution.
 			if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> nominalValue_3)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				nominalValue_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> unit_4)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				unit_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The entity is built and registered even when some field failed to parse, with unset

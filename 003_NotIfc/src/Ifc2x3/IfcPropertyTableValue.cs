@@ -73,14 +73,14 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> name))
 			{
 				noerr = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
 				name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			sData = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> description))
 			{
 				noerr = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
 				description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			sData = (2 < data.Count) ? data[2] : "$";
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(sData, database, out Entry<ReadOnlyCollection<IfcId>> definingValues))
             {
 				noerr = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
 				// On a parse failure the field becomes unset with an empty list, the error is
 				// reported, and parsing goes on, so one record yields every problem at once and
 				// still builds an object; the caller learns of the failure only from the returned
@@ -101,28 +101,28 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(sData, database, out Entry<ReadOnlyCollection<IfcId>> definedValues))
             {
 				noerr = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
 				definedValues = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			sData = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(sData, out Entry<IfcId> expression))
 			{
 				noerr = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sData);
 				expression = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			sData = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TrySelectFromIfcString(sData, database, out Entry<IfcId> definingUnit))
 			{
 				noerr = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
 				definingUnit = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			sData = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TrySelectFromIfcString(sData, database, out Entry<IfcId> definedUnit))
 			{
 				noerr = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyTableValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
 				definedUnit = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// This public constructor adds the object to the database, so an imported record is

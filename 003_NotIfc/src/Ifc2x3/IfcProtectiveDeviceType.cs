@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> ownerHistory_2 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> name_3 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> description_4 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> applicableOccurrence_5 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
             // A failed collection field falls back to an empty collection rather than a null one,
             // so later code can enumerate it without a null check.
             hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
             representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
          }
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> tag_8 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> elementType_9 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -157,7 +157,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcProtectiveDeviceTypeEnum> predefinedType_10 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcProtectiveDeviceTypeEnum> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcProtectiveDeviceTypeEnum> from " + s );
             predefinedType_10 = new Entry<IfcProtectiveDeviceTypeEnum>( DataEntry.Null, IfcProtectiveDeviceTypeEnum.NULL );
          }
 

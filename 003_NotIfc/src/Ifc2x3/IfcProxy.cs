@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> ownerHistory_2 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> name_3 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> description_4 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> objectType_5 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> objectPlacement_6 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> representation_7 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             representation_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcObjectTypeEnum> proxyType_8 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + s );
             proxyType_8 = new Entry<IfcObjectTypeEnum>( DataEntry.Null, IfcObjectTypeEnum.NULL );
          }
 
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc2x3
          if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> tag_9 ) )
          {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+            Messages.Handle( Messages.Type.Error, "IfcProxy " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
             tag_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 

@@ -132,7 +132,7 @@ namespace NotIfc.Ifc2x3
                 // Parsing continues after a failure so every bad attribute is reported, and the
                 // object is still built with an unset value in that slot.
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + p );
                 attr_ProfileType = new Entry<IfcProfileTypeEnum>( DataEntry.Null, IfcProfileTypeEnum.NULL );
             }
 
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_ProfileName ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 attr_ProfileName = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_Position ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 attr_Position = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_XDim ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
                 attr_XDim = new Entry<double>( DataEntry.Null, 0.0 );
             }
 
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_YDim ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
                 attr_YDim = new Entry<double>( DataEntry.Null, 0.0 );
             }
 
@@ -182,7 +182,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_WallThickness ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
                 attr_WallThickness = new Entry<double>( DataEntry.Null, 0.0 );
             }
 
@@ -192,7 +192,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_InnerFilletRadius ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
                 attr_InnerFilletRadius = new Entry<double>( DataEntry.Null, 0.0 );
             }
 
@@ -202,7 +202,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_OuterFilletRadius ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleHollowProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
                 attr_OuterFilletRadius = new Entry<double>( DataEntry.Null, 0.0 );
             }
 

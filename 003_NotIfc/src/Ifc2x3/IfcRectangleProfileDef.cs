@@ -109,7 +109,7 @@ namespace NotIfc.Ifc2x3
                 // Failure is recorded and logged, but parsing goes on and an unset value stands
                 // in, so all errors are reported in one pass.
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + p );
                 attr_ProfileType = new Entry<IfcProfileTypeEnum>( DataEntry.Null, IfcProfileTypeEnum.NULL );
             }
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_ProfileName ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 attr_ProfileName = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_Position ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 attr_Position = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_XDim ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
                 attr_XDim = new Entry<double>( DataEntry.Null, 0.0 );
             }
 
@@ -149,7 +149,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_YDim ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
                 attr_YDim = new Entry<double>( DataEntry.Null, 0.0 );
             }
 

@@ -106,7 +106,7 @@ namespace NotIfc.Ifc2x3
                 // Parsing continues after a failure so each bad attribute is logged; the object is
                 // built anyway with an unset value.
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
                 attr_Position = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_XLength ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
                 attr_XLength = new Entry<double>( DataEntry.Null, 0.0 );
             }
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_YLength ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
                 attr_YLength = new Entry<double>( DataEntry.Null, 0.0 );
             }
 
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc2x3
             if( !p.TryFromIfcString( out attr_Height ) )
             {
                 Success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + p );
                 attr_Height = new Entry<double>( DataEntry.Null, 0.0 );
             }
 

@@ -124,19 +124,19 @@ namespace NotIfc.Ifc2x3
             value = data.Count < 1 ? "$" : data[0];
             // On a parse failure the attribute becomes a null entry and the error is reported, so
             // the instance is still built and the false result tells the caller.
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> p0)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value); p0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // BasisSurface
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> p0)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value); p0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // BasisSurface
             value = data.Count < 2 ? "$" : data[1];
-            if (!ImportIO.TryFromIfcString(value, out Entry<double> p1)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + value); p1 = new Entry<double>(DataEntry.Null, 0d); } // U1
+            if (!ImportIO.TryFromIfcString(value, out Entry<double> p1)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + value); p1 = new Entry<double>(DataEntry.Null, 0d); } // U1
             value = data.Count < 3 ? "$" : data[2];
-            if (!ImportIO.TryFromIfcString(value, out Entry<double> p2)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + value); p2 = new Entry<double>(DataEntry.Null, 0d); } // V1
+            if (!ImportIO.TryFromIfcString(value, out Entry<double> p2)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + value); p2 = new Entry<double>(DataEntry.Null, 0d); } // V1
             value = data.Count < 4 ? "$" : data[3];
-            if (!ImportIO.TryFromIfcString(value, out Entry<double> p3)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + value); p3 = new Entry<double>(DataEntry.Null, 0d); } // U2
+            if (!ImportIO.TryFromIfcString(value, out Entry<double> p3)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + value); p3 = new Entry<double>(DataEntry.Null, 0d); } // U2
             value = data.Count < 5 ? "$" : data[4];
-            if (!ImportIO.TryFromIfcString(value, out Entry<double> p4)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + value); p4 = new Entry<double>(DataEntry.Null, 0d); } // V2
+            if (!ImportIO.TryFromIfcString(value, out Entry<double> p4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + value); p4 = new Entry<double>(DataEntry.Null, 0d); } // V2
             value = data.Count < 6 ? "$" : data[5];
-            if (!ImportIO.TryFromIfcString(value, out Entry<bool> p5)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + value); p5 = new Entry<bool>(DataEntry.Null, false); } // Usense
+            if (!ImportIO.TryFromIfcString(value, out Entry<bool> p5)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + value); p5 = new Entry<bool>(DataEntry.Null, false); } // Usense
             value = data.Count < 7 ? "$" : data[6];
-            if (!ImportIO.TryFromIfcString(value, out Entry<bool> p6)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + value); p6 = new Entry<bool>(DataEntry.Null, false); } // Vsense
+            if (!ImportIO.TryFromIfcString(value, out Entry<bool> p6)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + value); p6 = new Entry<bool>(DataEntry.Null, false); } // Vsense
             // The public constructor is used here, so even a partly failed parse adds the instance
             // under the file's own Id.
             return (result, new IfcRectangularTrimmedSurface(database, id, p0, p1, p2, p3, p4, p5, p6)); // note: the instance is constructed and added to the database here.

@@ -96,15 +96,15 @@ namespace NotIfc.Ifc2x3
             value = data.Count < 1 ? "$" : data[0];
             // ReferencedDocument is a select, so it is parsed against the database and not as a
             // plain reference.
-            if (!ImportIO.TrySelectFromIfcString(value, database, out Entry<IfcId> p0)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcReferencesValueDocument " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + value); p0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // ReferencedDocument
+            if (!ImportIO.TrySelectFromIfcString(value, database, out Entry<IfcId> p0)) { result = false; Messages.Handle(Messages.Type.Error, "IfcReferencesValueDocument " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + value); p0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // ReferencedDocument
             value = data.Count < 2 ? "$" : data[1];
             // A failed set falls back to a null entry that holds the shared empty collection, not
             // a null collection.
-            if (!ImportIO.TryFromIfcString(value, out Entry<ReadOnlyCollection<IfcId>> p1)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcReferencesValueDocument " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value); p1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); } // ReferencingValues
+            if (!ImportIO.TryFromIfcString(value, out Entry<ReadOnlyCollection<IfcId>> p1)) { result = false; Messages.Handle(Messages.Type.Error, "IfcReferencesValueDocument " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value); p1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); } // ReferencingValues
             value = data.Count < 3 ? "$" : data[2];
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> p2)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcReferencesValueDocument " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value); p2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Name
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> p2)) { result = false; Messages.Handle(Messages.Type.Error, "IfcReferencesValueDocument " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value); p2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Name
             value = data.Count < 4 ? "$" : data[3];
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> p3)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcReferencesValueDocument " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value); p3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Description
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> p3)) { result = false; Messages.Handle(Messages.Type.Error, "IfcReferencesValueDocument " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value); p3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Description
             // The instance is registered under the file Id even when some attributes failed to
             // parse, and the flag reports the failure.
             return (result, new IfcReferencesValueDocument(database, id, p0, p1, p2, p3)); // note: the instance is constructed and added to the database here.

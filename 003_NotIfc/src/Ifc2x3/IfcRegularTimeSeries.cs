@@ -119,14 +119,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> name_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> description_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 2 < data.Count ? data[2] : "$";
@@ -135,49 +135,49 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(dataStr, database, out Entry<IfcId> startTime_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataStr);
                 startTime_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TrySelectFromIfcString(dataStr, database, out Entry<IfcId> endTime_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataStr);
                 endTime_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcTimeSeriesDataTypeEnum> timeSeriesDataType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcTimeSeriesDataTypeEnum> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcTimeSeriesDataTypeEnum> from " + dataStr);
                 timeSeriesDataType_5 = new Entry<IfcTimeSeriesDataTypeEnum>(DataEntry.Null, IfcTimeSeriesDataTypeEnum.NULL);
             }
             dataStr = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcDataOriginEnum> dataOrigin_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcDataOriginEnum> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcDataOriginEnum> from " + dataStr);
                 dataOrigin_6 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
             }
             dataStr = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> userDefinedDataOrigin_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
                 userDefinedDataOrigin_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TrySelectFromIfcString(dataStr, database, out Entry<IfcId> unit_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataStr);
                 unit_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<double> timeStep_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataStr);
                 // A failed time step is stored as Null with 0 behind it; the Null marker is what
                 // tells it apart from a real zero step.
                 timeStep_9 = new Entry<double>(DataEntry.Null, 0);
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> values_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataStr);
                 // A failed value list falls back to the shared empty collection instead of null,
                 // so later code can enumerate it.
                 values_10 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -123,7 +123,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<double> totalCrossSectionArea_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataStr);
                 // A failed area is stored as Null with 0 behind it; the marker keeps it apart from
                 // a real zero area.
                 totalCrossSectionArea_1 = new Entry<double>(DataEntry.Null, 0);
@@ -132,35 +132,35 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> steelGrade_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
                 steelGrade_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcReinforcingBarSurfaceEnum> barSurface_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcReinforcingBarSurfaceEnum> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcReinforcingBarSurfaceEnum> from " + dataStr);
                 barSurface_3 = new Entry<IfcReinforcingBarSurfaceEnum>(DataEntry.Null, IfcReinforcingBarSurfaceEnum.NULL);
             }
             dataStr = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<double> effectiveDepth_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataStr);
                 effectiveDepth_4 = new Entry<double>(DataEntry.Null, 0);
             }
             dataStr = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<double> nominalBarDiameter_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataStr);
                 nominalBarDiameter_5 = new Entry<double>(DataEntry.Null, 0);
             }
             dataStr = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<double> barCount_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataStr);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataStr);
                 // The bar count is read as a double, the same as the other numeric fields.
                 barCount_6 = new Entry<double>(DataEntry.Null, 0);
             }

@@ -131,7 +131,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out ownerHistory_2 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcementDefinitionProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcementDefinitionProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			stringValue = 2 < data.Count ? data[2] : "$";
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out name_3 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcementDefinitionProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcementDefinitionProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
 				name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			stringValue = 3 < data.Count ? data[3] : "$";
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out description_4 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcementDefinitionProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcementDefinitionProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
 				description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			stringValue = 4 < data.Count ? data[4] : "$";
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out definitionType_5 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcementDefinitionProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcementDefinitionProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
 				definitionType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			stringValue = 5 < data.Count ? data[5] : "$";
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out reinforcementSectionDefinitions_6 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcementDefinitionProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcementDefinitionProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {stringValue}" );
 				// A list field that fails to parse falls back to an empty collection rather than
 				// null.
 				reinforcementSectionDefinitions_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -190,7 +190,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out ownerHistory_2 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			stringValue = 2 < data.Count ? data[2] : "$";
@@ -198,7 +198,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out name_3 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
 				name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			stringValue = 3 < data.Count ? data[3] : "$";
@@ -206,7 +206,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out description_4 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
 				description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			stringValue = 4 < data.Count ? data[4] : "$";
@@ -214,7 +214,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out objectType_5 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
 				objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			stringValue = 5 < data.Count ? data[5] : "$";
@@ -222,7 +222,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out objectPlacement_6 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
 				objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			stringValue = 6 < data.Count ? data[6] : "$";
@@ -230,7 +230,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out representation_7 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
 				representation_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			stringValue = 7 < data.Count ? data[7] : "$";
@@ -238,7 +238,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out tag_8 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
 				tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			stringValue = 8 < data.Count ? data[8] : "$";
@@ -246,7 +246,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out steelGrade_9 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {stringValue}" );
 				steelGrade_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			stringValue = 9 < data.Count ? data[9] : "$";
@@ -254,7 +254,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out nominalDiameter_10 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {stringValue}" );
 				// A number that fails to parse falls back to zero with an unset marker, so only
 				// the marker tells it apart from a real zero.
 				nominalDiameter_10 = new Entry<double>( DataEntry.Null, 0);
@@ -264,7 +264,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out crossSectionArea_11 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {stringValue}" );
 				crossSectionArea_11 = new Entry<double>( DataEntry.Null, 0);
 			}
 			stringValue = 11 < data.Count ? data[11] : "$";
@@ -272,7 +272,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out barLength_12 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {stringValue}" );
 				barLength_12 = new Entry<double>( DataEntry.Null, 0);
 			}
 			stringValue = 12 < data.Count ? data[12] : "$";
@@ -280,7 +280,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out barRole_13 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcReinforcingBarRoleEnum> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcReinforcingBarRoleEnum> from {stringValue}" );
 				// An enum that fails to parse falls back to its NULL member with an unset marker.
 				barRole_13 = new Entry<IfcReinforcingBarRoleEnum>( DataEntry.Null, IfcReinforcingBarRoleEnum.NULL);
 			}
@@ -289,7 +289,7 @@ namespace NotIfc.Ifc2x3 // namespace
 			if (!ImportIO.TryFromIfcString( stringValue, out barSurface_14 ))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcReinforcingBarSurfaceEnum> from {stringValue}" );
+				Messages.Handle( Messages.Type.Error, $"IfcReinforcingBar {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcReinforcingBarSurfaceEnum> from {stringValue}" );
 				barSurface_14 = new Entry<IfcReinforcingBarSurfaceEnum>( DataEntry.Null, IfcReinforcingBarSurfaceEnum.NULL);
 			}
 			return (success, new IfcReinforcingBar( database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, steelGrade_9, nominalDiameter_10, crossSectionArea_11, barLength_12, barRole_13, barSurface_14));

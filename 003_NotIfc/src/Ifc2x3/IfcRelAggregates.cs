@@ -112,35 +112,35 @@ namespace NotIfc.Ifc2x3
         // A bad field is logged and replaced by a Null entry, and parsing goes on, so one record
         // yields an object together with a false flag instead of aborting the import.
         success = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_1);
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_1);
         v_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var a_2 = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(a_2, out Entry<IfcId> v_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_2);
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_2);
         v_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var a_3 = (3 < data.Count) ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(a_3, out Entry<IfcId> v_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_3);
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_3);
         v_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var a_4 = (4 < data.Count) ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(a_4, out Entry<IfcId> v_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_4);
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_4);
         v_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var a_5 = (5 < data.Count) ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(a_5, out Entry<ReadOnlyCollection<IfcId>> v_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + a_5);
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + a_5);
         // The fallback uses the shared empty collection rather than null, so later readers that
         // check Value for null still see a usable collection.
         v_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

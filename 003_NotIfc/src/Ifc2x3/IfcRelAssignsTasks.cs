@@ -144,28 +144,28 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(a_1, out Entry<IfcId> v_1))
       {
         success = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_1);
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_1);
         v_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var a_2 = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(a_2, out Entry<IfcId> v_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_2);
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_2);
         v_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var a_3 = (3 < data.Count) ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(a_3, out Entry<IfcId> v_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_3);
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_3);
         v_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var a_4 = (4 < data.Count) ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(a_4, out Entry<ReadOnlyCollection<IfcId>> v_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + a_4);
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + a_4);
         v_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       var a_5 = (5 < data.Count) ? data[5] : "$";
@@ -174,21 +174,21 @@ namespace NotIfc.Ifc2x3
         // A bad field is logged and given a Null fallback so that parsing can go on; the object is
         // still built and added, and the false flag is returned with it.
         success = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + a_5);
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + a_5);
         v_5 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
       }
       var a_6 = (6 < data.Count) ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(a_6, out Entry<IfcId> v_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_6);
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_6);
         v_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var a_7 = (7 < data.Count) ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(a_7, out Entry<IfcId> v_7))
       {
         success = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_7);
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsTasks " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a_7);
         v_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcRelAssignsTasks(database, id, globalId_1, v_1, v_2, v_3, v_4, v_5, v_6, v_7));

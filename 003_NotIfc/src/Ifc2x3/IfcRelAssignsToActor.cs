@@ -66,35 +66,35 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> _ownerHistory_2))
             {
                 _success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 _ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 >= data.Count ? "$" : data[2];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> _name_3))
             {
                 _success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 _name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 >= data.Count ? "$" : data[3];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> _description_4))
             {
                 _success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 _description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 >= data.Count ? "$" : data[4];
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> _relatedObjects_5))
             {
                 _success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 _relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = 5 >= data.Count ? "$" : data[5];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcObjectTypeEnum> _relatedObjectsType_6))
             {
                 _success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + s);
                 _relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
             }
 
@@ -102,14 +102,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> _relatingActor_7))
             {
                 _success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 _relatingActor_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 7 >= data.Count ? "$" : data[7];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> _actingRole_8))
             {
                 _success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 _actingRole_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

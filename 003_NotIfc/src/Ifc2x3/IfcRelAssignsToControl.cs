@@ -79,28 +79,28 @@ namespace NotIfc.Ifc2x3
           if (!ImportIO.TryFromIfcString(pName, out Entry<IfcId> ownerHistory_2))
           {
               success = false;
-              Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + pName);
+              Messages.Handle(Messages.Type.Error, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + pName);
               ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
           pName = data.Count > 2 ? data[2] : "$";
           if (!ImportIO.TryFromIfcString(pName, out Entry<IfcId> name_3))
           {
               success = false;
-              Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + pName);
+              Messages.Handle(Messages.Type.Error, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + pName);
               name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
           pName = data.Count > 3 ? data[3] : "$";
           if (!ImportIO.TryFromIfcString(pName, out Entry<IfcId> description_4))
           {
               success = false;
-              Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + pName);
+              Messages.Handle(Messages.Type.Error, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + pName);
               description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
           pName = data.Count > 4 ? data[4] : "$";
           if (!ImportIO.TryFromIfcString(pName, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
           {
               success = false;
-              Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + pName);
+              Messages.Handle(Messages.Type.Error, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + pName);
               // A failed list parses to an empty collection rather than null, so readers of Value
               // do not meet a null list from this path.
               relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -109,14 +109,14 @@ namespace NotIfc.Ifc2x3
           if (!ImportIO.TryFromIfcString(pName, out Entry<IfcObjectTypeEnum> relatedObjectsType_6))
           {
               success = false;
-              Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + pName);
+              Messages.Handle(Messages.Type.Error, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + pName);
               relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
           }
           pName = data.Count > 6 ? data[6] : "$";
           if (!ImportIO.TryFromIfcString(pName, out Entry<IfcId> relatingControl_7))
           {
               success = false;
-              Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + pName);
+              Messages.Handle(Messages.Type.Error, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + pName);
               relatingControl_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
           return (success, new IfcRelAssignsToControl(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatedObjectsType_6, relatingControl_7));

@@ -55,7 +55,7 @@ namespace NotIfc.Ifc2x3
                 if (!strg.TryFromIfcString(out ownerHistory_2))
                 {
                     parsedOk = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
                     ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
@@ -65,7 +65,7 @@ namespace NotIfc.Ifc2x3
                 if (!strg.TryFromIfcString(out name_3))
                 {
                     parsedOk = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
                     name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
                 if (!strg.TryFromIfcString(out description_4))
                 {
                     parsedOk = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
                     description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
                 if (!strg.TryFromIfcString(out relatedObjects_5))
                 {
                     parsedOk = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strg);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strg);
                     // Falls back to the shared empty collection rather than null, so code reading
                     // Value never gets null from this path.
                     relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3
                 if (!strg.TryFromIfcString(out relatedObjectsType_6))
                 {
                     parsedOk = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + strg);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + strg);
                     relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
                 }
             }
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc2x3
                 if (!strg.TryFromIfcString(out relatingResource_7))
                 {
                     parsedOk = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strg);
                     relatingResource_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }

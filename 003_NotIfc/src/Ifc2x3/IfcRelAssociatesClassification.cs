@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3
             if (!get.TryFromIfcString(out ownerHistory_2))
             {
                 good = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelAssociatesClassification {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelAssociatesClassification {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
             if (!get.TryFromIfcString(out name_3))
             {
                 good = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelAssociatesClassification {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelAssociatesClassification {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
             if (!get.TryFromIfcString(out description_4))
             {
                 good = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelAssociatesClassification {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelAssociatesClassification {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
             if (!get.TryFromIfcString(out relatedObjects_5))
             {
                 good = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelAssociatesClassification {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {get}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelAssociatesClassification {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {get}");
                 relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
             if (!get.TrySelectFromIfcString(database, out relatingClassification_6))
             {
                 good = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelAssociatesClassification {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {get}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelAssociatesClassification {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {get}");
                 relatingClassification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -62,7 +62,7 @@ namespace NotIfc.Ifc2x3
             if (!get.TryFromIfcString(out ownerHistory_2))
             {
                 good = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelAssociatesConstraint {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelAssociatesConstraint {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc2x3
             if (!get.TryFromIfcString(out name_3))
             {
                 good = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelAssociatesConstraint {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelAssociatesConstraint {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
             if (!get.TryFromIfcString(out description_4))
             {
                 good = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelAssociatesConstraint {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelAssociatesConstraint {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc2x3
             if (!get.TryFromIfcString(out relatedObjects_5))
             {
                 good = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelAssociatesConstraint {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {get}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelAssociatesConstraint {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {get}");
                 relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
             if (!get.TryFromIfcString(out intent_6))
             {
                 good = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelAssociatesConstraint {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelAssociatesConstraint {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
                 intent_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc2x3
             if (!get.TryFromIfcString(out relatingConstraint_7))
             {
                 good = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelAssociatesConstraint {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelAssociatesConstraint {id.ToIfcString()} : Cannot parse Entry<IfcId> from {get}");
                 relatingConstraint_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

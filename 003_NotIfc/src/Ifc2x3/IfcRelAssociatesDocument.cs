@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s_1, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
 					"IfcRelAssociatesDocument " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_1);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
 					"IfcRelAssociatesDocument " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s_3, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
 					"IfcRelAssociatesDocument " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_3);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s_4, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
 					"IfcRelAssociatesDocument " + id.ToIfcString() +
 					" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_4);
 				// On failure the fallback holds an empty collection rather than null, so callers
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(s_5, database, out Entry<IfcId> relatingDocument_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
 					"IfcRelAssociatesDocument " + id.ToIfcString() +
 					" : Cannot parse Entry<SELECT (IfcId)> from " + s_5);
 				relatingDocument_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);

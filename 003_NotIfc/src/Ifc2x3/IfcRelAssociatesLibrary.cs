@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s_1, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
 					"IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_1);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
 					"IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s_3, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
 					"IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_3);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s_4, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
 					"IfcRelAssociatesLibrary " + id.ToIfcString() +
 					" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_4);
 				// The fallback holds an empty collection rather than null, so code that reads
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(s_5, database, out Entry<IfcId> relatingLibrary_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
 					"IfcRelAssociatesLibrary " + id.ToIfcString() +
 					" : Cannot parse Entry<SELECT (IfcId)> from " + s_5);
 				relatingLibrary_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);

@@ -86,7 +86,7 @@ namespace NotIfc.Ifc2x3
 				// tells the caller the record was damaged.
 				isOk = false;
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ctext);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ctext);
 			}
 			ctext = 2 < data.Count ? data[2] : "$";
 			Entry<IfcId> name_3;
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc2x3
 			{
 				isOk = false;
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ctext);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ctext);
 			}
 			ctext = 3 < data.Count ? data[3] : "$";
 			Entry<IfcId> description_4;
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
 			{
 				isOk = false;
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ctext);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ctext);
 			}
 			ctext = 4 < data.Count ? data[4] : "$";
 			Entry<ReadOnlyCollection<IfcId>> relatedObjects_5;
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
 			{
 				isOk = false;
 				relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ctext);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ctext);
 			}
 			ctext = 5 < data.Count ? data[5] : "$";
 			Entry<IfcId> relatingMaterial_6;
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc2x3
 			{
 				isOk = false;
 				relatingMaterial_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ctext);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ctext);
 			}
 			return (isOk, new IfcRelAssociatesMaterial(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatingMaterial_6));
 		}

@@ -78,7 +78,7 @@ namespace NotIfc.Ifc2x3
             if (false == ImportIO.TryFromIfcString(str, out ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 // On a parse failure the attribute falls back to a null entry and parsing
                 // continues, so one bad field is reported but the object is still built and the
                 // overall result is false.
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
             if (false == ImportIO.TryFromIfcString(str, out name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
             if (false == ImportIO.TryFromIfcString(str, out description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
             if (false == ImportIO.TryFromIfcString(str, out relatedObjects_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc2x3
             if (false == ImportIO.TryFromIfcString(str, out relatingProfileProperties_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 relatingProfileProperties_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc2x3
             if (false == ImportIO.TryFromIfcString(str, out profileSectionLocation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 profileSectionLocation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc2x3
             if (false == ImportIO.TrySelectFromIfcString(str, database, out profileOrientation_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
                 profileOrientation_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -71,7 +71,7 @@ namespace NotIfc.Ifc2x3
                 // entry, and the entity is still built, with false in the first slot of the
                 // result.
                 r = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out name_3))
             {
                 r = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out description_4))
             {
                 r = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out connectionGeometry_5))
             {
                 r = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 connectionGeometry_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out relatingElement_6))
             {
                 r = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 relatingElement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out relatedElement_7))
             {
                 r = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 relatedElement_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out relatingPriorities_8))
             {
                 r = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
                 // Failed priority lists fall back to a shared empty collection, so the value is
                 // never null even when the entry is marked null.
                 relatingPriorities_8 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out relatedPriorities_9))
             {
                 r = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
                 relatedPriorities_9 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
             }
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out relatedConnectionType_10))
             {
                 r = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcConnectionTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcConnectionTypeEnum> from " + s);
                 relatedConnectionType_10 = new Entry<IfcConnectionTypeEnum>(DataEntry.Null, IfcConnectionTypeEnum.NULL);
             }
 
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out relatingConnectionType_11))
             {
                 r = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcConnectionTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPathElements " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcConnectionTypeEnum> from " + s);
                 relatingConnectionType_11 = new Entry<IfcConnectionTypeEnum>(DataEntry.Null, IfcConnectionTypeEnum.NULL);
             }
 

@@ -55,31 +55,31 @@ public sealed class IfcRelConnectsPortToElement : IfcRelConnects
 		step = (1 < data.Count) ? data[1] : "$";
 		if(!ImportIO.TryFromIfcString(step, out Entry<IfcId> ownerHistory_2)) { 
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPortToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPortToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		step = (2 < data.Count) ? data[2] : "$";
 		if(!ImportIO.TryFromIfcString(step, out Entry<IfcId> name_3)) { 
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPortToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPortToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		step = (3 < data.Count) ? data[3] : "$";
 		if(!ImportIO.TryFromIfcString(step, out Entry<IfcId> description_4)) { 
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPortToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPortToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		step = (4 < data.Count) ? data[4] : "$";
 		if(!ImportIO.TryFromIfcString(step, out Entry<IfcId> relatingPort_5)) { 
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPortToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPortToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
 			relatingPort_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		step = (5 < data.Count) ? data[5] : "$";
 		if(!ImportIO.TryFromIfcString(step, out Entry<IfcId> relatedElement_6)) { 
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPortToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPortToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
 			relatedElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		return (success, new IfcRelConnectsPortToElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingPort_5, relatedElement_6));

@@ -61,37 +61,37 @@ public sealed class IfcRelConnectsPorts : IfcRelConnects
 		step = (1 < data.Count) ? data[1] : "$";
 		if(!ImportIO.TryFromIfcString(step, out Entry<IfcId> ownerHistory_2)) { 
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		step = (2 < data.Count) ? data[2] : "$";
 		if(!ImportIO.TryFromIfcString(step, out Entry<IfcId> name_3)) { 
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		step = (3 < data.Count) ? data[3] : "$";
 		if(!ImportIO.TryFromIfcString(step, out Entry<IfcId> description_4)) { 
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		step = (4 < data.Count) ? data[4] : "$";
 		if(!ImportIO.TryFromIfcString(step, out Entry<IfcId> relatingPort_5)) { 
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
 			relatingPort_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		step = (5 < data.Count) ? data[5] : "$";
 		if(!ImportIO.TryFromIfcString(step, out Entry<IfcId> relatedPort_6)) { 
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
 			relatedPort_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		step = (6 < data.Count) ? data[6] : "$";
 		if(!ImportIO.TryFromIfcString(step, out Entry<IfcId> realizingElement_7)) { 
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step); 
 			realizingElement_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		return (success, new IfcRelConnectsPorts(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingPort_5, relatedPort_6, realizingElement_7));

@@ -62,7 +62,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> relatingStructuralMember_5))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 relatingStructuralMember_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> relatedStructuralConnection_6))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 relatedStructuralConnection_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> appliedCondition_7))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 appliedCondition_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> additionalConditions_8))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 additionalConditions_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<double> supportedLength_9))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
                 // A double has no null id, so 0 is used as the value. DataEntry.Null marks it as
                 // absent.
                 supportedLength_9 = new Entry<double>(DataEntry.Null, 0d);
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> conditionCoordinateSystem_10))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> connectionConstraint_11))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 connectionConstraint_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

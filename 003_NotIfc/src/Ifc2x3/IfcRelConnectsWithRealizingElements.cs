@@ -140,7 +140,7 @@ namespace NotIfc.Ifc2x3
 				// A parse failure is logged and the attribute becomes unset, so the object is
 				// still built and returned along with a false flag.
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> connectionGeometry_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				connectionGeometry_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> relatingElement_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				relatingElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -180,7 +180,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> relatedElement_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				relatedElement_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> realizingElements_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 				// The unset list falls back to the shared empty collection, never null, so callers
 				// can enumerate it.
 				realizingElements_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -198,7 +198,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> connectionType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				connectionType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

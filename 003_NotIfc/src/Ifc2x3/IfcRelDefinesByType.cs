@@ -73,28 +73,28 @@ namespace NotIfc.Ifc2x3
         // A parse failure does not abort the import. The attribute is set to Null, a warning is
         // logged and success becomes false, but an instance is still built and registered.
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Warning, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       input = 2 >= data.Count ? "$" : data[2];
       if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> name_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Warning, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       input = 3 >= data.Count ? "$" : data[3];
       if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> description_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Warning, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       input = 4 >= data.Count ? "$" : data[4];
       if (!ImportIO.TryFromIfcString(input, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
+        Messages.Handle(Messages.Type.Warning, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
         // An unparsable set falls back to an empty collection rather than null, so later code that
         // enumerates RelatedObjects.Value gets no items.
         relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> relatingType_6))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Warning, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
         relatingType_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcRelDefinesByType(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatingType_6));

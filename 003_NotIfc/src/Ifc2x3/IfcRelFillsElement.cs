@@ -76,35 +76,35 @@ namespace NotIfc.Ifc2x3
         // On a parse failure the field becomes Null and success is set to false, yet the instance
         // is still constructed and added to the database.
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelFillsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Warning, "IfcRelFillsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       input = 2 >= data.Count ? "$" : data[2];
       if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> name_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelFillsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Warning, "IfcRelFillsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       input = 3 >= data.Count ? "$" : data[3];
       if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> description_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelFillsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Warning, "IfcRelFillsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       input = 4 >= data.Count ? "$" : data[4];
       if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> relatingOpeningElement_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelFillsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Warning, "IfcRelFillsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
         relatingOpeningElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       input = 5 >= data.Count ? "$" : data[5];
       if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> relatedBuildingElement_6))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelFillsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Warning, "IfcRelFillsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
         relatedBuildingElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcRelFillsElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingOpeningElement_5, relatedBuildingElement_6));

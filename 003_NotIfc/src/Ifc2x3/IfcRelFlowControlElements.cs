@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<IfcId> ownerHistory_2 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelFlowControlElements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelFlowControlElements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
 
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<IfcId> name_3 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelFlowControlElements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelFlowControlElements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
 
 				name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<IfcId> description_4 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelFlowControlElements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelFlowControlElements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
 
 				description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedControlElements_5 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelFlowControlElements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelFlowControlElements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + source );
 
 				// A failed list parse falls back to the shared empty collection rather than null.
 				relatedControlElements_5 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<IfcId> relatingFlowElement_6 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelFlowControlElements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelFlowControlElements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
 
 				relatingFlowElement_6 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}

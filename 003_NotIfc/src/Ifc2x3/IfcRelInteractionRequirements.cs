@@ -69,7 +69,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<IfcId> ownerHistory_2 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
 
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<IfcId> name_3 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
 
 				name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<IfcId> description_4 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
 
 				description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<double> dailyInteraction_5 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + source );
 
 				dailyInteraction_5 = new Entry<double>( DataEntry.Null, 0 );
 			}
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<double> importanceRating_6 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + source );
 
 				importanceRating_6 = new Entry<double>( DataEntry.Null, 0 );
 			}
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<IfcId> locationOfInteraction_7 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
 
 				locationOfInteraction_7 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<IfcId> relatedSpaceProgram_8 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
 
 				relatedSpaceProgram_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc2x3
             if ( ! ImportIO.TryFromIfcString( source, out Entry<IfcId> relatingSpaceProgram_9 ) )
 			{
 				success = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelInteractionRequirements " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + source );
 
 				relatingSpaceProgram_9 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}

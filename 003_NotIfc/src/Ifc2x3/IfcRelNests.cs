@@ -55,7 +55,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp,out Entry<IfcId> ownerHistory_2)) 
             { 
                 success=false; 
-                Messages.Handle(Messages.Type.ERROR,"IfcRelNests "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
+                Messages.Handle(Messages.Type.Error,"IfcRelNests "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
                 ownerHistory_2=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -63,7 +63,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp,out Entry<IfcId> name_3)) 
             { 
                 success=false; 
-                Messages.Handle(Messages.Type.ERROR,"IfcRelNests "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
+                Messages.Handle(Messages.Type.Error,"IfcRelNests "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
                 name_3=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp,out Entry<IfcId> description_4)) 
             { 
                 success=false; 
-                Messages.Handle(Messages.Type.ERROR,"IfcRelNests "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
+                Messages.Handle(Messages.Type.Error,"IfcRelNests "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
                 description_4=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp,out Entry<IfcId> relatingObject_5)) 
             { 
                 success=false; 
-                Messages.Handle(Messages.Type.ERROR,"IfcRelNests "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
+                Messages.Handle(Messages.Type.Error,"IfcRelNests "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
                 relatingObject_5=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp,out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedObjects_6)) 
             { 
                 success=false; 
-                Messages.Handle(Messages.Type.ERROR,"IfcRelNests "+id.ToIfcString()+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+tmp); 
+                Messages.Handle(Messages.Type.Error,"IfcRelNests "+id.ToIfcString()+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+tmp); 
                 relatedObjects_6=new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
             }
 

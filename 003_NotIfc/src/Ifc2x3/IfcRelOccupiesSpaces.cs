@@ -53,7 +53,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp,out Entry<IfcId> ownerHistory_2)) 
             { 
                 success=false; 
-                Messages.Handle(Messages.Type.ERROR,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
+                Messages.Handle(Messages.Type.Error,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
                 ownerHistory_2=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp,out Entry<IfcId> name_3)) 
             { 
                 success=false; 
-                Messages.Handle(Messages.Type.ERROR,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
+                Messages.Handle(Messages.Type.Error,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
                 name_3=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp,out Entry<IfcId> description_4)) 
             { 
                 success=false; 
-                Messages.Handle(Messages.Type.ERROR,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
+                Messages.Handle(Messages.Type.Error,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
                 description_4=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp,out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedObjects_5)) 
             { 
                 success=false; 
-                Messages.Handle(Messages.Type.ERROR,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+tmp); 
+                Messages.Handle(Messages.Type.Error,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+tmp); 
                 relatedObjects_5=new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
             }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp,out Entry<IfcObjectTypeEnum> relatedObjectsType_6)) 
             { 
                 success=false; 
-                Messages.Handle(Messages.Type.ERROR,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from "+tmp); 
+                Messages.Handle(Messages.Type.Error,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from "+tmp); 
                 relatedObjectsType_6=new Entry<IfcObjectTypeEnum>(DataEntry.Null,IfcObjectTypeEnum.NULL);
             }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp,out Entry<IfcId> relatingActor_7)) 
             { 
                 success=false; 
-                Messages.Handle(Messages.Type.ERROR,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
+                Messages.Handle(Messages.Type.Error,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
                 relatingActor_7=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp,out Entry<IfcId> actingRole_8)) 
             { 
                 success=false; 
-                Messages.Handle(Messages.Type.ERROR,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
+                Messages.Handle(Messages.Type.Error,"IfcRelOccupiesSpaces "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+tmp); 
                 actingRole_8=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 

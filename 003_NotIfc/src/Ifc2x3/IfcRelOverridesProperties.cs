@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
         // When a field fails to parse, the error is logged, the field falls back to a Null entry
         // and parsing goes on. One call therefore reports every bad field.
         parseOk = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelOverridesProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
+        Messages.Handle(Messages.Type.Error, "IfcRelOverridesProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> name_3))
       {
         parseOk = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelOverridesProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
+        Messages.Handle(Messages.Type.Error, "IfcRelOverridesProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> description_4))
       {
         parseOk = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelOverridesProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
+        Messages.Handle(Messages.Type.Error, "IfcRelOverridesProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(dataValue, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
       {
         parseOk = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelOverridesProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataValue);
+        Messages.Handle(Messages.Type.Error, "IfcRelOverridesProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataValue);
         // A failed collection falls back to an empty collection rather than a null value.
         relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> relatingPropertyDefinition_6))
       {
         parseOk = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelOverridesProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
+        Messages.Handle(Messages.Type.Error, "IfcRelOverridesProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
         relatingPropertyDefinition_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(dataValue, out Entry<ReadOnlyCollection<IfcId>> overridingProperties_7))
       {
         parseOk = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelOverridesProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataValue);
+        Messages.Handle(Messages.Type.Error, "IfcRelOverridesProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataValue);
         overridingProperties_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       // The object is built and added to the database even when parseOk is false, so the caller

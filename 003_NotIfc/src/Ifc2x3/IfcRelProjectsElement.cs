@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
         // On a parse failure the error is logged, the field becomes a Null entry and parsing
         // continues, so all bad fields are reported in one pass.
         parseOk = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
+        Messages.Handle(Messages.Type.Error, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> name_3))
       {
         parseOk = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
+        Messages.Handle(Messages.Type.Error, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> description_4))
       {
         parseOk = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
+        Messages.Handle(Messages.Type.Error, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> relatingElement_5))
       {
         parseOk = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
+        Messages.Handle(Messages.Type.Error, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
         relatingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> relatedFeatureElement_6))
       {
         parseOk = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
+        Messages.Handle(Messages.Type.Error, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue);
         relatedFeatureElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // The object is added to the database whatever parseOk says, so callers must act on the flag

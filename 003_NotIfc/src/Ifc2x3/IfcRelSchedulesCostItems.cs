@@ -48,18 +48,18 @@ namespace NotIfc.Ifc2x3
 		{
 			var result = true;
 			var text = 1 < data.Count ? data[1] : "$";
-			if (!text.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + text); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!text.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + text); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			text = 2 < data.Count ? data[2] : "$";
-			if (!text.TryFromIfcString(out Entry<IfcId> name_3)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + text); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!text.TryFromIfcString(out Entry<IfcId> name_3)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + text); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			text = 3 < data.Count ? data[3] : "$";
-			if (!text.TryFromIfcString(out Entry<IfcId> description_4)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + text); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!text.TryFromIfcString(out Entry<IfcId> description_4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + text); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			text = 4 < data.Count ? data[4] : "$";
 			if (!text.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			text = 5 < data.Count ? data[5] : "$";
 			// An unparsable type falls back to an unset entry holding IfcObjectTypeEnum.NULL.
-			if (!text.TryFromIfcString(out Entry<IfcObjectTypeEnum> relatedObjectsType_6)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + text); relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL); }
+			if (!text.TryFromIfcString(out Entry<IfcObjectTypeEnum> relatedObjectsType_6)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + text); relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL); }
 			text = 6 < data.Count ? data[6] : "$";
-			if (!text.TryFromIfcString(out Entry<IfcId> relatingControl_7)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + text); relatingControl_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!text.TryFromIfcString(out Entry<IfcId> relatingControl_7)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + text); relatingControl_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			IfcBase entity = new IfcRelSchedulesCostItems(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatedObjectsType_6, relatingControl_7);
 			return (result, entity);
 		}

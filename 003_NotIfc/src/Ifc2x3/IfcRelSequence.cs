@@ -81,7 +81,7 @@ namespace NotIfc.Ifc2x3
         // A parse failure is logged and replaced by a null entry, so the object is still built and
         // added; the caller must check the returned flag.
         success = false;
-        Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
       }
       s = 2 < data.Count ? data[2] : "$";
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out name_3))
       {
         success = false;
-        Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
       }
       s = 3 < data.Count ? data[3] : "$";
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out description_4))
       {
         success = false;
-        Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
       }
       s = 4 < data.Count ? data[4] : "$";
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out relatingProcess_5))
       {
         success = false;
-        Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         relatingProcess_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
       }
       s = 5 < data.Count ? data[5] : "$";
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out relatedProcess_6))
       {
         success = false;
-        Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         relatedProcess_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
       }
       s = 6 < data.Count ? data[6] : "$";
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out timeLag_7))
       {
         success = false;
-        Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+        Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
         timeLag_7 = new Entry<double>( DataEntry.Null, 0 );
       }
       s = 7 < data.Count ? data[7] : "$";
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out sequenceType_8))
       {
         success = false;
-        Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSequenceEnum> from " + s);
+        Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSequenceEnum> from " + s);
         sequenceType_8 = new Entry<IfcSequenceEnum>( DataEntry.Null, IfcSequenceEnum.NULL );
       }
       // The object is created and added to the database even when success is false.

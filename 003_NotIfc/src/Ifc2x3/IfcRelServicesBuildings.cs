@@ -69,7 +69,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
       {
         success = false;
-        Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
       }
       s = 2 < data.Count ? data[2] : "$";
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out name_3))
       {
         success = false;
-        Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
       }
       s = 3 < data.Count ? data[3] : "$";
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out description_4))
       {
         success = false;
-        Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
       }
       s = 4 < data.Count ? data[4] : "$";
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out relatingSystem_5))
       {
         success = false;
-        Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         relatingSystem_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
       }
       s = 5 < data.Count ? data[5] : "$";
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out relatedBuildings_6))
       {
         success = false;
-        Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle( Obtevia.Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // Falls back to an empty collection rather than null, so code that reads Value without
         // checking Data still sees a usable list.
         relatedBuildings_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );

@@ -63,7 +63,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 4 < data.Count ? data[4] : "$";
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out relatingSpace_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				relatingSpace_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 5 < data.Count ? data[5] : "$";
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out relatedBuildingElement_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				relatedBuildingElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 6 < data.Count ? data[6] : "$";
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out connectionGeometry_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				connectionGeometry_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 7 < data.Count ? data[7] : "$";
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out physicalOrVirtualBoundary_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcPhysicalOrVirtualEnum> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcPhysicalOrVirtualEnum> from " + str);
 				physicalOrVirtualBoundary_8 = new Entry<IfcPhysicalOrVirtualEnum>(DataEntry.Null, IfcPhysicalOrVirtualEnum.NULL);
 			}
 			str = 8 < data.Count ? data[8] : "$";
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out internalOrExternalBoundary_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcInternalOrExternalEnum> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcInternalOrExternalEnum> from " + str);
 				internalOrExternalBoundary_9 = new Entry<IfcInternalOrExternalEnum>(DataEntry.Null, IfcInternalOrExternalEnum.NULL);
 			}
 			return (success, new IfcRelSpaceBoundary(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingSpace_5, relatedBuildingElement_6, connectionGeometry_7, physicalOrVirtualBoundary_8, internalOrExternalBoundary_9));

@@ -57,7 +57,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
@@ -65,7 +65,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 4 < data.Count ? data[4] : "$";
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out relatingBuildingElement_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				relatingBuildingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 5 < data.Count ? data[5] : "$";
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out relatedOpeningElement_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				relatedOpeningElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (success, new IfcRelVoidsElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingBuildingElement_5, relatedOpeningElement_6));

@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
             if (false == ImportIO.TryFromIfcString(str, out relaxationValue_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelaxation " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelaxation " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
                 // A failed value becomes an unset entry with 0.0, which is only a placeholder; the
                 // failure is reported through the false result.
                 relaxationValue_1 = new Entry<double>(DataEntry.Null, 0.0);
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc2x3
             if (false == ImportIO.TryFromIfcString(str, out initialStress_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelaxation " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelaxation " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
                 initialStress_2 = new Entry<double>(DataEntry.Null, 0.0);
             }
 

@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString(str, out attr_ContextOfItems) )
             {
                 IsOK = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 attr_ContextOfItems = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString(str, out attr_RepresentationIdentifier) )
             {
                 IsOK = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 attr_RepresentationIdentifier = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString(str, out attr_RepresentationType) )
             {
                 IsOK = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 attr_RepresentationType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString(str, out attr_Items) )
             {
                 IsOK = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 // A failed Items field falls back to an empty collection rather than null, so
                 // later code that walks Items does not meet a null value.
                 attr_Items = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -404,7 +404,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString(str, out attr_ContextIdentifier) )
             {
                 IsOK = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 attr_ContextIdentifier = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -413,7 +413,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString(str, out attr_ContextType) )
             {
                 IsOK = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 attr_ContextType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -662,7 +662,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TrySelectFromIfcString(str,database, out attr_MappingOrigin) )
             {
                 IsOK = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRepresentationMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRepresentationMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
                 attr_MappingOrigin = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -671,7 +671,7 @@ namespace NotIfc.Ifc2x3
             if ( !ImportIO.TryFromIfcString(str, out attr_MappedRepresentation) )
             {
                 IsOK = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRepresentationMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRepresentationMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 attr_MappedRepresentation = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

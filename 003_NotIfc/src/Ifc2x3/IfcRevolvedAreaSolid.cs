@@ -51,25 +51,25 @@ namespace NotIfc.Ifc2x3
                 // On failure the error is reported and the attribute becomes unset, but parsing
                 // continues so every bad attribute is reported and an entity is still created.
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
                 sweptArea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = (1 < data.Count) ? (data[1]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> position_2))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
                 position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = (2 < data.Count) ? (data[2]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> axis_3))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
                 axis_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = (3 < data.Count) ? (data[3]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<double> angle_4))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 angle_4 = new Entry<double>(DataEntry.Null, default);
             }
 

@@ -56,43 +56,43 @@ namespace NotIfc.Ifc2x3
                 // Failures are logged and the attribute left unset; parsing continues so all
                 // errors surface and the entity is still created.
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
                 profileName_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = (1 < data.Count) ? (data[1]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> profileDefinition_2))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
                 profileDefinition_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = (2 < data.Count) ? (data[2]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<double> thickness_3))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 thickness_3 = new Entry<double>(DataEntry.Null, default);
             }
             item = (3 < data.Count) ? (data[3]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<double> ribHeight_4))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 ribHeight_4 = new Entry<double>(DataEntry.Null, default);
             }
             item = (4 < data.Count) ? (data[4]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<double> ribWidth_5))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 ribWidth_5 = new Entry<double>(DataEntry.Null, default);
             }
             item = (5 < data.Count) ? (data[5]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<double> ribSpacing_6))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 ribSpacing_6 = new Entry<double>(DataEntry.Null, default);
             }
             item = (6 < data.Count) ? (data[6]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<IfcRibPlateDirectionEnum> direction_7))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcRibPlateDirectionEnum> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRibPlateProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcRibPlateDirectionEnum> from " + item);
                 // An unparsable direction is stored as unset with the NULL enum member as
                 // placeholder.
                 direction_7 = new Entry<IfcRibPlateDirectionEnum>(DataEntry.Null, IfcRibPlateDirectionEnum.NULL);

@@ -50,19 +50,19 @@ namespace NotIfc.Ifc2x3
                 // Errors are logged and the attribute made unset; parsing goes on so the cone is
                 // still created with whatever parsed.
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRightCircularCone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRightCircularCone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
                 position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = (1 < data.Count) ? (data[1]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<double> height_2))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRightCircularCone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRightCircularCone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 height_2 = new Entry<double>(DataEntry.Null, default);
             }
             item = (2 < data.Count) ? (data[2]) : "$"; if (!ImportIO.TryFromIfcString(item, out Entry<double> bottomRadius_3))
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRightCircularCone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRightCircularCone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 bottomRadius_3 = new Entry<double>(DataEntry.Null, default);
             }
 

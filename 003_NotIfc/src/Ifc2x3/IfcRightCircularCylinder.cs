@@ -136,21 +136,21 @@ namespace NotIfc.Ifc2x3
                 // call reports every bad field and still returns an entity, with Success set to
                 // false.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRightCircularCylinder {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcRightCircularCylinder {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 1 ? data[1] : "$";
             if (!dataStr.TryFromIfcString(out Entry<double> height_2 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRightCircularCylinder {id.ToIfcString()} : Cannot parse Entry<double> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcRightCircularCylinder {id.ToIfcString()} : Cannot parse Entry<double> from {dataStr}");
                 height_2 = new Entry<double>(DataEntry.Null, default);
             }
             dataStr = data.Count > 2 ? data[2] : "$";
             if (!dataStr.TryFromIfcString(out Entry<double> radius_3 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRightCircularCylinder {id.ToIfcString()} : Cannot parse Entry<double> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcRightCircularCylinder {id.ToIfcString()} : Cannot parse Entry<double> from {dataStr}");
                 radius_3 = new Entry<double>(DataEntry.Null, default);
             }
             // The public constructor adds the entity to the database even when Success is false,

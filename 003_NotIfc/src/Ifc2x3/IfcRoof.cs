@@ -135,7 +135,7 @@ namespace NotIfc.Ifc2x3
             if (!dataStr.TryFromIfcString(out Entry<IfcId> ownerHistory_2 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 // Every failed field is logged and replaced by a null entry, and parsing
                 // continues, so one call reports all bad fields and the roof is still built and
                 // registered with Success set to false.
@@ -145,49 +145,49 @@ namespace NotIfc.Ifc2x3
             if (!dataStr.TryFromIfcString(out Entry<IfcId> name_3 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 3 ? data[3] : "$";
             if (!dataStr.TryFromIfcString(out Entry<IfcId> description_4 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 4 ? data[4] : "$";
             if (!dataStr.TryFromIfcString(out Entry<IfcId> objectType_5 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 5 ? data[5] : "$";
             if (!dataStr.TryFromIfcString(out Entry<IfcId> objectPlacement_6 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 6 ? data[6] : "$";
             if (!dataStr.TryFromIfcString(out Entry<IfcId> representation_7 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 7 ? data[7] : "$";
             if (!dataStr.TryFromIfcString(out Entry<IfcId> tag_8 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = data.Count > 8 ? data[8] : "$";
             if (!dataStr.TryFromIfcString(out Entry<IfcRoofTypeEnum> shapeType_9 ))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcRoofTypeEnum> from {dataStr}");
+                Messages.Handle(Messages.Type.Error, $"IfcRoof {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcRoofTypeEnum> from {dataStr}");
                 // A failed shape type falls back to IfcRoofTypeEnum.NULL inside a null entry, so
                 // the fallback can still be written back out as unset.
                 shapeType_9 = new Entry<IfcRoofTypeEnum>(DataEntry.Null, IfcRoofTypeEnum.NULL);

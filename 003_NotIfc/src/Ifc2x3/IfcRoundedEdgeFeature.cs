@@ -52,63 +52,63 @@ namespace NotIfc.Ifc2x3 {
 			s = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			//parse attribute 2 : Entry<IfcId> Name
 			s = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			//parse attribute 3 : Entry<IfcId> Description
 			s = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			//parse attribute 4 : Entry<IfcId> ObjectType
 			s = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			//parse attribute 5 : Entry<IfcId> ObjectPlacement
 			s = (5 < data.Count ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			//parse attribute 6 : Entry<IfcId> Representation
 			s = (6 < data.Count ? data[6] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			//parse attribute 7 : Entry<IfcId> Tag
 			s = (7 < data.Count ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			//parse attribute 8 : Entry<double> FeatureLength
 			s = (8 < data.Count ? data[8] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> featureLength_9)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				featureLength_9 = new Entry<double>(DataEntry.Null,0);
 			}
 			//parse attribute 9 : Entry<double> Radius
 			s = (9 < data.Count ? data[9] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> radius_10)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedEdgeFeature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				radius_10 = new Entry<double>(DataEntry.Null,0);
 			}
 			// The public constructor is used here, so every parsed entity is added to the database

@@ -57,7 +57,7 @@ namespace NotIfc.Ifc2x3 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcProfileTypeEnum> profileType_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + s);
 				profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
 			}
 			//parse attribute 1 : Entry<IfcId> ProfileName
@@ -65,7 +65,7 @@ namespace NotIfc.Ifc2x3 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> profileName_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				profileName_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			//parse attribute 2 : Entry<IfcId> Position
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> position_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				position_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			//parse attribute 3 : Entry<double> XDim
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc2x3 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> xDim_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				xDim_4 = new Entry<double>(DataEntry.Null, 0);
 			}
 			//parse attribute 4 : Entry<double> YDim
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc2x3 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> yDim_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				yDim_5 = new Entry<double>(DataEntry.Null, 0);
 			}
 			//parse attribute 5 : Entry<double> RoundingRadius
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> roundingRadius_6))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				roundingRadius_6 = new Entry<double>(DataEntry.Null, 0);
 			}
 			return (ok, new IfcRoundedRectangleProfileDef(database, id, profileType_1, profileName_2, position_3, xDim_4, yDim_5, roundingRadius_6));

@@ -56,7 +56,7 @@ namespace NotIfc.Ifc2x3
 			if (!IfcDataValue.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {IfcDataValue}");
+				Messages.Handle(Messages.Type.Error, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {IfcDataValue}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			IfcDataIndex = 2;
@@ -64,7 +64,7 @@ namespace NotIfc.Ifc2x3
 			if (!IfcDataValue.TryFromIfcString(out Entry<IfcId> name_3))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {IfcDataValue}");
+				Messages.Handle(Messages.Type.Error, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {IfcDataValue}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			IfcDataIndex = 3;
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc2x3
 			if (!IfcDataValue.TryFromIfcString(out Entry<IfcId> description_4))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {IfcDataValue}");
+				Messages.Handle(Messages.Type.Error, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {IfcDataValue}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			IfcDataIndex = 4;
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
 			if (!IfcDataValue.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {IfcDataValue}");
+				Messages.Handle(Messages.Type.Error, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {IfcDataValue}");
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			IfcDataIndex = 5;
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc2x3
 			if (!IfcDataValue.TryFromIfcString(out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {IfcDataValue}");
+				Messages.Handle(Messages.Type.Error, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {IfcDataValue}");
 				hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			IfcDataIndex = 6;
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc2x3
 			if (!IfcDataValue.TryFromIfcString(out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {IfcDataValue}");
+				Messages.Handle(Messages.Type.Error, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {IfcDataValue}");
 				representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			IfcDataIndex = 7;
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc2x3
 			if (!IfcDataValue.TryFromIfcString(out Entry<IfcId> tag_8))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {IfcDataValue}");
+				Messages.Handle(Messages.Type.Error, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {IfcDataValue}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			IfcDataIndex = 8;
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc2x3
 			if (!IfcDataValue.TryFromIfcString(out Entry<IfcId> elementType_9))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {IfcDataValue}");
+				Messages.Handle(Messages.Type.Error, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {IfcDataValue}");
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			IfcDataIndex = 9;
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc2x3
 			if (!IfcDataValue.TryFromIfcString(out Entry<IfcSanitaryTerminalTypeEnum> predefinedType_10))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcSanitaryTerminalTypeEnum> from {IfcDataValue}");
+				Messages.Handle(Messages.Type.Error, $"IfcSanitaryTerminalType {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcSanitaryTerminalTypeEnum> from {IfcDataValue}");
 				predefinedType_10 = new Entry<IfcSanitaryTerminalTypeEnum>(DataEntry.Null, IfcSanitaryTerminalTypeEnum.NULL);
 			}
 			return (result, new IfcSanitaryTerminalType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -46,13 +46,13 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcSectionTypeEnum> sSectionType_1;
 			// An unparsable section type falls back to a null entry with the NULL enum value, and
 			// the result is flagged incorrect.
-			if(!ImportIO.TryFromIfcString(s, out sSectionType_1)) { correct = false; Messages.Handle(Messages.Type.ERROR, "IfcSectionProperties " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcSectionTypeEnum> from " + s); sSectionType_1 = new Entry<IfcSectionTypeEnum>(DataEntry.Null, IfcSectionTypeEnum.NULL); }
+			if(!ImportIO.TryFromIfcString(s, out sSectionType_1)) { correct = false; Messages.Handle(Messages.Type.Error, "IfcSectionProperties " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcSectionTypeEnum> from " + s); sSectionType_1 = new Entry<IfcSectionTypeEnum>(DataEntry.Null, IfcSectionTypeEnum.NULL); }
 			s = 1 < data.Count ? data[1] : "$";
 			Entry<IfcId> sStartProfile_2;
-			if(!ImportIO.TryFromIfcString(s, out sStartProfile_2)) { correct = false; Messages.Handle(Messages.Type.ERROR, "IfcSectionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); sStartProfile_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(s, out sStartProfile_2)) { correct = false; Messages.Handle(Messages.Type.Error, "IfcSectionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); sStartProfile_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			s = 2 < data.Count ? data[2] : "$";
 			Entry<IfcId> sEndProfile_3;
-			if(!ImportIO.TryFromIfcString(s, out sEndProfile_3)) { correct = false; Messages.Handle(Messages.Type.ERROR, "IfcSectionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); sEndProfile_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(s, out sEndProfile_3)) { correct = false; Messages.Handle(Messages.Type.Error, "IfcSectionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); sEndProfile_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			return (correct, new IfcSectionProperties(database, id, sSectionType_1, sStartProfile_2, sEndProfile_3));
 		}
 		

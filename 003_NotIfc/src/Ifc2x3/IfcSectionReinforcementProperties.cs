@@ -96,7 +96,7 @@ namespace NotIfc.Ifc2x3 {
 			k = (0 < data.Count) ? data[0] : "$";
 			if (!k.TryFromIfcString(out Entry<double> longitudinalStartPosition_1)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSectionReinforcementProperties )} {id.ToIfcString()} : Cannot parse Entry<double> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSectionReinforcementProperties )} {id.ToIfcString()} : Cannot parse Entry<double> from {k}");
 				// Parsing continues after a bad field so that every problem is reported in one
 				// pass. The result is still built and added, with isValid set to false.
 				longitudinalStartPosition_1 = new Entry<double>( DataEntry.Null, 0);
@@ -104,31 +104,31 @@ namespace NotIfc.Ifc2x3 {
 			k = (1 < data.Count) ? data[1] : "$";
 			if (!k.TryFromIfcString(out Entry<double> longitudinalEndPosition_2)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSectionReinforcementProperties )} {id.ToIfcString()} : Cannot parse Entry<double> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSectionReinforcementProperties )} {id.ToIfcString()} : Cannot parse Entry<double> from {k}");
 				longitudinalEndPosition_2 = new Entry<double>( DataEntry.Null, 0);
 			}
 			k = (2 < data.Count) ? data[2] : "$";
 			if (!k.TryFromIfcString(out Entry<double> transversePosition_3)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSectionReinforcementProperties )} {id.ToIfcString()} : Cannot parse Entry<double> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSectionReinforcementProperties )} {id.ToIfcString()} : Cannot parse Entry<double> from {k}");
 				transversePosition_3 = new Entry<double>( DataEntry.Null, 0);
 			}
 			k = (3 < data.Count) ? data[3] : "$";
 			if (!k.TryFromIfcString(out Entry<IfcReinforcingBarRoleEnum> reinforcementRole_4)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSectionReinforcementProperties )} {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcReinforcingBarRoleEnum> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSectionReinforcementProperties )} {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcReinforcingBarRoleEnum> from {k}");
 				reinforcementRole_4 = new Entry<IfcReinforcingBarRoleEnum>( DataEntry.Null, IfcReinforcingBarRoleEnum.NULL);
 			}
 			k = (4 < data.Count) ? data[4] : "$";
 			if (!k.TryFromIfcString(out Entry<IfcId> sectionDefinition_5)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSectionReinforcementProperties )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSectionReinforcementProperties )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
 				sectionDefinition_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			k = (5 < data.Count) ? data[5] : "$";
 			if (!k.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> crossSectionReinforcementDefinitions_6)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSectionReinforcementProperties )} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSectionReinforcementProperties )} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {k}");
 				// An empty collection is used instead of null, so later enumeration and hashing
 				// never meet a null list.
 				crossSectionReinforcementDefinitions_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -50,13 +50,13 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcId> sPineCurve_1;
 			// A parse failure marks the result incorrect but still builds the entry with a null
 			// attribute, so one bad field does not drop the whole entry.
-			if(!ImportIO.TryFromIfcString(s, out sPineCurve_1)) { correct = false; Messages.Handle(Messages.Type.ERROR, "IfcSectionedSpine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); sPineCurve_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(s, out sPineCurve_1)) { correct = false; Messages.Handle(Messages.Type.Error, "IfcSectionedSpine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); sPineCurve_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			s = 1 < data.Count ? data[1] : "$";
 			Entry<ReadOnlyCollection<IfcId>> sCrossSections_2;
-			if(!ImportIO.TryFromIfcString(s, out sCrossSections_2)) { correct = false; Messages.Handle(Messages.Type.ERROR, "IfcSectionedSpine " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); sCrossSections_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if(!ImportIO.TryFromIfcString(s, out sCrossSections_2)) { correct = false; Messages.Handle(Messages.Type.Error, "IfcSectionedSpine " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); sCrossSections_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			s = 2 < data.Count ? data[2] : "$";
 			Entry<ReadOnlyCollection<IfcId>> sCrossSectionPositions_3;
-			if(!ImportIO.TryFromIfcString(s, out sCrossSectionPositions_3)) { correct = false; Messages.Handle(Messages.Type.ERROR, "IfcSectionedSpine " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); sCrossSectionPositions_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if(!ImportIO.TryFromIfcString(s, out sCrossSectionPositions_3)) { correct = false; Messages.Handle(Messages.Type.Error, "IfcSectionedSpine " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); sCrossSectionPositions_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			// The public constructor adds the entry to the database even when parsing failed;
 			// callers see failure only through the returned flag.
 			return (correct, new IfcSectionedSpine(database, id, sPineCurve_1, sCrossSections_2, sCrossSectionPositions_3));

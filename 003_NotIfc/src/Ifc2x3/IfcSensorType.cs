@@ -74,31 +74,31 @@ namespace NotIfc.Ifc2x3 {
 			k = (1 < data.Count) ? data[1] : "$";
 			if (!k.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			k = (2 < data.Count) ? data[2] : "$";
 			if (!k.TryFromIfcString(out Entry<IfcId> name_3)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
 				name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			k = (3 < data.Count) ? data[3] : "$";
 			if (!k.TryFromIfcString(out Entry<IfcId> description_4)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
 				description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			k = (4 < data.Count) ? data[4] : "$";
 			if (!k.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
 				applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			k = (5 < data.Count) ? data[5] : "$";
 			if (!k.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {k}");
 				// An empty collection is used instead of null, so enumeration, hashing and copying
 				// never meet a null list.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -106,25 +106,25 @@ namespace NotIfc.Ifc2x3 {
 			k = (6 < data.Count) ? data[6] : "$";
 			if (!k.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {k}");
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			k = (7 < data.Count) ? data[7] : "$";
 			if (!k.TryFromIfcString(out Entry<IfcId> tag_8)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
 				tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			k = (8 < data.Count) ? data[8] : "$";
 			if (!k.TryFromIfcString(out Entry<IfcId> elementType_9)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {k}");
 				elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			k = (9 < data.Count) ? data[9] : "$";
 			if (!k.TryFromIfcString(out Entry<IfcSensorTypeEnum> predefinedType_10)) {
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcSensorTypeEnum> from {k}");
+				Messages.Handle(Messages.Type.Warning, $"{nameof( IfcSensorType )} {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcSensorTypeEnum> from {k}");
 				predefinedType_10 = new Entry<IfcSensorTypeEnum>( DataEntry.Null, IfcSensorTypeEnum.NULL);
 			}
 			// The item is built and added even when isValid is false. Fields that failed to parse

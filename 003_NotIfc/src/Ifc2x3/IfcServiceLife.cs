@@ -81,7 +81,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_2, out Entry<IfcId> r_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLife " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_2);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLife " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_2);
                 r_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             index = 2;
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_3, out Entry<IfcId> r_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLife " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_3);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLife " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_3);
                 r_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             index = 3;
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_4, out Entry<IfcId> r_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLife " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_4);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLife " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_4);
                 r_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             index = 4;
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_5, out Entry<IfcId> r_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLife " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_5);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLife " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_5);
                 r_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             index = 5;
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_6, out Entry<IfcServiceLifeTypeEnum> r_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLife " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcServiceLifeTypeEnum> from " + str_6);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLife " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcServiceLifeTypeEnum> from " + str_6);
                 r_6 = new Entry<IfcServiceLifeTypeEnum>(DataEntry.Null, IfcServiceLifeTypeEnum.NULL);
             }
             index = 6;
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_7, out Entry<double> r_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLife " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str_7);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLife " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str_7);
                 // A failed duration is stored as a null entry whose value is 0; the zero only
                 // fills the slot.
                 r_7 = new Entry<double>(DataEntry.Null, 0);

@@ -72,7 +72,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_2, out Entry<IfcId> r_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_2);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_2);
                 r_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             index = 2;
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_3, out Entry<IfcId> r_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_3);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_3);
                 r_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             index = 3;
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_4, out Entry<IfcId> r_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_4);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_4);
                 r_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             index = 4;
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_5, out Entry<IfcServiceLifeFactorTypeEnum> r_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcServiceLifeFactorTypeEnum> from " + str_5);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcServiceLifeFactorTypeEnum> from " + str_5);
                 r_5 = new Entry<IfcServiceLifeFactorTypeEnum>(DataEntry.Null, IfcServiceLifeFactorTypeEnum.NULL);
             }
             index = 5;
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str_6, database, out Entry<IfcId> r_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str_6);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str_6);
                 r_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             index = 6;
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str_7, database, out Entry<IfcId> r_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str_7);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str_7);
                 r_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             index = 7;
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(str_8, database, out Entry<IfcId> r_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str_8);
+                Messages.Handle(Messages.Type.Error, "IfcServiceLifeFactor " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str_8);
                 r_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -55,21 +55,21 @@ namespace NotIfc.Ifc2x3
         {
             string value; bool success = true;
             value = (1 < data.Count) ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (2 < data.Count) ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (3 < data.Count) ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (4 < data.Count) ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (5 < data.Count) ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (6 < data.Count) ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (7 < data.Count) ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (8 < data.Count) ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcSlabTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSlabTypeEnum> from " + value); predefinedType_9 = new Entry<IfcSlabTypeEnum>(DataEntry.Null, IfcSlabTypeEnum.NULL);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcSlabTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSlabTypeEnum> from " + value); predefinedType_9 = new Entry<IfcSlabTypeEnum>(DataEntry.Null, IfcSlabTypeEnum.NULL);}
             return (success, new IfcSlab(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
         }
         #endregion

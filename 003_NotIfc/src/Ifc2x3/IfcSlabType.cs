@@ -56,23 +56,23 @@ namespace NotIfc.Ifc2x3
         {
             string value; bool success = true;
             value = (1 < data.Count) ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (2 < data.Count) ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (3 < data.Count) ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (4 < data.Count) ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (5 < data.Count) ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
             value = (6 < data.Count) ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
             value = (7 < data.Count) ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (8 < data.Count) ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> elementType_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> elementType_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             value = (9 < data.Count) ? data[9] : "$";
-            if (!ImportIO.TryFromIfcString(value, out Entry<IfcSlabTypeEnum> predefinedType_10)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSlabTypeEnum> from " + value); predefinedType_10 = new Entry<IfcSlabTypeEnum>(DataEntry.Null, IfcSlabTypeEnum.NULL);}
+            if (!ImportIO.TryFromIfcString(value, out Entry<IfcSlabTypeEnum> predefinedType_10)) { success = false; Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSlabTypeEnum> from " + value); predefinedType_10 = new Entry<IfcSlabTypeEnum>(DataEntry.Null, IfcSlabTypeEnum.NULL);}
             return (success, new IfcSlabType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
         }
         #endregion

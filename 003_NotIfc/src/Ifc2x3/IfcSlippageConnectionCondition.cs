@@ -125,7 +125,7 @@ namespace NotIfc.Ifc2x3
         // A failed field is logged and set to a Null entry, but the object is still built and
         // registered. Callers must check pass to know the data was incomplete.
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) +
+        Messages.Handle(Messages.Type.Error, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) +
           " : Cannot parse Entry<IfcId> from " + s);
         name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<double> slippageX_2))
       {
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) +
+        Messages.Handle(Messages.Type.Error, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) +
           " : Cannot parse Entry<double> from " + s);
         slippageX_2 = new Entry<double>(DataEntry.Null, 0.0);
       }
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<double> slippageY_3))
       {
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) +
+        Messages.Handle(Messages.Type.Error, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) +
           " : Cannot parse Entry<double> from " + s);
         slippageY_3 = new Entry<double>(DataEntry.Null, 0.0);
       }
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<double> slippageZ_4))
       {
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) +
+        Messages.Handle(Messages.Type.Error, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) +
           " : Cannot parse Entry<double> from " + s);
         slippageZ_4 = new Entry<double>(DataEntry.Null, 0.0);
       }

@@ -129,7 +129,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
       {
         ret = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSoundProperties " + ImportIO.ToIfcString(id) +
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcSoundProperties " + ImportIO.ToIfcString(id) +
           " : Cannot parse Entry<IfcId> from " + s);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
       {
         ret = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSoundProperties " + ImportIO.ToIfcString(id) +
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcSoundProperties " + ImportIO.ToIfcString(id) +
           " : Cannot parse Entry<IfcId> from " + s);
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
       {
         ret = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSoundProperties " + ImportIO.ToIfcString(id) +
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcSoundProperties " + ImportIO.ToIfcString(id) +
           " : Cannot parse Entry<IfcId> from " + s);
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<bool> isAttenuating_5))
       {
         ret = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSoundProperties " + ImportIO.ToIfcString(id) +
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcSoundProperties " + ImportIO.ToIfcString(id) +
           " : Cannot parse Entry<bool> from " + s);
         isAttenuating_5 = new Entry<bool>(DataEntry.Null, false);
       }
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcSoundScaleEnum> soundScale_6))
       {
         ret = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSoundProperties " + ImportIO.ToIfcString(id) +
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcSoundProperties " + ImportIO.ToIfcString(id) +
           " : Cannot parse Entry<Ifc2x3.IfcSoundScaleEnum> from " + s);
         soundScale_6 = new Entry<IfcSoundScaleEnum>(DataEntry.Null, IfcSoundScaleEnum.NULL);
       }
@@ -174,7 +174,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> soundValues_7))
       {
         ret = false;
-        Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSoundProperties " + ImportIO.ToIfcString(id) +
+        Obtevia.Messages.Handle(Messages.Type.Error, "IfcSoundProperties " + ImportIO.ToIfcString(id) +
           " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // A failed SoundValues parse falls back to an empty collection rather than null, so later
         // enumeration does not need a null check.

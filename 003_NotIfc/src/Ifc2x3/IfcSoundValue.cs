@@ -125,31 +125,31 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s_ownerHistory_2, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSoundValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_ownerHistory_2);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSoundValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_ownerHistory_2);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       if (!ImportIO.TryFromIfcString(s_name_3, out Entry<IfcId> name_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSoundValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_name_3);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSoundValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_name_3);
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       if (!ImportIO.TryFromIfcString(s_description_4, out Entry<IfcId> description_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSoundValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_description_4);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSoundValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_description_4);
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       if (!ImportIO.TryFromIfcString(s_soundLevelTimeSeries_5, out Entry<IfcId> soundLevelTimeSeries_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSoundValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_soundLevelTimeSeries_5);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSoundValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_soundLevelTimeSeries_5);
         soundLevelTimeSeries_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       if (!ImportIO.TryFromIfcString(s_frequency_6, out Entry<double> frequency_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSoundValue " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s_frequency_6);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSoundValue " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s_frequency_6);
         // The 0.0 placed here sits behind a Null marker; the marker, not the number, is what the
         // text output, hashes and comparisons read as unset.
         frequency_6 = new Entry<double>(DataEntry.Null, 0.0);
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TrySelectFromIfcString(s_soundLevelSingleValue_7, database, out Entry<IfcId> soundLevelSingleValue_7))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSoundValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s_soundLevelSingleValue_7);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSoundValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s_soundLevelSingleValue_7);
         soundLevelSingleValue_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       return (success, new IfcSoundValue(database, id, globalId_1, ownerHistory_2, name_3, description_4, soundLevelTimeSeries_5, frequency_6, soundLevelSingleValue_7));

@@ -143,49 +143,49 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s_ownerHistory_2, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_ownerHistory_2);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_ownerHistory_2);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       if (!ImportIO.TryFromIfcString(s_name_3, out Entry<IfcId> name_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_name_3);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_name_3);
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       if (!ImportIO.TryFromIfcString(s_description_4, out Entry<IfcId> description_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_description_4);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_description_4);
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       if (!ImportIO.TryFromIfcString(s_objectType_5, out Entry<IfcId> objectType_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_objectType_5);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_objectType_5);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       if (!ImportIO.TryFromIfcString(s_objectPlacement_6, out Entry<IfcId> objectPlacement_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_objectPlacement_6);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_objectPlacement_6);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       if (!ImportIO.TryFromIfcString(s_representation_7, out Entry<IfcId> representation_7))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_representation_7);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_representation_7);
         representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       if (!ImportIO.TryFromIfcString(s_longName_8, out Entry<IfcId> longName_8))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_longName_8);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_longName_8);
         longName_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       if (!ImportIO.TryFromIfcString(s_compositionType_9, out Entry<IfcElementCompositionEnum> compositionType_9))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcElementCompositionEnum> from " + s_compositionType_9);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcElementCompositionEnum> from " + s_compositionType_9);
         // The NULL enum member is paired with a Null marker; the hashes test the marker before
         // reading the enum value, so this member is never mixed into a hash.
         compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
@@ -193,13 +193,13 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s_interiorOrExteriorSpace_10, out Entry<IfcInternalOrExternalEnum> interiorOrExteriorSpace_10))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcInternalOrExternalEnum> from " + s_interiorOrExteriorSpace_10);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcInternalOrExternalEnum> from " + s_interiorOrExteriorSpace_10);
         interiorOrExteriorSpace_10 = new Entry<IfcInternalOrExternalEnum>(DataEntry.Null, IfcInternalOrExternalEnum.NULL);
       }
       if (!ImportIO.TryFromIfcString(s_elevationWithFlooring_11, out Entry<double> elevationWithFlooring_11))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s_elevationWithFlooring_11);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSpace " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s_elevationWithFlooring_11);
         elevationWithFlooring_11 = new Entry<double>(DataEntry.Null, 0.0);
       }
       return (success, new IfcSpace(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, longName_8, compositionType_9, interiorOrExteriorSpace_10, elevationWithFlooring_11));

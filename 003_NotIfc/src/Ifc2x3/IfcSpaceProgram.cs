@@ -63,37 +63,37 @@ namespace NotIfc.Ifc2x3 {
             // returned.
             if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcId> ownerHistory_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s_1 = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s_1, out Entry<IfcId> name_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_1);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_1);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s_2 = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> description_4)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_2);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_2);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s_3 = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s_3, out Entry<IfcId> objectType_5)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s_4 = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s_4, out Entry<IfcId> spaceProgramIdentifier_6)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_4);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_4);
                 spaceProgramIdentifier_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s_5 = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s_5, out Entry<double> maxRequiredArea_7)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s_5);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s_5);
                 // For areas that fail to parse, the stored number is 0 with a Null data flag.
                 // Readers must check the flag and not treat the 0 as an area.
                 maxRequiredArea_7 = new Entry<double>(DataEntry.Null, 0);
@@ -101,19 +101,19 @@ namespace NotIfc.Ifc2x3 {
             var s_6 = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s_6, out Entry<double> minRequiredArea_8)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s_6);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s_6);
                 minRequiredArea_8 = new Entry<double>(DataEntry.Null, 0);
             }
             var s_7 = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s_7, out Entry<IfcId> requestedLocation_9)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_7);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_7);
                 requestedLocation_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s_8 = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(s_8, out Entry<double> standardRequiredArea_10)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s_8);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceProgram " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s_8);
                 standardRequiredArea_10 = new Entry<double>(DataEntry.Null, 0);
             }
             // This goes through the public constructor, so the record is added to the database

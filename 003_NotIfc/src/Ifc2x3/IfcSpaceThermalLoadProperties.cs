@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> var))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         var = new Entry<IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> var_2))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         var_2 = new Entry<IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> var_3))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         var_3 = new Entry<IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<double> var_4))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str}");
         // The fallback double is 0 with a Null marker; comparisons and hashes see the marker, so
         // it is not the same as a real value of 0.
         var_4 = new Entry<double>(NotIfc.DataEntry.Null, 0);
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcThermalLoadSourceEnum> var_5))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcThermalLoadSourceEnum> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcThermalLoadSourceEnum> from {str}");
         var_5 = new Entry<IfcThermalLoadSourceEnum>(NotIfc.DataEntry.Null, IfcThermalLoadSourceEnum.NULL);
       }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcPropertySourceEnum> var_6))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcPropertySourceEnum> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcPropertySourceEnum> from {str}");
         var_6 = new Entry<IfcPropertySourceEnum>(NotIfc.DataEntry.Null, IfcPropertySourceEnum.NULL);
       }
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> var_7))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         var_7 = new Entry<IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<double> var_8))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str}");
         var_8 = new Entry<double>(NotIfc.DataEntry.Null, 0);
       }
 
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<double> var_9))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str}");
         var_9 = new Entry<double>(NotIfc.DataEntry.Null, 0);
       }
 
@@ -149,7 +149,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> var_10))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         var_10 = new Entry<IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -157,7 +157,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> var_11))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         var_11 = new Entry<IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> var_12))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         var_12 = new Entry<IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcThermalLoadTypeEnum> var_13))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcThermalLoadTypeEnum> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceThermalLoadProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcThermalLoadTypeEnum> from {str}");
         var_13 = new Entry<IfcThermalLoadTypeEnum>(NotIfc.DataEntry.Null, IfcThermalLoadTypeEnum.NULL);
       }
       // Arguments are passed in file order: var is OwnerHistory, var_2 Name, var_3 Description,

@@ -67,25 +67,25 @@ namespace NotIfc.Ifc2x3
             string s;
             bool r = true;
             s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_3)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_3)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_4)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_4)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_5)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_5)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_6)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_6)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 5 < data.Count ? data[5] : "$";
             // A collection that fails to parse falls back to the shared empty collection instead
             // of a null reference, so later code can enumerate it without a check.
-            if (!ImportIO.TryFromIfcString(s,out Entry<ReadOnlyCollection<IfcId>> p_7)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); p_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<ReadOnlyCollection<IfcId>> p_7)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); p_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
             s = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<ReadOnlyCollection<IfcId>> p_8)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); p_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<ReadOnlyCollection<IfcId>> p_8)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); p_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
             s = 7 < data.Count ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_9)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_9)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 8 < data.Count ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_10)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_10)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 9 < data.Count ? data[9] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcStackTerminalTypeEnum> p_11)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcStackTerminalTypeEnum> from " + s); p_11 = new Entry<IfcStackTerminalTypeEnum>(DataEntry.Null, IfcStackTerminalTypeEnum.NULL);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcStackTerminalTypeEnum> p_11)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcStackTerminalTypeEnum> from " + s); p_11 = new Entry<IfcStackTerminalTypeEnum>(DataEntry.Null, IfcStackTerminalTypeEnum.NULL);}
             // Building through the public constructor adds the parsed object to the database even
             // when r is false.
             return (r,new IfcStackTerminalType(database,id,globalId_1,p_3,p_4,p_5,p_6,p_7,p_8,p_9,p_10,p_11));

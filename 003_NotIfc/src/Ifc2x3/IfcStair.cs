@@ -67,21 +67,21 @@ namespace NotIfc.Ifc2x3
             string s;
             bool r = true;
             s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_3)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_3)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_4)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_4)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_5)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_5)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_6)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_6)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_7)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_7)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_8)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_8)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 7 < data.Count ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_9)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcId> p_9)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); p_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 8 < data.Count ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(s,out Entry<IfcStairTypeEnum> p_10)) {r = false; Messages.Handle(Messages.Type.ERROR, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcStairTypeEnum> from " + s); p_10 = new Entry<IfcStairTypeEnum>(DataEntry.Null, IfcStairTypeEnum.NULL);}
+            if (!ImportIO.TryFromIfcString(s,out Entry<IfcStairTypeEnum> p_10)) {r = false; Messages.Handle(Messages.Type.Error, "IfcStair " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcStairTypeEnum> from " + s); p_10 = new Entry<IfcStairTypeEnum>(DataEntry.Null, IfcStairTypeEnum.NULL);}
             // The public constructor adds the stair to the database even when r is false.
             return (r,new IfcStair(database,id,globalId_1,p_3,p_4,p_5,p_6,p_7,p_8,p_9,p_10));
         }

@@ -54,7 +54,7 @@ if ( ! ImportIO.TryFromIfcString(text, out ownerHistory) )
     // entry, and the object is still built so later fields and the caller can go on; only the
     // returned flag records the failure.
     ok = false;
-    Messages.Handle( Messages.Type.ERROR, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+    Messages.Handle( Messages.Type.Error, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
     ownerHistory = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 text = (2 < data.Count) ? data[2] : "$";
@@ -62,7 +62,7 @@ Entry<IfcId> name;
 if ( ! ImportIO.TryFromIfcString(text, out name) )
 {
     ok = false;
-    Messages.Handle( Messages.Type.ERROR, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+    Messages.Handle( Messages.Type.Error, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
     name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 text = (3 < data.Count) ? data[3] : "$";
@@ -70,7 +70,7 @@ Entry<IfcId> description;
 if ( ! ImportIO.TryFromIfcString(text, out description) )
 {
     ok = false;
-    Messages.Handle( Messages.Type.ERROR, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+    Messages.Handle( Messages.Type.Error, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
     description = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 text = (4 < data.Count) ? data[4] : "$";
@@ -78,7 +78,7 @@ Entry<IfcId> objectType;
 if ( ! ImportIO.TryFromIfcString(text, out objectType) )
 {
     ok = false;
-    Messages.Handle( Messages.Type.ERROR, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+    Messages.Handle( Messages.Type.Error, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
     objectType = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 text = (5 < data.Count) ? data[5] : "$";
@@ -86,7 +86,7 @@ Entry<IfcId> objectPlacement;
 if ( ! ImportIO.TryFromIfcString(text, out objectPlacement) )
 {
     ok = false;
-    Messages.Handle( Messages.Type.ERROR, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+    Messages.Handle( Messages.Type.Error, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
     objectPlacement = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 text = (6 < data.Count) ? data[6] : "$";
@@ -94,7 +94,7 @@ Entry<IfcId> representation;
 if ( ! ImportIO.TryFromIfcString(text, out representation) )
 {
     ok = false;
-    Messages.Handle( Messages.Type.ERROR, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+    Messages.Handle( Messages.Type.Error, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
     representation = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 text = (7 < data.Count) ? data[7] : "$";
@@ -102,7 +102,7 @@ Entry<IfcId> tag;
 if ( ! ImportIO.TryFromIfcString(text, out tag) )
 {
     ok = false;
-    Messages.Handle( Messages.Type.ERROR, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+    Messages.Handle( Messages.Type.Error, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
     tag = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 text = (8 < data.Count) ? data[8] : "$";
@@ -110,7 +110,7 @@ Entry<int> numberOfRiser;
 if ( ! ImportIO.TryFromIfcString(text, out numberOfRiser) )
 {
     ok = false;
-    Messages.Handle( Messages.Type.ERROR, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + text);
+    Messages.Handle( Messages.Type.Error, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + text);
     numberOfRiser = new Entry<int>(DataEntry.Null, 0);
 }
 text = (9 < data.Count) ? data[9] : "$";
@@ -118,7 +118,7 @@ Entry<int> numberOfTreads;
 if ( ! ImportIO.TryFromIfcString(text, out numberOfTreads) )
 {
     ok = false;
-    Messages.Handle( Messages.Type.ERROR, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + text);
+    Messages.Handle( Messages.Type.Error, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + text);
     numberOfTreads = new Entry<int>(DataEntry.Null, 0);
 }
 text = (10 < data.Count) ? data[10] : "$";
@@ -126,7 +126,7 @@ Entry<double> riserHeight;
 if ( ! ImportIO.TryFromIfcString(text, out riserHeight) )
 {
     ok = false;
-    Messages.Handle( Messages.Type.ERROR, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+    Messages.Handle( Messages.Type.Error, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
     riserHeight = new Entry<double>(DataEntry.Null, 0);
 }
 text = (11 < data.Count) ? data[11] : "$";
@@ -134,7 +134,7 @@ Entry<double> treadLength;
 if ( ! ImportIO.TryFromIfcString(text, out treadLength) )
 {
     ok = false;
-    Messages.Handle( Messages.Type.ERROR, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+    Messages.Handle( Messages.Type.Error, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
     treadLength = new Entry<double>(DataEntry.Null, 0);
 }
 // This goes through the public constructor, so the parsed object is hashed and added to the

@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 // A value that cannot be parsed is stored as unset, so the record still gets built
                 // and added to the database.
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -75,28 +75,28 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 // List attributes fall back to the shared empty collection, never to a null
                 // reference.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -105,28 +105,28 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             str = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcStairFlightTypeEnum> predefinedType_10))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcStairFlightTypeEnum> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcStairFlightTypeEnum> from " + str);
                 predefinedType_10 = new Entry<IfcStairFlightTypeEnum>(DataEntry.Null, IfcStairFlightTypeEnum.NULL);
             }
             // This goes through the public constructor, so even a partly failed parse adds the

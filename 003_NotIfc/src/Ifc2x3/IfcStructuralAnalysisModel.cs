@@ -87,7 +87,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Attribute 3 : name_3
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Attribute 4 : description_4
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Attribute 5 : objectType_5
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Attribute 6 : predefinedType_6
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcAnalysisModelTypeEnum> predefinedType_6))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcAnalysisModelTypeEnum> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcAnalysisModelTypeEnum> from " + str);
                 // The enum fallback is the NULL member, which matches the Null data flag, so
                 // hashing adds only the flag byte for it.
                 predefinedType_6 = new Entry<IfcAnalysisModelTypeEnum>(DataEntry.Null, IfcAnalysisModelTypeEnum.NULL);
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> orientationOf2DPlane_7))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 orientationOf2DPlane_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Attribute 8 : loadedBy_8
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> loadedBy_8))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 // A failed set falls back to an empty shared collection rather than null, so later
                 // enumeration needs no null check on this path.
                 loadedBy_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasResults_9))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 hasResults_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             // Create instance

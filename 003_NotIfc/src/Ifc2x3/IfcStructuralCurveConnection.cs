@@ -58,7 +58,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Attribute 3 : name_3
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Attribute 4 : description_4
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Attribute 5 : objectType_5
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Attribute 6 : objectPlacement_6
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Attribute 7 : representation_7
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Attribute 8 : appliedCondition_8
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> appliedCondition_8))
             {
                 complete = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveConnection " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 appliedCondition_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Create instance

@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(ifc, out parseName_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
                 parseName_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifc = (2 < data.Count) ? data[2] : "$";
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(ifc, out parseDescription_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
                 parseDescription_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifc = (3 < data.Count) ? data[3] : "$";
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(ifc, out parseObjectType_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
                 parseObjectType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifc = (4 < data.Count) ? data[4] : "$";
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(ifc, out parseObjectPlacement_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
                 parseObjectPlacement_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifc = (5 < data.Count) ? data[5] : "$";
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(ifc, out parseRepresentation_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
                 parseRepresentation_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifc = (6 < data.Count) ? data[6] : "$";
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(ifc, out parseTag_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
                 parseTag_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifc = (7 < data.Count) ? data[7] : "$";
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(ifc, out parsePredefinedType_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcStructuralCurveTypeEnum> from " + ifc);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcStructuralCurveTypeEnum> from " + ifc);
                 parsePredefinedType_7 = new Entry<IfcStructuralCurveTypeEnum>(DataEntry.Null, IfcStructuralCurveTypeEnum.NULL);
             }
 

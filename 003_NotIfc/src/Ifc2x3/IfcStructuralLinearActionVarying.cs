@@ -59,7 +59,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
 				// On a parse failure the attribute becomes Null and parsing continues, so every
 				// bad field gets reported and an entity is still built; only the returned flag
 				// shows the failure.
@@ -69,84 +69,84 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryText = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryText = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryText = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<IfcId> objectPlacement_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryText = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<IfcId> representation_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryText = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<IfcId> appliedLoad_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
 				appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryText = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcGlobalOrLocalEnum> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcGlobalOrLocalEnum> from " + entryText);
 				globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
 			}
 			entryText = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<bool> destabilizingLoad_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + entryText);
 				destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false);
 			}
 			entryText = 10 < data.Count ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<IfcId> causedBy_11))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
 				causedBy_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryText = 11 < data.Count ? data[11] : "$";
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_12))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProjectedOrTrueLengthEnum> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProjectedOrTrueLengthEnum> from " + entryText);
 				projectedOrTrue_12 = new Entry<IfcProjectedOrTrueLengthEnum>(DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL);
 			}
 			entryText = 12 < data.Count ? data[12] : "$";
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<IfcId> varyingAppliedLoadLocation_13))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryText);
 				varyingAppliedLoadLocation_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryText = 13 < data.Count ? data[13] : "$";
 			if (!ImportIO.TryFromIfcString(entryText, out Entry<ReadOnlyCollection<IfcId>> subsequentAppliedLoads_14))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryText);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralLinearActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryText);
 				// A failed list falls back to an empty collection rather than null, so later code
 				// that walks the value does not meet a null list.
 				subsequentAppliedLoads_14 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -52,7 +52,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 // On a parse failure the field becomes a null entry and parsing goes on, so every
                 // bad field is reported and an object is still returned with a false flag.
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -61,49 +61,49 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<double> displacementX_2))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 displacementX_2 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> displacementY_3))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 displacementY_3 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> displacementZ_4))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 displacementZ_4 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> rotationalDisplacementRX_5))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 rotationalDisplacementRX_5 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> rotationalDisplacementRY_6))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 rotationalDisplacementRY_6 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> rotationalDisplacementRZ_7))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 rotationalDisplacementRZ_7 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> distortion_8))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 distortion_8 = new Entry<double>(DataEntry.Null, 0);
             }
             // The object is built and added to the database even when the flag is false, so

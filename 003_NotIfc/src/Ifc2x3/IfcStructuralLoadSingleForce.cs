@@ -58,7 +58,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 // A failed field becomes a null entry and parsing continues; the false flag tells
                 // the caller that at least one field failed.
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -67,42 +67,42 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<double> forceX_2))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 forceX_2 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> forceY_3))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 forceY_3 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> forceZ_4))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 forceZ_4 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> momentX_5))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 momentX_5 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> momentY_6))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 momentY_6 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> momentZ_7))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 momentZ_7 = new Entry<double>(DataEntry.Null, 0);
             }
             // The public constructor registers the object even when parsing failed.

@@ -72,7 +72,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> valueName_1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + s);
                 // Failed fields become null entries, so the record can still be built and written
                 // back with the field left out.
                 valueName_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -81,49 +81,49 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<double> valueForceX_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
                 valueForceX_2 = new Entry<double>(DataEntry.Null, 0);
             }
             s = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> valueForceY_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
                 valueForceY_3 = new Entry<double>(DataEntry.Null, 0);
             }
             s = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> valueForceZ_4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
                 valueForceZ_4 = new Entry<double>(DataEntry.Null, 0);
             }
             s = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> valueMomentX_5))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
                 valueMomentX_5 = new Entry<double>(DataEntry.Null, 0);
             }
             s = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> valueMomentY_6))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
                 valueMomentY_6 = new Entry<double>(DataEntry.Null, 0);
             }
             s = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> valueMomentZ_7))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
                 valueMomentZ_7 = new Entry<double>(DataEntry.Null, 0);
             }
             s = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> valueWarpingMoment_8))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
                 valueWarpingMoment_8 = new Entry<double>(DataEntry.Null, 0);
             }
             var item = new IfcStructuralLoadSingleForceWarping(database, id, valueName_1, valueForceX_2, valueForceY_3, valueForceZ_4, valueMomentX_5, valueMomentY_6, valueMomentZ_7, valueWarpingMoment_8);

@@ -73,28 +73,28 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> valueName_1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadTemperature " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadTemperature " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + s);
                 valueName_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> valueDeltaT_Constant_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadTemperature " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadTemperature " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
                 valueDeltaT_Constant_2 = new Entry<double>(DataEntry.Null, 0);
             }
             s = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> valueDeltaT_Y_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadTemperature " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadTemperature " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
                 valueDeltaT_Y_3 = new Entry<double>(DataEntry.Null, 0);
             }
             s = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> valueDeltaT_Z_4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadTemperature " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadTemperature " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + s);
                 valueDeltaT_Z_4 = new Entry<double>(DataEntry.Null, 0);
             }
             var item = new IfcStructuralLoadTemperature(database, id, valueName_1, valueDeltaT_Constant_2, valueDeltaT_Y_3, valueDeltaT_Z_4);

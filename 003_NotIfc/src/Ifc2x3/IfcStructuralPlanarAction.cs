@@ -53,27 +53,27 @@ namespace NotIfc.Ifc2x3
 			s = data.Count <= 1 ? "$" : data[1];
 			// A field that fails to parse logs a warning, is replaced by a null entry and sets ok
 			// to false. Parsing continues, so every bad field gets reported.
-			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = data.Count <= 2 ? "$" : data[2];
-			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = data.Count <= 3 ? "$" : data[3];
-			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = data.Count <= 4 ? "$" : data[4];
-			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = data.Count <= 5 ? "$" : data[5];
-			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = data.Count <= 6 ? "$" : data[6];
-			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = data.Count <= 7 ? "$" : data[7];
-			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> appliedLoad_8)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> appliedLoad_8)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = data.Count <= 8 ? "$" : data[8];
-			if(!ImportIO.TryFromIfcString(s, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcGlobalOrLocalEnum> from " + s); globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL); }
+			if(!ImportIO.TryFromIfcString(s, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcGlobalOrLocalEnum> from " + s); globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL); }
 			s = data.Count <= 9 ? "$" : data[9];
-			if(!ImportIO.TryFromIfcString(s, out Entry<bool> destabilizingLoad_10)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s); destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false); }
+			if(!ImportIO.TryFromIfcString(s, out Entry<bool> destabilizingLoad_10)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s); destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false); }
 			s = data.Count <= 10 ? "$" : data[10];
-			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> causedBy_11)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); causedBy_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> causedBy_11)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); causedBy_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = data.Count <= 11 ? "$" : data[11];
-			if(!ImportIO.TryFromIfcString(s, out Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_12)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProjectedOrTrueLengthEnum> from " + s); projectedOrTrue_12 = new Entry<IfcProjectedOrTrueLengthEnum>(DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL); }
+			if(!ImportIO.TryFromIfcString(s, out Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_12)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcStructuralPlanarAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProjectedOrTrueLengthEnum> from " + s); projectedOrTrue_12 = new Entry<IfcProjectedOrTrueLengthEnum>(DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL); }
 			// An object is always built and registered, even when ok is false, so the caller
 			// decides whether to keep a partly parsed record.
 			return (ok, new IfcStructuralPlanarAction(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9, destabilizingLoad_10, causedBy_11, projectedOrTrue_12));

@@ -57,7 +57,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out ownerHistory_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			currentWord = 2 < data.Count ? data[2] : "$";
@@ -65,7 +65,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out name_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			currentWord = 3 < data.Count ? data[3] : "$";
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out description_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			currentWord = 4 < data.Count ? data[4] : "$";
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out objectType_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			currentWord = 5 < data.Count ? data[5] : "$";
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out objectPlacement_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			currentWord = 6 < data.Count ? data[6] : "$";
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out representation_7))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			currentWord = 7 < data.Count ? data[7] : "$";
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out appliedLoad_8))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
 				appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			currentWord = 8 < data.Count ? data[8] : "$";
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out globalOrLocal_9))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcGlobalOrLocalEnum> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcGlobalOrLocalEnum> from " + currentWord);
 				globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
 			}
 			currentWord = 9 < data.Count ? data[9] : "$";
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out destabilizingLoad_10))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + currentWord);
 				destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, default(bool));
 			}
 			currentWord = 10 < data.Count ? data[10] : "$";
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out causedBy_11))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
 				causedBy_11 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			currentWord = 11 < data.Count ? data[11] : "$";
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out projectedOrTrue_12))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProjectedOrTrueLengthEnum> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProjectedOrTrueLengthEnum> from " + currentWord);
 				projectedOrTrue_12 = new Entry<IfcProjectedOrTrueLengthEnum>(DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL);
 			}
 			currentWord = 12 < data.Count ? data[12] : "$";
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out varyingAppliedLoadLocation_13))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentWord);
 				varyingAppliedLoadLocation_13 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			currentWord = 13 < data.Count ? data[13] : "$";
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(currentWord, out subsequentAppliedLoads_14))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + currentWord);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPlanarActionVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + currentWord);
 				// A list that cannot be parsed falls back to the shared empty collection instead
 				// of null.
 				subsequentAppliedLoads_14 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -48,49 +48,49 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(t, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			t = (2 < data.Count) ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(t, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			t = (3 < data.Count) ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(t, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			t = (4 < data.Count) ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(t, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			t = (5 < data.Count) ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(t, out Entry<IfcId> objectPlacement_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			t = (6 < data.Count) ? data[6] : "$";
 			if(!ImportIO.TryFromIfcString(t, out Entry<IfcId> representation_7))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			t = (7 < data.Count) ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(t, out Entry<IfcId> appliedLoad_8))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
 				appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// Index 8 (GlobalOrLocal) is the last slot read, and the enum uses NULL rather than
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(t, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcGlobalOrLocalEnum> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcGlobalOrLocalEnum> from " + t);
 				globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
 			}
 			// Entities that failed to parse are still built and added to the database with the

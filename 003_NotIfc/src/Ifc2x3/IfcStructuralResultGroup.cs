@@ -64,7 +64,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_ownerHistory_2, out ownerHistory_2))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_ownerHistory_2);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_ownerHistory_2);
                 // On a parse failure the attribute falls back to a null entry so the entity can
                 // still be built; the failure is reported through the returned flag.
                 ownerHistory_2 = new Entry_ID(DataEntry.Null, IfcId.Null);
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_name_3, out name_3))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_name_3);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_name_3);
                 name_3 = new Entry_ID(DataEntry.Null, IfcId.Null);
             }
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_description_4, out description_4))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_description_4);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_description_4);
                 description_4 = new Entry_ID(DataEntry.Null, IfcId.Null);
             }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_objectType_5, out objectType_5))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_objectType_5);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_objectType_5);
                 objectType_5 = new Entry_ID(DataEntry.Null, IfcId.Null);
             }
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_theoryType_6, out theoryType_6))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcAnalysisTheoryTypeEnum> from " + str_theoryType_6);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcAnalysisTheoryTypeEnum> from " + str_theoryType_6);
                 theoryType_6 = new Entry<IfcAnalysisTheoryTypeEnum>(DataEntry.Null, IfcAnalysisTheoryTypeEnum.NULL);
             }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_resultForLoadGroup_7, out resultForLoadGroup_7))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_resultForLoadGroup_7);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_resultForLoadGroup_7);
                 resultForLoadGroup_7 = new Entry_ID(DataEntry.Null, IfcId.Null);
             }
 
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str_isLinear_8, out isLinear_8))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + str_isLinear_8);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralResultGroup " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + str_isLinear_8);
                 isLinear_8 = new Entry<bool>(DataEntry.Null, false);
             }
 

@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3 {
 			read = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<IfcId> profileName_1)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + read);
 				// The null placeholder keeps the object constructible after a parse failure; the
 				// caller must check the returned flag to know that the value was not read.
 				profileName_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -83,13 +83,13 @@ namespace NotIfc.Ifc2x3 {
 			read = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<IfcId> profileDefinition_2)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + read);
 				profileDefinition_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			read = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> physicalWeight_3)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				// Numeric attributes that fail to parse fall back to a null entry with 0; the 0 is
 				// only a filler next to the null marker.
 				physicalWeight_3 = new Entry<double>(DataEntry.Null, 0d);
@@ -97,145 +97,145 @@ namespace NotIfc.Ifc2x3 {
 			read = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> perimeter_4)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				perimeter_4 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> minimumPlateThickness_5)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				minimumPlateThickness_5 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> maximumPlateThickness_6)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				maximumPlateThickness_6 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> crossSectionArea_7)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				crossSectionArea_7 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> torsionalConstantX_8)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				torsionalConstantX_8 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> momentOfInertiaYZ_9)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				momentOfInertiaYZ_9 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> momentOfInertiaY_10)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				momentOfInertiaY_10 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 10 < data.Count ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> momentOfInertiaZ_11)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				momentOfInertiaZ_11 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 11 < data.Count ? data[11] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> warpingConstant_12)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				warpingConstant_12 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 12 < data.Count ? data[12] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> shearCentreZ_13)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				shearCentreZ_13 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 13 < data.Count ? data[13] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> shearCentreY_14)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				shearCentreY_14 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 14 < data.Count ? data[14] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> shearDeformationAreaZ_15)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				shearDeformationAreaZ_15 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 15 < data.Count ? data[15] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> shearDeformationAreaY_16)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				shearDeformationAreaY_16 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 16 < data.Count ? data[16] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> maximumSectionModulusY_17)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				maximumSectionModulusY_17 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 17 < data.Count ? data[17] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> minimumSectionModulusY_18)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				minimumSectionModulusY_18 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 18 < data.Count ? data[18] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> maximumSectionModulusZ_19)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				maximumSectionModulusZ_19 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 19 < data.Count ? data[19] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> minimumSectionModulusZ_20)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				minimumSectionModulusZ_20 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 20 < data.Count ? data[20] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> torsionalSectionModulus_21)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				torsionalSectionModulus_21 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 21 < data.Count ? data[21] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> centreOfGravityInX_22)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				centreOfGravityInX_22 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 22 < data.Count ? data[22] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> centreOfGravityInY_23)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				centreOfGravityInY_23 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 23 < data.Count ? data[23] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> shearAreaZ_24)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				shearAreaZ_24 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 24 < data.Count ? data[24] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> shearAreaY_25)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				shearAreaY_25 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 25 < data.Count ? data[25] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> plasticShapeFactorY_26)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				plasticShapeFactorY_26 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			read = 26 < data.Count ? data[26] : "$";
 			if (!ImportIO.TryFromIfcString(read, out Entry<double> plasticShapeFactorZ_27)) {
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSteelProfileProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + read);
 				plasticShapeFactorZ_27 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			// The result goes through the public constructor, so it is hashed and added to the

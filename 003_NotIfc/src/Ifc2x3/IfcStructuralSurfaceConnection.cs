@@ -89,49 +89,49 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> appliedCondition_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 appliedCondition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             IfcStructuralSurfaceConnection result = new IfcStructuralSurfaceConnection(database, id, globalId_1, ownerHistory_2, name_3, description_4,

@@ -99,49 +99,49 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcStructuralSurfaceTypeEnum> predefinedType_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcStructuralSurfaceTypeEnum> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcStructuralSurfaceTypeEnum> from " + str);
                 // The fallback pairs a null entry with the enum's NULL member, so it is treated as
                 // unset and not as a real surface type.
                 predefinedType_8 = new Entry<IfcStructuralSurfaceTypeEnum>(DataEntry.Null, IfcStructuralSurfaceTypeEnum.NULL);
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<double> thickness_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
                 // The 0 is only a filler for the null entry and does not mean a thickness of zero.
                 thickness_9 = new Entry<double>(DataEntry.Null, 0d);
             }

@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcStructuralSurfaceTypeEnum> predefinedType_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcStructuralSurfaceTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcStructuralSurfaceTypeEnum> from " + s);
 				predefinedType_8 = new Entry<IfcStructuralSurfaceTypeEnum>(DataEntry.Null, IfcStructuralSurfaceTypeEnum.NULL);
 			}
 			
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<Double> thickness_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 				thickness_9 = new Entry<Double>(DataEntry.Null, 0.0);
 			}
 			
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<Double>> subsequentThickness_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
 				// The fallback for a list is an empty collection flagged Null, so later hashing
 				// and comparison see a defined value.
 				subsequentThickness_10 = new Entry<ReadOnlyCollection<Double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> varyingThicknessLocation_11))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				varyingThicknessLocation_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			

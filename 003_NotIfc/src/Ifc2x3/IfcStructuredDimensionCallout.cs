@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> contents_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuredDimensionCallout " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStructuredDimensionCallout " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				// On a parse failure, Contents becomes an empty collection flagged Null and the
 				// instance is still created and added.
 				contents_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

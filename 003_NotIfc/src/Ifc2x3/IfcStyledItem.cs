@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> aItem_1))
       {
         bSucceeded = false;
-        Messages.Handle(Messages.Type.ERROR, @"IfcStyledItem " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, @"IfcStyledItem " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<IfcId> from " + str);
         aItem_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> aStyles_2))
       {
         bSucceeded = false;
-        Messages.Handle(Messages.Type.ERROR, @"IfcStyledItem " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+        Messages.Handle(Messages.Type.Error, @"IfcStyledItem " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
         aStyles_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> aName_3))
       {
         bSucceeded = false;
-        Messages.Handle(Messages.Type.ERROR, @"IfcStyledItem " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, @"IfcStyledItem " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<IfcId> from " + str);
         aName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -69,7 +69,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> aContextOfItems_1))
       {
         bSucceeded = false;
-        Messages.Handle(Messages.Type.ERROR, @"IfcStyledRepresentation " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, @"IfcStyledRepresentation " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<IfcId> from " + str);
         aContextOfItems_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> aRepresentationIdentifier_2))
       {
         bSucceeded = false;
-        Messages.Handle(Messages.Type.ERROR, @"IfcStyledRepresentation " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, @"IfcStyledRepresentation " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<IfcId> from " + str);
         aRepresentationIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> aRepresentationType_3))
       {
         bSucceeded = false;
-        Messages.Handle(Messages.Type.ERROR, @"IfcStyledRepresentation " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, @"IfcStyledRepresentation " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<IfcId> from " + str);
         aRepresentationType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> aItems_4))
       {
         bSucceeded = false;
-        Messages.Handle(Messages.Type.ERROR, @"IfcStyledRepresentation " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+        Messages.Handle(Messages.Type.Error, @"IfcStyledRepresentation " + ImportIO.ToIfcString(id) + @" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
         aItems_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 

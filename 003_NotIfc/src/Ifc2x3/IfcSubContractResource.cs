@@ -70,56 +70,56 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(val, out Entry<IfcId> ownerHistory_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             val = data.Count > 2 ? data[2] : "$";
             if(!ImportIO.TryFromIfcString(val, out Entry<IfcId> name_3))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             val = data.Count > 3 ? data[3] : "$";
             if(!ImportIO.TryFromIfcString(val, out Entry<IfcId> description_4))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             val = data.Count > 4 ? data[4] : "$";
             if(!ImportIO.TryFromIfcString(val, out Entry<IfcId> objectType_5))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             val = data.Count > 5 ? data[5] : "$";
             if(!ImportIO.TryFromIfcString(val, out Entry<IfcId> resourceIdentifier_6))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
                 resourceIdentifier_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             val = data.Count > 6 ? data[6] : "$";
             if(!ImportIO.TryFromIfcString(val, out Entry<IfcId> resourceGroup_7))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
                 resourceGroup_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             val = data.Count > 7 ? data[7] : "$";
             if(!ImportIO.TryFromIfcString(val, out Entry<IfcResourceConsumptionEnum> resourceConsumption_8))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcResourceConsumptionEnum> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcResourceConsumptionEnum> from {val}");
                 resourceConsumption_8 = new Entry<IfcResourceConsumptionEnum>(DataEntry.Null, IfcResourceConsumptionEnum.NULL);
             }
             val = data.Count > 8 ? data[8] : "$";
             if(!ImportIO.TryFromIfcString(val, out Entry<IfcId> baseQuantity_9))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
                 baseQuantity_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             val = data.Count > 9 ? data[9] : "$";
@@ -128,14 +128,14 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TrySelectFromIfcString(val, database, out Entry<IfcId> subContractor_10))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {val}");
                 subContractor_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             val = data.Count > 10 ? data[10] : "$";
             if(!ImportIO.TryFromIfcString(val, out Entry<IfcId> jobDescription_11))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
                 jobDescription_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The public constructor runs, so the entity is added to the database even when valid

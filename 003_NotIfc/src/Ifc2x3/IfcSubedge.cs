@@ -65,21 +65,21 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(val, out Entry<IfcId> edgeStart_1))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubedge {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubedge {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
                 edgeStart_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             val = data.Count > 1 ? data[1] : "$";
             if(!ImportIO.TryFromIfcString(val, out Entry<IfcId> edgeEnd_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubedge {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubedge {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
                 edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             val = data.Count > 2 ? data[2] : "$";
             if(!ImportIO.TryFromIfcString(val, out Entry<IfcId> parentEdge_3))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSubedge {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSubedge {id.ToIfcString()} : Cannot parse Entry<IfcId> from {val}");
                 parentEdge_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The entity is registered even when parsing failed and valid is false.

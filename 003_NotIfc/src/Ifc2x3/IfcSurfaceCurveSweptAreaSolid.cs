@@ -107,7 +107,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> sweptarea_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceCurveSweptAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceCurveSweptAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
                 sweptarea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> position_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceCurveSweptAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceCurveSweptAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
                 position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> directrix_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceCurveSweptAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceCurveSweptAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
                 directrix_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<double> startparam_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceCurveSweptAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceCurveSweptAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
                 // A failed number becomes a null entry; the 0 is only a placeholder beside the
                 // null flag.
                 startparam_4 = new Entry<double>(DataEntry.Null, 0);
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<double> endparam_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceCurveSweptAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceCurveSweptAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
                 endparam_5 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -149,7 +149,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> referencesurface_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceCurveSweptAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceCurveSweptAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
                 referencesurface_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

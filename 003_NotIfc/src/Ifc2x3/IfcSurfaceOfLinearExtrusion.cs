@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> sweptcurve_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceOfLinearExtrusion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceOfLinearExtrusion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
                 sweptcurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> position_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceOfLinearExtrusion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceOfLinearExtrusion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
                 position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> extrudeddirection_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceOfLinearExtrusion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceOfLinearExtrusion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
                 extrudeddirection_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<double> depth_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceOfLinearExtrusion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceOfLinearExtrusion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tmp);
                 depth_4 = new Entry<double>(DataEntry.Null, 0);
             }
 

@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> sweptcurve_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceOfRevolution " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceOfRevolution " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
                 sweptcurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> position_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceOfRevolution " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceOfRevolution " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
                 position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> axisposition_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSurfaceOfRevolution " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Warning, "IfcSurfaceOfRevolution " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tmp);
                 axisposition_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

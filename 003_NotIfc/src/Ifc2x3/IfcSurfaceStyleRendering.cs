@@ -80,14 +80,14 @@ namespace NotIfc.Ifc2x3 {
 			ifcString = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> tempsurfaceColour_1)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+				Messages.Handle(Messages.Type.Error ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 tempsurfaceColour_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             }
 			ifcString = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> temptransparency_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {ifcString}");
+				Messages.Handle(Messages.Type.Error ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {ifcString}");
                 temptransparency_2 = new Entry<double>(DataEntry.Null, 0);
 
             }
@@ -97,49 +97,49 @@ namespace NotIfc.Ifc2x3 {
 			// reference.
 			if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> tempdiffuseColour_3)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
+				Messages.Handle(Messages.Type.Error ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
                 tempdiffuseColour_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             }
 			ifcString = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> temptransmissionColour_4)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
+				Messages.Handle(Messages.Type.Error ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
                 temptransmissionColour_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             }
 			ifcString = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> tempdiffuseTransmissionColour_5)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
+				Messages.Handle(Messages.Type.Error ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
                 tempdiffuseTransmissionColour_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             }
 			ifcString = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> tempreflectionColour_6)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
+				Messages.Handle(Messages.Type.Error ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
                 tempreflectionColour_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             }
 			ifcString = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> tempspecularColour_7)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
+				Messages.Handle(Messages.Type.Error ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
                 tempspecularColour_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             }
 			ifcString = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> tempspecularHighlight_8)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
+				Messages.Handle(Messages.Type.Error ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
                 tempspecularHighlight_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             }
 			ifcString = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcReflectanceMethodEnum> tempreflectanceMethod_9)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcReflectanceMethodEnum> from {ifcString}");
+				Messages.Handle(Messages.Type.Error ,$"{IfcClassId.IfcSurfaceStyleRendering} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcReflectanceMethodEnum> from {ifcString}");
                 tempreflectanceMethod_9 = new Entry<IfcReflectanceMethodEnum>(DataEntry.Null, IfcReflectanceMethodEnum.NULL);
 
             }

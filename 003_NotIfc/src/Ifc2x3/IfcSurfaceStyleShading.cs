@@ -52,7 +52,7 @@ namespace NotIfc.Ifc2x3 {
 			ifcString = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> tempsurfaceColour_1)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR ,$"{IfcClassId.IfcSurfaceStyleShading} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+				Messages.Handle(Messages.Type.Error ,$"{IfcClassId.IfcSurfaceStyleShading} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 tempsurfaceColour_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             }

@@ -52,7 +52,7 @@ namespace NotIfc.Ifc2x3 {
 			// collection, not a null list, so later code can enumerate it.
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<ReadOnlyCollection<IfcId>> temptextures_1)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR ,$"{IfcClassId.IfcSurfaceStyleWithTextures} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {ifcString}");
+				Messages.Handle(Messages.Type.Error ,$"{IfcClassId.IfcSurfaceStyleWithTextures} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {ifcString}");
                 temptextures_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 
             }

@@ -75,35 +75,35 @@ namespace NotIfc.Ifc2x3
 				flag=false;
 				// A parse failure is logged and the field falls back to a null entry; parsing
 				// continues so every bad field gets reported.
-				Messages.Handle(Messages.Type.ERROR,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				directrix_1=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(1<data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<Double> radius_2))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+e);
 				radius_2=new Entry<Double>(DataEntry.Null,0);
 			}
 			e=(2<data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<Double> innerRadius_3))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+e);
 				innerRadius_3=new Entry<Double>(DataEntry.Null,0);
 			}
 			e=(3<data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<Double> startParam_4))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+e);
 				startParam_4=new Entry<Double>(DataEntry.Null,0);
 			}
 			e=(4<data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<Double> endParam_5))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSweptDiskSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+e);
 				endParam_5=new Entry<Double>(DataEntry.Null,0);
 			}
 			// The object is built and added to the database even when some field failed; the flag

@@ -66,35 +66,35 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> ownerHistory_2))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				ownerHistory_2=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(2<data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> name_3))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				name_3=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(3<data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> description_4))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				description_4=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(4<data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> applicableOccurrence_5))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				applicableOccurrence_5=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(5<data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+e);
 				// A failed collection parse falls back to the shared empty collection with a null
 				// marker, never to a null reference.
 				hasPropertySets_6=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
@@ -103,28 +103,28 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(e,out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+e);
 				representationMaps_7=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			e=(7<data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> tag_8))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				tag_8=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(8<data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<IfcId> elementType_9))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+e);
 				elementType_9=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			e=(9<data.Count) ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(e,out Entry<IfcSwitchingDeviceTypeEnum> predefinedType_10))
 			{
 				flag=false;
-				Messages.Handle(Messages.Type.ERROR,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc2x3.IfcSwitchingDeviceTypeEnum> from "+e);
+				Messages.Handle(Messages.Type.Error,"IfcSwitchingDeviceType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc2x3.IfcSwitchingDeviceTypeEnum> from "+e);
 				// The enum fallback uses its NULL member together with a null data marker.
 				predefinedType_10=new Entry<IfcSwitchingDeviceTypeEnum>(DataEntry.Null,IfcSwitchingDeviceTypeEnum.NULL);
 			}

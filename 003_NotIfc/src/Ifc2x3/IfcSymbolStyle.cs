@@ -86,7 +86,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out name_1))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSymbolStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSymbolStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
 				// On a parse error the field becomes a null entry and the result flag becomes
 				// false. The entity is still built and registered, so the remaining attributes are
 				// checked and reported too.
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(token, database, out styleOfSymbol_2))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSymbolStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT ({nameof(IfcId)})> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSymbolStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT ({nameof(IfcId)})> from {token}");
 				styleOfSymbol_2 = new Entry<IfcId /*IfcCartographicTable*/>(DataEntry.Null, IfcId.Null); 
 			}
 			

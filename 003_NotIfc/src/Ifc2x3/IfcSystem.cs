@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out ownerHistory_2))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSystem)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSystem)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
 				// A failed field becomes a null entry and is logged. Parsing goes on so that every
 				// bad attribute is reported, and the entity is created anyway.
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out name_3))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSystem)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSystem)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
 				name_3 = new Entry<IfcId /*IfcLabel*/>(DataEntry.Null, IfcId.Null); 
 			}
 			Entry<IfcId /*IfcText*/> description_4;
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out description_4))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSystem)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSystem)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
 				description_4 = new Entry<IfcId /*IfcText*/>(DataEntry.Null, IfcId.Null); 
 			}
 			Entry<IfcId /*IfcLabel*/> objectType_5;
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out objectType_5))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSystem)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSystem)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
 				objectType_5 = new Entry<IfcId /*IfcLabel*/>(DataEntry.Null, IfcId.Null); 
 			}
 

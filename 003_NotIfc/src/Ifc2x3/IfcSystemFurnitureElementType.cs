@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out ownerHistory_2))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
 			}
 			Entry<IfcId /*IfcLabel*/> name_3;
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out name_3))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
 				name_3 = new Entry<IfcId /*IfcLabel*/>(DataEntry.Null, IfcId.Null); 
 			}
 			Entry<IfcId /*IfcText*/> description_4;
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out description_4))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
 				description_4 = new Entry<IfcId /*IfcText*/>(DataEntry.Null, IfcId.Null); 
 			}
 			Entry<IfcId /*IfcLabel*/> applicableOccurrence_5;
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out applicableOccurrence_5))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
 				applicableOccurrence_5 = new Entry<IfcId /*IfcLabel*/>(DataEntry.Null, IfcId.Null); 
 			}
 			Entry<ReadOnlyCollection<IfcId /*IfcPropertySetDefinition*/>> hasPropertySets_6;
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out hasPropertySets_6))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<{nameof(IfcId)}>> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<{nameof(IfcId)}>> from {token}");
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId /*IfcPropertySetDefinition*/>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); 
 			}
 			Entry<ReadOnlyCollection<IfcId /*IfcRepresentationMap*/>> representationMaps_7;
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out representationMaps_7))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<{nameof(IfcId)}>> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<{nameof(IfcId)}>> from {token}");
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId /*IfcRepresentationMap*/>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); 
 			}
 			Entry<IfcId /*IfcLabel*/> tag_8;
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out tag_8))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
 				tag_8 = new Entry<IfcId /*IfcLabel*/>(DataEntry.Null, IfcId.Null); 
 			}
 			Entry<IfcId /*IfcLabel*/> elementType_9;
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(token, out elementType_9))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcSystemFurnitureElementType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {token}");
 				elementType_9 = new Entry<IfcId /*IfcLabel*/>(DataEntry.Null, IfcId.Null); 
 			}
 

@@ -148,28 +148,28 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcProfileTypeEnum> profileType_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + str);
         profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
       }
       str = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> profileName_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> position_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<double> depth_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
         // A failed number is stored as Null with 0 behind it; the Null state keeps it apart from a
         // real 0 in hashing and comparison.
         depth_4 = new Entry<double>(DataEntry.Null, 0);
@@ -178,63 +178,63 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<double> flangeWidth_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
         flangeWidth_5 = new Entry<double>(DataEntry.Null, 0);
       }
       str = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<double> webThickness_6))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
         webThickness_6 = new Entry<double>(DataEntry.Null, 0);
       }
       str = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<double> flangeThickness_7))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
         flangeThickness_7 = new Entry<double>(DataEntry.Null, 0);
       }
       str = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<double> filletRadius_8))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
         filletRadius_8 = new Entry<double>(DataEntry.Null, 0);
       }
       str = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<double> flangeEdgeRadius_9))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
         flangeEdgeRadius_9 = new Entry<double>(DataEntry.Null, 0);
       }
       str = 9 < data.Count ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<double> webEdgeRadius_10))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
         webEdgeRadius_10 = new Entry<double>(DataEntry.Null, 0);
       }
       str = 10 < data.Count ? data[10] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<double> webSlope_11))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
         webSlope_11 = new Entry<double>(DataEntry.Null, 0);
       }
       str = 11 < data.Count ? data[11] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<double> flangeSlope_12))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
         flangeSlope_12 = new Entry<double>(DataEntry.Null, 0);
       }
       str = 12 < data.Count ? data[12] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<double> centreOfGravityInY_13))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
         centreOfGravityInY_13 = new Entry<double>(DataEntry.Null, 0);
       }
       // The object is built and added to the database whatever success is.

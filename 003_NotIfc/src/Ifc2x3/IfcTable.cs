@@ -102,12 +102,12 @@ namespace NotIfc.Ifc2x3
       // A missing attribute is read as "$", the file format's null marker, so short data lists
       // parse as null rather than failing.
       if (!ImportIO.TryFromIfcString(a0, out Entry<IfcId> x))
-      { granted = false; Messages.Handle(Messages.Type.ERROR, "IfcTable " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); x = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      { granted = false; Messages.Handle(Messages.Type.Error, "IfcTable " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); x = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       // ReadOnlyCollection<IfcId>
       a0 = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(a0, out Entry<ReadOnlyCollection<IfcId>> y))
-      { granted = false; Messages.Handle(Messages.Type.ERROR, "IfcTable " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + a0); y = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      { granted = false; Messages.Handle(Messages.Type.Error, "IfcTable " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + a0); y = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
       // result
       var result = new IfcTable(database, id, x, y);

@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
         // Row cells are a select type, so they are parsed with the database available to resolve
         // the selected values.
         if (!ImportIO.TrySelectFromIfcString(a0, database, out Entry<ReadOnlyCollection<IfcId>> x))
-        { granted0 = false; Messages.Handle(Messages.Type.ERROR, "IfcTableRow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + a0); x = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+        { granted0 = false; Messages.Handle(Messages.Type.Error, "IfcTableRow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + a0); x = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
         //bool
         bool granted1 = true;
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
           // a value is used instead of an exception.
           a0 = 1 < data.Count ? data[1] : "$";
           if (!ImportIO.TryFromIfcString(a0, out Entry<bool> y))
-          { granted1 = false; Messages.Handle(Messages.Type.ERROR, "IfcTableRow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + a0); y = new Entry<bool>(DataEntry.Null, false); }
+          { granted1 = false; Messages.Handle(Messages.Type.Error, "IfcTableRow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + a0); y = new Entry<bool>(DataEntry.Null, false); }
 
           // result
           var result = new IfcTableRow(database, id, x, y);

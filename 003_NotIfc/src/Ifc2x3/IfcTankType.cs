@@ -87,63 +87,63 @@ namespace NotIfc.Ifc2x3
         // Attributes missing from data are read as "$", the null marker, and so become null
         // entries rather than errors.
         if (!ImportIO.TryFromIfcString(a0, out Entry<IfcId> x))
-        { granted1 = false; Messages.Handle(Messages.Type.ERROR, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); x = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+        { granted1 = false; Messages.Handle(Messages.Type.Error, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); x = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
         // IfcId
         bool granted2 = true;
         {
           a0 = 2 < data.Count ? data[2] : "$";
           if (!ImportIO.TryFromIfcString(a0, out Entry<IfcId> y))
-          { granted2 = false; Messages.Handle(Messages.Type.ERROR, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); y = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+          { granted2 = false; Messages.Handle(Messages.Type.Error, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); y = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
           // IfcId
           bool granted3 = true;
           {
             a0 = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(a0, out Entry<IfcId> z))
-            { granted3 = false; Messages.Handle(Messages.Type.ERROR, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); z = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { granted3 = false; Messages.Handle(Messages.Type.Error, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); z = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             // IfcId
             bool granted4 = true;
             {
               a0 = 4 < data.Count ? data[4] : "$";
               if (!ImportIO.TryFromIfcString(a0, out Entry<IfcId> aa))
-              { granted4 = false; Messages.Handle(Messages.Type.ERROR, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); aa = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+              { granted4 = false; Messages.Handle(Messages.Type.Error, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); aa = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
               // ReadOnlyCollection<IfcId>
               bool granted5 = true;
               {
                 a0 = 5 < data.Count ? data[5] : "$";
                 if (!ImportIO.TryFromIfcString(a0, out Entry<ReadOnlyCollection<IfcId>> ab))
-                { granted5 = false; Messages.Handle(Messages.Type.ERROR, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + a0); ab = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+                { granted5 = false; Messages.Handle(Messages.Type.Error, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + a0); ab = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
                 // ReadOnlyCollection<IfcId>
                 bool granted6 = true;
                 {
                   a0 = 6 < data.Count ? data[6] : "$";
                   if (!ImportIO.TryFromIfcString(a0, out Entry<ReadOnlyCollection<IfcId>> ac))
-                  { granted6 = false; Messages.Handle(Messages.Type.ERROR, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + a0); ac = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+                  { granted6 = false; Messages.Handle(Messages.Type.Error, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + a0); ac = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
                   // IfcId
                   bool granted7 = true;
                   {
                     a0 = 7 < data.Count ? data[7] : "$";
                     if (!ImportIO.TryFromIfcString(a0, out Entry<IfcId> ad))
-                    { granted7 = false; Messages.Handle(Messages.Type.ERROR, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); ad = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+                    { granted7 = false; Messages.Handle(Messages.Type.Error, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); ad = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
                     // IfcId
                     bool granted8 = true;
                     {
                       a0 = 8 < data.Count ? data[8] : "$";
                       if (!ImportIO.TryFromIfcString(a0, out Entry<IfcId> ae))
-                      { granted8 = false; Messages.Handle(Messages.Type.ERROR, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); ae = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+                      { granted8 = false; Messages.Handle(Messages.Type.Error, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + a0); ae = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
                       // Ifc2x3.IfcTankTypeEnum
                       bool granted9 = true;
                       {
                         a0 = 9 < data.Count ? data[9] : "$";
                         if (!ImportIO.TryFromIfcString(a0, out Entry<IfcTankTypeEnum> af))
-                        { granted9 = false; Messages.Handle(Messages.Type.ERROR, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcTankTypeEnum> from " + a0); af = new Entry<IfcTankTypeEnum>(DataEntry.Null, IfcTankTypeEnum.NULL); }
+                        { granted9 = false; Messages.Handle(Messages.Type.Error, "IfcTankType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcTankTypeEnum> from " + a0); af = new Entry<IfcTankTypeEnum>(DataEntry.Null, IfcTankTypeEnum.NULL); }
 
                         // result
                         var result = new IfcTankType(database, id, c, x, y, z, aa, ab, ac, ad, ae, af);

@@ -104,7 +104,7 @@ namespace NotIfc.Ifc2x3
                 // entry, and parsing carries on, so every bad attribute is reported and an object
                 // is still built with success set to false.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAddressTypeEnum> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAddressTypeEnum> from " + d);
                 purpose_1 = new Entry<IfcAddressTypeEnum>(DataEntry.Null, IfcAddressTypeEnum.NULL);
             }
 
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> description_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> userDefinedPurpose_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 userDefinedPurpose_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(d, out Entry<ReadOnlyCollection<IfcId>> telephoneNumbers_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
                 // A list that fails to parse falls back to the shared empty collection rather than
                 // a null reference.
                 telephoneNumbers_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(d, out Entry<ReadOnlyCollection<IfcId>> facsimileNumbers_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
                 facsimileNumbers_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> pagerNumber_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 pagerNumber_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(d, out Entry<ReadOnlyCollection<IfcId>> electronicMailAddresses_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
                 electronicMailAddresses_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> wWWHomePageURL_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcTelecomAddress " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 wWWHomePageURL_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -68,54 +68,54 @@ namespace NotIfc.Ifc2x3 {
 			Entry<IfcId> ownerHistory_2;
 			// On a parse failure the attribute falls back to a null entry and a warning is logged,
 			// so one bad field does not stop the rest of the record from loading.
-			if (!ImportIO.TryFromIfcString(dataValue, out ownerHistory_2)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(dataValue, out ownerHistory_2)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			dataValue = ( ( 2 < data.Count ) ? data[2] : "$" );
 			Entry<IfcId> name_3;
-			if (!ImportIO.TryFromIfcString(dataValue, out name_3)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(dataValue, out name_3)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			dataValue = ( ( 3 < data.Count ) ? data[3] : "$" );
 			Entry<IfcId> description_4;
-			if (!ImportIO.TryFromIfcString(dataValue, out description_4)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(dataValue, out description_4)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			dataValue = ( ( 4 < data.Count ) ? data[4] : "$" );
 			Entry<IfcId> objectType_5;
-			if (!ImportIO.TryFromIfcString(dataValue, out objectType_5)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(dataValue, out objectType_5)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			dataValue = ( ( 5 < data.Count ) ? data[5] : "$" );
 			Entry<IfcId> objectPlacement_6;
-			if (!ImportIO.TryFromIfcString(dataValue, out objectPlacement_6)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(dataValue, out objectPlacement_6)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			dataValue = ( ( 6 < data.Count ) ? data[6] : "$" );
 			Entry<IfcId> representation_7;
-			if (!ImportIO.TryFromIfcString(dataValue, out representation_7)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(dataValue, out representation_7)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			dataValue = ( ( 7 < data.Count ) ? data[7] : "$" );
 			Entry<IfcId> tag_8;
-			if (!ImportIO.TryFromIfcString(dataValue, out tag_8)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(dataValue, out tag_8)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			dataValue = ( ( 8 < data.Count ) ? data[8] : "$" );
 			Entry<IfcId> steelGrade_9;
-			if (!ImportIO.TryFromIfcString(dataValue, out steelGrade_9)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); steelGrade_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(dataValue, out steelGrade_9)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); steelGrade_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			dataValue = ( ( 9 < data.Count ) ? data[9] : "$" );
 			Entry<IfcTendonTypeEnum> predefinedType_10;
 			// The enum falls back to the NULL member and the doubles below to 0 with a null entry;
 			// only the entry state marks the value as absent.
-			if (!ImportIO.TryFromIfcString(dataValue, out predefinedType_10)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcTendonTypeEnum> from " + dataValue); predefinedType_10 = new Entry<IfcTendonTypeEnum>(DataEntry.Null, IfcTendonTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(dataValue, out predefinedType_10)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcTendonTypeEnum> from " + dataValue); predefinedType_10 = new Entry<IfcTendonTypeEnum>(DataEntry.Null, IfcTendonTypeEnum.NULL); }
 			dataValue = ( ( 10 < data.Count ) ? data[10] : "$" );
 			Entry<double> nominalDiameter_11;
-			if (!ImportIO.TryFromIfcString(dataValue, out nominalDiameter_11)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); nominalDiameter_11 = new Entry<double>(DataEntry.Null, 0d); }
+			if (!ImportIO.TryFromIfcString(dataValue, out nominalDiameter_11)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); nominalDiameter_11 = new Entry<double>(DataEntry.Null, 0d); }
 			dataValue = ( ( 11 < data.Count ) ? data[11] : "$" );
 			Entry<double> crossSectionArea_12;
-			if (!ImportIO.TryFromIfcString(dataValue, out crossSectionArea_12)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); crossSectionArea_12 = new Entry<double>(DataEntry.Null, 0d); }
+			if (!ImportIO.TryFromIfcString(dataValue, out crossSectionArea_12)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); crossSectionArea_12 = new Entry<double>(DataEntry.Null, 0d); }
 			dataValue = ( ( 12 < data.Count ) ? data[12] : "$" );
 			Entry<double> tensionForce_13;
-			if (!ImportIO.TryFromIfcString(dataValue, out tensionForce_13)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); tensionForce_13 = new Entry<double>(DataEntry.Null, 0d); }
+			if (!ImportIO.TryFromIfcString(dataValue, out tensionForce_13)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); tensionForce_13 = new Entry<double>(DataEntry.Null, 0d); }
 			dataValue = ( ( 13 < data.Count ) ? data[13] : "$" );
 			Entry<double> preStress_14;
-			if (!ImportIO.TryFromIfcString(dataValue, out preStress_14)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); preStress_14 = new Entry<double>(DataEntry.Null, 0d); }
+			if (!ImportIO.TryFromIfcString(dataValue, out preStress_14)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); preStress_14 = new Entry<double>(DataEntry.Null, 0d); }
 			dataValue = ( ( 14 < data.Count ) ? data[14] : "$" );
 			Entry<double> frictionCoefficient_15;
-			if (!ImportIO.TryFromIfcString(dataValue, out frictionCoefficient_15)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); frictionCoefficient_15 = new Entry<double>(DataEntry.Null, 0d); }
+			if (!ImportIO.TryFromIfcString(dataValue, out frictionCoefficient_15)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); frictionCoefficient_15 = new Entry<double>(DataEntry.Null, 0d); }
 			dataValue = ( ( 15 < data.Count ) ? data[15] : "$" );
 			Entry<double> anchorageSlip_16;
-			if (!ImportIO.TryFromIfcString(dataValue, out anchorageSlip_16)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); anchorageSlip_16 = new Entry<double>(DataEntry.Null, 0d); }
+			if (!ImportIO.TryFromIfcString(dataValue, out anchorageSlip_16)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); anchorageSlip_16 = new Entry<double>(DataEntry.Null, 0d); }
 			dataValue = ( ( 16 < data.Count ) ? data[16] : "$" );
 			Entry<double> minCurvatureRadius_17;
-			if (!ImportIO.TryFromIfcString(dataValue, out minCurvatureRadius_17)) { good = false; Messages.Handle(Messages.Type.WARNING, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); minCurvatureRadius_17 = new Entry<double>(DataEntry.Null, 0d); }
+			if (!ImportIO.TryFromIfcString(dataValue, out minCurvatureRadius_17)) { good = false; Messages.Handle(Messages.Type.Warning, "IfcTendon " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); minCurvatureRadius_17 = new Entry<double>(DataEntry.Null, 0d); }
 			return (good, new IfcTendon(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, steelGrade_9, predefinedType_10, nominalDiameter_11, crossSectionArea_12, tensionForce_13, preStress_14, frictionCoefficient_15, anchorageSlip_16, minCurvatureRadius_17));
 		}
 		public override string ToString() {

@@ -62,7 +62,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out name_3))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out description_4))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 4 < data.Count ? data[4] : "$";
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out objectType_5))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 5 < data.Count ? data[5] : "$";
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out objectPlacement_6))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 6 < data.Count ? data[6] : "$";
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out representation_7))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 7 < data.Count ? data[7] : "$";
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out tag_8))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 8 < data.Count ? data[8] : "$";
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out steelGrade_9))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				steelGrade_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (Parsed, new IfcTendonAnchor(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, steelGrade_9));

@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out item_1))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTerminatorSymbol " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTerminatorSymbol " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				item_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 1 < data.Count ? data[1] : "$";
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out styles_2))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTerminatorSymbol " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTerminatorSymbol " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				// A failed set parse falls back to an empty collection rather than null, so later
 				// set operations always have a collection to work on.
 				styles_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out name_3))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTerminatorSymbol " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTerminatorSymbol " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out annotatedCurve_4))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTerminatorSymbol " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTerminatorSymbol " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				annotatedCurve_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (Parsed, new IfcTerminatorSymbol(database, id, item_1, styles_2, name_3, annotatedCurve_4));

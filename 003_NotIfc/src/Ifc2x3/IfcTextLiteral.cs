@@ -62,7 +62,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out literal_1))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTextLiteral " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTextLiteral " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				literal_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 1 < data.Count ? data[1] : "$";
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(str, database, out placement_2))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTextLiteral " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTextLiteral " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				placement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out path_3))
 			{
 				Parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTextLiteral " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcTextPath> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcTextLiteral " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcTextPath> from " + str);
 				// An unparsable path becomes a Null entry holding IfcTextPath.NULL.
 				path_3 = new Entry<IfcTextPath>(DataEntry.Null, IfcTextPath.NULL);
 			}

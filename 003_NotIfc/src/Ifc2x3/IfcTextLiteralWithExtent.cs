@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s,out literal_1))
             {
                 valid=false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTextLiteralWithExtent "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<IfcId>"+" from "+s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTextLiteralWithExtent "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<IfcId>"+" from "+s);
                 literal_1=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             s=data.Count>1?data[1]:"$";
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TrySelectFromIfcString(s,database,out placement_2))
             {
                 valid=false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTextLiteralWithExtent "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<SELECT (IfcId)>"+" from "+s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTextLiteralWithExtent "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<SELECT (IfcId)>"+" from "+s);
                 placement_2=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             s=data.Count>2?data[2]:"$";
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s,out path_3))
             {
                 valid=false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTextLiteralWithExtent "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<Ifc2x3.IfcTextPath>"+" from "+s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTextLiteralWithExtent "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<Ifc2x3.IfcTextPath>"+" from "+s);
                 path_3=new Entry<IfcTextPath>(DataEntry.Null,IfcTextPath.NULL);
             }
             s=data.Count>3?data[3]:"$";
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s,out extent_4))
             {
                 valid=false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTextLiteralWithExtent "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<IfcId>"+" from "+s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTextLiteralWithExtent "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<IfcId>"+" from "+s);
                 extent_4=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             s=data.Count>4?data[4]:"$";
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s,out boxAlignment_5))
             {
                 valid=false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTextLiteralWithExtent "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<IfcId>"+" from "+s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTextLiteralWithExtent "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<IfcId>"+" from "+s);
                 boxAlignment_5=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             return (valid, new IfcTextLiteralWithExtent(database,id,literal_1,placement_2,path_3,extent_4,boxAlignment_5));

@@ -72,7 +72,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s,out name_1))
             {
                 valid=false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTextStyle "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<IfcId>"+" from "+s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTextStyle "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<IfcId>"+" from "+s);
                 name_1=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             s=data.Count>1?data[1]:"$";
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TrySelectFromIfcString(s,database,out textCharacterAppearance_2))
             {
                 valid=false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTextStyle "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<SELECT (IfcId)>"+" from "+s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTextStyle "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<SELECT (IfcId)>"+" from "+s);
                 textCharacterAppearance_2=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             s=data.Count>2?data[2]:"$";
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TrySelectFromIfcString(s,database,out textStyle_3))
             {
                 valid=false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTextStyle "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<SELECT (IfcId)>"+" from "+s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTextStyle "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<SELECT (IfcId)>"+" from "+s);
                 textStyle_3=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             s=data.Count>3?data[3]:"$";
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TrySelectFromIfcString(s,database,out textFontStyle_4))
             {
                 valid=false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTextStyle "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<SELECT (IfcId)>"+" from "+s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTextStyle "+ImportIO.ToIfcString(id)+" : Cannot parse "+"Entry<SELECT (IfcId)>"+" from "+s);
                 textFontStyle_4=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             return (valid, new IfcTextStyle(database,id,name_1,textCharacterAppearance_2,textStyle_3,textFontStyle_4));

@@ -76,35 +76,35 @@ public sealed class IfcTextStyleFontModel : IfcPreDefinedTextFont
         if (!ImportIO.TryFromIfcString(stringOfItem, out Entry<IfcId> name_1))
         {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcTextStyleFontModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {stringOfItem}");
+            Messages.Handle(Messages.Type.Error, $"IfcTextStyleFontModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {stringOfItem}");
             name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         stringOfItem = data.Count > 1 ? data[1] : "$";
         if (!ImportIO.TryFromIfcString(stringOfItem, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> fontFamily_2))
         {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcTextStyleFontModel {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {stringOfItem}");
+            Messages.Handle(Messages.Type.Error, $"IfcTextStyleFontModel {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {stringOfItem}");
             fontFamily_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         stringOfItem = data.Count > 2 ? data[2] : "$";
         if (!ImportIO.TryFromIfcString(stringOfItem, out Entry<IfcId> fontStyle_3))
         {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcTextStyleFontModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {stringOfItem}");
+            Messages.Handle(Messages.Type.Error, $"IfcTextStyleFontModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {stringOfItem}");
             fontStyle_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         stringOfItem = data.Count > 3 ? data[3] : "$";
         if (!ImportIO.TryFromIfcString(stringOfItem, out Entry<IfcId> fontVariant_4))
         {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcTextStyleFontModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {stringOfItem}");
+            Messages.Handle(Messages.Type.Error, $"IfcTextStyleFontModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {stringOfItem}");
             fontVariant_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         stringOfItem = data.Count > 4 ? data[4] : "$";
         if (!ImportIO.TryFromIfcString(stringOfItem, out Entry<IfcId> fontWeight_5))
         {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcTextStyleFontModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {stringOfItem}");
+            Messages.Handle(Messages.Type.Error, $"IfcTextStyleFontModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {stringOfItem}");
             fontWeight_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         stringOfItem = data.Count > 5 ? data[5] : "$";
@@ -113,7 +113,7 @@ public sealed class IfcTextStyleFontModel : IfcPreDefinedTextFont
         if (!ImportIO.TrySelectFromIfcString(stringOfItem, database, out Entry<IfcId> fontSize_6))
         {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcTextStyleFontModel {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {stringOfItem}");
+            Messages.Handle(Messages.Type.Error, $"IfcTextStyleFontModel {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {stringOfItem}");
             fontSize_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         return (success, new IfcTextStyleFontModel(database, id, name_1, fontFamily_2, fontStyle_3, fontVariant_4, fontWeight_5, fontSize_6));

@@ -64,14 +64,14 @@ public sealed class IfcTextStyleForDefinedFont : IfcBase, IIfcCharacterStyleSele
         if (!ImportIO.TrySelectFromIfcString(stringOfItem, database, out Entry<IfcId> colour_1))
         {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcTextStyleForDefinedFont {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {stringOfItem}");
+            Messages.Handle(Messages.Type.Error, $"IfcTextStyleForDefinedFont {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {stringOfItem}");
             colour_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         stringOfItem = data.Count > 1 ? data[1] : "$";
         if (!ImportIO.TrySelectFromIfcString(stringOfItem, database, out Entry<IfcId> backgroundColour_2))
         {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcTextStyleForDefinedFont {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {stringOfItem}");
+            Messages.Handle(Messages.Type.Error, $"IfcTextStyleForDefinedFont {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {stringOfItem}");
             backgroundColour_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
         }
         return (success, new IfcTextStyleForDefinedFont(database, id, colour_1, backgroundColour_2));

@@ -72,7 +72,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(attr, out Entry<IfcId> mode_1))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTextureCoordinateGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + attr);
+            Messages.Handle(Messages.Type.Error, "IfcTextureCoordinateGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + attr);
             mode_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          attr = data.Count > 1 ? data[1] : "$";
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TrySelectFromIfcString(attr, database, out Entry<ReadOnlyCollection<IfcId>> parameter_2))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTextureCoordinateGenerator " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + attr);
+            Messages.Handle(Messages.Type.Error, "IfcTextureCoordinateGenerator " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + attr);
             parameter_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
          }
          var ifc = new IfcTextureCoordinateGenerator(database, id, mode_1, parameter_2);

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(attr, out Entry<ReadOnlyCollection<IfcId>> textureMaps_1))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + attr);
+            Messages.Handle(Messages.Type.Error, "IfcTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + attr);
             textureMaps_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
          }
          var ifc = new IfcTextureMap(database, id, textureMaps_1);

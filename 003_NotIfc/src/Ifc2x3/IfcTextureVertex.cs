@@ -63,7 +63,7 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(attr, out Entry<ReadOnlyCollection<double>> coordinates_1))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTextureVertex " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + attr);
+            Messages.Handle(Messages.Type.Error, "IfcTextureVertex " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + attr);
             coordinates_1 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
          }
          var ifc = new IfcTextureVertex(database, id, coordinates_1);

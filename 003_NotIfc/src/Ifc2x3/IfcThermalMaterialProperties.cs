@@ -71,35 +71,35 @@ namespace NotIfc.Ifc2x3
          if (!ImportIO.TryFromIfcString(attr, out Entry<IfcId> material_1))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcThermalMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + attr);
+            Messages.Handle(Messages.Type.Error, "IfcThermalMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + attr);
             material_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          attr = data.Count > 1 ? data[1] : "$";
          if (!ImportIO.TryFromIfcString(attr, out Entry<double> specificHeatCapacity_2))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcThermalMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + attr);
+            Messages.Handle(Messages.Type.Error, "IfcThermalMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + attr);
             specificHeatCapacity_2 = new Entry<double>(DataEntry.Null, 0);
          }
          attr = data.Count > 2 ? data[2] : "$";
          if (!ImportIO.TryFromIfcString(attr, out Entry<double> boilingPoint_3))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcThermalMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + attr);
+            Messages.Handle(Messages.Type.Error, "IfcThermalMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + attr);
             boilingPoint_3 = new Entry<double>(DataEntry.Null, 0);
          }
          attr = data.Count > 3 ? data[3] : "$";
          if (!ImportIO.TryFromIfcString(attr, out Entry<double> freezingPoint_4))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcThermalMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + attr);
+            Messages.Handle(Messages.Type.Error, "IfcThermalMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + attr);
             freezingPoint_4 = new Entry<double>(DataEntry.Null, 0);
          }
          attr = data.Count > 4 ? data[4] : "$";
          if (!ImportIO.TryFromIfcString(attr, out Entry<double> thermalConductivity_5))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcThermalMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + attr);
+            Messages.Handle(Messages.Type.Error, "IfcThermalMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + attr);
             thermalConductivity_5 = new Entry<double>(DataEntry.Null, 0);
          }
          var ifc = new IfcThermalMaterialProperties(database, id, material_1, specificHeatCapacity_2, boilingPoint_3, freezingPoint_4, thermalConductivity_5);

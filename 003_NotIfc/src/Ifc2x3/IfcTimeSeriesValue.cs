@@ -115,7 +115,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(d, database, out Entry<ReadOnlyCollection<IfcId>> listValues_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTimeSeriesValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {d}");
+				Messages.Handle(Messages.Type.Error, $"IfcTimeSeriesValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {d}");
 				// When parsing fails, the value is set to null with an empty list so that an
 				// entity still gets built; the caller learns of the failure only through ok.
 				listValues_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

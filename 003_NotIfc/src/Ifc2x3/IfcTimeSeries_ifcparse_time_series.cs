@@ -111,14 +111,14 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> vreferencedTimeSeries_1))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcTimeSeriesReferenceRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Messages.Type.Warning, "IfcTimeSeriesReferenceRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				vreferencedTimeSeries_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> vtimeSeriesReferences_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcTimeSeriesReferenceRelationship " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Obtevia.Messages.Handle(Messages.Type.Warning, "IfcTimeSeriesReferenceRelationship " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				vtimeSeriesReferences_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			return (success, new IfcTimeSeriesReferenceRelationship(database, id, vreferencedTimeSeries_1, vtimeSeriesReferences_2));
@@ -277,42 +277,42 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> vownerHistory_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Messages.Type.Warning, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				vownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> vname_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Messages.Type.Warning, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				vname_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> vdescription_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Messages.Type.Warning, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				vdescription_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> vobjectType_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Messages.Type.Warning, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				vobjectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> vapplicableDates_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Obtevia.Messages.Handle(Messages.Type.Warning, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				vapplicableDates_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			str = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcTimeSeriesScheduleTypeEnum> vtimeSeriesScheduleType_7))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcTimeSeriesScheduleTypeEnum> from " + str);
+				Obtevia.Messages.Handle(Messages.Type.Warning, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcTimeSeriesScheduleTypeEnum> from " + str);
 				// The NULL enum value goes with DataEntry.Null, so hashing and comparison ignore
 				// it.
 				vtimeSeriesScheduleType_7 = new Entry<IfcTimeSeriesScheduleTypeEnum>(DataEntry.Null, IfcTimeSeriesScheduleTypeEnum.NULL);
@@ -321,7 +321,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> vtimeSeries_8))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Messages.Type.Warning, "IfcTimeSeriesSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				vtimeSeries_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			return (success, new IfcTimeSeriesSchedule(database, id, globalId_1, vownerHistory_2, vname_3, vdescription_4, vobjectType_5, vapplicableDates_6, vtimeSeriesScheduleType_7, vtimeSeries_8));

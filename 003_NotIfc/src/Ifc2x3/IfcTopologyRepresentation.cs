@@ -128,7 +128,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> contextOfItems_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTopologyRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
+				Messages.Handle(Messages.Type.Error, $"IfcTopologyRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
 				contextOfItems_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> representationIdentifier_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTopologyRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
+				Messages.Handle(Messages.Type.Error, $"IfcTopologyRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
 				representationIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> representationType_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTopologyRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
+				Messages.Handle(Messages.Type.Error, $"IfcTopologyRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
 				representationType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(d, out Entry<ReadOnlyCollection<IfcId>> items_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTopologyRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {d}");
+				Messages.Handle(Messages.Type.Error, $"IfcTopologyRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {d}");
 				// A failed Items parse falls back to null with an empty list, so that export and
 				// hashing still have a list to work on.
 				items_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

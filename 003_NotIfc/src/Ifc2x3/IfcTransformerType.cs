@@ -67,7 +67,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out ownerHistory_2))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out name_3))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out description_4))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out applicableOccurrence_5))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$";
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out hasPropertySets_6))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
 				// An unparsable set falls back to a shared empty collection rather than null, so
 				// later set comparisons and hashing can run without null checks.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out representationMaps_7))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = 7 < data.Count ? data[7] : "$";
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out tag_8))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 8 < data.Count ? data[8] : "$";
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out elementType_9))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 9 < data.Count ? data[9] : "$";
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out predefinedType_10))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcTransformerTypeEnum> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcTransformerTypeEnum> from "+s);
 				predefinedType_10 = new Entry<IfcTransformerTypeEnum>(DataEntry.Null, IfcTransformerTypeEnum.NULL);
 			}
 			return (noerrors, new IfcTransformerType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

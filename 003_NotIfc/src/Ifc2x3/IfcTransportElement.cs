@@ -60,7 +60,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out ownerHistory_2))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out name_3))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out description_4))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out objectType_5))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$";
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out objectPlacement_6))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 6 < data.Count ? data[6] : "$";
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out representation_7))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 7 < data.Count ? data[7] : "$";
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out tag_8))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 8 < data.Count ? data[8] : "$";
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out operationType_9))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcTransportElementTypeEnum> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcTransportElementTypeEnum> from "+s);
 				operationType_9 = new Entry<IfcTransportElementTypeEnum>(DataEntry.Null, IfcTransportElementTypeEnum.NULL);
 			}
 			s = 9 < data.Count ? data[9] : "$";
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out capacityByWeight_10))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<double> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<double> from "+s);
 				// The 0.0 is only a filler: with Data set to Null it is never written out and
 				// never hashed as a value.
 				capacityByWeight_10 = new Entry<double>(DataEntry.Null, 0.0);
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc2x3
 			if( ! ImportIO.TryFromIfcString(s, out capacityByNumber_11))
 			{
 				noerrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<double> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<double> from "+s);
 				capacityByNumber_11 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			return (noerrors, new IfcTransportElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, operationType_9, capacityByWeight_10, capacityByNumber_11));

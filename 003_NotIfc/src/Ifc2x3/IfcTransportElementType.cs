@@ -152,7 +152,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_2, out Entry<IfcId> ownerHistory_2 ) )
             {
                 error = false;
-                Messages.Handle( Messages.Type.ERROR, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
+                Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_2}" );
                 // On failure the field falls back to an unset entry so the object can still be
                 // built and registered. Only the returned flag and the logged message record the
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_3, out Entry<IfcId> name_3 ) )
             {
                 error = false;
-                Messages.Handle( Messages.Type.ERROR, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
+                Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_3}" );
                 name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_4, out Entry<IfcId> description_4 ) )
             {
                 error = false;
-                Messages.Handle( Messages.Type.ERROR, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
+                Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_4}" );
                 description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
@@ -182,7 +182,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_5, out Entry<IfcId> applicableOccurrence_5 ) )
             {
                 error = false;
-                Messages.Handle( Messages.Type.ERROR, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
+                Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_5}" );
                 applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
@@ -191,7 +191,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 ) )
             {
                 error = false;
-                Messages.Handle( Messages.Type.ERROR, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
+                Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<ReadOnlyCollection<IfcId>> from {ifcText_6}" );
                 // Collection fields fall back to a shared empty id collection rather than null, so
                 // later hashing and comparison can enumerate them without null checks.
@@ -202,7 +202,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_7, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7 ) )
             {
                 error = false;
-                Messages.Handle( Messages.Type.ERROR, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
+                Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<ReadOnlyCollection<IfcId>> from {ifcText_7}" );
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
             }
@@ -211,7 +211,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_8, out Entry<IfcId> tag_8 ) )
             {
                 error = false;
-                Messages.Handle( Messages.Type.ERROR, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
+                Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_8}" );
                 tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
@@ -222,7 +222,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_9, out Entry<IfcId> elementType_9 ) )
             {
                 error = false;
-                Messages.Handle( Messages.Type.ERROR, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
+                Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_9}" );
                 elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
@@ -232,7 +232,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_10, out Entry<IfcTransportElementTypeEnum> predefinedType_10 ) )
             {
                 error = false;
-                Messages.Handle( Messages.Type.ERROR, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
+                Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<Ifc2x3.IfcTransportElementTypeEnum> from {ifcText_10}" );
                 // Enum fields fall back to the NULL member marked as unset, which
                 // ComputeContentHash hashes as its Data byte alone.

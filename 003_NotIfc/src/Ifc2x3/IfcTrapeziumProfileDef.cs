@@ -137,7 +137,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_1, out Entry<IfcProfileTypeEnum> profileType_1 ) )
             {
                 error = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {ifcText_1}" );
                 profileType_1 = new Entry<IfcProfileTypeEnum>( DataEntry.Null, IfcProfileTypeEnum.NULL );
             }
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_2, out Entry<IfcId> profileName_2 ) )
             {
                 error = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_2}" );
                 profileName_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
@@ -157,7 +157,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_3, out Entry<IfcId> position_3 ) )
             {
                 error = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_3}" );
                 position_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_4, out Entry<Double> bottomXDim_4 ) )
             {
                 error = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<double> from {ifcText_4}" );
                 // A failed dimension becomes an unset entry holding 0.0. That value should not be
                 // read as a real measurement unless the entry is marked as set.
@@ -179,7 +179,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_5, out Entry<Double> topXDim_5 ) )
             {
                 error = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<double> from {ifcText_5}" );
                 topXDim_5 = new Entry<Double>( DataEntry.Null, 0.0 );
             }
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_6, out Entry<Double> yDim_6 ) )
             {
                 error = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<double> from {ifcText_6}" );
                 yDim_6 = new Entry<Double>( DataEntry.Null, 0.0 );
             }
@@ -197,7 +197,7 @@ namespace NotIfc.Ifc2x3
             if( false == ImportIO.TryFromIfcString( ifcText_7, out Entry<Double> topXOffset_7 ) )
             {
                 error = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<double> from {ifcText_7}" );
                 topXOffset_7 = new Entry<Double>( DataEntry.Null, 0.0 );
             }

@@ -104,7 +104,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> basisCurve_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         // On a parse failure the field is stored as Null and parsing goes on, so one bad argument
         // still yields an object; the caller learns of it only through the returned false.
         basisCurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -115,28 +115,28 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<ReadOnlyCollection<IfcId>> trim1_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
         trim1_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       str = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<ReadOnlyCollection<IfcId>> trim2_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
         trim2_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       str = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<bool> senseAgreement_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + str);
         senseAgreement_4 = new Entry<bool>(DataEntry.Null, false);
       }
       str = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcTrimmingPreference> masterRepresentation_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcTrimmingPreference> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcTrimmingPreference> from " + str);
         masterRepresentation_5 = new Entry<IfcTrimmingPreference>(DataEntry.Null, IfcTrimmingPreference.NULL);
       }
       // The public constructor adds the object to the database even when success is false.

@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				// On a parse failure the attribute becomes a Null entry with a null id. The object
 				// is still built, and the failure is reported only through the returned flag and
 				// the warning.
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, xId);
 			}
 			str = (3 < data.Count) ? data[3] : "$";
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, xId);
 			}
 			str = (4 < data.Count) ? data[4] : "$";
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, xId);
 			}
 			str = (5 < data.Count) ? data[5] : "$";
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				// A failed set falls back to a Null entry that holds the shared empty collection,
 				// never a null collection.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -72,7 +72,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, xId);
 			}
 			str = (2 < data.Count) ? data[2] : "$";
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, xId);
 			}
 			str = (3 < data.Count) ? data[3] : "$";
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, xId);
 			}
 			str = (4 < data.Count) ? data[4] : "$";
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, xId);
 			}
 			str = (5 < data.Count) ? data[5] : "$";
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			// Positions 6 and 7 follow the five inherited attributes. A list that is too short
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				// As for property sets, a failed parse gives a Null entry backed by the shared
 				// empty collection.
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc2x3
 			if (!succeeded)
 			{
 				overallSuccess = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcTypeProduct " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, xId);
 			}
 

@@ -89,77 +89,77 @@ namespace NotIfc.Ifc2x3
             if( !ImportIO.TryFromIfcString( parse, out Entry< IfcProfileTypeEnum > profileType_1 ) )
             {
                 ok = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + parse );
+                Messages.Handle( Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + parse );
                 profileType_1 = new Entry< IfcProfileTypeEnum >( DataEntry.Null, IfcProfileTypeEnum.NULL );
             }
             parse = data.Count > 1 ? data[ 1 ] : "$";
             if( !ImportIO.TryFromIfcString( parse, out Entry< IfcId > profileName_2 ) )
             {
                 ok = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + parse );
+                Messages.Handle( Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + parse );
                 profileName_2 = new Entry< IfcId >( DataEntry.Null, IfcId.Null );
             }
             parse = data.Count > 2 ? data[ 2 ] : "$";
             if( !ImportIO.TryFromIfcString( parse, out Entry< IfcId > position_3 ) )
             {
                 ok = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + parse );
+                Messages.Handle( Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + parse );
                 position_3 = new Entry< IfcId >( DataEntry.Null, IfcId.Null );
             }
             parse = data.Count > 3 ? data[ 3 ] : "$";
             if( !ImportIO.TryFromIfcString( parse, out Entry< double > depth_4 ) )
             {
                 ok = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
+                Messages.Handle( Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
                 depth_4 = new Entry< double >( DataEntry.Null, 0d );
             }
             parse = data.Count > 4 ? data[ 4 ] : "$";
             if( !ImportIO.TryFromIfcString( parse, out Entry< double > flangeWidth_5 ) )
             {
                 ok = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
+                Messages.Handle( Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
                 flangeWidth_5 = new Entry< double >( DataEntry.Null, 0d );
             }
             parse = data.Count > 5 ? data[ 5 ] : "$";
             if( !ImportIO.TryFromIfcString( parse, out Entry< double > webThickness_6 ) )
             {
                 ok = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
+                Messages.Handle( Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
                 webThickness_6 = new Entry< double >( DataEntry.Null, 0d );
             }
             parse = data.Count > 6 ? data[ 6 ] : "$";
             if( !ImportIO.TryFromIfcString( parse, out Entry< double > flangeThickness_7 ) )
             {
                 ok = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
+                Messages.Handle( Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
                 flangeThickness_7 = new Entry< double >( DataEntry.Null, 0d );
             }
             parse = data.Count > 7 ? data[ 7 ] : "$";
             if( !ImportIO.TryFromIfcString( parse, out Entry< double > filletRadius_8 ) )
             {
                 ok = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
+                Messages.Handle( Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
                 filletRadius_8 = new Entry< double >( DataEntry.Null, 0d );
             }
             parse = data.Count > 8 ? data[ 8 ] : "$";
             if( !ImportIO.TryFromIfcString( parse, out Entry< double > edgeRadius_9 ) )
             {
                 ok = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
+                Messages.Handle( Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
                 edgeRadius_9 = new Entry< double >( DataEntry.Null, 0d );
             }
             parse = data.Count > 9 ? data[ 9 ] : "$";
             if( !ImportIO.TryFromIfcString( parse, out Entry< double > flangeSlope_10 ) )
             {
                 ok = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
+                Messages.Handle( Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
                 flangeSlope_10 = new Entry< double >( DataEntry.Null, 0d );
             }
             parse = data.Count > 10 ? data[ 10 ] : "$";
             if( !ImportIO.TryFromIfcString( parse, out Entry< double > centreOfGravityInX_11 ) )
             {
                 ok = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
+                Messages.Handle( Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + parse );
                 centreOfGravityInX_11 = new Entry< double >( DataEntry.Null, 0d );
             }
             return new System.ValueTuple< bool, IfcBase >( ok, new IfcUShapeProfileDef( database, id, profileType_1, profileName_2, position_3, depth_4, flangeWidth_5, webThickness_6, flangeThickness_7, filletRadius_8, edgeRadius_9, flangeSlope_10, centreOfGravityInX_11 ) );

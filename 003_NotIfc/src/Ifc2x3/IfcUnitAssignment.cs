@@ -50,7 +50,7 @@ public static (bool, IfcBase) TryUnitAssignmentFromIfcString(IfcDatabase databas
     String p;
     Boolean ok = true;
                      p = 0<data.Count ? data[0] : "$";
-    Entry<ReadOnlyCollection<IfcId>> units_1; if(!ImportIO.TrySelectFromIfcString(p, database, out units_1)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcUnitAssignment " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + p); units_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+    Entry<ReadOnlyCollection<IfcId>> units_1; if(!ImportIO.TrySelectFromIfcString(p, database, out units_1)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcUnitAssignment " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + p); units_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
     return (ok, new IfcUnitAssignment(database, id, units_1));
 }
 

@@ -115,7 +115,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> textureVertices_1))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcVertexBasedTextureMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcVertexBasedTextureMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // On failure the attribute falls back to unset with an empty collection, so the object is
         // still built and stored and the caller must use the returned flag to discard it.
         textureVertices_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> texturePoints_2))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcVertexBasedTextureMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcVertexBasedTextureMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         texturePoints_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 

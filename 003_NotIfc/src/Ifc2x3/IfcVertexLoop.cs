@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> loopVertex_1))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcVertexLoop " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcVertexLoop " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         // On parse failure the vertex becomes unset with a null Id, and the object is still
         // created and added by the public constructor.
         loopVertex_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> vertexGeometry_1))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcVertexPoint " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcVertexPoint " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         // A failed parse leaves the geometry unset with a null Id; the object is still added, and
         // the false flag is the only sign it is incomplete.
         vertexGeometry_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

@@ -62,35 +62,35 @@ namespace NotIfc.Ifc2x3
             if (!s.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!s.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // An unparsable set falls back to an empty collection marked null, so later code
                 // never meets a null collection.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -99,28 +99,28 @@ namespace NotIfc.Ifc2x3
             if (!s.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 8 < data.Count ? data[8] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> elementType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 9 < data.Count ? data[9] : "$";
             if (!s.TryFromIfcString(out Entry<IfcVibrationIsolatorTypeEnum> predefinedType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcVibrationIsolatorTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVibrationIsolatorType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcVibrationIsolatorTypeEnum> from " + s);
                 // The enum's NULL member fills a field that fails to parse.
                 predefinedType_10 = new Entry<IfcVibrationIsolatorTypeEnum>(DataEntry.Null, IfcVibrationIsolatorTypeEnum.NULL);
             }

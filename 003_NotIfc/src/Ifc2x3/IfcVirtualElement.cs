@@ -49,49 +49,49 @@ namespace NotIfc.Ifc2x3
             if (!s.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcVirtualElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

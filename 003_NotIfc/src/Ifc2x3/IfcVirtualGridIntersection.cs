@@ -56,7 +56,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(value, out Entry<ReadOnlyCollection<IfcId>> intersectingAxes_1))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcVirtualGridIntersection "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+      value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcVirtualGridIntersection "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+      value);
         // On a parse failure the attribute becomes a Null entry with an empty collection, the
         // entity is still built and registered, and the first tuple item reports false.
         intersectingAxes_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(value, out Entry<ReadOnlyCollection<double>> offsetDistances_2))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcVirtualGridIntersection "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<double>> from "+      value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcVirtualGridIntersection "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<double>> from "+      value);
         offsetDistances_2 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
       }
 

@@ -49,7 +49,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> ownerHistory_2))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
         // Each failed field is logged, replaced by a Null entry and marks the result as not ok,
         // but parsing carries on, so every bad field is reported in a single pass.
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -59,7 +59,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> name_3))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> description_4))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> objectType_5))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> objectPlacement_6))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> representation_7))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> tag_8))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+      value);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -55,19 +55,19 @@ namespace NotIfc.Ifc2x3
 		{
 			var success = true;
 			var field1 = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(field1, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field1); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field1, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field1); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var field2 = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(field2, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field2); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field2, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field2); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var field3 = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(field3, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field3); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field3, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field3); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var field4 = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(field4, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field4); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field4, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field4); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var field5 = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(field5, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field5); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field5, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field5); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var field6 = 6 < data.Count ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(field6, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field6); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field6, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field6); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var field7 = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(field7, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field7); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field7, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field7); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			return (success, new IfcWallStandardCase(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));
 		}
 

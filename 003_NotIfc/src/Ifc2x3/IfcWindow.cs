@@ -64,41 +64,41 @@ namespace NotIfc.Ifc2x3
             string s;
             s = 1 < data.Count ? data[1] : "$";
             Entry<IfcId> ownerHistory_2;
-            if (!s.TryFromIfcString(out ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!s.TryFromIfcString(out ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
             s = 2 < data.Count ? data[2] : "$";
             Entry<IfcId> name_3;
-            if (!s.TryFromIfcString(out name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!s.TryFromIfcString(out name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
             s = 3 < data.Count ? data[3] : "$";
             Entry<IfcId> description_4;
-            if (!s.TryFromIfcString(out description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!s.TryFromIfcString(out description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
             s = 4 < data.Count ? data[4] : "$";
             Entry<IfcId> objectType_5;
-            if (!s.TryFromIfcString(out objectType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!s.TryFromIfcString(out objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
             s = 5 < data.Count ? data[5] : "$";
             Entry<IfcId> objectPlacement_6;
-            if (!s.TryFromIfcString(out objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!s.TryFromIfcString(out objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
             s = 6 < data.Count ? data[6] : "$";
             Entry<IfcId> representation_7;
-            if (!s.TryFromIfcString(out representation_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!s.TryFromIfcString(out representation_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
             s = 7 < data.Count ? data[7] : "$";
             Entry<IfcId> tag_8;
-            if (!s.TryFromIfcString(out tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!s.TryFromIfcString(out tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
             s = 8 < data.Count ? data[8] : "$";
             Entry<double> overallHeight_9;
             // A failed number parse yields a null entry holding 0, so the value 0 here does not
             // mean a parsed zero.
-            if (!s.TryFromIfcString(out overallHeight_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); overallHeight_9 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!s.TryFromIfcString(out overallHeight_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); overallHeight_9 = new Entry<double>(DataEntry.Null, 0d); }
 
             s = 9 < data.Count ? data[9] : "$";
             Entry<double> overallWidth_10;
-            if (!s.TryFromIfcString(out overallWidth_10)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); overallWidth_10 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!s.TryFromIfcString(out overallWidth_10)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindow " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); overallWidth_10 = new Entry<double>(DataEntry.Null, 0d); }
 
             return (success, new IfcWindow(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, overallHeight_9, overallWidth_10));
         }

@@ -80,43 +80,43 @@ namespace NotIfc.Ifc2x3
             string s;
             s = 1 < data.Count ? data[1] : "$";
             Entry<IfcId> ownerHistory_2;
-            if (!s.TryFromIfcString(out ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!s.TryFromIfcString(out ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 2 < data.Count ? data[2] : "$";
             Entry<IfcId> name_3;
-            if (!s.TryFromIfcString(out name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!s.TryFromIfcString(out name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 3 < data.Count ? data[3] : "$";
             Entry<IfcId> description_4;
-            if (!s.TryFromIfcString(out description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!s.TryFromIfcString(out description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 4 < data.Count ? data[4] : "$";
             Entry<double> liningDepth_5;
             // A null entry holding 0 is substituted, so a stored 0 with a null flag marks a failed
             // or absent value, not a measured zero.
-            if (!s.TryFromIfcString(out liningDepth_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); liningDepth_5 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!s.TryFromIfcString(out liningDepth_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); liningDepth_5 = new Entry<double>(DataEntry.Null, 0d); }
             s = 5 < data.Count ? data[5] : "$";
             Entry<double> liningThickness_6;
-            if (!s.TryFromIfcString(out liningThickness_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); liningThickness_6 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!s.TryFromIfcString(out liningThickness_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); liningThickness_6 = new Entry<double>(DataEntry.Null, 0d); }
             s = 6 < data.Count ? data[6] : "$";
             Entry<double> transomThickness_7;
-            if (!s.TryFromIfcString(out transomThickness_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); transomThickness_7 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!s.TryFromIfcString(out transomThickness_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); transomThickness_7 = new Entry<double>(DataEntry.Null, 0d); }
             s = 7 < data.Count ? data[7] : "$";
             Entry<double> mullionThickness_8;
-            if (!s.TryFromIfcString(out mullionThickness_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); mullionThickness_8 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!s.TryFromIfcString(out mullionThickness_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); mullionThickness_8 = new Entry<double>(DataEntry.Null, 0d); }
             s = 8 < data.Count ? data[8] : "$";
             Entry<double> firstTransomOffset_9;
-            if (!s.TryFromIfcString(out firstTransomOffset_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); firstTransomOffset_9 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!s.TryFromIfcString(out firstTransomOffset_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); firstTransomOffset_9 = new Entry<double>(DataEntry.Null, 0d); }
             s = 9 < data.Count ? data[9] : "$";
             Entry<double> secondTransomOffset_10;
-            if (!s.TryFromIfcString(out secondTransomOffset_10)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); secondTransomOffset_10 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!s.TryFromIfcString(out secondTransomOffset_10)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); secondTransomOffset_10 = new Entry<double>(DataEntry.Null, 0d); }
             s = 10 < data.Count ? data[10] : "$";
             Entry<double> firstMullionOffset_11;
-            if (!s.TryFromIfcString(out firstMullionOffset_11)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); firstMullionOffset_11 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!s.TryFromIfcString(out firstMullionOffset_11)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); firstMullionOffset_11 = new Entry<double>(DataEntry.Null, 0d); }
             s = 11 < data.Count ? data[11] : "$";
             Entry<double> secondMullionOffset_12;
-            if (!s.TryFromIfcString(out secondMullionOffset_12)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); secondMullionOffset_12 = new Entry<double>(DataEntry.Null, 0d); }
+            if (!s.TryFromIfcString(out secondMullionOffset_12)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); secondMullionOffset_12 = new Entry<double>(DataEntry.Null, 0d); }
             s = 12 < data.Count ? data[12] : "$";
             Entry<IfcId> shapeAspectStyle_13;
             // A failed reference parse becomes a null id entry, which ReferencedIfcIds then skips.
-            if (!s.TryFromIfcString(out shapeAspectStyle_13)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); shapeAspectStyle_13 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!s.TryFromIfcString(out shapeAspectStyle_13)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); shapeAspectStyle_13 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             return (success, new IfcWindowLiningProperties(database, id, globalId_1, ownerHistory_2, name_3, description_4, liningDepth_5, liningThickness_6, transomThickness_7, mullionThickness_8, firstTransomOffset_9, secondTransomOffset_10, firstMullionOffset_11, secondMullionOffset_12, shapeAspectStyle_13));
         }
 

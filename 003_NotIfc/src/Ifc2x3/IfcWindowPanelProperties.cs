@@ -50,42 +50,42 @@ namespace NotIfc.Ifc2x3
                 // A failed attribute is reported and replaced by a null entry, and the record is
                 // still built; callers must check success to learn that data was lost.
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s2 = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s3 = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s3, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s3);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s4 = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s4, out Entry<IfcWindowPanelOperationEnum> operationType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcWindowPanelOperationEnum> from " + s4);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcWindowPanelOperationEnum> from " + s4);
                 operationType_5 = new Entry<IfcWindowPanelOperationEnum>(DataEntry.Null, IfcWindowPanelOperationEnum.NULL);
             }
             var s5 = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s5, out Entry<IfcWindowPanelPositionEnum> panelPosition_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcWindowPanelPositionEnum> from " + s5);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcWindowPanelPositionEnum> from " + s5);
                 panelPosition_6 = new Entry<IfcWindowPanelPositionEnum>(DataEntry.Null, IfcWindowPanelPositionEnum.NULL);
             }
             var s6 = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s6, out Entry<double> frameDepth_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s6);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s6);
                 // Frame values that fail to parse become null entries whose stored number is 0;
                 // the null state, not the 0, marks them as unset.
                 frameDepth_7 = new Entry<double>(DataEntry.Null, 0);
@@ -94,14 +94,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s7, out Entry<double> frameThickness_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s7);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s7);
                 frameThickness_8 = new Entry<double>(DataEntry.Null, 0);
             }
             var s8 = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s8, out Entry<IfcId> shapeAspectStyle_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s8);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s8);
                 shapeAspectStyle_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcWindowPanelProperties(database, id, globalId_1, ownerHistory_2, name_3, description_4, operationType_5, panelPosition_6, frameDepth_7, frameThickness_8, shapeAspectStyle_9));

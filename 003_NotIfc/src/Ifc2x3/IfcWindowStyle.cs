@@ -65,77 +65,77 @@ namespace NotIfc.Ifc2x3
 				// On a parse error the attribute is logged and set to a Null entry, and parsing
 				// goes on; the caller sees the failure only through the returned flag.
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> applicableOccurrence_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			item = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			item = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcWindowStyleConstructionEnum> constructionType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcWindowStyleConstructionEnum> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcWindowStyleConstructionEnum> from " + item);
 				constructionType_9 = new Entry<IfcWindowStyleConstructionEnum>(DataEntry.Null, IfcWindowStyleConstructionEnum.NULL);
 			}
 			item = (9 < data.Count) ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcWindowStyleOperationEnum> operationType_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcWindowStyleOperationEnum> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcWindowStyleOperationEnum> from " + item);
 				operationType_10 = new Entry<IfcWindowStyleOperationEnum>(DataEntry.Null, IfcWindowStyleOperationEnum.NULL);
 			}
 			item = (10 < data.Count) ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<bool> parameterTakesPrecedence_11))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + item);
 				parameterTakesPrecedence_11 = new Entry<bool>(DataEntry.Null, false);
 			}
 			item = (11 < data.Count) ? data[11] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<bool> sizeable_12))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcWindowStyle " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + item);
 				sizeable_12 = new Entry<bool>(DataEntry.Null, false);
 			}
 			// The entity is built even when success is false, so that every error in a record is

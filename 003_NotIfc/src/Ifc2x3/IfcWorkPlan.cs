@@ -63,7 +63,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				// On failure the attribute is stored as a null entry and parsing goes on. The
 				// record is still built and added, and the returned flag reports the error.
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -72,28 +72,28 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectType_5))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = (5 < data.Count ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> identifier_6))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				identifier_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = (6 < data.Count ? data[6] : "$");
@@ -102,14 +102,14 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(item, database, out Entry<IfcId> creationDate_7))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item);
 				creationDate_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = (7 < data.Count ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> creators_8))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				// A failed list falls back to the shared empty collection, not null, so later set
 				// comparisons and hashing can rely on a non-null value.
 				creators_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -118,49 +118,49 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> purpose_9))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				purpose_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = (9 < data.Count ? data[9] : "$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<double> duration_10))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
 				duration_10 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			item = (10 < data.Count ? data[10] : "$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<double> totalFloat_11))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
 				totalFloat_11 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			item = (11 < data.Count ? data[11] : "$");
 			if (!ImportIO.TrySelectFromIfcString(item, database, out Entry<IfcId> startTime_12))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item);
 				startTime_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = (12 < data.Count ? data[12] : "$");
 			if (!ImportIO.TrySelectFromIfcString(item, database, out Entry<IfcId> finishTime_13))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item);
 				finishTime_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = (13 < data.Count ? data[13] : "$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcWorkControlTypeEnum> workControlType_14))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcWorkControlTypeEnum> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcWorkControlTypeEnum> from " + item);
 				workControlType_14 = new Entry<IfcWorkControlTypeEnum>(DataEntry.Null, IfcWorkControlTypeEnum.NULL);
 			}
 			item = (14 < data.Count ? data[14] : "$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> userDefinedControlType_15))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				userDefinedControlType_15 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

@@ -84,28 +84,28 @@ namespace NotIfc.Ifc2x3
       if ( !ImportIO.TryFromIfcString( dataItem, out Entry<IfcProfileTypeEnum> profileType_1 ) )
       {
         success = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + dataItem );
+        Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + dataItem );
         profileType_1 = new Entry<IfcProfileTypeEnum>( DataEntry.Null, IfcProfileTypeEnum.NULL );
       }
       dataItem = ( 1 < data.Count ) ? data[ 1 ] : "$";
       if ( !ImportIO.TryFromIfcString( dataItem, out Entry<IfcId> profileName_2 ) )
       {
         success = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem );
+        Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem );
         profileName_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
       }
       dataItem = ( 2 < data.Count ) ? data[ 2 ] : "$";
       if ( !ImportIO.TryFromIfcString( dataItem, out Entry<IfcId> position_3 ) )
       {
         success = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem );
+        Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem );
         position_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
       }
       dataItem = ( 3 < data.Count ) ? data[ 3 ] : "$";
       if ( !ImportIO.TryFromIfcString( dataItem, out Entry<double> depth_4 ) )
       {
         success = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + dataItem );
+        Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + dataItem );
         // The 0 is only a placeholder. The Null flag marks the value as unset, and the hash
         // ignores the value for a Null entry.
         depth_4 = new Entry<double>( DataEntry.Null, 0 );
@@ -114,35 +114,35 @@ namespace NotIfc.Ifc2x3
       if ( !ImportIO.TryFromIfcString( dataItem, out Entry<double> flangeWidth_5 ) )
       {
         success = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + dataItem );
+        Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + dataItem );
         flangeWidth_5 = new Entry<double>( DataEntry.Null, 0 );
       }
       dataItem = ( 5 < data.Count ) ? data[ 5 ] : "$";
       if ( !ImportIO.TryFromIfcString( dataItem, out Entry<double> webThickness_6 ) )
       {
         success = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + dataItem );
+        Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + dataItem );
         webThickness_6 = new Entry<double>( DataEntry.Null, 0 );
       }
       dataItem = ( 6 < data.Count ) ? data[ 6 ] : "$";
       if ( !ImportIO.TryFromIfcString( dataItem, out Entry<double> flangeThickness_7 ) )
       {
         success = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + dataItem );
+        Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + dataItem );
         flangeThickness_7 = new Entry<double>( DataEntry.Null, 0 );
       }
       dataItem = ( 7 < data.Count ) ? data[ 7 ] : "$";
       if ( !ImportIO.TryFromIfcString( dataItem, out Entry<double> filletRadius_8 ) )
       {
         success = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + dataItem );
+        Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + dataItem );
         filletRadius_8 = new Entry<double>( DataEntry.Null, 0 );
       }
       dataItem = ( 8 < data.Count ) ? data[ 8 ] : "$";
       if ( !ImportIO.TryFromIfcString( dataItem, out Entry<double> edgeRadius_9 ) )
       {
         success = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + dataItem );
+        Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + dataItem );
         edgeRadius_9 = new Entry<double>( DataEntry.Null, 0 );
       }
       // The public constructor registers the instance with the given id. It is returned together

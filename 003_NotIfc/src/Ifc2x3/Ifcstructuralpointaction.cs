@@ -59,7 +59,7 @@ public sealed class IfcStructuralPointAction : IfcStructuralAction {
 		if (!ImportIO.TryFromIfcString(s0, out Entry<IfcId> ownerHistory_2))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s0}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s0}");
 			// On failure the attribute is set to Null so construction can go on; the error has
 			// already been reported.
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -68,49 +68,49 @@ public sealed class IfcStructuralPointAction : IfcStructuralAction {
 		if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> name_3))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s1}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s1}");
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		var s2 = 3 < data.Count ? data[3] : "$";
 		if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> description_4))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s2}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s2}");
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		var s3 = 4 < data.Count ? data[4] : "$";
 		if (!ImportIO.TryFromIfcString(s3, out Entry<IfcId> objectType_5))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s3}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s3}");
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		var s4 = 5 < data.Count ? data[5] : "$";
 		if (!ImportIO.TryFromIfcString(s4, out Entry<IfcId> objectPlacement_6))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s4}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s4}");
 			objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		var s5 = 6 < data.Count ? data[6] : "$";
 		if (!ImportIO.TryFromIfcString(s5, out Entry<IfcId> representation_7))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s5}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s5}");
 			representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		var s6 = 7 < data.Count ? data[7] : "$";
 		if (!ImportIO.TryFromIfcString(s6, out Entry<IfcId> appliedLoad_8))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s6}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s6}");
 			appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		var s7 = 8 < data.Count ? data[8] : "$";
 		if (!ImportIO.TryFromIfcString(s7, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcGlobalOrLocalEnum> from {s7}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcGlobalOrLocalEnum> from {s7}");
 			// Enum attributes use the NULL member as their unset value.
 			globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
 		}
@@ -118,7 +118,7 @@ public sealed class IfcStructuralPointAction : IfcStructuralAction {
 		if (!ImportIO.TryFromIfcString(s8, out Entry<bool> destabilizingLoad_10))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {s8}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {s8}");
 			// Boolean attributes fall back to Null with false as the unused value.
 			destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false);
 		}
@@ -126,7 +126,7 @@ public sealed class IfcStructuralPointAction : IfcStructuralAction {
 		if (!ImportIO.TryFromIfcString(s9, out Entry<IfcId> causedBy_11))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s9}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointAction {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s9}");
 			causedBy_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		return (o, new IfcStructuralPointAction(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9, destabilizingLoad_10, causedBy_11));

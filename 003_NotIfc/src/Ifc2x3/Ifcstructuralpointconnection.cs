@@ -52,7 +52,7 @@ public sealed class IfcStructuralPointConnection : IfcStructuralConnection {
 		if (!ImportIO.TryFromIfcString(s0, out Entry<IfcId> ownerHistory_2))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s0}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s0}");
 			// Falls back to Null after reporting the error, so the record still loads.
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
@@ -60,42 +60,42 @@ public sealed class IfcStructuralPointConnection : IfcStructuralConnection {
 		if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> name_3))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s1}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s1}");
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		var s2 = 3 < data.Count ? data[3] : "$";
 		if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> description_4))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s2}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s2}");
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		var s3 = 4 < data.Count ? data[4] : "$";
 		if (!ImportIO.TryFromIfcString(s3, out Entry<IfcId> objectType_5))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s3}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s3}");
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		var s4 = 5 < data.Count ? data[5] : "$";
 		if (!ImportIO.TryFromIfcString(s4, out Entry<IfcId> objectPlacement_6))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s4}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s4}");
 			objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		var s5 = 6 < data.Count ? data[6] : "$";
 		if (!ImportIO.TryFromIfcString(s5, out Entry<IfcId> representation_7))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s5}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s5}");
 			representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		var s6 = 7 < data.Count ? data[7] : "$";
 		if (!ImportIO.TryFromIfcString(s6, out Entry<IfcId> appliedCondition_8))
 		{
 			o = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s6}");
+			Messages.Handle(Messages.Type.Error, $"IfcStructuralPointConnection {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s6}");
 			appliedCondition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		return (o, new IfcStructuralPointConnection(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedCondition_8));

@@ -81,7 +81,7 @@ namespace NotIfc.Ifc2x3
 (db,input) => { IfcId v; return input.TryFromIfcString(out v) ? IfcFontWeight.Spawn(db,v).IfcId : IfcId.Null; },
 (db,input) => { double v; return input.TryFromIfcString(out v) ? IfcForceMeasure.Spawn(db,v).IfcId : IfcId.Null; },
 (db,input) => { double v; return input.TryFromIfcString(out v) ? IfcFrequencyMeasure.Spawn(db,v).IfcId : IfcId.Null; },
-(db,input) => { Messages.Handle(Messages.Type.ERROR,"IfcGloballyUniqueId cannot be inlined."); return IfcId.Null; },
+(db,input) => { Messages.Handle(Messages.Type.Error,"IfcGloballyUniqueId cannot be inlined."); return IfcId.Null; },
 (db,input) => { double v; return input.TryFromIfcString(out v) ? IfcHeatFluxDensityMeasure.Spawn(db,v).IfcId : IfcId.Null; },
 (db,input) => { double v; return input.TryFromIfcString(out v) ? IfcHeatingValueMeasure.Spawn(db,v).IfcId : IfcId.Null; },
 (db,input) => { int v; return input.TryFromIfcString(out v) ? IfcHourInDay.Spawn(db,v).IfcId : IfcId.Null; },

@@ -225,7 +225,7 @@ namespace NotIfc.Ifc2x3
                     // An equal existing value is kept without a message. Only a differing value
                     // raises the warning, and the attribute value is then dropped.
                     if (!existingNumberOfRiser.Equals(IP_NumberOfRiser))
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,
                             $"Keeping pset property for {_stairflight.GlobalId.IfcGuid} {FPRP_Pset_StairFlightCommon_NumberOfRiser} and discarding attribute value.");
                 }
                 else
@@ -245,7 +245,7 @@ namespace NotIfc.Ifc2x3
                         out ModificationEnum treadsModification, out Obtevia.MicroIfc.PropertyTable.IntegerProperty existingNumberOfTreads) && existingNumberOfTreads.HasValue)
                 {
                     if (!existingNumberOfTreads.Equals(IP_NumberOfTreads))
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,
                                 $"Keeping pset property for {_stairflight.GlobalId.IfcGuid} {FPRP_Pset_StairFlightCommon_NumberOfTreads} and discarding attribute value.");
                 }
                 else
@@ -266,7 +266,7 @@ namespace NotIfc.Ifc2x3
                         out ModificationEnum riserHeightModification, out Obtevia.MicroIfc.PropertyTable.DoubleProperty existingRiserHeight) && existingRiserHeight.HasValue)
                 {
                     if (!existingRiserHeight.Equals(DP_RiserHeight))
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,
                             $"Keeping pset property for {_stairflight.GlobalId.IfcGuid} {FPRP_Pset_StairFlightCommon_RiserHeight} and discarding attribute value (the latter is often erroneously in ft).");
                 }
                 else
@@ -289,7 +289,7 @@ namespace NotIfc.Ifc2x3
                 {
                     if (!existingTreadLength.Equals(DP_TreadLength))
                     {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,
                             $"Keeping pset property for {_stairflight.GlobalId.IfcGuid} {FPRP_Pset_StairFlightCommon_TreadLength} and discarding attribute value (the latter is often erroneously in ft).");
                         // Leaves the method after the warning. Any stair flight value handled
                         // after this point would not be reached on this path.

@@ -310,7 +310,7 @@ namespace NotIfc.Ifc2x3
                     }
                     else
                     {
-                        Messages.Handle(Messages.Type.WARNING,
+                        Messages.Handle(Messages.Type.Warning,
                             $"Multiple IfcTypeObject {alreadyEst.IfcGuid} and " +
                             $"{typeObject.GlobalId.IfcGuid} associated with " +
                             $"{obj.GlobalId.IfcGuid}.");

@@ -143,10 +143,10 @@ namespace NotIfc.Ifc2x3
 				case IfcSoundValue _:
 				case IfcServiceLifeFactor _:
 					// Known classes with no converter are reported and skipped.
-					QMessages.Handle(QMessages.Type.WARNING, "Not implemented : " + pset.ToIfcString());
+					QMessages.Handle(QMessages.Type.Warning, "Not implemented : " + pset.ToIfcString());
 					return null;
 				default:
-					QMessages.Handle(QMessages.Type.WARNING, "Unknown IfcPropertySetDefinition type : " + pset.ClassId().ToString());
+					QMessages.Handle(QMessages.Type.Warning, "Unknown IfcPropertySetDefinition type : " + pset.ClassId().ToString());
 					return null;
 			}
 		}
@@ -309,9 +309,9 @@ namespace NotIfc.Ifc2x3
 												if (!minMax.first.ContentEquals(minMax.second))
 												{
 													var direct = pset.direct ? "directly" : "indirectly";
-													QMessages.Handle(QMessages.Type.WARNING, $"Multiple properties {psetName}, {propertyName} {direct} associated with {guid.IfcGuid}");
-													QMessages.Handle(QMessages.Type.INFO, $"        Keeping {minMax.first.ToIfcString()}");
-													QMessages.Handle(QMessages.Type.INFO, $"        Discarding {minMax.second.ToIfcString()}");
+													QMessages.Handle(QMessages.Type.Warning, $"Multiple properties {psetName}, {propertyName} {direct} associated with {guid.IfcGuid}");
+													QMessages.Handle(QMessages.Type.Info, $"        Keeping {minMax.first.ToIfcString()}");
+													QMessages.Handle(QMessages.Type.Info, $"        Discarding {minMax.second.ToIfcString()}");
 												}
 											}
 										}
@@ -348,12 +348,12 @@ namespace NotIfc.Ifc2x3
 						if (directCount>0)
 						{
 							pset = psetsPerPsetName.Where(x => x.direct).OrderBy(x => x.psetDef.IfcId.Id).Select(x => x.psetDef).First();
-							if (directCount>1) QMessages.Handle(QMessages.Type.INFO, $"Multiple {psetsPerPsetName.Key.Item2} directly associated with {guid.IfcGuid} : keeping {pset.IfcId}.");
+							if (directCount>1) QMessages.Handle(QMessages.Type.Info, $"Multiple {psetsPerPsetName.Key.Item2} directly associated with {guid.IfcGuid} : keeping {pset.IfcId}.");
 						}
 						else
 						{
 							pset = psetsPerPsetName.OrderBy(x => x.psetDef.IfcId.Id).Select(x => x.psetDef).First();
-							if (psetsPerPsetName.Count()>1) QMessages.Handle(QMessages.Type.INFO, $"Multiple {psetsPerPsetName.Key.Item2} indirectly associated with {guid.IfcGuid} : keeping {pset.IfcId}.");
+							if (psetsPerPsetName.Count()>1) QMessages.Handle(QMessages.Type.Info, $"Multiple {psetsPerPsetName.Key.Item2} indirectly associated with {guid.IfcGuid} : keeping {pset.IfcId}.");
 						}
 			
 						// Keyed by the chosen entity, so one predefined set shared by many
@@ -380,7 +380,7 @@ namespace NotIfc.Ifc2x3
 			else if (psetDef is IfcPermeableCoveringProperties permeableCoveringProperties) InsertPermeableCoveringProperties(diff, guids, permeableCoveringProperties, ctx.UnitTable);
 			else if (psetDef is IfcWindowLiningProperties windowLiningProperties) InsertWindowLiningProperties(diff, guids, windowLiningProperties, ctx.UnitTable);
 			else if (psetDef is IfcWindowPanelProperties windowPanelProperties) InsertWindowPanelProperties(diff, guids, windowPanelProperties, ctx.UnitTable);
-			else QMessages.Handle(QMessages.Type.WARNING, "Not implemented : " + psetDef.ToIfcString());
+			else QMessages.Handle(QMessages.Type.Warning, "Not implemented : " + psetDef.ToIfcString());
 		}
 
 		private static PropertyTableModifications GeneratePropertyTableModifications(IfcDatabase db, Dictionary<QGuid, QGuid> instanceToType, Dictionary<QGuid, MicroIfcTools.FullCategoryInfo> categoryMap, Obtevia.Units.UnitContext ctx)

@@ -57,19 +57,19 @@ namespace NotIfc.Ifc2x3 {
             // unsuccessful, but parsing carries on so every bad field is reported.
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId>  location_1)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedHatchStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedHatchStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId>  itemReference_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedHatchStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedHatchStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 itemReference_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId>  name_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedHatchStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedHatchStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The object is built and registered even when success is false, so callers must check
@@ -208,19 +208,19 @@ namespace NotIfc.Ifc2x3 {
             // A bad field is logged and nulled, and parsing continues so all errors are reported.
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId>  location_1)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId>  itemReference_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 itemReference_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId>  name_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Built and registered even on failure; check the flag.
@@ -331,19 +331,19 @@ namespace NotIfc.Ifc2x3 {
             str = (0 < data.Count) ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId>  location_1)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedSymbol " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedSymbol " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId>  itemReference_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedSymbol " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedSymbol " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 itemReference_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId>  name_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedSymbol " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedSymbol " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Built and registered even on failure; check the flag.

@@ -179,7 +179,7 @@ namespace NotIfc.Ifc4
             {
                 // Reported as Info rather than Warning, unlike the other dropped attributes in
                 // this file.
-                Messages.Handle(Messages.Type.INFO, "Conversion4 : IfcRelAssignsToActor " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
+                Messages.Handle(Messages.Type.Info, "Conversion4 : IfcRelAssignsToActor " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
                 x = new IfcRelAssignsToActor(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.RelatedObjects, NullObjectTypeEnum, x.RelatingActor, x.ActingRole);
             }
         }
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc4
         {
             if (x.RelatedObjectsType.Data != DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.INFO, "Conversion4 : IfcRelAssignsToControl " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
+                Messages.Handle(Messages.Type.Info, "Conversion4 : IfcRelAssignsToControl " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
                 x = new IfcRelAssignsToControl(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.RelatedObjects, NullObjectTypeEnum, x.RelatingControl);
             }
         }
@@ -197,7 +197,7 @@ namespace NotIfc.Ifc4
         {
             if (x.RelatedObjectsType.Data != DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.INFO, "Conversion4 : IfcRelAssignsToGroup " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
+                Messages.Handle(Messages.Type.Info, "Conversion4 : IfcRelAssignsToGroup " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
                 x = new IfcRelAssignsToGroup(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.RelatedObjects, NullObjectTypeEnum, x.RelatingGroup);
             }
         }
@@ -206,7 +206,7 @@ namespace NotIfc.Ifc4
         {
             if (x.RelatedObjectsType.Data != DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.INFO, "Conversion4 : IfcRelAssignsToGroupByFactor " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
+                Messages.Handle(Messages.Type.Info, "Conversion4 : IfcRelAssignsToGroupByFactor " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
                 x = new IfcRelAssignsToGroupByFactor(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.RelatedObjects, NullObjectTypeEnum, x.RelatingGroup, x.Factor);
             }
         }
@@ -215,7 +215,7 @@ namespace NotIfc.Ifc4
         {
             if (x.RelatedObjectsType.Data != DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.INFO, "Conversion4 : IfcRelAssignsToProcess " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
+                Messages.Handle(Messages.Type.Info, "Conversion4 : IfcRelAssignsToProcess " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
                 x = new IfcRelAssignsToProcess(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.RelatedObjects, NullObjectTypeEnum, x.RelatingProcess, x.QuantityInProcess);
             }
         }
@@ -224,7 +224,7 @@ namespace NotIfc.Ifc4
         {
             if (x.RelatedObjectsType.Data != DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.INFO, "Conversion4 : IfcRelAssignsToProduct " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
+                Messages.Handle(Messages.Type.Info, "Conversion4 : IfcRelAssignsToProduct " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
                 x = new IfcRelAssignsToProduct(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.RelatedObjects, NullObjectTypeEnum, x.RelatingProduct);
             }
         }
@@ -233,7 +233,7 @@ namespace NotIfc.Ifc4
         {
             if (x.RelatedObjectsType.Data != DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.INFO, "Conversion4 : IfcRelAssignsToResource " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
+                Messages.Handle(Messages.Type.Info, "Conversion4 : IfcRelAssignsToResource " + ImportIO.ToIfcString(x.IfcId) + " attribute RelatedObjectsType changed from " + ImportIO.ToIfcString(x.RelatedObjectsType) + " to NIL.");
                 x = new IfcRelAssignsToResource(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.RelatedObjects, NullObjectTypeEnum, x.RelatingResource);
             }
         }
@@ -264,7 +264,7 @@ namespace NotIfc.Ifc4
         {
             if (x.ShapeAspectStyle.Data != DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcDoorLiningProperties " + ImportIO.ToIfcString(x.IfcId) + " attribute ShapeAspectStyle changed from " + ImportIO.ToIfcString(x.ShapeAspectStyle) + " to NIL.");
+                Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcDoorLiningProperties " + ImportIO.ToIfcString(x.IfcId) + " attribute ShapeAspectStyle changed from " + ImportIO.ToIfcString(x.ShapeAspectStyle) + " to NIL.");
                 x = new IfcDoorLiningProperties(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.LiningDepth, x.LiningThickness, x.ThresholdDepth, x.ThresholdThickness, x.TransomThickness, x.TransomOffset, x.LiningOffset, x.ThresholdOffset, x.CasingThickness, x.CasingDepth, NullIfcId, x.LiningToPanelOffsetX, x.LiningToPanelOffsetY);
             }
         }
@@ -273,7 +273,7 @@ namespace NotIfc.Ifc4
         {
             if (x.ShapeAspectStyle.Data != DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcDoorPanelProperties " + ImportIO.ToIfcString(x.IfcId) + " attribute ShapeAspectStyle changed from " + ImportIO.ToIfcString(x.ShapeAspectStyle) + " to NIL.");
+                Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcDoorPanelProperties " + ImportIO.ToIfcString(x.IfcId) + " attribute ShapeAspectStyle changed from " + ImportIO.ToIfcString(x.ShapeAspectStyle) + " to NIL.");
                 x = new IfcDoorPanelProperties(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.PanelDepth, x.PanelOperation, x.PanelWidth, x.PanelPosition, NullIfcId);
             }
         }
@@ -282,7 +282,7 @@ namespace NotIfc.Ifc4
         {
             if (x.ShapeAspectStyle.Data != DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcWindowLiningProperties " + ImportIO.ToIfcString(x.IfcId) + " attribute ShapeAspectStyle changed from " + ImportIO.ToIfcString(x.ShapeAspectStyle) + " to NIL.");
+                Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcWindowLiningProperties " + ImportIO.ToIfcString(x.IfcId) + " attribute ShapeAspectStyle changed from " + ImportIO.ToIfcString(x.ShapeAspectStyle) + " to NIL.");
                 x = new IfcWindowLiningProperties(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.LiningDepth, x.LiningThickness, x.TransomThickness, x.MullionThickness, x.FirstTransomOffset, x.SecondTransomOffset, x.FirstMullionOffset, x.SecondMullionOffset, NullIfcId, x.LiningOffset, x.LiningToPanelOffsetX, x.LiningToPanelOffsetY);
             }
         }
@@ -291,7 +291,7 @@ namespace NotIfc.Ifc4
         {
             if (x.ShapeAspectStyle.Data != DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcWindowPanelProperties " + ImportIO.ToIfcString(x.IfcId) + " attribute ShapeAspectStyle changed from " + ImportIO.ToIfcString(x.ShapeAspectStyle) + " to NIL.");
+                Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcWindowPanelProperties " + ImportIO.ToIfcString(x.IfcId) + " attribute ShapeAspectStyle changed from " + ImportIO.ToIfcString(x.ShapeAspectStyle) + " to NIL.");
                 x = new IfcWindowPanelProperties(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.OperationType, x.PanelPosition, x.FrameDepth, x.FrameThickness, NullIfcId);
             }
         }
@@ -304,7 +304,7 @@ namespace NotIfc.Ifc4
         {
             if (x.ConstructionType.Data != DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcPile " + ImportIO.ToIfcString(x.IfcId) + " attribute ConstructionType changed from " + ImportIO.ToIfcString(x.ConstructionType) + " to NIL.");
+                Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcPile " + ImportIO.ToIfcString(x.IfcId) + " attribute ConstructionType changed from " + ImportIO.ToIfcString(x.ConstructionType) + " to NIL.");
                 x = new IfcPile(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.ObjectType, x.ObjectPlacement, x.Representation, x.Tag, x.PredefinedType, new Entry<IfcPileConstructionEnum>(DataEntry.Null, IfcPileConstructionEnum.NULL));
             }
         }
@@ -317,7 +317,7 @@ namespace NotIfc.Ifc4
         {
             if (x.SteelGrade.Data != DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcTendonAnchor " + ImportIO.ToIfcString(x.IfcId) + " attribute SteelGrade changed from " + ImportIO.SelectToIfcString(x.SteelGrade, x.Database) + " to NIL.");
+                Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcTendonAnchor " + ImportIO.ToIfcString(x.IfcId) + " attribute SteelGrade changed from " + ImportIO.SelectToIfcString(x.SteelGrade, x.Database) + " to NIL.");
                 x = new IfcTendonAnchor(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.ObjectType, x.ObjectPlacement, x.Representation, x.Tag, NullIfcId, x.PredefinedType);
             }
         }
@@ -364,13 +364,13 @@ namespace NotIfc.Ifc4
             // information is lost with them.
             if (x.ConstructionType.Data == DataEntry.Value && x.ConstructionType.Value != IfcDoorStyleConstructionEnum.NOTDEFINED)
             {
-                Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcDoorStyle " + ImportIO.ToIfcString(x.IfcId) + " attribute ConstructionType " + ImportIO.ToIfcString(x.ConstructionType) + " cannot be converted to IfcDoorType attribute. Attribute is discarded.");
+                Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcDoorStyle " + ImportIO.ToIfcString(x.IfcId) + " attribute ConstructionType " + ImportIO.ToIfcString(x.ConstructionType) + " cannot be converted to IfcDoorType attribute. Attribute is discarded.");
             }
             // Sizeable is reported only when it is true. False or unset is dropped without a
             // message.
             if (x.Sizeable.Data == DataEntry.Value && x.Sizeable.Value == true)
             {
-                Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcDoorStyle " + ImportIO.ToIfcString(x.IfcId) + " attribute Sizeable " + ImportIO.ToIfcString(x.Sizeable) + " cannot be converted to IfcDoorType attribute. Attribute is discarded.");
+                Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcDoorStyle " + ImportIO.ToIfcString(x.IfcId) + " attribute Sizeable " + ImportIO.ToIfcString(x.Sizeable) + " cannot be converted to IfcDoorType attribute. Attribute is discarded.");
             }
             new IfcDoorType(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.ApplicableOccurrence,
             x.HasPropertySets, x.RepresentationMaps, x.Tag, NullIfcId, new Entry<IfcDoorTypeEnum>(DataEntry.Value, IfcDoorTypeEnum.NOTDEFINED),
@@ -408,11 +408,11 @@ namespace NotIfc.Ifc4
         {
             if (x.ConstructionType.Data == DataEntry.Value && x.ConstructionType.Value != IfcWindowStyleConstructionEnum.NOTDEFINED)
             {
-                Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcWindowStyle " + ImportIO.ToIfcString(x.IfcId) + " attribute ConstructionType " + ImportIO.ToIfcString(x.ConstructionType) + " cannot be converted to IfcWindowType attribute. Attribute is discarded.");
+                Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcWindowStyle " + ImportIO.ToIfcString(x.IfcId) + " attribute ConstructionType " + ImportIO.ToIfcString(x.ConstructionType) + " cannot be converted to IfcWindowType attribute. Attribute is discarded.");
             }
             if (x.Sizeable.Data == DataEntry.Value && x.Sizeable.Value == true)
             {
-                Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcWindowStyle " + ImportIO.ToIfcString(x.IfcId) + " attribute Sizeable " + ImportIO.ToIfcString(x.Sizeable) + " cannot be converted to IfcWindowType attribute. Attribute is discarded.");
+                Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcWindowStyle " + ImportIO.ToIfcString(x.IfcId) + " attribute Sizeable " + ImportIO.ToIfcString(x.Sizeable) + " cannot be converted to IfcWindowType attribute. Attribute is discarded.");
             }
             new IfcWindowType(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.ApplicableOccurrence,
             x.HasPropertySets, x.RepresentationMaps, x.Tag, NullIfcId, new Entry<IfcWindowTypeEnum>(DataEntry.Value, IfcWindowTypeEnum.NOTDEFINED),
@@ -430,12 +430,12 @@ namespace NotIfc.Ifc4
             // queued for removal.
             if (x.ClassifiedMaterial.Data == DataEntry.Null || x.MaterialClassifications.Data == DataEntry.Null)
             {
-                Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(x.IfcId) + " does not connect a material with a classification and will be removed.");
+                Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(x.IfcId) + " does not connect a material with a classification and will be removed.");
                 eraseWhenDone.Add(x.IfcId);
             }
             else if (x.ClassifiedMaterial.Data != DataEntry.Value || x.MaterialClassifications.Data != DataEntry.Value)
             {
-                Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(x.IfcId) + " has DataEntry(ClassifiedMaterial) = " + x.ClassifiedMaterial.Data.ToString() + " and DataEntry(MaterialClassifications) = " + x.MaterialClassifications.Data.ToString() + ", and will not be converted.");
+                Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(x.IfcId) + " has DataEntry(ClassifiedMaterial) = " + x.ClassifiedMaterial.Data.ToString() + " and DataEntry(MaterialClassifications) = " + x.MaterialClassifications.Data.ToString() + ", and will not be converted.");
             }
             else
             {
@@ -465,7 +465,7 @@ namespace NotIfc.Ifc4
                     }
                     else
                     {
-                        Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(x.IfcId) + " attribute MaterialClassifications refers to " + currentClassId.ToString() + " " + ImportIO.ToIfcString(id) + " (other than IfcClassification or IfcClassificationReference), which is removed.");
+                        Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(x.IfcId) + " attribute MaterialClassifications refers to " + currentClassId.ToString() + " " + ImportIO.ToIfcString(id) + " (other than IfcClassification or IfcClassificationReference), which is removed.");
                         // An unsupported entry is skipped without using an identifier.
                         continue;
                     }
@@ -512,7 +512,7 @@ namespace NotIfc.Ifc4
                     }
                     else
                     {
-                        Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcMaterialList " + ImportIO.ToIfcString(x.IfcId) + " attribute Materials refers to " + currentClass.ToString() + " " + ImportIO.ToIfcString(materialIfcId) + " (other than IfcMaterial), which is removed.");
+                        Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcMaterialList " + ImportIO.ToIfcString(x.IfcId) + " attribute Materials refers to " + currentClass.ToString() + " " + ImportIO.ToIfcString(materialIfcId) + " (other than IfcMaterial), which is removed.");
                         // Entries that are not materials are replaced with a null id, so that the
                         // indexes of the remaining entries stay put while looping. The null ids
                         // are removed afterwards.
@@ -567,7 +567,7 @@ namespace NotIfc.Ifc4
                     }
                     else
                     {
-                        Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcStyledItem " + ImportIO.ToIfcString(x.IfcId) + " attribute Styles refers to " + classId.ToString() + " " + ImportIO.ToIfcString(styleList[i]) + " (other than IfcPresentationStyleAssignment, IfcNullStyle, or IfcPresentationStyle), which is removed.");
+                        Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcStyledItem " + ImportIO.ToIfcString(x.IfcId) + " attribute Styles refers to " + classId.ToString() + " " + ImportIO.ToIfcString(styleList[i]) + " (other than IfcPresentationStyleAssignment, IfcNullStyle, or IfcPresentationStyle), which is removed.");
                         styleList[i] = IfcId.Null;
                     }
                 }
@@ -694,11 +694,11 @@ namespace NotIfc.Ifc4
                 x = new IfcReinforcingBar(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.ObjectType, x.ObjectPlacement, x.Representation, x.Tag, NullIfcId, NullDouble, NullDouble, NullDouble, x.PredefinedType, new Entry<IfcReinforcingBarSurfaceEnum>(DataEntry.Null, IfcReinforcingBarSurfaceEnum.NULL));
                 if (oldSteelGrade.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcReinforcingBar " + ImportIO.ToIfcString(x.IfcId) + " attribute SteelGrade changed from " + ImportIO.SelectToIfcString(oldSteelGrade, x.Database) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcReinforcingBar " + ImportIO.ToIfcString(x.IfcId) + " attribute SteelGrade changed from " + ImportIO.SelectToIfcString(oldSteelGrade, x.Database) + " to NIL.");
                 }
                 if (oldCrossSectionArea.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcReinforcingBar " + ImportIO.ToIfcString(x.IfcId) + " attribute CrossSectionArea changed from " + ImportIO.ToIfcString(oldCrossSectionArea) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcReinforcingBar " + ImportIO.ToIfcString(x.IfcId) + " attribute CrossSectionArea changed from " + ImportIO.ToIfcString(oldCrossSectionArea) + " to NIL.");
                 }
                 var properties = new List<IfcId>(3);
                 if (oldNominalDiameter.Data == DataEntry.Value)
@@ -743,7 +743,7 @@ namespace NotIfc.Ifc4
                 x = new IfcReinforcingBarType(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.ApplicableOccurrence, x.HasPropertySets, x.RepresentationMaps, x.Tag, x.ElementType, x.PredefinedType, NullDouble, NullDouble, NullDouble, new Entry<IfcReinforcingBarSurfaceEnum>(DataEntry.Null, IfcReinforcingBarSurfaceEnum.NULL), NullIfcId, new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection));
                 if (oldCrossSectionArea.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcReinforcingBarType " + ImportIO.ToIfcString(x.IfcId) + " attribute CrossSectionArea changed from " + ImportIO.ToIfcString(oldCrossSectionArea) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcReinforcingBarType " + ImportIO.ToIfcString(x.IfcId) + " attribute CrossSectionArea changed from " + ImportIO.ToIfcString(oldCrossSectionArea) + " to NIL.");
                 }
                 var properties = new List<IfcId>(5);
                 if (oldNominalDiameter.Data == DataEntry.Value)
@@ -805,15 +805,15 @@ namespace NotIfc.Ifc4
                 x = new IfcReinforcingMesh(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.ObjectType, x.ObjectPlacement, x.Representation, x.Tag, NullIfcId, NullDouble, NullDouble, NullDouble, NullDouble, NullDouble, NullDouble, NullDouble, NullDouble, x.PredefinedType);
                 if (oldSteelGrade.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcReinforcingMesh " + ImportIO.ToIfcString(x.IfcId) + " attribute SteelGrade changed from " + ImportIO.SelectToIfcString(oldSteelGrade, x.Database) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcReinforcingMesh " + ImportIO.ToIfcString(x.IfcId) + " attribute SteelGrade changed from " + ImportIO.SelectToIfcString(oldSteelGrade, x.Database) + " to NIL.");
                 }
                 if (oldLongitudinalBarCrossSectionArea.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcReinforcingMesh " + ImportIO.ToIfcString(x.IfcId) + " attribute LongitudinalBarCrossSectionArea changed from " + ImportIO.ToIfcString(oldLongitudinalBarCrossSectionArea) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcReinforcingMesh " + ImportIO.ToIfcString(x.IfcId) + " attribute LongitudinalBarCrossSectionArea changed from " + ImportIO.ToIfcString(oldLongitudinalBarCrossSectionArea) + " to NIL.");
                 }
                 if (oldTransverseBarCrossSectionArea.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcReinforcingMesh " + ImportIO.ToIfcString(x.IfcId) + " attribute TransverseBarCrossSectionArea changed from " + ImportIO.ToIfcString(oldTransverseBarCrossSectionArea) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcReinforcingMesh " + ImportIO.ToIfcString(x.IfcId) + " attribute TransverseBarCrossSectionArea changed from " + ImportIO.ToIfcString(oldTransverseBarCrossSectionArea) + " to NIL.");
                 }
                 var properties = new List<IfcId>(6);
                 if (oldMeshLength.Data == DataEntry.Value)
@@ -878,11 +878,11 @@ namespace NotIfc.Ifc4
                 x = new IfcReinforcingMeshType(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.ApplicableOccurrence, x.HasPropertySets, x.RepresentationMaps, x.Tag, x.ElementType, x.PredefinedType, NullDouble, NullDouble, NullDouble, NullDouble, NullDouble, NullDouble, NullDouble, NullDouble, NullIfcId, new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection));
                 if (oldLongitudinalBarCrossSectionArea.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcReinforcingMeshType " + ImportIO.ToIfcString(x.IfcId) + " attribute LongitudinalBarCrossSectionArea changed from " + ImportIO.ToIfcString(oldLongitudinalBarCrossSectionArea) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcReinforcingMeshType " + ImportIO.ToIfcString(x.IfcId) + " attribute LongitudinalBarCrossSectionArea changed from " + ImportIO.ToIfcString(oldLongitudinalBarCrossSectionArea) + " to NIL.");
                 }
                 if (oldTransverseBarCrossSectionArea.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcReinforcingMeshType " + ImportIO.ToIfcString(x.IfcId) + " attribute TransverseBarCrossSectionArea changed from " + ImportIO.ToIfcString(oldTransverseBarCrossSectionArea) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcReinforcingMeshType " + ImportIO.ToIfcString(x.IfcId) + " attribute TransverseBarCrossSectionArea changed from " + ImportIO.ToIfcString(oldTransverseBarCrossSectionArea) + " to NIL.");
                 }
                 var properties = new List<IfcId>(8);
                 if (oldMeshLength.Data == DataEntry.Value)
@@ -951,31 +951,31 @@ namespace NotIfc.Ifc4
                 x = new IfcTendon(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.ObjectType, x.ObjectPlacement, x.Representation, x.Tag, NullIfcId, x.PredefinedType, NullDouble, NullDouble, NullDouble, NullDouble, NullDouble, NullDouble, NullDouble);
                 if (oldSteelGrade.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute SteelGrade changed from " + ImportIO.SelectToIfcString(oldSteelGrade, x.Database) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute SteelGrade changed from " + ImportIO.SelectToIfcString(oldSteelGrade, x.Database) + " to NIL.");
                 }
                 if (oldCrossSectionArea.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute CrossSectionArea changed from " + ImportIO.ToIfcString(oldCrossSectionArea) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute CrossSectionArea changed from " + ImportIO.ToIfcString(oldCrossSectionArea) + " to NIL.");
                 }
                 if (oldTensionForce.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute TensionForce changed from " + ImportIO.ToIfcString(oldTensionForce) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute TensionForce changed from " + ImportIO.ToIfcString(oldTensionForce) + " to NIL.");
                 }
                 if (oldPreStress.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute PreStress changed from " + ImportIO.ToIfcString(oldPreStress) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute PreStress changed from " + ImportIO.ToIfcString(oldPreStress) + " to NIL.");
                 }
                 if (oldFrictionCoefficient.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute FrictionCoefficient changed from " + ImportIO.ToIfcString(oldFrictionCoefficient) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute FrictionCoefficient changed from " + ImportIO.ToIfcString(oldFrictionCoefficient) + " to NIL.");
                 }
                 if (oldAnchorageSlip.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute AnchorageSlip changed from " + ImportIO.ToIfcString(oldAnchorageSlip) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute AnchorageSlip changed from " + ImportIO.ToIfcString(oldAnchorageSlip) + " to NIL.");
                 }
                 if (oldMinCurvatureRadius.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute MinCurvatureRadius changed from " + ImportIO.ToIfcString(oldMinCurvatureRadius) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcTendon " + ImportIO.ToIfcString(x.IfcId) + " attribute MinCurvatureRadius changed from " + ImportIO.ToIfcString(oldMinCurvatureRadius) + " to NIL.");
                 }
                 var properties = new List<IfcId>(1);
                 if (oldNominalDiameter.Data == DataEntry.Value)
@@ -1004,7 +1004,7 @@ namespace NotIfc.Ifc4
                 x = new IfcTendonType(x.Database, x.IfcId, x.GlobalId, x.OwnerHistory, x.Name, x.Description, x.ApplicableOccurrence, x.HasPropertySets, x.RepresentationMaps, x.Tag, x.ElementType, x.PredefinedType, NullDouble, NullDouble, NullDouble);
                 if (oldCrossSectionArea.Data == DataEntry.Value)
                 {
-                    Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcTendonType " + ImportIO.ToIfcString(x.IfcId) + " attribute CrossSectionArea changed from " + ImportIO.ToIfcString(oldCrossSectionArea) + " to NIL.");
+                    Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcTendonType " + ImportIO.ToIfcString(x.IfcId) + " attribute CrossSectionArea changed from " + ImportIO.ToIfcString(oldCrossSectionArea) + " to NIL.");
                 }
                 var properties = new List<IfcId>(2);
                 if (oldNominalDiameter.Data == DataEntry.Value)
@@ -1062,10 +1062,10 @@ namespace NotIfc.Ifc4
                     case IfcClassId.IfcDistributionElement:
                         // Classes that only need to be reported are left in the model. One message
                         // is written per class, not per object.
-                        if (database.GetSingleBucket(classId).Any()) Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcDistributionElement will become ABSTRACT in future versions.");
+                        if (database.GetSingleBucket(classId).Any()) Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcDistributionElement will become ABSTRACT in future versions.");
                         continue;
                     case IfcClassId.IfcDistributionElementType:
-                        if (database.GetSingleBucket(classId).Any()) Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcDistributionElementType will become ABSTRACT in future versions.");
+                        if (database.GetSingleBucket(classId).Any()) Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcDistributionElementType will become ABSTRACT in future versions.");
                         continue;
                     case IfcClassId.IfcDoorLiningProperties:
                         foreach (var obj in database.GetSingleBucket(classId).ToList())
@@ -1092,13 +1092,13 @@ namespace NotIfc.Ifc4
                         }
                         continue;
                     case IfcClassId.IfcFaceBasedSurfaceModel:
-                        if (database.GetSingleBucket(classId).Any()) Messages.Handle(Messages.Type.INFO, "Conversion4 : IfcFaceBasedSurfaceModel is DEPRECATED in ifc4.add2.tc1. Conversion to IfcShellBasedSurfaceModel (open shells) and IfcFacetedBrep (closed shells) is handled during geometry export.");
+                        if (database.GetSingleBucket(classId).Any()) Messages.Handle(Messages.Type.Info, "Conversion4 : IfcFaceBasedSurfaceModel is DEPRECATED in ifc4.add2.tc1. Conversion to IfcShellBasedSurfaceModel (open shells) and IfcFacetedBrep (closed shells) is handled during geometry export.");
                         continue;
                     case IfcClassId.IfcFurnishingElement:
-                        if (database.GetSingleBucket(classId).Any()) Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcFurnishingElement will become ABSTRACT in future versions.");
+                        if (database.GetSingleBucket(classId).Any()) Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcFurnishingElement will become ABSTRACT in future versions.");
                         continue;
                     case IfcClassId.IfcFurnishingElementType:
-                        if (database.GetSingleBucket(classId).Any()) Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcFurnishingElementType will become ABSTRACT in future versions.");
+                        if (database.GetSingleBucket(classId).Any()) Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcFurnishingElementType will become ABSTRACT in future versions.");
                         continue;
                     case IfcClassId.IfcMaterialClassificationRelationship:
                         foreach (var obj in database.GetSingleBucket(classId).ToList())
@@ -1158,7 +1158,7 @@ namespace NotIfc.Ifc4
                         }
                         continue;
                     case IfcClassId.IfcProxy:
-                        if (database.GetSingleBucket(classId).Any()) Messages.Handle(Messages.Type.WARNING, "Conversion4 : IfcProxy is DEPRECATED in ifc4.add2.tc1. Automatic conversion of is not possible. Adjust MANUALLY!");
+                        if (database.GetSingleBucket(classId).Any()) Messages.Handle(Messages.Type.Warning, "Conversion4 : IfcProxy is DEPRECATED in ifc4.add2.tc1. Automatic conversion of is not possible. Adjust MANUALLY!");
                         continue;
                     case IfcClassId.IfcReinforcingBar:
                         foreach (var obj in database.GetSingleBucket(classId).ToList())
@@ -1319,7 +1319,7 @@ namespace NotIfc.Ifc4
                     // Reached for a class that is listed in NeedsConversion but has no case here.
                     // The objects are left unchanged and only a warning is issued.
                     default:
-                        Messages.Handle(Messages.Type.WARNING, "Conversion4 : " + classId.ToString() + " is marked for conversion, but no conversion is implemented. Skipping conversion...");
+                        Messages.Handle(Messages.Type.Warning, "Conversion4 : " + classId.ToString() + " is marked for conversion, but no conversion is implemented. Skipping conversion...");
                         continue;
                 }
             }

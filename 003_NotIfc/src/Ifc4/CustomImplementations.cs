@@ -38,42 +38,42 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionCircuit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionCircuit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionCircuit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionCircuit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionCircuit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionCircuit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionCircuit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionCircuit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> longName_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionCircuit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionCircuit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
                 longName_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcDistributionSystemEnum> predefinedType_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionCircuit {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcDistributionSystemEnum> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionCircuit {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcDistributionSystemEnum> from {field}");
                 predefinedType_7 = new Entry<IfcDistributionSystemEnum>(DataEntry.Null, IfcDistributionSystemEnum.NULL);
             }
             return (success, new IfcDistributionCircuit(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, longName_6, predefinedType_7));
@@ -253,49 +253,49 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
+                Messages.Handle(Messages.Type.Error, $"IfcDistributionControlElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {field}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (success, new IfcDistributionControlElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

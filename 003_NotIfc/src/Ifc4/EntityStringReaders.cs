@@ -11,7 +11,7 @@ namespace NotIfc.Ifc4
             // are rejected below.
             var i = ((ushort)classId) - 340;
             // Out-of-range ids log an error and return a failed result.
-            if (i < 0 || i >= _ifcEntityReaders.Length) { Messages.Handle(Messages.Type.ERROR, $"Ifc4.{classId} is not an ENTITY."); return (false, null); }
+            if (i < 0 || i >= _ifcEntityReaders.Length) { Messages.Handle(Messages.Type.Error, $"Ifc4.{classId} is not an ENTITY."); return (false, null); }
             var reader = _ifcEntityReaders[i];
             return reader(db, ifcId, qGuid, data);
         }

@@ -73,21 +73,21 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> edgeStart_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEdgeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcEdgeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				edgeStart_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> edgeEnd_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEdgeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcEdgeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> edgeGeometry_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEdgeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcEdgeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				edgeGeometry_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = 3 < data.Count ? data[3] : "$";
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out Entry<bool> sameSense_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEdgeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcEdgeCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + item);
 				sameSense_4 = new Entry<bool>(DataEntry.Null, default);
 			}
 			return (success, new IfcEdgeCurve(database, id, edgeStart_1, edgeEnd_2, edgeGeometry_3, sameSense_4));
@@ -321,7 +321,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> edgeList_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEdgeLoop " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcEdgeLoop " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				// An unreadable loop is kept as an unset entry with an empty list, so later code
 				// never meets a null collection.
 				edgeList_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> sweptCurve_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceOfRevolution " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceOfRevolution " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
                 sweptCurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> position_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceOfRevolution " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceOfRevolution " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
                 position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> axisPosition_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceOfRevolution " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceOfRevolution " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
                 axisPosition_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

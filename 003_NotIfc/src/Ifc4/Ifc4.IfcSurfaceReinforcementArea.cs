@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<double>> surfaceReinforcement1_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + item);
                 surfaceReinforcement1_2 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
             }
 
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<double>> surfaceReinforcement2_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + item);
                 surfaceReinforcement2_3 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
             }
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<double> shearReinforcement_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 shearReinforcement_4 = new Entry<double>(DataEntry.Null, 0);
             }
 

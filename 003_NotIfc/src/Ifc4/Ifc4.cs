@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(field0, out name))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field0);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field0);
         name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string field1 = 1 < data.Count ? data[1] : "$";
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(field1, out description))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field1);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field1);
         description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string field2 = 2 < data.Count ? data[2] : "$";
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(field2, out unit))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field2);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field2);
         unit = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string field3 = 3 < data.Count ? data[3] : "$";
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(field3, out areaValue))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + field3);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + field3);
         // A failed numeric field becomes unset with 0.0 as its placeholder value.
         areaValue = new Entry<double>(DataEntry.Null, 0.0);
       }
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(field4, out formula))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field4);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field4);
         formula = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // The public constructor is used, so the parsed record is added to the database under the id
@@ -384,7 +384,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(field0, out name))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityCount " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field0);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityCount " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field0);
         name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string field1 = 1 < data.Count ? data[1] : "$";
@@ -392,7 +392,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(field1, out description))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityCount " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field1);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityCount " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field1);
         description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string field2 = 2 < data.Count ? data[2] : "$";
@@ -400,7 +400,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(field2, out unit))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityCount " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field2);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityCount " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field2);
         unit = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string field3 = 3 < data.Count ? data[3] : "$";
@@ -410,7 +410,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(field3, out countValue))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityCount " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + field3);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityCount " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + field3);
         countValue = new Entry<double>(DataEntry.Null, 0.0);
       }
       string field4 = 4 < data.Count ? data[4] : "$";
@@ -418,7 +418,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(field4, out formula))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityCount " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field4);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityCount " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field4);
         formula = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (result, (IfcBase) new IfcQuantityCount(database, id, name, description, unit, countValue, formula));

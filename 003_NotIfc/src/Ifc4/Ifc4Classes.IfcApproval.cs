@@ -128,49 +128,49 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(identifier_1Str, out Entry<IfcId> identifier_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + identifier_1Str);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + identifier_1Str);
                 identifier_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string name_2Str = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(name_2Str, out Entry<IfcId> name_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_2Str);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_2Str);
                 name_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string description_3Str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(description_3Str, out Entry<IfcId> description_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_3Str);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_3Str);
                 description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string timeOfApproval_4Str = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(timeOfApproval_4Str, out Entry<IfcId> timeOfApproval_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + timeOfApproval_4Str);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + timeOfApproval_4Str);
                 timeOfApproval_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string status_5Str = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(status_5Str, out Entry<IfcId> status_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + status_5Str);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + status_5Str);
                 status_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string level_6Str = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(level_6Str, out Entry<IfcId> level_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + level_6Str);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + level_6Str);
                 level_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string qualifier_7Str = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(qualifier_7Str, out Entry<IfcId> qualifier_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + qualifier_7Str);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + qualifier_7Str);
                 qualifier_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string requestingApproval_8Str = 7 < data.Count ? data[7] : "$";
@@ -179,14 +179,14 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(requestingApproval_8Str, database, out Entry<IfcId> requestingApproval_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + requestingApproval_8Str);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + requestingApproval_8Str);
                 requestingApproval_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string givingApproval_9Str = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TrySelectFromIfcString(givingApproval_9Str, database, out Entry<IfcId> givingApproval_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + givingApproval_9Str);
+                Messages.Handle(Messages.Type.Error, "IfcApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + givingApproval_9Str);
                 givingApproval_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The record is created and registered even when parsing failed, so callers must check

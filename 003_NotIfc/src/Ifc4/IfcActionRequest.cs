@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out ownerHistory_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 2 ? data[2] : "$";
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out name_3))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 3 ? data[3] : "$";
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
                 valid = false;
                 // A failed parse logs an error, clears the valid flag and substitutes a null
                 // entry, so the entity is still built and the caller decides whether to keep it.
-                Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 4 ? data[4] : "$";
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out objectType_5))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 5 ? data[5] : "$";
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out identification_6))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 6 ? data[6] : "$";
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out predefinedType_7))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcActionRequestTypeEnum> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcActionRequestTypeEnum> from " + str);
                 predefinedType_7 = new Entry<IfcActionRequestTypeEnum>(DataEntry.Null, IfcActionRequestTypeEnum.NULL);
             }
             str = data.Count > 7 ? data[7] : "$";
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out status_8))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 status_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 8 ? data[8] : "$";
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out longDescription_9))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 longDescription_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (valid, new IfcActionRequest(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, predefinedType_7,

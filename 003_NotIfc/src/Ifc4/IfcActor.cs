@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out ownerHistory_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 2 ? data[2] : "$";
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out name_3))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 3 ? data[3] : "$";
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out description_4))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 4 ? data[4] : "$";
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out objectType_5))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 5 ? data[5] : "$";
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!str.TrySelectFromIfcString(database, out theActor_6))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
                 theActor_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (valid, new IfcActor(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, theActor_6));

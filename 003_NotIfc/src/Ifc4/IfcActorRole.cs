@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4
             {
                 success = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcActorRole " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<Ifc4.IfcRoleEnum>" +
                     " from " + datum);
                 // The fallback is a null entry, which leaves the field unset rather than holding a
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4
             {
                 success = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcActorRole " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " +
                     datum);
                 userDefinedRole_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4
             {
                 success = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcActorRole " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " +
                     datum);
                 description_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

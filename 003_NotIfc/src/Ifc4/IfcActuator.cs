@@ -157,7 +157,7 @@ namespace NotIfc.Ifc4
             {
                 success = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " +
                     datum);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc4
             {
                 success = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " +
                     datum);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -179,7 +179,7 @@ namespace NotIfc.Ifc4
             {
                 success = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " +
                     datum);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -190,7 +190,7 @@ namespace NotIfc.Ifc4
             {
                 success = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " +
                     datum);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc4
             {
                 success = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " +
                     datum);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -212,7 +212,7 @@ namespace NotIfc.Ifc4
             {
                 success = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " +
                     datum);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -223,7 +223,7 @@ namespace NotIfc.Ifc4
             {
                 success = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " +
                     datum);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -234,7 +234,7 @@ namespace NotIfc.Ifc4
             {
                 success = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<Ifc4.IfcActuatorTypeEnum>" +
                     " from " + datum);
                 // An unparsable predefined type becomes a null entry and is not replaced with a

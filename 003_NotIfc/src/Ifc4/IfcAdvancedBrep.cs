@@ -39,7 +39,7 @@ namespace NotIfc.Ifc4
             bool success = true;
             string temp;
             temp = data.Count > 0 ? data[0] : "$";
-            if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> outer_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcAdvancedBrep " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp); outer_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> outer_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcAdvancedBrep " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp); outer_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             return (success, new IfcAdvancedBrep(database, id, outer_1));
         }
         public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCADVANCEDBREP(" + Outer.ToIfcString() + ");"; }

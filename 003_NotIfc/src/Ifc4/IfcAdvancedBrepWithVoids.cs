@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> outer_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAdvancedBrepWithVoids " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAdvancedBrepWithVoids " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 // On a parse failure the attribute is stored as unset and the object is still
                 // built; the caller learns of the failure only through the returned flag and the
                 // logged message.
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value, out Entry<ReadOnlyCollection<IfcId>> voids_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAdvancedBrepWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAdvancedBrepWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
                 voids_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             return (success, new IfcAdvancedBrepWithVoids(database, id, outer_1, voids_2));

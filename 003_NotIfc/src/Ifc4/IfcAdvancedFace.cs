@@ -63,21 +63,21 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value, out Entry<ReadOnlyCollection<IfcId>> bounds_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAdvancedFace " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAdvancedFace " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
                 bounds_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             value = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> faceSurface_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAdvancedFace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAdvancedFace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 faceSurface_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<bool> sameSense_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAdvancedFace " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAdvancedFace " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + value);
                 // A failed parse leaves SameSense unset with a false value; creation still goes
                 // ahead and the returned flag is false.
                 sameSense_3 = new Entry<bool>(DataEntry.Null, false);

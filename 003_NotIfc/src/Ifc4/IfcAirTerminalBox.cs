@@ -51,7 +51,7 @@ namespace NotIfc.Ifc4
 				if(!ImportIO.TryFromIfcString(s, out ownerHistory_2))
 				{
 					success = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+					Messages.Handle(Messages.Type.Error, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 					ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
 				if(!ImportIO.TryFromIfcString(s, out name_3))
 				{
 					success = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+					Messages.Handle(Messages.Type.Error, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 					name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
 				if(!ImportIO.TryFromIfcString(s, out description_4))
 				{
 					success = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+					Messages.Handle(Messages.Type.Error, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 					description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
 				if(!ImportIO.TryFromIfcString(s, out objectType_5))
 				{
 					success = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+					Messages.Handle(Messages.Type.Error, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 					objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
 				if(!ImportIO.TryFromIfcString(s, out objectPlacement_6))
 				{
 					success = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+					Messages.Handle(Messages.Type.Error, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 					objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
 				if(!ImportIO.TryFromIfcString(s, out representation_7))
 				{
 					success = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+					Messages.Handle(Messages.Type.Error, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 					representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
 				if(!ImportIO.TryFromIfcString(s, out tag_8))
 				{
 					success = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+					Messages.Handle(Messages.Type.Error, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 					tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
 				if(!ImportIO.TryFromIfcString(s, out predefinedType_9))
 				{
 					success = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcAirTerminalBoxTypeEnum> from " + s);
+					Messages.Handle(Messages.Type.Error, "IfcAirTerminalBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcAirTerminalBoxTypeEnum> from " + s);
 					predefinedType_9 = new Entry<IfcAirTerminalBoxTypeEnum>(DataEntry.Null, IfcAirTerminalBoxTypeEnum.NULL);
 				}
 			}

@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(@ownerHistory_2, out Entry<IfcId> ownerHistory_2_v))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + @ownerHistory_2);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + @ownerHistory_2);
         ownerHistory_2_v = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       // 2 name
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(@name_3, out Entry<IfcId> name_3_v))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + @name_3);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + @name_3);
         name_3_v = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       // 3 description
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(@description_4, out Entry<IfcId> description_4_v))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + @description_4);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + @description_4);
         description_4_v = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       // 4 applicableOccurrence
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(@applicableOccurrence_5, out Entry<IfcId> applicableOccurrence_5_v))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + @applicableOccurrence_5);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + @applicableOccurrence_5);
         applicableOccurrence_5_v = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       // 5 hasPropertySets
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(@hasPropertySets_6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6_v))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + @hasPropertySets_6);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + @hasPropertySets_6);
         // Unparsable collections fall back to a null entry holding the shared empty collection
         // rather than a null reference, so later reads and hashing can enumerate it.
         hasPropertySets_6_v = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(@representationMaps_7, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7_v))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + @representationMaps_7);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + @representationMaps_7);
         representationMaps_7_v = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       // 7 tag
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(@tag_8, out Entry<IfcId> tag_8_v))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + @tag_8);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + @tag_8);
         tag_8_v = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       // 8 elementType
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(@elementType_9, out Entry<IfcId> elementType_9_v))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + @elementType_9);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + @elementType_9);
         elementType_9_v = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       // 9 predefinedType
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(@predefinedType_10, out Entry<Ifc4.IfcAirTerminalBoxTypeEnum> predefinedType_10_v))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcAirTerminalBoxTypeEnum> from " + @predefinedType_10);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAirTerminalBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcAirTerminalBoxTypeEnum> from " + @predefinedType_10);
         predefinedType_10_v = new Entry<Ifc4.IfcAirTerminalBoxTypeEnum>(DataEntry.Null, Ifc4.IfcAirTerminalBoxTypeEnum.NULL);
       }
       // Data index 0, the global id, arrives already parsed. The attributes are read from index 1

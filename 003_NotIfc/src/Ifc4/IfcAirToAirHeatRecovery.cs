@@ -46,7 +46,7 @@ namespace NotIfc.Ifc4 {
 			item = data.Count > 1 ? data[1] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				// On a parse failure the field falls back to a null entry and ok turns false; the
 				// object is still built, so the caller decides whether to keep it.
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
@@ -54,43 +54,43 @@ namespace NotIfc.Ifc4 {
 			item = data.Count > 2 ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				name_3 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 3 ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				description_4 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 4 ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectType_5)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 5 ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectPlacement_6)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 6 ? data[6] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> representation_7)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				representation_7 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 7 ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				tag_8 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			item = data.Count > 8 ? data[8] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<IfcAirToAirHeatRecoveryTypeEnum> predefinedType_9)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcAirToAirHeatRecoveryTypeEnum> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcAirToAirHeatRecovery " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcAirToAirHeatRecoveryTypeEnum> from " + item);
 				predefinedType_9 = new Entry<IfcAirToAirHeatRecoveryTypeEnum>(DataEntry.Null,IfcAirToAirHeatRecoveryTypeEnum.NULL);
 			}
 			// This uses the public constructor, so a parsed object is added to the database even

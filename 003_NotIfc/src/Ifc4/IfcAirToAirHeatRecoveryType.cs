@@ -57,63 +57,63 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> applicableOccurrence_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			item = data.Count > 6 ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			item = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = data.Count > 8 ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> elementType_9))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = data.Count > 9 ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcAirToAirHeatRecoveryTypeEnum> predefinedType_10))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcAirToAirHeatRecoveryTypeEnum> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirToAirHeatRecoveryType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcAirToAirHeatRecoveryTypeEnum> from " + item);
 				predefinedType_10 = new Entry<IfcAirToAirHeatRecoveryTypeEnum>(DataEntry.Null, IfcAirToAirHeatRecoveryTypeEnum.NULL);
 			}
 			IfcBase ifcEntity = new IfcAirToAirHeatRecoveryType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10);

@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item_2, out ownerHistory_2))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_2);
+				Messages.Handle(Messages.Type.Warning, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_2);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item_3, out name_3))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_3);
+				Messages.Handle(Messages.Type.Warning, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_3);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item_4, out description_4))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_4);
+				Messages.Handle(Messages.Type.Warning, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_4);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item_5, out applicableOccurrence_5))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_5);
+				Messages.Handle(Messages.Type.Warning, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_5);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item_6, out hasPropertySets_6))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_6);
+				Messages.Handle(Messages.Type.Warning, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_6);
 				// On failure collections fall back to an unset entry holding the shared empty
 				// collection, not a null one.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item_7, out representationMaps_7))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_7);
+				Messages.Handle(Messages.Type.Warning, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_7);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item_8, out tag_8))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_8);
+				Messages.Handle(Messages.Type.Warning, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_8);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item_9, out elementType_9))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_9);
+				Messages.Handle(Messages.Type.Warning, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item_9);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item_10, out predefinedType_10))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcAlarmTypeEnum> from " + item_10);
+				Messages.Handle(Messages.Type.Warning, "IfcAlarmType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcAlarmTypeEnum> from " + item_10);
 				predefinedType_10 = new Entry<IfcAlarmTypeEnum>(DataEntry.Null, IfcAlarmTypeEnum.NULL);
 			}
 

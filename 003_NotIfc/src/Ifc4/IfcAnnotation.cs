@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcData, out ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             ifcData = (2 < data.Count) ? data[2] : "$";
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcData, out name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 name_3 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             ifcData = (3 < data.Count) ? data[3] : "$";
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcData, out description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 description_4 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             ifcData = (4 < data.Count) ? data[4] : "$";
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcData, out objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             ifcData = (5 < data.Count) ? data[5] : "$";
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcData, out objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             ifcData = (6 < data.Count) ? data[6] : "$";
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcData, out representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 representation_7 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             return (success, new IfcAnnotation(database, id, globalId_1

@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcData, out outerBoundary_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAnnotationFillArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAnnotationFillArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 outerBoundary_1 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             ifcData = (1 < data.Count) ? data[1] : "$";
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcData, out innerBoundaries_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAnnotationFillArea " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcData);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAnnotationFillArea " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcData);
                 // A failed set falls back to an unset entry holding an empty collection, so later
                 // code can enumerate it without a null check.
                 innerBoundaries_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);

@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out applicationDeveloper_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 applicationDeveloper_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 1 ? data[1] : "$";
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out version_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 version_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 2 ? data[2] : "$";
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out applicationFullName_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 applicationFullName_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 3 ? data[3] : "$";
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out applicationIdentifier_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 applicationIdentifier_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (ok, new IfcApplication(database, id, applicationDeveloper_1, version_2, applicationFullName_3, applicationIdentifier_4));

@@ -93,28 +93,28 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> name_1))
             {
                 status = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             part = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> description_2))
             {
                 status = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             part = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> relatingApproval_3))
             {
                 status = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
                 relatingApproval_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             part = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(part, out Entry<ReadOnlyCollection<IfcId>> relatedApprovals_4))
             {
                 status = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + part);
                 // An empty collection rather than null keeps later reads of RelatedApprovals.Value
                 // from meeting a null list.
                 relatedApprovals_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

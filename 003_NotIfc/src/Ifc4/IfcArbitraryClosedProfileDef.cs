@@ -75,21 +75,21 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(part, out Entry<IfcProfileTypeEnum> profileType_1))
             {
                 status = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcArbitraryClosedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcArbitraryClosedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + part);
                 profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
             part = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> profileName_2))
             {
                 status = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcArbitraryClosedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcArbitraryClosedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             part = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> outerCurve_3))
             {
                 status = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcArbitraryClosedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcArbitraryClosedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
                 outerCurve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             IfcArbitraryClosedProfileDef created = new IfcArbitraryClosedProfileDef(database, id, profileType_1, profileName_2, outerCurve_3);

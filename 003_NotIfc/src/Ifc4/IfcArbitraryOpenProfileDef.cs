@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcProfileTypeEnum> profileType_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcArbitraryOpenProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcArbitraryOpenProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + p);
 				// On a parse failure the field falls back to an unset entry and parsing continues,
 				// so every bad argument is reported, not just the first.
 				profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
@@ -70,14 +70,14 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> profileName_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcArbitraryOpenProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcArbitraryOpenProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
 				profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			p = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> curve_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcArbitraryOpenProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcArbitraryOpenProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
 				curve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The entity is still built and added even when success is false; callers must check

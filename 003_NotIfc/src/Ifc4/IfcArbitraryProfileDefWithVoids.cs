@@ -55,28 +55,28 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcProfileTypeEnum> profileType_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcArbitraryProfileDefWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcArbitraryProfileDefWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + p);
 				profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
 			}
 			p = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> profileName_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcArbitraryProfileDefWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcArbitraryProfileDefWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
 				profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			p = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> outerCurve_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcArbitraryProfileDefWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcArbitraryProfileDefWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
 				outerCurve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			p = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<IfcId>> innerCurves_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcArbitraryProfileDefWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcArbitraryProfileDefWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p);
 				// On failure the inner curves fall back to an unset entry holding an empty
 				// collection rather than null, so later code that walks the collection does not
 				// hit a null.

@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entry, out Entry<IfcProfileTypeEnum> profileType_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + entry);
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + entry);
                 // A failed field does not abort the parse. It is stored as a Null entry with a
                 // default value, an error is reported, and success becomes false. The object is
                 // still built and added to the database below.
@@ -109,98 +109,98 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entry, out Entry<IfcId> profileName_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry);
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry);
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entry = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<IfcId> position_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry);
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry);
                 position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entry = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<double> bottomFlangeWidth_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
                 bottomFlangeWidth_4 = new Entry<double>(DataEntry.Null, 0d);
             }
             entry = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<double> overallDepth_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
                 overallDepth_5 = new Entry<double>(DataEntry.Null, 0d);
             }
             entry = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<double> webThickness_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
                 webThickness_6 = new Entry<double>(DataEntry.Null, 0d);
             }
             entry = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<double> bottomFlangeThickness_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
                 bottomFlangeThickness_7 = new Entry<double>(DataEntry.Null, 0d);
             }
             entry = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<double> bottomFlangeFilletRadius_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
                 bottomFlangeFilletRadius_8 = new Entry<double>(DataEntry.Null, 0d);
             }
             entry = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<double> topFlangeWidth_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
                 topFlangeWidth_9 = new Entry<double>(DataEntry.Null, 0d);
             }
             entry = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<double> topFlangeThickness_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
                 topFlangeThickness_10 = new Entry<double>(DataEntry.Null, 0d);
             }
             entry = (10 < data.Count) ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<double> topFlangeFilletRadius_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
                 topFlangeFilletRadius_11 = new Entry<double>(DataEntry.Null, 0d);
             }
             entry = (11 < data.Count) ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<double> bottomFlangeEdgeRadius_12))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
                 bottomFlangeEdgeRadius_12 = new Entry<double>(DataEntry.Null, 0d);
             }
             entry = (12 < data.Count) ? data[12] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<double> bottomFlangeSlope_13))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
                 bottomFlangeSlope_13 = new Entry<double>(DataEntry.Null, 0d);
             }
             entry = (13 < data.Count) ? data[13] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<double> topFlangeEdgeRadius_14))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
                 topFlangeEdgeRadius_14 = new Entry<double>(DataEntry.Null, 0d);
             }
             entry = (14 < data.Count) ? data[14] : "$";
             if (!ImportIO.TryFromIfcString(entry, out Entry<double> topFlangeSlope_15))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
+                Messages.Handle(Messages.Type.Error, "IfcAsymmetricIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entry); ;
                 topFlangeSlope_15 = new Entry<double>(DataEntry.Null, 0d);
             }
             // The object is returned and registered whatever the success flag says. Callers must

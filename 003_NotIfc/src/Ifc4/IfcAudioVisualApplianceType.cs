@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
                 // Collections fall back to the shared empty collection rather than null so later
                 // set comparison and hashing can read them without a null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> elementType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcAudioVisualApplianceTypeEnum> predefinedType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<Ifc4.IfcAudioVisualApplianceTypeEnum> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + id.ToIfcString() + " : " + "Cannot parse Entry<Ifc4.IfcAudioVisualApplianceTypeEnum> from " + arg);
                 predefinedType_10 = new Entry<IfcAudioVisualApplianceTypeEnum>(DataEntry.Null, IfcAudioVisualApplianceTypeEnum.NULL);
             }
 

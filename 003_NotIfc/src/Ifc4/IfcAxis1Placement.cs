@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> location_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAxis1Placement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcAxis1Placement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
                 location_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> axis_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAxis1Placement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcAxis1Placement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + arg);
                 axis_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str0, out Entry<IfcId> location_1))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAxis2Placement2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str0);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAxis2Placement2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str0);
                 // On failure the attribute becomes unset and parsing goes on; the caller learns of
                 // it only through the warning and the returned flag.
                 location_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str1, out Entry<IfcId> refDirection_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAxis2Placement2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str1);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAxis2Placement2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str1);
                 refDirection_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // The entity is created through the public constructor, so it is added to the database

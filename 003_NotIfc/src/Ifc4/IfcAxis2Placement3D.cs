@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str0, out Entry<IfcId> location_1))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAxis2Placement3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str0);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAxis2Placement3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str0);
                 // On failure the attribute becomes unset and parsing continues with the next
                 // position, so one bad attribute does not stop the others.
                 location_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
@@ -106,14 +106,14 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str1, out Entry<IfcId> axis_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAxis2Placement3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str1);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAxis2Placement3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str1);
                 axis_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var str2 = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str2, out Entry<IfcId> refDirection_3))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcAxis2Placement3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcAxis2Placement3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str2);
                 refDirection_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // The entity is created and added even when the flag is false.

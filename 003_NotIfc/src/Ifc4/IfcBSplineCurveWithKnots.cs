@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(strData, out degree_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {strData}");
+                Messages.Handle(Messages.Type.Error, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {strData}");
                 degree_1 = new Entry<int>(DataEntry.Null, default);
             }
             strData = (1 < data.Count) ? data[1] : "$";
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(strData, out controlPointsList_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {strData}");
+                Messages.Handle(Messages.Type.Error, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {strData}");
                 controlPointsList_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             strData = (2 < data.Count) ? data[2] : "$";
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(strData, out curveForm_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcBSplineCurveForm> from {strData}");
+                Messages.Handle(Messages.Type.Error, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcBSplineCurveForm> from {strData}");
                 curveForm_3 = new Entry<IfcBSplineCurveForm>(DataEntry.Null, IfcBSplineCurveForm.NULL);
             }
             strData = (3 < data.Count) ? data[3] : "$";
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(strData, out closedCurve_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {strData}");
+                Messages.Handle(Messages.Type.Error, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {strData}");
                 closedCurve_4 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
             strData = (4 < data.Count) ? data[4] : "$";
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(strData, out selfIntersect_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {strData}");
+                Messages.Handle(Messages.Type.Error, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {strData}");
                 selfIntersect_5 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
             strData = (5 < data.Count) ? data[5] : "$";
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(strData, out knotMultiplicities_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {strData}");
+                Messages.Handle(Messages.Type.Error, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {strData}");
                 knotMultiplicities_6 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
             }
             strData = (6 < data.Count) ? data[6] : "$";
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(strData, out knots_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<double>> from {strData}");
+                Messages.Handle(Messages.Type.Error, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<double>> from {strData}");
                 knots_7 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
             }
             strData = (7 < data.Count) ? data[7] : "$";
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(strData, out knotSpec_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcKnotType> from {strData}");
+                Messages.Handle(Messages.Type.Error, $"IfcBSplineCurveWithKnots {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcKnotType> from {strData}");
                 knotSpec_8 = new Entry<IfcKnotType>(DataEntry.Null, IfcKnotType.NULL);
             }
             return (success, new IfcBSplineCurveWithKnots(database, id, degree_1, controlPointsList_2, curveForm_3, closedCurve_4, selfIntersect_5, knotMultiplicities_6, knots_7, knotSpec_8));

@@ -103,7 +103,7 @@ name_3
                     // so all faults are logged, and the beam is still built but the result flag is
                     // false.
                     result = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                    Messages.Handle(Messages.Type.Error, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                     ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -113,7 +113,7 @@ name_3
                 if (!ImportIO.TryFromIfcString(s, out name_3))
                 {
                     result = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                    Messages.Handle(Messages.Type.Error, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                     name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -123,7 +123,7 @@ name_3
                 if (!ImportIO.TryFromIfcString(s, out description_4))
                 {
                     result = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                    Messages.Handle(Messages.Type.Error, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                     description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -133,7 +133,7 @@ name_3
                 if (!ImportIO.TryFromIfcString(s, out objectType_5))
                 {
                     result = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                    Messages.Handle(Messages.Type.Error, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                     objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -143,7 +143,7 @@ name_3
                 if (!ImportIO.TryFromIfcString(s, out objectPlacement_6))
                 {
                     result = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                    Messages.Handle(Messages.Type.Error, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                     objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -153,7 +153,7 @@ name_3
                 if (!ImportIO.TryFromIfcString(s, out representation_7))
                 {
                     result = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                    Messages.Handle(Messages.Type.Error, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                     representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -163,7 +163,7 @@ name_3
                 if (!ImportIO.TryFromIfcString(s, out tag_8))
                 {
                     result = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                    Messages.Handle(Messages.Type.Error, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                     tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -173,7 +173,7 @@ name_3
                 if (!ImportIO.TryFromIfcString(s, out predefinedType_9))
                 {
                     result = false;
-                    Messages.Handle(Messages.Type.ERROR, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcBeamTypeEnum> from {s}");
+                    Messages.Handle(Messages.Type.Error, $"IfcBeam {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcBeamTypeEnum> from {s}");
                     predefinedType_9 = new Entry<IfcBeamTypeEnum>(DataEntry.Null, IfcBeamTypeEnum.NULL);
                 }
             }

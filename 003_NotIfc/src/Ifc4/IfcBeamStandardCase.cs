@@ -48,56 +48,56 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
             s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
             s = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcBeamTypeEnum> predefinedType_9))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcBeamTypeEnum> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcBeamStandardCase {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcBeamTypeEnum> from {s}");
                 predefinedType_9 = new Entry<IfcBeamTypeEnum>(DataEntry.Null, Ifc4.IfcBeamTypeEnum.NULL);
 			}
             return (res, new IfcBeamStandardCase(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

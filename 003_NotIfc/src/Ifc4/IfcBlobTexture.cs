@@ -56,19 +56,19 @@ namespace NotIfc.Ifc4
             var ok = true;
             string str;
             str = 0 < data.Count ? data[0] : "$";
-            if (!str.TryFromIfcString(out Entry<bool> repeatS)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<bool> from {str}"); repeatS = new Entry<bool>(DataEntry.Null, false); }
+            if (!str.TryFromIfcString(out Entry<bool> repeatS)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<bool> from {str}"); repeatS = new Entry<bool>(DataEntry.Null, false); }
             str = 1 < data.Count ? data[1] : "$";
-            if (!str.TryFromIfcString(out Entry<bool> repeatT)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<bool> from {str}"); repeatT = new Entry<bool>(DataEntry.Null, false); }
+            if (!str.TryFromIfcString(out Entry<bool> repeatT)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<bool> from {str}"); repeatT = new Entry<bool>(DataEntry.Null, false); }
             str = 2 < data.Count ? data[2] : "$";
-            if (!str.TryFromIfcString(out Entry<IfcId> mode)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); mode = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!str.TryFromIfcString(out Entry<IfcId> mode)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); mode = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 3 < data.Count ? data[3] : "$";
-            if (!str.TryFromIfcString(out Entry<IfcId> textureTransform)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); textureTransform = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!str.TryFromIfcString(out Entry<IfcId> textureTransform)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); textureTransform = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 4 < data.Count ? data[4] : "$";
-            if (!str.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> parameter)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}"); parameter = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!str.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> parameter)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}"); parameter = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             str = 5 < data.Count ? data[5] : "$";
-            if (!str.TryFromIfcString(out Entry<IfcId> rasterFormat)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); rasterFormat = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!str.TryFromIfcString(out Entry<IfcId> rasterFormat)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); rasterFormat = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 6 < data.Count ? data[6] : "$";
-            if (!str.TryFromIfcString(out Entry<IfcId> rasterCode)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); rasterCode = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!str.TryFromIfcString(out Entry<IfcId> rasterCode)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcBlobTexture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); rasterCode = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             return (ok, new IfcBlobTexture(database, id, repeatS, repeatT, mode, textureTransform, parameter, rasterFormat, rasterCode));
         }
         public override string ToString() => $"{IfcId.ToIfcString()}= IFCBLOBTEXTURE({RepeatS.ToIfcString()},{RepeatT.ToIfcString()},{Mode.SelectToIfcString(Database)},{TextureTransform.ToIfcString()},{Parameter.SelectToIfcString(Database)},{RasterFormat.SelectToIfcString(Database)},{RasterCode.SelectToIfcString(Database)});";

@@ -43,13 +43,13 @@ namespace NotIfc.Ifc4
             var ok = true;
             string str;
             str = 0 < data.Count ? data[0] : "$";
-            if (!str.TryFromIfcString(out Entry<IfcId> position)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcBlock {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); position = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!str.TryFromIfcString(out Entry<IfcId> position)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcBlock {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); position = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 1 < data.Count ? data[1] : "$";
-            if (!str.TryFromIfcString(out Entry<double> xLength)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcBlock {id.ToIfcString()} : Cannot parse Entry<double> from {str}"); xLength = new Entry<double>(DataEntry.Null, 0d); }
+            if (!str.TryFromIfcString(out Entry<double> xLength)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcBlock {id.ToIfcString()} : Cannot parse Entry<double> from {str}"); xLength = new Entry<double>(DataEntry.Null, 0d); }
             str = 2 < data.Count ? data[2] : "$";
-            if (!str.TryFromIfcString(out Entry<double> yLength)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcBlock {id.ToIfcString()} : Cannot parse Entry<double> from {str}"); yLength = new Entry<double>(DataEntry.Null, 0d); }
+            if (!str.TryFromIfcString(out Entry<double> yLength)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcBlock {id.ToIfcString()} : Cannot parse Entry<double> from {str}"); yLength = new Entry<double>(DataEntry.Null, 0d); }
             str = 3 < data.Count ? data[3] : "$";
-            if (!str.TryFromIfcString(out Entry<double> zLength)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcBlock {id.ToIfcString()} : Cannot parse Entry<double> from {str}"); zLength = new Entry<double>(DataEntry.Null, 0d); }
+            if (!str.TryFromIfcString(out Entry<double> zLength)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcBlock {id.ToIfcString()} : Cannot parse Entry<double> from {str}"); zLength = new Entry<double>(DataEntry.Null, 0d); }
             return (ok, new IfcBlock(database, id, position, xLength, yLength, zLength));
         }
         public override string ToString() => $"{IfcId.ToIfcString()}= IFCBLOCK({Position.ToIfcString()},{XLength.ToIfcString()},{YLength.ToIfcString()},{ZLength.ToIfcString()});";

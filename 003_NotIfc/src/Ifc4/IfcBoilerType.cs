@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcId> ownerHistory_2;
             if (!ImportIO.TryFromIfcString(arg, out ownerHistory_2)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcId> name_3;
             if (!ImportIO.TryFromIfcString(arg, out name_3)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcId> description_4;
             if (!ImportIO.TryFromIfcString(arg, out description_4)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcId> applicableOccurrence_5;
             if (!ImportIO.TryFromIfcString(arg, out applicableOccurrence_5)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4 {
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6;
             if (!ImportIO.TryFromIfcString(arg, out hasPropertySets_6)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
                 // An unreadable set falls back to the shared empty collection rather than null, so
                 // later code can always enumerate it.
                 hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4 {
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7;
             if (!ImportIO.TryFromIfcString(arg, out representationMaps_7)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
                 representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcId> tag_8;
             if (!ImportIO.TryFromIfcString(arg, out tag_8)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcId> elementType_9;
             if (!ImportIO.TryFromIfcString(arg, out elementType_9)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcBoilerTypeEnum> predefinedType_10;
             if (!ImportIO.TryFromIfcString(arg, out predefinedType_10)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcBoilerTypeEnum> from " + arg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoilerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcBoilerTypeEnum> from " + arg);
                 // Value mirrors the unset state using the enum's NULL member.
                 predefinedType_10 = new Entry<IfcBoilerTypeEnum>(DataEntry.Null, IfcBoilerTypeEnum.NULL);
             }

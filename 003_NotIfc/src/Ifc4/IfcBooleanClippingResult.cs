@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcBooleanOperator> operator_1;
             if (!ImportIO.TryFromIfcString(arg, out operator_1)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ("IfcBooleanClippingResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcBooleanOperator> from " + arg));
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ("IfcBooleanClippingResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcBooleanOperator> from " + arg));
                 operator_1 = new Entry<IfcBooleanOperator>(DataEntry.Null, IfcBooleanOperator.NULL);
             }
 
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4 {
             // reference points to.
             if (!ImportIO.TrySelectFromIfcString(arg, database, out firstOperand_2)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ("IfcBooleanClippingResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + arg));
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ("IfcBooleanClippingResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + arg));
                 firstOperand_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcId> secondOperand_3;
             if (!ImportIO.TrySelectFromIfcString(arg, database, out secondOperand_3)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ("IfcBooleanClippingResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + arg));
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ("IfcBooleanClippingResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + arg));
                 secondOperand_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcBooleanOperator> operator_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcBooleanOperator> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcBooleanOperator> from " + p);
 				// On a parse failure the entity is still created, with a null entry, and the
 				// caller learns of the failure only through the returned flag.
 				operator_1 = new Entry<IfcBooleanOperator>(DataEntry.Null, IfcBooleanOperator.NULL);
@@ -64,14 +64,14 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(p, database, out Entry<IfcId> firstOperand_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + p);
 				firstOperand_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			p = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TrySelectFromIfcString(p, database, out Entry<IfcId> secondOperand_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + p);
 				secondOperand_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

@@ -47,7 +47,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<IfcId>> segments_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcBoundaryCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcBoundaryCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p);
 				// A failed segment list becomes a null entry holding the shared empty collection
 				// rather than a null reference, so later hashing and copying need no null checks.
 				segments_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<LOGICAL> selfIntersect_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcBoundaryCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcBoundaryCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + p);
 				selfIntersect_2 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
 			}
 

@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4
                 // null entry, and the record is still built, with false returned in the first
                 // tuple slot.
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strEntry);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strEntry);
                 Name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             strEntry = 1 < data.Count ? data[1] : "$";
@@ -148,42 +148,42 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(strEntry, database, out Entry<IfcId> TranslationalStiffnessX))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strEntry);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strEntry);
                 TranslationalStiffnessX = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             strEntry = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TrySelectFromIfcString(strEntry, database, out Entry<IfcId> TranslationalStiffnessY))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strEntry);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strEntry);
                 TranslationalStiffnessY = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             strEntry = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TrySelectFromIfcString(strEntry, database, out Entry<IfcId> TranslationalStiffnessZ))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strEntry);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strEntry);
                 TranslationalStiffnessZ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             strEntry = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TrySelectFromIfcString(strEntry, database, out Entry<IfcId> RotationalStiffnessX))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strEntry);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strEntry);
                 RotationalStiffnessX = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             strEntry = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TrySelectFromIfcString(strEntry, database, out Entry<IfcId> RotationalStiffnessY))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strEntry);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strEntry);
                 RotationalStiffnessY = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             strEntry = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TrySelectFromIfcString(strEntry, database, out Entry<IfcId> RotationalStiffnessZ))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strEntry);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeCondition " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strEntry);
                 RotationalStiffnessZ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // This goes through the public constructor, so the parsed record is hashed and added

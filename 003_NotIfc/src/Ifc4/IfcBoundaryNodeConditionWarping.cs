@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out attr_0))
 			{
 				successfull = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				attr_0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> attr_1;
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(str, database, out attr_1))
 			{
 				successfull = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				attr_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> attr_2;
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(str, database, out attr_2))
 			{
 				successfull = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				attr_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> attr_3;
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(str, database, out attr_3))
 			{
 				successfull = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				attr_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> attr_4;
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(str, database, out attr_4))
 			{
 				successfull = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				attr_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> attr_5;
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(str, database, out attr_5))
 			{
 				successfull = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				attr_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> attr_6;
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(str, database, out attr_6))
 			{
 				successfull = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				attr_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> attr_7;
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(str, database, out attr_7))
 			{
 				successfull = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				attr_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (successfull, new IfcBoundaryNodeConditionWarping(database, id, attr_0, attr_1, attr_2, attr_3, attr_4, attr_5, attr_6, attr_7));

@@ -77,28 +77,28 @@ namespace NotIfc.Ifc4
       if (!(ImportIO.TryFromIfcString(e, out Entry<IfcId> k)))
       {
         i = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + e);
+        Messages.Handle(Messages.Type.Error, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + e);
         k = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       e = 1 < data.Count ? data[1] : "$";
       if (!(ImportIO.TryFromIfcString(e, out Entry<double> p)))
       {
         i = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + e);
+        Messages.Handle(Messages.Type.Error, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + e);
         p = new Entry<double>(DataEntry.Null, 0.0);
       }
       e = 2 < data.Count ? data[2] : "$";
       if (!(ImportIO.TryFromIfcString(e, out Entry<double> s)))
       {
         i = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + e);
+        Messages.Handle(Messages.Type.Error, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + e);
         s = new Entry<double>(DataEntry.Null, 0.0);
       }
       e = 3 < data.Count ? data[3] : "$";
       if (!(ImportIO.TryFromIfcString(e, out Entry<double> t)))
       {
         i = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + e);
+        Messages.Handle(Messages.Type.Error, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + e);
         t = new Entry<double>(DataEntry.Null, 0.0);
       }
       return (i, new IfcBoundingBox(database, id, k, p, s, t));

@@ -66,21 +66,21 @@ namespace NotIfc.Ifc4
       if (!(ImportIO.TryFromIfcString(e, out Entry<IfcId> k)))
       {
         i = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcBoxedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + e);
+        Messages.Handle(Messages.Type.Error, "IfcBoxedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + e);
         k = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       e = 1 < data.Count ? data[1] : "$";
       if (!(ImportIO.TryFromIfcString(e, out Entry<bool> p)))
       {
         i = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcBoxedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + e);
+        Messages.Handle(Messages.Type.Error, "IfcBoxedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + e);
         p = new Entry<bool>(DataEntry.Null, false);
       }
       e = 2 < data.Count ? data[2] : "$";
       if (!(ImportIO.TryFromIfcString(e, out Entry<IfcId> s)))
       {
         i = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcBoxedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + e);
+        Messages.Handle(Messages.Type.Error, "IfcBoxedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + e);
         s = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (i, new IfcBoxedHalfSpace(database, id, k, p, s));

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
 			if (!arg.TryFromIfcString(out ownerHistory_2))
 			{
 				success=false;
-				Messages.Handle(Messages.Type.WARNING, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
+				Messages.Handle(Messages.Type.Warning, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
 				ownerHistory_2=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg=data.Count>2 ? data[2] : "$";
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
 			if (!arg.TryFromIfcString(out name_3))
 			{
 				success=false;
-				Messages.Handle(Messages.Type.WARNING, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
+				Messages.Handle(Messages.Type.Warning, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
 				name_3=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg=data.Count>3 ? data[3] : "$";
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
 			if (!arg.TryFromIfcString(out description_4))
 			{
 				success=false;
-				Messages.Handle(Messages.Type.WARNING, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
+				Messages.Handle(Messages.Type.Warning, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
 				description_4=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg=data.Count>4 ? data[4] : "$";
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
 			if (!arg.TryFromIfcString(out objectType_5))
 			{
 				success=false;
-				Messages.Handle(Messages.Type.WARNING, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
+				Messages.Handle(Messages.Type.Warning, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
 				objectType_5=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg=data.Count>5 ? data[5] : "$";
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
 			if (!arg.TryFromIfcString(out objectPlacement_6))
 			{
 				success=false;
-				Messages.Handle(Messages.Type.WARNING, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
+				Messages.Handle(Messages.Type.Warning, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
 				objectPlacement_6=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg=data.Count>6 ? data[6] : "$";
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
 			if (!arg.TryFromIfcString(out representation_7))
 			{
 				success=false;
-				Messages.Handle(Messages.Type.WARNING, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
+				Messages.Handle(Messages.Type.Warning, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
 				representation_7=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg=data.Count>7 ? data[7] : "$";
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
 			if (!arg.TryFromIfcString(out longName_8))
 			{
 				success=false;
-				Messages.Handle(Messages.Type.WARNING, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
+				Messages.Handle(Messages.Type.Warning, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
 				longName_8=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg=data.Count>8 ? data[8] : "$";
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
 			if (!arg.TryFromIfcString(out compositionType_9))
 			{
 				success=false;
-				Messages.Handle(Messages.Type.WARNING, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcElementCompositionEnum> from "+arg);
+				Messages.Handle(Messages.Type.Warning, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcElementCompositionEnum> from "+arg);
 				compositionType_9=new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
 			}
 			arg=data.Count>9 ? data[9] : "$";
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
 			if (!arg.TryFromIfcString(out elevationOfRefHeight_10))
 			{
 				success=false;
-				Messages.Handle(Messages.Type.WARNING, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<double> from "+arg);
+				Messages.Handle(Messages.Type.Warning, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<double> from "+arg);
 				elevationOfRefHeight_10=new Entry<double>(DataEntry.Null, 0);
 			}
 			arg=data.Count>10 ? data[10] : "$";
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4
 			if (!arg.TryFromIfcString(out elevationOfTerrain_11))
 			{
 				success=false;
-				Messages.Handle(Messages.Type.WARNING, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<double> from "+arg);
+				Messages.Handle(Messages.Type.Warning, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<double> from "+arg);
 				elevationOfTerrain_11=new Entry<double>(DataEntry.Null, 0);
 			}
 			arg=data.Count>11 ? data[11] : "$";
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc4
 			if (!arg.TryFromIfcString(out buildingAddress_12))
 			{
 				success=false;
-				Messages.Handle(Messages.Type.WARNING, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
+				Messages.Handle(Messages.Type.Warning, "IfcBuilding "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+arg);
 				buildingAddress_12=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (success, new IfcBuilding(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, longName_8, compositionType_9, elevationOfRefHeight_10, elevationOfTerrain_11, buildingAddress_12));

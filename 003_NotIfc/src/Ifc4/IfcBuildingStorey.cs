@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_1, out ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_1));
+                Messages.Handle(Messages.Type.Error, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_1));
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_2, out name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_2));
+                Messages.Handle(Messages.Type.Error, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_2));
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_3, out description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_3));
+                Messages.Handle(Messages.Type.Error, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_3));
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_4, out objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_4));
+                Messages.Handle(Messages.Type.Error, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_4));
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_5, out objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_5));
+                Messages.Handle(Messages.Type.Error, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_5));
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_6, out representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_6));
+                Messages.Handle(Messages.Type.Error, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_6));
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_7, out longName_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_7));
+                Messages.Handle(Messages.Type.Error, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_7));
                 longName_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_8, out compositionType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcElementCompositionEnum> from " + data_8));
+                Messages.Handle(Messages.Type.Error, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcElementCompositionEnum> from " + data_8));
                 compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
             }
 
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_9, out elevation_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + data_9));
+                Messages.Handle(Messages.Type.Error, ("IfcBuildingStorey " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + data_9));
                 // An unparsable elevation becomes a null entry whose value 0 is only a
                 // placeholder.
                 elevation_10 = new Entry<double>(DataEntry.Null, 0);

@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
                     $"Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -167,7 +167,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
                     $"Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -176,7 +176,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
                     $"Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
                     $"Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -194,7 +194,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
                     $"Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -203,7 +203,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
                     $"Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -212,7 +212,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
                     $"Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -221,7 +221,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcBurnerTypeEnum> predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcBurner)} {ImportIO.ToIfcString(id)} : " +
                     $"Cannot parse Entry<Ifc4.IfcBurnerTypeEnum> from " + s);
                 predefinedType_9 = new Entry<IfcBurnerTypeEnum>(DataEntry.Null, IfcBurnerTypeEnum.NULL);
             }

@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4 {
 			dataString = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcProfileTypeEnum> profileType_1)) {
 				r = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from "+dataString);
+				Messages.Handle(Messages.Type.Error,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from "+dataString);
 				// On failure a field falls back to a null entry and parsing goes on with the rest,
 				// so one bad field never stops the record being created.
 				profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
@@ -101,43 +101,43 @@ namespace NotIfc.Ifc4 {
 			dataString = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> profileName_2)) {
 				r = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataString);
+				Messages.Handle(Messages.Type.Error,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataString);
 				profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			dataString = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> position_3)) {
 				r = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataString);
+				Messages.Handle(Messages.Type.Error,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataString);
 				position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			dataString = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<double> depth_4)) {
 				r = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<double> from "+dataString);
+				Messages.Handle(Messages.Type.Error,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<double> from "+dataString);
 				depth_4 = new Entry<double>(DataEntry.Null, default);
 				}
 			dataString = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<double> width_5)) {
 				r = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<double> from "+dataString);
+				Messages.Handle(Messages.Type.Error,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<double> from "+dataString);
 				width_5 = new Entry<double>(DataEntry.Null, default);
 				}
 			dataString = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<double> wallThickness_6)) {
 				r = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<double> from "+dataString);
+				Messages.Handle(Messages.Type.Error,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<double> from "+dataString);
 				wallThickness_6 = new Entry<double>(DataEntry.Null, default);
 				}
 			dataString = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<double> girth_7)) {
 				r = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<double> from "+dataString);
+				Messages.Handle(Messages.Type.Error,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<double> from "+dataString);
 				girth_7 = new Entry<double>(DataEntry.Null, default);
 				}
 			dataString = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<double> internalFilletRadius_8)) {
 				r = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<double> from "+dataString);
+				Messages.Handle(Messages.Type.Error,"IfcCShapeProfileDef "+id.ToIfcString()+" : Cannot parse Entry<double> from "+dataString);
 				internalFilletRadius_8 = new Entry<double>(DataEntry.Null, default);
 				}
 			return (r, new IfcCShapeProfileDef(database, id, profileType_1, profileName_2, position_3, depth_4, width_5, wallThickness_6, girth_7, internalFilletRadius_8));

@@ -103,31 +103,31 @@ namespace NotIfc.Ifc4
                 // the whole result unsuccessful, while parsing continues so every bad field gets
                 // its own message.
                 if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> ownerHistory_2))
-                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
                 part = (2 < data.Count) ? data[2] : "$";
                 if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> name_3))
-                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
                 part = (3 < data.Count) ? data[3] : "$";
                 if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> description_4))
-                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
                 part = (4 < data.Count) ? data[4] : "$";
                 if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> applicableOccurrence_5))
-                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
                 part = (5 < data.Count) ? data[5] : "$";
                 if (!ImportIO.TryFromIfcString(part, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
-                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + part); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + part); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
                 part = (6 < data.Count) ? data[6] : "$";
                 if (!ImportIO.TryFromIfcString(part, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
-                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + part); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + part); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
                 part = (7 < data.Count) ? data[7] : "$";
                 if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> tag_8))
-                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
                 part = (8 < data.Count) ? data[8] : "$";
                 if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> elementType_9))
-                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
                 part = (9 < data.Count) ? data[9] : "$";
                 if (!ImportIO.TryFromIfcString(part, out Entry<IfcCableCarrierFittingTypeEnum> predefinedType_10))
-                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCableCarrierFittingTypeEnum> from " + part); predefinedType_10 = new Entry<IfcCableCarrierFittingTypeEnum>(DataEntry.Null, IfcCableCarrierFittingTypeEnum.NULL); }
+                { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCableCarrierFittingTypeEnum> from " + part); predefinedType_10 = new Entry<IfcCableCarrierFittingTypeEnum>(DataEntry.Null, IfcCableCarrierFittingTypeEnum.NULL); }
             // The item is built and added to the database even when parsing failed, so callers
             // must check the success flag rather than the returned item.
             return (success, new IfcCableCarrierFittingType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

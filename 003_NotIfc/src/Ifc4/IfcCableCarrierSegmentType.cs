@@ -38,39 +38,39 @@ namespace NotIfc.Ifc4 {
             s = 1 < data.Count ? data[1] : "$";
             Entry<IfcId> ownerHistory_2;
             if (ImportIO.TryFromIfcString(s, out ownerHistory_2)) { }
-            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 2 < data.Count ? data[2] : "$";
             Entry<IfcId> name_3;
             if (ImportIO.TryFromIfcString(s, out name_3)) { }
-            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 3 < data.Count ? data[3] : "$";
             Entry<IfcId> description_4;
             if (ImportIO.TryFromIfcString(s, out description_4)) { }
-            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 4 < data.Count ? data[4] : "$";
             Entry<IfcId> applicableOccurrence_5;
             if (ImportIO.TryFromIfcString(s, out applicableOccurrence_5)) { }
-            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 5 < data.Count ? data[5] : "$";
             Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
             if (ImportIO.TryFromIfcString(s, out hasPropertySets_6)) { }
-            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             s = 6 < data.Count ? data[6] : "$";
             Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
             if (ImportIO.TryFromIfcString(s, out representationMaps_7)) { }
-            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             s = 7 < data.Count ? data[7] : "$";
             Entry<IfcId> tag_8;
             if (ImportIO.TryFromIfcString(s, out tag_8)) { }
-            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 8 < data.Count ? data[8] : "$";
             Entry<IfcId> elementType_9;
             if (ImportIO.TryFromIfcString(s, out elementType_9)) { }
-            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 9 < data.Count ? data[9] : "$";
             Entry<IfcCableCarrierSegmentTypeEnum> predefinedType_10;
             if (ImportIO.TryFromIfcString(s, out predefinedType_10)) { }
-            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCableCarrierSegmentTypeEnum> from " + s); predefinedType_10 = new Entry<IfcCableCarrierSegmentTypeEnum>(DataEntry.Null, IfcCableCarrierSegmentTypeEnum.NULL); }
+            else { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCableCarrierSegmentTypeEnum> from " + s); predefinedType_10 = new Entry<IfcCableCarrierSegmentTypeEnum>(DataEntry.Null, IfcCableCarrierSegmentTypeEnum.NULL); }
             // The object is built and registered even when ok is false, so a faulty record still
             // takes its id in the database.
             return (ok, new IfcCableCarrierSegmentType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4
 
         private static void ReportParseFailure(IfcId id, string typeName, string s)
         {
-            Messages.Handle(Messages.Type.ERROR, "IfcCableFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse " + typeName + " from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcCableFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse " + typeName + " from " + s);
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<double>> coordinates_1))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCartesianPoint " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcCartesianPoint " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
         // On a parse failure the coordinates become a null entry with an empty list, and the point
         // is still created, but the result is flagged not ok.
         coordinates_1 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);

@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             string arg = (0 < data.Count) ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<System.Collections.ObjectModel.ReadOnlyCollection<double>>> CoordList_tried)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCartesianPointList2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcCartesianPointList2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + arg);
                 // On a parse failure the entity is still built with a null entry and an empty
                 // collection, so the id stays occupied; callers must check the returned flag.
                 CoordList_tried = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<System.Collections.ObjectModel.ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection);

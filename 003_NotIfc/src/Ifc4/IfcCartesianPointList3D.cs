@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4
             string arg = (0 < data.Count) ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<System.Collections.ObjectModel.ReadOnlyCollection<double>>> CoordList_tried)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCartesianPointList3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcCartesianPointList3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + arg);
                 // A failed parse still creates and registers the entity with an empty coordinate
                 // list and ok=false.
                 CoordList_tried = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<System.Collections.ObjectModel.ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection);

@@ -53,25 +53,25 @@ namespace NotIfc.Ifc4
             string arg = (0 < data.Count) ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> Axis1_tried)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
                 Axis1_tried = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             arg = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> Axis2_tried)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
                 Axis2_tried = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             arg = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> LocalOrigin_tried)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
                 LocalOrigin_tried = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             arg = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<double> Scale_tried)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + arg);
                 // A failed scale becomes a null entry holding 0.0; the 0.0 is a placeholder, not a
                 // real scale.
                 Scale_tried = new Entry<double>(DataEntry.Null, 0.0);

@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(attrString, out arg4))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator2DnonUniform " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator2DnonUniform " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
                 arg4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             attrString = (1 < data.Count) ? data[1] : "$";
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(attrString, out arg5))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator2DnonUniform " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator2DnonUniform " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
                 arg5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             attrString = (2 < data.Count) ? data[2] : "$";
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(attrString, out arg6))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator2DnonUniform " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator2DnonUniform " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
                 arg6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             attrString = (3 < data.Count) ? data[3] : "$";
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(attrString, out arg7))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator2DnonUniform " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + attrString);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator2DnonUniform " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + attrString);
                 // A double that fails to parse becomes a Null entry holding 0.0. The zero is only
                 // a placeholder beside DataEntry.Null.
                 arg7 = new Entry<double>(DataEntry.Null, 0.0);
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(attrString, out arg8))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator2DnonUniform " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + attrString);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator2DnonUniform " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + attrString);
                 arg8 = new Entry<double>(DataEntry.Null, 0.0);
             }
             // The public constructor adds the entity to the database even when valid is false, so

@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(attrString, out arg4))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
                 arg4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             attrString = (1 < data.Count) ? data[1] : "$";
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(attrString, out arg5))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
                 arg5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             attrString = (2 < data.Count) ? data[2] : "$";
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(attrString, out arg6))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
                 arg6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             attrString = (3 < data.Count) ? data[3] : "$";
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(attrString, out arg7))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + attrString);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + attrString);
                 arg7 = new Entry<double>(DataEntry.Null, 0.0);
             }
             // Axis3 is the fifth attribute, after Scale. This order must match ToString and
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(attrString, out arg8))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcCartesianTransformationOperator3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcCartesianTransformationOperator3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attrString);
                 arg8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (valid, new IfcCartesianTransformationOperator3D(database, id, arg4, arg5, arg6, arg7, arg8));

@@ -82,43 +82,43 @@ namespace NotIfc.Ifc4 {
 			error = (0 < data.Count) ? data[0] : "$";
 			if (!error.TryFromIfcString(out Entry<IfcId> axis1_1)) { 
 				correct = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + error);
+				Messages.Handle(Messages.Type.Warning, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + error);
 				axis1_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			error = (1 < data.Count) ? data[1] : "$";
 			if (!error.TryFromIfcString(out Entry<IfcId> axis2_2)) { 
 				correct = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + error);
+				Messages.Handle(Messages.Type.Warning, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + error);
 				axis2_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			error = (2 < data.Count) ? data[2] : "$";
 			if (!error.TryFromIfcString(out Entry<IfcId> localOrigin_3)) { 
 				correct = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + error);
+				Messages.Handle(Messages.Type.Warning, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + error);
 				localOrigin_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			error = (3 < data.Count) ? data[3] : "$";
 			if (!error.TryFromIfcString(out Entry<double> scale_4)) { 
 				correct = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + error);
+				Messages.Handle(Messages.Type.Warning, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + error);
 				scale_4 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			error = (4 < data.Count) ? data[4] : "$";
 			if (!error.TryFromIfcString(out Entry<IfcId> axis3_5)) { 
 				correct = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + error);
+				Messages.Handle(Messages.Type.Warning, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + error);
 				axis3_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			error = (5 < data.Count) ? data[5] : "$";
 			if (!error.TryFromIfcString(out Entry<double> scale2_6)) { 
 				correct = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + error);
+				Messages.Handle(Messages.Type.Warning, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + error);
 				scale2_6 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			error = (6 < data.Count) ? data[6] : "$";
 			if (!error.TryFromIfcString(out Entry<double> scale3_7)) { 
 				correct = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + error);
+				Messages.Handle(Messages.Type.Warning, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + error);
 				scale3_7 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			// The public constructor adds the object under the id from the file, even if some

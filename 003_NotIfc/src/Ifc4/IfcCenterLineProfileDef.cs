@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4 {
 			error = (0 < data.Count) ? data[0] : "$";
 			if (!error.TryFromIfcString(out Entry<IfcProfileTypeEnum> profileType_1)) { 
 				correct = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + error);
+				Messages.Handle(Messages.Type.Warning, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + error);
 				// A failed profile type falls back to the enum's NULL member together with a null
 				// data state.
 				profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
@@ -77,19 +77,19 @@ namespace NotIfc.Ifc4 {
 			error = (1 < data.Count) ? data[1] : "$";
 			if (!error.TryFromIfcString(out Entry<IfcId> profileName_2)) { 
 				correct = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + error);
+				Messages.Handle(Messages.Type.Warning, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + error);
 				profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			error = (2 < data.Count) ? data[2] : "$";
 			if (!error.TryFromIfcString(out Entry<IfcId> curve_3)) { 
 				correct = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + error);
+				Messages.Handle(Messages.Type.Warning, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + error);
 				curve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			error = (3 < data.Count) ? data[3] : "$";
 			if (!error.TryFromIfcString(out Entry<double> thickness_4)) { 
 				correct = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + error);
+				Messages.Handle(Messages.Type.Warning, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + error);
 				thickness_4 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			// The public constructor adds the object even when fields are missing.

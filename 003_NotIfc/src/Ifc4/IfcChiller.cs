@@ -45,7 +45,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<NotIfc.IfcId> ownerHistory_2)) 
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 // After a parse failure the field falls back to a null entry and parsing goes on,
                 // so every bad field is reported and the entity is still built, with success
                 // false.
@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<NotIfc.IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 name_3 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<NotIfc.IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 description_4 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<NotIfc.IfcId> objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 objectType_5 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<NotIfc.IfcId> objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 objectPlacement_6 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<NotIfc.IfcId> representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 representation_7 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<NotIfc.IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 tag_8 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcChillerTypeEnum> predefinedType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcChillerTypeEnum> from " + stringValue);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcChiller " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcChillerTypeEnum> from " + stringValue);
                 predefinedType_9 = new Entry<IfcChillerTypeEnum>(DataEntry.Null, IfcChillerTypeEnum.NULL);
             }
 

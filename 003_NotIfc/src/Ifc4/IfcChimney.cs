@@ -76,49 +76,49 @@ namespace NotIfc.Ifc4
 				// result as not new, while the object is still created so that later references to
 				// this id resolve.
 				newItem = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
 				ownerHistory_2 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			value = data.Count > 2 ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(value, out Entry<NotIfc.IfcId> name_3)) {
 				newItem = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
 				name_3 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			value = data.Count > 3 ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(value, out Entry<NotIfc.IfcId> description_4)) {
 				newItem = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
 				description_4 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			value = data.Count > 4 ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(value, out Entry<NotIfc.IfcId> objectType_5)) {
 				newItem = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
 				objectType_5 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			value = data.Count > 5 ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(value, out Entry<NotIfc.IfcId> objectPlacement_6)) {
 				newItem = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
 				objectPlacement_6 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			value = data.Count > 6 ? data[6] : "$";
 			if(!ImportIO.TryFromIfcString(value, out Entry<NotIfc.IfcId> representation_7)) {
 				newItem = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
 				representation_7 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			value = data.Count > 7 ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(value, out Entry<NotIfc.IfcId> tag_8)) {
 				newItem = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value}");
 				tag_8 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			value = data.Count > 8 ? data[8] : "$";
 			if(!ImportIO.TryFromIfcString(value, out Entry<Ifc4.IfcChimneyTypeEnum> predefinedType_9)) {
 				newItem = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcChimneyTypeEnum> from {value}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcChimneyTypeEnum> from {value}");
 				predefinedType_9 = new Entry<Ifc4.IfcChimneyTypeEnum>(DataEntry.Null, Ifc4.IfcChimneyTypeEnum.NULL);
 			}
 			return (newItem, new IfcChimney(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

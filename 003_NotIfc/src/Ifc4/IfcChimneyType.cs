@@ -59,35 +59,35 @@ public sealed class IfcChimneyType : IfcBuildingElementType
             if (!ImportIO.TryFromIfcString(entryStr, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryStr);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryStr);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             entryStr = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(entryStr, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryStr);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryStr);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             entryStr = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(entryStr, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryStr);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryStr);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             entryStr = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(entryStr, out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryStr);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryStr);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             entryStr = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(entryStr, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryStr);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryStr);
                 // Unparsable list attributes fall back to a null entry over an empty collection,
                 // never a null reference.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -96,28 +96,28 @@ public sealed class IfcChimneyType : IfcBuildingElementType
             if (!ImportIO.TryFromIfcString(entryStr, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryStr);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryStr);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             entryStr = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(entryStr, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryStr);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryStr);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             entryStr = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(entryStr, out Entry<IfcId> elementType_9))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryStr);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryStr);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             entryStr = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(entryStr, out Entry<Ifc4.IfcChimneyTypeEnum> predefinedType_10))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcChimneyTypeEnum> from " + entryStr);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcChimneyType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcChimneyTypeEnum> from " + entryStr);
                 predefinedType_10 = new Entry<Ifc4.IfcChimneyTypeEnum>(DataEntry.Null, Ifc4.IfcChimneyTypeEnum.NULL);
             }
             return (success, new IfcChimneyType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

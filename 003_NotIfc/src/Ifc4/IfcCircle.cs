@@ -54,14 +54,14 @@ public sealed class IfcCircle : IfcConic
             if (!ImportIO.TrySelectFromIfcString(entryStr, database, out Entry<IfcId> position_1))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCircle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryStr);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCircle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryStr);
                 position_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             entryStr = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(entryStr, out Entry<double> radius_2))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCircle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryStr);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCircle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryStr);
                 // An unparsable radius becomes a null entry holding 0.0, so its value must not be
                 // read without checking the state.
                 radius_2 = new Entry<double>(DataEntry.Null, 0.0);

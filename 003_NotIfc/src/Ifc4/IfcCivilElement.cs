@@ -51,7 +51,7 @@ namespace NotIfc.Ifc4
       if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> ownerHistory_2)) 
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
 
@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
       if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> name_3)) 
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         name_3 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
 
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
       if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> description_4)) 
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         description_4 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
       if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> objectType_5)) 
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         objectType_5 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4
       if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> objectPlacement_6)) 
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
       if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> representation_7)) 
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         representation_7 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
       if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> tag_8)) 
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCivilElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         tag_8 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
 

@@ -46,56 +46,56 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(dataString_2, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_2);
+                Messages.Handle(Messages.Type.Error, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string dataString_3 = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataString_3, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_3);
+                Messages.Handle(Messages.Type.Error, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string dataString_4 = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataString_4, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_4);
+                Messages.Handle(Messages.Type.Error, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string dataString_5 = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataString_5, out Entry<IfcId> applicableOccurrence_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_5);
+                Messages.Handle(Messages.Type.Error, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_5);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string dataString_6 = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataString_6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_6);
+                Messages.Handle(Messages.Type.Error, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_6);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             string dataString_7 = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(dataString_7, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_7);
+                Messages.Handle(Messages.Type.Error, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_7);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             string dataString_8 = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(dataString_8, out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_8);
+                Messages.Handle(Messages.Type.Error, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_8);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string dataString_9 = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(dataString_9, out Entry<IfcId> elementType_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_9);
+                Messages.Handle(Messages.Type.Error, "IfcCivilElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_9);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (ok, new IfcCivilElementType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9));

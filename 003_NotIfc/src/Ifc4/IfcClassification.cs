@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_1, out Entry<IfcId> source_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_1);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_1);
                 // On a parse failure the field falls back to a null entry, and parsing goes on so
                 // that every bad attribute is reported. The entity is still built, and success
                 // tells the caller it is incomplete.
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_1, out Entry<IfcId> edition_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_1);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_1);
                 edition_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_1, out Entry<IfcId> editionDate_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_1);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_1);
                 editionDate_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_1, out Entry<IfcId> name_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_1);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_1);
                 name_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_1, out Entry<IfcId> description_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_1);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_1);
                 description_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_1, out Entry<IfcId> location_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_1);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_1);
                 location_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_1, out Entry<ReadOnlyCollection<IfcId>> referenceTokens_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value_1);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value_1);
                 // The list falls back to an empty collection and not to null, so that code reading
                 // ReferenceTokens.Value can enumerate it without a null check.
                 referenceTokens_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -53,42 +53,42 @@ namespace NotIfc.Ifc4
             Entry<IfcId> ownerHistory_2;
             { string part = data.Count > 1 ? data[1] : "$";
               if (!ImportIO.TryFromIfcString(part, out ownerHistory_2)) {
-                 constructedOk = false; Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                 constructedOk = false; Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);} } 
             Entry<IfcId> name_3;
             { string part = data.Count > 2 ? data[2] : "$";
               if (!ImportIO.TryFromIfcString(part, out name_3)) {
-                 constructedOk = false; Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                 constructedOk = false; Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
             name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);} } 
             Entry<IfcId> description_4;
             { string part = data.Count > 3 ? data[3] : "$";
               if (!ImportIO.TryFromIfcString(part, out description_4)) {
-                 constructedOk = false; Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                 constructedOk = false; Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
             description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);} } 
             Entry<IfcId> objectType_5;
             { string part = data.Count > 4 ? data[4] : "$";
               if (!ImportIO.TryFromIfcString(part, out objectType_5)) {
-                 constructedOk = false; Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                 constructedOk = false; Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
             objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);} } 
             Entry<IfcId> objectPlacement_6;
             { string part = data.Count > 5 ? data[5] : "$";
               if (!ImportIO.TryFromIfcString(part, out objectPlacement_6)) {
-                 constructedOk = false; Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                 constructedOk = false; Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
             objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);} } 
             Entry<IfcId> representation_7;
             { string part = data.Count > 6 ? data[6] : "$";
               if (!ImportIO.TryFromIfcString(part, out representation_7)) {
-                 constructedOk = false; Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                 constructedOk = false; Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
             representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);} } 
             Entry<IfcId> tag_8;
             { string part = data.Count > 7 ? data[7] : "$";
               if (!ImportIO.TryFromIfcString(part, out tag_8)) {
-                 constructedOk = false; Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                 constructedOk = false; Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
             tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);} } 
             Entry<IfcCoilTypeEnum> predefinedType_9;
             { string part = data.Count > 8 ? data[8] : "$";
               if (!ImportIO.TryFromIfcString(part, out predefinedType_9)) {
-                 constructedOk = false; Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCoilTypeEnum> from " + part);
+                 constructedOk = false; Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCoilTypeEnum> from " + part);
             predefinedType_9 = new Entry<IfcCoilTypeEnum>(DataEntry.Null, IfcCoilTypeEnum.NULL);} } 
 
             return (constructedOk, new IfcCoil(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

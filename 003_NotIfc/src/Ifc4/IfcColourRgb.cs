@@ -61,10 +61,10 @@ namespace NotIfc.Ifc4 {
     public static (bool, IfcBase) TryColourRgbFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data) {
       var result = true;
       string str;
-      str = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_1)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      str = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<Double> red_2)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); red_2 = new Entry<Double>(DataEntry.Null, 0); }
-      str = data.Count > 2 ? data[2] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<Double> green_3)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); green_3 = new Entry<Double>(DataEntry.Null, 0); }
-      str = data.Count > 3 ? data[3] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<Double> blue_4)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); blue_4 = new Entry<Double>(DataEntry.Null, 0); }
+      str = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_1)) { result = false; Messages.Handle(Messages.Type.Error, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      str = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<Double> red_2)) { result = false; Messages.Handle(Messages.Type.Error, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); red_2 = new Entry<Double>(DataEntry.Null, 0); }
+      str = data.Count > 2 ? data[2] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<Double> green_3)) { result = false; Messages.Handle(Messages.Type.Error, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); green_3 = new Entry<Double>(DataEntry.Null, 0); }
+      str = data.Count > 3 ? data[3] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<Double> blue_4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); blue_4 = new Entry<Double>(DataEntry.Null, 0); }
 
       return (result, new IfcColourRgb(
         database, id,

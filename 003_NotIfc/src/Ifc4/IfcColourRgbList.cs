@@ -52,7 +52,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> colourList_1))
 			{
 				OK_ = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColourRgbList " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcColourRgbList " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + dataString);
 				// On a parse failure the value falls back to a null entry with an empty
 				// collection, and construction continues; callers must check OK.
 				colourList_1 = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection);

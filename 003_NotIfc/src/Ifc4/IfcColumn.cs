@@ -41,56 +41,56 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
 			{
 				OK_ = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
 			{
 				OK_ = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
 			{
 				OK_ = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectType_5))
 			{
 				OK_ = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectPlacement_6))
 			{
 				OK_ = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> representation_7))
 			{
 				OK_ = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag_8))
 			{
 				OK_ = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcColumnTypeEnum> predefinedType_9))
 			{
 				OK_ = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcColumnTypeEnum> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcColumn " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcColumnTypeEnum> from " + dataString);
 				// A failed predefined type falls back to a null entry holding
 				// IfcColumnTypeEnum.NULL, so hashing adds only the Data byte for it.
 				predefinedType_9 = new Entry<IfcColumnTypeEnum>(DataEntry.Null, IfcColumnTypeEnum.NULL);

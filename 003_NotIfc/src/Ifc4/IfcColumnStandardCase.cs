@@ -48,7 +48,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_1, out Entry<IfcId> x_OwnerHistory_2))
             {
                 allPropertiesRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_1);
+                Messages.Handle(Messages.Type.Error, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_1);
                 x_OwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_2, out Entry<IfcId> x_Name_3))
             {
                 allPropertiesRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_2);
+                Messages.Handle(Messages.Type.Error, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_2);
                 x_Name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_3, out Entry<IfcId> x_Description_4))
             {
                 allPropertiesRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_3);
+                Messages.Handle(Messages.Type.Error, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_3);
                 x_Description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_4, out Entry<IfcId> x_ObjectType_5))
             {
                 allPropertiesRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_4);
+                Messages.Handle(Messages.Type.Error, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_4);
                 x_ObjectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_5, out Entry<IfcId> x_ObjectPlacement_6))
             {
                 allPropertiesRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_5);
+                Messages.Handle(Messages.Type.Error, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_5);
                 x_ObjectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_6, out Entry<IfcId> x_Representation_7))
             {
                 allPropertiesRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_6);
+                Messages.Handle(Messages.Type.Error, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_6);
                 x_Representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_7, out Entry<IfcId> x_Tag_8))
             {
                 allPropertiesRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_7);
+                Messages.Handle(Messages.Type.Error, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_7);
                 x_Tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(data_8, out Entry<IfcColumnTypeEnum> x_PredefinedType_9))
             {
                 allPropertiesRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcColumnTypeEnum> from " + data_8);
+                Messages.Handle(Messages.Type.Error, "IfcColumnStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcColumnTypeEnum> from " + data_8);
                 x_PredefinedType_9 = new Entry<IfcColumnTypeEnum>(DataEntry.Null, IfcColumnTypeEnum.NULL);
             }
         

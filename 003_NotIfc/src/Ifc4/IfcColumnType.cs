@@ -55,35 +55,35 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_OwnerHistory_2, out Entry<IfcId> ownerHistory_2))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_OwnerHistory_2}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_OwnerHistory_2}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			string s_Name_3 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s_Name_3, out Entry<IfcId> name_3))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_Name_3}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_Name_3}");
 				name_3 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			string s_Description_4 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s_Description_4, out Entry<IfcId> description_4))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_Description_4}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_Description_4}");
 				description_4 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			string s_ApplicableOccurrence_5 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s_ApplicableOccurrence_5, out Entry<IfcId> applicableOccurrence_5))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_ApplicableOccurrence_5}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_ApplicableOccurrence_5}");
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			string s_HasPropertySets_6 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s_HasPropertySets_6, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_HasPropertySets_6}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_HasPropertySets_6}");
 				// Unparsable collections fall back to an empty collection marked null, so later
 				// code never sees a null collection.
 				hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
@@ -92,28 +92,28 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_RepresentationMaps_7, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_RepresentationMaps_7}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_RepresentationMaps_7}");
 				representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			string s_Tag_8 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s_Tag_8, out Entry<IfcId> tag_8))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_Tag_8}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_Tag_8}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			string s_ElementType_9 = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(s_ElementType_9, out Entry<IfcId> elementType_9))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_ElementType_9}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_ElementType_9}");
 				elementType_9 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 			}
 			string s_PredefinedType_10 = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(s_PredefinedType_10, out Entry<IfcColumnTypeEnum> predefinedType_10))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcColumnTypeEnum> from {s_PredefinedType_10}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcColumnType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcColumnTypeEnum> from {s_PredefinedType_10}");
 				predefinedType_10 = new Entry<IfcColumnTypeEnum>(DataEntry.Null,IfcColumnTypeEnum.NULL);
 			}
 			return(ok, new IfcColumnType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

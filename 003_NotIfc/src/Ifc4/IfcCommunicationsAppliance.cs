@@ -91,56 +91,56 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
             }
             str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
             }
             str = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
             }
             str = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
             }
             str = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
             }
             str = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
             }
             str = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
             }
             str = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcCommunicationsApplianceTypeEnum> from {str}");
+                Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcCommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcCommunicationsApplianceTypeEnum> from {str}");
                 predefinedType_9 = new Entry<IfcCommunicationsApplianceTypeEnum>(DataEntry.Null, IfcCommunicationsApplianceTypeEnum.NULL);
             }
 

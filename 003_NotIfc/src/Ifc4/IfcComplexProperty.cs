@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(q, out name_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcComplexProperty " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcComplexProperty " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             q = data.Count > 1 ? data[1] : "$";
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(q, out description_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcComplexProperty " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcComplexProperty " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             q = data.Count > 2 ? data[2] : "$";
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(q, out usageName_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcComplexProperty " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcComplexProperty " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
                 usageName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             q = data.Count > 3 ? data[3] : "$";
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(q, out hasProperties_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcComplexProperty " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + q);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcComplexProperty " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + q);
                 // A failed set falls back to the shared empty collection rather than null, so
                 // later enumeration of the value does not need a null check.
                 hasProperties_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

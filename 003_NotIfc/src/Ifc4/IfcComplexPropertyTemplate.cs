@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(q, out ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcComplexPropertyTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcComplexPropertyTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             q = data.Count > 2 ? data[2] : "$";
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(q, out name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcComplexPropertyTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcComplexPropertyTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             q = data.Count > 3 ? data[3] : "$";
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(q, out description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcComplexPropertyTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcComplexPropertyTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             q = data.Count > 4 ? data[4] : "$";
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(q, out usageName_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcComplexPropertyTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcComplexPropertyTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + q);
                 usageName_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             q = data.Count > 5 ? data[5] : "$";
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(q, out templateType_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcComplexPropertyTemplate " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcComplexPropertyTemplateTypeEnum> from " + q);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcComplexPropertyTemplate " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcComplexPropertyTemplateTypeEnum> from " + q);
                 // A failed enum falls back to a null entry holding the NULL member, so the value
                 // is never left undefined.
                 templateType_6 = new Entry<IfcComplexPropertyTemplateTypeEnum>(DataEntry.Null, IfcComplexPropertyTemplateTypeEnum.NULL);
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(q, out hasPropertyTemplates_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcComplexPropertyTemplate " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + q);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcComplexPropertyTemplate " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + q);
                 hasPropertyTemplates_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 

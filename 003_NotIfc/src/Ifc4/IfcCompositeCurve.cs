@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> segments_1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeCurve " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeCurve " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
                 // Fallback is a Null entry holding an empty collection, not a null one, so later
                 // code can enumerate Value without a null check.
                 segments_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<LOGICAL> selfIntersect_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeCurve " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeCurve " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + text);
                 selfIntersect_2 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
 

@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> segments_1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeCurveOnSurface " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeCurveOnSurface " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
                 // An empty collection rather than null keeps later enumeration of Value safe.
                 segments_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<LOGICAL> selfIntersect_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeCurveOnSurface " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeCurveOnSurface " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + text);
                 selfIntersect_2 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
 

@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcTransitionCode> transition_1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTransitionCode> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTransitionCode> from " + text);
                 transition_1 = new Entry<IfcTransitionCode>(DataEntry.Null, IfcTransitionCode.NULL);
             }
 
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<bool> sameSense_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + text);
                 // The fallback sense is false inside a Null entry. Code must test Data before
                 // trusting Value.
                 sameSense_2 = new Entry<bool>(DataEntry.Null, false);
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> parentCurve_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 parentCurve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

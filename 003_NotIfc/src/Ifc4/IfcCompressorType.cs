@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out ownerHistory_2))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = data.Count > 2 ? data[2] : "$";
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out name_3))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = data.Count > 3 ? data[3] : "$";
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out description_4))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = data.Count > 4 ? data[4] : "$";
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out applicableOccurrence_5))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = data.Count > 5 ? data[5] : "$";
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out hasPropertySets_6))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				// An unparseable set falls back to an empty collection marked null rather than a
 				// null reference.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out representationMaps_7))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			item = data.Count > 7 ? data[7] : "$";
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out tag_8))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = data.Count > 8 ? data[8] : "$";
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out elementType_9))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item = data.Count > 9 ? data[9] : "$";
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out predefinedType_10))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCompressorTypeEnum> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcCompressorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCompressorTypeEnum> from " + item);
 				predefinedType_10 = new Entry<IfcCompressorTypeEnum>(DataEntry.Null, IfcCompressorTypeEnum.NULL);
 			}
 

@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString(s_3, out Entry<IfcId> ownerHistory_2))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString(s_3, out Entry<IfcId> name_3))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString(s_3, out Entry<IfcId> description_4))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString(s_3, out Entry<IfcId> applicableOccurrence_5))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString(s_3, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_3);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_3);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString(s_3, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_3);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_3);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -194,7 +194,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString(s_3, out Entry<IfcId> tag_8))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -202,7 +202,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString(s_3, out Entry<IfcId> elementType_9))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -210,7 +210,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString(s_3, out Entry<IfcCondenserTypeEnum> predefinedType_10))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCondenserTypeEnum> from " + s_3);
+				Messages.Handle(Messages.Type.Error, "IfcCondenserType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCondenserTypeEnum> from " + s_3);
 				predefinedType_10 = new Entry<IfcCondenserTypeEnum>(DataEntry.Null, IfcCondenserTypeEnum.NULL);
 			}
 

@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString(s_0, out Entry<ReadOnlyCollection<IfcId>> cfsFaces_1))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConnectedFaceSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_0);
+				Messages.Handle(Messages.Type.Error, "IfcConnectedFaceSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_0);
 				cfsFaces_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 

@@ -70,14 +70,14 @@ namespace NotIfc.Ifc4
 			if (!currentString.TrySelectFromIfcString(database, out Entry<IfcId> curveOnRelatingElement_1))
 			{
 				okFlag = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcConnectionCurveGeometry {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {currentString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcConnectionCurveGeometry {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {currentString}");
 				curveOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			currentString = data.Count > 1 ? data[1] : "$";
 			if (!currentString.TrySelectFromIfcString(database, out Entry<IfcId> curveOnRelatedElement_2))
 			{
 				okFlag = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcConnectionCurveGeometry {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {currentString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcConnectionCurveGeometry {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {currentString}");
 				curveOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (okFlag, new IfcConnectionCurveGeometry(database, id, curveOnRelatingElement_1, curveOnRelatedElement_2));

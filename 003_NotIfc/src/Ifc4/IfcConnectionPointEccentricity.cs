@@ -64,21 +64,21 @@ namespace NotIfc.Ifc4
 			if (!currentString.TrySelectFromIfcString(database, out Entry<IfcId> pointOnRelatingElement_1))
 			{
 				okFlag = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcConnectionPointEccentricity {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {currentString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcConnectionPointEccentricity {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {currentString}");
 				pointOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			currentString = data.Count > 1 ? data[1] : "$";
 			if (!currentString.TrySelectFromIfcString(database, out Entry<IfcId> pointOnRelatedElement_2))
 			{
 				okFlag = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcConnectionPointEccentricity {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {currentString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcConnectionPointEccentricity {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {currentString}");
 				pointOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			currentString = data.Count > 2 ? data[2] : "$";
 			if (!currentString.TryFromIfcString(out Entry<double> eccentricityInX_3))
 			{
 				okFlag = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcConnectionPointEccentricity {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcConnectionPointEccentricity {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
 				// On a failed parse an offset becomes a null entry with value 0, and the success
 				// flag is cleared, yet the object is still created so later references resolve.
 				eccentricityInX_3 = new Entry<double>(DataEntry.Null, 0d);
@@ -87,14 +87,14 @@ namespace NotIfc.Ifc4
 			if (!currentString.TryFromIfcString(out Entry<double> eccentricityInY_4))
 			{
 				okFlag = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcConnectionPointEccentricity {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcConnectionPointEccentricity {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
 				eccentricityInY_4 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			currentString = data.Count > 4 ? data[4] : "$";
 			if (!currentString.TryFromIfcString(out Entry<double> eccentricityInZ_5))
 			{
 				okFlag = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcConnectionPointEccentricity {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcConnectionPointEccentricity {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
 				eccentricityInZ_5 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			return (okFlag, new IfcConnectionPointEccentricity(database, id, pointOnRelatingElement_1, pointOnRelatedElement_2, eccentricityInX_3, eccentricityInY_4, eccentricityInZ_5));

@@ -59,8 +59,8 @@ namespace NotIfc.Ifc4 {
       var notProblem = true;
       Entry<IfcId> volumeOnRelatingElement_1;
       Entry<IfcId> volumeOnRelatedElement_2;
-      { var str = 0 < data.Count ? data[0] : "$"; if (!ImportIO.TrySelectFromIfcString(str, database, out volumeOnRelatingElement_1)) { notProblem = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcConnectionVolumeGeometry " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str); volumeOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } }
-      { var str = 1 < data.Count ? data[1] : "$"; if (!ImportIO.TrySelectFromIfcString(str, database, out volumeOnRelatedElement_2)) { notProblem = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcConnectionVolumeGeometry " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str); volumeOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } }
+      { var str = 0 < data.Count ? data[0] : "$"; if (!ImportIO.TrySelectFromIfcString(str, database, out volumeOnRelatingElement_1)) { notProblem = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcConnectionVolumeGeometry " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str); volumeOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } }
+      { var str = 1 < data.Count ? data[1] : "$"; if (!ImportIO.TrySelectFromIfcString(str, database, out volumeOnRelatedElement_2)) { notProblem = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcConnectionVolumeGeometry " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str); volumeOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } }
       return (notProblem, new IfcConnectionVolumeGeometry(database, id, volumeOnRelatingElement_1, volumeOnRelatedElement_2));
     }
 

@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
 			void ReportParseError( string typeName )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcConstructionEquipmentResource " + ImportIO.ToIfcString( id ) + " : Cannot parse " + typeName + " from " + parameter );
+				Messages.Handle( Messages.Type.Error, "IfcConstructionEquipmentResource " + ImportIO.ToIfcString( id ) + " : Cannot parse " + typeName + " from " + parameter );
 			}
 
 			parameter = 1<data.Count?data[1]:"$";

@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
          {
             good = false;
             s = data.Count > 1 ? data[1] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             // A field that cannot be parsed becomes an unset entry with a null id, so the entity
             // is still built and returned with good set to false.
             ownerHistory_2 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4
          {
             good = false;
             s = data.Count > 2 ? data[2] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             name_3 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4
          {
             good = false;
             s = data.Count > 3 ? data[3] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             description_4 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc4
          {
             good = false;
             s = data.Count > 4 ? data[4] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             applicableOccurrence_5 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -149,7 +149,7 @@ namespace NotIfc.Ifc4
          {
             good = false;
             s = data.Count > 5 ? data[5] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
             // Unparsable collections fall back to the shared empty id collection rather than null,
             // so later code can enumerate them safely.
             hasPropertySets_6 = new NotIfc.Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4
          {
             good = false;
             s = data.Count > 6 ? data[6] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             identification_7 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -169,7 +169,7 @@ namespace NotIfc.Ifc4
          {
             good = false;
             s = data.Count > 7 ? data[7] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             longDescription_8 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc4
          {
             good = false;
             s = data.Count > 8 ? data[8] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             resourceType_9 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4
          {
             good = false;
             s = data.Count > 9 ? data[9] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
             baseCosts_10 = new NotIfc.Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
          }
 
@@ -196,7 +196,7 @@ namespace NotIfc.Ifc4
          {
             good = false;
             s = data.Count > 10 ? data[10] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             baseQuantity_11 = new NotIfc.Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
 
@@ -205,7 +205,7 @@ namespace NotIfc.Ifc4
          {
             good = false;
             s = data.Count > 11 ? data[11] : "$";
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcConstructionEquipmentResourceTypeEnum> from {s}");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcConstructionEquipmentResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcConstructionEquipmentResourceTypeEnum> from {s}");
             // Enum fields that fail fall back to the NULL member, marked unset.
             predefinedType_12 = new NotIfc.Entry<IfcConstructionEquipmentResourceTypeEnum>(DataEntry.Null, IfcConstructionEquipmentResourceTypeEnum.NULL);
          }

@@ -51,56 +51,56 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(strGlobalId_1, out Entry<IfcId> globalId_2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strGlobalId_1);
+				Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strGlobalId_1);
 				globalId_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string strRadius = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(strRadius, out Entry<IfcId> name))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strRadius);
+				Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strRadius);
 				name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string strMajorRadius = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(strMajorRadius, out Entry<IfcId> description_1))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strMajorRadius);
+				Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strMajorRadius);
 				description_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string strMinorRadius = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(strMinorRadius, out Entry<IfcId> objectType_1))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strMinorRadius);
+				Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strMinorRadius);
 				objectType_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string strOwnerHistory_21 = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(strOwnerHistory_21, out Entry<IfcId> identification))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strOwnerHistory_21);
+				Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strOwnerHistory_21);
 				identification = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string strName_21 = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(strName_21, out Entry<IfcId> longDescription_1))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strName_21);
+				Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strName_21);
 				longDescription_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string strDescription_41 = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(strDescription_41, out Entry<IfcId> usage_1))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strDescription_41);
+				Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strDescription_41);
 				usage_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string strObjectType_41 = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(strObjectType_41, out Entry<ReadOnlyCollection<IfcId>> baseCosts_1))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strObjectType_41);
+				Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strObjectType_41);
 				// A failed list parse falls back to an empty collection rather than null, so later
 				// code can walk BaseCosts without a null check.
 				baseCosts_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -109,14 +109,14 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(strTag, out Entry<IfcId> baseQuantity))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strTag);
+				Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strTag);
 				baseQuantity = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string strPredefinedType = (10 < data.Count) ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(strPredefinedType, out Entry<IfcConstructionMaterialResourceTypeEnum> ifcConstructionMaterialResourceTypeEnum))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcConstructionMaterialResourceTypeEnum> from " + strPredefinedType);
+				Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResource " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcConstructionMaterialResourceTypeEnum> from " + strPredefinedType);
 				ifcConstructionMaterialResourceTypeEnum = new Entry<IfcConstructionMaterialResourceTypeEnum>(DataEntry.Null, IfcConstructionMaterialResourceTypeEnum.NULL);
 			}
 			// The public constructor is used here, so a parsed record is added to the database

@@ -69,7 +69,7 @@ public sealed class IfcConstructionMaterialResourceType : IfcConstructionResourc
             if (false == ImportIO.TryFromIfcString(ifcData, out Entry<IfcId> ownerHistory_2 ))
             {
                 allGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcData = data.Count > 2 ? data[2] : "$" ;
@@ -77,7 +77,7 @@ public sealed class IfcConstructionMaterialResourceType : IfcConstructionResourc
             if (false == ImportIO.TryFromIfcString(ifcData, out Entry<IfcId> name_3 ))
             {
                 allGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcData = data.Count > 3 ? data[3] : "$" ;
@@ -85,7 +85,7 @@ public sealed class IfcConstructionMaterialResourceType : IfcConstructionResourc
             if (false == ImportIO.TryFromIfcString(ifcData, out Entry<IfcId> description_4 ))
             {
                 allGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcData = data.Count > 4 ? data[4] : "$" ;
@@ -93,7 +93,7 @@ public sealed class IfcConstructionMaterialResourceType : IfcConstructionResourc
             if (false == ImportIO.TryFromIfcString(ifcData, out Entry<IfcId> applicableOccurrence_5 ))
             {
                 allGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcData = data.Count > 5 ? data[5] : "$" ;
@@ -101,7 +101,7 @@ public sealed class IfcConstructionMaterialResourceType : IfcConstructionResourc
             if (false == ImportIO.TryFromIfcString(ifcData, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 ))
             {
                 allGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcData);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcData);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             ifcData = data.Count > 6 ? data[6] : "$" ;
@@ -109,7 +109,7 @@ public sealed class IfcConstructionMaterialResourceType : IfcConstructionResourc
             if (false == ImportIO.TryFromIfcString(ifcData, out Entry<IfcId> identification_7 ))
             {
                 allGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 identification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcData = data.Count > 7 ? data[7] : "$" ;
@@ -117,7 +117,7 @@ public sealed class IfcConstructionMaterialResourceType : IfcConstructionResourc
             if (false == ImportIO.TryFromIfcString(ifcData, out Entry<IfcId> longDescription_8 ))
             {
                 allGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 longDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcData = data.Count > 8 ? data[8] : "$" ;
@@ -125,7 +125,7 @@ public sealed class IfcConstructionMaterialResourceType : IfcConstructionResourc
             if (false == ImportIO.TryFromIfcString(ifcData, out Entry<IfcId> resourceType_9 ))
             {
                 allGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 resourceType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcData = data.Count > 9 ? data[9] : "$" ;
@@ -133,7 +133,7 @@ public sealed class IfcConstructionMaterialResourceType : IfcConstructionResourc
             if (false == ImportIO.TryFromIfcString(ifcData, out Entry<ReadOnlyCollection<IfcId>> baseCosts_10 ))
             {
                 allGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcData);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcData);
                 baseCosts_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             ifcData = data.Count > 10 ? data[10] : "$" ;
@@ -141,7 +141,7 @@ public sealed class IfcConstructionMaterialResourceType : IfcConstructionResourc
             if (false == ImportIO.TryFromIfcString(ifcData, out Entry<IfcId> baseQuantity_11 ))
             {
                 allGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcData);
                 baseQuantity_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcData = data.Count > 11 ? data[11] : "$" ;
@@ -149,7 +149,7 @@ public sealed class IfcConstructionMaterialResourceType : IfcConstructionResourc
             if (false == ImportIO.TryFromIfcString(ifcData, out Entry<IfcConstructionMaterialResourceTypeEnum> predefinedType_12 ))
             {
                 allGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcConstructionMaterialResourceTypeEnum> from " + ifcData);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcConstructionMaterialResourceTypeEnum> from " + ifcData);
                 predefinedType_12 = new Entry<IfcConstructionMaterialResourceTypeEnum>(DataEntry.Null, IfcConstructionMaterialResourceTypeEnum.NULL);
             }
 

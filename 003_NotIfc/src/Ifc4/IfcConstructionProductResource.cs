@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcConstructionProductResource " + ImportIO.ToIfcString(id) +
                     " : Cannot parse Entry<IfcId> from " + s);
                 // On a parse failure the attribute becomes an unset entry so construction can
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcConstructionProductResource " + ImportIO.ToIfcString(id) +
                     " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcConstructionProductResource " + ImportIO.ToIfcString(id) +
                     " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcConstructionProductResource " + ImportIO.ToIfcString(id) +
                     " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -197,7 +197,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> identification_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcConstructionProductResource " + ImportIO.ToIfcString(id) +
                     " : Cannot parse Entry<IfcId> from " + s);
                 identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -208,7 +208,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> longDescription_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcConstructionProductResource " + ImportIO.ToIfcString(id) +
                     " : Cannot parse Entry<IfcId> from " + s);
                 longDescription_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -219,7 +219,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> usage_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcConstructionProductResource " + ImportIO.ToIfcString(id) +
                     " : Cannot parse Entry<IfcId> from " + s);
                 usage_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -230,7 +230,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> baseCosts_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcConstructionProductResource " + ImportIO.ToIfcString(id) +
                     " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // The fallback for the list attribute is an unset entry holding the shared empty
@@ -244,7 +244,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> baseQuantity_10))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcConstructionProductResource " + ImportIO.ToIfcString(id) +
                     " : Cannot parse Entry<IfcId> from " + s);
                 baseQuantity_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -255,7 +255,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcConstructionProductResourceTypeEnum> predefinedType_11))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcConstructionProductResource " + ImportIO.ToIfcString(id) +
                     " : Cannot parse Entry<Ifc4.IfcConstructionProductResourceTypeEnum> from " + s);
                 predefinedType_11 = new Entry<IfcConstructionProductResourceTypeEnum>(DataEntry.Null, IfcConstructionProductResourceTypeEnum.NULL);

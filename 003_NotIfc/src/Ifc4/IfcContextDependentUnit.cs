@@ -82,19 +82,19 @@ public sealed class IfcContextDependentUnit
     // the record is still built and registered.
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> Dimensions)) {
       success = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcContextDependentUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcContextDependentUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
       Dimensions = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     s = (1 < data.Count) ? data[1] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcUnitEnum> UnitType_1)) {
       success = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcContextDependentUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4.IfcUnitEnum> from "+s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcContextDependentUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4.IfcUnitEnum> from "+s);
       UnitType_1 = new Entry<IfcUnitEnum>(DataEntry.Null, IfcUnitEnum.NULL);
     }
     s = (2 < data.Count) ? data[2] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> Name)) {
       success = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcContextDependentUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcContextDependentUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
       Name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     return (success, new IfcContextDependentUnit(database, id, Dimensions, UnitType_1, Name));

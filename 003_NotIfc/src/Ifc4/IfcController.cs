@@ -57,49 +57,49 @@ public sealed class IfcController
     s = (1 < data.Count) ? data[1] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> OwnerHistory)) {
       success = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
       OwnerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     s = (2 < data.Count) ? data[2] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> Name)) {
       success = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
       Name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     s = (3 < data.Count) ? data[3] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> Description)) {
       success = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
       Description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     s = (4 < data.Count) ? data[4] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ObjectType)) {
       success = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
       ObjectType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     s = (5 < data.Count) ? data[5] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ObjectPlacement)) {
       success = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
       ObjectPlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     s = (6 < data.Count) ? data[6] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> Representation)) {
       success = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
       Representation = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     s = (7 < data.Count) ? data[7] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> Tag)) {
       success = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
       Tag = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     s = (8 < data.Count) ? data[8] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcControllerTypeEnum> PredefinedType_1)) {
       success = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4.IfcControllerTypeEnum> from "+s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcController "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4.IfcControllerTypeEnum> from "+s);
       PredefinedType_1 = new Entry<IfcControllerTypeEnum>(DataEntry.Null, IfcControllerTypeEnum.NULL);
     }
     // The record is constructed and registered even when some fields failed to parse; the flag

@@ -52,7 +52,7 @@ namespace NotIfc.Ifc4
             {
                 returnvalue = false;
                 var msg = $"IfcControllerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s0}";
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, msg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, msg);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             } 
             System.String s1 = (2 < data.Count) ? data[2] : "$";
@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4
             {
                 returnvalue = false;
                 var msg = $"IfcControllerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s1}";
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, msg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, msg);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             } 
             System.String s2 = (3 < data.Count) ? data[3] : "$";
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
             {
                 returnvalue = false;
                 var msg = $"IfcControllerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s2}";
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, msg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, msg);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             } 
             System.String s3 = (4 < data.Count) ? data[4] : "$";
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4
             {
                 returnvalue = false;
                 var msg = $"IfcControllerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s3}";
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, msg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, msg);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             } 
             System.String s4 = (5 < data.Count) ? data[5] : "$";
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
             {
                 returnvalue = false;
                 var msg = $"IfcControllerType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s4}";
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, msg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, msg);
                 // Failed collections fall back to an empty collection rather than null, so later
                 // code can enumerate them.
                 hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
             {
                 returnvalue = false;
                 var msg = $"IfcControllerType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s5}";
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, msg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, msg);
                 representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             } 
             System.String s6 = (7 < data.Count) ? data[7] : "$";
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
             {
                 returnvalue = false;
                 var msg = $"IfcControllerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s6}";
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, msg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, msg);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             } 
             System.String s7 = (8 < data.Count) ? data[8] : "$";
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
             {
                 returnvalue = false;
                 var msg = $"IfcControllerType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s7}";
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, msg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, msg);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             } 
             System.String s8 = (9 < data.Count) ? data[9] : "$";
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
             {
                 returnvalue = false;
                 var msg = $"IfcControllerType {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcControllerTypeEnum> from {s8}";
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, msg);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, msg);
                 predefinedType_10 = new Entry<IfcControllerTypeEnum>(DataEntry.Null, IfcControllerTypeEnum.NULL);
             } 
                

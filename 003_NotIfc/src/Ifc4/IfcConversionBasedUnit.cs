@@ -71,7 +71,7 @@ public class IfcConversionBasedUnit : IfcNamedUnit, IIfcResourceObjectSelect, IC
       // A parse failure is logged and the attribute falls back to Null. The entity is still
       // created and registered, and only the returned flag reports the error.
       hasErrors = true;
-      Handle(Messages.Type.ERROR, nameof(IfcConversionBasedUnit) + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+      Handle(Messages.Type.Error, nameof(IfcConversionBasedUnit) + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
       dimensions_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
 
@@ -80,7 +80,7 @@ public class IfcConversionBasedUnit : IfcNamedUnit, IIfcResourceObjectSelect, IC
     if (!ImportIO.TryFromIfcString(value, out Entry<IfcUnitEnum> unitType_2))
     {
       hasErrors = true;
-      Handle(Messages.Type.ERROR, nameof(IfcConversionBasedUnit) + " " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcUnitEnum> from " + value);
+      Handle(Messages.Type.Error, nameof(IfcConversionBasedUnit) + " " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcUnitEnum> from " + value);
       unitType_2 = new Entry<IfcUnitEnum>(DataEntry.Null, IfcUnitEnum.NULL);
     }
 
@@ -89,7 +89,7 @@ public class IfcConversionBasedUnit : IfcNamedUnit, IIfcResourceObjectSelect, IC
     if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> name_3))
     {
       hasErrors = true;
-      Handle(Messages.Type.ERROR, nameof(IfcConversionBasedUnit) + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+      Handle(Messages.Type.Error, nameof(IfcConversionBasedUnit) + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
       name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
 
@@ -98,7 +98,7 @@ public class IfcConversionBasedUnit : IfcNamedUnit, IIfcResourceObjectSelect, IC
     if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> conversionFactor_4))
     {
       hasErrors = true;
-      Handle(Messages.Type.ERROR, nameof(IfcConversionBasedUnit) + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+      Handle(Messages.Type.Error, nameof(IfcConversionBasedUnit) + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
       conversionFactor_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
 
@@ -323,7 +323,7 @@ public sealed class IfcConversionBasedUnitWithOffset : IfcConversionBasedUnit, I
     if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> dimensions_1))
     {
       hasErrors = true;
-      Handle(Messages.Type.ERROR, nameof(IfcConversionBasedUnitWithOffset) + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+      Handle(Messages.Type.Error, nameof(IfcConversionBasedUnitWithOffset) + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
       dimensions_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
 
@@ -332,7 +332,7 @@ public sealed class IfcConversionBasedUnitWithOffset : IfcConversionBasedUnit, I
     if (!ImportIO.TryFromIfcString(value, out Entry<IfcUnitEnum> unitType_2))
     {
       hasErrors = true;
-      Handle(Messages.Type.ERROR, nameof(IfcConversionBasedUnitWithOffset) + " " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcUnitEnum> from " + value);
+      Handle(Messages.Type.Error, nameof(IfcConversionBasedUnitWithOffset) + " " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcUnitEnum> from " + value);
       unitType_2 = new Entry<IfcUnitEnum>(DataEntry.Null, IfcUnitEnum.NULL);
     }
 
@@ -341,7 +341,7 @@ public sealed class IfcConversionBasedUnitWithOffset : IfcConversionBasedUnit, I
     if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> name_3))
     {
       hasErrors = true;
-      Handle(Messages.Type.ERROR, nameof(IfcConversionBasedUnitWithOffset) + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+      Handle(Messages.Type.Error, nameof(IfcConversionBasedUnitWithOffset) + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
       name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
 
@@ -350,7 +350,7 @@ public sealed class IfcConversionBasedUnitWithOffset : IfcConversionBasedUnit, I
     if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> conversionFactor_4))
     {
       hasErrors = true;
-      Handle(Messages.Type.ERROR, nameof(IfcConversionBasedUnitWithOffset) + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+      Handle(Messages.Type.Error, nameof(IfcConversionBasedUnitWithOffset) + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
       conversionFactor_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
 
@@ -361,7 +361,7 @@ public sealed class IfcConversionBasedUnitWithOffset : IfcConversionBasedUnit, I
     if (!ImportIO.TryFromIfcString(value, out Entry<double> conversionOffset_5))
     {
       hasErrors = true;
-      Handle(Messages.Type.ERROR, nameof(IfcConversionBasedUnitWithOffset) + " " + id.ToIfcString() + " : Cannot parse Entry<double> from " + value);
+      Handle(Messages.Type.Error, nameof(IfcConversionBasedUnitWithOffset) + " " + id.ToIfcString() + " : Cannot parse Entry<double> from " + value);
       conversionOffset_5 = new Entry<double>(DataEntry.Null, 0);
     }
 

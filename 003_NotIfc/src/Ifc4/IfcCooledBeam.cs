@@ -67,7 +67,7 @@ public sealed class IfcCooledBeam : IfcEnergyConversionDevice
        if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
        {
            success = false;
-           Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+           Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
            ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
        }
 
@@ -76,7 +76,7 @@ public sealed class IfcCooledBeam : IfcEnergyConversionDevice
        if (!ImportIO.TryFromIfcString(str, out name_3))
        {
            success = false;
-           Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+           Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
            name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
        }
 
@@ -85,7 +85,7 @@ public sealed class IfcCooledBeam : IfcEnergyConversionDevice
        if (!ImportIO.TryFromIfcString(str, out description_4))
        {
            success = false;
-           Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+           Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
            description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
        }
 
@@ -94,7 +94,7 @@ public sealed class IfcCooledBeam : IfcEnergyConversionDevice
        if (!ImportIO.TryFromIfcString(str, out objectType_5))
        {
            success = false;
-           Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+           Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
            objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
        }
 
@@ -103,7 +103,7 @@ public sealed class IfcCooledBeam : IfcEnergyConversionDevice
        if (!ImportIO.TryFromIfcString(str, out objectPlacement_6))
        {
            success = false;
-           Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+           Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
            objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
        }
 
@@ -112,7 +112,7 @@ public sealed class IfcCooledBeam : IfcEnergyConversionDevice
        if (!ImportIO.TryFromIfcString(str, out representation_7))
        {
            success = false;
-           Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+           Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
            representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
        }
 
@@ -121,7 +121,7 @@ public sealed class IfcCooledBeam : IfcEnergyConversionDevice
        if (!ImportIO.TryFromIfcString(str, out tag_8))
        {
            success = false;
-           Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+           Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
            tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
        }
 
@@ -130,7 +130,7 @@ public sealed class IfcCooledBeam : IfcEnergyConversionDevice
        if (!ImportIO.TryFromIfcString(str, out predefinedType_9))
        {
            success = false;
-           Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCooledBeamTypeEnum> from " + str);
+           Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCooledBeam " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCooledBeamTypeEnum> from " + str);
            predefinedType_9 = new Entry<IfcCooledBeamTypeEnum>(DataEntry.Null, IfcCooledBeamTypeEnum.NULL);
        }
 

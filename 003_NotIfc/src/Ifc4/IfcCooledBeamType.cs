@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> ownerHistory_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p}");
+				Messages.Handle(Messages.Type.Warning, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> name_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p}");
+				Messages.Handle(Messages.Type.Warning, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> description_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p}");
+				Messages.Handle(Messages.Type.Warning, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> applicableOccurrence_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p}");
+				Messages.Handle(Messages.Type.Warning, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p}");
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {p}");
+				Messages.Handle(Messages.Type.Warning, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {p}");
 				// Collection fallbacks use an empty id collection, not null, so later code can
 				// enumerate them without a null check.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {p}");
+				Messages.Handle(Messages.Type.Warning, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {p}");
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> tag_8))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p}");
+				Messages.Handle(Messages.Type.Warning, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> elementType_9))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p}");
+				Messages.Handle(Messages.Type.Warning, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p}");
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcCooledBeamTypeEnum> predefinedType_10))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcCooledBeamTypeEnum> from {p}");
+				Messages.Handle(Messages.Type.Warning, $"IfcCooledBeamType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcCooledBeamTypeEnum> from {p}");
 				predefinedType_10 = new Entry<IfcCooledBeamTypeEnum>(DataEntry.Null, IfcCooledBeamTypeEnum.NULL);
 			}
 

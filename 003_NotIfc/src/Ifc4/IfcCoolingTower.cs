@@ -34,49 +34,49 @@ namespace NotIfc.Ifc4 {
       // field falls back to a null entry and the element is still built.
       if (!ImportIO.TryFromIfcString(str, out IfcIdEntry ownerHistory_2)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = data.Count > 2 ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(str, out IfcIdEntry name_3)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = data.Count > 3 ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(str, out IfcIdEntry description_4)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = data.Count > 4 ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(str, out IfcIdEntry objectType_5)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = data.Count > 5 ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(str, out IfcIdEntry objectPlacement_6)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = data.Count > 6 ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(str, out IfcIdEntry representation_7)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = data.Count > 7 ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(str, out IfcIdEntry tag_8)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = data.Count > 8 ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(str, out IfcCoolingTowerTypeEnumEntry predefinedType_9)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCoolingTowerTypeEnum> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoolingTower " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCoolingTowerTypeEnum> from " + str);
         predefinedType_9 = new Entry<IfcCoolingTowerTypeEnum>(DataEntry.Null, IfcCoolingTowerTypeEnum.NULL);
       }
       // The element is returned and added to the database even when success is false; callers must

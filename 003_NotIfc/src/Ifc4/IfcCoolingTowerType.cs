@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
 			if (!flag)
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				ownerHistory = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 2 < data.Count ? data[2] : "$";
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4
 			if (!flag)
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 3 < data.Count ? data[3] : "$";
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
 			if (!flag)
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				description = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 4 < data.Count ? data[4] : "$";
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
 			if (!flag)
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				applicableOccurrence = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 5 < data.Count ? data[5] : "$";
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
 			if (!flag)
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 				// Collections fall back to the shared empty id collection rather than null, so
 				// later enumeration and hashing need no null checks.
 				hasPropertySets = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
 			if (!flag)
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 				representationMaps = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			text = 7 < data.Count ? data[7] : "$";
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
 			if (!flag)
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				tag = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 8 < data.Count ? data[8] : "$";
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4
 			if (!flag)
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				elementType = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 9 < data.Count ? data[9] : "$";
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4
 			if (!flag)
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCoolingTowerTypeEnum> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCoolingTowerTypeEnum> from " + text);
 				predefinedType = new Entry<IfcCoolingTowerTypeEnum>(DataEntry.Null, IfcCoolingTowerTypeEnum.NULL);
 			}
 			// Named arguments put the entity in item2 and the flag in item1 regardless of the

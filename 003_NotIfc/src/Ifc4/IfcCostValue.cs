@@ -162,7 +162,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
       if (!ImportIO.TryFromIfcString(stringData, out entryName_1))
       {
         done = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         // After a parse failure the field falls back to a null entry and parsing goes on. Every
         // bad field is then reported, and a record is still built, with the returned flag set to
         // false.
@@ -173,7 +173,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
       if (!ImportIO.TryFromIfcString(stringData, out entryDescription_2))
       {
         done = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         entryDescription_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (2 < data.Count) ? data[2] : "$";
@@ -183,7 +183,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
       if (!ImportIO.TrySelectFromIfcString(stringData, database, out entryAppliedValue_3))
       {
         done = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + stringData);
+        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + stringData);
         entryAppliedValue_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (3 < data.Count) ? data[3] : "$";
@@ -191,7 +191,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
       if (!ImportIO.TryFromIfcString(stringData, out entryUnitBasis_4))
       {
         done = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         entryUnitBasis_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (4 < data.Count) ? data[4] : "$";
@@ -199,7 +199,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
       if (!ImportIO.TryFromIfcString(stringData, out entryApplicableDate_5))
       {
         done = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         entryApplicableDate_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (5 < data.Count) ? data[5] : "$";
@@ -207,7 +207,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
       if (!ImportIO.TryFromIfcString(stringData, out entryFixedUntilDate_6))
       {
         done = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         entryFixedUntilDate_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (6 < data.Count) ? data[6] : "$";
@@ -215,7 +215,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
       if (!ImportIO.TryFromIfcString(stringData, out entryCategory_7))
       {
         done = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         entryCategory_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (7 < data.Count) ? data[7] : "$";
@@ -223,7 +223,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
       if (!ImportIO.TryFromIfcString(stringData, out entryCondition_8))
       {
         done = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
         entryCondition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       stringData = (8 < data.Count) ? data[8] : "$";
@@ -231,7 +231,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
       if (!ImportIO.TryFromIfcString(stringData, out entryArithmeticOperator_9))
       {
         done = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcArithmeticOperatorEnum> from " + stringData);
+        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcArithmeticOperatorEnum> from " + stringData);
         // The operator falls back to its NULL member because it is an enum entry rather than an
         // id.
         entryArithmeticOperator_9 = new Entry<IfcArithmeticOperatorEnum>(DataEntry.Null, IfcArithmeticOperatorEnum.NULL);
@@ -241,7 +241,7 @@ public IfcCostValue(IfcDatabase database, IfcId id,
       if (!ImportIO.TryFromIfcString(stringData, out entryComponents_10))
       {
         done = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + stringData);
+        Messages.Handle(Messages.Type.Error, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + stringData);
         // Components falls back to an empty collection rather than null, so later content
         // comparison and hashing can still enumerate it.
         entryComponents_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

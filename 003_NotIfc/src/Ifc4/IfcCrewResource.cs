@@ -53,56 +53,56 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(at, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
+				Messages.Handle(Messages.Type.Warning, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			at = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(at, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
+				Messages.Handle(Messages.Type.Warning, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			at = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(at, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
+				Messages.Handle(Messages.Type.Warning, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			at = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(at, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
+				Messages.Handle(Messages.Type.Warning, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			at = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(at, out Entry<IfcId> identification_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
+				Messages.Handle(Messages.Type.Warning, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
 				identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			at = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(at, out Entry<IfcId> longDescription_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
+				Messages.Handle(Messages.Type.Warning, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
 				longDescription_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			at = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(at, out Entry<IfcId> usage_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
+				Messages.Handle(Messages.Type.Warning, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
 				usage_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			at = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(at, out Entry<ReadOnlyCollection<IfcId>> baseCosts_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + at);
+				Messages.Handle(Messages.Type.Warning, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + at);
 				// A collection that fails to parse gets the shared empty collection instead of
 				// null, so later ContentEquals and hashing calls still have a collection to work
 				// on.
@@ -112,14 +112,14 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(at, out Entry<IfcId> baseQuantity_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
+				Messages.Handle(Messages.Type.Warning, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + at);
 				baseQuantity_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			at = (10 < data.Count) ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(at, out Entry<Ifc4.IfcCrewResourceTypeEnum> predefinedType_11))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCrewResourceTypeEnum> from " + at);
+				Messages.Handle(Messages.Type.Warning, "IfcCrewResource " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCrewResourceTypeEnum> from " + at);
 				predefinedType_11 = new Entry<Ifc4.IfcCrewResourceTypeEnum>(DataEntry.Null, Ifc4.IfcCrewResourceTypeEnum.NULL);
 			}
 			return (success, new IfcCrewResource(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, longDescription_7, usage_8, baseCosts_9, baseQuantity_10, predefinedType_11));

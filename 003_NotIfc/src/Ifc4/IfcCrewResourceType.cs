@@ -63,77 +63,77 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(globalId_1Str, out Entry<IfcId> ownerHistory_2))
 			{
 				next = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {globalId_1Str}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {globalId_1Str}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var ownerHistory_2Str = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(ownerHistory_2Str, out Entry<IfcId> name_3))
 			{
 				next = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ownerHistory_2Str}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ownerHistory_2Str}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var nameStr = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(nameStr, out Entry<IfcId> description_4))
 			{
 				next = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {nameStr}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {nameStr}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var descriptionStr = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(descriptionStr, out Entry<IfcId> applicableOccurrence_5))
 			{
 				next = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {descriptionStr}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {descriptionStr}");
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var applicableOccurrence_5Str = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(applicableOccurrence_5Str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				next = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {applicableOccurrence_5Str}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {applicableOccurrence_5Str}");
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			var hasPropertySets_6Str = data.Count > 6 ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(hasPropertySets_6Str, out Entry<IfcId> identification_7))
 			{
 				next = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {hasPropertySets_6Str}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {hasPropertySets_6Str}");
 				identification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var identification_7Str = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(identification_7Str, out Entry<IfcId> longDescription_8))
 			{
 				next = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {identification_7Str}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {identification_7Str}");
 				longDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var longDescription_8Str = data.Count > 8 ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(longDescription_8Str, out Entry<IfcId> resourceType_9))
 			{
 				next = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {longDescription_8Str}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {longDescription_8Str}");
 				resourceType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var resourceType_9Str = data.Count > 9 ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(resourceType_9Str, out Entry<ReadOnlyCollection<IfcId>> baseCosts_10))
 			{
 				next = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {resourceType_9Str}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {resourceType_9Str}");
 				baseCosts_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			var baseCosts_10Str = data.Count > 10 ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(baseCosts_10Str, out Entry<IfcId> baseQuantity_11))
 			{
 				next = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {baseCosts_10Str}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {baseCosts_10Str}");
 				baseQuantity_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var baseQuantity_11Str = data.Count > 11 ? data[11] : "$";
 			if (!ImportIO.TryFromIfcString(baseQuantity_11Str, out Entry<IfcCrewResourceTypeEnum> predefinedType_12))
 			{
 				next = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcCrewResourceTypeEnum> from {baseQuantity_11Str}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcCrewResourceTypeEnum> from {baseQuantity_11Str}");
 				predefinedType_12 = new Entry<IfcCrewResourceTypeEnum>(DataEntry.Null, IfcCrewResourceTypeEnum.NULL);
 			}
 			return (next, new IfcCrewResourceType( database,  id,  globalId_1,  ownerHistory_2,  name_3,  description_4,  applicableOccurrence_5,  hasPropertySets_6,  identification_7,  longDescription_8,  resourceType_9,  baseCosts_10,  baseQuantity_11,  predefinedType_12));

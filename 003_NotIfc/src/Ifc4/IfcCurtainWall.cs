@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
+                Messages.Handle(Messages.Type.Error, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = data.Count > 2 ? data[2] : "$";
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
+                Messages.Handle(Messages.Type.Error, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = data.Count > 3 ? data[3] : "$";
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
+                Messages.Handle(Messages.Type.Error, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = data.Count > 4 ? data[4] : "$";
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
+                Messages.Handle(Messages.Type.Error, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = data.Count > 5 ? data[5] : "$";
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
+                Messages.Handle(Messages.Type.Error, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = data.Count > 6 ? data[6] : "$";
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
+                Messages.Handle(Messages.Type.Error, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = data.Count > 7 ? data[7] : "$";
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
+                Messages.Handle(Messages.Type.Error, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<IfcId> from " + item));
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = data.Count > 8 ? data[8] : "$";
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<Ifc4.IfcCurtainWallTypeEnum> from " + item));
+                Messages.Handle(Messages.Type.Error, "" + ("IfcCurtainWall " + ImportIO.ToIfcString(id)) + " : " + ("Cannot parse Entry<Ifc4.IfcCurtainWallTypeEnum> from " + item));
                 predefinedType_9 = new Entry<IfcCurtainWallTypeEnum>(DataEntry.Null, IfcCurtainWallTypeEnum.NULL);
             }
             return new ValueTuple<bool, IfcBase>(success, new IfcCurtainWall(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -45,35 +45,35 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
                 // A failed set falls back to the shared empty collection rather than null, so
                 // later set operations do not need a null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -82,28 +82,28 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(input, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             input = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> elementType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcCurtainWallTypeEnum> predefinedType_10))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCurtainWallTypeEnum> from " + input);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCurtainWallTypeEnum> from " + input);
                 predefinedType_10 = new Entry<IfcCurtainWallTypeEnum>(DataEntry.Null, IfcCurtainWallTypeEnum.NULL);
             }
             return (success, new IfcCurtainWallType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out name_1))
 			{
 				complete = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurveStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurveStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				// On a parse failure the field falls back to a Null entry and the object is still
 				// built; the caller learns of the gap only through the returned flag and the
 				// logged error.
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(s, database, out curveFont_2))
 			{
 				complete = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurveStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurveStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				curveFont_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (2 < data.Count) ? data[2] : "$";
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(s, database, out curveWidth_3))
 			{
 				complete = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurveStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurveStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				curveWidth_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (3 < data.Count) ? data[3] : "$";
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(s, database, out curveColour_4))
 			{
 				complete = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurveStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurveStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				curveColour_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (4 < data.Count) ? data[4] : "$";
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out modelOrDraughting_5))
 			{
 				complete = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurveStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurveStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
 				modelOrDraughting_5 = new Entry<bool>(DataEntry.Null, false);
 			}
 			// The object is created and added to the database even when complete is false.

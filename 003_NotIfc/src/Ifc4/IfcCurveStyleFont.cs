@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out name_1))
 			{
 				complete = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurveStyleFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurveStyleFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (1 < data.Count) ? data[1] : "$";
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out patternList_2))
 			{
 				complete = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurveStyleFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurveStyleFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// A failed pattern list falls back to a Null entry holding the shared empty
 				// collection rather than null.
 				patternList_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> Name_1))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyleFontAndScaling " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyleFontAndScaling " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 Name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> CurveFont_2))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyleFontAndScaling " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyleFontAndScaling " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 CurveFont_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<double> CurveFontScaling_3))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyleFontAndScaling " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyleFontAndScaling " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 CurveFontScaling_3 = new Entry<double>(DataEntry.Null, 0.0);
             }
 

@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<double> VisibleSegmentLength_1))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyleFontPattern " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyleFontPattern " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 VisibleSegmentLength_1 = new Entry<double>(DataEntry.Null, 0.0);
             }
 
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<double> InvisibleSegmentLength_2))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCurveStyleFontPattern " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCurveStyleFontPattern " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 InvisibleSegmentLength_2 = new Entry<double>(DataEntry.Null, 0.0);
             }
 

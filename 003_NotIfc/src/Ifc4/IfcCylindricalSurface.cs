@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> Position_1))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCylindricalSurface " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCylindricalSurface " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 Position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<double> Radius_2))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCylindricalSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCylindricalSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 Radius_2 = new Entry<double>(DataEntry.Null, 0.0);
             }
 

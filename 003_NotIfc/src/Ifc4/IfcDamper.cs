@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
         // still built and returned, with ok set to false, so one bad field does not stop the
         // import.
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d1);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d1);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       };
       
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(d2, out Entry<IfcId> name_3))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       };
       
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(d3, out Entry<IfcId> description_4))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d3);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d3);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       };
       
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(d4, out Entry<IfcId> objectType_5))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d4);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d4);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       };
       
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(d5, out Entry<IfcId> objectPlacement_6))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d5);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d5);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       };
       
@@ -161,7 +161,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(d6, out Entry<IfcId> representation_7))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d6);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d6);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       };
       
@@ -169,7 +169,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(d7, out Entry<IfcId> tag_8))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d7);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d7);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       };
       
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(d8, out Entry<IfcDamperTypeEnum> predefinedType_9))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDamperTypeEnum> from " + d8);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDamper " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDamperTypeEnum> from " + d8);
         predefinedType_9 = new Entry<IfcDamperTypeEnum>(DataEntry.Null, IfcDamperTypeEnum.NULL);
       };
 

@@ -52,25 +52,25 @@ namespace NotIfc.Ifc4
 			var success = true;
 			// Index 0 is not read here; it holds the guid, which arrives already parsed.
 			var owp = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(owp, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + owp); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(owp, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + owp); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			var op = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(op, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + op); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(op, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + op); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			var rp = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(rp, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + rp); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(rp, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + rp); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			var sp = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(sp, out Entry<IfcId> applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sp); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(sp, out Entry<IfcId> applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sp); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			var tp = 5 < data.Count ? data[5] : "$";
 			// A failed set falls back to a null entry with an empty collection rather than a null
 			// collection.
-			if (!ImportIO.TryFromIfcString(tp, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + tp); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(tp, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + tp); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			var up = 6 < data.Count ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(up, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + up); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(up, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + up); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			var vp = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(vp, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + vp); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(vp, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + vp); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			var wp = 8 < data.Count ? data[8] : "$";
-			if (!ImportIO.TryFromIfcString(wp, out Entry<IfcId> elementType_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + wp); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(wp, out Entry<IfcId> elementType_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + wp); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			var xp = 9 < data.Count ? data[9] : "$";
-			if (!ImportIO.TryFromIfcString(xp, out Entry<IfcDamperTypeEnum> predefinedType_10)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDamperTypeEnum> from " + xp); predefinedType_10 = new Entry<IfcDamperTypeEnum>(DataEntry.Null, IfcDamperTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(xp, out Entry<IfcDamperTypeEnum> predefinedType_10)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDamperTypeEnum> from " + xp); predefinedType_10 = new Entry<IfcDamperTypeEnum>(DataEntry.Null, IfcDamperTypeEnum.NULL); }
 			return (success, new IfcDamperType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
 		}
 		

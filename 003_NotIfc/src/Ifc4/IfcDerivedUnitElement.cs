@@ -75,8 +75,8 @@ namespace NotIfc.Ifc4
             string str; bool ok = true;
             // Missing trailing arguments are read as "$", so a short argument list parses as unset
             // values rather than failing on the index.
-            str = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> unit_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDerivedUnitElement)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); unit_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
-            str = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<int> exponent_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDerivedUnitElement)} {id.ToIfcString()} : Cannot parse Entry<int> from {str}"); exponent_2 = new Entry<int>(DataEntry.Null, 0); }
+            str = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> unit_1)) { ok = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcDerivedUnitElement)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); unit_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            str = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<int> exponent_2)) { ok = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcDerivedUnitElement)} {id.ToIfcString()} : Cannot parse Entry<int> from {str}"); exponent_2 = new Entry<int>(DataEntry.Null, 0); }
 
             // The instance is built and registered even when parsing fails, with each unreadable
             // argument stored as Null, and ok tells the caller whether the data was complete.

@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<ReadOnlyCollection<double>> directionRatios_1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDirection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + write);
+                Messages.Handle(Messages.Type.Error, "IfcDirection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + write);
                 // On a parse failure the entity is still built with an unset, empty ratio list, so
                 // the caller always gets an object and learns of the failure only from the
                 // returned flag.

@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> ownerHistory_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> name_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> description_4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> objectType_5))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> objectPlacement_6))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> representation_7))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcId> tag_8))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
+                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + write);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(write, out Entry<IfcDiscreteAccessoryTypeEnum> predefinedType_9))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDiscreteAccessoryTypeEnum> from " + write);
+                Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDiscreteAccessoryTypeEnum> from " + write);
                 predefinedType_9 = new Entry<IfcDiscreteAccessoryTypeEnum>(DataEntry.Null, IfcDiscreteAccessoryTypeEnum.NULL);
             }
 

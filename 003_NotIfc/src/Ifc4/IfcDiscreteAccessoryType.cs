@@ -50,63 +50,63 @@ namespace NotIfc.Ifc4 {
 			Entry<IfcId> ownerHistory_2;
 			if( !ImportIO.TryFromIfcString( text, out ownerHistory_2 ) ) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text );
+				Messages.Handle( Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text );
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			text = ( 2 < data.Count ? data[2] : "$" );
 			Entry<IfcId> name_3;
 			if( !ImportIO.TryFromIfcString( text, out name_3 ) ) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text );
+				Messages.Handle( Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text );
 				name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			text = ( 3 < data.Count ? data[3] : "$" );
 			Entry<IfcId> description_4;
 			if( !ImportIO.TryFromIfcString( text, out description_4 ) ) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text );
+				Messages.Handle( Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text );
 				description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			text = ( 4 < data.Count ? data[4] : "$" );
 			Entry<IfcId> applicableOccurrence_5;
 			if( !ImportIO.TryFromIfcString( text, out applicableOccurrence_5 ) ) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text );
+				Messages.Handle( Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text );
 				applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			text = ( 5 < data.Count ? data[5] : "$" );
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6;
 			if( !ImportIO.TryFromIfcString( text, out hasPropertySets_6 ) ) { 
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text );
+				Messages.Handle( Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text );
 				hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}
 			text = ( 6 < data.Count ? data[6] : "$" );
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7;
 			if( !ImportIO.TryFromIfcString( text, out representationMaps_7 ) ) { 
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text );
+				Messages.Handle( Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text );
 				representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}
 			text = ( 7 < data.Count ? data[7] : "$" );
 			Entry<IfcId> tag_8;
 			if( !ImportIO.TryFromIfcString( text, out tag_8 ) ) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text );
+				Messages.Handle( Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text );
 				tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			text = ( 8 < data.Count ? data[8] : "$" );
 			Entry<IfcId> elementType_9;
 			if( !ImportIO.TryFromIfcString( text, out elementType_9 ) ) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text );
+				Messages.Handle( Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text );
 				elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			text = ( 9 < data.Count ? data[9] : "$" );
 			Entry<IfcDiscreteAccessoryTypeEnum> predefinedType_10;
 			if( !ImportIO.TryFromIfcString( text, out predefinedType_10 ) ) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDiscreteAccessoryTypeEnum> from " + text );
+				Messages.Handle( Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDiscreteAccessoryTypeEnum> from " + text );
 				predefinedType_10 = new Entry<IfcDiscreteAccessoryTypeEnum>( DataEntry.Null, IfcDiscreteAccessoryTypeEnum.NULL );
 			}
 			return (success, new IfcDiscreteAccessoryType( database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10 ) );

@@ -36,7 +36,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ownerHistory_2_txt, out Entry<IfcId> ownerHistory_2))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ownerHistory_2_txt);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ownerHistory_2_txt);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(name_3_txt, out Entry<IfcId> name_3))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_3_txt);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_3_txt);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -52,7 +52,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(description_4_txt, out Entry<IfcId> description_4))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_4_txt);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_4_txt);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(objectType_5_txt, out Entry<IfcId> objectType_5))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectType_5_txt);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectType_5_txt);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(objectPlacement_6_txt, out Entry<IfcId> objectPlacement_6))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectPlacement_6_txt);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectPlacement_6_txt);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(representation_7_txt, out Entry<IfcId> representation_7))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + representation_7_txt);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + representation_7_txt);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(tag_8_txt, out Entry<IfcId> tag_8))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tag_8_txt);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tag_8_txt);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(predefinedType_9_txt, out Entry<IfcDistributionChamberElementTypeEnum> predefinedType_9))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDistributionChamberElementTypeEnum> from " + predefinedType_9_txt);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDistributionChamberElementTypeEnum> from " + predefinedType_9_txt);
                 predefinedType_9 = new Entry<IfcDistributionChamberElementTypeEnum>(DataEntry.Null, IfcDistributionChamberElementTypeEnum.NULL);
             }
 

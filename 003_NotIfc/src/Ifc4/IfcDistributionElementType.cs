@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(text, out ownerHistory_2))
                 {
                     isOk = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                     ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(text, out name_3))
                 {
                     isOk = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                     name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(text, out description_4))
                 {
                     isOk = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                     description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(text, out applicableOccurrence_5))
                 {
                     isOk = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                     applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(text, out hasPropertySets_6))
                 {
                     isOk = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
                     hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
                 }
             }
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(text, out representationMaps_7))
                 {
                     isOk = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
                     representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
                 }
             }
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(text, out tag_8))
                 {
                     isOk = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                     tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(text, out elementType_9))
                 {
                     isOk = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                     elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             }

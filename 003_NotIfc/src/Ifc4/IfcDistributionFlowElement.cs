@@ -37,7 +37,7 @@ namespace NotIfc.Ifc4
             var ownerHistory_2_string = data.Count > 1 ? data[1] : "$";
             var ownerHistory_2_able = ImportIO.TryFromIfcString(ownerHistory_2_string, out Entry<IfcId> ownerHistory_2);
             passed &= ownerHistory_2_able;
-            if (!ownerHistory_2_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ownerHistory_2_string);
+            if (!ownerHistory_2_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ownerHistory_2_string);
             // A field that fails to parse is reported, then set to null so construction can
             // continue; the caller learns of the failure only through the returned flag.
             if (!ownerHistory_2_able) ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -45,37 +45,37 @@ namespace NotIfc.Ifc4
             var name_3_string = data.Count > 2 ? data[2] : "$";
             var name_3_able = ImportIO.TryFromIfcString(name_3_string, out Entry<IfcId> name_3);
             passed &= name_3_able;
-            if (!name_3_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_3_string);
+            if (!name_3_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_3_string);
             if (!name_3_able) name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             var description_4_string = data.Count > 3 ? data[3] : "$";
             var description_4_able = ImportIO.TryFromIfcString(description_4_string, out Entry<IfcId> description_4);
             passed &= description_4_able;
-            if (!description_4_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_4_string);
+            if (!description_4_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_4_string);
             if (!description_4_able) description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             var objectType_5_string = data.Count > 4 ? data[4] : "$";
             var objectType_5_able = ImportIO.TryFromIfcString(objectType_5_string, out Entry<IfcId> objectType_5);
             passed &= objectType_5_able;
-            if (!objectType_5_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectType_5_string);
+            if (!objectType_5_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectType_5_string);
             if (!objectType_5_able) objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             var objectPlacement_6_string = data.Count > 5 ? data[5] : "$";
             var objectPlacement_6_able = ImportIO.TryFromIfcString(objectPlacement_6_string, out Entry<IfcId> objectPlacement_6);
             passed &= objectPlacement_6_able;
-            if (!objectPlacement_6_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectPlacement_6_string);
+            if (!objectPlacement_6_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectPlacement_6_string);
             if (!objectPlacement_6_able) objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             var representation_7_string = data.Count > 6 ? data[6] : "$";
             var representation_7_able = ImportIO.TryFromIfcString(representation_7_string, out Entry<IfcId> representation_7);
             passed &= representation_7_able;
-            if (!representation_7_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + representation_7_string);
+            if (!representation_7_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + representation_7_string);
             if (!representation_7_able) representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             var tag_8_string = data.Count > 7 ? data[7] : "$";
             var tag_8_able = ImportIO.TryFromIfcString(tag_8_string, out Entry<IfcId> tag_8);
             passed &= tag_8_able;
-            if (!tag_8_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tag_8_string);
+            if (!tag_8_able) Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDistributionFlowElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tag_8_string);
             if (!tag_8_able) tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 
             // Index 0 is the guid, parsed by the caller and passed in as globalId_1, so reading

@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4 {
 			parse = (1<data.Count)? data[1] : "$";
 			if (!parse.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+parse);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+parse);
 				// On a parse failure the attribute falls back to a null entry and success turns
 				// false, but parsing goes on and the element is still built and added.
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -90,49 +90,49 @@ namespace NotIfc.Ifc4 {
 			parse = (2<data.Count)? data[2] : "$";
 			if (!parse.TryFromIfcString(out Entry<IfcId> name_3)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+parse);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+parse);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			parse = (3<data.Count)? data[3] : "$";
 			if (!parse.TryFromIfcString(out Entry<IfcId> description_4)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+parse);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+parse);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			parse = (4<data.Count)? data[4] : "$";
 			if (!parse.TryFromIfcString(out Entry<IfcId> objectType_5)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+parse);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+parse);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			parse = (5<data.Count)? data[5] : "$";
 			if (!parse.TryFromIfcString(out Entry<IfcId> objectPlacement_6)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+parse);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+parse);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			parse = (6<data.Count)? data[6] : "$";
 			if (!parse.TryFromIfcString(out Entry<IfcId> representation_7)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+parse);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+parse);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			parse = (7<data.Count)? data[7] : "$";
 			if (!parse.TryFromIfcString(out Entry<IfcFlowDirectionEnum> flowDirection_8)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcFlowDirectionEnum> from "+parse);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcFlowDirectionEnum> from "+parse);
 				flowDirection_8 = new Entry<IfcFlowDirectionEnum>(DataEntry.Null, IfcFlowDirectionEnum.NULL);
 			}
 			parse = (8<data.Count)? data[8] : "$";
 			if (!parse.TryFromIfcString(out Entry<IfcDistributionPortTypeEnum> predefinedType_9)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcDistributionPortTypeEnum> from "+parse);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcDistributionPortTypeEnum> from "+parse);
 				predefinedType_9 = new Entry<IfcDistributionPortTypeEnum>(DataEntry.Null, IfcDistributionPortTypeEnum.NULL);
 			}
 			parse = (9<data.Count)? data[9] : "$";
 			if (!parse.TryFromIfcString(out Entry<IfcDistributionSystemEnum> systemType_10)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcDistributionSystemEnum> from "+parse);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionPort "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcDistributionSystemEnum> from "+parse);
 				systemType_10 = new Entry<IfcDistributionSystemEnum>(DataEntry.Null, IfcDistributionSystemEnum.NULL);
 			}
 			// The element is returned even when success is false, so the caller gets both the

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDistributionSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDistributionSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             osData = 2;
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDistributionSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDistributionSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             osData = 3;
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDistributionSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDistributionSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             osData = 4;
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDistributionSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDistributionSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             osData = 5;
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> longName_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDistributionSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDistributionSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 longName_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             osData = 6;
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcDistributionSystemEnum> predefinedType_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDistributionSystem " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDistributionSystemEnum> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDistributionSystem " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDistributionSystemEnum> from " + str);
                 predefinedType_7 = new Entry<IfcDistributionSystemEnum>(DataEntry.Null, IfcDistributionSystemEnum.NULL);
             }
             return (ok, new IfcDistributionSystem(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, longName_6, predefinedType_7));

@@ -84,49 +84,49 @@ namespace NotIfc.Ifc4 {
 			el = (0 < data.Count) ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> identification_20)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				identification_20 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> name_21)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				name_21 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> description_22)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				description_22 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> location_23)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				location_23 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> purpose_24)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				purpose_24 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> intendedUse_25)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				intendedUse_25 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> scope_26)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				scope_26 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> revision_27)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				revision_27 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (8 < data.Count) ? data[8] : "$";
@@ -134,13 +134,13 @@ namespace NotIfc.Ifc4 {
 			// which referenced entity it names.
 			if (!ImportIO.TrySelectFromIfcString(el, database, out Entry<IfcId> documentOwner_28)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + el);
 				documentOwner_28 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (9 < data.Count) ? data[9] : "$";
 			if (!ImportIO.TrySelectFromIfcString(el, database, out Entry<ReadOnlyCollection<IfcId>> editors_29)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + el);
 				// An unset editors list falls back to an empty collection rather than null, so
 				// later code that walks the set does not need a null check.
 				editors_29 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -148,43 +148,43 @@ namespace NotIfc.Ifc4 {
 			el = (10 < data.Count) ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> creationTime_30)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				creationTime_30 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (11 < data.Count) ? data[11] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> lastRevisionTime_31)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				lastRevisionTime_31 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (12 < data.Count) ? data[12] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> electronicFormat_32)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				electronicFormat_32 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (13 < data.Count) ? data[13] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> validFrom_33)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				validFrom_33 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (14 < data.Count) ? data[14] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcId> validUntil_34)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + el);
 				validUntil_34 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			el = (15 < data.Count) ? data[15] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcDocumentConfidentialityEnum> confidentiality_35)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDocumentConfidentialityEnum> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDocumentConfidentialityEnum> from " + el);
 				confidentiality_35 = new Entry<IfcDocumentConfidentialityEnum>(DataEntry.Null, IfcDocumentConfidentialityEnum.NULL);
 			}
 			el = (16 < data.Count) ? data[16] : "$";
 			if (!ImportIO.TryFromIfcString(el, out Entry<IfcDocumentStatusEnum> status_36)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDocumentStatusEnum> from " + el);
+				Messages.Handle(Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDocumentStatusEnum> from " + el);
 				status_36 = new Entry<IfcDocumentStatusEnum>(DataEntry.Null, IfcDocumentStatusEnum.NULL);
 			}
 			// The record is built even when parsing failed, and through the public constructor, so

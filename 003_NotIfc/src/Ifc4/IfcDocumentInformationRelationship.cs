@@ -64,17 +64,17 @@ namespace NotIfc.Ifc4
             string field;
 
             field = (0 < data.Count) ? data[0] : "$";
-			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> name_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> name_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDocumentInformationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             field = (1 < data.Count) ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> description_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> description_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDocumentInformationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             field = (2 < data.Count) ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> relatingDocument_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); relatingDocument_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> relatingDocument_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDocumentInformationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); relatingDocument_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             field = (3 < data.Count) ? data[3] : "$";
 			// The fallback for a set is an empty collection, not a null one, so later enumeration
 			// of the value stays defined.
-			if (!ImportIO.TryFromIfcString(field, out Entry<ReadOnlyCollection<IfcId>> relatedDocuments_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + field); relatedDocuments_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(field, out Entry<ReadOnlyCollection<IfcId>> relatedDocuments_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDocumentInformationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + field); relatedDocuments_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             field = (4 < data.Count) ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> relationshipType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); relationshipType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> relationshipType_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDocumentInformationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); relationshipType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			return (success, new IfcDocumentInformationRelationship(database, id, name_1, description_2, relatingDocument_3, relatedDocuments_4, relationshipType_5));
         }

@@ -51,15 +51,15 @@ namespace NotIfc.Ifc4
             string field;
 
             field = (0 < data.Count) ? data[0] : "$";
-			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> location_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDocumentReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> location_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDocumentReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             field = (1 < data.Count) ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> identification_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDocumentReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); identification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> identification_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDocumentReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); identification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             field = (2 < data.Count) ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDocumentReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDocumentReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             field = (3 < data.Count) ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDocumentReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDocumentReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             field = (4 < data.Count) ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> referencedDocument_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcDocumentReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); referencedDocument_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> referencedDocument_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcDocumentReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field); referencedDocument_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			return (success, new IfcDocumentReference(database, id, location_1, identification_2, name_3, description_4, referencedDocument_5));
         }

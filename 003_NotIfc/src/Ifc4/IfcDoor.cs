@@ -63,84 +63,84 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(iString, out Entry<IfcId> attr2))
             {
                 rv = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
                 attr2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             iString = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(iString, out Entry<IfcId> attr3))
             {
                 rv = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
                 attr3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             iString = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(iString, out Entry<IfcId> attr4))
             {
                 rv = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
                 attr4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             iString = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(iString, out Entry<IfcId> attr5))
             {
                 rv = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
                 attr5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             iString = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(iString, out Entry<IfcId> attr6))
             {
                 rv = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
                 attr6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             iString = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(iString, out Entry<IfcId> attr7))
             {
                 rv = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
                 attr7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             iString = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(iString, out Entry<IfcId> attr8))
             {
                 rv = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
                 attr8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             iString = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(iString, out Entry<double> attr9))
             {
                 rv = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + iString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + iString);
                 attr9 = new Entry<double>(DataEntry.Null, 0);
             }
             iString = data.Count > 9 ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(iString, out Entry<double> attr10))
             {
                 rv = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + iString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + iString);
                 attr10 = new Entry<double>(DataEntry.Null, 0);
             }
             iString = data.Count > 10 ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(iString, out Entry<IfcDoorTypeEnum> attr11))
             {
                 rv = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDoorTypeEnum> from " + iString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDoorTypeEnum> from " + iString);
                 attr11 = new Entry<IfcDoorTypeEnum>(DataEntry.Null, IfcDoorTypeEnum.NULL);
             }
             iString = data.Count > 11 ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(iString, out Entry<IfcDoorTypeOperationEnum> attr12))
             {
                 rv = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDoorTypeOperationEnum> from " + iString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDoorTypeOperationEnum> from " + iString);
                 attr12 = new Entry<IfcDoorTypeOperationEnum>(DataEntry.Null, IfcDoorTypeOperationEnum.NULL);
             }
             iString = data.Count > 12 ? data[12] : "$";
             if (!ImportIO.TryFromIfcString(iString, out Entry<IfcId> attr13))
             {
                 rv = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + iString);
                 attr13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The door is constructed through the public constructor even when rv is false, so a

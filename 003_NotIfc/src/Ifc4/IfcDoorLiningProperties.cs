@@ -104,67 +104,67 @@ namespace NotIfc.Ifc4
       // an unset value instead of failing.
       string s0 = data.Count > 1 ? data[1] : "$";
       Entry<IfcId> ownerHistory_2;
-      if (!ImportIO.TryFromIfcString(s0, out ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s0}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s0, out ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s0}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       string s1 = data.Count > 2 ? data[2] : "$";
       Entry<IfcId> name_3;
-      if (!ImportIO.TryFromIfcString(s1, out name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s1}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s1, out name_3)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s1}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       string s2 = data.Count > 3 ? data[3] : "$";
       Entry<IfcId> description_4;
-      if (!ImportIO.TryFromIfcString(s2, out description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s2}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s2, out description_4)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s2}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       string s3 = data.Count > 4 ? data[4] : "$";
       Entry<Double> liningDepth_5;
-      if (!ImportIO.TryFromIfcString(s3, out liningDepth_5)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s3}"); liningDepth_5 = new Entry<Double>(DataEntry.Null, 0.0); }
+      if (!ImportIO.TryFromIfcString(s3, out liningDepth_5)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s3}"); liningDepth_5 = new Entry<Double>(DataEntry.Null, 0.0); }
 
       string s4 = data.Count > 5 ? data[5] : "$";
       Entry<Double> liningThickness_6;
-      if (!ImportIO.TryFromIfcString(s4, out liningThickness_6)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s4}"); liningThickness_6 = new Entry<Double>(DataEntry.Null, 0.0); }
+      if (!ImportIO.TryFromIfcString(s4, out liningThickness_6)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s4}"); liningThickness_6 = new Entry<Double>(DataEntry.Null, 0.0); }
 
       string s5 = data.Count > 6 ? data[6] : "$";
       Entry<Double> thresholdDepth_7;
-      if (!ImportIO.TryFromIfcString(s5, out thresholdDepth_7)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s5}"); thresholdDepth_7 = new Entry<Double>(DataEntry.Null, 0.0); }
+      if (!ImportIO.TryFromIfcString(s5, out thresholdDepth_7)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s5}"); thresholdDepth_7 = new Entry<Double>(DataEntry.Null, 0.0); }
 
       string s6 = data.Count > 7 ? data[7] : "$";
       Entry<Double> thresholdThickness_8;
-      if (!ImportIO.TryFromIfcString(s6, out thresholdThickness_8)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s6}"); thresholdThickness_8 = new Entry<Double>(DataEntry.Null, 0.0); }
+      if (!ImportIO.TryFromIfcString(s6, out thresholdThickness_8)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s6}"); thresholdThickness_8 = new Entry<Double>(DataEntry.Null, 0.0); }
 
       string s7 = data.Count > 8 ? data[8] : "$";
       Entry<Double> transomThickness_9;
-      if (!ImportIO.TryFromIfcString(s7, out transomThickness_9)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s7}"); transomThickness_9 = new Entry<Double>(DataEntry.Null, 0.0); }
+      if (!ImportIO.TryFromIfcString(s7, out transomThickness_9)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s7}"); transomThickness_9 = new Entry<Double>(DataEntry.Null, 0.0); }
 
       string s8 = data.Count > 9 ? data[9] : "$";
       Entry<Double> transomOffset_10;
-      if (!ImportIO.TryFromIfcString(s8, out transomOffset_10)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s8}"); transomOffset_10 = new Entry<Double>(DataEntry.Null, 0.0); }
+      if (!ImportIO.TryFromIfcString(s8, out transomOffset_10)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s8}"); transomOffset_10 = new Entry<Double>(DataEntry.Null, 0.0); }
 
       string s9 = data.Count > 10 ? data[10] : "$";
       Entry<Double> liningOffset_11;
-      if (!ImportIO.TryFromIfcString(s9, out liningOffset_11)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s9}"); liningOffset_11 = new Entry<Double>(DataEntry.Null, 0.0); }
+      if (!ImportIO.TryFromIfcString(s9, out liningOffset_11)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s9}"); liningOffset_11 = new Entry<Double>(DataEntry.Null, 0.0); }
 
       string s10 = data.Count > 11 ? data[11] : "$";
       Entry<Double> thresholdOffset_12;
-      if (!ImportIO.TryFromIfcString(s10, out thresholdOffset_12)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s10}"); thresholdOffset_12 = new Entry<Double>(DataEntry.Null, 0.0); }
+      if (!ImportIO.TryFromIfcString(s10, out thresholdOffset_12)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s10}"); thresholdOffset_12 = new Entry<Double>(DataEntry.Null, 0.0); }
 
       string s11 = data.Count > 12 ? data[12] : "$";
       Entry<Double> casingThickness_13;
-      if (!ImportIO.TryFromIfcString(s11, out casingThickness_13)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s11}"); casingThickness_13 = new Entry<Double>(DataEntry.Null, 0.0); }
+      if (!ImportIO.TryFromIfcString(s11, out casingThickness_13)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s11}"); casingThickness_13 = new Entry<Double>(DataEntry.Null, 0.0); }
 
       string s12 = data.Count > 13 ? data[13] : "$";
       Entry<Double> casingDepth_14;
-      if (!ImportIO.TryFromIfcString(s12, out casingDepth_14)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s12}"); casingDepth_14 = new Entry<Double>(DataEntry.Null, 0.0); }
+      if (!ImportIO.TryFromIfcString(s12, out casingDepth_14)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s12}"); casingDepth_14 = new Entry<Double>(DataEntry.Null, 0.0); }
 
       string s13 = data.Count > 14 ? data[14] : "$";
       Entry<IfcId> shapeAspectStyle_15;
-      if (!ImportIO.TryFromIfcString(s13, out shapeAspectStyle_15)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s13}"); shapeAspectStyle_15 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s13, out shapeAspectStyle_15)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s13}"); shapeAspectStyle_15 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       string s14 = data.Count > 15 ? data[15] : "$";
       Entry<Double> liningToPanelOffsetX_16;
-      if (!ImportIO.TryFromIfcString(s14, out liningToPanelOffsetX_16)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s14}"); liningToPanelOffsetX_16 = new Entry<Double>(DataEntry.Null, 0.0); }
+      if (!ImportIO.TryFromIfcString(s14, out liningToPanelOffsetX_16)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s14}"); liningToPanelOffsetX_16 = new Entry<Double>(DataEntry.Null, 0.0); }
 
       string s15 = data.Count > 16 ? data[16] : "$";
       Entry<Double> liningToPanelOffsetY_17;
-      if (!ImportIO.TryFromIfcString(s15, out liningToPanelOffsetY_17)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s15}"); liningToPanelOffsetY_17 = new Entry<Double>(DataEntry.Null, 0.0); }
+      if (!ImportIO.TryFromIfcString(s15, out liningToPanelOffsetY_17)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcDoorLiningProperties {id.ToIfcString()} : Cannot parse Entry<double> from {s15}"); liningToPanelOffsetY_17 = new Entry<Double>(DataEntry.Null, 0.0); }
 
       IfcBase newObject = new IfcDoorLiningProperties(database, id, globalId_1, ownerHistory_2, name_3, description_4,
       liningDepth_5, liningThickness_6, thresholdDepth_7, thresholdThickness_8, transomThickness_9, transomOffset_10, liningOffset_11, thresholdOffset_12, casingThickness_13,

@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4 {
             if (!ImportIO.TryFromIfcString(s, out ifcId))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 // A failed field falls back to a Null entry and parsing goes on, so every bad
                 // field gets reported. The object is still built and returned, and r is false when
                 // any field failed.
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4 {
             if (!ImportIO.TryFromIfcString(s, out ifcId2))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ifcId2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 3 ? data[3] : "$";
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4 {
             if (!ImportIO.TryFromIfcString(s, out ifcId3))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ifcId3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 4 ? data[4] : "$";
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4 {
             if (!ImportIO.TryFromIfcString(s, out db4))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 db4 = new Entry<double>(DataEntry.Null, 0d);
             }
             s = data.Count > 5 ? data[5] : "$";
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4 {
             if (!ImportIO.TryFromIfcString(s, out entry))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDoorPanelOperationEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDoorPanelOperationEnum> from " + s);
                 entry = new Entry<IfcDoorPanelOperationEnum>(DataEntry.Null, IfcDoorPanelOperationEnum.NULL);
             }
             s = data.Count > 6 ? data[6] : "$";
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4 {
             if (!ImportIO.TryFromIfcString(s, out db6))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 db6 = new Entry<double>(DataEntry.Null, 0d);
             }
             s = data.Count > 7 ? data[7] : "$";
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4 {
             if (!ImportIO.TryFromIfcString(s, out entry2))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDoorPanelPositionEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDoorPanelPositionEnum> from " + s);
                 entry2 = new Entry<IfcDoorPanelPositionEnum>(DataEntry.Null, IfcDoorPanelPositionEnum.NULL);
             }
             s = data.Count > 8 ? data[8] : "$";
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4 {
             if (!ImportIO.TryFromIfcString(s, out ifcId4))
             {
                 r = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcDoorPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ifcId4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (r, new IfcDoorPanelProperties(database, id, globalId_1, ifcId, ifcId2, ifcId3, db4, entry, db6, entry2, ifcId4));

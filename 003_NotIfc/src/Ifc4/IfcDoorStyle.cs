@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4 {
             str = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2 /* Argument #2 IfcOwnerHistory */)) {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 // A field that fails to parse becomes a Null entry, so the object can still be
                 // built.
                 ownerHistory_2 = /* default */ new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -104,25 +104,25 @@ namespace NotIfc.Ifc4 {
             str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3 /* Argument #3 IfcLabel */)) {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = /* default */ new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4 /* Argument #4 IfcText */)) {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = /* default */ new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5 /* Argument #5 IfcLabel */)) {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 applicableOccurrence_5 = /* default */ new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 /* Argument #6 SET [0:?] OF IfcPropertySetDefinition */)) {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 // Collection fields fall back to the shared empty id collection rather than null,
                 // so later hashing and comparison code never sees a null list.
                 hasPropertySets_6 = /* default */ new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -130,37 +130,37 @@ namespace NotIfc.Ifc4 {
             str = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7 /* Argument #7 LIST [1:?] OF IfcRepresentationMap */)) {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 representationMaps_7 = /* default */ new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             str = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8 /* Argument #8 IfcLabel */)) {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 tag_8 = /* default */ new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcDoorStyleOperationEnum> operationType_9 /* Argument #9 IfcDoorStyleOperationEnum */)) {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDoorStyleOperationEnum> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDoorStyleOperationEnum> from " + str);
                 operationType_9 = /* default */ new Entry<IfcDoorStyleOperationEnum>(DataEntry.Null, IfcDoorStyleOperationEnum.NULL);
             }
             str = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcDoorStyleConstructionEnum> constructionType_10 /* Argument #10 IfcDoorStyleConstructionEnum */)) {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDoorStyleConstructionEnum> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDoorStyleConstructionEnum> from " + str);
                 constructionType_10 = /* default */ new Entry<IfcDoorStyleConstructionEnum>(DataEntry.Null, IfcDoorStyleConstructionEnum.NULL);
             }
             str = 10 < data.Count ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<bool> parameterTakesPrecedence_11 /* Argument #11 IfcBoolean */)) {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + str);
                 parameterTakesPrecedence_11 = /* default */ new Entry<bool>(DataEntry.Null, false);
             }
             str = 11 < data.Count ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<bool> sizeable_12 /* Argument #12 IfcBoolean */)) {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcDoorStyle " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + str);
                 sizeable_12 = /* default */ new Entry<bool>(DataEntry.Null, false);
             }
             // The object is built and, through the public constructor, added to the database even

@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
                 // The fallback keeps parsing going, so a single bad token reports one error and
                 // the remaining attributes are still read.
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token = 3 < data.Count ? data[3] : "$";
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token = 4 < data.Count ? data[4] : "$";
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out applicableOccurrence_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token = 5 < data.Count ? data[5] : "$";
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out hasPropertySets_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token);
                 // Collections fall back to the shared empty collection instead of null, so later
                 // code can enumerate them without null checks.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out representationMaps_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             token = 7 < data.Count ? data[7] : "$";
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token = 8 < data.Count ? data[8] : "$";
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out elementType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token = 9 < data.Count ? data[9] : "$";
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out predefinedType_10))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDoorTypeEnum> from " + token);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDoorTypeEnum> from " + token);
                 predefinedType_10 = new Entry<IfcDoorTypeEnum>(DataEntry.Null, IfcDoorTypeEnum.NULL);
             }
             token = 10 < data.Count ? data[10] : "$";
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out operationType_11))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDoorTypeOperationEnum> from " + token);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDoorTypeOperationEnum> from " + token);
                 operationType_11 = new Entry<IfcDoorTypeOperationEnum>(DataEntry.Null, IfcDoorTypeOperationEnum.NULL);
             }
             token = 11 < data.Count ? data[11] : "$";
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out parameterTakesPrecedence_12))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + token);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + token);
                 parameterTakesPrecedence_12 = new Entry<bool>(DataEntry.Null, false);
             }
             token = 12 < data.Count ? data[12] : "$";
@@ -166,7 +166,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out userDefinedOperationType_13))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
                 userDefinedOperationType_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcDoorType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10, operationType_11, parameterTakesPrecedence_12, userDefinedOperationType_13));

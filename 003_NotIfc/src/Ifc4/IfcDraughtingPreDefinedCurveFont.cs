@@ -49,7 +49,7 @@ namespace NotIfc.Ifc4
             var data0 = 0 < data.Count ? data[0] : "$";
             // On a parse failure the record is still built with a null Name, and the failure comes
             // back only through the returned flag and a warning.
-            if (!ImportIO.TryFromIfcString(data0, out Entry<IfcId> name_1)) { error = true; Messages.Handle(Messages.Type.WARNING, ("IfcDraughtingPreDefinedCurveFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data0)); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(data0, out Entry<IfcId> name_1)) { error = true; Messages.Handle(Messages.Type.Warning, ("IfcDraughtingPreDefinedCurveFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data0)); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             return (!error, new IfcDraughtingPreDefinedCurveFont(database, id,  name_1));
         }
 

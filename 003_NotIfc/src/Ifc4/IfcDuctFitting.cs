@@ -63,56 +63,56 @@ namespace NotIfc.Ifc4
 				// A parse failure is reported and the attribute is stored as unset; the element is
 				// still built and returned, and only the flag shows the failure.
 				convertOk = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			part = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> name_3))
 			{
 				convertOk = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			part = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> description_4))
 			{
 				convertOk = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			part = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> objectType_5))
 			{
 				convertOk = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			part = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> objectPlacement_6))
 			{
 				convertOk = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			part = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> representation_7))
 			{
 				convertOk = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			part = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> tag_8))
 			{
 				convertOk = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {part}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			part = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(part, out Entry<IfcDuctFittingTypeEnum> predefinedType_9))
 			{
 				convertOk = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcDuctFittingTypeEnum> from {part}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctFitting {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcDuctFittingTypeEnum> from {part}");
 				// An unparsable predefined type becomes an unset entry with the NULL enum value,
 				// keeping the hash and equality consistent for failed input.
 				predefinedType_9 = new Entry<IfcDuctFittingTypeEnum>(DataEntry.Null, IfcDuctFittingTypeEnum.NULL);

@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4
                 // parsing goes on, so one call reports every bad attribute. The entity is still
                 // created and registered; only the returned flag shows the failure.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ownerHistory_2Str);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ownerHistory_2Str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var name_3Str = 2 >= data.Count ? "$" : data[2];
@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(name_3Str, out name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + name_3Str);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + name_3Str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var description_4Str = 3 >= data.Count ? "$" : data[3];
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(description_4Str, out description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + description_4Str);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + description_4Str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var applicableOccurrence_5Str = 4 >= data.Count ? "$" : data[4];
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(applicableOccurrence_5Str, out applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + applicableOccurrence_5Str);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + applicableOccurrence_5Str);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var hasPropertySets_6Str = 5 >= data.Count ? "$" : data[5];
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(hasPropertySets_6Str, out hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + hasPropertySets_6Str);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + hasPropertySets_6Str);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var representationMaps_7Str = 6 >= data.Count ? "$" : data[6];
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(representationMaps_7Str, out representationMaps_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + representationMaps_7Str);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + representationMaps_7Str);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var tag_8Str = 7 >= data.Count ? "$" : data[7];
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(tag_8Str, out tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tag_8Str);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tag_8Str);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var elementType_9Str = 8 >= data.Count ? "$" : data[8];
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(elementType_9Str, out elementType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + elementType_9Str);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + elementType_9Str);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var predefinedType_10Str = 9 >= data.Count ? "$" : data[9];
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(predefinedType_10Str, out predefinedType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDuctFittingTypeEnum> from " + predefinedType_10Str);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDuctFittingTypeEnum> from " + predefinedType_10Str);
                 predefinedType_10 = new Entry<IfcDuctFittingTypeEnum>(DataEntry.Null, IfcDuctFittingTypeEnum.NULL);
             }
             return (success, new IfcDuctFittingType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out ownerHistory_2 ))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 2 ? data[2] : "$";
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out name_3 ))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 3 ? data[3] : "$";
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out description_4 ))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 4 ? data[4] : "$";
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out objectType_5 ))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 5 ? data[5] : "$";
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out objectPlacement_6 ))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 6 ? data[6] : "$";
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out representation_7 ))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 7 ? data[7] : "$";
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out tag_8) )
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 8 ? data[8] : "$";
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out predefinedType_9 ))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDuctSegmentTypeEnum> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcDuctSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDuctSegmentTypeEnum> from " + s);
         predefinedType_9 = new Entry<IfcDuctSegmentTypeEnum>(DataEntry.Null, IfcDuctSegmentTypeEnum.NULL);
       }
       return (ok, new IfcDuctSegment(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -57,56 +57,56 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(arg_1, out Entry<IfcId> a_1))
 			{
 				s = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_1}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_1}");
 				a_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string arg_2 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(arg_2, out Entry<IfcId> a_2))
 			{
 				s = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_2}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_2}");
 				a_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string arg_3 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(arg_3, out Entry<IfcId> a_3))
 			{
 				s = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_3}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_3}");
 				a_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string arg_4 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(arg_4, out Entry<IfcId> a_4))
 			{
 				s = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_4}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_4}");
 				a_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string arg_5 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(arg_5, out Entry<IfcId> a_5))
 			{
 				s = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_5}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_5}");
 				a_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string arg_6 = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(arg_6, out Entry<IfcId> a_6))
 			{
 				s = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_6}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_6}");
 				a_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string arg_7 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(arg_7, out Entry<IfcId> a_7))
 			{
 				s = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_7}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg_7}");
 				a_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string arg_8 = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(arg_8, out Entry<IfcDuctSilencerTypeEnum> a_8))
 			{
 				s = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcDuctSilencerTypeEnum> from {arg_8}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDuctSilencer)} {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcDuctSilencerTypeEnum> from {arg_8}");
 				a_8 = new Entry<IfcDuctSilencerTypeEnum>(DataEntry.Null, IfcDuctSilencerTypeEnum.NULL);
 			}
 			return (s, new IfcDuctSilencer(database, id, globalId_1, a_1, a_2, a_3, a_4, a_5, a_6, a_7, a_8));

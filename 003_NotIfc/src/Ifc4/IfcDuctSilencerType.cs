@@ -65,56 +65,56 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> ownerHistory_2;
 			{
 				string s = 1 < data.Count ? data[1] : "$";
-				if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+				if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			}
 
 			Entry<IfcId> name_3;
 			{
 				string s = 2 < data.Count ? data[2] : "$";
-				if (!ImportIO.TryFromIfcString(s, out name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+				if (!ImportIO.TryFromIfcString(s, out name_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			}
 
 			Entry<IfcId> description_4;
 			{
 				string s = 3 < data.Count ? data[3] : "$";
-				if (!ImportIO.TryFromIfcString(s, out description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+				if (!ImportIO.TryFromIfcString(s, out description_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			}
 
 			Entry<IfcId> applicableOccurrence_5;
 			{
 				string s = 4 < data.Count ? data[4] : "$";
-				if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+				if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			}
 
 			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
 			{
 				string s = 5 < data.Count ? data[5] : "$";
-				if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+				if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			}
 
 			Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
 			{
 				string s = 6 < data.Count ? data[6] : "$";
-				if (!ImportIO.TryFromIfcString(s, out representationMaps_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+				if (!ImportIO.TryFromIfcString(s, out representationMaps_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			}
 
 			Entry<IfcId> tag_8;
 			{
 				string s = 7 < data.Count ? data[7] : "$";
-				if (!ImportIO.TryFromIfcString(s, out tag_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+				if (!ImportIO.TryFromIfcString(s, out tag_8)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			}
 
 			Entry<IfcId> elementType_9;
 			{
 				string s = 8 < data.Count ? data[8] : "$";
-				if (!ImportIO.TryFromIfcString(s, out elementType_9)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+				if (!ImportIO.TryFromIfcString(s, out elementType_9)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			}
 
 			Entry<IfcDuctSilencerTypeEnum> predefinedType_10;
 			{
 				string s = 9 < data.Count ? data[9] : "$";
 				// The enum field falls back to its NULL member instead of a null id.
-				if (!ImportIO.TryFromIfcString(s, out predefinedType_10)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDuctSilencerTypeEnum> from " + s); predefinedType_10 = new Entry<IfcDuctSilencerTypeEnum>(DataEntry.Null, IfcDuctSilencerTypeEnum.NULL); }
+				if (!ImportIO.TryFromIfcString(s, out predefinedType_10)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcDuctSilencerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDuctSilencerTypeEnum> from " + s); predefinedType_10 = new Entry<IfcDuctSilencerTypeEnum>(DataEntry.Null, IfcDuctSilencerTypeEnum.NULL); }
 			}
 
 			return (ok, new IfcDuctSilencerType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

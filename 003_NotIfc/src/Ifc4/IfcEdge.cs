@@ -64,13 +64,13 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> edgeStart_1;
 			{
 				string s = 0 < data.Count ? data[0] : "$";
-				if (!ImportIO.TryFromIfcString(s, out edgeStart_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEdge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); edgeStart_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+				if (!ImportIO.TryFromIfcString(s, out edgeStart_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEdge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); edgeStart_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			}
 
 			Entry<IfcId> edgeEnd_2;
 			{
 				string s = 1 < data.Count ? data[1] : "$";
-				if (!ImportIO.TryFromIfcString(s, out edgeEnd_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEdge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+				if (!ImportIO.TryFromIfcString(s, out edgeEnd_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEdge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			}
 
 			return (ok, new IfcEdge(database, id, edgeStart_1, edgeEnd_2));

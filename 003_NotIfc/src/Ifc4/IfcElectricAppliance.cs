@@ -49,56 +49,56 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> a))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
                 a = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataValue = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> b))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
                 b = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataValue = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> c))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
                 c = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataValue = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> d))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
                 d = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataValue = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> e))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
                 e = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataValue = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> f))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
                 f = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataValue = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> g))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+dataValue);
                 g = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataValue = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcElectricApplianceTypeEnum> h))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcElectricApplianceTypeEnum> from "+dataValue);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricAppliance "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcElectricApplianceTypeEnum> from "+dataValue);
                 h = new Entry<IfcElectricApplianceTypeEnum>(DataEntry.Null, IfcElectricApplianceTypeEnum.NULL);
             }
             return (success, new IfcElectricAppliance(database, id, globalId_1, a, b, c, d, e, f, g, h));

@@ -65,7 +65,7 @@ public sealed class IfcElectricApplianceType : IfcFlowTerminalType
 		if ( !ImportIO.TryFromIfcString( element, out ownerHistory_2 ) )
 		{
 			ret = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + element );
+			Messages.Handle( Messages.Type.Error, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + element );
 			ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 		}
 
@@ -74,7 +74,7 @@ public sealed class IfcElectricApplianceType : IfcFlowTerminalType
 		if ( !ImportIO.TryFromIfcString( element, out name_3 ) )
 		{
 			ret = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + element );
+			Messages.Handle( Messages.Type.Error, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + element );
 			name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 		}
 
@@ -83,7 +83,7 @@ public sealed class IfcElectricApplianceType : IfcFlowTerminalType
 		if ( !ImportIO.TryFromIfcString( element, out description_4 ) )
 		{
 			ret = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + element );
+			Messages.Handle( Messages.Type.Error, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + element );
 			description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 		}
 
@@ -92,7 +92,7 @@ public sealed class IfcElectricApplianceType : IfcFlowTerminalType
 		if ( !ImportIO.TryFromIfcString( element, out applicableOccurrence_5 ) )
 		{
 			ret = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + element );
+			Messages.Handle( Messages.Type.Error, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + element );
 			applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 		}
 
@@ -101,7 +101,7 @@ public sealed class IfcElectricApplianceType : IfcFlowTerminalType
 		if ( !ImportIO.TryFromIfcString( element, out hasPropertySets_6 ) )
 		{
 			ret = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + element );
+			Messages.Handle( Messages.Type.Error, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + element );
 			// Collections fall back to a shared empty collection rather than null, so later code
 			// can enumerate them without a null check.
 			hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
@@ -112,7 +112,7 @@ public sealed class IfcElectricApplianceType : IfcFlowTerminalType
 		if ( !ImportIO.TryFromIfcString( element, out representationMaps_7 ) )
 		{
 			ret = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + element );
+			Messages.Handle( Messages.Type.Error, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + element );
 			representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 		}
 
@@ -121,7 +121,7 @@ public sealed class IfcElectricApplianceType : IfcFlowTerminalType
 		if ( !ImportIO.TryFromIfcString( element, out tag_8 ) )
 		{
 			ret = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + element );
+			Messages.Handle( Messages.Type.Error, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + element );
 			tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 		}
 
@@ -130,7 +130,7 @@ public sealed class IfcElectricApplianceType : IfcFlowTerminalType
 		if ( !ImportIO.TryFromIfcString( element, out elementType_9 ) )
 		{
 			ret = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + element );
+			Messages.Handle( Messages.Type.Error, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + element );
 			elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 		}
 
@@ -139,7 +139,7 @@ public sealed class IfcElectricApplianceType : IfcFlowTerminalType
 		if ( !ImportIO.TryFromIfcString( element, out predefinedType_10 ) )
 		{
 			ret = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4.IfcElectricApplianceTypeEnum> from " + element );
+			Messages.Handle( Messages.Type.Error, "IfcElectricApplianceType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4.IfcElectricApplianceTypeEnum> from " + element );
 			predefinedType_10 = new Entry<IfcElectricApplianceTypeEnum>( DataEntry.Null, IfcElectricApplianceTypeEnum.NULL );
 		}
 		return ( ret, new IfcElectricApplianceType( database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10 ) );

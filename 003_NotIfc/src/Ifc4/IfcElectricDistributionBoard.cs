@@ -183,56 +183,56 @@ namespace NotIfc.Ifc4
 				// A parse failure is logged and replaced by a null entry, so the element is still
 				// built and added; callers have to check success to find out about the loss.
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData);
+				Messages.Handle(Messages.Type.Error, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData);
 				result = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string fromData2 = ((2 < data.Count) ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(fromData2, out Entry<IfcId> result2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData2);
+				Messages.Handle(Messages.Type.Error, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData2);
 				result2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string fromData3 = ((3 < data.Count) ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(fromData3, out Entry<IfcId> result3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData3);
+				Messages.Handle(Messages.Type.Error, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData3);
 				result3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string fromData4 = ((4 < data.Count) ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(fromData4, out Entry<IfcId> result4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData4);
+				Messages.Handle(Messages.Type.Error, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData4);
 				result4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string fromData5 = ((5 < data.Count) ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(fromData5, out Entry<IfcId> result5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData5);
+				Messages.Handle(Messages.Type.Error, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData5);
 				result5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string fromData6 = ((6 < data.Count) ? data[6] : "$");
 			if (!ImportIO.TryFromIfcString(fromData6, out Entry<IfcId> result6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData6);
+				Messages.Handle(Messages.Type.Error, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData6);
 				result6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string fromData7 = ((7 < data.Count) ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(fromData7, out Entry<IfcId> result7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData7);
+				Messages.Handle(Messages.Type.Error, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + fromData7);
 				result7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string fromData8 = ((8 < data.Count) ? data[8] : "$");
 			if (!ImportIO.TryFromIfcString(fromData8, out Entry<IfcElectricDistributionBoardTypeEnum> result8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElectricDistributionBoardTypeEnum> from " + fromData8);
+				Messages.Handle(Messages.Type.Error, "IfcElectricDistributionBoard " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElectricDistributionBoardTypeEnum> from " + fromData8);
 				result8 = new Entry<IfcElectricDistributionBoardTypeEnum>(DataEntry.Null, IfcElectricDistributionBoardTypeEnum.NULL);
 			}
 			// The element is created and registered even when success is false.

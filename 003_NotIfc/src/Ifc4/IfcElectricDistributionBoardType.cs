@@ -59,35 +59,35 @@ namespace NotIfc.Ifc4
             if (!item.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + item);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             item = 2 < data.Count ? data[2] : "$";
             if (!item.TryFromIfcString(out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + item);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             item = 3 < data.Count ? data[3] : "$";
             if (!item.TryFromIfcString(out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + item);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             item = 4 < data.Count ? data[4] : "$";
             if (!item.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + item);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             item = 5 < data.Count ? data[5] : "$";
             if (!item.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
                 // Null collections fall back to an empty shared collection instead of null, so
                 // later code can enumerate them without checks.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -96,28 +96,28 @@ namespace NotIfc.Ifc4
             if (!item.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             item = 7 < data.Count ? data[7] : "$";
             if (!item.TryFromIfcString(out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + item);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             item = 8 < data.Count ? data[8] : "$";
             if (!item.TryFromIfcString(out Entry<IfcId> elementType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + item);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             item = 9 < data.Count ? data[9] : "$";
             if (!item.TryFromIfcString(out Entry<IfcElectricDistributionBoardTypeEnum> predefinedType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcElectricDistributionBoardTypeEnum> from " + item);
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcElectricDistributionBoardType)} {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcElectricDistributionBoardTypeEnum> from " + item);
                 predefinedType_10 = new Entry<IfcElectricDistributionBoardTypeEnum>(DataEntry.Null, IfcElectricDistributionBoardTypeEnum.NULL);
             }
             return (success, new IfcElectricDistributionBoardType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

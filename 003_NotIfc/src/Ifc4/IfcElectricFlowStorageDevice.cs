@@ -48,56 +48,56 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str_1, out  Entry<IfcId> ownerHistory_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str_1 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str_1, out  Entry<IfcId> name_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str_1 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(str_1, out  Entry<IfcId> description_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str_1 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(str_1, out  Entry<IfcId> objectType_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str_1 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(str_1, out  Entry<IfcId> objectPlacement_6))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str_1 = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(str_1, out  Entry<IfcId> representation_7))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str_1 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(str_1, out  Entry<IfcId> tag_8))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str_1 = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(str_1, out  Entry<IfcElectricFlowStorageDeviceTypeEnum> predefinedType_9))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElectricFlowStorageDeviceTypeEnum> from " + str_1);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDevice " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElectricFlowStorageDeviceTypeEnum> from " + str_1);
 				predefinedType_9 = new Entry<IfcElectricFlowStorageDeviceTypeEnum>(DataEntry.Null, IfcElectricFlowStorageDeviceTypeEnum.NULL);
 			}
 			return (ok, new IfcElectricFlowStorageDevice(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -108,63 +108,63 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (2 < data.Count) ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (3 < data.Count) ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (4 < data.Count) ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (5 < data.Count) ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = (6 < data.Count) ? data[6] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = (7 < data.Count) ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (8 < data.Count) ? data[8] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (9 < data.Count) ? data[9] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcElectricFlowStorageDeviceTypeEnum> predefinedType_10))
 			{
 				result = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcElectricFlowStorageDeviceTypeEnum> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcElectricFlowStorageDeviceTypeEnum> from " + s);
 				predefinedType_10 = new Entry<IfcElectricFlowStorageDeviceTypeEnum>(DataEntry.Null, @IfcElectricFlowStorageDeviceTypeEnum.NULL);
 			}
 			return (result, 

@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(v1, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v1);
+        Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v1);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(v2, out Entry<IfcId> name_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v2);
+        Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v2);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(v3, out Entry<IfcId> description_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v3);
+        Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v3);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(v4, out Entry<IfcId> objectType_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v4);
+        Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v4);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(v5, out Entry<IfcId> objectPlacement_6))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v5);
+        Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v5);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(v6, out Entry<IfcId> representation_7))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v6);
+        Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v6);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(v7, out Entry<IfcId> tag_8))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v7);
+        Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v7);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(v8, out Entry<IfcElectricGeneratorTypeEnum> predefinedType_9))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElectricGeneratorTypeEnum> from " + v8);
+        Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElectricGeneratorTypeEnum> from " + v8);
         predefinedType_9 = new Entry<IfcElectricGeneratorTypeEnum>(DataEntry.Null, IfcElectricGeneratorTypeEnum.NULL);
       }
 

@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
 				// A bad field does not stop parsing: it is reported, set to null, and the motor is
 				// still built and added, with ok false so the caller can tell.
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<IfcId> name_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<IfcId> description_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<IfcId> objectType_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				objectType_5 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<IfcId> objectPlacement_6))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				objectPlacement_6 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<IfcId> representation_7))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				representation_7 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<IfcId> tag_8))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str);
 				tag_8 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
 			if (!str.TryFromIfcString (out Entry<Ifc4.IfcElectricMotorTypeEnum> predefinedType_9))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<Ifc4.IfcElectricMotorTypeEnum> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotor " + id.ToIfcString () + " : Cannot parse Entry<Ifc4.IfcElectricMotorTypeEnum> from " + str);
 				predefinedType_9 = new Entry<Ifc4.IfcElectricMotorTypeEnum> (DataEntry.Null, Ifc4.IfcElectricMotorTypeEnum.NULL);
 			}
 

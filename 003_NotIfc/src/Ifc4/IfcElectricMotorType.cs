@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out name_3))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out description_4))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// A failed set falls back to a null entry with an empty collection, not a null
 				// collection.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out representationMaps_7))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out tag_8))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out elementType_9))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out predefinedType_10))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcElectricMotorTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcElectricMotorTypeEnum> from " + s);
 				predefinedType_10 = new Entry<IfcElectricMotorTypeEnum>(DataEntry.Null, IfcElectricMotorTypeEnum.NULL);
 			}
 

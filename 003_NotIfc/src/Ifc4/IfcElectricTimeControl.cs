@@ -123,21 +123,21 @@ namespace NotIfc.Ifc4
             bool success = true;
             string str;
             str = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 7 < data.Count ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 8 < data.Count ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(str, out Entry<IfcElectricTimeControlTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElectricTimeControlTypeEnum> from " + str); predefinedType_9 = new Entry<IfcElectricTimeControlTypeEnum>(DataEntry.Null, IfcElectricTimeControlTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(str, out Entry<IfcElectricTimeControlTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElectricTimeControlTypeEnum> from " + str); predefinedType_9 = new Entry<IfcElectricTimeControlTypeEnum>(DataEntry.Null, IfcElectricTimeControlTypeEnum.NULL); }
             return (success, new IfcElectricTimeControl(database, id,
             globalId_1,
             ownerHistory_2,

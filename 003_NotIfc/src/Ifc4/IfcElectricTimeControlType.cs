@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(token, out ifcId))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
 				ifcId = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			token = (2 < data.Count) ? data[2] : "$";
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(token, out ifcId2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
 				ifcId2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			token = (3 < data.Count) ? data[3] : "$";
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(token, out ifcId3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
 				ifcId3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			token = (4 < data.Count) ? data[4] : "$";
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(token, out ifcId4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
 				ifcId4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			token = (5 < data.Count) ? data[5] : "$";
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(token, out readOnlyCollection))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token);
 				// An unparsable set falls back to an empty collection rather than null, so later
 				// set comparisons and hashing do not meet a null value.
 				readOnlyCollection = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(token, out readOnlyCollection2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token);
 				readOnlyCollection2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			token = (7 < data.Count) ? data[7] : "$";
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(token, out ifcId5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
 				ifcId5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			token = (8 < data.Count) ? data[8] : "$";
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(token, out ifcId6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
 				ifcId6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			token = (9 < data.Count) ? data[9] : "$";
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(token, out entry))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcElectricTimeControlTypeEnum> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControlType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcElectricTimeControlTypeEnum> from " + token);
 				entry = new Entry<IfcElectricTimeControlTypeEnum>(DataEntry.Null, IfcElectricTimeControlTypeEnum.NULL);
 			}
 			return new ValueTuple<bool, IfcBase>(success, new IfcElectricTimeControlType(database, id, globalId_1, ifcId, ifcId2, ifcId3, ifcId4, readOnlyCollection, readOnlyCollection2, ifcId5, ifcId6, entry));

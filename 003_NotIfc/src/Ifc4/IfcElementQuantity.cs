@@ -40,17 +40,17 @@ public sealed class IfcElementQuantity : IfcQuantitySet {
         // Missing trailing fields count as "$", the unset marker, so a short record still parses.
         // Field 0 is the guid, which the caller passes in separately.
         string s_3 = 1 < data.Count ? data[1] : "$";
-        if (!ImportIO.TryFromIfcString(s_3, out Entry<IfcId> e_3)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElementQuantity {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_3}");  e_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+        if (!ImportIO.TryFromIfcString(s_3, out Entry<IfcId> e_3)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElementQuantity {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_3}");  e_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
         string s_4 = 2 < data.Count ? data[2] : "$";
-        if (!ImportIO.TryFromIfcString(s_4, out Entry<IfcId> e_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElementQuantity {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_4}");  e_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+        if (!ImportIO.TryFromIfcString(s_4, out Entry<IfcId> e_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElementQuantity {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_4}");  e_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
         string s_5 = 3 < data.Count ? data[3] : "$";
-        if (!ImportIO.TryFromIfcString(s_5, out Entry<IfcId> e_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElementQuantity {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_5}");  e_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+        if (!ImportIO.TryFromIfcString(s_5, out Entry<IfcId> e_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElementQuantity {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_5}");  e_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
         string s_6 = 4 < data.Count ? data[4] : "$";
-        if (!ImportIO.TryFromIfcString(s_6, out Entry<IfcId> e_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElementQuantity {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_6}");  e_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+        if (!ImportIO.TryFromIfcString(s_6, out Entry<IfcId> e_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElementQuantity {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_6}");  e_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
         string s_7 = 5 < data.Count ? data[5] : "$";
         // If parsing fails, the value falls back to an unset entry with an empty collection rather
         // than null, so later enumeration does not need a null check.
-        if (!ImportIO.TryFromIfcString(s_7, out Entry<ReadOnlyCollection<IfcId>> e_7)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcElementQuantity {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_7}");  e_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+        if (!ImportIO.TryFromIfcString(s_7, out Entry<ReadOnlyCollection<IfcId>> e_7)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcElementQuantity {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_7}");  e_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
         // The entity is still built and registered when fields fail. ok only tells the caller that
         // warnings were issued.
         return (ok, new IfcElementQuantity(database ,id ,globalId_1 ,e_3 ,e_4 ,e_5 ,e_6 ,e_7));

@@ -47,13 +47,13 @@ public sealed class IfcEllipse : IfcConic {
     public static (bool ok, IfcBase ret) TryEllipseFromIfcString(IfcDatabase database, IfcId id, QGuid c, List<string> data) {
         bool ok = true;
         string s_4 = data.Count > 0 ? data[0] : "$";
-        if (!ImportIO.TrySelectFromIfcString(s_4, database, out Entry<IfcId> e_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcEllipse {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s_4}"); e_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+        if (!ImportIO.TrySelectFromIfcString(s_4, database, out Entry<IfcId> e_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcEllipse {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s_4}"); e_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
         string s_5 = data.Count > 1 ? data[1] : "$";
         // A semi-axis that cannot be parsed becomes an unset entry holding 0.0. Its Data flag is
         // Null, which tells it apart from a real zero length.
-        if (!ImportIO.TryFromIfcString(s_5, out Entry<double> e_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcEllipse {id.ToIfcString()} : Cannot parse Entry<double> from {s_5}"); e_5 = new Entry<double>(DataEntry.Null, 0.0d); }
+        if (!ImportIO.TryFromIfcString(s_5, out Entry<double> e_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcEllipse {id.ToIfcString()} : Cannot parse Entry<double> from {s_5}"); e_5 = new Entry<double>(DataEntry.Null, 0.0d); }
         string s_6 = data.Count > 2 ? data[2] : "$";
-        if (!ImportIO.TryFromIfcString(s_6, out Entry<double> e_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"IfcEllipse {id.ToIfcString()} : Cannot parse Entry<double> from {s_6}"); e_6 = new Entry<double>(DataEntry.Null, 0.0d); }
+        if (!ImportIO.TryFromIfcString(s_6, out Entry<double> e_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"IfcEllipse {id.ToIfcString()} : Cannot parse Entry<double> from {s_6}"); e_6 = new Entry<double>(DataEntry.Null, 0.0d); }
         return (ok, new IfcEllipse(database ,id ,e_4 ,e_5 ,e_6));
     }
 

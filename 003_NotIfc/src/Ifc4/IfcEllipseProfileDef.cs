@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ar_0))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipseProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipseProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s);
 				ar_0 = new Entry<Ifc4.IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
 			}
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ar_1))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipseProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipseProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ar_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ar_2))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipseProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipseProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ar_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ar_3))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipseProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipseProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				ar_3 = new Entry<double>(DataEntry.Null, default);
 			}
 
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ar_4))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEllipseProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEllipseProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				ar_4 = new Entry<double>(DataEntry.Null, default);
 			}
 

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ar_1))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ar_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ar_2))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ar_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ar_3))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ar_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ar_4))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ar_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ar_5))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ar_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ar_6))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ar_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ar_7))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyConversionDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ar_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

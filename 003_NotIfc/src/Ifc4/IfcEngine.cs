@@ -78,56 +78,56 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str_3, out Entry<IfcId> ownerHistory_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_3);
+                Messages.Handle(Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_3);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var str_4 = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str_4, out Entry<IfcId> name_3))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_4);
+                Messages.Handle(Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_4);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var str_5 = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(str_5, out Entry<IfcId> description_4))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_5);
+                Messages.Handle(Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_5);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var str_6 = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(str_6, out Entry<IfcId> objectType_5))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_6);
+                Messages.Handle(Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_6);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var str_7 = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(str_7, out Entry<IfcId> objectPlacement_6))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_7);
+                Messages.Handle(Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_7);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var str_8 = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(str_8, out Entry<IfcId> representation_7))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_8);
+                Messages.Handle(Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_8);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var str_9 = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(str_9, out Entry<IfcId> tag_8))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_9);
+                Messages.Handle(Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str_9);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var str_10 = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(str_10, out Entry<IfcEngineTypeEnum> predefinedType_9))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcEngineTypeEnum> from " + str_10);
+                Messages.Handle(Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcEngineTypeEnum> from " + str_10);
                 predefinedType_9 = new Entry<IfcEngineTypeEnum>(DataEntry.Null, IfcEngineTypeEnum.NULL);
             }
 

@@ -40,35 +40,35 @@ public sealed class IfcEngineType : IfcEnergyConversionDeviceType {
     Entry<IfcId> ownerHistory_2;
     if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
       ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
     }
     s = 2 < data.Count ? data[2] : "$";
     Entry<IfcId> name_3;
     if (!ImportIO.TryFromIfcString(s, out name_3)) {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
       name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
     }
     s = 3 < data.Count ? data[3] : "$";
     Entry<IfcId> description_4;
     if (!ImportIO.TryFromIfcString(s, out description_4)) {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
       description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
     }
     s = 4 < data.Count ? data[4] : "$";
     Entry<IfcId> applicableOccurrence_5;
     if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5)) {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
       applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
     }
     s = 5 < data.Count ? data[5] : "$";
     Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6;
     if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6)) {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
       // A failed list falls back to the shared empty collection rather than null, so later code
       // can iterate it without a check.
       hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -77,28 +77,28 @@ public sealed class IfcEngineType : IfcEnergyConversionDeviceType {
     Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7;
     if (!ImportIO.TryFromIfcString(s, out representationMaps_7)) {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
       representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
     }
     s = 7 < data.Count ? data[7] : "$";
     Entry<IfcId> tag_8;
     if (!ImportIO.TryFromIfcString(s, out tag_8)) {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
       tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
     }
     s = 8 < data.Count ? data[8] : "$";
     Entry<IfcId> elementType_9;
     if (!ImportIO.TryFromIfcString(s, out elementType_9)) {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
       elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
     }
     s = 9 < data.Count ? data[9] : "$";
     Entry<IfcEngineTypeEnum> predefinedType_10;
     if (!ImportIO.TryFromIfcString(s, out predefinedType_10)) {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcEngineTypeEnum> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEngineType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcEngineTypeEnum> from " + s);
       predefinedType_10 = new Entry<IfcEngineTypeEnum>(DataEntry.Null, IfcEngineTypeEnum.NULL);
     }
     // The entry is built and registered even when ok is false, so callers must check the flag to

@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
       {
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 2 < data.Count ? data[2] : "$";
@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out name_3))
       {
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 3 < data.Count ? data[3] : "$";
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out description_4))
       {
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 4 < data.Count ? data[4] : "$";
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5))
       {
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 5 < data.Count ? data[5] : "$";
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6))
       {
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = 6 < data.Count ? data[6] : "$";
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out representationMaps_7))
       {
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = 7 < data.Count ? data[7] : "$";
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out tag_8))
       {
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 8 < data.Count ? data[8] : "$";
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out elementType_9))
       {
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 9 < data.Count ? data[9] : "$";
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out predefinedType_10))
       {
         ret = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcEvaporativeCoolerTypeEnum> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcEvaporativeCoolerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcEvaporativeCoolerTypeEnum> from " + s);
         predefinedType_10 = new Entry<IfcEvaporativeCoolerTypeEnum>(DataEntry.Null, IfcEvaporativeCoolerTypeEnum.NULL);
       }
 

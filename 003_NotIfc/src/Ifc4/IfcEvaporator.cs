@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
                 // Parsing goes on after an error, with the field set to null, so every bad field
                 // is reported and an entity is still built; the flag tells the caller it is
                 // incomplete.
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcEvaporator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e);
                 ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
             if (!e.TryFromIfcString(out name))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcEvaporator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e);
                 name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
             if (!e.TryFromIfcString(out description))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcEvaporator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e);
                 description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
             if (!e.TryFromIfcString(out objectType))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcEvaporator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e);
                 objectType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4
             if (!e.TryFromIfcString(out objectPlacement))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcEvaporator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e);
                 objectPlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4
             if (!e.TryFromIfcString(out representation))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcEvaporator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e);
                 representation = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc4
             if (!e.TryFromIfcString(out tag))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcEvaporator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e);
                 tag = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -157,7 +157,7 @@ namespace NotIfc.Ifc4
             if (!e.TryFromIfcString(out predefinedType))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcEvaporator " + id.ToIfcString() + " : " +
                     "Cannot parse Entry<Ifc4.IfcEvaporatorTypeEnum> from " + e);
                 predefinedType = new Entry<IfcEvaporatorTypeEnum>(DataEntry.Null, IfcEvaporatorTypeEnum.NULL);

@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out name_3))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out description_4))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out representationMaps_7))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out tag_8))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out elementType_9))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out predefinedType_10))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcEvaporatorTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcEvaporatorTypeEnum> from " + s);
                 predefinedType_10 = new Entry<IfcEvaporatorTypeEnum>(DataEntry.Null, IfcEvaporatorTypeEnum.NULL);
             }
             

@@ -62,49 +62,49 @@ namespace NotIfc.Ifc4
                 // is reported, and the record is still built and added, with the false flag
                 // telling the caller the result is incomplete.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcDataOriginEnum> dataOrigin_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from " + s);
                 dataOrigin_2 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> userDefinedDataOrigin_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 userDefinedDataOrigin_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> actualDate_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 actualDate_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> earlyDate_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 earlyDate_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> lateDate_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 lateDate_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> scheduleDate_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcEventTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 scheduleDate_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // This uses the public constructor, so a parsed record is always added to the

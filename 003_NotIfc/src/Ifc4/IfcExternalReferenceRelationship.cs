@@ -140,21 +140,21 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcExternalReferenceRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcExternalReferenceRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcExternalReferenceRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcExternalReferenceRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> relatingReference_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcExternalReferenceRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcExternalReferenceRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 relatingReference_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 3 < data.Count ? data[3] : "$";
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<ReadOnlyCollection<IfcId>> relatedResourceObjects_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcExternalReferenceRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcExternalReferenceRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 // On failure the set falls back to an unset entry holding an empty collection
                 // rather than null.
                 relatedResourceObjects_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

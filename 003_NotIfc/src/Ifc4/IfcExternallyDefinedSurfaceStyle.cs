@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> PARAM_location_1))
             {
                 allConversionSuccessful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 PARAM_location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> PARAM_identification_2))
             {
                 allConversionSuccessful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 PARAM_identification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> PARAM_name_3))
             {
                 allConversionSuccessful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 PARAM_name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -158,21 +158,21 @@ namespace NotIfc.Ifc4
                 // Parsing goes on after a failure so every bad field is reported, and the instance
                 // is still built and added with a null entry in place of each failed field.
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcExternallyDefinedTextFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcExternallyDefinedTextFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> identification_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcExternallyDefinedTextFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcExternallyDefinedTextFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 identification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcExternallyDefinedTextFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcExternallyDefinedTextFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The instance is constructed, and so added to the database, even when success is

@@ -57,31 +57,31 @@ namespace NotIfc.Ifc4
 			ifcString = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> sweptArea_1)) {
 				copy = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				sweptArea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
 			}
 			ifcString = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> position_2)) {
 				copy = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
 			}
 			ifcString = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> extrudedDirection_3)) {
 				copy = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				extrudedDirection_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
 			}
 			ifcString = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> depth_4)) {
 				copy = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
 				depth_4 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			ifcString = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> endSweptArea_5)) {
 				copy = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				endSweptArea_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
 			}
 			return (copy, new IfcExtrudedAreaSolidTapered(database, id, sweptArea_1, position_2, extrudedDirection_3, depth_4, endSweptArea_5));

@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
             Entry<ReadOnlyCollection<IfcId>> bounds_1;
             // Parse errors are reported and the entity is kept, so one bad record does not abort
             // the import.
-            if (!str.TryFromIfcString(out bounds_1)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcFace {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}"); bounds_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!str.TryFromIfcString(out bounds_1)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcFace {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}"); bounds_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             return (success, new IfcFace(database, id, bounds_1));
         }
 

@@ -73,13 +73,13 @@ namespace NotIfc.Ifc4
             Entry<IfcId> bound_1;
             // A bad loop reference becomes a null entry with a null id, and parsing still
             // continues with orientation.
-            if (!str.TryFromIfcString(out bound_1)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcFaceBound {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); bound_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!str.TryFromIfcString(out bound_1)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcFaceBound {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str}"); bound_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             // BOOLEAN; from string ".T."
             str = data.Count > 1 ? data[1] : "$";
             Entry<bool> orientation_2;
             // A bad orientation becomes a null entry holding false. Either failure makes Success
             // false while the entity is still created.
-            if (!str.TryFromIfcString(out orientation_2)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcFaceBound {id.ToIfcString()} : Cannot parse Entry<bool> from {str}"); orientation_2 = new Entry<bool>(DataEntry.Null, false); }
+            if (!str.TryFromIfcString(out orientation_2)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcFaceBound {id.ToIfcString()} : Cannot parse Entry<bool> from {str}"); orientation_2 = new Entry<bool>(DataEntry.Null, false); }
             return (success, new IfcFaceBound(database, id, bound_1, orientation_2));
         }
 

@@ -59,14 +59,14 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> bound_1))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcFaceOuterBound {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcFaceOuterBound {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 bound_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<bool> orientation_2))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcFaceOuterBound {id.ToIfcString()} : Cannot parse Entry<bool> from {dataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcFaceOuterBound {id.ToIfcString()} : Cannot parse Entry<bool> from {dataStr}");
                 orientation_2 = new Entry<bool>(DataEntry.Null, false);
             }
             return (parseSuccess, new IfcFaceOuterBound(database, id, bound_1, orientation_2));

@@ -60,21 +60,21 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<ReadOnlyCollection<IfcId>> bounds_1))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcFaceSurface {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcFaceSurface {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataStr}");
                 bounds_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             dataStr = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> faceSurface_2))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcFaceSurface {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcFaceSurface {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 faceSurface_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataStr = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<bool> sameSense_3))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcFaceSurface {id.ToIfcString()} : Cannot parse Entry<bool> from {dataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcFaceSurface {id.ToIfcString()} : Cannot parse Entry<bool> from {dataStr}");
                 sameSense_3 = new Entry<bool>(DataEntry.Null, false);
             }
             return (parseSuccess, new IfcFaceSurface(database, id, bounds_1, faceSurface_2, sameSense_3));

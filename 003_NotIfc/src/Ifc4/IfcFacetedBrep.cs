@@ -52,7 +52,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> outer_1))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcFacetedBrep {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcFacetedBrep {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}");
                 outer_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (parseSuccess, new IfcFacetedBrep(database, id, outer_1));

@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> outer_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFacetedBrepWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
+				Messages.Handle(Messages.Type.Error, "IfcFacetedBrepWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
 				// On a parse failure the field becomes unset and parsing continues, so every bad
 				// parameter is reported, not just the first.
 				outer_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(param, out Entry<ReadOnlyCollection<IfcId>> voids_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFacetedBrepWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param);
+				Messages.Handle(Messages.Type.Error, "IfcFacetedBrepWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param);
 				voids_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			// The entity is still built and added even when success is false.

@@ -81,49 +81,49 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> name_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
+				Messages.Handle(Messages.Type.Error, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			param = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(param, out Entry<double> tensionFailureX_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + param);
+				Messages.Handle(Messages.Type.Error, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + param);
 				tensionFailureX_2 = new Entry<double>(DataEntry.Null, 0);
 			}
 			param = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(param, out Entry<double> tensionFailureY_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + param);
+				Messages.Handle(Messages.Type.Error, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + param);
 				tensionFailureY_3 = new Entry<double>(DataEntry.Null, 0);
 			}
 			param = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(param, out Entry<double> tensionFailureZ_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + param);
+				Messages.Handle(Messages.Type.Error, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + param);
 				tensionFailureZ_4 = new Entry<double>(DataEntry.Null, 0);
 			}
 			param = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(param, out Entry<double> compressionFailureX_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + param);
+				Messages.Handle(Messages.Type.Error, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + param);
 				compressionFailureX_5 = new Entry<double>(DataEntry.Null, 0);
 			}
 			param = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(param, out Entry<double> compressionFailureY_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + param);
+				Messages.Handle(Messages.Type.Error, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + param);
 				compressionFailureY_6 = new Entry<double>(DataEntry.Null, 0);
 			}
 			param = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(param, out Entry<double> compressionFailureZ_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + param);
+				Messages.Handle(Messages.Type.Error, "IfcFailureConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + param);
 				compressionFailureZ_7 = new Entry<double>(DataEntry.Null, 0);
 			}
 			// The entity is built and added even when some fields failed to parse; the caller

@@ -48,56 +48,56 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> objectType_5))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> objectPlacement_6))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> representation_7))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcFanTypeEnum> predefinedType_9))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcFanTypeEnum> from " + temp);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcFanTypeEnum> from " + temp);
                 predefinedType_9 = new Entry<IfcFanTypeEnum>(DataEntry.Null, IfcFanTypeEnum.NULL);
             }
             return (ok, new IfcFan(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -35,7 +35,7 @@ namespace NotIfc.Ifc4 {
 			string s0 = 1 < data.Count ? data[1] : "$";
 			if (!s0.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
-				QMessages.Handle(QMessages.Type.ERROR, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s0}");
+				QMessages.Handle(QMessages.Type.Error, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s0}");
 				// When a field fails to parse, it is logged and set to null, then parsing goes on.
 				// One bad field clears ok but still yields an object, so every error in the record
 				// is reported in a single pass.
@@ -44,43 +44,43 @@ namespace NotIfc.Ifc4 {
 			string s1 = 2 < data.Count ? data[2] : "$";
 			if (!s1.TryFromIfcString(out Entry<IfcId> name_3)) {
 				ok = false;
-				QMessages.Handle(QMessages.Type.ERROR, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s1}");
+				QMessages.Handle(QMessages.Type.Error, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s1}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string s2 = 3 < data.Count ? data[3] : "$";
 			if (!s2.TryFromIfcString(out Entry<IfcId> description_4)) {
 				ok = false;
-				QMessages.Handle(QMessages.Type.ERROR, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s2}");
+				QMessages.Handle(QMessages.Type.Error, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s2}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string s3 = 4 < data.Count ? data[4] : "$";
 			if (!s3.TryFromIfcString(out Entry<IfcId> objectType_5)) {
 				ok = false;
-				QMessages.Handle(QMessages.Type.ERROR, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s3}");
+				QMessages.Handle(QMessages.Type.Error, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s3}");
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string s4 = 5 < data.Count ? data[5] : "$";
 			if (!s4.TryFromIfcString(out Entry<IfcId> objectPlacement_6)) {
 				ok = false;
-				QMessages.Handle(QMessages.Type.ERROR, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s4}");
+				QMessages.Handle(QMessages.Type.Error, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s4}");
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string s5 = 6 < data.Count ? data[6] : "$";
 			if (!s5.TryFromIfcString(out Entry<IfcId> representation_7)) {
 				ok = false;
-				QMessages.Handle(QMessages.Type.ERROR, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s5}");
+				QMessages.Handle(QMessages.Type.Error, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s5}");
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string s6 = 7 < data.Count ? data[7] : "$";
 			if (!s6.TryFromIfcString(out Entry<IfcId> tag_8)) {
 				ok = false;
-				QMessages.Handle(QMessages.Type.ERROR, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s6}");
+				QMessages.Handle(QMessages.Type.Error, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s6}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string s7 = 8 < data.Count ? data[8] : "$";
 			if (!s7.TryFromIfcString(out Entry<IfcFastenerTypeEnum> predefinedType_9)) {
 				ok = false;
-				QMessages.Handle(QMessages.Type.ERROR, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcFastenerTypeEnum> from {s7}");
+				QMessages.Handle(QMessages.Type.Error, $"{nameof(IfcFastener)} {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcFastenerTypeEnum> from {s7}");
 				predefinedType_9 = new Entry<IfcFastenerTypeEnum>(DataEntry.Null, IfcFastenerTypeEnum.NULL);
 			}
 

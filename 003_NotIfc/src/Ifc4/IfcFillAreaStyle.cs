@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString( sNameSTRING, out Name ) )
 			{
 				success = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcFillAreaStyle " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + sNameSTRING );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcFillAreaStyle " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + sNameSTRING );
 				Name = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			string sFillStylesLIST = 1 < data.Count ? data[1] : "$";
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TrySelectFromIfcString( sFillStylesLIST, database, out FillStyles ) )
 			{
 				success = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcFillAreaStyle " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + sFillStylesLIST );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcFillAreaStyle " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + sFillStylesLIST );
 				FillStyles = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}
 			string sModelorDraughtingBOOLEAN = 2 < data.Count ? data[2] : "$";
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString( sModelorDraughtingBOOLEAN, out ModelorDraughting ) )
 			{
 				success = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcFillAreaStyle " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<bool> from " + sModelorDraughtingBOOLEAN );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcFillAreaStyle " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<bool> from " + sModelorDraughtingBOOLEAN );
 				ModelorDraughting = new Entry<Boolean>( DataEntry.Null, false );
 			}
 			// The record is built with the public constructor, so it is added to the database even

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString( sHatchLineAppearanceIfcCurveStyleFont, out HatchLineAppearance ) )
 			{
 				success = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcFillAreaStyleHatching " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + sHatchLineAppearanceIfcCurveStyleFont );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcFillAreaStyleHatching " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + sHatchLineAppearanceIfcCurveStyleFont );
 				HatchLineAppearance = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			string sStartOfNextHatchLineSELECT = 1 < data.Count ? data[1] : "$";
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TrySelectFromIfcString( sStartOfNextHatchLineSELECT, database, out StartOfNextHatchLine ) )
 			{
 				success = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcFillAreaStyleHatching " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + sStartOfNextHatchLineSELECT );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcFillAreaStyleHatching " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + sStartOfNextHatchLineSELECT );
 				StartOfNextHatchLine = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			string sPointOfReferenceHatchLineIfcCartesianPoint = 2 < data.Count ? data[2] : "$";
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString( sPointOfReferenceHatchLineIfcCartesianPoint, out PointOfReferenceHatchLine ) )
 			{
 				success = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcFillAreaStyleHatching " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + sPointOfReferenceHatchLineIfcCartesianPoint );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcFillAreaStyleHatching " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + sPointOfReferenceHatchLineIfcCartesianPoint );
 				PointOfReferenceHatchLine = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			string sPatternStartIfcCartesianPoint = 3 < data.Count ? data[3] : "$";
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString( sPatternStartIfcCartesianPoint, out PatternStart ) )
 			{
 				success = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcFillAreaStyleHatching " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + sPatternStartIfcCartesianPoint );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcFillAreaStyleHatching " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + sPatternStartIfcCartesianPoint );
 				PatternStart = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			string sHatchLineAngleBOXED_REAL = 4 < data.Count ? data[4] : "$";
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString( sHatchLineAngleBOXED_REAL, out HatchLineAngle ) )
 			{
 				success = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcFillAreaStyleHatching " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + sHatchLineAngleBOXED_REAL );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcFillAreaStyleHatching " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + sHatchLineAngleBOXED_REAL );
 				// A failed angle becomes a Null entry holding 0, so its stored number is not a
 				// real angle.
 				HatchLineAngle = new Entry<double>( DataEntry.Null, 0 );

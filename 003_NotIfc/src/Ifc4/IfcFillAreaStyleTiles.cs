@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
 			Entry<ReadOnlyCollection<IfcId>> tilingPattern_1;
 			if (!ImportIO.TryFromIfcString(s, out tilingPattern_1)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyleTiles " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcFillAreaStyleTiles " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// On a parse failure the field becomes a null entry with an empty id collection.
 				// The entity is still created and returned with ok set to false, so one bad field
 				// does not drop the record.
@@ -79,14 +79,14 @@ namespace NotIfc.Ifc4
 			Entry<ReadOnlyCollection<IfcId>> tiles_2;
 			if (!ImportIO.TryFromIfcString(s, out tiles_2)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyleTiles " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcFillAreaStyleTiles " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				tiles_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = (2 < data.Count) ? data[2] : "$";
 			Entry<double> tilingScale_3;
 			if (!ImportIO.TryFromIfcString(s, out tilingScale_3)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyleTiles " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcFillAreaStyleTiles " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				tilingScale_3 = new Entry<double>(DataEntry.Null, default);
 			}
 			// This constructor also adds the entity to the database, even when ok is false.

@@ -51,56 +51,56 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> ownerHistory_2;
 			if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (2 < data.Count) ? data[2] : "$";
 			Entry<IfcId> name_3;
 			if (!ImportIO.TryFromIfcString(s, out name_3)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (3 < data.Count) ? data[3] : "$";
 			Entry<IfcId> description_4;
 			if (!ImportIO.TryFromIfcString(s, out description_4)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (4 < data.Count) ? data[4] : "$";
 			Entry<IfcId> objectType_5;
 			if (!ImportIO.TryFromIfcString(s, out objectType_5)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (5 < data.Count) ? data[5] : "$";
 			Entry<IfcId> objectPlacement_6;
 			if (!ImportIO.TryFromIfcString(s, out objectPlacement_6)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (6 < data.Count) ? data[6] : "$";
 			Entry<IfcId> representation_7;
 			if (!ImportIO.TryFromIfcString(s, out representation_7)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (7 < data.Count) ? data[7] : "$";
 			Entry<IfcId> tag_8;
 			if (!ImportIO.TryFromIfcString(s, out tag_8)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (8 < data.Count) ? data[8] : "$";
 			Entry<IfcFilterTypeEnum> predefinedType_9;
 			if (!ImportIO.TryFromIfcString(s, out predefinedType_9)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcFilterTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcFilter " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcFilterTypeEnum> from " + s);
 				// An unparseable predefined type falls back to the enum's NULL member with a null
 				// entry.
 				predefinedType_9 = new Entry<IfcFilterTypeEnum>(DataEntry.Null, IfcFilterTypeEnum.NULL);

@@ -58,35 +58,35 @@ namespace NotIfc.Ifc4 {
             Entry<IfcId> item_2;
             if ( ! ImportIO.TryFromIfcString ( item_2_string , out item_2 ) ) {
                 valid = false ;
-                Messages.Handle ( Messages.Type.ERROR , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + item_2_string ) ;
+                Messages.Handle ( Messages.Type.Error , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + item_2_string ) ;
                 item_2 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
             }
             item_2_string = data.Count > 2 ? (data[2]) : "$" ;
             Entry<IfcId> item_3;
             if ( ! ImportIO.TryFromIfcString ( item_2_string , out item_3 ) ) {
                 valid = false ;
-                Messages.Handle ( Messages.Type.ERROR , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + item_2_string ) ;
+                Messages.Handle ( Messages.Type.Error , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + item_2_string ) ;
                 item_3 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
             }
             item_2_string = data.Count > 3 ? (data[3]) : "$" ;
             Entry<IfcId> item_4;
             if ( ! ImportIO.TryFromIfcString ( item_2_string , out item_4 ) ) {
                 valid = false ;
-                Messages.Handle ( Messages.Type.ERROR , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + item_2_string ) ;
+                Messages.Handle ( Messages.Type.Error , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + item_2_string ) ;
                 item_4 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
             }
             item_2_string = data.Count > 4 ? (data[4]) : "$" ;
             Entry<IfcId> item_5;
             if ( ! ImportIO.TryFromIfcString ( item_2_string , out item_5 ) ) {
                 valid = false ;
-                Messages.Handle ( Messages.Type.ERROR , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + item_2_string ) ;
+                Messages.Handle ( Messages.Type.Error , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + item_2_string ) ;
                 item_5 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
             }
             item_2_string = data.Count > 5 ? (data[5]) : "$" ;
             Entry<ReadOnlyCollection<IfcId>> item_6;
             if ( ! ImportIO.TryFromIfcString ( item_2_string , out item_6 ) ) {
                 valid = false ;
-                Messages.Handle ( Messages.Type.ERROR , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_2_string ) ;
+                Messages.Handle ( Messages.Type.Error , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_2_string ) ;
                 // A list field that fails to parse falls back to an empty id collection instead of
                 // a null reference, so later code can always iterate it.
                 item_6 = new Entry<ReadOnlyCollection<IfcId>> ( DataEntry.Null , ImportIO.EmptyIfcIdCollection ) ;
@@ -95,28 +95,28 @@ namespace NotIfc.Ifc4 {
             Entry<ReadOnlyCollection<IfcId>> item_7;
             if ( ! ImportIO.TryFromIfcString ( item_2_string , out item_7 ) ) {
                 valid = false ;
-                Messages.Handle ( Messages.Type.ERROR , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_2_string ) ;
+                Messages.Handle ( Messages.Type.Error , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_2_string ) ;
                 item_7 = new Entry<ReadOnlyCollection<IfcId>> ( DataEntry.Null , ImportIO.EmptyIfcIdCollection ) ;
             }
             item_2_string = data.Count > 7 ? (data[7]) : "$" ;
             Entry<IfcId> item_8;
             if ( ! ImportIO.TryFromIfcString ( item_2_string , out item_8 ) ) {
                 valid = false ;
-                Messages.Handle ( Messages.Type.ERROR , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + item_2_string ) ;
+                Messages.Handle ( Messages.Type.Error , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + item_2_string ) ;
                 item_8 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
             }
             item_2_string = data.Count > 8 ? (data[8]) : "$" ;
             Entry<IfcId> item_9;
             if ( ! ImportIO.TryFromIfcString ( item_2_string , out item_9 ) ) {
                 valid = false ;
-                Messages.Handle ( Messages.Type.ERROR , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + item_2_string ) ;
+                Messages.Handle ( Messages.Type.Error , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + item_2_string ) ;
                 item_9 = new Entry<IfcId> ( DataEntry.Null , IfcId.Null ) ;
             }
             item_2_string = data.Count > 9 ? (data[9]) : "$" ;
             Entry<Ifc4.IfcFilterTypeEnum> item_10;
             if ( ! ImportIO.TryFromIfcString ( item_2_string , out item_10 ) ) {
                 valid = false ;
-                Messages.Handle ( Messages.Type.ERROR , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<Ifc4.IfcFilterTypeEnum> from " + item_2_string ) ;
+                Messages.Handle ( Messages.Type.Error , "IfcFilterType " + id.ToIfcString () + " : Cannot parse Entry<Ifc4.IfcFilterTypeEnum> from " + item_2_string ) ;
                 // An unparseable predefined type falls back to the NULL enum member with a null
                 // data marker.
                 item_10 = new Entry<Ifc4.IfcFilterTypeEnum> ( DataEntry.Null , Ifc4.IfcFilterTypeEnum.NULL ) ;

@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d2, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d2, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d2, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d2, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d2, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d2, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d2, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d2);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d2, out Entry<IfcFireSuppressionTerminalTypeEnum> predefinedType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcFireSuppressionTerminalTypeEnum> from " + d2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcFireSuppressionTerminalTypeEnum> from " + d2);
                 predefinedType_9 = new Entry<IfcFireSuppressionTerminalTypeEnum>(DataEntry.Null, IfcFireSuppressionTerminalTypeEnum.NULL);
             }
             

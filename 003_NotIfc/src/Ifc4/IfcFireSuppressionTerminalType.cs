@@ -45,31 +45,31 @@ namespace NotIfc.Ifc4
 			// goes on, so one call reports every bad field and still returns an object.
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcId> OwnerHistory)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
 				OwnerHistory = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			word0 = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcId> Name)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
 				Name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			word0 = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcId> Description)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
 				Description = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			word0 = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcId> ApplicableOccurrence)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
 				ApplicableOccurrence = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			word0 = (5 < data.Count ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<ReadOnlyCollection<IfcId>> HasPropertySets)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + word0);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + word0);
 				// A list field that fails to parse becomes a Null entry holding an empty
 				// collection, not a null reference, so later hashing and copying can still walk
 				// it.
@@ -78,25 +78,25 @@ namespace NotIfc.Ifc4
 			word0 = (6 < data.Count ? data[6] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<ReadOnlyCollection<IfcId>> RepresentationMaps)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + word0);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + word0);
 				RepresentationMaps = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			word0 = (7 < data.Count ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcId> Tag)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
 				Tag = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			word0 = (8 < data.Count ? data[8] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcId> ElementType)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + word0);
 				ElementType = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			word0 = (9 < data.Count ? data[9] : "$");
 			if (!ImportIO.TryFromIfcString(word0, out Entry<IfcFireSuppressionTerminalTypeEnum> PredefinedType)) {
 				no_err0 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcFireSuppressionTerminalTypeEnum> from " + word0);
+				Messages.Handle(Messages.Type.Error, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcFireSuppressionTerminalTypeEnum> from " + word0);
 				PredefinedType = new Entry<IfcFireSuppressionTerminalTypeEnum>(DataEntry.Null, IfcFireSuppressionTerminalTypeEnum.NULL);
 			}
 			// The object is built and added to the store even when a field failed; the first tuple

@@ -75,49 +75,49 @@ namespace NotIfc.Ifc4
         // A parse failure is logged and the attribute falls back to null. The element is still
         // built and returned, with success set to false.
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
+        Messages.Handle(Messages.Type.Error, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       } 
       param = data.Count>2 ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> name_3)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
+        Messages.Handle(Messages.Type.Error, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       } 
       param = data.Count>3 ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> description_4)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
+        Messages.Handle(Messages.Type.Error, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       } 
       param = data.Count>4 ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> objectType_5)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
+        Messages.Handle(Messages.Type.Error, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
         objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       } 
       param = data.Count>5 ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> objectPlacement_6)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
+        Messages.Handle(Messages.Type.Error, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       } 
       param = data.Count>6 ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> representation_7)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
+        Messages.Handle(Messages.Type.Error, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
         representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       } 
       param = data.Count>7 ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> tag_8)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
+        Messages.Handle(Messages.Type.Error, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+param );
         tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       } 
       param = data.Count>8 ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(param, out Entry<IfcFlowInstrumentTypeEnum> predefinedType)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcFlowInstrumentTypeEnum> from "+param );
+        Messages.Handle(Messages.Type.Error, "IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcFlowInstrumentTypeEnum> from "+param );
         predefinedType = new Entry<IfcFlowInstrumentTypeEnum>(DataEntry.Null, IfcFlowInstrumentTypeEnum.NULL);
       } 
       return (success, (IfcBase) new IfcFlowInstrument(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType));

@@ -50,7 +50,7 @@ namespace NotIfc.Ifc4
          if (!parse.TryFromIfcString(out ownerHistory_2))
          {
             allOk = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
+            Messages.Handle(Messages.Type.Error, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          parse = data.Count > 2 ? data[2] : "$";
@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
          if (!parse.TryFromIfcString(out name_3))
          {
             allOk = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
+            Messages.Handle(Messages.Type.Error, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
             name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          parse = data.Count > 3 ? data[3] : "$";
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4
          if (!parse.TryFromIfcString(out description_4))
          {
             allOk = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
+            Messages.Handle(Messages.Type.Error, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
             description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          parse = data.Count > 4 ? data[4] : "$";
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
          if (!parse.TryFromIfcString(out objectType_5))
          {
             allOk = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
+            Messages.Handle(Messages.Type.Error, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
             objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          parse = data.Count > 5 ? data[5] : "$";
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
          if (!parse.TryFromIfcString(out objectPlacement_6))
          {
             allOk = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
+            Messages.Handle(Messages.Type.Error, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
             objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          parse = data.Count > 6 ? data[6] : "$";
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
          if (!parse.TryFromIfcString(out representation_7))
          {
             allOk = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
+            Messages.Handle(Messages.Type.Error, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
             representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          parse = data.Count > 7 ? data[7] : "$";
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
          if (!parse.TryFromIfcString(out tag_8))
          {
             allOk = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
+            Messages.Handle(Messages.Type.Error, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parse);
             tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          parse = data.Count > 8 ? data[8] : "$";
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
          if (!parse.TryFromIfcString(out predefinedType_9))
          {
             allOk = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcFlowMeterTypeEnum> from " + parse);
+            Messages.Handle(Messages.Type.Error, "IfcFlowMeter " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcFlowMeterTypeEnum> from " + parse);
             predefinedType_9 = new Entry<IfcFlowMeterTypeEnum>(DataEntry.Null, IfcFlowMeterTypeEnum.NULL);
          }
          return (allOk, new IfcFlowMeter(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

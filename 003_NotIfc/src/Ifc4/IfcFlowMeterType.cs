@@ -92,55 +92,55 @@ namespace NotIfc.Ifc4
             {     
                 // A parse failure is logged and the attribute falls back to a null entry; parsing
                 // goes on so every bad attribute is reported and a record is still built.
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_2);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_3 = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(data_3, out Entry<IfcId> name_3))
             {     
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_3);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_4 = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(data_4, out Entry<IfcId> description_4))
             {     
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_4);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_5 = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(data_5, out Entry<IfcId> applicableOccurrence_5))
             {     
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_5);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_5);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_6 = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(data_6, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {     
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_6);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_6);
                 hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
             }
             var data_7 = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(data_7, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7))
             {     
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_7);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_7);
                 representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
             }
             var data_8 = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(data_8, out Entry<IfcId> tag_8))
             {     
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_8);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_8);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_9 = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(data_9, out Entry<IfcId> elementType_9))
             {     
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_9);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data_9);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_10 = data.Count > 9 ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(data_10, out Entry<IfcFlowMeterTypeEnum> predefinedType_10))
             {     
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcFlowMeterTypeEnum> from " + data_10);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcFlowMeterTypeEnum> from " + data_10);
                 predefinedType_10 = new Entry<IfcFlowMeterTypeEnum>(DataEntry.Null, IfcFlowMeterTypeEnum.NULL);
             }
             // The record is returned even when success is false; the caller decides whether to

@@ -39,7 +39,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = ((2 < data.Count) ? data[2] : "$");
@@ -47,7 +47,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out name_3))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = ((3 < data.Count) ? data[3] : "$");
@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out description_4))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = ((4 < data.Count) ? data[4] : "$");
@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out objectType_5))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = ((5 < data.Count) ? data[5] : "$");
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out objectPlacement_6))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = ((6 < data.Count) ? data[6] : "$");
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out representation_7))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = ((7 < data.Count) ? data[7] : "$");
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out tag_8))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcFlowStorageDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			return (success, new IfcFlowStorageDevice(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

@@ -195,49 +195,49 @@ namespace NotIfc.Ifc4 {
               // success false.
               if (!ImportIO.TryFromIfcString(x, out ownerHistory_2)) { 
                 success = false; 
-                Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+                Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
               }
               x = (2<data.Count) ? data[2] : "$";
               Entry<IfcId> name_3;
               if (!ImportIO.TryFromIfcString(x, out name_3)) { 
                 success = false; 
-                Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+                Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
               }
               x = (3<data.Count) ? data[3] : "$";
               Entry<IfcId> description_4;
               if (!ImportIO.TryFromIfcString(x, out description_4)) { 
                 success = false; 
-                Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+                Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
               }
               x = (4<data.Count) ? data[4] : "$";
               Entry<IfcId> objectType_5;
               if (!ImportIO.TryFromIfcString(x, out objectType_5)) { 
                 success = false; 
-                Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+                Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
               }
               x = (5<data.Count) ? data[5] : "$";
               Entry<IfcId> objectPlacement_6;
               if (!ImportIO.TryFromIfcString(x, out objectPlacement_6)) { 
                 success = false; 
-                Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+                Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
               }
               x = (6<data.Count) ? data[6] : "$";
               Entry<IfcId> representation_7;
               if (!ImportIO.TryFromIfcString(x, out representation_7)) { 
                 success = false; 
-                Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+                Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
               }
               x = (7<data.Count) ? data[7] : "$";
               Entry<IfcId> tag_8;
               if (!ImportIO.TryFromIfcString(x, out tag_8)) { 
                 success = false; 
-                Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+                Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
               }
               // The element is created and registered even when success is false, so a caller that

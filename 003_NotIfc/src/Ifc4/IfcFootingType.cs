@@ -58,63 +58,63 @@ namespace NotIfc.Ifc4
 				// returns an entity so the rest of the file can load, and the caller learns of the
 				// failure from the returned flag.
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			str = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			str = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcFootingTypeEnum> predefinedType_10))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcFootingTypeEnum> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFootingType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcFootingTypeEnum> from " + str);
 				predefinedType_10 = new Entry<IfcFootingTypeEnum>(DataEntry.Null, IfcFootingTypeEnum.NULL);
 			}
 			return (success,

@@ -128,7 +128,7 @@ public class IfcFurnishingElement : /* IfcElement */ IfcElement
             // sees the failure only through the returned flag, while the item is still built and
             // added.
             ok = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+            Messages.Handle( Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
             ownerHistory_2 = new NotIfc.Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
 
@@ -136,7 +136,7 @@ public class IfcFurnishingElement : /* IfcElement */ IfcElement
         if( !p.TryFromIfcString( out NotIfc.Entry<IfcId> name_3 ) )
         {
             ok = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+            Messages.Handle( Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
             name_3 = new NotIfc.Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
 
@@ -144,7 +144,7 @@ public class IfcFurnishingElement : /* IfcElement */ IfcElement
         if( !p.TryFromIfcString( out NotIfc.Entry<IfcId> description_4 ) )
         {
             ok = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+            Messages.Handle( Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
             description_4 = new NotIfc.Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
 
@@ -152,7 +152,7 @@ public class IfcFurnishingElement : /* IfcElement */ IfcElement
         if( !p.TryFromIfcString( out NotIfc.Entry<IfcId> objectType_5 ) )
         {
             ok = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+            Messages.Handle( Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
             objectType_5 = new NotIfc.Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
 
@@ -160,7 +160,7 @@ public class IfcFurnishingElement : /* IfcElement */ IfcElement
         if( !p.TryFromIfcString( out NotIfc.Entry<IfcId> objectPlacement_6 ) )
         {
             ok = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+            Messages.Handle( Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
             objectPlacement_6 = new NotIfc.Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
 
@@ -168,7 +168,7 @@ public class IfcFurnishingElement : /* IfcElement */ IfcElement
         if( !p.TryFromIfcString( out NotIfc.Entry<IfcId> representation_7 ) )
         {
             ok = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+            Messages.Handle( Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
             representation_7 = new NotIfc.Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
 
@@ -176,7 +176,7 @@ public class IfcFurnishingElement : /* IfcElement */ IfcElement
         if( !p.TryFromIfcString( out NotIfc.Entry<IfcId> tag_8 ) )
         {
             ok = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
+            Messages.Handle( Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + p );
             tag_8 = new NotIfc.Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
 

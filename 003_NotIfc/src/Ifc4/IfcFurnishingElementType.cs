@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4 {
             toParse = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> ownerHistory_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 // On a parse failure the attribute falls back to an unset entry and parsing
                 // continues. This way every bad field is reported, and an object is still built,
                 // with success set to false.
@@ -53,25 +53,25 @@ namespace NotIfc.Ifc4 {
             toParse = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> name_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             toParse = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> description_4)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             toParse = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> applicableOccurrence_5)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             toParse = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + toParse);
                 // Unparsable lists fall back to an unset entry holding the shared empty id
                 // collection, not to null.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -79,19 +79,19 @@ namespace NotIfc.Ifc4 {
             toParse = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + toParse);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             toParse = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> tag_8)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             toParse = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> elementType_9)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // The object is created and registered even when success is false. The caller decides

@@ -60,35 +60,35 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(data_3, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data_3);
+                Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data_3);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             data_3 = 2 < data.Count ? data[2] : "$";
             if(!ImportIO.TryFromIfcString(data_3, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data_3);
+                Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             data_3 = 3 < data.Count ? data[3] : "$";
             if(!ImportIO.TryFromIfcString(data_3, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data_3);
+                Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data_3);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             data_3 = 4 < data.Count ? data[4] : "$";
             if(!ImportIO.TryFromIfcString(data_3, out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data_3);
+                Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data_3);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             data_3 = 5 < data.Count ? data[5] : "$";
             if(!ImportIO.TryFromIfcString(data_3, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_3);
+                Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_3);
                 // Unparseable collections fall back to an empty collection rather than null, so
                 // later code can enumerate them.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -97,35 +97,35 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(data_3, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_3);
+                Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data_3);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             data_3 = 7 < data.Count ? data[7] : "$";
             if(!ImportIO.TryFromIfcString(data_3, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data_3);
+                Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data_3);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             data_3 = 8 < data.Count ? data[8] : "$";
             if(!ImportIO.TryFromIfcString(data_3, out Entry<IfcId> elementType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data_3);
+                Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data_3);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             data_3 = 9 < data.Count ? data[9] : "$";
             if(!ImportIO.TryFromIfcString(data_3, out Entry<IfcAssemblyPlaceEnum> assemblyPlace_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcAssemblyPlaceEnum> from " + data_3);
+                Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcAssemblyPlaceEnum> from " + data_3);
                 assemblyPlace_10 = new Entry<IfcAssemblyPlaceEnum>(DataEntry.Null, IfcAssemblyPlaceEnum.NULL);
             }
             data_3 = 10 < data.Count ? data[10] : "$";
             if(!ImportIO.TryFromIfcString(data_3, out Entry<IfcFurnitureTypeEnum> predefinedType_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcFurnitureTypeEnum> from " + data_3);
+                Messages.Handle(Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcFurnitureTypeEnum> from " + data_3);
                 predefinedType_11 = new Entry<IfcFurnitureTypeEnum>(DataEntry.Null, IfcFurnitureTypeEnum.NULL);
             }
             return (success, new IfcFurnitureType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, assemblyPlace_10, predefinedType_11));

@@ -44,56 +44,56 @@ namespace NotIfc.Ifc4
         success = false;
         // A bad field is logged and replaced with a null entry, and parsing goes on. The caller
         // gets success false together with a usable, partially filled entity.
-        Messages.Handle(Messages.Type.ERROR, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ownerHistory_2c);
+        Messages.Handle(Messages.Type.Error, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ownerHistory_2c);
         ownerHistory_2e = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       string name_3c = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(name_3c, out Entry<IfcId> name_3e))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_3c);
+        Messages.Handle(Messages.Type.Error, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_3c);
         name_3e = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       string description_4c = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(description_4c, out Entry<IfcId> description_4e))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_4c);
+        Messages.Handle(Messages.Type.Error, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_4c);
         description_4e = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       string objectType_5c = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(objectType_5c, out Entry<IfcId> objectType_5e))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectType_5c);
+        Messages.Handle(Messages.Type.Error, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectType_5c);
         objectType_5e = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       string objectPlacement_6c = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(objectPlacement_6c, out Entry<IfcId> objectPlacement_6e))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectPlacement_6c);
+        Messages.Handle(Messages.Type.Error, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectPlacement_6c);
         objectPlacement_6e = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       string representation_7c = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(representation_7c, out Entry<IfcId> representation_7e))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + representation_7c);
+        Messages.Handle(Messages.Type.Error, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + representation_7c);
         representation_7e = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       string tag_8c = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(tag_8c, out Entry<IfcId> tag_8e))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tag_8c);
+        Messages.Handle(Messages.Type.Error, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tag_8c);
         tag_8e = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       string predefinedType_9c = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(predefinedType_9c, out Entry<IfcGeographicElementTypeEnum> predefinedType_9e))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcGeographicElementTypeEnum> from " + predefinedType_9c);
+        Messages.Handle(Messages.Type.Error, nameof(IfcGeographicElement) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcGeographicElementTypeEnum> from " + predefinedType_9c);
         predefinedType_9e = new Entry<IfcGeographicElementTypeEnum>(DataEntry.Null, IfcGeographicElementTypeEnum.NULL);
       }
       // The public constructor adds the entity to the database, so an entity is registered even

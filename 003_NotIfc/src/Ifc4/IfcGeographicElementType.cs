@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ownerHistory_2String, out Entry<IfcId> ownerHistory_2))
             {
                 allValuesValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ownerHistory_2String);
+                Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ownerHistory_2String);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // Use failsafe value.
             }
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(name_3String, out Entry<IfcId> name_3))
             {
                 allValuesValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + name_3String);
+                Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + name_3String);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // Use failsafe value.
             }
 
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(description_4String, out Entry<IfcId> description_4))
             {
                 allValuesValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + description_4String);
+                Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + description_4String);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // Use failsafe value.
             }
 
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(applicableOccurrence_5String, out Entry<IfcId> applicableOccurrence_5))
             {
                 allValuesValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + applicableOccurrence_5String);
+                Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + applicableOccurrence_5String);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // Use failsafe value.
             }
 
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(hasPropertySets_6String, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 allValuesValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + hasPropertySets_6String);
+                Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + hasPropertySets_6String);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); // Use failsafe value.
             }
 
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(representationMaps_7String, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 allValuesValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + representationMaps_7String);
+                Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + representationMaps_7String);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); // Use failsafe value.
             }
 
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(tag_8String, out Entry<IfcId> tag_8))
             {
                 allValuesValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tag_8String);
+                Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tag_8String);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // Use failsafe value.
             }
 
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(elementType_9String, out Entry<IfcId> elementType_9))
             {
                 allValuesValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + elementType_9String);
+                Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + elementType_9String);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // Use failsafe value.
             }
 
@@ -181,7 +181,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(predefinedType_10String, out Entry<IfcGeographicElementTypeEnum> predefinedType_10))
             {
                 allValuesValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcGeographicElementTypeEnum> from " + predefinedType_10String);
+                Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcGeographicElementTypeEnum> from " + predefinedType_10String);
                 predefinedType_10 = new Entry<IfcGeographicElementTypeEnum>(DataEntry.Null, IfcGeographicElementTypeEnum.NULL); // Use failsafe value.
             }
 

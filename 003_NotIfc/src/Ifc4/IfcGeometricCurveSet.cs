@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(elements_1String, database, out Entry<ReadOnlyCollection<IfcId>> elements_1))
             {
                 allValuesValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeometricCurveSet " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + elements_1String);
+                Messages.Handle(Messages.Type.Error, "IfcGeometricCurveSet " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + elements_1String);
                 elements_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); // Use failsafe value.
             }
 

@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out contextIdentifier_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 contextIdentifier_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = (1 < data.Count) ? data[1] : "$";
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out contextType_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 contextType_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = (2 < data.Count) ? data[2] : "$";
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out coordinateSpaceDimension_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + text);
                 coordinateSpaceDimension_3 = new Entry<int>(DataEntry.Null, 0);
             }
             text = (3 < data.Count) ? data[3] : "$";
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out precision_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
                 precision_4 = new Entry<double>(DataEntry.Null, 0.0);
             }
             text = (4 < data.Count) ? data[4] : "$";
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(text, database, out worldCoordinateSystem_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
                 worldCoordinateSystem_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = (5 < data.Count) ? data[5] : "$";
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out trueNorth_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 trueNorth_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // This goes through the public constructor, so the parsed entity is added to the

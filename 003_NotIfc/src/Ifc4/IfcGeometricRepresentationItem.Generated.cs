@@ -59,49 +59,49 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> name_1)) 
                 {
                     confidence = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
                     name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 dataStr = data.Count > 1 ? data[1] : "$";
                 if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> description_2)) 
                 {
                     confidence = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
                     description_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 dataStr = data.Count > 2 ? data[2] : "$";
                 if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> geodeticDatum_3)) 
                 {
                     confidence = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
                     geodeticDatum_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 dataStr = data.Count > 3 ? data[3] : "$";
                 if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> verticalDatum_4)) 
                 {
                     confidence = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
                     verticalDatum_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 dataStr = data.Count > 4 ? data[4] : "$";
                 if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> mapProjection_5)) 
                 {
                     confidence = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
                     mapProjection_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 dataStr = data.Count > 5 ? data[5] : "$";
                 if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> mapZone_6)) 
                 {
                     confidence = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
                     mapZone_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 dataStr = data.Count > 6 ? data[6] : "$";
                 if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> mapUnit_7)) 
                 {
                     confidence = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
                     mapUnit_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
                 return (confidence, new IfcProjectedCRS(database, id, name_1, description_2, geodeticDatum_3, verticalDatum_4, mapProjection_5, mapZone_6, mapUnit_7));

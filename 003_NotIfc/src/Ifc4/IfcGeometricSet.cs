@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4
             strData = 0 < data.Count ? data[0] : "$";
             // When parsing fails, Elements falls back to a null entry holding an empty collection,
             // not a null collection.
-            if (!ImportIO.TrySelectFromIfcString(strData, database, out Entry<ReadOnlyCollection<IfcId>> aElements)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcGeometricSet {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {strData}"); aElements = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TrySelectFromIfcString(strData, database, out Entry<ReadOnlyCollection<IfcId>> aElements)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcGeometricSet {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {strData}"); aElements = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             return (success, new IfcGeometricSet(database, id, aElements));
         }
 

@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> ownerHistory_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> name_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> description_4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> objectType_5))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> objectPlacement_6))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> representation_7))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> uAxes_8))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
                 // The axis lists fall back to the shared empty collection rather than null, so
                 // later code that enumerates Value does not meet a null list from this path.
                 uAxes_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> vAxes_9))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
                 vAxes_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> wAxes_10))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
                 wAxes_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcGridTypeEnum> predefinedType_11))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcGridTypeEnum> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcGrid " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcGridTypeEnum> from " + text);
                 predefinedType_11 = new Entry<IfcGridTypeEnum>(DataEntry.Null, IfcGridTypeEnum.NULL);
             }
 

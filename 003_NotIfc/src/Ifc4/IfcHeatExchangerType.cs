@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
 			if( !ImportIO.TryFromIfcString( value_0, out ownerHistory_2) )
 			{
 				valid=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value_0}" );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value_0}" );
 				ownerHistory_2=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> name_3;
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4
 			if( !ImportIO.TryFromIfcString( value_1, out name_3) )
 			{
 				valid=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value_1}" );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value_1}" );
 				name_3=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> description_4;
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
 			if( !ImportIO.TryFromIfcString( value_2, out description_4) )
 			{
 				valid=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value_2}" );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value_2}" );
 				description_4=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> applicableOccurrence_5;
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
 			if( !ImportIO.TryFromIfcString( value_3, out applicableOccurrence_5) )
 			{
 				valid=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value_3}" );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value_3}" );
 				applicableOccurrence_5=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
 			if( !ImportIO.TryFromIfcString( value_4, out hasPropertySets_6) )
 			{
 				valid=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {value_4}" );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {value_4}" );
 				hasPropertySets_6=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
 			if( !ImportIO.TryFromIfcString( value_5, out representationMaps_7) )
 			{
 				valid=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {value_5}" );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {value_5}" );
 				representationMaps_7=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			Entry<IfcId> tag_8;
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
 			if( !ImportIO.TryFromIfcString( value_6, out tag_8) )
 			{
 				valid=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value_6}" );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value_6}" );
 				tag_8=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> elementType_9;
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4
 			if( !ImportIO.TryFromIfcString( value_7, out elementType_9) )
 			{
 				valid=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value_7}" );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {value_7}" );
 				elementType_9=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcHeatExchangerTypeEnum> predefinedType_10;
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4
 			if( !ImportIO.TryFromIfcString( value_8, out predefinedType_10) )
 			{
 				valid=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcHeatExchangerTypeEnum> from {value_8}" );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcHeatExchangerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcHeatExchangerTypeEnum> from {value_8}" );
 				predefinedType_10=new Entry<IfcHeatExchangerTypeEnum>(DataEntry.Null, IfcHeatExchangerTypeEnum.NULL);
 			}
 			return (valid, new IfcHeatExchangerType(database: database, id: id, globalId_1: globalId_1, ownerHistory_2: ownerHistory_2, name_3: name_3, description_4: description_4, applicableOccurrence_5: applicableOccurrence_5, hasPropertySets_6: hasPropertySets_6, representationMaps_7: representationMaps_7, tag_8: tag_8, elementType_9: elementType_9, predefinedType_10: predefinedType_10));

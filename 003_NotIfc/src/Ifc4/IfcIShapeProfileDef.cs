@@ -74,70 +74,70 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<Ifc4.IfcProfileTypeEnum> profileType_1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s);
                 profileType_1 = new Entry<Ifc4.IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
             s = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> profileName_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> position_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> overallWidth_4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 overallWidth_4 = new Entry<double>(DataEntry.Null, default(double));
             }
             s = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> overallDepth_5))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 overallDepth_5 = new Entry<double>(DataEntry.Null, default(double));
             }
             s = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> webThickness_6))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 webThickness_6 = new Entry<double>(DataEntry.Null, default(double));
             }
             s = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> flangeThickness_7))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 flangeThickness_7 = new Entry<double>(DataEntry.Null, default(double));
             }
             s = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> filletRadius_8))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 filletRadius_8 = new Entry<double>(DataEntry.Null, default(double));
             }
             s = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> flangeEdgeRadius_9))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 flangeEdgeRadius_9 = new Entry<double>(DataEntry.Null, default(double));
             }
             s = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> flangeSlope_10))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcIShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 flangeSlope_10 = new Entry<double>(DataEntry.Null, default(double));
             }
             // The public constructor adds the section to the database under the given id, even

@@ -59,32 +59,32 @@ namespace NotIfc.Ifc4
 			string dataStr;  bool ok = true;
 			dataStr = (0 < data.Count ? data[0] : "$");
 			if (!ImportIO.TryFromIfcString(dataStr, out Entry<bool> repeatS_1))  {
-				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataStr);
+				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataStr);
 				repeatS_1 = new Entry<bool>(DataEntry.Null, default);
 			}
 			dataStr = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(dataStr, out Entry<bool> repeatT_2))  {
-				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataStr);
+				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataStr);
 				repeatT_2 = new Entry<bool>(DataEntry.Null, default);
 			}
 			dataStr = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId > mode_3))  {
-				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
+				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
 				mode_3 = new Entry<IfcId >(DataEntry.Null, IfcId.Null);
 			}
 			dataStr = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId > textureTransform_4))  {
-				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
+				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
 				textureTransform_4 = new Entry<IfcId >(DataEntry.Null, IfcId.Null);
 			}
 			dataStr = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(dataStr, out Entry<ReadOnlyCollection<IfcId> > parameter_5))  {
-				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataStr);
+				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataStr);
 				parameter_5 = new Entry<ReadOnlyCollection<IfcId> >(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			dataStr = (5 < data.Count ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId > uRLReference_6))  {
-				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
+				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcImageTexture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
 				uRLReference_6 = new Entry<IfcId >(DataEntry.Null, IfcId.Null);
 			}
 			return (ok, new IfcImageTexture(database, id, repeatS_1, repeatT_2, mode_3, textureTransform_4, parameter_5, uRLReference_6));

@@ -58,22 +58,22 @@ namespace NotIfc.Ifc4
 			string dataStr;  bool ok = true;
 			dataStr = (0 < data.Count ? data[0] : "$");
 			if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId > mappedTo_1))  {
-				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
+				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
 				mappedTo_1 = new Entry<IfcId >(DataEntry.Null, IfcId.Null);
 			}
 			dataStr = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(dataStr, out Entry<double > opacity_2))  {
-				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataStr);
+				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataStr);
 				opacity_2 = new Entry<double >(DataEntry.Null, default);
 			}
 			dataStr = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId > colours_3))  {
-				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
+				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataStr);
 				colours_3 = new Entry<IfcId >(DataEntry.Null, IfcId.Null);
 			}
 			dataStr = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(dataStr, out Entry<ReadOnlyCollection<int> > colourIndex_4))  {
-				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + dataStr);
+				ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + dataStr);
 				colourIndex_4 = new Entry<ReadOnlyCollection<int> >(DataEntry.Null, ImportIO.EmptyInt32Collection);
 			}
 			return (ok, new IfcIndexedColourMap(database, id, mappedTo_1, opacity_2, colours_3, colourIndex_4));

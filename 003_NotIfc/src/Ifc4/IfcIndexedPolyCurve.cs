@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
 			if (!s.TryFromIfcString(out Entry<IfcId> points_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcIndexedPolyCurve)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcIndexedPolyCurve)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				// On failure the attribute is stored as a null entry and ok is cleared, but
 				// parsing continues so every bad attribute is reported.
 				points_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
 				// to parse for another reason.
 				if (s.StartsWith('(') && s.EndsWith(')') && !s.Contains("IFC") && (s.Substring(1, s.Length - 2)).TryFromIfcString(out ReadOnlyCollection<int> lineIndex))
 				{
-					Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcIndexedPolyCurve)} {id.ToIfcString()} : Treating {nameof(Segments)} = {s} as (IFCLINEINDEX{s}).");
+					Messages.Handle(Messages.Type.Warning, $"{nameof(IfcIndexedPolyCurve)} {id.ToIfcString()} : Treating {nameof(Segments)} = {s} as (IFCLINEINDEX{s}).");
 					// Spawn reuses an identical line index if the database already holds one, so
 					// repeated fallbacks do not create duplicates.
 					var lineIndexId = IfcLineIndex.Spawn(database, lineIndex).IfcId;
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
 				else
 				{
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcIndexedPolyCurve)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+					Messages.Handle(Messages.Type.Error, $"{nameof(IfcIndexedPolyCurve)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
 					segments_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 				}
 			}
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
 			if (!s.TryFromIfcString(out Entry<bool> selfIntersect_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcIndexedPolyCurve)} {id.ToIfcString()} : Cannot parse Entry<bool> from {s}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcIndexedPolyCurve)} {id.ToIfcString()} : Cannot parse Entry<bool> from {s}");
 				selfIntersect_3 = new Entry<bool>(DataEntry.Null, false);}
 			// The object is built and added to the database even when ok is false, so a failed
 			// import still leaves an entry holding null attributes.

@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
 			if (!s.TryFromIfcString(out Entry<ReadOnlyCollection<int>> coordIndex_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcIndexedPolygonalFace)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<int>> from {s}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcIndexedPolygonalFace)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<int>> from {s}");
 				// An unparseable index list becomes a null entry with an empty collection, and the
 				// face is still created and added with ok set to false.
 				coordIndex_1 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);}

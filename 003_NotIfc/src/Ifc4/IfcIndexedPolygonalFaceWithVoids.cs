@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<ReadOnlyCollection<int>> coordIndex_1))
             {
                 state = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIndexedPolygonalFaceWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcIndexedPolygonalFaceWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + arg);
                 coordIndex_1 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
             }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> innerCoordIndices_2))
             {
                 state = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIndexedPolygonalFaceWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcIndexedPolygonalFaceWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + arg);
                 innerCoordIndices_2 = new Entry<ReadOnlyCollection<ReadOnlyCollection<int>>>(DataEntry.Null, ImportIO.EmptyInt32CollectionCollection);
             }
 

@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<ReadOnlyCollection<IfcId>> maps_1))
             {
                 state = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIndexedTriangleTextureMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcIndexedTriangleTextureMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
                 maps_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> mappedTo_2))
             {
                 state = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIndexedTriangleTextureMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcIndexedTriangleTextureMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
                 mappedTo_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> texCoords_3))
             {
                 state = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIndexedTriangleTextureMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcIndexedTriangleTextureMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
                 texCoords_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg, out Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> texCoordIndex_4))
             {
                 state = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcIndexedTriangleTextureMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + arg);
+                Messages.Handle(Messages.Type.Error, "IfcIndexedTriangleTextureMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + arg);
                 texCoordIndex_4 = new Entry<ReadOnlyCollection<ReadOnlyCollection<int>>>(DataEntry.Null, ImportIO.EmptyInt32CollectionCollection);
             }
 

@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(temp, out temp_ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Error, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				temp_ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 2 < data.Count ? data[2] : "$";
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(temp, out temp_name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Error, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				temp_name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 3 < data.Count ? data[3] : "$";
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(temp, out temp_description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Error, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				temp_description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 4 < data.Count ? data[4] : "$";
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(temp, out temp_objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Error, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				temp_objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 5 < data.Count ? data[5] : "$";
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(temp, out temp_objectPlacement_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Error, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				temp_objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 6 < data.Count ? data[6] : "$";
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(temp, out temp_representation_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Error, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				temp_representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 7 < data.Count ? data[7] : "$";
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(temp, out temp_tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Error, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				temp_tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 8 < data.Count ? data[8] : "$";
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(temp, out temp_predefinedType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcInterceptorTypeEnum> from " + temp);
+				Messages.Handle(Messages.Type.Error, "IfcInterceptor " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcInterceptorTypeEnum> from " + temp);
 				temp_predefinedType_9 = new Entry<IfcInterceptorTypeEnum>(DataEntry.Null, IfcInterceptorTypeEnum.NULL);
 			}
 			// The entity is constructed and added to the database even when success is false.

@@ -95,35 +95,35 @@ using Ifc4;
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcInventoryTypeEnum> predefinedType_6))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcInventoryTypeEnum> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcInventoryTypeEnum> from " + s);
 				predefinedType_6 = new Entry<IfcInventoryTypeEnum>(DataEntry.Null, IfcInventoryTypeEnum.NULL);
 			}
 			s = 6 < data.Count ? data[6] : "$";
@@ -132,14 +132,14 @@ using Ifc4;
 			if(!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> jurisdiction_7))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				jurisdiction_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 7 < data.Count ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> responsiblePersons_8))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// An unparsable list falls back to a shared empty collection instead of null, so
 				// later code can enumerate it without a null check.
 				responsiblePersons_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -148,21 +148,21 @@ using Ifc4;
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> lastUpdateDate_9))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				lastUpdateDate_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 9 < data.Count ? data[9] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> currentValue_10))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				currentValue_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 10 < data.Count ? data[10] : "$";
 			if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> originalValue_11))
 			{
 				parseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcInventory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				originalValue_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (parseSucceeded, new IfcInventory(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, predefinedType_6, jurisdiction_7, responsiblePersons_8, lastUpdateDate_9, currentValue_10, originalValue_11));

@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e1, out name))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e1);
+        Messages.Handle(Messages.Type.Error, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e1);
         name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL Description
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e2, out description))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e2);
+        Messages.Handle(Messages.Type.Error, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e2);
         description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL StartTime
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e3, out startTime))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e3);
+        Messages.Handle(Messages.Type.Error, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e3);
         startTime = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL EndTime
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e4, out endTime))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e4);
+        Messages.Handle(Messages.Type.Error, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e4);
         endTime = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL TimeSeriesDataType
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e5, out timeSeriesDataType))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTimeSeriesDataTypeEnum> from " + e5);
+        Messages.Handle(Messages.Type.Error, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTimeSeriesDataTypeEnum> from " + e5);
         timeSeriesDataType = new Entry<IfcTimeSeriesDataTypeEnum>(DataEntry.Null, IfcTimeSeriesDataTypeEnum.NULL);
       }
       // LABEL DataOrigin
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e6, out dataOrigin))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from " + e6);
+        Messages.Handle(Messages.Type.Error, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from " + e6);
         dataOrigin = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
       }
       // LABEL UserDefinedDataOrigin
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e7, out userDefinedDataOrigin))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e7);
+        Messages.Handle(Messages.Type.Error, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e7);
         userDefinedDataOrigin = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL Unit
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(e8, database, out unit))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + e8);
+        Messages.Handle(Messages.Type.Error, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + e8);
         unit = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL Values
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e9, out values))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + e9);
+        Messages.Handle(Messages.Type.Error, "IfcIrregularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + e9);
         // A failed list falls back to an unset entry holding the shared empty collection, never
         // null.
         values = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

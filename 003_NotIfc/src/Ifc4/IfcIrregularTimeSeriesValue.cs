@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e1, out timeStamp))
       {
         successful_2 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcIrregularTimeSeriesValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e1);
+        Messages.Handle(Messages.Type.Error, "IfcIrregularTimeSeriesValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e1);
         timeStamp = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL ListValues
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(e2, database, out listValues))
       {
         successful_2 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcIrregularTimeSeriesValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + e2);
+        Messages.Handle(Messages.Type.Error, "IfcIrregularTimeSeriesValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + e2);
         // A failed list falls back to the shared empty collection, so ListValues.Value is not left
         // null here.
         listValues = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

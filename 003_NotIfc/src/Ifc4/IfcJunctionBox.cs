@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(sValue, out ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Messages.Handle(Messages.Type.Error, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 2 < data.Count ? data[2] : "$";
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(sValue, out name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Messages.Handle(Messages.Type.Error, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 3 < data.Count ? data[3] : "$";
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(sValue, out description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Messages.Handle(Messages.Type.Error, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 4 < data.Count ? data[4] : "$";
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(sValue, out objectType_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Messages.Handle(Messages.Type.Error, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 5 < data.Count ? data[5] : "$";
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(sValue, out objectPlacement_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Messages.Handle(Messages.Type.Error, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 6 < data.Count ? data[6] : "$";
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(sValue, out representation_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Messages.Handle(Messages.Type.Error, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 7 < data.Count ? data[7] : "$";
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(sValue, out tag_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Messages.Handle(Messages.Type.Error, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 8 < data.Count ? data[8] : "$";
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(sValue, out predefinedType_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcJunctionBoxTypeEnum> from {sValue}");
+                Messages.Handle(Messages.Type.Error, $"IfcJunctionBox {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcJunctionBoxTypeEnum> from {sValue}");
                 predefinedType_9 = new Entry<IfcJunctionBoxTypeEnum>(DataEntry.Null, IfcJunctionBoxTypeEnum.NULL);
             }
             return (ok, new IfcJunctionBox(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entry_ownerHistory_2, out Entry<IfcId> ownerHistory_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry_ownerHistory_2);
+                Messages.Handle(Messages.Type.Error, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry_ownerHistory_2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entry_name_3, out Entry<IfcId> name_3))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry_name_3);
+                Messages.Handle(Messages.Type.Error, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry_name_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entry_description_4, out Entry<IfcId> description_4))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry_description_4);
+                Messages.Handle(Messages.Type.Error, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry_description_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entry_applicableOccurrence_5, out Entry<IfcId> applicableOccurrence_5))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry_applicableOccurrence_5);
+                Messages.Handle(Messages.Type.Error, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry_applicableOccurrence_5);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entry_hasPropertySets_6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry_hasPropertySets_6);
+                Messages.Handle(Messages.Type.Error, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry_hasPropertySets_6);
                 // A failed set falls back to an empty collection rather than a null one, so later
                 // set comparisons and hashing can still run.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entry_representationMaps_7, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry_representationMaps_7);
+                Messages.Handle(Messages.Type.Error, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry_representationMaps_7);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entry_tag_8, out Entry<IfcId> tag_8))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry_tag_8);
+                Messages.Handle(Messages.Type.Error, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry_tag_8);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entry_elementType_9, out Entry<IfcId> elementType_9))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry_elementType_9);
+                Messages.Handle(Messages.Type.Error, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entry_elementType_9);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entry_PredefinedType_10, out Entry<IfcJunctionBoxTypeEnum> predefinedType_10))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcJunctionBoxTypeEnum> from " + entry_PredefinedType_10);
+                Messages.Handle(Messages.Type.Error, "IfcJunctionBoxType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcJunctionBoxTypeEnum> from " + entry_PredefinedType_10);
                 // A failed enumeration falls back to the NULL member with a Null data flag, which
                 // hashes and compares like any other unset value.
                 predefinedType_10 = new Entry<IfcJunctionBoxTypeEnum>(DataEntry.Null, IfcJunctionBoxTypeEnum.NULL);

@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcProfileTypeEnum> profileType_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s);
                 // On a parse failure the field becomes a null entry and parsing goes on, so every
                 // bad field is reported and the record is still created, with ok set to false.
                 profileType_6 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
@@ -71,56 +71,56 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> profileName_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 profileName_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> position_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 position_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> depth_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 depth_9 = new Entry<double>(DataEntry.Null, default(double));
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> width_10))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 width_10 = new Entry<double>(DataEntry.Null, default(double));
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> thickness_11))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 thickness_11 = new Entry<double>(DataEntry.Null, default(double));
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> filletRadius_12))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 filletRadius_12 = new Entry<double>(DataEntry.Null, default(double));
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> edgeRadius_13))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 edgeRadius_13 = new Entry<double>(DataEntry.Null, default(double));
             }
             s = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> legSlope_14))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 legSlope_14 = new Entry<double>(DataEntry.Null, default(double));
             }
             // This constructor adds the record to the database even when ok is false.

@@ -55,27 +55,27 @@ namespace NotIfc.Ifc4
             // A failed parse is logged, the attribute falls back to a null entry, and ok is
             // cleared. The rest of the arguments are still parsed, so every bad argument gets
             // reported.
-            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             dataStr = (2 < data.Count) ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             dataStr = (3 < data.Count) ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             dataStr = (4 < data.Count) ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> objectType_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> objectType_5)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             dataStr = (5 < data.Count) ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> identification_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> identification_6)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             dataStr = (6 < data.Count) ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> longDescription_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); longDescription_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> longDescription_7)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); longDescription_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             dataStr = (7 < data.Count) ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> usage_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); usage_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> usage_8)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); usage_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             dataStr = (8 < data.Count) ? data[8] : "$";
             // On failure the collection falls back to a shared empty id collection instead of
             // null, so later code can enumerate it without a null check.
-            if (!ImportIO.TryFromIfcString(dataStr, out Entry<ReadOnlyCollection<IfcId>> baseCosts_9)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataStr}"); baseCosts_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(dataStr, out Entry<ReadOnlyCollection<IfcId>> baseCosts_9)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataStr}"); baseCosts_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             dataStr = (9 < data.Count) ? data[9] : "$";
-            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> baseQuantity_10)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); baseQuantity_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcId> baseQuantity_10)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataStr}"); baseQuantity_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             dataStr = (10 < data.Count) ? data[10] : "$";
-            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcLaborResourceTypeEnum> predefinedType_11)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcLaborResourceTypeEnum> from {dataStr}"); predefinedType_11 = new Entry<IfcLaborResourceTypeEnum>(DataEntry.Null, IfcLaborResourceTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(dataStr, out Entry<IfcLaborResourceTypeEnum> predefinedType_11)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcLaborResource {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcLaborResourceTypeEnum> from {dataStr}"); predefinedType_11 = new Entry<IfcLaborResourceTypeEnum>(DataEntry.Null, IfcLaborResourceTypeEnum.NULL); }
             // The record is built and registered even when ok is false. The caller decides what to
             // do based on the flag.
             return (ok, new IfcLaborResource(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, longDescription_7, usage_8, baseCosts_9, baseQuantity_10, predefinedType_11));

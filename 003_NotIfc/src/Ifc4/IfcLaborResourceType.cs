@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out ownerHistory_2))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out name_3))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out description_4))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out applicableOccurrence_5))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out hasPropertySets_6))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
                 // An unparsable list falls back to a null entry with an empty collection instead
                 // of a null reference.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out identification_7))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 identification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out longDescription_8))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 longDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out resourceType_9))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 resourceType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out baseCosts_10))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
                 baseCosts_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out baseQuantity_11))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 baseQuantity_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -193,7 +193,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out predefinedType_12))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcLaborResourceTypeEnum> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLaborResourceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcLaborResourceTypeEnum> from " + d);
                 // An unparsable enum falls back to a null entry holding the NULL member.
                 predefinedType_12 = new Entry<IfcLaborResourceTypeEnum>(DataEntry.Null, IfcLaborResourceTypeEnum.NULL);
             }

@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TryFromIfcString(s, out name_1)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLagTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLagTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TryFromIfcString(s, out dataOrigin_2)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLagTime " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLagTime " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from " + s);
                 dataOrigin_2 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
             }
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TryFromIfcString(s, out userDefinedDataOrigin_3)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLagTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLagTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 userDefinedDataOrigin_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TrySelectFromIfcString(s, database, out lagValue_4)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLagTime " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLagTime " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 lagValue_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TryFromIfcString(s, out durationType_5)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLagTime " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTaskDurationEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLagTime " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTaskDurationEnum> from " + s);
                 durationType_5 = new Entry<IfcTaskDurationEnum>(DataEntry.Null, IfcTaskDurationEnum.NULL);
             }
 

@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TryFromIfcString(s, out ownerHistory_2)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TryFromIfcString(s, out name_3)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TryFromIfcString(s, out description_4)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TryFromIfcString(s, out objectType_5)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TryFromIfcString(s, out objectPlacement_6)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TryFromIfcString(s, out representation_7)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TryFromIfcString(s, out tag_8)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4
             if (!(ImportIO.TryFromIfcString(s, out predefinedType_9)))
             {
                 parseOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcLampTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcLampTypeEnum> from " + s);
                 predefinedType_9 = new Entry<IfcLampTypeEnum>(DataEntry.Null, IfcLampTypeEnum.NULL);
             }
 

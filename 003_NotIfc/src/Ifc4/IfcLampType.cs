@@ -51,7 +51,7 @@ namespace NotIfc.Ifc4
 				// still built and returned; the caller learns of the failure only through the
 				// success flag.
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+				Messages.Handle(Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
 				OwnerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> Name))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+				Messages.Handle(Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
 				Name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> Description))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+				Messages.Handle(Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
 				Description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> ApplicableOccurrence))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+				Messages.Handle(Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
 				ApplicableOccurrence = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(val, out Entry<ReadOnlyCollection<IfcId>> HasPropertySets))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val);
+				Messages.Handle(Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val);
 				// Unparseable collections fall back to the shared empty collection and never to
 				// null, so later code can enumerate them without a null check.
 				HasPropertySets = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(val, out Entry<ReadOnlyCollection<IfcId>> RepresentationMaps))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val);
+				Messages.Handle(Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val);
 				RepresentationMaps = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> Tag))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+				Messages.Handle(Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
 				Tag = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> ElementType))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+				Messages.Handle(Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
 				ElementType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(val, out Entry<IfcLampTypeEnum> PredefinedType))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcLampTypeEnum> from " + val);
+				Messages.Handle(Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcLampTypeEnum> from " + val);
 				PredefinedType = new Entry<IfcLampTypeEnum>(DataEntry.Null, IfcLampTypeEnum.NULL);
 			}
 

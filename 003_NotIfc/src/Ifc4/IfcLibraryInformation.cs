@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
             var name_1_entryString = 0 < data.Count ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(name_1_entryString, out Entry<IfcId> name_1)) { 
 				allAttributeParseValid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {name_1_entryString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {name_1_entryString}");
 				// On a parse failure the attribute falls back to unset, and the record is still
 				// built, with the failure returned in the first tuple value.
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // For obsolete files compare with declared default value $. Default value is used always.
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
             var version_2_entryString = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(version_2_entryString, out Entry<IfcId> version_2)) { 
 				allAttributeParseValid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {version_2_entryString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {version_2_entryString}");
 				version_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // For obsolete files compare with declared default value $. Default value is used always.
             }
             var publisher_3_entryString = 2 < data.Count ? data[2] : "$";
@@ -101,25 +101,25 @@ namespace NotIfc.Ifc4
             // attributes.
             if (!ImportIO.TrySelectFromIfcString(publisher_3_entryString, database, out Entry<IfcId> publisher_3)) { 
 				allAttributeParseValid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {publisher_3_entryString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {publisher_3_entryString}");
 				publisher_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // For obsolete files compare with declared default value $. Default value is used always.
             }
             var versionDate_4_entryString = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(versionDate_4_entryString, out Entry<IfcId> versionDate_4)) { 
 				allAttributeParseValid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {versionDate_4_entryString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {versionDate_4_entryString}");
 				versionDate_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // For obsolete files compare with declared default value $. Default value is used always.
             }
             var location_5_entryString = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(location_5_entryString, out Entry<IfcId> location_5)) { 
 				allAttributeParseValid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {location_5_entryString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {location_5_entryString}");
 				location_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // For obsolete files compare with declared default value $. Default value is used always.
             }
             var description_6_entryString = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(description_6_entryString, out Entry<IfcId> description_6)) { 
 				allAttributeParseValid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {description_6_entryString}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLibraryInformation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {description_6_entryString}");
 				description_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // For obsolete files compare with declared default value $. Default value is used always.
             }
 

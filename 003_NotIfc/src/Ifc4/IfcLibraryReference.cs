@@ -78,22 +78,22 @@ namespace NotIfc.Ifc4
             string s;
 
             s = 0 < data.Count ? data[0] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> location_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcLibraryReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> location_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcLibraryReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); location_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> identification_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcLibraryReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); identification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> identification_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcLibraryReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); identification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcLibraryReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcLibraryReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcLibraryReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcLibraryReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             s = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> language_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcLibraryReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); language_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> language_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcLibraryReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); language_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             s = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> referencedLibrary_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcLibraryReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); referencedLibrary_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> referencedLibrary_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcLibraryReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); referencedLibrary_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             return (ok, new IfcLibraryReference(database, id, location_1, identification_2, name_3, description_4, language_5, referencedLibrary_6));
         }

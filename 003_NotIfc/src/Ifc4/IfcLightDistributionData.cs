@@ -66,13 +66,13 @@ namespace NotIfc.Ifc4
             string s;
 
             s = 0 < data.Count ? data[0] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> mainPlaneAngle_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcLightDistributionData " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); mainPlaneAngle_1 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> mainPlaneAngle_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcLightDistributionData " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); mainPlaneAngle_1 = new Entry<double>(DataEntry.Null, 0.0); }
 
             s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<double>> secondaryPlaneAngle_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcLightDistributionData " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s); secondaryPlaneAngle_2 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<double>> secondaryPlaneAngle_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcLightDistributionData " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s); secondaryPlaneAngle_2 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
 
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<double>> luminousIntensity_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcLightDistributionData " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s); luminousIntensity_3 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<double>> luminousIntensity_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcLightDistributionData " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s); luminousIntensity_3 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
 
             return (ok, new IfcLightDistributionData(database, id, mainPlaneAngle_1, secondaryPlaneAngle_2, luminousIntensity_3));
         }

@@ -62,35 +62,35 @@ namespace NotIfc.Ifc4
 			// A parse failure is reported and the attribute falls back to a null entry; parsing
 			// goes on, so every bad attribute is reported and an object is still built, with
 			// success set to false.
-			if (!ImportIO.TryFromIfcString(txt, out ownerHistory_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+			if (!ImportIO.TryFromIfcString(txt, out ownerHistory_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 			// IfcRoot.Name
 			txt = 2 < data.Count ? data[2] : "$";
 			Entry<IfcId> name_3;
-			if (!ImportIO.TryFromIfcString(txt, out name_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+			if (!ImportIO.TryFromIfcString(txt, out name_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 			// IfcRoot.Description
 			txt = 3 < data.Count ? data[3] : "$";
 			Entry<IfcId> description_4;
-			if (!ImportIO.TryFromIfcString(txt, out description_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+			if (!ImportIO.TryFromIfcString(txt, out description_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 			// IfcObject.ObjectType("Default name of instance of IfcLightFixture")
 			txt = 4 < data.Count ? data[4] : "$";
 			Entry<IfcId> objectType_5;
-			if (!ImportIO.TryFromIfcString(txt, out objectType_5)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+			if (!ImportIO.TryFromIfcString(txt, out objectType_5)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 			// IfcProduct.ObjectPlacement
 			txt = 5 < data.Count ? data[5] : "$";
 			Entry<IfcId> objectPlacement_6;
-			if (!ImportIO.TryFromIfcString(txt, out objectPlacement_6)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+			if (!ImportIO.TryFromIfcString(txt, out objectPlacement_6)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 			// IfcProduct.Representation
 			txt = 6 < data.Count ? data[6] : "$";
 			Entry<IfcId> representation_7;
-			if (!ImportIO.TryFromIfcString(txt, out representation_7)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+			if (!ImportIO.TryFromIfcString(txt, out representation_7)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 			// IfcElement.Tag("Tag number or Bar Code")
 			txt = 7 < data.Count ? data[7] : "$";
 			Entry<IfcId> tag_8;
-			if (!ImportIO.TryFromIfcString(txt, out tag_8)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+			if (!ImportIO.TryFromIfcString(txt, out tag_8)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}"); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 			// IfcLightFixture.PredefinedType
 			txt = 8 < data.Count ? data[8] : "$";
 			Entry<IfcLightFixtureTypeEnum> predefinedType_9;
-			if (!ImportIO.TryFromIfcString(txt, out predefinedType_9)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcLightFixtureTypeEnum> from {txt}"); predefinedType_9 = new Entry<IfcLightFixtureTypeEnum>(DataEntry.Null, IfcLightFixtureTypeEnum.NULL); };
+			if (!ImportIO.TryFromIfcString(txt, out predefinedType_9)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcLightFixture {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcLightFixtureTypeEnum> from {txt}"); predefinedType_9 = new Entry<IfcLightFixtureTypeEnum>(DataEntry.Null, IfcLightFixtureTypeEnum.NULL); };
 			// The object is created and registered even when some attribute failed to parse.
 			IfcBase result = new IfcLightFixture(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9);
 			return (success, result);

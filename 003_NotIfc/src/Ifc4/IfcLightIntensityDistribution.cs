@@ -61,9 +61,9 @@ namespace NotIfc.Ifc4
         {
             bool success = true;
             string param_0str = (0 < data.Count) ? data[0] : "$";
-            if (!ImportIO.TryFromIfcString(param_0str, out Entry<IfcLightDistributionCurveEnum> lightDistributionCurve_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightIntensityDistribution " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcLightDistributionCurveEnum> from " + param_0str); lightDistributionCurve_1 = new Entry<IfcLightDistributionCurveEnum>(DataEntry.Null, IfcLightDistributionCurveEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(param_0str, out Entry<IfcLightDistributionCurveEnum> lightDistributionCurve_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightIntensityDistribution " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcLightDistributionCurveEnum> from " + param_0str); lightDistributionCurve_1 = new Entry<IfcLightDistributionCurveEnum>(DataEntry.Null, IfcLightDistributionCurveEnum.NULL); }
             string param_1str = (1 < data.Count) ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(param_1str, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> distributionData_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightIntensityDistribution " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param_1str); distributionData_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(param_1str, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> distributionData_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightIntensityDistribution " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param_1str); distributionData_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
             return (success, new IfcLightIntensityDistribution(database, id, lightDistributionCurve_1, distributionData_2));
         }

@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> name_1))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
+                Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             //LightColour
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> lightColour_2))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
+                Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
                 lightColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             //AmbientIntensity
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s1, out Entry<double> ambientIntensity_3))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s1);
+                Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s1);
                 ambientIntensity_3 = new Entry<double>(DataEntry.Null, 0d);
             }
             //Intensity
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s1, out Entry<double> intensity_4))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s1);
+                Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s1);
                 intensity_4 = new Entry<double>(DataEntry.Null, 0d);
             }
             //Position
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> position_5))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
+                Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
                 position_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             //ColourAppearance
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> colourAppearance_6))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
+                Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
                 colourAppearance_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             //ColourTemperature
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s1, out Entry<double> colourTemperature_7))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s1);
+                Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s1);
                 colourTemperature_7 = new Entry<double>(DataEntry.Null, 0d);
             }
             //LuminousFlux
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s1, out Entry<double> luminousFlux_8))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s1);
+                Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s1);
                 luminousFlux_8 = new Entry<double>(DataEntry.Null, 0d);
             }
             //LightEmissionSource
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s1, out Entry<IfcLightEmissionSourceEnum> lightEmissionSource_9))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcLightEmissionSourceEnum> from " + s1);
+                Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcLightEmissionSourceEnum> from " + s1);
                 lightEmissionSource_9 = new Entry<IfcLightEmissionSourceEnum>(DataEntry.Null, IfcLightEmissionSourceEnum.NULL);
             }
             //LightDistributionDataSource
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(s1, database, out Entry<IfcId> lightDistributionDataSource_10))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s1);
+                Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s1);
                 lightDistributionDataSource_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The public constructor keeps the id from the file and registers the object right

@@ -169,7 +169,7 @@ namespace NotIfc.Ifc4
                 // reported. The object is still built, and the caller learns of the failure only
                 // through the returned flag.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string s2 = (1 < data.Count ? data[1] : "$");
@@ -177,7 +177,7 @@ namespace NotIfc.Ifc4
             if (! ImportIO.TryFromIfcString(s2, out lightColour_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
                 lightColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string s3 = (2 < data.Count ? data[2] : "$");
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc4
             if (! ImportIO.TryFromIfcString(s3, out ambientIntensity_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s3);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s3);
                 ambientIntensity_3 = new Entry<IfcLightFluxMeasure>(DataEntry.Null, 0);
             }
             string s4 = (3 < data.Count ? data[3] : "$");
@@ -193,7 +193,7 @@ namespace NotIfc.Ifc4
             if (! ImportIO.TryFromIfcString(s4, out intensity_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s4);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s4);
                 intensity_4 = new Entry<IfcLightFluxMeasure>(DataEntry.Null, 0);
             }
             string s5 = (4 < data.Count ? data[4] : "$");
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc4
             if (! ImportIO.TryFromIfcString(s5, out position_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s5);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s5);
                 position_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string s6 = (5 < data.Count ? data[5] : "$");
@@ -209,7 +209,7 @@ namespace NotIfc.Ifc4
             if (! ImportIO.TryFromIfcString(s6, out radius_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s6);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s6);
                 radius_6 = new Entry<double>(DataEntry.Null, 0);
             }
             string s7 = (6 < data.Count ? data[6] : "$");
@@ -217,7 +217,7 @@ namespace NotIfc.Ifc4
             if (! ImportIO.TryFromIfcString(s7, out constantAttenuation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s7);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s7);
                 constantAttenuation_7 = new Entry<double>(DataEntry.Null, 0);
             }
             string s8 = (7 < data.Count ? data[7] : "$");
@@ -225,7 +225,7 @@ namespace NotIfc.Ifc4
             if (! ImportIO.TryFromIfcString(s8, out distanceAttenuation_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s8);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s8);
                 distanceAttenuation_8 = new Entry<double>(DataEntry.Null, 0);
             }
             string s9 = (8 < data.Count ? data[8] : "$");
@@ -233,7 +233,7 @@ namespace NotIfc.Ifc4
             if (! ImportIO.TryFromIfcString(s9, out quadricAttenuation_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s9);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s9);
                 quadricAttenuation_9 = new Entry<double>(DataEntry.Null, 0);
             }
             // The public constructor adds the object to the database under the given id, even when

@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
 				// A parse failure does not stop the import: an error is reported, the entry
 				// becomes null, and the entity is still created with success false.
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLocalPlacement "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcLocalPlacement "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from " + s);
 				placementRelTo = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 1 < data.Count ? data[1] : "$";
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> relativePlacement))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLocalPlacement " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcLocalPlacement " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				relativePlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (success, new IfcLocalPlacement(database, id, placementRelTo, relativePlacement

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4 {
 			// the plain id parser.
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> sourceCRS_1)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
 				// On a parse failure the field falls back to a null entry and parsing continues,
 				// so every bad field is reported and the entity is still built.
 				sourceCRS_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -69,43 +69,43 @@ namespace NotIfc.Ifc4 {
 			s = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> targetCRS_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+s);
 				targetCRS_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> eastings_3)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+s);
 				eastings_3 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			s = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> northings_4)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+s);
 				northings_4 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			s = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> orthogonalHeight_5)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+s);
 				orthogonalHeight_5 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			s = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> xAxisAbscissa_6)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+s);
 				xAxisAbscissa_6 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			s = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> xAxisOrdinate_7)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+s);
 				xAxisOrdinate_7 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			s = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> scale_8)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcMapConversion " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+s);
 				scale_8 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			// The entity is created and registered even when success is false; callers must check

@@ -47,13 +47,13 @@ namespace NotIfc.Ifc4 {
 			bool success = true;
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> mappingSource_1)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcMappedItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcMappedItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+s);
 				mappingSource_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> mappingTarget_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcMappedItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+s);
+				Messages.Handle(Messages.Type.Error, "IfcMappedItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+s);
 				mappingTarget_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (success, new IfcMappedItem(database, id, mappingSource_1, mappingTarget_2));

@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4
 				out Entry<IfcId>	name_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,
+				Messages.Handle(Messages.Type.Error,
 					"IfcMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum_0);
 				name_1	= new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
 				out Entry<IfcId>	description_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,
+				Messages.Handle(Messages.Type.Error,
 					"IfcMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum_1);
 				description_2	= new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4
 				out Entry<IfcId>	category_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,
+				Messages.Handle(Messages.Type.Error,
 					"IfcMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum_2);
 				category_3	= new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}

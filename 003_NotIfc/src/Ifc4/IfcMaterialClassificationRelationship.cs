@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
 				out Entry<ReadOnlyCollection<IfcId>>	materialClassifications_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,
+				Messages.Handle(Messages.Type.Error,
 					"IfcMaterialClassificationRelationship " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + datum_0);
 				materialClassifications_1	= new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
 				out Entry<IfcId>	classifiedMaterial_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,
+				Messages.Handle(Messages.Type.Error,
 					"IfcMaterialClassificationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum_1);
 				classifiedMaterial_2	= new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}

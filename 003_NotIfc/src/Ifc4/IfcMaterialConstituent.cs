@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4 {
 			Entry<IfcId> @value6;
 			if (!ImportIO.TryFromIfcString( item, out @value6 )) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcMaterialConstituent " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcMaterialConstituent " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
 				@value6 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4 {
 			Entry<IfcId> @value7;
 			if (!ImportIO.TryFromIfcString( item, out @value7 )) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcMaterialConstituent " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcMaterialConstituent " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
 				@value7 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4 {
 			Entry<IfcId> @value8;
 			if (!ImportIO.TryFromIfcString( item, out @value8 )) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcMaterialConstituent " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcMaterialConstituent " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
 				@value8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4 {
 			Entry<double> @value9;
 			if (!ImportIO.TryFromIfcString( item, out @value9 )) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcMaterialConstituent " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcMaterialConstituent " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + item );
 				@value9 = new Entry<double>( DataEntry.Null, 0.0 );
 			}
 
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4 {
 			Entry<IfcId> @value10;
 			if (!ImportIO.TryFromIfcString( item, out @value10 )) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcMaterialConstituent " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcMaterialConstituent " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
 				@value10 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 

@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4 {
 			Entry<IfcId> @value1;
 			if (!ImportIO.TryFromIfcString( item, out @value1 )) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcMaterialConstituentSet " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcMaterialConstituentSet " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
 				@value1 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4 {
 			Entry<IfcId> @value2;
 			if (!ImportIO.TryFromIfcString( item, out @value2 )) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcMaterialConstituentSet " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcMaterialConstituentSet " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
 				@value2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4 {
 			Entry<ReadOnlyCollection<IfcId>> @value3;
 			if (!ImportIO.TryFromIfcString( item, out @value3 )) {
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcMaterialConstituentSet " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcMaterialConstituentSet " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item );
 				// A set that fails to parse gets an empty collection, so the value is never null.
 				@value3 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}

@@ -52,28 +52,28 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMaterialDefinitionRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMaterialDefinitionRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMaterialDefinitionRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMaterialDefinitionRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representations_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMaterialDefinitionRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMaterialDefinitionRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				representations_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representedMaterial_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMaterialDefinitionRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMaterialDefinitionRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				representedMaterial_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The object is created even after parse failures; ok reports whether every field

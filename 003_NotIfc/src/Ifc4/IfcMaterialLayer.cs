@@ -121,25 +121,25 @@ namespace NotIfc.Ifc4
 			// On a parse failure the attribute falls back to an unset entry and parsing carries
 			// on, so every field is reported and the object is still built; the caller learns of
 			// the failure only through the returned flag.
-			if (!ImportIO.TryFromIfcString(temp, out material_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<IfcId> from {temp}"); material_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(temp, out material_1)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<IfcId> from {temp}"); material_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			temp = data.Count > 1 ? data[1] : "$";
 			Entry<Double> layerThickness_2;
-			if (!ImportIO.TryFromIfcString(temp, out layerThickness_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<double> from {temp}"); layerThickness_2 = new Entry<Double>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(temp, out layerThickness_2)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<double> from {temp}"); layerThickness_2 = new Entry<Double>(DataEntry.Null, 0); }
 			temp = data.Count > 2 ? data[2] : "$";
 			Entry<LOGICAL> isVentilated_3;
-			if (!ImportIO.TryFromIfcString(temp, out isVentilated_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from {temp}"); isVentilated_3 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); }
+			if (!ImportIO.TryFromIfcString(temp, out isVentilated_3)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from {temp}"); isVentilated_3 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); }
 			temp = data.Count > 3 ? data[3] : "$";
 			Entry<IfcId> name_4;
-			if (!ImportIO.TryFromIfcString(temp, out name_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<IfcId> from {temp}"); name_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(temp, out name_4)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<IfcId> from {temp}"); name_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			temp = data.Count > 4 ? data[4] : "$";
 			Entry<IfcId> description_5;
-			if (!ImportIO.TryFromIfcString(temp, out description_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<IfcId> from {temp}"); description_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(temp, out description_5)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<IfcId> from {temp}"); description_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			temp = data.Count > 5 ? data[5] : "$";
 			Entry<IfcId> category_6;
-			if (!ImportIO.TryFromIfcString(temp, out category_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<IfcId> from {temp}"); category_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(temp, out category_6)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<IfcId> from {temp}"); category_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			temp = data.Count > 6 ? data[6] : "$";
 			Entry<Int32> priority_7;
-			if (!ImportIO.TryFromIfcString(temp, out priority_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<int> from {temp}"); priority_7 = new Entry<Int32>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(temp, out priority_7)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {id.ToIfcString()} : Cannot parse Entry<int> from {temp}"); priority_7 = new Entry<Int32>(DataEntry.Null, 0); }
 			// The public constructor adds the object to the database, so even a record that failed
 			// to parse ends up stored under its given id.
 			return (ok, new IfcMaterialLayer(database, id,

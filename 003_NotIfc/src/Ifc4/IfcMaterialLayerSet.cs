@@ -76,13 +76,13 @@ namespace NotIfc.Ifc4
 			Entry<ReadOnlyCollection<IfcId>> materialLayers_1;
 			// An unparsable layer list falls back to an unset entry with an empty collection
 			// rather than null, so later reads of Value do not fail.
-			if (!ImportIO.TryFromIfcString(temp, out materialLayers_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayerSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {temp}"); materialLayers_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(temp, out materialLayers_1)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayerSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {temp}"); materialLayers_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			temp = data.Count > 1 ? data[1] : "$";
 			Entry<IfcId> layerSetName_2;
-			if (!ImportIO.TryFromIfcString(temp, out layerSetName_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayerSet {id.ToIfcString()} : Cannot parse Entry<IfcId> from {temp}"); layerSetName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(temp, out layerSetName_2)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayerSet {id.ToIfcString()} : Cannot parse Entry<IfcId> from {temp}"); layerSetName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			temp = data.Count > 2 ? data[2] : "$";
 			Entry<IfcId> description_3;
-			if (!ImportIO.TryFromIfcString(temp, out description_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayerSet {id.ToIfcString()} : Cannot parse Entry<IfcId> from {temp}"); description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(temp, out description_3)) { ok = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayerSet {id.ToIfcString()} : Cannot parse Entry<IfcId> from {temp}"); description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (ok, new IfcMaterialLayerSet(database, id,
 			 materialLayers_1,
 			 layerSetName_2,

@@ -147,19 +147,19 @@ namespace NotIfc.Ifc4
             // unset values instead of failing on the index.
             item = data.Count > 0 ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> entry_forLayerSet_1))
-            { success = false; Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); entry_forLayerSet_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { success = false; Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); entry_forLayerSet_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             item = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(item, out Entry<NotIfc.Ifc4.IfcLayerSetDirectionEnum> entry_layerSetDirection_2))
-            { success = false; Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcLayerSetDirectionEnum> from " + item); entry_layerSetDirection_2 = new Entry<NotIfc.Ifc4.IfcLayerSetDirectionEnum>(DataEntry.Null, NotIfc.Ifc4.IfcLayerSetDirectionEnum.NULL); }
+            { success = false; Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcLayerSetDirectionEnum> from " + item); entry_layerSetDirection_2 = new Entry<NotIfc.Ifc4.IfcLayerSetDirectionEnum>(DataEntry.Null, NotIfc.Ifc4.IfcLayerSetDirectionEnum.NULL); }
             item = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(item, out Entry<NotIfc.Ifc4.IfcDirectionSenseEnum> entry_directionSense_3))
-            { success = false; Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDirectionSenseEnum> from " + item); entry_directionSense_3 = new Entry<NotIfc.Ifc4.IfcDirectionSenseEnum>(DataEntry.Null, NotIfc.Ifc4.IfcDirectionSenseEnum.NULL); }
+            { success = false; Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDirectionSenseEnum> from " + item); entry_directionSense_3 = new Entry<NotIfc.Ifc4.IfcDirectionSenseEnum>(DataEntry.Null, NotIfc.Ifc4.IfcDirectionSenseEnum.NULL); }
             item = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(item, out Entry<double> entry_offsetFromReferenceLine_4))
-            { success = false; Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item); entry_offsetFromReferenceLine_4 = new Entry<double>(DataEntry.Null, 0); }
+            { success = false; Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item); entry_offsetFromReferenceLine_4 = new Entry<double>(DataEntry.Null, 0); }
             item = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(item, out Entry<double> entry_referenceExtent_5))
-            { success = false; Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item); entry_referenceExtent_5 = new Entry<double>(DataEntry.Null, 0); }
+            { success = false; Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item); entry_referenceExtent_5 = new Entry<double>(DataEntry.Null, 0); }
 
             // The instance is built and registered even when success is false, so a failed parse
             // still leaves a record under this id.

@@ -55,55 +55,55 @@ namespace NotIfc.Ifc4 {
       strVar = 0 < data.Count ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(strVar, out Entry<IfcId> material_1)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strVar);
+        Messages.Handle(Messages.Type.Warning, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strVar);
         material_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       } 
       strVar = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(strVar, out Entry<double> layerThickness_2)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<double> from " + strVar);
+        Messages.Handle(Messages.Type.Warning, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<double> from " + strVar);
         layerThickness_2 = new Entry<double>(DataEntry.Null, 0);
       } 
       strVar = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(strVar, out Entry<LOGICAL> isVentilated_3)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + strVar);
+        Messages.Handle(Messages.Type.Warning, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + strVar);
         isVentilated_3 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       } 
       strVar = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(strVar, out Entry<IfcId> name_4)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strVar);
+        Messages.Handle(Messages.Type.Warning, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strVar);
         name_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       } 
       strVar = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(strVar, out Entry<IfcId> description_5)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strVar);
+        Messages.Handle(Messages.Type.Warning, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strVar);
         description_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       } 
       strVar = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(strVar, out Entry<IfcId> category_6)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strVar);
+        Messages.Handle(Messages.Type.Warning, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strVar);
         category_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       } 
       strVar = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(strVar, out Entry<int> priority_7)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<int> from " + strVar);
+        Messages.Handle(Messages.Type.Warning, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<int> from " + strVar);
         priority_7 = new Entry<int>(DataEntry.Null, 0);
       } 
       strVar = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(strVar, out Entry<Ifc4.IfcLayerSetDirectionEnum> offsetDirection_8)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcLayerSetDirectionEnum> from " + strVar);
+        Messages.Handle(Messages.Type.Warning, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcLayerSetDirectionEnum> from " + strVar);
         offsetDirection_8 = new Entry<IfcLayerSetDirectionEnum>(DataEntry.Null, IfcLayerSetDirectionEnum.NULL);
       } 
       strVar = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(strVar, out Entry<ReadOnlyCollection<double>> offsetValues_9)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + strVar);
+        Messages.Handle(Messages.Type.Warning, "IfcMaterialLayerWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + strVar);
         // A failed offset list falls back to a shared empty collection rather than null, so later
         // content comparison and hashing still have a collection to work on.
         offsetValues_9 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);

@@ -39,7 +39,7 @@ namespace NotIfc.Ifc4 {
       strVar = 0 < data.Count ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(strVar, out Entry<ReadOnlyCollection<IfcId>> materials_1)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMaterialList " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strVar);
+        Messages.Handle(Messages.Type.Warning, "IfcMaterialList " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strVar);
         materials_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       } 
       return (success, new IfcMaterialList(database, id, materials_1));

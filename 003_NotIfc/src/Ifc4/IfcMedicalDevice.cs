@@ -48,7 +48,7 @@ public sealed class IfcMedicalDevice : IfcFlowTerminal
 		if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
 		{
 			success=false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = data.Count > 2 ? data[2] : "$";
@@ -56,7 +56,7 @@ public sealed class IfcMedicalDevice : IfcFlowTerminal
 		if (!ImportIO.TryFromIfcString(s, out name_3))
 		{
 			success=false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = data.Count > 3 ? data[3] : "$";
@@ -64,7 +64,7 @@ public sealed class IfcMedicalDevice : IfcFlowTerminal
 		if (!ImportIO.TryFromIfcString(s, out description_4))
 		{
 			success=false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = data.Count > 4 ? data[4] : "$";
@@ -72,7 +72,7 @@ public sealed class IfcMedicalDevice : IfcFlowTerminal
 		if (!ImportIO.TryFromIfcString(s, out objectType_5))
 		{
 			success=false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = data.Count > 5 ? data[5] : "$";
@@ -80,7 +80,7 @@ public sealed class IfcMedicalDevice : IfcFlowTerminal
 		if (!ImportIO.TryFromIfcString(s, out objectPlacement_6))
 		{
 			success=false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = data.Count > 6 ? data[6] : "$";
@@ -88,7 +88,7 @@ public sealed class IfcMedicalDevice : IfcFlowTerminal
 		if (!ImportIO.TryFromIfcString(s, out representation_7))
 		{
 			success=false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = data.Count > 7 ? data[7] : "$";
@@ -96,7 +96,7 @@ public sealed class IfcMedicalDevice : IfcFlowTerminal
 		if (!ImportIO.TryFromIfcString(s, out tag_8))
 		{
 			success=false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = data.Count > 8 ? data[8] : "$";
@@ -104,7 +104,7 @@ public sealed class IfcMedicalDevice : IfcFlowTerminal
 		if (!ImportIO.TryFromIfcString(s, out predefinedType_9))
 		{
 			success=false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcMedicalDeviceTypeEnum> from " + s);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcMedicalDeviceTypeEnum> from " + s);
 			predefinedType_9 = new Entry<IfcMedicalDeviceTypeEnum>(DataEntry.Null, IfcMedicalDeviceTypeEnum.NULL);
 		}
 		// The object is created and added to the database even when some fields failed to parse;

@@ -38,31 +38,31 @@ namespace NotIfc.Ifc4
       string text;
       text = (1 < data.Count ? data[1] : "$");
       Entry<IfcId> attrib2;
-      if (ImportIO.TryFromIfcString(text, out attrib2) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); attrib2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (ImportIO.TryFromIfcString(text, out attrib2) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); attrib2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       text = (2 < data.Count ? data[2] : "$");
       Entry<IfcId> attrib3;
-      if (ImportIO.TryFromIfcString(text, out attrib3) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); attrib3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (ImportIO.TryFromIfcString(text, out attrib3) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); attrib3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       text = (3 < data.Count ? data[3] : "$");
       Entry<IfcId> attrib4;
-      if (ImportIO.TryFromIfcString(text, out attrib4) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); attrib4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (ImportIO.TryFromIfcString(text, out attrib4) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); attrib4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       text = (4 < data.Count ? data[4] : "$");
       Entry<IfcId> attrib5;
-      if (ImportIO.TryFromIfcString(text, out attrib5) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); attrib5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (ImportIO.TryFromIfcString(text, out attrib5) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); attrib5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       text = (5 < data.Count ? data[5] : "$");
       Entry<ReadOnlyCollection<IfcId>> attrib6;
-      if (ImportIO.TryFromIfcString(text, out attrib6) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); attrib6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (ImportIO.TryFromIfcString(text, out attrib6) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); attrib6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       text = (6 < data.Count ? data[6] : "$");
       Entry<ReadOnlyCollection<IfcId>> attrib7;
-      if (ImportIO.TryFromIfcString(text, out attrib7) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); attrib7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (ImportIO.TryFromIfcString(text, out attrib7) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); attrib7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       text = (7 < data.Count ? data[7] : "$");
       Entry<IfcId> attrib8;
-      if (ImportIO.TryFromIfcString(text, out attrib8) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); attrib8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (ImportIO.TryFromIfcString(text, out attrib8) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); attrib8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       text = (8 < data.Count ? data[8] : "$");
       Entry<IfcId> attrib9;
-      if (ImportIO.TryFromIfcString(text, out attrib9) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); attrib9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (ImportIO.TryFromIfcString(text, out attrib9) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); attrib9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       text = (9 < data.Count ? data[9] : "$");
       Entry<IfcMedicalDeviceTypeEnum> attrib10;
-      if (ImportIO.TryFromIfcString(text, out attrib10) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcMedicalDeviceTypeEnum> from " + text); attrib10 = new Entry<IfcMedicalDeviceTypeEnum>(DataEntry.Null, IfcMedicalDeviceTypeEnum.NULL); }
+      if (ImportIO.TryFromIfcString(text, out attrib10) == false) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMedicalDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcMedicalDeviceTypeEnum> from " + text); attrib10 = new Entry<IfcMedicalDeviceTypeEnum>(DataEntry.Null, IfcMedicalDeviceTypeEnum.NULL); }
       return (result, new IfcMedicalDeviceType(database, id, globalId_1, attrib2, attrib3, attrib4, attrib5, attrib6, attrib7, attrib8, attrib9, attrib10));
     }
     /// <summary>

@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
             if (!str.TryFromIfcString(out Entry<IfcMemberTypeEnum> predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcMemberTypeEnum> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcMemberTypeEnum> from " + str);
                 predefinedType_9 = new Entry<IfcMemberTypeEnum>(DataEntry.Null, IfcMemberTypeEnum.NULL);
             }
 

@@ -43,31 +43,31 @@ namespace NotIfc.Ifc4
             var D1 = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(D1, out Entry<IfcId> P1))
             {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + D1);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + D1);
                 P1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var D2 = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(D2, out Entry<IfcId> P2))
             {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + D2);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + D2);
                 P2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var D3 = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(D3, out Entry<IfcId> P3))
             {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + D3);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + D3);
                 P3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var D4 = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(D4, out Entry<IfcId> P4))
             {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + D4);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + D4);
                 P4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var D5 = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(D5, out Entry<ReadOnlyCollection<IfcId>> P5))
             {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + D5);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + D5);
                 // An unparsable set becomes a null entry over the shared empty collection, not a
                 // null reference.
                 P5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -75,25 +75,25 @@ namespace NotIfc.Ifc4
             var D6 = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(D6, out Entry<ReadOnlyCollection<IfcId>> P6))
             {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + D6);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + D6);
                 P6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var D7 = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(D7, out Entry<IfcId> P7))
             {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + D7);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + D7);
                 P7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var D8 = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(D8, out Entry<IfcId> P8))
             {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + D8);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + D8);
                 P8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var D9 = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(D9, out Entry<IfcMemberTypeEnum> P9))
             {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcMemberTypeEnum> from " + D9);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcMemberType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcMemberTypeEnum> from " + D9);
                 P9 = new Entry<IfcMemberTypeEnum>(DataEntry.Null, IfcMemberTypeEnum.NULL);
             }
             return (success, new IfcMemberType(database, id, globalId_1, P1, P2, P3, P4, P5, P6, P7, P8, P9));

@@ -171,28 +171,28 @@ namespace NotIfc.Ifc4
       if(!ImportIO.TryFromIfcString(d, out Entry<IfcId> name_1))
       {
         parseSuccessful = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = (1 < data.Count) ? data[1] : "$";
       if(!ImportIO.TryFromIfcString(d, out Entry<IfcId> description_2))
       {
         parseSuccessful = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = (2 < data.Count) ? data[2] : "$";
       if(!ImportIO.TryFromIfcString(d, out Entry<IfcConstraintEnum> constraintGrade_3))
       {
         parseSuccessful = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcConstraintEnum> from "+ d);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcConstraintEnum> from "+ d);
         constraintGrade_3 = new Entry<IfcConstraintEnum>(DataEntry.Null, IfcConstraintEnum.NULL);
       }
       d = (3 < data.Count) ? data[3] : "$";
       if(!ImportIO.TryFromIfcString(d, out Entry<IfcId> constraintSource_4))
       {
         parseSuccessful = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
         constraintSource_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = (4 < data.Count) ? data[4] : "$";
@@ -200,35 +200,35 @@ namespace NotIfc.Ifc4
       if(!ImportIO.TrySelectFromIfcString(d, database, out Entry<IfcId> creatingActor_5))
       {
         parseSuccessful = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+ d);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+ d);
         creatingActor_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = (5 < data.Count) ? data[5] : "$";
       if(!ImportIO.TryFromIfcString(d, out Entry<IfcId> creationTime_6))
       {
         parseSuccessful = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
         creationTime_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = (6 < data.Count) ? data[6] : "$";
       if(!ImportIO.TryFromIfcString(d, out Entry<IfcId> userDefinedGrade_7))
       {
         parseSuccessful = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
         userDefinedGrade_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = (7 < data.Count) ? data[7] : "$";
       if(!ImportIO.TryFromIfcString(d, out Entry<IfcBenchmarkEnum> benchmark_8))
       {
         parseSuccessful = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcBenchmarkEnum> from "+ d);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcBenchmarkEnum> from "+ d);
         benchmark_8 = new Entry<IfcBenchmarkEnum>(DataEntry.Null, IfcBenchmarkEnum.NULL);
       }
       d = (8 < data.Count) ? data[8] : "$";
       if(!ImportIO.TryFromIfcString(d, out Entry<IfcId> valueSource_9))
       {
         parseSuccessful = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
         valueSource_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = (9 < data.Count) ? data[9] : "$";
@@ -236,14 +236,14 @@ namespace NotIfc.Ifc4
       if(!ImportIO.TrySelectFromIfcString(d, database, out Entry<IfcId> dataValue_10))
       {
         parseSuccessful = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+ d);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+ d);
         dataValue_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       d = (10 < data.Count) ? data[10] : "$";
       if(!ImportIO.TryFromIfcString(d, out Entry<IfcId> referencePath_11))
       {
         parseSuccessful = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ d);
         referencePath_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       

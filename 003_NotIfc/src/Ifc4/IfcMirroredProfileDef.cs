@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(attr, out _profileType_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + attr);
+        Messages.Handle(Messages.Type.Error, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + attr);
         _profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
       }
       attr = (1 < data.Count) ? data[1] : "$";
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(attr, out _profileName_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attr);
+        Messages.Handle(Messages.Type.Error, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attr);
         _profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       attr = (2 < data.Count) ? data[2] : "$";
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(attr, out _parentProfile_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attr);
+        Messages.Handle(Messages.Type.Error, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attr);
         _parentProfile_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       attr = (3 < data.Count) ? data[3] : "$";
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(attr, out _operator_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attr);
+        Messages.Handle(Messages.Type.Error, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attr);
         _operator_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       attr = (4 < data.Count) ? data[4] : "$";
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(attr, out _label_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attr);
+        Messages.Handle(Messages.Type.Error, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attr);
         _label_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcMirroredProfileDef(database, id, _profileType_1, _profileName_2, _parentProfile_3, _operator_4, _label_5));

@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(attr, out _currency_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMonetaryUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attr);
+        Messages.Handle(Messages.Type.Error, "IfcMonetaryUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attr);
         _currency_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcMonetaryUnit(database, id, _currency_1));

@@ -51,7 +51,7 @@ namespace NotIfc.Ifc4
                 success = false;
                 // A parse failure logs an error and substitutes a null entry; the element is still
                 // built and the caller learns of the failure only through the returned flag.
-                Messages.Handle(Messages.Type.ERROR, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_2); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                Messages.Handle(Messages.Type.Error, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_2); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             var ifcString_3 = (2 < data.Count) ? data[2] : "$";
@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcString_3, out name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_3); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                Messages.Handle(Messages.Type.Error, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_3); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             var ifcString_4 = (3 < data.Count) ? data[3] : "$";
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcString_4, out description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_4); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                Messages.Handle(Messages.Type.Error, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_4); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             var ifcString_5 = (4 < data.Count) ? data[4] : "$";
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcString_5, out objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_5); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                Messages.Handle(Messages.Type.Error, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_5); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             var ifcString_6 = (5 < data.Count) ? data[5] : "$";
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcString_6, out objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_6); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                Messages.Handle(Messages.Type.Error, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_6); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             var ifcString_7 = (6 < data.Count) ? data[6] : "$";
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcString_7, out representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_7); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                Messages.Handle(Messages.Type.Error, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_7); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             var ifcString_8 = (7 < data.Count) ? data[7] : "$";
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcString_8, out tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_8); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                Messages.Handle(Messages.Type.Error, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString_8); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             var ifcString_9 = (8 < data.Count) ? data[8] : "$";
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(ifcString_9, out predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcMotorConnectionTypeEnum> from " + ifcString_9); predefinedType_9 = new Entry<IfcMotorConnectionTypeEnum>(DataEntry.Null, IfcMotorConnectionTypeEnum.NULL);
+                Messages.Handle(Messages.Type.Error, "IfcMotorConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcMotorConnectionTypeEnum> from " + ifcString_9); predefinedType_9 = new Entry<IfcMotorConnectionTypeEnum>(DataEntry.Null, IfcMotorConnectionTypeEnum.NULL);
             }
 
             // The element is registered in the database even when success is false.

@@ -70,31 +70,31 @@ namespace NotIfc.Ifc4
             // On a parse failure the field falls back to a null entry and the error is reported,
             // so one bad argument does not stop the record from being built; the returned flag
             // still shows the failure.
-            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcId> _name_1)) { _success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _arg); _name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcId> _name_1)) { _success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _arg); _name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             _arg = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcId> _description_2)) { _success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _arg); _description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcId> _description_2)) { _success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _arg); _description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             _arg = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcConstraintEnum> _constraintGrade_3)) { _success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcConstraintEnum> from " + _arg); _constraintGrade_3 = new Entry<IfcConstraintEnum>(DataEntry.Null, IfcConstraintEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcConstraintEnum> _constraintGrade_3)) { _success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcConstraintEnum> from " + _arg); _constraintGrade_3 = new Entry<IfcConstraintEnum>(DataEntry.Null, IfcConstraintEnum.NULL); }
             _arg = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcId> _constraintSource_4)) { _success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _arg); _constraintSource_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcId> _constraintSource_4)) { _success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _arg); _constraintSource_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             _arg = 4 < data.Count ? data[4] : "$";
             // CreatingActor is parsed as a select, which needs the database, unlike the other
             // reference fields.
-            if (!ImportIO.TrySelectFromIfcString(_arg, database, out Entry<IfcId> _creatingActor_5)) { _success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + _arg); _creatingActor_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TrySelectFromIfcString(_arg, database, out Entry<IfcId> _creatingActor_5)) { _success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + _arg); _creatingActor_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             _arg = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcId> _creationTime_6)) { _success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _arg); _creationTime_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcId> _creationTime_6)) { _success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _arg); _creationTime_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             _arg = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcId> _userDefinedGrade_7)) { _success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _arg); _userDefinedGrade_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcId> _userDefinedGrade_7)) { _success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _arg); _userDefinedGrade_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             _arg = 7 < data.Count ? data[7] : "$";
             // The fallback for the collection uses a shared empty collection rather than null, so
             // later readers can enumerate the value without a null check.
-            if (!ImportIO.TryFromIfcString(_arg, out Entry<ReadOnlyCollection<IfcId>> _benchmarkValues_8)) { _success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + _arg); _benchmarkValues_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(_arg, out Entry<ReadOnlyCollection<IfcId>> _benchmarkValues_8)) { _success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + _arg); _benchmarkValues_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             _arg = 8 < data.Count ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcLogicalOperatorEnum> _logicalAggregator_9)) { _success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcLogicalOperatorEnum> from " + _arg); _logicalAggregator_9 = new Entry<IfcLogicalOperatorEnum>(DataEntry.Null, IfcLogicalOperatorEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcLogicalOperatorEnum> _logicalAggregator_9)) { _success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcLogicalOperatorEnum> from " + _arg); _logicalAggregator_9 = new Entry<IfcLogicalOperatorEnum>(DataEntry.Null, IfcLogicalOperatorEnum.NULL); }
             _arg = 9 < data.Count ? data[9] : "$";
-            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcObjectiveEnum> _objectiveQualifier_10)) { _success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcObjectiveEnum> from " + _arg); _objectiveQualifier_10 = new Entry<IfcObjectiveEnum>(DataEntry.Null, IfcObjectiveEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcObjectiveEnum> _objectiveQualifier_10)) { _success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcObjectiveEnum> from " + _arg); _objectiveQualifier_10 = new Entry<IfcObjectiveEnum>(DataEntry.Null, IfcObjectiveEnum.NULL); }
             _arg = 10 < data.Count ? data[10] : "$";
-            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcId> _userDefinedQualifier_11)) { _success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _arg); _userDefinedQualifier_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(_arg, out Entry<IfcId> _userDefinedQualifier_11)) { _success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _arg); _userDefinedQualifier_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             // The public constructor is used here, so the record is added to the database with the
             // id read from the file, not a new one.

@@ -61,28 +61,28 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(optional, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcOccupant)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {optional}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcOccupant)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {optional}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			optional = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(optional, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcOccupant)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {optional}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcOccupant)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {optional}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			optional = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(optional, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcOccupant)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {optional}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcOccupant)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {optional}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			optional = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(optional, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcOccupant)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {optional}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcOccupant)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {optional}");
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			optional = 5 < data.Count ? data[5] : "$";
@@ -91,14 +91,14 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(optional, database, out Entry<IfcId> theActor_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcOccupant)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT ({nameof(IfcId)})> from {optional}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcOccupant)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT ({nameof(IfcId)})> from {optional}");
 				theActor_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			optional = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(optional, out Entry<IfcOccupantTypeEnum> predefinedType_7))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcOccupant)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.{nameof(IfcOccupantTypeEnum)}> from {optional}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcOccupant)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.{nameof(IfcOccupantTypeEnum)}> from {optional}");
 				predefinedType_7 = new Entry<IfcOccupantTypeEnum>(DataEntry.Null, IfcOccupantTypeEnum.NULL);
 			}
 			// The object is constructed even when success is false. The caller decides whether to

@@ -55,14 +55,14 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(optional, out Entry<IfcId> basisCurve_1))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcOffsetCurve2D)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {optional}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcOffsetCurve2D)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(IfcId)}> from {optional}");
 				basisCurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			optional = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(optional, out Entry<double> distance_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcOffsetCurve2D)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {optional}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcOffsetCurve2D)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {optional}");
 				// A failed distance becomes a null entry with value 0.
 				distance_2 = new Entry<double>(DataEntry.Null, 0d);
 			}
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(optional, out Entry<LOGICAL> selfIntersect_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcOffsetCurve2D)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(LOGICAL)}> from {optional}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcOffsetCurve2D)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<{nameof(LOGICAL)}> from {optional}");
 				selfIntersect_3 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
 			}
 			return (success, new IfcOffsetCurve2D(database, id, basisCurve_1, distance_2, selfIntersect_3));

@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4
    if (!txt.TryFromIfcString(out Entry<IfcId> basisCurve_1))
    {
     success = false;
-    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
     // On a parse failure the attribute falls back to a null entry and parsing continues, so every
     // bad field is reported and the object is still built with success set to false.
     basisCurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -74,21 +74,21 @@ namespace NotIfc.Ifc4
    if (!txt.TryFromIfcString(out Entry<double> distance_2))
    {
     success = false;
-    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<double> from " + txt);
+    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<double> from " + txt);
     distance_2 = new Entry<double>(DataEntry.Null, 0d);
    }
    txt = 2 < data.Count ? data[2] : "$";
    if (!txt.TryFromIfcString(out Entry<LOGICAL> selfIntersect_3))
    {
     success = false;
-    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + txt);
+    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + txt);
     selfIntersect_3 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
    }
    txt = 3 < data.Count ? data[3] : "$";
    if (!txt.TryFromIfcString(out Entry<IfcId> refDirection_4))
    {
     success = false;
-    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOffsetCurve3D " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
     refDirection_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    return (success, new IfcOffsetCurve3D(database, id, basisCurve_1, distance_2, selfIntersect_3, refDirection_4));

@@ -48,56 +48,56 @@ namespace NotIfc.Ifc4
    if (!txt.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
    {
     success = false;
-    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
     ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    txt = 2 < data.Count ? data[2] : "$";
    if (!txt.TryFromIfcString(out Entry<IfcId> name_3))
    {
     success = false;
-    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
     name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    txt = 3 < data.Count ? data[3] : "$";
    if (!txt.TryFromIfcString(out Entry<IfcId> description_4))
    {
     success = false;
-    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
     description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    txt = 4 < data.Count ? data[4] : "$";
    if (!txt.TryFromIfcString(out Entry<IfcId> objectType_5))
    {
     success = false;
-    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
     objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    txt = 5 < data.Count ? data[5] : "$";
    if (!txt.TryFromIfcString(out Entry<IfcId> objectPlacement_6))
    {
     success = false;
-    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
     objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    txt = 6 < data.Count ? data[6] : "$";
    if (!txt.TryFromIfcString(out Entry<IfcId> representation_7))
    {
     success = false;
-    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
     representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    txt = 7 < data.Count ? data[7] : "$";
    if (!txt.TryFromIfcString(out Entry<IfcId> tag_8))
    {
     success = false;
-    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
     tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
    }
    txt = 8 < data.Count ? data[8] : "$";
    if (!txt.TryFromIfcString(out Entry<IfcOpeningElementTypeEnum> predefinedType_9))
    {
     success = false;
-    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcOpeningElementTypeEnum> from " + txt);
+    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOpeningElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcOpeningElementTypeEnum> from " + txt);
     // An enum that cannot be parsed becomes a null entry holding IfcOpeningElementTypeEnum.NULL.
     predefinedType_9 = new Entry<IfcOpeningElementTypeEnum>(DataEntry.Null, IfcOpeningElementTypeEnum.NULL);
    }

@@ -84,19 +84,19 @@ namespace NotIfc.Ifc4
             var i_name_1 = 0 < data.Count ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(i_name_1, out Entry<IfcId> name_1))
             {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcOrganizationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_name_1); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcOrganizationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_name_1); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             var i_description_2 = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(i_description_2, out Entry<IfcId> description_2))
             {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcOrganizationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_description_2); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcOrganizationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_description_2); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             var i_relatingOrganization_3 = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(i_relatingOrganization_3, out Entry<IfcId> relatingOrganization_3))
             {
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcOrganizationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_relatingOrganization_3); relatingOrganization_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcOrganizationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_relatingOrganization_3); relatingOrganization_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             var i_relatedOrganizations_4 = 3 < data.Count ? data[3] : "$";
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
             {
                 // A failed set falls back to an empty collection instead of a null one, so the
                 // later set hashing and enumeration have a collection to work with.
-                success = false; Messages.Handle(Messages.Type.ERROR, "IfcOrganizationRelationship " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i_relatedOrganizations_4); relatedOrganizations_4 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
+                success = false; Messages.Handle(Messages.Type.Error, "IfcOrganizationRelationship " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i_relatedOrganizations_4); relatedOrganizations_4 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             return (success, new IfcOrganizationRelationship(database, id, name_1, description_2, relatingOrganization_3, relatedOrganizations_4));
         }

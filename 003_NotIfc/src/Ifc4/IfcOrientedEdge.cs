@@ -65,28 +65,28 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_edgeStart_1, out Entry<IfcId> edgeStart_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOrientedEdge " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_edgeStart_1);
+                Messages.Handle(Messages.Type.Error, "IfcOrientedEdge " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_edgeStart_1);
                 edgeStart_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var i_edgeEnd_2 = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(i_edgeEnd_2, out Entry<IfcId> edgeEnd_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOrientedEdge " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_edgeEnd_2);
+                Messages.Handle(Messages.Type.Error, "IfcOrientedEdge " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_edgeEnd_2);
                 edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var i_edgeElement_3 = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(i_edgeElement_3, out Entry<IfcId> edgeElement_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOrientedEdge " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_edgeElement_3);
+                Messages.Handle(Messages.Type.Error, "IfcOrientedEdge " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_edgeElement_3);
                 edgeElement_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var i_orientation_4 = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(i_orientation_4, out Entry<bool> orientation_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOrientedEdge " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + i_orientation_4);
+                Messages.Handle(Messages.Type.Error, "IfcOrientedEdge " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + i_orientation_4);
                 // The false value is a placeholder. The DataEntry.Null state is what marks the
                 // orientation as unset.
                 orientation_4 = new Entry<bool>(DataEntry.Null, false);

@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out tmp))
             {
                 has_1 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 tmp = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((2 < data.Count) ? data[2] : "$");
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out tmp_1))
             {
                 has_1 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 tmp_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((3 < data.Count) ? data[3] : "$");
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out tmp_2))
             {
                 has_1 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 tmp_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((4 < data.Count) ? data[4] : "$");
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out tmp_3))
             {
                 has_1 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 tmp_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((5 < data.Count) ? data[5] : "$");
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out tmp_4))
             {
                 has_1 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
                 // Failed collections fall back to a shared empty collection rather than null, so
                 // later code can enumerate them without a null check.
                 tmp_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out tmp_5))
             {
                 has_1 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
                 tmp_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             text = ((7 < data.Count) ? data[7] : "$");
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out tmp_6))
             {
                 has_1 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 tmp_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((8 < data.Count) ? data[8] : "$");
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out tmp_7))
             {
                 has_1 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 tmp_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((9 < data.Count) ? data[9] : "$");
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out tmp_8))
             {
                 has_1 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcOutletTypeEnum> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcOutletType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcOutletTypeEnum> from " + text);
                 // NULL here is the enum's own null member, paired with DataEntry.Null so hashing
                 // and output treat the field as unset.
                 tmp_8 = new Entry<IfcOutletTypeEnum>(DataEntry.Null, IfcOutletTypeEnum.NULL);

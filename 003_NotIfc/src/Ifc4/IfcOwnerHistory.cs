@@ -167,7 +167,7 @@ namespace NotIfc.Ifc4
             if( ! ImportIO.TryFromIfcString( param, out Entry< IfcId > owningUser_1))
             {
                 success_0 = false;
-                Messages.Handle( Messages.Type.ERROR,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle( Messages.Type.Error,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 owningUser_1 = new Entry< IfcId >( DataEntry.Null, IfcId.Null); // param is invalid, set it to null.
             } // fi
 
@@ -176,7 +176,7 @@ namespace NotIfc.Ifc4
             if( ! ImportIO.TryFromIfcString( param, out Entry< IfcId > owningApplication_2))
             {
                 success_1 = false;
-                Messages.Handle( Messages.Type.ERROR,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle( Messages.Type.Error,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 owningApplication_2 = new Entry< IfcId >( DataEntry.Null, IfcId.Null); // param is invalid, set it to null.
             } // fi
 
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc4
             if( ! ImportIO.TryFromIfcString( param, out Entry< IfcStateEnum > state_3))
             {
                 success_2 = false;
-                Messages.Handle( Messages.Type.ERROR,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcStateEnum> from " + param);
+                Messages.Handle( Messages.Type.Error,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcStateEnum> from " + param);
                 state_3 = new Entry< IfcStateEnum >( DataEntry.Null, IfcStateEnum.NULL); // param is invalid, set it to null.
             } // fi
 
@@ -194,7 +194,7 @@ namespace NotIfc.Ifc4
             if( ! ImportIO.TryFromIfcString( param, out Entry< IfcChangeActionEnum > changeAction_4))
             {
                 success_3 = false;
-                Messages.Handle( Messages.Type.ERROR,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcChangeActionEnum> from " + param);
+                Messages.Handle( Messages.Type.Error,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcChangeActionEnum> from " + param);
                 changeAction_4 = new Entry< IfcChangeActionEnum >( DataEntry.Null, IfcChangeActionEnum.NULL); // param is invalid, set it to null.
             } // fi
 
@@ -203,7 +203,7 @@ namespace NotIfc.Ifc4
             if( ! ImportIO.TryFromIfcString( param, out Entry< int > lastModifiedDate_5))
             {
                 success_4 = false;
-                Messages.Handle( Messages.Type.ERROR,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<int> from " + param);
+                Messages.Handle( Messages.Type.Error,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<int> from " + param);
                 lastModifiedDate_5 = new Entry< int >( DataEntry.Null, 0); // param is invalid, set it to null.
             } // fi
 
@@ -212,7 +212,7 @@ namespace NotIfc.Ifc4
             if( ! ImportIO.TryFromIfcString( param, out Entry< IfcId > lastModifyingUser_6))
             {
                 success_5 = false;
-                Messages.Handle( Messages.Type.ERROR,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle( Messages.Type.Error,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 lastModifyingUser_6 = new Entry< IfcId >( DataEntry.Null, IfcId.Null); // param is invalid, set it to null.
             } // fi
 
@@ -221,7 +221,7 @@ namespace NotIfc.Ifc4
             if( ! ImportIO.TryFromIfcString( param, out Entry< IfcId > lastModifyingApplication_7))
             {
                 success_6 = false;
-                Messages.Handle( Messages.Type.ERROR,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle( Messages.Type.Error,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 lastModifyingApplication_7 = new Entry< IfcId >( DataEntry.Null, IfcId.Null); // param is invalid, set it to null.
             } // fi
 
@@ -230,7 +230,7 @@ namespace NotIfc.Ifc4
             if( ! ImportIO.TryFromIfcString( param, out Entry< int > creationDate_8))
             {
                 success_7 = false;
-                Messages.Handle( Messages.Type.ERROR,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<int> from " + param);
+                Messages.Handle( Messages.Type.Error,  "IfcOwnerHistory " + id.ToIfcString() + " : Cannot parse Entry<int> from " + param);
                 creationDate_8 = new Entry< int >( DataEntry.Null, 0); // param is invalid, set it to null.
             } // fi
 

@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
             if( ! ImportIO.TryFromIfcString( param, out Entry< ReadOnlyCollection< IfcId >> edgeList_1))
             {
                 success_0 = false;
-                Messages.Handle( Messages.Type.ERROR,  "IfcPath " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param);
+                Messages.Handle( Messages.Type.Error,  "IfcPath " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param);
                 edgeList_1 = new Entry< ReadOnlyCollection< IfcId >>( DataEntry.Null, ImportIO.EmptyIfcIdCollection); // param is invalid, set it to null.
             } // fi
 

@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s50, out Entry<IfcId> basisSurface_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcPcurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s50);
+				Messages.Handle(Messages.Type.Warning, "IfcPcurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s50);
 				// On a parse failure the attribute becomes an explicit null entry and success
 				// turns false, yet the record is still built and added so references to this id
 				// stay resolvable.
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s50, out Entry<IfcId> referenceCurve_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcPcurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s50);
+				Messages.Handle(Messages.Type.Warning, "IfcPcurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s50);
 				referenceCurve_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (success, new IfcPcurve(database, id, basisSurface_1, referenceCurve_2));

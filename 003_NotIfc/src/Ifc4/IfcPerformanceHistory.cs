@@ -46,49 +46,49 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s10, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s10);
+				Messages.Handle(Messages.Type.Warning, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s10);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s10 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s10, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s10);
+				Messages.Handle(Messages.Type.Warning, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s10);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s10 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s10, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s10);
+				Messages.Handle(Messages.Type.Warning, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s10);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s10 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s10, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s10);
+				Messages.Handle(Messages.Type.Warning, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s10);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s10 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s10, out Entry<IfcId> identification_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s10);
+				Messages.Handle(Messages.Type.Warning, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s10);
 				identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s10 = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s10, out Entry<IfcId> lifeCyclePhase_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s10);
+				Messages.Handle(Messages.Type.Warning, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s10);
 				lifeCyclePhase_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s10 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s10, out Entry<IfcPerformanceHistoryTypeEnum> predefinedType_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPerformanceHistoryTypeEnum> from " + s10);
+				Messages.Handle(Messages.Type.Warning, "IfcPerformanceHistory " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPerformanceHistoryTypeEnum> from " + s10);
 				// An unparsable enum falls back to a null entry with the NULL member, keeping the
 				// record buildable.
 				predefinedType_8 = new Entry<IfcPerformanceHistoryTypeEnum>(DataEntry.Null, IfcPerformanceHistoryTypeEnum.NULL);

@@ -78,56 +78,56 @@ namespace NotIfc.Ifc4 {
 			Entry<IfcId> ownerHistory_2;
 			if (!ImportIO.TryFromIfcString(arg, out ownerHistory_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			arg = (2 < data.Count) ? data[2] : "$";
 			Entry<IfcId> name_3;
 			if (!ImportIO.TryFromIfcString(arg, out name_3)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			arg = (3 < data.Count) ? data[3] : "$";
 			Entry<IfcId> description_4;
 			if (!ImportIO.TryFromIfcString(arg, out description_4)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			arg = (4 < data.Count) ? data[4] : "$";
 			Entry<IfcPermeableCoveringOperationEnum> operationType_5;
 			if (!ImportIO.TryFromIfcString(arg, out operationType_5)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPermeableCoveringOperationEnum> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPermeableCoveringOperationEnum> from " + arg);
 				operationType_5 = new Entry<IfcPermeableCoveringOperationEnum>(DataEntry.Null, IfcPermeableCoveringOperationEnum.NULL);
 			}
 			arg = (5 < data.Count) ? data[5] : "$";
 			Entry<IfcWindowPanelPositionEnum> panelPosition_6;
 			if (!ImportIO.TryFromIfcString(arg, out panelPosition_6)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcWindowPanelPositionEnum> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcWindowPanelPositionEnum> from " + arg);
 				panelPosition_6 = new Entry<IfcWindowPanelPositionEnum>(DataEntry.Null, IfcWindowPanelPositionEnum.NULL);
 			}
 			arg = (6 < data.Count) ? data[6] : "$";
 			Entry<double> frameDepth_7;
 			if (!ImportIO.TryFromIfcString(arg, out frameDepth_7)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + arg);
 				frameDepth_7 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			arg = (7 < data.Count) ? data[7] : "$";
 			Entry<double> frameThickness_8;
 			if (!ImportIO.TryFromIfcString(arg, out frameThickness_8)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + arg);
 				frameThickness_8 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			arg = (8 < data.Count) ? data[8] : "$";
 			Entry<IfcId> shapeAspectStyle_9;
 			if (!ImportIO.TryFromIfcString(arg, out shapeAspectStyle_9)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg);
 				shapeAspectStyle_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			return (success, new IfcPermeableCoveringProperties(database, id, globalId_1, ownerHistory_2, name_3, description_4, operationType_5, panelPosition_6, frameDepth_7, frameThickness_8, shapeAspectStyle_9));

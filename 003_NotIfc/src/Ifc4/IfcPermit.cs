@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(itemdata_2, out Entry<IfcId> ownerHistory_2))
             {
                 pass = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(itemdata_3, out Entry<IfcId> name_3))
             {
                 pass = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(itemdata_4, out Entry<IfcId> description_4))
             {
                 pass = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_4);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(itemdata_5, out Entry<IfcId> objectType_5))
             {
                 pass = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_5);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_5);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(itemdata_6, out Entry<IfcId> identification_6))
             {
                 pass = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_6);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_6);
                 identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(itemdata_7, out Entry<Ifc4.IfcPermitTypeEnum> predefinedType_7))
             {
                 pass = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPermitTypeEnum> from " + itemdata_7);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPermitTypeEnum> from " + itemdata_7);
                 predefinedType_7 = new Entry<Ifc4.IfcPermitTypeEnum>(DataEntry.Null, Ifc4.IfcPermitTypeEnum.NULL);
             }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(itemdata_8, out Entry<IfcId> status_8))
             {
                 pass = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_8);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_8);
                 status_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(itemdata_9, out Entry<IfcId> longDescription_9))
             {
                 pass = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_9);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + itemdata_9);
                 longDescription_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -188,7 +188,7 @@ namespace NotIfc.Ifc4
             {
                 ok = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcPerson " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + s);
                 identification_1 = new EntryType1(DataEntry.Null, IfcId.Null);
@@ -199,7 +199,7 @@ namespace NotIfc.Ifc4
             {
                 ok = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcPerson " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + s);
                 familyName_2 = new EntryType2(DataEntry.Null, IfcId.Null);
@@ -210,7 +210,7 @@ namespace NotIfc.Ifc4
             {
                 ok = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcPerson " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + s);
                 givenName_3 = new EntryType3(DataEntry.Null, IfcId.Null);
@@ -221,7 +221,7 @@ namespace NotIfc.Ifc4
             {
                 ok = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcPerson " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 middleNames_4 = new EntryType4(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -232,7 +232,7 @@ namespace NotIfc.Ifc4
             {
                 ok = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcPerson " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 prefixTitles_5 = new EntryType5(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -243,7 +243,7 @@ namespace NotIfc.Ifc4
             {
                 ok = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcPerson " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 suffixTitles_6 = new EntryType6(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -254,7 +254,7 @@ namespace NotIfc.Ifc4
             {
                 ok = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcPerson " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 roles_7 = new EntryType7(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -265,7 +265,7 @@ namespace NotIfc.Ifc4
             {
                 ok = false;
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcPerson " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 addresses_8 = new EntryType8(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

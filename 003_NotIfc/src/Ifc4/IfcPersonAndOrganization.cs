@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> thePerson_1))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcPersonAndOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Warning, $"IfcPersonAndOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				thePerson_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			//1 : IfcOrganization;
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> theOrganization_2))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcPersonAndOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Warning, $"IfcPersonAndOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				theOrganization_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			//2 : OPTIONAL LIST [1:?] OF IfcActorRole;
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> roles_3))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcPersonAndOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+				Messages.Handle(Messages.Type.Warning, $"IfcPersonAndOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
 				// The fallback is the shared empty collection rather than null, so later readers
 				// can enumerate Roles without a null check.
 				roles_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

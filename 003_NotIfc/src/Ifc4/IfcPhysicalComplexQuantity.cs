@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcPhysicalComplexQuantity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Warning, $"IfcPhysicalComplexQuantity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			//1 : OPTIONAL IfcText;
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcPhysicalComplexQuantity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Warning, $"IfcPhysicalComplexQuantity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			//2 : LIST [1:?] OF IfcPhysicalQuantity;
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasQuantities_3))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcPhysicalComplexQuantity {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+				Messages.Handle(Messages.Type.Warning, $"IfcPhysicalComplexQuantity {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
 				// The fallback for HasQuantities is the shared empty collection, even though the
 				// schema requires at least one element, so readers never meet a null list.
 				hasQuantities_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> discrimination_4))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcPhysicalComplexQuantity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Warning, $"IfcPhysicalComplexQuantity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				discrimination_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			//4 : OPTIONAL IfcLabel;
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> quality_5))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcPhysicalComplexQuantity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Warning, $"IfcPhysicalComplexQuantity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				quality_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			//5 : OPTIONAL IfcLabel;
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> usage_6))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcPhysicalComplexQuantity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Warning, $"IfcPhysicalComplexQuantity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				usage_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (isValid, new IfcPhysicalComplexQuantity(database, id, name_1, description_2, hasQuantities_3, discrimination_4, quality_5, usage_6));

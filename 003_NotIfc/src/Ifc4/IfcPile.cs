@@ -114,63 +114,63 @@ namespace NotIfc.Ifc4
                 // A failed attribute is logged, set to unset and parsing goes on; the pile is
                 // always built and the flag tells the caller whether everything parsed.
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Ifc4.IfcPileTypeEnum> predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPileTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPileTypeEnum> from " + s);
                 predefinedType_9 = new Entry<Ifc4.IfcPileTypeEnum>(DataEntry.Null, Ifc4.IfcPileTypeEnum.NULL);
             }
             s = data.Count > 9 ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Ifc4.IfcPileConstructionEnum> constructionType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPileConstructionEnum> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcPile " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPileConstructionEnum> from " + s);
                 constructionType_10 = new Entry<Ifc4.IfcPileConstructionEnum>(DataEntry.Null, Ifc4.IfcPileConstructionEnum.NULL);
             }
             // This uses the public constructor, so the content hash is recomputed and the pile is

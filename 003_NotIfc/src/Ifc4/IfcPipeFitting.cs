@@ -51,56 +51,56 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> ownerHistory_2)) // P2
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s_2 = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> name_3)) // P3
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s_2 = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> description_4)) // P4
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s_2 = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> objectType_5)) // P5
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s_2 = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> objectPlacement_6)) // P6
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s_2 = data.Count > 6 ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> representation_7)) // P7
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s_2 = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> tag_8)) // P8
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s_2 = data.Count > 8 ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcPipeFittingTypeEnum> predefinedType_9)) // P9
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPipeFittingTypeEnum> from " + s_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeFitting " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPipeFittingTypeEnum> from " + s_2);
 				predefinedType_9 = new Entry<IfcPipeFittingTypeEnum>(DataEntry.Null, IfcPipeFittingTypeEnum.NULL);
 			}
 			// The element is always built and registered, even when some attributes failed, and

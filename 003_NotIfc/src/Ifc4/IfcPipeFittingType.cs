@@ -57,39 +57,39 @@ namespace NotIfc.Ifc4
 
 			str = 1 < data.Count ? data[1] : "$";
 			Entry<IfcId> ownerHistory_2;
-			if (!ImportIO.TryFromIfcString(str, out ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			
 			str = 2 < data.Count ? data[2] : "$";
 			Entry<IfcId> name_3;
-			if (!ImportIO.TryFromIfcString(str, out name_3)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out name_3)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			
 			str = 3 < data.Count ? data[3] : "$";
 			Entry<IfcId> description_4;
-			if (!ImportIO.TryFromIfcString(str, out description_4)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out description_4)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			
 			str = 4 < data.Count ? data[4] : "$";
 			Entry<IfcId> applicableOccurrence_5;
-			if (!ImportIO.TryFromIfcString(str, out applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			
 			str = 5 < data.Count ? data[5] : "$";
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6;
-			if (!ImportIO.TryFromIfcString(str, out hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(str, out hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			
 			str = 6 < data.Count ? data[6] : "$";
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7;
-			if (!ImportIO.TryFromIfcString(str, out representationMaps_7)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(str, out representationMaps_7)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			
 			str = 7 < data.Count ? data[7] : "$";
 			Entry<IfcId> tag_8;
-			if (!ImportIO.TryFromIfcString(str, out tag_8)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out tag_8)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			
 			str = 8 < data.Count ? data[8] : "$";
 			Entry<IfcId> elementType_9;
-			if (!ImportIO.TryFromIfcString(str, out elementType_9)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out elementType_9)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			
 			str = 9 < data.Count ? data[9] : "$";
 			Entry<IfcPipeFittingTypeEnum> predefinedType_10;
-			if (!ImportIO.TryFromIfcString(str, out predefinedType_10)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPipeFittingTypeEnum> from " + str); predefinedType_10 = new Entry<IfcPipeFittingTypeEnum>(DataEntry.Null, IfcPipeFittingTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(str, out predefinedType_10)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcPipeFittingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPipeFittingTypeEnum> from " + str); predefinedType_10 = new Entry<IfcPipeFittingTypeEnum>(DataEntry.Null, IfcPipeFittingTypeEnum.NULL); }
 			
 
 			return (success, new IfcPipeFittingType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -153,63 +153,63 @@ bool ret = true;
 			Entry<IfcId> conv_3;
 			if(!ImportIO.TryFromIfcString(strlocal_0, out conv_3)) {
 				ret=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+strlocal_0);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+strlocal_0);
 				conv_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			strlocal_0 = (2 < data.Count ? data[2] : "$");
 			Entry<IfcId> conv_5;
 			if(!ImportIO.TryFromIfcString(strlocal_0, out conv_5)) {
 				ret=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+strlocal_0);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+strlocal_0);
 				conv_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			strlocal_0 = (3 < data.Count ? data[3] : "$");
 			Entry<IfcId> conv_7;
 			if(!ImportIO.TryFromIfcString(strlocal_0, out conv_7)) {
 				ret=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+strlocal_0);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+strlocal_0);
 				conv_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			strlocal_0 = (4 < data.Count ? data[4] : "$");
 			Entry<IfcId> conv_9;
 			if(!ImportIO.TryFromIfcString(strlocal_0, out conv_9)) {
 				ret=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+strlocal_0);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+strlocal_0);
 				conv_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			strlocal_0 = (5 < data.Count ? data[5] : "$");
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> conv_11;
 			if(!ImportIO.TryFromIfcString(strlocal_0, out conv_11)) {
 				ret=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+strlocal_0);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+strlocal_0);
 				conv_11 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
 			}
 			strlocal_0 = (6 < data.Count ? data[6] : "$");
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> conv_13;
 			if(!ImportIO.TryFromIfcString(strlocal_0, out conv_13)) {
 				ret=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+strlocal_0);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+strlocal_0);
 				conv_13 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
 			}
 			strlocal_0 = (7 < data.Count ? data[7] : "$");
 			Entry<IfcId> conv_15;
 			if(!ImportIO.TryFromIfcString(strlocal_0, out conv_15)) {
 				ret=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+strlocal_0);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+strlocal_0);
 				conv_15 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			strlocal_0 = (8 < data.Count ? data[8] : "$");
 			Entry<IfcId> conv_17;
 			if(!ImportIO.TryFromIfcString(strlocal_0, out conv_17)) {
 				ret=false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+strlocal_0);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+strlocal_0);
 				conv_17 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			strlocal_0 = (9 < data.Count ? data[9] : "$");
 			Entry<Ifc4.IfcPipeSegmentTypeEnum> conv_19;
 if(!ImportIO.TryFromIfcString(strlocal_0, out conv_19)) {
 				ret=false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPipeSegmentTypeEnum> from "+strlocal_0);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPipeSegmentType " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPipeSegmentTypeEnum> from "+strlocal_0);
 				// A failed enum falls back to the NULL member, marked as a null entry.
 				conv_19 = new Entry<IfcPipeSegmentTypeEnum>(DataEntry.Null, IfcPipeSegmentTypeEnum.NULL);
 			}

@@ -97,7 +97,7 @@ public sealed class IfcPixelTexture
         if (ImportIO.TryFromIfcString(str, out repeatS_1) == false)
         { 
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from " + str );
+            Messages.Handle(Messages.Type.Error, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from " + str );
             repeatS_1 = new Entry<bool>(DataEntry.Null, false);
         }
         str = ((1 < data.Count) ? data[1] : "$");
@@ -105,7 +105,7 @@ public sealed class IfcPixelTexture
         if (ImportIO.TryFromIfcString(str, out repeatT_2) == false)
         { 
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from " + str );
+            Messages.Handle(Messages.Type.Error, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from " + str );
             repeatT_2 = new Entry<bool>(DataEntry.Null, false);
         }
         str = ((2 < data.Count) ? data[2] : "$");
@@ -113,7 +113,7 @@ public sealed class IfcPixelTexture
         if (ImportIO.TryFromIfcString(str, out mode_3) == false)
         { 
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from " + str );
+            Messages.Handle(Messages.Type.Error, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from " + str );
             mode_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         str = ((3 < data.Count) ? data[3] : "$");
@@ -121,7 +121,7 @@ public sealed class IfcPixelTexture
         if (ImportIO.TryFromIfcString(str, out textureTransform_4) == false)
         { 
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from " + str );
+            Messages.Handle(Messages.Type.Error, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from " + str );
             textureTransform_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         str = ((4 < data.Count) ? data[4] : "$");
@@ -129,7 +129,7 @@ public sealed class IfcPixelTexture
         if (ImportIO.TryFromIfcString(str, out parameter_5) == false)
         { 
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str );
+            Messages.Handle(Messages.Type.Error, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str );
             parameter_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         str = ((5 < data.Count) ? data[5] : "$");
@@ -137,7 +137,7 @@ public sealed class IfcPixelTexture
         if (ImportIO.TryFromIfcString(str, out width_6) == false)
         { 
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from " + str );
+            Messages.Handle(Messages.Type.Error, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from " + str );
             width_6 = new Entry<int>(DataEntry.Null, 0);
         }
         str = ((6 < data.Count) ? data[6] : "$");
@@ -145,7 +145,7 @@ public sealed class IfcPixelTexture
         if (ImportIO.TryFromIfcString(str, out height_7) == false)
         { 
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from " + str );
+            Messages.Handle(Messages.Type.Error, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from " + str );
             height_7 = new Entry<int>(DataEntry.Null, 0);
         }
         str = ((7 < data.Count) ? data[7] : "$");
@@ -153,7 +153,7 @@ public sealed class IfcPixelTexture
         if (ImportIO.TryFromIfcString(str, out colourComponents_8) == false)
         { 
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from " + str );
+            Messages.Handle(Messages.Type.Error, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from " + str );
             colourComponents_8 = new Entry<int>(DataEntry.Null, 0);
         }
         str = ((8 < data.Count) ? data[8] : "$");
@@ -161,7 +161,7 @@ public sealed class IfcPixelTexture
         if (ImportIO.TryFromIfcString(str, out pixel_9) == false)
         { 
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str );
+            Messages.Handle(Messages.Type.Error, "IfcPixelTexture "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str );
             pixel_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         

@@ -76,7 +76,7 @@ public sealed class IfcPlanarBox
         if (ImportIO.TryFromIfcString(str, out sizeInX_1) == false)
         { 
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPlanarBox "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from " + str );
+            Messages.Handle(Messages.Type.Error, "IfcPlanarBox "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from " + str );
             sizeInX_1 = new Entry<double>(DataEntry.Null, 0d);
         }
         str = ((1 < data.Count) ? data[1] : "$");
@@ -84,7 +84,7 @@ public sealed class IfcPlanarBox
         if (ImportIO.TryFromIfcString(str, out sizeInY_2) == false)
         { 
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPlanarBox "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from " + str );
+            Messages.Handle(Messages.Type.Error, "IfcPlanarBox "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from " + str );
             sizeInY_2 = new Entry<double>(DataEntry.Null, 0d);
         }
         str = ((2 < data.Count) ? data[2] : "$");
@@ -92,7 +92,7 @@ public sealed class IfcPlanarBox
         if (ImportIO.TrySelectFromIfcString(str, database, out placement_3) == false)
         { 
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPlanarBox "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<SELECT (IfcId)> from " + str );
+            Messages.Handle(Messages.Type.Error, "IfcPlanarBox "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<SELECT (IfcId)> from " + str );
             placement_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         

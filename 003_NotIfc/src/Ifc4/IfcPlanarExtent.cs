@@ -52,9 +52,9 @@ namespace NotIfc.Ifc4
             item = data.Count > 0 ? data[0] : "$";
             // On a parse failure an error is reported and a null entry with value 0 is stored, so
             // a record is still built and success comes back false.
-            if (!ImportIO.TryFromIfcString(item, out Entry<double> sizeInX_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPlanarExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item}"); sizeInX_1 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(item, out Entry<double> sizeInX_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPlanarExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item}"); sizeInX_1 = new Entry<double>(DataEntry.Null, 0); }
             item = data.Count > 1 ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(item, out Entry<double> sizeInY_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPlanarExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item}"); sizeInY_2 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(item, out Entry<double> sizeInY_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPlanarExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {item}"); sizeInY_2 = new Entry<double>(DataEntry.Null, 0); }
 
             // The record is built even when parsing failed, and that constructor adds it to the
             // database.

@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4
             item = data.Count > 0 ? data[0] : "$";
             // An unparsable position is logged and replaced by a null reference, so the record
             // still exists but success is false.
-            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> position_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPlane {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}"); position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> position_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPlane {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}"); position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             return (success, new IfcPlane(database, id, position_1));
         }

@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4
                 item = false;
 
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     $"IfcPointOnSurface {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}"
                 );
                 entry = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4
                 item = false;
 
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     $"IfcPointOnSurface {id.ToIfcString()} : Cannot parse Entry<double> from {arg}"
                 );
                 entry2 = new Entry<double>(DataEntry.Null, 0.0);
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4
                 item = false;
 
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     $"IfcPointOnSurface {id.ToIfcString()} : Cannot parse Entry<double> from {arg}"
                 );
                 entry3 = new Entry<double>(DataEntry.Null, 0.0);

@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> polygon_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPolyLoop " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPolyLoop " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // On a parse failure, Polygon becomes a Null entry with the shared empty
                 // collection, and the object is still created with success set to false.
                 polygon_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4
                 item = false;
 
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     $"IfcPolygonalBoundedHalfSpace {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}"
                 );
                 entry = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
                 item = false;
 
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     $"IfcPolygonalBoundedHalfSpace {id.ToIfcString()} : Cannot parse Entry<bool> from {arg}"
                 );
                 entry2 = new Entry<bool>(DataEntry.Null, value: false);
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4
                 item = false;
 
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     $"IfcPolygonalBoundedHalfSpace {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}"
                 );
                 entry3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc4
                 item = false;
 
                 Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     $"IfcPolygonalBoundedHalfSpace {id.ToIfcString()} : Cannot parse Entry<IfcId> from {arg}"
                 );
                 entry4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> coordinates_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPolygonalFaceSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPolygonalFaceSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 // When parsing fails, the attribute is stored as a Null entry, the error is
                 // reported, and the object is still created with success set to false.
                 coordinates_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<bool> closed_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPolygonalFaceSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPolygonalFaceSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
                 closed_2 = new Entry<bool>(DataEntry.Null, default(System.Boolean));
             }
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> faces_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPolygonalFaceSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPolygonalFaceSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // The fallback uses the shared empty collection, so Value is not null even when
                 // the entry is unset.
                 faces_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> pnIndex_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPolygonalFaceSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPolygonalFaceSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
                 pnIndex_4 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
             }
 

@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> points_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPolyline " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPolyline " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // On a parse failure, Points becomes a Null entry with the shared empty
                 // collection, and the object is still created with success set to false.
                 points_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

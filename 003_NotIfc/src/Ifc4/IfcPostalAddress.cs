@@ -64,35 +64,35 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(txt, out Entry<IfcAddressTypeEnum> a))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcAddressTypeEnum> from {txt}");
+        Messages.Handle(Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcAddressTypeEnum> from {txt}");
         a = new Entry<IfcAddressTypeEnum>(DataEntry.Null, IfcAddressTypeEnum.NULL);
       }
       txt = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> b))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
+        Messages.Handle(Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
         b = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       txt = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> e))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
+        Messages.Handle(Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
         e = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       txt = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> f))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
+        Messages.Handle(Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
         f = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       txt = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(txt, out Entry<ReadOnlyCollection<IfcId>> g))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {txt}");
+        Messages.Handle(Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {txt}");
         // A failed list falls back to the shared empty collection instead of null, so later code
         // can enumerate it without a null check.
         g = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -101,35 +101,35 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> h))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
+        Messages.Handle(Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
         h = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       txt = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> i))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
+        Messages.Handle(Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
         i = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       txt = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> j))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
+        Messages.Handle(Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
         j = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       txt = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> k))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
+        Messages.Handle(Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
         k = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       txt = 9 < data.Count ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> l))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
+        Messages.Handle(Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
         l = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcPostalAddress(database, id, a, b, e, f, g, h, i, j, k, l));

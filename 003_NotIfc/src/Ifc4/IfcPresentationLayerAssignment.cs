@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(sData, out name_1))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + sData);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + sData);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sData = 1 < data.Count ? data[1] : "$";
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(sData, out description_2))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + sData);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + sData);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sData = 2 < data.Count ? data[2] : "$";
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TrySelectFromIfcString(sData, database, out assignedItems_3))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + sData);
                 assignedItems_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             sData = 3 < data.Count ? data[3] : "$";
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(sData, out identifier_4))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + sData);
+                Messages.Handle(Obtevia.Messages.Type.Warning, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + sData);
                 identifier_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var obj = new IfcPresentationLayerAssignment(database, id, name_1, description_2, assignedItems_3, identifier_4) as IfcBase;

@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_1))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_2))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<ReadOnlyCollection<IfcId>> assignedItems_3))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
                 assignedItems_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> identifier_4))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 identifier_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<LOGICAL> layerOn_5))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + str);
                 layerOn_5 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
 
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<LOGICAL> layerFrozen_6))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + str);
                 layerFrozen_6 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
 
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<LOGICAL> layerBlocked_7))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + str);
                 layerBlocked_7 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
 
@@ -171,7 +171,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> layerStyles_8))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 layerStyles_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 

@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<ReadOnlyCollection<IfcId>> styles))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationStyleAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationStyleAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
                 styles = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 

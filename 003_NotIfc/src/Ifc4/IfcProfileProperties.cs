@@ -62,21 +62,21 @@ namespace NotIfc.Ifc4{
       if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProfileProperties "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProfileProperties "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 1<data.Count ? data[1] : "$";
       if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProfileProperties "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProfileProperties "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 2<data.Count ? data[2] : "$";
       if(!ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> properties_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProfileProperties "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProfileProperties "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
         // An unparsable set falls back to the shared empty collection rather than null, so later
         // set operations still have a collection to work on.
         properties_3 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4{
       if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> profileDefinition_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProfileProperties "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProfileProperties "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
         profileDefinition_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcProfileProperties(database, id, name_1, description_2, properties_3, profileDefinition_4));

@@ -45,56 +45,56 @@ namespace NotIfc.Ifc4{
       if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 2<data.Count ? data[2] : "$";
       if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 3<data.Count ? data[3] : "$";
       if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 4<data.Count ? data[4] : "$";
       if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 5<data.Count ? data[5] : "$";
       if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> longName_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
         longName_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 6<data.Count ? data[6] : "$";
       if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> phase_7))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
         phase_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 7<data.Count ? data[7] : "$";
       if(!ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationContexts_8))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
         representationContexts_8 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = 8<data.Count ? data[8] : "$";
       if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> unitsInContext_9))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProject "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
         unitsInContext_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcProject(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, longName_6, phase_7, representationContexts_8, unitsInContext_9));

@@ -67,30 +67,30 @@ namespace NotIfc.Ifc4
 			
 			string s = (1 < data.Count ? data[1] : "$");
 			Entry<IfcId>  ownerHistory_2;
-			if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { setup = false; Messages.Handle(Messages.Type.ERROR, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { setup = false; Messages.Handle(Messages.Type.Error, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (2 < data.Count ? data[2] : "$");
 			Entry<IfcId>  name_3;
-			if (!ImportIO.TryFromIfcString(s, out name_3)) { setup = false; Messages.Handle(Messages.Type.ERROR, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out name_3)) { setup = false; Messages.Handle(Messages.Type.Error, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (3 < data.Count ? data[3] : "$");
 			Entry<IfcId>  description_4;
-			if (!ImportIO.TryFromIfcString(s, out description_4)) { setup = false; Messages.Handle(Messages.Type.ERROR, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out description_4)) { setup = false; Messages.Handle(Messages.Type.Error, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (4 < data.Count ? data[4] : "$");
 			Entry<IfcId>  objectType_5;
-			if (!ImportIO.TryFromIfcString(s, out objectType_5)) { setup = false; Messages.Handle(Messages.Type.ERROR, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out objectType_5)) { setup = false; Messages.Handle(Messages.Type.Error, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (5 < data.Count ? data[5] : "$");
 			Entry<IfcId>  longName_6;
-			if (!ImportIO.TryFromIfcString(s, out longName_6)) { setup = false; Messages.Handle(Messages.Type.ERROR, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); longName_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out longName_6)) { setup = false; Messages.Handle(Messages.Type.Error, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); longName_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (6 < data.Count ? data[6] : "$");
 			Entry<IfcId>  phase_7;
-			if (!ImportIO.TryFromIfcString(s, out phase_7)) { setup = false; Messages.Handle(Messages.Type.ERROR, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); phase_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out phase_7)) { setup = false; Messages.Handle(Messages.Type.Error, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); phase_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (7 < data.Count ? data[7] : "$");
 			Entry<ReadOnlyCollection<IfcId>>  representationContexts_8;
 			// The fallback for the collection is an empty collection rather than null, so later
 			// code can enumerate it.
-			if (!ImportIO.TryFromIfcString(s, out representationContexts_8)) { setup = false; Messages.Handle(Messages.Type.ERROR, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationContexts_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(s, out representationContexts_8)) { setup = false; Messages.Handle(Messages.Type.Error, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationContexts_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			s = (8 < data.Count ? data[8] : "$");
 			Entry<IfcId>  unitsInContext_9;
-			if (!ImportIO.TryFromIfcString(s, out unitsInContext_9)) { setup = false; Messages.Handle(Messages.Type.ERROR, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); unitsInContext_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out unitsInContext_9)) { setup = false; Messages.Handle(Messages.Type.Error, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); unitsInContext_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			
 			var projectLibrary = new IfcProjectLibrary(database,id,globalId_1, 
 ownerHistory_2, name_3, description_4, objectType_5, longName_6, phase_7, representationContexts_8, unitsInContext_9);

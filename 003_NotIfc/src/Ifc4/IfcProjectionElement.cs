@@ -46,7 +46,7 @@ namespace NotIfc.Ifc4
          // unsuccessful, but parsing goes on so every bad field is reported.
          if(!ImportIO.TryFromIfcString(i, out tmp_2)) {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + i);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + i);
             tmp_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          string l;
@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4
          Entry<IfcId> tmp_3;
          if(!ImportIO.TryFromIfcString(l, out tmp_3)) {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + l);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + l);
             tmp_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          string p;
@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4
          Entry<IfcId> tmp_4;
          if(!ImportIO.TryFromIfcString(p, out tmp_4)) {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             tmp_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          string s;
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
          Entry<IfcId> tmp_5;
          if(!ImportIO.TryFromIfcString(s, out tmp_5)) {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             tmp_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          string t;
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
          Entry<IfcId> tmp_6;
          if(!ImportIO.TryFromIfcString(t, out tmp_6)) {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
             tmp_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          string u;
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
          Entry<IfcId> tmp_7;
          if(!ImportIO.TryFromIfcString(u, out tmp_7)) {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + u);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + u);
             tmp_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          string v;
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
          Entry<IfcId> tmp_8;
          if(!ImportIO.TryFromIfcString(v, out tmp_8)) {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
             tmp_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          string x;
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
          Entry<IfcProjectionElementTypeEnum> tmp_9;
          if(!ImportIO.TryFromIfcString(x, out tmp_9)) {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProjectionElementTypeEnum> from " + x);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProjectionElementTypeEnum> from " + x);
             tmp_9 = new Entry<IfcProjectionElementTypeEnum>(DataEntry.Null, IfcProjectionElementTypeEnum.NULL);
          }
          // An element is always created and added, even when success is false.

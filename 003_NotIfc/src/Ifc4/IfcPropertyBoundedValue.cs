@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(nextData, out Entry<IfcId> name))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyBoundedValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {nextData}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyBoundedValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {nextData}");
         name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(nextData, out Entry<IfcId> description))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyBoundedValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {nextData}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyBoundedValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {nextData}");
         description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(nextData, database, out Entry<IfcId> upperBoundValue))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyBoundedValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {nextData}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyBoundedValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {nextData}");
         upperBoundValue = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(nextData, database, out Entry<IfcId> lowerBoundValue))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyBoundedValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {nextData}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyBoundedValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {nextData}");
         lowerBoundValue = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(nextData, database, out Entry<IfcId> unit))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyBoundedValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {nextData}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyBoundedValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {nextData}");
         unit = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(nextData, database, out Entry<IfcId> setPointValue))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyBoundedValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {nextData}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyBoundedValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {nextData}");
         setPointValue = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -74,35 +74,35 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> result))
 			{
 				item = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				result = new Entry<IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			text = ((1 >= data.Count) ? "$" : data[1]);
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> result2))
 			{
 				item = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				result2 = new Entry<IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			text = ((2 >= data.Count) ? "$" : data[2]);
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> result3))
 			{
 				item = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				result3 = new Entry<IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			text = ((3 >= data.Count) ? "$" : data[3]);
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> result4))
 			{
 				item = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				result4 = new Entry<IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			text = ((4 >= data.Count) ? "$" : data[4]);
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> result5))
 			{
 				item = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPropertyDependencyRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				result5 = new Entry<IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			return (item, new IfcPropertyDependencyRelationship(database, id, result, result2, result3, result4, result5));

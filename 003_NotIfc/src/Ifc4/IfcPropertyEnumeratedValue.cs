@@ -88,28 +88,28 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> result))
 			{
 				item = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				result = new Entry<IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			text = ((1 >= data.Count) ? "$" : data[1]);
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> result2))
 			{
 				item = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				result2 = new Entry<IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			text = ((2 >= data.Count) ? "$" : data[2]);
 			if (!ImportIO.TrySelectFromIfcString(text, database, out Entry<ReadOnlyCollection<IfcId>> result3))
 			{
 				item = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
 				result3 = new Entry<ReadOnlyCollection<IfcId>>(global::NotIfc.DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			text = ((3 >= data.Count) ? "$" : data[3]);
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> result4))
 			{
 				item = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeratedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 				result4 = new Entry<IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			return (item, new IfcPropertyEnumeratedValue(database, id, result, result2, result3, result4));

@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(nameRaw, out Entry<IfcId> name_1))
       {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyEnumeration)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {nameRaw}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyEnumeration)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {nameRaw}");
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(enumerationValuesRaw, database, out Entry<ReadOnlyCollection<IfcId>> enumerationValues_2))
       {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyEnumeration)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {enumerationValuesRaw}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyEnumeration)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {enumerationValuesRaw}");
         // On failure the collection is set to the shared empty collection rather than null, so
         // later code can enumerate it.
         enumerationValues_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(unitRaw, database, out Entry<IfcId> unit_3))
       {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyEnumeration)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {unitRaw}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyEnumeration)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {unitRaw}");
         unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(nameRaw, out Entry<IfcId> name_1))
       {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyListValue)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {nameRaw}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyListValue)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {nameRaw}");
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(descriptionRaw, out Entry<IfcId> description_2))
       {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyListValue)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {descriptionRaw}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyListValue)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {descriptionRaw}");
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(listValuesRaw, database, out Entry<ReadOnlyCollection<IfcId>> listValues_3))
       {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyListValue)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {listValuesRaw}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyListValue)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {listValuesRaw}");
         listValues_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(unitRaw, database, out Entry<IfcId> unit_4))
       {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcPropertyListValue)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {unitRaw}");
+        Messages.Handle(Messages.Type.Error, $"{nameof(IfcPropertyListValue)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {unitRaw}");
         unit_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(s, out ownerHistory_2))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySetTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySetTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				// On a parse failure the attribute becomes unset and parsing continues, so one bad
 				// field still yields an entity, with false returned in the tuple.
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(s, out name_3))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySetTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySetTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(s, out description_4))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySetTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySetTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(s, out templateType_5))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySetTemplate " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPropertySetTemplateTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySetTemplate " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPropertySetTemplateTypeEnum> from " + s);
 				templateType_5 = new Entry<IfcPropertySetTemplateTypeEnum>(DataEntry.Null, IfcPropertySetTemplateTypeEnum.NULL);
 			}
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(s, out applicableEntity_6))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySetTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySetTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				applicableEntity_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(s, out hasPropertyTemplates_7)) // GENERATED class ReadOnlyCollection<>
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySetTemplate " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySetTemplate " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// The fallback is an empty collection rather than null, so later set comparisons
 				// and hashing have a collection to work on.
 				hasPropertyTemplates_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

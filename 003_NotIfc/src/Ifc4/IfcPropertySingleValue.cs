@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(s, out name_1))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(s, out description_2))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TrySelectFromIfcString(s, database, out nominalValue_3))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				nominalValue_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TrySelectFromIfcString(s, database, out unit_4))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySingleValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				unit_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

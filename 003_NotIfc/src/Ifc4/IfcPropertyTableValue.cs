@@ -84,35 +84,35 @@ namespace NotIfc.Ifc4 {
       Entry<IfcId> name_1;
       if(!s.TryFromIfcString(out name_1)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (1 < data.Count ? data[1] : "$");
       Entry<IfcId> description_2;
       if(!s.TryFromIfcString(out description_2)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (2 < data.Count ? data[2] : "$");
       Entry<ReadOnlyCollection<IfcId>> definingValues_3;
       if(!s.TrySelectFromIfcString(database, out definingValues_3)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
         definingValues_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = (3 < data.Count ? data[3] : "$");
       Entry<ReadOnlyCollection<IfcId>> definedValues_4;
       if(!s.TrySelectFromIfcString(database, out definedValues_4)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
         definedValues_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = (4 < data.Count ? data[4] : "$");
       Entry<IfcId> expression_5;
       if(!s.TryFromIfcString(out expression_5)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         expression_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (5 < data.Count ? data[5] : "$");
@@ -121,21 +121,21 @@ namespace NotIfc.Ifc4 {
       // read as a plain id.
       if(!s.TrySelectFromIfcString(database, out definingUnit_6)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
         definingUnit_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (6 < data.Count ? data[6] : "$");
       Entry<IfcId> definedUnit_7;
       if(!s.TrySelectFromIfcString(database, out definedUnit_7)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
         definedUnit_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (7 < data.Count ? data[7] : "$");
       Entry<IfcCurveInterpolationEnum> curveInterpolation_8;
       if(!s.TryFromIfcString(out curveInterpolation_8)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCurveInterpolationEnum> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcPropertyTableValue " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCurveInterpolationEnum> from " + s);
         curveInterpolation_8 = new Entry<IfcCurveInterpolationEnum>(DataEntry.Null, IfcCurveInterpolationEnum.NULL);
       }
       return (success, new IfcPropertyTableValue(database, id, name_1, description_2, definingValues_3, definedValues_4, expression_5, definingUnit_6, definedUnit_7, curveInterpolation_8));

@@ -58,28 +58,28 @@ namespace NotIfc.Ifc4
       // Fields missing from a short record are read as "$", the exchange-file null token, so a
       // truncated record gives null entries instead of an index error.
       tmp = data.Count>1?data[1]:"$";
-      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> ownerHistory)) { allGood=false; Messages.Handle(Messages.Type.ERROR,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); ownerHistory = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
+      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> ownerHistory)) { allGood=false; Messages.Handle(Messages.Type.Error,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); ownerHistory = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
       
       tmp = data.Count>2?data[2]:"$";
-      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> name)) { allGood=false; Messages.Handle(Messages.Type.ERROR,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); name = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
+      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> name)) { allGood=false; Messages.Handle(Messages.Type.Error,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); name = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
       
       tmp = data.Count>3?data[3]:"$";
-      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> description)) { allGood=false; Messages.Handle(Messages.Type.ERROR,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); description = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
+      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> description)) { allGood=false; Messages.Handle(Messages.Type.Error,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); description = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
       
       tmp = data.Count>4?data[4]:"$";
-      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> objectType)) { allGood=false; Messages.Handle(Messages.Type.ERROR,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); objectType = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
+      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> objectType)) { allGood=false; Messages.Handle(Messages.Type.Error,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); objectType = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
       
       tmp = data.Count>5?data[5]:"$";
-      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> objectPlacement)) { allGood=false; Messages.Handle(Messages.Type.ERROR,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); objectPlacement = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
+      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> objectPlacement)) { allGood=false; Messages.Handle(Messages.Type.Error,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); objectPlacement = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
       
       tmp = data.Count>6?data[6]:"$";
-      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> representation)) { allGood=false; Messages.Handle(Messages.Type.ERROR,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); representation = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
+      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> representation)) { allGood=false; Messages.Handle(Messages.Type.Error,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); representation = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
       
       tmp = data.Count>7?data[7]:"$";
-      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> tag)) { allGood=false; Messages.Handle(Messages.Type.ERROR,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); tag = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
+      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> tag)) { allGood=false; Messages.Handle(Messages.Type.Error,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+tmp); tag = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);}
       
       tmp = data.Count>8?data[8]:"$";
-      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcProtectiveDeviceTypeEnum> predefinedType)) { allGood=false; Messages.Handle(Messages.Type.ERROR,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4.IfcProtectiveDeviceTypeEnum> from "+tmp); predefinedType = new Entry<IfcProtectiveDeviceTypeEnum>(DataEntry.Null,IfcProtectiveDeviceTypeEnum.NULL);}
+      if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcProtectiveDeviceTypeEnum> predefinedType)) { allGood=false; Messages.Handle(Messages.Type.Error,"IfcProtectiveDevice " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4.IfcProtectiveDeviceTypeEnum> from "+tmp); predefinedType = new Entry<IfcProtectiveDeviceTypeEnum>(DataEntry.Null,IfcProtectiveDeviceTypeEnum.NULL);}
       
       return (allGood, new IfcProtectiveDevice(database, id, globalId_1, ownerHistory, name, description, objectType, objectPlacement, representation, tag, predefinedType));
     }

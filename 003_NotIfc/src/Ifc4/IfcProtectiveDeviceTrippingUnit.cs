@@ -52,56 +52,56 @@ namespace NotIfc.Ifc4 {
             if (!ImportIO.TryFromIfcString(xOwnerHistory_2, out Entry<IfcId> global_ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xOwnerHistory_2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xOwnerHistory_2);
                 global_ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string xName_3 = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(xName_3, out Entry<IfcId> global_name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xName_3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xName_3);
                 global_name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string xDescription_4 = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(xDescription_4, out Entry<IfcId> global_description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xDescription_4);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xDescription_4);
                 global_description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string xObjectType_5 = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(xObjectType_5, out Entry<IfcId> global_objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xObjectType_5);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xObjectType_5);
                 global_objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string xObjectPlacement_6 = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(xObjectPlacement_6, out Entry<IfcId> global_objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xObjectPlacement_6);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xObjectPlacement_6);
                 global_objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string xRepresentation_7 = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(xRepresentation_7, out Entry<IfcId> global_representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xRepresentation_7);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xRepresentation_7);
                 global_representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string xTag_8 = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(xTag_8, out Entry<IfcId> global_tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xTag_8);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + xTag_8);
                 global_tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string xPredefinedType_9 = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(xPredefinedType_9, out Entry<IfcProtectiveDeviceTrippingUnitTypeEnum> global_predefinedType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProtectiveDeviceTrippingUnitTypeEnum> from " + xPredefinedType_9);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProtectiveDeviceTrippingUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProtectiveDeviceTrippingUnitTypeEnum> from " + xPredefinedType_9);
                 global_predefinedType_9 = new Entry<IfcProtectiveDeviceTrippingUnitTypeEnum>(DataEntry.Null, IfcProtectiveDeviceTrippingUnitTypeEnum.NULL);
             }
             return (success, new IfcProtectiveDeviceTrippingUnit(database, id, globalId_1, global_ownerHistory_2, global_name_3, global_description_4, global_objectType_5, global_objectPlacement_6, global_representation_7, global_tag_8, global_predefinedType_9));

@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(ownerHistory_2_data, out ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ownerHistory_2_data);
+				Messages.Handle(Messages.Type.Error, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ownerHistory_2_data);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(name_3_data, out name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_3_data);
+				Messages.Handle(Messages.Type.Error, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_3_data);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(description_4_data, out description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_4_data);
+				Messages.Handle(Messages.Type.Error, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_4_data);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(applicableOccurrence_5_data, out applicableOccurrence_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + applicableOccurrence_5_data);
+				Messages.Handle(Messages.Type.Error, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + applicableOccurrence_5_data);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(hasPropertySets_6_data, out hasPropertySets_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + hasPropertySets_6_data);
+				Messages.Handle(Messages.Type.Error, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + hasPropertySets_6_data);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(representationMaps_7_data, out representationMaps_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + representationMaps_7_data);
+				Messages.Handle(Messages.Type.Error, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + representationMaps_7_data);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(tag_8_data, out tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tag_8_data);
+				Messages.Handle(Messages.Type.Error, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tag_8_data);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(elementType_9_data, out elementType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + elementType_9_data);
+				Messages.Handle(Messages.Type.Error, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + elementType_9_data);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(predefinedType_10_data, out predefinedType_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProtectiveDeviceTrippingUnitTypeEnum> from " + predefinedType_10_data);
+				Messages.Handle(Messages.Type.Error, "IfcProtectiveDeviceTrippingUnitType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProtectiveDeviceTrippingUnitTypeEnum> from " + predefinedType_10_data);
 				predefinedType_10 = new Entry<IfcProtectiveDeviceTrippingUnitTypeEnum>(DataEntry.Null, IfcProtectiveDeviceTrippingUnitTypeEnum.NULL);
 			}
 

@@ -140,7 +140,7 @@ namespace NotIfc.Ifc4
         // A bad field does not stop the parse. A warning is logged, the field becomes null, and
         // the instance is still built. Only the returned flag reports the failure.
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
         // A collection that fails to parse falls back to an empty collection marked null, never to
         // a null reference.
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -182,7 +182,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
@@ -190,7 +190,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -198,7 +198,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -206,7 +206,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcProtectiveDeviceTypeEnum> predefinedType_10))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcProtectiveDeviceTypeEnum> from {s}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcProtectiveDeviceType)} {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcProtectiveDeviceTypeEnum> from {s}");
         predefinedType_10 = new Entry<IfcProtectiveDeviceTypeEnum>(DataEntry.Null, IfcProtectiveDeviceTypeEnum.NULL);
       }
 

@@ -49,7 +49,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcObjectTypeEnum> proxyType_8))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + s);
 				proxyType_8 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
 			}
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_9))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcProxy " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				tag_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

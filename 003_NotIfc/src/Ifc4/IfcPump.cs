@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(part_1, out ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_1);
+				Messages.Handle(Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_1);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(part_2, out name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_2);
+				Messages.Handle(Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_2);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(part_3, out description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_3);
+				Messages.Handle(Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_3);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(part_4, out objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_4);
+				Messages.Handle(Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_4);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(part_5, out objectPlacement_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_5);
+				Messages.Handle(Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_5);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(part_6, out representation_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_6);
+				Messages.Handle(Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_6);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(part_7, out tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_7);
+				Messages.Handle(Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + part_7);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(part_8, out predefinedType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPumpTypeEnum> from " + part_8);
+				Messages.Handle(Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcPumpTypeEnum> from " + part_8);
 				predefinedType_9 =  new Entry<IfcPumpTypeEnum>(DataEntry.Null, IfcPumpTypeEnum.NULL);
 			}
 

@@ -53,35 +53,35 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(t0, out Entry<IfcId> ownerHistory_2))
 			{
 				good = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t0);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t0);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var t1 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(t1, out Entry<IfcId> name_3))
 			{
 				good = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t1);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t1);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var t2 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(t2, out Entry<IfcId> description_4))
 			{
 				good = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t2);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var t3 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(t3, out Entry<IfcId> applicableOccurrence_5))
 			{
 				good = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t3);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t3);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var t4 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(t4, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				good = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + t4);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + t4);
 				// A failed set falls back to the shared empty collection rather than null, so
 				// later set handling needs no null check.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -90,28 +90,28 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(t5, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				good = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + t5);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + t5);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			var t6 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(t6, out Entry<IfcId> tag_8))
 			{
 				good = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t6);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t6);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var t7 = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(t7, out Entry<IfcId> elementType_9))
 			{
 				good = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t7);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t7);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var t8 = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(t8, out Entry<IfcPumpTypeEnum> predefinedType_10))
 			{
 				good = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPumpTypeEnum> from " + t8);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPumpTypeEnum> from " + t8);
 				predefinedType_10 = new Entry<IfcPumpTypeEnum>(DataEntry.Null, IfcPumpTypeEnum.NULL);
 			}
 			return (good, new IfcPumpType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityLength " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityLength " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         // On a parse failure the field falls back to a null entry and parsing continues, so every
         // bad field is reported and an element is still built. The caller must check Success.
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -70,28 +70,28 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityLength " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityLength " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> unit_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityLength " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityLength " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<double> lengthValue_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityLength " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityLength " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
         lengthValue_4 = new Entry<double>(DataEntry.Null, 0.0);
       }
       s = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> formula_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityLength " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityLength " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         formula_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // The public constructor adds the element to the database even when Success is false.

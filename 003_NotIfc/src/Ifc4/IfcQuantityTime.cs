@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         // A failed field falls back to null and parsing goes on, so all errors are reported.
         // Success tells the caller about them.
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -65,28 +65,28 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> unit_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<double> timeValue_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
         timeValue_4 = new Entry<double>(DataEntry.Null, 0.0);
       }
       s = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> formula_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcQuantityTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcQuantityTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         formula_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // The element is added to the database even if some fields failed to parse.

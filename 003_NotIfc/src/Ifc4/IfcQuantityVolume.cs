@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(child, out name_1))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcQuantityVolume {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
+        Messages.Handle(Messages.Type.Warning, $"IfcQuantityVolume {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(child, out description_2))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcQuantityVolume {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
+        Messages.Handle(Messages.Type.Warning, $"IfcQuantityVolume {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(child, out unit_3))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcQuantityVolume {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
+        Messages.Handle(Messages.Type.Warning, $"IfcQuantityVolume {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
         unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(child, out volumeValue_4))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcQuantityVolume {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {child}");
+        Messages.Handle(Messages.Type.Warning, $"IfcQuantityVolume {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {child}");
         volumeValue_4 = new Entry<double>(DataEntry.Null, 0.0);
       }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(child, out formula_5))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcQuantityVolume {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
+        Messages.Handle(Messages.Type.Warning, $"IfcQuantityVolume {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
         formula_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

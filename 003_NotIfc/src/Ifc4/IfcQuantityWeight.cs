@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(child, out name_1))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcQuantityWeight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
+        Messages.Handle(Messages.Type.Warning, $"IfcQuantityWeight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(child, out description_2))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcQuantityWeight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
+        Messages.Handle(Messages.Type.Warning, $"IfcQuantityWeight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(child, out unit_3))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcQuantityWeight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
+        Messages.Handle(Messages.Type.Warning, $"IfcQuantityWeight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
         unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(child, out weightValue_4))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcQuantityWeight {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {child}");
+        Messages.Handle(Messages.Type.Warning, $"IfcQuantityWeight {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {child}");
         weightValue_4 = new Entry<double>(DataEntry.Null, 0.0);
       }
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(child, out formula_5))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.WARNING, $"IfcQuantityWeight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
+        Messages.Handle(Messages.Type.Warning, $"IfcQuantityWeight {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {child}");
         formula_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(c, out ownerHistory_2)) 
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); 
             }
             c = 2 < data.Count ? data[2] : "$";
@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(c, out name_3)) 
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); 
             }
             c = 3 < data.Count ? data[3] : "$";
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(c, out description_4)) 
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); 
             }
             c = 4 < data.Count ? data[4] : "$";
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(c, out objectType_5)) 
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); 
             }
             c = 5 < data.Count ? data[5] : "$";
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(c, out objectPlacement_6)) 
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); 
             }
             c = 6 < data.Count ? data[6] : "$";
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(c, out representation_7)) 
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); 
             }
             c = 7 < data.Count ? data[7] : "$";
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(c, out tag_8)) 
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c));
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); 
             }
             c = 8 < data.Count ? data[8] : "$";
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(c, out predefinedType_9)) 
             {
                 parseOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcRailingTypeEnum> from " + c));
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRailing " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcRailingTypeEnum> from " + c));
                 predefinedType_9 = new Entry<IfcRailingTypeEnum>(DataEntry.Null, IfcRailingTypeEnum.NULL);
             }
             IfcRailing item = new IfcRailing(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9);

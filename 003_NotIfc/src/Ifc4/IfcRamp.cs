@@ -50,7 +50,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out ifcId))
 			{
 				value = false;
-				Handle(Messages.Type.ERROR, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Handle(Messages.Type.Error, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ifcId = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = ((2 < data.Count) ? data[2] : "$");
@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out ifcId2))
 			{
 				value = false;
-				Handle(Messages.Type.ERROR, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Handle(Messages.Type.Error, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ifcId2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = ((3 < data.Count) ? data[3] : "$");
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out ifcId3))
 			{
 				value = false;
-				Handle(Messages.Type.ERROR, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Handle(Messages.Type.Error, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ifcId3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = ((4 < data.Count) ? data[4] : "$");
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out ifcId4))
 			{
 				value = false;
-				Handle(Messages.Type.ERROR, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Handle(Messages.Type.Error, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ifcId4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = ((5 < data.Count) ? data[5] : "$");
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out ifcId5))
 			{
 				value = false;
-				Handle(Messages.Type.ERROR, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Handle(Messages.Type.Error, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ifcId5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = ((6 < data.Count) ? data[6] : "$");
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out ifcId6))
 			{
 				value = false;
-				Handle(Messages.Type.ERROR, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Handle(Messages.Type.Error, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ifcId6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = ((7 < data.Count) ? data[7] : "$");
@@ -98,14 +98,14 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out ifcId7))
 			{
 				value = false;
-				Handle(Messages.Type.ERROR, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Handle(Messages.Type.Error, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ifcId7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = ((8 < data.Count) ? data[8] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcRampTypeEnum> entry))
 			{
 				value = false;
-				Handle(Messages.Type.ERROR, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcRampTypeEnum> from " + str);
+				Handle(Messages.Type.Error, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcRampTypeEnum> from " + str);
 				entry = new Entry<IfcRampTypeEnum>(DataEntry.Null, IfcRampTypeEnum.NULL);
 			}
 			return (value, new IfcRamp(database, id, globalId_1, ifcId, ifcId2, ifcId3, ifcId4, ifcId5, ifcId6, ifcId7, entry));

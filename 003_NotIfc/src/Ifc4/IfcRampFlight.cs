@@ -54,56 +54,56 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> objectPlacement_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> representation_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcRampFlightTypeEnum> predefinedType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcRampFlightTypeEnum> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcRampFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcRampFlightTypeEnum> from " + arg);
 				predefinedType_9 = new Entry<IfcRampFlightTypeEnum>(DataEntry.Null, IfcRampFlightTypeEnum.NULL);
 			}
 			return (success, new IfcRampFlight(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

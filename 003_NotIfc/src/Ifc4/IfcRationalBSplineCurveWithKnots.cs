@@ -52,7 +52,7 @@ public sealed class IfcRationalBSplineCurveWithKnots : IfcBSplineCurveWithKnots
       if (!ImportIO.TryFromIfcString(b, out degree_1))
       {
          success = false;
-         Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + b);
+         Messages.Handle(Messages.Type.Error, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + b);
          degree_1 = new Entry<Int32>(DataEntry.Null, 0);
       }
       Entry<ReadOnlyCollection<IfcId>> controlPointsList_2;
@@ -60,7 +60,7 @@ public sealed class IfcRationalBSplineCurveWithKnots : IfcBSplineCurveWithKnots
       if (!ImportIO.TryFromIfcString(b, out controlPointsList_2))
       {
          success = false;
-         Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + b);
+         Messages.Handle(Messages.Type.Error, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + b);
          controlPointsList_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       Entry<IfcBSplineCurveForm> curveForm_3;
@@ -68,7 +68,7 @@ public sealed class IfcRationalBSplineCurveWithKnots : IfcBSplineCurveWithKnots
       if (!ImportIO.TryFromIfcString(b, out curveForm_3))
       {
          success = false;
-         Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcBSplineCurveForm> from " + b);
+         Messages.Handle(Messages.Type.Error, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcBSplineCurveForm> from " + b);
          curveForm_3 = new Entry<IfcBSplineCurveForm>(DataEntry.Null, IfcBSplineCurveForm.NULL);
       }
       Entry<LOGICAL> closedCurve_4;
@@ -76,7 +76,7 @@ public sealed class IfcRationalBSplineCurveWithKnots : IfcBSplineCurveWithKnots
       if (!ImportIO.TryFromIfcString(b, out closedCurve_4))
       {
          success = false;
-         Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + b);
+         Messages.Handle(Messages.Type.Error, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + b);
          closedCurve_4 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
       Entry<LOGICAL> selfIntersect_5;
@@ -84,7 +84,7 @@ public sealed class IfcRationalBSplineCurveWithKnots : IfcBSplineCurveWithKnots
       if (!ImportIO.TryFromIfcString(b, out selfIntersect_5))
       {
          success = false;
-         Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + b);
+         Messages.Handle(Messages.Type.Error, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + b);
          selfIntersect_5 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
       Entry<ReadOnlyCollection<Int32>> knotMultiplicities_6;
@@ -92,7 +92,7 @@ public sealed class IfcRationalBSplineCurveWithKnots : IfcBSplineCurveWithKnots
       if (!ImportIO.TryFromIfcString(b, out knotMultiplicities_6))
       {
          success = false;
-         Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + b);
+         Messages.Handle(Messages.Type.Error, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + b);
          knotMultiplicities_6 = new Entry<ReadOnlyCollection<Int32>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
       }
       Entry<ReadOnlyCollection<Double>> knots_7;
@@ -100,7 +100,7 @@ public sealed class IfcRationalBSplineCurveWithKnots : IfcBSplineCurveWithKnots
       if (!ImportIO.TryFromIfcString(b, out knots_7))
       {
          success = false;
-         Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + b);
+         Messages.Handle(Messages.Type.Error, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + b);
          knots_7 = new Entry<ReadOnlyCollection<Double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
       }
       Entry<IfcKnotType> knotSpec_8;
@@ -108,7 +108,7 @@ public sealed class IfcRationalBSplineCurveWithKnots : IfcBSplineCurveWithKnots
       if (!ImportIO.TryFromIfcString(b, out knotSpec_8))
       {
          success = false;
-         Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcKnotType> from " + b);
+         Messages.Handle(Messages.Type.Error, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcKnotType> from " + b);
          knotSpec_8 = new Entry<IfcKnotType>(DataEntry.Null, IfcKnotType.NULL);
       }
       Entry<ReadOnlyCollection<Double>> weightsData_9;
@@ -116,7 +116,7 @@ public sealed class IfcRationalBSplineCurveWithKnots : IfcBSplineCurveWithKnots
       if (!ImportIO.TryFromIfcString(b, out weightsData_9))
       {
          success = false;
-         Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + b);
+         Messages.Handle(Messages.Type.Error, "IfcRationalBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + b);
          weightsData_9 = new Entry<ReadOnlyCollection<Double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
       }
       return (success, new IfcRationalBSplineCurveWithKnots(database, id, degree_1, controlPointsList_2, curveForm_3, closedCurve_4, selfIntersect_5, knotMultiplicities_6, knots_7, knotSpec_8, weightsData_9));

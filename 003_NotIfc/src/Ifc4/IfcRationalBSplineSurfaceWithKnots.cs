@@ -131,57 +131,57 @@ namespace NotIfc.Ifc4
             // constructor parameter order.
             string sUDegree = data.Count > 0 ? data[0] : "$";
             Entry<int> uDegree;
-            if (!ImportIO.TryFromIfcString(sUDegree, out uDegree)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<int> from " + sUDegree); uDegree = new Entry<int>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(sUDegree, out uDegree)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<int> from " + sUDegree); uDegree = new Entry<int>(DataEntry.Null, 0); }
 
             string sVDegree = data.Count > 1 ? data[1] : "$";
             Entry<int> vDegree;
-            if (!ImportIO.TryFromIfcString(sVDegree, out vDegree)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<int> from " + sVDegree); vDegree = new Entry<int>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(sVDegree, out vDegree)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<int> from " + sVDegree); vDegree = new Entry<int>(DataEntry.Null, 0); }
 
             string sControlPointsList = data.Count > 2 ? data[2] : "$";
             Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> controlPointsList;
-            if (!ImportIO.TryFromIfcString(sControlPointsList, out controlPointsList)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> from " + sControlPointsList); controlPointsList = new Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> (DataEntry.Null, ImportIO.EmptyIfcIdCollectionCollection); }
+            if (!ImportIO.TryFromIfcString(sControlPointsList, out controlPointsList)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> from " + sControlPointsList); controlPointsList = new Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> (DataEntry.Null, ImportIO.EmptyIfcIdCollectionCollection); }
 
             string sSurfaceForm = data.Count > 3 ? data[3] : "$";
             Entry<IfcBSplineSurfaceForm> surfaceForm;
-            if (!ImportIO.TryFromIfcString(sSurfaceForm, out surfaceForm)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcBSplineSurfaceForm> from " + sSurfaceForm); surfaceForm = new Entry<IfcBSplineSurfaceForm>(DataEntry.Null, IfcBSplineSurfaceForm.NULL); }
+            if (!ImportIO.TryFromIfcString(sSurfaceForm, out surfaceForm)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcBSplineSurfaceForm> from " + sSurfaceForm); surfaceForm = new Entry<IfcBSplineSurfaceForm>(DataEntry.Null, IfcBSplineSurfaceForm.NULL); }
 
             string sUClosed = data.Count > 4 ? data[4] : "$";
             Entry<LOGICAL> uClosed;
-            if (!ImportIO.TryFromIfcString(sUClosed, out uClosed)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from " + sUClosed); uClosed = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); }
+            if (!ImportIO.TryFromIfcString(sUClosed, out uClosed)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from " + sUClosed); uClosed = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); }
 
             string sVClosed = data.Count > 5 ? data[5] : "$";
             Entry<LOGICAL> vClosed;
-            if (!ImportIO.TryFromIfcString(sVClosed, out vClosed)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from " + sVClosed); vClosed = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); }
+            if (!ImportIO.TryFromIfcString(sVClosed, out vClosed)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from " + sVClosed); vClosed = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); }
 
             string sSelfIntersect = data.Count > 6 ? data[6] : "$";
             Entry<LOGICAL> selfIntersect;
-            if (!ImportIO.TryFromIfcString(sSelfIntersect, out selfIntersect)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from " + sSelfIntersect); selfIntersect = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); }
+            if (!ImportIO.TryFromIfcString(sSelfIntersect, out selfIntersect)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from " + sSelfIntersect); selfIntersect = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); }
 
             string sUMultiplicities = data.Count > 7 ? data[7] : "$";
             Entry<ReadOnlyCollection<int>> uMultiplicities;
-            if (!ImportIO.TryFromIfcString(sUMultiplicities, out uMultiplicities)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<int>> from " + sUMultiplicities); uMultiplicities = new Entry<ReadOnlyCollection<int>> (DataEntry.Null, ImportIO.EmptyInt32Collection); }
+            if (!ImportIO.TryFromIfcString(sUMultiplicities, out uMultiplicities)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<int>> from " + sUMultiplicities); uMultiplicities = new Entry<ReadOnlyCollection<int>> (DataEntry.Null, ImportIO.EmptyInt32Collection); }
 
             string sVMultiplicities = data.Count > 8 ? data[8] : "$";
             Entry<ReadOnlyCollection<int>> vMultiplicities;
-            if (!ImportIO.TryFromIfcString(sVMultiplicities, out vMultiplicities)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<int>> from " + sVMultiplicities); vMultiplicities = new Entry<ReadOnlyCollection<int>> (DataEntry.Null, ImportIO.EmptyInt32Collection); }
+            if (!ImportIO.TryFromIfcString(sVMultiplicities, out vMultiplicities)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<int>> from " + sVMultiplicities); vMultiplicities = new Entry<ReadOnlyCollection<int>> (DataEntry.Null, ImportIO.EmptyInt32Collection); }
 
             string sUKnots = data.Count > 9 ? data[9] : "$";
             Entry<ReadOnlyCollection<double>> uKnots;
-            if (!ImportIO.TryFromIfcString(sUKnots, out uKnots)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<double>> from " + sUKnots); uKnots = new Entry<ReadOnlyCollection<double>> (DataEntry.Null, ImportIO.EmptyDoubleCollection); }
+            if (!ImportIO.TryFromIfcString(sUKnots, out uKnots)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<double>> from " + sUKnots); uKnots = new Entry<ReadOnlyCollection<double>> (DataEntry.Null, ImportIO.EmptyDoubleCollection); }
 
             string sVKnots = data.Count > 10 ? data[10] : "$";
             Entry<ReadOnlyCollection<double>> vKnots;
-            if (!ImportIO.TryFromIfcString(sVKnots, out vKnots)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<double>> from " + sVKnots); vKnots = new Entry<ReadOnlyCollection<double>> (DataEntry.Null, ImportIO.EmptyDoubleCollection); }
+            if (!ImportIO.TryFromIfcString(sVKnots, out vKnots)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<double>> from " + sVKnots); vKnots = new Entry<ReadOnlyCollection<double>> (DataEntry.Null, ImportIO.EmptyDoubleCollection); }
 
             string sKnotSpec = data.Count > 11 ? data[11] : "$";
             Entry<IfcKnotType> knotSpec;
-            if (!ImportIO.TryFromIfcString(sKnotSpec, out knotSpec)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcKnotType> from " + sKnotSpec); knotSpec = new Entry<IfcKnotType>(DataEntry.Null, IfcKnotType.NULL); }
+            if (!ImportIO.TryFromIfcString(sKnotSpec, out knotSpec)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcKnotType> from " + sKnotSpec); knotSpec = new Entry<IfcKnotType>(DataEntry.Null, IfcKnotType.NULL); }
 
             string sWeightsData = data.Count > 12 ? data[12] : "$";
             Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> weightsData;
             // Weights fall back to an empty collection of collections, so later hashing and
             // comparison see an empty list, not null.
-            if (!ImportIO.TryFromIfcString(sWeightsData, out weightsData)) { ok = false; Messages.Handle(Messages.Type.WARNING, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + sWeightsData); weightsData = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> (DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection); }
+            if (!ImportIO.TryFromIfcString(sWeightsData, out weightsData)) { ok = false; Messages.Handle(Messages.Type.Warning, $"IfcRationalBSplineSurfaceWithKnots {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + sWeightsData); weightsData = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> (DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection); }
 
 
             // The public constructor is used, so even a partly failed parse adds the entity to the

@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dataSource, out Entry<IfcProfileTypeEnum> profileType_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from {dataSource}");
+				Messages.Handle(Messages.Type.Error, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from {dataSource}");
 				profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
 			}
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dataSource, out Entry<IfcId> profileName_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataSource}");
+				Messages.Handle(Messages.Type.Error, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataSource}");
 				profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dataSource, out Entry<IfcId> position_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataSource}");
+				Messages.Handle(Messages.Type.Error, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataSource}");
 				position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dataSource, out Entry<double> xDim_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataSource}");
+				Messages.Handle(Messages.Type.Error, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataSource}");
 				xDim_4 = new Entry<double>(DataEntry.Null, 0d);
 			}
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dataSource, out Entry<double> yDim_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataSource}");
+				Messages.Handle(Messages.Type.Error, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataSource}");
 				yDim_5 = new Entry<double>(DataEntry.Null, 0d);
 			}
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dataSource, out Entry<double> wallThickness_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataSource}");
+				Messages.Handle(Messages.Type.Error, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataSource}");
 				wallThickness_6 = new Entry<double>(DataEntry.Null, 0d);
 			}
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dataSource, out Entry<double> innerFilletRadius_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataSource}");
+				Messages.Handle(Messages.Type.Error, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataSource}");
 				innerFilletRadius_7 = new Entry<double>(DataEntry.Null, 0d);
 			}
 
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dataSource, out Entry<double> outerFilletRadius_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataSource}");
+				Messages.Handle(Messages.Type.Error, $"IfcRectangleHollowProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataSource}");
 				outerFilletRadius_8 = new Entry<double>(DataEntry.Null, 0d);
 			}
 

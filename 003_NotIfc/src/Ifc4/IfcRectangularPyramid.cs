@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> position_1;
 			if (!ImportIO.TryFromIfcString(dataString, out position_1)) {
 				noErrors = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
 			Entry<double> xLength_2;
 			if (!ImportIO.TryFromIfcString(dataString, out xLength_2)) {
 				noErrors = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
 				xLength_2 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
 			Entry<double> yLength_3;
 			if (!ImportIO.TryFromIfcString(dataString, out yLength_3)) {
 				noErrors = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
 				yLength_3 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
 			Entry<double> height_4;
 			if (!ImportIO.TryFromIfcString(dataString, out height_4)) {
 				noErrors = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRectangularPyramid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
 				height_4 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 

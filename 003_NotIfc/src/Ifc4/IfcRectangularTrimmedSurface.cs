@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> basisSurface_1;
 			if (!ImportIO.TryFromIfcString(dataString, out basisSurface_1)) {
 				noErrors = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				basisSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
 			Entry<double> u1_2;
 			if (!ImportIO.TryFromIfcString(dataString, out u1_2)) {
 				noErrors = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
 				u1_2 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
 			Entry<double> v1_3;
 			if (!ImportIO.TryFromIfcString(dataString, out v1_3)) {
 				noErrors = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
 				v1_3 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
 			Entry<double> u2_4;
 			if (!ImportIO.TryFromIfcString(dataString, out u2_4)) {
 				noErrors = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
 				u2_4 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
 			Entry<double> v2_5;
 			if (!ImportIO.TryFromIfcString(dataString, out v2_5)) {
 				noErrors = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
 				v2_5 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
 			Entry<bool> usense_6;
 			if (!ImportIO.TryFromIfcString(dataString, out usense_6)) {
 				noErrors = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataString);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataString);
 				usense_6 = new Entry<bool>(DataEntry.Null, false);
 			}
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4
 			Entry<bool> vsense_7;
 			if (!ImportIO.TryFromIfcString(dataString, out vsense_7)) {
 				noErrors = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataString);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRectangularTrimmedSurface " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + dataString);
 				vsense_7 = new Entry<bool>(DataEntry.Null, false);
 			}
 

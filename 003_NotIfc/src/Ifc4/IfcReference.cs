@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s0, out Entry<IfcId> a0))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s0);
+        Messages.Handle(Messages.Type.Error, "IfcReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s0);
         // On a parse failure a null entry is used in its place, so the entity is still built and
         // added, and only the success flag shows the error.
         a0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // $
@@ -123,21 +123,21 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> a1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
+        Messages.Handle(Messages.Type.Error, "IfcReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
         a1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // $
       }
       var s2 = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> a2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
+        Messages.Handle(Messages.Type.Error, "IfcReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
         a2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // $
       }
       var s3 = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(s3, out Entry<ReadOnlyCollection<int>> a3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s3);
+        Messages.Handle(Messages.Type.Error, "IfcReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s3);
         // The list field falls back to an empty collection rather than null, so later content
         // comparison and hashing keep working.
         a3 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection); // $
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s4, out Entry<IfcId> a4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s4);
+        Messages.Handle(Messages.Type.Error, "IfcReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s4);
         a4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // $
       }
       return (

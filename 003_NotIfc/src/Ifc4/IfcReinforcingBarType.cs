@@ -79,7 +79,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_2))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			entry_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -88,7 +88,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_3))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			entry_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -97,7 +97,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_4))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			entry_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -106,7 +106,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_5))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			entry_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -115,7 +115,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_6))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 			// Failed list attributes default to the shared empty id collection rather than null,
 			// so later Where and ContentEquals calls never meet a null list.
 			entry_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -126,7 +126,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_7))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 			entry_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 		}
 
@@ -135,7 +135,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_8))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			entry_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -144,7 +144,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_9))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			entry_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -153,7 +153,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_10))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcReinforcingBarTypeEnum> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcReinforcingBarTypeEnum> from " + str);
 			// Enumerations fall back to their NULL member so hashing and comparison still have a
 			// defined value.
 			entry_10 = new Entry<IfcReinforcingBarTypeEnum>(DataEntry.Null, IfcReinforcingBarTypeEnum.NULL);
@@ -164,7 +164,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_11))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 			// A failed number becomes 0.0 marked Null; the Data flag, not the 0.0, tells it apart
 			// from a real zero.
 			entry_11 = new Entry<double>(DataEntry.Null, 0.0);
@@ -175,7 +175,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_12))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 			entry_12 = new Entry<double>(DataEntry.Null, 0.0);
 		}
 
@@ -184,7 +184,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_13))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 			entry_13 = new Entry<double>(DataEntry.Null, 0.0);
 		}
 
@@ -193,7 +193,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_14))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcReinforcingBarSurfaceEnum> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcReinforcingBarSurfaceEnum> from " + str);
 			entry_14 = new Entry<IfcReinforcingBarSurfaceEnum>(DataEntry.Null, IfcReinforcingBarSurfaceEnum.NULL);
 		}
 
@@ -202,7 +202,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TryFromIfcString(str, out entry_15))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 			entry_15 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -213,7 +213,7 @@ public sealed class IfcReinforcingBarType : IfcReinforcingElementType  {
 		if (!ImportIO.TrySelectFromIfcString(str, database, out entry_16))
 		{
 			ret = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+			Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 			entry_16 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 		}
 

@@ -60,119 +60,119 @@ namespace NotIfc.Ifc4 {
       Entry<IfcId> ownerHistory_2;
       if (!ImportIO.TryFromIfcString(ifcstr, out ownerHistory_2)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcstr = (2 < data.Count) ? data[2] : "$";
       Entry<IfcId> name_3;
       if (!ImportIO.TryFromIfcString(ifcstr, out name_3)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcstr = (3 < data.Count) ? data[3] : "$";
       Entry<IfcId> description_4;
       if (!ImportIO.TryFromIfcString(ifcstr, out description_4)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcstr = (4 < data.Count) ? data[4] : "$";
       Entry<IfcId> objectType_5;
       if (!ImportIO.TryFromIfcString(ifcstr, out objectType_5)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcstr = (5 < data.Count) ? data[5] : "$";
       Entry<IfcId> objectPlacement_6;
       if (!ImportIO.TryFromIfcString(ifcstr, out objectPlacement_6)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcstr = (6 < data.Count) ? data[6] : "$";
       Entry<IfcId> representation_7;
       if (!ImportIO.TryFromIfcString(ifcstr, out representation_7)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcstr = (7 < data.Count) ? data[7] : "$";
       Entry<IfcId> tag_8;
       if (!ImportIO.TryFromIfcString(ifcstr, out tag_8)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcstr = (8 < data.Count) ? data[8] : "$";
       Entry<IfcId> steelGrade_9;
       if (!ImportIO.TryFromIfcString(ifcstr, out steelGrade_9)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstr);
         steelGrade_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcstr = (9 < data.Count) ? data[9] : "$";
       Entry<double> meshLength_10;
       if (!ImportIO.TryFromIfcString(ifcstr, out meshLength_10)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
         meshLength_10 = new Entry<double>(DataEntry.Null, 0d);
       }
       ifcstr = (10 < data.Count) ? data[10] : "$";
       Entry<double> meshWidth_11;
       if (!ImportIO.TryFromIfcString(ifcstr, out meshWidth_11)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
         meshWidth_11 = new Entry<double>(DataEntry.Null, 0d);
       }
       ifcstr = (11 < data.Count) ? data[11] : "$";
       Entry<double> longitudinalBarNominalDiameter_12;
       if (!ImportIO.TryFromIfcString(ifcstr, out longitudinalBarNominalDiameter_12)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
         longitudinalBarNominalDiameter_12 = new Entry<double>(DataEntry.Null, 0d);
       }
       ifcstr = (12 < data.Count) ? data[12] : "$";
       Entry<double> transverseBarNominalDiameter_13;
       if (!ImportIO.TryFromIfcString(ifcstr, out transverseBarNominalDiameter_13)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
         transverseBarNominalDiameter_13 = new Entry<double>(DataEntry.Null, 0d);
       }
       ifcstr = (13 < data.Count) ? data[13] : "$";
       Entry<double> longitudinalBarCrossSectionArea_14;
       if (!ImportIO.TryFromIfcString(ifcstr, out longitudinalBarCrossSectionArea_14)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
         longitudinalBarCrossSectionArea_14 = new Entry<double>(DataEntry.Null, 0d);
       }
       ifcstr = (14 < data.Count) ? data[14] : "$";
       Entry<double> transverseBarCrossSectionArea_15;
       if (!ImportIO.TryFromIfcString(ifcstr, out transverseBarCrossSectionArea_15)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
         transverseBarCrossSectionArea_15 = new Entry<double>(DataEntry.Null, 0d);
       }
       ifcstr = (15 < data.Count) ? data[15] : "$";
       Entry<double> longitudinalBarSpacing_16;
       if (!ImportIO.TryFromIfcString(ifcstr, out longitudinalBarSpacing_16)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
         longitudinalBarSpacing_16 = new Entry<double>(DataEntry.Null, 0d);
       }
       ifcstr = (16 < data.Count) ? data[16] : "$";
       Entry<double> transverseBarSpacing_17;
       if (!ImportIO.TryFromIfcString(ifcstr, out transverseBarSpacing_17)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstr);
         transverseBarSpacing_17 = new Entry<double>(DataEntry.Null, 0d);
       }
       ifcstr = (17 < data.Count) ? data[17] : "$";
       Entry<IfcReinforcingMeshTypeEnum> predefinedType_18;
       if (!ImportIO.TryFromIfcString(ifcstr, out predefinedType_18)) {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcReinforcingMeshTypeEnum> from " + ifcstr);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcReinforcingMeshTypeEnum> from " + ifcstr);
         predefinedType_18 = new Entry<IfcReinforcingMeshTypeEnum>(DataEntry.Null, IfcReinforcingMeshTypeEnum.NULL);
       }
       return (flag, new IfcReinforcingMesh(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, steelGrade_9, meshLength_10, meshWidth_11, longitudinalBarNominalDiameter_12, transverseBarNominalDiameter_13, longitudinalBarCrossSectionArea_14, transverseBarCrossSectionArea_15, longitudinalBarSpacing_16, transverseBarSpacing_17, predefinedType_18));

@@ -60,35 +60,35 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(argStr, out Entry<IfcId> OwnerHistory))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argStr);
+                Messages.Handle(Messages.Type.Warning, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argStr);
                 OwnerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             argStr = 3 <= data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(argStr, out Entry<IfcId> Name))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argStr);
+                Messages.Handle(Messages.Type.Warning, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argStr);
                 Name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             argStr = 4 <= data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(argStr, out Entry<IfcId> Description))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argStr);
+                Messages.Handle(Messages.Type.Warning, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argStr);
                 Description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             argStr = 5 <= data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(argStr, out Entry<IfcId> RelatingObject))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argStr);
+                Messages.Handle(Messages.Type.Warning, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argStr);
                 RelatingObject = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             argStr = 6 <= data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(argStr, out Entry<ReadOnlyCollection<IfcId>> RelatedObjects))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + argStr);
+                Messages.Handle(Messages.Type.Warning, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + argStr);
                 RelatedObjects = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             return (success, new IfcRelAggregates(database, id, globalId_1, OwnerHistory, Name, Description, RelatingObject, RelatedObjects));

@@ -72,49 +72,49 @@ namespace NotIfc.Ifc4
       Entry<IfcId> name_3;
       if(!ImportIO.TryFromIfcString(txt, out name_3)) {
         isValid = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       txt = data.Count > 2 ? data[2] : "$";
       Entry<IfcId> description_4;
       if(!ImportIO.TryFromIfcString(txt, out description_4)) {
         isValid = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       txt = data.Count > 3 ? data[3] : "$";
       Entry<IfcId> ownerHistory_2;
       if(!ImportIO.TryFromIfcString(txt, out ownerHistory_2)) {
         isValid = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       txt = data.Count > 4 ? data[4] : "$";
       Entry<ReadOnlyCollection<IfcId>> relatedObjects_5;
       if(!ImportIO.TryFromIfcString(txt, out relatedObjects_5)) {
         isValid = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + txt);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + txt);
         relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       txt = data.Count > 5 ? data[5] : "$";
       Entry<IfcObjectTypeEnum> relatedObjectsType_6;
       if(!ImportIO.TryFromIfcString(txt, out relatedObjectsType_6)) {
         isValid = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + txt);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + txt);
         relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
       }
       txt = data.Count > 6 ? data[6] : "$";
       Entry<IfcId> relatingActor_7;
       if(!ImportIO.TryFromIfcString(txt, out relatingActor_7)) {
         isValid = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
         relatingActor_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       txt = data.Count > 7 ? data[7] : "$";
       Entry<IfcId> actingRole_8;
       if(!ImportIO.TryFromIfcString(txt, out actingRole_8)) {
         isValid = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRelAssignsToActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
         actingRole_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // This calls the public constructor, so the parsed object is added to the database even when

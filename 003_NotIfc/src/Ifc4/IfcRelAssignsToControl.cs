@@ -63,42 +63,42 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifcString = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifcString = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifcString = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
 				relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			ifcString = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcObjectTypeEnum> relatedObjectsType_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + ifcString);
 				relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
 			}
 			ifcString = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> relatingControl_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
 				relatingControl_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (success, new IfcRelAssignsToControl(

@@ -35,7 +35,7 @@ namespace NotIfc.Ifc4 {
             // becomes false. The object is still built and registered.
             if (!ImportIO.TryFromIfcString(item3, out item_3)) {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcRelAssignsToGroup {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item3}");
                 item_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -43,7 +43,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcId> item_4;
             if (!ImportIO.TryFromIfcString(item4, out item_4)) {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcRelAssignsToGroup {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item4}");
                 item_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -51,7 +51,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcId> item_5;
             if (!ImportIO.TryFromIfcString(item5, out item_5)) {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcRelAssignsToGroup {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item5}");
                 item_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4 {
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> item_6;
             if (!ImportIO.TryFromIfcString(item6, out item_6)) {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcRelAssignsToGroup {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item6}");
                 // A failed member list falls back to an empty collection rather than null, so
                 // later enumeration needs no null check.
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcObjectTypeEnum> item_7;
             if (!ImportIO.TryFromIfcString(item7, out item_7)) {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcRelAssignsToGroup {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from {item7}");
                 item_7 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
             }
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4 {
             Entry<IfcId> item_8;
             if (!ImportIO.TryFromIfcString(item8, out item_8)) {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcRelAssignsToGroup {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item8}");
                 item_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }

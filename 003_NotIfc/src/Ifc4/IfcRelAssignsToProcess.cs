@@ -46,35 +46,35 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(strOwnerHistory_2, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strOwnerHistory_2);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strOwnerHistory_2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string strName_3 = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(strName_3, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strName_3);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strName_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string strDescription_4 = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(strDescription_4, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strDescription_4);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strDescription_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string strRelatedObjects_5 = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(strRelatedObjects_5, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strRelatedObjects_5);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strRelatedObjects_5);
                 relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             string strRelatedObjectsType_6 = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(strRelatedObjectsType_6, out Entry<IfcObjectTypeEnum> relatedObjectsType_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + strRelatedObjectsType_6);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + strRelatedObjectsType_6);
                 relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
             }
             string strRelatingProcess_7 = 6 < data.Count ? data[6] : "$";
@@ -83,14 +83,14 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(strRelatingProcess_7, database, out Entry<IfcId> relatingProcess_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + strRelatingProcess_7);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + strRelatingProcess_7);
                 relatingProcess_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string strQuantityInProcess_8 = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(strQuantityInProcess_8, out Entry<IfcId> quantityInProcess_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strQuantityInProcess_8);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssignsToProcess " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strQuantityInProcess_8);
                 quantityInProcess_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The record is created and added even when parsing fails. Fields that could not be

@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> ownerHistory_2))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                    Messages.Handle(Messages.Type.Warning, "IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                     ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> name_3))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                    Messages.Handle(Messages.Type.Warning, "IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                     name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
 
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> description_4))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                    Messages.Handle(Messages.Type.Warning, "IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                     description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(ifcString, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
+                    Messages.Handle(Messages.Type.Warning, "IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
                     relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
                 }
 
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcObjectTypeEnum> relatedObjectsType_6))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + ifcString);
+                    Messages.Handle(Messages.Type.Warning, "IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + ifcString);
                     relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
                 }
 
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4
                 if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> relatingProduct_7))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString);
+                    Messages.Handle(Messages.Type.Warning, "IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString);
                     relatingProduct_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
 

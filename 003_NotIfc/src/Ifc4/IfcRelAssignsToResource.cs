@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(s_0, out entry_0))
         {
             ok_RelAssignsToResource = false;
-            Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
+            Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_0);
             entry_0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
 
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(s_1, out entry_1))
         {
             ok_RelAssignsToResource = false;
-            Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_1);
+            Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_1);
             entry_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(s_2, out entry_2))
         {
             ok_RelAssignsToResource = false;
-            Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
+            Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
             entry_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(s_3, out entry_3))
         {
             ok_RelAssignsToResource = false;
-            Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_3);
+            Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_3);
             entry_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(s_4, out entry_4))
         {
             ok_RelAssignsToResource = false;
-            Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + s_4);
+            Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + s_4);
             entry_4 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
         }
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TrySelectFromIfcString(s_5, database, out entry_5))
         {
             ok_RelAssignsToResource = false;
-            Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s_5);
+            Obtevia.Messages.Handle(Messages.Type.Error, "IfcRelAssignsToResource " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s_5);
             entry_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
 

@@ -52,28 +52,28 @@ namespace NotIfc.Ifc4
                 // A parse failure does not stop the read. It logs, clears ok, substitutes a null
                 // entry, and the object is still built and added.
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssociatesApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId /*IfcOwnerHistory*/ >(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 2 ? data[2] : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3) == false)
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssociatesApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId /*IfcLabel*/ >(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 3 ? data[3] : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4) == false)
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssociatesApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId /*IfcText*/ >(DataEntry.Null, IfcId.Null);
             }
             str = data.Count > 4 ? data[4] : "$";
             if (ImportIO.TrySelectFromIfcString(str, database, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5) == false)
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssociatesApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
                 // An unreadable set becomes a null entry over an empty collection, so later
                 // readers never meet a null list.
                 relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> relatingApproval_6) == false)
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcRelAssociatesApproval " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 relatingApproval_6 = new Entry<IfcId /*IfcApproval*/ >(DataEntry.Null, IfcId.Null);
             }
             return (ok, new IfcRelAssociatesApproval(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatingApproval_6));

@@ -50,7 +50,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(f1s, out Entry<IfcId> ownerHistory_2))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + f1s);
+        Messages.Handle(Messages.Type.Error, "IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + f1s);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(f2s, out Entry<IfcId> name_3))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + f2s);
+        Messages.Handle(Messages.Type.Error, "IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + f2s);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(f3s, out Entry<IfcId> description_4))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + f3s);
+        Messages.Handle(Messages.Type.Error, "IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + f3s);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(f4s, database, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + f4s);
+        Messages.Handle(Messages.Type.Error, "IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + f4s);
         relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(f5s, database, out Entry<IfcId> relatingLibrary_6))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + f5s);
+        Messages.Handle(Messages.Type.Error, "IfcRelAssociatesLibrary " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + f5s);
         relatingLibrary_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

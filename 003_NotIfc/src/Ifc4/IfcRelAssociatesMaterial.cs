@@ -52,35 +52,35 @@ using global::System.Text;
             // so the entity is still built and every bad field gets reported.
             if (!ImportIO.TryFromIfcString(s_3, out ownerHistory_2)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s_3 = data.Count > 2 ? data[2] : "$";
             Entry<IfcId> name_3;
             if (!ImportIO.TryFromIfcString(s_3, out name_3)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s_3 = data.Count > 3 ? data[3] : "$";
             Entry<IfcId> description_4;
             if (!ImportIO.TryFromIfcString(s_3, out description_4)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s_3 = data.Count > 4 ? data[4] : "$";
             Entry<ReadOnlyCollection<IfcId>> relatedObjects_5;
             if (!ImportIO.TrySelectFromIfcString(s_3, database, out relatedObjects_5)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s_3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s_3);
                 relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s_3 = data.Count > 5 ? data[5] : "$";
             Entry<IfcId> relatingMaterial_6;
             if (!ImportIO.TrySelectFromIfcString(s_3, database, out relatingMaterial_6)) {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s_3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesMaterial " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s_3);
                 relatingMaterial_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return new ValueTuple<bool,IfcBase>(ok, new IfcRelAssociatesMaterial(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatingMaterial_6));

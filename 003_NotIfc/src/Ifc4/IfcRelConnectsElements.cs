@@ -51,17 +51,17 @@ namespace NotIfc.Ifc4
 
          string o;
          o = data.Count > 1 ? data[1] : "$";
-         if (!ImportIO.TryFromIfcString(o, out Entry<IfcId> ownerHistory_2)) { parseSuccessful = false; Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+         if (!ImportIO.TryFromIfcString(o, out Entry<IfcId> ownerHistory_2)) { parseSuccessful = false; Messages.Handle(Messages.Type.Warning, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
          o = data.Count > 2 ? data[2] : "$";
-         if (!ImportIO.TryFromIfcString(o, out Entry<IfcId> name_3)) { parseSuccessful = false; Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+         if (!ImportIO.TryFromIfcString(o, out Entry<IfcId> name_3)) { parseSuccessful = false; Messages.Handle(Messages.Type.Warning, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
          o = data.Count > 3 ? data[3] : "$";
-         if (!ImportIO.TryFromIfcString(o, out Entry<IfcId> description_4)) { parseSuccessful = false; Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+         if (!ImportIO.TryFromIfcString(o, out Entry<IfcId> description_4)) { parseSuccessful = false; Messages.Handle(Messages.Type.Warning, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
          o = data.Count > 4 ? data[4] : "$";
-         if (!ImportIO.TryFromIfcString(o, out Entry<IfcId> connectionGeometry_5)) { parseSuccessful = false; Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o); connectionGeometry_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+         if (!ImportIO.TryFromIfcString(o, out Entry<IfcId> connectionGeometry_5)) { parseSuccessful = false; Messages.Handle(Messages.Type.Warning, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o); connectionGeometry_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
          o = data.Count > 5 ? data[5] : "$";
-         if (!ImportIO.TryFromIfcString(o, out Entry<IfcId> relatingElement_6)) { parseSuccessful = false; Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o); relatingElement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+         if (!ImportIO.TryFromIfcString(o, out Entry<IfcId> relatingElement_6)) { parseSuccessful = false; Messages.Handle(Messages.Type.Warning, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o); relatingElement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
          o = data.Count > 6 ? data[6] : "$";
-         if (!ImportIO.TryFromIfcString(o, out Entry<IfcId> relatedElement_7)) { parseSuccessful = false; Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o); relatedElement_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+         if (!ImportIO.TryFromIfcString(o, out Entry<IfcId> relatedElement_7)) { parseSuccessful = false; Messages.Handle(Messages.Type.Warning, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o); relatedElement_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
          return (parseSuccessful, new IfcRelConnectsElements(database, id, globalId_1, ownerHistory_2, name_3, description_4, connectionGeometry_5, relatingElement_6, relatedElement_7));
       }

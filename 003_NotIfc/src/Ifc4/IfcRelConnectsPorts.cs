@@ -57,42 +57,42 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> ownerHistory_))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				ownerHistory_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((2 < data.Count) ? data[2] : "$");
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> name_))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				name_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((3 < data.Count) ? data[3] : "$");
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> description_))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				description_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((4 < data.Count) ? data[4] : "$");
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> relatingPort_))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				relatingPort_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((5 < data.Count) ? data[5] : "$");
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> relatedPort_))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				relatedPort_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = ((6 < data.Count) ? data[6] : "$");
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> realizingElement_))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsPorts " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				realizingElement_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			// Field 0 is not read here; the global id comes in already parsed as globalId_1.

@@ -145,56 +145,56 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Warning, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             stringValue = (data.Count > 2) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Warning, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             stringValue = (data.Count > 3) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Warning, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             stringValue = (data.Count > 4) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> relatingStructuralMember_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Warning, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 relatingStructuralMember_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             stringValue = (data.Count > 5) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> relatedStructuralConnection_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Warning, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 relatedStructuralConnection_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             stringValue = (data.Count > 6) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> appliedCondition_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Warning, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 appliedCondition_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             stringValue = (data.Count > 7) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> additionalConditions_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Warning, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 additionalConditions_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             stringValue = (data.Count > 8) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> supportedLength_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + stringValue);
+                Messages.Handle(Messages.Type.Warning, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + stringValue);
                 // A bad length is stored as a null entry with a zero value, so Data marks it
                 // unset.
                 supportedLength_9 = new Entry<double>(DataEntry.Null, 0L);
@@ -203,14 +203,14 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> conditionCoordinateSystem_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Warning, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             stringValue = (data.Count > 10) ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> connectionConstraint_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Warning, "IfcRelConnectsWithEccentricity " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 connectionConstraint_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The object is always returned and already registered, even when success is false.

@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
 			{
 				error = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (2 < data.Count) ? data[2] : "$";
@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out name_3))
 			{
 				error = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (3 < data.Count) ? data[3] : "$";
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out description_4))
 			{
 				error = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (4 < data.Count) ? data[4] : "$";
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out connectionGeometry_5))
 			{
 				error = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				connectionGeometry_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (5 < data.Count) ? data[5] : "$";
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out relatingElement_6))
 			{
 				error = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				relatingElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (6 < data.Count) ? data[6] : "$";
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out relatedElement_7))
 			{
 				error = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				relatedElement_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (7 < data.Count) ? data[7] : "$";
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out realizingElements_8))
 			{
 				error = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// The fallback for the list is an empty collection rather than null, so later
 				// readers can enumerate it without a null check.
 				realizingElements_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out connectionType_9))
 			{
 				error = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				connectionType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 		

@@ -65,17 +65,17 @@ namespace NotIfc.Ifc4
 			string token;
 
 			token = data.Count > 1 ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> ownerHistory_2)) { dataSuccess = false; Messages.Handle(Messages.Type.ERROR, "IfcRelContainedInSpatialStructure " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> ownerHistory_2)) { dataSuccess = false; Messages.Handle(Messages.Type.Error, "IfcRelContainedInSpatialStructure " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			token = data.Count > 2 ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> name_3)) { dataSuccess = false; Messages.Handle(Messages.Type.ERROR, "IfcRelContainedInSpatialStructure " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> name_3)) { dataSuccess = false; Messages.Handle(Messages.Type.Error, "IfcRelContainedInSpatialStructure " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			token = data.Count > 3 ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> description_4)) { dataSuccess = false; Messages.Handle(Messages.Type.ERROR, "IfcRelContainedInSpatialStructure " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> description_4)) { dataSuccess = false; Messages.Handle(Messages.Type.Error, "IfcRelContainedInSpatialStructure " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			token = data.Count > 4 ? data[4] : "$";
 			// A related-elements entry that fails to parse falls back to an empty collection
 			// rather than a null reference, so later code that reads Value gets an empty list.
-			if (!ImportIO.TryFromIfcString(token, out Entry<ReadOnlyCollection<IfcId>> relatedElements_5)) { dataSuccess = false; Messages.Handle(Messages.Type.ERROR, "IfcRelContainedInSpatialStructure " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token); relatedElements_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(token, out Entry<ReadOnlyCollection<IfcId>> relatedElements_5)) { dataSuccess = false; Messages.Handle(Messages.Type.Error, "IfcRelContainedInSpatialStructure " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token); relatedElements_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			token = data.Count > 5 ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> relatingStructure_6)) { dataSuccess = false; Messages.Handle(Messages.Type.ERROR, "IfcRelContainedInSpatialStructure " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token); relatingStructure_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> relatingStructure_6)) { dataSuccess = false; Messages.Handle(Messages.Type.Error, "IfcRelContainedInSpatialStructure " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token); relatingStructure_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             return (dataSuccess, new IfcRelContainedInSpatialStructure(database, id,
 															globalId_1, ownerHistory_2, name_3, description_4, relatedElements_5, relatingStructure_6));

@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelDeclares " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelDeclares " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // 4 Attribute: Entry<IfcId> Name 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelDeclares " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelDeclares " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // 5 Attribute: Entry<IfcId> Description 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelDeclares " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelDeclares " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // 6 Attribute: Entry<IfcId> RelatingContext 
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> relatingContext_5))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelDeclares " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelDeclares " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         relatingContext_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // 7 Attribute: Entry<ReadOnlyCollection<IfcId>> RelatedDefinitions 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<ReadOnlyCollection<IfcId>> relatedDefinitions_6))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelDeclares " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelDeclares " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
         // Fallback is an empty collection rather than null so later code can iterate it.
         relatedDefinitions_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }

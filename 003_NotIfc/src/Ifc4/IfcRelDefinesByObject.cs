@@ -89,35 +89,35 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> ownerHistory_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRelDefinesByObject {id.ToIfcString()} : Cannot parse Entry<IfcId> from {parameter}");
+                Messages.Handle(Messages.Type.Error, $"IfcRelDefinesByObject {id.ToIfcString()} : Cannot parse Entry<IfcId> from {parameter}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             parameter = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> name_3))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRelDefinesByObject {id.ToIfcString()} : Cannot parse Entry<IfcId> from {parameter}");
+                Messages.Handle(Messages.Type.Error, $"IfcRelDefinesByObject {id.ToIfcString()} : Cannot parse Entry<IfcId> from {parameter}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             parameter = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> description_4))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRelDefinesByObject {id.ToIfcString()} : Cannot parse Entry<IfcId> from {parameter}");
+                Messages.Handle(Messages.Type.Error, $"IfcRelDefinesByObject {id.ToIfcString()} : Cannot parse Entry<IfcId> from {parameter}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             parameter = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(parameter, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRelDefinesByObject {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {parameter}");
+                Messages.Handle(Messages.Type.Error, $"IfcRelDefinesByObject {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {parameter}");
                 relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             parameter = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> relatingObject_6))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRelDefinesByObject {id.ToIfcString()} : Cannot parse Entry<IfcId> from {parameter}");
+                Messages.Handle(Messages.Type.Error, $"IfcRelDefinesByObject {id.ToIfcString()} : Cannot parse Entry<IfcId> from {parameter}");
                 relatingObject_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (valid, new IfcRelDefinesByObject(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatingObject_6));

@@ -43,7 +43,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -51,7 +51,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> relatedPropertySets_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				relatedPropertySets_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> relatingTemplate_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				relatingTemplate_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 

@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(secondPossibleParseCandidate, out ownerHistory_2))
             {
                 parseSucceeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + secondPossibleParseCandidate);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + secondPossibleParseCandidate);
                 ownerHistory_2 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
             }
             secondPossibleParseCandidate = (2 < data.Count) ? data[2] : "$";
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(secondPossibleParseCandidate, out name_3))
             {
                 parseSucceeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + secondPossibleParseCandidate);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + secondPossibleParseCandidate);
                 name_3 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
             }
             secondPossibleParseCandidate = (3 < data.Count) ? data[3] : "$";
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(secondPossibleParseCandidate, out description_4))
             {
                 parseSucceeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + secondPossibleParseCandidate);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + secondPossibleParseCandidate);
                 description_4 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
             }
             secondPossibleParseCandidate = (4 < data.Count) ? data[4] : "$";
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(secondPossibleParseCandidate, out relatedObjects_5))
             {
                 parseSucceeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + secondPossibleParseCandidate);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + secondPossibleParseCandidate);
                 // A failed collection parse falls back to the shared empty id collection rather
                 // than a null reference, so later readers can enumerate it.
                 relatedObjects_5 = new NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(secondPossibleParseCandidate, out relatingType_6))
             {
                 parseSucceeded = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + secondPossibleParseCandidate);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelDefinesByType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + secondPossibleParseCandidate);
                 relatingType_6 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (parseSucceeded, new IfcRelDefinesByType(

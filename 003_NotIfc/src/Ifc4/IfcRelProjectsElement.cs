@@ -53,35 +53,35 @@ namespace NotIfc.Ifc4
                 // is reported, and isOk is false. The object is still built and returned with the
                 // rest of the data.
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingElement_5))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 relatingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatedFeatureElement_6))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelProjectsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 relatedFeatureElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			return (isOk, new IfcRelProjectsElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingElement_5, relatedFeatureElement_6));

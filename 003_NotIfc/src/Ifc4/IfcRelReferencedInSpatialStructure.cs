@@ -41,15 +41,15 @@ namespace NotIfc.Ifc4
 			// parse is logged, replaced by a null entry, and clears success, but the record is
 			// still built and registered.
 			stringData = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(stringData, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelReferencedInSpatialStructure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(stringData, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelReferencedInSpatialStructure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			stringData = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(stringData, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelReferencedInSpatialStructure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(stringData, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelReferencedInSpatialStructure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			stringData = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(stringData, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelReferencedInSpatialStructure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(stringData, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelReferencedInSpatialStructure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			stringData = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(stringData, out Entry<ReadOnlyCollection<IfcId>> relatedElements_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelReferencedInSpatialStructure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + stringData); relatedElements_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(stringData, out Entry<ReadOnlyCollection<IfcId>> relatedElements_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelReferencedInSpatialStructure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + stringData); relatedElements_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			stringData = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(stringData, out Entry<IfcId> relatingStructure_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelReferencedInSpatialStructure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData); relatingStructure_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(stringData, out Entry<IfcId> relatingStructure_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelReferencedInSpatialStructure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData); relatingStructure_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			return (success, new IfcRelReferencedInSpatialStructure(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedElements_5, relatingStructure_6));
 		}
 

@@ -58,7 +58,7 @@ public sealed class IfcRelSequence : IfcRelConnects
         if (!ImportIO.TryFromIfcString(data_2, out ownerHistory_2))
         {
             valid = false;
-            Handle(Messages.Type.ERROR, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_2}");
+            Handle(Messages.Type.Error, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_2}");
             // On a parse failure the field falls back to a null entry, so the record can still be
             // built. The failure is reported through valid.
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -68,7 +68,7 @@ public sealed class IfcRelSequence : IfcRelConnects
         if (!ImportIO.TryFromIfcString(data_3, out name_3))
         {
             valid = false;
-            Handle(Messages.Type.ERROR, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_3}");
+            Handle(Messages.Type.Error, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_3}");
             name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         string data_4 = data.Count > 3 ? data[3] : "$";
@@ -76,7 +76,7 @@ public sealed class IfcRelSequence : IfcRelConnects
         if (!ImportIO.TryFromIfcString(data_4, out description_4))
         {
             valid = false;
-            Handle(Messages.Type.ERROR, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_4}");
+            Handle(Messages.Type.Error, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_4}");
             description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         string data_5 = data.Count > 4 ? data[4] : "$";
@@ -84,7 +84,7 @@ public sealed class IfcRelSequence : IfcRelConnects
         if (!ImportIO.TryFromIfcString(data_5, out relatingProcess_5))
         {
             valid = false;
-            Handle(Messages.Type.ERROR, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_5}");
+            Handle(Messages.Type.Error, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_5}");
             relatingProcess_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         string data_6 = data.Count > 5 ? data[5] : "$";
@@ -92,7 +92,7 @@ public sealed class IfcRelSequence : IfcRelConnects
         if (!ImportIO.TryFromIfcString(data_6, out relatedProcess_6))
         {
             valid = false;
-            Handle(Messages.Type.ERROR, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_6}");
+            Handle(Messages.Type.Error, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_6}");
             relatedProcess_6= new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         string data_7 = data.Count > 6 ? data[6] : "$";
@@ -100,7 +100,7 @@ public sealed class IfcRelSequence : IfcRelConnects
         if (!ImportIO.TryFromIfcString(data_7, out timeLag_7))
         {
             valid = false;
-            Handle(Messages.Type.ERROR, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_7}");
+            Handle(Messages.Type.Error, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_7}");
             timeLag_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         string data_8 = data.Count > 7 ? data[7] : "$";
@@ -108,7 +108,7 @@ public sealed class IfcRelSequence : IfcRelConnects
         if (!ImportIO.TryFromIfcString(data_8, out sequenceType_8))
         {
             valid = false;
-            Handle(Messages.Type.ERROR, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcSequenceEnum> from {data_8}");
+            Handle(Messages.Type.Error, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcSequenceEnum> from {data_8}");
             sequenceType_8 = new Entry<IfcSequenceEnum>(DataEntry.Null, IfcSequenceEnum.NULL);
         }
         string data_9 = data.Count > 8 ? data[8] : "$";
@@ -116,7 +116,7 @@ public sealed class IfcRelSequence : IfcRelConnects
         if (!ImportIO.TryFromIfcString(data_9, out userDefinedSequenceType_9))
         {
             valid = false;
-            Handle(Messages.Type.ERROR, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_9}");
+            Handle(Messages.Type.Error, $"IfcRelSequence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_9}");
             userDefinedSequenceType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         // The object is constructed, and so registered, even when some fields failed to parse. The

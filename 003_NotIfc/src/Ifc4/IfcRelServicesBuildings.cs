@@ -48,7 +48,7 @@ namespace NotIfc.Ifc4
 				// A parse failure is logged and replaced by a null entry, so an instance is always
 				// returned; noErrors reports whether any attribute had to be replaced.
 				noErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// parse parameter #3 : Name from string IfcRelServicesBuildings.Name
@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> name))
 			{
 				noErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// parse parameter #4 : Description from string IfcRelServicesBuildings.Description
@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> description))
 			{
 				noErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// parse parameter #5 : RelatingSystem from string IfcRelServicesBuildings.RelatingSystem
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> relatingSystem))
 			{
 				noErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				relatingSystem = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// parse parameter #6 : RelatedBuildings from string IfcRelServicesBuildings.RelatedBuildings
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<ReadOnlyCollection<IfcId>> relatedBuildings))
 			{
 				noErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + parameter);
 				// A failed building list falls back to the shared empty collection rather than to
 				// null.
 				relatedBuildings = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -54,21 +54,21 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TryFromIfcString( item, out Entry< IfcId > ownerHistory_2 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
 				ownerHistory_2 = new Entry< IfcId >(DataEntry.Null,IfcId.Null);
 			}
 			item = 2 < data.Count ? data[2] : "$";
 			if ( ! ImportIO.TryFromIfcString( item, out Entry< IfcId > name_3 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
 				name_3 = new Entry< IfcId >(DataEntry.Null,IfcId.Null);
 			}
 			item = 3 < data.Count ? data[3] : "$";
 			if ( ! ImportIO.TryFromIfcString( item, out Entry< IfcId > description_4 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
 				description_4 = new Entry< IfcId >(DataEntry.Null,IfcId.Null);
 			}
 			item = 4 < data.Count ? data[4] : "$";
@@ -76,42 +76,42 @@ namespace NotIfc.Ifc4
 			if ( ! ImportIO.TrySelectFromIfcString( item, database, out Entry< IfcId > relatingSpace_5 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + item );
 				relatingSpace_5 = new Entry< IfcId >(DataEntry.Null,IfcId.Null);
 			}
 			item = 5 < data.Count ? data[5] : "$";
 			if ( ! ImportIO.TryFromIfcString( item, out Entry< IfcId > relatedBuildingElement_6 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
 				relatedBuildingElement_6 = new Entry< IfcId >(DataEntry.Null,IfcId.Null);
 			}
 			item = 6 < data.Count ? data[6] : "$";
 			if ( ! ImportIO.TryFromIfcString( item, out Entry< IfcId > connectionGeometry_7 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
 				connectionGeometry_7 = new Entry< IfcId >(DataEntry.Null,IfcId.Null);
 			}
 			item = 7 < data.Count ? data[7] : "$";
 			if ( ! ImportIO.TryFromIfcString( item, out Entry< IfcPhysicalOrVirtualEnum > physicalOrVirtualBoundary_8 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4.IfcPhysicalOrVirtualEnum> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4.IfcPhysicalOrVirtualEnum> from " + item );
 				physicalOrVirtualBoundary_8 = new Entry< IfcPhysicalOrVirtualEnum >(DataEntry.Null,IfcPhysicalOrVirtualEnum.NULL);
 			}
 			item = 8 < data.Count ? data[8] : "$";
 			if ( ! ImportIO.TryFromIfcString( item, out Entry< IfcInternalOrExternalEnum > internalOrExternalBoundary_9 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4.IfcInternalOrExternalEnum> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4.IfcInternalOrExternalEnum> from " + item );
 				internalOrExternalBoundary_9 = new Entry< IfcInternalOrExternalEnum >(DataEntry.Null,IfcInternalOrExternalEnum.NULL);
 			}
 			item = 9 < data.Count ? data[9] : "$";
 			if ( ! ImportIO.TryFromIfcString( item, out Entry< IfcId > parentBoundary_10 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
+				Messages.Handle( Messages.Type.Error, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + item );
 				parentBoundary_10 = new Entry< IfcId >(DataEntry.Null,IfcId.Null);
 			}
 			return ( success, new IfcRelSpaceBoundary1stLevel( database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingSpace_5, relatedBuildingElement_6, connectionGeometry_7, physicalOrVirtualBoundary_8, internalOrExternalBoundary_9, parentBoundary_10 ) );

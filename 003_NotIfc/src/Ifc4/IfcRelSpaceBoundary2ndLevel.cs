@@ -82,7 +82,7 @@ public static (bool, IfcBase) TryRelSpaceBoundary2ndLevelFromIfcString(IfcDataba
 	if (!ImportIO.TryFromIfcString(value, out ownerHistory_2))
 	{	
 		ok = false; 	
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 		ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 	}
 
@@ -92,7 +92,7 @@ public static (bool, IfcBase) TryRelSpaceBoundary2ndLevelFromIfcString(IfcDataba
 	if (!ImportIO.TryFromIfcString(value, out name_3))
 	{	
 		ok = false; 	
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 		name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 	}
 
@@ -102,7 +102,7 @@ public static (bool, IfcBase) TryRelSpaceBoundary2ndLevelFromIfcString(IfcDataba
 	if (!ImportIO.TryFromIfcString(value, out description_4))
 	{	
 		ok = false; 	
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 		description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 	}
 
@@ -113,7 +113,7 @@ public static (bool, IfcBase) TryRelSpaceBoundary2ndLevelFromIfcString(IfcDataba
 	if (!ImportIO.TrySelectFromIfcString(value, database, out relatingSpace_5))
 	{	
 		ok = false; 	
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
 		relatingSpace_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 	}
 
@@ -123,7 +123,7 @@ public static (bool, IfcBase) TryRelSpaceBoundary2ndLevelFromIfcString(IfcDataba
 	if (!ImportIO.TryFromIfcString(value, out relatedBuildingElement_6))
 	{	
 		ok = false; 	
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 		relatedBuildingElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 	}
 
@@ -133,7 +133,7 @@ public static (bool, IfcBase) TryRelSpaceBoundary2ndLevelFromIfcString(IfcDataba
 	if (!ImportIO.TryFromIfcString(value, out connectionGeometry_7))
 	{	
 		ok = false; 	
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 		connectionGeometry_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 	}
 
@@ -143,7 +143,7 @@ public static (bool, IfcBase) TryRelSpaceBoundary2ndLevelFromIfcString(IfcDataba
 	if (!ImportIO.TryFromIfcString(value, out physicalOrVirtualBoundary_8))
 	{	
 		ok = false; 	
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPhysicalOrVirtualEnum> from " + value);
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPhysicalOrVirtualEnum> from " + value);
 		physicalOrVirtualBoundary_8 = new Entry<IfcPhysicalOrVirtualEnum>(DataEntry.Null, IfcPhysicalOrVirtualEnum.NULL);
 	}
 
@@ -153,7 +153,7 @@ public static (bool, IfcBase) TryRelSpaceBoundary2ndLevelFromIfcString(IfcDataba
 	if (!ImportIO.TryFromIfcString(value, out internalOrExternalBoundary_9))
 	{	
 		ok = false; 	
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcInternalOrExternalEnum> from " + value);
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcInternalOrExternalEnum> from " + value);
 		internalOrExternalBoundary_9 = new Entry<IfcInternalOrExternalEnum>(DataEntry.Null, IfcInternalOrExternalEnum.NULL);
 	}
 
@@ -163,7 +163,7 @@ public static (bool, IfcBase) TryRelSpaceBoundary2ndLevelFromIfcString(IfcDataba
 	if (!ImportIO.TryFromIfcString(value, out parentBoundary_10))
 	{	
 		ok = false; 	
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 		parentBoundary_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 	}
 
@@ -173,7 +173,7 @@ public static (bool, IfcBase) TryRelSpaceBoundary2ndLevelFromIfcString(IfcDataba
 	if (!ImportIO.TryFromIfcString(value, out correspondingBoundary_11))
 	{	
 		ok = false; 	
-		Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+		Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelSpaceBoundary2ndLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
 		correspondingBoundary_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 	}
 

@@ -56,15 +56,15 @@ namespace NotIfc.Ifc4
 			// On a parse failure the field becomes a null entry, the error is logged and parsing
 			// carries on, so every bad field is reported and an object is still built and
 			// registered.
-			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifc); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifc); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			ifc = (2 < data.Count) ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifc); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifc); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			ifc = (3 < data.Count) ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifc); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifc); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			ifc = (4 < data.Count) ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> relatingBuildingElement_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifc); relatingBuildingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> relatingBuildingElement_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifc); relatingBuildingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			ifc = (5 < data.Count) ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> relatedOpeningElement_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifc); relatedOpeningElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> relatedOpeningElement_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifc); relatedOpeningElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (success, new IfcRelVoidsElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingBuildingElement_5, relatedOpeningElement_6));
 		}
 		public override string ToString() => IfcId.ToIfcString() + "= IFCRELVOIDSELEMENT(" +

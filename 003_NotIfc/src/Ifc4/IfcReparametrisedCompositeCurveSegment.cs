@@ -45,13 +45,13 @@ namespace NotIfc.Ifc4
 			bool success = true;
 			// This entity has no guid, so parsing starts at index 0.
 			ifc = (0 < data.Count) ? data[0] : "$";
-			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcTransitionCode> transition_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReparametrisedCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTransitionCode> from " + ifc); transition_1 = new Entry<IfcTransitionCode>(DataEntry.Null, IfcTransitionCode.NULL); }
+			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcTransitionCode> transition_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReparametrisedCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTransitionCode> from " + ifc); transition_1 = new Entry<IfcTransitionCode>(DataEntry.Null, IfcTransitionCode.NULL); }
 			ifc = (1 < data.Count) ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(ifc, out Entry<bool> sameSense_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReparametrisedCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + ifc); sameSense_2 = new Entry<bool>(DataEntry.Null, false); }
+			if (!ImportIO.TryFromIfcString(ifc, out Entry<bool> sameSense_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReparametrisedCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + ifc); sameSense_2 = new Entry<bool>(DataEntry.Null, false); }
 			ifc = (2 < data.Count) ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> parentCurve_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReparametrisedCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifc); parentCurve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> parentCurve_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReparametrisedCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifc); parentCurve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			ifc = (3 < data.Count) ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(ifc, out Entry<double> paramLength_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReparametrisedCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifc); paramLength_4 = new Entry<double>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(ifc, out Entry<double> paramLength_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReparametrisedCompositeCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifc); paramLength_4 = new Entry<double>(DataEntry.Null, 0); }
 			return (success, new IfcReparametrisedCompositeCurveSegment(database, id, transition_1, sameSense_2, parentCurve_3, paramLength_4));
 		}
 		public override string ToString() => IfcId.ToIfcString() + "= IFCREPARAMETRISEDCOMPOSITECURVESEGMENT(" +

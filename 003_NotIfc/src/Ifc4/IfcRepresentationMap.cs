@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(token, database, out Entry<IfcId> mappingOrigin_1))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRepresentationMap {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {token}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRepresentationMap {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {token}");
                 // On failure the attribute falls back to a Null entry so the entity is still
                 // built; ok reports the error to the caller.
                 mappingOrigin_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> mappedRepresentation_2))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRepresentationMap {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRepresentationMap {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}");
                 mappedRepresentation_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -82,14 +82,14 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
             {
                 success_8 = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceApprovalRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceApprovalRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2))
             {
                 success_8 = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceApprovalRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceApprovalRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> relatedResourceObjects_3))
             {
                 success_8 = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceApprovalRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceApprovalRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 // On failure the set is an unset entry with an empty collection rather than a null
                 // collection.
                 relatedResourceObjects_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingApproval_4))
             {
                 success_8 = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceApprovalRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceApprovalRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 relatingApproval_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

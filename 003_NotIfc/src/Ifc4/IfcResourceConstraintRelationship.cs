@@ -76,21 +76,21 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
             {
                 success_8 = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceConstraintRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceConstraintRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2))
             {
                 success_8 = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceConstraintRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceConstraintRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingConstraint_3))
             {
                 success_8 = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceConstraintRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceConstraintRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 relatingConstraint_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> relatedResourceObjects_4))
             {
                 success_8 = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceConstraintRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceConstraintRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 relatedResourceObjects_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 

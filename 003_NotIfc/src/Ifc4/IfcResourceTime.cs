@@ -343,7 +343,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out name_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
                 name_1 = new Entry<IfcId /* IfcLabel */>(DataEntry.Null, IfcId.Null);
             }
             v = data.Count > 1 ? data[1] : "$";
@@ -351,7 +351,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out dataOrigin_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from {v}");
                 dataOrigin_2 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
             }
             v = data.Count > 2 ? data[2] : "$";
@@ -359,7 +359,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out userDefinedDataOrigin_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
                 userDefinedDataOrigin_3 = new Entry<IfcId /* IfcLabel */>(DataEntry.Null, IfcId.Null);
             }
             v = data.Count > 3 ? data[3] : "$";
@@ -367,7 +367,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out scheduleWork_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
                 scheduleWork_4 = new Entry<IfcId /* IfcDuration */>(DataEntry.Null, IfcId.Null);
             }
             v = data.Count > 4 ? data[4] : "$";
@@ -375,7 +375,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out scheduleUsage_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {v}");
                 // Numeric fallbacks carry 0.0 only as a placeholder. Because the entry is marked
                 // null, the value is ignored by the writer's null form and by the hash.
                 scheduleUsage_5 = new Entry<double>(DataEntry.Null, 0.0);
@@ -385,7 +385,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out scheduleStart_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
                 scheduleStart_6 = new Entry<IfcId /* IfcDateTime */>(DataEntry.Null, IfcId.Null);
             }
             v = data.Count > 6 ? data[6] : "$";
@@ -393,7 +393,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out scheduleFinish_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
                 scheduleFinish_7 = new Entry<IfcId /* IfcDateTime */>(DataEntry.Null, IfcId.Null);
             }
             v = data.Count > 7 ? data[7] : "$";
@@ -401,7 +401,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out scheduleContour_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
                 scheduleContour_8 = new Entry<IfcId /* IfcWorkTimeSelect */>(DataEntry.Null, IfcId.Null);
             }
             v = data.Count > 8 ? data[8] : "$";
@@ -409,7 +409,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out levelingDelay_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
                 levelingDelay_9 = new Entry<IfcId /* IfcDuration */>(DataEntry.Null, IfcId.Null);
             }
             v = data.Count > 9 ? data[9] : "$";
@@ -417,7 +417,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out isOverAllocated_10))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {v}");
                 // Same rule for the boolean: false is a placeholder under a null marker, not a
                 // parsed false.
                 isOverAllocated_10 = new Entry<bool>(DataEntry.Null, false);
@@ -427,7 +427,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out statusTime_11))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
                 statusTime_11 = new Entry<IfcId /* IfcDateTime */>(DataEntry.Null, IfcId.Null);
             }
             v = data.Count > 11 ? data[11] : "$";
@@ -435,7 +435,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out actualWork_12))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
                 actualWork_12 = new Entry<IfcId /* IfcDuration */>(DataEntry.Null, IfcId.Null);
             }
             v = data.Count > 12 ? data[12] : "$";
@@ -443,7 +443,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out actualUsage_13))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {v}");
                 actualUsage_13 = new Entry<double>(DataEntry.Null, 0.0);
             }
             v = data.Count > 13 ? data[13] : "$";
@@ -451,7 +451,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out actualStart_14))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
                 actualStart_14 = new Entry<IfcId /* IfcDateTime */>(DataEntry.Null, IfcId.Null);
             }
             v = data.Count > 14 ? data[14] : "$";
@@ -459,7 +459,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out actualFinish_15))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
                 actualFinish_15 = new Entry<IfcId /* IfcDateTime */>(DataEntry.Null, IfcId.Null);
             }
             v = data.Count > 15 ? data[15] : "$";
@@ -467,7 +467,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out remainingWork_16))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
                 remainingWork_16 = new Entry<IfcId /* IfcDuration */>(DataEntry.Null, IfcId.Null);
             }
             v = data.Count > 16 ? data[16] : "$";
@@ -475,7 +475,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out remainingUsage_17))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {v}");
                 remainingUsage_17 = new Entry<double>(DataEntry.Null, 0.0);
             }
             v = data.Count > 17 ? data[17] : "$";
@@ -483,7 +483,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(v, out completion_18))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {v}");
+                Messages.Handle(Messages.Type.Error, $"IfcResourceTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {v}");
                 completion_18 = new Entry<double>(DataEntry.Null, 0.0);
             }
             // This uses the public constructor, so the parsed record is registered under the id

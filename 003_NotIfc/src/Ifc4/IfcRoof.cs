@@ -49,56 +49,56 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> ownerHistory_2))
             {
                 canParse = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
+                Messages.Handle(Messages.Type.Error, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s1);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s2 = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> name_3))
             {
                 canParse = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
+                Messages.Handle(Messages.Type.Error, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s2);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s3 = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s3, out Entry<IfcId> description_4))
             {
                 canParse = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s3);
+                Messages.Handle(Messages.Type.Error, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s3);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s4 = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s4, out Entry<IfcId> objectType_5))
             {
                 canParse = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s4);
+                Messages.Handle(Messages.Type.Error, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s4);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s5 = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s5, out Entry<IfcId> objectPlacement_6))
             {
                 canParse = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s5);
+                Messages.Handle(Messages.Type.Error, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s5);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s6 = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s6, out Entry<IfcId> representation_7))
             {
                 canParse = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s6);
+                Messages.Handle(Messages.Type.Error, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s6);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s7 = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s7, out Entry<IfcId> tag_8))
             {
                 canParse = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s7);
+                Messages.Handle(Messages.Type.Error, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s7);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var s8 = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s8, out Entry<IfcRoofTypeEnum> predefinedType_9))
             {
                 canParse = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcRoofTypeEnum> from " + s8);
+                Messages.Handle(Messages.Type.Error, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcRoofTypeEnum> from " + s8);
                 predefinedType_9 = new Entry<IfcRoofTypeEnum>(DataEntry.Null, IfcRoofTypeEnum.NULL);
             }
             // The public constructor registers the roof in the database even when the parse flag

@@ -52,7 +52,7 @@ namespace NotIfc.Ifc4 {
       s = (0 < data.Count) ? data[0] : "$";
       if (!s.TryFromIfcString(out Entry<IfcProfileTypeEnum> profileType_1)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s);
         // On a parse failure the field is set to null and parsing goes on, so every field is
         // reported and an object is still built; only the returned flag shows the error.
         profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
@@ -60,31 +60,31 @@ namespace NotIfc.Ifc4 {
       s = (1 < data.Count) ? data[1] : "$";
       if (!s.TryFromIfcString(out Entry<IfcId> profileName_2)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (2 < data.Count) ? data[2] : "$";
       if (!s.TryFromIfcString(out Entry<IfcId> position_3)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (3 < data.Count) ? data[3] : "$";
       if (!s.TryFromIfcString(out Entry<double> xDim_4)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
         xDim_4 = new Entry<double>(DataEntry.Null, 0);
       }
       s = (4 < data.Count) ? data[4] : "$";
       if (!s.TryFromIfcString(out Entry<double> yDim_5)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
         yDim_5 = new Entry<double>(DataEntry.Null, 0);
       }
       s = (5 < data.Count) ? data[5] : "$";
       if (!s.TryFromIfcString(out Entry<double> roundingRadius_6)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRoundedRectangleProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
         roundingRadius_6 = new Entry<double>(DataEntry.Null, 0);
       }
       // The public constructor adds the object to the database, so even a record with errors ends

@@ -93,28 +93,28 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> dimensions_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 dimensions_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Ifc4.IfcUnitEnum> unitType_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcUnitEnum> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcUnitEnum> from " + s);
                 unitType_2 = new Entry<Ifc4.IfcUnitEnum>(DataEntry.Null, Ifc4.IfcUnitEnum.NULL);
             }
             s = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Ifc4.IfcSIPrefix> prefix_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSIPrefix> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSIPrefix> from " + s);
                 prefix_3 = new Entry<Ifc4.IfcSIPrefix>(DataEntry.Null, Ifc4.IfcSIPrefix.NULL);
             }
             s = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Ifc4.IfcSIUnitName> name_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSIUnitName> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSIUnitName> from " + s);
                 name_4 = new Entry<Ifc4.IfcSIUnitName>(DataEntry.Null, Ifc4.IfcSIUnitName.NULL);
             }
             // The object is built and registered even when ok is false; failed fields have already

@@ -39,49 +39,49 @@ namespace NotIfc.Ifc4 {
       s = (1 < data.Count) ? data[1] : "$";
       if (!s.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (2 < data.Count) ? data[2] : "$";
       if (!s.TryFromIfcString(out Entry<IfcId> name_3)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (3 < data.Count) ? data[3] : "$";
       if (!s.TryFromIfcString(out Entry<IfcId> description_4)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (4 < data.Count) ? data[4] : "$";
       if (!s.TryFromIfcString(out Entry<IfcId> objectType_5)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (5 < data.Count) ? data[5] : "$";
       if (!s.TryFromIfcString(out Entry<IfcId> objectPlacement_6)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (6 < data.Count) ? data[6] : "$";
       if (!s.TryFromIfcString(out Entry<IfcId> representation_7)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (7 < data.Count) ? data[7] : "$";
       if (!s.TryFromIfcString(out Entry<IfcId> tag_8)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (8 < data.Count) ? data[8] : "$";
       if (!s.TryFromIfcString(out Entry<IfcSanitaryTerminalTypeEnum> predefinedType_9)) {
         noErrors = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcSanitaryTerminalTypeEnum> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSanitaryTerminal " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcSanitaryTerminalTypeEnum> from " + s);
         // A failed field becomes null and parsing goes on, so all errors are logged; the object is
         // still created and stored.
         predefinedType_9 = new Entry<IfcSanitaryTerminalTypeEnum>(DataEntry.Null, IfcSanitaryTerminalTypeEnum.NULL);

@@ -73,35 +73,35 @@ namespace NotIfc.Ifc4
 			Entry<IfcId /*OwnerHistory*/> ownerHistory_2;
 			if (!ImportIO.TryFromIfcString(item0, out ownerHistory_2)) {
 				ok1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item0);
+				Messages.Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item0);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item0 = 2 < data.Count ? data[2] : "$";
 			Entry<IfcId /*Label*/> name_3;
 			if (!ImportIO.TryFromIfcString(item0, out name_3)) {
 				ok1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item0);
+				Messages.Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item0);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item0 = 3 < data.Count ? data[3] : "$";
 			Entry<IfcId /*Text*/> description_4;
 			if (!ImportIO.TryFromIfcString(item0, out description_4)) {
 				ok1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item0);
+				Messages.Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item0);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item0 = 4 < data.Count ? data[4] : "$";
 			Entry<IfcId /*Label*/> applicableOccurrence_5;
 			if (!ImportIO.TryFromIfcString(item0, out applicableOccurrence_5)) {
 				ok1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item0);
+				Messages.Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item0);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item0 = 5 < data.Count ? data[5] : "$";
 			Entry<ReadOnlyCollection<IfcId /*IfcPropertySetDefinition*/>> hasPropertySets_6;
 			if (!ImportIO.TryFromIfcString(item0, out hasPropertySets_6)) {
 				ok1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item0);
+				Messages.Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item0);
 				// A failed list falls back to an empty collection rather than a null one, so later
 				// set and hash code can iterate it.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -110,28 +110,28 @@ namespace NotIfc.Ifc4
 			Entry<ReadOnlyCollection<IfcId /*IfcRepresentationMap*/>> representationMaps_7;
 			if (!ImportIO.TryFromIfcString(item0, out representationMaps_7)) {
 				ok1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item0);
+				Messages.Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item0);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			item0 = 7 < data.Count ? data[7] : "$";
 			Entry<IfcId /*Label*/> tag_8;
 			if (!ImportIO.TryFromIfcString(item0, out tag_8)) {
 				ok1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item0);
+				Messages.Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item0);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item0 = 8 < data.Count ? data[8] : "$";
 			Entry<IfcId /*Label*/> elementType_9;
 			if (!ImportIO.TryFromIfcString(item0, out elementType_9)) {
 				ok1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item0);
+				Messages.Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item0);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			item0 = 9 < data.Count ? data[9] : "$";
 			Entry<IfcSanitaryTerminalTypeEnum> predefinedType_10;
 			if (!ImportIO.TryFromIfcString(item0, out predefinedType_10)) {
 				ok1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSanitaryTerminalTypeEnum> from " + item0);
+				Messages.Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSanitaryTerminalTypeEnum> from " + item0);
 				predefinedType_10 = new Entry<IfcSanitaryTerminalTypeEnum>(DataEntry.Null, IfcSanitaryTerminalTypeEnum.NULL);
 			}
 			return (ok1, new IfcSanitaryTerminalType(

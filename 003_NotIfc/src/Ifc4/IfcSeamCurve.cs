@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out curve3D_1))
 			{
 				parseOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSeamCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSeamCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				curve3D_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out associatedGeometry_2))
 			{
 				parseOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSeamCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSeamCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				associatedGeometry_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out masterRepresentation_3))
 			{
 				parseOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSeamCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPreferredSurfaceCurveRepresentation> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSeamCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPreferredSurfaceCurveRepresentation> from " + s);
 				masterRepresentation_3 = new Entry<IfcPreferredSurfaceCurveRepresentation>(DataEntry.Null, IfcPreferredSurfaceCurveRepresentation.NULL);
 			}
 

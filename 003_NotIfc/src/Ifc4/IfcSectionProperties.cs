@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4
             // returned flag.
             if (!ImportIO.TryFromIfcString(str, out f_1)) {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSectionProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<Ifc4.IfcSectionTypeEnum> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSectionProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<Ifc4.IfcSectionTypeEnum> from " + str);
                 f_1 = new Entry<IfcSectionTypeEnum>(DataEntry.Null, IfcSectionTypeEnum.NULL);
             }
             // startProfile
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
             Entry<IfcId> f_2;
             if (!ImportIO.TryFromIfcString(str, out f_2)) {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSectionProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSectionProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str);
                 f_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // endProfile
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             Entry<IfcId> f_3;
             if (!ImportIO.TryFromIfcString(str, out f_3)) {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSectionProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSectionProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str);
                 f_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (result, new IfcSectionProperties(database, id, f_1, f_2, f_3));

@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
             // error.
             if (!ImportIO.TryFromIfcString(str, out f_1)) {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + str);
                 f_1 = new Entry<double>(DataEntry.Null, 0);
             }
             // longitudinalEndPosition
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
             Entry<double> f_2;
             if (!ImportIO.TryFromIfcString(str, out f_2)) {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + str);
                 f_2 = new Entry<double>(DataEntry.Null, 0);
             }
             // transversePosition
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
             Entry<double> f_3;
             if (!ImportIO.TryFromIfcString(str, out f_3)) {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + str);
                 f_3 = new Entry<double>(DataEntry.Null, 0);
             }
             // reinforcementRole
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
             Entry<IfcReinforcingBarRoleEnum> f_4;
             if (!ImportIO.TryFromIfcString(str, out f_4)) {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<Ifc4.IfcReinforcingBarRoleEnum> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<Ifc4.IfcReinforcingBarRoleEnum> from " + str);
                 f_4 = new Entry<IfcReinforcingBarRoleEnum>(DataEntry.Null, IfcReinforcingBarRoleEnum.NULL);
             }
             // sectionDefinition
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
             Entry<IfcId> f_5;
             if (!ImportIO.TryFromIfcString(str, out f_5)) {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str);
                 f_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // crossSectionReinforcementDefinitions
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4
             Entry<ReadOnlyCollection<IfcId>> f_6;
             if (!ImportIO.TryFromIfcString(str, out f_6)) {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 // A failed list falls back to the shared empty id collection rather than null, so
                 // later set operations have a list to work on.
                 f_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out spineCurve_1))
 			{
 				parseOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSectionedSpine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSectionedSpine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				spineCurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out crossSections_2))
 			{
 				parseOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSectionedSpine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSectionedSpine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				crossSections_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out crossSectionPositions_3))
 			{
 				parseOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSectionedSpine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSectionedSpine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				crossSectionPositions_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 

@@ -37,23 +37,23 @@ namespace NotIfc.Ifc4
             // When a field cannot be parsed, an error is reported and the field is set to null so
             // the element can still be built; the returned flag records that the parse was
             // incomplete.
-            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {all=false; Messages.Handle(Messages.Type.ERROR, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {all=false; Messages.Handle(Messages.Type.Error, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
             s = 2<data.Count? data[2]: "$";
-            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {all=false; Messages.Handle(Messages.Type.ERROR, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {all=false; Messages.Handle(Messages.Type.Error, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
             s = 3<data.Count? data[3]: "$";
-            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {all=false; Messages.Handle(Messages.Type.ERROR, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {all=false; Messages.Handle(Messages.Type.Error, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
             s = 4<data.Count? data[4]: "$";
-            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {all=false; Messages.Handle(Messages.Type.ERROR, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {all=false; Messages.Handle(Messages.Type.Error, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
             s = 5<data.Count? data[5]: "$";
-            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) {all=false; Messages.Handle(Messages.Type.ERROR, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) {all=false; Messages.Handle(Messages.Type.Error, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
             s = 6<data.Count? data[6]: "$";
-            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) {all=false; Messages.Handle(Messages.Type.ERROR, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) {all=false; Messages.Handle(Messages.Type.Error, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
             s = 7<data.Count? data[7]: "$";
-            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) {all=false; Messages.Handle(Messages.Type.ERROR, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) {all=false; Messages.Handle(Messages.Type.Error, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
             s = 8<data.Count? data[8]: "$";
             // The enum field falls back to NULL with a null entry, in the same way as the id
             // fields.
-            if(!ImportIO.TryFromIfcString(s, out Entry<IfcSensorTypeEnum> predefinedType_9)) {all=false; Messages.Handle(Messages.Type.ERROR, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcSensorTypeEnum> from {s}"); predefinedType_9 = new Entry<IfcSensorTypeEnum>(DataEntry.Null, IfcSensorTypeEnum.NULL);}
+            if(!ImportIO.TryFromIfcString(s, out Entry<IfcSensorTypeEnum> predefinedType_9)) {all=false; Messages.Handle(Messages.Type.Error, $"IfcSensor {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcSensorTypeEnum> from {s}"); predefinedType_9 = new Entry<IfcSensorTypeEnum>(DataEntry.Null, IfcSensorTypeEnum.NULL);}
             return (all, new IfcSensor(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
         }
         public override string ToString()

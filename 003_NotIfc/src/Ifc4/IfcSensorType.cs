@@ -35,7 +35,7 @@ Entry<IfcId> ownerHistory_2;
 if(!ImportIO.TryFromIfcString(s,out ownerHistory_2))
 {
 allParsed = false;
-Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+s);
+Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+s);
 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 s = 2 <data.Count ? data[2] : "$";
@@ -43,7 +43,7 @@ Entry<IfcId> name_3;
 if(!ImportIO.TryFromIfcString(s,out name_3))
 {
 allParsed = false;
-Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+s);
+Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+s);
 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 s = 3 <data.Count ? data[3] : "$";
@@ -51,7 +51,7 @@ Entry<IfcId> description_4;
 if(!ImportIO.TryFromIfcString(s,out description_4))
 {
 allParsed = false;
-Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+s);
+Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+s);
 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 s = 4 <data.Count ? data[4] : "$";
@@ -59,7 +59,7 @@ Entry<IfcId> applicableOccurrence_5;
 if(!ImportIO.TryFromIfcString(s,out applicableOccurrence_5))
 {
 allParsed = false;
-Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+s);
+Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+s);
 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 s = 5 <data.Count ? data[5] : "$";
@@ -67,7 +67,7 @@ Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
 if(!ImportIO.TryFromIfcString(s,out hasPropertySets_6))
 {
 allParsed = false;
-Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
+Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
 hasPropertySets_6=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 }
 s = 6 <data.Count ? data[6] : "$";
@@ -75,7 +75,7 @@ Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
 if(!ImportIO.TryFromIfcString(s,out representationMaps_7))
 {
 allParsed = false;
-Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
+Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
 representationMaps_7=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 }
 s = 7 <data.Count ? data[7] : "$";
@@ -83,7 +83,7 @@ Entry<IfcId> tag_8;
 if(!ImportIO.TryFromIfcString(s,out tag_8))
 {
 allParsed = false;
-Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+s);
+Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+s);
 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 s = 8 <data.Count ? data[8] : "$";
@@ -91,7 +91,7 @@ Entry<IfcId> elementType_9;
 if(!ImportIO.TryFromIfcString(s,out elementType_9))
 {
 allParsed = false;
-Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+s);
+Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+s);
 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 s = 9 <data.Count ? data[9] : "$";
@@ -99,7 +99,7 @@ Entry<IfcSensorTypeEnum> predefinedType_10;
 if(!ImportIO.TryFromIfcString(s,out predefinedType_10))
 {
 allParsed = false;
-Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcSensorTypeEnum> from "+s);
+Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcSensorType "+id.ToIfcString()+" : Cannot parse Entry<Ifc4.IfcSensorTypeEnum> from "+s);
 predefinedType_10 = new Entry<IfcSensorTypeEnum>(DataEntry.Null, IfcSensorTypeEnum.NULL);
 }
 return (allParsed,new IfcSensorType(database,id,globalId_1,ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

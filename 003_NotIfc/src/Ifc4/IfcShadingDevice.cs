@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(token, out ownerHistory_2))
         {
           ok = false;
-          Messages.Handle(Messages.Type.ERROR, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+          Messages.Handle(Messages.Type.Error, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
           ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(token, out name_3))
         {
           ok = false;
-          Messages.Handle(Messages.Type.ERROR, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+          Messages.Handle(Messages.Type.Error, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
           name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(token, out description_4))
         {
           ok = false;
-          Messages.Handle(Messages.Type.ERROR, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+          Messages.Handle(Messages.Type.Error, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
           description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -193,7 +193,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(token, out objectType_5))
         {
           ok = false;
-          Messages.Handle(Messages.Type.ERROR, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+          Messages.Handle(Messages.Type.Error, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
           objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -203,7 +203,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(token, out objectPlacement_6))
         {
           ok = false;
-          Messages.Handle(Messages.Type.ERROR, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+          Messages.Handle(Messages.Type.Error, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
           objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -213,7 +213,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(token, out representation_7))
         {
           ok = false;
-          Messages.Handle(Messages.Type.ERROR, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+          Messages.Handle(Messages.Type.Error, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
           representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -223,7 +223,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(token, out tag_8))
         {
           ok = false;
-          Messages.Handle(Messages.Type.ERROR, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+          Messages.Handle(Messages.Type.Error, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
           tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -233,7 +233,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(token, out predefinedType_9 ))
         {
           ok = false;
-          Messages.Handle(Messages.Type.ERROR, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcShadingDeviceTypeEnum> from " + token);
+          Messages.Handle(Messages.Type.Error, "IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcShadingDeviceTypeEnum> from " + token);
           predefinedType_9 = new Entry<IfcShadingDeviceTypeEnum>(DataEntry.Null, IfcShadingDeviceTypeEnum.NULL);
         }
       }

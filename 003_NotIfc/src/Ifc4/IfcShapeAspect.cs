@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4 {
                   s_ = 0 < data.Count ? data[0] : "$";
                   if (!ImportIO.TryFromIfcString(s_, out Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1)) {
                         r_ = false;
-                        Messages.Handle(Messages.Type.ERROR, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_}");
+                        Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_}");
                         // On a parse failure the attribute becomes a Null entry, so the entity is
                         // still built and registered. The false flag and the logged error are the
                         // only signs of the failure.
@@ -76,19 +76,19 @@ namespace NotIfc.Ifc4 {
                   s_ = 1 < data.Count ? data[1] : "$";
                   if (!ImportIO.TryFromIfcString(s_, out Entry<IfcId> name_2)) {
                         r_ = false;
-                        Messages.Handle(Messages.Type.ERROR, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+                        Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         name_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 2 < data.Count ? data[2] : "$";
                   if (!ImportIO.TryFromIfcString(s_, out Entry<IfcId> description_3)) {
                         r_ = false;
-                        Messages.Handle(Messages.Type.ERROR, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+                        Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 3 < data.Count ? data[3] : "$";
                   if (!ImportIO.TryFromIfcString(s_, out Entry<LOGICAL> productDefinitional_4)) {
                         r_ = false;
-                        Messages.Handle(Messages.Type.ERROR, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {s_}");
+                        Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {s_}");
                         productDefinitional_4 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
                   }
                   s_ = 4 < data.Count ? data[4] : "$";
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4 {
                   // it, unlike the plain id fields above.
                   if (!ImportIO.TrySelectFromIfcString(s_, database, out Entry<IfcId> partOfProductDefinitidorviRia_5)) {
                         r_ = false;
-                        Messages.Handle(Messages.Type.ERROR, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s_}");
+                        Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s_}");
                         partOfProductDefinitidorviRia_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   // The entity is constructed and added to the database even when r_ is false;
@@ -323,25 +323,25 @@ namespace NotIfc.Ifc4 {
                   s_ = 0 < data.Count ? data[0] : "$";
                   if (!ImportIO.TryFromIfcString(s_, out Entry<IfcId> contextOfItems_1)) {
                         r_ = false;
-                        Messages.Handle(Messages.Type.ERROR, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+                        Messages.Handle(Messages.Type.Error, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         contextOfItems_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 1 < data.Count ? data[1] : "$";
                   if (!ImportIO.TryFromIfcString(s_, out Entry<IfcId> representationIdentifier_2)) {
                         r_ = false;
-                        Messages.Handle(Messages.Type.ERROR, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+                        Messages.Handle(Messages.Type.Error, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         representationIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 2 < data.Count ? data[2] : "$";
                   if (!ImportIO.TryFromIfcString(s_, out Entry<IfcId> representationType_3)) {
                         r_ = false;
-                        Messages.Handle(Messages.Type.ERROR, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+                        Messages.Handle(Messages.Type.Error, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
                         representationType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   s_ = 3 < data.Count ? data[3] : "$";
                   if (!ImportIO.TryFromIfcString(s_, out Entry<ReadOnlyCollection<IfcId>> items_4)) {
                         r_ = false;
-                        Messages.Handle(Messages.Type.ERROR, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_}");
+                        Messages.Handle(Messages.Type.Error, $"IfcShapeRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_}");
                         items_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
                   }
                   return (r_, new IfcShapeRepresentation(database, id, contextOfItems_1, representationIdentifier_2, representationType_3, items_4));

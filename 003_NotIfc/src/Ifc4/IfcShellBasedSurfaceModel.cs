@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(str_sbsmBoundary, database, out Entry<ReadOnlyCollection<IfcId>> newSbsmBoundary))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcShellBasedSurfaceModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str_sbsmBoundary);
+				Messages.Handle(Messages.Type.Error, "IfcShellBasedSurfaceModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str_sbsmBoundary);
 				// On a parse failure the entity is still built with a null entry and an empty set,
 				// and valid is false.
 				newSbsmBoundary = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -77,49 +77,49 @@ namespace NotIfc.Ifc4 {
             s = 1 < data.Count ? data[1] : "$";
             if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> ownerHistory_2 ) ) {
                 parseSuccess = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
                 ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
             }
             
             s = 2 < data.Count ? data[2] : "$";
             if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> name_3 ) ) {
                 parseSuccess = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
                 name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
             }
             
             s = 3 < data.Count ? data[3] : "$";
             if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> description_4 ) ) {
                 parseSuccess = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
                 description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
             }
             
             s = 4 < data.Count ? data[4] : "$";
             if( !ImportIO.TryFromIfcString( s, out Entry<IfcSimplePropertyTemplateTypeEnum> templateType_5 ) ) {
                 parseSuccess = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4.IfcSimplePropertyTemplateTypeEnum> from " + s );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4.IfcSimplePropertyTemplateTypeEnum> from " + s );
                 templateType_5 = new Entry<IfcSimplePropertyTemplateTypeEnum>( DataEntry.Null, IfcSimplePropertyTemplateTypeEnum.NULL );
             }
             
             s = 5 < data.Count ? data[5] : "$";
             if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> primaryMeasureType_6 ) ) {
                 parseSuccess = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
                 primaryMeasureType_6 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
             }
             
             s = 6 < data.Count ? data[6] : "$";
             if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> secondaryMeasureType_7 ) ) {
                 parseSuccess = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
                 secondaryMeasureType_7 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
             }
             
             s = 7 < data.Count ? data[7] : "$";
             if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> enumerators_8 ) ) {
                 parseSuccess = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
                 enumerators_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
             }
             
@@ -128,28 +128,28 @@ namespace NotIfc.Ifc4 {
             // entity they name.
             if( !ImportIO.TrySelectFromIfcString( s, database, out Entry<IfcId> primaryUnit_9 ) ) {
                 parseSuccess = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + s );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + s );
                 primaryUnit_9 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
             }
             
             s = 9 < data.Count ? data[9] : "$";
             if( !ImportIO.TrySelectFromIfcString( s, database, out Entry<IfcId> secondaryUnit_10 ) ) {
                 parseSuccess = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + s );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + s );
                 secondaryUnit_10 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
             }
             
             s = 10 < data.Count ? data[10] : "$";
             if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> expression_11 ) ) {
                 parseSuccess = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
                 expression_11 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
             }
             
             s = 11 < data.Count ? data[11] : "$";
             if( !ImportIO.TryFromIfcString( s, out Entry<IfcStateEnum> accessState_12 ) ) {
                 parseSuccess = false;
-                Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4.IfcStateEnum> from " + s );
+                Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSimplePropertyTemplate " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4.IfcStateEnum> from " + s );
                 accessState_12 = new Entry<IfcStateEnum>( DataEntry.Null, IfcStateEnum.NULL );
             }
 

@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> ownerHistory_2;
 			if(!ImportIO.TryFromIfcString(parseString, out ownerHistory_2)){
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
 				// On a parse failure the field falls back to a null entry, and parsing continues.
 				// Every bad attribute is reported in one pass, and ok becomes false.
 				ownerHistory_2 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
@@ -65,49 +65,49 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> name_3;
 			if(!ImportIO.TryFromIfcString(parseString, out name_3)){
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
 				name_3 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			parseString = (3 < data.Count) ? data[3] : "$";
 			Entry<IfcId> description_4;
 			if(!ImportIO.TryFromIfcString(parseString, out description_4)){
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
 				description_4 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			parseString = (4 < data.Count) ? data[4] : "$";
 			Entry<IfcId> objectType_5;
 			if(!ImportIO.TryFromIfcString(parseString, out objectType_5)){
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
 				objectType_5 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			parseString = (5 < data.Count) ? data[5] : "$";
 			Entry<IfcId> objectPlacement_6;
 			if(!ImportIO.TryFromIfcString(parseString, out objectPlacement_6)){
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
 				objectPlacement_6 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			parseString = (6 < data.Count) ? data[6] : "$";
 			Entry<IfcId> representation_7;
 			if(!ImportIO.TryFromIfcString(parseString, out representation_7)){
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
 				representation_7 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			parseString = (7 < data.Count) ? data[7] : "$";
 			Entry<IfcId> tag_8;
 			if(!ImportIO.TryFromIfcString(parseString, out tag_8)){
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseString);
 				tag_8 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			parseString = (8 < data.Count) ? data[8] : "$";
 			Entry<IfcSlabTypeEnum> predefinedType_9;
 			if(!ImportIO.TryFromIfcString(parseString, out predefinedType_9)){
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSlabTypeEnum> from " + parseString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcSlabElementedCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSlabTypeEnum> from " + parseString);
 				predefinedType_9 = new Entry<IfcSlabTypeEnum> (DataEntry.Null, IfcSlabTypeEnum.NULL);
 			}
 			// The element is built and added to the database even when ok is false. Callers must

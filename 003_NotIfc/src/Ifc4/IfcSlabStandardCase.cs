@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
 			if( ! ImportIO.TryFromIfcString( str, out Entry< IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle( Messages.Type.Error, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry< IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
 			if( ! ImportIO.TryFromIfcString( str, out Entry< IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle( Messages.Type.Error, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry< IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
 			if( ! ImportIO.TryFromIfcString( str, out Entry< IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle( Messages.Type.Error, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry< IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
 			if( ! ImportIO.TryFromIfcString( str, out Entry< IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle( Messages.Type.Error, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
 				objectType_5 = new Entry< IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
 			if( ! ImportIO.TryFromIfcString( str, out Entry< IfcId> objectPlacement_6))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle( Messages.Type.Error, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
 				objectPlacement_6 = new Entry< IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
 			if( ! ImportIO.TryFromIfcString( str, out Entry< IfcId> representation_7))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle( Messages.Type.Error, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
 				representation_7 = new Entry< IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
 			if( ! ImportIO.TryFromIfcString( str, out Entry< IfcId> tag_8))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle( Messages.Type.Error, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<IfcId> from " + str);
 				tag_8 = new Entry< IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4
 			if( ! ImportIO.TryFromIfcString( str, out Entry< IfcSlabTypeEnum> predefinedType_9))
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<Ifc4.IfcSlabTypeEnum> from " + str);
+				Messages.Handle( Messages.Type.Error, "IfcSlabStandardCase " + ImportIO.ToIfcString( id) + " : Cannot parse Entry<Ifc4.IfcSlabTypeEnum> from " + str);
 				predefinedType_9 = new Entry< IfcSlabTypeEnum>( DataEntry.Null, IfcSlabTypeEnum.NULL);
 			}
 

@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> OwnerHistory_2))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				// A field that cannot be parsed is logged and set to an unset entry, so one bad
 				// field does not stop the record from loading.
 				OwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
@@ -97,28 +97,28 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> Name_3))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				Name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			arg = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> Description_4))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				Description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			arg = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> ApplicableOccurrence_5))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				ApplicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			arg = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<ReadOnlyCollection<IfcId>> HasPropertySets_6))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
 				// Failed collections fall back to the shared empty id collection rather than null,
 				// so later code can enumerate them without checks.
 				HasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -127,28 +127,28 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(arg, out Entry<ReadOnlyCollection<IfcId>> RepresentationMaps_7))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
 				RepresentationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			arg = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> Tag_8))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				Tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			arg = data.Count > 8 ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> ElementType_9))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				ElementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			arg = data.Count > 9 ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<Ifc4.IfcSlabTypeEnum> PredefinedType_10))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSlabTypeEnum> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlabType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSlabTypeEnum> from " + arg);
 				PredefinedType_10 = new Entry<IfcSlabTypeEnum>(DataEntry.Null, IfcSlabTypeEnum.NULL);
 			}
             // The public constructor is used, so a parsed record is added to the database even

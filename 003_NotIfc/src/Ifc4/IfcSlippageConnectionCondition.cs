@@ -92,14 +92,14 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> Name_1))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				Name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			arg = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<double> SlippageX_2))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + arg);
 				// A failed length is set to an unset entry holding 0; the entry state, not the 0,
 				// marks it as unset.
 				SlippageX_2 = new Entry<double>(DataEntry.Null, 0d);
@@ -108,14 +108,14 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(arg, out Entry<double> SlippageY_3))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + arg);
 				SlippageY_3 = new Entry<double>(DataEntry.Null, 0d);
 			}
 			arg = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(arg, out Entry<double> SlippageZ_4))
 			{
 				notComplete = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + arg);
+				Messages.Handle(Messages.Type.Error, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + arg);
 				SlippageZ_4 = new Entry<double>(DataEntry.Null, 0d);
 			}
             return (notComplete, new IfcSlippageConnectionCondition(

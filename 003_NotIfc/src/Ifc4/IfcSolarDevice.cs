@@ -44,7 +44,7 @@ if (db.GetIfcIdForGuid(globalId_1) != null)
 		if (!ImportIO.TryFromIfcString(a, out ownerHistory_2))
 {
 	r = false;
-	Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
+	Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
 	ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 }
 		a = 2 < data.Count ? data[2] : "$";
@@ -52,7 +52,7 @@ if (db.GetIfcIdForGuid(globalId_1) != null)
 		if (!ImportIO.TryFromIfcString(a, out name_3))
 {
 	r = false;
-	Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
+	Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
 	name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 }
 		a = 3 < data.Count ? data[3] : "$";
@@ -60,7 +60,7 @@ if (db.GetIfcIdForGuid(globalId_1) != null)
 		if (!ImportIO.TryFromIfcString(a, out description_4))
 {
 	r = false;
-	Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
+	Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
 	description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 }
 		a = 4 < data.Count ? data[4] : "$";
@@ -68,7 +68,7 @@ if (db.GetIfcIdForGuid(globalId_1) != null)
 		if (!ImportIO.TryFromIfcString(a, out objectType_5))
 {
 	r = false;
-	Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
+	Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
 	objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 }
 		a = 5 < data.Count ? data[5] : "$";
@@ -76,7 +76,7 @@ if (db.GetIfcIdForGuid(globalId_1) != null)
 		if (!ImportIO.TryFromIfcString(a, out objectPlacement_6))
 {
 	r = false;
-	Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
+	Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
 	objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 }
 		a = 6 < data.Count ? data[6] : "$";
@@ -84,7 +84,7 @@ if (db.GetIfcIdForGuid(globalId_1) != null)
 		if (!ImportIO.TryFromIfcString(a, out representation_7))
 {
 	r = false;
-	Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
+	Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
 	representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 }
 		a = 7 < data.Count ? data[7] : "$";
@@ -92,7 +92,7 @@ if (db.GetIfcIdForGuid(globalId_1) != null)
 		if (!ImportIO.TryFromIfcString(a, out tag_8))
 {
 	r = false;
-	Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
+	Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + a);
 	tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 }
 		a = 8 < data.Count ? data[8] : "$";
@@ -100,7 +100,7 @@ if (db.GetIfcIdForGuid(globalId_1) != null)
 		if (!ImportIO.TryFromIfcString(a, out predefinedType_9))
 {
 	r = false;
-	Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcSolarDeviceTypeEnum> from " + a);
+	Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDevice " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcSolarDeviceTypeEnum> from " + a);
 	predefinedType_9 = new Entry<IfcSolarDeviceTypeEnum>(DataEntry.Null, IfcSolarDeviceTypeEnum.NULL);
 }
 		return ((r), new IfcSolarDevice(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -62,23 +62,23 @@ namespace NotIfc.Ifc4
 			// A missing trailing field is treated as "$", the unset marker, so short argument
 			// lists still parse.
 			s = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			s = 6 < data.Count ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			s = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = 8 < data.Count ? data[8] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = 9 < data.Count ? data[9] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcSpaceHeaterTypeEnum> predefinedType_10)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSpaceHeaterTypeEnum> from " + s); predefinedType_10 = new Entry<IfcSpaceHeaterTypeEnum>(DataEntry.Null, IfcSpaceHeaterTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcSpaceHeaterTypeEnum> predefinedType_10)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcSpaceHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSpaceHeaterTypeEnum> from " + s); predefinedType_10 = new Entry<IfcSpaceHeaterTypeEnum>(DataEntry.Null, IfcSpaceHeaterTypeEnum.NULL); }
 			return (ok, new IfcSpaceHeaterType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
 		}
 

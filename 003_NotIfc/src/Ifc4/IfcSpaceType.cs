@@ -44,43 +44,43 @@ var itemstring = (1<data.Count)? data[1]: "$";
 // A parse failure is logged and replaced with a null entry, so one bad field does not stop the
 // rest; the false flag tells the caller the record was damaged.
 if (!ImportIO.TryFromIfcString(itemstring, out Entry<IfcId> ownerHistory_2)){result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
+        Messages.Handle(Messages.Type.Error, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
 ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 itemstring = (2<data.Count)? data[2]: "$";
 if (!ImportIO.TryFromIfcString(itemstring, out Entry<IfcId> name_3)){result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
+        Messages.Handle(Messages.Type.Error, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
 name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 itemstring = (3<data.Count)? data[3]: "$";
 if (!ImportIO.TryFromIfcString(itemstring, out Entry<IfcId> description_4)){result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
+        Messages.Handle(Messages.Type.Error, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
 description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 itemstring = (4<data.Count)? data[4]: "$";
 if (!ImportIO.TryFromIfcString(itemstring, out Entry<IfcId> applicableOccurrence_5)){result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
+        Messages.Handle(Messages.Type.Error, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
 applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 itemstring = (5<data.Count)? data[5]: "$";
 if (!ImportIO.TryFromIfcString(itemstring, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)){result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + itemstring);
+        Messages.Handle(Messages.Type.Error, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + itemstring);
 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
 itemstring = (6<data.Count)? data[6]: "$";
 if (!ImportIO.TryFromIfcString(itemstring, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)){result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + itemstring);
+        Messages.Handle(Messages.Type.Error, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + itemstring);
 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
 itemstring = (7<data.Count)? data[7]: "$";
 if (!ImportIO.TryFromIfcString(itemstring, out Entry<IfcId> tag_8)){result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
+        Messages.Handle(Messages.Type.Error, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
 tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 itemstring = (8<data.Count)? data[8]: "$";
 if (!ImportIO.TryFromIfcString(itemstring, out Entry<IfcId> elementType_9)){result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
+        Messages.Handle(Messages.Type.Error, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
 elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 itemstring = (9<data.Count)? data[9]: "$";
 if (!ImportIO.TryFromIfcString(itemstring, out Entry<IfcSpaceTypeEnum> predefinedType_10)){result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<Ifc4.IfcSpaceTypeEnum> from " + itemstring);
+        Messages.Handle(Messages.Type.Error, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<Ifc4.IfcSpaceTypeEnum> from " + itemstring);
 predefinedType_10 = new Entry<IfcSpaceTypeEnum>( DataEntry.Null, IfcSpaceTypeEnum.NULL);}
 itemstring = (10<data.Count)? data[10]: "$";
 if (!ImportIO.TryFromIfcString(itemstring, out Entry<IfcId> longName_11)){result = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
+        Messages.Handle(Messages.Type.Error, "IfcSpaceType " + ImportIO.ToIfcString(id)  + " : Cannot parse Entry<IfcId> from " + itemstring);
 longName_11 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 // The public constructor is used here, so even a partly failed parse is added to the database.
 return (result, new IfcSpaceType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10, longName_11));}

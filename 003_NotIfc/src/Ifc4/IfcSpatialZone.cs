@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4
 				// A failed attribute is logged and set to Null, and parsing goes on, so every bad
 				// field is reported and an instance is still returned alongside success = false.
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 4 < data.Count ? data[4] : "$";
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				objectType_5 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 5 < data.Count ? data[5] : "$";
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out objectPlacement_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				objectPlacement_6 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 6 < data.Count ? data[6] : "$";
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out representation_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				representation_7 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 7 < data.Count ? data[7] : "$";
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out longName_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				longName_8 = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 8 < data.Count ? data[8] : "$";
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out predefinedType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSpatialZoneTypeEnum> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcSpatialZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSpatialZoneTypeEnum> from " + str);
 				predefinedType_9 = new Entry<NotIfc.Ifc4.IfcSpatialZoneTypeEnum>(DataEntry.Null, IfcSpatialZoneTypeEnum.NULL);
 			}
 			return (success, new IfcSpatialZone(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, longName_8, predefinedType_9)

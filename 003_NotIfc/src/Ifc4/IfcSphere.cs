@@ -35,10 +35,10 @@ namespace NotIfc.Ifc4
 		{
 			string s;
 			bool successful = true;
-			s = 0 < data.Count ? data[0] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> position_1)) { successful = false; Messages.Handle(Messages.Type.ERROR, "IfcSphere " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			s = 0 < data.Count ? data[0] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> position_1)) { successful = false; Messages.Handle(Messages.Type.Error, "IfcSphere " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// A radius that fails to parse becomes a null entry holding 0.0, and the flag is set
 			// to false.
-			s = 1 < data.Count ? data[1] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<double> radius_2)) { successful = false; Messages.Handle(Messages.Type.ERROR, "IfcSphere " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); radius_2 = new Entry<double>(DataEntry.Null, 0.0); }
+			s = 1 < data.Count ? data[1] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<double> radius_2)) { successful = false; Messages.Handle(Messages.Type.Error, "IfcSphere " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); radius_2 = new Entry<double>(DataEntry.Null, 0.0); }
 			return new ValueTupleBoolAndIfcBase(successful, new IfcSphere(database, id, position_1, radius_2));
 		}
 		public sealed override string ToString() { return "" + IfcId.ToIfcString() + "= IFCSPHERE(" + Position.ToIfcString() + "," + Radius.ToIfcString() + ");"; }

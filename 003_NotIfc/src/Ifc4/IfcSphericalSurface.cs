@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> position_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSphericalSurface " + ImportIO.ToIfcString(id) + 
+                Messages.Handle(Messages.Type.Error, "IfcSphericalSurface " + ImportIO.ToIfcString(id) + 
                     " : Cannot parse Entry<IfcId> from " + stringValue);
                 // On a parse failure the field falls back to null and parsing goes on, so one bad
                 // field still yields an entity with success false.
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<Double> radius_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSphericalSurface " + ImportIO.ToIfcString(id) +
+                Messages.Handle(Messages.Type.Error, "IfcSphericalSurface " + ImportIO.ToIfcString(id) +
                     " : Cannot parse Entry<double> from " + stringValue);
                 radius_2 = new Entry<double>(DataEntry.Null, default);
             }

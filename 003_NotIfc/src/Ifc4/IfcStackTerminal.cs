@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
+                Messages.Handle(Messages.Type.Error, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
                     " : Cannot parse Entry<IfcId> from " + stringValue);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
+                Messages.Handle(Messages.Type.Error, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
                     " : Cannot parse Entry<IfcId> from " + stringValue);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
+                Messages.Handle(Messages.Type.Error, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
                     " : Cannot parse Entry<IfcId> from " + stringValue);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
+                Messages.Handle(Messages.Type.Error, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
                     " : Cannot parse Entry<IfcId> from " + stringValue);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
+                Messages.Handle(Messages.Type.Error, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
                     " : Cannot parse Entry<IfcId> from " + stringValue);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
+                Messages.Handle(Messages.Type.Error, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
                     " : Cannot parse Entry<IfcId> from " + stringValue);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -174,7 +174,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
+                Messages.Handle(Messages.Type.Error, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
                     " : Cannot parse Entry<IfcId> from " + stringValue);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcStackTerminalTypeEnum> predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
+                Messages.Handle(Messages.Type.Error, "IfcStackTerminal " + ImportIO.ToIfcString(id) + 
                     " : Cannot parse Entry<Ifc4.IfcStackTerminalTypeEnum> from " + stringValue);
                 // On a parse failure the type falls back to null with NULL as a placeholder value.
                 predefinedType_9 = new Entry<IfcStackTerminalTypeEnum>(DataEntry.Null, IfcStackTerminalTypeEnum.NULL);

@@ -58,63 +58,63 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> f_0))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Warning, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				f_0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> f_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Warning, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				f_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> f_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Warning, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				f_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> f_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Warning, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				f_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(temp, out Entry<ReadOnlyCollection<IfcId>> f_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp);
+				Messages.Handle(Messages.Type.Warning, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp);
 				f_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			temp = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(temp, out Entry<ReadOnlyCollection<IfcId>> f_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp);
+				Messages.Handle(Messages.Type.Warning, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp);
 				f_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			temp = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> f_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Warning, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				f_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> f_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+				Messages.Handle(Messages.Type.Warning, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 				f_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			temp = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(temp, out Entry<IfcStackTerminalTypeEnum> f_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcStackTerminalTypeEnum> from " + temp);
+				Messages.Handle(Messages.Type.Warning, "IfcStackTerminalType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcStackTerminalTypeEnum> from " + temp);
 				f_8 = new Entry<IfcStackTerminalTypeEnum>(DataEntry.Null, IfcStackTerminalTypeEnum.NULL);
 			}
 			return (success, new IfcStackTerminalType(database, id, globalId_1, f_0, f_1, f_2, f_3, f_4, f_5, f_6, f_7, f_8));

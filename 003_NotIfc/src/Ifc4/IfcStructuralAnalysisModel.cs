@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str1, out from1))
       {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str1);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str1);
         from1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str2 = 2 < data.Count ? data[2] : "$";
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str2, out from2))
       {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str2);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str2);
         from2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str3 = 3 < data.Count ? data[3] : "$";
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str3, out from3))
       {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str3);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str3);
         from3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str4 = 4 < data.Count ? data[4] : "$";
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str4, out from4))
       {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str4);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str4);
         from4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str5 = 5 < data.Count ? data[5] : "$";
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str5, out from5))
       {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcAnalysisModelTypeEnum> from " + str5);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcAnalysisModelTypeEnum> from " + str5);
         from5 = new Entry<IfcAnalysisModelTypeEnum>(DataEntry.Null, IfcAnalysisModelTypeEnum.NULL);
       }
       string str6 = 6 < data.Count ? data[6] : "$";
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str6, out from6))
       {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str6);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str6);
         from6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str7 = 7 < data.Count ? data[7] : "$";
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str7, out from7))
       {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str7);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str7);
         // Failed collections fall back to the shared empty collection rather than null, so later
         // set comparisons and hashing need no null check.
         from7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str8, out from8))
       {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str8);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str8);
         from8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       string str9 = 9 < data.Count ? data[9] : "$";
@@ -166,7 +166,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str9, out from9))
       {
         flag = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str9);
+        Messages.Handle(Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str9);
         from9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // Index 0 is the GlobalId, passed in already parsed by the caller, so the attribute reads

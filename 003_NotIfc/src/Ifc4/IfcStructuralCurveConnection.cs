@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> ownerHistory_2))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> name_3))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> description_4))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> objectType_5))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> objectPlacement_6))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> representation_7))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> appliedCondition_8))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                 appliedCondition_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> axis_9))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                 axis_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

@@ -56,21 +56,21 @@ namespace NotIfc.Ifc4
 			bool ok = true;
 			string t;
 			t = (1 < data.Count) ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			t = (2 < data.Count) ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			t = (3 < data.Count) ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			t = (4 < data.Count) ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> objectType_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> objectType_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			t = (5 < data.Count) ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> objectPlacement_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> objectPlacement_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			t = (6 < data.Count) ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> representation_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> representation_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			t = (7 < data.Count) ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(t, out Entry<IfcStructuralCurveMemberTypeEnum> predefinedType_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStructuralCurveMemberTypeEnum> from " + t); predefinedType_8 = new Entry<IfcStructuralCurveMemberTypeEnum>(DataEntry.Null, IfcStructuralCurveMemberTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(t, out Entry<IfcStructuralCurveMemberTypeEnum> predefinedType_8)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStructuralCurveMemberTypeEnum> from " + t); predefinedType_8 = new Entry<IfcStructuralCurveMemberTypeEnum>(DataEntry.Null, IfcStructuralCurveMemberTypeEnum.NULL); }
 			t = (8 < data.Count) ? data[8] : "$";
-			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> axis_9)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); axis_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> axis_9)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveMember " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); axis_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (ok, new IfcStructuralCurveMember(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, predefinedType_8, axis_9));
 		}
 		#endregion IfcStructuralCurveMember_ActivationMethods

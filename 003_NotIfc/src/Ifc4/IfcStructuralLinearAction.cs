@@ -38,77 +38,77 @@ public sealed class IfcStructuralLinearAction
 		Entry<IfcId> ownerHistory_2;
 		if (!ImportIO.TryFromIfcString(d, out ownerHistory_2)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		d = 2 < data.Count ? data[2] : "$";
 		Entry<IfcId> name_3;
 		if (!ImportIO.TryFromIfcString(d, out name_3)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		d = 3 < data.Count ? data[3] : "$";
 		Entry<IfcId> description_4;
 		if (!ImportIO.TryFromIfcString(d, out description_4)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		d = 4 < data.Count ? data[4] : "$";
 		Entry<IfcId> objectType_5;
 		if (!ImportIO.TryFromIfcString(d, out objectType_5)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		d = 5 < data.Count ? data[5] : "$";
 		Entry<IfcId> objectPlacement_6;
 		if (!ImportIO.TryFromIfcString(d, out objectPlacement_6)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 			objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		d = 6 < data.Count ? data[6] : "$";
 		Entry<IfcId> representation_7;
 		if (!ImportIO.TryFromIfcString(d, out representation_7)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 			representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		d = 7 < data.Count ? data[7] : "$";
 		Entry<IfcId> appliedLoad_8;
 		if (!ImportIO.TryFromIfcString(d, out appliedLoad_8)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 			appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		d = 8 < data.Count ? data[8] : "$";
 		Entry<IfcGlobalOrLocalEnum> globalOrLocal_9;
 		if (!ImportIO.TryFromIfcString(d, out globalOrLocal_9)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from " + d);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from " + d);
 			globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
 		}
 		d = 9 < data.Count ? data[9] : "$";
 		Entry<bool> destabilizingLoad_10;
 		if (!ImportIO.TryFromIfcString(d, out destabilizingLoad_10)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + d);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + d);
 			destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false);
 		}
 		d = 10 < data.Count ? data[10] : "$";
 		Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_11;
 		if (!ImportIO.TryFromIfcString(d, out projectedOrTrue_11)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProjectedOrTrueLengthEnum> from " + d);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProjectedOrTrueLengthEnum> from " + d);
 			projectedOrTrue_11 = new Entry<IfcProjectedOrTrueLengthEnum>(DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL);
 		}
 		d = 11 < data.Count ? data[11] : "$";
 		Entry<IfcStructuralCurveActivityTypeEnum> predefinedType_12;
 		if (!ImportIO.TryFromIfcString(d, out predefinedType_12)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStructuralCurveActivityTypeEnum> from " + d);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStructuralCurveActivityTypeEnum> from " + d);
 			predefinedType_12 = new Entry<IfcStructuralCurveActivityTypeEnum>(DataEntry.Null, IfcStructuralCurveActivityTypeEnum.NULL);
 		}
 		return (success, new IfcStructuralLinearAction(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9, destabilizingLoad_10, projectedOrTrue_11, predefinedType_12));

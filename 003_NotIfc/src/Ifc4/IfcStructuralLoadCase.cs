@@ -55,70 +55,70 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
             {
                 noError = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
             {
                 noError = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
             {
                 noError = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectType_5))
             {
                 noError = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcLoadGroupTypeEnum> predefinedType_6))
             {
                 noError = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcLoadGroupTypeEnum> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcLoadGroupTypeEnum> from " + dataString);
                 predefinedType_6 = new Entry<IfcLoadGroupTypeEnum>(DataEntry.Null, IfcLoadGroupTypeEnum.NULL);
             }
             dataString = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcActionTypeEnum> actionType_7))
             {
                 noError = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcActionTypeEnum> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcActionTypeEnum> from " + dataString);
                 actionType_7 = new Entry<IfcActionTypeEnum>(DataEntry.Null, IfcActionTypeEnum.NULL);
             }
             dataString = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcActionSourceTypeEnum> actionSource_8))
             {
                 noError = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcActionSourceTypeEnum> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcActionSourceTypeEnum> from " + dataString);
                 actionSource_8 = new Entry<IfcActionSourceTypeEnum>(DataEntry.Null, IfcActionSourceTypeEnum.NULL);
             }
             dataString = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<double> coefficient_9))
             {
                 noError = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
                 coefficient_9 = new Entry<double>(DataEntry.Null, 0.0);
             }
             dataString = data.Count > 9 ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> purpose_10))
             {
                 noError = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 purpose_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 10 ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<double>> selfWeightCoefficients_11))
             {
                 noError = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + dataString);
                 // An unparsable list becomes an unset entry holding the shared empty collection
                 // rather than null.
                 selfWeightCoefficients_11 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);

@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadConfiguration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadConfiguration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 // On failure a warning is logged and an unset entry is substituted so the
                 // remaining fields can still be parsed.
                 name_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -67,14 +67,14 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> values_))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadConfiguration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadConfiguration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 values_ = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> locations_))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadConfiguration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + str);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadConfiguration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + str);
                 locations_ = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection);
             }
             var item = new IfcStructuralLoadConfiguration(database, id, name_, values_, locations_);

@@ -61,56 +61,56 @@ namespace NotIfc.Ifc4
             if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> ownerHistory_2))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new NotIfc.Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (data.Count > 2) ? data[2] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> name_3))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new NotIfc.Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (data.Count > 3) ? data[3] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> description_4))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new NotIfc.Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (data.Count > 4) ? data[4] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> objectType_5))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new NotIfc.Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (data.Count > 5) ? data[5] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcLoadGroupTypeEnum> predefinedType_6))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcLoadGroupTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcLoadGroupTypeEnum> from " + s);
                 predefinedType_6 = new NotIfc.Entry<IfcLoadGroupTypeEnum>(DataEntry.Null, IfcLoadGroupTypeEnum.NULL);
             }
             s = (data.Count > 6) ? data[6] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcActionTypeEnum> actionType_7))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcActionTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcActionTypeEnum> from " + s);
                 actionType_7 = new NotIfc.Entry<IfcActionTypeEnum>(DataEntry.Null, IfcActionTypeEnum.NULL);
             }
             s = (data.Count > 7) ? data[7] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcActionSourceTypeEnum> actionSource_8))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcActionSourceTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcActionSourceTypeEnum> from " + s);
                 actionSource_8 = new NotIfc.Entry<IfcActionSourceTypeEnum>(DataEntry.Null, IfcActionSourceTypeEnum.NULL);
             }
             s = (data.Count > 8) ? data[8] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<double> coefficient_9))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 // A coefficient that cannot be parsed becomes a null entry holding 0.0; the 0.0 is
                 // only a filler and is not hashed or written as a value.
                 coefficient_9 = new NotIfc.Entry<double>(DataEntry.Null, 0.0);
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4
             if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcId> purpose_10))
             {
                 ret = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralLoadGroup " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 purpose_10 = new NotIfc.Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (ret, new IfcStructuralLoadGroup(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, predefinedType_6, actionType_7, actionSource_8, coefficient_9, purpose_10));

@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out name))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out linearForceX))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 linearForceX = new Entry<double>(DataEntry.Null, 0.0);
             }
             s = 2 < data.Count ? data[2] : "$";
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out linearForceY))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 linearForceY = new Entry<double>(DataEntry.Null, 0.0);
             }
             s = 3 < data.Count ? data[3] : "$";
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out linearForceZ))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 linearForceZ = new Entry<double>(DataEntry.Null, 0.0);
             }
             s = 4 < data.Count ? data[4] : "$";
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out linearMomentX))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 linearMomentX = new Entry<double>(DataEntry.Null, 0.0);
             }
             s = 5 < data.Count ? data[5] : "$";
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out linearMomentY))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 linearMomentY = new Entry<double>(DataEntry.Null, 0.0);
             }
             s = 6 < data.Count ? data[6] : "$";
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out linearMomentZ))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 linearMomentZ = new Entry<double>(DataEntry.Null, 0.0);
             }
             return (ok, new IfcStructuralLoadLinearForce(database, id, name, linearForceX, linearForceY, linearForceZ, linearMomentX, linearMomentY, linearMomentZ));
@@ -356,7 +356,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out name))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadPlanarForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadPlanarForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
@@ -364,7 +364,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out planarForceX))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadPlanarForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadPlanarForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 planarForceX = new Entry<double>(DataEntry.Null, 0.0);
             }
             s = 2 < data.Count ? data[2] : "$";
@@ -372,7 +372,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out planarForceY))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadPlanarForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadPlanarForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 planarForceY = new Entry<double>(DataEntry.Null, 0.0);
             }
             s = 3 < data.Count ? data[3] : "$";
@@ -380,7 +380,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out planarForceZ))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadPlanarForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadPlanarForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 planarForceZ = new Entry<double>(DataEntry.Null, 0.0);
             }
             return (ok, new IfcStructuralLoadPlanarForce(database, id, name, planarForceX, planarForceY, planarForceZ));

@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> name_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
                 // The fallback keeps the object buildable; the caller sees the failure only
                 // through the returned flag and the logged message.
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -77,42 +77,42 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(token, out Entry<double> displacementX_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token);
                 displacementX_2 = new Entry<double>(DataEntry.Null, 0);
             }
             token = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<double> displacementY_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token);
                 displacementY_3 = new Entry<double>(DataEntry.Null, 0);
             }
             token = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<double> displacementZ_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token);
                 displacementZ_4 = new Entry<double>(DataEntry.Null, 0);
             }
             token = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<double> rotationalDisplacementRX_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token);
                 rotationalDisplacementRX_5 = new Entry<double>(DataEntry.Null, 0);
             }
             token = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<double> rotationalDisplacementRY_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token);
                 rotationalDisplacementRY_6 = new Entry<double>(DataEntry.Null, 0);
             }
             token = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(token, out Entry<double> rotationalDisplacementRZ_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token);
                 rotationalDisplacementRZ_7 = new Entry<double>(DataEntry.Null, 0);
             }
             return (success, new IfcStructuralLoadSingleDisplacement(database, id, name_1, displacementX_2, displacementY_3, displacementZ_4, rotationalDisplacementRX_5, rotationalDisplacementRY_6, rotationalDisplacementRZ_7));

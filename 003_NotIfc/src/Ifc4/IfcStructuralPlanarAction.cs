@@ -38,77 +38,77 @@ public sealed class IfcStructuralPlanarAction : IfcStructuralSurfaceAction
         if (!ImportIO.TryFromIfcString(argString, out Entry<IfcId> ownerHistory_2))
         {
             result = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
+            Messages.Handle(Obtevia.Messages.Type.Error, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         argString = data.Count > 2 ? data[2] : "$";
         if (!ImportIO.TryFromIfcString(argString, out Entry<IfcId> name_3))
         {
             result = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
+            Messages.Handle(Obtevia.Messages.Type.Error, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
             name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         argString = data.Count > 3 ? data[3] : "$";
         if (!ImportIO.TryFromIfcString(argString, out Entry<IfcId> description_4))
         {
             result = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
+            Messages.Handle(Obtevia.Messages.Type.Error, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
             description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         argString = data.Count > 4 ? data[4] : "$";
         if (!ImportIO.TryFromIfcString(argString, out Entry<IfcId> objectType_5))
         {
             result = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
+            Messages.Handle(Obtevia.Messages.Type.Error, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
             objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         argString = data.Count > 5 ? data[5] : "$";
         if (!ImportIO.TryFromIfcString(argString, out Entry<IfcId> objectPlacement_6))
         {
             result = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
+            Messages.Handle(Obtevia.Messages.Type.Error, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
             objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         argString = data.Count > 6 ? data[6] : "$";
         if (!ImportIO.TryFromIfcString(argString, out Entry<IfcId> representation_7))
         {
             result = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
+            Messages.Handle(Obtevia.Messages.Type.Error, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
             representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         argString = data.Count > 7 ? data[7] : "$";
         if (!ImportIO.TryFromIfcString(argString, out Entry<IfcId> appliedLoad_8))
         {
             result = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
+            Messages.Handle(Obtevia.Messages.Type.Error, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<IfcId> from {argString}");
             appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         argString = data.Count > 8 ? data[8] : "$";
         if (!ImportIO.TryFromIfcString(argString, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9))
         {
             result = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from {argString}");
+            Messages.Handle(Obtevia.Messages.Type.Error, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from {argString}");
             globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
         }
         argString = data.Count > 9 ? data[9] : "$";
         if (!ImportIO.TryFromIfcString(argString, out Entry<bool> destabilizingLoad_10))
         {
             result = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<bool> from {argString}");
+            Messages.Handle(Obtevia.Messages.Type.Error, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<bool> from {argString}");
             destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false);
         }
         argString = data.Count > 10 ? data[10] : "$";
         if (!ImportIO.TryFromIfcString(argString, out Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_11))
         {
             result = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcProjectedOrTrueLengthEnum> from {argString}");
+            Messages.Handle(Obtevia.Messages.Type.Error, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcProjectedOrTrueLengthEnum> from {argString}");
             projectedOrTrue_11 = new Entry<IfcProjectedOrTrueLengthEnum>(DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL);
         }
         argString = data.Count > 11 ? data[11] : "$";
         if (!ImportIO.TryFromIfcString(argString, out Entry<IfcStructuralSurfaceActivityTypeEnum> predefinedType_12))
         {
             result = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcStructuralSurfaceActivityTypeEnum> from {argString}");
+            Messages.Handle(Obtevia.Messages.Type.Error, $"IfcStructuralPlanarAction {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcStructuralSurfaceActivityTypeEnum> from {argString}");
             predefinedType_12 = new Entry<IfcStructuralSurfaceActivityTypeEnum>(DataEntry.Null, IfcStructuralSurfaceActivityTypeEnum.NULL);
         }
         return (result, new IfcStructuralPlanarAction(database, id,globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9, destabilizingLoad_10, projectedOrTrue_11, predefinedType_12));

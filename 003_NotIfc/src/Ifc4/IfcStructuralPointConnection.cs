@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4
 				// A field that fails to parse is logged and replaced with a null entry. Parsing
 				// continues so that every bad field in the line gets reported.
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
 							  "Cannot parse Entry<IfcId> from " + ownerHistoryText);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(nameText, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
 							  "Cannot parse Entry<IfcId> from " + nameText);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(descriptionText, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
 							  "Cannot parse Entry<IfcId> from " + descriptionText);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(objectTypeText, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
 							  "Cannot parse Entry<IfcId> from " + objectTypeText);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(objectPlacementText, out Entry<IfcId> objectPlacement_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
 							  "Cannot parse Entry<IfcId> from " + objectPlacementText);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(representationText, out Entry<IfcId> representation_7))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
 							  "Cannot parse Entry<IfcId> from " + representationText);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -182,7 +182,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(appliedConditionText, out Entry<IfcId> appliedCondition_8))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
 							  "Cannot parse Entry<IfcId> from " + appliedConditionText);
 				appliedCondition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -191,7 +191,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(conditionCoordinateSystemText, out Entry<IfcId> conditionCoordinateSystem_9))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralPointConnection " + id.ToIfcString() + " : " +
 							  "Cannot parse Entry<IfcId> from " + conditionCoordinateSystemText);
 				conditionCoordinateSystem_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}

@@ -55,56 +55,56 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = data.Count > 2 ? data[2] : "$";
             if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = data.Count > 3 ? data[3] : "$";
             if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = data.Count > 4 ? data[4] : "$";
             if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> objectType_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = data.Count > 5 ? data[5] : "$";
             if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> objectPlacement_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = data.Count > 6 ? data[6] : "$";
             if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> representation_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = data.Count > 7 ? data[7] : "$";
             if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> appliedLoad_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
                 appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = data.Count > 8 ? data[8] : "$";
             if(!ImportIO.TryFromIfcString(ifcString, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralPointReaction " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from " + ifcString);
                 globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
             }
             return (ok, new IfcStructuralPointReaction(database,id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9));

@@ -52,67 +52,67 @@ namespace NotIfc.Ifc4
 				// go on. Every bad field is reported, an object is still built, and ok tells the
 				// caller the result is incomplete.
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_1);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_1);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			var s_2 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> name_3)) { 
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_2);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_2);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			var s_3 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s_3, out Entry<IfcId> description_4)) { 
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			var s_4 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s_4, out Entry<IfcId> objectType_5)) { 
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_4);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_4);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			var s_5 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s_5, out Entry<IfcId> objectPlacement_6)) { 
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_5);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_5);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			var s_6 = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s_6, out Entry<IfcId> representation_7)) { 
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_6);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_6);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			var s_7 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s_7, out Entry<IfcId> appliedLoad_8)) { 
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_7);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_7);
 				appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			var s_8 = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(s_8, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9)) { 
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from " + s_8);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from " + s_8);
 				globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
 				}
 			var s_9 = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(s_9, out Entry<bool> destabilizingLoad_10)) { 
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s_9);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s_9);
 				destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false);
 				}
 			var s_10 = 10 < data.Count ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(s_10, out Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_11)) { 
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProjectedOrTrueLengthEnum> from " + s_10);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProjectedOrTrueLengthEnum> from " + s_10);
 				projectedOrTrue_11 = new Entry<IfcProjectedOrTrueLengthEnum>(DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL);
 				}
 			var s_11 = 11 < data.Count ? data[11] : "$";
 			if (!ImportIO.TryFromIfcString(s_11, out Entry<IfcStructuralSurfaceActivityTypeEnum> predefinedType_12)) { 
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStructuralSurfaceActivityTypeEnum> from " + s_11);
+				Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStructuralSurfaceActivityTypeEnum> from " + s_11);
 				predefinedType_12 = new Entry<IfcStructuralSurfaceActivityTypeEnum>(DataEntry.Null, IfcStructuralSurfaceActivityTypeEnum.NULL);
 				}
 			return (ok, new IfcStructuralSurfaceAction(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9, destabilizingLoad_10, projectedOrTrue_11, predefinedType_12));

@@ -49,7 +49,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_2, out Entry<IfcId> ownerHistory_2))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_2);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_2);
                 // On a parse failure the field becomes null and an error is logged. The object is
                 // still built, and the false flag reports the failure to the caller.
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_3, out Entry<IfcId> name_3))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_3);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_4, out Entry<IfcId> description_4))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_4);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_5, out Entry<IfcId> objectType_5))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_5);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_5);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_6, out Entry<IfcId> objectPlacement_6))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_6);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_6);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_7, out Entry<IfcId> representation_7))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_7);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_7);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value_8, out Entry<IfcId> appliedCondition_8))
             {
                 b = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_8);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value_8);
                 appliedCondition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             

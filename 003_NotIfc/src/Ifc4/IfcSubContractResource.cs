@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(text, out ownerHistory_2))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 2 < data.Count ? data[2] : "$";
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(text, out name_3))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 3 < data.Count ? data[3] : "$";
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(text, out description_4))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 4 < data.Count ? data[4] : "$";
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(text, out objectType_5))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 5 < data.Count ? data[5] : "$";
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(text, out identification_6))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				identification_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 6 < data.Count ? data[6] : "$";
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(text, out longDescription_7))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				longDescription_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 7 < data.Count ? data[7] : "$";
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(text, out usage_8))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				usage_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 8 < data.Count ? data[8] : "$";
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(text, out baseCosts_9))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+text);
+				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+text);
 				// A failed BaseCosts list falls back to the shared empty collection rather than
 				// null, so later ContentEquals and hashing calls still have a collection.
 				baseCosts_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(text, out baseQuantity_10))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
+				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<IfcId> from "+text);
 				baseQuantity_10 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text= 10 < data.Count ? data[10] : "$";
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4
 			if(!ImportIO.TryFromIfcString(text, out predefinedType_11))
 			{
 				succes_all=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<Ifc4.IfcSubContractResourceTypeEnum> from "+text);
+				Messages.Handle(Messages.Type.Error, "IfcSubContractResource "+(ImportIO.ToIfcString(id))+" : Cannot parse Entry<Ifc4.IfcSubContractResourceTypeEnum> from "+text);
 				predefinedType_11 = new Entry<IfcSubContractResourceTypeEnum>(DataEntry.Null, IfcSubContractResourceTypeEnum.NULL);
 			}
 			return (succes_all, new IfcSubContractResource(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, longDescription_7, usage_8, baseCosts_9, baseQuantity_10, predefinedType_11));

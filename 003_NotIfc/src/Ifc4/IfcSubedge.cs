@@ -49,7 +49,7 @@ namespace NotIfc.Ifc4
 			StepValue = (0 < data.Count) ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(StepValue, out Entry<IfcId> edgeStart_1)) {
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcSubedge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + StepValue);
+					Messages.Handle(Messages.Type.Error, "IfcSubedge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + StepValue);
 					// On a parse failure the attribute falls back to a null entry and reading
 					// continues, so all errors of one entity are reported and the object is still
 					// created, with ok set to false.
@@ -58,13 +58,13 @@ namespace NotIfc.Ifc4
 			StepValue = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(StepValue, out Entry<IfcId> edgeEnd_2)) {
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcSubedge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + StepValue);
+					Messages.Handle(Messages.Type.Error, "IfcSubedge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + StepValue);
 					edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			StepValue = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(StepValue, out Entry<IfcId> parentEdge_3)) {
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcSubedge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + StepValue);
+					Messages.Handle(Messages.Type.Error, "IfcSubedge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + StepValue);
 					parentEdge_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The object is added to the database even when ok is false; callers must check the

@@ -50,13 +50,13 @@ namespace NotIfc.Ifc4
 			StepValue = (0 < data.Count) ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(StepValue, out Entry<IfcId> curve3D_1)) {
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcSurfaceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + StepValue);
+					Messages.Handle(Messages.Type.Error, "IfcSurfaceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + StepValue);
 					curve3D_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			StepValue = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(StepValue, out Entry<ReadOnlyCollection<IfcId>> associatedGeometry_2)) {
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcSurfaceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + StepValue);
+					Messages.Handle(Messages.Type.Error, "IfcSurfaceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + StepValue);
 					// A failed list parse falls back to an empty collection instead of null, so
 					// later code can iterate it without a null check.
 					associatedGeometry_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
 			StepValue = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(StepValue, out Entry<IfcPreferredSurfaceCurveRepresentation> masterRepresentation_3)) {
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcSurfaceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPreferredSurfaceCurveRepresentation> from " + StepValue);
+					Messages.Handle(Messages.Type.Error, "IfcSurfaceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPreferredSurfaceCurveRepresentation> from " + StepValue);
 					masterRepresentation_3 = new Entry<IfcPreferredSurfaceCurveRepresentation>(DataEntry.Null, IfcPreferredSurfaceCurveRepresentation.NULL);
 			}
 			return (ok, new IfcSurfaceCurve(database, id, curve3D_1, associatedGeometry_2, masterRepresentation_3));

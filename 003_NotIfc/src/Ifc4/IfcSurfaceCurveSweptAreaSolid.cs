@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4
                 // Parsing goes on after a failure so every bad attribute is reported and the
                 // entity is still built, with a null field in its place.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceCurveSweptAreaSolid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceCurveSweptAreaSolid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 sweptArea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str,out position_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceCurveSweptAreaSolid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceCurveSweptAreaSolid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str,out directrix_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceCurveSweptAreaSolid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceCurveSweptAreaSolid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 directrix_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str,out startParam_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceCurveSweptAreaSolid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceCurveSweptAreaSolid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
                 startParam_4 = new Entry<double>(DataEntry.Null, 0d);
             }
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str,out endParam_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceCurveSweptAreaSolid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceCurveSweptAreaSolid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
                 endParam_5 = new Entry<double>(DataEntry.Null, 0d);
             }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str,out referenceSurface_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceCurveSweptAreaSolid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceCurveSweptAreaSolid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 referenceSurface_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

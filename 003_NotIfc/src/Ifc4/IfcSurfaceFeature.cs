@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             if (!s.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 // On a parse failure the field becomes null, the error is reported, and parsing
                 // continues so every bad attribute is reported, not just the first.
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -72,49 +72,49 @@ namespace NotIfc.Ifc4
             if (!s.TryFromIfcString(out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 8 < data.Count ? data[8] : "$";
             if (!s.TryFromIfcString(out Entry<IfcSurfaceFeatureTypeEnum> predefinedType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcSurfaceFeatureTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceFeature " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcSurfaceFeatureTypeEnum> from " + s);
                 predefinedType_9 = new Entry<IfcSurfaceFeatureTypeEnum>(DataEntry.Null, IfcSurfaceFeatureTypeEnum.NULL);
             }
 

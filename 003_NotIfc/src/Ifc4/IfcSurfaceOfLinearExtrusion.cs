@@ -58,28 +58,28 @@ namespace NotIfc.Ifc4
             if (!s.TryFromIfcString(out Entry<IfcId> sweptCurve_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 sweptCurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> position_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!s.TryFromIfcString(out Entry<IfcId> extrudedDirection_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 extrudedDirection_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!s.TryFromIfcString(out Entry<double> depth_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 // A depth that fails to parse becomes a null entry with 0 in its value slot; the 0
                 // is not a real depth.
                 depth_4 = new Entry<double>(DataEntry.Null, 0);

@@ -60,11 +60,11 @@ namespace NotIfc.Ifc4
             // Every field is parsed even after an earlier failure so that all unreadable values
             // are reported in one pass; a missing field is treated as "$" and a failed one is
             // replaced by a null entry.
-            s = data.Count > 0 ? data[0] : "$"; if (!s.TryFromIfcString(out Entry<IfcId> name_1)) { valid = false; Handle(Messages.Type.ERROR, "IfcSurfaceStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-            s = data.Count > 1 ? data[1] : "$"; if (!s.TryFromIfcString(out Entry<IfcSurfaceSide> side_2)) { valid = false; Handle(Messages.Type.ERROR, "IfcSurfaceStyle " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcSurfaceSide> from " + s); side_2 = new Entry<IfcSurfaceSide>(DataEntry.Null, IfcSurfaceSide.NULL); }
+            s = data.Count > 0 ? data[0] : "$"; if (!s.TryFromIfcString(out Entry<IfcId> name_1)) { valid = false; Handle(Messages.Type.Error, "IfcSurfaceStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = data.Count > 1 ? data[1] : "$"; if (!s.TryFromIfcString(out Entry<IfcSurfaceSide> side_2)) { valid = false; Handle(Messages.Type.Error, "IfcSurfaceStyle " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcSurfaceSide> from " + s); side_2 = new Entry<IfcSurfaceSide>(DataEntry.Null, IfcSurfaceSide.NULL); }
             // Styles is read as a list of references resolved against the database, and an
             // unreadable list falls back to an empty collection rather than null.
-            s = data.Count > 2 ? data[2] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> styles_3)) { valid = false; Handle(Messages.Type.ERROR, "IfcSurfaceStyle " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s); styles_3 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            s = data.Count > 2 ? data[2] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> styles_3)) { valid = false; Handle(Messages.Type.Error, "IfcSurfaceStyle " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s); styles_3 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
             // The object is built and added to the database even when valid is false; the flag
             // only tells the caller that at least one field was replaced.
@@ -278,10 +278,10 @@ namespace NotIfc.Ifc4
             string s;
             // All four colour fields are parsed even after a failure so that every bad value is
             // reported; a missing field counts as "$" and a failed one becomes a null entry.
-            s = data.Count > 0 ? data[0] : "$"; if (!s.TryFromIfcString(out Entry<IfcId> diffuseTransmissionColour_1)) { valid = false; Handle(Messages.Type.ERROR, "IfcSurfaceStyleLighting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); diffuseTransmissionColour_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-            s = data.Count > 1 ? data[1] : "$"; if (!s.TryFromIfcString(out Entry<IfcId> diffuseReflectionColour_2)) { valid = false; Handle(Messages.Type.ERROR, "IfcSurfaceStyleLighting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); diffuseReflectionColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-            s = data.Count > 2 ? data[2] : "$"; if (!s.TryFromIfcString(out Entry<IfcId> transmissionColour_3)) { valid = false; Handle(Messages.Type.ERROR, "IfcSurfaceStyleLighting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); transmissionColour_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-            s = data.Count > 3 ? data[3] : "$"; if (!s.TryFromIfcString(out Entry<IfcId> reflectanceColour_4)) { valid = false; Handle(Messages.Type.ERROR, "IfcSurfaceStyleLighting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); reflectanceColour_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = data.Count > 0 ? data[0] : "$"; if (!s.TryFromIfcString(out Entry<IfcId> diffuseTransmissionColour_1)) { valid = false; Handle(Messages.Type.Error, "IfcSurfaceStyleLighting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); diffuseTransmissionColour_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = data.Count > 1 ? data[1] : "$"; if (!s.TryFromIfcString(out Entry<IfcId> diffuseReflectionColour_2)) { valid = false; Handle(Messages.Type.Error, "IfcSurfaceStyleLighting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); diffuseReflectionColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = data.Count > 2 ? data[2] : "$"; if (!s.TryFromIfcString(out Entry<IfcId> transmissionColour_3)) { valid = false; Handle(Messages.Type.Error, "IfcSurfaceStyleLighting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); transmissionColour_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = data.Count > 3 ? data[3] : "$"; if (!s.TryFromIfcString(out Entry<IfcId> reflectanceColour_4)) { valid = false; Handle(Messages.Type.Error, "IfcSurfaceStyleLighting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); reflectanceColour_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             // The object is registered even when valid is false; the flag only reports that some
             // field was replaced.

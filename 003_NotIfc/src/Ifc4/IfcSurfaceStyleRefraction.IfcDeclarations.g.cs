@@ -65,11 +65,11 @@ namespace NotIfc.Ifc4 {
 			bool success = true;
 			entryString = (0 < data.Count)? data[0] : "$";
 			if(!ImportIO.TryFromIfcString(entryString, out Entry<double> refractionIndex_1)) { success=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRefraction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRefraction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
 				refractionIndex_1 = new Entry<double>(DataEntry.Null, default); }
 			entryString = (1 < data.Count)? data[1] : "$";
 			if(!ImportIO.TryFromIfcString(entryString, out Entry<double> dispersionFactor_2)) { success=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRefraction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRefraction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
 				dispersionFactor_2 = new Entry<double>(DataEntry.Null, default); }
 			return (success, new IfcSurfaceStyleRefraction(database, id
 				, refractionIndex_1

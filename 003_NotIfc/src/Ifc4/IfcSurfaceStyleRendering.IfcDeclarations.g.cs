@@ -144,39 +144,39 @@ namespace NotIfc.Ifc4 {
 			bool success = true;
 			entryString = (0 < data.Count)? data[0] : "$";
 			if(!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> surfaceColour_1)) { success=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString);
 				surfaceColour_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			entryString = (1 < data.Count)? data[1] : "$";
 			if(!ImportIO.TryFromIfcString(entryString, out Entry<double> transparency_2)) { success=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
 				transparency_2 = new Entry<double>(DataEntry.Null, default); }
 			entryString = (2 < data.Count)? data[2] : "$";
 			if(!ImportIO.TrySelectFromIfcString(entryString , database, out Entry<IfcId> diffuseColour_3)) { success=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryString);
 				diffuseColour_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			entryString = (3 < data.Count)? data[3] : "$";
 			if(!ImportIO.TrySelectFromIfcString(entryString , database, out Entry<IfcId> transmissionColour_4)) { success=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryString);
 				transmissionColour_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			entryString = (4 < data.Count)? data[4] : "$";
 			if(!ImportIO.TrySelectFromIfcString(entryString , database, out Entry<IfcId> diffuseTransmissionColour_5)) { success=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryString);
 				diffuseTransmissionColour_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			entryString = (5 < data.Count)? data[5] : "$";
 			if(!ImportIO.TrySelectFromIfcString(entryString , database, out Entry<IfcId> reflectionColour_6)) { success=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryString);
 				reflectionColour_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			entryString = (6 < data.Count)? data[6] : "$";
 			if(!ImportIO.TrySelectFromIfcString(entryString , database, out Entry<IfcId> specularColour_7)) { success=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryString);
 				specularColour_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			entryString = (7 < data.Count)? data[7] : "$";
 			if(!ImportIO.TrySelectFromIfcString(entryString , database, out Entry<IfcId> specularHighlight_8)) { success=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + entryString);
 				specularHighlight_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			entryString = (8 < data.Count)? data[8] : "$";
 			if(!ImportIO.TryFromIfcString(entryString, out Entry<IfcReflectanceMethodEnum> reflectanceMethod_9)) { success=false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcReflectanceMethodEnum> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcReflectanceMethodEnum> from " + entryString);
 				reflectanceMethod_9 = new Entry<IfcReflectanceMethodEnum>(DataEntry.Null, IfcReflectanceMethodEnum.NULL); }
 			return (success, new IfcSurfaceStyleRendering(database, id
 				, surfaceColour_1

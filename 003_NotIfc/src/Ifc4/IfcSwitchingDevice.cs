@@ -62,7 +62,7 @@ public sealed class IfcSwitchingDevice
         if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
         {
             result = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         str = (2 < data.Count) ? data[2] : "$";
@@ -70,7 +70,7 @@ public sealed class IfcSwitchingDevice
         if (!ImportIO.TryFromIfcString(str, out name_3))
         {
             result = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
             name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         str = (3 < data.Count) ? data[3] : "$";
@@ -78,7 +78,7 @@ public sealed class IfcSwitchingDevice
         if (!ImportIO.TryFromIfcString(str, out description_4))
         {
             result = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
             description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         str = (4 < data.Count) ? data[4] : "$";
@@ -86,7 +86,7 @@ public sealed class IfcSwitchingDevice
         if (!ImportIO.TryFromIfcString(str, out objectType_5))
         {
             result = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
             objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         str = (5 < data.Count) ? data[5] : "$";
@@ -94,7 +94,7 @@ public sealed class IfcSwitchingDevice
         if (!ImportIO.TryFromIfcString(str, out objectPlacement_6))
         {
             result = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
             objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         str = (6 < data.Count) ? data[6] : "$";
@@ -102,7 +102,7 @@ public sealed class IfcSwitchingDevice
         if (!ImportIO.TryFromIfcString(str, out representation_7))
         {
             result = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
             representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         str = (7 < data.Count) ? data[7] : "$";
@@ -110,7 +110,7 @@ public sealed class IfcSwitchingDevice
         if (!ImportIO.TryFromIfcString(str, out tag_8))
         {
             result = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
             tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         str = (8 < data.Count) ? data[8] : "$";
@@ -118,7 +118,7 @@ public sealed class IfcSwitchingDevice
         if (!ImportIO.TryFromIfcString(str, out predefinedType_9))
         {
             result = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSwitchingDeviceTypeEnum> from " + str);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSwitchingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSwitchingDeviceTypeEnum> from " + str);
             predefinedType_9 = new Entry<IfcSwitchingDeviceTypeEnum>(DataEntry.Null, IfcSwitchingDeviceTypeEnum.NULL);
         }
         return (result, new IfcSwitchingDevice(database, id, globalId_1,

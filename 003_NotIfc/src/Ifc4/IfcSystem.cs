@@ -79,7 +79,7 @@ public class IfcSystem : IfcGroup
 			// A parse failure is reported and noted in the returned flag, but the object is still
 			// built and added to the database with a null entry in that slot.
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcSystem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+			Messages.Handle(Messages.Type.Error, "IfcSystem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); // dummy value (should not be used)
 		}
 		
@@ -87,7 +87,7 @@ public class IfcSystem : IfcGroup
 		if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> name_3))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcSystem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+			Messages.Handle(Messages.Type.Error, "IfcSystem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
 			name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); // dummy value (should not be used)
 		}
 		
@@ -95,7 +95,7 @@ public class IfcSystem : IfcGroup
 		if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> description_4))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcSystem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+			Messages.Handle(Messages.Type.Error, "IfcSystem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
 			description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); // dummy value (should not be used)
 		}
 		
@@ -103,7 +103,7 @@ public class IfcSystem : IfcGroup
 		if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> objectType_5))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcSystem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+			Messages.Handle(Messages.Type.Error, "IfcSystem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); // dummy value (should not be used)
 		}
 

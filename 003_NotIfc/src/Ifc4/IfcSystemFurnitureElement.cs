@@ -78,7 +78,7 @@ public sealed class IfcSystemFurnitureElement : IfcFurnishingElement
 			// A bad field clears the success flag, but the object below is still built and
 			// registered with a null entry in that slot.
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+			Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); // dummy value (should not be used)
 		}
 		
@@ -86,7 +86,7 @@ public sealed class IfcSystemFurnitureElement : IfcFurnishingElement
 		if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> name_3))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+			Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
 			name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); // dummy value (should not be used)
 		}
 		
@@ -94,7 +94,7 @@ public sealed class IfcSystemFurnitureElement : IfcFurnishingElement
 		if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> description_4))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+			Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
 			description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); // dummy value (should not be used)
 		}
 		
@@ -102,7 +102,7 @@ public sealed class IfcSystemFurnitureElement : IfcFurnishingElement
 		if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> objectType_5))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+			Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); // dummy value (should not be used)
 		}
 
@@ -110,7 +110,7 @@ public sealed class IfcSystemFurnitureElement : IfcFurnishingElement
 		if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> objectPlacement_6))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+			Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
 			objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); // dummy value (should not be used)
 		}
 		
@@ -118,7 +118,7 @@ public sealed class IfcSystemFurnitureElement : IfcFurnishingElement
 		if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> representation_7))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+			Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
 			representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); // dummy value (should not be used)
 		}
 		
@@ -126,7 +126,7 @@ public sealed class IfcSystemFurnitureElement : IfcFurnishingElement
 		if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> tag_8))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+			Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
 			tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); // dummy value (should not be used)
 		}
 		
@@ -136,7 +136,7 @@ public sealed class IfcSystemFurnitureElement : IfcFurnishingElement
 		if (!ImportIO.TryFromIfcString(field, out Entry<IfcSystemFurnitureElementTypeEnum> predefinedType_9))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSystemFurnitureElementTypeEnum> from " + field);
+			Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSystemFurnitureElementTypeEnum> from " + field);
 			predefinedType_9 = new Entry<IfcSystemFurnitureElementTypeEnum>(DataEntry.Null, IfcSystemFurnitureElementTypeEnum.NULL); // dummy value (should not be used)
 		}
 

@@ -77,40 +77,40 @@ namespace NotIfc.Ifc4
 			// lists still produce an object.
 			string tempData = (0 < data.Count) ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(tempData, out Entry<Ifc4.IfcProfileTypeEnum> profileType_1))
-			{ succeeded = false; Messages.Handle(Messages.Type.WARNING, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + tempData); profileType_1 = new Entry<Ifc4.IfcProfileTypeEnum>(DataEntry.Null, Ifc4.IfcProfileTypeEnum.NULL); };
+			{ succeeded = false; Messages.Handle(Messages.Type.Warning, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + tempData); profileType_1 = new Entry<Ifc4.IfcProfileTypeEnum>(DataEntry.Null, Ifc4.IfcProfileTypeEnum.NULL); };
 			tempData = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(tempData, out Entry<IfcId> profileName_2))
-			{ succeeded = false; Messages.Handle(Messages.Type.WARNING, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tempData); profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+			{ succeeded = false; Messages.Handle(Messages.Type.Warning, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tempData); profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 			tempData = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(tempData, out Entry<IfcId> position_3))
-			{ succeeded = false; Messages.Handle(Messages.Type.WARNING, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tempData); position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+			{ succeeded = false; Messages.Handle(Messages.Type.Warning, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tempData); position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 			tempData = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(tempData, out Entry<double> depth_4))
-			{ succeeded = false; Messages.Handle(Messages.Type.WARNING, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); depth_4 = new Entry<double>(DataEntry.Null, default(double)); };
+			{ succeeded = false; Messages.Handle(Messages.Type.Warning, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); depth_4 = new Entry<double>(DataEntry.Null, default(double)); };
 			tempData = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(tempData, out Entry<double> flangeWidth_5))
-			{ succeeded = false; Messages.Handle(Messages.Type.WARNING, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); flangeWidth_5 = new Entry<double>(DataEntry.Null, default(double)); };
+			{ succeeded = false; Messages.Handle(Messages.Type.Warning, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); flangeWidth_5 = new Entry<double>(DataEntry.Null, default(double)); };
 			tempData = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(tempData, out Entry<double> webThickness_6))
-			{ succeeded = false; Messages.Handle(Messages.Type.WARNING, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); webThickness_6 = new Entry<double>(DataEntry.Null, default(double)); };
+			{ succeeded = false; Messages.Handle(Messages.Type.Warning, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); webThickness_6 = new Entry<double>(DataEntry.Null, default(double)); };
 			tempData = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(tempData, out Entry<double> flangeThickness_7))
-			{ succeeded = false; Messages.Handle(Messages.Type.WARNING, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); flangeThickness_7 = new Entry<double>(DataEntry.Null, default(double)); };
+			{ succeeded = false; Messages.Handle(Messages.Type.Warning, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); flangeThickness_7 = new Entry<double>(DataEntry.Null, default(double)); };
 			tempData = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(tempData, out Entry<double> filletRadius_8))
-			{ succeeded = false; Messages.Handle(Messages.Type.WARNING, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); filletRadius_8 = new Entry<double>(DataEntry.Null, default(double)); };
+			{ succeeded = false; Messages.Handle(Messages.Type.Warning, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); filletRadius_8 = new Entry<double>(DataEntry.Null, default(double)); };
 			tempData = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(tempData, out Entry<double> flangeEdgeRadius_9))
-			{ succeeded = false; Messages.Handle(Messages.Type.WARNING, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); flangeEdgeRadius_9 = new Entry<double>(DataEntry.Null, default(double)); };
+			{ succeeded = false; Messages.Handle(Messages.Type.Warning, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); flangeEdgeRadius_9 = new Entry<double>(DataEntry.Null, default(double)); };
 			tempData = (9 < data.Count) ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(tempData, out Entry<double> webEdgeRadius_10))
-			{ succeeded = false; Messages.Handle(Messages.Type.WARNING, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); webEdgeRadius_10 = new Entry<double>(DataEntry.Null, default(double)); };
+			{ succeeded = false; Messages.Handle(Messages.Type.Warning, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); webEdgeRadius_10 = new Entry<double>(DataEntry.Null, default(double)); };
 			tempData = (10 < data.Count) ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(tempData, out Entry<double> webSlope_11))
-			{ succeeded = false; Messages.Handle(Messages.Type.WARNING, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); webSlope_11 = new Entry<double>(DataEntry.Null, default(double)); };
+			{ succeeded = false; Messages.Handle(Messages.Type.Warning, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); webSlope_11 = new Entry<double>(DataEntry.Null, default(double)); };
 			tempData = (11 < data.Count) ? data[11] : "$";
 			if (!ImportIO.TryFromIfcString(tempData, out Entry<double> flangeSlope_12))
-			{ succeeded = false; Messages.Handle(Messages.Type.WARNING, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); flangeSlope_12 = new Entry<double>(DataEntry.Null, default(double)); };
+			{ succeeded = false; Messages.Handle(Messages.Type.Warning, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tempData); flangeSlope_12 = new Entry<double>(DataEntry.Null, default(double)); };
 
 			// The object is created and added to the database even when succeeded is false.
 			// Callers must check the flag.

@@ -137,7 +137,7 @@ public sealed class IfcTable : IfcBase, IIfcMetricValueSelect, IIfcBase, IEquata
         {
             ok = false;
             Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcTable " + ImportIO.ToIfcString(id) +
                 " : Cannot parse Entry<IfcId> from " + name_1Str
             );
@@ -151,7 +151,7 @@ public sealed class IfcTable : IfcBase, IIfcMetricValueSelect, IIfcBase, IEquata
         {
             ok = false;
             Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcTable " + ImportIO.ToIfcString(id) +
                 " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + rows_2Str
             );
@@ -165,7 +165,7 @@ public sealed class IfcTable : IfcBase, IIfcMetricValueSelect, IIfcBase, IEquata
         {
             ok = false;
             Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcTable " + ImportIO.ToIfcString(id) +
                 " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + columns_3Str
             );

@@ -152,7 +152,7 @@ public sealed class IfcTableColumn : IfcBase
         {
             ok = false;
             Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcTableColumn " + ImportIO.ToIfcString(id) +
                 " : Cannot parse Entry<IfcId> from " + identifier_1Str
             );
@@ -166,7 +166,7 @@ public sealed class IfcTableColumn : IfcBase
         {
             ok = false;
             Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcTableColumn " + ImportIO.ToIfcString(id) +
                 " : Cannot parse Entry<IfcId> from " + name_2Str
             );
@@ -180,7 +180,7 @@ public sealed class IfcTableColumn : IfcBase
         {
             ok = false;
             Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcTableColumn " + ImportIO.ToIfcString(id) +
                 " : Cannot parse Entry<IfcId> from " + description_3Str
             );
@@ -196,7 +196,7 @@ public sealed class IfcTableColumn : IfcBase
         {
             ok = false;
             Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcTableColumn " + ImportIO.ToIfcString(id) +
                 " : Cannot parse Entry<SELECT (IfcId)> from " + unit_4Str
             );
@@ -210,7 +210,7 @@ public sealed class IfcTableColumn : IfcBase
         {
             ok = false;
             Messages.Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "IfcTableColumn " + ImportIO.ToIfcString(id) +
                 " : Cannot parse Entry<IfcId> from " + referencePath_5Str
             );

@@ -93,14 +93,14 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(text, database, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> rowCells_1))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTableRow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcTableRow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
                 rowCells_1 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 			text = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(text, out Entry<bool> isHeading_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTableRow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcTableRow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + text);
                 isHeading_2 = new Entry<bool>(DataEntry.Null, false);
             }
             return (valid, 

@@ -103,56 +103,56 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> ownerHistory_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			text = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> name_3))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			text = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> description_4))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			text = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> objectType_5))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			text = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> objectPlacement_6))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			text = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> representation_7))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			text = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> tag_8))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			text = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(text, out Entry<Ifc4.IfcTankTypeEnum> predefinedType_9))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTankTypeEnum> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcTank " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTankTypeEnum> from " + text);
                 predefinedType_9 = new Entry<Ifc4.IfcTankTypeEnum>(DataEntry.Null, IfcTankTypeEnum.NULL);
             }
             return (valid, 

@@ -53,63 +53,63 @@ namespace NotIfc.Ifc4 {
       var test_ownerHistory_2 = Pvar_ownerHistory_2.TryFromIfcString(out Entry<IfcId> ownerHistory_2);
       if (!test_ownerHistory_2){
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Pvar_ownerHistory_2);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Pvar_ownerHistory_2);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var Pvar_name_3 = (2 < data.Count ? data[2] : "$");
       var test_name_3 = Pvar_name_3.TryFromIfcString(out Entry<IfcId> name_3);
       if (!test_name_3){
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Pvar_name_3);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Pvar_name_3);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var Pvar_description_4 = (3 < data.Count ? data[3] : "$");
       var test_description_4 = Pvar_description_4.TryFromIfcString(out Entry<IfcId> description_4);
       if (!test_description_4){
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Pvar_description_4);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Pvar_description_4);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var Pvar_applicableOccurrence_5 = (4 < data.Count ? data[4] : "$");
       var test_applicableOccurrence_5 = Pvar_applicableOccurrence_5.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5);
       if (!test_applicableOccurrence_5){
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Pvar_applicableOccurrence_5);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Pvar_applicableOccurrence_5);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var Pvar_hasPropertySets_6 = (5 < data.Count ? data[5] : "$");
       var test_hasPropertySets_6 = Pvar_hasPropertySets_6.TryFromIfcString(out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6);
       if (!test_hasPropertySets_6){
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + Pvar_hasPropertySets_6);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + Pvar_hasPropertySets_6);
         hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       var Pvar_representationMaps_7 = (6 < data.Count ? data[6] : "$");
       var test_representationMaps_7 = Pvar_representationMaps_7.TryFromIfcString(out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7);
       if (!test_representationMaps_7){
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + Pvar_representationMaps_7);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + Pvar_representationMaps_7);
         representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       var Pvar_tag_8 = (7 < data.Count ? data[7] : "$");
       var test_tag_8 = Pvar_tag_8.TryFromIfcString(out Entry<IfcId> tag_8);
       if (!test_tag_8){
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Pvar_tag_8);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Pvar_tag_8);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var Pvar_elementType_9 = (8 < data.Count ? data[8] : "$");
       var test_elementType_9 = Pvar_elementType_9.TryFromIfcString(out Entry<IfcId> elementType_9);
       if (!test_elementType_9){
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Pvar_elementType_9);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Pvar_elementType_9);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var Pvar_predefinedType_10 = (9 < data.Count ? data[9] : "$");
       var test_predefinedType_10 = Pvar_predefinedType_10.TryFromIfcString(out Entry<IfcTankTypeEnum> predefinedType_10);
       if (!test_predefinedType_10){
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTankTypeEnum> from " + Pvar_predefinedType_10);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTankType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTankTypeEnum> from " + Pvar_predefinedType_10);
         predefinedType_10 = new Entry<IfcTankTypeEnum>(DataEntry.Null, IfcTankTypeEnum.NULL);
       }
       return (ok, new IfcTankType(

@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_, out ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+				Messages.Handle(Messages.Type.Info, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_, out name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+				Messages.Handle(Messages.Type.Info, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_, out description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+				Messages.Handle(Messages.Type.Info, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_, out objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+				Messages.Handle(Messages.Type.Info, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_, out identification_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+				Messages.Handle(Messages.Type.Info, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
 				identification_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_, out longDescription_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+				Messages.Handle(Messages.Type.Info, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
 				longDescription_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_, out status_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+				Messages.Handle(Messages.Type.Info, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
 				status_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -161,7 +161,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_, out workMethod_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+				Messages.Handle(Messages.Type.Info, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
 				workMethod_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_, out isMilestone_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {s_}");
+				Messages.Handle(Messages.Type.Info, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {s_}");
 				// A failed boolean is stored as Null with false underneath; comparisons use the
 				// whole entry, so it does not match an explicit false.
 				isMilestone_10 = new Entry<bool>(DataEntry.Null, false);
@@ -181,7 +181,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_, out priority_11))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {s_}");
+				Messages.Handle(Messages.Type.Info, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {s_}");
 				priority_11 = new Entry<int>(DataEntry.Null, 0);
 			}
 
@@ -190,7 +190,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_, out taskTime_12))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
+				Messages.Handle(Messages.Type.Info, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s_}");
 				taskTime_12 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -199,7 +199,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s_, out predefinedType_13))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcTaskTypeEnum> from {s_}");
+				Messages.Handle(Messages.Type.Info, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcTaskTypeEnum> from {s_}");
 				predefinedType_13 = new Entry<Ifc4.IfcTaskTypeEnum>(DataEntry.Null, Ifc4.IfcTaskTypeEnum.NULL);
 			}
 

@@ -67,7 +67,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 			// unset entry, and parsing goes on, so one bad attribute marks the record invalid
 			// without losing the others.
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 1 < data.Count ? data[1] : "$";
@@ -75,7 +75,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out dataOrigin_2))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from " + s);
 			dataOrigin_2 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
 		}
 		s = 2 < data.Count ? data[2] : "$";
@@ -83,7 +83,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out userDefinedDataOrigin_3))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			userDefinedDataOrigin_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 3 < data.Count ? data[3] : "$";
@@ -91,7 +91,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out durationType_4))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTaskDurationEnum> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTaskDurationEnum> from " + s);
 			durationType_4 = new Entry<IfcTaskDurationEnum>(DataEntry.Null, IfcTaskDurationEnum.NULL);
 		}
 		s = 4 < data.Count ? data[4] : "$";
@@ -99,7 +99,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out scheduleDuration_5))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			scheduleDuration_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 5 < data.Count ? data[5] : "$";
@@ -107,7 +107,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out scheduleStart_6))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			scheduleStart_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 6 < data.Count ? data[6] : "$";
@@ -115,7 +115,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out scheduleFinish_7))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			scheduleFinish_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 7 < data.Count ? data[7] : "$";
@@ -123,7 +123,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out earlyStart_8))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			earlyStart_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 8 < data.Count ? data[8] : "$";
@@ -131,7 +131,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out earlyFinish_9))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			earlyFinish_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 9 < data.Count ? data[9] : "$";
@@ -139,7 +139,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out lateStart_10))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			lateStart_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 10 < data.Count ? data[10] : "$";
@@ -147,7 +147,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out lateFinish_11))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			lateFinish_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 11 < data.Count ? data[11] : "$";
@@ -155,7 +155,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out freeFloat_12))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			freeFloat_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 12 < data.Count ? data[12] : "$";
@@ -163,7 +163,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out totalFloat_13))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			totalFloat_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 13 < data.Count ? data[13] : "$";
@@ -171,7 +171,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out isCritical_14))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
 			isCritical_14 = new Entry<bool>(DataEntry.Null, false);
 		}
 		s = 14 < data.Count ? data[14] : "$";
@@ -179,7 +179,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out statusTime_15))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			statusTime_15 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 15 < data.Count ? data[15] : "$";
@@ -187,7 +187,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out actualDuration_16))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			actualDuration_16 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 16 < data.Count ? data[16] : "$";
@@ -195,7 +195,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out actualStart_17))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			actualStart_17 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 17 < data.Count ? data[17] : "$";
@@ -203,7 +203,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out actualFinish_18))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			actualFinish_18 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 18 < data.Count ? data[18] : "$";
@@ -211,7 +211,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out remainingTime_19))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			remainingTime_19 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 19 < data.Count ? data[19] : "$";
@@ -219,7 +219,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out completion_20))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 			completion_20 = new Entry<double>(DataEntry.Null, 0.0);
 		}
 		s = 20 < data.Count ? data[20] : "$";
@@ -227,7 +227,7 @@ public sealed class IfcTaskTimeRecurring : IfcTaskTime
 		if (!ImportIO.TryFromIfcString(s, out recurrence_21))
 		{
 			valid = false;
-			Messages.Handle(Messages.Type.DEBUG, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Debug, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 			recurrence_21 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		// The record is constructed, and so registered, even when valid is false. The caller

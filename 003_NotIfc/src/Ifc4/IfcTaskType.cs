@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTaskType " + ImportIO.ToIfcString(id)
+                Messages.Handle(Messages.Type.Warning, "IfcTaskType " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + item);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTaskType " + ImportIO.ToIfcString(id)
+                Messages.Handle(Messages.Type.Warning, "IfcTaskType " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + item);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTaskType " + ImportIO.ToIfcString(id)
+                Messages.Handle(Messages.Type.Warning, "IfcTaskType " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + item);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTaskType " + ImportIO.ToIfcString(id)
+                Messages.Handle(Messages.Type.Warning, "IfcTaskType " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + item);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTaskType " + ImportIO.ToIfcString(id)
+                Messages.Handle(Messages.Type.Warning, "IfcTaskType " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
                 // A failed set falls back to an empty collection rather than null, so later
                 // enumeration of the set needs no null check.
@@ -149,7 +149,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> identification_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTaskType " + ImportIO.ToIfcString(id)
+                Messages.Handle(Messages.Type.Warning, "IfcTaskType " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + item);
                 identification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -157,7 +157,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> longDescription_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTaskType " + ImportIO.ToIfcString(id)
+                Messages.Handle(Messages.Type.Warning, "IfcTaskType " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + item);
                 longDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> processType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTaskType " + ImportIO.ToIfcString(id)
+                Messages.Handle(Messages.Type.Warning, "IfcTaskType " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + item);
                 processType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcTaskTypeEnum> predefinedType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTaskType " + ImportIO.ToIfcString(id)
+                Messages.Handle(Messages.Type.Warning, "IfcTaskType " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<Ifc4.IfcTaskTypeEnum> from " + item);
                 predefinedType_10 = new Entry<IfcTaskTypeEnum>(DataEntry.Null, IfcTaskTypeEnum.NULL);
             }
@@ -181,7 +181,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> workMethod_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcTaskType " + ImportIO.ToIfcString(id)
+                Messages.Handle(Messages.Type.Warning, "IfcTaskType " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + item);
                 workMethod_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }

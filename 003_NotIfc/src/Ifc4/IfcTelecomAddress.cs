@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(data0, out Entry<IfcAddressTypeEnum> l00))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcAddressTypeEnum> from {data0}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcAddressTypeEnum> from {data0}");
 				l00 = new Entry<IfcAddressTypeEnum>(DataEntry.Null, IfcAddressTypeEnum.NULL);
 			}
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(data1, out Entry<IfcId> l01))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data1}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data1}");
 				l01 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(data2, out Entry<IfcId> l02))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data2}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data2}");
 				l02 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(data3, out Entry<ReadOnlyCollection<IfcId>> l03))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data3}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data3}");
 				// Unset list fields keep the shared empty collection rather than null, so later
 				// enumeration of the value does not need a null check.
 				l03 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(data4, out Entry<ReadOnlyCollection<IfcId>> l04))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data4}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data4}");
 				l04 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(data5, out Entry<IfcId> l05))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data5}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data5}");
 				l05 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(data6, out Entry<ReadOnlyCollection<IfcId>> l06))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data6}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data6}");
 				l06 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(data7, out Entry<IfcId> l07))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data7}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data7}");
 				l07 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(data8, out Entry<ReadOnlyCollection<IfcId>> l08))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data8}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTelecomAddress)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data8}");
 				l08 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 

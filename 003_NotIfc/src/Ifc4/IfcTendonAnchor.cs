@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s_3, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_3);
                 ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s_4, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_4);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_4);
                 name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s_5, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_5);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_5);
                 description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s_6, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_6);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_6);
                 objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s_7, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_7);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_7);
                 objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s_8, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_8);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_8);
                 representation_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s_9, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_9);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_9);
                 tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s_10, out Entry<IfcId> steelGrade_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_10);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_10);
                 steelGrade_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s_11, out Entry<IfcTendonAnchorTypeEnum> predefinedType_10))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTendonAnchorTypeEnum> from " + s_11);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTendonAnchorTypeEnum> from " + s_11);
                 predefinedType_10 = new Entry<IfcTendonAnchorTypeEnum>( DataEntry.Null, IfcTendonAnchorTypeEnum.NULL );
             }
 

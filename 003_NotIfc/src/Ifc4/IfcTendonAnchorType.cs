@@ -54,63 +54,63 @@ namespace NotIfc.Ifc4
 				// so every attribute is checked and the entity is still built; the caller learns
 				// of failures from the returned flag.
 				ok=false;
-				Messages.Handle( Messages.Type.ERROR, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<IfcId> from "+str);
+				Messages.Handle( Messages.Type.Error, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<IfcId> from "+str);
 				ownerHistory_2=new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			str=(2<data.Count)?data[2]:"$";
 			if (!ImportIO.TryFromIfcString( str, out Entry<IfcId> name_3))
 			{
 				ok=false;
-				Messages.Handle( Messages.Type.ERROR, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<IfcId> from "+str);
+				Messages.Handle( Messages.Type.Error, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<IfcId> from "+str);
 				name_3=new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			str=(3<data.Count)?data[3]:"$";
 			if (!ImportIO.TryFromIfcString( str, out Entry<IfcId> description_4))
 			{
 				ok=false;
-				Messages.Handle( Messages.Type.ERROR, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<IfcId> from "+str);
+				Messages.Handle( Messages.Type.Error, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<IfcId> from "+str);
 				description_4=new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			str=(4<data.Count)?data[4]:"$";
 			if (!ImportIO.TryFromIfcString( str, out Entry<IfcId> applicableOccurrence_5))
 			{
 				ok=false;
-				Messages.Handle( Messages.Type.ERROR, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<IfcId> from "+str);
+				Messages.Handle( Messages.Type.Error, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<IfcId> from "+str);
 				applicableOccurrence_5=new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			str=(5<data.Count)?data[5]:"$";
 			if (!ImportIO.TryFromIfcString( str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				ok=false;
-				Messages.Handle( Messages.Type.ERROR, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+str);
+				Messages.Handle( Messages.Type.Error, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+str);
 				hasPropertySets_6=new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			str=(6<data.Count)?data[6]:"$";
 			if (!ImportIO.TryFromIfcString( str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				ok=false;
-				Messages.Handle( Messages.Type.ERROR, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+str);
+				Messages.Handle( Messages.Type.Error, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+str);
 				representationMaps_7=new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			str=(7<data.Count)?data[7]:"$";
 			if (!ImportIO.TryFromIfcString( str, out Entry<IfcId> tag_8))
 			{
 				ok=false;
-				Messages.Handle( Messages.Type.ERROR, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<IfcId> from "+str);
+				Messages.Handle( Messages.Type.Error, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<IfcId> from "+str);
 				tag_8=new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			str=(8<data.Count)?data[8]:"$";
 			if (!ImportIO.TryFromIfcString( str, out Entry<IfcId> elementType_9))
 			{
 				ok=false;
-				Messages.Handle( Messages.Type.ERROR, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<IfcId> from "+str);
+				Messages.Handle( Messages.Type.Error, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<IfcId> from "+str);
 				elementType_9=new Entry<IfcId>( DataEntry.Null, IfcId.Null);
 			}
 			str=(9<data.Count)?data[9]:"$";
 			if (!ImportIO.TryFromIfcString( str, out Entry<IfcTendonAnchorTypeEnum> predefinedType_10))
 			{
 				ok=false;
-				Messages.Handle( Messages.Type.ERROR, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<Ifc4.IfcTendonAnchorTypeEnum> from "+str);
+				Messages.Handle( Messages.Type.Error, "IfcTendonAnchorType "+ImportIO.ToIfcString( id)+" : Cannot parse Entry<Ifc4.IfcTendonAnchorTypeEnum> from "+str);
 				predefinedType_10=new Entry<IfcTendonAnchorTypeEnum>( DataEntry.Null, IfcTendonAnchorTypeEnum.NULL);
 			}
 			return (ok, new IfcTendonAnchorType( database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

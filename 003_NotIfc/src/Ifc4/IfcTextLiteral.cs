@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> literal_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextLiteral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcTextLiteral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
                 literal_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = 1 < data.Count ? data[1] : "$";
@@ -79,14 +79,14 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(temp, database, out Entry<IfcId> placement_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextLiteral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcTextLiteral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + temp);
                 placement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcTextPath> path_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextLiteral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTextPath> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcTextLiteral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTextPath> from " + temp);
                 path_3 = new Entry<IfcTextPath>(DataEntry.Null, IfcTextPath.NULL);
             }
             return (success, new IfcTextLiteral(database, id, literal_1, placement_2, path_3));

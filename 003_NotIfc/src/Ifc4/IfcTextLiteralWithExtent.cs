@@ -65,35 +65,35 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> literal_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextLiteralWithExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcTextLiteralWithExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
                 literal_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TrySelectFromIfcString(temp, database, out Entry<IfcId> placement_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextLiteralWithExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcTextLiteralWithExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + temp);
                 placement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcTextPath> path_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextLiteralWithExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTextPath> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcTextLiteralWithExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTextPath> from " + temp);
                 path_3 = new Entry<IfcTextPath>(DataEntry.Null, IfcTextPath.NULL);
             }
             temp = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> extent_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextLiteralWithExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcTextLiteralWithExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
                 extent_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(temp, out Entry<IfcId> boxAlignment_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextLiteralWithExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcTextLiteralWithExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);
                 boxAlignment_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcTextLiteralWithExtent(database, id, literal_1, placement_2, path_3, extent_4, boxAlignment_5));

@@ -81,21 +81,21 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> name_))
             {
                 item = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcTextStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 name_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             toParse = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> textCharacterAppearance_))
             {
                 item = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcTextStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 textCharacterAppearance_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             toParse = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> textStyle_))
             {
                 item = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcTextStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 textStyle_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             toParse = 3 < data.Count ? data[3] : "$";
@@ -104,14 +104,14 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(toParse, database, out Entry<IfcId> textFontStyle_))
             {
                 item = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcTextStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + toParse);
                 textFontStyle_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             toParse = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<bool> modelOrDraughting_))
             {
                 item = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcTextStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + toParse);
                 modelOrDraughting_ = new Entry<bool>(DataEntry.Null, false);
             }
             // The returned flag is false if any field failed, but the entity is registered under

@@ -82,35 +82,35 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> name_))
             {
                 item = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextStyleFontModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcTextStyleFontModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 name_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             toParse = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<ReadOnlyCollection<IfcId>> fontFamily_))
             {
                 item = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextStyleFontModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcTextStyleFontModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + toParse);
                 fontFamily_ = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             toParse = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> fontStyle_))
             {
                 item = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextStyleFontModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcTextStyleFontModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 fontStyle_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             toParse = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> fontVariant_))
             {
                 item = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextStyleFontModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcTextStyleFontModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 fontVariant_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             toParse = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(toParse, out Entry<IfcId> fontWeight_))
             {
                 item = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextStyleFontModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcTextStyleFontModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + toParse);
                 fontWeight_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             toParse = 5 < data.Count ? data[5] : "$";
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(toParse, database, out Entry<IfcId> fontSize_))
             {
                 item = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextStyleFontModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + toParse);
+                Messages.Handle(Messages.Type.Error, "IfcTextStyleFontModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + toParse);
                 fontSize_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (item, new IfcTextStyleFontModel(database, id, name_, fontFamily_, fontStyle_, fontVariant_, fontWeight_, fontSize_));

@@ -50,14 +50,14 @@ namespace NotIfc.Ifc4 {
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> colour_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleForDefinedFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleForDefinedFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 colour_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> backgroundColour_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleForDefinedFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleForDefinedFont {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 backgroundColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcTextStyleForDefinedFont(database, id, colour_1, backgroundColour_2));

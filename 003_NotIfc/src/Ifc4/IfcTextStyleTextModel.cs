@@ -65,49 +65,49 @@ namespace NotIfc.Ifc4 {
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> textIndent_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 textIndent_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> textAlign_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 textAlign_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> textDecoration_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 textDecoration_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> letterSpacing_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 letterSpacing_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> wordSpacing_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 wordSpacing_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> textTransform_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 textTransform_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> lineHeight_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 lineHeight_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcTextStyleTextModel(database, id, textIndent_1, textAlign_2, textDecoration_3, letterSpacing_4, wordSpacing_5, textTransform_6, lineHeight_7));

@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4
 
       if (!ImportIO.TryFromIfcString(s, out coordinates_1)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTextureVertex " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcTextureVertex " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
         // On a parse failure the attribute becomes unset with an empty collection; the entity is
         // still created and success is reported as false.
         coordinates_1 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);

@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
 
       if (!ImportIO.TryFromIfcString(s, out texCoordsList_1)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTextureVertexList " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcTextureVertexList " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + s);
         // On a parse failure the attribute becomes unset with an empty nested collection; the
         // entity is still created and the failure is reported through the returned flag.
         texCoordsList_1 = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection);

@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4
 
       if (!ImportIO.TryFromIfcString(s, out startTime_1)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTimePeriod " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcTimePeriod " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         // On a parse failure the attribute becomes unset with a null id; parsing goes on with the
         // next attribute so that every error is reported.
         startTime_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
 
       if (!ImportIO.TryFromIfcString(s, out endTime_2)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTimePeriod " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcTimePeriod " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         endTime_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> listValues_1))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     "IfcTimeSeriesValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 listValues_1 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO
                     .EmptyIfcIdCollection);

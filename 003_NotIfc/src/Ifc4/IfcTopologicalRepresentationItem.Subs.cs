@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
             // Set[1:?] of IfcFaceSet; from string "(#123,#123,#123)"
             str = data.Count > 0 ? data[0] : "$";
             Entry<ReadOnlyCollection<IfcId>> fbsmFaces_1;
-            if (!str.TryFromIfcString(out fbsmFaces_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFaceBasedSurfaceModel {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}"); fbsmFaces_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!str.TryFromIfcString(out fbsmFaces_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFaceBasedSurfaceModel {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}"); fbsmFaces_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
             return (success, new IfcFaceBasedSurfaceModel(database, id, fbsmFaces_1));
         }

@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> contextOfItems_1))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     "IfcTopologyRepresentation " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
                 contextOfItems_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representationIdentifier_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     "IfcTopologyRepresentation " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
                 representationIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representationType_3))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     "IfcTopologyRepresentation " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
                 representationType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> items_4))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     "IfcTopologyRepresentation " + id.ToIfcString() +" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 items_4 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO
                     .EmptyIfcIdCollection);

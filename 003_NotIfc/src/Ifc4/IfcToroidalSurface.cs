@@ -50,7 +50,7 @@ public sealed class IfcToroidalSurface : IfcElementarySurface {
 		if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> position_1))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcToroidalSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+			Messages.Handle(Messages.Type.Error, "IfcToroidalSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 			// On a parse failure the field becomes a null entry and parsing continues, so one bad
 			// parameter is logged but the entity is still built and returned, with success set to
 			// false.
@@ -61,7 +61,7 @@ public sealed class IfcToroidalSurface : IfcElementarySurface {
 		if (!ImportIO.TryFromIfcString(parameter, out Entry<double> majorRadius_2))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcToroidalSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parameter);
+			Messages.Handle(Messages.Type.Error, "IfcToroidalSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parameter);
 			majorRadius_2 = new Entry<double>(DataEntry.Null, 0);
 		}
 
@@ -69,7 +69,7 @@ public sealed class IfcToroidalSurface : IfcElementarySurface {
 		if (!ImportIO.TryFromIfcString(parameter, out Entry<double> minorRadius_3))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcToroidalSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parameter);
+			Messages.Handle(Messages.Type.Error, "IfcToroidalSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parameter);
 			minorRadius_3 = new Entry<double>(DataEntry.Null, 0);
 		}
 

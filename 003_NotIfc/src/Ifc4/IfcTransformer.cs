@@ -41,7 +41,7 @@ public sealed class IfcTransformer : IfcEnergyConversionDevice {
 		if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> ownerHistory_2))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -49,7 +49,7 @@ public sealed class IfcTransformer : IfcEnergyConversionDevice {
 		if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> name_3))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -57,7 +57,7 @@ public sealed class IfcTransformer : IfcEnergyConversionDevice {
 		if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> description_4))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -65,7 +65,7 @@ public sealed class IfcTransformer : IfcEnergyConversionDevice {
 		if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> objectType_5))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -73,7 +73,7 @@ public sealed class IfcTransformer : IfcEnergyConversionDevice {
 		if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> objectPlacement_6))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 			objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -81,7 +81,7 @@ public sealed class IfcTransformer : IfcEnergyConversionDevice {
 		if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> representation_7))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 			representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -89,7 +89,7 @@ public sealed class IfcTransformer : IfcEnergyConversionDevice {
 		if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> tag_8))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 			tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -97,7 +97,7 @@ public sealed class IfcTransformer : IfcEnergyConversionDevice {
 		if (!ImportIO.TryFromIfcString(parameter, out Entry<Ifc4.IfcTransformerTypeEnum> predefinedType_9))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTransformerTypeEnum> from " + parameter);
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTransformerTypeEnum> from " + parameter);
 			// An unparseable predefined type falls back to a null entry holding the NULL enum
 			// member, so the hash and comparisons treat it as absent.
 			predefinedType_9 = new Entry<Ifc4.IfcTransformerTypeEnum>(DataEntry.Null, IfcTransformerTypeEnum.NULL);

@@ -81,35 +81,35 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(strGlobalId_1, out Entry<IfcId> ownerHistory_2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strGlobalId_1);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strGlobalId_1);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string strOwnerHistory_2 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(strOwnerHistory_2, out Entry<IfcId> name_3))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strOwnerHistory_2);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strOwnerHistory_2);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string strName_3 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(strName_3, out Entry<IfcId> description_4))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strName_3);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strName_3);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string strDescription_4 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(strDescription_4, out Entry<IfcId> applicableOccurrence_5))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strDescription_4);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strDescription_4);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string strApplicableOccurrence_5 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(strApplicableOccurrence_5, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strApplicableOccurrence_5);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strApplicableOccurrence_5);
 				// An unparsable aggregate falls back to the shared empty collection, not to null,
 				// so later set and list comparisons always have a collection to read.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -118,28 +118,28 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(strHasPropertySets_6, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strHasPropertySets_6);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strHasPropertySets_6);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			string strRepresentationMaps_7 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(strRepresentationMaps_7, out Entry<IfcId> tag_8))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strRepresentationMaps_7);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strRepresentationMaps_7);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string strTag_8 = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(strTag_8, out Entry<IfcId> elementType_9))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strTag_8);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strTag_8);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string strElementType_9 = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(strElementType_9, out Entry<IfcTransformerTypeEnum> predefinedType_10))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTransformerTypeEnum> from " + strElementType_9);
+				Messages.Handle(Messages.Type.Error, "IfcTransformerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcTransformerTypeEnum> from " + strElementType_9);
 				// NULL is the enum's unset value and pairs with DataEntry.Null.
 				predefinedType_10 = new Entry<IfcTransformerTypeEnum>(DataEntry.Null, IfcTransformerTypeEnum.NULL);
 			}

@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4
                 // element is still built and returned with the flag set to false.
                 __ok = false;
                 Obtevia.Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcTransportElement " +
                         ImportIO.ToIfcString(id) +
                         " : Cannot parse Entry<IfcId> from " + __value);
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4
             {
                 __ok = false;
                 Obtevia.Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcTransportElement " +
                         ImportIO.ToIfcString(id) +
                         " : Cannot parse Entry<IfcId> from " + __value);
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc4
             {
                 __ok = false;
                 Obtevia.Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcTransportElement " +
                         ImportIO.ToIfcString(id) +
                         " : Cannot parse Entry<IfcId> from " + __value);
@@ -171,7 +171,7 @@ namespace NotIfc.Ifc4
             {
                 __ok = false;
                 Obtevia.Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcTransportElement " +
                         ImportIO.ToIfcString(id) +
                         " : Cannot parse Entry<IfcId> from " + __value);
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4
             {
                 __ok = false;
                 Obtevia.Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcTransportElement " +
                         ImportIO.ToIfcString(id) +
                         " : Cannot parse Entry<IfcId> from " + __value);
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc4
             {
                 __ok = false;
                 Obtevia.Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcTransportElement " +
                         ImportIO.ToIfcString(id) +
                         " : Cannot parse Entry<IfcId> from " + __value);
@@ -207,7 +207,7 @@ namespace NotIfc.Ifc4
             {
                 __ok = false;
                 Obtevia.Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcTransportElement " +
                         ImportIO.ToIfcString(id) +
                         " : Cannot parse Entry<IfcId> from " + __value);
@@ -219,7 +219,7 @@ namespace NotIfc.Ifc4
             {
                 __ok = false;
                 Obtevia.Messages.Handle(
-                    Messages.Type.ERROR,
+                    Messages.Type.Error,
                     "IfcTransportElement " +
                         ImportIO.ToIfcString(id) +
                         " : Cannot parse Entry<Ifc4.IfcTransportElementTypeEnum> from " + __value);

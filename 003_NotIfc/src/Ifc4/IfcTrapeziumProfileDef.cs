@@ -86,25 +86,25 @@ namespace NotIfc.Ifc4 {
 			string data_0 = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(data_0, out Entry<IfcProfileTypeEnum> profileType_1)){
 				isFullyParsed = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from {data_0}");
+				Messages.Handle(Messages.Type.Error, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from {data_0}");
 				profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
 			}
 			string data_1 = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(data_1, out Entry<IfcId> profileName_2)){
 				isFullyParsed = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_1}");
+				Messages.Handle(Messages.Type.Error, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_1}");
 				profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string data_2 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(data_2, out Entry<IfcId> position_3)){
 				isFullyParsed = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_2}");
+				Messages.Handle(Messages.Type.Error, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_2}");
 				position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string data_3 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(data_3, out Entry<double> bottomXDim_4)){
 				isFullyParsed = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {data_3}");
+				Messages.Handle(Messages.Type.Error, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {data_3}");
 				// A failed numeric value falls back to Null with 0.0, so callers must check the
 				// Data flag rather than the value.
 				bottomXDim_4 = new Entry<double>(DataEntry.Null, 0.0);
@@ -112,19 +112,19 @@ namespace NotIfc.Ifc4 {
 			string data_4 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(data_4, out Entry<double> topXDim_5)){
 				isFullyParsed = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {data_4}");
+				Messages.Handle(Messages.Type.Error, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {data_4}");
 				topXDim_5 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			string data_5 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(data_5, out Entry<double> yDim_6)){
 				isFullyParsed = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {data_5}");
+				Messages.Handle(Messages.Type.Error, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {data_5}");
 				yDim_6 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			string data_6 = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(data_6, out Entry<double> topXOffset_7)){
 				isFullyParsed = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {data_6}");
+				Messages.Handle(Messages.Type.Error, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {data_6}");
 				topXOffset_7 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			return (isFullyParsed, new IfcTrapeziumProfileDef(database, id, profileType_1, profileName_2, position_3, bottomXDim_4, topXDim_5, yDim_6, topXOffset_7));

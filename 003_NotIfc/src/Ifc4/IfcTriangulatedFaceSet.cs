@@ -77,19 +77,19 @@ namespace NotIfc.Ifc4 {
 			string data_0 = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(data_0, out Entry<IfcId> coordinates_1)){
 				isFullyParsed = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_0}");
+				Messages.Handle(Messages.Type.Error, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_0}");
 				coordinates_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string data_1 = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(data_1, out Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> normals_2)){
 				isFullyParsed = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from {data_1}");
+				Messages.Handle(Messages.Type.Error, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from {data_1}");
 				normals_2 = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection);
 			}
 			string data_2 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(data_2, out Entry<bool> closed_3)){
 				isFullyParsed = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<bool> from {data_2}");
+				Messages.Handle(Messages.Type.Error, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<bool> from {data_2}");
 				// A failed flag falls back to Null with false, so a Null entry cannot be told from
 				// false by its value alone.
 				closed_3 = new Entry<bool>(DataEntry.Null, default);
@@ -97,13 +97,13 @@ namespace NotIfc.Ifc4 {
 			string data_3 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(data_3, out Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> coordIndex_4)){
 				isFullyParsed = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from {data_3}");
+				Messages.Handle(Messages.Type.Error, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from {data_3}");
 				coordIndex_4 = new Entry<ReadOnlyCollection<ReadOnlyCollection<int>>>(DataEntry.Null, ImportIO.EmptyInt32CollectionCollection);
 			}
 			string data_4 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(data_4, out Entry<ReadOnlyCollection<int>> pnIndex_5)){
 				isFullyParsed = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<int>> from {data_4}");
+				Messages.Handle(Messages.Type.Error, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<int>> from {data_4}");
 				pnIndex_5 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
 			}
 			return (isFullyParsed, new IfcTriangulatedFaceSet(database, id, coordinates_1, normals_2, closed_3, coordIndex_4, pnIndex_5));

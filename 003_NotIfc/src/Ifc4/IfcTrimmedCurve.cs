@@ -179,7 +179,7 @@ namespace NotIfc.Ifc4
 			// argument list parses as unset attributes rather than throwing.
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> basisCurve_1)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTrimmedCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcTrimmedCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				basisCurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// trim1
@@ -188,28 +188,28 @@ namespace NotIfc.Ifc4
 			// BasisCurve.
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> trim1_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTrimmedCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcTrimmedCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
 				trim1_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			// trim2
 			s = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> trim2_3)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTrimmedCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcTrimmedCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
 				trim2_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			// senseAgreement
 			s = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<bool> senseAgreement_4)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTrimmedCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcTrimmedCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {s}");
 				senseAgreement_4 = new Entry<bool>(DataEntry.Null, false);
 			}
 			// masterRepresentation
 			s = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcTrimmingPreference> masterRepresentation_5)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcTrimmedCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcTrimmingPreference> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcTrimmedCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcTrimmingPreference> from {s}");
 				masterRepresentation_5 = new Entry<IfcTrimmingPreference>(DataEntry.Null, IfcTrimmingPreference.NULL);
 			}
 

@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
 			QGuid globalId_1, List<string> data)
 		{
 			void message(string value, string type) =>
-				Messages.Handle(Messages.Type.ERROR, "IfcTubeBundleType " + ImportIO.ToIfcString(id) + " : Cannot parse " + type + " from " + value);
+				Messages.Handle(Messages.Type.Error, "IfcTubeBundleType " + ImportIO.ToIfcString(id) + " : Cannot parse " + type + " from " + value);
 
 			var ok = true;
 			string x;

@@ -49,15 +49,15 @@ namespace NotIfc.Ifc4
             var tryImport = true;
             string s;
             // OwnerHistory Entry<IfcId> 
-            s = (1 < data.Count ? data[1] : "$"); Entry<IfcId> ownerHistory_2; if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { tryImport = false; Messages.Handle(Messages.Type.ERROR, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = (1 < data.Count ? data[1] : "$"); Entry<IfcId> ownerHistory_2; if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { tryImport = false; Messages.Handle(Messages.Type.Error, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             // Name Entry<IfcId> 
-            s = (2 < data.Count ? data[2] : "$"); Entry<IfcId> name_3; if (!ImportIO.TryFromIfcString(s, out name_3)) { tryImport = false; Messages.Handle(Messages.Type.ERROR, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = (2 < data.Count ? data[2] : "$"); Entry<IfcId> name_3; if (!ImportIO.TryFromIfcString(s, out name_3)) { tryImport = false; Messages.Handle(Messages.Type.Error, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             // Description Entry<IfcId> 
-            s = (3 < data.Count ? data[3] : "$"); Entry<IfcId> description_4; if (!ImportIO.TryFromIfcString(s, out description_4)) { tryImport = false; Messages.Handle(Messages.Type.ERROR, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = (3 < data.Count ? data[3] : "$"); Entry<IfcId> description_4; if (!ImportIO.TryFromIfcString(s, out description_4)) { tryImport = false; Messages.Handle(Messages.Type.Error, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             // ApplicableOccurrence Entry<IfcId> 
-            s = (4 < data.Count ? data[4] : "$"); Entry<IfcId> applicableOccurrence_5; if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5)) { tryImport = false; Messages.Handle(Messages.Type.ERROR, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = (4 < data.Count ? data[4] : "$"); Entry<IfcId> applicableOccurrence_5; if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5)) { tryImport = false; Messages.Handle(Messages.Type.Error, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             // HasPropertySets Entry<ReadOnlyCollection<IfcId>> 
-            s = (5 < data.Count ? data[5] : "$"); Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6; if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6)) { tryImport = false; Messages.Handle(Messages.Type.ERROR, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            s = (5 < data.Count ? data[5] : "$"); Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6; if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6)) { tryImport = false; Messages.Handle(Messages.Type.Error, "IfcTypeObject " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             return (tryImport, new IfcTypeObject(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6));
         }
 

@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(argString, out ownerHistory_2))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argString);
                 // On a parse failure the field falls back to a null entry so construction can
                 // still proceed.
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(argString, out name_3))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argString);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             argString = (3 < data.Count) ? data[3] : "$";
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(argString, out description_4))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argString);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             argString = (4 < data.Count) ? data[4] : "$";
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(argString, out applicableOccurrence_5))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argString);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             argString = (5 < data.Count) ? data[5] : "$";
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(argString, out hasPropertySets_6))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + argString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + argString);
                 // Collection fields fall back to an empty id collection rather than a null
                 // reference, so later enumeration of the value does not meet null.
                 hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId> >(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(argString, out representationMaps_7))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + argString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + argString);
                 representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId> >(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             argString = (7 < data.Count) ? data[7] : "$";
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(argString, out tag_8))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTypeProduct " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + argString);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (valid, new IfcTypeProduct(database, id,

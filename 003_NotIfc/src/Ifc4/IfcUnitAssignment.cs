@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4
             string s;
 
             s = 0 < data.Count ? data[0] : "$"; Entry<ReadOnlyCollection<IfcId>> units_1;
-            if (!ImportIO.TrySelectFromIfcString(s, database, out units_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcUnitAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); units_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TrySelectFromIfcString(s, database, out units_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcUnitAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); units_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
             return (ok, new IfcUnitAssignment(database, id, 
                                                    units_1));

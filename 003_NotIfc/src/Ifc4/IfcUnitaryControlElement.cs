@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcUnitaryControlElementTypeEnum> predefinedType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcUnitaryControlElementTypeEnum> from " + str);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcUnitaryControlElementTypeEnum> from " + str);
                 predefinedType_9 = new Entry<IfcUnitaryControlElementTypeEnum>(DataEntry.Null, IfcUnitaryControlElementTypeEnum.NULL);
             }
 

@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4
         // A field that fails to parse is logged, set to a null entry and leaves the flag false,
         // but the item is still built and added, so the caller must check Success.
         ok_ = false;
-        Messages.Handle(Messages.Type.ERROR,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
       s = 2 < data.Count ? data[2] : "$";
@@ -52,7 +52,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s,out name_3))
       {
         ok_ = false;
-        Messages.Handle(Messages.Type.ERROR,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         name_3 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
       s = 3 < data.Count ? data[3] : "$";
@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s,out description_4))
       {
         ok_ = false;
-        Messages.Handle(Messages.Type.ERROR,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         description_4 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
       s = 4 < data.Count ? data[4] : "$";
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s,out objectType_5))
       {
         ok_ = false;
-        Messages.Handle(Messages.Type.ERROR,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         objectType_5 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
       s = 5 < data.Count ? data[5] : "$";
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s,out objectPlacement_6))
       {
         ok_ = false;
-        Messages.Handle(Messages.Type.ERROR,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
       s = 6 < data.Count ? data[6] : "$";
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s,out representation_7))
       {
         ok_ = false;
-        Messages.Handle(Messages.Type.ERROR,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         representation_7 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
       s = 7 < data.Count ? data[7] : "$";
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s,out tag_8))
       {
         ok_ = false;
-        Messages.Handle(Messages.Type.ERROR,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         tag_8 = new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
       }
       s = 8 < data.Count ? data[8] : "$";
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s,out predefinedType_9))
       {
         ok_ = false;
-        Messages.Handle(Messages.Type.ERROR,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcUnitaryEquipmentTypeEnum> from " + s);
+        Messages.Handle(Messages.Type.Error,"IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcUnitaryEquipmentTypeEnum> from " + s);
         predefinedType_9 = new Entry<IfcUnitaryEquipmentTypeEnum>(DataEntry.Null,IfcUnitaryEquipmentTypeEnum.NULL);
       }
       return (ok_,new IfcUnitaryEquipment(database,id,globalId_1,ownerHistory_2,name_3,description_4,objectType_5,objectPlacement_6,representation_7,tag_8,predefinedType_9));

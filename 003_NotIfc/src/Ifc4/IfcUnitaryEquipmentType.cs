@@ -99,23 +99,23 @@ namespace NotIfc.Ifc4
             string s;
 
             s = 1 < data.Count ? data[1] : "$"; Entry<IfcId> ownerHistory_2;
-            if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 2 < data.Count ? data[2] : "$"; Entry<IfcId> name_3;
-            if (!ImportIO.TryFromIfcString(s, out name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out name_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 3 < data.Count ? data[3] : "$"; Entry<IfcId> description_4;
-            if (!ImportIO.TryFromIfcString(s, out description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out description_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 4 < data.Count ? data[4] : "$"; Entry<IfcId> applicableOccurrence_5;
-            if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 5 < data.Count ? data[5] : "$"; Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
-            if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             s = 6 < data.Count ? data[6] : "$"; Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
-            if (!ImportIO.TryFromIfcString(s, out representationMaps_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(s, out representationMaps_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             s = 7 < data.Count ? data[7] : "$"; Entry<IfcId> tag_8;
-            if (!ImportIO.TryFromIfcString(s, out tag_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out tag_8)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 8 < data.Count ? data[8] : "$"; Entry<IfcId> elementType_9;
-            if (!ImportIO.TryFromIfcString(s, out elementType_9)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out elementType_9)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 9 < data.Count ? data[9] : "$"; Entry<IfcUnitaryEquipmentTypeEnum> predefinedType_10;
-            if (!ImportIO.TryFromIfcString(s, out predefinedType_10)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcUnitaryEquipmentTypeEnum> from " + s); predefinedType_10 = new Entry<IfcUnitaryEquipmentTypeEnum>(DataEntry.Null, IfcUnitaryEquipmentTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(s, out predefinedType_10)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcUnitaryEquipmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcUnitaryEquipmentTypeEnum> from " + s); predefinedType_10 = new Entry<IfcUnitaryEquipmentTypeEnum>(DataEntry.Null, IfcUnitaryEquipmentTypeEnum.NULL); }
 
             // The public constructor runs here, so even a partly failed parse adds the entity
             // under the given id.

@@ -44,7 +44,7 @@ var line = data.Count>0? data[0]: "$";
 bool retVal = true;
 if(!ImportIO.TryFromIfcString(line, out Entry<IfcId> loopVertex_1)){
 retVal = false;
-Messages.Handle( Messages.Type.WARNING, ("IfcVertexLoop " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + line));
+Messages.Handle( Messages.Type.Warning, ("IfcVertexLoop " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + line));
 // On a parse failure a null entry is stored and the loop is still created, but the false flag
 // reports the failure.
 loopVertex_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

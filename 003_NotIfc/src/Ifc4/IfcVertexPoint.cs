@@ -43,7 +43,7 @@ var line = data.Count>0? data[0]: "$";
 bool retVal = true;
 if(!ImportIO.TryFromIfcString(line, out Entry<IfcId> vertexGeometry_1)){
 retVal = false;
-Messages.Handle( Messages.Type.WARNING, ("IfcVertexPoint " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + line));
+Messages.Handle( Messages.Type.Warning, ("IfcVertexPoint " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + line));
 // Falls back to a null geometry entry; the entity is still built, and the false flag carries the
 // failure.
 vertexGeometry_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

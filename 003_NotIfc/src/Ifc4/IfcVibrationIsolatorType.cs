@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4 {
 				var str = 1 < data.Count ? data[1] : "$";
 				if (!ImportIO.TryFromIfcString(str, out ownerHistory_2)) {
 					result = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
+					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
 					// On a parse failure the attribute falls back to a Null entry and parsing
 					// continues, so one bad field does not stop the remaining ones from being
 					// read.
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4 {
 				var str = 2 < data.Count ? data[2] : "$";
 				if (!ImportIO.TryFromIfcString(str, out name_3)) {
 					result = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
+					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
 					name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4 {
 				var str = 3 < data.Count ? data[3] : "$";
 				if (!ImportIO.TryFromIfcString(str, out description_4)) {
 					result = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
+					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
 					description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4 {
 				var str = 4 < data.Count ? data[4] : "$";
 				if (!ImportIO.TryFromIfcString(str, out applicableOccurrence_5)) {
 					result = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
+					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
 					applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4 {
 				var str = 5 < data.Count ? data[5] : "$";
 				if (!ImportIO.TryFromIfcString(str, out hasPropertySets_6)) {
 					result = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + str);
+					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + str);
 					// Collections fall back to a Null entry with an empty collection rather than a
 					// null reference.
 					hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4 {
 				var str = 6 < data.Count ? data[6] : "$";
 				if (!ImportIO.TryFromIfcString(str, out representationMaps_7)) {
 					result = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + str);
+					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + str);
 					representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 				}
 			}
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4 {
 				var str = 7 < data.Count ? data[7] : "$";
 				if (!ImportIO.TryFromIfcString(str, out tag_8)) {
 					result = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
+					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
 					tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4 {
 				var str = 8 < data.Count ? data[8] : "$";
 				if (!ImportIO.TryFromIfcString(str, out elementType_9)) {
 					result = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
+					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + str);
 					elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 			}
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4 {
 				var str = 9 < data.Count ? data[9] : "$";
 				if (!ImportIO.TryFromIfcString(str, out predefinedType_10)) {
 					result = false;
-					Messages.Handle(Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<Ifc4.IfcVibrationIsolatorTypeEnum>" + " from " + str);
+					Messages.Handle(Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<Ifc4.IfcVibrationIsolatorTypeEnum>" + " from " + str);
 					predefinedType_10 = new Entry<IfcVibrationIsolatorTypeEnum>(DataEntry.Null, IfcVibrationIsolatorTypeEnum.NULL);
 				}
 			}

@@ -40,49 +40,49 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(ownerHistory_2Str, out Entry<IfcId> ownerHistory_2))
         {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ownerHistory_2Str);
+            Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ownerHistory_2Str);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         string name_3Str = 2 < data.Count ? data[2] : "$"; 
         if (!ImportIO.TryFromIfcString(name_3Str, out Entry<IfcId> name_3))
         {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_3Str);
+            Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_3Str);
             name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         string description_4Str = 3 < data.Count ? data[3] : "$"; 
         if (!ImportIO.TryFromIfcString(description_4Str, out Entry<IfcId> description_4))
         {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_4Str);
+            Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_4Str);
             description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         string objectType_5Str = 4 < data.Count ? data[4] : "$"; 
         if (!ImportIO.TryFromIfcString(objectType_5Str, out Entry<IfcId> objectType_5))
         {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectType_5Str);
+            Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectType_5Str);
             objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         string objectPlacement_6Str = 5 < data.Count ? data[5] : "$"; 
         if (!ImportIO.TryFromIfcString(objectPlacement_6Str, out Entry<IfcId> objectPlacement_6))
         {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectPlacement_6Str);
+            Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectPlacement_6Str);
             objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         string representation_7Str = 6 < data.Count ? data[6] : "$"; 
         if (!ImportIO.TryFromIfcString(representation_7Str, out Entry<IfcId> representation_7))
         {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + representation_7Str);
+            Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + representation_7Str);
             representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         string tag_8Str = 7 < data.Count ? data[7] : "$"; 
         if (!ImportIO.TryFromIfcString(tag_8Str, out Entry<IfcId> tag_8))
         {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tag_8Str);
+            Messages.Handle(Messages.Type.Error, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + tag_8Str);
             tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         return (ok, new IfcVirtualElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

@@ -50,14 +50,14 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(intersectingAxes_1Str, out Entry<ReadOnlyCollection<IfcId>> intersectingAxes_1))
         {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcVirtualGridIntersection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + intersectingAxes_1Str);
+            Messages.Handle(Messages.Type.Error, "IfcVirtualGridIntersection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + intersectingAxes_1Str);
             intersectingAxes_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         string offsetDistances_2Str = 1 < data.Count ? data[1] : "$"; 
         if (!ImportIO.TryFromIfcString(offsetDistances_2Str, out Entry<ReadOnlyCollection<double>> offsetDistances_2))
         {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcVirtualGridIntersection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + offsetDistances_2Str);
+            Messages.Handle(Messages.Type.Error, "IfcVirtualGridIntersection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + offsetDistances_2Str);
             offsetDistances_2 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
         }
         return (ok, new IfcVirtualGridIntersection(database, id, intersectingAxes_1, offsetDistances_2));

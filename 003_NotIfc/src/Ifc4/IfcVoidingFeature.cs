@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(field, out ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
                 ownerHistory_2 = new Entry< IfcId >(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = 2 < data.Count ? data[2] : "$";
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(field, out name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
                 name_3 = new Entry< IfcId >(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = 3 < data.Count ? data[3] : "$";
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(field, out description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
                 description_4 = new Entry< IfcId >(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = 4 < data.Count ? data[4] : "$";
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(field, out objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
                 objectType_5 = new Entry< IfcId >(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = 5 < data.Count ? data[5] : "$";
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(field, out objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
                 objectPlacement_6 = new Entry< IfcId >(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = 6 < data.Count ? data[6] : "$";
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(field, out representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
                 representation_7 = new Entry< IfcId >(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = 7 < data.Count ? data[7] : "$";
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(field, out tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + field);
                 tag_8 = new Entry< IfcId >(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = 8 < data.Count ? data[8] : "$";
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(field, out predefinedType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcVoidingFeatureTypeEnum> from " + field);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcVoidingFeatureTypeEnum> from " + field);
                 predefinedType_9 = new Entry<IfcVoidingFeatureTypeEnum> (DataEntry.Null, IfcVoidingFeatureTypeEnum.NULL);
             }
             return (success, new IfcVoidingFeature(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -42,7 +42,7 @@ namespace NotIfc.Ifc4
                 // A field that fails to parse is reported, replaced by a null entry, and parsing
                 // goes on. All errors on one line are reported, not just the first.
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -50,7 +50,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d_3, out Entry<IfcId> name_3))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d_4, out Entry<IfcId> description_4))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_4);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d_5, out Entry<IfcId> objectType_5))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_5);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_5);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d_6, out Entry<IfcId> objectPlacement_6))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_6);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_6);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d_7, out Entry<IfcId> representation_7))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_7);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_7);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d_8, out Entry<IfcId> tag_8))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_8);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d_8);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d_9, out Entry<IfcWallTypeEnum> predefinedType_9))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWallTypeEnum> from " + d_9);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWallTypeEnum> from " + d_9);
                 predefinedType_9 = new Entry<IfcWallTypeEnum>(DataEntry.Null, IfcWallTypeEnum.NULL);
             }
 

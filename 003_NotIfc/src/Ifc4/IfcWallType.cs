@@ -116,31 +116,31 @@ namespace NotIfc.Ifc4
             Entry<IfcId> localOwnerHistory_2;
             // A field that fails to parse is logged, marks the result as not ok and is set to a
             // null entry, so the record is still built and parsing goes on.
-            if (!ImportIO.TryFromIfcString(p, out localOwnerHistory_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); localOwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p, out localOwnerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); localOwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             p = 2 < data.Count ? data[2] : "$";
             Entry<IfcId> localName_3;
-            if (!ImportIO.TryFromIfcString(p, out localName_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); localName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p, out localName_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); localName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             p = 3 < data.Count ? data[3] : "$";
             Entry<IfcId> localDescription_4;
-            if (!ImportIO.TryFromIfcString(p, out localDescription_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); localDescription_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p, out localDescription_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); localDescription_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             p = 4 < data.Count ? data[4] : "$";
             Entry<IfcId> localApplicableOccurrence_5;
-            if (!ImportIO.TryFromIfcString(p, out localApplicableOccurrence_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); localApplicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p, out localApplicableOccurrence_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); localApplicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             p = 5 < data.Count ? data[5] : "$";
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> localHasPropertySets_6;
-            if (!ImportIO.TryFromIfcString(p, out localHasPropertySets_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p); localHasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(p, out localHasPropertySets_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p); localHasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             p = 6 < data.Count ? data[6] : "$";
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> localRepresentationMaps_7;
-            if (!ImportIO.TryFromIfcString(p, out localRepresentationMaps_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p); localRepresentationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(p, out localRepresentationMaps_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p); localRepresentationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             p = 7 < data.Count ? data[7] : "$";
             Entry<IfcId> localTag_8;
-            if (!ImportIO.TryFromIfcString(p, out localTag_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); localTag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p, out localTag_8)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); localTag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             p = 8 < data.Count ? data[8] : "$";
             Entry<IfcId> localElementType_9;
-            if (!ImportIO.TryFromIfcString(p, out localElementType_9)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); localElementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p, out localElementType_9)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); localElementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             p = 9 < data.Count ? data[9] : "$";
             Entry<IfcWallTypeEnum> localPredefinedType_10;
-            if (!ImportIO.TryFromIfcString(p, out localPredefinedType_10)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWallTypeEnum> from " + p); localPredefinedType_10 = new Entry<IfcWallTypeEnum>(DataEntry.Null, IfcWallTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(p, out localPredefinedType_10)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcWallType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWallTypeEnum> from " + p); localPredefinedType_10 = new Entry<IfcWallTypeEnum>(DataEntry.Null, IfcWallTypeEnum.NULL); }
 
             // The record is built and added to the store even when some field failed; callers must
             // check the returned flag.

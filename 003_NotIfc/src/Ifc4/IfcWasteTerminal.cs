@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value1, out Entry<IfcId> ownerHistory_2))
             {
                 wellCreated = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value1);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value1);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value2, out Entry<IfcId> name_3))
             {
                 wellCreated = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value2);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value2);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value3, out Entry<IfcId> description_4))
             {
                 wellCreated = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value3);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value3);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value4, out Entry<IfcId> objectType_5))
             {
                 wellCreated = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value4);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value4);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value5, out Entry<IfcId> objectPlacement_6))
             {
                 wellCreated = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value5);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value5);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value6, out Entry<IfcId> representation_7))
             {
                 wellCreated = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value6);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value6);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value7, out Entry<IfcId> tag_8))
             {
                 wellCreated = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value7);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value7);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value8, out Entry<IfcWasteTerminalTypeEnum> predefinedType_9))
             {
                 wellCreated = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcWasteTerminalTypeEnum> from " + value8);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminal " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcWasteTerminalTypeEnum> from " + value8);
                 // An unparsable predefined type becomes a null entry holding the NULL member,
                 // matching the null entries used for the reference fields above.
                 predefinedType_9 = new Entry<Ifc4.IfcWasteTerminalTypeEnum>(DataEntry.Null, Ifc4.IfcWasteTerminalTypeEnum.NULL);

@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(propStr, out Entry<IfcId> ownerHistory_2))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + propStr);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + propStr);
                 // On a parse failure a null entry is substituted and parsing continues, so every
                 // bad attribute is reported and the entity is still built; the caller learns of
                 // the failure only through the returned flag.
@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(propStr, out Entry<IfcId> name_3))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + propStr);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + propStr);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // make up something
             }
             
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(propStr, out Entry<IfcId> description_4))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + propStr);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + propStr);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // make up something
             }
             
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(propStr, out Entry<IfcId> applicableOccurrence_5))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + propStr);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + propStr);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // make up something
             }
             
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(propStr, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + propStr);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + propStr);
                 // Collection attributes fall back to an empty id collection rather than null, so
                 // later code can enumerate them without checks.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); // make up something
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(propStr, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + propStr);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + propStr);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); // make up something
             }
             
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(propStr, out Entry<IfcId> tag_8))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + propStr);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + propStr);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // make up something
             }
             
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(propStr, out Entry<IfcId> elementType_9))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + propStr);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + propStr);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // make up something
             }
             
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(propStr, out Entry<IfcWasteTerminalTypeEnum> predefinedType_10))
             {
                 parseSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWasteTerminalTypeEnum> from " + propStr);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWasteTerminalTypeEnum> from " + propStr);
                 predefinedType_10 = new Entry<IfcWasteTerminalTypeEnum>(DataEntry.Null, IfcWasteTerminalTypeEnum.NULL); // make up something
             }
             

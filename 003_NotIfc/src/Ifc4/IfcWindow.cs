@@ -121,73 +121,73 @@ namespace NotIfc.Ifc4
 			string partValue = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(partValue, out Entry<IfcId> ownerHistory_2)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partValue = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(partValue, out Entry<IfcId> name_3)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partValue = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(partValue, out Entry<IfcId> description_4)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partValue = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(partValue, out Entry<IfcId> objectType_5)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partValue = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(partValue, out Entry<IfcId> objectPlacement_6)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partValue = data.Count > 6 ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(partValue, out Entry<IfcId> representation_7)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partValue = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(partValue, out Entry<IfcId> tag_8)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partValue = data.Count > 8 ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(partValue, out Entry<double> overallHeight_9)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + partValue);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + partValue);
 				overallHeight_9 = new Entry<double>(DataEntry.Null, 0);
 			}
 			partValue = data.Count > 9 ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(partValue, out Entry<double> overallWidth_10)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + partValue);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + partValue);
 				overallWidth_10 = new Entry<double>(DataEntry.Null, 0);
 			}
 			partValue = data.Count > 10 ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(partValue, out Entry<IfcWindowTypeEnum> predefinedType_11)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWindowTypeEnum> from " + partValue);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWindowTypeEnum> from " + partValue);
 				predefinedType_11 = new Entry<IfcWindowTypeEnum>(DataEntry.Null, IfcWindowTypeEnum.NULL);
 			}
 			partValue = data.Count > 11 ? data[11] : "$";
 			if (!ImportIO.TryFromIfcString(partValue, out Entry<IfcWindowTypePartitioningEnum> partitioningType_12)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWindowTypePartitioningEnum> from " + partValue);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWindowTypePartitioningEnum> from " + partValue);
 				partitioningType_12 = new Entry<IfcWindowTypePartitioningEnum>(DataEntry.Null, IfcWindowTypePartitioningEnum.NULL);
 			}
 			partValue = data.Count > 12 ? data[12] : "$";
 			if (!ImportIO.TryFromIfcString(partValue, out Entry<IfcId> userDefinedPartitioningType_13)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWindow " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partValue);
 				userDefinedPartitioningType_13 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			return (success, new IfcWindow(

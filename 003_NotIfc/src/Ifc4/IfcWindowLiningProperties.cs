@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out name_3))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out description_4))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 4 < data.Count ? data[4] : "$";
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out liningDepth_5))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 				// Doubles that fail to parse become Null entries with value 0, so a failed parse
 				// and an unset value hash and compare the same way.
 				liningDepth_5 = new Entry<double>(DataEntry.Null, 0);
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out liningThickness_6))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 				liningThickness_6 = new Entry<double>(DataEntry.Null, 0);
 			}
 			str = 6 < data.Count ? data[6] : "$";
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out transomThickness_7))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 				transomThickness_7 = new Entry<double>(DataEntry.Null, 0);
 			}
 			str = 7 < data.Count ? data[7] : "$";
@@ -180,7 +180,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out mullionThickness_8))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 				mullionThickness_8 = new Entry<double>(DataEntry.Null, 0);
 			}
 			str = 8 < data.Count ? data[8] : "$";
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out firstTransomOffset_9))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 				firstTransomOffset_9 = new Entry<double>(DataEntry.Null, 0);
 			}
 			str = 9 < data.Count ? data[9] : "$";
@@ -196,7 +196,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out secondTransomOffset_10))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 				secondTransomOffset_10 = new Entry<double>(DataEntry.Null, 0);
 			}
 			str = 10 < data.Count ? data[10] : "$";
@@ -204,7 +204,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out firstMullionOffset_11))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 				firstMullionOffset_11 = new Entry<double>(DataEntry.Null, 0);
 			}
 			str = 11 < data.Count ? data[11] : "$";
@@ -212,7 +212,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out secondMullionOffset_12))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 				secondMullionOffset_12 = new Entry<double>(DataEntry.Null, 0);
 			}
 			str = 12 < data.Count ? data[12] : "$";
@@ -220,7 +220,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out shapeAspectStyle_13))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				shapeAspectStyle_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = 13 < data.Count ? data[13] : "$";
@@ -228,7 +228,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out liningOffset_14))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 				liningOffset_14 = new Entry<double>(DataEntry.Null, 0);
 			}
 			str = 14 < data.Count ? data[14] : "$";
@@ -236,7 +236,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out liningToPanelOffsetX_15))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 				liningToPanelOffsetX_15 = new Entry<double>(DataEntry.Null, 0);
 			}
 			str = 15 < data.Count ? data[15] : "$";
@@ -244,7 +244,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out liningToPanelOffsetY_16))
 			{
 				status = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
 				liningToPanelOffsetY_16 = new Entry<double>(DataEntry.Null, 0);
 			}
 			return new ValueTuple<Boolean, IfcBase>(status, new IfcWindowLiningProperties(database, id, globalId_1, ownerHistory_2, name_3, description_4, liningDepth_5, liningThickness_6,

@@ -50,41 +50,41 @@ namespace NotIfc.Ifc4
 			// On a parse failure the error is logged, a null entry is substituted, and parsing
 			// continues. Every bad attribute is reported, and an element is still returned with
 			// converted set to false.
-			if( !ImportIO.TryFromIfcString( s, out ownerHistory_2 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( s, out ownerHistory_2 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			s = 2  < data.Count ? data[ 2  ] : "$";
 			Entry<IfcId> name_3;
-			if( !ImportIO.TryFromIfcString( s, out name_3 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( s, out name_3 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			s = 3  < data.Count ? data[ 3  ] : "$";
 			Entry<IfcId> description_4;
-			if( !ImportIO.TryFromIfcString( s, out description_4 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( s, out description_4 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			s = 4  < data.Count ? data[ 4  ] : "$";
 			Entry<IfcId> objectType_5;
-			if( !ImportIO.TryFromIfcString( s, out objectType_5 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( s, out objectType_5 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			s = 5  < data.Count ? data[ 5  ] : "$";
 			Entry<IfcId> objectPlacement_6;
-			if( !ImportIO.TryFromIfcString( s, out objectPlacement_6 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( s, out objectPlacement_6 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			s = 6  < data.Count ? data[ 6  ] : "$";
 			Entry<IfcId> representation_7;
-			if( !ImportIO.TryFromIfcString( s, out representation_7 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); representation_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( s, out representation_7 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); representation_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			s = 7  < data.Count ? data[ 7  ] : "$";
 			Entry<IfcId> tag_8;
-			if( !ImportIO.TryFromIfcString( s, out tag_8 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( s, out tag_8 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			s = 8  < data.Count ? data[ 8  ] : "$";
 			Entry<double> overallHeight_9;
 			// A double that cannot be parsed falls back to a null entry holding 0.
-			if( !ImportIO.TryFromIfcString( s, out overallHeight_9 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s ); overallHeight_9 = new Entry<double>( DataEntry.Null, 0f ); }
+			if( !ImportIO.TryFromIfcString( s, out overallHeight_9 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s ); overallHeight_9 = new Entry<double>( DataEntry.Null, 0f ); }
 			s = 9  < data.Count ? data[ 9  ] : "$";
 			Entry<double> overallWidth_10;
-			if( !ImportIO.TryFromIfcString( s, out overallWidth_10 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s ); overallWidth_10 = new Entry<double>( DataEntry.Null, 0f ); }
+			if( !ImportIO.TryFromIfcString( s, out overallWidth_10 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s ); overallWidth_10 = new Entry<double>( DataEntry.Null, 0f ); }
 			s = 10 < data.Count ? data[ 10 ] : "$";
 			Entry<IfcWindowTypeEnum> predefinedType_11;
-			if( !ImportIO.TryFromIfcString( s, out predefinedType_11 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcWindowTypeEnum> from " + s ); predefinedType_11 = new Entry<IfcWindowTypeEnum>(DataEntry.Null, IfcWindowTypeEnum.NULL); }
+			if( !ImportIO.TryFromIfcString( s, out predefinedType_11 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcWindowTypeEnum> from " + s ); predefinedType_11 = new Entry<IfcWindowTypeEnum>(DataEntry.Null, IfcWindowTypeEnum.NULL); }
 			s = 11 < data.Count ? data[ 11 ] : "$";
 			Entry<IfcWindowTypePartitioningEnum> partitioningType_12;
-			if( !ImportIO.TryFromIfcString( s, out partitioningType_12 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcWindowTypePartitioningEnum> from " + s ); partitioningType_12 = new Entry<IfcWindowTypePartitioningEnum>(DataEntry.Null, IfcWindowTypePartitioningEnum.NULL); }
+			if( !ImportIO.TryFromIfcString( s, out partitioningType_12 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcWindowTypePartitioningEnum> from " + s ); partitioningType_12 = new Entry<IfcWindowTypePartitioningEnum>(DataEntry.Null, IfcWindowTypePartitioningEnum.NULL); }
 			s = 12 < data.Count ? data[ 12 ] : "$";
 			Entry<IfcId> userDefinedPartitioningType_13;
-			if( !ImportIO.TryFromIfcString( s, out userDefinedPartitioningType_13 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); userDefinedPartitioningType_13 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( s, out userDefinedPartitioningType_13 ) ) { result = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcWindowStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s ); userDefinedPartitioningType_13 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// The public constructor runs here, so the parsed element is registered even when
 			// converted is false.
 			return (result, new IfcWindowStandardCase( database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, overallHeight_9, overallWidth_10, predefinedType_11, partitioningType_12, userDefinedPartitioningType_13 ) );

@@ -65,29 +65,29 @@ namespace NotIfc.Ifc4
             bool r = true;
             string s;
             s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { r = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { r = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { r = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { r = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { r = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { r = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5)) { r = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5)) { r = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 5 < data.Count ? data[5] : "$";
             // Unparsable lists fall back to the shared empty collection, not to null, so later
             // hashing and comparison still see a collection.
-            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { r = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}"); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { r = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}"); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             s = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { r = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}"); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { r = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}"); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             s = 7 < data.Count ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { r = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { r = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 8 < data.Count ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcWindowStyleConstructionEnum> constructionType_9)) { r = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcWindowStyleConstructionEnum> from {s}"); constructionType_9 = new Entry<IfcWindowStyleConstructionEnum>(DataEntry.Null, IfcWindowStyleConstructionEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcWindowStyleConstructionEnum> constructionType_9)) { r = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcWindowStyleConstructionEnum> from {s}"); constructionType_9 = new Entry<IfcWindowStyleConstructionEnum>(DataEntry.Null, IfcWindowStyleConstructionEnum.NULL); }
             s = 9 < data.Count ? data[9] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcWindowStyleOperationEnum> operationType_10)) { r = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcWindowStyleOperationEnum> from {s}"); operationType_10 = new Entry<IfcWindowStyleOperationEnum>(DataEntry.Null, IfcWindowStyleOperationEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcWindowStyleOperationEnum> operationType_10)) { r = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcWindowStyleOperationEnum> from {s}"); operationType_10 = new Entry<IfcWindowStyleOperationEnum>(DataEntry.Null, IfcWindowStyleOperationEnum.NULL); }
             s = 10 < data.Count ? data[10] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<bool> parameterTakesPrecedence_11)) { r = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {s}"); parameterTakesPrecedence_11 = new Entry<bool>(DataEntry.Null, false); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<bool> parameterTakesPrecedence_11)) { r = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {s}"); parameterTakesPrecedence_11 = new Entry<bool>(DataEntry.Null, false); }
             s = 11 < data.Count ? data[11] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<bool> sizeable_12)) { r = false; Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {s}"); sizeable_12 = new Entry<bool>(DataEntry.Null, false); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<bool> sizeable_12)) { r = false; Messages.Handle(Messages.Type.Error, $"{nameof(IfcWindowStyle)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {s}"); sizeable_12 = new Entry<bool>(DataEntry.Null, false); }
             return (r, new IfcWindowStyle(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, constructionType_9, operationType_10, parameterTakesPrecedence_11, sizeable_12));
         }
 

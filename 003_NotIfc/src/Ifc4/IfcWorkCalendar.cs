@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out identification_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out workingTimes_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				workingTimes_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out exceptionTimes_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				exceptionTimes_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out predefinedType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWorkCalendarTypeEnum> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcWorkCalendar " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWorkCalendarTypeEnum> from " + str);
 				predefinedType_9 = new Entry<IfcWorkCalendarTypeEnum>(DataEntry.Null, IfcWorkCalendarTypeEnum.NULL);
 			}
 			return (success, new IfcWorkCalendar(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, workingTimes_7, exceptionTimes_8, predefinedType_9));

@@ -56,32 +56,32 @@ public sealed class IfcWorkPlan : IfcWorkControl {
 		// A parse failure is logged and clears the success flag, and the field falls back to a
 		// null entry. The record is still built and registered, so the caller receives both the
 		// object and the flag.
-		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		text = data.Count > 2 ? data[2] : "$";
-		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		text = data.Count > 3 ? data[3] : "$";
-		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		text = data.Count > 4 ? data[4] : "$";
-		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		text = data.Count > 5 ? data[5] : "$";
-		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> identification_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> identification_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		text = data.Count > 6 ? data[6] : "$";
-		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> creationDate_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); creationDate_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> creationDate_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); creationDate_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		text = data.Count > 7 ? data[7] : "$";
 		// The collection field falls back to an empty collection rather than a null reference.
-		if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> creators_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); creators_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> creators_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); creators_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 		text = data.Count > 8 ? data[8] : "$";
-		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> purpose_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); purpose_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> purpose_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); purpose_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		text = data.Count > 9 ? data[9] : "$";
-		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> duration_10)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); duration_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> duration_10)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); duration_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		text = data.Count > 10 ? data[10] : "$";
-		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> totalFloat_11)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); totalFloat_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> totalFloat_11)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); totalFloat_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		text = data.Count > 11 ? data[11] : "$";
-		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> startTime_12)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); startTime_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> startTime_12)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); startTime_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		text = data.Count > 12 ? data[12] : "$";
-		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> finishTime_13)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); finishTime_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> finishTime_13)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text); finishTime_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		text = data.Count > 13 ? data[13] : "$";
-		if (!ImportIO.TryFromIfcString(text, out Entry<IfcWorkPlanTypeEnum> predefinedType_14)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWorkPlanTypeEnum> from " + text); predefinedType_14 = new Entry<IfcWorkPlanTypeEnum>(DataEntry.Null, IfcWorkPlanTypeEnum.NULL); }
+		if (!ImportIO.TryFromIfcString(text, out Entry<IfcWorkPlanTypeEnum> predefinedType_14)) { success = false; Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWorkPlanTypeEnum> from " + text); predefinedType_14 = new Entry<IfcWorkPlanTypeEnum>(DataEntry.Null, IfcWorkPlanTypeEnum.NULL); }
 		return (success, new IfcWorkPlan(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, creationDate_7, creators_8, purpose_9, duration_10, totalFloat_11, startTime_12, finishTime_13, predefinedType_14));
 	}
 

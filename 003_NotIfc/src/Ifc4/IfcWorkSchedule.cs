@@ -52,7 +52,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat1, out Entry<IfcId> par1))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat1);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat1);
 				par1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat2, out Entry<IfcId> par2))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat2);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat2);
 				par2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat3, out Entry<IfcId> par3))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat3);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat3);
 				par3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat4, out Entry<IfcId> par4))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat4);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat4);
 				par4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat5, out Entry<IfcId> par5))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat5);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat5);
 				par5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat6, out Entry<IfcId> par6))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat6);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat6);
 				par6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat7, out Entry<ReadOnlyCollection<IfcId>> par7))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dat7);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dat7);
 				// A failed set field falls back to the shared empty id collection, not to null, so
 				// later set code always has a collection to walk.
 				par7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat8, out Entry<IfcId> par8))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat8);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat8);
 				par8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat9, out Entry<IfcId> par9))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat9);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat9);
 				par9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat10, out Entry<IfcId> par10))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat10);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat10);
 				par10 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat11, out Entry<IfcId> par11))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat11);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat11);
 				par11 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat12, out Entry<IfcId> par12))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat12);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat12);
 				par12 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(dat13, out Entry<IfcWorkScheduleTypeEnum> par13))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWorkScheduleTypeEnum> from " + dat13);
+				Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWorkScheduleTypeEnum> from " + dat13);
 				// Enum fallback uses the NULL member together with a null entry marker.
 				par13 = new Entry<IfcWorkScheduleTypeEnum>(DataEntry.Null, IfcWorkScheduleTypeEnum.NULL);
 			}

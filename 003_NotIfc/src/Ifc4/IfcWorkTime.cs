@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(cArg, out Entry<IfcId> cName_1))
             {
                 cIsGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
+                Messages.Handle(Messages.Type.Error, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
                 cName_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(cArg, out Entry<IfcDataOriginEnum> cDataOrigin_2))
             {
                 cIsGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from " + cArg);
+                Messages.Handle(Messages.Type.Error, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from " + cArg);
                 cDataOrigin_2 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
             }
 
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(cArg, out Entry<IfcId> cUserDefinedDataOrigin_3))
             {
                 cIsGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
+                Messages.Handle(Messages.Type.Error, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
                 cUserDefinedDataOrigin_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(cArg, out Entry<IfcId> cRecurrencePattern_4))
             {
                 cIsGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
+                Messages.Handle(Messages.Type.Error, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
                 cRecurrencePattern_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(cArg, out Entry<IfcId> cStart_5))
             {
                 cIsGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
+                Messages.Handle(Messages.Type.Error, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
                 cStart_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(cArg, out Entry<IfcId> cFinish_6))
             {
                 cIsGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
+                Messages.Handle(Messages.Type.Error, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
                 cFinish_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

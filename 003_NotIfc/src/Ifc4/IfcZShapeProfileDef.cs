@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
             if (!NotIfc.ImportIO.TryFromIfcString(entryString, out NotIfc.Entry<NotIfc.Ifc4.IfcProfileTypeEnum> profileType_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + entryString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + entryString);
                 // Unset placeholder; the value half is only filler.
                 profileType_1 = new NotIfc.Entry<NotIfc.Ifc4.IfcProfileTypeEnum>(DataEntry.Null, NotIfc.Ifc4.IfcProfileTypeEnum.NULL);
             }
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
             if (!NotIfc.ImportIO.TryFromIfcString(entryString, out NotIfc.Entry<NotIfc.IfcId> profileName_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString);
                 profileName_2 = new NotIfc.Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!NotIfc.ImportIO.TryFromIfcString(entryString, out NotIfc.Entry<NotIfc.IfcId> position_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString);
                 position_3 = new NotIfc.Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
             if (!NotIfc.ImportIO.TryFromIfcString(entryString, out NotIfc.Entry<double> depth_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 // 0 is filler beside the unset state, not a parsed depth.
                 depth_4 = new NotIfc.Entry<double>(DataEntry.Null, 0d);
             }
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
             if (!NotIfc.ImportIO.TryFromIfcString(entryString, out NotIfc.Entry<double> flangeWidth_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 flangeWidth_5 = new NotIfc.Entry<double>(DataEntry.Null, 0d);
             }
 
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
             if (!NotIfc.ImportIO.TryFromIfcString(entryString, out NotIfc.Entry<double> webThickness_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 webThickness_6 = new NotIfc.Entry<double>(DataEntry.Null, 0d);
             }
 
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4
             if (!NotIfc.ImportIO.TryFromIfcString(entryString, out NotIfc.Entry<double> flangeThickness_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 flangeThickness_7 = new NotIfc.Entry<double>(DataEntry.Null, 0d);
             }
 
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4
             if (!NotIfc.ImportIO.TryFromIfcString(entryString, out NotIfc.Entry<double> filletRadius_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 filletRadius_8 = new NotIfc.Entry<double>(DataEntry.Null, 0d);
             }
 
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4
             if (!NotIfc.ImportIO.TryFromIfcString(entryString, out NotIfc.Entry<double> edgeRadius_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcZShapeProfileDef " + NotIfc.ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 edgeRadius_9 = new NotIfc.Entry<double>(DataEntry.Null, 0d);
             }
 

@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(cArg, out Entry<IfcId> cOwnerHistory_2))
             {
                 cIsGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
+                Messages.Handle(Messages.Type.Error, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
                 cOwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(cArg, out Entry<IfcId> cName_3))
             {
                 cIsGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
+                Messages.Handle(Messages.Type.Error, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
                 cName_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(cArg, out Entry<IfcId> cDescription_4))
             {
                 cIsGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
+                Messages.Handle(Messages.Type.Error, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
                 cDescription_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(cArg, out Entry<IfcId> cObjectType_5))
             {
                 cIsGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
+                Messages.Handle(Messages.Type.Error, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
                 cObjectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(cArg, out Entry<IfcId> cLongName_6))
             {
                 cIsGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
+                Messages.Handle(Messages.Type.Error, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + cArg);
                 cLongName_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> directrix_1))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcSweptDiskSolid {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {tmp}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcSweptDiskSolid {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {tmp}");
         // On a parse failure the field becomes NULL and parsing goes on, so every bad field is
         // reported and an entity is still built and added, flagged by success being false.
         directrix_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // NULL
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> radius_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcSweptDiskSolid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcSweptDiskSolid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
         radius_2 = new Entry<double>(DataEntry.Null, default); // NULL
       }
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> innerRadius_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcSweptDiskSolid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcSweptDiskSolid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
         innerRadius_3 = new Entry<double>(DataEntry.Null, default); // NULL
       }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> startParam_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcSweptDiskSolid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcSweptDiskSolid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
         startParam_4 = new Entry<double>(DataEntry.Null, default); // NULL
       }
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> endParam_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcSweptDiskSolid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcSweptDiskSolid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
         endParam_5 = new Entry<double>(DataEntry.Null, default); // NULL
       }
 

@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(tmp, out Entry<IfcId> directrix_1))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcSweptDiskSolidPolygonal {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {tmp}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcSweptDiskSolidPolygonal {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {tmp}");
         directrix_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); // NULL
       }
 
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> radius_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcSweptDiskSolidPolygonal {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcSweptDiskSolidPolygonal {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
         radius_2 = new Entry<double>(DataEntry.Null, default); // NULL
       }
 
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> innerRadius_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcSweptDiskSolidPolygonal {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcSweptDiskSolidPolygonal {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
         innerRadius_3 = new Entry<double>(DataEntry.Null, default); // NULL
       }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> startParam_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcSweptDiskSolidPolygonal {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcSweptDiskSolidPolygonal {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
         startParam_4 = new Entry<double>(DataEntry.Null, default); // NULL
       }
 
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> endParam_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcSweptDiskSolidPolygonal {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcSweptDiskSolidPolygonal {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
         endParam_5 = new Entry<double>(DataEntry.Null, default); // NULL
       }
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(tmp, out Entry<double> filletRadius_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcSweptDiskSolidPolygonal {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcSweptDiskSolidPolygonal {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {tmp}");
         // A failed field becomes NULL and parsing goes on; the entity is still built and added,
         // with success set to false.
         filletRadius_6 = new Entry<double>(DataEntry.Null, default); // NULL

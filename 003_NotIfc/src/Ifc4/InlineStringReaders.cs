@@ -317,7 +317,7 @@ namespace NotIfc.Ifc4
                 // A globally unique id is not accepted inline. This entry reports an error through
                 // the message handler and returns an empty reference without looking at the text.
                 // The lambda still has to exist so that every later entry keeps its index.
-                Messages.Handle(Messages.Type.ERROR, "IfcGloballyUniqueId cannot be inlined.");
+                Messages.Handle(Messages.Type.Error, "IfcGloballyUniqueId cannot be inlined.");
                 return IfcId.Null;
             },
             (IfcDatabase db, string input) =>

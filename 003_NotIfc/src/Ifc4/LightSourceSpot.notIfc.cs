@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4 {
             string d = data.Count > 0 ? data[0]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> name_1)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 // On a parse failure the attribute falls back to an unset entry and parsing goes
                 // on, so every bad argument is reported, not just the first; the caller learns of
                 // any failure through the returned flag.
@@ -62,73 +62,73 @@ namespace NotIfc.Ifc4 {
             d = data.Count > 1 ? data[1]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> lightColour_2)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 lightColour_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             d = data.Count > 2 ? data[2]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<double> ambientIntensity_3)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
                 ambientIntensity_3 = new Entry<double>(DataEntry.Null,0.0);
             }
             d = data.Count > 3 ? data[3]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<double> intensity_4)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
                 intensity_4 = new Entry<double>(DataEntry.Null,0.0);
             }
             d = data.Count > 4 ? data[4]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> position_5)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 position_5 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             d = data.Count > 5 ? data[5]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<double> radius_6)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
                 radius_6 = new Entry<double>(DataEntry.Null,0.0);
             }
             d = data.Count > 6 ? data[6]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<double> constantAttenuation_7)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
                 constantAttenuation_7 = new Entry<double>(DataEntry.Null,0.0);
             }
             d = data.Count > 7 ? data[7]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<double> distanceAttenuation_8)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
                 distanceAttenuation_8 = new Entry<double>(DataEntry.Null,0.0);
             }
             d = data.Count > 8 ? data[8]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<double> quadricAttenuation_9)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
                 quadricAttenuation_9 = new Entry<double>(DataEntry.Null,0.0);
             }
             d = data.Count > 9 ? data[9]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> orientation_10)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 orientation_10 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             d = data.Count > 10 ? data[10]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<double> concentrationExponent_11)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
                 concentrationExponent_11 = new Entry<double>(DataEntry.Null,0.0);
             }
             d = data.Count > 11 ? data[11]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<double> spreadAngle_12)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
                 spreadAngle_12 = new Entry<double>(DataEntry.Null,0.0);
             }
             d = data.Count > 12 ? data[12]: "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<double> beamWidthAngle_13)){
                 good = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
                 beamWidthAngle_13 = new Entry<double>(DataEntry.Null,0.0);
             }
 

@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> pnt_1))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcLine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
 				// A bad argument becomes an unset entry and parsing goes on; the returned flag
 				// records the failure.
 				pnt_1 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4 {
 			if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> dir_2))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcLine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
 				dir_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
 			}
 			// The line is registered by the public constructor even when parsing failed.

@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4
                 // than writing the unconverted number under the wrong unit.
                 if (!data.Value.TryConvert(data.Unit, unit, out value))
                 {
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, string.Format("Cannot convert {0} to {1}.", data.Unit, unit));
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, string.Format("Cannot convert {0} to {1}.", data.Unit, unit));
                     return IfcId.Null;
                 }
             }
@@ -463,7 +463,7 @@ namespace NotIfc.Ifc4
                 double _value;
                 if (!((double)data.Value).TryConvert(data.Unit, unit, out _value))
                 {
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, string.Format("Cannot convert {0} to {1}.", data.Unit, unit));
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, string.Format("Cannot convert {0} to {1}.", data.Unit, unit));
                     return IfcId.Null;
                 }
                 // Math.Round uses banker's rounding, so 2.5 becomes 2 and 3.5 becomes 4. A

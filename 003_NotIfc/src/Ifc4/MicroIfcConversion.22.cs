@@ -62,9 +62,9 @@ namespace NotIfc.Ifc4 {
 														// element's IfcGuid.
 														if (!p1.ContentEquals(p2)) {
 															string directStr = direct ? "directly" : "indirectly";
-															Messages.Handle(Messages.Type.WARNING, $"Multiple properties {psetName}, {propName} {directStr} associated with {guid.IfcGuid}");
-															Messages.Handle(Messages.Type.INFO, "        Keeping " + p1.ToIfcString());
-															Messages.Handle(Messages.Type.INFO, "        Discarding " + p2.ToIfcString());
+															Messages.Handle(Messages.Type.Warning, $"Multiple properties {psetName}, {propName} {directStr} associated with {guid.IfcGuid}");
+															Messages.Handle(Messages.Type.Info, "        Keeping " + p1.ToIfcString());
+															Messages.Handle(Messages.Type.Info, "        Discarding " + p2.ToIfcString());
 														}
 													}
 												} else if (direct) {
@@ -100,14 +100,14 @@ namespace NotIfc.Ifc4 {
 						if (directCount > 0) {
 							propDef = psetGroup.Where(x => x.Item3).OrderBy(x => x.Item2.IfcId.Id).Select(x => x.Item2).First();
 							if (directCount > 1) {
-								Messages.Handle(Messages.Type.INFO, $"Multiple {psetGroup.Key.Item2} directly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
+								Messages.Handle(Messages.Type.Info, $"Multiple {psetGroup.Key.Item2} directly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
 							}
 						} else {
 							propDef = psetGroup.OrderBy(x => x.Item2.IfcId.Id).Select(x => x.Item2).First();
 							// Reached only when every entry in the group is indirect, so the total
 							// count is the indirect count.
 							if (psetGroup.Count() > 1) {
-								Messages.Handle(Messages.Type.INFO, $"Multiple {psetGroup.Key.Item2} indirectly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
+								Messages.Handle(Messages.Type.Info, $"Multiple {psetGroup.Key.Item2} indirectly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
 
 							}
 						}
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4 {
 				InsertWindowPanelProperties(diff, guids, winPanel, ctx.UnitTable);
 				break;
 			default:
-				Messages.Handle(Messages.Type.WARNING, "Not implemented : " + psetDef.ToIfcString());
+				Messages.Handle(Messages.Type.Warning, "Not implemented : " + psetDef.ToIfcString());
 				break;
 			}
 		}

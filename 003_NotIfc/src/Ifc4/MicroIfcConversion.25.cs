@@ -33,7 +33,7 @@ public static partial class MicroIfcConversion
                     if (typePsetProperties.Count > 0)
                     {
                         var error = $"Instance {instanceGuid.IfcGuid} defined by type {typeGuid.IfcGuid}, but lacks Pset properties of type???";
-                        Messages.Handle(Messages.Type.ERROR, error);
+                        Messages.Handle(Messages.Type.Error, error);
                         throw new Exception(error);
                     }
                     continue;
@@ -50,7 +50,7 @@ public static partial class MicroIfcConversion
                         || instanceProperties.Count == 0)
                     {
                         var error = $"Instance {instanceGuid.IfcGuid} defined by type {typeGuid.IfcGuid}, but lacks Pset properties of type???";
-                        Messages.Handle(Messages.Type.ERROR, error);
+                        Messages.Handle(Messages.Type.Error, error);
                         throw new Exception(error);
                     }
                     foreach (var property in groupProperties)

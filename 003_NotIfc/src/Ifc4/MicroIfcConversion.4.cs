@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4 {
                     if (!map.TryGetValue(obj.GlobalId, out QGuid existingType)) {
                         map.Add(obj.GlobalId, typeObject.GlobalId);
                     } else {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "Multiple IfcTypeObject " + existingType.IfcGuid + " and " + typeObject.GlobalId.IfcGuid + " associated with " + obj.GlobalId.IfcGuid + ".");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "Multiple IfcTypeObject " + existingType.IfcGuid + " and " + typeObject.GlobalId.IfcGuid + " associated with " + obj.GlobalId.IfcGuid + ".");
                     }
                 }
             }
@@ -344,7 +344,7 @@ namespace NotIfc.Ifc4 {
                 // that is present but empty is overwritten by the attribute.
                 if (diff.IntegerDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value.");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value.");
                     }
                 } else {
                     diff.IntegerDiffs.Import(stairflight.GlobalId, key, found);
@@ -355,7 +355,7 @@ namespace NotIfc.Ifc4 {
                 var found = new IntegerProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger, stairflight.NumberOfTreads.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger));
                 if (diff.IntegerDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value.");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value.");
                     }
                 } else {
                     diff.IntegerDiffs.Import(stairflight.GlobalId, key, found);
@@ -369,7 +369,7 @@ namespace NotIfc.Ifc4 {
                 var found = new DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, stairflight.RiserHeight.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure));
                 if (diff.DoubleDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value (the latter is often erroneously in ft).");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value (the latter is often erroneously in ft).");
                     }
                 } else {
                     diff.DoubleDiffs.Import(stairflight.GlobalId, key, found);
@@ -380,7 +380,7 @@ namespace NotIfc.Ifc4 {
                 var found = new DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, stairflight.TreadLength.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure));
                 if (diff.DoubleDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value (the latter is often erroneously in ft).");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value (the latter is often erroneously in ft).");
                     }
                 } else {
                     diff.DoubleDiffs.Import(stairflight.GlobalId, key, found);

@@ -202,7 +202,7 @@ namespace NotIfc.Ifc4
                     {
                         // On a failed conversion the value is reported and then written as null
                         // rather than in its source unit.
-                        Messages.Handle(Messages.Type.ERROR, $"{guid.IfcGuid} : {fppId} : Cannot convert {srcUnit} to {dstUnit}.");
+                        Messages.Handle(Messages.Type.Error, $"{guid.IfcGuid} : {fppId} : Cannot convert {srcUnit} to {dstUnit}.");
                     }
                 }
                 // Reached both when the property is absent or empty and after a failed conversion;
@@ -420,7 +420,7 @@ namespace NotIfc.Ifc4
                         {
                             if (existingType != typeGuid)
                             {
-                                Messages.Handle(Messages.Type.ERROR, $"Instance {guid.IfcGuid} is linked to multiple types {typeGuid.IfcGuid} and {existingType.IfcGuid}.");
+                                Messages.Handle(Messages.Type.Error, $"Instance {guid.IfcGuid} is linked to multiple types {typeGuid.IfcGuid} and {existingType.IfcGuid}.");
                             }
                         }
                         else
@@ -436,7 +436,7 @@ namespace NotIfc.Ifc4
                             }
                             else
                             {
-                                Messages.Handle(Messages.Type.WARNING, $"RelDefinesByType for {guid.IfcGuid} and {typeGuid.IfcGuid} is not valid, and hence not exported.");
+                                Messages.Handle(Messages.Type.Warning, $"RelDefinesByType for {guid.IfcGuid} and {typeGuid.IfcGuid} is not valid, and hence not exported.");
                             }
                         }
                     }
@@ -532,7 +532,7 @@ namespace NotIfc.Ifc4
                 var path = info.Path;
                 if (path is null)
                 {
-                    Messages.Handle(Messages.Type.WARNING, $"{fppId} not exported : Only pset properties with path lengths 2 or 3 are exported.");
+                    Messages.Handle(Messages.Type.Warning, $"{fppId} not exported : Only pset properties with path lengths 2 or 3 are exported.");
                     return (null, null, new Entry<IfcId>(DataEntry.Null, IfcId.Null));
                 }
                 else
@@ -544,7 +544,7 @@ namespace NotIfc.Ifc4
                         case 3:
                             return (path[0], path[1], new Entry<IfcId>(DataEntry.Value, ObteviaString.Spawn(target, path[2]).IfcId));
                         default:
-                            Messages.Handle(Messages.Type.WARNING, $"{fppId} not exported: Only pset properties with path lengths 2 or 3 are exported.");
+                            Messages.Handle(Messages.Type.Warning, $"{fppId} not exported: Only pset properties with path lengths 2 or 3 are exported.");
                             return (null, null, new Entry<IfcId>(DataEntry.Null, IfcId.Null));
                     }
                 }

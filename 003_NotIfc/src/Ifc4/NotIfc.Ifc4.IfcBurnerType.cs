@@ -42,35 +42,35 @@ namespace NotIfc.Ifc4 {
 			Entry<IfcId> ownerHistory;
 			if (!ImportIO.TryFromIfcString(item, out ownerHistory)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+item);
 				ownerHistory = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 2<data.Count ? data[2] : "$";
 			Entry<IfcId> name;
 			if (!ImportIO.TryFromIfcString(item, out name)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+item);
 				name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 3<data.Count ? data[3] : "$";
 			Entry<IfcId> description;
 			if (!ImportIO.TryFromIfcString(item, out description)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+item);
 				description = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 4<data.Count ? data[4] : "$";
 			Entry<IfcId> applicableOccurrence;
 			if (!ImportIO.TryFromIfcString(item, out applicableOccurrence)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+item);
 				applicableOccurrence = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 5<data.Count ? data[5] : "$";
 			Entry<ReadOnlyCollection<IfcId>> hasPropertySets;
 			if (!ImportIO.TryFromIfcString(item, out hasPropertySets)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+item);
 				// Unparsable collections fall back to an empty collection marked null, never to a
 				// null reference.
 				hasPropertySets = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -79,28 +79,28 @@ namespace NotIfc.Ifc4 {
 			Entry<ReadOnlyCollection<IfcId>> representationMaps;
 			if (!ImportIO.TryFromIfcString(item, out representationMaps)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+item);
 				representationMaps = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			item = 7<data.Count ? data[7] : "$";
 			Entry<IfcId> tag;
 			if (!ImportIO.TryFromIfcString(item, out tag)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+item);
 				tag = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 8<data.Count ? data[8] : "$";
 			Entry<IfcId> elementType;
 			if (!ImportIO.TryFromIfcString(item, out elementType)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+item);
 				elementType = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 9<data.Count ? data[9] : "$";
 			Entry<IfcBurnerTypeEnum> predefinedType;
 			if (!ImportIO.TryFromIfcString(item, out predefinedType)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4.IfcBurnerTypeEnum> from "+item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4.IfcBurnerTypeEnum> from "+item);
 				predefinedType = new Entry<IfcBurnerTypeEnum>(DataEntry.Null, IfcBurnerTypeEnum.NULL);
 			}
 			return (isOk, new IfcBurnerType(database, id, globalId, ownerHistory, name, description, applicableOccurrence, hasPropertySets, representationMaps, tag, elementType, predefinedType));

@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str, out ownerHistory_2)) 
       {
         ok = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle( Messages.Type.Error, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str, out name_3)) 
       {
         ok = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle( Messages.Type.Error, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str, out description_4)) 
       {
         ok = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle( Messages.Type.Error, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str, out objectType_5)) 
       {
         ok = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle( Messages.Type.Error, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str, out objectPlacement_6)) 
       {
         ok = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle( Messages.Type.Error, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str, out representation_7)) 
       {
         ok = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle( Messages.Type.Error, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str, out tag_8)) 
       {
         ok = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle( Messages.Type.Error, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(str, out predefinedType_9)) 
       {
         ok = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcHeatExchangerTypeEnum> from " + str);
+        Messages.Handle( Messages.Type.Error, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcHeatExchangerTypeEnum> from " + str);
         predefinedType_9 = new Entry<IfcHeatExchangerTypeEnum>(DataEntry.Null, IfcHeatExchangerTypeEnum.NULL);
       }
 

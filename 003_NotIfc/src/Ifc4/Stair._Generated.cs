@@ -49,28 +49,28 @@ public sealed partial class IfcStair : IfcBuildingElement
 		// On parse failure the field becomes null, an error is reported, and parsing continues so
 		// every bad field is reported in one pass; the element is still built and success is
 		// returned false.
-		if ( ! ImportIO.TryFromIfcString( data1, out Entry< IfcId > ownerHistory_2 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data1 ) ; ownerHistory_2 = new( DataEntry.Null, IfcId.Null ) ; }
+		if ( ! ImportIO.TryFromIfcString( data1, out Entry< IfcId > ownerHistory_2 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data1 ) ; ownerHistory_2 = new( DataEntry.Null, IfcId.Null ) ; }
 
 		var data2 = ( 2 < data.Count ) ? data[ 2 ] : "$" ;
-		if ( ! ImportIO.TryFromIfcString( data2, out Entry< IfcId > name_3 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data2 ) ; name_3 = new( DataEntry.Null, IfcId.Null ) ; }
+		if ( ! ImportIO.TryFromIfcString( data2, out Entry< IfcId > name_3 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data2 ) ; name_3 = new( DataEntry.Null, IfcId.Null ) ; }
 
 		var data3 = ( 3 < data.Count ) ? data[ 3 ] : "$" ;
-		if ( ! ImportIO.TryFromIfcString( data3, out Entry< IfcId > description_4 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data3 ) ; description_4 = new( DataEntry.Null, IfcId.Null ) ; }
+		if ( ! ImportIO.TryFromIfcString( data3, out Entry< IfcId > description_4 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data3 ) ; description_4 = new( DataEntry.Null, IfcId.Null ) ; }
 
 		var data4 = ( 4 < data.Count ) ? data[ 4 ] : "$" ;
-		if ( ! ImportIO.TryFromIfcString( data4, out Entry< IfcId > objectType_5 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data4 ) ; objectType_5 = new( DataEntry.Null, IfcId.Null ) ; }
+		if ( ! ImportIO.TryFromIfcString( data4, out Entry< IfcId > objectType_5 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data4 ) ; objectType_5 = new( DataEntry.Null, IfcId.Null ) ; }
 
 		var data5 = ( 5 < data.Count ) ? data[ 5 ] : "$" ;
-		if ( ! ImportIO.TryFromIfcString( data5, out Entry< IfcId > objectPlacement_6 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data5 ) ; objectPlacement_6 = new( DataEntry.Null, IfcId.Null ) ; }
+		if ( ! ImportIO.TryFromIfcString( data5, out Entry< IfcId > objectPlacement_6 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data5 ) ; objectPlacement_6 = new( DataEntry.Null, IfcId.Null ) ; }
 
 		var data6 = ( 6 < data.Count ) ? data[ 6 ] : "$" ;
-		if ( ! ImportIO.TryFromIfcString( data6, out Entry< IfcId > representation_7 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data6 ) ; representation_7 = new( DataEntry.Null, IfcId.Null ) ; }
+		if ( ! ImportIO.TryFromIfcString( data6, out Entry< IfcId > representation_7 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data6 ) ; representation_7 = new( DataEntry.Null, IfcId.Null ) ; }
 
 		var data7 = ( 7 < data.Count ) ? data[ 7 ] : "$" ;
-		if ( ! ImportIO.TryFromIfcString( data7, out Entry< IfcId > tag_8 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data7 ) ; tag_8 = new( DataEntry.Null, IfcId.Null ) ; }
+		if ( ! ImportIO.TryFromIfcString( data7, out Entry< IfcId > tag_8 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + data7 ) ; tag_8 = new( DataEntry.Null, IfcId.Null ) ; }
 
 		var data8 = ( 8 < data.Count ) ? data[ 8 ] : "$" ;
-		if ( ! ImportIO.TryFromIfcString( data8, out Entry< IfcStairTypeEnum > predefinedType_9 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4.IfcStairTypeEnum> from " + data8 ) ; predefinedType_9 = new( DataEntry.Null, IfcStairTypeEnum.NULL ) ; }
+		if ( ! ImportIO.TryFromIfcString( data8, out Entry< IfcStairTypeEnum > predefinedType_9 ) ) { success = false ; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4.IfcStairTypeEnum> from " + data8 ) ; predefinedType_9 = new( DataEntry.Null, IfcStairTypeEnum.NULL ) ; }
 
 		return ( success, new IfcStair( database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9 ) ) ;
 	} // TryStairFromIfcString

@@ -67,15 +67,15 @@ namespace NotIfc.Ifc4
       string s;
       var ok = true;
       s = 1 < data.Count ? data[1] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPortToElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPortToElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = 2 < data.Count ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPortToElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPortToElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = 3 < data.Count ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPortToElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPortToElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = 4 < data.Count ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingPort_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPortToElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); relatingPort_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingPort_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPortToElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); relatingPort_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = 5 < data.Count ? data[5] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatedElement_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPortToElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); relatedElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatedElement_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPortToElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); relatedElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       return (ok, new IfcRelConnectsPortToElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingPort_5, relatedElement_6));
     }
 
@@ -346,17 +346,17 @@ namespace NotIfc.Ifc4
       string s;
       var ok = true;
       s = 1 < data.Count ? data[1] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsStructuralActivity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsStructuralActivity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = 2 < data.Count ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsStructuralActivity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsStructuralActivity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = 3 < data.Count ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsStructuralActivity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsStructuralActivity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = 4 < data.Count ? data[4] : "$";
       // The relating element is a select and is parsed with the database at hand, unlike the other
       // reference fields.
-      if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> relatingElement_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsStructuralActivity {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}"); relatingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> relatingElement_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsStructuralActivity {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}"); relatingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = 5 < data.Count ? data[5] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatedStructuralActivity_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsStructuralActivity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); relatedStructuralActivity_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatedStructuralActivity_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsStructuralActivity {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); relatedStructuralActivity_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       return (ok, new IfcRelConnectsStructuralActivity(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingElement_5, relatedStructuralActivity_6));
     }
 

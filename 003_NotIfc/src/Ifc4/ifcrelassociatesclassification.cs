@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(ifcIdCopy, out Entry<IfcId> ownerHistory_2))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelAssociatesClassification " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcIdCopy);
+        Messages.Handle(Messages.Type.Warning, "IfcRelAssociatesClassification " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcIdCopy);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(ifcIdCopy, out Entry<IfcId> name_3))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelAssociatesClassification " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcIdCopy);
+        Messages.Handle(Messages.Type.Warning, "IfcRelAssociatesClassification " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcIdCopy);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(ifcIdCopy, out Entry<IfcId> description_4))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelAssociatesClassification " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcIdCopy);
+        Messages.Handle(Messages.Type.Warning, "IfcRelAssociatesClassification " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcIdCopy);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(ifcIdCopy, database, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelAssociatesClassification " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcIdCopy);
+        Messages.Handle(Messages.Type.Warning, "IfcRelAssociatesClassification " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcIdCopy);
         relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(ifcIdCopy, database, out Entry<IfcId> relatingClassification_6))
       {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcRelAssociatesClassification " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcIdCopy);
+        Messages.Handle(Messages.Type.Warning, "IfcRelAssociatesClassification " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcIdCopy);
         relatingClassification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var r = new IfcRelAssociatesClassification(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatingClassification_6);

@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> literal_1))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextLiteralWithExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextLiteralWithExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 literal_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
@@ -89,28 +89,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> placement_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextLiteralWithExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextLiteralWithExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 placement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcTextPath> path_3))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextLiteralWithExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcTextPath> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextLiteralWithExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcTextPath> from {s}");
                 path_3 = new Entry<IfcTextPath>(DataEntry.Null, IfcTextPath.NULL);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> extent_4))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextLiteralWithExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextLiteralWithExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 extent_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> boxAlignment_5))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextLiteralWithExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextLiteralWithExtent {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 boxAlignment_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -396,21 +396,21 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyle {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyle {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> textCharacterAppearance_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyle {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyle {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 textCharacterAppearance_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> textStyle_3))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyle {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyle {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 textStyle_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
@@ -418,14 +418,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> textFontStyle_4))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyle {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyle {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 textFontStyle_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<bool> modelOrDraughting_5))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyle {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {s}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyle {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {s}");
                 // A bool that fails to parse becomes an unset entry. Its false value only fills
                 // the slot.
                 modelOrDraughting_5 = new Entry<bool>(DataEntry.Null, false);

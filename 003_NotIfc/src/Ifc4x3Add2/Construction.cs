@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(index, out Entry<ReadOnlyCollection<Int32>> texCoordIndex))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextureCoordinateIndices " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + index);
+                Messages.Handle(Messages.Type.Error, "IfcTextureCoordinateIndices " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + index);
                 // On failure the attribute becomes unset with an empty collection, so the entity
                 // is still built and ok reports the error.
                 texCoordIndex = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(index, out Entry<IfcId> texCoordsOf))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextureCoordinateIndices " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + index);
+                Messages.Handle(Messages.Type.Error, "IfcTextureCoordinateIndices " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + index);
                 texCoordsOf = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The entity is created with the id from the file, not a new one, and is added to the
@@ -241,21 +241,21 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(index, out Entry<ReadOnlyCollection<Int32>> texCoordIndex))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextureCoordinateIndicesWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + index);
+                Messages.Handle(Messages.Type.Error, "IfcTextureCoordinateIndicesWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + index);
                 texCoordIndex = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
             }
             index = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(index, out Entry<IfcId> texCoordsOf))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextureCoordinateIndicesWithVoids " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + index);
+                Messages.Handle(Messages.Type.Error, "IfcTextureCoordinateIndicesWithVoids " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + index);
                 texCoordsOf = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             index = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(index, out Entry<ReadOnlyCollection<ReadOnlyCollection<Int32>>> innerTexCoordIndices))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextureCoordinateIndicesWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + index);
+                Messages.Handle(Messages.Type.Error, "IfcTextureCoordinateIndicesWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + index);
                 // A failed inner index list falls back to unset with an empty nested collection.
                 innerTexCoordIndices = new Entry<ReadOnlyCollection<ReadOnlyCollection<int>>>(DataEntry.Null, ImportIO.EmptyInt32CollectionCollection);
             }
@@ -405,21 +405,21 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(index, out Entry<ReadOnlyCollection<IfcId>> maps))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + index);
+                Messages.Handle(Messages.Type.Error, "IfcTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + index);
                 maps = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             index = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(index, out Entry<ReadOnlyCollection<IfcId>> vertices))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + index);
+                Messages.Handle(Messages.Type.Error, "IfcTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + index);
                 vertices = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             index = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(index, out Entry<IfcId> mappedTo))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextureMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + index);
+                Messages.Handle(Messages.Type.Error, "IfcTextureMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + index);
                 mappedTo = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (ok, new IfcTextureMap(database, id, maps, vertices, mappedTo));

@@ -15,13 +15,13 @@ namespace NotIfc.Ifc4x3Add2
 		[
 			IfcActorRole.TryActorRoleFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcAddress)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcAddress)} is ABSTRACT."); return (false, null); },
 
 			// IfcAddress - ABSTRACT, derived
 			IfcPostalAddress.TryPostalAddressFromIfcString,
 			IfcTelecomAddress.TryTelecomAddressFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcAlignmentParameterSegment)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcAlignmentParameterSegment)} is ABSTRACT."); return (false, null); },
 
 			// IfcAlignmentParameterSegment - ABSTRACT, derived
 			IfcAlignmentCantSegment.TryAlignmentCantSegmentFromIfcString,
@@ -32,7 +32,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcCostValue.TryCostValueFromIfcString,
 			IfcApproval.TryApprovalFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcBoundaryCondition)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcBoundaryCondition)} is ABSTRACT."); return (false, null); },
 
 			// IfcBoundaryCondition - ABSTRACT, derived
 			IfcBoundaryEdgeCondition.TryBoundaryEdgeConditionFromIfcString,
@@ -40,7 +40,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcBoundaryNodeCondition.TryBoundaryNodeConditionFromIfcString,
 			IfcBoundaryNodeConditionWarping.TryBoundaryNodeConditionWarpingFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcConnectionGeometry)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcConnectionGeometry)} is ABSTRACT."); return (false, null); },
 
 			// IfcConnectionGeometry - ABSTRACT, derived
 			IfcConnectionCurveGeometry.TryConnectionCurveGeometryFromIfcString,
@@ -49,20 +49,20 @@ namespace NotIfc.Ifc4x3Add2
 			IfcConnectionSurfaceGeometry.TryConnectionSurfaceGeometryFromIfcString,
 			IfcConnectionVolumeGeometry.TryConnectionVolumeGeometryFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcConstraint)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcConstraint)} is ABSTRACT."); return (false, null); },
 
 			// IfcConstraint - ABSTRACT, derived
 			IfcMetric.TryMetricFromIfcString,
 			IfcObjective.TryObjectiveFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcCoordinateOperation)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcCoordinateOperation)} is ABSTRACT."); return (false, null); },
 
 			// IfcCoordinateOperation - ABSTRACT, derived
 			IfcMapConversion.TryMapConversionFromIfcString,
 			IfcMapConversionScaled.TryMapConversionScaledFromIfcString,
 			IfcRigidOperation.TryRigidOperationFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcCoordinateReferenceSystem)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcCoordinateReferenceSystem)} is ABSTRACT."); return (false, null); },
 
 			// IfcCoordinateReferenceSystem - ABSTRACT, derived
 			IfcGeographicCRS.TryGeographicCRSFromIfcString,
@@ -71,14 +71,14 @@ namespace NotIfc.Ifc4x3Add2
 			IfcDerivedUnitElement.TryDerivedUnitElementFromIfcString,
 			IfcDimensionalExponents.TryDimensionalExponentsFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcExternalInformation)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcExternalInformation)} is ABSTRACT."); return (false, null); },
 
 			// IfcExternalInformation - ABSTRACT, derived
 			IfcClassification.TryClassificationFromIfcString,
 			IfcDocumentInformation.TryDocumentInformationFromIfcString,
 			IfcLibraryInformation.TryLibraryInformationFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcExternalReference)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcExternalReference)} is ABSTRACT."); return (false, null); },
 
 			// IfcExternalReference - ABSTRACT, derived
 			IfcClassificationReference.TryClassificationReferenceFromIfcString,
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcLightIntensityDistribution.TryLightIntensityDistributionFromIfcString,
 			IfcMaterialClassificationRelationship.TryMaterialClassificationRelationshipFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcMaterialDefinition)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcMaterialDefinition)} is ABSTRACT."); return (false, null); },
 
 			// IfcMaterialDefinition - ABSTRACT, derived
 			IfcMaterial.TryMaterialFromIfcString,
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcMaterialProfileSet.TryMaterialProfileSetFromIfcString,
 			IfcMaterialList.TryMaterialListFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcMaterialUsageDefinition)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcMaterialUsageDefinition)} is ABSTRACT."); return (false, null); },
 
 			// IfcMaterialUsageDefinition - ABSTRACT, derived
 			IfcMaterialLayerSetUsage.TryMaterialLayerSetUsageFromIfcString,
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcMeasureWithUnit.TryMeasureWithUnitFromIfcString,
 			IfcMonetaryUnit.TryMonetaryUnitFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcNamedUnit)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcNamedUnit)} is ABSTRACT."); return (false, null); },
 
 			// IfcNamedUnit - ABSTRACT, derived
 			IfcContextDependentUnit.TryContextDependentUnitFromIfcString,
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcConversionBasedUnitWithOffset.TryConversionBasedUnitWithOffsetFromIfcString,
 			IfcSIUnit.TrySIUnitFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcObjectPlacement)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcObjectPlacement)} is ABSTRACT."); return (false, null); },
 
 			// IfcObjectPlacement - ABSTRACT, derived
 			IfcGridPlacement.TryGridPlacementFromIfcString,
@@ -135,12 +135,12 @@ namespace NotIfc.Ifc4x3Add2
 			IfcPerson.TryPersonFromIfcString,
 			IfcPersonAndOrganization.TryPersonAndOrganizationFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPhysicalQuantity)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPhysicalQuantity)} is ABSTRACT."); return (false, null); },
 
 			// IfcPhysicalQuantity - ABSTRACT, derived
 			IfcPhysicalComplexQuantity.TryPhysicalComplexQuantityFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPhysicalSimpleQuantity)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPhysicalSimpleQuantity)} is ABSTRACT."); return (false, null); },
 
 			// IfcPhysicalSimpleQuantity - ABSTRACT, derived
 			IfcQuantityArea.TryQuantityAreaFromIfcString,
@@ -151,12 +151,12 @@ namespace NotIfc.Ifc4x3Add2
 			IfcQuantityVolume.TryQuantityVolumeFromIfcString,
 			IfcQuantityWeight.TryQuantityWeightFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPresentationItem)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPresentationItem)} is ABSTRACT."); return (false, null); },
 
 			// IfcPresentationItem - ABSTRACT, derived
 			IfcColourRgbList.TryColourRgbListFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcColourSpecification)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcColourSpecification)} is ABSTRACT."); return (false, null); },
 
 			// IfcColourSpecification - ABSTRACT, derived
 			IfcColourRgb.TryColourRgbFromIfcString,
@@ -165,21 +165,21 @@ namespace NotIfc.Ifc4x3Add2
 			IfcCurveStyleFontPattern.TryCurveStyleFontPatternFromIfcString,
 			IfcIndexedColourMap.TryIndexedColourMapFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPreDefinedItem)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPreDefinedItem)} is ABSTRACT."); return (false, null); },
 
 			// IfcPreDefinedItem - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPreDefinedColour)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPreDefinedColour)} is ABSTRACT."); return (false, null); },
 
 			// IfcPreDefinedColour - ABSTRACT, derived
 			IfcDraughtingPreDefinedColour.TryDraughtingPreDefinedColourFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPreDefinedCurveFont)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPreDefinedCurveFont)} is ABSTRACT."); return (false, null); },
 
 			// IfcPreDefinedCurveFont - ABSTRACT, derived
 			IfcDraughtingPreDefinedCurveFont.TryDraughtingPreDefinedCurveFontFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPreDefinedTextFont)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPreDefinedTextFont)} is ABSTRACT."); return (false, null); },
 
 			// IfcPreDefinedTextFont - ABSTRACT, derived
 			IfcTextStyleFontModel.TryTextStyleFontModelFromIfcString,
@@ -189,7 +189,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcSurfaceStyleRendering.TrySurfaceStyleRenderingFromIfcString,
 			IfcSurfaceStyleWithTextures.TrySurfaceStyleWithTexturesFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSurfaceTexture)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSurfaceTexture)} is ABSTRACT."); return (false, null); },
 
 			// IfcSurfaceTexture - ABSTRACT, derived
 			IfcBlobTexture.TryBlobTextureFromIfcString,
@@ -198,11 +198,11 @@ namespace NotIfc.Ifc4x3Add2
 			IfcTextStyleForDefinedFont.TryTextStyleForDefinedFontFromIfcString,
 			IfcTextStyleTextModel.TryTextStyleTextModelFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTextureCoordinate)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTextureCoordinate)} is ABSTRACT."); return (false, null); },
 
 			// IfcTextureCoordinate - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcIndexedTextureMap)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcIndexedTextureMap)} is ABSTRACT."); return (false, null); },
 
 			// IfcIndexedTextureMap - ABSTRACT, derived
 			IfcIndexedPolygonalTextureMap.TryIndexedPolygonalTextureMapFromIfcString,
@@ -214,7 +214,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcPresentationLayerAssignment.TryPresentationLayerAssignmentFromIfcString,
 			IfcPresentationLayerWithStyle.TryPresentationLayerWithStyleFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPresentationStyle)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPresentationStyle)} is ABSTRACT."); return (false, null); },
 
 			// IfcPresentationStyle - ABSTRACT, derived
 			IfcCurveStyle.TryCurveStyleFromIfcString,
@@ -222,7 +222,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcSurfaceStyle.TrySurfaceStyleFromIfcString,
 			IfcTextStyle.TryTextStyleFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcProductRepresentation)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcProductRepresentation)} is ABSTRACT."); return (false, null); },
 
 			// IfcProductRepresentation - ABSTRACT, derived
 			IfcMaterialDefinitionRepresentation.TryMaterialDefinitionRepresentationFromIfcString,
@@ -237,7 +237,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcMirroredProfileDef.TryMirroredProfileDefFromIfcString,
 			IfcOpenCrossProfileDef.TryOpenCrossProfileDefFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcParameterizedProfileDef)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcParameterizedProfileDef)} is ABSTRACT."); return (false, null); },
 
 			// IfcParameterizedProfileDef - ABSTRACT, derived
 			IfcAsymmetricIShapeProfileDef.TryAsymmetricIShapeProfileDefFromIfcString,
@@ -255,29 +255,29 @@ namespace NotIfc.Ifc4x3Add2
 			IfcUShapeProfileDef.TryUShapeProfileDefFromIfcString,
 			IfcZShapeProfileDef.TryZShapeProfileDefFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPropertyAbstraction)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPropertyAbstraction)} is ABSTRACT."); return (false, null); },
 
 			// IfcPropertyAbstraction - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcExtendedProperties)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcExtendedProperties)} is ABSTRACT."); return (false, null); },
 
 			// IfcExtendedProperties - ABSTRACT, derived
 			IfcMaterialProperties.TryMaterialPropertiesFromIfcString,
 			IfcProfileProperties.TryProfilePropertiesFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPreDefinedProperties)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPreDefinedProperties)} is ABSTRACT."); return (false, null); },
 
 			// IfcPreDefinedProperties - ABSTRACT, derived
 			IfcReinforcementBarProperties.TryReinforcementBarPropertiesFromIfcString,
 			IfcSectionProperties.TrySectionPropertiesFromIfcString,
 			IfcSectionReinforcementProperties.TrySectionReinforcementPropertiesFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcProperty)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcProperty)} is ABSTRACT."); return (false, null); },
 
 			// IfcProperty - ABSTRACT, derived
 			IfcComplexProperty.TryComplexPropertyFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSimpleProperty)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSimpleProperty)} is ABSTRACT."); return (false, null); },
 
 			// IfcSimpleProperty - ABSTRACT, derived
 			IfcPropertyBoundedValue.TryPropertyBoundedValueFromIfcString,
@@ -290,32 +290,32 @@ namespace NotIfc.Ifc4x3Add2
 			IfcRecurrencePattern.TryRecurrencePatternFromIfcString,
 			IfcReference.TryReferenceFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRepresentation)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRepresentation)} is ABSTRACT."); return (false, null); },
 
 			// IfcRepresentation - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcShapeModel)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcShapeModel)} is ABSTRACT."); return (false, null); },
 
 			// IfcShapeModel - ABSTRACT, derived
 			IfcShapeRepresentation.TryShapeRepresentationFromIfcString,
 			IfcTopologyRepresentation.TryTopologyRepresentationFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStyleModel)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStyleModel)} is ABSTRACT."); return (false, null); },
 
 			// IfcStyleModel - ABSTRACT, derived
 			IfcStyledRepresentation.TryStyledRepresentationFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRepresentationContext)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRepresentationContext)} is ABSTRACT."); return (false, null); },
 
 			// IfcRepresentationContext - ABSTRACT, derived
 			IfcGeometricRepresentationContext.TryGeometricRepresentationContextFromIfcString,
 			IfcGeometricRepresentationSubContext.TryGeometricRepresentationSubContextFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRepresentationItem)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRepresentationItem)} is ABSTRACT."); return (false, null); },
 
 			// IfcRepresentationItem - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcGeometricRepresentationItem)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcGeometricRepresentationItem)} is ABSTRACT."); return (false, null); },
 
 			// IfcGeometricRepresentationItem - ABSTRACT, derived
 			IfcAnnotationFillArea.TryAnnotationFillAreaFromIfcString,
@@ -323,13 +323,13 @@ namespace NotIfc.Ifc4x3Add2
 			IfcBooleanClippingResult.TryBooleanClippingResultFromIfcString,
 			IfcBoundingBox.TryBoundingBoxFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcCartesianPointList)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcCartesianPointList)} is ABSTRACT."); return (false, null); },
 
 			// IfcCartesianPointList - ABSTRACT, derived
 			IfcCartesianPointList2D.TryCartesianPointList2DFromIfcString,
 			IfcCartesianPointList3D.TryCartesianPointList3DFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcCartesianTransformationOperator)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcCartesianTransformationOperator)} is ABSTRACT."); return (false, null); },
 
 			// IfcCartesianTransformationOperator - ABSTRACT, derived
 			IfcCartesianTransformationOperator2D.TryCartesianTransformationOperator2DFromIfcString,
@@ -337,7 +337,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcCartesianTransformationOperator3D.TryCartesianTransformationOperator3DFromIfcString,
 			IfcCartesianTransformationOperator3DnonUniform.TryCartesianTransformationOperator3DnonUniformFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcCsgPrimitive3D)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcCsgPrimitive3D)} is ABSTRACT."); return (false, null); },
 
 			// IfcCsgPrimitive3D - ABSTRACT, derived
 			IfcBlock.TryBlockFromIfcString,
@@ -346,15 +346,15 @@ namespace NotIfc.Ifc4x3Add2
 			IfcRightCircularCylinder.TryRightCircularCylinderFromIfcString,
 			IfcSphere.TrySphereFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcCurve)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcCurve)} is ABSTRACT."); return (false, null); },
 
 			// IfcCurve - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcBoundedCurve)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcBoundedCurve)} is ABSTRACT."); return (false, null); },
 
 			// IfcBoundedCurve - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcBSplineCurve)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcBSplineCurve)} is ABSTRACT."); return (false, null); },
 
 			// IfcBSplineCurve - ABSTRACT, derived
 			IfcBSplineCurveWithKnots.TryBSplineCurveWithKnotsFromIfcString,
@@ -369,14 +369,14 @@ namespace NotIfc.Ifc4x3Add2
 			IfcPolyline.TryPolylineFromIfcString,
 			IfcTrimmedCurve.TryTrimmedCurveFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcConic)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcConic)} is ABSTRACT."); return (false, null); },
 
 			// IfcConic - ABSTRACT, derived
 			IfcCircle.TryCircleFromIfcString,
 			IfcEllipse.TryEllipseFromIfcString,
 			IfcLine.TryLineFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcOffsetCurve)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcOffsetCurve)} is ABSTRACT."); return (false, null); },
 
 			// IfcOffsetCurve - ABSTRACT, derived
 			IfcOffsetCurve2D.TryOffsetCurve2DFromIfcString,
@@ -385,7 +385,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcPcurve.TryPcurveFromIfcString,
 			IfcPolynomialCurve.TryPolynomialCurveFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSpiral)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSpiral)} is ABSTRACT."); return (false, null); },
 
 			// IfcSpiral - ABSTRACT, derived
 			IfcClothoid.TryClothoidFromIfcString,
@@ -407,7 +407,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcBoxedHalfSpace.TryBoxedHalfSpaceFromIfcString,
 			IfcPolygonalBoundedHalfSpace.TryPolygonalBoundedHalfSpaceFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcLightSource)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcLightSource)} is ABSTRACT."); return (false, null); },
 
 			// IfcLightSource - ABSTRACT, derived
 			IfcLightSourceAmbient.TryLightSourceAmbientFromIfcString,
@@ -416,7 +416,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcLightSourcePositional.TryLightSourcePositionalFromIfcString,
 			IfcLightSourceSpot.TryLightSourceSpotFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPlacement)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPlacement)} is ABSTRACT."); return (false, null); },
 
 			// IfcPlacement - ABSTRACT, derived
 			IfcAxis1Placement.TryAxis1PlacementFromIfcString,
@@ -426,7 +426,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcPlanarExtent.TryPlanarExtentFromIfcString,
 			IfcPlanarBox.TryPlanarBoxFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPoint)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPoint)} is ABSTRACT."); return (false, null); },
 
 			// IfcPoint - ABSTRACT, derived
 			IfcCartesianPoint.TryCartesianPointFromIfcString,
@@ -435,7 +435,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcPointOnSurface.TryPointOnSurfaceFromIfcString,
 			IfcSectionedSpine.TrySectionedSpineFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSegment)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSegment)} is ABSTRACT."); return (false, null); },
 
 			// IfcSegment - ABSTRACT, derived
 			IfcCompositeCurveSegment.TryCompositeCurveSegmentFromIfcString,
@@ -443,12 +443,12 @@ namespace NotIfc.Ifc4x3Add2
 			IfcCurveSegment.TryCurveSegmentFromIfcString,
 			IfcShellBasedSurfaceModel.TryShellBasedSurfaceModelFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSolidModel)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSolidModel)} is ABSTRACT."); return (false, null); },
 
 			// IfcSolidModel - ABSTRACT, derived
 			IfcCsgSolid.TryCsgSolidFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcManifoldSolidBrep)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcManifoldSolidBrep)} is ABSTRACT."); return (false, null); },
 
 			// IfcManifoldSolidBrep - ABSTRACT, derived
 			IfcAdvancedBrep.TryAdvancedBrepFromIfcString,
@@ -456,16 +456,16 @@ namespace NotIfc.Ifc4x3Add2
 			IfcFacetedBrep.TryFacetedBrepFromIfcString,
 			IfcFacetedBrepWithVoids.TryFacetedBrepWithVoidsFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSectionedSolid)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSectionedSolid)} is ABSTRACT."); return (false, null); },
 
 			// IfcSectionedSolid - ABSTRACT, derived
 			IfcSectionedSolidHorizontal.TrySectionedSolidHorizontalFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSweptAreaSolid)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSweptAreaSolid)} is ABSTRACT."); return (false, null); },
 
 			// IfcSweptAreaSolid - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcDirectrixCurveSweptAreaSolid)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcDirectrixCurveSweptAreaSolid)} is ABSTRACT."); return (false, null); },
 
 			// IfcDirectrixCurveSweptAreaSolid - ABSTRACT, derived
 			IfcFixedReferenceSweptAreaSolid.TryFixedReferenceSweptAreaSolidFromIfcString,
@@ -478,15 +478,15 @@ namespace NotIfc.Ifc4x3Add2
 			IfcSweptDiskSolid.TrySweptDiskSolidFromIfcString,
 			IfcSweptDiskSolidPolygonal.TrySweptDiskSolidPolygonalFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSurface)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSurface)} is ABSTRACT."); return (false, null); },
 
 			// IfcSurface - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcBoundedSurface)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcBoundedSurface)} is ABSTRACT."); return (false, null); },
 
 			// IfcBoundedSurface - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcBSplineSurface)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcBSplineSurface)} is ABSTRACT."); return (false, null); },
 
 			// IfcBSplineSurface - ABSTRACT, derived
 			IfcBSplineSurfaceWithKnots.TryBSplineSurfaceWithKnotsFromIfcString,
@@ -495,7 +495,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcCurveBoundedSurface.TryCurveBoundedSurfaceFromIfcString,
 			IfcRectangularTrimmedSurface.TryRectangularTrimmedSurfaceFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcElementarySurface)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcElementarySurface)} is ABSTRACT."); return (false, null); },
 
 			// IfcElementarySurface - ABSTRACT, derived
 			IfcCylindricalSurface.TryCylindricalSurfaceFromIfcString,
@@ -504,19 +504,19 @@ namespace NotIfc.Ifc4x3Add2
 			IfcToroidalSurface.TryToroidalSurfaceFromIfcString,
 			IfcSectionedSurface.TrySectionedSurfaceFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSweptSurface)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSweptSurface)} is ABSTRACT."); return (false, null); },
 
 			// IfcSweptSurface - ABSTRACT, derived
 			IfcSurfaceOfLinearExtrusion.TrySurfaceOfLinearExtrusionFromIfcString,
 			IfcSurfaceOfRevolution.TrySurfaceOfRevolutionFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTessellatedItem)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTessellatedItem)} is ABSTRACT."); return (false, null); },
 
 			// IfcTessellatedItem - ABSTRACT, derived
 			IfcIndexedPolygonalFace.TryIndexedPolygonalFaceFromIfcString,
 			IfcIndexedPolygonalFaceWithVoids.TryIndexedPolygonalFaceWithVoidsFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTessellatedFaceSet)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTessellatedFaceSet)} is ABSTRACT."); return (false, null); },
 
 			// IfcTessellatedFaceSet - ABSTRACT, derived
 			IfcPolygonalFaceSet.TryPolygonalFaceSetFromIfcString,
@@ -528,7 +528,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcMappedItem.TryMappedItemFromIfcString,
 			IfcStyledItem.TryStyledItemFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTopologicalRepresentationItem)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTopologicalRepresentationItem)} is ABSTRACT."); return (false, null); },
 
 			// IfcTopologicalRepresentationItem - ABSTRACT, derived
 			IfcConnectedFaceSet.TryConnectedFaceSetFromIfcString,
@@ -552,7 +552,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcVertexPoint.TryVertexPointFromIfcString,
 			IfcRepresentationMap.TryRepresentationMapFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcResourceLevelRelationship)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcResourceLevelRelationship)} is ABSTRACT."); return (false, null); },
 
 			// IfcResourceLevelRelationship - ABSTRACT, derived
 			IfcApprovalRelationship.TryApprovalRelationshipFromIfcString,
@@ -565,27 +565,27 @@ namespace NotIfc.Ifc4x3Add2
 			IfcResourceApprovalRelationship.TryResourceApprovalRelationshipFromIfcString,
 			IfcResourceConstraintRelationship.TryResourceConstraintRelationshipFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRoot)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRoot)} is ABSTRACT."); return (false, null); },
 
 			// IfcRoot - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcObjectDefinition)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcObjectDefinition)} is ABSTRACT."); return (false, null); },
 
 			// IfcObjectDefinition - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcContext)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcContext)} is ABSTRACT."); return (false, null); },
 
 			// IfcContext - ABSTRACT, derived
 			IfcProject.TryProjectFromIfcString,
 			IfcProjectLibrary.TryProjectLibraryFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcObject)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcObject)} is ABSTRACT."); return (false, null); },
 
 			// IfcObject - ABSTRACT, derived
 			IfcActor.TryActorFromIfcString,
 			IfcOccupant.TryOccupantFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcControl)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcControl)} is ABSTRACT."); return (false, null); },
 
 			// IfcControl - ABSTRACT, derived
 			IfcActionRequest.TryActionRequestFromIfcString,
@@ -596,7 +596,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcProjectOrder.TryProjectOrderFromIfcString,
 			IfcWorkCalendar.TryWorkCalendarFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcWorkControl)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcWorkControl)} is ABSTRACT."); return (false, null); },
 
 			// IfcWorkControl - ABSTRACT, derived
 			IfcWorkPlan.TryWorkPlanFromIfcString,
@@ -615,19 +615,19 @@ namespace NotIfc.Ifc4x3Add2
 			IfcStructuralAnalysisModel.TryStructuralAnalysisModelFromIfcString,
 			IfcZone.TryZoneFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcProcess)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcProcess)} is ABSTRACT."); return (false, null); },
 
 			// IfcProcess - ABSTRACT, derived
 			IfcEvent.TryEventFromIfcString,
 			IfcProcedure.TryProcedureFromIfcString,
 			IfcTask.TryTaskFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcProduct)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcProduct)} is ABSTRACT."); return (false, null); },
 
 			// IfcProduct - ABSTRACT, derived
 			IfcAnnotation.TryAnnotationFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcElement)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcElement)} is ABSTRACT."); return (false, null); },
 
 			// IfcElement - ABSTRACT, derived
 			IfcBuiltElement.TryBuiltElementFromIfcString,
@@ -754,7 +754,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcInterceptor.TryInterceptorFromIfcString,
 			IfcElementAssembly.TryElementAssemblyFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcElementComponent)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcElementComponent)} is ABSTRACT."); return (false, null); },
 
 			// IfcElementComponent - ABSTRACT, derived
 			IfcBuildingElementPart.TryBuildingElementPartFromIfcString,
@@ -763,7 +763,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcImpactProtectionDevice.TryImpactProtectionDeviceFromIfcString,
 			IfcMechanicalFastener.TryMechanicalFastenerFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcReinforcingElement)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcReinforcingElement)} is ABSTRACT."); return (false, null); },
 
 			// IfcReinforcingElement - ABSTRACT, derived
 			IfcReinforcingBar.TryReinforcingBarFromIfcString,
@@ -775,16 +775,16 @@ namespace NotIfc.Ifc4x3Add2
 			IfcVibrationDamper.TryVibrationDamperFromIfcString,
 			IfcVibrationIsolator.TryVibrationIsolatorFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFeatureElement)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFeatureElement)} is ABSTRACT."); return (false, null); },
 
 			// IfcFeatureElement - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFeatureElementAddition)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFeatureElementAddition)} is ABSTRACT."); return (false, null); },
 
 			// IfcFeatureElementAddition - ABSTRACT, derived
 			IfcProjectionElement.TryProjectionElementFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFeatureElementSubtraction)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFeatureElementSubtraction)} is ABSTRACT."); return (false, null); },
 
 			// IfcFeatureElementSubtraction - ABSTRACT, derived
 			IfcEarthworksCut.TryEarthworksCutFromIfcString,
@@ -796,11 +796,11 @@ namespace NotIfc.Ifc4x3Add2
 			IfcSystemFurnitureElement.TrySystemFurnitureElementFromIfcString,
 			IfcGeographicElement.TryGeographicElementFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcGeotechnicalElement)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcGeotechnicalElement)} is ABSTRACT."); return (false, null); },
 
 			// IfcGeotechnicalElement - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcGeotechnicalAssembly)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcGeotechnicalAssembly)} is ABSTRACT."); return (false, null); },
 
 			// IfcGeotechnicalAssembly - ABSTRACT, derived
 			IfcBorehole.TryBoreholeFromIfcString,
@@ -808,7 +808,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcGeoslice.TryGeosliceFromIfcString,
 			IfcGeotechnicalStratum.TryGeotechnicalStratumFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTransportationDevice)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTransportationDevice)} is ABSTRACT."); return (false, null); },
 
 			// IfcTransportationDevice - ABSTRACT, derived
 			IfcTransportElement.TryTransportElementFromIfcString,
@@ -820,12 +820,12 @@ namespace NotIfc.Ifc4x3Add2
 			IfcAlignmentSegment.TryAlignmentSegmentFromIfcString,
 			IfcAlignmentVertical.TryAlignmentVerticalFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPort)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPort)} is ABSTRACT."); return (false, null); },
 
 			// IfcPort - ABSTRACT, derived
 			IfcDistributionPort.TryDistributionPortFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPositioningElement)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPositioningElement)} is ABSTRACT."); return (false, null); },
 
 			// IfcPositioningElement - ABSTRACT, derived
 			IfcGrid.TryGridFromIfcString,
@@ -833,16 +833,16 @@ namespace NotIfc.Ifc4x3Add2
 			IfcAlignment.TryAlignmentFromIfcString,
 			IfcReferent.TryReferentFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSpatialElement)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSpatialElement)} is ABSTRACT."); return (false, null); },
 
 			// IfcSpatialElement - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcExternalSpatialStructureElement)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcExternalSpatialStructureElement)} is ABSTRACT."); return (false, null); },
 
 			// IfcExternalSpatialStructureElement - ABSTRACT, derived
 			IfcExternalSpatialElement.TryExternalSpatialElementFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSpatialStructureElement)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSpatialStructureElement)} is ABSTRACT."); return (false, null); },
 
 			// IfcSpatialStructureElement - ABSTRACT, derived
 			IfcBuildingStorey.TryBuildingStoreyFromIfcString,
@@ -853,7 +853,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcRailway.TryRailwayFromIfcString,
 			IfcRoad.TryRoadFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFacilityPart)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFacilityPart)} is ABSTRACT."); return (false, null); },
 
 			// IfcFacilityPart - ABSTRACT, derived
 			IfcBridgePart.TryBridgePartFromIfcString,
@@ -865,11 +865,11 @@ namespace NotIfc.Ifc4x3Add2
 			IfcSpace.TrySpaceFromIfcString,
 			IfcSpatialZone.TrySpatialZoneFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralActivity)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralActivity)} is ABSTRACT."); return (false, null); },
 
 			// IfcStructuralActivity - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralAction)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralAction)} is ABSTRACT."); return (false, null); },
 
 			// IfcStructuralAction - ABSTRACT, derived
 			IfcStructuralCurveAction.TryStructuralCurveActionFromIfcString,
@@ -878,25 +878,25 @@ namespace NotIfc.Ifc4x3Add2
 			IfcStructuralSurfaceAction.TryStructuralSurfaceActionFromIfcString,
 			IfcStructuralPlanarAction.TryStructuralPlanarActionFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralReaction)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralReaction)} is ABSTRACT."); return (false, null); },
 
 			// IfcStructuralReaction - ABSTRACT, derived
 			IfcStructuralCurveReaction.TryStructuralCurveReactionFromIfcString,
 			IfcStructuralPointReaction.TryStructuralPointReactionFromIfcString,
 			IfcStructuralSurfaceReaction.TryStructuralSurfaceReactionFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralItem)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralItem)} is ABSTRACT."); return (false, null); },
 
 			// IfcStructuralItem - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralConnection)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralConnection)} is ABSTRACT."); return (false, null); },
 
 			// IfcStructuralConnection - ABSTRACT, derived
 			IfcStructuralCurveConnection.TryStructuralCurveConnectionFromIfcString,
 			IfcStructuralPointConnection.TryStructuralPointConnectionFromIfcString,
 			IfcStructuralSurfaceConnection.TryStructuralSurfaceConnectionFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralMember)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralMember)} is ABSTRACT."); return (false, null); },
 
 			// IfcStructuralMember - ABSTRACT, derived
 			IfcStructuralCurveMember.TryStructuralCurveMemberFromIfcString,
@@ -904,11 +904,11 @@ namespace NotIfc.Ifc4x3Add2
 			IfcStructuralSurfaceMember.TryStructuralSurfaceMemberFromIfcString,
 			IfcStructuralSurfaceMemberVarying.TryStructuralSurfaceMemberVaryingFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcResource)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcResource)} is ABSTRACT."); return (false, null); },
 
 			// IfcResource - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcConstructionResource)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcConstructionResource)} is ABSTRACT."); return (false, null); },
 
 			// IfcConstructionResource - ABSTRACT, derived
 			IfcConstructionEquipmentResource.TryConstructionEquipmentResourceFromIfcString,
@@ -919,7 +919,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcSubContractResource.TrySubContractResourceFromIfcString,
 			IfcTypeObject.TryTypeObjectFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTypeProcess)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTypeProcess)} is ABSTRACT."); return (false, null); },
 
 			// IfcTypeProcess - ABSTRACT, derived
 			IfcEventType.TryEventTypeFromIfcString,
@@ -927,7 +927,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcTaskType.TryTaskTypeFromIfcString,
 			IfcTypeProduct.TryTypeProductFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcElementType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcElementType)} is ABSTRACT."); return (false, null); },
 
 			// IfcElementType - ABSTRACT, derived
 			IfcBuiltElementType.TryBuiltElementTypeFromIfcString,
@@ -967,7 +967,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcCivilElementType.TryCivilElementTypeFromIfcString,
 			IfcDistributionElementType.TryDistributionElementTypeFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcDistributionControlElementType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcDistributionControlElementType)} is ABSTRACT."); return (false, null); },
 
 			// IfcDistributionControlElementType - ABSTRACT, derived
 			IfcActuatorType.TryActuatorTypeFromIfcString,
@@ -978,12 +978,12 @@ namespace NotIfc.Ifc4x3Add2
 			IfcSensorType.TrySensorTypeFromIfcString,
 			IfcUnitaryControlElementType.TryUnitaryControlElementTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcDistributionFlowElementType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcDistributionFlowElementType)} is ABSTRACT."); return (false, null); },
 
 			// IfcDistributionFlowElementType - ABSTRACT, derived
 			IfcDistributionChamberElementType.TryDistributionChamberElementTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcEnergyConversionDeviceType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcEnergyConversionDeviceType)} is ABSTRACT."); return (false, null); },
 
 			// IfcEnergyConversionDeviceType - ABSTRACT, derived
 			IfcAirToAirHeatRecoveryType.TryAirToAirHeatRecoveryTypeFromIfcString,
@@ -1007,7 +1007,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcTubeBundleType.TryTubeBundleTypeFromIfcString,
 			IfcUnitaryEquipmentType.TryUnitaryEquipmentTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowControllerType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowControllerType)} is ABSTRACT."); return (false, null); },
 
 			// IfcFlowControllerType - ABSTRACT, derived
 			IfcAirTerminalBoxType.TryAirTerminalBoxTypeFromIfcString,
@@ -1020,7 +1020,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcSwitchingDeviceType.TrySwitchingDeviceTypeFromIfcString,
 			IfcValveType.TryValveTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowFittingType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowFittingType)} is ABSTRACT."); return (false, null); },
 
 			// IfcFlowFittingType - ABSTRACT, derived
 			IfcCableCarrierFittingType.TryCableCarrierFittingTypeFromIfcString,
@@ -1029,14 +1029,14 @@ namespace NotIfc.Ifc4x3Add2
 			IfcJunctionBoxType.TryJunctionBoxTypeFromIfcString,
 			IfcPipeFittingType.TryPipeFittingTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowMovingDeviceType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowMovingDeviceType)} is ABSTRACT."); return (false, null); },
 
 			// IfcFlowMovingDeviceType - ABSTRACT, derived
 			IfcCompressorType.TryCompressorTypeFromIfcString,
 			IfcFanType.TryFanTypeFromIfcString,
 			IfcPumpType.TryPumpTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowSegmentType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowSegmentType)} is ABSTRACT."); return (false, null); },
 
 			// IfcFlowSegmentType - ABSTRACT, derived
 			IfcCableCarrierSegmentType.TryCableCarrierSegmentTypeFromIfcString,
@@ -1045,13 +1045,13 @@ namespace NotIfc.Ifc4x3Add2
 			IfcDuctSegmentType.TryDuctSegmentTypeFromIfcString,
 			IfcPipeSegmentType.TryPipeSegmentTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowStorageDeviceType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowStorageDeviceType)} is ABSTRACT."); return (false, null); },
 
 			// IfcFlowStorageDeviceType - ABSTRACT, derived
 			IfcElectricFlowStorageDeviceType.TryElectricFlowStorageDeviceTypeFromIfcString,
 			IfcTankType.TryTankTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowTerminalType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowTerminalType)} is ABSTRACT."); return (false, null); },
 
 			// IfcFlowTerminalType - ABSTRACT, derived
 			IfcAirTerminalType.TryAirTerminalTypeFromIfcString,
@@ -1071,7 +1071,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcStackTerminalType.TryStackTerminalTypeFromIfcString,
 			IfcWasteTerminalType.TryWasteTerminalTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowTreatmentDeviceType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcFlowTreatmentDeviceType)} is ABSTRACT."); return (false, null); },
 
 			// IfcFlowTreatmentDeviceType - ABSTRACT, derived
 			IfcDuctSilencerType.TryDuctSilencerTypeFromIfcString,
@@ -1080,7 +1080,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcInterceptorType.TryInterceptorTypeFromIfcString,
 			IfcElementAssemblyType.TryElementAssemblyTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcElementComponentType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcElementComponentType)} is ABSTRACT."); return (false, null); },
 
 			// IfcElementComponentType - ABSTRACT, derived
 			IfcBuildingElementPartType.TryBuildingElementPartTypeFromIfcString,
@@ -1089,7 +1089,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcImpactProtectionDeviceType.TryImpactProtectionDeviceTypeFromIfcString,
 			IfcMechanicalFastenerType.TryMechanicalFastenerTypeFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcReinforcingElementType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcReinforcingElementType)} is ABSTRACT."); return (false, null); },
 
 			// IfcReinforcingElementType - ABSTRACT, derived
 			IfcReinforcingBarType.TryReinforcingBarTypeFromIfcString,
@@ -1106,27 +1106,27 @@ namespace NotIfc.Ifc4x3Add2
 			IfcSystemFurnitureElementType.TrySystemFurnitureElementTypeFromIfcString,
 			IfcGeographicElementType.TryGeographicElementTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTransportationDeviceType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTransportationDeviceType)} is ABSTRACT."); return (false, null); },
 
 			// IfcTransportationDeviceType - ABSTRACT, derived
 			IfcTransportElementType.TryTransportElementTypeFromIfcString,
 			IfcVehicleType.TryVehicleTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSpatialElementType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSpatialElementType)} is ABSTRACT."); return (false, null); },
 
 			// IfcSpatialElementType - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSpatialStructureElementType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSpatialStructureElementType)} is ABSTRACT."); return (false, null); },
 
 			// IfcSpatialStructureElementType - ABSTRACT, derived
 			IfcSpaceType.TrySpaceTypeFromIfcString,
 			IfcSpatialZoneType.TrySpatialZoneTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTypeResource)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTypeResource)} is ABSTRACT."); return (false, null); },
 
 			// IfcTypeResource - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcConstructionResourceType)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcConstructionResourceType)} is ABSTRACT."); return (false, null); },
 
 			// IfcConstructionResourceType - ABSTRACT, derived
 			IfcConstructionEquipmentResourceType.TryConstructionEquipmentResourceTypeFromIfcString,
@@ -1136,15 +1136,15 @@ namespace NotIfc.Ifc4x3Add2
 			IfcLaborResourceType.TryLaborResourceTypeFromIfcString,
 			IfcSubContractResourceType.TrySubContractResourceTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPropertyDefinition)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPropertyDefinition)} is ABSTRACT."); return (false, null); },
 
 			// IfcPropertyDefinition - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPropertySetDefinition)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPropertySetDefinition)} is ABSTRACT."); return (false, null); },
 
 			// IfcPropertySetDefinition - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPreDefinedPropertySet)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPreDefinedPropertySet)} is ABSTRACT."); return (false, null); },
 
 			// IfcPreDefinedPropertySet - ABSTRACT, derived
 			IfcDoorLiningProperties.TryDoorLiningPropertiesFromIfcString,
@@ -1155,27 +1155,27 @@ namespace NotIfc.Ifc4x3Add2
 			IfcWindowPanelProperties.TryWindowPanelPropertiesFromIfcString,
 			IfcPropertySet.TryPropertySetFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcQuantitySet)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcQuantitySet)} is ABSTRACT."); return (false, null); },
 
 			// IfcQuantitySet - ABSTRACT, derived
 			IfcElementQuantity.TryElementQuantityFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPropertyTemplateDefinition)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPropertyTemplateDefinition)} is ABSTRACT."); return (false, null); },
 
 			// IfcPropertyTemplateDefinition - ABSTRACT, derived
 			IfcPropertySetTemplate.TryPropertySetTemplateFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPropertyTemplate)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcPropertyTemplate)} is ABSTRACT."); return (false, null); },
 
 			// IfcPropertyTemplate - ABSTRACT, derived
 			IfcComplexPropertyTemplate.TryComplexPropertyTemplateFromIfcString,
 			IfcSimplePropertyTemplate.TrySimplePropertyTemplateFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRelationship)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRelationship)} is ABSTRACT."); return (false, null); },
 
 			// IfcRelationship - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRelAssigns)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRelAssigns)} is ABSTRACT."); return (false, null); },
 
 			// IfcRelAssigns - ABSTRACT, derived
 			IfcRelAssignsToActor.TryRelAssignsToActorFromIfcString,
@@ -1186,7 +1186,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcRelAssignsToProduct.TryRelAssignsToProductFromIfcString,
 			IfcRelAssignsToResource.TryRelAssignsToResourceFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRelAssociates)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRelAssociates)} is ABSTRACT."); return (false, null); },
 
 			// IfcRelAssociates - ABSTRACT, derived
 			IfcRelAssociatesApproval.TryRelAssociatesApprovalFromIfcString,
@@ -1197,7 +1197,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcRelAssociatesMaterial.TryRelAssociatesMaterialFromIfcString,
 			IfcRelAssociatesProfileDef.TryRelAssociatesProfileDefFromIfcString,
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRelConnects)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRelConnects)} is ABSTRACT."); return (false, null); },
 
 			// IfcRelConnects - ABSTRACT, derived
 			IfcRelConnectsElements.TryRelConnectsElementsFromIfcString,
@@ -1223,7 +1223,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcRelSpaceBoundary2ndLevel.TryRelSpaceBoundary2ndLevelFromIfcString,
 			IfcRelDeclares.TryRelDeclaresFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRelDecomposes)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRelDecomposes)} is ABSTRACT."); return (false, null); },
 
 			// IfcRelDecomposes - ABSTRACT, derived
 			IfcRelAdheresToElement.TryRelAdheresToElementFromIfcString,
@@ -1232,7 +1232,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcRelProjectsElement.TryRelProjectsElementFromIfcString,
 			IfcRelVoidsElement.TryRelVoidsElementFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRelDefines)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcRelDefines)} is ABSTRACT."); return (false, null); },
 
 			// IfcRelDefines - ABSTRACT, derived
 			IfcRelDefinesByObject.TryRelDefinesByObjectFromIfcString,
@@ -1240,7 +1240,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcRelDefinesByTemplate.TryRelDefinesByTemplateFromIfcString,
 			IfcRelDefinesByType.TryRelDefinesByTypeFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSchedulingTime)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcSchedulingTime)} is ABSTRACT."); return (false, null); },
 
 			// IfcSchedulingTime - ABSTRACT, derived
 			IfcEventTime.TryEventTimeFromIfcString,
@@ -1251,22 +1251,22 @@ namespace NotIfc.Ifc4x3Add2
 			IfcWorkTime.TryWorkTimeFromIfcString,
 			IfcShapeAspect.TryShapeAspectFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralConnectionCondition)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralConnectionCondition)} is ABSTRACT."); return (false, null); },
 
 			// IfcStructuralConnectionCondition - ABSTRACT, derived
 			IfcFailureConnectionCondition.TryFailureConnectionConditionFromIfcString,
 			IfcSlippageConnectionCondition.TrySlippageConnectionConditionFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralLoad)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralLoad)} is ABSTRACT."); return (false, null); },
 
 			// IfcStructuralLoad - ABSTRACT, derived
 			IfcStructuralLoadConfiguration.TryStructuralLoadConfigurationFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralLoadOrResult)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralLoadOrResult)} is ABSTRACT."); return (false, null); },
 
 			// IfcStructuralLoadOrResult - ABSTRACT, derived
 			
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralLoadStatic)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcStructuralLoadStatic)} is ABSTRACT."); return (false, null); },
 
 			// IfcStructuralLoadStatic - ABSTRACT, derived
 			IfcStructuralLoadLinearForce.TryStructuralLoadLinearForceFromIfcString,
@@ -1284,7 +1284,7 @@ namespace NotIfc.Ifc4x3Add2
 			IfcTextureCoordinateIndicesWithVoids.TryTextureCoordinateIndicesWithVoidsFromIfcString,
 			IfcTimePeriod.TryTimePeriodFromIfcString,
 
-			(_,_,_,_) => { Messages.Handle(Messages.Type.ERROR, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTimeSeries)} is ABSTRACT."); return (false, null); },
+			(_,_,_,_) => { Messages.Handle(Messages.Type.Error, $"{nameof(Ifc4x3Add2)}.{nameof(IfcTimeSeries)} is ABSTRACT."); return (false, null); },
 
 			// IfcTimeSeries - ABSTRACT, derived
 			IfcIrregularTimeSeries.TryIrregularTimeSeriesFromIfcString,

@@ -107,31 +107,31 @@ namespace NotIfc.Ifc4x3Add2
             // false, so all errors in a record are reported in one pass.
             if (!ImportIO.TryFromIfcString(item_0, out Entry<IfcId> ownerHistory_2)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item_0 = (2 < data.Count) ? data[2]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<IfcId> name_3)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item_0 = (3 < data.Count) ? data[3]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<IfcId> description_4)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item_0 = (4 < data.Count) ? data[4]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<IfcId> applicableOccurrence_5)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item_0 = (5 < data.Count) ? data[5]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_0);
                 // A failed collection falls back to an empty id collection rather than null, so
                 // later code can enumerate it without a null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -139,31 +139,31 @@ namespace NotIfc.Ifc4x3Add2
             item_0 = (6 < data.Count) ? data[6]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item_0);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             item_0 = (7 < data.Count) ? data[7]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<IfcId> tag_8)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item_0 = (8 < data.Count) ? data[8]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<IfcId> elementType_9)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item_0 = (9 < data.Count) ? data[9]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<IfcTendonTypeEnum> predefinedType_10)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTendonTypeEnum> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTendonTypeEnum> from " + item_0);
                 predefinedType_10 = new Entry<IfcTendonTypeEnum>(DataEntry.Null, IfcTendonTypeEnum.NULL);
             }
             item_0 = (10 < data.Count) ? data[10]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<double> nominalDiameter_11)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item_0);
                 // The 0.0 fallback is paired with DataEntry.Null, so comparisons and hashes see an
                 // unset value and not a real zero diameter.
                 nominalDiameter_11 = new Entry<double>(DataEntry.Null, 0.0);
@@ -171,13 +171,13 @@ namespace NotIfc.Ifc4x3Add2
             item_0 = (11 < data.Count) ? data[11]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<double> crossSectionArea_12)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item_0);
                 crossSectionArea_12 = new Entry<double>(DataEntry.Null, 0.0);
             }
             item_0 = (12 < data.Count) ? data[12]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<double> sheathDiameter_13)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTendonType " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item_0);
                 sheathDiameter_13 = new Entry<double>(DataEntry.Null, 0.0);
             }
             return (success_0, new IfcTendonType(database,id,globalId_1,ownerHistory_2,name_3,description_4,applicableOccurrence_5,hasPropertySets_6,representationMaps_7,tag_8,elementType_9,predefinedType_10,nominalDiameter_11,crossSectionArea_12,sheathDiameter_13));

@@ -106,23 +106,23 @@ namespace NotIfc.Ifc4x3Add2
             // On a parse failure the error is reported, parsedCorrect becomes false, and a null
             // entry is put in place so parsing goes on. The remaining attributes are still read,
             // and every bad attribute gets its own message.
-            if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> position_1)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s)); position_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> position_1)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s)); position_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> septicTerm_2)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); septicTerm_2 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> septicTerm_2)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); septicTerm_2 = new Entry<double>(DataEntry.Null, 0.0); }
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> sexticTerm_3)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); sexticTerm_3 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> sexticTerm_3)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); sexticTerm_3 = new Entry<double>(DataEntry.Null, 0.0); }
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> quinticTerm_4)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); quinticTerm_4 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> quinticTerm_4)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); quinticTerm_4 = new Entry<double>(DataEntry.Null, 0.0); }
             s = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> quarticTerm_5)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); quarticTerm_5 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> quarticTerm_5)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); quarticTerm_5 = new Entry<double>(DataEntry.Null, 0.0); }
             s = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> cubicTerm_6)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); cubicTerm_6 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> cubicTerm_6)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); cubicTerm_6 = new Entry<double>(DataEntry.Null, 0.0); }
             s = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> quadraticTerm_7)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); quadraticTerm_7 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> quadraticTerm_7)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); quadraticTerm_7 = new Entry<double>(DataEntry.Null, 0.0); }
             s = 7 < data.Count ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> linearTerm_8)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); linearTerm_8 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> linearTerm_8)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); linearTerm_8 = new Entry<double>(DataEntry.Null, 0.0); }
             s = 8 < data.Count ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<double> constantTerm_9)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); constantTerm_9 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<double> constantTerm_9)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcSeventhOrderPolynomialSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s)); constantTerm_9 = new Entry<double>(DataEntry.Null, 0.0); }
             // The entity is built through the public constructor, so it is added to the database
             // even when parsedCorrect is false. The caller decides what to do with a partly null
             // result.
@@ -315,21 +315,21 @@ namespace NotIfc.Ifc4x3Add2
             // Index 0 holds the global id, which the caller passes in already parsed as globalId,
             // so attribute reading starts at index 1.
             s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 7 < data.Count ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s)); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             s = 8 < data.Count ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcShadingDeviceTypeEnum> predefinedType_9)){ parsedCorrect = false;Messages.Handle(Messages.Type.ERROR, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcShadingDeviceTypeEnum> from " + s)); predefinedType_9 = new Entry<IfcShadingDeviceTypeEnum>(DataEntry.Null, IfcShadingDeviceTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcShadingDeviceTypeEnum> predefinedType_9)){ parsedCorrect = false;Messages.Handle(Messages.Type.Error, ("IfcShadingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcShadingDeviceTypeEnum> from " + s)); predefinedType_9 = new Entry<IfcShadingDeviceTypeEnum>(DataEntry.Null, IfcShadingDeviceTypeEnum.NULL); }
             // As with the spiral, the device is added to the database on construction even if some
             // attributes failed to parse and were replaced by nulls.
             return (parsedCorrect, new IfcShadingDevice(database, id, globalId, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data1, out Entry<IfcId> ownerHistory))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelFillsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data1);
+				Messages.Handle(Messages.Type.Error, "IfcRelFillsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data1);
 				// On a parse failure the attribute falls back to a null entry, so the object can
 				// still be built.
 				ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data2, out Entry<IfcId> name))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelFillsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data2);
+				Messages.Handle(Messages.Type.Error, "IfcRelFillsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data2);
 				name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data3, out Entry<IfcId> description))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelFillsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data3);
+				Messages.Handle(Messages.Type.Error, "IfcRelFillsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data3);
 				description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data4, out Entry<IfcId> relatingOpeningElement))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelFillsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data4);
+				Messages.Handle(Messages.Type.Error, "IfcRelFillsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data4);
 				relatingOpeningElement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data5, out Entry<IfcId> relatedBuildingElement))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelFillsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data5);
+				Messages.Handle(Messages.Type.Error, "IfcRelFillsElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data5);
 				relatedBuildingElement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -443,7 +443,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data1, out Entry<IfcId> ownerHistory))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelFlowControlElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data1);
+				Messages.Handle(Messages.Type.Error, "IfcRelFlowControlElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data1);
 				ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -451,7 +451,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data2, out Entry<IfcId> name))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelFlowControlElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data2);
+				Messages.Handle(Messages.Type.Error, "IfcRelFlowControlElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data2);
 				name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -459,7 +459,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data3, out Entry<IfcId> description))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelFlowControlElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data3);
+				Messages.Handle(Messages.Type.Error, "IfcRelFlowControlElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data3);
 				description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -467,7 +467,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data4, out Entry<ReadOnlyCollection<IfcId>> relatedControlElements))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelFlowControlElements " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data4);
+				Messages.Handle(Messages.Type.Error, "IfcRelFlowControlElements " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data4);
 				// A set that cannot be parsed is stored as a null entry holding the shared empty
 				// collection, so the value is never a null reference.
 				relatedControlElements = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -477,7 +477,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data5, out Entry<IfcId> relatingFlowElement))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelFlowControlElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data5);
+				Messages.Handle(Messages.Type.Error, "IfcRelFlowControlElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data5);
 				relatingFlowElement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

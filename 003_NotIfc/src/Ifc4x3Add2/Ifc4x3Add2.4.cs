@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(d, database, out Entry<ReadOnlyCollection<IfcId>> listValues_1))
             {
                 ifcStringDidParse = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"{nameof(IfcTimeSeriesValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {d}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"{nameof(IfcTimeSeriesValue)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {d}");
                 // On a parse failure the field falls back to an unset entry with an empty
                 // collection, and the entity is still created and registered; the false flag is
                 // the only sign to the caller that data was lost.
@@ -259,28 +259,28 @@ ImportIO.SelectToIfcString(ListValues, Database) + ");";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> contextOfItems_1))
             {
                 ifcStringDidParse = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"{nameof(IfcTopologyRepresentation)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"{nameof(IfcTopologyRepresentation)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
                 contextOfItems_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             d = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> representationIdentifier_2))
             {
                 ifcStringDidParse = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"{nameof(IfcTopologyRepresentation)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"{nameof(IfcTopologyRepresentation)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
                 representationIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             d = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> representationType_3))
             {
                 ifcStringDidParse = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"{nameof(IfcTopologyRepresentation)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"{nameof(IfcTopologyRepresentation)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
                 representationType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             d = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<ReadOnlyCollection<IfcId>> items_4))
             {
                 ifcStringDidParse = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"{nameof(IfcTopologyRepresentation)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {d}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"{nameof(IfcTopologyRepresentation)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {d}");
                 items_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             
@@ -438,14 +438,14 @@ ImportIO.ToIfcString(Items) + ");";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> position_1))
             {
                 ifcStringDidParse = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"{nameof(IfcToroidalSurface)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"{nameof(IfcToroidalSurface)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {d}");
                 position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             d = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<double> majorRadius_2))
             {
                 ifcStringDidParse = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"{nameof(IfcToroidalSurface)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {d}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"{nameof(IfcToroidalSurface)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {d}");
                 // An unparsable radius becomes an unset entry holding 0.0; the 0.0 is only a
                 // placeholder and is not meant as a real radius.
                 majorRadius_2 = new Entry<double>(DataEntry.Null, default);
@@ -454,7 +454,7 @@ ImportIO.ToIfcString(Items) + ");";
             if (!ImportIO.TryFromIfcString(d, out Entry<double> minorRadius_3))
             {
                 ifcStringDidParse = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, $"{nameof(IfcToroidalSurface)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {d}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, $"{nameof(IfcToroidalSurface)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {d}");
                 minorRadius_3 = new Entry<double>(DataEntry.Null, default);
             }
             

@@ -40,7 +40,7 @@ namespace NotIfc.Ifc4x3Add2 {
       string ifcString = data.Count > 0 ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> cfsFaces_1)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcClosedShell " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcClosedShell " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
         // On a parse failure the record is still created, with a null entry and an empty face
         // collection, and the failure is reported through the returned flag.
         cfsFaces_1 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -38,7 +38,7 @@ namespace NotIfc.Ifc4x3Add2 {
       string ifcString = data.Count > 0 ? data[0] : "$";
       if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> position_1)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcClothoid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcClothoid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString);
         position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // The attributes are positional: index 0 holds the position and index 1 holds the constant,
@@ -46,7 +46,7 @@ namespace NotIfc.Ifc4x3Add2 {
       ifcString = data.Count > 1 ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> clothoidConstant_2)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcClothoid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcClothoid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
         // A constant that cannot be parsed becomes a null entry with value 0.0, and the result is
         // flagged as failed rather than thrown.
         clothoidConstant_2 = new Entry<double>(DataEntry.Null, 0.0);

@@ -44,49 +44,49 @@ namespace NotIfc.Ifc4x3Add2 {
       ifcString = data.Count > 1 ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> ownerHistory_2)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = data.Count > 2 ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> name_3)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = data.Count > 3 ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> description_4)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = data.Count > 4 ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> objectType_5)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = data.Count > 5 ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> objectPlacement_6)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = data.Count > 6 ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> representation_7)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = data.Count > 7 ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> tag_8)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = data.Count > 8 ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcCoilTypeEnum> predefinedType_9)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCoilTypeEnum> from " + ifcString);
+        Messages.Handle(Messages.Type.Error, "IfcCoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCoilTypeEnum> from " + ifcString);
         // An unparsable predefined type becomes a null entry holding the NULL enum member.
         predefinedType_9 = new Entry<IfcCoilTypeEnum>(DataEntry.Null, IfcCoilTypeEnum.NULL);
       }

@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataString, out Entry<Ifc4x3Add2.IfcProfileTypeEnum> profileType_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + dataString);
                 // A field that fails to parse is logged, set to unset, and parsing goes on. Every
                 // bad field is reported, and an entity is still produced.
                 profileType_1 = new Entry<Ifc4x3Add2.IfcProfileTypeEnum> (DataEntry.Null, Ifc4x3Add2.IfcProfileTypeEnum.NULL);
@@ -126,63 +126,63 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> profileName_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> position_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<double> depth_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
                 depth_4 = new Entry<double>(DataEntry.Null, 0);
             }
             dataString = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<double> flangeWidth_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
                 flangeWidth_5 = new Entry<double>(DataEntry.Null, 0);
             }
             dataString = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<double> webThickness_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
                 webThickness_6 = new Entry<double>(DataEntry.Null, 0);
             }
             dataString = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<double> flangeThickness_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
                 flangeThickness_7 = new Entry<double>(DataEntry.Null, 0);
             }
             dataString = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<double> filletRadius_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
                 filletRadius_8 = new Entry<double>(DataEntry.Null, 0);
             }
             dataString = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<double> edgeRadius_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
                 edgeRadius_9 = new Entry<double>(DataEntry.Null, 0);
             }
             dataString = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<double> flangeSlope_10))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
                 flangeSlope_10 = new Entry<double>(DataEntry.Null, 0);
             }
             // The entity is built and added to the database even when success is false. Callers
@@ -412,56 +412,56 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<Ifc4x3Add2.IfcValveTypeEnum> predefinedType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcValveTypeEnum> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcValveTypeEnum> from " + dataString);
                 predefinedType_9 = new Entry<Ifc4x3Add2.IfcValveTypeEnum> (DataEntry.Null, Ifc4x3Add2.IfcValveTypeEnum.NULL);
             }
             // As with the profile, the valve is registered even if some fields failed to parse.

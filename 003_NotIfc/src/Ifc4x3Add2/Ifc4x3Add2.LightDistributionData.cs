@@ -105,21 +105,21 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<Double> mainPlaneAngle_1)) 
       {
         success = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcLightDistributionData " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+ s );
+        Messages.Handle( Messages.Type.Error, "IfcLightDistributionData " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+ s );
         mainPlaneAngle_1 =  new Entry<double>(DataEntry.Null, 0.0);
       }
       s = data.Count > 1 ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<Double>> secondaryPlaneAngle_2)) 
       {
         success = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcLightDistributionData " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from "+ s );
+        Messages.Handle( Messages.Type.Error, "IfcLightDistributionData " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from "+ s );
         secondaryPlaneAngle_2 =  new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
       }
       s = data.Count > 2 ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<Double>> luminousIntensity_3)) 
       {
         success = false;
-        Messages.Handle( Messages.Type.ERROR, "IfcLightDistributionData " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from "+ s );
+        Messages.Handle( Messages.Type.Error, "IfcLightDistributionData " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from "+ s );
         luminousIntensity_3 =  new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
       }
       return ( success, new IfcLightDistributionData(database, id,  

@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> position_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcSphere " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
                 position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<double> radius_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcSphere " + id.ToIfcString() + " : Cannot parse " + "Entry<double>" + " from " + s);
                 radius_2 = new Entry<double>(DataEntry.Null, 0);
             }

@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcStackTerminal " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcStackTerminal " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcStackTerminal " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcStackTerminal " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcStackTerminal " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcStackTerminal " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcStackTerminal " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -171,7 +171,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcStackTerminalTypeEnum> predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                     "IfcStackTerminal " + id.ToIfcString() + " : Cannot parse " + "Entry<Ifc4x3Add2.IfcStackTerminalTypeEnum>" + " from " + s);
                 // The null fallback uses the enum's NULL member together with a Null data state.
                 predefinedType_9 = new Entry<IfcStackTerminalTypeEnum>(DataEntry.Null, IfcStackTerminalTypeEnum.NULL);

@@ -141,7 +141,7 @@ public sealed class IfcActionRequest : IfcControl
 		if (!ImportIO.TryFromIfcString(data1, out Entry<IfcId> senOwnerHistory_2))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data1);
+			Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data1);
 			senOwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -149,7 +149,7 @@ public sealed class IfcActionRequest : IfcControl
 		if (!ImportIO.TryFromIfcString(data2, out Entry<IfcId> senName_3))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data2);
+			Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data2);
 			senName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -157,7 +157,7 @@ public sealed class IfcActionRequest : IfcControl
 		if (!ImportIO.TryFromIfcString(data3, out Entry<IfcId> senDescription_4))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data3);
+			Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data3);
 			senDescription_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -165,7 +165,7 @@ public sealed class IfcActionRequest : IfcControl
 		if (!ImportIO.TryFromIfcString(data4, out Entry<IfcId> senObjectType_5))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data4);
+			Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data4);
 			senObjectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -173,7 +173,7 @@ public sealed class IfcActionRequest : IfcControl
 		if (!ImportIO.TryFromIfcString(data5, out Entry<IfcId> senIdentification_6))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data5);
+			Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data5);
 			senIdentification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -183,7 +183,7 @@ public sealed class IfcActionRequest : IfcControl
 		if (!ImportIO.TryFromIfcString(data6, out Entry<IfcActionRequestTypeEnum> senPredefinedType_7))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcActionRequestTypeEnum> from " + data6);
+			Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcActionRequestTypeEnum> from " + data6);
 			senPredefinedType_7 = new Entry<IfcActionRequestTypeEnum>(DataEntry.Null, IfcActionRequestTypeEnum.NULL);
 		}
 
@@ -191,7 +191,7 @@ public sealed class IfcActionRequest : IfcControl
 		if (!ImportIO.TryFromIfcString(data7, out Entry<IfcId> senStatus_8))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data7);
+			Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data7);
 			senStatus_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -199,7 +199,7 @@ public sealed class IfcActionRequest : IfcControl
 		if (!ImportIO.TryFromIfcString(data8, out Entry<IfcId> senLongDescription_9))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data8);
+			Messages.Handle(Messages.Type.Error, "IfcActionRequest " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data8);
 			senLongDescription_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 

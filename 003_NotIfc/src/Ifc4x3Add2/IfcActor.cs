@@ -111,7 +111,7 @@ public class IfcActor : IfcObject
 		if (!ImportIO.TryFromIfcString(data1, out Entry<IfcId> senOwnerHistory_2))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data1);
+			Messages.Handle(Messages.Type.Error, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data1);
 			senOwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -119,7 +119,7 @@ public class IfcActor : IfcObject
 		if (!ImportIO.TryFromIfcString(data2, out Entry<IfcId> senName_3))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data2);
+			Messages.Handle(Messages.Type.Error, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data2);
 			senName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -127,7 +127,7 @@ public class IfcActor : IfcObject
 		if (!ImportIO.TryFromIfcString(data3, out Entry<IfcId> senDescription_4))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data3);
+			Messages.Handle(Messages.Type.Error, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data3);
 			senDescription_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -135,7 +135,7 @@ public class IfcActor : IfcObject
 		if (!ImportIO.TryFromIfcString(data4, out Entry<IfcId> senObjectType_5))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data4);
+			Messages.Handle(Messages.Type.Error, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data4);
 			senObjectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 
@@ -144,7 +144,7 @@ public class IfcActor : IfcObject
 		if (!ImportIO.TrySelectFromIfcString(data5, database, out Entry<IfcId> senTheActor_6))
 		{
 			allGood = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + data5);
+			Messages.Handle(Messages.Type.Error, "IfcActor " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + data5);
 			senTheActor_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 

@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out entry))
             {
                 item = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActorRole " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRoleEnum> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcActorRole " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRoleEnum> from " + text);
                 entry = new Entry<IfcRoleEnum>(DataEntry.Null, IfcRoleEnum.NULL);
             }
             text = ((1 < data.Count) ? data[1] : "$");
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out entry2))
             {
                 item = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActorRole " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcActorRole " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 entry2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((2 < data.Count) ? data[2] : "$");
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out entry3))
             {
                 item = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActorRole " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcActorRole " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 entry3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (item, new IfcActorRole(database, id, entry, entry2, entry3));

@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out entry))
             {
                 item = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 entry = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((2 < data.Count) ? data[2] : "$");
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out entry2))
             {
                 item = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 entry2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((3 < data.Count) ? data[3] : "$");
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out entry3))
             {
                 item = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 entry3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((4 < data.Count) ? data[4] : "$");
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out entry4))
             {
                 item = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 entry4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((5 < data.Count) ? data[5] : "$");
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out entry5))
             {
                 item = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 entry5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((6 < data.Count) ? data[6] : "$");
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out entry6))
             {
                 item = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 entry6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((7 < data.Count) ? data[7] : "$");
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out entry7))
             {
                 item = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 entry7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = ((8 < data.Count) ? data[8] : "$");
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out entry8))
             {
                 item = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcActuatorTypeEnum> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcActuator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcActuatorTypeEnum> from " + text);
                 entry8 = new Entry<IfcActuatorTypeEnum>(DataEntry.Null, IfcActuatorTypeEnum.NULL);
             }
             // The object is built and registered even when some fields failed to parse. The bool

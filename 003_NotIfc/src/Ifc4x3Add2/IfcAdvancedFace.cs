@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> bounds_1))
       {
         flag = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcAdvancedFace " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+        Messages.Handle(Messages.Type.Warning, "IfcAdvancedFace " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
         // On a parse failure the field becomes a null entry and the flag turns false, but the face
         // is still built and registered.
         bounds_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> faceSurface_2))
       {
         flag = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcAdvancedFace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Warning, "IfcAdvancedFace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         faceSurface_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<bool> sameSense_3))
       {
         flag = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcAdvancedFace " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + str);
+        Messages.Handle(Messages.Type.Warning, "IfcAdvancedFace " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + str);
         sameSense_3 = new Entry<bool>(DataEntry.Null, false);
       }
 

@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4x3Add2
         // A failed field becomes a null entry and clears the flag, but the terminal is still built
         // and registered.
         flag = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Warning, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
       {
         flag = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Warning, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
       {
         flag = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Warning, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
       {
         flag = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Warning, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6))
       {
         flag = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Warning, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7))
       {
         flag = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Warning, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
       {
         flag = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Warning, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcAirTerminalTypeEnum> predefinedType_9))
       {
         flag = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAirTerminalTypeEnum> from " + str);
+        Messages.Handle(Messages.Type.Warning, "IfcAirTerminal " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAirTerminalTypeEnum> from " + str);
         predefinedType_9 = new Entry<IfcAirTerminalTypeEnum>(DataEntry.Null, IfcAirTerminalTypeEnum.NULL);
       }
 

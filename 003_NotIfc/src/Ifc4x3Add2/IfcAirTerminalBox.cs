@@ -46,56 +46,56 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(input0, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input0);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input0);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input1 = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(input1, out Entry<IfcId> name_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input1);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input1);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input2 = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(input2, out Entry<IfcId> description_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input2);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input2);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input3 = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(input3, out Entry<IfcId> objectType_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input3);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input3);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input4 = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(input4, out Entry<IfcId> objectPlacement_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input4);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input4);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input5 = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(input5, out Entry<IfcId> representation_7))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input5);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input5);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input6 = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(input6, out Entry<IfcId> tag_8))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input6);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input6);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input7 = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(input7, out Entry<IfcAirTerminalBoxTypeEnum> predefinedType_9))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAirTerminalBoxTypeEnum> from " + input7);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBox " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAirTerminalBoxTypeEnum> from " + input7);
         predefinedType_9 = new Entry<IfcAirTerminalBoxTypeEnum>(DataEntry.Null, IfcAirTerminalBoxTypeEnum.NULL);
       }
       // Returns the object even when success is false; callers decide whether to keep a partly

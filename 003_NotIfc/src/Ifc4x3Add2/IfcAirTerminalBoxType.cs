@@ -38,35 +38,35 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(input0, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input0);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input0);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input1 = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(input1, out Entry<IfcId> name_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input1);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input1);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input2 = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(input2, out Entry<IfcId> description_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input2);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input2);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input3 = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(input3, out Entry<IfcId> applicableOccurrence_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input3);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input3);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input4 = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(input4, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input4);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input4);
         // The shared empty collection keeps the Entry value non-null while the Null data state
         // marks the field as absent.
         hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -75,28 +75,28 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(input5, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input5);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input5);
         representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       var input6 = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(input6, out Entry<IfcId> tag_8))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input6);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input6);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input7 = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(input7, out Entry<IfcId> elementType_9))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input7);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input7);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var input8 = 9 < data.Count ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(input8, out Entry<IfcAirTerminalBoxTypeEnum> predefinedType_10))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAirTerminalBoxTypeEnum> from " + input8);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalBoxType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAirTerminalBoxTypeEnum> from " + input8);
         predefinedType_10 = new Entry<IfcAirTerminalBoxTypeEnum>(DataEntry.Null, IfcAirTerminalBoxTypeEnum.NULL);
       }
       // An object is returned and registered even when some fields failed to parse.

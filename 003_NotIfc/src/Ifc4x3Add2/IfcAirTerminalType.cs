@@ -87,35 +87,35 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> ownerHistory_2))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> name_3))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> description_4))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> applicableOccurrence_5))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + x);
 				// List attributes fall back to a null entry wrapping the shared empty id
 				// collection rather than a null reference, so later hashing and comparison can
 				// still iterate it.
@@ -125,28 +125,28 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(x, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + x);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			x = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> tag_8))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> elementType_9))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + x);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			x = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(x, out Entry<IfcAirTerminalTypeEnum> predefinedType_10))
 			{
 				r = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcAirTerminalTypeEnum> from " + x);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcAirTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcAirTerminalTypeEnum> from " + x);
 				predefinedType_10 = new Entry<IfcAirTerminalTypeEnum>(DataEntry.Null, IfcAirTerminalTypeEnum.NULL);
 			}
 			// The public constructor is used here, so even a record that failed to parse is hashed

@@ -156,35 +156,35 @@ PredefinedType = predefinedType_10;
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> ownerhistory_2))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
             	ownerhistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
            	}
             txt = data.Count > 2 ? data[2] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> name_3))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
             	name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
            	}
             txt = data.Count > 3 ? data[3] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> description_4))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
             	description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
            	}
             txt = data.Count > 4 ? data[4] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> applicableoccurrence_5))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
             	applicableoccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
            	}
             txt = data.Count > 5 ? data[5] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<ReadOnlyCollection<IfcId>> haspropertysets_6))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + txt);
             	// Collection attributes fall back to an empty collection marked null, never to a
             	// null reference.
             	haspropertysets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -193,28 +193,28 @@ PredefinedType = predefinedType_10;
            	if (!ImportIO.TryFromIfcString(txt, out Entry<ReadOnlyCollection<IfcId>> representationmaps_7))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + txt);
             	representationmaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
            	}
             txt = data.Count > 7 ? data[7] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> tag_8))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
             	tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
            	}
             txt = data.Count > 8 ? data[8] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> elementtype_9))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
             	elementtype_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
            	}
             txt = data.Count > 9 ? data[9] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcAlarmTypeEnum> predefinedType_10))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAlarmTypeEnum> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlarmType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAlarmTypeEnum> from " + txt);
             	// The enum fallback is the NULL member paired with a null marker. The hash and
             	// comparisons therefore treat it like any other unset value.
             	predefinedType_10 = new Entry<IfcAlarmTypeEnum>(DataEntry.Null, IfcAlarmTypeEnum.NULL);

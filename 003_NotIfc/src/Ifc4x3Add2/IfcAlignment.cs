@@ -133,49 +133,49 @@ PredefinedType = predefinedType_8;
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> ownerhistory_2))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
             	ownerhistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
            	}
             txt = data.Count > 2 ? data[2] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> name_3))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
             	name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
            	}
             txt = data.Count > 3 ? data[3] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> description_4))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
             	description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
            	}
             txt = data.Count > 4 ? data[4] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> objecttype_5))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
             	objecttype_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
            	}
             txt = data.Count > 5 ? data[5] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> objectplacement_6))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
             	objectplacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
            	}
             txt = data.Count > 6 ? data[6] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> representation_7))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + txt);
             	representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
            	}
             txt = data.Count > 7 ? data[7] : "$";
            	if (!ImportIO.TryFromIfcString(txt, out Entry<IfcAlignmentTypeEnum> predefinedType_8))
            	{
            		errorReturn = false;
-           		Messages.Handle(Messages.Type.ERROR, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAlignmentTypeEnum> from " + txt);
+           		Messages.Handle(Messages.Type.Error, "IfcAlignment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAlignmentTypeEnum> from " + txt);
             	// The enum fallback is NULL with a null marker, so it hashes and compares as
             	// unset.
             	predefinedType_8 = new Entry<IfcAlignmentTypeEnum>(DataEntry.Null, IfcAlignmentTypeEnum.NULL);

@@ -60,49 +60,49 @@ namespace NotIfc.Ifc4x3Add2
 				// A failed field is logged, set to null and parsing continues, so the record is
 				// still created and only the returned flag reports the failure.
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<double> railHeadDistance_8)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCant " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
 				// A null distance holds 0.0 as a placeholder value, so a parsed zero must be told
 				// apart from it by the entry state, not the number.
 				railHeadDistance_8 = new Entry<double>(DataEntry.Null, 0.0);

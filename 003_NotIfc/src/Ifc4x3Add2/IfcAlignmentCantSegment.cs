@@ -72,63 +72,63 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> startTag_1)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				startTag_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> endTag_2)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				endTag_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<double> startDistAlong_3)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
 				startDistAlong_3 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			str = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<double> horizontalLength_4)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
 				horizontalLength_4 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			str = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<double> startCantLeft_5)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
 				startCantLeft_5 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			str = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<double> endCantLeft_6)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
 				endCantLeft_6 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			str = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<double> startCantRight_7)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
 				startCantRight_7 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			str = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<double> endCantRight_8)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
 				endCantRight_8 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			str = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcAlignmentCantSegmentTypeEnum> predefinedType_9)) 
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAlignmentCantSegmentTypeEnum> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcAlignmentCantSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAlignmentCantSegmentTypeEnum> from " + str);
 				// On failure the type falls back to the NULL enum member with a null state, so the
 				// record still builds.
 				predefinedType_9 = new Entry<IfcAlignmentCantSegmentTypeEnum>(DataEntry.Null, IfcAlignmentCantSegmentTypeEnum.NULL);

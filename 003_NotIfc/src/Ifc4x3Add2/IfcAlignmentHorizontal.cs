@@ -58,37 +58,37 @@ IfcLinearElement {
             // A parse failure does not stop the import: the attribute becomes a null entry, a
             // warning is raised, and the caller learns of it only through the returned flag.
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         v = (2 < data.Count) ? data[2] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<IfcId> name_3)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
             name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         v = (3 < data.Count) ? data[3] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<IfcId> description_4)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
             description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         v = (4 < data.Count) ? data[4] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<IfcId> objectType_5)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
             objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         v = (5 < data.Count) ? data[5] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<IfcId> objectPlacement_6)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
             objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         v = (6 < data.Count) ? data[6] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<IfcId> representation_7)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
             representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         // The public constructor adds the instance to the database, so it is stored even when ok

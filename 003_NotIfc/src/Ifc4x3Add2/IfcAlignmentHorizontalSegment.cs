@@ -92,25 +92,25 @@ IfcAlignmentParameterSegment {
         string v = (0 < data.Count) ? data[0] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<IfcId> startTag_1)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
             startTag_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         v = (1 < data.Count) ? data[1] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<IfcId> endTag_2)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
             endTag_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         v = (2 < data.Count) ? data[2] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<IfcId> startPoint_3)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + v);
             startPoint_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         v = (3 < data.Count) ? data[3] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<double>  startDirection_4)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + v);
             // Unparsable numbers become a null entry holding 0.0; the value 0.0 is only a
             // placeholder and the entry stays unset.
             startDirection_4 = new Entry<double>(DataEntry.Null, 0.0);
@@ -118,31 +118,31 @@ IfcAlignmentParameterSegment {
         v = (4 < data.Count) ? data[4] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<double>  startRadiusOfCurvature_5)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + v);
             startRadiusOfCurvature_5 = new Entry<double>(DataEntry.Null, 0.0);
         }
         v = (5 < data.Count) ? data[5] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<double> endRadiusOfCurvature_6)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + v);
             endRadiusOfCurvature_6 = new Entry<double>(DataEntry.Null, 0.0);
         }
         v = (6 < data.Count) ? data[6] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<double> segmentLength_7)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + v);
             segmentLength_7 = new Entry<double>(DataEntry.Null, 0.0);
         }
         v = (7 < data.Count) ? data[7] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<double> gravityCenterLineHeight_8)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + v);
             gravityCenterLineHeight_8 = new Entry<double>(DataEntry.Null, 0.0);
         }
         v = (8 < data.Count) ? data[8] : "$";
         if (!ImportIO.TryFromIfcString( v, out Entry<IfcAlignmentHorizontalSegmentTypeEnum> predefinedType_9)) {
             ok = false;
-            Handle( Messages.Type.WARNING, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAlignmentHorizontalSegmentTypeEnum> from " + v);
+            Handle( Messages.Type.Warning, "IfcAlignmentHorizontalSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAlignmentHorizontalSegmentTypeEnum> from " + v);
             predefinedType_9 = new Entry<IfcAlignmentHorizontalSegmentTypeEnum>(DataEntry.Null, IfcAlignmentHorizontalSegmentTypeEnum.NULL);
         }
         return ( ok, new IfcAlignmentHorizontalSegment( database, id, startTag_1, endTag_2, startPoint_3, startDirection_4, startRadiusOfCurvature_5, endRadiusOfCurvature_6, segmentLength_7, gravityCenterLineHeight_8, predefinedType_9));

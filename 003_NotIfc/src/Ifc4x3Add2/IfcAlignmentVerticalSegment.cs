@@ -77,63 +77,63 @@ namespace NotIfc.Ifc4x3Add2
                 // A parse failure is reported and stored as a null entry, and parsing goes on so
                 // every bad attribute is reported; the false flag tells the caller that the object
                 // is incomplete.
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 startTag_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (1 < data.Count ? data[1] : "$");
             Entry<IfcId> endTag_2;
             if (!ImportIO.TryFromIfcString(str, out endTag_2))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 endTag_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (2 < data.Count ? data[2] : "$");
             Entry<double> startDistAlong_3;
             if (!ImportIO.TryFromIfcString(str, out startDistAlong_3))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
                 startDistAlong_3 = new Entry<double>(DataEntry.Null, 0.0);
             }
             str = (3 < data.Count ? data[3] : "$");
             Entry<double> horizontalLength_4;
             if (!ImportIO.TryFromIfcString(str, out horizontalLength_4))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
                 horizontalLength_4 = new Entry<double>(DataEntry.Null, 0.0);
             }
             str = (4 < data.Count ? data[4] : "$");
             Entry<double> startHeight_5;
             if (!ImportIO.TryFromIfcString(str, out startHeight_5))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
                 startHeight_5 = new Entry<double>(DataEntry.Null, 0.0);
             }
             str = (5 < data.Count ? data[5] : "$");
             Entry<double> startGradient_6;
             if (!ImportIO.TryFromIfcString(str, out startGradient_6))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
                 startGradient_6 = new Entry<double>(DataEntry.Null, 0.0);
             }
             str = (6 < data.Count ? data[6] : "$");
             Entry<double> endGradient_7;
             if (!ImportIO.TryFromIfcString(str, out endGradient_7))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
                 endGradient_7 = new Entry<double>(DataEntry.Null, 0.0);
             }
             str = (7 < data.Count ? data[7] : "$");
             Entry<double> radiusOfCurvature_8;
             if (!ImportIO.TryFromIfcString(str, out radiusOfCurvature_8))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
                 radiusOfCurvature_8 = new Entry<double>(DataEntry.Null, 0.0);
             }
             str = (8 < data.Count ? data[8] : "$");
             Entry<IfcAlignmentVerticalSegmentTypeEnum> predefinedType_9;
             if (!ImportIO.TryFromIfcString(str, out predefinedType_9))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAlignmentVerticalSegmentTypeEnum> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAlignmentVerticalSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAlignmentVerticalSegmentTypeEnum> from " + str);
                 predefinedType_9 = new Entry<IfcAlignmentVerticalSegmentTypeEnum>(DataEntry.Null, IfcAlignmentVerticalSegmentTypeEnum.NULL);
             }
             // The object is built and added to the database even when some attributes failed to

@@ -55,49 +55,49 @@ namespace NotIfc.Ifc4x3Add2
             {
                 // A failed attribute is reported and stored as null; parsing carries on and the
                 // object is still created, with the flag set to false.
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (2 < data.Count ? data[2] : "$");
             Entry<IfcId> name_3;
             if (!ImportIO.TryFromIfcString(str, out name_3))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (3 < data.Count ? data[3] : "$");
             Entry<IfcId> description_4;
             if (!ImportIO.TryFromIfcString(str, out description_4))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (4 < data.Count ? data[4] : "$");
             Entry<IfcId> objectType_5;
             if (!ImportIO.TryFromIfcString(str, out objectType_5))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (5 < data.Count ? data[5] : "$");
             Entry<IfcId> objectPlacement_6;
             if (!ImportIO.TryFromIfcString(str, out objectPlacement_6))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (6 < data.Count ? data[6] : "$");
             Entry<IfcId> representation_7;
             if (!ImportIO.TryFromIfcString(str, out representation_7))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (7 < data.Count ? data[7] : "$");
             Entry<IfcAnnotationTypeEnum> predefinedType_8;
             if (!ImportIO.TryFromIfcString(str, out predefinedType_8))
             {
-                t = false; Messages.Handle(Messages.Type.ERROR, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAnnotationTypeEnum> from " + str);
+                t = false; Messages.Handle(Messages.Type.Error, "IfcAnnotation " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAnnotationTypeEnum> from " + str);
                 predefinedType_8 = new Entry<IfcAnnotationTypeEnum>(DataEntry.Null, IfcAnnotationTypeEnum.NULL);
             }
             return (t, new IfcAnnotation(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, predefinedType_8));

@@ -89,14 +89,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> outerBoundary_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAnnotationFillArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcAnnotationFillArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 outerBoundary_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> innerBoundaries_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAnnotationFillArea " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcAnnotationFillArea " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 // Falls back to the shared empty collection rather than null, so later code can
                 // enumerate InnerBoundaries without a null check on the value.
                 innerBoundaries_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -101,28 +101,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicationDeveloper_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 applicationDeveloper_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> version_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 version_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicationFullName_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 applicationFullName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicationIdentifier_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcApplication " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 applicationIdentifier_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

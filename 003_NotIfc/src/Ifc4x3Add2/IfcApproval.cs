@@ -80,25 +80,25 @@ namespace NotIfc.Ifc4x3Add2 {
             bool success = true;
 
 			string item0 = data.Count > 0 ? data[0] : "$";
-			if(!ImportIO.TryFromIfcString(item0, out Entry<IfcId> o0)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item0}"); o0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(item0, out Entry<IfcId> o0)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item0}"); o0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			string item1 = data.Count > 1 ? data[1] : "$";
-			if(!ImportIO.TryFromIfcString(item1, out Entry<IfcId> o1)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item1}"); o1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(item1, out Entry<IfcId> o1)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item1}"); o1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			string item2 = data.Count > 2 ? data[2] : "$";
-			if(!ImportIO.TryFromIfcString(item2, out Entry<IfcId> o2)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item2}"); o2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(item2, out Entry<IfcId> o2)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item2}"); o2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			string item3 = data.Count > 3 ? data[3] : "$";
-			if(!ImportIO.TryFromIfcString(item3, out Entry<IfcId> o3)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item3}"); o3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(item3, out Entry<IfcId> o3)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item3}"); o3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			string item4 = data.Count > 4 ? data[4] : "$";
-			if(!ImportIO.TryFromIfcString(item4, out Entry<IfcId> o4)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item4}"); o4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(item4, out Entry<IfcId> o4)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item4}"); o4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			string item5 = data.Count > 5 ? data[5] : "$";
-			if(!ImportIO.TryFromIfcString(item5, out Entry<IfcId> o5)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item5}"); o5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(item5, out Entry<IfcId> o5)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item5}"); o5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			string item6 = data.Count > 6 ? data[6] : "$";
-			if(!ImportIO.TryFromIfcString(item6, out Entry<IfcId> o6)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item6}"); o6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(item6, out Entry<IfcId> o6)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item6}"); o6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			string item7 = data.Count > 7 ? data[7] : "$";
 			// The last two slots are parsed as select values, which need the database to resolve;
 			// the first seven do not.
-			if(!ImportIO.TrySelectFromIfcString(item7, database, out Entry<IfcId> o7)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {item7}"); o7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TrySelectFromIfcString(item7, database, out Entry<IfcId> o7)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {item7}"); o7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			string item8 = data.Count > 8 ? data[8] : "$";
-			if(!ImportIO.TrySelectFromIfcString(item8, database, out Entry<IfcId> o8)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {item8}"); o8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TrySelectFromIfcString(item8, database, out Entry<IfcId> o8)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcApproval {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {item8}"); o8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (success, new IfcApproval(database, id, o0, o1, o2, o3, o4, o5, o6, o7, o8));
 		}
 

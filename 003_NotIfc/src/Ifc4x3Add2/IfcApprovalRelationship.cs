@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(part0, out Entry<IfcId> name_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
+        Messages.Handle(Messages.Type.Error, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
         // On a parse failure the attribute falls back to unset, and parsing continues so every bad
         // attribute is reported; the entity is still built and returned alongside success = false.
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -73,21 +73,21 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(part0, out Entry<IfcId> description_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
+        Messages.Handle(Messages.Type.Error, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       part0 = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(part0, out Entry<IfcId> relatingApproval_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
+        Messages.Handle(Messages.Type.Error, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
         relatingApproval_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       part0 = (3 < data.Count) ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(part0, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<global::NotIfc.IfcId>> relatedApprovals_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+ part0);
+        Messages.Handle(Messages.Type.Error, "IfcApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+ part0);
         // The fallback uses an empty collection rather than null, so later code can enumerate the
         // value without a null check.
         relatedApprovals_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

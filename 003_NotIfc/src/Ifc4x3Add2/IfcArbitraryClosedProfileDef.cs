@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(part0, out Entry<Ifc4x3Add2.IfcProfileTypeEnum> profileType_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcArbitraryClosedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from "+ part0);
+        Messages.Handle(Messages.Type.Error, "IfcArbitraryClosedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from "+ part0);
         // Bad input falls back to unset with the NULL enum value, and the remaining attributes are
         // still parsed and reported.
         profileType_1 = new Entry<Ifc4x3Add2.IfcProfileTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcProfileTypeEnum.NULL);
@@ -66,14 +66,14 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(part0, out Entry<IfcId> profileName_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcArbitraryClosedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
+        Messages.Handle(Messages.Type.Error, "IfcArbitraryClosedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
         profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       part0 = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(part0, out Entry<IfcId> outerCurve_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcArbitraryClosedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
+        Messages.Handle(Messages.Type.Error, "IfcArbitraryClosedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
         outerCurve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcArbitraryClosedProfileDef(database, id, profileType_1,

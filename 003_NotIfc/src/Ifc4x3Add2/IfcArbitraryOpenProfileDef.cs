@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(part0, out Entry<Ifc4x3Add2.IfcProfileTypeEnum> profileType_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcArbitraryOpenProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from "+ part0);
+        Messages.Handle(Messages.Type.Error, "IfcArbitraryOpenProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from "+ part0);
         // A parse failure falls back to unset, and the entity is still built with success = false.
         profileType_1 = new Entry<Ifc4x3Add2.IfcProfileTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcProfileTypeEnum.NULL);
       }
@@ -64,14 +64,14 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(part0, out Entry<IfcId> profileName_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcArbitraryOpenProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
+        Messages.Handle(Messages.Type.Error, "IfcArbitraryOpenProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
         profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       part0 = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(part0, out Entry<IfcId> curve_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcArbitraryOpenProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
+        Messages.Handle(Messages.Type.Error, "IfcArbitraryOpenProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ part0);
         curve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcArbitraryOpenProfileDef(database, id, profileType_1,

@@ -58,28 +58,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(_s_, out Entry<IfcProfileTypeEnum> profileType_1))
             {
                 _parsedOk_ = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcArbitraryProfileDefWithVoids " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + _s_);
+                Messages.Handle(Messages.Type.Error, "IfcArbitraryProfileDefWithVoids " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + _s_);
                 profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
             _s_ = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(_s_, out Entry<IfcId> profileName_2))
             {
                 _parsedOk_ = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcArbitraryProfileDefWithVoids " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + _s_);
+                Messages.Handle(Messages.Type.Error, "IfcArbitraryProfileDefWithVoids " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + _s_);
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             _s_ = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(_s_, out Entry<IfcId> outerCurve_3))
             {
                 _parsedOk_ = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcArbitraryProfileDefWithVoids " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + _s_);
+                Messages.Handle(Messages.Type.Error, "IfcArbitraryProfileDefWithVoids " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + _s_);
                 outerCurve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             _s_ = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(_s_, out Entry<ReadOnlyCollection<IfcId>> innerCurves_4))
             {
                 _parsedOk_ = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcArbitraryProfileDefWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + _s_);
+                Messages.Handle(Messages.Type.Error, "IfcArbitraryProfileDefWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + _s_);
                 innerCurves_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             return (_parsedOk_, new IfcArbitraryProfileDefWithVoids(database, id, profileType_1, profileName_2, outerCurve_3, innerCurves_4));

@@ -71,45 +71,45 @@ namespace NotIfc.Ifc4x3Add2
 			// A parse failure does not stop the import. It is reported, the attribute becomes a
 			// null entry, and the flag is cleared, so later attributes still get parsed and
 			// reported.
-			if (!ImportIO.TryFromIfcString(hs, out Base_OwnerHistory_2)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); Base_OwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(hs, out Base_OwnerHistory_2)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); Base_OwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			hs = data.Count > 2 ? data[2] : "$";
 			Entry<IfcId> Base_Name_3;
-			if (!ImportIO.TryFromIfcString(hs, out Base_Name_3)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); Base_Name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(hs, out Base_Name_3)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); Base_Name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			hs = data.Count > 3 ? data[3] : "$";
 			Entry<IfcId> Root_Description_4;
-			if (!ImportIO.TryFromIfcString(hs, out Root_Description_4)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); Root_Description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(hs, out Root_Description_4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); Root_Description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			hs = data.Count > 4 ? data[4] : "$";
 			Entry<IfcId> Group_ObjectType_5;
-			if (!ImportIO.TryFromIfcString(hs, out Group_ObjectType_5)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); Group_ObjectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(hs, out Group_ObjectType_5)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); Group_ObjectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			hs = data.Count > 5 ? data[5] : "$";
 			Entry<IfcId> Identification_6;
-			if (!ImportIO.TryFromIfcString(hs, out Identification_6)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); Identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(hs, out Identification_6)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); Identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			hs = data.Count > 6 ? data[6] : "$";
 			Entry<IfcId> OriginalValue_7;
-			if (!ImportIO.TryFromIfcString(hs, out OriginalValue_7)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); OriginalValue_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(hs, out OriginalValue_7)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); OriginalValue_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			hs = data.Count > 7 ? data[7] : "$";
 			Entry<IfcId> CurrentValue_8;
-			if (!ImportIO.TryFromIfcString(hs, out CurrentValue_8)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); CurrentValue_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(hs, out CurrentValue_8)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); CurrentValue_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			hs = data.Count > 8 ? data[8] : "$";
 			Entry<IfcId> TotalReplacementCost_9;
-			if (!ImportIO.TryFromIfcString(hs, out TotalReplacementCost_9)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); TotalReplacementCost_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(hs, out TotalReplacementCost_9)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); TotalReplacementCost_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			hs = data.Count > 9 ? data[9] : "$";
 			Entry<IfcId> Owner_10;
 			// Owner and User are read as SELECT values and need the database to resolve them. The
 			// other attributes are parsed without it.
-			if (!ImportIO.TrySelectFromIfcString(hs, database, out Owner_10)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + hs); Owner_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TrySelectFromIfcString(hs, database, out Owner_10)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + hs); Owner_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			hs = data.Count > 10 ? data[10] : "$";
 			Entry<IfcId> User_11;
-			if (!ImportIO.TrySelectFromIfcString(hs, database, out User_11)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + hs); User_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TrySelectFromIfcString(hs, database, out User_11)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + hs); User_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			hs = data.Count > 11 ? data[11] : "$";
 			Entry<IfcId> ResponsiblePerson_12;
-			if (!ImportIO.TryFromIfcString(hs, out ResponsiblePerson_12)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); ResponsiblePerson_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(hs, out ResponsiblePerson_12)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); ResponsiblePerson_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			hs = data.Count > 12 ? data[12] : "$";
 			Entry<IfcId> IncorporationDate_13;
-			if (!ImportIO.TryFromIfcString(hs, out IncorporationDate_13)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); IncorporationDate_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(hs, out IncorporationDate_13)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); IncorporationDate_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			hs = data.Count > 13 ? data[13] : "$";
 			Entry<IfcId> DepreciatedValue_14;
-			if (!ImportIO.TryFromIfcString(hs, out DepreciatedValue_14)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); DepreciatedValue_14 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(hs, out DepreciatedValue_14)) { result = false; Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + hs); DepreciatedValue_14 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// The instance is built and added to the database even when result is false. The
 			// caller must check the flag, because the dummy instance is already registered.
 			return (result, new IfcAsset(database, id, globalId_1, Base_OwnerHistory_2, Base_Name_3, Root_Description_4, Group_ObjectType_5, Identification_6, OriginalValue_7, CurrentValue_8, TotalReplacementCost_9, Owner_10, User_11, ResponsiblePerson_12, IncorporationDate_13, DepreciatedValue_14));

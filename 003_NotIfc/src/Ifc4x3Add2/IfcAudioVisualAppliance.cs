@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str1, out entry1))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str1);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str1);
         entry1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str2 = 2 < data.Count ? data[2] : "$";
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str2, out entry2))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str2);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str2);
         entry2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str3 = 3 < data.Count ? data[3] : "$";
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str3, out entry3))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str3);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str3);
         entry3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str4 = 4 < data.Count ? data[4] : "$";
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str4, out entry4))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str4);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str4);
         entry4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str5 = 5 < data.Count ? data[5] : "$";
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str5, out entry5))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str5);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str5);
         entry5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str6 = 6 < data.Count ? data[6] : "$";
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str6, out entry6))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str6);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str6);
         entry6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str7 = 7 < data.Count ? data[7] : "$";
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str7, out entry7))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str7);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str7);
         entry7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str8 = 8 < data.Count ? data[8] : "$";
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str8, out entry8))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcAudioVisualApplianceTypeEnum> from " + str8);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualAppliance " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcAudioVisualApplianceTypeEnum> from " + str8);
         entry8 = new Entry<IfcAudioVisualApplianceTypeEnum>(DataEntry.Null, IfcAudioVisualApplianceTypeEnum.NULL);
       }
       Entry<IfcId> entry9 = entry1;

@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str1, out entry1))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str1);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str1);
         entry1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str2 = 2 < data.Count ? data[2] : "$";
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str2, out entry2))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str2);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str2);
         entry2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str3 = 3 < data.Count ? data[3] : "$";
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str3, out entry3))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str3);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str3);
         entry3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str4 = 4 < data.Count ? data[4] : "$";
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str4, out entry4))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str4);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str4);
         entry4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str5 = 5 < data.Count ? data[5] : "$";
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str5, out entry5))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str5);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str5);
         // A failed collection attribute falls back to the shared empty id collection marked as
         // Null, never to a null reference.
         entry5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str6, out entry6))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str6);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str6);
         entry6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       string str7 = 7 < data.Count ? data[7] : "$";
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str7, out entry7))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str7);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str7);
         entry7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str8 = 8 < data.Count ? data[8] : "$";
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str8, out entry8))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str8);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str8);
         entry8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string str9 = 9 < data.Count ? data[9] : "$";
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str9, out entry9))
       {
         flag1 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcAudioVisualApplianceTypeEnum> from " + str9);
+        Messages.Handle(Messages.Type.Error, "IfcAudioVisualApplianceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcAudioVisualApplianceTypeEnum> from " + str9);
         entry9 = new Entry<IfcAudioVisualApplianceTypeEnum>(DataEntry.Null, IfcAudioVisualApplianceTypeEnum.NULL);
       }
       Entry<IfcId> entry10 = entry1;

@@ -104,56 +104,56 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<int> degree_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
                 degree_1 = new Entry<int>(DataEntry.Null, 0);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> controlPointsList_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 controlPointsList_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcBSplineCurveForm> curveForm_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBSplineCurveForm> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBSplineCurveForm> from " + s);
                 curveForm_3 = new Entry<IfcBSplineCurveForm>(DataEntry.Null, IfcBSplineCurveForm.NULL);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<LOGICAL> closedCurve_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
                 closedCurve_4 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<LOGICAL> selfIntersect_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
                 selfIntersect_5 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> knotMultiplicities_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
                 knotMultiplicities_6 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<double>> knots_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
                 knots_7 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcKnotType> knotSpec_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcKnotType> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBSplineCurveWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcKnotType> from " + s);
                 knotSpec_8 = new Entry<IfcKnotType>(DataEntry.Null, IfcKnotType.NULL);
             }
             // Built even when ok is false, so the database holds the entity with nulled

@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_2.TryFromIfcString(out ownerHistory_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
 				ownerHistory_2 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> name_3;
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_3.TryFromIfcString(out name_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_3);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_3);
 				name_3 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> description_4;
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_4.TryFromIfcString(out description_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_4);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_4);
 				description_4 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> objectType_5;
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_5.TryFromIfcString(out objectType_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_5);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_5);
 				objectType_5 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> objectPlacement_6;
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_6.TryFromIfcString(out objectPlacement_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_6);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_6);
 				objectPlacement_6 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> representation_7;
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_7.TryFromIfcString(out representation_7))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_7);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_7);
 				representation_7 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> tag_8;
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_8.TryFromIfcString(out tag_8))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_8);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_8);
 				tag_8 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.Ifc4x3Add2.IfcBeamTypeEnum> predefinedType_9;
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_9.TryFromIfcString(out predefinedType_9))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcBeamTypeEnum> from " + s_9);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeam " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcBeamTypeEnum> from " + s_9);
 				predefinedType_9 = new Entry<NotIfc.Ifc4x3Add2.IfcBeamTypeEnum>(NotIfc.DataEntry.Null, NotIfc.Ifc4x3Add2.IfcBeamTypeEnum.NULL);
 			}
 			// This is the public constructor, so even a partly failed record ends up in the

@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_2.TryFromIfcString(out ownerHistory_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
 				ownerHistory_2 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> name_3;
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_3.TryFromIfcString(out name_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_3);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_3);
 				name_3 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> description_4;
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_4.TryFromIfcString(out description_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_4);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_4);
 				description_4 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> applicableOccurrence_5;
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_5.TryFromIfcString(out applicableOccurrence_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_5);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_5);
 				applicableOccurrence_5 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6;
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_6.TryFromIfcString(out hasPropertySets_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_6);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_6);
 				// A Null collection entry still carries an empty collection, so later code can
 				// enumerate it without a null check.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_7.TryFromIfcString(out representationMaps_7))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_7);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_7);
 				representationMaps_7 = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
 			}
 			Entry<NotIfc.IfcId> tag_8;
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_8.TryFromIfcString(out tag_8))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_8);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_8);
 				tag_8 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.IfcId> elementType_9;
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_9.TryFromIfcString(out elementType_9))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_9);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_9);
 				elementType_9 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			Entry<NotIfc.Ifc4x3Add2.IfcBeamTypeEnum> predefinedType_10;
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s_10.TryFromIfcString(out predefinedType_10))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcBeamTypeEnum> from " + s_10);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBeamType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcBeamTypeEnum> from " + s_10);
 				predefinedType_10 = new Entry<NotIfc.Ifc4x3Add2.IfcBeamTypeEnum>(NotIfc.DataEntry.Null, NotIfc.Ifc4x3Add2.IfcBeamTypeEnum.NULL);
 			}
 			return (success, new IfcBeamType(database, id, globalId_1, ownerHistory_2, 

@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out ownerHistory_2))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				// An unparsable field becomes an unset reference rather than aborting, so the
 				// object is still created and added.
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out name_3))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out description_4))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -174,7 +174,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out objectType_5))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out objectPlacement_6))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -192,7 +192,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out representation_7))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out tag_8))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -210,7 +210,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out predefinedType_9))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<Ifc4x3Add2.IfcBearingTypeEnum> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearing " + id.ToIfcString () + " : Cannot parse Entry<Ifc4x3Add2.IfcBearingTypeEnum> from " + itemString);
 				// Fallback for the enum uses its NULL member with the unset state, mirroring the
 				// reference fallback above.
 				predefinedType_9 = new Entry<IfcBearingTypeEnum>(DataEntry.Null, IfcBearingTypeEnum.NULL);

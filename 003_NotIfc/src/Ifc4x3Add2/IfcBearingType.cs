@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out ownerHistory_2))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out name_3))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out description_4))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -169,7 +169,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out applicableOccurrence_5))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -180,7 +180,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out hasPropertySets_6))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + itemString);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -189,7 +189,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out representationMaps_7))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + itemString);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -198,7 +198,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out tag_8))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -207,7 +207,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out elementType_9))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + itemString);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -216,7 +216,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString (itemString, out predefinedType_10))
 			{
 				parseOk = false;
-				Messages.Handle (Messages.Type.WARNING, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<Ifc4x3Add2.IfcBearingTypeEnum> from " + itemString);
+				Messages.Handle (Messages.Type.Warning, "IfcBearingType " + id.ToIfcString () + " : Cannot parse Entry<Ifc4x3Add2.IfcBearingTypeEnum> from " + itemString);
 				predefinedType_10 = new Entry<IfcBearingTypeEnum>(DataEntry.Null, IfcBearingTypeEnum.NULL);
 			}
 		

@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<bool> repeatS_1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
                 repeatS_1 = new Entry<bool>(DataEntry.Null, default);
             }
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<bool> repeatT_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
                 repeatT_2 = new Entry<bool>(DataEntry.Null, default);
             }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> mode_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 mode_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> textureTransform_4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 textureTransform_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> parameter_5))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // An empty collection, not null, keeps later enumeration of Parameter free of null
                 // checks.
                 parameter_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> rasterFormat_6))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 rasterFormat_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> rasterCode_7))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBlobTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 rasterCode_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> position_1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBlock " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBlock " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<double> xLength_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBlock " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBlock " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 xLength_2 = new Entry<double>(DataEntry.Null, default);
             }
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<double> yLength_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBlock " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBlock " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 yLength_3 = new Entry<double>(DataEntry.Null, default);
             }
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<double> zLength_4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBlock " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcBlock " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 zLength_4 = new Entry<double>(DataEntry.Null, default);
             }
 

@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcBooleanOperator> booleanOperator))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBooleanOperator> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBooleanOperator> from " + text);
                 booleanOperator = new Entry<IfcBooleanOperator>(DataEntry.Null, IfcBooleanOperator.NULL);
             }
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (ImportIO.TrySelectFromIfcString(value, database, out Entry<IfcId> entry))
                     return entry;
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
                 return new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

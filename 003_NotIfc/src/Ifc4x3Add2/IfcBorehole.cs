@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (ImportIO.TryFromIfcString(text, out Entry<IfcId> entry))
                     return entry;
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBorehole " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBorehole " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 return new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
                 if(!ImportIO.TryFromIfcString(s, out segments_1))
                 {
                     ok = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcBoundaryCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
+                    Messages.Handle(Messages.Type.Error, "IfcBoundaryCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
                     // On a parse failure the attribute falls back to unset with an empty list, and
                     // the entity is still built so import can go on; only the returned flag
                     // reports the failure.
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4x3Add2
                 if(!ImportIO.TryFromIfcString(s, out selfIntersect_2))
                 {
                     ok = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcBoundaryCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from "+s);
+                    Messages.Handle(Messages.Type.Error, "IfcBoundaryCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from "+s);
                     selfIntersect_2 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
                 }
 

@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4x3Add2
                 if(!ImportIO.TryFromIfcString(s, out name_1))
                 {
                     ok = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+s);
+                    Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+s);
                     // A failed attribute becomes unset with a null id, so the entity can still be
                     // built; callers must check the returned flag.
                     name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc4x3Add2
                 if(!ImportIO.TrySelectFromIfcString(s, database, out translationalStiffnessByLengthX_2))
                 {
                     ok = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
+                    Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
                     translationalStiffnessByLengthX_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                     //2: IfcLinearStiffnessMeasure,
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc4x3Add2
                 if(!ImportIO.TrySelectFromIfcString(s, database, out translationalStiffnessByLengthY_3))
                 {
                     ok = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
+                    Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
                     translationalStiffnessByLengthY_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                     //3: IfcLinearStiffnessMeasure,
@@ -177,7 +177,7 @@ namespace NotIfc.Ifc4x3Add2
                 if(!ImportIO.TrySelectFromIfcString(s, database, out translationalStiffnessByLengthZ_4))
                 {
                     ok = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
+                    Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
                     translationalStiffnessByLengthZ_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                     //4: IfcRotationalStiffnessMeasure,
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc4x3Add2
                 if(!ImportIO.TrySelectFromIfcString(s, database, out rotationalStiffnessByLengthX_5))
                 {
                     ok = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
+                    Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
                     rotationalStiffnessByLengthX_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                     //5: IfcRotationalStiffnessMeasure,
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc4x3Add2
                 if(!ImportIO.TrySelectFromIfcString(s, database, out rotationalStiffnessByLengthY_6))
                 {
                     ok = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
+                    Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
                     rotationalStiffnessByLengthY_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                     //6: IfcRotationalStiffnessMeasure,
@@ -204,7 +204,7 @@ namespace NotIfc.Ifc4x3Add2
                 if(!ImportIO.TrySelectFromIfcString(s, database, out rotationalStiffnessByLengthZ_7))
                 {
                     ok = false;
-                    Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
+                    Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from "+s);
                     rotationalStiffnessByLengthZ_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
 

@@ -68,28 +68,28 @@ public sealed class IfcBoundaryFaceCondition : IfcBoundaryCondition // ENTITY
     if (!ImportIO.TryFromIfcString(tempIfc, out Entry<IfcId> name_1))
     {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcBoundaryFaceCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {tempIfc}");
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcBoundaryFaceCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {tempIfc}");
       name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     tempIfc = 1 < data.Count ? data[1] : "$";
     if (!ImportIO.TrySelectFromIfcString(tempIfc, database, out Entry<IfcId> translationalStiffnessByAreaX_2))
     {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcBoundaryFaceCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcBoundaryFaceCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
       translationalStiffnessByAreaX_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     tempIfc = 2 < data.Count ? data[2] : "$";
     if (!ImportIO.TrySelectFromIfcString(tempIfc, database, out Entry<IfcId> translationalStiffnessByAreaY_3))
     {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcBoundaryFaceCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcBoundaryFaceCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
       translationalStiffnessByAreaY_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     tempIfc = 3 < data.Count ? data[3] : "$";
     if (!ImportIO.TrySelectFromIfcString(tempIfc, database, out Entry<IfcId> translationalStiffnessByAreaZ_4))
     {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcBoundaryFaceCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcBoundaryFaceCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
       translationalStiffnessByAreaZ_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     return (ok, new IfcBoundaryFaceCondition(database, id, name_1, translationalStiffnessByAreaX_2, translationalStiffnessByAreaY_3, translationalStiffnessByAreaZ_4));

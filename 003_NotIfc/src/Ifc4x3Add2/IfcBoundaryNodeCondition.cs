@@ -70,49 +70,49 @@ public class IfcBoundaryNodeCondition : IfcBoundaryCondition // ENTITY
     if (!ImportIO.TryFromIfcString(tempIfc, out Entry<IfcId> name_1))
     {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {tempIfc}");
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {tempIfc}");
       name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     tempIfc = 1 < data.Count ? data[1] : "$";
     if (!ImportIO.TrySelectFromIfcString(tempIfc, database, out Entry<IfcId> translationalStiffnessX_2))
     {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
       translationalStiffnessX_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     tempIfc = 2 < data.Count ? data[2] : "$";
     if (!ImportIO.TrySelectFromIfcString(tempIfc, database, out Entry<IfcId> translationalStiffnessY_3))
     {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
       translationalStiffnessY_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     tempIfc = 3 < data.Count ? data[3] : "$";
     if (!ImportIO.TrySelectFromIfcString(tempIfc, database, out Entry<IfcId> translationalStiffnessZ_4))
     {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
       translationalStiffnessZ_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     tempIfc = 4 < data.Count ? data[4] : "$";
     if (!ImportIO.TrySelectFromIfcString(tempIfc, database, out Entry<IfcId> rotationalStiffnessX_5))
     {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
       rotationalStiffnessX_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     tempIfc = 5 < data.Count ? data[5] : "$";
     if (!ImportIO.TrySelectFromIfcString(tempIfc, database, out Entry<IfcId> rotationalStiffnessY_6))
     {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
       rotationalStiffnessY_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     tempIfc = 6 < data.Count ? data[6] : "$";
     if (!ImportIO.TrySelectFromIfcString(tempIfc, database, out Entry<IfcId> rotationalStiffnessZ_7))
     {
       ok = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcBoundaryNodeCondition {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {tempIfc}");
       rotationalStiffnessZ_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     return (ok, new IfcBoundaryNodeCondition(database, id, name_1, translationalStiffnessX_2, translationalStiffnessY_3, translationalStiffnessZ_4, rotationalStiffnessX_5, rotationalStiffnessY_6, rotationalStiffnessZ_7));

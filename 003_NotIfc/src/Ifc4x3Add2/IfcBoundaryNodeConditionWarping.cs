@@ -66,56 +66,56 @@ namespace NotIfc.Ifc4x3Add2
                 // A parse failure does not stop the import: the attribute falls back to null, an
                 // error is reported, and the entity is still built with the failure flag returned.
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (1 < data.Count ? data[1] : "$");
             if(!ImportIO.TrySelectFromIfcString(dataString, database, out Entry<IfcId> translationalStiffnessX_2))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
                 translationalStiffnessX_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (2 < data.Count ? data[2] : "$");
             if(!ImportIO.TrySelectFromIfcString(dataString, database, out Entry<IfcId> translationalStiffnessY_3))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
                 translationalStiffnessY_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (3 < data.Count ? data[3] : "$");
             if(!ImportIO.TrySelectFromIfcString(dataString, database, out Entry<IfcId> translationalStiffnessZ_4))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
                 translationalStiffnessZ_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (4 < data.Count ? data[4] : "$");
             if(!ImportIO.TrySelectFromIfcString(dataString, database, out Entry<IfcId> rotationalStiffnessX_5))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
                 rotationalStiffnessX_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (5 < data.Count ? data[5] : "$");
             if(!ImportIO.TrySelectFromIfcString(dataString, database, out Entry<IfcId> rotationalStiffnessY_6))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
                 rotationalStiffnessY_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (6 < data.Count ? data[6] : "$");
             if(!ImportIO.TrySelectFromIfcString(dataString, database, out Entry<IfcId> rotationalStiffnessZ_7))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
                 rotationalStiffnessZ_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (7 < data.Count ? data[7] : "$");
             if(!ImportIO.TrySelectFromIfcString(dataString, database, out Entry<IfcId> warpingStiffness_8))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcBoundaryNodeConditionWarping " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dataString);
                 warpingStiffness_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Uses the public constructor, so the parsed entity is registered under the id from

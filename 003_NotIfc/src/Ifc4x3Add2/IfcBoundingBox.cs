@@ -56,14 +56,14 @@ namespace NotIfc.Ifc4x3Add2
                 // On failure the attribute becomes null, an error is logged, and parsing carries
                 // on so every bad attribute is reported.
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 corner_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = (1 < data.Count ? data[1] : "$");
             if(!ImportIO.TryFromIfcString(dataString, out Entry<Double> xDim_2))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
                 // A failed extent is stored as null, so the 0.0 never counts as a value.
                 xDim_2 = new Entry<Double>(DataEntry.Null, 0.0);
             }
@@ -71,14 +71,14 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(dataString, out Entry<Double> yDim_3))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
                 yDim_3 = new Entry<Double>(DataEntry.Null, 0.0);
             }
             dataString = (3 < data.Count ? data[3] : "$");
             if(!ImportIO.TryFromIfcString(dataString, out Entry<Double> zDim_4))
             {
                 successful = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcBoundingBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
                 zDim_4 = new Entry<Double>(DataEntry.Null, 0.0);
             }
             // The entity is registered even when a parse failed; callers must check the returned

@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(str, out baseSurface_1))
                 {
                     success = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoxedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoxedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                     baseSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(str, out agreementFlag_2))
                 {
                     success = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoxedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + str);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoxedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + str);
                     agreementFlag_2 = new Entry<bool>(DataEntry.Null, false);
                 }
             }
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(str, out enclosure_3))
                 {
                     success = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoxedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoxedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                     enclosure_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }

@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
                 {
                     success = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                     ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(str, out name_3))
                 {
                     success = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                     name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -157,7 +157,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(str, out description_4))
                 {
                     success = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                     description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(str, out objectType_5))
                 {
                     success = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                     objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -179,7 +179,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(str, out objectPlacement_6))
                 {
                     success = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                     objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -190,7 +190,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(str, out representation_7))
                 {
                     success = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                     representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(str, out longName_8))
                 {
                     success = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                     longName_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -212,7 +212,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(str, out compositionType_9))
                 {
                     success = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + str);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + str);
                     compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
                 }
             }
@@ -223,7 +223,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(str, out predefinedType_10))
                 {
                     success = false;
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBridgeTypeEnum> from " + str);
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBridgeTypeEnum> from " + str);
                     predefinedType_10 = new Entry<IfcBridgeTypeEnum>(DataEntry.Null, IfcBridgeTypeEnum.NULL);
                 }
             }

@@ -62,70 +62,70 @@ namespace NotIfc.Ifc4x3Add2 {
 
 			if(!item.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) {
 				s = false; 
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 2 < data.Count ? data[2] : "$";
 
 			if(!item.TryFromIfcString(out Entry<IfcId> name_3)) {
 				s = false; 
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 3 < data.Count ? data[3] : "$";
 
 			if(!item.TryFromIfcString(out Entry<IfcId> description_4)) {
 				s = false; 
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 4 < data.Count ? data[4] : "$";
 
 			if(!item.TryFromIfcString(out Entry<IfcId> objectType_5)) {
 				s = false; 
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 5 < data.Count ? data[5] : "$";
 
 			if(!item.TryFromIfcString(out Entry<IfcId> objectPlacement_6)) {
 				s = false; 
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 6 < data.Count ? data[6] : "$";
 
 			if(!item.TryFromIfcString(out Entry<IfcId> representation_7)) {
 				s = false; 
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 7 < data.Count ? data[7] : "$";
 
 			if(!item.TryFromIfcString(out Entry<IfcId> longName_8)) {
 				s = false; 
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				longName_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 8 < data.Count ? data[8] : "$";
 
 			if(!item.TryFromIfcString(out Entry<IfcElementCompositionEnum> compositionType_9)) {
 				s = false; 
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + item);
 				compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, NotIfc.Ifc4x3Add2.IfcElementCompositionEnum.NULL);
 			}
 			item = 9 < data.Count ? data[9] : "$";
 
 			if(!item.TryFromIfcString(out Entry<IfcFacilityUsageEnum> usageType_10)) {
 				s = false; 
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFacilityUsageEnum> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFacilityUsageEnum> from " + item);
 				usageType_10 = new Entry<IfcFacilityUsageEnum>(DataEntry.Null, NotIfc.Ifc4x3Add2.IfcFacilityUsageEnum.NULL);
 			}
 			item = 10 < data.Count ? data[10] : "$";
 
 			if(!item.TryFromIfcString(out Entry<IfcBridgePartTypeEnum> predefinedType_11)) {
 				s = false; 
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBridgePartTypeEnum> from " + item);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBridgePart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBridgePartTypeEnum> from " + item);
 				predefinedType_11 = new Entry<IfcBridgePartTypeEnum>(DataEntry.Null, NotIfc.Ifc4x3Add2.IfcBridgePartTypeEnum.NULL);
 			}
 

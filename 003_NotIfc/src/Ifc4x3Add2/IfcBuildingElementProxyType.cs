@@ -59,35 +59,35 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> ownerHistory_2 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 2 < data.Count ) ? data[2] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> name_3 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 3 < data.Count ) ? data[3] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> description_4 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 4 < data.Count ) ? data[4] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> applicableOccurrence_5 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 5 < data.Count ) ? data[5] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
 				// A failed set falls back to a null entry holding the shared empty collection
 				// rather than a null reference, so later hashing and comparison can still walk it.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
@@ -96,28 +96,28 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}
 			s = ( 7 < data.Count ) ? data[7] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> tag_8 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				tag_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 8 < data.Count ) ? data[8] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> elementType_9 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				elementType_9 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 9 < data.Count ) ? data[9] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcBuildingElementProxyTypeEnum> predefinedType_10 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcBuildingElementProxyTypeEnum> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingElementProxyType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcBuildingElementProxyTypeEnum> from " + s );
 				// The enum fallback uses the NULL member with a null entry, which hashes as the
 				// Data byte only.
 				predefinedType_10 = new Entry<IfcBuildingElementProxyTypeEnum>( DataEntry.Null, IfcBuildingElementProxyTypeEnum.NULL );

@@ -48,63 +48,63 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> ownerHistory_2 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 2 < data.Count ) ? data[2] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> name_3 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 3 < data.Count ) ? data[3] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> description_4 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 4 < data.Count ) ? data[4] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> objectType_5 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				objectType_5 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 5 < data.Count ) ? data[5] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> objectPlacement_6 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 6 < data.Count ) ? data[6] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> representation_7 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				representation_7 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 7 < data.Count ) ? data[7] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> longName_8 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
 				longName_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = ( 8 < data.Count ) ? data[8] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcElementCompositionEnum> compositionType_9 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + s );
 				compositionType_9 = new Entry<IfcElementCompositionEnum>( DataEntry.Null, IfcElementCompositionEnum.NULL );
 			}
 			s = ( 9 < data.Count ) ? data[9] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<Double> elevation_10 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcBuildingStorey " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + s );
 				// The fallback elevation holds 0 with a null Data state, so it stays distinct from
 				// a real elevation of 0 in hashing and comparison.
 				elevation_10 = new Entry<Double>( DataEntry.Null, 0 );

@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4x3Add2{
                 string text = FieldText(index);
                 if(ImportIO.TryFromIfcString(text, out Entry<IfcId> entry)) return entry;
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBuildingSystem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcBuildingSystem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 return new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4x3Add2{
             string predefinedTypeText = FieldText(5);
             if(!ImportIO.TryFromIfcString(predefinedTypeText, out Entry<IfcBuildingSystemTypeEnum> predefinedType)){
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBuildingSystem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBuildingSystemTypeEnum> from " + predefinedTypeText);
+                Messages.Handle(Messages.Type.Error, "IfcBuildingSystem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBuildingSystemTypeEnum> from " + predefinedTypeText);
                 predefinedType = new Entry<IfcBuildingSystemTypeEnum>(DataEntry.Null, IfcBuildingSystemTypeEnum.NULL);
             }
 

@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4x3Add2{
                 string text = index < data.Count ? data[index] : "$";
                 if(ImportIO.TryFromIfcString(text, out Entry<IfcId> entry)) return entry;
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcBuiltElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcBuiltElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 return new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

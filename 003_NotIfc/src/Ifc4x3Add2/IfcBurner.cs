@@ -77,56 +77,56 @@ namespace NotIfc.Ifc4x3Add2
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>2 ? data[2] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>3 ? data[3] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>4 ? data[4] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectType_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>5 ? data[5] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectPlacement_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>6 ? data[6] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> representation_7))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>7 ? data[7] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag_8))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>8 ? data[8] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcBurnerTypeEnum> predefinedType_9))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBurnerTypeEnum> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurner " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBurnerTypeEnum> from " + dataString);
         predefinedType_9 = new Entry<IfcBurnerTypeEnum>(DataEntry.Null, IfcBurnerTypeEnum.NULL);
       }
       // The item is built and added to the database even when success is false; callers must check

@@ -74,35 +74,35 @@ namespace NotIfc.Ifc4x3Add2
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>2 ? data[2] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>3 ? data[3] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>4 ? data[4] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> applicableOccurrence_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>5 ? data[5] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
         // A collection that fails to parse becomes Null holding the shared empty collection, never
         // a null reference, so later code can enumerate it without a check.
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); 
@@ -111,28 +111,28 @@ namespace NotIfc.Ifc4x3Add2
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); 
       }
       dataString = data.Count>7 ? data[7] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag_8))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>8 ? data[8] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcId> elementType_9))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = data.Count>9 ? data[9] : "$";
       if (false == ImportIO.TryFromIfcString(dataString, out Entry<IfcBurnerTypeEnum> predefinedType_10))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBurnerTypeEnum> from " + dataString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBurnerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBurnerTypeEnum> from " + dataString);
         predefinedType_10 = new Entry<IfcBurnerTypeEnum>(DataEntry.Null, IfcBurnerTypeEnum.NULL);
       }
       // The item is built and registered even when success is false; callers must check the flag.

@@ -87,7 +87,7 @@ public sealed class IfcCableCarrierSegment : IfcFlowSegment
 		var s = index < data.Count ? data[index] : "$";
 		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entry)) {
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Error, "IfcCableCarrierSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 			entry = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		return entry;
@@ -110,7 +110,7 @@ public sealed class IfcCableCarrierSegment : IfcFlowSegment
 		var s_9 = 8 < data.Count ? data[8] : "$";
 		if (!ImportIO.TryFromIfcString(s_9, out Entry<IfcCableCarrierSegmentTypeEnum> predefinedType_9)) {
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcCableCarrierSegmentTypeEnum> from " + s_9);
+			Messages.Handle(Messages.Type.Error, "IfcCableCarrierSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcCableCarrierSegmentTypeEnum> from " + s_9);
 			predefinedType_9 = new Entry<IfcCableCarrierSegmentTypeEnum>(DataEntry.Null, IfcCableCarrierSegmentTypeEnum.NULL);
 		}
 		return (success, new IfcCableCarrierSegment(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -102,31 +102,31 @@ public sealed class IfcCableCarrierSegmentType : IfcFlowSegmentType
 		var s_2 = 1 < data.Count ? data[1] : "$";
 		if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> ownerHistory_2)) {
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
+			Messages.Handle(Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_2);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		var s_3 = 2 < data.Count ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(s_3, out Entry<IfcId> name_3)) {
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_3);
+			Messages.Handle(Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_3);
 			name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		var s_4 = 3 < data.Count ? data[3] : "$";
 		if (!ImportIO.TryFromIfcString(s_4, out Entry<IfcId> description_4)) {
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_4);
+			Messages.Handle(Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_4);
 			description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		var s_5 = 4 < data.Count ? data[4] : "$";
 		if (!ImportIO.TryFromIfcString(s_5, out Entry<IfcId> applicableOccurrence_5)) {
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_5);
+			Messages.Handle(Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_5);
 			applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		var s_6 = 5 < data.Count ? data[5] : "$";
 		if (!ImportIO.TryFromIfcString(s_6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_6);
+			Messages.Handle(Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_6);
 			// A failed collection falls back to the shared empty collection rather than null, so
 			// later hashing and comparison never see a null list.
 			hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -134,25 +134,25 @@ public sealed class IfcCableCarrierSegmentType : IfcFlowSegmentType
 		var s_7 = 6 < data.Count ? data[6] : "$";
 		if (!ImportIO.TryFromIfcString(s_7, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_7);
+			Messages.Handle(Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_7);
 			representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 		}
 		var s_8 = 7 < data.Count ? data[7] : "$";
 		if (!ImportIO.TryFromIfcString(s_8, out Entry<IfcId> tag_8)) {
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_8);
+			Messages.Handle(Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_8);
 			tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		var s_9 = 8 < data.Count ? data[8] : "$";
 		if (!ImportIO.TryFromIfcString(s_9, out Entry<IfcId> elementType_9)) {
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_9);
+			Messages.Handle(Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_9);
 			elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		var s_10 = 9 < data.Count ? data[9] : "$";
 		if (!ImportIO.TryFromIfcString(s_10, out Entry<IfcCableCarrierSegmentTypeEnum> predefinedType_10)) {
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcCableCarrierSegmentTypeEnum> from " + s_10);
+			Messages.Handle(Messages.Type.Error, "IfcCableCarrierSegmentType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcCableCarrierSegmentTypeEnum> from " + s_10);
 			predefinedType_10 = new Entry<IfcCableCarrierSegmentTypeEnum>(DataEntry.Null, IfcCableCarrierSegmentTypeEnum.NULL);
 		}
 		return (success, new IfcCableCarrierSegmentType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -61,56 +61,56 @@ namespace NotIfc.Ifc4x3Add2 {
 			// still built.
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> ownerHistory_2)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			lString = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> name_3)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			lString = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> description_4)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			lString = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> objectType_5)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			lString = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> objectPlacement_6)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			lString = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> representation_7)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			lString = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> tag_8)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			lString = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcCableSegmentTypeEnum> predefinedType_9)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<Ifc4x3Add2.IfcCableSegmentTypeEnum> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegment" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<Ifc4x3Add2.IfcCableSegmentTypeEnum> from " + lString);
 				predefinedType_9 = new Entry<IfcCableSegmentTypeEnum>(DataEntry.Null, IfcCableSegmentTypeEnum.NULL);
 			}
 

@@ -53,28 +53,28 @@ namespace NotIfc.Ifc4x3Add2 {
 			lString = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> ownerHistory_2)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			lString = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> name_3)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			lString = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> description_4)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			lString = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> applicableOccurrence_5)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -83,35 +83,35 @@ namespace NotIfc.Ifc4x3Add2 {
 			// code can enumerate it without a null check.
 			if (!ImportIO.TryFromIfcString(lString, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + lString);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
 			lString = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + lString);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
 			lString = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> tag_8)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			lString = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcId> elementType_9)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + lString);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			lString = (9 < data.Count) ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(lString, out Entry<IfcCableSegmentTypeEnum> predefinedType_10)) {
 				lResult = false;
-				Messages.Handle(Messages.Type.ERROR, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<Ifc4x3Add2.IfcCableSegmentTypeEnum> from " + lString);
+				Messages.Handle(Messages.Type.Error, "" + "IfcCableSegmentType" + " " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<Ifc4x3Add2.IfcCableSegmentTypeEnum> from " + lString);
 				predefinedType_10 = new Entry<IfcCableSegmentTypeEnum>(DataEntry.Null, IfcCableSegmentTypeEnum.NULL);
 			}
 

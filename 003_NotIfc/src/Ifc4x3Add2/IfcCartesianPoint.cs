@@ -45,7 +45,7 @@ public static (bool,IfcBase) TryCartesianPointFromIfcString(IfcDatabase database
     s = (0<data.Count)? data[0] : "$";
     if(!ImportIO.TryFromIfcString(s,out Entry<ReadOnlyCollection<double>> coordinates_1)) {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCartesianPoint " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcCartesianPoint " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
         // On a parse failure the entry is still created, with a null coordinate list, and the
         // failure is reported through the returned flag.
         coordinates_1 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);

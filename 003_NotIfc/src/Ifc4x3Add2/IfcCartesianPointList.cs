@@ -48,7 +48,7 @@ public static (bool,IfcBase) TryCartesianPointList2DFromIfcString(IfcDatabase da
     s = (0<data.Count)? data[0] : "$";
     if(!ImportIO.TryFromIfcString(s,out Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> coordList_1)) {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCartesianPointList2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcCartesianPointList2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + s);
         // A failed field gets a null entry with an empty collection and clears the flag; parsing
         // goes on to the next field so every error is reported.
         coordList_1 = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection);
@@ -56,7 +56,7 @@ public static (bool,IfcBase) TryCartesianPointList2DFromIfcString(IfcDatabase da
     s = (1<data.Count)? data[1] : "$";
     if(!ImportIO.TryFromIfcString(s,out Entry<ReadOnlyCollection<IfcId>> tagList_2)) {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCartesianPointList2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcCartesianPointList2D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         tagList_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
     }
     return (ok, new IfcCartesianPointList2D(database,id, coordList_1, tagList_2));
@@ -161,7 +161,7 @@ public static (bool,IfcBase) TryCartesianPointList3DFromIfcString(IfcDatabase da
     s = (0<data.Count)? data[0] : "$";
     if(!ImportIO.TryFromIfcString(s,out Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> coordList_1)) {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCartesianPointList3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcCartesianPointList3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + s);
         // On failure the field is set to null and reading carries on, so all bad fields get
         // reported.
         coordList_1 = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection);
@@ -169,7 +169,7 @@ public static (bool,IfcBase) TryCartesianPointList3DFromIfcString(IfcDatabase da
     s = (1<data.Count)? data[1] : "$";
     if(!ImportIO.TryFromIfcString(s,out Entry<ReadOnlyCollection<IfcId>> tagList_2)) {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcCartesianPointList3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcCartesianPointList3D " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         tagList_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
     }
     return (ok, new IfcCartesianPointList3D(database,id, coordList_1, tagList_2));

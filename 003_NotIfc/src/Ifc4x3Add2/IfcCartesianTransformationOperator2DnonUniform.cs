@@ -57,25 +57,25 @@ namespace NotIfc.Ifc4x3Add2 {
       parString = (0 < data.Count) ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(parString, out Entry<IfcId> axis1_1)) {
         valid = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCartesianTransformationOperator2DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCartesianTransformationOperator2DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parString);
         axis1_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       parString = (1 < data.Count) ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(parString, out Entry<IfcId> axis2_2)) {
         valid = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCartesianTransformationOperator2DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCartesianTransformationOperator2DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parString);
         axis2_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       parString = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(parString, out Entry<IfcId> localOrigin_3)) {
         valid = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCartesianTransformationOperator2DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCartesianTransformationOperator2DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parString);
         localOrigin_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       parString = (3 < data.Count) ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(parString, out Entry<double> scale_4)) {
         valid = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCartesianTransformationOperator2DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + parString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCartesianTransformationOperator2DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + parString);
         scale_4 = new Entry<double>(DataEntry.Null, 0);
       }
       // The fifth attribute is the second scale. An entry written with only four attributes gets
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2 {
       parString = (4 < data.Count) ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(parString, out Entry<double> scale2_5)) {
         valid = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCartesianTransformationOperator2DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + parString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCartesianTransformationOperator2DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + parString);
         scale2_5 = new Entry<double>(DataEntry.Null, 0);
       }
       return (valid,  new IfcCartesianTransformationOperator2DnonUniform(database, id, axis1_1, axis2_2, localOrigin_3, scale_4, scale2_5));

@@ -111,49 +111,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> axis1_1))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 axis1_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> axis2_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 axis2_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> localOrigin_3))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 localOrigin_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<double> scale_4))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
                 scale_4 = new Entry<double>(DataEntry.Null, 0.0);
             }
             dataString = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> axis3_5))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 axis3_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<double> scale2_6))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
                 scale2_6 = new Entry<double>(DataEntry.Null, 0.0);
             }
             dataString = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<double> scale3_7))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCartesianTransformationOperator3DnonUniform " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
                 scale3_7 = new Entry<double>(DataEntry.Null, 0.0);
             }
             return (result, new IfcCartesianTransformationOperator3DnonUniform(

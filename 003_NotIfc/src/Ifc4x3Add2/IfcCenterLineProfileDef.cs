@@ -87,28 +87,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcProfileTypeEnum> profileType_1))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + dataString);
                 profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
             dataString = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> profileName_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> curve_3))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 curve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<double> thickness_4))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCenterLineProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataString);
                 thickness_4 = new Entry<double>(DataEntry.Null, 0.0);
             }
             return (result, new IfcCenterLineProfileDef(

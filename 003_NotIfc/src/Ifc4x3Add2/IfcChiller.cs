@@ -149,7 +149,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChiller) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChiller) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 // The fallback keeps the record usable so the remaining attributes are still
                 // parsed and the load can go on.
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChiller) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChiller) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -169,7 +169,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChiller) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChiller) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChiller) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChiller) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChiller) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChiller) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -196,7 +196,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChiller) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChiller) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -205,7 +205,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChiller) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChiller) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -214,7 +214,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcChillerTypeEnum> predefinedType_9))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChiller) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChiller) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<Ifc4x3Add2.IfcChillerTypeEnum> from " + s);
                 // An enum that cannot be parsed becomes a null entry, not a default member, so it
                 // is not read back as a real chiller kind.

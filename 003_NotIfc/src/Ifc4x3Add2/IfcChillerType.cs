@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChillerType) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChillerType) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChillerType) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChillerType) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -157,7 +157,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChillerType) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChillerType) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -166,7 +166,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChillerType) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChillerType) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChillerType) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChillerType) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // A failed collection becomes a null entry with the shared empty collection, so
                 // later code can enumerate it without a null check.
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChillerType) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChillerType) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChillerType) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChillerType) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -204,7 +204,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChillerType) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChillerType) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<IfcId> from " + s);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -213,7 +213,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcChillerTypeEnum> predefinedType_10))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcChillerType) + " " + id.ToIfcString() +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcChillerType) + " " + id.ToIfcString() +
                           " : Cannot parse Entry<Ifc4x3Add2.IfcChillerTypeEnum> from " + s);
                 predefinedType_10 =
                     new Entry<IfcChillerTypeEnum>(DataEntry.Null, IfcChillerTypeEnum.NULL);

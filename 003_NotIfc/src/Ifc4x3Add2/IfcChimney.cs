@@ -100,43 +100,43 @@ namespace NotIfc.Ifc4x3Add2 {
 			string text = (1 < data.Count) ? data[1] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (2 < data.Count) ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> name_3)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (3 < data.Count) ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> description_4)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (4 < data.Count) ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> objectType_5)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (5 < data.Count) ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> objectPlacement_6)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (6 < data.Count) ? data[6] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> representation_7)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (7 < data.Count) ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> tag_8)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (8 < data.Count) ? data[8] : "$";
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4x3Add2 {
 			// to an IfcId.
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcChimneyTypeEnum> predefinedType_9)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcChimneyTypeEnum> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimney {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcChimneyTypeEnum> from {text}");
 				predefinedType_9 = new Entry<IfcChimneyTypeEnum>(DataEntry.Null, IfcChimneyTypeEnum.NULL);
 			}
 			// The public constructor is used here, so the parsed entity is hashed and added to the

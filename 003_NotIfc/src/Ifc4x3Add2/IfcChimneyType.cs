@@ -106,31 +106,31 @@ namespace NotIfc.Ifc4x3Add2 {
 			string text = (1 < data.Count) ? data[1] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (2 < data.Count) ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> name_3)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (3 < data.Count) ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> description_4)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (4 < data.Count) ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> applicableOccurrence_5)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (5 < data.Count) ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {text}");
 				// Collection fields fall back to a null marker holding the shared empty id
 				// collection, never to a null reference.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -138,25 +138,25 @@ namespace NotIfc.Ifc4x3Add2 {
 			text = (6 < data.Count) ? data[6] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {text}");
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			text = (7 < data.Count) ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> tag_8)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (8 < data.Count) ? data[8] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcId> elementType_9)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {text}");
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = (9 < data.Count) ? data[9] : "$";
 			if(!ImportIO.TryFromIfcString(text, out Entry<IfcChimneyTypeEnum> predefinedType_10)) {
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcChimneyTypeEnum> from {text}");
+				Messages.Handle(Messages.Type.Error, $"IfcChimneyType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcChimneyTypeEnum> from {text}");
 				predefinedType_10 = new Entry<IfcChimneyTypeEnum>(DataEntry.Null, IfcChimneyTypeEnum.NULL);
 			}
 			// The public constructor hashes and registers the result even when ok is false.

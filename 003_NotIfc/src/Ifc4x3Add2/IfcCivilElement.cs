@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             Entry<IfcId> name_3;
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out name_3))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             Entry<IfcId> description_4;
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out description_4))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             Entry<IfcId> objectType_5;
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out objectType_5))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             Entry<IfcId> objectPlacement_6;
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out objectPlacement_6))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             Entry<IfcId> representation_7;
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out representation_7))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             Entry<IfcId> tag_8;
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out tag_8))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             Entry<IfcId> name_3;
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out name_3))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             Entry<IfcId> description_4;
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out description_4))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             Entry<IfcId> applicableOccurrence_5;
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out applicableOccurrence_5))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out hasPropertySets_6))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+str);
                 // The empty collection keeps later iteration of the list free of null checks.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out representationMaps_7))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+str);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             Entry<IfcId> tag_8;
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out tag_8))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             Entry<IfcId> elementType_9;
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out elementType_9))
             {
                 succeeded = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
+                Messages.Handle(Messages.Type.Error, $"IfcCivilElementType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from "+str);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

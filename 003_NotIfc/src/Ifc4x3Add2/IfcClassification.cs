@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> source))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 source = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> edition))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 edition = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -171,7 +171,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> editionDate))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 editionDate = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -179,7 +179,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> name))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> description))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 description = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> specification))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 specification = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -203,7 +203,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> referenceTokens))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
                 // An unparsable token set falls back to an empty collection rather than null, so
                 // later readers that check only the entry state do not meet a null list.
                 referenceTokens = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> location))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 location = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> identification))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 identification = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> name))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(text, database, out Entry<IfcId> referencedSource))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
                 // On a parse failure the field is stored as unset and failure is reported, but the
                 // entity is still created.
                 referencedSource = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> description))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 description = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> sort))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcClassificationReference " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 sort = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<IfcId> ownerHistory_2))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<IfcId> name_3))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<IfcId> description_4))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<IfcId> applicableOccurrence_5))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + Argument);
                 // The fallback is an empty collection rather than null, so code that enumerates
                 // the value does not need a null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + Argument);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<IfcId> tag_8))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<IfcId> elementType_9))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<IfcCoilTypeEnum> predefinedType_10))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCoilTypeEnum> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCoilType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCoilTypeEnum> from " + Argument);
                 // The enum fallback is NULL paired with a Null data state.
                 predefinedType_10 = new Entry<IfcCoilTypeEnum>(DataEntry.Null, IfcCoilTypeEnum.NULL);
             }

@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<IfcId> name_1))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + Argument);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<double> red_2))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + Argument);
                 // A failed component is stored as 0.0 with a Null state. The state byte keeps it
                 // distinct from a real 0.0 in the hash.
                 red_2 = new Entry<double>(DataEntry.Null, 0.0d);
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<double> green_3))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + Argument);
                 green_3 = new Entry<double>(DataEntry.Null, 0.0d);
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<double> blue_4))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcColourRgb " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + Argument);
                 blue_4 = new Entry<double>(DataEntry.Null, 0.0d);
             }
 

@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(Argument, out Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> colourList_1))
             {
                 OK = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcColourRgbList " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + Argument);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcColourRgbList " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + Argument);
                 // The fallback is an empty nested collection with a Null state.
                 colourList_1 = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection);
             }

@@ -64,43 +64,43 @@ namespace NotIfc.Ifc4x3Add2 {
             // always returned.
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 8 < data.Count ? data[8] : "$";
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2 {
             // fall back to IfcId.Null.
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcColumnTypeEnum> predefinedType_9)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcColumnTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcColumn " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcColumnTypeEnum> from " + s);
                 predefinedType_9 = new Entry<IfcColumnTypeEnum>(DataEntry.Null, IfcColumnTypeEnum.NULL);
             }
             // The item is constructed, and so registered in the database, even when success is

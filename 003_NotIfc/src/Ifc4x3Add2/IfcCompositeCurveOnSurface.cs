@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
             // as unset rather than failing on an index.
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> segments_1))
             { success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeCurveOnSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeCurveOnSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // On a parse error the value is replaced by an unset entry with an empty list, the
                 // error is reported, and construction still goes ahead with success set to false.
                 segments_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
             s = (1 < data.Count ? data[1] : "$");
             if (!ImportIO.TryFromIfcString(s, out Entry<LOGICAL> selfIntersect_2))
             { success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeCurveOnSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeCurveOnSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
                 selfIntersect_2 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
             // The public constructor computes the hash and adds the entity to the database under

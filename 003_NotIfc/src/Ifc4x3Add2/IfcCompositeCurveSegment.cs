@@ -89,19 +89,19 @@ namespace NotIfc.Ifc4x3Add2
             { success = false;
                 // Each failed attribute is logged and replaced by an unset value, so one bad field
                 // still yields an object, with success false.
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTransitionCode> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTransitionCode> from " + s);
                 transition_1 = new Entry<IfcTransitionCode>(DataEntry.Null, IfcTransitionCode.NULL);
             }
             s = (1 < data.Count ? data[1] : "$");
             if (!ImportIO.TryFromIfcString(s, out Entry<bool> sameSense_2))
             { success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
                 sameSense_2 = new Entry<bool>(DataEntry.Null, false);
             }
             s = (2 < data.Count ? data[2] : "$");
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parentCurve_3))
             { success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 // An unparsable parent curve becomes a null id, which ReferencedIfcIds skips.
                 parentCurve_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }

@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> objectType_5))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> objectPlacement_6))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> representation_7))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcCompressorTypeEnum> predefinedType_9))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcCompressorTypeEnum> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcCompressorTypeEnum> from " + inRef);
                 predefinedType_9 = new Entry<IfcCompressorTypeEnum>(DataEntry.Null, IfcCompressorTypeEnum.NULL);
             }
             return (ok, new IfcCompressor(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

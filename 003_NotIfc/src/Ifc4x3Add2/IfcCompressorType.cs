@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> applicableOccurrence_5))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + inRef);
                 // A failed collection falls back to Null with an empty collection rather than a
                 // null reference, so later code can enumerate it.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + inRef);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcId> elementType_9))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + inRef);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(inRef, out Entry<IfcCompressorTypeEnum> predefinedType_10))
             {
                 ok = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcCompressorTypeEnum> from " + inRef);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCompressorType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcCompressorTypeEnum> from " + inRef);
                 predefinedType_10 = new Entry<IfcCompressorTypeEnum>(DataEntry.Null, IfcCompressorTypeEnum.NULL);
             }
             return (ok, new IfcCompressorType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

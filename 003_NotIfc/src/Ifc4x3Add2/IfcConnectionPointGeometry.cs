@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(iss, database, out Entry<IfcId> pointOnRelatingElement_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcConnectionPointGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
+                Messages.Handle(Messages.Type.Error, $"IfcConnectionPointGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
                 pointOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(iss, database, out Entry<IfcId> pointOnRelatedElement_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcConnectionPointGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
+                Messages.Handle(Messages.Type.Error, $"IfcConnectionPointGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
                 pointOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

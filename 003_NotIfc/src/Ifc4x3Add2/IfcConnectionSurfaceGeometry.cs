@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(iss, database, out Entry<IfcId> surfaceOnRelatingElement_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcConnectionSurfaceGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
+                Messages.Handle(Messages.Type.Error, $"IfcConnectionSurfaceGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
                 surfaceOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(iss, database, out Entry<IfcId> surfaceOnRelatedElement_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcConnectionSurfaceGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
+                Messages.Handle(Messages.Type.Error, $"IfcConnectionSurfaceGeometry {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {iss}");
                 surfaceOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -66,56 +66,56 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(token4, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token4 = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(token4, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token4 = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(token4, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token4 = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(token4, out Entry<IfcId> objectType_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token4 = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(token4, out Entry<IfcId> identification_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
                 identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token4 = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(token4, out Entry<IfcId> longDescription_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
                 longDescription_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token4 = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(token4, out Entry<IfcId> usage_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
                 usage_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token4 = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(token4, out Entry<ReadOnlyCollection<IfcId>> baseCosts_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token4);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + token4);
                 // A failed list gets the shared empty collection rather than null, so later
                 // enumeration and hashing do not need a null check.
                 baseCosts_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -124,14 +124,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(token4, out Entry<IfcId> baseQuantity_10))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + token4);
                 baseQuantity_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             token4 = data.Count > 10 ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(token4, out Entry<IfcConstructionEquipmentResourceTypeEnum> predefinedType_11))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcConstructionEquipmentResourceTypeEnum> from " + token4);
+                Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResource "+ id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcConstructionEquipmentResourceTypeEnum> from " + token4);
                 // For the enumeration, the NULL member paired with a null data entry stands in for
                 // an unparseable token.
                 predefinedType_11 = new Entry<IfcConstructionEquipmentResourceTypeEnum>(DataEntry.Null, IfcConstructionEquipmentResourceTypeEnum.NULL);

@@ -57,35 +57,35 @@ namespace NotIfc.Ifc4x3Add2
       text = (1 < data.Count) ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> ownerHistory_2)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
+        Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
       }
 
       text = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> name_3)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
+        Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
       }
 
       text = (3 < data.Count) ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> description_4)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
+        Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
       }
 
       text = (4 < data.Count) ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> applicableOccurrence_5)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
+        Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
       }
 
       text = (5 < data.Count) ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); 
+        Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); 
         // A failed collection falls back to a null entry holding an empty id collection rather
         // than a null reference, so later set comparisons and hashing can still walk it.
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); 
@@ -94,42 +94,42 @@ namespace NotIfc.Ifc4x3Add2
       text = (6 < data.Count) ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> identification_7)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
+        Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
         identification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
       }
 
       text = (7 < data.Count) ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> longDescription_8)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
+        Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
         longDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
       }
 
       text = (8 < data.Count) ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> resourceType_9)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
+        Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
         resourceType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
       }
 
       text = (9 < data.Count) ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> baseCosts_10)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); 
+        Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); 
         baseCosts_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); 
       }
 
       text = (10 < data.Count) ? data[10] : "$";
       if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> baseQuantity_11)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
+        Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); 
         baseQuantity_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); 
       }
 
       text = (11 < data.Count) ? data[11] : "$";
       if (!ImportIO.TryFromIfcString(text, out Entry<IfcConstructionEquipmentResourceTypeEnum> predefinedType_12)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcConstructionEquipmentResourceTypeEnum> from " + text); 
+        Messages.Handle(Messages.Type.Error, "IfcConstructionEquipmentResourceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcConstructionEquipmentResourceTypeEnum> from " + text); 
         predefinedType_12 = new Entry<IfcConstructionEquipmentResourceTypeEnum>(DataEntry.Null, IfcConstructionEquipmentResourceTypeEnum.NULL); 
       }
 

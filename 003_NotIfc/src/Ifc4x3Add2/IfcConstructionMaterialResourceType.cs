@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         // On a parse failure the field becomes an explicit null entry and parsing goes on, so
         // every field is checked and logged in one pass; the caller learns of the failure through
         // success, and the record is still built.
@@ -64,28 +64,28 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
        str =  3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
        str =  4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
        str =  5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
         // Collection fields fall back to the shared empty collection, never null, so later code
         // can enumerate them without a null check.
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -94,42 +94,42 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> identification_7))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         identification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
        str =  7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> longDescription_8))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         longDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
        str =  8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> resourceType_9))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         resourceType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
        str =  9 < data.Count ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> baseCosts_10))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
         baseCosts_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
        str =  10 < data.Count ? data[10] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> baseQuantity_11))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         baseQuantity_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
        str =  11 < data.Count ? data[11] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcConstructionMaterialResourceTypeEnum> predefinedType_12))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcConstructionMaterialResourceTypeEnum> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConstructionMaterialResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcConstructionMaterialResourceTypeEnum> from " + str);
         predefinedType_12 = new Entry<IfcConstructionMaterialResourceTypeEnum>(DataEntry.Null, IfcConstructionMaterialResourceTypeEnum.NULL);
       }
       return (success, new IfcConstructionMaterialResourceType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, identification_7, longDescription_8, resourceType_9, baseCosts_10, baseQuantity_11, predefinedType_12));

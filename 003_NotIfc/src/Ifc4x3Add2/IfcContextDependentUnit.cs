@@ -58,21 +58,21 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> dimensions_1))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcContextDependentUnit)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcContextDependentUnit)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
         dimensions_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = (1 < data.Count) ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<Ifc4x3Add2.IfcUnitEnum> unitType_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcContextDependentUnit)} {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcUnitEnum> from {ifcString}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcContextDependentUnit)} {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcUnitEnum> from {ifcString}");
         unitType_2 = new Entry<Ifc4x3Add2.IfcUnitEnum>(DataEntry.Null, Ifc4x3Add2.IfcUnitEnum.NULL);
       }
       ifcString = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> name_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcContextDependentUnit)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcContextDependentUnit)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcContextDependentUnit(database, id, dimensions_1, unitType_2, name_3));

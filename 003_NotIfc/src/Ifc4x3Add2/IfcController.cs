@@ -51,56 +51,56 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> name_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = (3 < data.Count) ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> description_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = (4 < data.Count) ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> objectType_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = (5 < data.Count) ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> objectPlacement_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = (6 < data.Count) ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> representation_7))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = (7 < data.Count) ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> tag_8))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {ifcString}");
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       ifcString = (8 < data.Count) ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(ifcString, out Entry<Ifc4x3Add2.IfcControllerTypeEnum> predefinedType_9))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcControllerTypeEnum> from {ifcString}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcController)} {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcControllerTypeEnum> from {ifcString}");
         predefinedType_9 = new Entry<Ifc4x3Add2.IfcControllerTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcControllerTypeEnum.NULL);
       }
       // The object is built and registered even when success is false.

@@ -39,63 +39,63 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> ownerHistory_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s1);
+                Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s1);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             String s2 = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> name_3))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s2);
+                Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s2);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             String s3 = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s3, out Entry<IfcId> description_4))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s3);
+                Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s3);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             String s4 = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s4, out Entry<IfcId> applicableOccurrence_5))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s4);
+                Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s4);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             String s5 = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s5, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s5);
+                Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s5);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             String s6 = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s6, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s6);
+                Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s6);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             String s7 = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s7, out Entry<IfcId> tag_8))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s7);
+                Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s7);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             String s8 = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s8, out Entry<IfcId> elementType_9))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s8);
+                Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s8);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             String s9 = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(s9, out Entry<IfcControllerTypeEnum> predefinedType_10))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcControllerTypeEnum> from " + s9);
+                Messages.Handle(Messages.Type.Error, "IfcControllerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcControllerTypeEnum> from " + s9);
                 predefinedType_10 = new Entry<IfcControllerTypeEnum>(DataEntry.Null, IfcControllerTypeEnum.NULL);
             }
             return (valid, new IfcControllerType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

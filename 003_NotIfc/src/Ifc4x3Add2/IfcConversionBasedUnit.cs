@@ -85,28 +85,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s0, out Entry<IfcId> dimensions_1))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s0);
+                Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s0);
                 dimensions_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             String s1 = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s1, out Entry<IfcUnitEnum> unitType_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcUnitEnum> from " + s1);
+                Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcUnitEnum> from " + s1);
                 unitType_2 = new Entry<IfcUnitEnum>(DataEntry.Null, IfcUnitEnum.NULL);
             }
             String s2 = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> name_3))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s2);
+                Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s2);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             String s3 = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s3, out Entry<IfcId> conversionFactor_4))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s3);
+                Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnit " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s3);
                 conversionFactor_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (valid, new IfcConversionBasedUnit(database, id, dimensions_1, unitType_2, name_3, conversionFactor_4));

@@ -75,11 +75,11 @@ namespace NotIfc.Ifc4x3Add2
 			string s = ""; bool ok = true;
 			// Position is a select and is parsed against the database. Here fields start at index
 			// 0 because this entity has no GlobalId.
-			s=0<data.Count ? data[0] : "$"; if(!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> position_1)) { ok=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCosineSpiral "+ id.ToIfcString()+" : Cannot parse Entry<SELECT (IfcId)> from "+s); position_1=new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			s=0<data.Count ? data[0] : "$"; if(!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> position_1)) { ok=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCosineSpiral "+ id.ToIfcString()+" : Cannot parse Entry<SELECT (IfcId)> from "+s); position_1=new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// An unparsable double falls back to 0 and marks the result invalid, even though the
 			// schema text rules out a zero term.
-			s=1<data.Count ? data[1] : "$"; if(!s.TryFromIfcString(out Entry<double> cosineTerm_2)) { ok=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCosineSpiral "+ id.ToIfcString()+" : Cannot parse Entry<double> from "+s); cosineTerm_2=new Entry<double>(DataEntry.Null, 0); }
-			s=2<data.Count ? data[2] : "$"; if(!s.TryFromIfcString(out Entry<double> constantTerm_3)) { ok=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCosineSpiral "+ id.ToIfcString()+" : Cannot parse Entry<double> from "+s); constantTerm_3=new Entry<double>(DataEntry.Null, 0); }
+			s=1<data.Count ? data[1] : "$"; if(!s.TryFromIfcString(out Entry<double> cosineTerm_2)) { ok=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCosineSpiral "+ id.ToIfcString()+" : Cannot parse Entry<double> from "+s); cosineTerm_2=new Entry<double>(DataEntry.Null, 0); }
+			s=2<data.Count ? data[2] : "$"; if(!s.TryFromIfcString(out Entry<double> constantTerm_3)) { ok=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCosineSpiral "+ id.ToIfcString()+" : Cannot parse Entry<double> from "+s); constantTerm_3=new Entry<double>(DataEntry.Null, 0); }
 			return (ok, new IfcCosineSpiral(database, id, position_1, cosineTerm_2, constantTerm_3));
 		}
 		public override string ToString()

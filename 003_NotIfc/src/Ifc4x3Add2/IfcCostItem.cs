@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> ownerHistory_2))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> name_3))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> description_4))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -169,7 +169,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> objectType_5))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> identification_6))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcCostItemTypeEnum> predefinedType_7))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCostItemTypeEnum> from " + d);
                 predefinedType_7 = new Entry<IfcCostItemTypeEnum>(DataEntry.Null, IfcCostItemTypeEnum.NULL);
             }
@@ -196,7 +196,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<ReadOnlyCollection<IfcId>> costValues_8))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
                 // A failed list falls back to the shared empty collection, not null, so readers of
                 // the value need no null check.
@@ -207,7 +207,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<ReadOnlyCollection<IfcId>> costQuantities_9))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
                 costQuantities_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }

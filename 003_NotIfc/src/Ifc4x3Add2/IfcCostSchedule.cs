@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> ownerHistory_2))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> name_3))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -161,7 +161,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> description_4))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> objectType_5))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -179,7 +179,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> identification_6))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -188,7 +188,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcCostScheduleTypeEnum> predefinedType_7))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCostScheduleTypeEnum> from " + d);
                 predefinedType_7 = new Entry<IfcCostScheduleTypeEnum>(DataEntry.Null, IfcCostScheduleTypeEnum.NULL);
             }
@@ -197,7 +197,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> status_8))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 status_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -206,7 +206,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> submittedOn_9))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 submittedOn_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -215,7 +215,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> updateDate_10))
             {
                 good = false;
-                Messages.Handle(Messages.Type.ERROR,
+                Messages.Handle(Messages.Type.Error,
                   "IfcCostSchedule " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 updateDate_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }

@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2  {
 			// exchange format, so a short record still yields a complete object.
 			dat = (0 < data.Count ? data[0] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> name_1)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				// On a parse failure the attribute becomes an unset entry instead of aborting, so
 				// one bad field does not lose the whole record.
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4x3Add2  {
 			
 			dat = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> description_2)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -112,49 +112,49 @@ namespace NotIfc.Ifc4x3Add2  {
 			// The applied value is a select and is resolved against the database, unlike the plain
 			// references around it.
 			if (!ImportIO.TrySelectFromIfcString(dat, database, out Entry<IfcId> appliedValue_3)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + dat);
 				appliedValue_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> unitBasis_4)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				unitBasis_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> applicableDate_5)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				applicableDate_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (5 < data.Count ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> fixedUntilDate_6)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				fixedUntilDate_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (6 < data.Count ? data[6] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> category_7)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				category_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (7 < data.Count ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> condition_8)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				condition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (8 < data.Count ? data[8] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcArithmeticOperatorEnum> arithmeticOperator_9)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcArithmeticOperatorEnum> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcArithmeticOperatorEnum> from " + dat);
 				arithmeticOperator_9 = new Entry<IfcArithmeticOperatorEnum>(DataEntry.Null, IfcArithmeticOperatorEnum.NULL);
 			}
 			
 			dat = (9 < data.Count ? data[9] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<ReadOnlyCollection<IfcId>> components_10)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCostValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dat);
 				// A failed list parse falls back to the shared empty collection rather than null,
 				// so later comparisons and hashing can iterate it.
 				components_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -81,49 +81,49 @@ namespace NotIfc.Ifc4x3Add2  {
 			// parsed.
 			dat = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> ownerHistory_2)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> name_3)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> description_4)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> objectType_5)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (5 < data.Count ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> objectPlacement_6)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (6 < data.Count ? data[6] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> representation_7)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (7 < data.Count ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcId> tag_8)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dat);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			dat = (8 < data.Count ? data[8] : "$");
 			if (!ImportIO.TryFromIfcString(dat, out Entry<IfcCourseTypeEnum> predefinedType_9)) {
-				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCourseTypeEnum> from " + dat);
+				emptyAttributes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCourse " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCourseTypeEnum> from " + dat);
 				// A failed enumeration parse falls back to an unset entry holding the NULL member.
 				predefinedType_9 = new Entry<IfcCourseTypeEnum>(DataEntry.Null, IfcCourseTypeEnum.NULL);
 			}

@@ -87,31 +87,31 @@ namespace NotIfc.Ifc4x3Add2
             // null attributes rather than an index error.
             if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> ownerHistory_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s1);
+                Messages.Handle(Messages.Type.Error, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s1);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s2 = (2 < data.Count) ? data[2] : "$"; // name_3
             if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> name_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s2);
+                Messages.Handle(Messages.Type.Error, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s2);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s3 = (3 < data.Count) ? data[3] : "$"; // description_4
             if (!ImportIO.TryFromIfcString(s3, out Entry<IfcId> description_4)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s3);
+                Messages.Handle(Messages.Type.Error, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s3);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s4 = (4 < data.Count) ? data[4] : "$"; // applicableOccurrence_5
             if (!ImportIO.TryFromIfcString(s4, out Entry<IfcId> applicableOccurrence_5)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s4);
+                Messages.Handle(Messages.Type.Error, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s4);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s5 = (5 < data.Count) ? data[5] : "$"; // hasPropertySets_6
             if (!ImportIO.TryFromIfcString(s5, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s5);
+                Messages.Handle(Messages.Type.Error, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s5);
                 // A failed set falls back to a null entry holding an empty collection rather than
                 // a null reference, so later set operations do not need a null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -119,25 +119,25 @@ namespace NotIfc.Ifc4x3Add2
             var s6 = (6 < data.Count) ? data[6] : "$"; // representationMaps_7
             if (!ImportIO.TryFromIfcString(s6, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s6);
+                Messages.Handle(Messages.Type.Error, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s6);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var s7 = (7 < data.Count) ? data[7] : "$"; // tag_8
             if (!ImportIO.TryFromIfcString(s7, out Entry<IfcId> tag_8)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s7);
+                Messages.Handle(Messages.Type.Error, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s7);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s8 = (8 < data.Count) ? data[8] : "$"; // elementType_9
             if (!ImportIO.TryFromIfcString(s8, out Entry<IfcId> elementType_9)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s8);
+                Messages.Handle(Messages.Type.Error, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s8);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s9 = (9 < data.Count) ? data[9] : "$"; // predefinedType_10
             if (!ImportIO.TryFromIfcString(s9, out Entry<IfcCourseTypeEnum> predefinedType_10)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcCourseTypeEnum> from " + s9);
+                Messages.Handle(Messages.Type.Error, "IfcCourseType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcCourseTypeEnum> from " + s9);
                 // The enum's NULL member is paired with DataEntry.Null, so hashing and writing
                 // skip the value.
                 predefinedType_10 = new Entry<IfcCourseTypeEnum>(DataEntry.Null, IfcCourseTypeEnum.NULL);

@@ -76,49 +76,49 @@ namespace NotIfc.Ifc4x3Add2
             var s1 = (1 < data.Count) ? data[1] : "$"; // ownerHistory_2
             if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> ownerHistory_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s1);
+                Messages.Handle(Messages.Type.Error, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s1);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s2 = (2 < data.Count) ? data[2] : "$"; // name_3
             if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> name_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s2);
+                Messages.Handle(Messages.Type.Error, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s2);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s3 = (3 < data.Count) ? data[3] : "$"; // description_4
             if (!ImportIO.TryFromIfcString(s3, out Entry<IfcId> description_4)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s3);
+                Messages.Handle(Messages.Type.Error, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s3);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s4 = (4 < data.Count) ? data[4] : "$"; // objectType_5
             if (!ImportIO.TryFromIfcString(s4, out Entry<IfcId> objectType_5)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s4);
+                Messages.Handle(Messages.Type.Error, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s4);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s5 = (5 < data.Count) ? data[5] : "$"; // objectPlacement_6
             if (!ImportIO.TryFromIfcString(s5, out Entry<IfcId> objectPlacement_6)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s5);
+                Messages.Handle(Messages.Type.Error, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s5);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s6 = (6 < data.Count) ? data[6] : "$"; // representation_7
             if (!ImportIO.TryFromIfcString(s6, out Entry<IfcId> representation_7)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s6);
+                Messages.Handle(Messages.Type.Error, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s6);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s7 = (7 < data.Count) ? data[7] : "$"; // tag_8
             if (!ImportIO.TryFromIfcString(s7, out Entry<IfcId> tag_8)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s7);
+                Messages.Handle(Messages.Type.Error, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s7);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s8 = (8 < data.Count) ? data[8] : "$"; // predefinedType_9
             if (!ImportIO.TryFromIfcString(s8, out Entry<IfcCoveringTypeEnum> predefinedType_9)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcCoveringTypeEnum> from " + s8);
+                Messages.Handle(Messages.Type.Error, "IfcCovering " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcCoveringTypeEnum> from " + s8);
                 // NULL is stored with DataEntry.Null, so only the flag affects the hash and the
                 // output.
                 predefinedType_9 = new Entry<IfcCoveringTypeEnum>(DataEntry.Null, IfcCoveringTypeEnum.NULL);

@@ -51,7 +51,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(w, out ownerHistory_2))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w);
         // On a parse failure the attribute becomes a null entry and the error is reported, so the
         // entity is still built and added; the caller learns of the failure only through the
         // returned flag.
@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(w, out name_3))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       w = data.Count > 3 ? data[3] : "$";
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(w, out description_4))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       w = data.Count > 4 ? data[4] : "$";
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(w, out applicableOccurrence_5))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       w = data.Count > 5 ? data[5] : "$";
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(w, out hasPropertySets_6))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + w);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + w);
         // Collection attributes fall back to a shared empty collection rather than null, so later
         // hashing and comparison never see a null list.
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(w, out representationMaps_7))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + w);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + w);
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       w = data.Count > 7 ? data[7] : "$";
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(w, out tag_8))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       w = data.Count > 8 ? data[8] : "$";
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(w, out elementType_9))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       w = data.Count > 9 ? data[9] : "$";
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(w, out predefinedType_10))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCoveringTypeEnum> from " + w);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCoveringTypeEnum> from " + w);
         predefinedType_10 = new Entry<IfcCoveringTypeEnum>(DataEntry.Null, IfcCoveringTypeEnum.NULL);
       }
       // The entity is created and added to the database even when ok is false.

@@ -59,49 +59,49 @@ namespace NotIfc.Ifc4x3Add2 {
 			s = 1 < data.Count ? data[1] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> ownerHistory_2)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
 			s = 2 < data.Count ? data[2] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> name_3)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
 			s = 3 < data.Count ? data[3] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> description_4)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
 			s = 4 < data.Count ? data[4] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> objectType_5)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
 			s = 5 < data.Count ? data[5] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> objectPlacement_6)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				objectPlacement_6 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
 			s = 6 < data.Count ? data[6] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> representation_7)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				representation_7 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
 			s = 7 < data.Count ? data[7] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> tag_8)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4x3Add2 {
 			// references.
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_9)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<Ifc4x3Add2.IfcCurtainWallTypeEnum> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWall " + id.ToIfcString() +" : Cannot parse Entry<Ifc4x3Add2.IfcCurtainWallTypeEnum> from " + s);
 				predefinedType_9 = new NotIfc.Entry<IfcCurtainWallTypeEnum>(NotIfc.DataEntry.Null, IfcCurtainWallTypeEnum.NULL);
 			}
 			return (success, new IfcCurtainWall(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -44,35 +44,35 @@ namespace NotIfc.Ifc4x3Add2 {
 			s = 1 < data.Count ? data[1] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> ownerHistory_2)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
 			s = 2 < data.Count ? data[2] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> name_3)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
 			s = 3 < data.Count ? data[3] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> description_4)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
 			s = 4 < data.Count ? data[4] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> applicableOccurrence_5)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				applicableOccurrence_5 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
 			s = 5 < data.Count ? data[5] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// A collection that fails to parse falls back to Null with the shared empty id
 				// collection, never a null reference.
 				hasPropertySets_6 = new NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
@@ -81,21 +81,21 @@ namespace NotIfc.Ifc4x3Add2 {
 			s = 6 < data.Count ? data[6] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				representationMaps_7 = new NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, NotIfc.ImportIO.EmptyIfcIdCollection);
 			}
 			
 			s = 7 < data.Count ? data[7] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> tag_8)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
 			s = 8 < data.Count ? data[8] : "$";
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<NotIfc.IfcId> elementType_9)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<IfcId> from " + s);
 				elementType_9 = new NotIfc.Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2 {
 			// The enum is at index 9 because the type has two collection attributes ahead of it.
 			if (!NotIfc.ImportIO.TryFromIfcString(s, out NotIfc.Entry<IfcCurtainWallTypeEnum> predefinedType_10)) {
 				success = false; // parse failed
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<Ifc4x3Add2.IfcCurtainWallTypeEnum> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurtainWallType " + id.ToIfcString() +" : Cannot parse Entry<Ifc4x3Add2.IfcCurtainWallTypeEnum> from " + s);
 				predefinedType_10 = new NotIfc.Entry<IfcCurtainWallTypeEnum>(NotIfc.DataEntry.Null, IfcCurtainWallTypeEnum.NULL);
 			}
 			return (success, new IfcCurtainWallType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

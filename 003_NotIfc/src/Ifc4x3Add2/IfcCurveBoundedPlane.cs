@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( arg, out basisSurface_1 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCurveBoundedPlane " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg );
+				Messages.Handle( Messages.Type.Error, "IfcCurveBoundedPlane " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg );
 				basisSurface_1 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( arg, out outerBoundary_2 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCurveBoundedPlane " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg );
+				Messages.Handle( Messages.Type.Error, "IfcCurveBoundedPlane " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg );
 				outerBoundary_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( arg, out innerBoundaries_3 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCurveBoundedPlane " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg );
+				Messages.Handle( Messages.Type.Error, "IfcCurveBoundedPlane " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg );
 				// A failed set gets an empty collection, not null, so later set comparisons and
 				// hashing have something to walk.
 				innerBoundaries_3 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );

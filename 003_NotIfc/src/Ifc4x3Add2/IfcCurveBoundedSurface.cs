@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( arg, out basisSurface_1 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCurveBoundedSurface " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg );
+				Messages.Handle( Messages.Type.Error, "IfcCurveBoundedSurface " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg );
 				basisSurface_1 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( arg, out boundaries_2 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCurveBoundedSurface " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg );
+				Messages.Handle( Messages.Type.Error, "IfcCurveBoundedSurface " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg );
 				boundaries_2 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( arg, out implicitOuter_3 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCurveBoundedSurface " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + arg );
+				Messages.Handle( Messages.Type.Error, "IfcCurveBoundedSurface " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + arg );
 				// The false stored here is only a placeholder behind a null marker.
 				implicitOuter_3 = new Entry<Boolean>( DataEntry.Null, false );
 			}

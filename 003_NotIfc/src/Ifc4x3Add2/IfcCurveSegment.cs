@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( arg, out transition_1 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTransitionCode> from " + arg );
+				Messages.Handle( Messages.Type.Error, "IfcCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTransitionCode> from " + arg );
 				transition_1 = new Entry<IfcTransitionCode>( DataEntry.Null, IfcTransitionCode.NULL );
 			}
 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( arg, out placement_2 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg );
+				Messages.Handle( Messages.Type.Error, "IfcCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg );
 				placement_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TrySelectFromIfcString( arg, database, out segmentStart_3 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + arg );
+				Messages.Handle( Messages.Type.Error, "IfcCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + arg );
 				segmentStart_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TrySelectFromIfcString( arg, database, out segmentLength_4 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + arg );
+				Messages.Handle( Messages.Type.Error, "IfcCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + arg );
 				segmentLength_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( arg, out parentCurve_5 ) )
 			{
 				success = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg );
+				Messages.Handle( Messages.Type.Error, "IfcCurveSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg );
 				parentCurve_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 

@@ -94,35 +94,35 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> /*IfcLabel*/ plName1))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcCurveStyle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcCurveStyle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         plName1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 1 ? data[1] : "$";
       if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> /*IfcCurveFontOrScaledCurveFontSelect*/ plCurveFont2))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcCurveStyle {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcCurveStyle {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
         plCurveFont2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 2 ? data[2] : "$";
       if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> /*IfcSizeSelect*/ plCurveWidth3))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcCurveStyle {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcCurveStyle {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
         plCurveWidth3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 3 ? data[3] : "$";
       if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> /*IfcColour*/ plCurveColour4))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcCurveStyle {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcCurveStyle {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
         plCurveColour4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 4 ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<bool> plModelOrDraughting5))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcCurveStyle {id.ToIfcString()} : Cannot parse Entry<bool> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcCurveStyle {id.ToIfcString()} : Cannot parse Entry<bool> from {s}");
         plModelOrDraughting5 = new Entry<bool>(DataEntry.Null, false);
       }
       return (result, new IfcCurveStyle(database, id, plName1, plCurveFont2, plCurveWidth3, plCurveColour4, plModelOrDraughting5));

@@ -73,14 +73,14 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> /*IfcLabel*/ plName1))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcCurveStyleFont {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcCurveStyleFont {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         plName1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 1 ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> /*IfcCurveStyleFontPattern optional*/ plPatternList2))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcCurveStyleFont {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcCurveStyleFont {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
         plPatternList2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection );
       }
       return (result, new IfcCurveStyleFont(database, id, plName1, plPatternList2));

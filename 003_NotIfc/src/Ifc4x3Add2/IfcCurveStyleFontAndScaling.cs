@@ -75,21 +75,21 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> /*IfcLabel*/ plName1))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcCurveStyleFontAndScaling {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcCurveStyleFontAndScaling {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         plName1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 1 ? data[1] : "$";
       if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> /*IfcCurveStyleFontSelect*/ plCurveStyleFont2))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcCurveStyleFontAndScaling {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcCurveStyleFontAndScaling {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
         plCurveStyleFont2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 2 ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<double> /*IfcPositiveRatioMeasure*/ plCurveFontScaling3))
       {
         result = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcCurveStyleFontAndScaling {id.ToIfcString()} : Cannot parse Entry<double> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcCurveStyleFontAndScaling {id.ToIfcString()} : Cannot parse Entry<double> from {s}");
         plCurveFontScaling3 = new Entry<double>(DataEntry.Null, 0.0);
       }
       return (result, new IfcCurveStyleFontAndScaling(database, id, plName1, plCurveStyleFont2, plCurveFontScaling3));

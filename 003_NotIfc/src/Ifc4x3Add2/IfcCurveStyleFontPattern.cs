@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4x3Add2
                 // A failed parse does not stop the import. It logs a warning, stores a null entry
                 // and makes the returned flag false.
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcCurveStyleFontPattern " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcCurveStyleFontPattern " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 visibleSegmentLength_1 = new Entry<double>(DataEntry.Null, default(double));
             }
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<double> invisibleSegmentLength_2))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcCurveStyleFontPattern " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcCurveStyleFontPattern " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 invisibleSegmentLength_2 = new Entry<double>(DataEntry.Null, default(double));
             }
 

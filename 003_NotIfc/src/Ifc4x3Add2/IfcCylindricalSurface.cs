@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> position_1))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcCylindricalSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcCylindricalSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<double> radius_2))
             {
                 b = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcCylindricalSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcCylindricalSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 radius_2 = new Entry<double>(DataEntry.Null, default(double));
             }
 

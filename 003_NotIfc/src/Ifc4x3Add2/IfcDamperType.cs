@@ -112,35 +112,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // A failed collection parse falls back to the shared empty collection rather than
                 // null, so later comparisons and hashing can enumerate it without a null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -149,28 +149,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcDamperTypeEnum> predefinedType_10))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDamperTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDamperType)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDamperTypeEnum> from " + s);
                 // NULL is the enum member that stands for an unset predefined type.
                 predefinedType_10 = new Entry<IfcDamperTypeEnum>(DataEntry.Null, IfcDamperTypeEnum.NULL);
             }

@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4x3Add2
                 cycleRemoved = CleanUpCycle(toEvaluate, cache, cycleNr == 0);
                 removed += cycleRemoved;
                 cycleNr++;
-                Messages.Handle(Messages.Type.INFO, $"----------------- End of clean-up cycle {cycleNr}; removed: {cycleRemoved} ------------------");
+                Messages.Handle(Messages.Type.Info, $"----------------- End of clean-up cycle {cycleNr}; removed: {cycleRemoved} ------------------");
                 Console.WriteLine($"----------------- End of clean-up cycle {cycleNr}; removed: {cycleRemoved} ------------------");
             }
             while (cycleRemoved != 0);

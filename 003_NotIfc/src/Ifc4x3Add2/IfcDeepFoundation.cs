@@ -93,49 +93,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 allOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcDeepFoundation)} " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (allOk, new IfcDeepFoundation(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

@@ -90,28 +90,28 @@ namespace NotIfc.Ifc4x3Add2
 				// A parse failure is reported and the attribute is stored as unset, but the object
 				// is still built and added. Only the returned flag shows that the line was bad.
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s0);
+				Messages.Handle(Messages.Type.Error, "IfcDerivedUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s0);
 				elements_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			string s1 = 1 < data.Count ? data[1]:"$";
 			if(!ImportIO.TryFromIfcString(s1, out Entry<IfcDerivedUnitEnum> unitType_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4x3Add2.IfcDerivedUnitEnum> from "+s1);
+				Messages.Handle(Messages.Type.Error, "IfcDerivedUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4x3Add2.IfcDerivedUnitEnum> from "+s1);
 				unitType_2 = new Entry<IfcDerivedUnitEnum>(DataEntry.Null, IfcDerivedUnitEnum.NULL);
 			}
 			string s2 = 2 < data.Count ? data[2]:"$";
 			if(!ImportIO.TryFromIfcString(s2, out Entry<IfcId> userDefinedType_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s2);
+				Messages.Handle(Messages.Type.Error, "IfcDerivedUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s2);
 				userDefinedType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string s3 = 3 < data.Count ? data[3]:"$";
 			if(!ImportIO.TryFromIfcString(s3, out Entry<IfcId> name_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s3);
+				Messages.Handle(Messages.Type.Error, "IfcDerivedUnit "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s3);
 				name_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (success, new IfcDerivedUnit(database, id, elements_1, unitType_2, userDefinedType_3, name_4));

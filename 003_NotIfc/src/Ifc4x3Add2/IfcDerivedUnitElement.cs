@@ -67,14 +67,14 @@ namespace NotIfc.Ifc4x3Add2
 				// The object is still built and registered even when parsing fails. Only the flag
 				// reports the failure.
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDerivedUnitElement "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s0);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDerivedUnitElement "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s0);
 				unit_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string s1 = 1 < data.Count ? data[1]:"$";
 			if(!ImportIO.TryFromIfcString(s1, out Entry<int> exponent_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDerivedUnitElement "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s1);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDerivedUnitElement "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s1);
 				// A failed exponent is stored as unset with a placeholder of 0. The Data state,
 				// not the value, tells it apart from a real exponent of 0.
 				exponent_2 = new Entry<int>(DataEntry.Null, 0);

@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4x3Add2
 				// A bad value is reported and stored as unset while the remaining exponents are
 				// still parsed, so one bad field does not discard the others.
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s0);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s0);
 				// The 0 is only a placeholder. Because the entry is marked unset, it is not the
 				// same as an explicit exponent of 0.
 				lengthExponent_1 = new Entry<int>(DataEntry.Null, 0);
@@ -97,42 +97,42 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(s1, out Entry<int> massExponent_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s1);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s1);
 				massExponent_2 = new Entry<int>(DataEntry.Null, 0);
 			}
 			string s2 = 2 < data.Count ? data[2]:"$";
 			if(!ImportIO.TryFromIfcString(s2, out Entry<int> timeExponent_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s2);
 				timeExponent_3 = new Entry<int>(DataEntry.Null, 0);
 			}
 			string s3 = 3 < data.Count ? data[3]:"$";
 			if(!ImportIO.TryFromIfcString(s3, out Entry<int> electricCurrentExponent_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s3);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s3);
 				electricCurrentExponent_4 = new Entry<int>(DataEntry.Null, 0);
 			}
 			string s4 = 4 < data.Count ? data[4]:"$";
 			if(!ImportIO.TryFromIfcString(s4, out Entry<int> thermodynamicTemperatureExponent_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s4);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s4);
 				thermodynamicTemperatureExponent_5 = new Entry<int>(DataEntry.Null, 0);
 			}
 			string s5 = 5 < data.Count ? data[5]:"$";
 			if(!ImportIO.TryFromIfcString(s5, out Entry<int> amountOfSubstanceExponent_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s5);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s5);
 				amountOfSubstanceExponent_6 = new Entry<int>(DataEntry.Null, 0);
 			}
 			string s6 = 6 < data.Count ? data[6]:"$";
 			if(!ImportIO.TryFromIfcString(s6, out Entry<int> luminousIntensityExponent_7))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s6);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionalExponents "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<int> from "+s6);
 				luminousIntensityExponent_7 = new Entry<int>(DataEntry.Null, 0);
 			}
 			return (success, new IfcDimensionalExponents(database, id, lengthExponent_1, massExponent_2, timeExponent_3, electricCurrentExponent_4, thermodynamicTemperatureExponent_5, amountOfSubstanceExponent_6, luminousIntensityExponent_7));

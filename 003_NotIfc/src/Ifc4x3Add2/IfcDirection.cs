@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
       if (false == ImportIO.TryFromIfcString( slice, out directionRatios_1 ))
       {
          success = false;
-         Messages.Handle( Obtevia.Messages.Type.DEBUG, $"IfcDirection {ImportIO.ToIfcString( id )} : Cannot parse Entry<ReadOnlyCollection<double>> from {slice}" ) ;
+         Messages.Handle( Obtevia.Messages.Type.Debug, $"IfcDirection {ImportIO.ToIfcString( id )} : Cannot parse Entry<ReadOnlyCollection<double>> from {slice}" ) ;
          // On a parse failure the record is still built, with a null entry and an empty ratio
          // list, and the failure is reported only through the returned flag.
          directionRatios_1 = new Entry<ReadOnlyCollection<double>>( DataEntry.Null, ImportIO.EmptyDoubleCollection );

@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
       if ( false == ImportIO.TryFromIfcString( slice, out sweptArea_1 ))
          {
          success = false;
-         Messages.Handle( Obtevia.Messages.Type.DEBUG, $"IfcDirectrixDerivedReferenceSweptAreaSolid {ImportIO.ToIfcString( id )} : Cannot parse Entry<IfcId> from {slice}" ) ;
+         Messages.Handle( Obtevia.Messages.Type.Debug, $"IfcDirectrixDerivedReferenceSweptAreaSolid {ImportIO.ToIfcString( id )} : Cannot parse Entry<IfcId> from {slice}" ) ;
          sweptArea_1 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4x3Add2
       if ( false == ImportIO.TryFromIfcString( slice, out position_2 ))
          {
          success = false;
-         Messages.Handle( Obtevia.Messages.Type.DEBUG, $"IfcDirectrixDerivedReferenceSweptAreaSolid {ImportIO.ToIfcString( id )} : Cannot parse Entry<IfcId> from {slice}" ) ;
+         Messages.Handle( Obtevia.Messages.Type.Debug, $"IfcDirectrixDerivedReferenceSweptAreaSolid {ImportIO.ToIfcString( id )} : Cannot parse Entry<IfcId> from {slice}" ) ;
          position_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4x3Add2
       if ( false == ImportIO.TryFromIfcString( slice, out directrix_3 ))
          {
          success = false;
-         Messages.Handle( Obtevia.Messages.Type.DEBUG, $"IfcDirectrixDerivedReferenceSweptAreaSolid {ImportIO.ToIfcString( id )} : Cannot parse Entry<IfcId> from {slice}" ) ;
+         Messages.Handle( Obtevia.Messages.Type.Debug, $"IfcDirectrixDerivedReferenceSweptAreaSolid {ImportIO.ToIfcString( id )} : Cannot parse Entry<IfcId> from {slice}" ) ;
          directrix_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -166,7 +166,7 @@ namespace NotIfc.Ifc4x3Add2
       if ( false == ImportIO.TrySelectFromIfcString( slice, database, out startParam_4 ))
          {
          success = false;
-         Messages.Handle( Obtevia.Messages.Type.DEBUG, $"IfcDirectrixDerivedReferenceSweptAreaSolid {ImportIO.ToIfcString( id )} : Cannot parse Entry<SELECT (IfcId)> from {slice}" ) ;
+         Messages.Handle( Obtevia.Messages.Type.Debug, $"IfcDirectrixDerivedReferenceSweptAreaSolid {ImportIO.ToIfcString( id )} : Cannot parse Entry<SELECT (IfcId)> from {slice}" ) ;
          startParam_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4x3Add2
       if ( false == ImportIO.TrySelectFromIfcString( slice, database, out endParam_5 ))
          {
          success = false;
-         Messages.Handle( Obtevia.Messages.Type.DEBUG, $"IfcDirectrixDerivedReferenceSweptAreaSolid {ImportIO.ToIfcString( id )} : Cannot parse Entry<SELECT (IfcId)> from {slice}" ) ;
+         Messages.Handle( Obtevia.Messages.Type.Debug, $"IfcDirectrixDerivedReferenceSweptAreaSolid {ImportIO.ToIfcString( id )} : Cannot parse Entry<SELECT (IfcId)> from {slice}" ) ;
          endParam_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
       
@@ -184,7 +184,7 @@ namespace NotIfc.Ifc4x3Add2
       if ( false == ImportIO.TryFromIfcString( slice, out fixedReference_6 ))
          {
          success = false;
-         Messages.Handle( Obtevia.Messages.Type.DEBUG, $"IfcDirectrixDerivedReferenceSweptAreaSolid {ImportIO.ToIfcString( id )} : Cannot parse Entry<IfcId> from {slice}" ) ;
+         Messages.Handle( Obtevia.Messages.Type.Debug, $"IfcDirectrixDerivedReferenceSweptAreaSolid {ImportIO.ToIfcString( id )} : Cannot parse Entry<IfcId> from {slice}" ) ;
          fixedReference_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
          }
 

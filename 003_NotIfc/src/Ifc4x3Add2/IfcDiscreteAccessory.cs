@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out ownerHistory_2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> name_3;
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out name_3))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> description_4;
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out description_4))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> objectType_5;
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out objectType_5))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> objectPlacement_6;
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out objectPlacement_6))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> representation_7;
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out representation_7))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> tag_8;
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out tag_8))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcDiscreteAccessoryTypeEnum> predefinedType_9;
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out predefinedType_9))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDiscreteAccessoryTypeEnum> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessory " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDiscreteAccessoryTypeEnum> from " + entry);
 				predefinedType_9 = new Entry<IfcDiscreteAccessoryTypeEnum>(DataEntry.Null, IfcDiscreteAccessoryTypeEnum.NULL);
 			}
 			// The item is returned even when result is false, so callers must check result before

@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out ownerHistory_2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> name_3;
@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out name_3))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> description_4;
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out description_4))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> applicableOccurrence_5;
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out applicableOccurrence_5))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out hasPropertySets_6))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry);
 				// A failed list attribute is marked null but still holds an empty collection, so
 				// later code can enumerate it without a null check.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out representationMaps_7))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			Entry<IfcId> tag_8;
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out tag_8))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcId> elementType_9;
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out elementType_9))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			Entry<IfcDiscreteAccessoryTypeEnum> predefinedType_10;
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry, out predefinedType_10))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDiscreteAccessoryTypeEnum> from " + entry);
+				Messages.Handle(Messages.Type.Error, "IfcDiscreteAccessoryType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDiscreteAccessoryTypeEnum> from " + entry);
 				predefinedType_10 = new Entry<IfcDiscreteAccessoryTypeEnum>(DataEntry.Null, IfcDiscreteAccessoryTypeEnum.NULL);
 			}
 			// The item is returned even when parsing failed, so callers must check result.

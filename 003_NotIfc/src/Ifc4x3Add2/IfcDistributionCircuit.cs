@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> ownerHistory_2;
 			if (!ImportIO.TryFromIfcString(d, out ownerHistory_2)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				ownerHistory_2 = new(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> name_3;
 			if (!ImportIO.TryFromIfcString(d, out name_3)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				name_3 = new(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> description_4;
 			if (!ImportIO.TryFromIfcString(d, out description_4)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				description_4 = new(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> objectType_5;
 			if (!ImportIO.TryFromIfcString(d, out objectType_5)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				objectType_5 = new(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> longName_6;
 			if (!ImportIO.TryFromIfcString(d, out longName_6)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				longName_6 = new(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4x3Add2
 				result = false;
 				// The enum falls back to its NULL member, not to a null id, because the entry
 				// holds an enum value rather than a reference.
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionSystemEnum> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionSystemEnum> from " + d);
 				predefinedType_7 = new(DataEntry.Null, IfcDistributionSystemEnum.NULL);
 			}
 			return (result, new IfcDistributionCircuit(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, longName_6, predefinedType_7));

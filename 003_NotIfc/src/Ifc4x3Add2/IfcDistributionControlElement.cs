@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> ownerHistory_2;
 			if (!ImportIO.TryFromIfcString(d, out ownerHistory_2)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				ownerHistory_2 = new(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> name_3;
 			if (!ImportIO.TryFromIfcString(d, out name_3)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				name_3 = new(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> description_4;
 			if (!ImportIO.TryFromIfcString(d, out description_4)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				description_4 = new(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> objectType_5;
 			if (!ImportIO.TryFromIfcString(d, out objectType_5)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				objectType_5 = new(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> objectPlacement_6;
 			if (!ImportIO.TryFromIfcString(d, out objectPlacement_6)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				objectPlacement_6 = new(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> representation_7;
 			if (!ImportIO.TryFromIfcString(d, out representation_7)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				representation_7 = new(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> tag_8;
 			if (!ImportIO.TryFromIfcString(d, out tag_8)) {
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionControlElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
 				tag_8 = new(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			return (result, new IfcDistributionControlElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

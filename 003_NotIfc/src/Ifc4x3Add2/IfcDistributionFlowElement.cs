@@ -47,49 +47,49 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 2 < data.Count ? data[2] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 3 < data.Count ? data[3] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 4 < data.Count ? data[4] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 5 < data.Count ? data[5] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 6 < data.Count ? data[6] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 7 < data.Count ? data[7] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionFlowElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (success, new IfcDistributionFlowElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

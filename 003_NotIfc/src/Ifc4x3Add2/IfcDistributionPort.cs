@@ -54,63 +54,63 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 2 < data.Count ? data[2] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 3 < data.Count ? data[3] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 4 < data.Count ? data[4] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 5 < data.Count ? data[5] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 6 < data.Count ? data[6] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 7 < data.Count ? data[7] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcFlowDirectionEnum> flowDirection_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcFlowDirectionEnum> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcFlowDirectionEnum> from " + dataString);
                 flowDirection_8 = new Entry<IfcFlowDirectionEnum>(DataEntry.Null, IfcFlowDirectionEnum.NULL);
             }
             dataString = 8 < data.Count ? data[8] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcDistributionPortTypeEnum> predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionPortTypeEnum> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionPortTypeEnum> from " + dataString);
                 predefinedType_9 = new Entry<IfcDistributionPortTypeEnum>(DataEntry.Null, IfcDistributionPortTypeEnum.NULL);
             }
             dataString = 9 < data.Count ? data[9] : "$";
             if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcDistributionSystemEnum> systemType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionSystemEnum> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDistributionPort " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionSystemEnum> from " + dataString);
                 systemType_10 = new Entry<IfcDistributionSystemEnum>(DataEntry.Null, IfcDistributionSystemEnum.NULL);
             }
             return (success, new IfcDistributionPort(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, flowDirection_8, predefinedType_9, systemType_10));

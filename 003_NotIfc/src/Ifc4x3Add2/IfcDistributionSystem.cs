@@ -62,7 +62,7 @@ public class IfcDistributionSystem: IfcSystem
 		if (!ImportIO.TryFromIfcString(data_inner, out ownerHistory_2))
 		{
 			allResolved = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcDistributionSystem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data_inner}");
+			Messages.Handle(Messages.Type.Error, $"IfcDistributionSystem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data_inner}");
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		data_inner = 2 < data.Count ? data[2] : "$";
@@ -70,7 +70,7 @@ public class IfcDistributionSystem: IfcSystem
 		if (!ImportIO.TryFromIfcString(data_inner, out name_3))
 		{
 			allResolved = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcDistributionSystem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data_inner}");
+			Messages.Handle(Messages.Type.Error, $"IfcDistributionSystem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data_inner}");
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		data_inner = 3 < data.Count ? data[3] : "$";
@@ -78,7 +78,7 @@ public class IfcDistributionSystem: IfcSystem
 		if (!ImportIO.TryFromIfcString(data_inner, out description_4))
 		{
 			allResolved = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcDistributionSystem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data_inner}");
+			Messages.Handle(Messages.Type.Error, $"IfcDistributionSystem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data_inner}");
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		data_inner = 4 < data.Count ? data[4] : "$";
@@ -86,7 +86,7 @@ public class IfcDistributionSystem: IfcSystem
 		if (!ImportIO.TryFromIfcString(data_inner, out objectType_5))
 		{
 			allResolved = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcDistributionSystem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data_inner}");
+			Messages.Handle(Messages.Type.Error, $"IfcDistributionSystem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data_inner}");
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		data_inner = 5 < data.Count ? data[5] : "$";
@@ -94,7 +94,7 @@ public class IfcDistributionSystem: IfcSystem
 		if (!ImportIO.TryFromIfcString(data_inner, out longName_6))
 		{
 			allResolved = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcDistributionSystem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data_inner}");
+			Messages.Handle(Messages.Type.Error, $"IfcDistributionSystem {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data_inner}");
 			longName_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		data_inner = 6 < data.Count ? data[6] : "$";
@@ -102,7 +102,7 @@ public class IfcDistributionSystem: IfcSystem
 		if (!ImportIO.TryFromIfcString(data_inner, out predefinedType_7))
 		{
 			allResolved = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcDistributionSystem {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcDistributionSystemEnum> from {data_inner}");
+			Messages.Handle(Messages.Type.Error, $"IfcDistributionSystem {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcDistributionSystemEnum> from {data_inner}");
 			predefinedType_7 = new Entry<IfcDistributionSystemEnum>(DataEntry.Null, IfcDistributionSystemEnum.NULL);
 		}
 

@@ -109,56 +109,56 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> identification_1))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 identification_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_2))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_3))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> location_4))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 location_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> purpose_5))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 purpose_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> intendedUse_6))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 intendedUse_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> scope_7))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 scope_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> revision_8))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 revision_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (8 < data.Count) ? data[8] : "$";
@@ -167,14 +167,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> documentOwner_9))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 documentOwner_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> editors_10))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 // On failure the editors fall back to an empty collection rather than a null one,
                 // so later code that walks the list has something to enumerate.
                 editors_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -183,49 +183,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> creationTime_11))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 creationTime_11 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (11 < data.Count) ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> lastRevisionTime_12))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 lastRevisionTime_12 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (12 < data.Count) ? data[12] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> electronicFormat_13))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 electronicFormat_13 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (13 < data.Count) ? data[13] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> validFrom_14))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 validFrom_14 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (14 < data.Count) ? data[14] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> validUntil_15))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 validUntil_15 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = (15 < data.Count) ? data[15] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcDocumentConfidentialityEnum> confidentiality_16))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDocumentConfidentialityEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDocumentConfidentialityEnum> from " + s);
                 confidentiality_16 = new Entry<IfcDocumentConfidentialityEnum>(DataEntry.Null, IfcDocumentConfidentialityEnum.NULL);
             }
             s = (16 < data.Count) ? data[16] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcDocumentStatusEnum> status_17))
             {
                 buildOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDocumentStatusEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDocumentInformation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDocumentStatusEnum> from " + s);
                 status_17 = new Entry<IfcDocumentStatusEnum>(DataEntry.Null, IfcDocumentStatusEnum.NULL);
             }
             // Built through the public constructor, so this instance is hashed and added to the

@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4x3Add2
             val = data.Count > 0 ? data[0] : "$"; // Name
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> name_1)) { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+                Messages.Handle(Messages.Type.Error, "IfcDocumentInformationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
                 // On a parse failure the attribute falls back to null and parsing continues, so
                 // the instance is still built and all errors of one record are reported, with
                 // success set to false.
@@ -140,21 +140,21 @@ namespace NotIfc.Ifc4x3Add2
             val = data.Count > 1 ? data[1] : "$"; // Description
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> description_2)) { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+                Messages.Handle(Messages.Type.Error, "IfcDocumentInformationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             val = data.Count > 2 ? data[2] : "$"; // RelatingDocument
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> relatingDocument_3)) { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+                Messages.Handle(Messages.Type.Error, "IfcDocumentInformationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
                 relatingDocument_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             val = data.Count > 3 ? data[3] : "$"; // RelatedDocuments
             if (!ImportIO.TryFromIfcString(val, out Entry<ReadOnlyCollection<IfcId>> relatedDocuments_4)) { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformationRelationship " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val);
+                Messages.Handle(Messages.Type.Error, "IfcDocumentInformationRelationship " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val);
                 // The fallback uses the shared empty id collection rather than null, so later code
                 // that reads Value never meets a null list from this path.
                 relatedDocuments_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4x3Add2
             val = data.Count > 4 ? data[4] : "$"; // RelationshipType
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> relationshipType_5)) { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDocumentInformationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+                Messages.Handle(Messages.Type.Error, "IfcDocumentInformationRelationship " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
                 relationshipType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

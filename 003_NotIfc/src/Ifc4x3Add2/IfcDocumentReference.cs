@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4x3Add2
             val = data.Count > 0 ? data[0] : "$"; // Location
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> location_1)) { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDocumentReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+                Messages.Handle(Messages.Type.Error, "IfcDocumentReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
                 // On a parse failure the field falls back to null and parsing goes on, so each bad
                 // attribute is reported once and the instance is still built with success set to
                 // false.
@@ -153,28 +153,28 @@ namespace NotIfc.Ifc4x3Add2
             val = data.Count > 1 ? data[1] : "$"; // Identification
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> identification_2)) { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDocumentReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+                Messages.Handle(Messages.Type.Error, "IfcDocumentReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
                 identification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             val = data.Count > 2 ? data[2] : "$"; // Name
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> name_3)) { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDocumentReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+                Messages.Handle(Messages.Type.Error, "IfcDocumentReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             val = data.Count > 3 ? data[3] : "$"; // Description
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> description_4)) { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDocumentReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+                Messages.Handle(Messages.Type.Error, "IfcDocumentReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             val = data.Count > 4 ? data[4] : "$"; // ReferencedDocument
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> referencedDocument_5)) { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDocumentReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
+                Messages.Handle(Messages.Type.Error, "IfcDocumentReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val);
                 referencedDocument_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -74,49 +74,49 @@ namespace NotIfc.Ifc4x3Add2 {
                 // The door is still built and added to the database, and the caller learns of the
                 // failure only through the returned flag.
                 validData = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + globalId_1_xxx);
+                Messages.Handle(Messages.Type.Warning, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + globalId_1_xxx);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var ownerHistory_2_xxx = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(ownerHistory_2_xxx, out Entry<IfcId> name_3)) {
                 validData = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ownerHistory_2_xxx);
+                Messages.Handle(Messages.Type.Warning, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ownerHistory_2_xxx);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var name_3_xxx = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(name_3_xxx, out Entry<IfcId> description_4)) {
                 validData = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_3_xxx);
+                Messages.Handle(Messages.Type.Warning, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + name_3_xxx);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var description_4_xxx = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(description_4_xxx, out Entry<IfcId> objectType_5)) {
                 validData = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_4_xxx);
+                Messages.Handle(Messages.Type.Warning, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + description_4_xxx);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var objectType_5_xxx = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(objectType_5_xxx, out Entry<IfcId> objectPlacement_6)) {
                 validData = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectType_5_xxx);
+                Messages.Handle(Messages.Type.Warning, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectType_5_xxx);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var objectPlacement_6_xxx = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(objectPlacement_6_xxx, out Entry<IfcId> representation_7)) {
                 validData = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectPlacement_6_xxx);
+                Messages.Handle(Messages.Type.Warning, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + objectPlacement_6_xxx);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var representation_7_xxx = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(representation_7_xxx, out Entry<IfcId> tag_8)) {
                 validData = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + representation_7_xxx);
+                Messages.Handle(Messages.Type.Warning, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + representation_7_xxx);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var tag_8_xxx = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(tag_8_xxx, out Entry<double> overallHeight_9)) {
                 validData = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tag_8_xxx);
+                Messages.Handle(Messages.Type.Warning, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + tag_8_xxx);
                 // The numeric placeholder 0.0 is marked Null, so it does not count as a real
                 // dimension.
                 overallHeight_9 = new Entry<double>(DataEntry.Null, 0.0);
@@ -124,25 +124,25 @@ namespace NotIfc.Ifc4x3Add2 {
             var overallHeight_9_xxx = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(overallHeight_9_xxx, out Entry<double> overallWidth_10)) {
                 validData = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + overallHeight_9_xxx);
+                Messages.Handle(Messages.Type.Warning, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + overallHeight_9_xxx);
                 overallWidth_10 = new Entry<double>(DataEntry.Null, 0.0);
             }
             var overallWidth_10_xxx = (10 < data.Count) ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(overallWidth_10_xxx, out Entry<IfcDoorTypeEnum> predefinedType_11)) {
                 validData = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDoorTypeEnum> from " + overallWidth_10_xxx);
+                Messages.Handle(Messages.Type.Warning, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDoorTypeEnum> from " + overallWidth_10_xxx);
                 predefinedType_11 = new Entry<IfcDoorTypeEnum>(DataEntry.Null, IfcDoorTypeEnum.NULL);
             }
             var predefinedType_11_xxx = (11 < data.Count) ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(predefinedType_11_xxx, out Entry<IfcDoorTypeOperationEnum> operationType_12)) {
                 validData = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDoorTypeOperationEnum> from " + predefinedType_11_xxx);
+                Messages.Handle(Messages.Type.Warning, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDoorTypeOperationEnum> from " + predefinedType_11_xxx);
                 operationType_12 = new Entry<IfcDoorTypeOperationEnum>(DataEntry.Null, IfcDoorTypeOperationEnum.NULL);
             }
             var operationType_12_xxx = (12 < data.Count) ? data[12] : "$";
             if (!ImportIO.TryFromIfcString(operationType_12_xxx, out Entry<IfcId> userDefinedOperationType_13)) {
                 validData = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + operationType_12_xxx);
+                Messages.Handle(Messages.Type.Warning, "IfcDoor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + operationType_12_xxx);
                 userDefinedOperationType_13 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // This is constructed even when validData is false, which means a partly parsed door

@@ -112,112 +112,112 @@ namespace NotIfc.Ifc4x3Add2
         // a null entry, and the record is still built, so goodParse is the only sign the entity is
         // incomplete.
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val}");
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       val = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> name_3))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val}");
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       val = (3 < data.Count) ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> description_4))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val}");
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       val = (4 < data.Count) ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<double> liningDepth_5))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
         liningDepth_5 = new Entry<double>(DataEntry.Null, default);
       }
       val = (5 < data.Count) ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<double> liningThickness_6))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
         liningThickness_6 = new Entry<double>(DataEntry.Null, default);
       }
       val = (6 < data.Count) ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<double> thresholdDepth_7))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
         thresholdDepth_7 = new Entry<double>(DataEntry.Null, default);
       }
       val = (7 < data.Count) ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<double> thresholdThickness_8))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
         thresholdThickness_8 = new Entry<double>(DataEntry.Null, default);
       }
       val = (8 < data.Count) ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<double> transomThickness_9))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
         transomThickness_9 = new Entry<double>(DataEntry.Null, default);
       }
       val = (9 < data.Count) ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<double> transomOffset_10))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
         transomOffset_10 = new Entry<double>(DataEntry.Null, default);
       }
       val = (10 < data.Count) ? data[10] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<double> liningOffset_11))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
         liningOffset_11 = new Entry<double>(DataEntry.Null, default);
       }
       val = (11 < data.Count) ? data[11] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<double> thresholdOffset_12))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
         thresholdOffset_12 = new Entry<double>(DataEntry.Null, default);
       }
       val = (12 < data.Count) ? data[12] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<double> casingThickness_13))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
         casingThickness_13 = new Entry<double>(DataEntry.Null, default);
       }
       val = (13 < data.Count) ? data[13] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<double> casingDepth_14))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
         casingDepth_14 = new Entry<double>(DataEntry.Null, default);
       }
       val = (14 < data.Count) ? data[14] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> shapeAspectStyle_15))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val}");
         shapeAspectStyle_15 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       val = (15 < data.Count) ? data[15] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<double> liningToPanelOffsetX_16))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
         liningToPanelOffsetX_16 = new Entry<double>(DataEntry.Null, default);
       }
       val = (16 < data.Count) ? data[16] : "$";
       if (!ImportIO.TryFromIfcString(val, out Entry<double> liningToPanelOffsetY_17))
       {
         goodParse = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcDoorLiningProperties {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {val}");
         liningToPanelOffsetY_17 = new Entry<double>(DataEntry.Null, default);
       }
       // The entity is always created and added to the database, even when goodParse is false, so

@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(verbose_1, out ownerHistory_2))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {verbose_1}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {verbose_1}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(verbose_1, out name_3))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {verbose_1}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {verbose_1}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(verbose_1, out description_4))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {verbose_1}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {verbose_1}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(verbose_1, out panelDepth_5))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {verbose_1}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {verbose_1}");
 				// A failed measure is stored as Null with a placeholder of 0; the Null flag, not
 				// the 0, marks it as absent.
 				panelDepth_5 = new Entry<double>(DataEntry.Null, 0);
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(verbose_1, out panelOperation_6))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcDoorPanelOperationEnum> from {verbose_1}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcDoorPanelOperationEnum> from {verbose_1}");
 				panelOperation_6 = new Entry<IfcDoorPanelOperationEnum>(DataEntry.Null, IfcDoorPanelOperationEnum.NULL);
 			}
 
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(verbose_1, out panelWidth_7))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {verbose_1}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {verbose_1}");
 				panelWidth_7 = new Entry<double>(DataEntry.Null, 0);
 			}
 
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(verbose_1, out panelPosition_8))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcDoorPanelPositionEnum> from {verbose_1}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcDoorPanelPositionEnum> from {verbose_1}");
 				panelPosition_8 = new Entry<IfcDoorPanelPositionEnum>(DataEntry.Null, IfcDoorPanelPositionEnum.NULL);
 			}
 
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(verbose_1, out shapeAspectStyle_9))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {verbose_1}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcDoorPanelProperties)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {verbose_1}");
 				shapeAspectStyle_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 

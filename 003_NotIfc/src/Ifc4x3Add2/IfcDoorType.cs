@@ -153,33 +153,33 @@ bool ok = true;
 // so parsing starts at position 1. A missing trailing field is read as "$", the exchange format's
 // token for an unset value.
 s = 1 < data.Count ? data[1] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 s = 2 < data.Count ? data[2] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 s = 3 < data.Count ? data[3] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 s = 4 < data.Count ? data[4] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 s = 5 < data.Count ? data[5] : "$";
 // The fallback for a list field is an empty collection rather than null, so later code can
 // enumerate the value without a null check.
-if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 s = 6 < data.Count ? data[6] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 s = 7 < data.Count ? data[7] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 s = 8 < data.Count ? data[8] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 s = 9 < data.Count ? data[9] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcDoorTypeEnum> predefinedType_10)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDoorTypeEnum> from " + s); predefinedType_10 = new Entry<IfcDoorTypeEnum>(DataEntry.Null, IfcDoorTypeEnum.NULL); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcDoorTypeEnum> predefinedType_10)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDoorTypeEnum> from " + s); predefinedType_10 = new Entry<IfcDoorTypeEnum>(DataEntry.Null, IfcDoorTypeEnum.NULL); }
 s = 10 < data.Count ? data[10] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcDoorTypeOperationEnum> operationType_11)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDoorTypeOperationEnum> from " + s); operationType_11 = new Entry<IfcDoorTypeOperationEnum>(DataEntry.Null, IfcDoorTypeOperationEnum.NULL); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcDoorTypeOperationEnum> operationType_11)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDoorTypeOperationEnum> from " + s); operationType_11 = new Entry<IfcDoorTypeOperationEnum>(DataEntry.Null, IfcDoorTypeOperationEnum.NULL); }
 s = 11 < data.Count ? data[11] : "$";
 // The fallback for a bool is false with a Null marker, so consumers must check Data before
 // trusting Value.
-if (!ImportIO.TryFromIfcString(s, out Entry<bool> parameterTakesPrecedence_12)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s); parameterTakesPrecedence_12 = new Entry<bool>(DataEntry.Null, false); }
+if (!ImportIO.TryFromIfcString(s, out Entry<bool> parameterTakesPrecedence_12)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s); parameterTakesPrecedence_12 = new Entry<bool>(DataEntry.Null, false); }
 s = 12 < data.Count ? data[12] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> userDefinedOperationType_13)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); userDefinedOperationType_13 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> userDefinedOperationType_13)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDoorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); userDefinedOperationType_13 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 return (ok, new IfcDoorType(database , id , globalId_1 , ownerHistory_2 , name_3 , description_4 , applicableOccurrence_5 , hasPropertySets_6 , representationMaps_7 , tag_8 , elementType_9 , predefinedType_10 , operationType_11 , parameterTakesPrecedence_12 , userDefinedOperationType_13 ));
 
 } 

@@ -72,7 +72,7 @@ bool ok = true;
 // Unlike rooted entities, this record has no GlobalId, so Name is read from position 0. The
 // globalId_1 parameter is not used.
 s = 0 < data.Count ? data[0] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDraughtingPreDefinedColour " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDraughtingPreDefinedColour " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 return (ok, new IfcDraughtingPreDefinedColour(database , id , name_1 ));
 
 } 

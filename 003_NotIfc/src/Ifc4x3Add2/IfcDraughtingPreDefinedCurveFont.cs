@@ -69,7 +69,7 @@ bool ok = true;
 // Name is the only field and sits at position 0, because this entity has no GlobalId. The
 // globalId_1 argument goes unused.
 s = 0 < data.Count ? data[0] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDraughtingPreDefinedCurveFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDraughtingPreDefinedCurveFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 return (ok, new IfcDraughtingPreDefinedCurveFont(database , id , name_1 ));
 
 } 

@@ -63,56 +63,56 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectType))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 objectType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectPlacement))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 objectPlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> representation))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 representation = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 tag = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcDuctFittingTypeEnum> predefinedType))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDuctFittingTypeEnum> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFitting " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDuctFittingTypeEnum> from " + dataString);
                 predefinedType = new Entry<IfcDuctFittingTypeEnum>(DataEntry.Null, IfcDuctFittingTypeEnum.NULL);
             }
             return (success, new IfcDuctFitting(database, id, globalId, ownerHistory, name, description, objectType, objectPlacement, representation, tag, predefinedType));

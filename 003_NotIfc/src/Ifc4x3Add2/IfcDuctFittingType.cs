@@ -54,35 +54,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> applicableOccurrence))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 applicableOccurrence = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
                 // A collection that fails to parse gets an empty collection instead of null, so
                 // later code can iterate it without a null check.
                 hasPropertySets = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -91,28 +91,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> representationMaps))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
                 representationMaps = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             dataString = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 tag = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> elementType))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
                 elementType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataString = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcDuctFittingTypeEnum> predefinedType))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDuctFittingTypeEnum> from " + dataString);
+                Messages.Handle(Messages.Type.Error, "IfcDuctFittingType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDuctFittingTypeEnum> from " + dataString);
                 predefinedType = new Entry<IfcDuctFittingTypeEnum>(DataEntry.Null, IfcDuctFittingTypeEnum.NULL);
             }
             return (success, new IfcDuctFittingType(database, id, globalId, ownerHistory, name, description, applicableOccurrence, hasPropertySets, representationMaps, tag, elementType, predefinedType));

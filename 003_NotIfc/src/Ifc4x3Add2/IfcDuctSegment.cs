@@ -59,49 +59,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             raw = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             raw = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             raw = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             raw = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             raw = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             raw = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // A failed enum parse falls back to the enum's NULL member, paired with
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcDuctSegmentTypeEnum> predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDuctSegmentTypeEnum> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDuctSegmentTypeEnum> from " + raw);
                 predefinedType_9 = new Entry<IfcDuctSegmentTypeEnum>(DataEntry.Null, IfcDuctSegmentTypeEnum.NULL);
             }
             return (success,new IfcDuctSegment(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -50,28 +50,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             raw = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             raw = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             raw = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             raw = 5 < data.Count ? data[5] : "$";
@@ -80,35 +80,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(raw, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + raw);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             raw = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + raw);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             raw = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             raw = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcId> elementType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + raw);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             raw = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(raw, out Entry<IfcDuctSegmentTypeEnum> predefinedType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDuctSegmentTypeEnum> from " + raw);
+                Messages.Handle(Messages.Type.Error, "IfcDuctSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDuctSegmentTypeEnum> from " + raw);
                 predefinedType_10 = new Entry<IfcDuctSegmentTypeEnum>(DataEntry.Null, IfcDuctSegmentTypeEnum.NULL);
             }
             return (success,new IfcDuctSegmentType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(argStr, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {argStr}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {argStr}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 	
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(argStr, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {argStr}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {argStr}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 	
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(argStr, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {argStr}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {argStr}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 	
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(argStr, out Entry<IfcId> applicableOccurrence_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {argStr}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {argStr}");
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 	
@@ -167,7 +167,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(argStr, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {argStr}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {argStr}");
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 	
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(argStr, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {argStr}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {argStr}");
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 	
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(argStr, out Entry<IfcId> tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {argStr}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {argStr}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 	
@@ -191,7 +191,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(argStr, out Entry<IfcId> elementType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {argStr}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {argStr}");
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 	
@@ -199,7 +199,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(argStr, out Entry<IfcDuctSilencerTypeEnum> predefinedType_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcDuctSilencerTypeEnum> from {argStr}");
+				Messages.Handle(Messages.Type.Error, $"IfcDuctSilencerType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcDuctSilencerTypeEnum> from {argStr}");
 				predefinedType_10 = new Entry<IfcDuctSilencerTypeEnum>(DataEntry.Null, IfcDuctSilencerTypeEnum.NULL);
 			}
 	

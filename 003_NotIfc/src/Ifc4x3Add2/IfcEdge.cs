@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> edgeStart_1))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEdge " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEdge " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				edgeStart_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> edgeEnd_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEdge " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEdge " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> edgeStart_1))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				edgeStart_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> edgeEnd_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> edgeGeometry_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				edgeGeometry_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<bool> sameSense_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEdgeCurve " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + s);
 				sameSense_4 = new Entry<bool>(DataEntry.Null, false);
 			}
 

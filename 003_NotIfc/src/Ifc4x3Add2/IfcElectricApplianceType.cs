@@ -55,31 +55,31 @@ namespace NotIfc.Ifc4x3Add2 {
 			// back to a null entry so parsing goes on and every bad field is reported in one pass.
 			if (!ImportIO.TryFromIfcString(item1, out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item1}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item1}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item2 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(item2, out Entry<IfcId> name_3)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item2}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item2}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item3 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(item3, out Entry<IfcId> description_4)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item3}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item3}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item4 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(item4, out Entry<IfcId> applicableOccurrence_5)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item4}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item4}");
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item5 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(item5, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item5}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item5}");
 				// Collection attributes fall back to the shared empty collection rather than null,
 				// so later hashing and comparison can enumerate them.
 				hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -87,25 +87,25 @@ namespace NotIfc.Ifc4x3Add2 {
 			var item6 = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(item6, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item6}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item6}");
 				representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			var item7 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(item7, out Entry<IfcId> tag_8)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item7}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item7}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item8 = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(item8, out Entry<IfcId> elementType_9)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item8}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item8}");
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item9 = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(item9, out Entry<NotIfc.Ifc4x3Add2.IfcElectricApplianceTypeEnum> predefinedType_10)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcElectricApplianceTypeEnum> from {item9}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricApplianceType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcElectricApplianceTypeEnum> from {item9}");
 				predefinedType_10 = new Entry<IfcElectricApplianceTypeEnum>(DataEntry.Null, IfcElectricApplianceTypeEnum.NULL);
 			}
 			// The record is built and registered even when ok is false; the caller decides whether

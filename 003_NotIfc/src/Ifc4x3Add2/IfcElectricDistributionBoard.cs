@@ -45,49 +45,49 @@ namespace NotIfc.Ifc4x3Add2 {
 			var item1 = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(item1, out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item1}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item1}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item2 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(item2, out Entry<IfcId> name_3)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item2}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item2}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item3 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(item3, out Entry<IfcId> description_4)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item3}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item3}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item4 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(item4, out Entry<IfcId> objectType_5)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item4}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item4}");
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item5 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(item5, out Entry<IfcId> objectPlacement_6)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item5}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item5}");
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item6 = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(item6, out Entry<IfcId> representation_7)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item6}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item6}");
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item7 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(item7, out Entry<IfcId> tag_8)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item7}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item7}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var item8 = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(item8, out Entry<NotIfc.Ifc4x3Add2.IfcElectricDistributionBoardTypeEnum> predefinedType_9)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcElectricDistributionBoardTypeEnum> from {item8}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricDistributionBoard)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcElectricDistributionBoardTypeEnum> from {item8}");
 				predefinedType_9 = new Entry<IfcElectricDistributionBoardTypeEnum>(DataEntry.Null, IfcElectricDistributionBoardTypeEnum.NULL);
 			}
 			// Registered even when ok is false.

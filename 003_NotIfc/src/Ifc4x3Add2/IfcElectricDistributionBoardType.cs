@@ -53,33 +53,33 @@ public sealed class IfcElectricDistributionBoardType : IfcFlowControllerType
 		// attributes then come out unset rather than raising an index error.
 		param = ( 1 < data.Count ) ? data[ 1 ] : "$";
 		Entry<IfcId> ownerHistory_2;
-		if ( !ImportIO.TryFromIfcString( param, out ownerHistory_2 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out ownerHistory_2 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 2 < data.Count ) ? data[ 2 ] : "$";
 		Entry<IfcId> name_3;
-		if ( !ImportIO.TryFromIfcString( param, out name_3 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out name_3 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 3 < data.Count ) ? data[ 3 ] : "$";
 		Entry<IfcId> description_4;
-		if ( !ImportIO.TryFromIfcString( param, out description_4 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out description_4 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 4 < data.Count ) ? data[ 4 ] : "$";
 		Entry<IfcId> applicableOccurrence_5;
-		if ( !ImportIO.TryFromIfcString( param, out applicableOccurrence_5 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out applicableOccurrence_5 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 5 < data.Count ) ? data[ 5 ] : "$";
 		Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6;
 		// Collection attributes fall back to the shared empty collection rather than to null, so
 		// later comparisons and hashing can read the value without a null check.
-		if ( !ImportIO.TryFromIfcString( param, out hasPropertySets_6 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param ); hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection ); }
+		if ( !ImportIO.TryFromIfcString( param, out hasPropertySets_6 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param ); hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection ); }
 		param = ( 6 < data.Count ) ? data[ 6 ] : "$";
 		Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7;
-		if ( !ImportIO.TryFromIfcString( param, out representationMaps_7 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param ); representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection ); }
+		if ( !ImportIO.TryFromIfcString( param, out representationMaps_7 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param ); representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection ); }
 		param = ( 7 < data.Count ) ? data[ 7 ] : "$";
 		Entry<IfcId> tag_8;
-		if ( !ImportIO.TryFromIfcString( param, out tag_8 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); tag_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out tag_8 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); tag_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 8 < data.Count ) ? data[ 8 ] : "$";
 		Entry<IfcId> elementType_9;
-		if ( !ImportIO.TryFromIfcString( param, out elementType_9 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); elementType_9 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out elementType_9 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); elementType_9 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 9 < data.Count ) ? data[ 9 ] : "$";
 		Entry<IfcElectricDistributionBoardTypeEnum> predefinedType_10;
-		if ( !ImportIO.TryFromIfcString( param, out predefinedType_10 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricDistributionBoardTypeEnum> from " + param ); predefinedType_10 = new Entry<IfcElectricDistributionBoardTypeEnum>( DataEntry.Null, IfcElectricDistributionBoardTypeEnum.NULL ); }
+		if ( !ImportIO.TryFromIfcString( param, out predefinedType_10 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricDistributionBoardType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricDistributionBoardTypeEnum> from " + param ); predefinedType_10 = new Entry<IfcElectricDistributionBoardTypeEnum>( DataEntry.Null, IfcElectricDistributionBoardTypeEnum.NULL ); }
 		// The entity is created even when success is false. Callers must check the flag to tell a
 		// clean parse from one with substituted nulls.
 		return (success, new IfcElectricDistributionBoardType( database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10 ) );

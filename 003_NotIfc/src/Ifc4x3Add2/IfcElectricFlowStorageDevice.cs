@@ -48,28 +48,28 @@ public sealed class IfcElectricFlowStorageDevice : IfcFlowStorageDevice
 		// index error.
 		param = ( 1 < data.Count ) ? data[ 1 ] : "$";
 		Entry<IfcId> ownerHistory_2;
-		if ( !ImportIO.TryFromIfcString( param, out ownerHistory_2 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out ownerHistory_2 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 2 < data.Count ) ? data[ 2 ] : "$";
 		Entry<IfcId> name_3;
-		if ( !ImportIO.TryFromIfcString( param, out name_3 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out name_3 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 3 < data.Count ) ? data[ 3 ] : "$";
 		Entry<IfcId> description_4;
-		if ( !ImportIO.TryFromIfcString( param, out description_4 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out description_4 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 4 < data.Count ) ? data[ 4 ] : "$";
 		Entry<IfcId> objectType_5;
-		if ( !ImportIO.TryFromIfcString( param, out objectType_5 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); objectType_5 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out objectType_5 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); objectType_5 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 5 < data.Count ) ? data[ 5 ] : "$";
 		Entry<IfcId> objectPlacement_6;
-		if ( !ImportIO.TryFromIfcString( param, out objectPlacement_6 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out objectPlacement_6 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 6 < data.Count ) ? data[ 6 ] : "$";
 		Entry<IfcId> representation_7;
-		if ( !ImportIO.TryFromIfcString( param, out representation_7 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); representation_7 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out representation_7 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); representation_7 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 7 < data.Count ) ? data[ 7 ] : "$";
 		Entry<IfcId> tag_8;
-		if ( !ImportIO.TryFromIfcString( param, out tag_8 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); tag_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
+		if ( !ImportIO.TryFromIfcString( param, out tag_8 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + param ); tag_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null ); }
 		param = ( 8 < data.Count ) ? data[ 8 ] : "$";
 		Entry<IfcElectricFlowStorageDeviceTypeEnum> predefinedType_9;
-		if ( !ImportIO.TryFromIfcString( param, out predefinedType_9 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricFlowStorageDeviceTypeEnum> from " + param ); predefinedType_9 = new Entry<IfcElectricFlowStorageDeviceTypeEnum>( DataEntry.Null, IfcElectricFlowStorageDeviceTypeEnum.NULL ); }
+		if ( !ImportIO.TryFromIfcString( param, out predefinedType_9 ) ) { success = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElectricFlowStorageDevice " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricFlowStorageDeviceTypeEnum> from " + param ); predefinedType_9 = new Entry<IfcElectricFlowStorageDeviceTypeEnum>( DataEntry.Null, IfcElectricFlowStorageDeviceTypeEnum.NULL ); }
 		// The entity exists even when success is false, so the caller decides from the flag
 		// whether to keep it.
 		return (success, new IfcElectricFlowStorageDevice( database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9 ) );

@@ -157,7 +157,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num1, out ownerHistory_2))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDeviceType "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num1);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -167,7 +167,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num2, out name_3))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDeviceType "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num2);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -177,7 +177,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num3, out description_4))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDeviceType "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num3);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num4, out applicableOccurrence_5))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDeviceType "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num4);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -197,7 +197,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num5, out hasPropertySets_6))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDeviceType "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "
           + num5);
         // A failed list falls back to an empty collection instead of null, so later code that
@@ -210,7 +210,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num6, out representationMaps_7))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDeviceType "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "
           + num6);
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -221,7 +221,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num7, out tag_8))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDeviceType "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num7);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -231,7 +231,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num8, out elementType_9))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDeviceType "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num8);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -241,7 +241,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num9, out predefinedType_10))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowStorageDeviceType "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowStorageDeviceType "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricFlowStorageDeviceTypeEnum> from "
           + num9);
         // The enum fallback uses its NULL member with DataEntry.Null, matching how the hash treats

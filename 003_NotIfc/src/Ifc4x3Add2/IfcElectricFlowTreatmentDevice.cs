@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num1, out ownerHistory_2))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDevice "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDevice "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num1);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num2, out name_3))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDevice "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDevice "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num2);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num3, out description_4))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDevice "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDevice "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num3);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num4, out objectType_5))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDevice "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDevice "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num4);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -182,7 +182,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num5, out objectPlacement_6))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDevice "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDevice "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num5);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -192,7 +192,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num6, out representation_7))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDevice "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDevice "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num6);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -202,7 +202,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num7, out tag_8))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDevice "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDevice "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + num7);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -212,7 +212,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(num8, out predefinedType_9))
       {
         valid = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDevice "
+        Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDevice "
           + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricFlowTreatmentDeviceTypeEnum> from "
           + num8);
         // The enum fallback pairs NULL with DataEntry.Null, consistent with how the hash treats

@@ -71,63 +71,63 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataA1, out Entry<IfcId> ownerHistory_2))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA1);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA1);
 				ownerHistory_2 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA2 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(dataA2, out Entry<IfcId> name_3))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA2);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA2);
 				name_3 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA3 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(dataA3, out Entry<IfcId> description_4))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA3);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA3);
 				description_4 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA4 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(dataA4, out Entry<IfcId> applicableOccurrence_5))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA4);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA4);
 				applicableOccurrence_5 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA5 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(dataA5, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataA5);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataA5);
 				hasPropertySets_6 = new(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			string dataA6 = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(dataA6, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataA6);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataA6);
 				representationMaps_7 = new(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			string dataA7 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(dataA7, out Entry<IfcId> tag_8))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA7);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA7);
 				tag_8 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA8 = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(dataA8, out Entry<IfcId> elementType_9))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA8);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA8);
 				elementType_9 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA9 = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(dataA9, out Entry<IfcElectricFlowTreatmentDeviceTypeEnum> predefinedType_10))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricFlowTreatmentDeviceTypeEnum> from " + dataA9);
+				Messages.Handle(Messages.Type.Error, "IfcElectricFlowTreatmentDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricFlowTreatmentDeviceTypeEnum> from " + dataA9);
 				predefinedType_10 = new(DataEntry.Null, IfcElectricFlowTreatmentDeviceTypeEnum.NULL);
 			}
 			

@@ -62,56 +62,56 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataA1, out Entry<IfcId> ownerHistory_2))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA1);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA1);
 				ownerHistory_2 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA2 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(dataA2, out Entry<IfcId> name_3))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA2);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA2);
 				name_3 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA3 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(dataA3, out Entry<IfcId> description_4))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA3);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA3);
 				description_4 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA4 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(dataA4, out Entry<IfcId> objectType_5))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA4);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA4);
 				objectType_5 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA5 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(dataA5, out Entry<IfcId> objectPlacement_6))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA5);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA5);
 				objectPlacement_6 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA6 = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(dataA6, out Entry<IfcId> representation_7))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA6);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA6);
 				representation_7 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA7 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(dataA7, out Entry<IfcId> tag_8))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA7);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataA7);
 				tag_8 = new(DataEntry.Null, IfcId.Null);
 			}
 			string dataA8 = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(dataA8, out Entry<IfcElectricGeneratorTypeEnum> predefinedType_9))
 			{
 				isGood = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricGeneratorTypeEnum> from " + dataA8);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricGeneratorTypeEnum> from " + dataA8);
 				predefinedType_9 = new(DataEntry.Null, IfcElectricGeneratorTypeEnum.NULL);
 			}
 			

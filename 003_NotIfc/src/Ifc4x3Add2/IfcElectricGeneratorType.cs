@@ -88,31 +88,31 @@ namespace NotIfc.Ifc4x3Add2
 			// continues and one entity can report several errors.
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + s);
 				// A failed set falls back to a null entry holding the shared empty collection, not
 				// a null reference, so later set comparisons and hashing still have a collection
 				// to work with.
@@ -121,25 +121,25 @@ namespace NotIfc.Ifc4x3Add2
 			s = data.Count > 6 ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + s);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 8 ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + s);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 9 ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcElectricGeneratorTypeEnum> predefinedType_10)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<Ifc4x3Add2.IfcElectricGeneratorTypeEnum>" + " from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcElectricGeneratorType " + id.ToIfcString() + " : Cannot parse " + "Entry<Ifc4x3Add2.IfcElectricGeneratorTypeEnum>" + " from " + s);
 				// The enum fallback pairs DataEntry.Null with the NULL member, which keeps it
 				// consistent with how the hash treats unset enums.
 				predefinedType_10 = new Entry<IfcElectricGeneratorTypeEnum>(DataEntry.Null, IfcElectricGeneratorTypeEnum.NULL);

@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out ownerHistory_2))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out name_3))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out description_4))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out applicableOccurrence_5))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out hasPropertySets_6))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				// List attributes fall back to a shared empty collection instead of null, so later
 				// comparison and hashing need no null checks.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out representationMaps_7))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out tag_8))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out elementType_9))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out predefinedType_10))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricMotorTypeEnum> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricMotorType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricMotorTypeEnum> from " + item);
 				predefinedType_10 = new Entry<IfcElectricMotorTypeEnum>(DataEntry.Null, IfcElectricMotorTypeEnum.NULL);
 			}
 			

@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out ownerHistory_2))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out name_3))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out description_4))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out objectType_5))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out objectPlacement_6))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out representation_7))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out tag_8))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out predefinedType_9))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricTimeControlTypeEnum> from " + item);
+				Messages.Handle(Messages.Type.Error, "IfcElectricTimeControl " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcElectricTimeControlTypeEnum> from " + item);
 				predefinedType_9 = new Entry<IfcElectricTimeControlTypeEnum>(DataEntry.Null, IfcElectricTimeControlTypeEnum.NULL);
 			}
 			

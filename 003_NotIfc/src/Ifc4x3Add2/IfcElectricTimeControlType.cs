@@ -80,35 +80,35 @@ namespace NotIfc.Ifc4x3Add2
       // Index 0 holds the guid, which the caller has already passed in, so the attributes start at
       // index 1. A field missing from a short line is read as "$", the unset marker.
       var s_1 = 1 < data.Count ? data[1] : "$";
-      if (!ImportIO.TryFromIfcString(s_1, out Entry<IfcId> n_2)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_1}"); n_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s_1, out Entry<IfcId> n_2)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_1}"); n_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       var s_2 = 2 < data.Count ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> n_3)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_2}"); n_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s_2, out Entry<IfcId> n_3)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_2}"); n_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       var s_3 = 3 < data.Count ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(s_3, out Entry<IfcId> n_4)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_3}"); n_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s_3, out Entry<IfcId> n_4)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_3}"); n_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       var s_4 = 4 < data.Count ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(s_4, out Entry<IfcId> n_5)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_4}"); n_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s_4, out Entry<IfcId> n_5)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_4}"); n_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       var s_5 = 5 < data.Count ? data[5] : "$";
       // An unparsable set falls back to the shared empty collection, not to null, so later code
       // can still enumerate it.
-      if (!ImportIO.TryFromIfcString(s_5, out Entry<ReadOnlyCollection<IfcId>> n_6)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_5}"); n_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(s_5, out Entry<ReadOnlyCollection<IfcId>> n_6)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_5}"); n_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
       var s_6 = 6 < data.Count ? data[6] : "$";
-      if (!ImportIO.TryFromIfcString(s_6, out Entry<ReadOnlyCollection<IfcId>> n_7)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_6}"); n_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(s_6, out Entry<ReadOnlyCollection<IfcId>> n_7)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s_6}"); n_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
       var s_7 = 7 < data.Count ? data[7] : "$";
-      if (!ImportIO.TryFromIfcString(s_7, out Entry<IfcId> n_8)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_7}"); n_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s_7, out Entry<IfcId> n_8)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_7}"); n_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       var s_8 = 8 < data.Count ? data[8] : "$";
-      if (!ImportIO.TryFromIfcString(s_8, out Entry<IfcId> n_9)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_8}"); n_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s_8, out Entry<IfcId> n_9)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s_8}"); n_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       var s_9 = 9 < data.Count ? data[9] : "$";
       // The enum fallback is NULL with a null data flag, which keeps the hash and the output
       // consistent with an unset value.
-      if (!ImportIO.TryFromIfcString(s_9, out Entry<IfcElectricTimeControlTypeEnum> n_10)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcElectricTimeControlTypeEnum> from {s_9}"); n_10 = new Entry<IfcElectricTimeControlTypeEnum>(DataEntry.Null, IfcElectricTimeControlTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(s_9, out Entry<IfcElectricTimeControlTypeEnum> n_10)) { succes = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcElectricTimeControlType)} {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcElectricTimeControlTypeEnum> from {s_9}"); n_10 = new Entry<IfcElectricTimeControlTypeEnum>(DataEntry.Null, IfcElectricTimeControlTypeEnum.NULL); }
 
       var s = new IfcElectricTimeControlType
       (

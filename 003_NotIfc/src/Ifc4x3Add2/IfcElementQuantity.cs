@@ -54,21 +54,21 @@ namespace NotIfc.Ifc4x3Add2 {
 			// On a parse failure the error is logged and the attribute falls back to an unset
 			// entry, so the entity is still built. The caller learns of the failure only from
 			// parsedOk.
-			if( !ImportIO.TryFromIfcString( field, out Entry<IfcId> ownerHistory_2 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElementQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + field ); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( field, out Entry<IfcId> ownerHistory_2 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElementQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + field ); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// name_3
 			field = 2 < data.Count ? data[2] : "$";
-			if( !ImportIO.TryFromIfcString( field, out Entry<IfcId> name_3 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElementQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + field ); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( field, out Entry<IfcId> name_3 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElementQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + field ); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// description_4
 			field = 3 < data.Count ? data[3] : "$";
-			if( !ImportIO.TryFromIfcString( field, out Entry<IfcId> description_4 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElementQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + field ); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( field, out Entry<IfcId> description_4 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElementQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + field ); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// methodOfMeasurement_5
 			field = 4 < data.Count ? data[4] : "$";
-			if( !ImportIO.TryFromIfcString( field, out Entry<IfcId> methodOfMeasurement_5 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElementQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + field ); methodOfMeasurement_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( field, out Entry<IfcId> methodOfMeasurement_5 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElementQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + field ); methodOfMeasurement_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// quantities_6
 			field = 5 < data.Count ? data[5] : "$";
 			// A failed collection falls back to an empty collection rather than null, so code that
 			// enumerates it later needs no null check.
-			if( !ImportIO.TryFromIfcString( field, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> quantities_6 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcElementQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + field ); quantities_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection ); }
+			if( !ImportIO.TryFromIfcString( field, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> quantities_6 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcElementQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + field ); quantities_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection ); }
 
 			// The entity is built even when parsedOk is false, and it is added to the database
 			// either way.

@@ -56,15 +56,15 @@ namespace NotIfc.Ifc4x3Add2 {
 			bool parsedOk = true;
 			// position_1
 			field = 0 < data.Count ? data[0] : "$";
-			if( !ImportIO.TrySelectFromIfcString( field, database, out Entry<IfcId> position_1 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcEllipse " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + field ); position_1 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TrySelectFromIfcString( field, database, out Entry<IfcId> position_1 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcEllipse " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + field ); position_1 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// semiAxis1_2
 			field = 1 < data.Count ? data[1] : "$";
 			// A failed number falls back to an unset entry holding 0.0, which is never written out
 			// as a real value.
-			if( !ImportIO.TryFromIfcString( field, out Entry<double> semiAxis1_2 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcEllipse " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + field ); semiAxis1_2 = new Entry<double>( DataEntry.Null, 0.0 ); }
+			if( !ImportIO.TryFromIfcString( field, out Entry<double> semiAxis1_2 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcEllipse " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + field ); semiAxis1_2 = new Entry<double>( DataEntry.Null, 0.0 ); }
 			// semiAxis2_3
 			field = 2 < data.Count ? data[2] : "$";
-			if( !ImportIO.TryFromIfcString( field, out Entry<double> semiAxis2_3 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcEllipse " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + field ); semiAxis2_3 = new Entry<double>( DataEntry.Null, 0.0 ); }
+			if( !ImportIO.TryFromIfcString( field, out Entry<double> semiAxis2_3 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcEllipse " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + field ); semiAxis2_3 = new Entry<double>( DataEntry.Null, 0.0 ); }
 
 			IfcBase x = new IfcEllipse( database, id, position_1, semiAxis1_2, semiAxis2_3 );
 			return (parsedOk, x);

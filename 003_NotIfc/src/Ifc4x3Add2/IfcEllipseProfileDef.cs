@@ -46,19 +46,19 @@ namespace NotIfc.Ifc4x3Add2 {
 			// profileType_1
 			field = 0 < data.Count ? data[0] : "$";
 			// An enum that fails to parse falls back to NULL, marked as unset.
-			if( !ImportIO.TryFromIfcString( field, out Entry<IfcProfileTypeEnum> profileType_1 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcEllipseProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + field ); profileType_1 = new Entry<IfcProfileTypeEnum>( DataEntry.Null, IfcProfileTypeEnum.NULL ); }
+			if( !ImportIO.TryFromIfcString( field, out Entry<IfcProfileTypeEnum> profileType_1 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcEllipseProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + field ); profileType_1 = new Entry<IfcProfileTypeEnum>( DataEntry.Null, IfcProfileTypeEnum.NULL ); }
 			// profileName_2
 			field = 1 < data.Count ? data[1] : "$";
-			if( !ImportIO.TryFromIfcString( field, out Entry<IfcId> profileName_2 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcEllipseProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + field ); profileName_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( field, out Entry<IfcId> profileName_2 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcEllipseProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + field ); profileName_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// position_3
 			field = 2 < data.Count ? data[2] : "$";
-			if( !ImportIO.TryFromIfcString( field, out Entry<IfcId> position_3 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcEllipseProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + field ); position_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+			if( !ImportIO.TryFromIfcString( field, out Entry<IfcId> position_3 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcEllipseProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + field ); position_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
 			// semiAxis1_4
 			field = 3 < data.Count ? data[3] : "$";
-			if( !ImportIO.TryFromIfcString( field, out Entry<double> semiAxis1_4 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcEllipseProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + field ); semiAxis1_4 = new Entry<double>( DataEntry.Null, 0.0 ); }
+			if( !ImportIO.TryFromIfcString( field, out Entry<double> semiAxis1_4 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcEllipseProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + field ); semiAxis1_4 = new Entry<double>( DataEntry.Null, 0.0 ); }
 			// semiAxis2_5
 			field = 4 < data.Count ? data[4] : "$";
-			if( !ImportIO.TryFromIfcString( field, out Entry<double> semiAxis2_5 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcEllipseProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + field ); semiAxis2_5 = new Entry<double>( DataEntry.Null, 0.0 ); }
+			if( !ImportIO.TryFromIfcString( field, out Entry<double> semiAxis2_5 ) ) { parsedOk = false; Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcEllipseProfileDef " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<double> from " + field ); semiAxis2_5 = new Entry<double>( DataEntry.Null, 0.0 ); }
 
 			IfcBase x = new IfcEllipseProfileDef( database, id, profileType_1, profileName_2, position_3, semiAxis1_4, semiAxis2_5 );
 			return (parsedOk, x);

@@ -53,49 +53,49 @@ namespace NotIfc.Ifc4x3Add2 {
         // Any failed field clears the flag but parsing continues, so one bad attribute still
         // produces an instance, with that attribute set to null.
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> name_3))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> description_4))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> objectType_5))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> objectPlacement_6))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> representation_7))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> tag_8))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEnergyConversionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       // The public constructor registers the instance in the database even when some fields failed

@@ -61,49 +61,49 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> ownerHistory_2))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> name_3))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> description_4))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> objectType_5))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> objectPlacement_6))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> representation_7))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcId> tag_8))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + (index < data.Count ? data[index] : "$"));
         tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       ++index;
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(index < data.Count ? data[index] : "$", out Entry<IfcEngineTypeEnum> predefinedType_9))
       {
         parsed = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcEngineTypeEnum> from " + (index < data.Count ? data[index] : "$"));
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcEngine " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcEngineTypeEnum> from " + (index < data.Count ? data[index] : "$"));
         // On a parse failure this falls back to a null entry with the NULL enum member, so the
         // engine is still built.
         predefinedType_9 = new Entry<IfcEngineTypeEnum>(DataEntry.Null, IfcEngineTypeEnum.NULL);

@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> ownerHistory_2))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> name_3))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> description_4))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> applicableOccurrence_5))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {param}");
 				// Failed collection fields fall back to a shared empty collection rather than
 				// null, so later hashing and copying can iterate them.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {param}");
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> tag_8))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> elementType_9))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcEngineTypeEnum> predefinedType_Predefined))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcEngineTypeEnum> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEngineType {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcEngineTypeEnum> from {param}");
 				predefinedType_Predefined = new Entry<IfcEngineTypeEnum>(DataEntry.Null, IfcEngineTypeEnum.NULL);
 			}
 

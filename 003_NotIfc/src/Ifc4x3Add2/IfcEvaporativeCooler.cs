@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> ownerHistory_2))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> name_3))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> description_4))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> objectType_5))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> objectPlacement_6))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> representation_7))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> tag_8))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<IfcId> from {param}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(param, out Entry<IfcEvaporativeCoolerTypeEnum> predefinedType_Predefined))
 			{
 				paramParseSucceeded = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcEvaporativeCoolerTypeEnum> from {param}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcEvaporativeCooler {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcEvaporativeCoolerTypeEnum> from {param}");
 				predefinedType_Predefined = new Entry<IfcEvaporativeCoolerTypeEnum>(DataEntry.Null, IfcEvaporativeCoolerTypeEnum.NULL);
 			}
 

@@ -41,7 +41,7 @@ Entry< IfcId > _ownerHistory_2;
 // continues, so every bad field is reported in one pass.
 if ( !ImportIO.TryFromIfcString( arg_TRY_1_1_6, out _ownerHistory_2 ) ) {
   ok = false;
-  Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + arg_TRY_1_1_6);
+  Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + arg_TRY_1_1_6);
   _ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 string arg_TRY_2_1_7;
@@ -50,7 +50,7 @@ arg_TRY_2_1_7 = ( 2 < data.Count ) ? data[2] : "$";
 Entry< IfcId > _name_3;
 if ( !ImportIO.TryFromIfcString( arg_TRY_2_1_7, out _name_3 ) ) {
   ok = false;
-  Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + arg_TRY_2_1_7);
+  Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + arg_TRY_2_1_7);
   _name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 string arg_TRY_3_1_8;
@@ -59,7 +59,7 @@ arg_TRY_3_1_8 = ( 3 < data.Count ) ? data[3] : "$";
 Entry< IfcId > _description_4;
 if ( !ImportIO.TryFromIfcString( arg_TRY_3_1_8, out _description_4 ) ) {
   ok = false;
-  Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + arg_TRY_3_1_8);
+  Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + arg_TRY_3_1_8);
   _description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 string arg_TRY_4_1_9;
@@ -68,7 +68,7 @@ arg_TRY_4_1_9 = ( 4 < data.Count ) ? data[4] : "$";
 Entry< IfcId > _applicableOccurrence_5;
 if ( !ImportIO.TryFromIfcString( arg_TRY_4_1_9, out _applicableOccurrence_5 ) ) {
   ok = false;
-  Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + arg_TRY_4_1_9);
+  Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + arg_TRY_4_1_9);
   _applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 string arg_TRY_5_1_10;
@@ -77,7 +77,7 @@ arg_TRY_5_1_10 = ( 5 < data.Count ) ? data[5] : "$";
 Entry< ReadOnlyCollection< IfcId > > _hasPropertySets_6;
 if ( !ImportIO.TryFromIfcString( arg_TRY_5_1_10, out _hasPropertySets_6 ) ) {
   ok = false;
-  Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg_TRY_5_1_10);
+  Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg_TRY_5_1_10);
   _hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 }
 string arg_TRY_6_1_11;
@@ -86,7 +86,7 @@ arg_TRY_6_1_11 = ( 6 < data.Count ) ? data[6] : "$";
 Entry< ReadOnlyCollection< IfcId > > _representationMaps_7;
 if ( !ImportIO.TryFromIfcString( arg_TRY_6_1_11, out _representationMaps_7 ) ) {
   ok = false;
-  Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg_TRY_6_1_11);
+  Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg_TRY_6_1_11);
   _representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 }
 string arg_TRY_7_1_12;
@@ -95,7 +95,7 @@ arg_TRY_7_1_12 = ( 7 < data.Count ) ? data[7] : "$";
 Entry< IfcId > _tag_8;
 if ( !ImportIO.TryFromIfcString( arg_TRY_7_1_12, out _tag_8 ) ) {
   ok = false;
-  Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + arg_TRY_7_1_12);
+  Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + arg_TRY_7_1_12);
   _tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 string arg_TRY_8_1_13;
@@ -104,7 +104,7 @@ arg_TRY_8_1_13 = ( 8 < data.Count ) ? data[8] : "$";
 Entry< IfcId > _elementType_9;
 if ( !ImportIO.TryFromIfcString( arg_TRY_8_1_13, out _elementType_9 ) ) {
   ok = false;
-  Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + arg_TRY_8_1_13);
+  Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + arg_TRY_8_1_13);
   _elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 }
 string arg_TRY_9_1_14;
@@ -113,7 +113,7 @@ arg_TRY_9_1_14 = ( 9 < data.Count ) ? data[9] : "$";
 Entry< IfcEvaporatorTypeEnum > _predefinedType_10;
 if ( !ImportIO.TryFromIfcString( arg_TRY_9_1_14, out _predefinedType_10 ) ) {
   ok = false;
-  Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcEvaporatorTypeEnum> from " + arg_TRY_9_1_14);
+  Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcEvaporatorType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcEvaporatorTypeEnum> from " + arg_TRY_9_1_14);
   _predefinedType_10 = new Entry<IfcEvaporatorTypeEnum>(DataEntry.Null, IfcEvaporatorTypeEnum.NULL);
 }
 // The object is built and added to the database even when ok is false. Callers must check the flag

@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> identification_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				identification_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> longDescription_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				longDescription_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcEventTypeEnum> predefinedType_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcEventTypeEnum> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcEventTypeEnum> from " + parameter);
 				predefinedType_8 = new Entry<IfcEventTypeEnum>(DataEntry.Null, IfcEventTypeEnum.NULL);
 			}
 
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcEventTriggerTypeEnum> eventTriggerType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcEventTriggerTypeEnum> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcEventTriggerTypeEnum> from " + parameter);
 				eventTriggerType_9 = new Entry<IfcEventTriggerTypeEnum>(DataEntry.Null, IfcEventTriggerTypeEnum.NULL);
 			}
 
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> userDefinedEventTriggerType_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				userDefinedEventTriggerType_10 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> eventOccurenceTime_11))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEvent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				eventOccurenceTime_11 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 

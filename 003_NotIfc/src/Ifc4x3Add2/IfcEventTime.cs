@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> name_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcDataOriginEnum> dataOrigin_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from " + parameter);
 				dataOrigin_2 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
 			}
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> userDefinedDataOrigin_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				userDefinedDataOrigin_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> actualDate_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				actualDate_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> earlyDate_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				earlyDate_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> lateDate_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				lateDate_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(parameter, out Entry<IfcId> scheduleDate_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
+				Messages.Handle(Messages.Type.Error, "IfcEventTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parameter);
 				scheduleDate_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 

@@ -89,21 +89,21 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> name_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternalReferenceRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcExternalReferenceRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
 				name_1 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
 			}
 			token = data.Count>1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> description_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternalReferenceRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcExternalReferenceRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
 				description_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
 			}
 			token = data.Count>2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> relatingReference_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternalReferenceRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcExternalReferenceRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
 				relatingReference_3 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
 			}
 			token = data.Count>3 ? data[3] : "$";
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TrySelectFromIfcString(token, database, out Entry<ReadOnlyCollection<IfcId>> relatedResourceObjects_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternalReferenceRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcExternalReferenceRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + token);
 				// A failed set becomes a null entry holding the shared empty collection, so later
 				// code can still enumerate it.
 				relatedResourceObjects_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);

@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> ownerHistory_2Tmp))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				ownerHistory_2Tmp = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> name_3Tmp))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				name_3Tmp = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> description_4Tmp))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				description_4Tmp = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> objectType_5Tmp))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				objectType_5Tmp = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> objectPlacement_6Tmp))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				objectPlacement_6Tmp = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> representation_7Tmp))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				representation_7Tmp = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> longName_8Tmp))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				longName_8Tmp = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcExternalSpatialElementTypeEnum> predefinedType_9Tmp))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcExternalSpatialElementTypeEnum> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExternalSpatialElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcExternalSpatialElementTypeEnum> from " + text);
 				predefinedType_9Tmp = new Entry<IfcExternalSpatialElementTypeEnum>(DataEntry.Null, IfcExternalSpatialElementTypeEnum.NULL);
 			}
 

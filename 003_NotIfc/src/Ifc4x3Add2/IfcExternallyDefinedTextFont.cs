@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> location_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedTextFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedTextFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
 				// A failed attribute is logged and replaced by a null entry, so the record is
 				// still built and registered and only the flag reports the failure.
 				location_1 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
@@ -91,14 +91,14 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> identification_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedTextFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedTextFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
 				identification_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
 			}
 			token = data.Count>2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(token, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedTextFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+				Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedTextFont " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
 				name_3 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
 			}
 			return (success, new IfcExternallyDefinedTextFont(database, id, location_1, identification_2, name_3));

@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> sweptArea_1Tmp))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				sweptArea_1Tmp = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> position_2Tmp))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				position_2Tmp = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> axis_3Tmp))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				axis_3Tmp = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<double> depth_3Tmp))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
 				depth_3Tmp = new Entry<double>(DataEntry.Null, 0.0);
 			}
 

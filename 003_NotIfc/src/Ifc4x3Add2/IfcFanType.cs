@@ -99,7 +99,7 @@ public sealed class IfcFanType : IfcFlowMovingDeviceType
 		if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 2 < data.Count ? data[2] : "$";
@@ -107,7 +107,7 @@ public sealed class IfcFanType : IfcFlowMovingDeviceType
 		if (!ImportIO.TryFromIfcString(str, out name_3))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 3 < data.Count ? data[3] : "$";
@@ -115,7 +115,7 @@ public sealed class IfcFanType : IfcFlowMovingDeviceType
 		if (!ImportIO.TryFromIfcString(str, out description_4))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 4 < data.Count ? data[4] : "$";
@@ -123,7 +123,7 @@ public sealed class IfcFanType : IfcFlowMovingDeviceType
 		if (!ImportIO.TryFromIfcString(str, out applicableOccurrence_5))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 5 < data.Count ? data[5] : "$";
@@ -131,7 +131,7 @@ public sealed class IfcFanType : IfcFlowMovingDeviceType
 		if (!ImportIO.TryFromIfcString(str, out hasPropertySets_6))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 			// A failed collection falls back to the shared empty collection rather than null, so
 			// later comparisons and hashing can enumerate it.
 			hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -141,7 +141,7 @@ public sealed class IfcFanType : IfcFlowMovingDeviceType
 		if (!ImportIO.TryFromIfcString(str, out representationMaps_7))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 			representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 		}
 		str = 7 < data.Count ? data[7] : "$";
@@ -149,7 +149,7 @@ public sealed class IfcFanType : IfcFlowMovingDeviceType
 		if (!ImportIO.TryFromIfcString(str, out tag_8))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 8 < data.Count ? data[8] : "$";
@@ -157,7 +157,7 @@ public sealed class IfcFanType : IfcFlowMovingDeviceType
 		if (!ImportIO.TryFromIfcString(str, out elementType_9))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 9 < data.Count ? data[9] : "$";
@@ -165,7 +165,7 @@ public sealed class IfcFanType : IfcFlowMovingDeviceType
 		if (!ImportIO.TryFromIfcString(str, out predefinedType_10))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcFanTypeEnum> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFanType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcFanTypeEnum> from " + str);
 			predefinedType_10 = new Entry<IfcFanTypeEnum>(DataEntry.Null, IfcFanTypeEnum.NULL);
 		}
 		return (all, new IfcFanType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -86,7 +86,7 @@ public sealed class IfcFastener : IfcElementComponent
 		if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 2 < data.Count ? data[2] : "$";
@@ -94,7 +94,7 @@ public sealed class IfcFastener : IfcElementComponent
 		if (!ImportIO.TryFromIfcString(str, out name_3))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 3 < data.Count ? data[3] : "$";
@@ -102,7 +102,7 @@ public sealed class IfcFastener : IfcElementComponent
 		if (!ImportIO.TryFromIfcString(str, out description_4))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 4 < data.Count ? data[4] : "$";
@@ -110,7 +110,7 @@ public sealed class IfcFastener : IfcElementComponent
 		if (!ImportIO.TryFromIfcString(str, out objectType_5))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 5 < data.Count ? data[5] : "$";
@@ -118,7 +118,7 @@ public sealed class IfcFastener : IfcElementComponent
 		if (!ImportIO.TryFromIfcString(str, out objectPlacement_6))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 6 < data.Count ? data[6] : "$";
@@ -126,7 +126,7 @@ public sealed class IfcFastener : IfcElementComponent
 		if (!ImportIO.TryFromIfcString(str, out representation_7))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 7 < data.Count ? data[7] : "$";
@@ -134,7 +134,7 @@ public sealed class IfcFastener : IfcElementComponent
 		if (!ImportIO.TryFromIfcString(str, out tag_8))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + str);
 			tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		str = 8 < data.Count ? data[8] : "$";
@@ -142,7 +142,7 @@ public sealed class IfcFastener : IfcElementComponent
 		if (!ImportIO.TryFromIfcString(str, out predefinedType_9))
 		{
 			all = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcFastenerTypeEnum> from " + str);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcFastener {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcFastenerTypeEnum> from " + str);
 			predefinedType_9 = new Entry<IfcFastenerTypeEnum>(DataEntry.Null, IfcFastenerTypeEnum.NULL);
 		}
 		return (all, new IfcFastener(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

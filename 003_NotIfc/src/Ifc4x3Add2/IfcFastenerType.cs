@@ -41,55 +41,55 @@ namespace NotIfc.Ifc4x3Add2 {
 			text = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> ownerHistory_2)) {
 				fullyInit = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> name_3)) {
 				fullyInit = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> description_4)) {
 				fullyInit = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> applicableOccurrence_5)) {
 				fullyInit = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(text, out Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
 				fullyInit = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 				hasPropertySets_6 = new Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			text = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(text, out Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7)) {
 				fullyInit = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 				representationMaps_7 = new Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			text = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> tag_8)) {
 				fullyInit = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> elementType_9)) {
 				fullyInit = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = (9 < data.Count) ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcFastenerTypeEnum> predefinedType_10)) {
 				fullyInit = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFastenerTypeEnum> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFastenerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFastenerTypeEnum> from " + text);
 				predefinedType_10 = new Entry<IfcFastenerTypeEnum>(DataEntry.Null, IfcFastenerTypeEnum.NULL);
 			}
 			return (fullyInit, new IfcFastenerType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -42,7 +42,7 @@ namespace NotIfc.Ifc4x3Add2 {
 			text = (0 < data.Count) ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> name_1)) {
 				fullyInit = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFillAreaStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFillAreaStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = (1 < data.Count) ? data[1] : "$";
@@ -50,13 +50,13 @@ namespace NotIfc.Ifc4x3Add2 {
 			// each id names.
 			if (!ImportIO.TrySelectFromIfcString(text, database, out Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> fillStyles_2)) {
 				fullyInit = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFillAreaStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFillAreaStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
 				fillStyles_2 = new Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			text = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(text, out Entry<bool> modelOrDraughting_3)) {
 				fullyInit = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFillAreaStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + text);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFillAreaStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + text);
 				modelOrDraughting_3 = new Entry<bool>(DataEntry.Null, default);
 			}
 			return (fullyInit, new IfcFillAreaStyle(database, id, name_1, fillStyles_2, modelOrDraughting_3));

@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> attr_1_hatchLineAppearance))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyleHatching " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcFillAreaStyleHatching " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 // On a parse failure the attribute becomes unset, and parsing continues so every
                 // bad attribute gets its own message. The entry is still built and added, with ok
                 // set to false.
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(d, database, out Entry<IfcId> attr_2_startOfNextHatchLine))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyleHatching " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcFillAreaStyleHatching " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + d);
                 attr_2_startOfNextHatchLine = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> attr_3_pointOfReferenceHatchLine))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyleHatching " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcFillAreaStyleHatching " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 attr_3_pointOfReferenceHatchLine = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> attr_4_patternStart))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyleHatching " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcFillAreaStyleHatching " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 attr_4_patternStart = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -161,7 +161,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<double> attr_5_hatchLineAngle))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyleHatching " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcFillAreaStyleHatching " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
                 // A failed angle is stored as unset with a placeholder of 0.0. Code reading the
                 // value must check Data before using it.
                 attr_5_hatchLineAngle = new Entry<double>(DataEntry.Null, 0.0);

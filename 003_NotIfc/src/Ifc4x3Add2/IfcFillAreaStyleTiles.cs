@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<ReadOnlyCollection<IfcId>> attr_1_tilingPattern))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyleTiles " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcFillAreaStyleTiles " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
                 // A failed list becomes unset with a shared empty collection, so later code never
                 // sees a null list from this path.
                 attr_1_tilingPattern = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<ReadOnlyCollection<IfcId>> attr_2_tiles))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyleTiles " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcFillAreaStyleTiles " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
                 attr_2_tiles = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(d, out Entry<double> attr_3_tilingScale))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFillAreaStyleTiles " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error, "IfcFillAreaStyleTiles " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d);
                 // A failed scale is stored as unset with 0.0. The unset flag, not the number,
                 // marks it as missing.
                 attr_3_tilingScale = new Entry<double>(DataEntry.Null, 0.0);

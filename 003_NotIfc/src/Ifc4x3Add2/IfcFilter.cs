@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4x3Add2
         success = false;
         // A bad field is reported and set to null while parsing goes on, so one call lists every
         // bad field and still returns a record, with success false.
-        Messages.Handle(Messages.Type.ERROR, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<IfcId> name;
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out name))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<IfcId> description;
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out description))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<IfcId> objectType;
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out objectType))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         objectType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<IfcId> objectPlacement;
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out objectPlacement))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         objectPlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<IfcId> representation;
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out representation))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         representation = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<IfcId> tag;
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out tag))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         tag = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<IfcFilterTypeEnum> predefinedType;
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out predefinedType))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFilterTypeEnum> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFilterTypeEnum> from " + v);
         predefinedType = new Entry<IfcFilterTypeEnum>(DataEntry.Null, IfcFilterTypeEnum.NULL);
       }
       // The record is built even when parsing failed, and the public constructor adds it to the

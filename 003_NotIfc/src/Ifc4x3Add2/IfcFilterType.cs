@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out ownerHistory))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<IfcId> name;
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out name))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<IfcId> description;
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out description))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<IfcId> applicableOccurrence;
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out applicableOccurrence))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         applicableOccurrence = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<ReadOnlyCollection<IfcId>> hasPropertySets;
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out hasPropertySets))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + v);
         // A collection that fails to parse falls back to null over an empty id collection rather
         // than a null reference, so later code can enumerate it.
         hasPropertySets = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out representationMaps))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + v);
         representationMaps = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       Entry<IfcId> tag;
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out tag))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         tag = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<IfcId> elementType;
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out elementType))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
         elementType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       Entry<IfcFilterTypeEnum> predefinedType;
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out predefinedType))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFilterTypeEnum> from " + v);
+        Messages.Handle(Messages.Type.Error, "IfcFilterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFilterTypeEnum> from " + v);
         predefinedType = new Entry<IfcFilterTypeEnum>(DataEntry.Null, IfcFilterTypeEnum.NULL);
       }
       // The type is built and registered even when a field failed; only the returned flag marks

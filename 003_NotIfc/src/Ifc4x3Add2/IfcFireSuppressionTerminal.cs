@@ -50,43 +50,43 @@ namespace NotIfc.Ifc4x3Add2 {
 			string arg = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> name_3)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> description_4)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> objectType_5)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = (5 < data.Count ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> objectPlacement_6)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = (6 < data.Count ? data[6] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> representation_7)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = (7 < data.Count ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> tag_8)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The last position in this record's attribute list; any extra strings in data are
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4x3Add2 {
 			arg = (8 < data.Count ? data[8] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcFireSuppressionTerminalTypeEnum> predefinedType_9)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFireSuppressionTerminalTypeEnum> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFireSuppressionTerminalTypeEnum> from " + arg);
 				predefinedType_9 = new Entry<IfcFireSuppressionTerminalTypeEnum>(DataEntry.Null, IfcFireSuppressionTerminalTypeEnum.NULL);
 			}
 			return (ok, new IfcFireSuppressionTerminal(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -44,56 +44,56 @@ namespace NotIfc.Ifc4x3Add2 {
 			string arg = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> name_3)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> description_4)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> applicableOccurrence_5)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = (5 < data.Count ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
 				hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			arg = (6 < data.Count ? data[6] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
 				representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			arg = (7 < data.Count ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> tag_8)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			arg = (8 < data.Count ? data[8] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> elementType_9)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// Last attribute; any extra strings are ignored.
 			arg = (9 < data.Count ? data[9] : "$");
 			if (!ImportIO.TryFromIfcString(arg, out Entry<IfcFireSuppressionTerminalTypeEnum> predefinedType_10)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFireSuppressionTerminalTypeEnum> from " + arg);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcFireSuppressionTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFireSuppressionTerminalTypeEnum> from " + arg);
 				predefinedType_10 = new Entry<IfcFireSuppressionTerminalTypeEnum>(DataEntry.Null, IfcFireSuppressionTerminalTypeEnum.NULL);
 			}
 			return (ok, new IfcFireSuppressionTerminalType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -75,21 +75,21 @@ namespace NotIfc.Ifc4x3Add2 {
       Entry<IfcId> sweptArea_1;
       if(!ImportIO.TryFromIfcString(str, out sweptArea_1)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFixedReferenceSweptAreaSolid", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFixedReferenceSweptAreaSolid", ImportIO.ToIfcString(id), str));
         sweptArea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       if(1 < data.Count) str = data[1]; else str = "$";
       Entry<IfcId> position_2;
       if(!ImportIO.TryFromIfcString(str, out position_2)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFixedReferenceSweptAreaSolid", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFixedReferenceSweptAreaSolid", ImportIO.ToIfcString(id), str));
         position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       if(2 < data.Count) str = data[2]; else str = "$";
       Entry<IfcId> directrix_3;
       if(!ImportIO.TryFromIfcString(str, out directrix_3)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFixedReferenceSweptAreaSolid", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFixedReferenceSweptAreaSolid", ImportIO.ToIfcString(id), str));
         directrix_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       if(3 < data.Count) str = data[3]; else str = "$";
@@ -98,21 +98,21 @@ namespace NotIfc.Ifc4x3Add2 {
       // value they carry.
       if(!ImportIO.TrySelectFromIfcString(str, database, out startParam_4)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<SELECT (IfcId)> from {2}", "IfcFixedReferenceSweptAreaSolid", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<SELECT (IfcId)> from {2}", "IfcFixedReferenceSweptAreaSolid", ImportIO.ToIfcString(id), str));
         startParam_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       if(4 < data.Count) str = data[4]; else str = "$";
       Entry<IfcId> endParam_5;
       if(!ImportIO.TrySelectFromIfcString(str, database, out endParam_5)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<SELECT (IfcId)> from {2}", "IfcFixedReferenceSweptAreaSolid", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<SELECT (IfcId)> from {2}", "IfcFixedReferenceSweptAreaSolid", ImportIO.ToIfcString(id), str));
         endParam_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       if(5 < data.Count) str = data[5]; else str = "$";
       Entry<IfcId> fixedReference_6;
       if(!ImportIO.TryFromIfcString(str, out fixedReference_6)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFixedReferenceSweptAreaSolid", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFixedReferenceSweptAreaSolid", ImportIO.ToIfcString(id), str));
         fixedReference_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcFixedReferenceSweptAreaSolid(database, id, sweptArea_1, position_2, directrix_3, startParam_4, endParam_5, fixedReference_6));

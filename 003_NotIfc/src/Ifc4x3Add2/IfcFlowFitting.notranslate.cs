@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				name_3 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				description_4 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> objectPlacement_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> representation_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				representation_7 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				tag_8 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			

@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				name_3 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				description_4 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> objectPlacement_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> representation_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				representation_7 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			
@@ -122,14 +122,14 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcId> tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentValue);
 				tag_8 = new Entry<IfcId>(DataEntry.Null ,NotIfc.IfcId.Null);
 			}
 			currentValue = 8 < data.Count ? data[8] : "$";
 			if(!ImportIO.TryFromIfcString(currentValue, out Entry<IfcFlowInstrumentTypeEnum> predefinedType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFlowInstrumentTypeEnum> from " + currentValue);
+				Messages.Handle(Messages.Type.Error,"IfcFlowInstrument " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFlowInstrumentTypeEnum> from " + currentValue);
 				// A null entry is paired with the NULL enum member, so the stored value is always
 				// defined.
 				predefinedType_9 = new Entry<IfcFlowInstrumentTypeEnum>(DataEntry.Null ,Ifc4x3Add2.IfcFlowInstrumentTypeEnum.NULL);

@@ -85,35 +85,35 @@ namespace NotIfc.Ifc4x3Add2
             bool success = true;
            { item=1<data.Count ? data[1] : "$"; }
             Entry<IfcId> ownerHistory_2;
-            if (ImportIO.TryFromIfcString(item, out ownerHistory_2)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out ownerHistory_2)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=2<data.Count ? data[2] : "$"; }
             Entry<IfcId> name_3;
-            if (ImportIO.TryFromIfcString(item, out name_3)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out name_3)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=3<data.Count ? data[3] : "$"; }
             Entry<IfcId> description_4;
-            if (ImportIO.TryFromIfcString(item, out description_4)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out description_4)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=4<data.Count ? data[4] : "$"; }
             Entry<IfcId> applicableOccurrence_5;
-            if (ImportIO.TryFromIfcString(item, out applicableOccurrence_5)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out applicableOccurrence_5)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=5<data.Count ? data[5] : "$"; }
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6;
             // A set that fails to parse falls back to the shared empty collection rather than
             // null, so later set comparisons and hashes need no null checks.
-            if (ImportIO.TryFromIfcString(item, out hasPropertySets_6)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
+            if (ImportIO.TryFromIfcString(item, out hasPropertySets_6)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
            { item=6<data.Count ? data[6] : "$"; }
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7;
-            if (ImportIO.TryFromIfcString(item, out representationMaps_7)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
+            if (ImportIO.TryFromIfcString(item, out representationMaps_7)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
            { item=7<data.Count ? data[7] : "$"; }
             Entry<IfcId> tag_8;
-            if (ImportIO.TryFromIfcString(item, out tag_8)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out tag_8)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=8<data.Count ? data[8] : "$"; }
             Entry<IfcId> elementType_9;
-            if (ImportIO.TryFromIfcString(item, out elementType_9)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out elementType_9)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=9<data.Count ? data[9] : "$"; }
             Entry<IfcFlowInstrumentTypeEnum> predefinedType_10;
             // The enum fallback pairs a Null flag with the NULL member. Hashing and comparison
             // then see the same value as for an unset attribute.
-            if (ImportIO.TryFromIfcString(item, out predefinedType_10)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFlowInstrumentTypeEnum> from " + item);predefinedType_10 = new Entry<IfcFlowInstrumentTypeEnum>(DataEntry.Null, IfcFlowInstrumentTypeEnum.NULL);}
+            if (ImportIO.TryFromIfcString(item, out predefinedType_10)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowInstrumentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFlowInstrumentTypeEnum> from " + item);predefinedType_10 = new Entry<IfcFlowInstrumentTypeEnum>(DataEntry.Null, IfcFlowInstrumentTypeEnum.NULL);}
         return (success, new IfcFlowInstrumentType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
         }
         

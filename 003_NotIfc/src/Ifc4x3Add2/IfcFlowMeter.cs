@@ -74,30 +74,30 @@ namespace NotIfc.Ifc4x3Add2
             bool success = true;
            { item=1<data.Count ? data[1] : "$"; }
             Entry<IfcId> ownerHistory_2;
-            if (ImportIO.TryFromIfcString(item, out ownerHistory_2)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out ownerHistory_2)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=2<data.Count ? data[2] : "$"; }
             Entry<IfcId> name_3;
-            if (ImportIO.TryFromIfcString(item, out name_3)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out name_3)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=3<data.Count ? data[3] : "$"; }
             Entry<IfcId> description_4;
-            if (ImportIO.TryFromIfcString(item, out description_4)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out description_4)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=4<data.Count ? data[4] : "$"; }
             Entry<IfcId> objectType_5;
-            if (ImportIO.TryFromIfcString(item, out objectType_5)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out objectType_5)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=5<data.Count ? data[5] : "$"; }
             Entry<IfcId> objectPlacement_6;
-            if (ImportIO.TryFromIfcString(item, out objectPlacement_6)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out objectPlacement_6)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=6<data.Count ? data[6] : "$"; }
             Entry<IfcId> representation_7;
-            if (ImportIO.TryFromIfcString(item, out representation_7)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out representation_7)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=7<data.Count ? data[7] : "$"; }
             Entry<IfcId> tag_8;
-            if (ImportIO.TryFromIfcString(item, out tag_8)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+            if (ImportIO.TryFromIfcString(item, out tag_8)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
            { item=8<data.Count ? data[8] : "$"; }
             Entry<IfcFlowMeterTypeEnum> predefinedType_9;
             // The fallback pairs the Null flag with the NULL member, so hashing and comparison
             // treat it like an unset attribute.
-            if (ImportIO.TryFromIfcString(item, out predefinedType_9)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFlowMeterTypeEnum> from " + item);predefinedType_9 = new Entry<IfcFlowMeterTypeEnum>(DataEntry.Null, IfcFlowMeterTypeEnum.NULL);}
+            if (ImportIO.TryFromIfcString(item, out predefinedType_9)==false) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeter " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFlowMeterTypeEnum> from " + item);predefinedType_9 = new Entry<IfcFlowMeterTypeEnum>(DataEntry.Null, IfcFlowMeterTypeEnum.NULL);}
         return (success, new IfcFlowMeter(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
         }
         

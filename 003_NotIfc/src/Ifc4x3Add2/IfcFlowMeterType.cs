@@ -60,63 +60,63 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> ownerHistory_2))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifc = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> name_3))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifc = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> description_4))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifc = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> applicableOccurrence_5))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifc = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifc);
 				hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			ifc = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifc);
 				representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			ifc = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> tag_8))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifc = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> elementType_9))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifc = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcFlowMeterTypeEnum> predefinedType_10))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFlowMeterTypeEnum> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMeterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFlowMeterTypeEnum> from " + ifc);
 				predefinedType_10 = new Entry<IfcFlowMeterTypeEnum>(DataEntry.Null, IfcFlowMeterTypeEnum.NULL);
 			}
 			return (ok, new IfcFlowMeterType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -48,49 +48,49 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> ownerHistory_2))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifc = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> name_3))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifc = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> description_4))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifc = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> objectType_5))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifc = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> objectPlacement_6))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifc = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> representation_7))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			ifc = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(ifc, out Entry<IfcId> tag_8))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (ok, new IfcFlowMovingDevice(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

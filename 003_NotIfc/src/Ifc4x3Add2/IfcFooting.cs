@@ -69,56 +69,56 @@ namespace NotIfc.Ifc4x3Add2
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (2 < data.Count) ? (data[2]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (3 < data.Count) ? (data[3]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (4 < data.Count) ? (data[4]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (5 < data.Count) ? (data[5]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (6 < data.Count) ? (data[6]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (7 < data.Count) ? (data[7]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (8 < data.Count) ? (data[8]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcFootingTypeEnum> predefinedType_9) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFootingTypeEnum> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFooting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFootingTypeEnum> from " + str));
                 predefinedType_9 = new Entry<IfcFootingTypeEnum>(DataEntry.Null, IfcFootingTypeEnum.NULL);
             }
             // The entity is created and added to the database even when success is false.

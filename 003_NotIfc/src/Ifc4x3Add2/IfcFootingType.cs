@@ -64,63 +64,63 @@ namespace NotIfc.Ifc4x3Add2
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (2 < data.Count) ? (data[2]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (3 < data.Count) ? (data[3]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (4 < data.Count) ? (data[4]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (5 < data.Count) ? (data[5]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str));
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             str = (6 < data.Count) ? (data[6]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str));
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             str = (7 < data.Count) ? (data[7]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (8 < data.Count) ? (data[8]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str));
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (9 < data.Count) ? (data[9]) : "$";
             if (ImportIO.TryFromIfcString(str, out Entry<IfcFootingTypeEnum> predefinedType_10) == false)
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFootingTypeEnum> from " + str));
+                Messages.Handle(Messages.Type.Error, ("IfcFootingType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFootingTypeEnum> from " + str));
                 predefinedType_10 = new Entry<IfcFootingTypeEnum>(DataEntry.Null, IfcFootingTypeEnum.NULL);
             }
             return (success, new IfcFootingType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

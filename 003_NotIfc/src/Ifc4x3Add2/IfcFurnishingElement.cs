@@ -46,43 +46,43 @@ namespace NotIfc.Ifc4x3Add2 {
 			string str_1 = 1 < data.Count ? data[1] : "$";
 			if (! ImportIO.TryFromIfcString(str_1, out Entry<IfcId> ownerHistory_2)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string str_2 = 2 < data.Count ? data[2] : "$";
 			if (! ImportIO.TryFromIfcString(str_2, out Entry<IfcId> name_3)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_2);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_2);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string str_3 = 3 < data.Count ? data[3] : "$";
 			if (! ImportIO.TryFromIfcString(str_3, out Entry<IfcId> description_4)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_3);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_3);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string str_4 = 4 < data.Count ? data[4] : "$";
 			if (! ImportIO.TryFromIfcString(str_4, out Entry<IfcId> objectType_5)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_4);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_4);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string str_5 = 5 < data.Count ? data[5] : "$";
 			if (! ImportIO.TryFromIfcString(str_5, out Entry<IfcId> objectPlacement_6)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_5);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_5);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string str_6 = 6 < data.Count ? data[6] : "$";
 			if (! ImportIO.TryFromIfcString(str_6, out Entry<IfcId> representation_7)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_6);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_6);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string str_7 = 7 < data.Count ? data[7] : "$";
 			if (! ImportIO.TryFromIfcString(str_7, out Entry<IfcId> tag_8)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_7);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_7);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var instance = new IfcFurnishingElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8);

@@ -36,31 +36,31 @@ namespace NotIfc.Ifc4x3Add2 {
 			string str_1 = 1 < data.Count ? data[1] : "$";
 			if (! ImportIO.TryFromIfcString(str_1, out Entry<IfcId> ownerHistory_2)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_1);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string str_2 = 2 < data.Count ? data[2] : "$";
 			if (! ImportIO.TryFromIfcString(str_2, out Entry<IfcId> name_3)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_2);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_2);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string str_3 = 3 < data.Count ? data[3] : "$";
 			if (! ImportIO.TryFromIfcString(str_3, out Entry<IfcId> description_4)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_3);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_3);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string str_4 = 4 < data.Count ? data[4] : "$";
 			if (! ImportIO.TryFromIfcString(str_4, out Entry<IfcId> applicableOccurrence_5)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_4);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_4);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string str_5 = 5 < data.Count ? data[5] : "$";
 			if (! ImportIO.TryFromIfcString(str_5, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str_5);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str_5);
 				// A failed list falls back to a null entry that still holds an empty collection,
 				// so code reading the list never sees a missing collection.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -68,19 +68,19 @@ namespace NotIfc.Ifc4x3Add2 {
 			string str_6 = 6 < data.Count ? data[6] : "$";
 			if (! ImportIO.TryFromIfcString(str_6, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str_6);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str_6);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			string str_7 = 7 < data.Count ? data[7] : "$";
 			if (! ImportIO.TryFromIfcString(str_7, out Entry<IfcId> tag_8)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_7);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_7);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string str_8 = 8 < data.Count ? data[8] : "$";
 			if (! ImportIO.TryFromIfcString(str_8, out Entry<IfcId> elementType_9)) {
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_8);
+				Messages.Handle(Messages.Type.Error, "IfcFurnishingElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_8);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var instance = new IfcFurnishingElementType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9);

@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out name_1))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicCRS {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out description_2))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicCRS {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out geodeticDatum_3))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicCRS {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 geodeticDatum_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out primeMeridian_4))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicCRS {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 primeMeridian_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out angleUnit_5))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicCRS {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 angleUnit_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out heightUnit_6))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicCRS {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 heightUnit_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }

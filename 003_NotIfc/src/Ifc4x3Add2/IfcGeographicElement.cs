@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out ownerHistory_2))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out name_3))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out description_4))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out objectType_5))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out objectPlacement_6))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out representation_7))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out tag_8))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcString, out predefinedType_9))
             {
                 check = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcGeographicElement {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcGeographicElementTypeEnum> from {ifcString}");
                 predefinedType_9 = new Entry<IfcGeographicElementTypeEnum>(DataEntry.Null, IfcGeographicElementTypeEnum.NULL);
             }

@@ -66,24 +66,24 @@ namespace NotIfc.Ifc4x3Add2
     public static (bool, IfcBase) TryGeometricRepresentationContextFromIfcString(IfcDatabase database, IfcId id, QGuid c, List<string> data) {
       string token = data.Count > 0 ? data[0] : "$";
       var success0 = ImportIO.TryFromIfcString(token, out Entry <IfcId> contextIdentifier_1);
-      if (!success0) { Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); contextIdentifier_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!success0) { Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); contextIdentifier_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       token = data.Count > 1 ? data[1] : "$";
       var success1 = ImportIO.TryFromIfcString(token, out Entry <IfcId> contextType_2);
-      if (!success1) { Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); contextType_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!success1) { Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); contextType_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       token = data.Count > 2 ? data[2] : "$";
       var success2 = ImportIO.TryFromIfcString(token, out Entry <int> coordinateSpaceDimension_3);
-      if (!success2) { Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token); coordinateSpaceDimension_3 = new Entry<int>(DataEntry.Null, 0); }
+      if (!success2) { Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token); coordinateSpaceDimension_3 = new Entry<int>(DataEntry.Null, 0); }
       token = data.Count > 3 ? data[3] : "$";
       var success3 = ImportIO.TryFromIfcString(token, out Entry <double> precision_4);
-      if (!success3) { Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token); precision_4 = new Entry<double>(DataEntry.Null, 0d); }
+      if (!success3) { Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + token); precision_4 = new Entry<double>(DataEntry.Null, 0d); }
       token = data.Count > 4 ? data[4] : "$";
       // WorldCoordinateSystem is a SELECT, so it is parsed against the database rather than as a
       // plain reference.
       var success4 = ImportIO.TrySelectFromIfcString(token, database, out Entry <IfcId> worldCoordinateSystem_5);
-      if (!success4) { Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + token); worldCoordinateSystem_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!success4) { Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + token); worldCoordinateSystem_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       token = data.Count > 5 ? data[5] : "$";
       var success5 = ImportIO.TryFromIfcString(token, out Entry <IfcId> trueNorth_6);
-      if (!success5) { Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); trueNorth_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!success5) { Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token); trueNorth_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       return (success0 && success1 && success2 && success3 && success4 && success5, new IfcGeometricRepresentationContext(database, id, contextIdentifier_1, contextType_2, coordinateSpaceDimension_3, precision_4, worldCoordinateSystem_5, trueNorth_6));
     }
 

@@ -88,25 +88,25 @@ namespace NotIfc.Ifc4x3Add2
             ifcString = 0 < data.Count ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> contextIdentifier_17)) {
                 parsed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+                Messages.Handle(Messages.Type.Warning, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 contextIdentifier_17 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> contextType_18)) {
                 parsed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+                Messages.Handle(Messages.Type.Warning, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 contextType_18 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<int> coordinateSpaceDimension_19)) {
                 parsed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {ifcString}");
+                Messages.Handle(Messages.Type.Warning, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {ifcString}");
                 coordinateSpaceDimension_19 = new Entry<int>(DataEntry.Null, default);
             }
             ifcString = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> precision_20)) {
                 parsed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {ifcString}");
+                Messages.Handle(Messages.Type.Warning, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {ifcString}");
                 precision_20 = new Entry<double>(DataEntry.Null, default);
             }
             ifcString = 4 < data.Count ? data[4] : "$";
@@ -114,37 +114,37 @@ namespace NotIfc.Ifc4x3Add2
             // plain reference, matching how ToString writes it.
             if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> worldCoordinateSystem_21)) {
                 parsed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
+                Messages.Handle(Messages.Type.Warning, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
                 worldCoordinateSystem_21 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> trueNorth_22)) {
                 parsed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+                Messages.Handle(Messages.Type.Warning, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 trueNorth_22 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> parentContext_23)) {
                 parsed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+                Messages.Handle(Messages.Type.Warning, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 parentContext_23 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> targetScale_24)) {
                 parsed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {ifcString}");
+                Messages.Handle(Messages.Type.Warning, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {ifcString}");
                 targetScale_24 = new Entry<double>(DataEntry.Null, default);
             }
             ifcString = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcGeometricProjectionEnum> targetView_25)) {
                 parsed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcGeometricProjectionEnum> from {ifcString}");
+                Messages.Handle(Messages.Type.Warning, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcGeometricProjectionEnum> from {ifcString}");
                 targetView_25 = new Entry<IfcGeometricProjectionEnum>(DataEntry.Null, IfcGeometricProjectionEnum.NULL);
             }
             ifcString = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> userDefinedTargetView_26)) {
                 parsed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
+                Messages.Handle(Messages.Type.Warning, $"IfcGeometricRepresentationSubContext {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
                 userDefinedTargetView_26 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (parsed, new IfcGeometricRepresentationSubContext(database, id, contextIdentifier_17, contextType_18, coordinateSpaceDimension_19, precision_20, worldCoordinateSystem_21, trueNorth_22, parentContext_23, targetScale_24, targetView_25, userDefinedTargetView_26));

@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
             // collection rather than null, so later code can enumerate it.
             if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<ReadOnlyCollection<IfcId>> elements_2)) {
                 parsed = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcGeometricSet {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
+                Messages.Handle(Messages.Type.Warning, $"IfcGeometricSet {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcString}");
                 elements_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             return (parsed, new IfcGeometricSet(database, id, elements_2));

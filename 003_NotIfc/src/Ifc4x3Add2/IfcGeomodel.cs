@@ -62,43 +62,43 @@ namespace NotIfc.Ifc4x3Add2
                 // object is still built and registered, with false returned so the caller can see
                 // the record was damaged.
                 isParsable = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString (str, out Entry<IfcId> name_3)) {
                 isParsable = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString (str, out Entry<IfcId> description_4)) {
                 isParsable = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString (str, out Entry<IfcId> objectType_5)) {
                 isParsable = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString (str, out Entry<IfcId> objectPlacement_6)) {
                 isParsable = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString (str, out Entry<IfcId> representation_7)) {
                 isParsable = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString (str, out Entry<IfcId> tag_8)) {
                 isParsable = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcGeomodel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (isParsable, new IfcGeomodel(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(i_1Txt, out Entry<IfcId> i_1)) // optional entry
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1Txt);
+        Messages.Handle(Messages.Type.Error, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1Txt);
         i_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(i_2Txt, out Entry<IfcId> i_2)) // optional entry
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_2Txt);
+        Messages.Handle(Messages.Type.Error, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_2Txt);
         i_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(i_3Txt, out Entry<IfcId> i_3)) // optional entry
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_3Txt);
+        Messages.Handle(Messages.Type.Error, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_3Txt);
         i_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(i_4Txt, out Entry<IfcId> i_4)) // optional entry
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_4Txt);
+        Messages.Handle(Messages.Type.Error, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_4Txt);
         i_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(i_5Txt, out Entry<IfcId> i_5)) // optional entry
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_5Txt);
+        Messages.Handle(Messages.Type.Error, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_5Txt);
         i_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(i_6Txt, out Entry<IfcId> i_6)) // optional entry
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_6Txt);
+        Messages.Handle(Messages.Type.Error, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_6Txt);
         i_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(i_7Txt, out Entry<IfcId> i_7)) // optional entry
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_7Txt);
+        Messages.Handle(Messages.Type.Error, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_7Txt);
         i_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(i_8Txt, out Entry<IfcGeotechnicalStratumTypeEnum> i_8)) // optional entry
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcGeotechnicalStratumTypeEnum> from " + i_8Txt);
+        Messages.Handle(Messages.Type.Error, "IfcGeotechnicalStratum " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcGeotechnicalStratumTypeEnum> from " + i_8Txt);
         i_8 = new Entry<IfcGeotechnicalStratumTypeEnum>(DataEntry.Null, IfcGeotechnicalStratumTypeEnum.NULL);
       }
 

@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(i_0Txt, out Entry<ReadOnlyCollection<IfcId>> i_0)) // optional entry
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGradientCurve " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i_0Txt);
+        Messages.Handle(Messages.Type.Error, "IfcGradientCurve " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i_0Txt);
         // A failed segment list is replaced with an empty shared collection, not null, so later
         // enumeration and hashing still work.
         i_0 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,  ImportIO.EmptyIfcIdCollection);
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(i_1Txt, out Entry<LOGICAL> i_1)) // optional entry
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGradientCurve " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + i_1Txt);
+        Messages.Handle(Messages.Type.Error, "IfcGradientCurve " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + i_1Txt);
         i_1 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(i_2Txt, out Entry<IfcId> i_2)) // optional entry
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGradientCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_2Txt);
+        Messages.Handle(Messages.Type.Error, "IfcGradientCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_2Txt);
         i_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(i_3Txt, out Entry<IfcId> i_3)) // optional entry
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGradientCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_3Txt);
+        Messages.Handle(Messages.Type.Error, "IfcGradientCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_3Txt);
         i_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -122,49 +122,49 @@ namespace NotIfc.Ifc4x3Add2
         // A bad field is logged and replaced with a null entry, so the grid is still built and
         // registered, and the false flag tells the caller.
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         objectType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         objectPlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         representation = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> uAxes))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // A failed list falls back to a shared empty collection, keeping Value non-null for later
         // readers.
         uAxes = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -173,21 +173,21 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> vAxes))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         vAxes = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = 9 < data.Count ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> wAxes))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         wAxes = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = 10 < data.Count ? data[10] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcGridTypeEnum> predefinedType))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGridTypeEnum> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGrid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGridTypeEnum> from " + s);
         predefinedType = new Entry<IfcGridTypeEnum>(DataEntry.Null, IfcGridTypeEnum.NULL);
       }
       return (success, new IfcGrid(database, id, globalId_1, ownerHistory, name, description, objectType, objectPlacement, representation, uAxes, vAxes, wAxes, predefinedType));

@@ -85,21 +85,21 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> axisTag))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGridAxis " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGridAxis " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         axisTag = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> axisCurve))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGridAxis " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGridAxis " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         axisCurve = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<Boolean> sameSense))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcGridAxis " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcGridAxis " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
         sameSense = new Entry<Boolean>(DataEntry.Null, false);
       }
       // Goes through the public constructor, so a parsed axis is registered even when its content

@@ -45,13 +45,13 @@ namespace NotIfc.Ifc4x3Add2 {
 			s = (0 < data.Count ? data[0] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> placementRelTo_1)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGridPlacement "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
+				Messages.Handle(Messages.Type.Error, "IfcGridPlacement "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
 				placementRelTo_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> placementLocation_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGridPlacement "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
+				Messages.Handle(Messages.Type.Error, "IfcGridPlacement "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
 				placementLocation_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (2 < data.Count ? data[2] : "$");
@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4x3Add2 {
 			// why only this attribute passes the database in.
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> placementRefDirection_3)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGridPlacement "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<SELECT (IfcId)> from "+s); 
+				Messages.Handle(Messages.Type.Error, "IfcGridPlacement "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<SELECT (IfcId)> from "+s); 
 				placementRefDirection_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The entity is still built and added when parsing fails. The flag reports the

@@ -29,25 +29,25 @@ namespace NotIfc.Ifc4x3Add2 {
 			s = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
+				Messages.Handle(Messages.Type.Error, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
+				Messages.Handle(Messages.Type.Error, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
+				Messages.Handle(Messages.Type.Error, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
+				Messages.Handle(Messages.Type.Error, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (success, new IfcGroup(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5));

@@ -35,13 +35,13 @@ namespace NotIfc.Ifc4x3Add2 {
 			s = (0 < data.Count ? data[0] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> baseSurface_1)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
+				Messages.Handle(Messages.Type.Error, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); 
 				baseSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<bool> agreementFlag_2)) {
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from "+s); 
+				Messages.Handle(Messages.Type.Error, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from "+s); 
 				// A bad flag falls back to a null entry with a false value. It is kept apart from
 				// a real false by the Null data state.
 				agreementFlag_2 = new Entry<bool>(DataEntry.Null, false);

@@ -77,28 +77,28 @@ namespace NotIfc.Ifc4x3Add2
             string str;
             str = 1 < data.Count ? data[1] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 2 < data.Count ? data[2] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 3 < data.Count ? data[3] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 4 < data.Count ? data[4] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 5 < data.Count ? data[5] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 6 < data.Count ? data[6] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 7 < data.Count ? data[7] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 8 < data.Count ? data[8] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcHumidifierTypeEnum> predefinedType_9))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcHumidifierTypeEnum> from " + str); predefinedType_9 = new Entry<IfcHumidifierTypeEnum>(DataEntry.Null, IfcHumidifierTypeEnum.NULL); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifier " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcHumidifierTypeEnum> from " + str); predefinedType_9 = new Entry<IfcHumidifierTypeEnum>(DataEntry.Null, IfcHumidifierTypeEnum.NULL); }
             var newObject = new IfcHumidifier(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9);
             return (valid, newObject);
         }

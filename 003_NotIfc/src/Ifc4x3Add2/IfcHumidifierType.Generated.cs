@@ -67,33 +67,33 @@ namespace NotIfc.Ifc4x3Add2
             string str;
             str = 1 < data.Count ? data[1] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 2 < data.Count ? data[2] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 3 < data.Count ? data[3] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 4 < data.Count ? data[4] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 5 < data.Count ? data[5] : "$";
             // On failure a collection falls back to the shared empty collection marked Null,
             // rather than to a null reference.
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             str = 6 < data.Count ? data[6] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             str = 7 < data.Count ? data[7] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 8 < data.Count ? data[8] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             str = 9 < data.Count ? data[9] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(str, out Entry<IfcHumidifierTypeEnum> predefinedType_10))
-            { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcHumidifierTypeEnum> from " + str); predefinedType_10 = new Entry<IfcHumidifierTypeEnum>(DataEntry.Null, IfcHumidifierTypeEnum.NULL); }
+            { valid = false; Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcHumidifierTypeEnum> from " + str); predefinedType_10 = new Entry<IfcHumidifierTypeEnum>(DataEntry.Null, IfcHumidifierTypeEnum.NULL); }
             var newObject = new IfcHumidifierType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10);
             return (valid, newObject);
         }

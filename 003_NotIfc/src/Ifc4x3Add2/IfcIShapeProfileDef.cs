@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out profileType_1) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from {input}");
         profileType_1 = new Entry<IfcProfileTypeEnum>( DataEntry.Null, IfcProfileTypeEnum.NULL );
       }
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out profileName_2) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
         profileName_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
       }
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out position_3) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
         position_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
       }
 
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out overallWidth_4) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
         overallWidth_4 = new Entry<double>( DataEntry.Null, 0.0 );
       }
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out overallDepth_5) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
         overallDepth_5 = new Entry<double>( DataEntry.Null, 0.0 );
       }
 
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out webThickness_6) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
         webThickness_6 = new Entry<double>( DataEntry.Null, 0.0 );
       }
 
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out flangeThickness_7) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
         flangeThickness_7 = new Entry<double>( DataEntry.Null, 0.0 );
       }
 
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out filletRadius_8) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
         filletRadius_8 = new Entry<double>( DataEntry.Null, 0.0 );
       }
 
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out flangeEdgeRadius_9) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
         flangeEdgeRadius_9 = new Entry<double>( DataEntry.Null, 0.0 );
       }
 
@@ -182,7 +182,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out flangeSlope_10) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcIShapeProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {input}");
         flangeSlope_10 = new Entry<double>( DataEntry.Null, 0.0 );
       }
 

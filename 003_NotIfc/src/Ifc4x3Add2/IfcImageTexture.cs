@@ -74,37 +74,37 @@ namespace NotIfc.Ifc4x3Add2 {
 			c_1 = (0 < data.Count) ? data[0] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<bool> repeatS_1) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImageTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImageTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + c_1);
 				repeatS_1 = new Entry<bool>(DataEntry.Null, false);
 			}
 			c_1 = (1 < data.Count) ? data[1] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<bool> repeatT_2) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImageTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImageTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + c_1);
 				repeatT_2 = new Entry<bool>(DataEntry.Null, false);
 			}
 			c_1 = (2 < data.Count) ? data[2] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<IfcId> mode_3) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImageTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImageTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
 				mode_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			c_1 = (3 < data.Count) ? data[3] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<IfcId> textureTransform_4) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImageTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImageTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
 				textureTransform_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			c_1 = (4 < data.Count) ? data[4] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<ReadOnlyCollection<IfcId>> parameter_5) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImageTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImageTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + c_1);
 				parameter_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			c_1 = (5 < data.Count) ? data[5] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<IfcId> uRLReference_6) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImageTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImageTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
 				uRLReference_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The flag reports whether every field parsed. The entity exists in the database

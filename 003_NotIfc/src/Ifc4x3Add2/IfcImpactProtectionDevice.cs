@@ -50,49 +50,49 @@ namespace NotIfc.Ifc4x3Add2 {
 			c_1 = (1 < data.Count) ? data[1] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<IfcId> ownerHistory_2) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			c_1 = (2 < data.Count) ? data[2] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<IfcId> name_3) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			c_1 = (3 < data.Count) ? data[3] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<IfcId> description_4) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			c_1 = (4 < data.Count) ? data[4] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<IfcId> objectType_5) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			c_1 = (5 < data.Count) ? data[5] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<IfcId> objectPlacement_6) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			c_1 = (6 < data.Count) ? data[6] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<IfcId> representation_7) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			c_1 = (7 < data.Count) ? data[7] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<IfcId> tag_8) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_1);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			c_1 = (8 < data.Count) ? data[8] : "$";
 			if( !ImportIO.TryFromIfcString(c_1, out Entry<IfcImpactProtectionDeviceTypeEnum> predefinedType_9) ) {
 				result = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcImpactProtectionDeviceTypeEnum> from " + c_1);
+				Messages.Handle(Messages.Type.Warning, "IfcImpactProtectionDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcImpactProtectionDeviceTypeEnum> from " + c_1);
 				predefinedType_9 = new Entry<IfcImpactProtectionDeviceTypeEnum>(DataEntry.Null, IfcImpactProtectionDeviceTypeEnum.NULL);
 			}
 			return (result, new IfcImpactProtectionDevice(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

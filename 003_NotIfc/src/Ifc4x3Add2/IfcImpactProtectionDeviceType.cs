@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> ownerHistory_2))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
 				// On failure the attribute falls back to an unset entry, keeping the constructor's
 				// inputs well formed.
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -95,28 +95,28 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> name_3))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			p = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> description_4))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			p = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> applicableOccurrence_5))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			p = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + p);
 				// Collections fall back to a shared empty collection, so a failed parse never
 				// leaves a null list for hashing or comparison.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -125,28 +125,28 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + p);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			p = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> tag_8))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			p = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> elementType_9))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			p = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcImpactProtectionDeviceTypeEnum> predefinedType_10))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<Ifc4x3Add2.IfcImpactProtectionDeviceTypeEnum>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcImpactProtectionDeviceType " + id.ToIfcString() + " : Cannot parse " + "Entry<Ifc4x3Add2.IfcImpactProtectionDeviceTypeEnum>" + " from " + p);
 				predefinedType_10 = new Entry<IfcImpactProtectionDeviceTypeEnum>(DataEntry.Null, IfcImpactProtectionDeviceTypeEnum.NULL);
 			}
 			return (ret, new IfcImpactProtectionDeviceType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -78,14 +78,14 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> mappedTo_1))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
 				mappedTo_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			p = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<double> opacity_2))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse " + "Entry<double>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse " + "Entry<double>" + " from " + p);
 				// A failed opacity parse falls back to an unset entry holding 0.0; the state, not
 				// the number, marks it unset.
 				opacity_2 = new Entry<double>(DataEntry.Null, 0.0);
@@ -94,14 +94,14 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> colours_3))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + p);
 				colours_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			p = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<int>> colourIndex_4))
 			{
 				ret = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<int>>" + " from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcIndexedColourMap " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<int>>" + " from " + p);
 				colourIndex_4 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
 			}
 			return (ret, new IfcIndexedColourMap(database, id, mappedTo_1, opacity_2, colours_3, colourIndex_4));

@@ -81,21 +81,21 @@ namespace NotIfc.Ifc4x3Add2
 		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> points_1))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcIndexedPolyCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+			Messages.Handle(Messages.Type.Error, "IfcIndexedPolyCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 			points_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		s = 1 < data.Count ? data[1] : "$";
 		if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> segments_2))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcIndexedPolyCurve " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+			Messages.Handle(Messages.Type.Error, "IfcIndexedPolyCurve " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 			segments_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 		}
 		s = 2 < data.Count ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(s, out Entry<bool> selfIntersect_3))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcIndexedPolyCurve " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + s);
+			Messages.Handle(Messages.Type.Error, "IfcIndexedPolyCurve " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + s);
 			selfIntersect_3 = new Entry<bool>(DataEntry.Null, false);
 		}
 

@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4x3Add2
 		if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> coordIndex_1))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcIndexedPolygonalFace " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
+			Messages.Handle(Messages.Type.Error, "IfcIndexedPolygonalFace " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
 			coordIndex_1 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
 		}
 

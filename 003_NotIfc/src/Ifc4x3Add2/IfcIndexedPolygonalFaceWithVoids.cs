@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4x3Add2
 		if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> coordIndex_1))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcIndexedPolygonalFaceWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
+			Messages.Handle(Messages.Type.Error, "IfcIndexedPolygonalFaceWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
 			coordIndex_1 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
 		}
 		s = 1 < data.Count ? data[1] : "$";
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4x3Add2
 		if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> innerCoordIndices_2))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcIndexedPolygonalFaceWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + s);
+			Messages.Handle(Messages.Type.Error, "IfcIndexedPolygonalFaceWithVoids " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + s);
 			innerCoordIndices_2 = new Entry<ReadOnlyCollection<ReadOnlyCollection<int>>>(DataEntry.Null, ImportIO.EmptyInt32CollectionCollection);
 		}
 

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4x3Add2 {
       s = 0 < data.Count ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> maps_1)) {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcIndexedPolygonalTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcIndexedPolygonalTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // After a parse failure the attribute is stored as Null with an empty collection. The
         // object is still created, and the failure is reported only through ok and the warning.
         maps_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -70,21 +70,21 @@ namespace NotIfc.Ifc4x3Add2 {
       s = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> mappedTo_2)) {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcIndexedPolygonalTextureMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcIndexedPolygonalTextureMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         mappedTo_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       s = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> texCoords_3)) {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcIndexedPolygonalTextureMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcIndexedPolygonalTextureMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         texCoords_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       s = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> texCoordIndices_4)) {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcIndexedPolygonalTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcIndexedPolygonalTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         texCoordIndices_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 

@@ -56,28 +56,28 @@ namespace NotIfc.Ifc4x3Add2 {
       s = 0 < data.Count ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> maps_1)) {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcIndexedTriangleTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcIndexedTriangleTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         maps_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
       s = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> mappedTo_2)) {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcIndexedTriangleTextureMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcIndexedTriangleTextureMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         mappedTo_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       s = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> texCoords_3)) {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcIndexedTriangleTextureMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcIndexedTriangleTextureMap " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         texCoords_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       s = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> texCoordIndex_4)) {
         ok = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcIndexedTriangleTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + s);
+        Messages.Handle(Messages.Type.Warning, "IfcIndexedTriangleTextureMap " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + s);
         // After a parse failure the value is stored as Null with an empty nested collection. The
         // object is still built and reported through ok.
         texCoordIndex_4 = new Entry<ReadOnlyCollection<ReadOnlyCollection<int>>>(DataEntry.Null, ImportIO.EmptyInt32CollectionCollection);

@@ -66,13 +66,13 @@ namespace NotIfc.Ifc4x3Add2 {
 			string st;
             Entry<IfcId> curve3D_1;
             st = 0 < data.Count ? data[0] : "$";
-            if (!ImportIO.TryFromIfcString(st, out curve3D_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcIntersectionCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); curve3D_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out curve3D_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcIntersectionCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); curve3D_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> associatedGeometry_2;
             st = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(st, out associatedGeometry_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcIntersectionCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + st); associatedGeometry_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(st, out associatedGeometry_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcIntersectionCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + st); associatedGeometry_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             Entry<IfcPreferredSurfaceCurveRepresentation> masterRepresentation_3;
             st = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(st, out masterRepresentation_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcIntersectionCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPreferredSurfaceCurveRepresentation> from " + st); masterRepresentation_3 = new Entry<IfcPreferredSurfaceCurveRepresentation>(DataEntry.Null, IfcPreferredSurfaceCurveRepresentation.NULL); }
+            if (!ImportIO.TryFromIfcString(st, out masterRepresentation_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcIntersectionCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPreferredSurfaceCurveRepresentation> from " + st); masterRepresentation_3 = new Entry<IfcPreferredSurfaceCurveRepresentation>(DataEntry.Null, IfcPreferredSurfaceCurveRepresentation.NULL); }
 
             return (ok, new IfcIntersectionCurve(database, id, curve3D_1, associatedGeometry_2, masterRepresentation_3));
 		}

@@ -73,36 +73,36 @@ namespace NotIfc.Ifc4x3Add2 {
 			string st;
             Entry<IfcId> ownerHistory_2;
             st = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(st, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			Entry<IfcId> name_3;
 			st = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(st, out name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(st, out name_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			Entry<IfcId> description_4;
 			st = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(st, out description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(st, out description_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			Entry<IfcId> objectType_5;
 			st = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(st, out objectType_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(st, out objectType_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			Entry<IfcInventoryTypeEnum> predefinedType_6;
 			st = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(st, out predefinedType_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcInventoryTypeEnum> from " + st); predefinedType_6 = new Entry<IfcInventoryTypeEnum>(DataEntry.Null, IfcInventoryTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(st, out predefinedType_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcInventoryTypeEnum> from " + st); predefinedType_6 = new Entry<IfcInventoryTypeEnum>(DataEntry.Null, IfcInventoryTypeEnum.NULL); }
             Entry<IfcId> jurisdiction_7;
             st = 6 < data.Count ? data[6] : "$";
             // Jurisdiction is a select type, so it is resolved against the database rather than
             // parsed as a plain reference.
-            if (!ImportIO.TrySelectFromIfcString(st, database, out jurisdiction_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + st); jurisdiction_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TrySelectFromIfcString(st, database, out jurisdiction_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + st); jurisdiction_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             Entry<ReadOnlyCollection<IfcId>> responsiblePersons_8;
             st = 7 < data.Count ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(st, out responsiblePersons_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + st); responsiblePersons_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(st, out responsiblePersons_8)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + st); responsiblePersons_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             Entry<IfcId> lastUpdateDate_9;
             st = 8 < data.Count ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(st, out lastUpdateDate_9)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); lastUpdateDate_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out lastUpdateDate_9)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); lastUpdateDate_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             Entry<IfcId> currentValue_10;
             st = 9 < data.Count ? data[9] : "$";
-            if (!ImportIO.TryFromIfcString(st, out currentValue_10)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); currentValue_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out currentValue_10)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); currentValue_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             Entry<IfcId> originalValue_11;
             st = 10 < data.Count ? data[10] : "$";
-            if (!ImportIO.TryFromIfcString(st, out originalValue_11)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); originalValue_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out originalValue_11)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcInventory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); originalValue_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             return (ok, new IfcInventory(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, predefinedType_6, jurisdiction_7, responsiblePersons_8, lastUpdateDate_9, currentValue_10, originalValue_11));
 		}

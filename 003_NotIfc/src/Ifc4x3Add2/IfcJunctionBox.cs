@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out ownerHistory_2) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out name_3) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out description_4) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out objectType_5) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
         objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out objectPlacement_6) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out representation_7) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
         representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out tag_8) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<IfcId> from {input}");
         tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
       if( ImportIO.TryFromIfcString(input, out predefinedType_9) == false)
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcJunctionBoxTypeEnum> from {input}");
+        Messages.Handle(Obtevia.Messages.Type.Error, $"IfcJunctionBox {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcJunctionBoxTypeEnum> from {input}");
         predefinedType_9 = new Entry<IfcJunctionBoxTypeEnum>( DataEntry.Null, IfcJunctionBoxTypeEnum.NULL );
       }
 

@@ -101,35 +101,35 @@ namespace NotIfc.Ifc4x3Add2
                 // to null, and the remaining attributes are still read, so every bad field of a
                 // record is reported in one pass.
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
 					// Collection attributes fall back to an empty collection rather than a null
 					// value, so later hashing and copying always have a collection to walk.
 					hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -138,28 +138,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
 					representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 			s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcJunctionBoxTypeEnum> predefinedType_10))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcJunctionBoxTypeEnum> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcJunctionBoxType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcJunctionBoxTypeEnum> from {s}");
 					// An unreadable enum becomes a null entry, so the content hash records the
 					// null data flag alone and adds no enum byte.
 					predefinedType_10 = new Entry<IfcJunctionBoxTypeEnum>(DataEntry.Null, IfcJunctionBoxTypeEnum.NULL);

@@ -93,56 +93,56 @@ namespace NotIfc.Ifc4x3Add2
                 // The error is reported and the attribute is set to null, but parsing goes on so
                 // every faulty field is reported.
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 					tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 			s = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcKerbTypeEnum> predefinedType_9))
             {
                 ok = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcKerbTypeEnum> from {s}");
+                Messages.Handle(Obtevia.Messages.Type.Error,$"IfcKerb {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcKerbTypeEnum> from {s}");
 					predefinedType_9 = new Entry<IfcKerbTypeEnum>(DataEntry.Null, IfcKerbTypeEnum.NULL);
             }
 			// The instance is added to the database whether or not ok is true.

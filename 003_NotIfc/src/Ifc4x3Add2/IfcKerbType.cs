@@ -50,7 +50,7 @@ public sealed class IfcKerbType : IfcBuiltElementType
 		if (!text.TryFromIfcString(out ownerHistory_))
 		{
 			flag = false;
-			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 			ownerHistory_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		text = ((2 < data.Count) ? data[2] : "$");
@@ -58,7 +58,7 @@ public sealed class IfcKerbType : IfcBuiltElementType
 		if (!text.TryFromIfcString(out name_))
 		{
 			flag = false;
-			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 			name_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		text = ((3 < data.Count) ? data[3] : "$");
@@ -66,7 +66,7 @@ public sealed class IfcKerbType : IfcBuiltElementType
 		if (!text.TryFromIfcString(out description_))
 		{
 			flag = false;
-			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 			description_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		text = ((4 < data.Count) ? data[4] : "$");
@@ -74,7 +74,7 @@ public sealed class IfcKerbType : IfcBuiltElementType
 		if (!text.TryFromIfcString(out applicableOccurrence_))
 		{
 			flag = false;
-			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 			applicableOccurrence_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		text = ((5 < data.Count) ? data[5] : "$");
@@ -82,7 +82,7 @@ public sealed class IfcKerbType : IfcBuiltElementType
 		if (!text.TryFromIfcString(out hasPropertySets_))
 		{
 			flag = false;
-			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 			// Unparsable collections fall back to the shared empty id collection, not null, so
 			// later code can enumerate them without a null check.
 			hasPropertySets_ = new Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -92,7 +92,7 @@ public sealed class IfcKerbType : IfcBuiltElementType
 		if (!text.TryFromIfcString(out representationMaps_))
 		{
 			flag = false;
-			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 			representationMaps_ = new Entry<global::System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 		}
 		text = ((7 < data.Count) ? data[7] : "$");
@@ -100,7 +100,7 @@ public sealed class IfcKerbType : IfcBuiltElementType
 		if (!text.TryFromIfcString(out tag_))
 		{
 			flag = false;
-			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 			tag_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		text = ((8 < data.Count) ? data[8] : "$");
@@ -108,7 +108,7 @@ public sealed class IfcKerbType : IfcBuiltElementType
 		if (!text.TryFromIfcString(out elementType_))
 		{
 			flag = false;
-			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
 			elementType_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		text = ((9 < data.Count) ? data[9] : "$");
@@ -116,7 +116,7 @@ public sealed class IfcKerbType : IfcBuiltElementType
 		if (!text.TryFromIfcString(out predefinedType_))
 		{
 			flag = false;
-			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcKerbTypeEnum> from " + text);
+			global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcKerbType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcKerbTypeEnum> from " + text);
 			predefinedType_ = new Entry<IfcKerbTypeEnum>(DataEntry.Null, IfcKerbTypeEnum.NULL);
 		}
 		return new global::System.ValueTuple<bool, IfcBase>(item1: flag, item2: new IfcKerbType(database, id, globalId_1, ownerHistory_, name_, description_, applicableOccurrence_, hasPropertySets_, representationMaps_, tag_, elementType_, predefinedType_));

@@ -100,56 +100,56 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 2 ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 3 ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 4 ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 5 ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> identification_6))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 6 ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> longDescription_7))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         longDescription_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 7 ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> usage_8))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         usage_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 8 ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> baseCosts_9))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // A failed set falls back to a null entry holding the shared empty collection rather than
         // a null reference.
         baseCosts_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -158,14 +158,14 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> baseQuantity_10))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
         baseQuantity_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 10 ? data[10] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcLaborResourceTypeEnum> predefinedType_11))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcLaborResourceTypeEnum> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcLaborResource " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcLaborResourceTypeEnum> from " + s);
         // A failed enum falls back to a null entry with the NULL enum member.
         predefinedType_11 = new Entry<IfcLaborResourceTypeEnum>(DataEntry.Null, IfcLaborResourceTypeEnum.NULL);
       }

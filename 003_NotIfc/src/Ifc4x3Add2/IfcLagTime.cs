@@ -75,19 +75,19 @@ public static (bool, IfcBase) TryLagTimeFromIfcString(IfcDatabase database, IfcI
 var txt0 = 0 < data.Count ? data[0] : "$"; 
             if (!ImportIO.TryFromIfcString(txt0, out Entry<IfcId> val0)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcLagTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt0}");
+                Messages.Handle(Messages.Type.Warning, $"IfcLagTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt0}");
                 val0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var txt1 = 1 < data.Count ? data[1] : "$"; 
             if (!ImportIO.TryFromIfcString(txt1, out Entry<IfcDataOriginEnum> val1)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcLagTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from {txt1}");
+                Messages.Handle(Messages.Type.Warning, $"IfcLagTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from {txt1}");
                 val1 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
             }
             var txt2 = 2 < data.Count ? data[2] : "$"; 
             if (!ImportIO.TryFromIfcString(txt2, out Entry<IfcId> val2)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcLagTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt2}");
+                Messages.Handle(Messages.Type.Warning, $"IfcLagTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt2}");
                 val2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var txt3 = 3 < data.Count ? data[3] : "$"; 
@@ -95,13 +95,13 @@ var txt0 = 0 < data.Count ? data[0] : "$";
             // reference.
             if (!ImportIO.TrySelectFromIfcString(txt3, database, out Entry<IfcId> val3)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcLagTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {txt3}");
+                Messages.Handle(Messages.Type.Warning, $"IfcLagTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {txt3}");
                 val3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var txt4 = 4 < data.Count ? data[4] : "$"; 
             if (!ImportIO.TryFromIfcString(txt4, out Entry<IfcTaskDurationEnum> val4)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcLagTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcTaskDurationEnum> from {txt4}");
+                Messages.Handle(Messages.Type.Warning, $"IfcLagTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcTaskDurationEnum> from {txt4}");
                 val4 = new Entry<IfcTaskDurationEnum>(DataEntry.Null, IfcTaskDurationEnum.NULL);
             }
 

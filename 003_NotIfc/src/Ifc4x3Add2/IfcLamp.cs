@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para2, out ownerHistory_2))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para2);
 				ownerHistory_2 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para3, out name_3))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para3);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para3);
 				name_3 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para4, out description_4))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para4);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para4);
 				description_4 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para5, out objectType_5))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para5);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para5);
 				objectType_5 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para6, out objectPlacement_6))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para6);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para6);
 				objectPlacement_6 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para7, out representation_7))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para7);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para7);
 				representation_7 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para8, out tag_8))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para8);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para8);
 				tag_8 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para9, out predefinedType_9))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcLampTypeEnum> from " + para9);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLamp " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcLampTypeEnum> from " + para9);
 				// A field that fails to parse becomes Null with the placeholder NULL member, so no
 				// partly built field is ever stored.
 				predefinedType_9 = new Entry<IfcLampTypeEnum>(DataEntry.Null, IfcLampTypeEnum.NULL);;

@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para2, out ownerHistory_2))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para2);
 				ownerHistory_2 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para3, out name_3))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para3);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para3);
 				name_3 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para4, out description_4))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para4);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para4);
 				description_4 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para5, out applicableOccurrence_5))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para5);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para5);
 				applicableOccurrence_5 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para6, out hasPropertySets_6))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + para6);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + para6);
 				// A collection field that fails to parse gets the shared empty collection, so the
 				// stored field always holds a collection.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcLocalId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);;
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para7, out representationMaps_7))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + para7);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + para7);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcLocalId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);;
 			}
 
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para8, out tag_8))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para8);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para8);
 				tag_8 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para9, out elementType_9))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para9);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + para9);
 				elementType_9 = new Entry<IfcLocalId>(DataEntry.Null, NotIfc.IfcId.Null);;
 			}
 
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(para10, out predefinedType_10))
 			{
 				allInitialized = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcLampTypeEnum> from " + para10);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLampType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcLampTypeEnum> from " + para10);
 				predefinedType_10 = new Entry<IfcLampTypeEnum>(DataEntry.Null, IfcLampTypeEnum.NULL);;
 			}
 

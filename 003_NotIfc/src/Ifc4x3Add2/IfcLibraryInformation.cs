@@ -84,7 +84,7 @@ public static IfcLibraryInformation Spawn(IfcDatabase db, Entry<IfcId> name_1, E
 	
 		if (!ImportIO.TryFromIfcString(strName_1, out Entry<IfcId> name_1)) {
 			fromParseOk = false;
-			Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLibraryInformation)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strName_1}");
+			Messages.Handle(Messages.Type.Error, $"{nameof(IfcLibraryInformation)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strName_1}");
 			name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -92,7 +92,7 @@ public static IfcLibraryInformation Spawn(IfcDatabase db, Entry<IfcId> name_1, E
 	
 		if (!ImportIO.TryFromIfcString(strVersion_2, out Entry<IfcId> version_2)) {
 			fromParseOk = false;
-			Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLibraryInformation)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strVersion_2}");
+			Messages.Handle(Messages.Type.Error, $"{nameof(IfcLibraryInformation)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strVersion_2}");
 			version_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -101,7 +101,7 @@ public static IfcLibraryInformation Spawn(IfcDatabase db, Entry<IfcId> name_1, E
 		// Publisher is a select, so it is parsed against the database rather than as a plain id.
 		if (!ImportIO.TrySelectFromIfcString(strPublisher_3, database, out Entry<IfcId> publisher_3)) {
 			fromParseOk = false;
-			Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLibraryInformation)} { id.ToIfcString() } : Cannot parse Entry<SELECT (IfcId)> from {strPublisher_3}");
+			Messages.Handle(Messages.Type.Error, $"{nameof(IfcLibraryInformation)} { id.ToIfcString() } : Cannot parse Entry<SELECT (IfcId)> from {strPublisher_3}");
 			publisher_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -109,7 +109,7 @@ public static IfcLibraryInformation Spawn(IfcDatabase db, Entry<IfcId> name_1, E
 	
 		if (!ImportIO.TryFromIfcString(strVersionDate_4, out Entry<IfcId> versionDate_4)) {
 			fromParseOk = false;
-			Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLibraryInformation)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strVersionDate_4}");
+			Messages.Handle(Messages.Type.Error, $"{nameof(IfcLibraryInformation)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strVersionDate_4}");
 			versionDate_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -117,7 +117,7 @@ public static IfcLibraryInformation Spawn(IfcDatabase db, Entry<IfcId> name_1, E
 	
 		if (!ImportIO.TryFromIfcString(strLocation_5, out Entry<IfcId> location_5)) {
 			fromParseOk = false;
-			Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLibraryInformation)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strLocation_5}");
+			Messages.Handle(Messages.Type.Error, $"{nameof(IfcLibraryInformation)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strLocation_5}");
 			location_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -125,7 +125,7 @@ public static IfcLibraryInformation Spawn(IfcDatabase db, Entry<IfcId> name_1, E
 	
 		if (!ImportIO.TryFromIfcString(strDescription_6, out Entry<IfcId> description_6)) {
 			fromParseOk = false;
-			Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLibraryInformation)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strDescription_6}");
+			Messages.Handle(Messages.Type.Error, $"{nameof(IfcLibraryInformation)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strDescription_6}");
 			description_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 

@@ -74,7 +74,7 @@ public static IfcLibraryReference Spawn(IfcDatabase db, Entry<IfcId> location_1,
 	
 		if (!ImportIO.TryFromIfcString(strLocation_1, out Entry<IfcId> location_1)) {
 			fromParseOk = false;
-			Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLibraryReference)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strLocation_1}");
+			Messages.Handle(Messages.Type.Error, $"{nameof(IfcLibraryReference)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strLocation_1}");
 			location_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -82,7 +82,7 @@ public static IfcLibraryReference Spawn(IfcDatabase db, Entry<IfcId> location_1,
 	
 		if (!ImportIO.TryFromIfcString(strIdentification_2, out Entry<IfcId> identification_2)) {
 			fromParseOk = false;
-			Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLibraryReference)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strIdentification_2}");
+			Messages.Handle(Messages.Type.Error, $"{nameof(IfcLibraryReference)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strIdentification_2}");
 			identification_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -90,7 +90,7 @@ public static IfcLibraryReference Spawn(IfcDatabase db, Entry<IfcId> location_1,
 	
 		if (!ImportIO.TryFromIfcString(strName_3, out Entry<IfcId> name_3)) {
 			fromParseOk = false;
-			Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLibraryReference)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strName_3}");
+			Messages.Handle(Messages.Type.Error, $"{nameof(IfcLibraryReference)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strName_3}");
 			name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -98,7 +98,7 @@ public static IfcLibraryReference Spawn(IfcDatabase db, Entry<IfcId> location_1,
 	
 		if (!ImportIO.TryFromIfcString(strDescription_4, out Entry<IfcId> description_4)) {
 			fromParseOk = false;
-			Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLibraryReference)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strDescription_4}");
+			Messages.Handle(Messages.Type.Error, $"{nameof(IfcLibraryReference)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strDescription_4}");
 			description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -106,7 +106,7 @@ public static IfcLibraryReference Spawn(IfcDatabase db, Entry<IfcId> location_1,
 	
 		if (!ImportIO.TryFromIfcString(strLanguage_5, out Entry<IfcId> language_5)) {
 			fromParseOk = false;
-			Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLibraryReference)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strLanguage_5}");
+			Messages.Handle(Messages.Type.Error, $"{nameof(IfcLibraryReference)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strLanguage_5}");
 			language_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -114,7 +114,7 @@ public static IfcLibraryReference Spawn(IfcDatabase db, Entry<IfcId> location_1,
 	
 		if (!ImportIO.TryFromIfcString(strReferencedLibrary_6, out Entry<IfcId> referencedLibrary_6)) {
 			fromParseOk = false;
-			Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLibraryReference)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strReferencedLibrary_6}");
+			Messages.Handle(Messages.Type.Error, $"{nameof(IfcLibraryReference)} { id.ToIfcString() } : Cannot parse Entry<IfcId> from {strReferencedLibrary_6}");
 			referencedLibrary_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 

@@ -86,55 +86,55 @@ public  sealed class IfcLightSourceGoniometric: IfcLightSource
         item = 0 < data.Count ? data[0] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_1)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
             name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         item = 1 < data.Count ? data[1] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> lightColour_2)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
             lightColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         item = 2 < data.Count ? data[2] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<double> ambientIntensity_3)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
             ambientIntensity_3 = new Entry<double>(DataEntry.Null, 0d);
         }
         item = 3 < data.Count ? data[3] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<double> intensity_4)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
             intensity_4 = new Entry<double>(DataEntry.Null, 0d);
         }
         item = 4 < data.Count ? data[4] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> position_5)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
             position_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         item = 5 < data.Count ? data[5] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> colourAppearance_6)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
             colourAppearance_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         item = 6 < data.Count ? data[6] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<double> colourTemperature_7)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
             colourTemperature_7 = new Entry<double>(DataEntry.Null, 0d);
         }
         item = 7 < data.Count ? data[7] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<double> luminousFlux_8)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
             luminousFlux_8 = new Entry<double>(DataEntry.Null, 0d);
         }
         item = 8 < data.Count ? data[8] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<IfcLightEmissionSourceEnum> lightEmissionSource_9)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcLightEmissionSourceEnum> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcLightEmissionSourceEnum> from " + item);
             lightEmissionSource_9 = new Entry<IfcLightEmissionSourceEnum>(DataEntry.Null, IfcLightEmissionSourceEnum.NULL);
         }
         item = 9 < data.Count ? data[9] : "$";
@@ -142,7 +142,7 @@ public  sealed class IfcLightSourceGoniometric: IfcLightSource
         // type it is. ToString writes it back through SelectToIfcString to match.
         if (!ImportIO.TrySelectFromIfcString(item, database, out Entry<IfcId> lightDistributionDataSource_10)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourceGoniometric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item);
             lightDistributionDataSource_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         // The public constructor adds the entity to the database even when the flag is false.

@@ -77,55 +77,55 @@ public class IfcLightSourcePositional: IfcLightSource
         item = 0 < data.Count ? data[0] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_1)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
             name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         item = 1 < data.Count ? data[1] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> lightColour_2)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
             lightColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         item = 2 < data.Count ? data[2] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<double> ambientIntensity_3)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
             ambientIntensity_3 = new Entry<double>(DataEntry.Null, 0d);
         }
         item = 3 < data.Count ? data[3] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<double> intensity_4)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
             intensity_4 = new Entry<double>(DataEntry.Null, 0d);
         }
         item = 4 < data.Count ? data[4] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> position_5)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
             position_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         item = 5 < data.Count ? data[5] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<double> radius_6)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
             radius_6 = new Entry<double>(DataEntry.Null, 0d);
         }
         item = 6 < data.Count ? data[6] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<double> constantAttenuation_7)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
             constantAttenuation_7 = new Entry<double>(DataEntry.Null, 0d);
         }
         item = 7 < data.Count ? data[7] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<double> distanceAttenuation_8)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
             distanceAttenuation_8 = new Entry<double>(DataEntry.Null, 0d);
         }
         item = 8 < data.Count ? data[8] : "$";
         if (!ImportIO.TryFromIfcString(item, out Entry<double> quadricAttenuation_9)) {
             fine = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+            Messages.Handle(Messages.Type.Warning, "IfcLightSourcePositional " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
             quadricAttenuation_9 = new Entry<double>(DataEntry.Null, 0d);
         }
         // The public constructor registers the entity even when parsing partly failed.

@@ -65,42 +65,42 @@ public class IfcLinearElement :
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory))
         {
             ok = false;
-            Handle(Messages.Type.ERROR, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Handle(Messages.Type.Error, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             ownerHistory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 2 < data.Count ? data[2] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name))
         {
             ok = false;
-            Handle(Messages.Type.ERROR, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Handle(Messages.Type.Error, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 3 < data.Count ? data[3] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description))
         {
             ok = false;
-            Handle(Messages.Type.ERROR, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Handle(Messages.Type.Error, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 4 < data.Count ? data[4] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType))
         {
             ok = false;
-            Handle(Messages.Type.ERROR, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Handle(Messages.Type.Error, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             objectType = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 5 < data.Count ? data[5] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement))
         {
             ok = false;
-            Handle(Messages.Type.ERROR, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Handle(Messages.Type.Error, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             objectPlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 6 < data.Count ? data[6] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation))
         {
             ok = false;
-            Handle(Messages.Type.ERROR, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+            Handle(Messages.Type.Error, "IfcLinearElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
             representation = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         // The instance is built and registered even when ok is false, so a record with bad fields

@@ -66,21 +66,21 @@ public sealed class IfcLinearPlacement : IfcObjectPlacement
 		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> placementRelTo))
 		{
 			ok = false;
-			Handle(Messages.Type.ERROR, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+			Handle(Messages.Type.Error, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 			placementRelTo = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
         s = 1 < data.Count ? data[1] : "$";
 		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relativePlacement))
 		{
 			ok = false;
-			Handle(Messages.Type.ERROR, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+			Handle(Messages.Type.Error, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 			relativePlacement = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
         s = 2 < data.Count ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> cartesianPosition))
 		{
 			ok = false;
-			Handle(Messages.Type.ERROR, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+			Handle(Messages.Type.Error, "IfcLinearPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 			cartesianPosition = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		return (ok, new IfcLinearPlacement(database,id,placementRelTo,relativePlacement,cartesianPosition));

@@ -63,49 +63,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> ownerHistory_2))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (2 < data.Count) ? data[2] : "$"; // Name
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> name_3))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (3 < data.Count) ? data[3] : "$"; // Description
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> description_4))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (4 < data.Count) ? data[4] : "$"; // ObjectType
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> objectType_5))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (5 < data.Count) ? data[5] : "$"; // ObjectPlacement
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> objectPlacement_6))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (6 < data.Count) ? data[6] : "$"; // Representation
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> representation_7))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (7 < data.Count) ? data[7] : "$"; // Tag
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> tag_8))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (8 < data.Count) ? data[8] : "$"; // PredefinedType
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcLiquidTerminalTypeEnum> predefinedType_9))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcLiquidTerminalTypeEnum> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminal)} {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcLiquidTerminalTypeEnum> from {transfer}");
                 predefinedType_9 = new Entry<IfcLiquidTerminalTypeEnum>(DataEntry.Null, IfcLiquidTerminalTypeEnum.NULL);
             }
             return (found, new IfcLiquidTerminal(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -54,35 +54,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> ownerHistory_2))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (2 < data.Count) ? data[2] : "$"; // Name
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> name_3))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (3 < data.Count) ? data[3] : "$"; // Description
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> description_4))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (4 < data.Count) ? data[4] : "$"; // ApplicableOccurrence
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> applicableOccurrence_5))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (5 < data.Count) ? data[5] : "$"; // HasPropertySets
             if (!ImportIO.TryFromIfcString(transfer, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {transfer}");
                 // A failed collection falls back to Null with the shared empty collection, so
                 // later code never sees a null list.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -91,28 +91,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(transfer, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {transfer}");
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             transfer = (7 < data.Count) ? data[7] : "$"; // Tag
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> tag_8))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (8 < data.Count) ? data[8] : "$"; // ElementType
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcId> elementType_9))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from {transfer}");
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             transfer = (9 < data.Count) ? data[9] : "$"; // PredefinedType
             if (!ImportIO.TryFromIfcString(transfer, out Entry<IfcLiquidTerminalTypeEnum> predefinedType_10))
             {
                 found = false;
-                Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcLiquidTerminalTypeEnum> from {transfer}");
+                Messages.Handle(Messages.Type.Warning, $"{nameof(IfcLiquidTerminalType)} {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcLiquidTerminalTypeEnum> from {transfer}");
                 predefinedType_10 = new Entry<IfcLiquidTerminalTypeEnum>(DataEntry.Null, IfcLiquidTerminalTypeEnum.NULL);
             }
             return (found, new IfcLiquidTerminalType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

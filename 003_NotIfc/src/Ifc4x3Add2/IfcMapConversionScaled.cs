@@ -86,49 +86,49 @@ namespace NotIfc.Ifc4x3Add2 {
             var ok = true; string s;
             s = 0 < data.Count ? data[0] : "$"; // SourceCRS
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry< IfcId> sourceCRS_1)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from " + s);
+                ok = false; Messages.Handle(Messages.Type.Error, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from " + s);
                 sourceCRS_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 1 < data.Count ? data[1] : "$"; // TargetCRS
             if (!ImportIO.TryFromIfcString(s, out Entry< IfcId> targetCRS_2)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+                ok = false; Messages.Handle(Messages.Type.Error, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
                 targetCRS_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 2 < data.Count ? data[2] : "$"; // Eastings
             if (!ImportIO.TryFromIfcString(s, out Entry< double> eastings_3)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
+                ok = false; Messages.Handle(Messages.Type.Error, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
                 eastings_3 = new Entry<double>(DataEntry.Null, default(double)); }
             s = 3 < data.Count ? data[3] : "$"; // Northings
             if (!ImportIO.TryFromIfcString(s, out Entry< double> northings_4)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
+                ok = false; Messages.Handle(Messages.Type.Error, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
                 northings_4 = new Entry<double>(DataEntry.Null, default(double)); }
             s = 4 < data.Count ? data[4] : "$"; // OrthogonalHeight
             if (!ImportIO.TryFromIfcString(s, out Entry< double> orthogonalHeight_5)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
+                ok = false; Messages.Handle(Messages.Type.Error, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
                 orthogonalHeight_5 = new Entry<double>(DataEntry.Null, default(double)); }
             s = 5 < data.Count ? data[5] : "$"; // XAxisAbscissa
             if (!ImportIO.TryFromIfcString(s, out Entry< double> xAxisAbscissa_6)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
+                ok = false; Messages.Handle(Messages.Type.Error, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
                 xAxisAbscissa_6 = new Entry<double>(DataEntry.Null, default(double)); }
             s = 6 < data.Count ? data[6] : "$"; // XAxisOrdinate
             if (!ImportIO.TryFromIfcString(s, out Entry< double> xAxisOrdinate_7)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
+                ok = false; Messages.Handle(Messages.Type.Error, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
                 xAxisOrdinate_7 = new Entry<double>(DataEntry.Null, default(double)); }
             s = 7 < data.Count ? data[7] : "$"; // Scale
             if (!ImportIO.TryFromIfcString(s, out Entry< double> scale_8)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
+                ok = false; Messages.Handle(Messages.Type.Error, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
                 scale_8 = new Entry<double>(DataEntry.Null, default(double)); }
             // The three factors follow Scale; a record holding only eight attributes gets null
             // factors.
             s = 8 < data.Count ? data[8] : "$"; // FactorX
             if (!ImportIO.TryFromIfcString(s, out Entry< double> factorX_9)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
+                ok = false; Messages.Handle(Messages.Type.Error, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
                 factorX_9 = new Entry<double>(DataEntry.Null, default(double)); }
             s = 9 < data.Count ? data[9] : "$"; // FactorY
             if (!ImportIO.TryFromIfcString(s, out Entry< double> factorY_10)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
+                ok = false; Messages.Handle(Messages.Type.Error, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
                 factorY_10 = new Entry<double>(DataEntry.Null, default(double)); }
             s = 10 < data.Count ? data[10] : "$"; // FactorZ
             if (!ImportIO.TryFromIfcString(s, out Entry< double> factorZ_11)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
+                ok = false; Messages.Handle(Messages.Type.Error, $"IfcMapConversionScaled {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from " + s);
                 factorZ_11 = new Entry<double>(DataEntry.Null, default(double)); }
             return (ok, new IfcMapConversionScaled(database, id, sourceCRS_1, targetCRS_2, eastings_3, northings_4, orthogonalHeight_5, xAxisAbscissa_6, xAxisOrdinate_7, scale_8, factorX_9, factorY_10, factorZ_11));
         }

@@ -71,14 +71,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(currentField, out Entry<IfcId> mappingSource_1))
             {
                 valuesParsedCorrectly = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMappedItem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMappedItem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
                 mappingSource_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             currentField = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(currentField, out Entry<IfcId> mappingTarget_2))
             {
                 valuesParsedCorrectly = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMappedItem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMappedItem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
                 mappingTarget_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (valuesParsedCorrectly, (IfcBase)(new IfcMappedItem(database, id, mappingSource_1, mappingTarget_2)));

@@ -56,49 +56,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(currentField, out Entry<IfcId> ownerHistory_2))
             {
                 valuesParsedCorrectly = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             currentField = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(currentField, out Entry<IfcId> name_3))
             {
                 valuesParsedCorrectly = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             currentField = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(currentField, out Entry<IfcId> description_4))
             {
                 valuesParsedCorrectly = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             currentField = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(currentField, out Entry<IfcId> objectType_5))
             {
                 valuesParsedCorrectly = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             currentField = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(currentField, out Entry<IfcId> objectPlacement_6))
             {
                 valuesParsedCorrectly = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             currentField = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(currentField, out Entry<IfcId> representation_7))
             {
                 valuesParsedCorrectly = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             currentField = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(currentField, out Entry<IfcId> longName_8))
             {
                 valuesParsedCorrectly = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + currentField);
                 longName_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             currentField = 8 < data.Count ? data[8] : "$";
@@ -107,14 +107,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(currentField, out Entry<IfcElementCompositionEnum> compositionType_9))
             {
                 valuesParsedCorrectly = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + currentField);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + currentField);
                 compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
             }
             currentField = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(currentField, out Entry<IfcMarineFacilityTypeEnum> predefinedType_10))
             {
                 valuesParsedCorrectly = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMarineFacilityTypeEnum> from " + currentField);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarineFacility " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMarineFacilityTypeEnum> from " + currentField);
                 predefinedType_10 = new Entry<IfcMarineFacilityTypeEnum>(DataEntry.Null, IfcMarineFacilityTypeEnum.NULL);
             }
             return (valuesParsedCorrectly, (IfcBase)(new IfcMarineFacility(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, longName_8, compositionType_9, predefinedType_10)));

@@ -57,7 +57,7 @@ namespace NotIfc.Ifc4x3Add2
             s = data.Count < 2 ? "$" : data[1];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 // On a parse error, an error message is reported, the attribute falls back to a
                 // Null entry and the result is flagged as failed. Parsing continues so that every
                 // bad attribute is reported.
@@ -66,55 +66,55 @@ namespace NotIfc.Ifc4x3Add2
             s = data.Count < 3 ? "$" : data[2];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count < 4 ? "$" : data[3];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count < 5 ? "$" : data[4];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count < 6 ? "$" : data[5];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count < 7 ? "$" : data[6];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count < 8 ? "$" : data[7];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> longName_8)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 longName_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count < 9 ? "$" : data[8];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcElementCompositionEnum> compositionType_9)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + s);
                 compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
             }
             s = data.Count < 10 ? "$" : data[9];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcFacilityUsageEnum> usageType_10)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcFacilityUsageEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcFacilityUsageEnum> from " + s);
                 usageType_10 = new Entry<IfcFacilityUsageEnum>(DataEntry.Null, IfcFacilityUsageEnum.NULL);
             }
             s = data.Count < 11 ? "$" : data[10];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcMarinePartTypeEnum> predefinedType_11)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMarinePartTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMarinePart " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMarinePartTypeEnum> from " + s);
                 predefinedType_11 = new Entry<IfcMarinePartTypeEnum>(DataEntry.Null, IfcMarinePartTypeEnum.NULL);
             }
             // The part is built and added to the database even when success is false, so callers

@@ -78,19 +78,19 @@ namespace NotIfc.Ifc4x3Add2
             s = data.Count < 1 ? "$" : data[0];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count < 2 ? "$" : data[1];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count < 3 ? "$" : data[2];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> category_3)) { 
                 success = false; 
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 category_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Built even after parse errors, with failed attributes set to Null entries. The

@@ -55,12 +55,12 @@ namespace NotIfc.Ifc4x3Add2
             var s_materialClassifications = numParametersParsed < data.Count ? data[numParametersParsed] : "$"; numParametersParsed++;
             if (!ImportIO.TrySelectFromIfcString(s_materialClassifications, database, out Entry<ReadOnlyCollection<IfcId>> materialClassifications))
             {
-                allReadsSucceeded = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s_materialClassifications); materialClassifications = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
+                allReadsSucceeded = false; Messages.Handle(Messages.Type.Error, "IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s_materialClassifications); materialClassifications = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var s_classifiedMaterial = numParametersParsed < data.Count ? data[numParametersParsed] : "$"; numParametersParsed++;
             if (!ImportIO.TryFromIfcString(s_classifiedMaterial, out Entry<IfcId> classifiedMaterial))
             {
-                allReadsSucceeded = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_classifiedMaterial); classifiedMaterial = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                allReadsSucceeded = false; Messages.Handle(Messages.Type.Error, "IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_classifiedMaterial); classifiedMaterial = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (allReadsSucceeded, new IfcMaterialClassificationRelationship(database, id, materialClassifications, classifiedMaterial));
         }

@@ -72,27 +72,27 @@ namespace NotIfc.Ifc4x3Add2
             var s_name = numParametersParsed < data.Count ? data[numParametersParsed] : "$"; numParametersParsed++;
             if (!ImportIO.TryFromIfcString(s_name, out Entry<IfcId> name))
             {
-                allReadsSucceeded = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialConstituent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_name); name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                allReadsSucceeded = false; Messages.Handle(Messages.Type.Error, "IfcMaterialConstituent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_name); name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s_description = numParametersParsed < data.Count ? data[numParametersParsed] : "$"; numParametersParsed++;
             if (!ImportIO.TryFromIfcString(s_description, out Entry<IfcId> description))
             {
-                allReadsSucceeded = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialConstituent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_description); description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                allReadsSucceeded = false; Messages.Handle(Messages.Type.Error, "IfcMaterialConstituent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_description); description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s_material = numParametersParsed < data.Count ? data[numParametersParsed] : "$"; numParametersParsed++;
             if (!ImportIO.TryFromIfcString(s_material, out Entry<IfcId> material))
             {
-                allReadsSucceeded = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialConstituent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_material); material = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                allReadsSucceeded = false; Messages.Handle(Messages.Type.Error, "IfcMaterialConstituent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_material); material = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s_fraction = numParametersParsed < data.Count ? data[numParametersParsed] : "$"; numParametersParsed++;
             if (!ImportIO.TryFromIfcString(s_fraction, out Entry<double> fraction))
             {
-                allReadsSucceeded = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialConstituent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s_fraction); fraction = new Entry<double>(DataEntry.Null, 0.0);
+                allReadsSucceeded = false; Messages.Handle(Messages.Type.Error, "IfcMaterialConstituent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s_fraction); fraction = new Entry<double>(DataEntry.Null, 0.0);
             }
             var s_category = numParametersParsed < data.Count ? data[numParametersParsed] : "$"; numParametersParsed++;
             if (!ImportIO.TryFromIfcString(s_category, out Entry<IfcId> category))
             {
-                allReadsSucceeded = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialConstituent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_category); category = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                allReadsSucceeded = false; Messages.Handle(Messages.Type.Error, "IfcMaterialConstituent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_category); category = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (allReadsSucceeded, new IfcMaterialConstituent(database, id, name, description, material, fraction, category));
         }

@@ -63,17 +63,17 @@ namespace NotIfc.Ifc4x3Add2
             var s_name = numParametersParsed < data.Count ? data[numParametersParsed] : "$"; numParametersParsed++;
             if (!ImportIO.TryFromIfcString(s_name, out Entry<IfcId> name))
             {
-                allReadsSucceeded = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialConstituentSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_name); name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                allReadsSucceeded = false; Messages.Handle(Messages.Type.Error, "IfcMaterialConstituentSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_name); name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s_description = numParametersParsed < data.Count ? data[numParametersParsed] : "$"; numParametersParsed++;
             if (!ImportIO.TryFromIfcString(s_description, out Entry<IfcId> description))
             {
-                allReadsSucceeded = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialConstituentSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_description); description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                allReadsSucceeded = false; Messages.Handle(Messages.Type.Error, "IfcMaterialConstituentSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_description); description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var s_materialConstituents = numParametersParsed < data.Count ? data[numParametersParsed] : "$"; numParametersParsed++;
             if (!ImportIO.TryFromIfcString(s_materialConstituents, out Entry<ReadOnlyCollection<IfcId>> materialConstituents))
             {
-                allReadsSucceeded = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialConstituentSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_materialConstituents); materialConstituents = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
+                allReadsSucceeded = false; Messages.Handle(Messages.Type.Error, "IfcMaterialConstituentSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_materialConstituents); materialConstituents = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             return (allReadsSucceeded, new IfcMaterialConstituentSet(database, id, name, description, materialConstituents));
         }

@@ -63,13 +63,13 @@ namespace NotIfc.Ifc4x3Add2
             string p0 = 0 < data.Count ? data[0] : "$";
             // On a parse failure the attribute falls back to an unset entry and the error is
             // reported, so an object is still built and returned with good set to false.
-            if (!ImportIO.TryFromIfcString(p0, out Entry<IfcId> p0t)) { good = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialDefinitionRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p0}"); p0t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p0, out Entry<IfcId> p0t)) { good = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialDefinitionRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p0}"); p0t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             string p1 = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(p1, out Entry<IfcId> p1t)) { good = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialDefinitionRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p1}"); p1t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p1, out Entry<IfcId> p1t)) { good = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialDefinitionRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p1}"); p1t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             string p2 = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(p2, out Entry<ReadOnlyCollection<IfcId>> p2t)) { good = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialDefinitionRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {p2}"); p2t = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(p2, out Entry<ReadOnlyCollection<IfcId>> p2t)) { good = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialDefinitionRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {p2}"); p2t = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             string p3 = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(p3, out Entry<IfcId> p3t)) { good = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialDefinitionRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p3}"); p3t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p3, out Entry<IfcId> p3t)) { good = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialDefinitionRepresentation {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p3}"); p3t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             // The public constructor adds the object to the database even when some attributes
             // failed to parse.
             return (good, new IfcMaterialDefinitionRepresentation(database, id, p0t, p1t, p2t, p3t));

@@ -121,21 +121,21 @@ namespace NotIfc.Ifc4x3Add2
 
             // Missing trailing attributes default to "$", the unset marker.
             string p0 = 0 < data.Count ? data[0] : "$";
-            if (!ImportIO.TryFromIfcString(p0, out Entry<IfcId> p0t)) { good = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p0}"); p0t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p0, out Entry<IfcId> p0t)) { good = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p0}"); p0t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             string p1 = 1 < data.Count ? data[1] : "$";
             // A failed thickness falls back to an unset entry with 0.0, and good is set to false.
-            if (!ImportIO.TryFromIfcString(p1, out Entry<double> p1t)) { good = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {p1}"); p1t = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(p1, out Entry<double> p1t)) { good = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {p1}"); p1t = new Entry<double>(DataEntry.Null, 0.0); }
             string p2 = 2 < data.Count ? data[2] : "$";
             // A failed ventilation flag falls back to an unset entry holding LOGICAL.NULL.
-            if (!ImportIO.TryFromIfcString(p2, out Entry<LOGICAL> p2t)) { good = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {p2}"); p2t = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); }
+            if (!ImportIO.TryFromIfcString(p2, out Entry<LOGICAL> p2t)) { good = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {p2}"); p2t = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); }
             string p3 = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(p3, out Entry<IfcId> p3t)) { good = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p3}"); p3t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p3, out Entry<IfcId> p3t)) { good = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p3}"); p3t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             string p4 = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(p4, out Entry<IfcId> p4t)) { good = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p4}"); p4t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p4, out Entry<IfcId> p4t)) { good = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p4}"); p4t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             string p5 = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(p5, out Entry<IfcId> p5t)) { good = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p5}"); p5t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(p5, out Entry<IfcId> p5t)) { good = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {p5}"); p5t = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             string p6 = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(p6, out Entry<int> p6t)) { good = false; Messages.Handle(Messages.Type.ERROR, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {p6}"); p6t = new Entry<int>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(p6, out Entry<int> p6t)) { good = false; Messages.Handle(Messages.Type.Error, $"IfcMaterialLayer {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {p6}"); p6t = new Entry<int>(DataEntry.Null, 0); }
             // The object is built and added to the database even when good is false.
             return (good, new IfcMaterialLayer(database, id, p0t, p1t, p2t, p3t, p4t, p5t, p6t));
         }

@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> materialLayers_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMaterialLayerSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcMaterialLayerSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // A failed field becomes an unset entry with an empty id list, so the object is still
         // created and the caller learns of the failure only through the returned flag.
         materialLayers_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> layerSetName_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMaterialLayerSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcMaterialLayerSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         layerSetName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMaterialLayerSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcMaterialLayerSet " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> forLayerSet_1))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         forLayerSet_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcLayerSetDirectionEnum> layerSetDirection_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcLayerSetDirectionEnum> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcLayerSetDirectionEnum> from " + s);
         layerSetDirection_2 = new Entry<IfcLayerSetDirectionEnum>(DataEntry.Null, IfcLayerSetDirectionEnum.NULL);
       }
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcDirectionSenseEnum> directionSense_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDirectionSenseEnum> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDirectionSenseEnum> from " + s);
         directionSense_3 = new Entry<IfcDirectionSenseEnum>(DataEntry.Null, IfcDirectionSenseEnum.NULL);
       }
 
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<double> offsetFromReferenceLine_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
         // After a parse failure the numeric fields fall back to unset with 0, and the error is
         // reported only through the message and the success flag.
         offsetFromReferenceLine_4 = new Entry<double>(DataEntry.Null, 0);
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(s, out Entry<double> referenceExtent_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialLayerSetUsage " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
         referenceExtent_5 = new Entry<double>(DataEntry.Null, 0);
       }
 

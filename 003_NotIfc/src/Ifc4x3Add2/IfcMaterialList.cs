@@ -35,7 +35,7 @@ namespace NotIfc.Ifc4x3Add2
             var isValid = true;
             // Input that is missing or cannot be parsed becomes a null entry holding an empty
             // collection, and the constructor still registers the entity.
-            s = 0 < data.Count ? data[0] : "$"; Entry<ReadOnlyCollection<IfcId>> materials_1; if (!ImportIO.TryFromIfcString(s, out materials_1)) { isValid = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialList " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); materials_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            s = 0 < data.Count ? data[0] : "$"; Entry<ReadOnlyCollection<IfcId>> materials_1; if (!ImportIO.TryFromIfcString(s, out materials_1)) { isValid = false; Messages.Handle(Messages.Type.Error, "IfcMaterialList " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); materials_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             return (isValid, new IfcMaterialList(database, id, materials_1));
         }
         public override string ToString() => ImportIO.ToIfcString(base.IfcId) + "= IFCMATERIALLIST(" + ImportIO.ToIfcString(Materials) + ");";

@@ -69,9 +69,9 @@ public class IfcMaterialProfileSetUsage : IfcMaterialUsageDefinition, IMaterialP
         string dataValue;
         // Fewer fields than expected are read as "$", the unset marker, instead of throwing on a
         // short list.
-        dataValue = 0 < data.Count ? data[0] : "$"; if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> forProfileSet_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileSetUsage " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); forProfileSet_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-        dataValue = 1 < data.Count ? data[1] : "$"; if (!ImportIO.TryFromIfcString(dataValue, out Entry<int> cardinalPoint_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileSetUsage " + id.ToIfcString() + " : Cannot parse Entry<int> from " + dataValue); cardinalPoint_2 = new Entry<int>(DataEntry.Null, default); }
-        dataValue = 2 < data.Count ? data[2] : "$"; if (!ImportIO.TryFromIfcString(dataValue, out Entry<double> referenceExtent_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileSetUsage " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); referenceExtent_3 = new Entry<double>(DataEntry.Null, default); }
+        dataValue = 0 < data.Count ? data[0] : "$"; if (!ImportIO.TryFromIfcString(dataValue, out Entry<IfcId> forProfileSet_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileSetUsage " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataValue); forProfileSet_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+        dataValue = 1 < data.Count ? data[1] : "$"; if (!ImportIO.TryFromIfcString(dataValue, out Entry<int> cardinalPoint_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileSetUsage " + id.ToIfcString() + " : Cannot parse Entry<int> from " + dataValue); cardinalPoint_2 = new Entry<int>(DataEntry.Null, default); }
+        dataValue = 2 < data.Count ? data[2] : "$"; if (!ImportIO.TryFromIfcString(dataValue, out Entry<double> referenceExtent_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileSetUsage " + id.ToIfcString() + " : Cannot parse Entry<double> from " + dataValue); referenceExtent_3 = new Entry<double>(DataEntry.Null, default); }
         return (success, new IfcMaterialProfileSetUsage(database, id, forProfileSet_1, cardinalPoint_2, referenceExtent_3));
     }
 

@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(instr, out Entry<IfcId> tryName))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
                 tryName = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(instr, out Entry<IfcId> tryDescription))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
                 tryDescription = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(instr, out Entry<IfcId> tryMaterial))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
                 tryMaterial = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(instr, out Entry<IfcId> tryProfile))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
                 tryProfile = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(instr, out Entry<System.Int32> tryPriority))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + instr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + instr);
                 tryPriority = new Entry<System.Int32>(DataEntry.Null, 0);
             }
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(instr, out Entry<IfcId> tryCategory))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
                 tryCategory = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(instr, out Entry<ReadOnlyCollection<System.Double>> tryOffsetValues))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + instr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProfileWithOffsets " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + instr);
                 // A failed offset list becomes a null entry holding the shared empty collection,
                 // so later code can enumerate it without a null check.
                 tryOffsetValues = new Entry<ReadOnlyCollection<System.Double>>(DataEntry.Null, ImportIO .EmptyDoubleCollection);

@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(instr, out Entry<IfcId> tryName))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
                 tryName = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(instr, out Entry<IfcId> tryDescription))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
                 tryDescription = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(instr, out Entry<ReadOnlyCollection<IfcId>> tryProperties))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + instr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + instr);
                 // A failed property list falls back to the shared empty id collection, so it is
                 // never null.
                 tryProperties = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO .EmptyIfcIdCollection);
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(instr, out Entry<IfcId> tryMaterial))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcMaterialProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + instr);
                 tryMaterial = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

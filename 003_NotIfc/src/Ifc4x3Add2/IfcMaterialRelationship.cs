@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> Name_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, nameof(IfcMaterialRelationship) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, nameof(IfcMaterialRelationship) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 // On a parse failure the attribute falls back to a null entry and parsing
                 // continues, so every bad attribute is reported in one pass and an entity is still
                 // created; callers must check the returned flag.
@@ -95,21 +95,21 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> Description_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, nameof(IfcMaterialRelationship) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, nameof(IfcMaterialRelationship) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 Description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> RelatingMaterial_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, nameof(IfcMaterialRelationship) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, nameof(IfcMaterialRelationship) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 RelatingMaterial_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> RelatedMaterials_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, nameof(IfcMaterialRelationship) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Error, nameof(IfcMaterialRelationship) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 // The fallback uses the shared empty collection rather than null, so readers of
                 // Value never meet a null list from a failed parse.
                 RelatedMaterials_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> MaterialExpression_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, nameof(IfcMaterialRelationship) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, nameof(IfcMaterialRelationship) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 MaterialExpression_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The public constructor is used, so even a partly failed parse registers the entity

@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> ValueComponent_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, nameof(IfcMeasureWithUnit) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+                Messages.Handle(Messages.Type.Error, nameof(IfcMeasureWithUnit) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
                 // Failure yields a null entry and the error is logged; the entity is still built
                 // and the returned flag reports the failure.
                 ValueComponent_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> UnitComponent_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, nameof(IfcMeasureWithUnit) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+                Messages.Handle(Messages.Type.Error, nameof(IfcMeasureWithUnit) + " " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
                 UnitComponent_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcMeasureWithUnit(database, id, ValueComponent_1, UnitComponent_2));

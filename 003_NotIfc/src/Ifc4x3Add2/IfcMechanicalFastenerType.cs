@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			
@@ -194,7 +194,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			
@@ -202,7 +202,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -210,7 +210,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -218,7 +218,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcMechanicalFastenerTypeEnum> predefinedType_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMechanicalFastenerTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMechanicalFastenerTypeEnum> from " + s);
 				predefinedType_10 = new Entry<IfcMechanicalFastenerTypeEnum>(DataEntry.Null, IfcMechanicalFastenerTypeEnum.NULL);
 			}
 			
@@ -226,7 +226,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> nominalDiameter_11))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				// A failed number falls back to a null entry whose value is 0.0. The Null flag,
 				// not the zero, marks it as unset.
 				nominalDiameter_11 = new Entry<double>(DataEntry.Null, 0.0);
@@ -236,7 +236,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> nominalLength_12))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Warning, "IfcMechanicalFastenerType " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				nominalLength_12 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			

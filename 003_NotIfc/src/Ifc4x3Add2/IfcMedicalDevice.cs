@@ -138,56 +138,56 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> ownerHistory_2))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> name_3))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> description_4))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> objectType_5))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> objectPlacement_6))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> representation_7))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> tag_8))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcMedicalDeviceTypeEnum> predefinedType_9))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMedicalDeviceTypeEnum> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDevice " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMedicalDeviceTypeEnum> from " + x);
         predefinedType_9 = new Entry<IfcMedicalDeviceTypeEnum>(DataEntry.Null, IfcMedicalDeviceTypeEnum.NULL);
       }
       return (ok, new IfcMedicalDevice(database, id,

@@ -139,63 +139,63 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> ownerHistory_2))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> name_3))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> description_4))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> applicableOccurrence_5))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + x);
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       x = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + x);
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       x = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> tag_8))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcId> elementType_9))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + x);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       x = 9 < data.Count ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(x, out Entry<IfcMedicalDeviceTypeEnum> predefinedType_10))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMedicalDeviceTypeEnum> from " + x);
+        Messages.Handle(Messages.Type.Error, "IfcMedicalDeviceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMedicalDeviceTypeEnum> from " + x);
         predefinedType_10 = new Entry<IfcMedicalDeviceTypeEnum>(DataEntry.Null, IfcMedicalDeviceTypeEnum.NULL);
       }
       return (ok, new IfcMedicalDeviceType(database, id,

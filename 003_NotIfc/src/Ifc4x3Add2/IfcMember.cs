@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryOwnerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryOwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Name
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryName_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Description
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryDescription_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryDescription_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // ObjectType
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryObjectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryObjectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // ObjectPlacement
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryObjectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryObjectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Representation
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryRepresentation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryRepresentation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Tag
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryTag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryTag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // PredefinedType
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcMemberTypeEnum> entryPredefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMemberTypeEnum> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMember " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMemberTypeEnum> from " + param);
                 entryPredefinedType_9 = new Entry<IfcMemberTypeEnum>(DataEntry.Null, IfcMemberTypeEnum.NULL);
             }
             // This goes through the public constructor, so the parsed entity is added to the

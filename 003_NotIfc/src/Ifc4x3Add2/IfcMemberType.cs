@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryOwnerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryOwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Name
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryName_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Description
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryDescription_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryDescription_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // ApplicableOccurrence
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryApplicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryApplicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // HasPropertySets
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> entryHasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param);
                 // A failed list falls back to a null entry over the shared empty collection, never
                 // a null reference, so later set operations need no null check.
                 entryHasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> entryRepresentationMaps_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + param);
                 entryRepresentationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             // Tag
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryTag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryTag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // ElementType
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcId> entryElementType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + param);
                 entryElementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // PredefinedType
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!param.TryFromIfcString(out Entry<IfcMemberTypeEnum> entryPredefinedType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMemberTypeEnum> from " + param);
+                Messages.Handle(Messages.Type.Error, "IfcMemberType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcMemberTypeEnum> from " + param);
                 entryPredefinedType_10 = new Entry<IfcMemberTypeEnum>(DataEntry.Null, IfcMemberTypeEnum.NULL);
             }
             return (success, new IfcMemberType(database, id, globalId_1, entryOwnerHistory_2, entryName_3, entryDescription_4, entryApplicableOccurrence_5, entryHasPropertySets_6, entryRepresentationMaps_7, entryTag_8, entryElementType_9, entryPredefinedType_10));

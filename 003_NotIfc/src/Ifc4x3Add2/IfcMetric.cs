@@ -90,69 +90,69 @@ namespace NotIfc.Ifc4x3Add2 {
       arg = 0 < data.Count ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> name)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
         name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       arg = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> description)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
         description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       arg = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcConstraintEnum> constraintGrade)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcConstraintEnum> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcConstraintEnum> from " + arg);
         constraintGrade = new Entry<IfcConstraintEnum>(DataEntry.Null, IfcConstraintEnum.NULL);
       }
       arg = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> constraintSource)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
         constraintSource = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       arg = 4 < data.Count ? data[4] : "$";
       // Select-typed attribute: parsed through the database-aware reader instead of the plain one.
       if (!ImportIO.TrySelectFromIfcString(arg, database, out Entry<IfcId> creatingActor)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + arg);
         creatingActor = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       arg = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> creationTime)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
         creationTime = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       arg = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> userDefinedGrade)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
         userDefinedGrade = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       arg = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcBenchmarkEnum> benchmark)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBenchmarkEnum> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBenchmarkEnum> from " + arg);
         benchmark = new Entry<IfcBenchmarkEnum>(DataEntry.Null, IfcBenchmarkEnum.NULL);
       }
       arg = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> valueSource)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
         valueSource = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       arg = 9 < data.Count ? data[9] : "$";
       // Also a select attribute, resolved against the database like the creating actor.
       if (!ImportIO.TrySelectFromIfcString(arg, database, out Entry<IfcId> dataValue)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + arg);
         dataValue = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       arg = 10 < data.Count ? data[10] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> referencePath)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMetric " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
         referencePath = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // Uses the public constructor, so the parsed entity is added to the database whether or not

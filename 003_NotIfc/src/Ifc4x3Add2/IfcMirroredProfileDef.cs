@@ -60,31 +60,31 @@ namespace NotIfc.Ifc4x3Add2 {
       arg = 0 < data.Count ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcProfileTypeEnum> profileType)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + arg);
         profileType = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
       }
       arg = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> profileName)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
         profileName = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       arg = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> parentProfile)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
         parentProfile = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       arg = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> @operator)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
         @operator = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       arg = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> label)) {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+        Messages.Handle(Messages.Type.Warning, "IfcMirroredProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
         label = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // The public constructor adds the parsed profile to the database even when success is false.

@@ -110,49 +110,49 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 2 ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 3 ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 4 ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectType_5))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 5 ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectPlacement_6))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 6 ? data[6] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> representation_7))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				representation_7 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 7 ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag_8))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 8 ? data[8] : "$";
@@ -161,7 +161,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcMobileTelecommunicationsApplianceTypeEnum> predefinedType_9))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcMobileTelecommunicationsApplianceTypeEnum> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcMobileTelecommunicationsApplianceTypeEnum> from {dataString}");
 				predefinedType_9 = new Entry<IfcMobileTelecommunicationsApplianceTypeEnum>(DataEntry.Null, IfcMobileTelecommunicationsApplianceTypeEnum.NULL);
 			}
 			return (allConverted, new IfcMobileTelecommunicationsAppliance(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

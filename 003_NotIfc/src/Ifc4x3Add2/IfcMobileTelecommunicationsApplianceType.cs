@@ -104,35 +104,35 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 2 ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 3 ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 4 ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> applicableOccurrence_5))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 5 ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataString}");
 				// Collection fields fall back to an empty id collection flagged Null, so later
 				// code never sees a missing collection.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -141,28 +141,28 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataString}");
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			dataString = data.Count > 7 ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag_8))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 8 ? data[8] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> elementType_9))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}");
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			dataString = data.Count > 9 ? data[9] : "$";
 			if(!ImportIO.TryFromIfcString(dataString, out Entry<IfcMobileTelecommunicationsApplianceTypeEnum> predefinedType_10))
 			{
 				allConverted = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcMobileTelecommunicationsApplianceTypeEnum> from {dataString}");
+				Messages.Handle(Messages.Type.Warning, $"IfcMobileTelecommunicationsApplianceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcMobileTelecommunicationsApplianceTypeEnum> from {dataString}");
 				// PredefinedType falls back to the enum's NULL member, not to an id.
 				predefinedType_10 = new Entry<IfcMobileTelecommunicationsApplianceTypeEnum>(DataEntry.Null, IfcMobileTelecommunicationsApplianceTypeEnum.NULL);
 			}

@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> currency_1))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMonetaryUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMonetaryUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 // On a parse failure the error is reported, the attribute becomes null and the
                 // entity is still built, with the false flag telling the caller the record was
                 // damaged.

@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // Each attribute is parsed independently, so one bad field does not stop the remaining
@@ -67,49 +67,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcMooringDeviceTypeEnum> predefinedType_9))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcMooringDeviceTypeEnum> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDevice {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcMooringDeviceTypeEnum> from {s}");
                 // A failed enum parse falls back to a null entry holding the NULL enum member,
                 // keeping the entity constructible.
                 predefinedType_9 = new Entry<IfcMooringDeviceTypeEnum>(DataEntry.Null, IfcMooringDeviceTypeEnum.NULL);

@@ -67,35 +67,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> applicableOccurrence_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+field);
                 // Collection fallbacks use an empty collection rather than a null reference, so
                 // later hashing and comparing can iterate it.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -104,28 +104,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(field, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+field);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             field = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> elementType_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 9 ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcMooringDeviceTypeEnum> predefinedType_10))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcMooringDeviceTypeEnum> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMooringDeviceType {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcMooringDeviceTypeEnum> from "+field);
                 // An unparsable enum becomes a null entry carrying the NULL member, which content
                 // hashing then treats as "no value".
                 predefinedType_10 = new Entry<IfcMooringDeviceTypeEnum>(DataEntry.Null, IfcMooringDeviceTypeEnum.NULL);

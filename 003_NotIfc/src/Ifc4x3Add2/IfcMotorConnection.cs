@@ -56,56 +56,56 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> objectType_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> objectPlacement_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> representation_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<IfcId> from "+field);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             field = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcMotorConnectionTypeEnum> predefinedType_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcMotorConnectionTypeEnum> from "+field);
+                Messages.Handle(Messages.Type.Error, $"IfcMotorConnection {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcMotorConnectionTypeEnum> from "+field);
                 // A bad enum falls back to a null entry carrying NULL, which the content hash
                 // treats as unset.
                 predefinedType_9 = new Entry<IfcMotorConnectionTypeEnum>(DataEntry.Null, IfcMotorConnectionTypeEnum.NULL);

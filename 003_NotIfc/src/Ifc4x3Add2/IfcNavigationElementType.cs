@@ -60,35 +60,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str_2, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_2 + "");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_2 + "");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string str_3 = "$"; if (2 < data.Count) { str_3 = data[2]; }
             if (!ImportIO.TryFromIfcString(str_3, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_3 + "");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_3 + "");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string str_4 = "$"; if (3 < data.Count) { str_4 = data[3]; }
             if (!ImportIO.TryFromIfcString(str_4, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_4 + "");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_4 + "");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string str_5 = "$"; if (4 < data.Count) { str_5 = data[4]; }
             if (!ImportIO.TryFromIfcString(str_5, out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_5 + "");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_5 + "");
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string str_6 = "$"; if (5 < data.Count) { str_6 = data[5]; }
             if (!ImportIO.TryFromIfcString(str_6, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str_6 + "");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str_6 + "");
                 // A failed collection falls back to an empty collection rather than null, so later
                 // comparisons and hashing can read it.
                 hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -97,28 +97,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str_7, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str_7 + "");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str_7 + "");
                 representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             string str_8 = "$"; if (7 < data.Count) { str_8 = data[7]; }
             if (!ImportIO.TryFromIfcString(str_8, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_8 + "");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_8 + "");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string str_9 = "$"; if (8 < data.Count) { str_9 = data[8]; }
             if (!ImportIO.TryFromIfcString(str_9, out Entry<IfcId> elementType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_9 + "");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str_9 + "");
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             string str_10 = "$"; if (9 < data.Count) { str_10 = data[9]; }
             if (!ImportIO.TryFromIfcString(str_10, out Entry<NotIfc.Ifc4x3Add2.IfcNavigationElementTypeEnum> predefinedType_10))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcNavigationElementTypeEnum> from " + str_10 + "");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcNavigationElementType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcNavigationElementTypeEnum> from " + str_10 + "");
                 predefinedType_10 = new Entry<IfcNavigationElementTypeEnum>(DataEntry.Null, IfcNavigationElementTypeEnum.NULL);
             }
             // Uses the public constructor, so even a partly failed parse is added to the database.

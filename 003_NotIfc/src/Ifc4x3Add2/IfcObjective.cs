@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_1))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_2))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcConstraintEnum> constraintGrade_3))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcConstraintEnum> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcConstraintEnum> from " + str);
 				constraintGrade_3 = new Entry<IfcConstraintEnum>(DataEntry.Null, IfcConstraintEnum.NULL);
 			}
 
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> constraintSource_4))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				constraintSource_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> creatingActor_5))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
 				creatingActor_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> creationTime_6))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				creationTime_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> userDefinedGrade_7))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				userDefinedGrade_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> benchmarkValues_8))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				benchmarkValues_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcLogicalOperatorEnum> logicalAggregator_9))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcLogicalOperatorEnum> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcLogicalOperatorEnum> from " + str);
 				logicalAggregator_9 = new Entry<IfcLogicalOperatorEnum>(DataEntry.Null, IfcLogicalOperatorEnum.NULL);
 			}
 
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcObjectiveEnum> objectiveQualifier_10))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcObjectiveEnum> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcObjectiveEnum> from " + str);
 				objectiveQualifier_10 = new Entry<IfcObjectiveEnum>(DataEntry.Null, IfcObjectiveEnum.NULL);
 			}
 
@@ -181,7 +181,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> userDefinedQualifier_11))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcObjective " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				userDefinedQualifier_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

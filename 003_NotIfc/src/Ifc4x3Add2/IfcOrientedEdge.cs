@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> edgeStart_1))
             {
                 resOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                                           "IfcOrientedEdge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 edgeStart_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> edgeEnd_2))
             {
                 resOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                                           "IfcOrientedEdge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> edgeElement_3))
             {
                 resOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                                           "IfcOrientedEdge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 edgeElement_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<bool> orientation_4))
             {
                 resOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                                           "IfcOrientedEdge " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
                 // The false stored here is only a placeholder; the Null data flag is what marks
                 // the attribute as unset.

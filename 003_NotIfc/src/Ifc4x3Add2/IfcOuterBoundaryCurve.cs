@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> segments_1))
             {
                 resOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                                           "IfcOuterBoundaryCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // On failure the segment list is empty rather than null, so later enumeration of
                 // Segments does not need a null check.
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<LOGICAL> selfIntersect_2))
             {
                 resOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                                           "IfcOuterBoundaryCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
                 selfIntersect_2 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }

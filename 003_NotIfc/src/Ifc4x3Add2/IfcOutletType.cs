@@ -62,26 +62,26 @@ namespace NotIfc.Ifc4x3Add2
 			// A failed parse is logged and the field is replaced with a Null entry, so later
 			// fields still get parsed. The failure is reported only through the returned success
 			// flag.
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentData = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentData = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentData = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentData = 5 < data.Count ? data[5] : "$";
 			// Collection fields fall back to the shared empty id collection instead of a null
 			// reference, which keeps later comparison and hashing free of null checks.
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + currentData); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + currentData); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			currentData = 6 < data.Count ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + currentData); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + currentData); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			currentData = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentData = 8 < data.Count ? data[8] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> elementType_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> elementType_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentData = 9 < data.Count ? data[9] : "$";
 			// An unparseable enum falls back to the NULL enum member, marked as a Null entry.
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcOutletTypeEnum> predefinedType_10)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcOutletTypeEnum> from " + currentData); predefinedType_10 = new Entry<IfcOutletTypeEnum>(DataEntry.Null, IfcOutletTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcOutletTypeEnum> predefinedType_10)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOutletType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcOutletTypeEnum> from " + currentData); predefinedType_10 = new Entry<IfcOutletTypeEnum>(DataEntry.Null, IfcOutletTypeEnum.NULL); }
 			// The object is built and registered in the database even when some fields failed to
 			// parse, so the caller receives the partial object together with success = false.
 			return (success, new IfcOutletType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

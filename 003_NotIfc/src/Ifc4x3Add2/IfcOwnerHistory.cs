@@ -76,23 +76,23 @@ namespace NotIfc.Ifc4x3Add2
 			// This entity has no global id, so its attributes start at index 0, unlike rooted
 			// entities, which start at 1.
 			string currentData = 0 < data.Count ? data[0] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> owningUser_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); owningUser_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> owningUser_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); owningUser_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentData = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> owningApplication_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); owningApplication_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> owningApplication_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); owningApplication_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentData = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcStateEnum> state_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStateEnum> from " + currentData); state_3 = new Entry<IfcStateEnum>(DataEntry.Null, IfcStateEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcStateEnum> state_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStateEnum> from " + currentData); state_3 = new Entry<IfcStateEnum>(DataEntry.Null, IfcStateEnum.NULL); }
 			currentData = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcChangeActionEnum> changeAction_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcChangeActionEnum> from " + currentData); changeAction_4 = new Entry<IfcChangeActionEnum>(DataEntry.Null, IfcChangeActionEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcChangeActionEnum> changeAction_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcChangeActionEnum> from " + currentData); changeAction_4 = new Entry<IfcChangeActionEnum>(DataEntry.Null, IfcChangeActionEnum.NULL); }
 			currentData = 4 < data.Count ? data[4] : "$";
 			// Dates are plain integers here. A failed parse stores 0 under a Null entry, so the 0
 			// is never read as a real date.
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<int> lastModifiedDate_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + currentData); lastModifiedDate_5 = new Entry<int>(DataEntry.Null,0); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<int> lastModifiedDate_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + currentData); lastModifiedDate_5 = new Entry<int>(DataEntry.Null,0); }
 			currentData = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> lastModifyingUser_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); lastModifyingUser_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> lastModifyingUser_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); lastModifyingUser_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentData = 6 < data.Count ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> lastModifyingApplication_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); lastModifyingApplication_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<IfcId> lastModifyingApplication_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData); lastModifyingApplication_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			currentData = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(currentData, out Entry<int> creationDate_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + currentData); creationDate_8 = new Entry<int>(DataEntry.Null,0); }
+			if (!ImportIO.TryFromIfcString(currentData, out Entry<int> creationDate_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcOwnerHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + currentData); creationDate_8 = new Entry<int>(DataEntry.Null,0); }
 			// As with the outlet type, a partially parsed record is still constructed and
 			// registered.
 			return (success, new IfcOwnerHistory(database, id, owningUser_1, owningApplication_2, state_3, changeAction_4, lastModifiedDate_5, lastModifyingUser_6, lastModifyingApplication_7, creationDate_8));

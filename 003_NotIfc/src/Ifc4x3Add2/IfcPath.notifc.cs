@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out edgeList_1))
             {
                 success = false;
-                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPath " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPath " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // On a parse error the edge list becomes a null entry holding an empty collection,
                 // so later code never meets a null collection. The error is reported, and success
                 // becomes false.

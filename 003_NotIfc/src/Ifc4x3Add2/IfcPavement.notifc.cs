@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
             {
                 success = false;
-                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 // On a parse error the field becomes a null entry, the error is reported and
                 // success becomes false, but parsing goes on so every bad field is reported.
                 ownerHistory_2 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out name_3))
             {
                 success = false;
-                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out description_4))
             {
                 success = false;
-                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out objectType_5))
             {
                 success = false;
-                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out objectPlacement_6))
             {
                 success = false;
-                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out representation_7))
             {
                 success = false;
-                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out tag_8))
             {
                 success = false;
-                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new global::NotIfc.Entry<global::NotIfc.IfcId>(global::NotIfc.DataEntry.Null, global::NotIfc.IfcId.Null); // null it
             }
 
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out predefinedType_9))
             {
                 success = false;
-                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPavementTypeEnum> from " + s);
+                global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcPavement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPavementTypeEnum> from " + s);
                 // An enum that fails to parse becomes a null entry holding the enum's NULL member.
                 predefinedType_9 = new global::NotIfc.Entry<global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum>(global::NotIfc.DataEntry.Null, global::NotIfc.Ifc4x3Add2.IfcPavementTypeEnum.NULL); // null it
             }

@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPhysicalComplexQuantity " + id.ToIfcString() +
           " : Cannot parse Entry<IfcId> from " + s);
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPhysicalComplexQuantity " + id.ToIfcString() +
           " : Cannot parse Entry<IfcId> from " + s);
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasQuantities_3)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPhysicalComplexQuantity " + id.ToIfcString() +
           " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // The set falls back to a shared empty collection instead of null, so later enumeration
@@ -171,7 +171,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> discrimination_4)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPhysicalComplexQuantity " + id.ToIfcString() +
           " : Cannot parse Entry<IfcId> from " + s);
         discrimination_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -180,7 +180,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> quality_5)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPhysicalComplexQuantity " + id.ToIfcString() +
           " : Cannot parse Entry<IfcId> from " + s);
         quality_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -189,7 +189,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> usage_6)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPhysicalComplexQuantity " + id.ToIfcString() +
           " : Cannot parse Entry<IfcId> from " + s);
         usage_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPile " + id.ToIfcString() +
           " : Cannot parse Entry<IfcId> from " + s);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPile " + id.ToIfcString() +
           " : Cannot parse Entry<IfcId> from " + s);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPile " + id.ToIfcString() +
           " : Cannot parse Entry<IfcId> from " + s);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -169,7 +169,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPile " + id.ToIfcString() +
           " : Cannot parse Entry<IfcId> from " + s);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPile " + id.ToIfcString() +
           " : Cannot parse Entry<IfcId> from " + s);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPile " + id.ToIfcString() +
           " : Cannot parse Entry<IfcId> from " + s);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -196,7 +196,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPile " + id.ToIfcString() +
           " : Cannot parse Entry<IfcId> from " + s);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -205,7 +205,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcPileTypeEnum> predefinedType_9)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPile " + id.ToIfcString() +
           " : Cannot parse Entry<Ifc4x3Add2.IfcPileTypeEnum> from " + s);
         // The enum fallback uses NULL with the Null data flag, so the hash and comparison treat it
@@ -216,7 +216,7 @@ namespace NotIfc.Ifc4x3Add2 {
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcPileConstructionEnum> constructionType_10)) {
         ret_b = false;
         Messages.Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "IfcPile " + id.ToIfcString() +
           " : Cannot parse Entry<Ifc4x3Add2.IfcPileConstructionEnum> from " + s);
         constructionType_10 = new Entry<IfcPileConstructionEnum>(DataEntry.Null, IfcPileConstructionEnum.NULL);

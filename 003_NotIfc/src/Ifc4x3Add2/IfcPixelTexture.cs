@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
 			void Report(string type, int index)
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR,
+				Messages.Handle(Messages.Type.Error,
 					"IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse " + type + " from " + Field(index));
 			}
 

@@ -79,30 +79,30 @@ namespace NotIfc.Ifc4x3Add2
 			string entryStr;
 			entryStr = 1 < data.Count ? data[1] : "$";
 			NotIfc.Entry<NotIfc.IfcId> ownerHistory_2;
-			if (!entryStr.TryFromIfcString(out ownerHistory_2)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); ownerHistory_2 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out ownerHistory_2)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); ownerHistory_2 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 2 < data.Count ? data[2] : "$";
 			NotIfc.Entry<NotIfc.IfcId> name_3;
-			if (!entryStr.TryFromIfcString(out name_3)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); name_3 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out name_3)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); name_3 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 3 < data.Count ? data[3] : "$";
 			NotIfc.Entry<NotIfc.IfcId> description_4;
-			if (!entryStr.TryFromIfcString(out description_4)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); description_4 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out description_4)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); description_4 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 4 < data.Count ? data[4] : "$";
 			NotIfc.Entry<NotIfc.IfcId> objectType_5;
-			if (!entryStr.TryFromIfcString(out objectType_5)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); objectType_5 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out objectType_5)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); objectType_5 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 5 < data.Count ? data[5] : "$";
 			NotIfc.Entry<NotIfc.IfcId> objectPlacement_6;
-			if (!entryStr.TryFromIfcString(out objectPlacement_6)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); objectPlacement_6 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out objectPlacement_6)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); objectPlacement_6 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 6 < data.Count ? data[6] : "$";
 			NotIfc.Entry<NotIfc.IfcId> representation_7;
-			if (!entryStr.TryFromIfcString(out representation_7)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); representation_7 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out representation_7)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); representation_7 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 7 < data.Count ? data[7] : "$";
 			NotIfc.Entry<NotIfc.IfcId> tag_8;
-			if (!entryStr.TryFromIfcString(out tag_8)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); tag_8 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out tag_8)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); tag_8 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 8 < data.Count ? data[8] : "$";
 			NotIfc.Entry<NotIfc.Ifc4x3Add2.IfcPlateTypeEnum> predefinedType_9;
 			// The enum fallback uses the NULL member, so a failed parse still yields a comparable
 			// value.
-			if (!entryStr.TryFromIfcString(out predefinedType_9)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPlateTypeEnum> from " + entryStr); predefinedType_9 = new Entry<IfcPlateTypeEnum>(DataEntry.Null, IfcPlateTypeEnum.NULL); }
+			if (!entryStr.TryFromIfcString(out predefinedType_9)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlate " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPlateTypeEnum> from " + entryStr); predefinedType_9 = new Entry<IfcPlateTypeEnum>(DataEntry.Null, IfcPlateTypeEnum.NULL); }
 			return (result, new NotIfc.Ifc4x3Add2.IfcPlate(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
 		}
 

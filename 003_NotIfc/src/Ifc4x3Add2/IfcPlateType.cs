@@ -72,33 +72,33 @@ namespace NotIfc.Ifc4x3Add2
 			string entryStr;
 			entryStr = 1 < data.Count ? data[1] : "$";
 			NotIfc.Entry<NotIfc.IfcId> ownerHistory_2;
-			if (!entryStr.TryFromIfcString(out ownerHistory_2)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); ownerHistory_2 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out ownerHistory_2)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); ownerHistory_2 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 2 < data.Count ? data[2] : "$";
 			NotIfc.Entry<NotIfc.IfcId> name_3;
-			if (!entryStr.TryFromIfcString(out name_3)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); name_3 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out name_3)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); name_3 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 3 < data.Count ? data[3] : "$";
 			NotIfc.Entry<NotIfc.IfcId> description_4;
-			if (!entryStr.TryFromIfcString(out description_4)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); description_4 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out description_4)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); description_4 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 4 < data.Count ? data[4] : "$";
 			NotIfc.Entry<NotIfc.IfcId> applicableOccurrence_5;
-			if (!entryStr.TryFromIfcString(out applicableOccurrence_5)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); applicableOccurrence_5 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out applicableOccurrence_5)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); applicableOccurrence_5 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 5 < data.Count ? data[5] : "$";
 			NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6;
 			// A failed list parse falls back to the shared empty id collection instead of null, so
 			// later code can still enumerate it.
-			if (!entryStr.TryFromIfcString(out hasPropertySets_6)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryStr); hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!entryStr.TryFromIfcString(out hasPropertySets_6)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryStr); hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			entryStr = 6 < data.Count ? data[6] : "$";
 			NotIfc.Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7;
-			if (!entryStr.TryFromIfcString(out representationMaps_7)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryStr); representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!entryStr.TryFromIfcString(out representationMaps_7)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryStr); representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<NotIfc.IfcId>>(NotIfc.DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			entryStr = 7 < data.Count ? data[7] : "$";
 			NotIfc.Entry<NotIfc.IfcId> tag_8;
-			if (!entryStr.TryFromIfcString(out tag_8)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); tag_8 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out tag_8)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); tag_8 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 8 < data.Count ? data[8] : "$";
 			NotIfc.Entry<NotIfc.IfcId> elementType_9;
-			if (!entryStr.TryFromIfcString(out elementType_9)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); elementType_9 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!entryStr.TryFromIfcString(out elementType_9)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryStr); elementType_9 = new Entry<NotIfc.IfcId>(NotIfc.DataEntry.Null, NotIfc.IfcId.Null); }
 			entryStr = 9 < data.Count ? data[9] : "$";
 			NotIfc.Entry<NotIfc.Ifc4x3Add2.IfcPlateTypeEnum> predefinedType_10;
-			if (!entryStr.TryFromIfcString(out predefinedType_10)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPlateTypeEnum> from " + entryStr); predefinedType_10 = new Entry<IfcPlateTypeEnum>(DataEntry.Null, IfcPlateTypeEnum.NULL); }
+			if (!entryStr.TryFromIfcString(out predefinedType_10)) { result = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPlateTypeEnum> from " + entryStr); predefinedType_10 = new Entry<IfcPlateTypeEnum>(DataEntry.Null, IfcPlateTypeEnum.NULL); }
 			return (result, new NotIfc.Ifc4x3Add2.IfcPlateType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
 		}
 

@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> distanceAlong/*_1*/))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPointByDistanceExpression " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPointByDistanceExpression " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				distanceAlong/*_1*/ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			//1 OffsetLateral
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> offsetLateral/*_2*/))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPointByDistanceExpression " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPointByDistanceExpression " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				offsetLateral/*_2*/ = new Entry<double>(DataEntry.Null, 0);
 			}
 			//2 OffsetVertical
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> offsetVertical/*_3*/))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPointByDistanceExpression " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPointByDistanceExpression " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				offsetVertical/*_3*/ = new Entry<double>(DataEntry.Null, 0);
 			}
 			//3 OffsetLongitudinal
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> offsetLongitudinal/*_4*/))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPointByDistanceExpression " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPointByDistanceExpression " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				offsetLongitudinal/*_4*/ = new Entry<double>(DataEntry.Null, 0);
 			}
 			//4 BasisCurve
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> basisCurve/*_5*/))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPointByDistanceExpression " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPointByDistanceExpression " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				basisCurve/*_5*/ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (result, new IfcPointByDistanceExpression(database, id, distanceAlong/*_1*/, offsetLateral/*_2*/, offsetVertical/*_3*/, offsetLongitudinal/*_4*/, basisCurve/*_5*/));

@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> basisCurve/*_1*/))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPointOnCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPointOnCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				basisCurve/*_1*/ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			//1 PointParameter
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> pointParameter/*_2*/))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPointOnCurve " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPointOnCurve " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				pointParameter/*_2*/ = new Entry<double>(DataEntry.Null, 0);
 			}
 			return (result, new IfcPointOnCurve(database, id, basisCurve/*_1*/, pointParameter/*_2*/));

@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> basisSurface/*_1*/))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPointOnSurface " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPointOnSurface " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				basisSurface/*_1*/ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			//1 PointParameterU
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> pointParameterU/*_2*/))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPointOnSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPointOnSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				pointParameterU/*_2*/ = new Entry<double>(DataEntry.Null, 0);
 			}
 			//2 PointParameterV
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> pointParameterV/*_3*/))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPointOnSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcPointOnSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				pointParameterV/*_3*/ = new Entry<double>(DataEntry.Null, 0);
 			}
 			return (result, new IfcPointOnSurface(database, id, basisSurface/*_1*/, pointParameterU/*_2*/, pointParameterV/*_3*/));

@@ -46,7 +46,7 @@ namespace NotIfc.Ifc4x3Add2 {
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> polygon;
 			// On a parse failure the entity is still created, with a null entry over an empty
 			// collection, and only the returned flag reports the error.
-			if(!ImportIO.TryFromIfcString(w, out polygon)) { allCorrect = false; Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPolyLoop " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + w); polygon = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if(!ImportIO.TryFromIfcString(w, out polygon)) { allCorrect = false; Messages.Handle(Obtevia.Messages.Type.Error, "IfcPolyLoop " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + w); polygon = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			return (allCorrect, new IfcPolyLoop(database, id, polygon));
 		}
 		public override System.String ToString()

@@ -64,10 +64,10 @@ namespace NotIfc.Ifc4x3Add2
     {
       string str;
       bool success = true;
-      str = 0 < data.Count ? data[0] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> baseSurface_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPolygonalBoundedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); baseSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      str = 1 < data.Count ? data[1] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<bool> agreementFlag_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPolygonalBoundedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + str); agreementFlag_2 = new Entry<bool>(DataEntry.Null, false); }
-      str = 2 < data.Count ? data[2] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> position_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPolygonalBoundedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-      str = 3 < data.Count ? data[3] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> polygonalBoundary_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPolygonalBoundedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); polygonalBoundary_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      str = 0 < data.Count ? data[0] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> baseSurface_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPolygonalBoundedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); baseSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      str = 1 < data.Count ? data[1] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<bool> agreementFlag_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPolygonalBoundedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + str); agreementFlag_2 = new Entry<bool>(DataEntry.Null, false); }
+      str = 2 < data.Count ? data[2] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> position_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPolygonalBoundedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      str = 3 < data.Count ? data[3] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> polygonalBoundary_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPolygonalBoundedHalfSpace " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); polygonalBoundary_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       return (success, new IfcPolygonalBoundedHalfSpace(database, id, baseSurface_1, agreementFlag_2, position_3, polygonalBoundary_4));
     }
 

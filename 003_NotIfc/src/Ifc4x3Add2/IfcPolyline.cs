@@ -51,7 +51,7 @@ namespace NotIfc.Ifc4x3Add2
       bool success = true;
       // A missing field reads as "$". A parse failure is logged and stored as a Null entry with an
       // empty list, and the polyline is still registered.
-      str = 0 < data.Count ? data[0] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> points_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPolyline " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); points_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      str = 0 < data.Count ? data[0] : "$"; if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> points_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPolyline " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); points_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       return (success, new IfcPolyline(database, id, points_1));
     }
 

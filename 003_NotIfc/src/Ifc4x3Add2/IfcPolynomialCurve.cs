@@ -48,18 +48,18 @@ namespace NotIfc.Ifc4x3Add2 {
 			Entry<IfcId> position;
 			// A bad position still yields a curve with a null position; parsing continues so every
 			// faulty attribute is reported, and the flag becomes false.
-			if(!ImportIO.TryFromIfcString(w, out position)) { allCorrect = false; Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPolynomialCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w); position = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(w, out position)) { allCorrect = false; Messages.Handle(Obtevia.Messages.Type.Error, "IfcPolynomialCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + w); position = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			w = data.Count > 1 ? data[1] : "$";
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>> coefficientsX;
 			// The same fallback applies to each coefficient list: null entry over an empty
 			// collection, so later code never meets a null collection.
-			if(!ImportIO.TryFromIfcString(w, out coefficientsX)) { allCorrect = false; Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPolynomialCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + w); coefficientsX = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
+			if(!ImportIO.TryFromIfcString(w, out coefficientsX)) { allCorrect = false; Messages.Handle(Obtevia.Messages.Type.Error, "IfcPolynomialCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + w); coefficientsX = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
 			w = data.Count > 2 ? data[2] : "$";
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>> coefficientsY;
-			if(!ImportIO.TryFromIfcString(w, out coefficientsY)) { allCorrect = false; Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPolynomialCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + w); coefficientsY = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
+			if(!ImportIO.TryFromIfcString(w, out coefficientsY)) { allCorrect = false; Messages.Handle(Obtevia.Messages.Type.Error, "IfcPolynomialCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + w); coefficientsY = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
 			w = data.Count > 3 ? data[3] : "$";
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>> coefficientsZ;
-			if(!ImportIO.TryFromIfcString(w, out coefficientsZ)) { allCorrect = false; Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPolynomialCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + w); coefficientsZ = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
+			if(!ImportIO.TryFromIfcString(w, out coefficientsZ)) { allCorrect = false; Messages.Handle(Obtevia.Messages.Type.Error, "IfcPolynomialCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + w); coefficientsZ = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
 			return (allCorrect, new IfcPolynomialCurve(database, id, position, coefficientsX, coefficientsY, coefficientsZ));
 		}
 		public override System.String ToString()

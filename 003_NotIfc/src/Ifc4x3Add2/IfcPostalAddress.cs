@@ -155,35 +155,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(sValue, out Entry<IfcAddressTypeEnum> purpose_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcAddressTypeEnum> from {sValue}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcAddressTypeEnum> from {sValue}");
                 purpose_1 = new Entry<IfcAddressTypeEnum>(DataEntry.Null, IfcAddressTypeEnum.NULL);
             }
             sValue = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(sValue, out Entry<IfcId> description_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(sValue, out Entry<IfcId> userDefinedPurpose_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 userDefinedPurpose_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(sValue, out Entry<IfcId> internalLocation_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 internalLocation_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(sValue, out Entry<ReadOnlyCollection<IfcId>> addressLines_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {sValue}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {sValue}");
                 // An unparseable list falls back to an empty collection rather than a null
                 // reference, so code that later reads the list still gets a collection.
                 addressLines_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -192,35 +192,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(sValue, out Entry<IfcId> postalBox_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 postalBox_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(sValue, out Entry<IfcId> town_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 town_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(sValue, out Entry<IfcId> region_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 region_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(sValue, out Entry<IfcId> postalCode_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 postalCode_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             sValue = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(sValue, out Entry<IfcId> country_10))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcPostalAddress {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {sValue}");
                 country_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // Using the public constructor means the parsed object is added under the id from the

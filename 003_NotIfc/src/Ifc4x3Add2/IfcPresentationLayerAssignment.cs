@@ -101,14 +101,14 @@ namespace NotIfc.Ifc4x3Add2
             if (false == ImportIO.TryFromIfcString(text, out Entry<IfcId> name_1)) // Optional IfcLabel
             {
                 sucess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = 1 < data.Count ? data[1] : "$";
             if (false == ImportIO.TryFromIfcString(text, out Entry<IfcId> description_2)) // Optional IfcText
             {
                 sucess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = 2 < data.Count ? data[2] : "$";
@@ -117,14 +117,14 @@ namespace NotIfc.Ifc4x3Add2
             if (false == ImportIO.TrySelectFromIfcString(text, database, out Entry<ReadOnlyCollection<IfcId>> assignedItems_3)) // IfcBase
             {
                 sucess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
                 assignedItems_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             text = 3 < data.Count ? data[3] : "$";
             if (false == ImportIO.TryFromIfcString(text, out Entry<IfcId> identifier_4)) // Optional IfcIdentifier
             {
                 sucess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerAssignment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 identifier_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (sucess, new IfcPresentationLayerAssignment(database, id, name_1, description_2, assignedItems_3, identifier_4));

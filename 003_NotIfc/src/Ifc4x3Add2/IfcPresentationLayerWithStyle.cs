@@ -103,49 +103,49 @@ namespace NotIfc.Ifc4x3Add2
             if (false == ImportIO.TryFromIfcString(text, out Entry<IfcId> name_1)) // Optional IfcLabel
             {
                 sucess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = 1 < data.Count ? data[1] : "$";
             if (false == ImportIO.TryFromIfcString(text, out Entry<IfcId> description_2)) // Optional IfcText
             {
                 sucess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = 2 < data.Count ? data[2] : "$";
             if (false == ImportIO.TrySelectFromIfcString(text, database, out Entry<ReadOnlyCollection<IfcId>> assignedItems_3)) // IfcBase
             {
                 sucess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + text);
                 assignedItems_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             text = 3 < data.Count ? data[3] : "$";
             if (false == ImportIO.TryFromIfcString(text, out Entry<IfcId> identifier_4)) // Optional IfcIdentifier
             {
                 sucess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text);
                 identifier_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = 4 < data.Count ? data[4] : "$";
             if (false == ImportIO.TryFromIfcString(text, out Entry<LOGICAL> layerOn_5)) // Optional IfcBoolean
             {
                 sucess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + text);
                 layerOn_5 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
             text = 5 < data.Count ? data[5] : "$";
             if (false == ImportIO.TryFromIfcString(text, out Entry<LOGICAL> layerFrozen_6)) // Optional IfcBoolean
             {
                 sucess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + text);
                 layerFrozen_6 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
             text = 6 < data.Count ? data[6] : "$";
             if (false == ImportIO.TryFromIfcString(text, out Entry<LOGICAL> layerBlocked_7)) // Optional IfcBoolean
             {
                 sucess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + text);
                 layerBlocked_7 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
             text = 7 < data.Count ? data[7] : "$";
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4x3Add2
             if (false == ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> layerStyles_8)) // Optional IfcBase
             {
                 sucess = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+                Messages.Handle(Messages.Type.Error, "IfcPresentationLayerWithStyle " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
                 layerStyles_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             return (sucess, new IfcPresentationLayerWithStyle(database, id, name_1, description_2, assignedItems_3, identifier_4, layerOn_5, layerFrozen_6, layerBlocked_7, layerStyles_8));

@@ -57,37 +57,37 @@ namespace NotIfc.Ifc4x3Add2 {
 			// built; only the returned ok flag tells the caller that data was lost.
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_ownerHistory_2)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_name_3)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_description_4)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_objectType_5)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_identification_6)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_identification_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 6 ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_longDescription_7)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_longDescription_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 7 ? data[7] : "$";
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2 {
 			// never reaches the hash as a Value byte.
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcProcedureTypeEnum> parsed_predefinedType_8)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcProcedureTypeEnum> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedure {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcProcedureTypeEnum> from " + s);
 				parsed_predefinedType_8 = new Entry<IfcProcedureTypeEnum>(DataEntry.Null, IfcProcedureTypeEnum.NULL);
 			}
 			// This goes through the public constructor, so the parsed object is added to the

@@ -55,25 +55,25 @@ namespace NotIfc.Ifc4x3Add2 {
 			// built; only the returned ok flag tells the caller that data was lost.
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_ownerHistory_2)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_name_3)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_description_4)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_applicableOccurrence_5)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 5 ? data[5] : "$";
@@ -81,31 +81,31 @@ namespace NotIfc.Ifc4x3Add2 {
 			// walks the list never meets a null collection.
 			if (!ImportIO.TryFromIfcString(s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> parsed_hasPropertySets_6)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				parsed_hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = data.Count > 6 ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_identification_7)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_identification_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_longDescription_8)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_longDescription_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 8 ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> parsed_processType_9)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from " + s);
 				parsed_processType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = data.Count > 9 ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcProcedureTypeEnum> parsed_predefinedType_10)) {
 				allOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcProcedureTypeEnum> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcProcedureType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcProcedureTypeEnum> from " + s);
 				// The enum falls back to NULL with DataEntry.Null, so a bad value never reaches
 				// the hash as a Value byte.
 				parsed_predefinedType_10 = new Entry<IfcProcedureTypeEnum>(DataEntry.Null, IfcProcedureTypeEnum.NULL);

@@ -80,21 +80,21 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> a0))
             {
                 isGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 a0 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> a1))
             {
                 isGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 a1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> a2))
             {
                 isGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // A failed list falls back to a Null entry with an empty collection rather than a
                 // null one, so later readers of Value need not check for null.
                 a2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

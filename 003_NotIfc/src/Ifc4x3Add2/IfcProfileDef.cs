@@ -81,14 +81,14 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(s, out Entry<Ifc4x3Add2.IfcProfileTypeEnum> a0))
             {
                 isGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + s);
                 a0 = new Entry<Ifc4x3Add2.IfcProfileTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcProfileTypeEnum.NULL);
             }
             s = 1 < data.Count ? data[1] : "$";
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> a1))
             {
                 isGood = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 a1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (isGood, new IfcProfileDef(database, id, a0, a1));

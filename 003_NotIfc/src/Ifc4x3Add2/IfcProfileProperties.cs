@@ -50,13 +50,13 @@ bool all_ok = true;
 // A field missing from the list is read as "$", the unset marker, so short records still parse; a
 // field that fails to parse is logged, set to a null entry and clears the returned flag.
 p = 0 < data.Count ? data[0] : "$";
-if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> name_1)) { all_ok = false; Messages.Handle(Messages.Type.ERROR, "IfcProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> name_1)) { all_ok = false; Messages.Handle(Messages.Type.Error, "IfcProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 p = 1 < data.Count ? data[1] : "$";
-if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> description_2)) { all_ok = false; Messages.Handle(Messages.Type.ERROR, "IfcProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> description_2)) { all_ok = false; Messages.Handle(Messages.Type.Error, "IfcProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 p = 2 < data.Count ? data[2] : "$";
-if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<IfcId>> properties_3)) { all_ok = false; Messages.Handle(Messages.Type.ERROR, "IfcProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p); properties_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<IfcId>> properties_3)) { all_ok = false; Messages.Handle(Messages.Type.Error, "IfcProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p); properties_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 p = 3 < data.Count ? data[3] : "$";
-if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> profileDefinition_4)) { all_ok = false; Messages.Handle(Messages.Type.ERROR, "IfcProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); profileDefinition_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> profileDefinition_4)) { all_ok = false; Messages.Handle(Messages.Type.Error, "IfcProfileProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); profileDefinition_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 // The entry is built and registered even when some fields failed, so callers must check the flag
 // rather than the result.
 return (all_ok, new IfcProfileProperties(database, id, name_1, description_2, properties_3, profileDefinition_4));

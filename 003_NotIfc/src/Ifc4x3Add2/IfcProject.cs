@@ -43,21 +43,21 @@ string p = null;
 bool all_ok = true;
 // Parsing starts at index 1 because the global id at index 0 is passed in already parsed.
 p = 1 < data.Count ? data[1] : "$";
-if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> ownerHistory_2)) { all_ok = false; Messages.Handle(Messages.Type.ERROR, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> ownerHistory_2)) { all_ok = false; Messages.Handle(Messages.Type.Error, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 p = 2 < data.Count ? data[2] : "$";
-if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> name_3)) { all_ok = false; Messages.Handle(Messages.Type.ERROR, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> name_3)) { all_ok = false; Messages.Handle(Messages.Type.Error, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 p = 3 < data.Count ? data[3] : "$";
-if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> description_4)) { all_ok = false; Messages.Handle(Messages.Type.ERROR, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> description_4)) { all_ok = false; Messages.Handle(Messages.Type.Error, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 p = 4 < data.Count ? data[4] : "$";
-if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> objectType_5)) { all_ok = false; Messages.Handle(Messages.Type.ERROR, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> objectType_5)) { all_ok = false; Messages.Handle(Messages.Type.Error, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 p = 5 < data.Count ? data[5] : "$";
-if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> longName_6)) { all_ok = false; Messages.Handle(Messages.Type.ERROR, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); longName_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> longName_6)) { all_ok = false; Messages.Handle(Messages.Type.Error, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); longName_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 p = 6 < data.Count ? data[6] : "$";
-if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> phase_7)) { all_ok = false; Messages.Handle(Messages.Type.ERROR, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); phase_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> phase_7)) { all_ok = false; Messages.Handle(Messages.Type.Error, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); phase_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 p = 7 < data.Count ? data[7] : "$";
-if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<IfcId>> representationContexts_8)) { all_ok = false; Messages.Handle(Messages.Type.ERROR, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p); representationContexts_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<IfcId>> representationContexts_8)) { all_ok = false; Messages.Handle(Messages.Type.Error, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p); representationContexts_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 p = 8 < data.Count ? data[8] : "$";
-if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> unitsInContext_9)) { all_ok = false; Messages.Handle(Messages.Type.ERROR, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); unitsInContext_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> unitsInContext_9)) { all_ok = false; Messages.Handle(Messages.Type.Error, "IfcProject " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p); unitsInContext_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 // The project is built and registered even when some fields failed; the flag reports whether all
 // of them parsed.
 return (all_ok, new IfcProject(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, longName_6, phase_7, representationContexts_8, unitsInContext_9));

@@ -70,29 +70,29 @@ namespace NotIfc.Ifc4x3Add2
       // index error.
       string str = 1 < data.Count ? data[1] : "$";
       Entry<IfcId> ownerHistory_2;
-      if (!ImportIO.TryFromIfcString(str, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> name_3;
-      if (!ImportIO.TryFromIfcString(str, out name_3)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out name_3)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 3 < data.Count ? data[3] : "$";
       Entry<IfcId> description_4;
-      if (!ImportIO.TryFromIfcString(str, out description_4)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out description_4)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 4 < data.Count ? data[4] : "$";
       Entry<IfcId> objectType_5;
-      if (!ImportIO.TryFromIfcString(str, out objectType_5)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out objectType_5)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 5 < data.Count ? data[5] : "$";
       Entry<IfcId> longName_6;
-      if (!ImportIO.TryFromIfcString(str, out longName_6)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); longName_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out longName_6)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); longName_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 6 < data.Count ? data[6] : "$";
       Entry<IfcId> phase_7;
-      if (!ImportIO.TryFromIfcString(str, out phase_7)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); phase_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out phase_7)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); phase_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 7 < data.Count ? data[7] : "$";
       Entry<ReadOnlyCollection<IfcId>> representationContexts_8;
       // An unparseable set falls back to the shared empty collection rather than a null reference.
-      if (!ImportIO.TryFromIfcString(str, out representationContexts_8)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); representationContexts_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(str, out representationContexts_8)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); representationContexts_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       str = 8 < data.Count ? data[8] : "$";
       Entry<IfcId> unitsInContext_9;
-      if (!ImportIO.TryFromIfcString(str, out unitsInContext_9)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); unitsInContext_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out unitsInContext_9)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectLibrary " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); unitsInContext_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       // The result always carries an entity, even when ok is false, so the caller must check the
       // flag to detect warnings.
       return (ok, new IfcProjectLibrary(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, longName_6, phase_7, representationContexts_8, unitsInContext_9));

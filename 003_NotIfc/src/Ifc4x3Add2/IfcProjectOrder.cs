@@ -72,29 +72,29 @@ namespace NotIfc.Ifc4x3Add2
       // A missing trailing field is read as "$", the unset marker.
       string str = 1 < data.Count ? data[1] : "$";
       Entry<IfcId> ownerHistory_2;
-      if (!ImportIO.TryFromIfcString(str, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> name_3;
-      if (!ImportIO.TryFromIfcString(str, out name_3)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out name_3)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 3 < data.Count ? data[3] : "$";
       Entry<IfcId> description_4;
-      if (!ImportIO.TryFromIfcString(str, out description_4)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out description_4)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 4 < data.Count ? data[4] : "$";
       Entry<IfcId> objectType_5;
-      if (!ImportIO.TryFromIfcString(str, out objectType_5)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out objectType_5)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 5 < data.Count ? data[5] : "$";
       Entry<IfcId> identification_6;
-      if (!ImportIO.TryFromIfcString(str, out identification_6)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); identification_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out identification_6)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); identification_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 6 < data.Count ? data[6] : "$";
       Entry<IfcProjectOrderTypeEnum> predefinedType_7;
       // An unparseable enum falls back to the NULL enum member, with the entry flagged null.
-      if (!ImportIO.TryFromIfcString(str, out predefinedType_7)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProjectOrderTypeEnum> from " + str); predefinedType_7 = new Entry<IfcProjectOrderTypeEnum>(DataEntry.Null, IfcProjectOrderTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(str, out predefinedType_7)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProjectOrderTypeEnum> from " + str); predefinedType_7 = new Entry<IfcProjectOrderTypeEnum>(DataEntry.Null, IfcProjectOrderTypeEnum.NULL); }
       str = 7 < data.Count ? data[7] : "$";
       Entry<IfcId> status_8;
-      if (!ImportIO.TryFromIfcString(str, out status_8)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); status_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out status_8)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); status_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       str = 8 < data.Count ? data[8] : "$";
       Entry<IfcId> longDescription_9;
-      if (!ImportIO.TryFromIfcString(str, out longDescription_9)) { ok = false; Messages.Handle(Messages.Type.WARNING, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); longDescription_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(str, out longDescription_9)) { ok = false; Messages.Handle(Messages.Type.Warning, "IfcProjectOrder " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); longDescription_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       // The entity is built even when ok is false; failed fields are stored as null.
       return (ok, new IfcProjectOrder(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, predefinedType_7, status_8, longDescription_9));
     }

@@ -75,49 +75,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> name_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             e = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> description_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             e = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> geodeticDatum_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 geodeticDatum_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             e = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> verticalDatum_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 verticalDatum_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             e = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> mapProjection_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 mapProjection_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             e = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> mapZone_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 mapZone_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             e = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> mapUnit_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectedCRS " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 mapUnit_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The public constructor registers the object under the id read from the file, even

@@ -47,49 +47,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             e = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             e = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             e = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             e = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             e = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             e = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + e);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // An unreadable predefined type becomes a Null entry with the enum's NULL member, the
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(e, out Entry<IfcProjectionElementTypeEnum> predefinedType_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<Ifc4x3Add2.IfcProjectionElementTypeEnum> from " + e);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProjectionElement " + id.ToIfcString() + " : " + "Cannot parse Entry<Ifc4x3Add2.IfcProjectionElementTypeEnum> from " + e);
                 predefinedType_9 = new Entry<IfcProjectionElementTypeEnum>(DataEntry.Null, IfcProjectionElementTypeEnum.NULL);
             }
             return (success, new IfcProjectionElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -149,7 +149,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(value, out name_1))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
         // On a parse error the field becomes a null entry and parsing continues, so all faults in
         // the line are reported and an entity is still built; ok tells the caller it is partial.
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(value, out specification_2))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
         specification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -171,7 +171,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TrySelectFromIfcString(value, database, out upperBoundValue_3))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
         upperBoundValue_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -180,7 +180,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TrySelectFromIfcString(value, database, out lowerBoundValue_4))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
         lowerBoundValue_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -189,7 +189,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TrySelectFromIfcString(value, database, out unit_5))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
         unit_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -198,7 +198,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TrySelectFromIfcString(value, database, out setPointValue_6))
       {
         ok = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPropertyBoundedValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
         setPointValue_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -99,35 +99,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> name_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcPropertyDependencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringValue = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> description_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcPropertyDependencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 description_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringValue = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> dependingProperty_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcPropertyDependencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 dependingProperty_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringValue = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> dependantProperty_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcPropertyDependencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 dependantProperty_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringValue = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> expression_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertyDependencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcPropertyDependencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 expression_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

@@ -89,14 +89,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> name_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeratedValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeratedValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringValue = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> specification_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeratedValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeratedValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 specification_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringValue = 2 < data.Count ? data[2] : "$";
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(stringValue, database, out Entry<ReadOnlyCollection<IfcId>> enumerationValues_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeratedValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeratedValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
                 // The fallback keeps an empty collection rather than null, so later code that
                 // reads the value does not meet a null list.
                 enumerationValues_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> enumerationReference_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertyEnumeratedValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcPropertyEnumeratedValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringValue);
                 enumerationReference_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

@@ -86,15 +86,15 @@ namespace NotIfc.Ifc4x3Add2
 			string s = 0 < data.Count ? data[0] : "$"; // Name : IfcIdentifier
 			// A missing trailing argument is read as "$", so a short data list gives null entries
 			// rather than an index error.
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { done = false; Messages.Handle(Messages.Type.WARNING, "IfcPropertyEnumeration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 0
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { done = false; Messages.Handle(Messages.Type.Warning, "IfcPropertyEnumeration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 0
 
 			s = 1 < data.Count ? data[1] : "$"; // EnumerationValues : SET [1:?] OF IfcValue
 			// EnumerationValues is read as a select over the database. On failure it falls back to
 			// the shared empty collection rather than a null reference.
-			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> enumerationValues_2)) { done = false; Messages.Handle(Messages.Type.WARNING, "IfcPropertyEnumeration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); enumerationValues_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); } // Pos 1
+			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> enumerationValues_2)) { done = false; Messages.Handle(Messages.Type.Warning, "IfcPropertyEnumeration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); enumerationValues_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); } // Pos 1
 
 			s = 2 < data.Count ? data[2] : "$"; // Unit : IfcUnit : ... : OPTIONAL
-			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> unit_3)) { done = false; Messages.Handle(Messages.Type.WARNING, "IfcPropertyEnumeration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 2
+			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> unit_3)) { done = false; Messages.Handle(Messages.Type.Warning, "IfcPropertyEnumeration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 2
 
 			// The public constructor adds the instance to the database even when done is false.
 			// The caller gets both the flag and the registered instance.

@@ -86,18 +86,18 @@ namespace NotIfc.Ifc4x3Add2
 			// IfcPropertyListValue                   
 
 			string s = 0 < data.Count ? data[0] : "$"; // Name : IfcIdentifier
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { done = false; Messages.Handle(Messages.Type.WARNING, "IfcPropertyListValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 0
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { done = false; Messages.Handle(Messages.Type.Warning, "IfcPropertyListValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 0
 
 			s = 1 < data.Count ? data[1] : "$"; // Specification : IfcText : ... : OPTIONAL
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> specification_2)) { done = false; Messages.Handle(Messages.Type.WARNING, "IfcPropertyListValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); specification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 1
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> specification_2)) { done = false; Messages.Handle(Messages.Type.Warning, "IfcPropertyListValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); specification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 1
 
 			s = 2 < data.Count ? data[2] : "$"; // ListValues : LIST [1:?] OF IfcValue
 			// ListValues is a select list resolved against the database. On failure it falls back
 			// to the shared empty collection rather than a null reference.
-			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> listValues_3)) { done = false; Messages.Handle(Messages.Type.WARNING, "IfcPropertyListValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); listValues_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); } // Pos 2
+			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> listValues_3)) { done = false; Messages.Handle(Messages.Type.Warning, "IfcPropertyListValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); listValues_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); } // Pos 2
 
 			s = 3 < data.Count ? data[3] : "$"; // Unit : IfcUnit : ... : OPTIONAL
-			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> unit_4)) { done = false; Messages.Handle(Messages.Type.WARNING, "IfcPropertyListValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); unit_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 3
+			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> unit_4)) { done = false; Messages.Handle(Messages.Type.Warning, "IfcPropertyListValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); unit_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 3
 
 			// The instance is registered even when parsing partly failed.
 			return (done, new IfcPropertyListValue(database, id, name_1, specification_2, listValues_3, unit_4));

@@ -80,19 +80,19 @@ namespace NotIfc.Ifc4x3Add2
 			// IfcPropertyReferenceValue                   
 
 			string s = 0 < data.Count ? data[0] : "$"; // Name : IfcIdentifier
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { done = false; Messages.Handle(Messages.Type.WARNING, "IfcPropertyReferenceValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 0
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { done = false; Messages.Handle(Messages.Type.Warning, "IfcPropertyReferenceValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 0
 
 			s = 1 < data.Count ? data[1] : "$"; // Specification : IfcText : ... : OPTIONAL
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> specification_2)) { done = false; Messages.Handle(Messages.Type.WARNING, "IfcPropertyReferenceValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); specification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 1
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> specification_2)) { done = false; Messages.Handle(Messages.Type.Warning, "IfcPropertyReferenceValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); specification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 1
 
 			s = 2 < data.Count ? data[2] : "$"; // UsageName : IfcText : ... : OPTIONAL
 			// UsageName is read as a plain id entry, not as a select.
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> usageName_3)) { done = false; Messages.Handle(Messages.Type.WARNING, "IfcPropertyReferenceValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); usageName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 2
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> usageName_3)) { done = false; Messages.Handle(Messages.Type.Warning, "IfcPropertyReferenceValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); usageName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 2
 
 			s = 3 < data.Count ? data[3] : "$"; // PropertyReference : IfcObjectReferenceSelect : ... : OPTIONAL
 			// PropertyReference is a select resolved against the database, unlike the three
 			// text-like fields before it.
-			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> propertyReference_4)) { done = false; Messages.Handle(Messages.Type.WARNING, "IfcPropertyReferenceValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); propertyReference_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 3
+			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> propertyReference_4)) { done = false; Messages.Handle(Messages.Type.Warning, "IfcPropertyReferenceValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); propertyReference_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // Pos 3
 
 			// The instance is registered in the database even when done is false.
 			return (done, new IfcPropertyReferenceValue(database, id, name_1, specification_2, usageName_3, propertyReference_4));

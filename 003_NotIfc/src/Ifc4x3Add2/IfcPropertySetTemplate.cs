@@ -100,28 +100,28 @@ namespace NotIfc.Ifc4x3Add2
                 // Each attribute that fails to parse is logged and set to null, and parsing goes
                 // on so every error is reported in one pass.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertySetTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPropertySetTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertySetTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPropertySetTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertySetTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPropertySetTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcPropertySetTemplateTypeEnum> templateType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertySetTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPropertySetTemplateTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPropertySetTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPropertySetTemplateTypeEnum> from " + s);
                 // The enum fallback carries the NULL member alongside a null data flag, so no real
                 // template type is implied.
                 templateType_5 = new Entry<IfcPropertySetTemplateTypeEnum>(DataEntry.Null, IfcPropertySetTemplateTypeEnum.NULL);
@@ -130,14 +130,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableEntity_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertySetTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPropertySetTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 applicableEntity_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertyTemplates_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPropertySetTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPropertySetTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 hasPropertyTemplates_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             // The template is created and registered even after parse errors; the success flag is

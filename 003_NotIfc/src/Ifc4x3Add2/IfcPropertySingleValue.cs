@@ -133,14 +133,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcPropertySingleValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcPropertySingleValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> specification_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcPropertySingleValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcPropertySingleValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 specification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 2 ? data[2] : "$";
@@ -149,14 +149,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> nominalValue_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcPropertySingleValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcPropertySingleValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 nominalValue_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> unit_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcPropertySingleValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcPropertySingleValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 unit_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcPropertySingleValue(database, id, name_1, specification_2, nominalValue_3, unit_4));

@@ -119,21 +119,21 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> specification_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 specification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> definingValues_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 // A failed list falls back to a null entry that holds the shared empty collection
                 // rather than null, so readers of Value do not need a null check.
                 definingValues_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -142,35 +142,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> definedValues_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 definedValues_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> expression_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 expression_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> definingUnit_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 definingUnit_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> definedUnit_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s}");
                 definedUnit_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcCurveInterpolationEnum> curveInterpolation_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcCurveInterpolationEnum> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcPropertyTableValue {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcCurveInterpolationEnum> from {s}");
                 // The enum fallback uses the NULL member together with a Null state.
                 curveInterpolation_8 = new Entry<IfcCurveInterpolationEnum>(DataEntry.Null, IfcCurveInterpolationEnum.NULL);
             }

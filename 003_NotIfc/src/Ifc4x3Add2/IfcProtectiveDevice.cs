@@ -131,56 +131,56 @@ namespace NotIfc.Ifc4x3Add2 // IFC ENTITY
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 dataOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (2 < data.Count) ? data[2] : "$"; // Name : IfcLabel
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 dataOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (3 < data.Count) ? data[3] : "$"; // Description : IfcText
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 dataOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (4 < data.Count) ? data[4] : "$"; // ObjectType : IfcLabel
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 dataOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (5 < data.Count) ? data[5] : "$"; // ObjectPlacement : IfcObjectPlacement
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 dataOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (6 < data.Count) ? data[6] : "$"; // Representation : IfcProductRepresentation
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 dataOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (7 < data.Count) ? data[7] : "$"; // Tag : IfcLabel
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 dataOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (8 < data.Count) ? data[8] : "$"; // PredefinedType
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcProtectiveDeviceTypeEnum> predefinedType_9))
             {
                 dataOk = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProtectiveDeviceTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcProtectiveDevice " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProtectiveDeviceTypeEnum> from " + s);
                 predefinedType_9 = new Entry<IfcProtectiveDeviceTypeEnum>(DataEntry.Null, IfcProtectiveDeviceTypeEnum.NULL);
             }
             return (dataOk, new IfcProtectiveDevice(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -59,33 +59,33 @@ namespace NotIfc.Ifc4x3Add2
             // A missing trailing attribute is read as "$", the unset marker, so a short list fills
             // the rest with unset values rather than throwing.
             s = ( 1 < data.Count ? data[1] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> ownerHistory_2 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> ownerHistory_2 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 2 < data.Count ? data[2] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> name_3 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> name_3 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 3 < data.Count ? data[3] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> description_4 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> description_4 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 4 < data.Count ? data[4] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> applicableOccurrence_5 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> applicableOccurrence_5 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 5 < data.Count ? data[5] : "$" );
             // Collection attributes fall back to the shared empty id collection, not a null
             // reference, so later comparisons and hashing can enumerate them.
-            if ( s.TryFromIfcString( out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if ( s.TryFromIfcString( out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             
             s = ( 6 < data.Count ? data[6] : "$" );
-            if ( s.TryFromIfcString( out Entry<ReadOnlyCollection<IfcId>> representationMaps_7 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if ( s.TryFromIfcString( out Entry<ReadOnlyCollection<IfcId>> representationMaps_7 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             
             s = ( 7 < data.Count ? data[7] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> tag_8 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> tag_8 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 8 < data.Count ? data[8] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> elementType_9 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> elementType_9 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 9 < data.Count ? data[9] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcProtectiveDeviceTypeEnum> predefinedType_10 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProtectiveDeviceTypeEnum> from " + s); predefinedType_10 = new Entry<IfcProtectiveDeviceTypeEnum>( DataEntry.Null, IfcProtectiveDeviceTypeEnum.NULL); }
+            if ( s.TryFromIfcString( out Entry<IfcProtectiveDeviceTypeEnum> predefinedType_10 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcProtectiveDeviceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProtectiveDeviceTypeEnum> from " + s); predefinedType_10 = new Entry<IfcProtectiveDeviceTypeEnum>( DataEntry.Null, IfcProtectiveDeviceTypeEnum.NULL); }
             
             // The public constructor is used, so parsed objects are added to the database even
             // when correct is false.

@@ -49,28 +49,28 @@ namespace NotIfc.Ifc4x3Add2
             // Indices past the end of data are treated as "$", so truncated records give unset
             // trailing attributes.
             s = ( 1 < data.Count ? data[1] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> ownerHistory_2 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> ownerHistory_2 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 2 < data.Count ? data[2] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> name_3 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> name_3 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 3 < data.Count ? data[3] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> description_4 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> description_4 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 4 < data.Count ? data[4] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> objectType_5 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> objectType_5 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 5 < data.Count ? data[5] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> objectPlacement_6 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> objectPlacement_6 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 6 < data.Count ? data[6] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> representation_7 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> representation_7 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 7 < data.Count ? data[7] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcId> tag_8 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
+            if ( s.TryFromIfcString( out Entry<IfcId> tag_8 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null); }
             
             s = ( 8 < data.Count ? data[8] : "$" );
-            if ( s.TryFromIfcString( out Entry<IfcPumpTypeEnum> predefinedType_9 ) == false) { correct = false; Messages.Handle( Messages.Type.ERROR, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPumpTypeEnum> from " + s); predefinedType_9 = new Entry<IfcPumpTypeEnum>( DataEntry.Null, IfcPumpTypeEnum.NULL); }
+            if ( s.TryFromIfcString( out Entry<IfcPumpTypeEnum> predefinedType_9 ) == false) { correct = false; Messages.Handle( Messages.Type.Error, "IfcPump " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPumpTypeEnum> from " + s); predefinedType_9 = new Entry<IfcPumpTypeEnum>( DataEntry.Null, IfcPumpTypeEnum.NULL); }
             
             return (correct, new IfcPump( database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
         }

@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 // On a parse error the attribute falls back to unset, the error is reported, and
                 // the remaining attributes are still read.
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
@@ -77,28 +77,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             str = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             str = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             str = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 // List attributes fall back to an empty collection, not to a null reference.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
@@ -106,28 +106,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             str = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             str = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             str = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcPumpTypeEnum> predefinedType_10))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPumpTypeEnum> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcPumpType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPumpTypeEnum> from " + str);
                 predefinedType_10 = new Entry<IfcPumpTypeEnum>(DataEntry.Null, IfcPumpTypeEnum.NULL);
             }
             return (ok, new IfcPumpType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

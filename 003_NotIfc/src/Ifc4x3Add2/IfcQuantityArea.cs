@@ -68,28 +68,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_1))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             str = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> unit_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 unit_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             str = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<double> areaValue_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
                 // On a parse failure the area becomes unset with 0.0 stored, so the value field is
                 // never read as a real area.
                 areaValue_4 = new Entry<double>(DataEntry.Null, 0.0);
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> formula_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 formula_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (ok, new IfcQuantityArea(database, id, name_1, description_2, unit_3, areaValue_4, formula_5));

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( d1, out Entry<IfcId> ownerHistory_2 ) )
 			{
 				res = false;
-				Messages.Handle( Messages.Type.DEBUG, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d1}" );
+				Messages.Handle( Messages.Type.Debug, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d1}" );
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( d2, out Entry<IfcId> name_3 ) )
 			{
 				res = false;
-				Messages.Handle( Messages.Type.DEBUG, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d2}" );
+				Messages.Handle( Messages.Type.Debug, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d2}" );
 				name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( d3, out Entry<IfcId> description_4 ) )
 			{
 				res = false;
-				Messages.Handle( Messages.Type.DEBUG, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d3}" );
+				Messages.Handle( Messages.Type.Debug, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d3}" );
 				description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( d4, out Entry<IfcId> objectType_5 ) )
 			{
 				res = false;
-				Messages.Handle( Messages.Type.DEBUG, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d4}" );
+				Messages.Handle( Messages.Type.Debug, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d4}" );
 				objectType_5 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( d5, out Entry<IfcId> objectPlacement_6 ) )
 			{
 				res = false;
-				Messages.Handle( Messages.Type.DEBUG, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d5}" );
+				Messages.Handle( Messages.Type.Debug, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d5}" );
 				objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( d6, out Entry<IfcId> representation_7 ) )
 			{
 				res = false;
-				Messages.Handle( Messages.Type.DEBUG, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d6}" );
+				Messages.Handle( Messages.Type.Debug, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d6}" );
 				representation_7 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( d7, out Entry<IfcId> tag_8 ) )
 			{
 				res = false;
-				Messages.Handle( Messages.Type.DEBUG, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d7}" );
+				Messages.Handle( Messages.Type.Debug, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<IfcId> from {d7}" );
 				tag_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( d8, out Entry<IfcRailTypeEnum> predefinedType_9 ) )
 			{
 				res = false;
-				Messages.Handle( Messages.Type.DEBUG, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcRailTypeEnum> from {d8}" );
+				Messages.Handle( Messages.Type.Debug, $"IfcRail {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcRailTypeEnum> from {d8}" );
 				predefinedType_9 = new Entry<IfcRailTypeEnum>( DataEntry.Null, IfcRailTypeEnum.NULL );
 			}
 

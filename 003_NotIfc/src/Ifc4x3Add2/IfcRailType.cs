@@ -76,35 +76,35 @@ namespace NotIfc.Ifc4x3Add2 {
             Entry<IfcId> ownerHistory_2;
             if (!ImportIO.TryFromIfcString(stringData, out ownerHistory_2)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 2 ? data[2] : "$";
             Entry<IfcId> name_3;
             if (!ImportIO.TryFromIfcString(stringData, out name_3)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 3 ? data[3] : "$";
             Entry<IfcId> description_4;
             if (!ImportIO.TryFromIfcString(stringData, out description_4)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 4 ? data[4] : "$";
             Entry<IfcId> applicableOccurrence_5;
             if (!ImportIO.TryFromIfcString(stringData, out applicableOccurrence_5)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 5 ? data[5] : "$";
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6;
             if (!ImportIO.TryFromIfcString(stringData, out hasPropertySets_6)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + stringData);
                 // The fallback for a list is an empty collection, not a null reference, so later
                 // comparisons and hashing can enumerate it without a null check.
                 hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -113,28 +113,28 @@ namespace NotIfc.Ifc4x3Add2 {
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7;
             if (!ImportIO.TryFromIfcString(stringData, out representationMaps_7)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + stringData);
                 representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             stringData = data.Count > 7 ? data[7] : "$";
             Entry<IfcId> tag_8;
             if (!ImportIO.TryFromIfcString(stringData, out tag_8)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 8 ? data[8] : "$";
             Entry<IfcId> elementType_9;
             if (!ImportIO.TryFromIfcString(stringData, out elementType_9)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 9 ? data[9] : "$";
             Entry<IfcRailTypeEnum> predefinedType_10;
             if (!ImportIO.TryFromIfcString(stringData, out predefinedType_10)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRailTypeEnum> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRailTypeEnum> from " + stringData);
                 predefinedType_10 = new Entry<IfcRailTypeEnum>(DataEntry.Null, IfcRailTypeEnum.NULL);
             }
             return (valid, new IfcRailType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

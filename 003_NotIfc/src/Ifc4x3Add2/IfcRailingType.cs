@@ -61,63 +61,63 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataItem = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataItem = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataItem = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<IfcId> applicableOccurrence_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataItem = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataItem);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             dataItem = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataItem);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             dataItem = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataItem = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<IfcId> elementType_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataItem);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataItem = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(dataItem, out Entry<IfcRailingTypeEnum> predefinedType_10))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcRailingTypeEnum> from " + dataItem);
+                Messages.Handle(Messages.Type.Error, "IfcRailingType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcRailingTypeEnum> from " + dataItem);
                 predefinedType_10 = new Entry<IfcRailingTypeEnum>(DataEntry.Null, IfcRailingTypeEnum.NULL);
             }
             // The entity is built and added to the database even when ok is false. Fields that

@@ -66,63 +66,63 @@ namespace NotIfc.Ifc4x3Add2 {
             Entry<IfcId> ownerHistory_2;
             if (!ImportIO.TryFromIfcString(stringData, out ownerHistory_2)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 2 ? data[2] : "$";
             Entry<IfcId> name_3;
             if (!ImportIO.TryFromIfcString(stringData, out name_3)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 3 ? data[3] : "$";
             Entry<IfcId> description_4;
             if (!ImportIO.TryFromIfcString(stringData, out description_4)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 4 ? data[4] : "$";
             Entry<IfcId> objectType_5;
             if (!ImportIO.TryFromIfcString(stringData, out objectType_5)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 5 ? data[5] : "$";
             Entry<IfcId> objectPlacement_6;
             if (!ImportIO.TryFromIfcString(stringData, out objectPlacement_6)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 6 ? data[6] : "$";
             Entry<IfcId> representation_7;
             if (!ImportIO.TryFromIfcString(stringData, out representation_7)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 7 ? data[7] : "$";
             Entry<IfcId> longName_8;
             if (!ImportIO.TryFromIfcString(stringData, out longName_8)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + stringData);
                 longName_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             stringData = data.Count > 8 ? data[8] : "$";
             Entry<IfcElementCompositionEnum> compositionType_9;
             if (!ImportIO.TryFromIfcString(stringData, out compositionType_9)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + stringData);
                 compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
             }
             stringData = data.Count > 9 ? data[9] : "$";
             Entry<IfcRailwayTypeEnum> predefinedType_10;
             if (!ImportIO.TryFromIfcString(stringData, out predefinedType_10)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRailwayTypeEnum> from " + stringData);
+                Messages.Handle(Messages.Type.Error, "IfcRailway " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRailwayTypeEnum> from " + stringData);
                 predefinedType_10 = new Entry<IfcRailwayTypeEnum>(DataEntry.Null, IfcRailwayTypeEnum.NULL);
             }
             return (valid, new IfcRailway(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, longName_8, compositionType_9, predefinedType_10));

@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
                 // A field that fails to parse is logged as a warning and stored as Null so the
                 // remaining fields can still be read. Only the success flag records the failure.
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_2);
+                Messages.Handle(Messages.Type.Warning, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_3 = 2 >= data.Count ? "$" : data[2];
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_3, out name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_3);
+                Messages.Handle(Messages.Type.Warning, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_4 = 3 >= data.Count ? "$" : data[3];
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_4, out description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_4);
+                Messages.Handle(Messages.Type.Warning, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_5 = 4 >= data.Count ? "$" : data[4];
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_5, out objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_5);
+                Messages.Handle(Messages.Type.Warning, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_5);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_6 = 5 >= data.Count ? "$" : data[5];
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_6, out objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_6);
+                Messages.Handle(Messages.Type.Warning, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_6);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_7 = 6 >= data.Count ? "$" : data[6];
@@ -161,7 +161,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_7, out representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_7);
+                Messages.Handle(Messages.Type.Warning, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_7);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_8 = 7 >= data.Count ? "$" : data[7];
@@ -169,7 +169,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_8, out longName_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_8);
+                Messages.Handle(Messages.Type.Warning, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_8);
                 longName_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_9 = 8 >= data.Count ? "$" : data[8];
@@ -177,7 +177,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_9, out compositionType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + c_9);
+                Messages.Handle(Messages.Type.Warning, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + c_9);
                 // Enumeration fields fall back to DataEntry.Null paired with the enum's NULL
                 // member, which mirrors the id fields' fallback.
                 compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_10, out usageType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFacilityUsageEnum> from " + c_10);
+                Messages.Handle(Messages.Type.Warning, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcFacilityUsageEnum> from " + c_10);
                 usageType_10 = new Entry<IfcFacilityUsageEnum>(DataEntry.Null, IfcFacilityUsageEnum.NULL);
             }
             string c_11 = 10 >= data.Count ? "$" : data[10];
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_11, out predefinedType_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRailwayPartTypeEnum> from " + c_11);
+                Messages.Handle(Messages.Type.Warning, "IfcRailwayPart " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRailwayPartTypeEnum> from " + c_11);
                 predefinedType_11 = new Entry<IfcRailwayPartTypeEnum>(DataEntry.Null, IfcRailwayPartTypeEnum.NULL);
             }
             // This runs whether or not every field parsed, so a partly broken record still enters

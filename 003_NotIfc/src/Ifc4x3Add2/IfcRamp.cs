@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4x3Add2
                 // A field that fails to parse is logged as a warning, stored as Null, and parsing
                 // continues with the next field.
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_2);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_3 = 2 >= data.Count ? "$" : data[2];
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_3, out name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_3);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_4 = 3 >= data.Count ? "$" : data[3];
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_4, out description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_4);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_5 = 4 >= data.Count ? "$" : data[4];
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_5, out objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_5);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_5);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_6 = 5 >= data.Count ? "$" : data[5];
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_6, out objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_6);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_6);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_7 = 6 >= data.Count ? "$" : data[6];
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_7, out representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_7);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_7);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_8 = 7 >= data.Count ? "$" : data[7];
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_8, out tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_8);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c_8);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             string c_9 = 8 >= data.Count ? "$" : data[8];
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(c_9, out predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRampTypeEnum> from " + c_9);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRampTypeEnum> from " + c_9);
                 predefinedType_9 = new Entry<IfcRampTypeEnum>(DataEntry.Null, IfcRampTypeEnum.NULL);
             }
             // This runs even when some fields failed, so the database receives the ramp with Null

@@ -57,31 +57,31 @@ namespace NotIfc.Ifc4x3Add2 {
       temp_three = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(temp_three, out Entry<IfcId> ownerHistory_2)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp_three);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp_three);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       temp_three = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(temp_three, out Entry<IfcId> name_3)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp_three);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp_three);
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       temp_three = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(temp_three, out Entry<IfcId> description_4)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp_three);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp_three);
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       temp_three = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(temp_three, out Entry<IfcId> applicableOccurrence_5)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp_three);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp_three);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       temp_three = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(temp_three, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp_three);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp_three);
         // A failed collection falls back to the shared empty collection instead of null, so later
         // set and hash code can enumerate it without a null check.
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -89,25 +89,25 @@ namespace NotIfc.Ifc4x3Add2 {
       temp_three = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(temp_three, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp_three);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp_three);
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       temp_three = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(temp_three, out Entry<IfcId> tag_8)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp_three);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp_three);
         tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       temp_three = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(temp_three, out Entry<IfcId> elementType_9)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp_three);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp_three);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       temp_three = 9 < data.Count ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(temp_three, out Entry<IfcRampTypeEnum> predefinedType_10)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRampTypeEnum> from " + temp_three);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRampTypeEnum> from " + temp_three);
         predefinedType_10 = new Entry<IfcRampTypeEnum>(DataEntry.Null, IfcRampTypeEnum.NULL);
       }
       return (success, new IfcRampType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));}

@@ -190,7 +190,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<int> UDegree_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + param);
         UDegree_1 = new Entry<int>(DataEntry.Null, 0);
       }
 
@@ -198,7 +198,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<int> VDegree_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + param);
         VDegree_2 = new Entry<int>(DataEntry.Null, 0);
       }
 
@@ -206,7 +206,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> ControlPointsList_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>> from " + param);
         ControlPointsList_3 = new Entry<ReadOnlyCollection<ReadOnlyCollection<IfcId>>>(DataEntry.Null, ImportIO.EmptyIfcIdCollectionCollection);
       }
 
@@ -214,7 +214,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<IfcBSplineSurfaceForm> SurfaceForm_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBSplineSurfaceForm> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcBSplineSurfaceForm> from " + param);
         SurfaceForm_4 = new Entry<IfcBSplineSurfaceForm>(DataEntry.Null, IfcBSplineSurfaceForm.NULL);
       }
 
@@ -222,7 +222,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<LOGICAL> UClosed_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + param);
         UClosed_5 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
 
@@ -230,7 +230,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<LOGICAL> VClosed_6))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + param);
         VClosed_6 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
 
@@ -238,7 +238,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<LOGICAL> SelfIntersect_7))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + param);
         SelfIntersect_7 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
 
@@ -246,7 +246,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<ReadOnlyCollection<int>> UMultiplicities_8))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + param);
         UMultiplicities_8 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
       }
 
@@ -254,7 +254,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<ReadOnlyCollection<int>> VMultiplicities_9))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + param);
         VMultiplicities_9 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
       }
 
@@ -262,7 +262,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<ReadOnlyCollection<double>> UKnots_10))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + param);
         UKnots_10 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
       }
 
@@ -270,7 +270,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<ReadOnlyCollection<double>> VKnots_11))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + param);
         VKnots_11 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
       }
 
@@ -278,7 +278,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<IfcKnotType> KnotSpec_12))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcKnotType> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcKnotType> from " + param);
         KnotSpec_12 = new Entry<IfcKnotType>(DataEntry.Null, IfcKnotType.NULL);
       }
 
@@ -286,7 +286,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(param, out Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> WeightsData_13))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + param);
+        Messages.Handle(Messages.Type.Error, "IfcRationalBSplineSurfaceWithKnots " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + param);
         WeightsData_13 = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection);
       }
 

@@ -72,35 +72,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcProfileTypeEnum> _profileType_1)) 
             {
                 flag = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRectangleProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from {arg}");
+                Messages.Handle(Messages.Type.Error, $"IfcRectangleProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from {arg}");
                 _profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
             arg = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> _profileName_2)) 
             {
                 flag = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRectangleProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {arg}");
+                Messages.Handle(Messages.Type.Error, $"IfcRectangleProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {arg}");
                 _profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             arg = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> _position_3)) 
             {
                 flag = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRectangleProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {arg}");
+                Messages.Handle(Messages.Type.Error, $"IfcRectangleProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {arg}");
                 _position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             arg = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<double> _xDim_4)) 
             {
                 flag = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRectangleProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {arg}");
+                Messages.Handle(Messages.Type.Error, $"IfcRectangleProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {arg}");
                 _xDim_4 = new Entry<double>(DataEntry.Null, 0);
             }
             arg = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<double> _yDim_5)) 
             {
                 flag = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRectangleProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {arg}");
+                Messages.Handle(Messages.Type.Error, $"IfcRectangleProfileDef {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {arg}");
                 _yDim_5 = new Entry<double>(DataEntry.Null, 0);
             }
 

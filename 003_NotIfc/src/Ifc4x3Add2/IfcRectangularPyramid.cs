@@ -67,28 +67,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> _position_1)) 
             {
                 flag = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRectangularPyramid {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {arg}");
+                Messages.Handle(Messages.Type.Error, $"IfcRectangularPyramid {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {arg}");
                 _position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             arg = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<double> _xLength_2)) 
             {
                 flag = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRectangularPyramid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {arg}");
+                Messages.Handle(Messages.Type.Error, $"IfcRectangularPyramid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {arg}");
                 _xLength_2 = new Entry<double>(DataEntry.Null, 0);
             }
             arg = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<double> _yLength_3)) 
             {
                 flag = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRectangularPyramid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {arg}");
+                Messages.Handle(Messages.Type.Error, $"IfcRectangularPyramid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {arg}");
                 _yLength_3 = new Entry<double>(DataEntry.Null, 0);
             }
             arg = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(arg, out Entry<double> _height_4)) 
             {
                 flag = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcRectangularPyramid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {arg}");
+                Messages.Handle(Messages.Type.Error, $"IfcRectangularPyramid {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {arg}");
                 _height_4 = new Entry<double>(DataEntry.Null, 0);
             }
 

@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(txt,out Entry<IfcId> basisSurface_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt}");
                 // Failed fields fall back to a null entry so the constructor and content hash
                 // always receive a complete set of arguments.
                 basisSurface_1 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
@@ -89,42 +89,42 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(txt,out Entry<double> u1_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {txt}");
                 u1_2 = new Entry<double>(DataEntry.Null,0);
             }
             txt = (2 < data.Count ? data[2] : "$");
             if (!ImportIO.TryFromIfcString(txt,out Entry<double> v1_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {txt}");
                 v1_3 = new Entry<double>(DataEntry.Null,0);
             }
             txt = (3 < data.Count ? data[3] : "$");
             if (!ImportIO.TryFromIfcString(txt,out Entry<double> u2_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {txt}");
                 u2_4 = new Entry<double>(DataEntry.Null,0);
             }
             txt = (4 < data.Count ? data[4] : "$");
             if (!ImportIO.TryFromIfcString(txt,out Entry<double> v2_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {txt}");
                 v2_5 = new Entry<double>(DataEntry.Null,0);
             }
             txt = (5 < data.Count ? data[5] : "$");
             if (!ImportIO.TryFromIfcString(txt,out Entry<bool> usense_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {txt}");
                 usense_6 = new Entry<bool>(DataEntry.Null,false);
             }
             txt = (6 < data.Count ? data[6] : "$");
             if (!ImportIO.TryFromIfcString(txt,out Entry<bool> vsense_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRectangularTrimmedSurface {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {txt}");
                 vsense_7 = new Entry<bool>(DataEntry.Null,false);
             }
             return (success, new IfcRectangularTrimmedSurface(database,id,basisSurface_1,u1_2,v1_3,u2_4,v2_5,usense_6,vsense_7));

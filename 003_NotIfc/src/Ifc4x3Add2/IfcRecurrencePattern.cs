@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(txt,out Entry<IfcRecurrenceTypeEnum> recurrenceType_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcRecurrenceTypeEnum> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcRecurrenceTypeEnum> from {txt}");
                 // Enum fallback uses the NULL member with a null entry so hashing sees an unset
                 // value.
                 recurrenceType_1 = new Entry<IfcRecurrenceTypeEnum>(DataEntry.Null,IfcRecurrenceTypeEnum.NULL);
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(txt,out Entry<ReadOnlyCollection<int>> dayComponent_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {txt}");
                 // Collection fallbacks use shared empty collections, so Value is not null after a
                 // parse failure.
                 dayComponent_2 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null,ImportIO.EmptyInt32Collection);
@@ -95,42 +95,42 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(txt,out Entry<ReadOnlyCollection<int>> weekdayComponent_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {txt}");
                 weekdayComponent_3 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null,ImportIO.EmptyInt32Collection);
             }
             txt = (3 < data.Count ? data[3] : "$");
             if (!ImportIO.TryFromIfcString(txt,out Entry<ReadOnlyCollection<int>> monthComponent_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {txt}");
                 monthComponent_4 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null,ImportIO.EmptyInt32Collection);
             }
             txt = (4 < data.Count ? data[4] : "$");
             if (!ImportIO.TryFromIfcString(txt,out Entry<int> position_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {txt}");
                 position_5 = new Entry<int>(DataEntry.Null,0);
             }
             txt = (5 < data.Count ? data[5] : "$");
             if (!ImportIO.TryFromIfcString(txt,out Entry<int> interval_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {txt}");
                 interval_6 = new Entry<int>(DataEntry.Null,0);
             }
             txt = (6 < data.Count ? data[6] : "$");
             if (!ImportIO.TryFromIfcString(txt,out Entry<int> occurrences_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {txt}");
                 occurrences_7 = new Entry<int>(DataEntry.Null,0);
             }
             txt = (7 < data.Count ? data[7] : "$");
             if (!ImportIO.TryFromIfcString(txt,out Entry<ReadOnlyCollection<IfcId>> timePeriods_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {txt}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRecurrencePattern {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {txt}");
                 timePeriods_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
             }
             return (success, new IfcRecurrencePattern(database,id,recurrenceType_1,dayComponent_2,weekdayComponent_3,monthComponent_4,position_5,interval_6,occurrences_7,timePeriods_8));

@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         r = false;
 
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 
         totalCrossSectionArea_1 = new Entry<double>(DataEntry.Null, 0d);
       }
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         r = false;
 
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 
         steelGrade_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         r = false;
 
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingBarSurfaceEnum> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingBarSurfaceEnum> from " + s);
 
         barSurface_3 = new Entry<IfcReinforcingBarSurfaceEnum>(DataEntry.Null, IfcReinforcingBarSurfaceEnum.NULL);
       }
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         r = false;
 
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 
         effectiveDepth_4 = new Entry<double>(DataEntry.Null, 0d);
       }
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         r = false;
 
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 
         nominalBarDiameter_5 = new Entry<double>(DataEntry.Null, 0d);
       }
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         r = false;
 
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<int> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<int> from " + s);
 
         barCount_6 = new Entry<int>(DataEntry.Null, 0);
       }

@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         r = false;
 
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         r = false;
 
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         r = false;
 
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         r = false;
 
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 
         definitionType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4x3Add2
       {
         r = false;
 
-        Messages.Handle(Messages.Type.ERROR, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 
         reinforcementSectionDefinitions_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }

@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s_ownerHistory_2, out Entry<IfcId /*IfcOwnerHistory*/> fr_ownerHistory_2))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_ownerHistory_2);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_ownerHistory_2);
 				fr_ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s_name_3, out Entry<IfcId /*IfcLabel*/> fr_name_3))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_name_3);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_name_3);
 				fr_name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s_description_4, out Entry<IfcId /*IfcText*/> fr_description_4))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_description_4);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_description_4);
 				fr_description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s_relatedObjects_5, out Entry<ReadOnlyCollection<IfcId /*IfcRoot*/>> fr_relatedObjects_5))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_relatedObjects_5);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_relatedObjects_5);
 				fr_relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s_relatedObjectsType_6, out Entry<bool /*IfcEnum*/> fr_relatedObjectsType_6))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + s_relatedObjectsType_6);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + s_relatedObjectsType_6);
 				fr_relatedObjectsType_6 = new Entry<bool>(DataEntry.Null, false);
 			}
 
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s_relatingGroup_7, out Entry<IfcId /*IfcGroup*/> fr_relatingGroup_7))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_relatingGroup_7);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s_relatingGroup_7);
 				fr_relatingGroup_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s_factor_8, out Entry<double /*IfcDouble*/> fr_factor_8))
 			{
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s_factor_8);
+				Messages.Handle(Messages.Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s_factor_8);
 				fr_factor_8 = new Entry<double>(DataEntry.Null, 0d);
 			}
 

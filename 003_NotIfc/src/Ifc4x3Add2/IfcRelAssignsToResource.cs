@@ -41,19 +41,19 @@ string s;
 // parses. A field that fails to parse is logged, set to a Null entry and makes the result false,
 // but the object is still built and added.
 s = data.Count>1? data[1] :"$"; Entry<IfcId> ownerHistory_2; 
-if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);ownerHistory_2=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
+if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);ownerHistory_2=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
 s = data.Count>2? data[2] :"$"; Entry<IfcId> name_3; 
-if (!ImportIO.TryFromIfcString(s, out name_3)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);name_3=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
+if (!ImportIO.TryFromIfcString(s, out name_3)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);name_3=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
 s = data.Count>3? data[3] :"$"; Entry<IfcId> description_4; 
-if (!ImportIO.TryFromIfcString(s, out description_4)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);description_4=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
+if (!ImportIO.TryFromIfcString(s, out description_4)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);description_4=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
 s = data.Count>4? data[4] :"$"; Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedObjects_5; 
-if (!ImportIO.TryFromIfcString(s, out relatedObjects_5)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);relatedObjects_5=new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null,NotIfc.ImportIO.EmptyIfcIdCollection);} 
+if (!ImportIO.TryFromIfcString(s, out relatedObjects_5)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);relatedObjects_5=new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null,NotIfc.ImportIO.EmptyIfcIdCollection);} 
 s = data.Count>5? data[5] :"$"; Entry<bool> relatedObjectsType_6; 
-if (!ImportIO.TryFromIfcString(s, out relatedObjectsType_6)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from "+s);relatedObjectsType_6=new Entry<bool>(DataEntry.Null,false);} 
+if (!ImportIO.TryFromIfcString(s, out relatedObjectsType_6)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from "+s);relatedObjectsType_6=new Entry<bool>(DataEntry.Null,false);} 
 s = data.Count>6? data[6] :"$"; Entry<IfcId> relatingResource_7; 
 // The relating resource is a SELECT, so it is parsed against the database rather than as a plain
 // reference.
-if (!ImportIO.TrySelectFromIfcString(s,database, out relatingResource_7)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<SELECT (IfcId)> from "+s);relatingResource_7=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
+if (!ImportIO.TrySelectFromIfcString(s,database, out relatingResource_7)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssignsToResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<SELECT (IfcId)> from "+s);relatingResource_7=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
 return (result, new IfcRelAssignsToResource(database,id,globalId_1,ownerHistory_2,name_3,description_4,relatedObjects_5,relatedObjectsType_6,relatingResource_7));
 }
 public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELASSIGNSTORESOURCE(" +global::ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+ImportIO.SelectToIfcString(Name,Database)+","+ImportIO.SelectToIfcString(Description,Database)+","+ImportIO.ToIfcString(RelatedObjects)+","+ImportIO.ToIfcString(RelatedObjectsType)+","+ImportIO.SelectToIfcString(RelatingResource,Database)+");"; }

@@ -29,17 +29,17 @@ public static (bool, IfcBase) TryRelAssociatesApprovalFromIfcString(IfcDatabase 
  var result = true;
 string s;
 s = data.Count>1? data[1] :"$"; Entry<IfcId> ownerHistory_2; 
-if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcRelAssociatesApproval "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);ownerHistory_2=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
+if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssociatesApproval "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);ownerHistory_2=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
 s = data.Count>2? data[2] :"$"; Entry<IfcId> name_3; 
-if (!ImportIO.TryFromIfcString(s, out name_3)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcRelAssociatesApproval "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);name_3=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
+if (!ImportIO.TryFromIfcString(s, out name_3)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssociatesApproval "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);name_3=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
 s = data.Count>3? data[3] :"$"; Entry<IfcId> description_4; 
-if (!ImportIO.TryFromIfcString(s, out description_4)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcRelAssociatesApproval "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);description_4=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
+if (!ImportIO.TryFromIfcString(s, out description_4)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssociatesApproval "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);description_4=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
 s = data.Count>4? data[4] :"$"; Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedObjects_5; 
 // Unlike the resource assignment, the related objects here are parsed and written as a SELECT
 // against the database.
-if (!ImportIO.TrySelectFromIfcString(s,database, out relatedObjects_5)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcRelAssociatesApproval "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<SELECT (IfcId)> from "+s);relatedObjects_5=new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null,NotIfc.ImportIO.EmptyIfcIdCollection);} 
+if (!ImportIO.TrySelectFromIfcString(s,database, out relatedObjects_5)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssociatesApproval "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<SELECT (IfcId)> from "+s);relatedObjects_5=new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null,NotIfc.ImportIO.EmptyIfcIdCollection);} 
 s = data.Count>5? data[5] :"$"; Entry<IfcId> relatingApproval_6; 
-if (!ImportIO.TryFromIfcString(s, out relatingApproval_6)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,"IfcRelAssociatesApproval "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);relatingApproval_6=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
+if (!ImportIO.TryFromIfcString(s, out relatingApproval_6)) { result=false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,"IfcRelAssociatesApproval "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);relatingApproval_6=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);} 
 return (result, new IfcRelAssociatesApproval(database,id,globalId_1,ownerHistory_2,name_3,description_4,relatedObjects_5,relatingApproval_6));
 }
 public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCRELASSOCIATESAPPROVAL(" +global::ImportIO.ToIfcString(GlobalId)+","+ImportIO.ToIfcString(OwnerHistory)+","+ImportIO.SelectToIfcString(Name,Database)+","+ImportIO.SelectToIfcString(Description,Database)+","+ImportIO.SelectToIfcString(RelatedObjects,Database)+","+ImportIO.ToIfcString(RelatingApproval)+");"; }

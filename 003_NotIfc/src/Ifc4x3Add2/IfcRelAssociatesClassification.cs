@@ -102,17 +102,17 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			string s; bool good = true;
 s = 1 < data.Count ? data[1] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> attribute1)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); attribute1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> attribute1)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); attribute1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 s = 2 < data.Count ? data[2] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> attribute2)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); attribute2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> attribute2)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); attribute2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 s = 3 < data.Count ? data[3] : "$";
-if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> attribute3)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); attribute3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> attribute3)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); attribute3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 s = 4 < data.Count ? data[4] : "$";
 // Related objects fall back to the shared empty collection rather than null, so later code sees an
 // empty set and not a null reference.
-if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> attribute4)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); attribute4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> attribute4)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); attribute4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 s = 5 < data.Count ? data[5] : "$";
-if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> attribute5)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); attribute5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> attribute5)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesClassification " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); attribute5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			return (good, new IfcRelAssociatesClassification(database, id,
 			globalId_1
 ,attribute1

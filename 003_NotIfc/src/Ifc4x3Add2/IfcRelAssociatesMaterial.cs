@@ -69,35 +69,35 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(ifcString_3, out Entry<IfcId> name_3))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRelAssociatesMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString_3);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRelAssociatesMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString_3);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var ifcString_4 = data.Count > 2 ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(ifcString_4, out Entry<IfcId> description_4))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRelAssociatesMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString_4);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRelAssociatesMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString_4);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var ifcString_5 = data.Count > 3 ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(ifcString_5, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRelAssociatesMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString_5);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRelAssociatesMaterial " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString_5);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       var ifcString_6 = data.Count > 4 ? data[4] : "$";
       if (!ImportIO.TrySelectFromIfcString(ifcString_6, database, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRelAssociatesMaterial " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString_6);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRelAssociatesMaterial " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString_6);
         relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       var ifcString_7 = data.Count > 5 ? data[5] : "$";
       if (!ImportIO.TrySelectFromIfcString(ifcString_7, database, out Entry<IfcId> relatingMaterial_6))
       {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRelAssociatesMaterial " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString_7);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRelAssociatesMaterial " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString_7);
         relatingMaterial_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcRelAssociatesMaterial(database, id, globalId_1, name_3, description_4, ownerHistory_2, relatedObjects_5, relatingMaterial_6));

@@ -92,42 +92,42 @@ public class IfcRelConnectsElements : IfcRelConnects
         if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> ownerHistory_2))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
             ownerHistory_2 = new(DataEntry.Null, IfcId.Null);
         }
         arg = 2 < data.Count ? data[2] : "$";
         if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> name_3))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
             name_3 = new(DataEntry.Null, IfcId.Null);
         }
         arg = 3 < data.Count ? data[3] : "$";
         if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> description_4))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
             description_4 = new(DataEntry.Null, IfcId.Null);
         }
         arg = 4 < data.Count ? data[4] : "$";
         if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> connectionGeometry_5))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
             connectionGeometry_5 = new(DataEntry.Null, IfcId.Null);
         }
         arg = 5 < data.Count ? data[5] : "$";
         if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> relatingElement_6))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
             relatingElement_6 = new(DataEntry.Null, IfcId.Null);
         }
         arg = 6 < data.Count ? data[6] : "$";
         if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> relatedElement_7))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
             relatedElement_7 = new(DataEntry.Null, IfcId.Null);
         }
         return (success, new IfcRelConnectsElements(database, id, globalId_1, ownerHistory_2, name_3, description_4, connectionGeometry_5, relatingElement_6, relatedElement_7));

@@ -70,49 +70,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataIndex, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataIndex}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataIndex}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataIndex = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(dataIndex, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataIndex}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataIndex}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataIndex = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataIndex, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataIndex}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataIndex}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataIndex = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataIndex, out Entry<IfcId> connectionGeometry_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataIndex}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataIndex}");
                 connectionGeometry_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataIndex = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataIndex, out Entry<IfcId> relatingElement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataIndex}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataIndex}");
                 relatingElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataIndex = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(dataIndex, out Entry<IfcId> relatedElement_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataIndex}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataIndex}");
                 relatedElement_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             dataIndex = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(dataIndex, out Entry<ReadOnlyCollection<int>> relatingPriorities_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {dataIndex}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {dataIndex}");
                 // Falls back to a shared empty collection so later hashing and ContentEquals never
                 // see a null list.
                 relatingPriorities_8 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
@@ -121,21 +121,21 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(dataIndex, out Entry<ReadOnlyCollection<int>> relatedPriorities_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {dataIndex}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {dataIndex}");
                 relatedPriorities_9 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
             }
             dataIndex = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(dataIndex, out Entry<IfcConnectionTypeEnum> relatedConnectionType_10))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcConnectionTypeEnum> from {dataIndex}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcConnectionTypeEnum> from {dataIndex}");
                 relatedConnectionType_10 = new Entry<IfcConnectionTypeEnum>(DataEntry.Null, IfcConnectionTypeEnum.NULL);
             }
             dataIndex = 10 < data.Count ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(dataIndex, out Entry<IfcConnectionTypeEnum> relatingConnectionType_11))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcConnectionTypeEnum> from {dataIndex}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelConnectsPathElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcConnectionTypeEnum> from {dataIndex}");
                 relatingConnectionType_11 = new Entry<IfcConnectionTypeEnum>(DataEntry.Null, IfcConnectionTypeEnum.NULL);
             }
             return (success, new IfcRelConnectsPathElements(database, id, globalId_1, ownerHistory_2, name_3, description_4, connectionGeometry_5, relatingElement_6, relatedElement_7, relatingPriorities_8, relatedPriorities_9, relatedConnectionType_10, relatingConnectionType_11));

@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
                 // A bad attribute is logged and replaced with an unset entry so parsing goes on;
                 // ok turns false and the caller still receives a complete object.
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_2);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str_3, out name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_3);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str_4, out description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_4);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str_5, out relatingStructuralMember_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_5);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_5);
                 relatingStructuralMember_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str_6, out relatedStructuralConnection_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_6);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_6);
                 relatedStructuralConnection_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str_7, out appliedCondition_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_7);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_7);
                 appliedCondition_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -157,7 +157,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str_8, out additionalConditions_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_8);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_8);
                 additionalConditions_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -167,7 +167,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str_9, out supportedLength_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + str_9);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<double> from " + str_9);
                 // An unparsable length becomes unset with a value of 0; the 0 is not a real
                 // length.
                 supportedLength_9 = new Entry<double>(DataEntry.Null, 0d);
@@ -179,7 +179,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str_10, out conditionCoordinateSystem_10))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_10);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + ImportIO.ToIfcString(id) + " : " + "Cannot parse Entry<IfcId> from " + str_10);
                 conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

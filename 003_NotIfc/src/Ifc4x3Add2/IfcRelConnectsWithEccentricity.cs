@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
 			else
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
 			else
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2
 			else
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
 			else
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
 				relatingStructuralMember_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4x3Add2
 			else
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
 				relatedStructuralConnection_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
 			else
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
 				appliedCondition_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc4x3Add2
 			else
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
 				additionalConditions_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4x3Add2
 			else
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<double> from " + raw);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<double> from " + raw);
 				// The double attribute falls back to a Null entry holding 0; the Null state, not
 				// the 0, marks the value as unset.
 				supportedLength_9 = new Entry<double>(DataEntry.Null, 0);
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4x3Add2
 			else
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
 				conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4x3Add2
 			else
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
+				Messages.Handle(Messages.Type.Error, "IfcRelConnectsWithEccentricity " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + raw);
 				connectionConstraint_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			

@@ -67,7 +67,7 @@ public sealed class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 		if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+			Messages.Handle(Messages.Type.Error, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -76,7 +76,7 @@ public sealed class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 		if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+			Messages.Handle(Messages.Type.Error, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 			name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -85,7 +85,7 @@ public sealed class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 		if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+			Messages.Handle(Messages.Type.Error, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 			description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -94,7 +94,7 @@ public sealed class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 		if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> connectionGeometry_5))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+			Messages.Handle(Messages.Type.Error, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 			connectionGeometry_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -103,7 +103,7 @@ public sealed class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 		if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> relatingElement_6))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+			Messages.Handle(Messages.Type.Error, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 			relatingElement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -112,7 +112,7 @@ public sealed class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 		if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> relatedElement_7))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+			Messages.Handle(Messages.Type.Error, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 			relatedElement_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 
@@ -121,7 +121,7 @@ public sealed class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 		if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> realizingElements_8))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
+			Messages.Handle(Messages.Type.Error, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
 			// A failed list falls back to the shared empty collection instead of null, so later
 			// code can enumerate Value safely.
 			realizingElements_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -132,7 +132,7 @@ public sealed class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 		if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> connectionType_9))
 		{
 			ok = false;
-			Messages.Handle(Messages.Type.ERROR, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+			Messages.Handle(Messages.Type.Error, $"IfcRelConnectsWithRealizingElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 			connectionType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 

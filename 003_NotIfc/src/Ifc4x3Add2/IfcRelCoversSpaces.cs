@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelCoversSpaces {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelCoversSpaces {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelCoversSpaces {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelCoversSpaces {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelCoversSpaces {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelCoversSpaces {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> relatingSpace_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelCoversSpaces {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelCoversSpaces {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
                 relatingSpace_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<ReadOnlyCollection<IfcId>> relatedCoverings_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelCoversSpaces {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {ifcDataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelCoversSpaces {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {ifcDataStr}");
                 // The fallback is an empty collection rather than null, so later readers can
                 // enumerate it without a null check.
                 relatedCoverings_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelDeclares {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelDeclares {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelDeclares {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelDeclares {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelDeclares {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelDeclares {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(ifcDataStr, out Entry<IfcId> relatingContext_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelDeclares {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelDeclares {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcDataStr}");
                 relatingContext_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(ifcDataStr, database, out Entry<ReadOnlyCollection<IfcId>> relatedDefinitions_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcRelDeclares {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcDataStr}");
+                Messages.Handle(Messages.Type.Warning, $"IfcRelDeclares {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {ifcDataStr}");
                 // An empty collection rather than null keeps enumeration safe.
                 relatedDefinitions_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }

@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataStr, out ownerHistory_2))
 			{
 				hasErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			dataStr = data.Count>2 ? data[2] : "$";
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataStr, out name_3))
 			{
 				hasErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			dataStr = data.Count>3 ? data[3] : "$";
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataStr, out description_4))
 			{
 				hasErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			dataStr = data.Count>4 ? data[4] : "$";
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataStr, out relatedPropertySets_5))
 			{
 				hasErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+dataStr);
 				// An unparsable set falls back to an unset entry holding an empty collection
 				// rather than null.
 				relatedPropertySets_5 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataStr, out relatingTemplate_6))
 			{
 				hasErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				relatingTemplate_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 

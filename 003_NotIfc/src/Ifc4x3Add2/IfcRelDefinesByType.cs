@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataStr, out ownerHistory_2))
 			{
 				hasErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			dataStr = data.Count>2 ? data[2] : "$";
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataStr, out name_3))
 			{
 				hasErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			dataStr = data.Count>3 ? data[3] : "$";
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataStr, out description_4))
 			{
 				hasErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			dataStr = data.Count>4 ? data[4] : "$";
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataStr, out relatedObjects_5))
 			{
 				hasErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+dataStr);
 				// An unparsable set falls back to an unset entry with an empty collection rather
 				// than null.
 				relatedObjects_5 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataStr, out relatingType_6))
 			{
 				hasErrors = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				relatingType_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 

@@ -48,35 +48,35 @@ namespace NotIfc.Ifc4x3Add2
 			if (!(ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelPositions " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelPositions " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
 			if (!(ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelPositions " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelPositions " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
 			if (!(ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelPositions " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelPositions " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 4 < data.Count ? data[4] : "$";
 			if (!(ImportIO.TryFromIfcString(str, out Entry<IfcId> relatingPositioningElement_5)))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelPositions " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelPositions " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				relatingPositioningElement_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 5 < data.Count ? data[5] : "$";
 			if (!(ImportIO.TryFromIfcString(str, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedProducts_6)))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelPositions " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelPositions " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				relatedProducts_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
             return (success, new IfcRelPositions(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingPositioningElement_5, relatedProducts_6));

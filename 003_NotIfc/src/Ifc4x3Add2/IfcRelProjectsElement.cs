@@ -53,35 +53,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> p_ownerHistory_2))
             {
                 noerrors = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelProjectsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelProjectsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
                 p_ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             param = (2 < data.Count ? data[2] : "$");
             if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> p_name_3))
             {
                 noerrors = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelProjectsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelProjectsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
                 p_name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             param = (3 < data.Count ? data[3] : "$");
             if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> p_description_4))
             {
                 noerrors = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelProjectsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelProjectsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
                 p_description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             param = (4 < data.Count ? data[4] : "$");
             if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> p_relatingElement_5))
             {
                 noerrors = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelProjectsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelProjectsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
                 p_relatingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             param = (5 < data.Count ? data[5] : "$");
             if (!ImportIO.TryFromIfcString(param, out Entry<IfcId> p_relatedFeatureElement_6))
             {
                 noerrors = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelProjectsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelProjectsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + param);
                 p_relatedFeatureElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (noerrors, new IfcRelProjectsElement(database, id, globalId_1, p_ownerHistory_2, p_name_3, p_description_4, p_relatingElement_5, p_relatedFeatureElement_6));

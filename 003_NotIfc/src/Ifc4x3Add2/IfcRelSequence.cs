@@ -50,43 +50,43 @@ namespace NotIfc.Ifc4x3Add2 {
       var s_0 = 1<data.Count?data[1]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcId> ownerHistory_2)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       s_0 = 2<data.Count?data[2]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcId> name_3)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       s_0 = 3<data.Count?data[3]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcId> description_4)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       s_0 = 4<data.Count?data[4]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcId> relatingProcess_5)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
         relatingProcess_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       s_0 = 5<data.Count?data[5]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcId> relatedProcess_6)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
         relatedProcess_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       s_0 = 6<data.Count?data[6]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcId> timeLag_7)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
         timeLag_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       s_0 = 7<data.Count?data[7]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcSequenceEnum> sequenceType_8)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSequenceEnum> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSequenceEnum> from " + s_0);
         // A sequence type that fails to parse falls back to the enum's NULL member with a null
         // marker.
         sequenceType_8 = new Entry<IfcSequenceEnum>(DataEntry.Null, IfcSequenceEnum.NULL);
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4x3Add2 {
       s_0 = 8<data.Count?data[8]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcId> userDefinedSequenceType_9)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelSequence " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
         userDefinedSequenceType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       // The record is built even when succeeded is false, so the caller receives both the partial

@@ -36,31 +36,31 @@ namespace NotIfc.Ifc4x3Add2 {
       var s_0 = 1<data.Count?data[1]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcId> ownerHistory_2)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       s_0 = 2<data.Count?data[2]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcId> name_3)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       s_0 = 3<data.Count?data[3]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcId> description_4)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       s_0 = 4<data.Count?data[4]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<IfcId> relatingSystem_5)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s_0);
         relatingSystem_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       s_0 = 5<data.Count?data[5]:"$";
       if (!ImportIO.TryFromIfcString(s_0, out Entry<ReadOnlyCollection<IfcId>> relatedBuildings_6)) {
         succeeded = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_0);
+        Messages.Handle(Messages.Type.Error, "IfcRelServicesBuildings " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s_0);
         // A set that fails to parse becomes a null entry holding the shared empty collection, not
         // a null reference.
         relatedBuildings_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -64,21 +64,21 @@ public class IfcRelSpaceBoundary : IfcRelConnects
 		if (!ImportIO.TryFromIfcString(res, out Entry<IfcId> entry))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + res);
+			Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + res);
 			entry = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		res = (2 < data.Count ? data[2] : "$");
 		if (!ImportIO.TryFromIfcString(res, out Entry<IfcId> entry_2))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + res);
+			Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + res);
 			entry_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		res = (3 < data.Count ? data[3] : "$");
 		if (!ImportIO.TryFromIfcString(res, out Entry<IfcId> entry_3))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + res);
+			Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + res);
 			entry_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		res = (4 < data.Count ? data[4] : "$");
@@ -87,35 +87,35 @@ public class IfcRelSpaceBoundary : IfcRelConnects
 		if (!ImportIO.TrySelectFromIfcString(res, database, out Entry<IfcId> entry_4))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + res);
+			Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + res);
 			entry_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		res = (5 < data.Count ? data[5] : "$");
 		if (!ImportIO.TryFromIfcString(res, out Entry<IfcId> entry_5))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + res);
+			Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + res);
 			entry_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		res = (6 < data.Count ? data[6] : "$");
 		if (!ImportIO.TryFromIfcString(res, out Entry<IfcId> entry_6))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + res);
+			Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + res);
 			entry_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		res = (7 < data.Count ? data[7] : "$");
 		if (!ImportIO.TryFromIfcString(res, out Entry<IfcPhysicalOrVirtualEnum> entry_7))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPhysicalOrVirtualEnum> from " + res);
+			Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPhysicalOrVirtualEnum> from " + res);
 			entry_7 = new Entry<IfcPhysicalOrVirtualEnum>(DataEntry.Null, IfcPhysicalOrVirtualEnum.NULL);
 		}
 		res = (8 < data.Count ? data[8] : "$");
 		if (!ImportIO.TryFromIfcString(res, out Entry<IfcInternalOrExternalEnum> entry_8))
 		{
 			success = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcInternalOrExternalEnum> from " + res);
+			Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcInternalOrExternalEnum> from " + res);
 			entry_8 = new Entry<IfcInternalOrExternalEnum>(DataEntry.Null, IfcInternalOrExternalEnum.NULL);
 		}
 		return (success, new IfcRelSpaceBoundary(database, id, globalId_1, entry, entry_2, entry_3, entry_4, entry_5, entry_6, entry_7, entry_8));

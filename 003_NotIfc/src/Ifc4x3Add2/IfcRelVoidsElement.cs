@@ -46,15 +46,15 @@ namespace NotIfc.Ifc4x3Add2 {
         string text_0 = 1 < data.Count ? data[1] : "$";
         // On a parse failure the error is reported and the attribute becomes a null entry; the
         // entity is still built and success turns false.
-        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcId> entry_0)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text_0); entry_0 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcId> entry_0)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text_0); entry_0 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
         text_0 = 2 < data.Count ? data[2] : "$";
-        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcId> entry_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text_0); entry_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcId> entry_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text_0); entry_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
         text_0 = 3 < data.Count ? data[3] : "$";
-        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcId> entry_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text_0); entry_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcId> entry_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text_0); entry_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
         text_0 = 4 < data.Count ? data[4] : "$";
-        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcId> entry_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text_0); entry_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcId> entry_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text_0); entry_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
         text_0 = 5 < data.Count ? data[5] : "$";
-        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcId> entry_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelVoidsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text_0); entry_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcId> entry_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelVoidsElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text_0); entry_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
         // The entity is created and added to the database even when success is false.
         return (success, new IfcRelVoidsElement(database, id, globalId_1, entry_0, entry_1, entry_2, entry_3, entry_4));
       };

@@ -45,13 +45,13 @@ namespace NotIfc.Ifc4x3Add2 {
         string text_0 = 0 < data.Count ? data[0] : "$";
         // A failed transition parse becomes a null entry with IfcTransitionCode.NULL and marks
         // success false.
-        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcTransitionCode> eTransition)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReparametrisedCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTransitionCode> from " + text_0); eTransition = new Entry<IfcTransitionCode>(DataEntry.Null, IfcTransitionCode.NULL); }
+        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcTransitionCode> eTransition)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReparametrisedCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTransitionCode> from " + text_0); eTransition = new Entry<IfcTransitionCode>(DataEntry.Null, IfcTransitionCode.NULL); }
         text_0 = 1 < data.Count ? data[1] : "$";
-        if (!ImportIO.TryFromIfcString(text_0, out Entry<bool> eSameSense)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReparametrisedCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + text_0); eSameSense = new Entry<bool>(DataEntry.Null, false); }
+        if (!ImportIO.TryFromIfcString(text_0, out Entry<bool> eSameSense)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReparametrisedCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + text_0); eSameSense = new Entry<bool>(DataEntry.Null, false); }
         text_0 = 2 < data.Count ? data[2] : "$";
-        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcId> eParentCurve)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReparametrisedCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text_0); eParentCurve = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+        if (!ImportIO.TryFromIfcString(text_0, out Entry<IfcId> eParentCurve)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReparametrisedCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text_0); eParentCurve = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
         text_0 = 3 < data.Count ? data[3] : "$";
-        if (!ImportIO.TryFromIfcString(text_0, out Entry<double> eParamLength)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReparametrisedCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text_0); eParamLength = new Entry<double>(DataEntry.Null, 0); }
+        if (!ImportIO.TryFromIfcString(text_0, out Entry<double> eParamLength)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReparametrisedCompositeCurveSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text_0); eParamLength = new Entry<double>(DataEntry.Null, 0); }
         return (success, new IfcReparametrisedCompositeCurveSegment(database, id, eTransition, eSameSense, eParentCurve, eParamLength));
       };
     } // TryReparametrisedCompositeCurveSegmentFromIfcString

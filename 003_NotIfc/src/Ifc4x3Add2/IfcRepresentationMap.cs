@@ -60,8 +60,8 @@ namespace NotIfc.Ifc4x3Add2
 			// A field that is missing from the data is read as "$". When a field fails to parse,
 			// an error is logged, the field falls back to a null entry and the entity is still
 			// built, with ok returned as false.
-			s = (0 < data.Count)? data[0] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> mappingOrigin_1)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRepresentationMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); mappingOrigin_1 = new Entry<IfcId>(DataEntry.Null, (IfcId)NotIfc.IfcId.Null); }
-			s = (1 < data.Count)? data[1] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> mappedRepresentation_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcRepresentationMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); mappedRepresentation_2 = new Entry<IfcId>(DataEntry.Null, (IfcId)NotIfc.IfcId.Null); }
+			s = (0 < data.Count)? data[0] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> mappingOrigin_1)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcRepresentationMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); mappingOrigin_1 = new Entry<IfcId>(DataEntry.Null, (IfcId)NotIfc.IfcId.Null); }
+			s = (1 < data.Count)? data[1] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> mappedRepresentation_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcRepresentationMap " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); mappedRepresentation_2 = new Entry<IfcId>(DataEntry.Null, (IfcId)NotIfc.IfcId.Null); }
 			return (ok, new IfcRepresentationMap(database, id, mappingOrigin_1, mappedRepresentation_2));
 		}
 

@@ -53,12 +53,12 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			string s;
 			bool ok = true;
-			s = (0 < data.Count)? data[0] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcResourceApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, (IfcId)NotIfc.IfcId.Null); }
-			s = (1 < data.Count)? data[1] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcResourceApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, (IfcId)NotIfc.IfcId.Null); }
+			s = (0 < data.Count)? data[0] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcResourceApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, (IfcId)NotIfc.IfcId.Null); }
+			s = (1 < data.Count)? data[1] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcResourceApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, (IfcId)NotIfc.IfcId.Null); }
 			// When this set fails to parse, it falls back to an empty collection rather than null,
 			// so code reading it can still enumerate it.
-			s = (2 < data.Count)? data[2] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> relatedResourceObjects_3)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcResourceApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); relatedResourceObjects_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
-			s = (3 < data.Count)? data[3] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingApproval_4)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcResourceApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); relatingApproval_4 = new Entry<IfcId>(DataEntry.Null, (IfcId)NotIfc.IfcId.Null); }
+			s = (2 < data.Count)? data[2] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> relatedResourceObjects_3)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcResourceApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); relatedResourceObjects_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			s = (3 < data.Count)? data[3] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingApproval_4)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcResourceApprovalRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); relatingApproval_4 = new Entry<IfcId>(DataEntry.Null, (IfcId)NotIfc.IfcId.Null); }
 			return (ok, new IfcResourceApprovalRelationship(database, id, name_1, description_2, relatedResourceObjects_3, relatingApproval_4));
 		}
 

@@ -95,126 +95,126 @@ namespace NotIfc.Ifc4x3Add2
                 // whole result as not right, but parsing still goes on, so one bad field does not
                 // stop the entry from being built.
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcDataOriginEnum> dataOrigin_2))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from " + input);
                 dataOrigin_2 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
             }
             input = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> userDefinedDataOrigin_3))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 userDefinedDataOrigin_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> scheduleWork_4))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 scheduleWork_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<double> scheduleUsage_5))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<double> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<double> from " + input);
                 scheduleUsage_5 = new Entry<double>(DataEntry.Null, 0.0);
             }
             input = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> scheduleStart_6))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 scheduleStart_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> scheduleFinish_7))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 scheduleFinish_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> scheduleContour_8))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 scheduleContour_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> levelingDelay_9))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 levelingDelay_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 9 ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<bool> isOverAllocated_10))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + input);
                 isOverAllocated_10 = new Entry<bool>(DataEntry.Null, false);
             }
             input = data.Count > 10 ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> statusTime_11))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 statusTime_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 11 ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> actualWork_12))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 actualWork_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 12 ? data[12] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<double> actualUsage_13))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<double> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<double> from " + input);
                 actualUsage_13 = new Entry<double>(DataEntry.Null, 0.0);
             }
             input = data.Count > 13 ? data[13] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> actualStart_14))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 actualStart_14 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 14 ? data[14] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> actualFinish_15))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 actualFinish_15 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 15 ? data[15] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> remainingWork_16))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 remainingWork_16 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 16 ? data[16] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<double> remainingUsage_17))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<double> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<double> from " + input);
                 remainingUsage_17 = new Entry<double>(DataEntry.Null, 0.0);
             }
             input = data.Count > 17 ? data[17] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<double> completion_18))
             {
                 right = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<double> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcResourceTime " + id.ToIfcString() + " : Cannot parse Entry<double> from " + input);
                 completion_18 = new Entry<double>(DataEntry.Null, 0.0);
             }
             // The entry is always built and added to the database, even when some fields failed;

@@ -118,7 +118,7 @@ public class IfcRevolvedAreaSolid : IfcSweptAreaSolid // (SUPERTYPE of IfcRevolv
         if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> sweptArea_1))
         {
             construct = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolid " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolid " + id.ToIfcString() +
                 " : Cannot parse Entry<IfcId> from " +
                 nextArg);
             sweptArea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -127,7 +127,7 @@ public class IfcRevolvedAreaSolid : IfcSweptAreaSolid // (SUPERTYPE of IfcRevolv
         if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> position_2))
         {
             construct = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolid " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolid " + id.ToIfcString() +
                 " : Cannot parse Entry<IfcId> from " +
                 nextArg);
             position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -136,7 +136,7 @@ public class IfcRevolvedAreaSolid : IfcSweptAreaSolid // (SUPERTYPE of IfcRevolv
         if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> axis_3))
         {
             construct = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolid " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolid " + id.ToIfcString() +
                 " : Cannot parse Entry<IfcId> from " +
                 nextArg);
             axis_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -145,7 +145,7 @@ public class IfcRevolvedAreaSolid : IfcSweptAreaSolid // (SUPERTYPE of IfcRevolv
         if (!ImportIO.TryFromIfcString(nextArg, out Entry<double> angle_4))
         {
             construct = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolid " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolid " + id.ToIfcString() +
                 " : Cannot parse Entry<double> from " +
                 nextArg);
             angle_4 = new Entry<double>(DataEntry.Null, default);

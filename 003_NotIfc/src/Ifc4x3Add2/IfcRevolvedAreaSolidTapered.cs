@@ -121,7 +121,7 @@ public sealed class IfcRevolvedAreaSolidTapered : IfcRevolvedAreaSolid
         if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> sweptArea_1))
         {
             construct = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
                 " : Cannot parse Entry<IfcId> from " +
                 nextArg);
             sweptArea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -130,7 +130,7 @@ public sealed class IfcRevolvedAreaSolidTapered : IfcRevolvedAreaSolid
         if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> position_2))
         {
             construct = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
                 " : Cannot parse Entry<IfcId> from " +
                 nextArg);
             position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -139,7 +139,7 @@ public sealed class IfcRevolvedAreaSolidTapered : IfcRevolvedAreaSolid
         if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> axis_3))
         {
             construct = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
                 " : Cannot parse Entry<IfcId> from " +
                 nextArg);
             axis_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -148,7 +148,7 @@ public sealed class IfcRevolvedAreaSolidTapered : IfcRevolvedAreaSolid
         if (!ImportIO.TryFromIfcString(nextArg, out Entry<double> angle_4))
         {
             construct = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
                 " : Cannot parse Entry<double> from " +
                 nextArg);
             angle_4 = new Entry<double>(DataEntry.Null, default);
@@ -157,7 +157,7 @@ public sealed class IfcRevolvedAreaSolidTapered : IfcRevolvedAreaSolid
         if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> endSweptArea_5))
         {
             construct = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.Error, "IfcRevolvedAreaSolidTapered " + id.ToIfcString() +
                 " : Cannot parse Entry<IfcId> from " +
                 nextArg);
             endSweptArea_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

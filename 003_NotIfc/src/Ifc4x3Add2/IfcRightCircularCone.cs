@@ -104,7 +104,7 @@ public sealed class IfcRightCircularCone : IfcCsgPrimitive3D
         if (!ImportIO.TryFromIfcString(nextArg, out Entry<IfcId> position_1))
         {
             construct = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcRightCircularCone " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.Error, "IfcRightCircularCone " + id.ToIfcString() +
                 " : Cannot parse Entry<IfcId> from " +
                 nextArg);
             position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -113,7 +113,7 @@ public sealed class IfcRightCircularCone : IfcCsgPrimitive3D
         if (!ImportIO.TryFromIfcString(nextArg, out Entry<double> height_2))
         {
             construct = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcRightCircularCone " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.Error, "IfcRightCircularCone " + id.ToIfcString() +
                 " : Cannot parse Entry<double> from " +
                 nextArg);
             height_2 = new Entry<double>(DataEntry.Null, default);
@@ -122,7 +122,7 @@ public sealed class IfcRightCircularCone : IfcCsgPrimitive3D
         if (!ImportIO.TryFromIfcString(nextArg, out Entry<double> bottomRadius_3))
         {
             construct = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcRightCircularCone " + id.ToIfcString() +
+            Messages.Handle(Messages.Type.Error, "IfcRightCircularCone " + id.ToIfcString() +
                 " : Cannot parse Entry<double> from " +
                 nextArg);
             bottomRadius_3 = new Entry<double>(DataEntry.Null, default);

@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(iData,out Entry<IfcId> attribute0_position_1))
          {
             result=false;
-            Messages.Handle(Messages.Type.ERROR,"IfcRightCircularCylinder "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+iData);
+            Messages.Handle(Messages.Type.Error,"IfcRightCircularCylinder "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+iData);
             // When parsing fails, the attribute falls back to unset and the error is logged.
             // Reading goes on, so the entity is still built and only the returned flag shows the
             // failure.
@@ -64,14 +64,14 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(iData,out Entry<double> attribute1_height_2))
          {
             result=false;
-            Messages.Handle(Messages.Type.ERROR,"IfcRightCircularCylinder "+id.ToIfcString()+" : Cannot parse Entry<double> from "+iData);
+            Messages.Handle(Messages.Type.Error,"IfcRightCircularCylinder "+id.ToIfcString()+" : Cannot parse Entry<double> from "+iData);
             attribute1_height_2=new Entry<double>(DataEntry.Null,0);
          }
          iData = 2<data.Count ? data[2] : "$";
          if(!ImportIO.TryFromIfcString(iData,out Entry<double> attribute2_radius_3))
          {
             result=false;
-            Messages.Handle(Messages.Type.ERROR,"IfcRightCircularCylinder "+id.ToIfcString()+" : Cannot parse Entry<double> from "+iData);
+            Messages.Handle(Messages.Type.Error,"IfcRightCircularCylinder "+id.ToIfcString()+" : Cannot parse Entry<double> from "+iData);
             attribute2_radius_3=new Entry<double>(DataEntry.Null,0);
          }
          // The entity is built and registered even when result is false.

@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TrySelectFromIfcString(iData,database,out Entry<IfcId> attribute0_sourceCRS_1))
          {
             result=false;
-            Messages.Handle(Messages.Type.ERROR,"IfcRigidOperation "+id.ToIfcString()+" : Cannot parse Entry<SELECT (IfcId)> from "+iData);
+            Messages.Handle(Messages.Type.Error,"IfcRigidOperation "+id.ToIfcString()+" : Cannot parse Entry<SELECT (IfcId)> from "+iData);
             // An unreadable attribute becomes unset and logs an error. The entity is still built
             // with the remaining attributes.
             attribute0_sourceCRS_1=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
@@ -53,21 +53,21 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(iData,out Entry<IfcId> attribute1_targetCRS_2))
          {
             result=false;
-            Messages.Handle(Messages.Type.ERROR,"IfcRigidOperation "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+iData);
+            Messages.Handle(Messages.Type.Error,"IfcRigidOperation "+id.ToIfcString()+" : Cannot parse Entry<IfcId> from "+iData);
             attribute1_targetCRS_2=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
          }
          iData = 2<data.Count ? data[2] : "$";
          if(!ImportIO.TrySelectFromIfcString(iData,database,out Entry<IfcId> attribute2_firstCoordinate_3))
          {
             result=false;
-            Messages.Handle(Messages.Type.ERROR,"IfcRigidOperation "+id.ToIfcString()+" : Cannot parse Entry<SELECT (IfcId)> from "+iData);
+            Messages.Handle(Messages.Type.Error,"IfcRigidOperation "+id.ToIfcString()+" : Cannot parse Entry<SELECT (IfcId)> from "+iData);
             attribute2_firstCoordinate_3=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
          }
          iData = 3<data.Count ? data[3] : "$";
          if(!ImportIO.TrySelectFromIfcString(iData,database,out Entry<IfcId> attribute3_secondCoordinate_4))
          {
             result=false;
-            Messages.Handle(Messages.Type.ERROR,"IfcRigidOperation "+id.ToIfcString()+" : Cannot parse Entry<SELECT (IfcId)> from "+iData);
+            Messages.Handle(Messages.Type.Error,"IfcRigidOperation "+id.ToIfcString()+" : Cannot parse Entry<SELECT (IfcId)> from "+iData);
             attribute3_secondCoordinate_4=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
          }
          // Height is the fifth attribute. A short list leaves it unset instead of failing.
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(iData,out Entry<double> attribute4_height_5))
          {
             result=false;
-            Messages.Handle(Messages.Type.ERROR,"IfcRigidOperation "+id.ToIfcString()+" : Cannot parse Entry<double> from "+iData);
+            Messages.Handle(Messages.Type.Error,"IfcRigidOperation "+id.ToIfcString()+" : Cannot parse Entry<double> from "+iData);
             attribute4_height_5=new Entry<double>(DataEntry.Null,0);
          }
          // Construction always registers the entity, whatever result says.

@@ -54,22 +54,22 @@ public sealed class IfcRoof: IfcBuiltElement
 		// data[0] is not read here, since the caller passes the GlobalId separately; an index past
 		// the end of the list is treated as "$".
 		s = 1 < data.Count ? data[1] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 2 < data.Count ? data[2] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 3 < data.Count ? data[3] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 4 < data.Count ? data[4] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 5 < data.Count ? data[5] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 6 < data.Count ? data[6] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 7 < data.Count ? data[7] : "$";
-		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 		s = 8 < data.Count ? data[8] : "$";
 		// Failed enum parse falls back to Null with IfcRoofTypeEnum.NULL as the value.
-		if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.Ifc4x3Add2.IfcRoofTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRoofTypeEnum> from " + s); predefinedType_9 = new Entry<IfcRoofTypeEnum>(DataEntry.Null, IfcRoofTypeEnum.NULL); }
+		if (!ImportIO.TryFromIfcString(s, out Entry<NotIfc.Ifc4x3Add2.IfcRoofTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcRoof " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcRoofTypeEnum> from " + s); predefinedType_9 = new Entry<IfcRoofTypeEnum>(DataEntry.Null, IfcRoofTypeEnum.NULL); }
 		IfcRoof roof = new IfcRoof(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9);
 		return (success, roof);
 	}

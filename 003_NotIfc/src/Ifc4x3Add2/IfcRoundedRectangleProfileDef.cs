@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out profileType_1))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcRoundedRectangleProfileDef { id.ToIfcString() } : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from { str }");
                 profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out profileName_2))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcRoundedRectangleProfileDef { id.ToIfcString() } : Cannot parse Entry<IfcId> from { str }");
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out position_3))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcRoundedRectangleProfileDef { id.ToIfcString() } : Cannot parse Entry<IfcId> from { str }");
                 position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -174,7 +174,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out xDim_4))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcRoundedRectangleProfileDef { id.ToIfcString() } : Cannot parse Entry<double> from { str }");
                 // A zero value is used only as filler; Data Null marks the dimension as absent.
                 xDim_4 = new Entry<double>(DataEntry.Null, 0.0);
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out yDim_5))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcRoundedRectangleProfileDef { id.ToIfcString() } : Cannot parse Entry<double> from { str }");
                 yDim_5 = new Entry<double>(DataEntry.Null, 0.0);
             }
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out roundingRadius_6))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcRoundedRectangleProfileDef { id.ToIfcString() } : Cannot parse Entry<double> from { str }");
                 roundingRadius_6 = new Entry<double>(DataEntry.Null, 0.0);
             }

@@ -78,25 +78,25 @@ namespace NotIfc.Ifc4x3Add2 {
             string s = 0 < data.Count ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> dimensions_1)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSIUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSIUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 dimensions_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcUnitEnum> unitType_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSIUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcUnitEnum> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSIUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcUnitEnum> from {s}");
                 unitType_2 = new Entry<IfcUnitEnum>(DataEntry.Null, IfcUnitEnum.NULL);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcSIPrefix> prefix_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSIUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcSIPrefix> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSIUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcSIPrefix> from {s}");
                 prefix_3 = new Entry<IfcSIPrefix>(DataEntry.Null, IfcSIPrefix.NULL);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcSIUnitName> name_4)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSIUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcSIUnitName> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSIUnit {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcSIUnitName> from {s}");
                 name_4 = new Entry<IfcSIUnitName>(DataEntry.Null, IfcSIUnitName.NULL);
             }
             // The unit is added without a duplicate check, even if an identical unit already

@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcSanitaryTerminal { id.ToIfcString() } : Cannot parse Entry<IfcId> from { str }");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out name_3))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcSanitaryTerminal { id.ToIfcString() } : Cannot parse Entry<IfcId> from { str }");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -180,7 +180,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out description_4))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcSanitaryTerminal { id.ToIfcString() } : Cannot parse Entry<IfcId> from { str }");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -190,7 +190,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out objectType_5))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcSanitaryTerminal { id.ToIfcString() } : Cannot parse Entry<IfcId> from { str }");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -200,7 +200,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcSanitaryTerminal { id.ToIfcString() } : Cannot parse Entry<IfcId> from { str }");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -210,7 +210,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out representation_7))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcSanitaryTerminal { id.ToIfcString() } : Cannot parse Entry<IfcId> from { str }");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -220,7 +220,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out tag_8))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcSanitaryTerminal { id.ToIfcString() } : Cannot parse Entry<IfcId> from { str }");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -230,7 +230,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Obtevia.Messages.Type.ERROR,
+                Messages.Handle(Obtevia.Messages.Type.Error,
                     $"IfcSanitaryTerminal { id.ToIfcString() } : Cannot parse Entry<Ifc4x3Add2.IfcSanitaryTerminalTypeEnum> from { str }");
                 // NULL stands in for the enum value only while Data is Null; hashing and output
                 // look at Data first.

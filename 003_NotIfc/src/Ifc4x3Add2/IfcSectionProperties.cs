@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( dataString, out Entry<IfcSectionTypeEnum> sectionType_1 ) )
 			{
 				isValid = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSectionProperties " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcSectionTypeEnum> from " + dataString );
+				Messages.Handle( Messages.Type.Error, "IfcSectionProperties " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcSectionTypeEnum> from " + dataString );
 				// The enum fallback is its NULL member paired with the null marker.
 				sectionType_1 = new Entry<IfcSectionTypeEnum>( DataEntry.Null, IfcSectionTypeEnum.NULL );
 			}
@@ -63,14 +63,14 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( dataString, out Entry<IfcId> startProfile_2 ) )
 			{
 				isValid = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSectionProperties " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataString );
+				Messages.Handle( Messages.Type.Error, "IfcSectionProperties " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataString );
 				startProfile_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			dataString = 2 < data.Count ? data[ 2 ] : "$";
 			if( !ImportIO.TryFromIfcString( dataString, out Entry<IfcId> endProfile_3 ) )
 			{
 				isValid = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSectionProperties " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataString );
+				Messages.Handle( Messages.Type.Error, "IfcSectionProperties " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataString );
 				endProfile_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			IfcBase createdOrFoundObject = new IfcSectionProperties( database, id, sectionType_1, startProfile_2, endProfile_3 );

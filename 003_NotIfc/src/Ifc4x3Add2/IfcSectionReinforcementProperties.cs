@@ -71,22 +71,22 @@ namespace NotIfc.Ifc4x3Add2
       bool hasOptionals = true;
       // LongitudinalStartPosition : IfcLengthMeasure
       string item = data.Count > 0 ? data[0] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<double> longitudinalStartPosition)) { hasOptionals = false; Messages.Handle(Messages.Type.WARNING, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item); longitudinalStartPosition = new Entry<double>(DataEntry.Null, 0); };
+      if (!ImportIO.TryFromIfcString(item, out Entry<double> longitudinalStartPosition)) { hasOptionals = false; Messages.Handle(Messages.Type.Warning, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item); longitudinalStartPosition = new Entry<double>(DataEntry.Null, 0); };
       // LongitudinalEndPosition : IfcLengthMeasure
       item = data.Count > 1 ? data[1] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<double> longitudinalEndPosition)) { hasOptionals = false; Messages.Handle(Messages.Type.WARNING, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item); longitudinalEndPosition = new Entry<double>(DataEntry.Null, 0); };
+      if (!ImportIO.TryFromIfcString(item, out Entry<double> longitudinalEndPosition)) { hasOptionals = false; Messages.Handle(Messages.Type.Warning, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item); longitudinalEndPosition = new Entry<double>(DataEntry.Null, 0); };
       // TransversePosition : IfcLengthMeasure
       item = data.Count > 2 ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<double> transversePosition)) { hasOptionals = false; Messages.Handle(Messages.Type.WARNING, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item); transversePosition = new Entry<double>(DataEntry.Null, 0); };
+      if (!ImportIO.TryFromIfcString(item, out Entry<double> transversePosition)) { hasOptionals = false; Messages.Handle(Messages.Type.Warning, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item); transversePosition = new Entry<double>(DataEntry.Null, 0); };
       // ReinforcementRole : IfcReinforcingBarRoleEnum
       item = data.Count > 3 ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcReinforcingBarRoleEnum> reinforcementRole)) { hasOptionals = false; Messages.Handle(Messages.Type.WARNING, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingBarRoleEnum> from " + item); reinforcementRole = new Entry<IfcReinforcingBarRoleEnum>(DataEntry.Null, IfcReinforcingBarRoleEnum.NULL); };
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcReinforcingBarRoleEnum> reinforcementRole)) { hasOptionals = false; Messages.Handle(Messages.Type.Warning, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingBarRoleEnum> from " + item); reinforcementRole = new Entry<IfcReinforcingBarRoleEnum>(DataEntry.Null, IfcReinforcingBarRoleEnum.NULL); };
       // SectionDefinition : IfcSectionProperties
       item = data.Count > 4 ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> sectionDefinition)) { hasOptionals = false; Messages.Handle(Messages.Type.WARNING, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); sectionDefinition = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> sectionDefinition)) { hasOptionals = false; Messages.Handle(Messages.Type.Warning, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); sectionDefinition = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
       // CrossSectionReinforcementDefinitions : SET OF IfcSectionReinforcementProperties
       item = data.Count > 5 ? data[5] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> crossSectionReinforcementDefinitions)) { hasOptionals = false; Messages.Handle(Messages.Type.WARNING, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); crossSectionReinforcementDefinitions = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); };
+      if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> crossSectionReinforcementDefinitions)) { hasOptionals = false; Messages.Handle(Messages.Type.Warning, "IfcSectionReinforcementProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); crossSectionReinforcementDefinitions = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); };
 
       // The public constructor adds the parsed object to the database, so parsing alone registers
       // it.

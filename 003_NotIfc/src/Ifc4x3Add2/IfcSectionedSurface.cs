@@ -65,14 +65,14 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( dataString, out Entry<IfcId> directrix_1 ) )
 			{
 				isValid = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSectionedSurface " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataString );
+				Messages.Handle( Messages.Type.Error, "IfcSectionedSurface " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataString );
 				directrix_1 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 			dataString = 1 < data.Count ? data[ 1 ] : "$";
 			if( !ImportIO.TryFromIfcString( dataString, out Entry<ReadOnlyCollection<IfcId>> crossSectionPositions_2 ) )
 			{
 				isValid = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSectionedSurface " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString );
+				Messages.Handle( Messages.Type.Error, "IfcSectionedSurface " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString );
 				// A failed list falls back to an empty collection with a null marker, so later
 				// code never meets a null collection.
 				crossSectionPositions_2 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( dataString, out Entry<ReadOnlyCollection<IfcId>> crossSections_3 ) )
 			{
 				isValid = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcSectionedSurface " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString );
+				Messages.Handle( Messages.Type.Error, "IfcSectionedSurface " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString );
 				crossSections_3 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}
 			IfcBase createdOrFoundObject = new IfcSectionedSurface( database, id, directrix_1, crossSectionPositions_2, crossSections_3 );

@@ -50,16 +50,16 @@ namespace NotIfc.Ifc4x3Add2
       bool hasOptionals = true;
       // Segments : LIST [1 : ?] OF IfcCompositeCurveSegment
       string item = data.Count > 0 ? data[0] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> segments)) { hasOptionals = false; Messages.Handle(Messages.Type.WARNING, "IfcSegmentedReferenceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); segments = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); };
+      if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> segments)) { hasOptionals = false; Messages.Handle(Messages.Type.Warning, "IfcSegmentedReferenceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); segments = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); };
       // SelfIntersect : LOGICAL
       item = data.Count > 1 ? data[1] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<LOGICAL> selfIntersect)) { hasOptionals = false; Messages.Handle(Messages.Type.WARNING, "IfcSegmentedReferenceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + item); selfIntersect = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); };
+      if (!ImportIO.TryFromIfcString(item, out Entry<LOGICAL> selfIntersect)) { hasOptionals = false; Messages.Handle(Messages.Type.Warning, "IfcSegmentedReferenceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + item); selfIntersect = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); };
       // BaseCurve : IfcCurve
       item = data.Count > 2 ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> baseCurve)) { hasOptionals = false; Messages.Handle(Messages.Type.WARNING, "IfcSegmentedReferenceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); baseCurve = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> baseCurve)) { hasOptionals = false; Messages.Handle(Messages.Type.Warning, "IfcSegmentedReferenceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); baseCurve = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
       // EndPoint : IfcPoint
       item = data.Count > 3 ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> endPoint)) { hasOptionals = false; Messages.Handle(Messages.Type.WARNING, "IfcSegmentedReferenceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); endPoint = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> endPoint)) { hasOptionals = false; Messages.Handle(Messages.Type.Warning, "IfcSegmentedReferenceCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); endPoint = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 
       // The object is registered in the database even when some attributes fell back to null
       // entries.

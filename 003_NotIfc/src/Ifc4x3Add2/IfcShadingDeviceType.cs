@@ -52,7 +52,7 @@ namespace NotIfc.Ifc4x3Add2 {
       bool res1 = true;
       if (!ImportIO.TryFromIfcString(item1, out Entry<IfcId> parsed_ownerHistory_2_)) {
         res1 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item1);
+        Messages.Handle(Messages.Type.Warning, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item1);
         // On a parse failure the attribute falls back to Null, so the entity is still built and
         // only the returned flag shows the failure.
         parsed_ownerHistory_2_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -61,56 +61,56 @@ namespace NotIfc.Ifc4x3Add2 {
       bool res2 = true;
       if (!ImportIO.TryFromIfcString(item2, out Entry<IfcId> parsed_name_3_)) {
         res2 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item2);
+        Messages.Handle(Messages.Type.Warning, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item2);
         parsed_name_3_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string item3 = 3 < data.Count ? data[3] : "$";
       bool res3 = true;
       if (!ImportIO.TryFromIfcString(item3, out Entry<IfcId> parsed_description_4_)) {
         res3 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item3);
+        Messages.Handle(Messages.Type.Warning, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item3);
         parsed_description_4_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string item4 = 4 < data.Count ? data[4] : "$";
       bool res4 = true;
       if (!ImportIO.TryFromIfcString(item4, out Entry<IfcId> parsed_applicableOccurrence_5_)) {
         res4 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item4);
+        Messages.Handle(Messages.Type.Warning, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item4);
         parsed_applicableOccurrence_5_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string item5 = 5 < data.Count ? data[5] : "$";
       bool res5 = true;
       if (!ImportIO.TryFromIfcString(item5, out Entry<ReadOnlyCollection<IfcId>> parsed_hasPropertySets_6_)) {
         res5 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item5);
+        Messages.Handle(Messages.Type.Warning, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item5);
         parsed_hasPropertySets_6_ = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       string item6 = 6 < data.Count ? data[6] : "$";
       bool res6 = true;
       if (!ImportIO.TryFromIfcString(item6, out Entry<ReadOnlyCollection<IfcId>> parsed_representationMaps_7_)) {
         res6 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item6);
+        Messages.Handle(Messages.Type.Warning, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item6);
         parsed_representationMaps_7_ = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       string item7 = 7 < data.Count ? data[7] : "$";
       bool res7 = true;
       if (!ImportIO.TryFromIfcString(item7, out Entry<IfcId> parsed_tag_8_)) {
         res7 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item7);
+        Messages.Handle(Messages.Type.Warning, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item7);
         parsed_tag_8_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string item8 = 8 < data.Count ? data[8] : "$";
       bool res8 = true;
       if (!ImportIO.TryFromIfcString(item8, out Entry<IfcId> parsed_elementType_9_)) {
         res8 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item8);
+        Messages.Handle(Messages.Type.Warning, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item8);
         parsed_elementType_9_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string item9 = 9 < data.Count ? data[9] : "$";
       bool res9 = true;
       if (!ImportIO.TryFromIfcString(item9, out Entry<IfcShadingDeviceTypeEnum> parsed_predefinedType_10_)) {
         res9 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcShadingDeviceTypeEnum> from " + item9);
+        Messages.Handle(Messages.Type.Warning, "IfcShadingDeviceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcShadingDeviceTypeEnum> from " + item9);
         parsed_predefinedType_10_ = new Entry<IfcShadingDeviceTypeEnum>(DataEntry.Null, IfcShadingDeviceTypeEnum.NULL);
       }
       // The entity is always created and registered, even when the flag is false; callers must

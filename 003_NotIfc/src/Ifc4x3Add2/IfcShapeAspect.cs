@@ -55,28 +55,28 @@ namespace NotIfc.Ifc4x3Add2 {
       bool res0 = true;
       if (!ImportIO.TryFromIfcString(item0, out Entry<ReadOnlyCollection<IfcId>> parsed_shapeRepresentations_1_)) {
         res0 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShapeAspect " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item0);
+        Messages.Handle(Messages.Type.Warning, "IfcShapeAspect " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item0);
         parsed_shapeRepresentations_1_ = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       string item1 = 1 < data.Count ? data[1] : "$";
       bool res1 = true;
       if (!ImportIO.TryFromIfcString(item1, out Entry<IfcId> parsed_name_2_)) {
         res1 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShapeAspect " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item1);
+        Messages.Handle(Messages.Type.Warning, "IfcShapeAspect " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item1);
         parsed_name_2_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string item2 = 2 < data.Count ? data[2] : "$";
       bool res2 = true;
       if (!ImportIO.TryFromIfcString(item2, out Entry<IfcId> parsed_description_3_)) {
         res2 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShapeAspect " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item2);
+        Messages.Handle(Messages.Type.Warning, "IfcShapeAspect " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item2);
         parsed_description_3_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string item3 = 3 < data.Count ? data[3] : "$";
       bool res3 = true;
       if (!ImportIO.TryFromIfcString(item3, out Entry<LOGICAL> parsed_productDefinitional_4_)) {
         res3 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShapeAspect " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + item3);
+        Messages.Handle(Messages.Type.Warning, "IfcShapeAspect " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + item3);
         parsed_productDefinitional_4_ = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
       string item4 = 4 < data.Count ? data[4] : "$";
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2 {
       // plain reference.
       if (!ImportIO.TrySelectFromIfcString(item4, database, out Entry<IfcId> parsed_partOfProductDefinitidorviRia_5_)) {
         res4 = false;
-        Messages.Handle(Messages.Type.WARNING, "IfcShapeAspect " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item4);
+        Messages.Handle(Messages.Type.Warning, "IfcShapeAspect " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item4);
         parsed_partOfProductDefinitidorviRia_5_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (res0 && res1 && res2 && res3 && res4, new IfcShapeAspect(database, id, parsed_shapeRepresentations_1_, parsed_name_2_, parsed_description_3_, parsed_productDefinitional_4_, parsed_partOfProductDefinitidorviRia_5_));

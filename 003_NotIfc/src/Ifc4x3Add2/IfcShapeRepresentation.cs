@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(element, out contextOfItems_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcShapeRepresentation " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcShapeRepresentation " + id.ToIfcString()
                     + " : Cannot parse Entry<IfcId> from " + element);
                 contextOfItems_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(element, out representationIdentifier_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcShapeRepresentation " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcShapeRepresentation " + id.ToIfcString()
                     + " : Cannot parse Entry<IfcId> from " + element);
                 representationIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(element, out representationType_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcShapeRepresentation " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcShapeRepresentation " + id.ToIfcString()
                     + " : Cannot parse Entry<IfcId> from " + element);
                 representationType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(element, out items_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcShapeRepresentation " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcShapeRepresentation " + id.ToIfcString()
                     + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + element);
                 // An unparsable item list becomes a null entry holding an empty collection, so
                 // later code never sees a null collection.

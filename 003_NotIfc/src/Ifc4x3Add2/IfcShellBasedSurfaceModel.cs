@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TrySelectFromIfcString(element, database, out sbsmBoundary_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcShellBasedSurfaceModel " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcShellBasedSurfaceModel " + id.ToIfcString()
                     + " : Cannot parse Entry<SELECT (IfcId)> from " + element);
                 // On failure the boundary becomes a null entry holding an empty collection, and
                 // the object is still registered under the given id.

@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(element, out ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSign " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcSign " + id.ToIfcString()
                     + " : Cannot parse Entry<IfcId> from " + element);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(element, out name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSign " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcSign " + id.ToIfcString()
                     + " : Cannot parse Entry<IfcId> from " + element);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(element, out description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSign " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcSign " + id.ToIfcString()
                     + " : Cannot parse Entry<IfcId> from " + element);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(element, out objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSign " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcSign " + id.ToIfcString()
                     + " : Cannot parse Entry<IfcId> from " + element);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(element, out objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSign " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcSign " + id.ToIfcString()
                     + " : Cannot parse Entry<IfcId> from " + element);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(element, out representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSign " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcSign " + id.ToIfcString()
                     + " : Cannot parse Entry<IfcId> from " + element);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(element, out tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSign " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcSign " + id.ToIfcString()
                     + " : Cannot parse Entry<IfcId> from " + element);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(element, out predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSign " + id.ToIfcString()
+                Messages.Handle(Messages.Type.Error, "IfcSign " + id.ToIfcString()
                     + " : Cannot parse Entry<Ifc4x3Add2.IfcSignTypeEnum> from " + element);
                 // An unparsable type becomes a null entry with IfcSignTypeEnum.NULL; the sign is
                 // still registered under id.

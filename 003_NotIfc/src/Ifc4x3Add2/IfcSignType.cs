@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out p_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 p_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out p_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 p_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out p_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 p_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out p_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 p_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out p_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // A failed list parse falls back to an empty collection instead of a null
                 // reference, so later copying and hashing still have a list to read.
                 p_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out p_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 p_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = 7 < data.Count ? data[7] : "$";
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out p_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 p_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 8 < data.Count ? data[8] : "$";
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out p_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 p_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 9 < data.Count ? data[9] : "$";
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out p_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSignTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcSignType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSignTypeEnum> from " + s);
                 // The enum falls back to its NULL member together with a Null data flag.
                 p_11 = new Entry<IfcSignTypeEnum>(DataEntry.Null, IfcSignTypeEnum.NULL);
             }

@@ -63,56 +63,56 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(def, out Entry<IfcId> ownerHistory_2))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 3 ? "$" : data[2];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcId> name_3))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 4 ? "$" : data[3];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcId> description_4))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 5 ? "$" : data[4];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcId> objectType_5))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 6 ? "$" : data[5];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcId> objectPlacement_6))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 7 ? "$" : data[6];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcId> representation_7))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 8 ? "$" : data[7];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcId> tag_8))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 9 ? "$" : data[8];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcSignalTypeEnum> predefinedType_9))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSignalTypeEnum> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSignalTypeEnum> from " + def);
             predefinedType_9 = new Entry<IfcSignalTypeEnum>(DataEntry.Null, IfcSignalTypeEnum.NULL);
          }
          // This calls the public constructor, so the parsed entity is hashed and added to the

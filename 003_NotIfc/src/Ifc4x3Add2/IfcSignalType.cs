@@ -59,35 +59,35 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(def, out Entry<IfcId> ownerHistory_2))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 3 ? "$" : data[2];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcId> name_3))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 4 ? "$" : data[3];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcId> description_4))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 5 ? "$" : data[4];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcId> applicableOccurrence_5))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 6 ? "$" : data[5];
          if (!ImportIO.TryFromIfcString(def, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + def);
             // A failed list falls back to a null entry around an empty collection, so later
             // readers never get a null list.
             hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -96,28 +96,28 @@ namespace NotIfc.Ifc4x3Add2
          if (!ImportIO.TryFromIfcString(def, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + def);
             representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
          }
          def = data.Count < 8 ? "$" : data[7];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcId> tag_8))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 9 ? "$" : data[8];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcId> elementType_9))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + def);
             elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          def = data.Count < 10 ? "$" : data[9];
          if (!ImportIO.TryFromIfcString(def, out Entry<IfcSignalTypeEnum> predefinedType_10))
          {
             check = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSignalTypeEnum> from " + def);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSignalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSignalTypeEnum> from " + def);
             predefinedType_10 = new Entry<IfcSignalTypeEnum>(DataEntry.Null, IfcSignalTypeEnum.NULL);
          }
          return (check, new IfcSignalType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -175,49 +175,49 @@ if( !ImportIO.TryFromIfcString( ifcString, out Entry<IfcId> ownerHistory_2 ))
 // On failure the attribute becomes a Null entry and parsing goes on, so every bad attribute in a
 // record is reported, not just the first.
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 1: IfcRoot.OwnerHistory : IfcOwnerHistory
+Messages.Handle(Messages.Type.Error,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 1: IfcRoot.OwnerHistory : IfcOwnerHistory
 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 } //
 ifcString = (2 < data.Count) ? data[2] : "$";
 if( !ImportIO.TryFromIfcString( ifcString, out Entry<IfcId> name_3 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 2: IfcRoot.Name : OPTIONAL IfcLabel
+Messages.Handle(Messages.Type.Error,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 2: IfcRoot.Name : OPTIONAL IfcLabel
 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 } //
 ifcString = (3 < data.Count) ? data[3] : "$";
 if( !ImportIO.TryFromIfcString( ifcString, out Entry<IfcId> description_4 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 3: IfcRoot.Description : OPTIONAL IfcText
+Messages.Handle(Messages.Type.Error,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 3: IfcRoot.Description : OPTIONAL IfcText
 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 } //
 ifcString = (4 < data.Count) ? data[4] : "$";
 if( !ImportIO.TryFromIfcString( ifcString, out Entry<IfcSimplePropertyTemplateTypeEnum> templateType_5 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSimplePropertyTemplateTypeEnum> from " + ifcString); // 4: IfcSimplePropertyTemplate.TemplateType : IfcSimplePropertyTemplateTypeEnum
+Messages.Handle(Messages.Type.Error,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSimplePropertyTemplateTypeEnum> from " + ifcString); // 4: IfcSimplePropertyTemplate.TemplateType : IfcSimplePropertyTemplateTypeEnum
 templateType_5 = new Entry<IfcSimplePropertyTemplateTypeEnum>(DataEntry.Null, IfcSimplePropertyTemplateTypeEnum.NULL);
 } //
 ifcString = (5 < data.Count) ? data[5] : "$";
 if( !ImportIO.TryFromIfcString( ifcString, out Entry<IfcId> primaryMeasureType_6 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 5: IfcSimplePropertyTemplate.PrimaryMeasureType : OPTIONAL IfcUnit
+Messages.Handle(Messages.Type.Error,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 5: IfcSimplePropertyTemplate.PrimaryMeasureType : OPTIONAL IfcUnit
 primaryMeasureType_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 } //
 ifcString = (6 < data.Count) ? data[6] : "$";
 if( !ImportIO.TryFromIfcString( ifcString, out Entry<IfcId> secondaryMeasureType_7 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 6: IfcSimplePropertyTemplate.SecondaryMeasureType : OPTIONAL IfcUnit
+Messages.Handle(Messages.Type.Error,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 6: IfcSimplePropertyTemplate.SecondaryMeasureType : OPTIONAL IfcUnit
 secondaryMeasureType_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 } //
 ifcString = (7 < data.Count) ? data[7] : "$";
 if( !ImportIO.TryFromIfcString( ifcString, out Entry<IfcId> enumerators_8 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 7: IfcSimplePropertyTemplate.Enumerators : OPTIONAL IfcPropertyEnumeration
+Messages.Handle(Messages.Type.Error,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 7: IfcSimplePropertyTemplate.Enumerators : OPTIONAL IfcPropertyEnumeration
 enumerators_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 } //
 ifcString = (8 < data.Count) ? data[8] : "$";
@@ -226,28 +226,28 @@ ifcString = (8 < data.Count) ? data[8] : "$";
 if( !ImportIO.TrySelectFromIfcString( ifcString, database, out Entry<IfcId> primaryUnit_9 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString); // 8: IfcSimplePropertyTemplate.PrimaryUnit : OPTIONAL IfcUnit
+Messages.Handle(Messages.Type.Error,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString); // 8: IfcSimplePropertyTemplate.PrimaryUnit : OPTIONAL IfcUnit
 primaryUnit_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 } //
 ifcString = (9 < data.Count) ? data[9] : "$";
 if( !ImportIO.TrySelectFromIfcString( ifcString, database, out Entry<IfcId> secondaryUnit_10 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString); // 9: IfcSimplePropertyTemplate.SecondaryUnit : OPTIONAL IfcUnit
+Messages.Handle(Messages.Type.Error,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString); // 9: IfcSimplePropertyTemplate.SecondaryUnit : OPTIONAL IfcUnit
 secondaryUnit_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 } //
 ifcString = (10 < data.Count) ? data[10] : "$";
 if( !ImportIO.TryFromIfcString( ifcString, out Entry<IfcId> expression_11 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 10: IfcSimplePropertyTemplate.Expression : OPTIONAL IfcSimpleValue
+Messages.Handle(Messages.Type.Error,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString); // 10: IfcSimplePropertyTemplate.Expression : OPTIONAL IfcSimpleValue
 expression_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 } //
 ifcString = (11 < data.Count) ? data[11] : "$";
 if( !ImportIO.TryFromIfcString( ifcString, out Entry<IfcStateEnum> accessState_12 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStateEnum> from " + ifcString); // 11: IfcSimplePropertyTemplate.AccessState : IfcStateEnum
+Messages.Handle(Messages.Type.Error,"IfcSimplePropertyTemplate " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStateEnum> from " + ifcString); // 11: IfcSimplePropertyTemplate.AccessState : IfcStateEnum
 accessState_12 = new Entry<IfcStateEnum>(DataEntry.Null, IfcStateEnum.NULL);
 } //
 // Goes through the public constructor, so the parsed entity is added to the database even when

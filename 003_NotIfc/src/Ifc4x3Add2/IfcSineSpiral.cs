@@ -118,14 +118,14 @@ ifcString = (0 < data.Count) ? data[0] : "$";
 if( !ImportIO.TrySelectFromIfcString( ifcString, database, out Entry<IfcId> position_1 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSineSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString); // 0: IfcSpiral.Position : IfcAxis2Placement2D
+Messages.Handle(Messages.Type.Error,"IfcSineSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString); // 0: IfcSpiral.Position : IfcAxis2Placement2D
 position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 } //
 ifcString = (1 < data.Count) ? data[1] : "$";
 if( !ImportIO.TryFromIfcString( ifcString, out Entry<double> sineTerm_2 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSineSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString); // 1: IfcSineSpiral.SineTerm : REAL
+Messages.Handle(Messages.Type.Error,"IfcSineSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString); // 1: IfcSineSpiral.SineTerm : REAL
 // A bad real becomes a Null entry with value 0, and the failure shows up in the returned flag.
 sineTerm_2 = new Entry<double>(DataEntry.Null,0d);
 } //
@@ -133,14 +133,14 @@ ifcString = (2 < data.Count) ? data[2] : "$";
 if( !ImportIO.TryFromIfcString( ifcString, out Entry<double> linearTerm_3 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSineSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString); // 2: IfcSineSpiral.LinearTerm : REAL
+Messages.Handle(Messages.Type.Error,"IfcSineSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString); // 2: IfcSineSpiral.LinearTerm : REAL
 linearTerm_3 = new Entry<double>(DataEntry.Null,0d);
 } //
 ifcString = (3 < data.Count) ? data[3] : "$";
 if( !ImportIO.TryFromIfcString( ifcString, out Entry<double> constantTerm_4 ))
 {
 result = false;
-Messages.Handle(Messages.Type.ERROR,"IfcSineSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString); // 3: IfcSineSpiral.ConstantTerm : REAL
+Messages.Handle(Messages.Type.Error,"IfcSineSpiral " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString); // 3: IfcSineSpiral.ConstantTerm : REAL
 constantTerm_4 = new Entry<double>(DataEntry.Null,0d);
 } //
 return (result,new IfcSineSpiral( database, id,

@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2 {
             string s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 // When parsing fails, the attribute falls back to an unset entry so the instance
                 // can still be built. The failure is reported only through the returned flag and
                 // the warning.
@@ -82,43 +82,43 @@ namespace NotIfc.Ifc4x3Add2 {
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> longName_8)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 longName_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcElementCompositionEnum> compositionType_9)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from {s}");
                 compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
             }
             s = 9 < data.Count ? data[9] : "$";
@@ -126,31 +126,31 @@ namespace NotIfc.Ifc4x3Add2 {
             // empty collection, not to null, so ContentEquals and Add never see null.
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> refLatitude_10)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {s}");
                 refLatitude_10 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
             }
             s = 10 < data.Count ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> refLongitude_11)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {s}");
                 refLongitude_11 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
             }
             s = 11 < data.Count ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> refElevation_12)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}");
                 refElevation_12 = new Entry<double>(DataEntry.Null, 0);
             }
             s = 12 < data.Count ? data[12] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> landTitleNumber_13)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 landTitleNumber_13 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 13 < data.Count ? data[13] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> siteAddress_14)) {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Warning, $"IfcSite {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 siteAddress_14 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // The public constructor adds the instance to the database even if some attributes

@@ -61,49 +61,49 @@ namespace NotIfc.Ifc4x3Add2
 			// returned flag.
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> ownerHistory_2 ) ) {
 				parsedTotal = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = (2 < data.Count) ? data[2] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> name_3 ) ) {
 				parsedTotal = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
 				name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = (3 < data.Count) ? data[3] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> description_4 ) ) {
 				parsedTotal = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
 				description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = (4 < data.Count) ? data[4] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> objectType_5 ) ) {
 				parsedTotal = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
 				objectType_5 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = (5 < data.Count) ? data[5] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> objectPlacement_6 ) ) {
 				parsedTotal = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
 				objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = (6 < data.Count) ? data[6] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> representation_7 ) ) {
 				parsedTotal = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
 				representation_7 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = (7 < data.Count) ? data[7] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> tag_8 ) ) {
 				parsedTotal = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<IfcId> from " + s );
 				tag_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 			}
 			s = (8 < data.Count) ? data[8] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcSlabTypeEnum> predefinedType_9 ) ) {
 				parsedTotal = false;
-				Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<Ifc4x3Add2.IfcSlabTypeEnum> from " + s );
+				Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcSlab " + ImportIO.ToIfcString( id )  + " : Cannot parse Entry<Ifc4x3Add2.IfcSlabTypeEnum> from " + s );
 				predefinedType_9 = new Entry<IfcSlabTypeEnum>( DataEntry.Null, IfcSlabTypeEnum.NULL );
 			}
 			return (parsedTotal, new IfcSlab( database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9 ) );

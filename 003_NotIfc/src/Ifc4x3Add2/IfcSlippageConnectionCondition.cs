@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_1))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
 				// On a parse failure the error is logged and a null entry stands in. Construction
 				// still goes ahead, and the caller learns of the failure only through the returned
 				// flag.
@@ -70,21 +70,21 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<double> slippageX_2))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
 				slippageX_2 = new Entry<double>(DataEntry.Null, 0.0d);
 			}
 			dataString = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<double> slippageY_3))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
 				slippageY_3 = new Entry<double>(DataEntry.Null, 0.0d);
 			}
 			dataString = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<double> slippageZ_4))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcSlippageConnectionCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + dataString);
 				slippageZ_4 = new Entry<double>(DataEntry.Null, 0.0d);
 			}
 			// The public constructor is used, so even a partly failed parse adds the object to the

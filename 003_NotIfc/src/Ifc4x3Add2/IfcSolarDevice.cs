@@ -49,56 +49,56 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectType_5))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectPlacement_6))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> representation_7))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag_8))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcSolarDeviceTypeEnum> predefinedType_9))
 			{
 				good = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSolarDeviceTypeEnum> from " + dataString);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSolarDeviceTypeEnum> from " + dataString);
 				// A failed enum parse falls back to a null entry holding the NULL member, and the
 				// flag is set to false.
 				predefinedType_9 = new Entry<IfcSolarDeviceTypeEnum>(DataEntry.Null, IfcSolarDeviceTypeEnum.NULL);

@@ -70,31 +70,31 @@ namespace NotIfc.Ifc4x3Add2
             s = data.Count > 1 ? data[1] : "$";
             if( false == ImportIO.TryFromIfcString(s, out Entry<IfcId> fromIfcString2)) {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 fromIfcString2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 2 ? data[2] : "$";
             if( false == ImportIO.TryFromIfcString(s, out Entry<IfcId> fromIfcString3)) {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 fromIfcString3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 3 ? data[3] : "$";
             if( false == ImportIO.TryFromIfcString(s, out Entry<IfcId> fromIfcString4)) {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 fromIfcString4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 4 ? data[4] : "$";
             if( false == ImportIO.TryFromIfcString(s, out Entry<IfcId> fromIfcString5)) {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 fromIfcString5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 5 ? data[5] : "$";
             if( false == ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> fromIfcString6)) {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // Collection fields fall back to the shared empty id collection, not a null
                 // reference, so later set and hash code can enumerate them.
                 fromIfcString6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -102,25 +102,25 @@ namespace NotIfc.Ifc4x3Add2
             s = data.Count > 6 ? data[6] : "$";
             if( false == ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> fromIfcString7)) {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 fromIfcString7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = data.Count > 7 ? data[7] : "$";
             if( false == ImportIO.TryFromIfcString(s, out Entry<IfcId> fromIfcString8)) {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 fromIfcString8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 8 ? data[8] : "$";
             if( false == ImportIO.TryFromIfcString(s, out Entry<IfcId> fromIfcString9)) {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 fromIfcString9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 9 ? data[9] : "$";
             if( false == ImportIO.TryFromIfcString(s, out Entry<IfcSolarDeviceTypeEnum> fromIfcString10)) {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSolarDeviceTypeEnum> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSolarDeviceType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSolarDeviceTypeEnum> from " + s);
                 // The enum fallback pairs DataEntry.Null with the NULL member, so hash and
                 // equality treat it like any other unset value.
                 fromIfcString10 = new Entry<IfcSolarDeviceTypeEnum>(DataEntry.Null, IfcSolarDeviceTypeEnum.NULL);

@@ -63,70 +63,70 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> ownerHistory))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 ownerHistory = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> name))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> description))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 description = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> objectType))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 objectType = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> objectPlacement))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 objectPlacement = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> representation))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 representation = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> longName))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 longName = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcElementCompositionEnum> compositionType))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + sArg);
                 compositionType = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
             }
             sArg = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcSpaceTypeEnum> predefinedType))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSpaceTypeEnum> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSpaceTypeEnum> from " + sArg);
                 predefinedType = new Entry<IfcSpaceTypeEnum>(DataEntry.Null, IfcSpaceTypeEnum.NULL);
             }
             sArg = 10 < data.Count ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<double> elevationWithFlooring))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + sArg);
                 elevationWithFlooring = new Entry<double>(DataEntry.Null, 0d);
             }
             // The space is built and added to the database even when ok is false; callers must

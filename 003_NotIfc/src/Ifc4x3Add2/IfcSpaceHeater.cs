@@ -56,56 +56,56 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> ownerHistory))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 ownerHistory = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> name))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> description))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 description = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> objectType))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 objectType = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> objectPlacement))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 objectPlacement = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> representation))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 representation = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcId> tag))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + sArg);
                 tag = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             sArg = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(sArg, out Entry<IfcSpaceHeaterTypeEnum> predefinedType))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSpaceHeaterTypeEnum> from " + sArg);
+                Messages.Handle(Messages.Type.Error, "IfcSpaceHeater " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSpaceHeaterTypeEnum> from " + sArg);
                 predefinedType = new Entry<IfcSpaceHeaterTypeEnum>(DataEntry.Null, IfcSpaceHeaterTypeEnum.NULL);
             }
             // The heater is built and added even when ok is false; the flag is the only sign that

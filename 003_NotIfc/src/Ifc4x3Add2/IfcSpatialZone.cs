@@ -69,56 +69,56 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> longName_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 longName_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcSpatialZoneTypeEnum> predefinedType_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcSpatialZoneTypeEnum> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcSpatialZoneTypeEnum> from {s}");
                 // On failure the enum is set to IfcSpatialZoneTypeEnum.NULL with a Null marker, so
                 // a parse error cannot be told apart from an explicitly unset value.
                 predefinedType_9 = new Entry<IfcSpatialZoneTypeEnum>(DataEntry.Null, IfcSpatialZoneTypeEnum.NULL);

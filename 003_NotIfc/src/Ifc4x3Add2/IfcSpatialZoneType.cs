@@ -68,35 +68,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
                 // Failed collections fall back to a Null entry around the shared empty collection,
                 // never a null reference. This keeps later iteration and hashing free of null
                 // checks.
@@ -106,28 +106,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 9 ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcSpatialZoneTypeEnum> predefinedType_10))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcSpatialZoneTypeEnum> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcSpatialZoneTypeEnum> from {s}");
                 // Parse failure and absence both end up as a Null entry with NULL, so the two
                 // cannot be told apart afterwards.
                 predefinedType_10 = new Entry<IfcSpatialZoneTypeEnum>(DataEntry.Null, IfcSpatialZoneTypeEnum.NULL);
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> longName_11))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcSpatialZoneType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 longName_11 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (ok, new IfcSpatialZoneType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10, longName_11));

@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> ownerHistory_2 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> name_3 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> description_4 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> applicableOccurrence_5 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataStr );
 				// Falls back to an empty collection rather than a null reference, so later hashing
 				// and comparison can iterate without a null check.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataStr );
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> tag_8 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> elementType_9 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcStackTerminalTypeEnum> predefinedType_10 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcStackTerminalTypeEnum> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStackTerminalType " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcStackTerminalTypeEnum> from " + dataStr );
 				predefinedType_10 = new Entry<IfcStackTerminalTypeEnum>( DataEntry.Null, IfcStackTerminalTypeEnum.NULL );
 			}
 

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> ownerHistory_2 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> name_3 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> description_4 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> objectType_5 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> objectPlacement_6 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> representation_7 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				representation_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcId> tag_8 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataStr );
 				tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 			}
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( !ImportIO.TryFromIfcString( dataStr, out Entry<IfcStairTypeEnum> predefinedType_9 ) )
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcStairTypeEnum> from " + dataStr );
+				Messages.Handle( Messages.Type.Error, "IfcStair " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc4x3Add2.IfcStairTypeEnum> from " + dataStr );
 				predefinedType_9 = new Entry<IfcStairTypeEnum>( DataEntry.Null, IfcStairTypeEnum.NULL );
 			}
 

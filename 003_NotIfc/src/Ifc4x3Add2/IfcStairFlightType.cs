@@ -55,35 +55,35 @@ public sealed class IfcStairFlightType : IfcBuiltElementType {
 		if (!ImportIO.TryFromIfcString(attribute, out Entry<IfcId> ownerHistory_2))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
+			Messages.Handle(Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		attribute = 2 < data.Count ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(attribute, out Entry<IfcId> name_3))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
+			Messages.Handle(Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
 			name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		attribute = 3 < data.Count ? data[3] : "$";
 		if (!ImportIO.TryFromIfcString(attribute, out Entry<IfcId> description_4))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
+			Messages.Handle(Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
 			description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		attribute = 4 < data.Count ? data[4] : "$";
 		if (!ImportIO.TryFromIfcString(attribute, out Entry<IfcId> applicableOccurrence_5))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
+			Messages.Handle(Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
 			applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		attribute = 5 < data.Count ? data[5] : "$";
 		if (!ImportIO.TryFromIfcString(attribute, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + attribute);
+			Messages.Handle(Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + attribute);
 			// A failed collection falls back to an empty collection rather than null, so later
 			// code can enumerate it without a null check.
 			hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -92,28 +92,28 @@ public sealed class IfcStairFlightType : IfcBuiltElementType {
 		if (!ImportIO.TryFromIfcString(attribute, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + attribute);
+			Messages.Handle(Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + attribute);
 			representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 		}
 		attribute = 7 < data.Count ? data[7] : "$";
 		if (!ImportIO.TryFromIfcString(attribute, out Entry<IfcId> tag_8))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
+			Messages.Handle(Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
 			tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		attribute = 8 < data.Count ? data[8] : "$";
 		if (!ImportIO.TryFromIfcString(attribute, out Entry<IfcId> elementType_9))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
+			Messages.Handle(Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
 			elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 		}
 		attribute = 9 < data.Count ? data[9] : "$";
 		if (!ImportIO.TryFromIfcString(attribute, out Entry<IfcStairFlightTypeEnum> predefinedType_10))
 		{
 			result = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStairFlightTypeEnum> from " + attribute);
+			Messages.Handle(Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStairFlightTypeEnum> from " + attribute);
 			// A failed enum falls back to a null entry with the NULL member; the hash code adds
 			// the enum value only when the state is Value.
 			predefinedType_10 = new Entry<IfcStairFlightTypeEnum>(DataEntry.Null, IfcStairFlightTypeEnum.NULL);

@@ -66,49 +66,49 @@ public sealed class IfcStructuralAnalysisModel : IfcSystem
 		if ( !ImportIO.TryFromIfcString( itemString, out Entry<IfcId                       > ownerHistory_2       ) )
 		{
 			success = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + itemString );
+			Messages.Handle( Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + itemString );
 			ownerHistory_2           = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 		}
 		itemString = ( 2 < data.Count ) ? data[2] : "$";
 		if ( !ImportIO.TryFromIfcString( itemString, out Entry<IfcId                       > name_3               ) )
 		{
 			success = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + itemString );
+			Messages.Handle( Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + itemString );
 			name_3                   = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 		}
 		itemString = ( 3 < data.Count ) ? data[3] : "$";
 		if ( !ImportIO.TryFromIfcString( itemString, out Entry<IfcId                       > description_4        ) )
 		{
 			success = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + itemString );
+			Messages.Handle( Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + itemString );
 			description_4            = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 		}
 		itemString = ( 4 < data.Count ) ? data[4] : "$";
 		if ( !ImportIO.TryFromIfcString( itemString, out Entry<IfcId                       > objectType_5         ) )
 		{
 			success = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + itemString );
+			Messages.Handle( Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + itemString );
 			objectType_5             = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 		}
 		itemString = ( 5 < data.Count ) ? data[5] : "$";
 		if ( !ImportIO.TryFromIfcString( itemString, out Entry<IfcAnalysisModelTypeEnum        > predefinedType_6     ) )
 		{
 			success = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAnalysisModelTypeEnum> from " + itemString );
+			Messages.Handle( Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAnalysisModelTypeEnum> from " + itemString );
 			predefinedType_6         = new Entry<IfcAnalysisModelTypeEnum>( DataEntry.Null, IfcAnalysisModelTypeEnum.NULL );
 		}
 		itemString = ( 6 < data.Count ) ? data[6] : "$";
 		if ( !ImportIO.TryFromIfcString( itemString, out Entry<IfcId                       > orientationOf2DPlane_7 ) )
 		{
 			success = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + itemString );
+			Messages.Handle( Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + itemString );
 			orientationOf2DPlane_7   = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 		}
 		itemString = ( 7 < data.Count ) ? data[7] : "$";
 		if ( !ImportIO.TryFromIfcString( itemString, out Entry<ReadOnlyCollection<IfcId>       > loadedBy_8           ) )
 		{
 			success = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + itemString );
+			Messages.Handle( Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + itemString );
 			// Falls back to the shared empty collection rather than null, so later set operations
 			// do not need to guard against a null value.
 			loadedBy_8               = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
@@ -117,14 +117,14 @@ public sealed class IfcStructuralAnalysisModel : IfcSystem
 		if ( !ImportIO.TryFromIfcString( itemString, out Entry<ReadOnlyCollection<IfcId>       > hasResults_9         ) )
 		{
 			success = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + itemString );
+			Messages.Handle( Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + itemString );
 			hasResults_9             = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 		}
 		itemString = ( 9 < data.Count ) ? data[9] : "$";
 		if ( !ImportIO.TryFromIfcString( itemString, out Entry<IfcId                       > sharedPlacement_10   ) )
 		{
 			success = false;
-			Messages.Handle( Messages.Type.ERROR, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + itemString );
+			Messages.Handle( Messages.Type.Error, "IfcStructuralAnalysisModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + itemString );
 			sharedPlacement_10       = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 		}
 		// This path uses the public constructor, so even a partially parsed entity is hashed and

@@ -156,7 +156,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( ImportIO.TryFromIfcString(t, out ownerHistory_2)==false)
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
 				ownerHistory_2 = new Entry<IfcId> ( DataEntry.Null, IfcId.Null );
 			}
 
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( ImportIO.TryFromIfcString(t, out name_3)==false)
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
 				name_3 = new Entry<IfcId> ( DataEntry.Null, IfcId.Null );
 			}
 
@@ -174,7 +174,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( ImportIO.TryFromIfcString(t, out description_4)==false)
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
 				description_4 = new Entry<IfcId> ( DataEntry.Null, IfcId.Null );
 			}
 
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( ImportIO.TryFromIfcString(t, out objectType_5)==false)
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
 				objectType_5 = new Entry<IfcId> ( DataEntry.Null, IfcId.Null );
 			}
 
@@ -192,7 +192,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( ImportIO.TryFromIfcString(t, out objectPlacement_6)==false)
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
 				objectPlacement_6 = new Entry<IfcId> ( DataEntry.Null, IfcId.Null );
 			}
 
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( ImportIO.TryFromIfcString(t, out representation_7)==false)
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
 				representation_7 = new Entry<IfcId> ( DataEntry.Null, IfcId.Null );
 			}
 
@@ -210,7 +210,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( ImportIO.TryFromIfcString(t, out appliedLoad_8)==false)
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t);
 				appliedLoad_8 = new Entry<IfcId> ( DataEntry.Null, IfcId.Null );
 			}
 
@@ -219,7 +219,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( ImportIO.TryFromIfcString(t, out globalOrLocal_9)==false)
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + t);
 				globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum> ( DataEntry.Null, IfcGlobalOrLocalEnum.NULL );
 			}
 
@@ -228,7 +228,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( ImportIO.TryFromIfcString(t, out destabilizingLoad_10)==false)
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + t);
 				destabilizingLoad_10 = new Entry<bool> ( DataEntry.Null, false );
 			}
 
@@ -237,7 +237,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( ImportIO.TryFromIfcString(t, out projectedOrTrue_11)==false)
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProjectedOrTrueLengthEnum> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProjectedOrTrueLengthEnum> from " + t);
 				projectedOrTrue_11 = new Entry<IfcProjectedOrTrueLengthEnum> ( DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL );
 			}
 
@@ -246,7 +246,7 @@ namespace NotIfc.Ifc4x3Add2
 			if ( ImportIO.TryFromIfcString(t, out predefinedType_12)==false)
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStructuralCurveActivityTypeEnum> from " + t);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralCurveAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStructuralCurveActivityTypeEnum> from " + t);
 				predefinedType_12 = new Entry<IfcStructuralCurveActivityTypeEnum> ( DataEntry.Null, IfcStructuralCurveActivityTypeEnum.NULL );
 			}
 

@@ -67,56 +67,56 @@ public	sealed	class	IfcStructuralCurveConnection	:	IfcStructuralConnection	{
 		Entry<IfcId>	ownerHistory_2;
 		if	(!ImportIO.TryFromIfcString(s,	out	ownerHistory_2))	{
 			parseSuccess	=	false;
-			Messages.Handle(	Messages.Type.ERROR	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
+			Messages.Handle(	Messages.Type.Error	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
 			ownerHistory_2	=	new Entry<IfcId>(DataEntry.Null,	NotIfc.IfcId.Null);
 		}
 		s	=	data.Count	>	2	?	data[2]	:	"$";
 		Entry<IfcId>	name_3;
 		if	(!ImportIO.TryFromIfcString(s,	out	name_3))	{
 			parseSuccess	=	false;
-			Messages.Handle(	Messages.Type.ERROR	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
+			Messages.Handle(	Messages.Type.Error	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
 			name_3	=	new Entry<IfcId>(DataEntry.Null,	NotIfc.IfcId.Null);
 		}
 		s	=	data.Count	>	3	?	data[3]	:	"$";
 		Entry<IfcId>	description_4;
 		if	(!ImportIO.TryFromIfcString(s,	out	description_4))	{
 			parseSuccess	=	false;
-			Messages.Handle(	Messages.Type.ERROR	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
+			Messages.Handle(	Messages.Type.Error	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
 			description_4	=	new Entry<IfcId>(DataEntry.Null,	NotIfc.IfcId.Null);
 		}
 		s	=	data.Count	>	4	?	data[4]	:	"$";
 		Entry<IfcId>	objectType_5;
 		if	(!ImportIO.TryFromIfcString(s,	out	objectType_5))	{
 			parseSuccess	=	false;
-			Messages.Handle(	Messages.Type.ERROR	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
+			Messages.Handle(	Messages.Type.Error	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
 			objectType_5	=	new Entry<IfcId>(DataEntry.Null,	NotIfc.IfcId.Null);
 		}
 		s	=	data.Count	>	5	?	data[5]	:	"$";
 		Entry<IfcId>	objectPlacement_6;
 		if	(!ImportIO.TryFromIfcString(s,	out	objectPlacement_6))	{
 			parseSuccess	=	false;
-			Messages.Handle(	Messages.Type.ERROR	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
+			Messages.Handle(	Messages.Type.Error	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
 			objectPlacement_6	=	new Entry<IfcId>(DataEntry.Null,	NotIfc.IfcId.Null);
 		}
 		s	=	data.Count	>	6	?	data[6]	:	"$";
 		Entry<IfcId>	representation_7;
 		if	(!ImportIO.TryFromIfcString(s,	out	representation_7))	{
 			parseSuccess	=	false;
-			Messages.Handle(	Messages.Type.ERROR	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
+			Messages.Handle(	Messages.Type.Error	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
 			representation_7	=	new Entry<IfcId>(DataEntry.Null,	NotIfc.IfcId.Null);
 		}
 		s	=	data.Count	>	7	?	data[7]	:	"$";
 		Entry<IfcId>	appliedCondition_8;
 		if	(!ImportIO.TryFromIfcString(s,	out	appliedCondition_8))	{
 			parseSuccess	=	false;
-			Messages.Handle(	Messages.Type.ERROR	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
+			Messages.Handle(	Messages.Type.Error	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
 			appliedCondition_8	=	new Entry<IfcId>(DataEntry.Null,	NotIfc.IfcId.Null);
 		}
 		s	=	data.Count	>	8	?	data[8]	:	"$";
 		Entry<IfcId>	axisDirection_9;
 		if	(!ImportIO.TryFromIfcString(s,	out	axisDirection_9))	{
 			parseSuccess	=	false;
-			Messages.Handle(	Messages.Type.ERROR	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
+			Messages.Handle(	Messages.Type.Error	,	"IfcStructuralCurveConnection "	+	ImportIO.ToIfcString(id)	+	" : Cannot parse Entry<IfcId> from "	+	s);
 			axisDirection_9	=	new Entry<IfcId>(DataEntry.Null,	NotIfc.IfcId.Null);
 		}
 		return	(parseSuccess,	new	IfcStructuralCurveConnection(database,	id,	globalId_1,	ownerHistory_2,	name_3,	description_4,	objectType_5,	objectPlacement_6,	representation_7,	appliedCondition_8,	axisDirection_9));

@@ -68,56 +68,56 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(parseData, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseData);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             parseData = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseData);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             parseData = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseData);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             parseData = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseData);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             parseData = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<IfcLoadGroupTypeEnum> predefinedType_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcLoadGroupTypeEnum> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcLoadGroupTypeEnum> from " + parseData);
                 predefinedType_6 = new Entry<IfcLoadGroupTypeEnum>(DataEntry.Null, IfcLoadGroupTypeEnum.NULL);
             }
             parseData = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<IfcActionTypeEnum> actionType_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcActionTypeEnum> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcActionTypeEnum> from " + parseData);
                 actionType_7 = new Entry<IfcActionTypeEnum>(DataEntry.Null, IfcActionTypeEnum.NULL);
             }
             parseData = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<IfcActionSourceTypeEnum> actionSource_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcActionSourceTypeEnum> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcActionSourceTypeEnum> from " + parseData);
                 actionSource_8 = new Entry<IfcActionSourceTypeEnum>(DataEntry.Null, IfcActionSourceTypeEnum.NULL);
             }
             parseData = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<double> coefficient_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
                 // A failed coefficient becomes Null with value 0, so 0 here does not mean a zero
                 // coefficient.
                 coefficient_9 = new Entry<double>(DataEntry.Null, 0);
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(parseData, out Entry<IfcId> purpose_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseData);
                 purpose_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcStructuralLoadGroup(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, predefinedType_6, actionType_7, actionSource_8, coefficient_9, purpose_10));

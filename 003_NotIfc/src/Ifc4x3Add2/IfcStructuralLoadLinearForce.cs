@@ -72,49 +72,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(parseData, out Entry<IfcId> name_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parseData);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             parseData = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<double> linearForceX_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
                 linearForceX_2 = new Entry<double>(DataEntry.Null, 0);
             }
             parseData = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<double> linearForceY_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
                 linearForceY_3 = new Entry<double>(DataEntry.Null, 0);
             }
             parseData = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<double> linearForceZ_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
                 linearForceZ_4 = new Entry<double>(DataEntry.Null, 0);
             }
             parseData = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<double> linearMomentX_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
                 linearMomentX_5 = new Entry<double>(DataEntry.Null, 0);
             }
             parseData = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<double> linearMomentY_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
                 linearMomentY_6 = new Entry<double>(DataEntry.Null, 0);
             }
             parseData = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(parseData, out Entry<double> linearMomentZ_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
+                Messages.Handle(Messages.Type.Warning, "IfcStructuralLoadLinearForce " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parseData);
                 linearMomentZ_7 = new Entry<double>(DataEntry.Null, 0);
             }
             return (success, new IfcStructuralLoadLinearForce(database, id, name_1, linearForceX_2, linearForceY_3, linearForceZ_4, linearMomentX_5, linearMomentY_6, linearMomentZ_7));

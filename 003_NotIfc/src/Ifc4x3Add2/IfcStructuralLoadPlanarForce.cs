@@ -101,7 +101,7 @@ public sealed class IfcStructuralLoadPlanarForce
         if (!ImportIO.TryFromIfcString(head, out Entry<IfcId> attribute_name))
         {
             ok = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                 "IfcStructuralLoadPlanarForce " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + head);
             // After an error, a null entry is used and parsing continues, so every bad attribute
@@ -112,7 +112,7 @@ public sealed class IfcStructuralLoadPlanarForce
         if (!ImportIO.TryFromIfcString(head, out Entry<double> attribute_planarForceX))
         {
             ok = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                 "IfcStructuralLoadPlanarForce " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<double> from " + head);
             attribute_planarForceX = new Entry<double>(DataEntry.Null, 0);
@@ -121,7 +121,7 @@ public sealed class IfcStructuralLoadPlanarForce
         if (!ImportIO.TryFromIfcString(head, out Entry<double> attribute_planarForceY))
         {
             ok = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                 "IfcStructuralLoadPlanarForce " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<double> from " + head);
             attribute_planarForceY = new Entry<double>(DataEntry.Null, 0);
@@ -130,7 +130,7 @@ public sealed class IfcStructuralLoadPlanarForce
         if (!ImportIO.TryFromIfcString(head, out Entry<double> attribute_planarForceZ))
         {
             ok = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                 "IfcStructuralLoadPlanarForce " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<double> from " + head);
             attribute_planarForceZ = new Entry<double>(DataEntry.Null, 0);

@@ -123,7 +123,7 @@ public class IfcStructuralLoadSingleDisplacement
         if (!ImportIO.TryFromIfcString(head, out Entry<IfcId> attribute_name))
         {
             ok = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                 "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<IfcId> from " + head);
             // A failed attribute becomes a null entry and parsing continues, so one record can
@@ -134,7 +134,7 @@ public class IfcStructuralLoadSingleDisplacement
         if (!ImportIO.TryFromIfcString(head, out Entry<double> attribute_displacementX))
         {
             ok = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                 "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<double> from " + head);
             attribute_displacementX = new Entry<double>(DataEntry.Null, 0);
@@ -143,7 +143,7 @@ public class IfcStructuralLoadSingleDisplacement
         if (!ImportIO.TryFromIfcString(head, out Entry<double> attribute_displacementY))
         {
             ok = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                 "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<double> from " + head);
             attribute_displacementY = new Entry<double>(DataEntry.Null, 0);
@@ -152,7 +152,7 @@ public class IfcStructuralLoadSingleDisplacement
         if (!ImportIO.TryFromIfcString(head, out Entry<double> attribute_displacementZ))
         {
             ok = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                 "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<double> from " + head);
             attribute_displacementZ = new Entry<double>(DataEntry.Null, 0);
@@ -161,7 +161,7 @@ public class IfcStructuralLoadSingleDisplacement
         if (!ImportIO.TryFromIfcString(head, out Entry<double> attribute_rotationalDisplacementRX))
         {
             ok = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                 "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<double> from " + head);
             attribute_rotationalDisplacementRX = new Entry<double>(DataEntry.Null, 0);
@@ -170,7 +170,7 @@ public class IfcStructuralLoadSingleDisplacement
         if (!ImportIO.TryFromIfcString(head, out Entry<double> attribute_rotationalDisplacementRY))
         {
             ok = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                 "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<double> from " + head);
             attribute_rotationalDisplacementRY = new Entry<double>(DataEntry.Null, 0);
@@ -179,7 +179,7 @@ public class IfcStructuralLoadSingleDisplacement
         if (!ImportIO.TryFromIfcString(head, out Entry<double> attribute_rotationalDisplacementRZ))
         {
             ok = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,
                 "IfcStructuralLoadSingleDisplacement " + ImportIO.ToIfcString(id)
                     + " : Cannot parse Entry<double> from " + head);
             attribute_rotationalDisplacementRZ = new Entry<double>(DataEntry.Null, 0);

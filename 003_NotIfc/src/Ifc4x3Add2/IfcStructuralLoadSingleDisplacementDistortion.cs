@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_1))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> displacementX_2))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 displacementX_2 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> displacementY_3))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 displacementY_3 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> displacementZ_4))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 displacementZ_4 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> rotationalDisplacementRX_5))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 rotationalDisplacementRX_5 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> rotationalDisplacementRY_6))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 rotationalDisplacementRY_6 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> rotationalDisplacementRZ_7))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 rotationalDisplacementRZ_7 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> distortion_8))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 distortion_8 = new Entry<double>(DataEntry.Null, 0);
             }
 

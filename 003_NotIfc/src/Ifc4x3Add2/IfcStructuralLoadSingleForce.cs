@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_1))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> forceX_2))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 forceX_2 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> forceY_3))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 forceY_3 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> forceZ_4))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 forceZ_4 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> momentX_5))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 momentX_5 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> momentY_6))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 momentY_6 = new Entry<double>(DataEntry.Null, 0);
             }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<double> momentZ_7))
             {
                 rc = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + item);
                 momentZ_7 = new Entry<double>(DataEntry.Null, 0);
             }
 

@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4x3Add2 // Note: Namespace is used by exporter
                 // Parsing continues after a failure so every bad field is reported, and the entity
                 // is still created with a null entry and a default of 0 in its place.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4x3Add2 // Note: Namespace is used by exporter
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> forceX_2)) 
             { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
                 forceX_2 = new Entry<double>(DataEntry.Null, 0);
             }
             
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2 // Note: Namespace is used by exporter
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> forceY_3)) 
             { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
                 forceY_3 = new Entry<double>(DataEntry.Null, 0);
             }
             
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2 // Note: Namespace is used by exporter
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> forceZ_4)) 
             { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
                 forceZ_4 = new Entry<double>(DataEntry.Null, 0);
             }
             
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2 // Note: Namespace is used by exporter
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> momentX_5)) 
             { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
                 momentX_5 = new Entry<double>(DataEntry.Null, 0);
             }
             
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2 // Note: Namespace is used by exporter
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> momentY_6)) 
             { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
                 momentY_6 = new Entry<double>(DataEntry.Null, 0);
             }
             
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4x3Add2 // Note: Namespace is used by exporter
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> momentZ_7)) 
             { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
                 momentZ_7 = new Entry<double>(DataEntry.Null, 0);
             }
             
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4x3Add2 // Note: Namespace is used by exporter
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> warpingMoment_8)) 
             { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForceWarping " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
                 warpingMoment_8 = new Entry<double>(DataEntry.Null, 0);
             }
             

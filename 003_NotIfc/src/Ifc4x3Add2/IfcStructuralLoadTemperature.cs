@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2 // Note: Namespace is used by exporter
                 // A failed field is logged, set to a null entry with value 0, and parsing goes on
                 // so all errors are reported.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadTemperature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadTemperature " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2 // Note: Namespace is used by exporter
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> deltaTConstant_2)) 
             { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadTemperature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadTemperature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
                 deltaTConstant_2 = new Entry<double>(DataEntry.Null, 0);
             }
             
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2 // Note: Namespace is used by exporter
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> deltaTY_3)) 
             { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadTemperature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadTemperature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
                 deltaTY_3 = new Entry<double>(DataEntry.Null, 0);
             }
             
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2 // Note: Namespace is used by exporter
             if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> deltaTZ_4)) 
             { 
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadTemperature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLoadTemperature " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcString);
                 deltaTZ_4 = new Entry<double>(DataEntry.Null, 0);
             }
             

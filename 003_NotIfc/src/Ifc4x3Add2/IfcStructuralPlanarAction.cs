@@ -61,77 +61,77 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             t = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             t = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             t = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             t = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             t = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             t = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(t, out Entry<IfcId> appliedLoad_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + t);
                 appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             t = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(t, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + t);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + t);
                 globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
             }
             t = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(t, out Entry<bool> destabilizingLoad_10))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + t);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + t);
                 destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false);
             }
             t = (10 < data.Count) ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(t, out Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_11))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProjectedOrTrueLengthEnum> from " + t);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProjectedOrTrueLengthEnum> from " + t);
                 projectedOrTrue_11 = new Entry<IfcProjectedOrTrueLengthEnum>(DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL);
             }
             t = (11 < data.Count) ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(t, out Entry<IfcStructuralSurfaceActivityTypeEnum> predefinedType_12))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcStructuralSurfaceActivityTypeEnum> from " + t);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPlanarAction " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcStructuralSurfaceActivityTypeEnum> from " + t);
                 predefinedType_12 = new Entry<IfcStructuralSurfaceActivityTypeEnum>(DataEntry.Null, IfcStructuralSurfaceActivityTypeEnum.NULL);
             }
             return (success, new IfcStructuralPlanarAction(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9, destabilizingLoad_10, projectedOrTrue_11, predefinedType_12));

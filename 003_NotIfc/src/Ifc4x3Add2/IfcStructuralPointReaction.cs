@@ -54,49 +54,49 @@ public sealed class IfcStructuralPointReaction : IfcStructuralReaction {
 		currentArgumentString = (1 < data.Count) ? data[1] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcId> ownerHistory_2)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		currentArgumentString = (2 < data.Count) ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcId> name_3)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		currentArgumentString = (3 < data.Count) ? data[3] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcId> description_4)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		currentArgumentString = (4 < data.Count) ? data[4] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcId> objectType_5)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		currentArgumentString = (5 < data.Count) ? data[5] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcId> objectPlacement_6)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
 			objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		currentArgumentString = (6 < data.Count) ? data[6] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcId> representation_7)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
 			representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		currentArgumentString = (7 < data.Count) ? data[7] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcId> appliedLoad_8)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
 			appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		currentArgumentString = (8 < data.Count) ? data[8] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralPointReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + currentArgumentString);
 			globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
 		}
 		// The object is constructed and added to the database even when success is false, with

@@ -57,43 +57,43 @@ public sealed class IfcStructuralResultGroup : IfcGroup {
 		currentArgumentString = (1 < data.Count) ? data[1] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcId> ownerHistory_2)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
 			ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		currentArgumentString = (2 < data.Count) ? data[2] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcId> name_3)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
 			name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		currentArgumentString = (3 < data.Count) ? data[3] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcId> description_4)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
 			description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		currentArgumentString = (4 < data.Count) ? data[4] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcId> objectType_5)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
 			objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		currentArgumentString = (5 < data.Count) ? data[5] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcAnalysisTheoryTypeEnum> theoryType_6)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcAnalysisTheoryTypeEnum> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcAnalysisTheoryTypeEnum> from " + currentArgumentString);
 			theoryType_6 = new Entry<IfcAnalysisTheoryTypeEnum>(DataEntry.Null, IfcAnalysisTheoryTypeEnum.NULL);
 		}
 		currentArgumentString = (6 < data.Count) ? data[6] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<IfcId> resultForLoadGroup_7)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentArgumentString);
 			resultForLoadGroup_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		currentArgumentString = (7 < data.Count) ? data[7] : "$";
 		if (!ImportIO.TryFromIfcString(currentArgumentString, out Entry<bool> isLinear_8)) {
 			success = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + currentArgumentString);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcStructuralResultGroup " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + currentArgumentString);
 			// A bool has no null member, so the null entry stores default, which is false; its
 			// presence flag, not its value, marks it as missing.
 			isLinear_8 = new Entry<bool>(DataEntry.Null, default);

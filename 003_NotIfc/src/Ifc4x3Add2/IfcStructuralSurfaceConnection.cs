@@ -35,19 +35,19 @@ namespace NotIfc.Ifc4x3Add2
 			string inputString;
 			bool retVal = true;
 			inputString = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> ownerHistory_2)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> ownerHistory_2)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			inputString = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> name_3)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> name_3)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			inputString = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> description_4)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> description_4)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			inputString = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> objectType_5)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> objectType_5)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			inputString = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> objectPlacement_6)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> objectPlacement_6)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			inputString = 6 < data.Count ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> representation_7)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> representation_7)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			inputString = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> appliedCondition_8)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); appliedCondition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(inputString, out Entry<IfcId> appliedCondition_8)) { retVal = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceConnection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + inputString); appliedCondition_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (retVal, new IfcStructuralSurfaceConnection(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedCondition_8));
 		}
 

@@ -44,31 +44,31 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> ownerHistory_2;
 			// A failed parse is logged, the attribute becomes unset, and parsing goes on, so one
 			// bad field yields a partial entity with allOk false instead of no entity.
-			if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (2 < data.Count) ? data[2] : "$";
 			Entry<IfcId> name_3;
-			if (!ImportIO.TryFromIfcString(s, out name_3)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out name_3)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (3 < data.Count) ? data[3] : "$";
 			Entry<IfcId> description_4;
-			if (!ImportIO.TryFromIfcString(s, out description_4)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out description_4)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (4 < data.Count) ? data[4] : "$";
 			Entry<IfcId> objectType_5;
-			if (!ImportIO.TryFromIfcString(s, out objectType_5)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out objectType_5)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (5 < data.Count) ? data[5] : "$";
 			Entry<IfcId> objectPlacement_6;
-			if (!ImportIO.TryFromIfcString(s, out objectPlacement_6)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out objectPlacement_6)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (6 < data.Count) ? data[6] : "$";
 			Entry<IfcId> representation_7;
-			if (!ImportIO.TryFromIfcString(s, out representation_7)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out representation_7)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (7 < data.Count) ? data[7] : "$";
 			Entry<IfcId> appliedLoad_8;
-			if (!ImportIO.TryFromIfcString(s, out appliedLoad_8)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out appliedLoad_8)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (8 < data.Count) ? data[8] : "$";
 			Entry<IfcGlobalOrLocalEnum> globalOrLocal_9;
-			if (!ImportIO.TryFromIfcString(s, out globalOrLocal_9)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + s); globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, Ifc4x3Add2.IfcGlobalOrLocalEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(s, out globalOrLocal_9)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + s); globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, Ifc4x3Add2.IfcGlobalOrLocalEnum.NULL); }
 			s = (9 < data.Count) ? data[9] : "$";
 			Entry<IfcStructuralSurfaceActivityTypeEnum> predefinedType_10;
-			if (!ImportIO.TryFromIfcString(s, out predefinedType_10)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStructuralSurfaceActivityTypeEnum> from " + s); predefinedType_10 = new Entry<IfcStructuralSurfaceActivityTypeEnum>(DataEntry.Null, IfcStructuralSurfaceActivityTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(s, out predefinedType_10)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStructuralSurfaceActivityTypeEnum> from " + s); predefinedType_10 = new Entry<IfcStructuralSurfaceActivityTypeEnum>(DataEntry.Null, IfcStructuralSurfaceActivityTypeEnum.NULL); }
 			// The entity is always built and added to the database, even when allOk is false.
 			return (allOk, new IfcStructuralSurfaceReaction(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9, predefinedType_10));
 		}

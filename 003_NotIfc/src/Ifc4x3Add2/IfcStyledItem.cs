@@ -51,15 +51,15 @@ namespace NotIfc.Ifc4x3Add2
 			bool allOk = true;
 			s = (0 < data.Count) ? data[0] : "$";
 			Entry<IfcId> item_1;
-			if (!ImportIO.TryFromIfcString(s, out item_1)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStyledItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); item_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out item_1)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStyledItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); item_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			s = (1 < data.Count) ? data[1] : "$";
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> styles_2;
 			// An unparsable Styles set falls back to an empty collection marked unset, never to
 			// null.
-			if (!ImportIO.TryFromIfcString(s, out styles_2)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStyledItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); styles_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(s, out styles_2)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStyledItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); styles_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			s = (2 < data.Count) ? data[2] : "$";
 			Entry<IfcId> name_3;
-			if (!ImportIO.TryFromIfcString(s, out name_3)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStyledItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out name_3)) { allOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStyledItem " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (allOk, new IfcStyledItem(database, id, item_1, styles_2, name_3));
 		}
 

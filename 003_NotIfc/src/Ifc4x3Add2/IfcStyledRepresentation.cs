@@ -67,25 +67,25 @@ namespace NotIfc.Ifc4x3Add2 {
       s = data.Count > 0 ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> contextOfItems_1)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcStyledRepresentation {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcStyledRepresentation {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         contextOfItems_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 1 ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representationIdentifier_2)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcStyledRepresentation {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcStyledRepresentation {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         representationIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 2 ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representationType_3)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcStyledRepresentation {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcStyledRepresentation {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         representationType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 3 ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> items_4)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcStyledRepresentation {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcStyledRepresentation {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
         // A failed set becomes an empty collection, not a null reference, so later hashing and
         // copying still work.
         items_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

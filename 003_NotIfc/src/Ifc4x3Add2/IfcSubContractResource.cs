@@ -63,62 +63,62 @@ namespace NotIfc.Ifc4x3Add2 {
       s = data.Count > 1 ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 2 ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 3 ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 4 ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 5 ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> identification_6)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 6 ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> longDescription_7)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         longDescription_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 7 ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> usage_8)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         usage_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 8 ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> baseCosts_9)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
         // A failed cost set becomes an empty collection, never a null reference.
         baseCosts_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = data.Count > 9 ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> baseQuantity_10)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         baseQuantity_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = data.Count > 10 ? data[10] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcSubContractResourceTypeEnum> predefinedType_11)) {
         res = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcSubContractResourceTypeEnum> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcSubContractResource {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcSubContractResourceTypeEnum> from {s}");
         // A failed enum falls back to the NULL member with a null data marker, so the hash still
         // writes only the marker byte.
         predefinedType_11 = new Entry<IfcSubContractResourceTypeEnum>(DataEntry.Null, IfcSubContractResourceTypeEnum.NULL);

@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data1, out Entry<IfcId> ownerHistory_2))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data1));
+                Messages.Handle(Messages.Type.Error, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data1));
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data2, out Entry<IfcId> name_3))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data2));
+                Messages.Handle(Messages.Type.Error, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data2));
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data3, out Entry<IfcId> description_4))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data3));
+                Messages.Handle(Messages.Type.Error, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data3));
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data4, out Entry<IfcId> applicableOccurrence_5))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data4));
+                Messages.Handle(Messages.Type.Error, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data4));
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data5, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data5));
+                Messages.Handle(Messages.Type.Error, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data5));
                 // Collection attributes fall back to an empty collection rather than null, so
                 // later code can iterate them without a null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data6, out Entry<IfcId> identification_7))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data6));
+                Messages.Handle(Messages.Type.Error, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data6));
                 identification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data7, out Entry<IfcId> longDescription_8))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data7));
+                Messages.Handle(Messages.Type.Error, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data7));
                 longDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -194,7 +194,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data8, out Entry<IfcId> resourceType_9))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data8));
+                Messages.Handle(Messages.Type.Error, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data8));
                 resourceType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -202,7 +202,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data9, out Entry<ReadOnlyCollection<IfcId>> baseCosts_10))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data9));
+                Messages.Handle(Messages.Type.Error, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + data9));
                 baseCosts_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -210,7 +210,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data10, out Entry<IfcId> baseQuantity_11))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data10));
+                Messages.Handle(Messages.Type.Error, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data10));
                 baseQuantity_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -218,7 +218,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data11, out Entry<IfcSubContractResourceTypeEnum> predefinedType_12))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSubContractResourceTypeEnum> from " + data11));
+                Messages.Handle(Messages.Type.Error, "IfcSubContractResourceType " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSubContractResourceTypeEnum> from " + data11));
                 // The enum fallback pairs DataEntry.Null with the NULL member, so hashing adds
                 // only the Data byte.
                 predefinedType_12 = new Entry<IfcSubContractResourceTypeEnum>(DataEntry.Null, IfcSubContractResourceTypeEnum.NULL);

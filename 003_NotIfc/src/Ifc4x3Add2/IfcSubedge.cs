@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data0, out Entry<IfcId> edgeStart_1))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubedge " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data0));
+                Messages.Handle(Messages.Type.Error, "IfcSubedge " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data0));
                 edgeStart_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data1, out Entry<IfcId> edgeEnd_2))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubedge " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data1));
+                Messages.Handle(Messages.Type.Error, "IfcSubedge " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data1));
                 edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(data2, out Entry<IfcId> parentEdge_3))
             {
                 isValid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSubedge " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data2));
+                Messages.Handle(Messages.Type.Error, "IfcSubedge " + (ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + data2));
                 parentEdge_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -81,13 +81,13 @@ namespace NotIfc.Ifc4x3Add2
 
 
             s = data.Count > 0 ? data[0] : "$";
-            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> sweptCurve_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); sweptCurve_1 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> sweptCurve_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); sweptCurve_1 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
             s = data.Count > 1 ? data[1] : "$";
-            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> position_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); position_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> position_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); position_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
             s = data.Count > 2 ? data[2] : "$";
-            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> extrudedDirection_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); extrudedDirection_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
+            if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> extrudedDirection_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); extrudedDirection_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null ); }
             s = data.Count > 3 ? data[3] : "$";
-            if(!ImportIO.TryFromIfcString(s, out Entry<double> depth_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); depth_4 = new Entry<double>( DataEntry.Null, 0.0 ); }
+            if(!ImportIO.TryFromIfcString(s, out Entry<double> depth_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSurfaceOfLinearExtrusion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); depth_4 = new Entry<double>( DataEntry.Null, 0.0 ); }
             return (success, new IfcSurfaceOfLinearExtrusion(database, id, sweptCurve_1, position_2, extrudedDirection_3, depth_4));
         }
 

@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data, out Entry<IfcId> sweptCurve_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceOfRevolution " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceOfRevolution " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data);
 				sweptCurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data, out Entry<IfcId> position_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceOfRevolution " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceOfRevolution " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data);
 				position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data, out Entry<IfcId> axisPosition_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceOfRevolution " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceOfRevolution " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data);
 				axisPosition_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

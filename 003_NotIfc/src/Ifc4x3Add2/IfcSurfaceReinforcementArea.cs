@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data, out Entry<IfcId> name_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data, out Entry<ReadOnlyCollection<double>> surfaceReinforcement1_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + data);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + data);
 				// A failed list falls back to null with an empty collection, so later hashing and
 				// comparison never see a null list.
 				surfaceReinforcement1_2 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data, out Entry<ReadOnlyCollection<double>> surfaceReinforcement2_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + data);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + data);
 				surfaceReinforcement2_3 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
 			}
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data, out Entry<double> shearReinforcement_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<double> from " + data);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceReinforcementArea " + id.ToIfcString() + " : Cannot parse Entry<double> from " + data);
 				// A failed shear value becomes null with 0.0 stored; since the null flag is kept,
 				// it stays distinct from a parsed zero.
 				shearReinforcement_4 = new Entry<double>(DataEntry.Null, 0.0);

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data, out Entry<IfcId> name_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + data);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(data, out Entry<IfcSurfaceSide> side_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyle " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSurfaceSide> from " + data);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyle " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSurfaceSide> from " + data);
 				side_2 = new Entry<IfcSurfaceSide>(DataEntry.Null, IfcSurfaceSide.NULL);
 			}
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TrySelectFromIfcString(data, database, out Entry<ReadOnlyCollection<IfcId>> styles_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyle " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + data);
+				Messages.Handle(Messages.Type.Error, "IfcSurfaceStyle " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + data);
 				// On failure the set is null but holds an empty collection, so it never holds a
 				// null list.
 				styles_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

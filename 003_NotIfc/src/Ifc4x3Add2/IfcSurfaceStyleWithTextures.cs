@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> textures_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleWithTextures " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleWithTextures " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // On a parse error the attribute becomes unset with an empty list and the entity
                 // is still created, so one bad record does not stop the import; the false flag
                 // reports the failure.

@@ -87,14 +87,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> directrix_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSweptDiskSolid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcSweptDiskSolid " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 directrix_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Double> radius_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSweptDiskSolid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcSweptDiskSolid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 // A failed number becomes unset with value 0.0; the entity is still built and the
                 // false flag reports the failure.
                 radius_2 = new Entry<Double>(DataEntry.Null, 0.0);
@@ -103,21 +103,21 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<Double> innerRadius_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSweptDiskSolid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcSweptDiskSolid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 innerRadius_3 = new Entry<Double>(DataEntry.Null, 0.0);
             }
             s = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Double> startParam_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSweptDiskSolid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcSweptDiskSolid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 startParam_4 = new Entry<Double>(DataEntry.Null, 0.0);
             }
             s = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Double> endParam_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSweptDiskSolid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcSweptDiskSolid " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 endParam_5 = new Entry<Double>(DataEntry.Null, 0.0);
             }
             return (success, new IfcSweptDiskSolid(database, id, directrix_1, radius_2, innerRadius_3, startParam_4, endParam_5));

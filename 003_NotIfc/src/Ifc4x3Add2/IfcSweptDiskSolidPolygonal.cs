@@ -66,42 +66,42 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> directrix_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSweptDiskSolidPolygonal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcSweptDiskSolidPolygonal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 directrix_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Double> radius_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSweptDiskSolidPolygonal " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcSweptDiskSolidPolygonal " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 radius_2 = new Entry<Double>(DataEntry.Null, 0.0);
             }
             s = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Double> innerRadius_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSweptDiskSolidPolygonal " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcSweptDiskSolidPolygonal " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 innerRadius_3 = new Entry<Double>(DataEntry.Null, 0.0);
             }
             s = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Double> startParam_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSweptDiskSolidPolygonal " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcSweptDiskSolidPolygonal " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 startParam_4 = new Entry<Double>(DataEntry.Null, 0.0);
             }
             s = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Double> endParam_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSweptDiskSolidPolygonal " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcSweptDiskSolidPolygonal " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 endParam_5 = new Entry<Double>(DataEntry.Null, 0.0);
             }
             s = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Double> filletRadius_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSweptDiskSolidPolygonal " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcSweptDiskSolidPolygonal " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 // A bad fillet radius becomes unset with 0.0, while the entity is still created
                 // and the failure reported.
                 filletRadius_6 = new Entry<Double>(DataEntry.Null, 0.0);

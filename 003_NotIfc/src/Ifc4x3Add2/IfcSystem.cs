@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
 					if(!tmp.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
 					{
 						success = false;
-						Handle(Messages.Type.INFO, "IfcSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+						Handle(Messages.Type.Info, "IfcSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
 						ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
 					if(!tmp.TryFromIfcString(out Entry<IfcId> name_3))
 					{
 						success = false;
-						Handle(Messages.Type.INFO, "IfcSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+						Handle(Messages.Type.Info, "IfcSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
 						name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
 					if(!tmp.TryFromIfcString(out Entry<IfcId> description_4))
 					{
 						success = false;
-						Handle(Messages.Type.INFO, "IfcSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+						Handle(Messages.Type.Info, "IfcSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
 						description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
 					if(!tmp.TryFromIfcString(out Entry<IfcId> objectType_5))
 					{
 						success = false;
-						Handle(Messages.Type.INFO, "IfcSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+						Handle(Messages.Type.Info, "IfcSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
 						objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					return (success, new IfcSystem(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5));

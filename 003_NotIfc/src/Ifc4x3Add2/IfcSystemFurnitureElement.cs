@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4x3Add2
 					if(!tmp.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
 					{
 						success = false;
-						Handle(Messages.Type.INFO, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+						Handle(Messages.Type.Info, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
 						ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4x3Add2
 					if(!tmp.TryFromIfcString(out Entry<IfcId> name_3))
 					{
 						success = false;
-						Handle(Messages.Type.INFO, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+						Handle(Messages.Type.Info, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
 						name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2
 					if(!tmp.TryFromIfcString(out Entry<IfcId> description_4))
 					{
 						success = false;
-						Handle(Messages.Type.INFO, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+						Handle(Messages.Type.Info, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
 						description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4x3Add2
 					if(!tmp.TryFromIfcString(out Entry<IfcId> objectType_5))
 					{
 						success = false;
-						Handle(Messages.Type.INFO, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+						Handle(Messages.Type.Info, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
 						objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
 					if(!tmp.TryFromIfcString(out Entry<IfcId> objectPlacement_6))
 					{
 						success = false;
-						Handle(Messages.Type.INFO, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+						Handle(Messages.Type.Info, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
 						objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4x3Add2
 					if(!tmp.TryFromIfcString(out Entry<IfcId> representation_7))
 					{
 						success = false;
-						Handle(Messages.Type.INFO, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+						Handle(Messages.Type.Info, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
 						representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4x3Add2
 					if(!tmp.TryFromIfcString(out Entry<IfcId> tag_8))
 					{
 						success = false;
-						Handle(Messages.Type.INFO, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+						Handle(Messages.Type.Info, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
 						tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4x3Add2
 					if(!tmp.TryFromIfcString(out Entry<IfcSystemFurnitureElementTypeEnum> predefinedType_9))
 					{
 						success = false;
-						Handle(Messages.Type.INFO, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSystemFurnitureElementTypeEnum> from " + tmp);
+						Handle(Messages.Type.Info, "IfcSystemFurnitureElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSystemFurnitureElementTypeEnum> from " + tmp);
 						predefinedType_9 = new Entry<IfcSystemFurnitureElementTypeEnum>(DataEntry.Null, IfcSystemFurnitureElementTypeEnum.NULL);
 					}
 					return (success, new IfcSystemFurnitureElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -163,7 +163,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(obj02, out Entry<IfcId> parObj02))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj02);
+                Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj02);
                 parObj02 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -171,7 +171,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(obj03, out Entry<IfcId> parObj03))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj03);
+                Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj03);
                 parObj03 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -179,7 +179,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(obj04, out Entry<IfcId> parObj04))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj04);
+                Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj04);
                 parObj04 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(obj05, out Entry<IfcId> parObj05))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj05);
+                Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj05);
                 parObj05 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(obj06, out Entry<ReadOnlyCollection<IfcId>> parObj06))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + obj06);
+                Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + obj06);
                 // A failed list parse falls back to the shared empty collection rather than null,
                 // so later iteration and hashing need no null check.
                 parObj06 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -205,7 +205,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(obj07, out Entry<ReadOnlyCollection<IfcId>> parObj07))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + obj07);
+                Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + obj07);
                 parObj07 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -213,7 +213,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(obj08, out Entry<IfcId> parObj08))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj08);
+                Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj08);
                 parObj08 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -221,7 +221,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(obj09, out Entry<IfcId> parObj09))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj09);
+                Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj09);
                 parObj09 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -229,7 +229,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(obj10, out Entry<IfcSystemFurnitureElementTypeEnum> parObj10))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSystemFurnitureElementTypeEnum> from " + obj10);
+                Messages.Handle(Messages.Type.Error, "IfcSystemFurnitureElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcSystemFurnitureElementTypeEnum> from " + obj10);
                 parObj10 = new Entry<IfcSystemFurnitureElementTypeEnum>(DataEntry.Null, IfcSystemFurnitureElementTypeEnum.NULL);
             }
 

@@ -72,29 +72,29 @@ namespace NotIfc.Ifc4x3Add2
             // Index 0 here is ProfileType. Unlike rooted entities, this class has no GlobalId in
             // front of it.
             st = data.Count>0 ? data[0] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<IfcProfileTypeEnum> profileType_1)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + st); profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<IfcProfileTypeEnum> profileType_1)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + st); profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL); }
             st = data.Count>1 ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> profileName_2)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> profileName_2)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             st = data.Count>2 ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> position_3)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> position_3)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + st); position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             st = data.Count>3 ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<double> depth_4)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); depth_4 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<double> depth_4)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); depth_4 = new Entry<double>(DataEntry.Null, 0); }
             st = data.Count>4 ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<double> flangeWidth_5)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); flangeWidth_5 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<double> flangeWidth_5)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); flangeWidth_5 = new Entry<double>(DataEntry.Null, 0); }
             st = data.Count>5 ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<double> webThickness_6)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); webThickness_6 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<double> webThickness_6)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); webThickness_6 = new Entry<double>(DataEntry.Null, 0); }
             st = data.Count>6 ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<double> flangeThickness_7)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); flangeThickness_7 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<double> flangeThickness_7)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); flangeThickness_7 = new Entry<double>(DataEntry.Null, 0); }
             st = data.Count>7 ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<double> filletRadius_8)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); filletRadius_8 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<double> filletRadius_8)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); filletRadius_8 = new Entry<double>(DataEntry.Null, 0); }
             st = data.Count>8 ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<double> flangeEdgeRadius_9)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); flangeEdgeRadius_9 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<double> flangeEdgeRadius_9)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); flangeEdgeRadius_9 = new Entry<double>(DataEntry.Null, 0); }
             st = data.Count>9 ? data[9] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<double> webEdgeRadius_10)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); webEdgeRadius_10 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<double> webEdgeRadius_10)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); webEdgeRadius_10 = new Entry<double>(DataEntry.Null, 0); }
             st = data.Count>10 ? data[10] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<double> webSlope_11)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); webSlope_11 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<double> webSlope_11)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); webSlope_11 = new Entry<double>(DataEntry.Null, 0); }
             st = data.Count>11 ? data[11] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<double> flangeSlope_12)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); flangeSlope_12 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<double> flangeSlope_12)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + st); flangeSlope_12 = new Entry<double>(DataEntry.Null, 0); }
             return (k,new IfcTShapeProfileDef(database, id, profileType_1, profileName_2, position_3, depth_4, flangeWidth_5, webThickness_6, flangeThickness_7, filletRadius_8, flangeEdgeRadius_9, webEdgeRadius_10, webSlope_11, flangeSlope_12));}
 
       /// <summary>

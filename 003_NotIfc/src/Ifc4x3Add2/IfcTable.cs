@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(obj00, out Entry<IfcId> parObj00))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTable " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj00);
+                Messages.Handle(Messages.Type.Error, "IfcTable " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + obj00);
                 parObj00 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(obj01, out Entry<ReadOnlyCollection<IfcId>> parObj01))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTable " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + obj01);
+                Messages.Handle(Messages.Type.Error, "IfcTable " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + obj01);
                 parObj01 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(obj02, out Entry<ReadOnlyCollection<IfcId>> parObj02))
             {
                 res = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTable " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + obj02);
+                Messages.Handle(Messages.Type.Error, "IfcTable " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + obj02);
                 parObj02 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 

@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out ownerHistory_2))
 			{
 				retVal = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = ( 2 < data.Count ) ? data[2] : "$";
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out name_3))
 			{
 				retVal = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = ( 3 < data.Count ) ? data[3] : "$";
@@ -166,7 +166,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out description_4))
 			{
 				retVal = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = ( 4 < data.Count ) ? data[4] : "$";
@@ -174,7 +174,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out applicableOccurrence_5))
 			{
 				retVal = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = ( 5 < data.Count ) ? data[5] : "$";
@@ -182,7 +182,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out hasPropertySets_6))
 			{
 				retVal = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
 				// A failed list attribute falls back to an empty collection instead of a null
 				// reference, so later code can walk it without a null check.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -192,7 +192,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out representationMaps_7))
 			{
 				retVal = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			item = ( 7 < data.Count ) ? data[7] : "$";
@@ -200,7 +200,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out tag_8))
 			{
 				retVal = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = ( 8 < data.Count ) ? data[8] : "$";
@@ -208,7 +208,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out elementType_9))
 			{
 				retVal = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = ( 9 < data.Count ) ? data[9] : "$";
@@ -216,7 +216,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out predefinedType_10))
 			{
 				retVal = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcTankTypeEnum> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcTankType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcTankTypeEnum> from {item}");
 				predefinedType_10 = new Entry<IfcTankTypeEnum>(DataEntry.Null, IfcTankTypeEnum.NULL);
 			}
 			return (retVal, new IfcTankType(

@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(entry_2String, out ownerHistory_2))
       {
         hasAllData = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_2String}");
+        Messages.Handle(Messages.Type.Error, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_2String}");
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(entry_3String, out name_3))
       {
         hasAllData = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_3String}");
+        Messages.Handle(Messages.Type.Error, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_3String}");
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(entry_4String, out description_4))
       {
         hasAllData = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_4String}");
+        Messages.Handle(Messages.Type.Error, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_4String}");
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(entry_5String, out objectType_5))
       {
         hasAllData = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_5String}");
+        Messages.Handle(Messages.Type.Error, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_5String}");
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(entry_6String, out identification_6))
       {
         hasAllData = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_6String}");
+        Messages.Handle(Messages.Type.Error, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_6String}");
         identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(entry_7String, out longDescription_7))
       {
         hasAllData = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_7String}");
+        Messages.Handle(Messages.Type.Error, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_7String}");
         longDescription_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(entry_8String, out status_8))
       {
         hasAllData = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_8String}");
+        Messages.Handle(Messages.Type.Error, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_8String}");
         status_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(entry_9String, out workMethod_9))
       {
         hasAllData = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_9String}");
+        Messages.Handle(Messages.Type.Error, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_9String}");
         workMethod_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(entry_10String, out isMilestone_10))
       {
         hasAllData = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {entry_10String}");
+        Messages.Handle(Messages.Type.Error, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {entry_10String}");
         isMilestone_10 = new Entry<bool>(DataEntry.Null, default(bool));
       }
 
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(entry_11String, out priority_11))
       {
         hasAllData = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {entry_11String}");
+        Messages.Handle(Messages.Type.Error, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {entry_11String}");
         priority_11 = new Entry<int>(DataEntry.Null, default(int));
       }
 
@@ -184,7 +184,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(entry_12String, out taskTime_12))
       {
         hasAllData = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_12String}");
+        Messages.Handle(Messages.Type.Error, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entry_12String}");
         taskTime_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(entry_13String, out predefinedType_13))
       {
         hasAllData = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcTaskTypeEnum> from {entry_13String}");
+        Messages.Handle(Messages.Type.Error, $"IfcTask {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcTaskTypeEnum> from {entry_13String}");
         predefinedType_13 = new Entry<IfcTaskTypeEnum>(DataEntry.Null, IfcTaskTypeEnum.NULL);
       }
 

@@ -105,98 +105,98 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> name_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcDataOriginEnum> dataOrigin_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from {unparsedText}");
                 dataOrigin_2 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
             }
             unparsedText = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> userDefinedDataOrigin_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 userDefinedDataOrigin_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcTaskDurationEnum> durationType_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcTaskDurationEnum> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcTaskDurationEnum> from {unparsedText}");
                 durationType_4 = new Entry<IfcTaskDurationEnum>(DataEntry.Null, IfcTaskDurationEnum.NULL);
             }
             unparsedText = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> scheduleDuration_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 scheduleDuration_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> scheduleStart_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 scheduleStart_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> scheduleFinish_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 scheduleFinish_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> earlyStart_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 earlyStart_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> earlyFinish_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 earlyFinish_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> lateStart_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 lateStart_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 10 < data.Count ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> lateFinish_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 lateFinish_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 11 < data.Count ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> freeFloat_12))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 freeFloat_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 12 < data.Count ? data[12] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> totalFloat_13))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 totalFloat_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 13 < data.Count ? data[13] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<bool> isCritical_14))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {unparsedText}");
                 // The false that goes with a null entry is only a filler value; the null data
                 // state is what marks the attribute as absent.
                 isCritical_14 = new Entry<bool>(DataEntry.Null, false);
@@ -205,42 +205,42 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> statusTime_15))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 statusTime_15 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 15 < data.Count ? data[15] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> actualDuration_16))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 actualDuration_16 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 16 < data.Count ? data[16] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> actualStart_17))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 actualStart_17 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 17 < data.Count ? data[17] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> actualFinish_18))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 actualFinish_18 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 18 < data.Count ? data[18] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<IfcId> remainingTime_19))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedText}");
                 remainingTime_19 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             unparsedText = 19 < data.Count ? data[19] : "$";
             if (!ImportIO.TryFromIfcString(unparsedText, out Entry<double> completion_20))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedText}");
+                Messages.Handle(Messages.Type.Error, $"IfcTaskTime {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedText}");
                 // As with the flag above, the zero that goes with a null entry is only a filler
                 // and is not a real completion of zero.
                 completion_20 = new Entry<double>(DataEntry.Null, 0);

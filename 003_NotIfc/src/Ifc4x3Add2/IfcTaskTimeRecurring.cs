@@ -138,121 +138,121 @@ namespace NotIfc.Ifc4x3Add2
          string p = 0 < data.Count ? data[0] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> name_1))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 1 < data.Count ? data[1] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcDataOriginEnum> dataOrigin_2))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from " + p);
             dataOrigin_2 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
          }
          p = 2 < data.Count ? data[2] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> userDefinedDataOrigin_3))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             userDefinedDataOrigin_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 3 < data.Count ? data[3] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcTaskDurationEnum> durationType_4))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTaskDurationEnum> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTaskDurationEnum> from " + p);
             durationType_4 = new Entry<IfcTaskDurationEnum>(DataEntry.Null, IfcTaskDurationEnum.NULL);
          }
          p = 4 < data.Count ? data[4] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> scheduleDuration_5))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             scheduleDuration_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 5 < data.Count ? data[5] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> scheduleStart_6))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             scheduleStart_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 6 < data.Count ? data[6] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> scheduleFinish_7))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             scheduleFinish_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 7 < data.Count ? data[7] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> earlyStart_8))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             earlyStart_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 8 < data.Count ? data[8] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> earlyFinish_9))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             earlyFinish_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 9 < data.Count ? data[9] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> lateStart_10))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             lateStart_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 10 < data.Count ? data[10] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> lateFinish_11))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             lateFinish_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 11 < data.Count ? data[11] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> freeFloat_12))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             freeFloat_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 12 < data.Count ? data[12] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> totalFloat_13))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             totalFloat_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 13 < data.Count ? data[13] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<bool> isCritical_14))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + p);
             isCritical_14 = new Entry<bool>(DataEntry.Null, false);
          }
          p = 14 < data.Count ? data[14] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> statusTime_15))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             statusTime_15 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 15 < data.Count ? data[15] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> actualDuration_16))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             actualDuration_16 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 16 < data.Count ? data[16] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> actualStart_17))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             actualStart_17 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 17 < data.Count ? data[17] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> actualFinish_18))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             actualFinish_18 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 18 < data.Count ? data[18] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> remainingTime_19))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             remainingTime_19 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          p = 19 < data.Count ? data[19] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<double> completion_20))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + p);
             // The fallback value is zero, but it is only a placeholder, because the entry is
             // marked Null and so carries no value.
             completion_20 = new Entry<double>(DataEntry.Null, 0);
@@ -260,7 +260,7 @@ namespace NotIfc.Ifc4x3Add2
          p = 20 < data.Count ? data[20] : "$";
          if (!ImportIO.TryFromIfcString(p, out Entry<IfcId> recurrence_21))
          { isValid = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+            Messages.Handle(Messages.Type.Error, "IfcTaskTimeRecurring " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
             recurrence_21 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          return (isValid, new IfcTaskTimeRecurring(database, id,  name_1,  dataOrigin_2,  userDefinedDataOrigin_3,  durationType_4,

@@ -55,35 +55,35 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_2, out Entry<IfcId> ownerHistory_2))
       {
         parseOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_2);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_2);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string dataString_3 = data.Count > 2 ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(dataString_3, out Entry<IfcId> name_3))
       {
         parseOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_3);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_3);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string dataString_4 = data.Count > 3 ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(dataString_4, out Entry<IfcId> description_4))
       {
         parseOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_4);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_4);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string dataString_5 = data.Count > 4 ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(dataString_5, out Entry<IfcId> applicableOccurrence_5))
       {
         parseOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_5);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_5);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string dataString_6 = data.Count > 5 ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(dataString_6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
       {
         parseOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_6);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_6);
         // A failed set falls back to the shared empty collection rather than null, so later
         // enumeration needs no null check.
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -92,35 +92,35 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_7, out Entry<IfcId> identification_7))
       {
         parseOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_7);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_7);
         identification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string dataString_8 = data.Count > 7 ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(dataString_8, out Entry<IfcId> longDescription_8))
       {
         parseOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_8);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_8);
         longDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string dataString_9 = data.Count > 8 ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(dataString_9, out Entry<IfcId> processType_9))
       {
         parseOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_9);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_9);
         processType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       string dataString_10 = data.Count > 9 ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(dataString_10, out Entry<IfcTaskTypeEnum> predefinedType_10))
       {
         parseOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTaskTypeEnum> from " + dataString_10);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTaskTypeEnum> from " + dataString_10);
         predefinedType_10 = new Entry<IfcTaskTypeEnum>(DataEntry.Null, IfcTaskTypeEnum.NULL);
       }
       string dataString_11 = data.Count > 10 ? data[10] : "$";
       if (!ImportIO.TryFromIfcString(dataString_11, out Entry<IfcId> workMethod_11))
       {
         parseOk = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_11);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcTaskType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString_11);
         workMethod_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (parseOk, new IfcTaskType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, identification_7, longDescription_8, processType_9, predefinedType_10, workMethod_11));

@@ -50,56 +50,56 @@ namespace NotIfc.Ifc4x3Add2 {
             if (!ImportIO.TryFromIfcString(data_2, out Entry<IfcId> ownerHistory_2))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_3 = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(data_3, out Entry<IfcId> name_3))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_4 = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(data_4, out Entry<IfcId> description_4))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_4);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_5 = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(data_5, out Entry<IfcId> objectType_5))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_5);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_5);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_6 = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(data_6, out Entry<IfcId> objectPlacement_6))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_6);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_6);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_7 = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(data_7, out Entry<IfcId> representation_7))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_7);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_7);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_8 = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(data_8, out Entry<IfcId> tag_8))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_8);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_8);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_9 = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(data_9, out Entry<IfcId> steelGrade_9))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_9);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_9);
                 steelGrade_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The enum is parsed separately from the id fields; a failure falls back to the NULL
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2 {
             if (!ImportIO.TryFromIfcString(data_10, out Entry<IfcTendonConduitTypeEnum> predefinedType_10))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<Ifc4x3Add2.IfcTendonConduitTypeEnum>" + " from " + data_10);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduit) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<Ifc4x3Add2.IfcTendonConduitTypeEnum>" + " from " + data_10);
                 predefinedType_10 = new Entry<IfcTendonConduitTypeEnum>(DataEntry.Null, IfcTendonConduitTypeEnum.NULL);
             }
             return (isValid, new IfcTendonConduit(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, steelGrade_9, predefinedType_10));

@@ -48,28 +48,28 @@ namespace NotIfc.Ifc4x3Add2 {
             if (!ImportIO.TryFromIfcString(data_2, out Entry<IfcId> ownerHistory_2))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_3 = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(data_3, out Entry<IfcId> name_3))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_4 = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(data_4, out Entry<IfcId> description_4))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_4);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_5 = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(data_5, out Entry<IfcId> applicableOccurrence_5))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_5);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_5);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // A list that cannot be parsed falls back to a shared empty collection flagged Null,
@@ -78,35 +78,35 @@ namespace NotIfc.Ifc4x3Add2 {
             if (!ImportIO.TryFromIfcString(data_6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + data_6);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + data_6);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var data_7 = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(data_7, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + data_7);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>>" + " from " + data_7);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var data_8 = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(data_8, out Entry<IfcId> tag_8))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_8);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_8);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_9 = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(data_9, out Entry<IfcId> elementType_9))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_9);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<IfcId>" + " from " + data_9);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data_10 = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(data_10, out Entry<IfcTendonConduitTypeEnum> predefinedType_10))
             {
                 isValid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<Ifc4x3Add2.IfcTendonConduitTypeEnum>" + " from " + data_10);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, nameof(IfcTendonConduitType) + " " + id.ToIfcString() + " : Cannot parse " + "Entry<Ifc4x3Add2.IfcTendonConduitTypeEnum>" + " from " + data_10);
                 predefinedType_10 = new Entry<IfcTendonConduitTypeEnum>(DataEntry.Null, IfcTendonConduitTypeEnum.NULL);
             }
             return (isValid, new IfcTendonConduitType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

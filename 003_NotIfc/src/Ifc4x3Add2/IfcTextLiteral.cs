@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
             string item_0 = (0 < data.Count) ? data[0]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<IfcId> literal_1)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextLiteral " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTextLiteral " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item_0);
                 literal_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item_0 = (1 < data.Count) ? data[1]: "$";
@@ -81,13 +81,13 @@ namespace NotIfc.Ifc4x3Add2
             // hand to resolve the reference.
             if (!ImportIO.TrySelectFromIfcString(item_0, database, out Entry<IfcId> placement_2)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextLiteral " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTextLiteral " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item_0);
                 placement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item_0 = (2 < data.Count) ? data[2]: "$";
             if (!ImportIO.TryFromIfcString(item_0, out Entry<IfcTextPath> path_3)) {
                 success_0 = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextLiteral " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTextPath> from " + item_0);
+                Messages.Handle(Messages.Type.Error, "IfcTextLiteral " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTextPath> from " + item_0);
                 path_3 = new Entry<IfcTextPath>(DataEntry.Null, IfcTextPath.NULL);
             }
             return (success_0, new IfcTextLiteral(database,id,literal_1,placement_2,path_3));

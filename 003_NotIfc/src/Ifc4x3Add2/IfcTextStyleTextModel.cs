@@ -89,25 +89,25 @@ namespace NotIfc.Ifc4x3Add2
             s = 0 < data.Count ? data[0] : "$";
             // TextIndent, LetterSpacing, WordSpacing and LineHeight are read as selects and need
             // the database; TextAlign, TextDecoration and TextTransform are read as plain ids.
-            if (!ImportIO.TrySelectFromIfcString(s, database, out textIndent_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); /* error */ textIndent_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TrySelectFromIfcString(s, database, out textIndent_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); /* error */ textIndent_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             Entry<IfcId> textAlign_2;
             s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out textAlign_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); /* error */ textAlign_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out textAlign_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); /* error */ textAlign_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             Entry<IfcId> textDecoration_3;
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out textDecoration_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); /* error */ textDecoration_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out textDecoration_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); /* error */ textDecoration_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             Entry<IfcId> letterSpacing_4;
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TrySelectFromIfcString(s, database, out letterSpacing_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); /* error */ letterSpacing_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TrySelectFromIfcString(s, database, out letterSpacing_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); /* error */ letterSpacing_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             Entry<IfcId> wordSpacing_5;
             s = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TrySelectFromIfcString(s, database, out wordSpacing_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); /* error */ wordSpacing_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TrySelectFromIfcString(s, database, out wordSpacing_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); /* error */ wordSpacing_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             Entry<IfcId> textTransform_6;
             s = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(s, out textTransform_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); /* error */ textTransform_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out textTransform_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); /* error */ textTransform_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             Entry<IfcId> lineHeight_7;
             s = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TrySelectFromIfcString(s, database, out lineHeight_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); /* error */ lineHeight_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TrySelectFromIfcString(s, database, out lineHeight_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcTextStyleTextModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); /* error */ lineHeight_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             // The public constructor is used, so the parsed record is added to the database under
             // the id from the file, even when ok is false.
             return (ok, new IfcTextStyleTextModel(database, id, textIndent_1, textAlign_2, textDecoration_3, letterSpacing_4, wordSpacing_5, textTransform_6, lineHeight_7));

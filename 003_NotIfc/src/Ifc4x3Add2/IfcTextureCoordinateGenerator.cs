@@ -65,15 +65,15 @@ namespace NotIfc.Ifc4x3Add2
             s = 0 < data.Count ? data[0] : "$";
             // On failure Maps becomes Null holding an empty collection rather than a null
             // reference, so later code reading Value does not meet null.
-            if (!ImportIO.TryFromIfcString(s, out maps_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcTextureCoordinateGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); /* error */ maps_1 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(s, out maps_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcTextureCoordinateGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); /* error */ maps_1 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             Entry<IfcId> mode_2;
             s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out mode_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcTextureCoordinateGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); /* error */ mode_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out mode_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcTextureCoordinateGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); /* error */ mode_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>> parameter_3;
             s = 2 < data.Count ? data[2] : "$";
             // Parameter is optional; a failed parse still yields a Null entry with an empty
             // collection.
-            if (!ImportIO.TryFromIfcString(s, out parameter_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcTextureCoordinateGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s); /* error */ parameter_3 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
+            if (!ImportIO.TryFromIfcString(s, out parameter_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcTextureCoordinateGenerator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s); /* error */ parameter_3 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
             return (ok, new IfcTextureCoordinateGenerator(database, id, maps_1, mode_2, parameter_3));
         }
         /// <summary>

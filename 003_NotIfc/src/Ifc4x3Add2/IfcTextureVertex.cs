@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4x3Add2
             var stringValue = (0 < data.Count) ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<ReadOnlyCollection<double>> coordinates_1)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextureVertex " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcTextureVertex " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + stringValue);
                 // On a parse failure the entity is still created, with a null entry and an empty
                 // collection, and the failure is reported through the returned flag.
                 coordinates_1 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);

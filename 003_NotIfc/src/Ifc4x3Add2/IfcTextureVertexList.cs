@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
             var stringValue = (0 < data.Count) ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> texCoordsList_1)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTextureVertexList " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcTextureVertexList " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + stringValue);
                 // A failed parse yields a null entry over an empty nested collection; the entity
                 // is still constructed and success is false.
                 texCoordsList_1 = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection);

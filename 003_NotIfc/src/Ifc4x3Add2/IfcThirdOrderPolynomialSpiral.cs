@@ -125,14 +125,14 @@ namespace NotIfc.Ifc4x3Add2
             // entity the reference points to.
             if (!ImportIO.TrySelectFromIfcString(stringValue, database, out Entry<IfcId> position_1)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcThirdOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcThirdOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
                 position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // attribute 1: CubicTerm
             stringValue = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> cubicTerm_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcThirdOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcThirdOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
                 // A coefficient that fails to parse becomes a null entry holding zero; the zero is
                 // only a placeholder and the entry stays marked null.
                 cubicTerm_2 = new Entry<double>(DataEntry.Null, 0);
@@ -141,21 +141,21 @@ namespace NotIfc.Ifc4x3Add2
             stringValue = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> quadraticTerm_3)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcThirdOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcThirdOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
                 quadraticTerm_3 = new Entry<double>(DataEntry.Null, 0);
             }
             // attribute 3: LinearTerm
             stringValue = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> linearTerm_4)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcThirdOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcThirdOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
                 linearTerm_4 = new Entry<double>(DataEntry.Null, 0);
             }
             // attribute 4: ConstantTerm
             stringValue = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> constantTerm_5)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcThirdOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcThirdOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
                 constantTerm_5 = new Entry<double>(DataEntry.Null, 0);
             }
             #pragma warning restore CS0168 // Variable is declared but never used

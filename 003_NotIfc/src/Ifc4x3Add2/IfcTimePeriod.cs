@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
             // null marker.
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> startTime_1)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTimePeriod " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcTimePeriod " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
                 // A failed parse leaves a null entry with a null id, and ReferencedIfcIds then
                 // yields nothing for it.
                 startTime_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2
             stringValue = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> endTime_2)) {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTimePeriod " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
+                Messages.Handle(Messages.Type.Error, "IfcTimePeriod " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
                 endTime_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             #pragma warning restore CS0168 // Variable is declared but never used

@@ -74,56 +74,56 @@ namespace NotIfc.Ifc4x3Add2 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (5 < data.Count) ? data[5] : "$"; 
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcTrackElementTypeEnum> predefinedType_9))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTrackElementTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTrackElementTypeEnum> from " + s);
 				// The fallback pairs DataEntry.Null with the NULL member, which matches the case
 				// where the hash and ToString skip the value byte.
 				predefinedType_9 = new Entry<IfcTrackElementTypeEnum>(DataEntry.Null, IfcTrackElementTypeEnum.NULL);

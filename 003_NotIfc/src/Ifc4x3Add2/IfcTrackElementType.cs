@@ -70,28 +70,28 @@ namespace NotIfc.Ifc4x3Add2 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (5 < data.Count) ? data[5] : "$"; 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// The shared empty collection is kept read-only, so giving it to many instances
 				// does not couple them.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -109,28 +109,28 @@ namespace NotIfc.Ifc4x3Add2 {
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (9 < data.Count) ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcTrackElementTypeEnum> predefinedType_10))
 			{
 				parsedOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTrackElementTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcTrackElementType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTrackElementTypeEnum> from " + s);
 				predefinedType_10 = new Entry<IfcTrackElementTypeEnum>(DataEntry.Null, IfcTrackElementTypeEnum.NULL);
 			}
 			// Built through the public constructor, so the instance is added to the database

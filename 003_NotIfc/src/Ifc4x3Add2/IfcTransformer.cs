@@ -133,56 +133,56 @@ namespace NotIfc.Ifc4x3Add2 {
 			// A parse failure logs an error, clears ok and stores a null entry, so every later
 			// field is still parsed and all bad fields get reported.
 			if(!ImportIO.TryFromIfcString(val,out ownerHistory_2)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 2 < data.Count ? data[2] : "$";
 			Entry<IfcId> name_3;
 			if(!ImportIO.TryFromIfcString(val,out name_3)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				name_3 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 3 < data.Count ? data[3] : "$";
 			Entry<IfcId> description_4;
 			if(!ImportIO.TryFromIfcString(val,out description_4)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				description_4 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 4 < data.Count ? data[4] : "$";
 			Entry<IfcId> objectType_5;
 			if(!ImportIO.TryFromIfcString(val,out objectType_5)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				objectType_5 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 5 < data.Count ? data[5] : "$";
 			Entry<IfcId> objectPlacement_6;
 			if(!ImportIO.TryFromIfcString(val,out objectPlacement_6)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 6 < data.Count ? data[6] : "$";
 			Entry<IfcId> representation_7;
 			if(!ImportIO.TryFromIfcString(val,out representation_7)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				representation_7 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 7 < data.Count ? data[7] : "$";
 			Entry<IfcId> tag_8;
 			if(!ImportIO.TryFromIfcString(val,out tag_8)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				tag_8 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 8 < data.Count ? data[8] : "$";
 			Entry<IfcTransformerTypeEnum> predefinedType_9;
 			if(!ImportIO.TryFromIfcString(val,out predefinedType_9)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTransformerTypeEnum> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformer " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTransformerTypeEnum> from " + val );
 				// The enum fallback is IfcTransformerTypeEnum.NULL with DataEntry.Null, matching
 				// how an unset PredefinedType is stored.
 				predefinedType_9 = new Entry<IfcTransformerTypeEnum>(DataEntry.Null,IfcTransformerTypeEnum.NULL); }

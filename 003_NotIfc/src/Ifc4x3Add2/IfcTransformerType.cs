@@ -130,35 +130,35 @@ namespace NotIfc.Ifc4x3Add2 {
 			val = 1 < data.Count ? data[1] : "$";
 			Entry<IfcId> ownerHistory_2;
 			if(!ImportIO.TryFromIfcString(val,out ownerHistory_2)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 2 < data.Count ? data[2] : "$";
 			Entry<IfcId> name_3;
 			if(!ImportIO.TryFromIfcString(val,out name_3)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				name_3 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 3 < data.Count ? data[3] : "$";
 			Entry<IfcId> description_4;
 			if(!ImportIO.TryFromIfcString(val,out description_4)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				description_4 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 4 < data.Count ? data[4] : "$";
 			Entry<IfcId> applicableOccurrence_5;
 			if(!ImportIO.TryFromIfcString(val,out applicableOccurrence_5)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 5 < data.Count ? data[5] : "$";
 			Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
 			if(!ImportIO.TryFromIfcString(val,out hasPropertySets_6)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val );
 				// A failed set parse falls back to the shared empty id collection rather than
 				// null, so the collection stays non-null.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
@@ -167,28 +167,28 @@ namespace NotIfc.Ifc4x3Add2 {
 			val = 6 < data.Count ? data[6] : "$";
 			Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
 			if(!ImportIO.TryFromIfcString(val,out representationMaps_7)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val );
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			
 			
 			val = 7 < data.Count ? data[7] : "$";
 			Entry<IfcId> tag_8;
 			if(!ImportIO.TryFromIfcString(val,out tag_8)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				tag_8 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 8 < data.Count ? data[8] : "$";
 			Entry<IfcId> elementType_9;
 			if(!ImportIO.TryFromIfcString(val,out elementType_9)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + val );
 				elementType_9 = new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
 			
 			
 			val = 9 < data.Count ? data[9] : "$";
 			Entry<IfcTransformerTypeEnum> predefinedType_10;
 			if(!ImportIO.TryFromIfcString(val,out predefinedType_10)) { ok = false;
-			Messages.Handle(Messages.Type.ERROR, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTransformerTypeEnum> from " + val );
+			Messages.Handle(Messages.Type.Error, "IfcTransformerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTransformerTypeEnum> from " + val );
 				predefinedType_10 = new Entry<IfcTransformerTypeEnum>(DataEntry.Null,IfcTransformerTypeEnum.NULL); }
 			
 

@@ -66,56 +66,56 @@ namespace NotIfc.Ifc4x3Add2
       {
         // A bad field does not stop parsing: it is logged, marked invalid and replaced by a null
         // entry, so an object is still built and returned with valid false.
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> name_3;
       if (!ImportIO.TryFromIfcString(dataString, out name_3))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 3 < data.Count ? data[3] : "$";
       Entry<IfcId> description_4;
       if (!ImportIO.TryFromIfcString(dataString, out description_4))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 4 < data.Count ? data[4] : "$";
       Entry<IfcId> objectType_5;
       if (!ImportIO.TryFromIfcString(dataString, out objectType_5))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 5 < data.Count ? data[5] : "$";
       Entry<IfcId> objectPlacement_6;
       if (!ImportIO.TryFromIfcString(dataString, out objectPlacement_6))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 6 < data.Count ? data[6] : "$";
       Entry<IfcId> representation_7;
       if (!ImportIO.TryFromIfcString(dataString, out representation_7))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 7 < data.Count ? data[7] : "$";
       Entry<IfcId> tag_8;
       if (!ImportIO.TryFromIfcString(dataString, out tag_8))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 8 < data.Count ? data[8] : "$";
       Entry<IfcTransportElementTypeEnum> predefinedType_9;
       if (!ImportIO.TryFromIfcString(dataString, out predefinedType_9))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTransportElementTypeEnum> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElement " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTransportElementTypeEnum> from " + dataString);
         predefinedType_9 = new Entry<IfcTransportElementTypeEnum>(DataEntry.Null, IfcTransportElementTypeEnum.NULL);
       }
       // The object is created and added to the database even when valid is false.

@@ -61,28 +61,28 @@ namespace NotIfc.Ifc4x3Add2
       Entry<IfcId> ownerHistory_2;
       if (!ImportIO.TryFromIfcString(dataString, out ownerHistory_2))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> name_3;
       if (!ImportIO.TryFromIfcString(dataString, out name_3))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 3 < data.Count ? data[3] : "$";
       Entry<IfcId> description_4;
       if (!ImportIO.TryFromIfcString(dataString, out description_4))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 4 < data.Count ? data[4] : "$";
       Entry<IfcId> applicableOccurrence_5;
       if (!ImportIO.TryFromIfcString(dataString, out applicableOccurrence_5))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 5 < data.Count ? data[5] : "$";
@@ -91,35 +91,35 @@ namespace NotIfc.Ifc4x3Add2
       // rather than a null reference, so later calls on the value do not fail on null.
       if (!ImportIO.TryFromIfcString(dataString, out hasPropertySets_6))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       dataString = 6 < data.Count ? data[6] : "$";
       Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
       if (!ImportIO.TryFromIfcString(dataString, out representationMaps_7))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       dataString = 7 < data.Count ? data[7] : "$";
       Entry<IfcId> tag_8;
       if (!ImportIO.TryFromIfcString(dataString, out tag_8))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 8 < data.Count ? data[8] : "$";
       Entry<IfcId> elementType_9;
       if (!ImportIO.TryFromIfcString(dataString, out elementType_9))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       dataString = 9 < data.Count ? data[9] : "$";
       Entry<IfcTransportElementTypeEnum> predefinedType_10;
       if (!ImportIO.TryFromIfcString(dataString, out predefinedType_10))
       {
-        valid = false; Messages.Handle(Messages.Type.WARNING, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTransportElementTypeEnum> from " + dataString);
+        valid = false; Messages.Handle(Messages.Type.Warning, "IfcTransportElementType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcTransportElementTypeEnum> from " + dataString);
         predefinedType_10 = new Entry<IfcTransportElementTypeEnum>(DataEntry.Null, IfcTransportElementTypeEnum.NULL);
       }
       // The object is built and registered even when one or more fields failed to parse; the

@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2 {
 					Entry<IfcId> p_1;
 					if (!ImportIO.TryFromIfcString(s, out p_1)) {
 						success = false;
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTriangulatedIrregularNetwork " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTriangulatedIrregularNetwork " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 						p_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4x3Add2 {
 					Entry<System.Collections.ObjectModel.ReadOnlyCollection<System.Collections.ObjectModel.ReadOnlyCollection<double>>> p_2;
 					if (!ImportIO.TryFromIfcString(s, out p_2)) {
 						success = false;
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTriangulatedIrregularNetwork " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + s);
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTriangulatedIrregularNetwork " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + s);
 						p_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<System.Collections.ObjectModel.ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection);
 					}
 
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4x3Add2 {
 					Entry<bool> p_3;
 					if (!ImportIO.TryFromIfcString(s, out p_3)) {
 						success = false;
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTriangulatedIrregularNetwork " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTriangulatedIrregularNetwork " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
 						p_3 = new Entry<bool>(DataEntry.Null, false);
 					}
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4x3Add2 {
 					Entry<System.Collections.ObjectModel.ReadOnlyCollection<System.Collections.ObjectModel.ReadOnlyCollection<int>>> p_4;
 					if (!ImportIO.TryFromIfcString(s, out p_4)) {
 						success = false;
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTriangulatedIrregularNetwork " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + s);
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTriangulatedIrregularNetwork " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from " + s);
 						p_4 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<System.Collections.ObjectModel.ReadOnlyCollection<int>>>(DataEntry.Null, ImportIO.EmptyInt32CollectionCollection);
 					}
 
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2 {
 					Entry<System.Collections.ObjectModel.ReadOnlyCollection<int>> p_5;
 					if (!ImportIO.TryFromIfcString(s, out p_5)) {
 						success = false;
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTriangulatedIrregularNetwork " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTriangulatedIrregularNetwork " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
 						p_5 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
 					}
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2 {
 					Entry<System.Collections.ObjectModel.ReadOnlyCollection<int>> p_6;
 					if (!ImportIO.TryFromIfcString(s, out p_6)) {
 						success = false;
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTriangulatedIrregularNetwork " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTriangulatedIrregularNetwork " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s);
 						p_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
 					}
 

@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2 {
 					Entry<IfcId> p_1;
 					if (!ImportIO.TryFromIfcString(s, out p_1)) {
 						success = false;
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 						p_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2 {
 					// typed values.
 					if (!ImportIO.TrySelectFromIfcString(s, database, out p_2)) {
 						success = false;
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 						p_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 					}
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2 {
 					Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> p_3;
 					if (!ImportIO.TrySelectFromIfcString(s, database, out p_3)) {
 						success = false;
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 						p_3 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 					}
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2 {
 					Entry<bool> p_4;
 					if (!ImportIO.TryFromIfcString(s, out p_4)) {
 						success = false;
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
 						p_4 = new Entry<bool>(DataEntry.Null, false);
 					}
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2 {
 					Entry<IfcTrimmingPreference> p_5;
 					if (!ImportIO.TryFromIfcString(s, out p_5)) {
 						success = false;
-						Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTrimmingPreference> from " + s);
+						Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTrimmedCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTrimmingPreference> from " + s);
 						p_5 = new Entry<IfcTrimmingPreference>(DataEntry.Null, IfcTrimmingPreference.NULL);
 					}
 

@@ -38,21 +38,21 @@ namespace NotIfc.Ifc4x3Add2
        {    string st;
             bool k = true;
             st = data.Count>1 ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> ownerHistory_2)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); ownerHistory_2 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> ownerHistory_2)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); ownerHistory_2 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
             st = data.Count>2 ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> name_3)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); name_3 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> name_3)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); name_3 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
             st = data.Count>3 ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> description_4)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); description_4 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> description_4)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); description_4 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
             st = data.Count>4 ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> objectType_5)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); objectType_5 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> objectType_5)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); objectType_5 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
             st = data.Count>5 ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> objectPlacement_6)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); objectPlacement_6 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> objectPlacement_6)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); objectPlacement_6 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
             st = data.Count>6 ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> representation_7)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); representation_7 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> representation_7)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); representation_7 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
             st = data.Count>7 ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> tag_8)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); tag_8 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<IfcId> tag_8)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+st); tag_8 =new Entry<IfcId>(DataEntry.Null,IfcId.Null); }
             st = data.Count>8 ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(st, out Entry<IfcTubeBundleTypeEnum> predefinedType_9)) { k = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTubeBundleTypeEnum> from "+st); predefinedType_9 =new Entry<IfcTubeBundleTypeEnum>(DataEntry.Null,IfcTubeBundleTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(st, out Entry<IfcTubeBundleTypeEnum> predefinedType_9)) { k = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTubeBundleTypeEnum> from "+st); predefinedType_9 =new Entry<IfcTubeBundleTypeEnum>(DataEntry.Null,IfcTubeBundleTypeEnum.NULL); }
             return (k,new IfcTubeBundle(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));}
 
       /// <summary>

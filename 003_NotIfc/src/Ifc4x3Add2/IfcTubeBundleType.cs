@@ -55,25 +55,25 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         public static (bool, IfcBase) TryTubeBundleTypeFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, List<string> data) {
             string d; bool r = true;
-            d = 1 < data.Count ? data[1] : "$"; Entry<IfcId> ownerHistory_2; if (!ImportIO.TryFromIfcString(d, out ownerHistory_2)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 1 < data.Count ? data[1] : "$"; Entry<IfcId> ownerHistory_2; if (!ImportIO.TryFromIfcString(d, out ownerHistory_2)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTubeBundleType " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<IfcId> from " + d); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
-            d = 2 < data.Count ? data[2] : "$"; Entry<IfcId> name_3; if (!ImportIO.TryFromIfcString(d, out name_3)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 2 < data.Count ? data[2] : "$"; Entry<IfcId> name_3; if (!ImportIO.TryFromIfcString(d, out name_3)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTubeBundleType " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<IfcId> from " + d); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
-            d = 3 < data.Count ? data[3] : "$"; Entry<IfcId> description_4; if (!ImportIO.TryFromIfcString(d, out description_4)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 3 < data.Count ? data[3] : "$"; Entry<IfcId> description_4; if (!ImportIO.TryFromIfcString(d, out description_4)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTubeBundleType " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<IfcId> from " + d); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
-            d = 4 < data.Count ? data[4] : "$"; Entry<IfcId> applicableOccurrence_5; if (!ImportIO.TryFromIfcString(d, out applicableOccurrence_5)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 4 < data.Count ? data[4] : "$"; Entry<IfcId> applicableOccurrence_5; if (!ImportIO.TryFromIfcString(d, out applicableOccurrence_5)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTubeBundleType " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<IfcId> from " + d); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
-            d = 5 < data.Count ? data[5] : "$"; Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6; if (!ImportIO.TryFromIfcString(d, out hasPropertySets_6)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 5 < data.Count ? data[5] : "$"; Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6; if (!ImportIO.TryFromIfcString(d, out hasPropertySets_6)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTubeBundleType " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
-            d = 6 < data.Count ? data[6] : "$"; Entry<ReadOnlyCollection<IfcId>> representationMaps_7; if (!ImportIO.TryFromIfcString(d, out representationMaps_7)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 6 < data.Count ? data[6] : "$"; Entry<ReadOnlyCollection<IfcId>> representationMaps_7; if (!ImportIO.TryFromIfcString(d, out representationMaps_7)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTubeBundleType " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
-            d = 7 < data.Count ? data[7] : "$"; Entry<IfcId> tag_8; if (!ImportIO.TryFromIfcString(d, out tag_8)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 7 < data.Count ? data[7] : "$"; Entry<IfcId> tag_8; if (!ImportIO.TryFromIfcString(d, out tag_8)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTubeBundleType " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<IfcId> from " + d); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
-            d = 8 < data.Count ? data[8] : "$"; Entry<IfcId> elementType_9; if (!ImportIO.TryFromIfcString(d, out elementType_9)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 8 < data.Count ? data[8] : "$"; Entry<IfcId> elementType_9; if (!ImportIO.TryFromIfcString(d, out elementType_9)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTubeBundleType " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<IfcId> from " + d); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             // An unparseable enum falls back to Null data holding IfcTubeBundleTypeEnum.NULL, not
             // to a guessed member.
-            d = 9 < data.Count ? data[9] : "$"; Entry<IfcTubeBundleTypeEnum> predefinedType_10; if (!ImportIO.TryFromIfcString(d, out predefinedType_10)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 9 < data.Count ? data[9] : "$"; Entry<IfcTubeBundleTypeEnum> predefinedType_10; if (!ImportIO.TryFromIfcString(d, out predefinedType_10)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTubeBundleType " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<Ifc4x3Add2.IfcTubeBundleTypeEnum> from " + d); predefinedType_10 = new Entry<IfcTubeBundleTypeEnum>(DataEntry.Null, IfcTubeBundleTypeEnum.NULL); }
             return (r, new IfcTubeBundleType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
         }

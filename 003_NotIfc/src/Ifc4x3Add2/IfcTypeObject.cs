@@ -47,15 +47,15 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         public static (bool, IfcBase) TryTypeObjectFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, List<string> data) {
             string d; bool r = true;
-            d = 1 < data.Count ? data[1] : "$"; Entry<IfcId> ownerHistory_2; if (!ImportIO.TryFromIfcString(d, out ownerHistory_2)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 1 < data.Count ? data[1] : "$"; Entry<IfcId> ownerHistory_2; if (!ImportIO.TryFromIfcString(d, out ownerHistory_2)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTypeObject " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<IfcId> from " + d); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
-            d = 2 < data.Count ? data[2] : "$"; Entry<IfcId> name_3; if (!ImportIO.TryFromIfcString(d, out name_3)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 2 < data.Count ? data[2] : "$"; Entry<IfcId> name_3; if (!ImportIO.TryFromIfcString(d, out name_3)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTypeObject " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<IfcId> from " + d); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
-            d = 3 < data.Count ? data[3] : "$"; Entry<IfcId> description_4; if (!ImportIO.TryFromIfcString(d, out description_4)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 3 < data.Count ? data[3] : "$"; Entry<IfcId> description_4; if (!ImportIO.TryFromIfcString(d, out description_4)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTypeObject " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<IfcId> from " + d); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
-            d = 4 < data.Count ? data[4] : "$"; Entry<IfcId> applicableOccurrence_5; if (!ImportIO.TryFromIfcString(d, out applicableOccurrence_5)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 4 < data.Count ? data[4] : "$"; Entry<IfcId> applicableOccurrence_5; if (!ImportIO.TryFromIfcString(d, out applicableOccurrence_5)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTypeObject " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<IfcId> from " + d); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
-            d = 5 < data.Count ? data[5] : "$"; Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6; if (!ImportIO.TryFromIfcString(d, out hasPropertySets_6)) { r = false; Messages.Handle(Messages.Type.ERROR,
+            d = 5 < data.Count ? data[5] : "$"; Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6; if (!ImportIO.TryFromIfcString(d, out hasPropertySets_6)) { r = false; Messages.Handle(Messages.Type.Error,
                        "IfcTypeObject " + (ImportIO.ToIfcString(id)) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             return (r, new IfcTypeObject(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6));
         }

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcId> ownerHistory_2 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
                 // An unparsable field is stored as unset rather than rejected, and an Info message
                 // records the raw text.
                 ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcId> name_3 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
                 name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcId> description_4 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
                 description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcId> applicableOccurrence_5 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
                 applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataS}" );
                 // Collection fields fall back to an empty collection marked unset, not to null, so
                 // later code can read Value without a null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<ReadOnlyCollection<IfcId>> representationMaps_7 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {dataS}" );
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
             }
 
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcId> tag_8 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcTypeProduct {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
                 tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 

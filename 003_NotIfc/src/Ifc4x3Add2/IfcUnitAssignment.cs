@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
             string s;
 
             s = 0 < data.Count ? data[0] : "$";
-            if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> units_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcUnitAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); units_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> units_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcUnitAssignment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); units_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
             return (success, new IfcUnitAssignment(database, id, units_1));
         }

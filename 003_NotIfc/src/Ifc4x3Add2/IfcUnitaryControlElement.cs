@@ -50,7 +50,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcId> ownerHistory_2 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
                 ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcId> name_3 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
                 name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcId> description_4 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
                 description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcId> objectType_5 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
                 objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcId> objectPlacement_6 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
                 objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcId> representation_7 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
                 representation_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcId> tag_8 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {dataS}" );
                 tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
 
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4x3Add2
             if ( ! dataS.TryFromIfcString( out Entry<IfcUnitaryControlElementTypeEnum> predefinedType_9 ) )
             {
                 fullyParsed = false;
-                Messages.Handle( Messages.Type.INFO, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcUnitaryControlElementTypeEnum> from {dataS}" );
+                Messages.Handle( Messages.Type.Info, $"IfcUnitaryControlElement {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcUnitaryControlElementTypeEnum> from {dataS}" );
                 // An enum that fails parsing falls back to its NULL member, marked unset.
                 predefinedType_9 = new Entry<IfcUnitaryControlElementTypeEnum>( DataEntry.Null, IfcUnitaryControlElementTypeEnum.NULL );
             }

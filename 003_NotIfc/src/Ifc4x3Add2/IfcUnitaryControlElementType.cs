@@ -52,35 +52,35 @@ namespace NotIfc.Ifc4x3Add2 {
         // A bad attribute is reported and set to unset; the object is still created and added, and
         // the false flag tells the caller.
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (2 < data.Count) ? data[2]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<IfcId> name_3)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (3 < data.Count) ? data[3]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<IfcId> description_4)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (4 < data.Count) ? data[4]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<IfcId> applicableOccurrence_5)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (5 < data.Count) ? data[5]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryAsString);
         // Failed list attributes fall back to an unset entry holding the shared empty collection
         // instead of null, so later code that walks the list needs no null check.
         hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -89,28 +89,28 @@ namespace NotIfc.Ifc4x3Add2 {
       entryAsString = (6 < data.Count) ? data[6]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entryAsString);
         representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       
       entryAsString = (7 < data.Count) ? data[7]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<IfcId> tag_8)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (8 < data.Count) ? data[8]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<IfcId> elementType_9)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (9 < data.Count) ? data[9]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<NotIfc.Ifc4x3Add2.IfcUnitaryControlElementTypeEnum> predefinedType_10)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcUnitaryControlElementTypeEnum> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryControlElementType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcUnitaryControlElementTypeEnum> from " + entryAsString);
         predefinedType_10 = new Entry<IfcUnitaryControlElementTypeEnum>(DataEntry.Null, IfcUnitaryControlElementTypeEnum.NULL);
       }
             

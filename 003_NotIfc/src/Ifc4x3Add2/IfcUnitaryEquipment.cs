@@ -57,56 +57,56 @@ namespace NotIfc.Ifc4x3Add2 {
         // A parse failure does not stop parsing: the attribute becomes unset, an error is
         // reported, and the object is still built and registered, with false returned beside it.
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (2 < data.Count) ? data[2]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<IfcId> name_3)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (3 < data.Count) ? data[3]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<IfcId> description_4)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (4 < data.Count) ? data[4]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<IfcId> objectType_5)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (5 < data.Count) ? data[5]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<IfcId> objectPlacement_6)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (6 < data.Count) ? data[6]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<IfcId> representation_7)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (7 < data.Count) ? data[7]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<IfcId> tag_8)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryAsString);
         tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       
       entryAsString = (8 < data.Count) ? data[8]: "$";
       if (false == ImportIO.TryFromIfcString(entryAsString, out Entry<NotIfc.Ifc4x3Add2.IfcUnitaryEquipmentTypeEnum> predefinedType_9)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcUnitaryEquipmentTypeEnum> from " + entryAsString);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcUnitaryEquipment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcUnitaryEquipmentTypeEnum> from " + entryAsString);
         // For the enum the fallback uses the NULL member, matching what the hash and comparison
         // see for an unset entry.
         predefinedType_9 = new Entry<IfcUnitaryEquipmentTypeEnum>(DataEntry.Null, IfcUnitaryEquipmentTypeEnum.NULL);

@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectType_5))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectPlacement_6))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> representation_7))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcVehicleTypeEnum> predefinedType_9))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcVehicleTypeEnum> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicle {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcVehicleTypeEnum> from {item}");
         predefinedType_9 = new Entry<IfcVehicleTypeEnum>(DataEntry.Null, IfcVehicleTypeEnum.NULL);
       }
 

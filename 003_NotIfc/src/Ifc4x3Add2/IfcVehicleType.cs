@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> applicableOccurrence_5))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
         // A failed collection field falls back to the shared empty collection rather than to a
         // null reference.
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> elementType_9))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcVehicleTypeEnum> predefinedType_10))
       {
         ok = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcVehicleTypeEnum> from {item}");
+        Messages.Handle(Messages.Type.Error, $"IfcVehicleType {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcVehicleTypeEnum> from {item}");
         predefinedType_10 = new Entry<IfcVehicleTypeEnum>(DataEntry.Null, IfcVehicleTypeEnum.NULL);
       }
 

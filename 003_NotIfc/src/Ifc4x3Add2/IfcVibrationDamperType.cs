@@ -49,25 +49,25 @@ namespace NotIfc.Ifc4x3Add2
 			item = (1 < data.Count ? data[1] : "$");
 			// On failure the field falls back to a null entry so construction can go ahead; the
 			// caller learns of it only through allOk and the message.
-			if (!item.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (2 < data.Count ? data[2] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcId> name_3)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> name_3)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (3 < data.Count ? data[3] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcId> description_4)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> description_4)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (4 < data.Count ? data[4] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (5 < data.Count ? data[5] : "$");
 			// Collection fields fall back to the shared empty collection instead of a null
 			// reference.
-			if (!item.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!item.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			item = (6 < data.Count ? data[6] : "$");
-			if (!item.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!item.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			item = (7 < data.Count ? data[7] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcId> tag_8)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> tag_8)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (8 < data.Count ? data[8] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcId> elementType_9)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> elementType_9)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (9 < data.Count ? data[9] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcVibrationDamperTypeEnum> predefinedType_10)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcVibrationDamperTypeEnum> from " + item); predefinedType_10 = new Entry<IfcVibrationDamperTypeEnum>(DataEntry.Null, IfcVibrationDamperTypeEnum.NULL); }
+			if (!item.TryFromIfcString(out Entry<IfcVibrationDamperTypeEnum> predefinedType_10)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationDamperType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcVibrationDamperTypeEnum> from " + item); predefinedType_10 = new Entry<IfcVibrationDamperTypeEnum>(DataEntry.Null, IfcVibrationDamperTypeEnum.NULL); }
 			return (allOk, new IfcVibrationDamperType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
 		}
 

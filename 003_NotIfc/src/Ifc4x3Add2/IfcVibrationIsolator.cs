@@ -43,21 +43,21 @@ namespace NotIfc.Ifc4x3Add2
 			item = (1 < data.Count ? data[1] : "$");
 			// A failed field becomes a null entry; the entity is still built and returned together
 			// with allOk false.
-			if (!item.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (2 < data.Count ? data[2] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcId> name_3)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> name_3)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (3 < data.Count ? data[3] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcId> description_4)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> description_4)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (4 < data.Count ? data[4] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcId> objectType_5)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> objectType_5)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (5 < data.Count ? data[5] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcId> objectPlacement_6)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> objectPlacement_6)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (6 < data.Count ? data[6] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcId> representation_7)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> representation_7)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (7 < data.Count ? data[7] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcId> tag_8)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!item.TryFromIfcString(out Entry<IfcId> tag_8)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			item = (8 < data.Count ? data[8] : "$");
-			if (!item.TryFromIfcString(out Entry<IfcVibrationIsolatorTypeEnum> predefinedType_9)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcVibrationIsolatorTypeEnum> from " + item); predefinedType_9 = new Entry<IfcVibrationIsolatorTypeEnum>(DataEntry.Null, IfcVibrationIsolatorTypeEnum.NULL); }
+			if (!item.TryFromIfcString(out Entry<IfcVibrationIsolatorTypeEnum> predefinedType_9)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcVibrationIsolatorTypeEnum> from " + item); predefinedType_9 = new Entry<IfcVibrationIsolatorTypeEnum>(DataEntry.Null, IfcVibrationIsolatorTypeEnum.NULL); }
 			return (allOk, new IfcVibrationIsolator(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
 		}
 

@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4x3Add2 {
 			var partIndex = 1 < data.Count ? data[1] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> ownerHistory_2)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				// On a parse failure the attribute becomes unset, a warning is logged, and the
 				// entity is still built; the returned flag is false so the caller can tell.
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
@@ -73,25 +73,25 @@ namespace NotIfc.Ifc4x3Add2 {
 			partIndex = 2 < data.Count ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> name_3)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partIndex = 3 < data.Count ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> description_4)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partIndex = 4 < data.Count ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> applicableOccurrence_5)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partIndex = 5 < data.Count ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + partIndex);
 				// Collection attributes fall back to an empty collection rather than null, so
 				// later hashing and comparison never see a null list.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -99,25 +99,25 @@ namespace NotIfc.Ifc4x3Add2 {
 			partIndex = 6 < data.Count ? data[6] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + partIndex);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			partIndex = 7 < data.Count ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> tag_8)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partIndex = 8 < data.Count ? data[8] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> elementType_9)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partIndex = 9 < data.Count ? data[9] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcVibrationIsolatorTypeEnum> predefinedType_10)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcVibrationIsolatorTypeEnum> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVibrationIsolatorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcVibrationIsolatorTypeEnum> from " + partIndex);
 				predefinedType_10 = new Entry<IfcVibrationIsolatorTypeEnum>(DataEntry.Null, IfcVibrationIsolatorTypeEnum.NULL);
 			}
 			// The entity is always constructed, and so added to the database, even when the flag

@@ -50,49 +50,49 @@ namespace NotIfc.Ifc4x3Add2 {
 			var partIndex = 1 < data.Count ? data[1] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> ownerHistory_2)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partIndex = 2 < data.Count ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> name_3)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partIndex = 3 < data.Count ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> description_4)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partIndex = 4 < data.Count ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> objectType_5)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partIndex = 5 < data.Count ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> objectPlacement_6)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partIndex = 6 < data.Count ? data[6] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> representation_7)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partIndex = 7 < data.Count ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcId> tag_8)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + partIndex);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			partIndex = 8 < data.Count ? data[8] : "$";
 			if(!ImportIO.TryFromIfcString(partIndex, out Entry<IfcVirtualElementTypeEnum> predefinedType_9)) {
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcVirtualElementTypeEnum> from " + partIndex);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcVirtualElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcVirtualElementTypeEnum> from " + partIndex);
 				// On a parse failure the attribute becomes unset, a warning is logged, and the
 				// entity is still built and added; only the returned flag records the failure.
 				predefinedType_9 = new Entry<IfcVirtualElementTypeEnum>(DataEntry.Null, IfcVirtualElementTypeEnum.NULL);

@@ -56,10 +56,10 @@ namespace NotIfc.Ifc4x3Add2 {
 			string arg;
 			arg = (0 < data.Count) ? data[0] : "$";
 			Entry<ReadOnlyCollection<IfcId>> intersectingAxes_1;
-			if (!ImportIO.TryFromIfcString(arg, out intersectingAxes_1)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcVirtualGridIntersection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg); intersectingAxes_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(arg, out intersectingAxes_1)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcVirtualGridIntersection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg); intersectingAxes_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			arg = (1 < data.Count) ? data[1] : "$";
 			Entry<ReadOnlyCollection<double>> offsetDistances_2;
-			if (!ImportIO.TryFromIfcString(arg, out offsetDistances_2)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcVirtualGridIntersection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + arg); offsetDistances_2 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
+			if (!ImportIO.TryFromIfcString(arg, out offsetDistances_2)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcVirtualGridIntersection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + arg); offsetDistances_2 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
 			return (valid, new IfcVirtualGridIntersection(database, id, intersectingAxes_1, offsetDistances_2));
 		}
 		public override string ToString() {

@@ -41,28 +41,28 @@ namespace NotIfc.Ifc4x3Add2 {
 			string arg;
 			arg = (1 < data.Count) ? data[1] : "$";
 			Entry<IfcId> ownerHistory_2;
-			if (!ImportIO.TryFromIfcString(arg, out ownerHistory_2)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(arg, out ownerHistory_2)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			arg = (2 < data.Count) ? data[2] : "$";
 			Entry<IfcId> name_3;
-			if (!ImportIO.TryFromIfcString(arg, out name_3)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(arg, out name_3)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			arg = (3 < data.Count) ? data[3] : "$";
 			Entry<IfcId> description_4;
-			if (!ImportIO.TryFromIfcString(arg, out description_4)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(arg, out description_4)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			arg = (4 < data.Count) ? data[4] : "$";
 			Entry<IfcId> objectType_5;
-			if (!ImportIO.TryFromIfcString(arg, out objectType_5)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(arg, out objectType_5)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			arg = (5 < data.Count) ? data[5] : "$";
 			Entry<IfcId> objectPlacement_6;
-			if (!ImportIO.TryFromIfcString(arg, out objectPlacement_6)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(arg, out objectPlacement_6)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			arg = (6 < data.Count) ? data[6] : "$";
 			Entry<IfcId> representation_7;
-			if (!ImportIO.TryFromIfcString(arg, out representation_7)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(arg, out representation_7)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			arg = (7 < data.Count) ? data[7] : "$";
 			Entry<IfcId> tag_8;
-			if (!ImportIO.TryFromIfcString(arg, out tag_8)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(arg, out tag_8)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			arg = (8 < data.Count) ? data[8] : "$";
 			Entry<IfcVoidingFeatureTypeEnum> predefinedType_9;
-			if (!ImportIO.TryFromIfcString(arg, out predefinedType_9)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcVoidingFeatureTypeEnum> from " + arg); predefinedType_9 = new Entry<IfcVoidingFeatureTypeEnum>(DataEntry.Null, IfcVoidingFeatureTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(arg, out predefinedType_9)) { valid = false; global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcVoidingFeature " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcVoidingFeatureTypeEnum> from " + arg); predefinedType_9 = new Entry<IfcVoidingFeatureTypeEnum>(DataEntry.Null, IfcVoidingFeatureTypeEnum.NULL); }
 			return (valid, new IfcVoidingFeature(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
 		}
 		public override string ToString() {

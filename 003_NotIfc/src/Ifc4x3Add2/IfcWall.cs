@@ -48,50 +48,50 @@ public class IfcWall : IfcBuiltElement {
     string s = 1 < data.Count ? data[1] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
       allOk = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       ownerHistory_2 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
     }
     s = 2 < data.Count ? data[2] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
       allOk = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       name_3 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
     }
     s = 3 < data.Count ? data[3] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
       allOk = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       description_4 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
     }
     s = 4 < data.Count ? data[4] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {
       allOk = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       objectType_5 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
     }
     s = 5 < data.Count ? data[5] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) {
       allOk = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       objectPlacement_6 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
     }
     s = 6 < data.Count ? data[6] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) {
       allOk = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       representation_7 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
     }
     s = 7 < data.Count ? data[7] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) {
       allOk = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
       tag_8 = new Entry<IfcId> (DataEntry.Null, NotIfc.IfcId.Null);
     }
     // Same fallback for the enum field, using the NULL enum member with a Null entry.
     s = 8 < data.Count ? data[8] : "$";
     if(!ImportIO.TryFromIfcString(s, out Entry<IfcWallTypeEnum> predefinedType_9)) {
       allOk = false;
-      Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcWallTypeEnum> from " + s);
+      Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcWall " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcWallTypeEnum> from " + s);
       predefinedType_9 = new Entry<IfcWallTypeEnum> (DataEntry.Null, IfcWallTypeEnum.NULL);
     }
     return (allOk, new IfcWall(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -61,50 +61,50 @@ namespace NotIfc.Ifc4x3Add2
 			s = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
 				success_ = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
 				success_ = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
 				success_ = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {
 				success_ = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) {
 				success_ = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) {
 				success_ = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) {
 				success_ = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			s = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcWasteTerminalTypeEnum> predefinedType_9)) {
 				success_ = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcWasteTerminalTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error,"IfcWasteTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcWasteTerminalTypeEnum> from " + s);
                 // An enum that fails to parse becomes Null with NULL, not a stale value.
                 predefinedType_9 = new Entry<IfcWasteTerminalTypeEnum>(DataEntry.Null, IfcWasteTerminalTypeEnum.NULL);
 			}

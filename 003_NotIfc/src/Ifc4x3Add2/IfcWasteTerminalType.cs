@@ -62,35 +62,35 @@ namespace NotIfc.Ifc4x3Add2
             // ok.
             if (!ImportIO.TryFromIfcString(ifcString, out ownerHistory_2)) {
                 ok     = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 2 < data.Count ? data[2] : "$";
             Entry<IfcId> name_3;
             if (!ImportIO.TryFromIfcString(ifcString, out name_3)) {
                 ok     = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 3 < data.Count ? data[3] : "$";
             Entry<IfcId> description_4;
             if (!ImportIO.TryFromIfcString(ifcString, out description_4)) {
                 ok     = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 4 < data.Count ? data[4] : "$";
             Entry<IfcId> applicableOccurrence_5;
             if (!ImportIO.TryFromIfcString(ifcString, out applicableOccurrence_5)) {
                 ok     = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 5 < data.Count ? data[5] : "$";
             Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
             if (!ImportIO.TryFromIfcString(ifcString, out hasPropertySets_6)) {
                 ok     = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
                 // Collection fields fall back to a shared empty collection rather than a null
                 // reference, so later comparisons and hashing never see a null list.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -99,28 +99,28 @@ namespace NotIfc.Ifc4x3Add2
             Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
             if (!ImportIO.TryFromIfcString(ifcString, out representationMaps_7)) {
                 ok     = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             ifcString = 7 < data.Count ? data[7] : "$";
             Entry<IfcId> tag_8;
             if (!ImportIO.TryFromIfcString(ifcString, out tag_8)) {
                 ok     = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 8 < data.Count ? data[8] : "$";
             Entry<IfcId> elementType_9;
             if (!ImportIO.TryFromIfcString(ifcString, out elementType_9)) {
                 ok     = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 9 < data.Count ? data[9] : "$";
             Entry<IfcWasteTerminalTypeEnum> predefinedType_10;
             if (!ImportIO.TryFromIfcString(ifcString, out predefinedType_10)) {
                 ok     = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcWasteTerminalTypeEnum> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcWasteTerminalType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcWasteTerminalTypeEnum> from " + ifcString);
                 predefinedType_10 = new Entry<IfcWasteTerminalTypeEnum>(DataEntry.Null, IfcWasteTerminalTypeEnum.NULL);
             }
             return (ok, new IfcWasteTerminalType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -55,14 +55,14 @@ namespace NotIfc.Ifc4x3Add2
             Entry<IfcId> wellKnownText_1;
             if (!ImportIO.TryFromIfcString(ifcString, out wellKnownText_1)) {
                 ok     = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWellKnownText " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcWellKnownText " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                 wellKnownText_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcString = 1 < data.Count ? data[1] : "$";
             Entry<IfcId> coordinateReferenceSystem_2;
             if (!ImportIO.TryFromIfcString(ifcString, out coordinateReferenceSystem_2)) {
                 ok     = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWellKnownText " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+                Messages.Handle(Messages.Type.Error, "IfcWellKnownText " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
                 coordinateReferenceSystem_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (ok, new IfcWellKnownText(database, id, wellKnownText_1, coordinateReferenceSystem_2));

@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!NotIfc.ImportIO.TryFromIfcString(attribute_2, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_2}");
+                Messages.Handle(Messages.Type.Error, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_2}");
                 // A parse failure is logged, the attribute falls back to a null entry, and parsing
                 // continues. The window is still built and registered, and only the returned flag
                 // reports the failure.
@@ -78,49 +78,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!NotIfc.ImportIO.TryFromIfcString(attribute_3, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_3}");
+                Messages.Handle(Messages.Type.Error, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_3}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var attribute_4 = 3 < data.Count ? data[3] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(attribute_4, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_4}");
+                Messages.Handle(Messages.Type.Error, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_4}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var attribute_5 = 4 < data.Count ? data[4] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(attribute_5, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_5}");
+                Messages.Handle(Messages.Type.Error, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_5}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var attribute_6 = 5 < data.Count ? data[5] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(attribute_6, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_6}");
+                Messages.Handle(Messages.Type.Error, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_6}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var attribute_7 = 6 < data.Count ? data[6] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(attribute_7, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_7}");
+                Messages.Handle(Messages.Type.Error, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_7}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var attribute_8 = 7 < data.Count ? data[7] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(attribute_8, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_8}");
+                Messages.Handle(Messages.Type.Error, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_8}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var attribute_9 = 8 < data.Count ? data[8] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(attribute_9, out Entry<double> overallHeight_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {attribute_9}");
+                Messages.Handle(Messages.Type.Error, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {attribute_9}");
                 // Numeric fallbacks carry 0 as the value, but the Null data tag marks it as
                 // absent.
                 overallHeight_9 = new Entry<double>(DataEntry.Null, 0);
@@ -129,28 +129,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!NotIfc.ImportIO.TryFromIfcString(attribute_10, out Entry<double> overallWidth_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {attribute_10}");
+                Messages.Handle(Messages.Type.Error, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {attribute_10}");
                 overallWidth_10 = new Entry<double>(DataEntry.Null, 0);
             }
             var attribute_11 = 10 < data.Count ? data[10] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(attribute_11, out Entry<Ifc4x3Add2.IfcWindowTypeEnum> predefinedType_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcWindowTypeEnum> from {attribute_11}");
+                Messages.Handle(Messages.Type.Error, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcWindowTypeEnum> from {attribute_11}");
                 predefinedType_11 = new Entry<Ifc4x3Add2.IfcWindowTypeEnum>(DataEntry.Null, IfcWindowTypeEnum.NULL);
             }
             var attribute_12 = 11 < data.Count ? data[11] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(attribute_12, out Entry<Ifc4x3Add2.IfcWindowTypePartitioningEnum> partitioningType_12))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcWindowTypePartitioningEnum> from {attribute_12}");
+                Messages.Handle(Messages.Type.Error, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcWindowTypePartitioningEnum> from {attribute_12}");
                 partitioningType_12 = new Entry<Ifc4x3Add2.IfcWindowTypePartitioningEnum>(DataEntry.Null, IfcWindowTypePartitioningEnum.NULL);
             }
             var attribute_13 = 12 < data.Count ? data[12] : "$";
             if (!NotIfc.ImportIO.TryFromIfcString(attribute_13, out Entry<IfcId> userDefinedPartitioningType_13))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_13}");
+                Messages.Handle(Messages.Type.Error, $"IfcWindow {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attribute_13}");
                 userDefinedPartitioningType_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var obj = new IfcWindow(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, overallHeight_9, overallWidth_10, predefinedType_11, partitioningType_12, userDefinedPartitioningType_13);

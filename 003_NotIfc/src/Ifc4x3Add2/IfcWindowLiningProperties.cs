@@ -64,105 +64,105 @@ namespace NotIfc.Ifc4x3Add2
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<IfcId> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<IfcId> from "+ s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 2 ? data[2] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<IfcId> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<IfcId> from "+ s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 3 ? data[3] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<IfcId> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<IfcId> from "+ s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 4 ? data[4] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<double> liningDepth_5))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
 				liningDepth_5 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 5 ? data[5] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<double> liningThickness_6))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
 				liningThickness_6 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 6 ? data[6] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<double> transomThickness_7))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
 				transomThickness_7 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 7 ? data[7] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<double> mullionThickness_8))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
 				mullionThickness_8 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 8 ? data[8] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<double> firstTransomOffset_9))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
 				firstTransomOffset_9 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 9 ? data[9] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<double> secondTransomOffset_10))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
 				secondTransomOffset_10 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 10 ? data[10] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<double> firstMullionOffset_11))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
 				firstMullionOffset_11 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 11 ? data[11] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<double> secondMullionOffset_12))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
 				secondMullionOffset_12 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 12 ? data[12] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> shapeAspectStyle_13))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<IfcId> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<IfcId> from "+ s);
 				shapeAspectStyle_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = data.Count > 13 ? data[13] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<double> liningOffset_14))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
 				liningOffset_14 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 14 ? data[14] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<double> liningToPanelOffsetX_15))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
 				liningToPanelOffsetX_15 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			s = data.Count > 15 ? data[15] : "$";
 			if (false == ImportIO.TryFromIfcString(s, out Entry<double> liningToPanelOffsetY_16))
 			{ 
 				fullyParsed = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcWindowLiningProperties " + ImportIO.ToIfcString(id)+ " : Cannot parse Entry<double> from "+ s);
 				liningToPanelOffsetY_16 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			IfcBase entity = new IfcWindowLiningProperties(database, id, globalId_1, ownerHistory_2, name_3, description_4, liningDepth_5, liningThickness_6, transomThickness_7, mullionThickness_8, firstTransomOffset_9, secondTransomOffset_10, firstMullionOffset_11, secondMullionOffset_12, shapeAspectStyle_13, liningOffset_14, liningToPanelOffsetX_15, liningToPanelOffsetY_16);

@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
 				ok = false;
 				// A parse failure is reported and turned into a null entry. Later attributes are
 				// still read, so one bad field yields every error message at once.
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strData);
+				Messages.Handle(Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strData);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			strData = 2 < data.Count ? data[2] : "$"; // Name
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(strData, out name_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strData);
+				Messages.Handle(Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strData);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			strData = 3 < data.Count ? data[3] : "$"; // Description
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(strData, out description_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strData);
+				Messages.Handle(Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strData);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			strData = 4 < data.Count ? data[4] : "$"; // OperationType
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(strData, out operationType_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcWindowPanelOperationEnum> from " + strData);
+				Messages.Handle(Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcWindowPanelOperationEnum> from " + strData);
 				operationType_5 = new Entry<IfcWindowPanelOperationEnum>(DataEntry.Null, IfcWindowPanelOperationEnum.NULL);
 			}
 			strData = 5 < data.Count ? data[5] : "$"; // PanelPosition
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(strData, out panelPosition_6))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcWindowPanelPositionEnum> from " + strData);
+				Messages.Handle(Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcWindowPanelPositionEnum> from " + strData);
 				panelPosition_6 = new Entry<IfcWindowPanelPositionEnum>(DataEntry.Null, IfcWindowPanelPositionEnum.NULL);
 			}
 			strData = 6 < data.Count ? data[6] : "$"; // FrameDepth
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(strData, out frameDepth_7))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + strData);
+				Messages.Handle(Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + strData);
 				frameDepth_7 = new Entry<double>(DataEntry.Null, 0);
 			}
 			strData = 7 < data.Count ? data[7] : "$"; // FrameThickness
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(strData, out frameThickness_8))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + strData);
+				Messages.Handle(Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + strData);
 				frameThickness_8 = new Entry<double>(DataEntry.Null, 0);
 			}
 			strData = 8 < data.Count ? data[8] : "$"; // ShapeAspectStyle
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(strData, out shapeAspectStyle_9))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strData);
+				Messages.Handle(Messages.Type.Error, "IfcWindowPanelProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strData);
 				shapeAspectStyle_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The entity is built and added to the database even when ok is false. Callers must

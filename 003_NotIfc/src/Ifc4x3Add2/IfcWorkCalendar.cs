@@ -84,37 +84,37 @@ namespace NotIfc.Ifc4x3Add2 {
       str = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+str);
+        Messages.Handle(Messages.Type.Error, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+str);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+str);
+        Messages.Handle(Messages.Type.Error, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+str);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+str);
+        Messages.Handle(Messages.Type.Error, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+str);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+str);
+        Messages.Handle(Messages.Type.Error, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+str);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> identification_6)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+str);
+        Messages.Handle(Messages.Type.Error, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+str);
         identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> workingTimes_7)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+str);
+        Messages.Handle(Messages.Type.Error, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+str);
         // A failed set falls back to the shared empty collection rather than null, so later
         // readers of Value never see a null collection from this path.
         workingTimes_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -122,13 +122,13 @@ namespace NotIfc.Ifc4x3Add2 {
       str = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> exceptionTimes_8)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+str);
+        Messages.Handle(Messages.Type.Error, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+str);
         exceptionTimes_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       str = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcWorkCalendarTypeEnum> predefinedType_9)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4x3Add2.IfcWorkCalendarTypeEnum> from "+str);
+        Messages.Handle(Messages.Type.Error, "IfcWorkCalendar "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4x3Add2.IfcWorkCalendarTypeEnum> from "+str);
         // The enum fallback is tagged Null, so the NULL member is never hashed as a value.
         predefinedType_9 = new Entry<IfcWorkCalendarTypeEnum>(DataEntry.Null, IfcWorkCalendarTypeEnum.NULL);
       }

@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s =   2 < data.Count ? data[2] : "$";
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s =   3 < data.Count ? data[3] : "$";
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s =   4 < data.Count ? data[4] : "$";
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s =   5 < data.Count ? data[5] : "$";
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out identification_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s =   6 < data.Count ? data[6] : "$";
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out creationDate_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 creationDate_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s =   7 < data.Count ? data[7] : "$";
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out creators_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // A failed set falls back to an empty collection rather than null, so later set
                 // operations on Creators have a collection to work with.
                 creators_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out purpose_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 purpose_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s =   9 < data.Count ? data[9] : "$";
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out duration_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 duration_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s =   10 < data.Count ? data[10] : "$";
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out totalFloat_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 totalFloat_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s =   11 < data.Count ? data[11] : "$";
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out startTime_12))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 startTime_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s =   12 < data.Count ? data[12] : "$";
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out finishTime_13))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 finishTime_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s =   13 < data.Count ? data[13] : "$";
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out predefinedType_14))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcWorkScheduleTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Warning, "IfcWorkSchedule " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcWorkScheduleTypeEnum> from " + s);
                 // The enum fallback uses its NULL member together with DataEntry.Null.
                 predefinedType_14 = new Entry<IfcWorkScheduleTypeEnum>(DataEntry.Null, IfcWorkScheduleTypeEnum.NULL);
             }

@@ -74,17 +74,17 @@ namespace NotIfc.Ifc4x3Add2 {
             s = 0 < data.Count ? data[0] : "$";
             // A failed attribute is logged, replaced by a null entry and marks the result as not
             // fully parsed; parsing goes on so one bad field does not drop the whole object.
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcDataOriginEnum> dataOrigin_2)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from " + s); dataOrigin_2 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcDataOriginEnum> dataOrigin_2)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from " + s); dataOrigin_2 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL); }
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> userDefinedDataOrigin_3)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); userDefinedDataOrigin_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> userDefinedDataOrigin_3)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); userDefinedDataOrigin_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> recurrencePattern_4)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); recurrencePattern_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> recurrencePattern_4)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); recurrencePattern_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> startDate_5)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); startDate_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> startDate_5)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); startDate_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> finishDate_6)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); finishDate_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> finishDate_6)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcWorkTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); finishDate_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             // The object is built and added to the database even when allOk is false, so callers
             // must check the flag rather than the presence of the object.
             return (allOk, new IfcWorkTime(database, id, name_1, dataOrigin_2, userDefinedDataOrigin_3, recurrencePattern_4, startDate_5, finishDate_6));

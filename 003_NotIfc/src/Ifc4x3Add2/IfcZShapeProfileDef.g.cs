@@ -62,63 +62,63 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcProfileTypeEnum> profileType_1))
             {
                 success = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from "+field);
+                Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from "+field);
                 profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
             field = data.Count>1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> profileName_2))
             {
                 success = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+field);
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             field = data.Count>2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<IfcId> position_3))
             {
                 success = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+field);
+                Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+field);
                 position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             field = data.Count>3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<double> depth_4))
             {
                 success = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+field);
+                Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+field);
                 depth_4 = new Entry<double>(DataEntry.Null, 0.0);
             }
             field = data.Count>4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<double> flangeWidth_5))
             {
                 success = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+field);
+                Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+field);
                 flangeWidth_5 = new Entry<double>(DataEntry.Null, 0.0);
             }
             field = data.Count>5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<double> webThickness_6))
             {
                 success = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+field);
+                Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+field);
                 webThickness_6 = new Entry<double>(DataEntry.Null, 0.0);
             }
             field = data.Count>6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<double> flangeThickness_7))
             {
                 success = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+field);
+                Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+field);
                 flangeThickness_7 = new Entry<double>(DataEntry.Null, 0.0);
             }
             field = data.Count>7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<double> filletRadius_8))
             {
                 success = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+field);
+                Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+field);
                 filletRadius_8 = new Entry<double>(DataEntry.Null, 0.0);
             }
             field = data.Count>8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(field, out Entry<double> edgeRadius_9))
             {
                 success = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+field);
+                Messages.Handle( Messages.Type.Error, "IfcZShapeProfileDef " + ImportIO.ToIfcString(id)+" : Cannot parse Entry<double> from "+field);
                 edgeRadius_9 = new Entry<double>(DataEntry.Null, 0.0);
             }
             return (success, new IfcZShapeProfileDef(database, id, profileType_1,profileName_2,position_3,depth_4,flangeWidth_5,webThickness_6,flangeThickness_7,filletRadius_8,edgeRadius_9));

@@ -52,15 +52,15 @@ namespace NotIfc.Ifc4x3Add2 {
             // Attribute 0 is the GlobalId, already parsed by the caller and passed in, so reading
             // starts at index 1.
             s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> longName_6)) { allOk = false; Messages.Handle(Messages.Type.ERROR, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); longName_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> longName_6)) { allOk = false; Messages.Handle(Messages.Type.Error, "IfcZone " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); longName_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             // As with other entities, the zone is added even when parsing failed; the flag carries
             // the failure.
             return (allOk, new IfcZone(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, longName_6));

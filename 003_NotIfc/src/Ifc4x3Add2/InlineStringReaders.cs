@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4x3Add2 {
             (db, input) => ImportIO.TryFromIfcString(input, out IfcId result) ? IfcFontWeight.Spawn(db, result).IfcId : IfcId.Null,
             (db, input) => ImportIO.TryFromIfcString(input, out double result) ? IfcForceMeasure.Spawn(db, result).IfcId : IfcId.Null,
             (db, input) => ImportIO.TryFromIfcString(input, out double result) ? IfcFrequencyMeasure.Spawn(db, result).IfcId : IfcId.Null,
-            (db, input) => { Messages.Handle(Messages.Type.ERROR, $"IfcGloballyUniqueId cannot be inlined."); return IfcId.Null; },
+            (db, input) => { Messages.Handle(Messages.Type.Error, $"IfcGloballyUniqueId cannot be inlined."); return IfcId.Null; },
             (db, input) => ImportIO.TryFromIfcString(input, out double result) ? IfcHeatFluxDensityMeasure.Spawn(db, result).IfcId : IfcId.Null,
             (db, input) => ImportIO.TryFromIfcString(input, out double result) ? IfcHeatingValueMeasure.Spawn(db, result).IfcId : IfcId.Null,
             (db, input) => ImportIO.TryFromIfcString(input, out IfcId result) ? IfcIdentifier.Spawn(db, result).IfcId : IfcId.Null,

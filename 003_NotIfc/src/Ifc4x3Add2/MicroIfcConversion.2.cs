@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
                     // Equal values stay silent; only a real conflict warns, and in both cases the
                     // attribute value is dropped rather than written.
                     if (!existing.Equals(prop))
-                        Messages.Handle(Messages.Type.WARNING, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value.");
+                        Messages.Handle(Messages.Type.Warning, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value.");
                 }
                 else
                 {
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (diff.IntegerDiffs.TryGetValue(arg.GlobalId, propertyPathId, out var _, out var existing) && existing.HasValue)
                 {
                     if (!existing.Equals(prop))
-                        Messages.Handle(Messages.Type.WARNING, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value.");
+                        Messages.Handle(Messages.Type.Warning, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value.");
                 }
                 else
                 {
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (diff.DoubleDiffs.TryGetValue(arg.GlobalId, propertyPathId, out var _, out var existing) && existing.HasValue)
                 {
                     if (!existing.Equals(prop))
-                        Messages.Handle(Messages.Type.WARNING, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value (the latter is often erroneously in ft).");
+                        Messages.Handle(Messages.Type.Warning, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value (the latter is often erroneously in ft).");
                 }
                 else
                 {
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (diff.DoubleDiffs.TryGetValue(arg.GlobalId, propertyPathId, out var _, out var existing) && existing.HasValue)
                 {
                     if (!existing.Equals(prop))
-                        Messages.Handle(Messages.Type.WARNING, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value (the latter is often erroneously in ft).");
+                        Messages.Handle(Messages.Type.Warning, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value (the latter is often erroneously in ft).");
                 }
                 else
                 {

@@ -34,35 +34,35 @@ namespace NotIfc.Ifc4x3Add2
             bool success = true;
             parameterString = (1 < data.Count) ? data[1] : "$";
             Entry<IfcId> ownerHistory_2_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out ownerHistory_2_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); ownerHistory_2_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out ownerHistory_2_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); ownerHistory_2_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> ownerHistory_2 = ownerHistory_2_temp;
             parameterString = (2 < data.Count) ? data[2] : "$";
             Entry<IfcId> name_3_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out name_3_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); name_3_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out name_3_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); name_3_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> name_3 = name_3_temp;
             parameterString = (3 < data.Count) ? data[3] : "$";
             Entry<IfcId> description_4_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out description_4_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); description_4_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out description_4_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); description_4_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> description_4 = description_4_temp;
             parameterString = (4 < data.Count) ? data[4] : "$";
             Entry<IfcId> objectType_5_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out objectType_5_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); objectType_5_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out objectType_5_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); objectType_5_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> objectType_5 = objectType_5_temp;
             parameterString = (5 < data.Count) ? data[5] : "$";
             Entry<IfcId> objectPlacement_6_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out objectPlacement_6_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); objectPlacement_6_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out objectPlacement_6_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); objectPlacement_6_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> objectPlacement_6 = objectPlacement_6_temp;
             parameterString = (6 < data.Count) ? data[6] : "$";
             Entry<IfcId> representation_7_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out representation_7_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); representation_7_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out representation_7_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); representation_7_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> representation_7 = representation_7_temp;
             parameterString = (7 < data.Count) ? data[7] : "$";
             Entry<IfcId> tag_8_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out tag_8_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); tag_8_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out tag_8_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); tag_8_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> tag_8 = tag_8_temp;
             parameterString = (8 < data.Count) ? data[8] : "$";
             Entry<IfcRampFlightTypeEnum> predefinedType_9_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out predefinedType_9_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcRampFlightTypeEnum> from " + parameterString); predefinedType_9_temp = new Entry<IfcRampFlightTypeEnum>(DataEntry.Null, IfcRampFlightTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(parameterString, out predefinedType_9_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlight " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcRampFlightTypeEnum> from " + parameterString); predefinedType_9_temp = new Entry<IfcRampFlightTypeEnum>(DataEntry.Null, IfcRampFlightTypeEnum.NULL); }
             Entry<IfcRampFlightTypeEnum> predefinedType_9 = predefinedType_9_temp;
             return (success, new IfcRampFlight(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
         } // TryRampFlightFromIfcString
@@ -197,39 +197,39 @@ namespace NotIfc.Ifc4x3Add2
             bool success = true;
             parameterString = (1 < data.Count) ? data[1] : "$";
             Entry<IfcId> ownerHistory_2_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out ownerHistory_2_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); ownerHistory_2_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out ownerHistory_2_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); ownerHistory_2_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> ownerHistory_2 = ownerHistory_2_temp;
             parameterString = (2 < data.Count) ? data[2] : "$";
             Entry<IfcId> name_3_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out name_3_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); name_3_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out name_3_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); name_3_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> name_3 = name_3_temp;
             parameterString = (3 < data.Count) ? data[3] : "$";
             Entry<IfcId> description_4_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out description_4_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); description_4_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out description_4_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); description_4_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> description_4 = description_4_temp;
             parameterString = (4 < data.Count) ? data[4] : "$";
             Entry<IfcId> applicableOccurrence_5_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out applicableOccurrence_5_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); applicableOccurrence_5_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out applicableOccurrence_5_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); applicableOccurrence_5_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> applicableOccurrence_5 = applicableOccurrence_5_temp;
             parameterString = (5 < data.Count) ? data[5] : "$";
             Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out hasPropertySets_6_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + parameterString); hasPropertySets_6_temp = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(parameterString, out hasPropertySets_6_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + parameterString); hasPropertySets_6_temp = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 = hasPropertySets_6_temp;
             parameterString = (6 < data.Count) ? data[6] : "$";
             Entry<ReadOnlyCollection<IfcId>> representationMaps_7_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out representationMaps_7_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + parameterString); representationMaps_7_temp = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(parameterString, out representationMaps_7_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + parameterString); representationMaps_7_temp = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             Entry<ReadOnlyCollection<IfcId>> representationMaps_7 = representationMaps_7_temp;
             parameterString = (7 < data.Count) ? data[7] : "$";
             Entry<IfcId> tag_8_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out tag_8_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); tag_8_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out tag_8_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); tag_8_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> tag_8 = tag_8_temp;
             parameterString = (8 < data.Count) ? data[8] : "$";
             Entry<IfcId> elementType_9_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out elementType_9_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); elementType_9_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(parameterString, out elementType_9_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + parameterString); elementType_9_temp = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             Entry<IfcId> elementType_9 = elementType_9_temp;
             parameterString = (9 < data.Count) ? data[9] : "$";
             Entry<IfcRampFlightTypeEnum> predefinedType_10_temp;
-            if (!ImportIO.TryFromIfcString(parameterString, out predefinedType_10_temp)) { success = false; Messages.Handle(Messages.Type.ERROR,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcRampFlightTypeEnum> from " + parameterString); predefinedType_10_temp = new Entry<IfcRampFlightTypeEnum>(DataEntry.Null, IfcRampFlightTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(parameterString, out predefinedType_10_temp)) { success = false; Messages.Handle(Messages.Type.Error,"IfcRampFlightType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcRampFlightTypeEnum> from " + parameterString); predefinedType_10_temp = new Entry<IfcRampFlightTypeEnum>(DataEntry.Null, IfcRampFlightTypeEnum.NULL); }
             Entry<IfcRampFlightTypeEnum> predefinedType_10 = predefinedType_10_temp;
             return (success, new IfcRampFlightType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
         } // TryRampFlightTypeFromIfcString

@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out ownerHistory_2))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (2 < data.Count) ? data[2] : "$";
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out name_3))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (3 < data.Count) ? data[3] : "$";
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out description_4))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (4 < data.Count) ? data[4] : "$";
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out objectType_5))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (5 < data.Count) ? data[5] : "$";
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out objectPlacement_6))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (6 < data.Count) ? data[6] : "$";
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out representation_7))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (7 < data.Count) ? data[7] : "$";
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out tag_8))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (8 < data.Count) ? data[8] : "$";
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out predefinedType_9))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcFurnitureTypeEnum> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurniture " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcFurnitureTypeEnum> from " + dataString);
 				predefinedType_9 = new Entry<IfcFurnitureTypeEnum>(DataEntry.Null, IfcFurnitureTypeEnum.NULL);
 			}
 

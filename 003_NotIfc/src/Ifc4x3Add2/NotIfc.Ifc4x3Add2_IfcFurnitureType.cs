@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out ownerHistory_2))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (2 < data.Count) ? data[2] : "$";
@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out name_3))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (3 < data.Count) ? data[3] : "$";
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out description_4))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (4 < data.Count) ? data[4] : "$";
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out applicableOccurrence_5))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (5 < data.Count) ? data[5] : "$";
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out hasPropertySets_6))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
 				// A failed list falls back to a null entry holding the shared empty collection
 				// rather than a null reference, so code reading Value never sees null.
 				hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out representationMaps_7))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString);
 				representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			dataString = (7 < data.Count) ? data[7] : "$";
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out tag_8))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (8 < data.Count) ? data[8] : "$";
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out elementType_9))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + dataString);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (9 < data.Count) ? data[9] : "$";
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out assemblyPlace_10))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAssemblyPlaceEnum> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcAssemblyPlaceEnum> from " + dataString);
 				assemblyPlace_10 = new Entry<IfcAssemblyPlaceEnum>(DataEntry.Null, IfcAssemblyPlaceEnum.NULL);
 			}
 			dataString = (10 < data.Count) ? data[10] : "$";
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(dataString, out predefinedType_11))
 			{
 				validResult = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcFurnitureTypeEnum> from " + dataString);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcFurnitureType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcFurnitureTypeEnum> from " + dataString);
 				predefinedType_11 = new Entry<IfcFurnitureTypeEnum>(DataEntry.Null, IfcFurnitureTypeEnum.NULL);
 			}
 

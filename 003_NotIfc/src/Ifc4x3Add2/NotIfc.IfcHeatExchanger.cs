@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!value.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 // A failed attribute falls back to the Null state rather than aborting, and the
                 // warning names the entity id and the raw text.
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -75,49 +75,49 @@ namespace NotIfc.Ifc4x3Add2
             if (!value.TryFromIfcString(out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 3 < data.Count ? data[3] : "$";
             if (!value.TryFromIfcString(out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 4 < data.Count ? data[4] : "$";
             if (!value.TryFromIfcString(out Entry<IfcId> objectType_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 5 < data.Count ? data[5] : "$";
             if (!value.TryFromIfcString(out Entry<IfcId> objectPlacement_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 6 < data.Count ? data[6] : "$";
             if (!value.TryFromIfcString(out Entry<IfcId> representation_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 7 < data.Count ? data[7] : "$";
             if (!value.TryFromIfcString(out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 8 < data.Count ? data[8] : "$";
             if (!value.TryFromIfcString(out Entry<IfcHeatExchangerTypeEnum> predefinedType_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcHeatExchangerTypeEnum> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchanger " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcHeatExchangerTypeEnum> from " + value);
                 // Enum fallback uses the NULL member with the Null state, matching the reference
                 // fallbacks above.
                 predefinedType_9 = new Entry<IfcHeatExchangerTypeEnum>(DataEntry.Null, IfcHeatExchangerTypeEnum.NULL);

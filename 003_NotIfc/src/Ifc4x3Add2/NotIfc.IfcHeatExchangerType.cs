@@ -62,35 +62,35 @@ namespace NotIfc.Ifc4x3Add2
             if (!value.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 2 < data.Count ? data[2] : "$";
             if (!value.TryFromIfcString(out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 3 < data.Count ? data[3] : "$";
             if (!value.TryFromIfcString(out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 4 < data.Count ? data[4] : "$";
             if (!value.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 5 < data.Count ? data[5] : "$";
             if (!value.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
                 // A failed set or list keeps the Null state but holds the shared empty collection,
                 // so later code can enumerate it without a null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -99,28 +99,28 @@ namespace NotIfc.Ifc4x3Add2
             if (!value.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             value = 7 < data.Count ? data[7] : "$";
             if (!value.TryFromIfcString(out Entry<IfcId> tag_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 8 < data.Count ? data[8] : "$";
             if (!value.TryFromIfcString(out Entry<IfcId> elementType_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + value);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 9 < data.Count ? data[9] : "$";
             if (!value.TryFromIfcString(out Entry<IfcHeatExchangerTypeEnum> predefinedType_10))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcHeatExchangerTypeEnum> from " + value);
+                Messages.Handle(Messages.Type.Warning, "IfcHeatExchangerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcHeatExchangerTypeEnum> from " + value);
                 predefinedType_10 = new Entry<IfcHeatExchangerTypeEnum>(DataEntry.Null, IfcHeatExchangerTypeEnum.NULL);
             }
             return (ok, new IfcHeatExchangerType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

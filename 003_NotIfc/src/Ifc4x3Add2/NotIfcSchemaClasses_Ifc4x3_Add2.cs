@@ -156,7 +156,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<IfcProfileTypeEnum> profileType_1))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + nextValue);
         // The fallback keeps the entry usable after a parse error; the NULL enum value is stored
         // with an unset marker, so it is hashed and compared as unset.
         profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
@@ -166,7 +166,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<IfcId> profileName_2))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
         profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -174,7 +174,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<IfcId> position_3))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
         position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -182,7 +182,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<double> depth_4))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + nextValue);
         // For numbers the fallback value is 0 with an unset marker, so a failed Depth is unset,
         // not a zero depth.
         depth_4 = new Entry<double>(DataEntry.Null, 0d);
@@ -192,7 +192,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<double> width_5))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + nextValue);
         width_5 = new Entry<double>(DataEntry.Null, 0d);
       }
 
@@ -200,7 +200,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<double> wallThickness_6))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + nextValue);
         wallThickness_6 = new Entry<double>(DataEntry.Null, 0d);
       }
 
@@ -208,7 +208,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<double> girth_7))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + nextValue);
         girth_7 = new Entry<double>(DataEntry.Null, 0d);
       }
 
@@ -216,7 +216,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<double> internalFilletRadius_8))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + nextValue);
         internalFilletRadius_8 = new Entry<double>(DataEntry.Null, 0d);
       }
 
@@ -509,7 +509,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<IfcId> name_1))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -517,7 +517,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<IfcId> description_2))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -525,7 +525,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<IfcId> relatingMonetaryUnit_3))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
         relatingMonetaryUnit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -533,7 +533,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<IfcId> relatedMonetaryUnit_4))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
         relatedMonetaryUnit_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -541,7 +541,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<double> exchangeRate_5))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + nextValue);
         // A failed ExchangeRate is stored as unset with value 0, not as a rate of zero.
         exchangeRate_5 = new Entry<double>(DataEntry.Null, 0d);
       }
@@ -550,7 +550,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<IfcId> rateDateTime_6))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
         rateDateTime_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -558,7 +558,7 @@ namespace NotIfc.Ifc4x3Add2
       if(!ImportIO.TryFromIfcString(nextValue, out Entry<IfcId> rateSource_7))
       {
         ok = false;
-        Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
+        Messages.Handle(Obtevia.Messages.Type.Error, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + nextValue);
         rateSource_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

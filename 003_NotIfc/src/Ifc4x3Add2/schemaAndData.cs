@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityCount {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityCount {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				// On a parse failure the field falls back to an unset entry, and ok becomes false,
 				// but the object is still built and registered so that ids referring to it stay
 				// resolvable.
@@ -75,21 +75,21 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityCount {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityCount {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> unit_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityCount {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityCount {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<int> countValue_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityCount {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityCount {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {str}");
 				// The fallback value 0 is paired with DataEntry.Null, so it is not meant to be
 				// read as a real count.
 				countValue_4 = new Entry<int>(DataEntry.Null, 0);
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> formula_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityCount {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityCount {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				formula_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (ok, new IfcQuantityCount(database, id, name_1, description_2, unit_3, countValue_4, formula_5));
@@ -268,21 +268,21 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityLength {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityLength {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityLength {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityLength {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> unit_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityLength {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityLength {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = data.Count > 3 ? data[3] : "$";
@@ -291,14 +291,14 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<double> lengthValue_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityLength {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityLength {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str}");
 				lengthValue_4 = new Entry<double>(DataEntry.Null, 0);
 			}
 			str = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> formula_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityLength {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityLength {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				formula_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (ok, new IfcQuantityLength(database, id, name_1, description_2, unit_3, lengthValue_4, formula_5));
@@ -440,21 +440,21 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_1))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityNumber {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityNumber {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityNumber {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityNumber {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> unit_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityNumber {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityNumber {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = data.Count > 3 ? data[3] : "$";
@@ -463,14 +463,14 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<double> numberValue_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityNumber {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityNumber {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str}");
 				numberValue_4 = new Entry<double>(DataEntry.Null, 0);
 			}
 			str = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> formula_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, $"IfcQuantityNumber {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Messages.Handle(Messages.Type.Warning, $"IfcQuantityNumber {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				formula_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (ok, new IfcQuantityNumber(database, id, name_1, description_2, unit_3, numberValue_4, formula_5));

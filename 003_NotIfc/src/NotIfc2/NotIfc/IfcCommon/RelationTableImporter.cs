@@ -48,7 +48,7 @@ public class RelationTableImporter
                         // already recorded; exact repeats are dropped silently.
                         if (!Diff.Contains(key, out _))
                         {
-                            Messages.Handle(Messages.Type.DEBUG, $"Keeping only one of multiple distinct values for {dedupKey} in {key.Relation}.");
+                            Messages.Handle(Messages.Type.Debug, $"Keeping only one of multiple distinct values for {dedupKey} in {key.Relation}.");
                         }
 
                         return;
