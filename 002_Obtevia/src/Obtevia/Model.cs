@@ -31,7 +31,7 @@ namespace Obtevia {
         /// Builds a model from tables already held in memory. MeshProvider is left null on this
         /// path.
         /// </summary>
-        public Model(DeclarationTableState declarations, RelationTableState relations, PropertyTableState properties, GeometryTable geometry, GeometryMetaDataTable geometryMetaData, ClassificationTable classificationSystem, MaterialTable materials, UnitTable units, bool highEffortUpdate, string id = "")
+        public Model(DeclarationTableState declarations, RelationTableState relations, PropertyTableState properties, GeometryTable geometry, GeometryMetaDataTable geometryMetaData, ClassificationTable classificationSystem, MaterialTable materials, UnitTable units, bool highEffortUpdate = false, string id = "")
             : base(declarations, relations, properties, geometry, geometryMetaData, classificationSystem, materials, units, id)
         {
             // These segments have no load delegate, so each one is built from the in-memory tables

@@ -131,12 +131,8 @@ namespace Obtevia
             foreach (var i in subset)
             {
                 Vector3Double mid = boxes[i].Mid;
-                minV.X = Math.Min(minV.X, mid.X);
-                minV.Y = Math.Min(minV.Y, mid.Y);
-                minV.Z = Math.Min(minV.Z, mid.Z);
-                maxV.X = Math.Max(maxV.X, mid.X);
-                maxV.Y = Math.Max(maxV.Y, mid.Y);
-                maxV.Z = Math.Max(maxV.Z, mid.Z);
+                minV = new Vector3Double(Math.Min(minV.X, mid.X), Math.Min(minV.Y, mid.Y), Math.Min(minV.Z, mid.Z));
+                maxV = new Vector3Double(Math.Max(maxV.X, mid.X), Math.Max(maxV.Y, mid.Y), Math.Max(maxV.Z, mid.Z));
             }
 
             Vector3Double size = maxV - minV;

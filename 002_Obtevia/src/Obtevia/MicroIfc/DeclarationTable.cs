@@ -111,6 +111,52 @@ namespace Obtevia.MicroIfc
             public static DeclarationTableModifications Merge(DeclarationTableModifications left, DeclarationTableModifications right, out List<QGuid>? conflicts) => MergeImplementation(left, right, out conflicts);
 
             /// <summary>
+            /// What is left of toBeDone when alreadyDone wins every conflict: the objects
+            /// alreadyDone touched are dropped from toBeDone.
+            /// </summary>
+            public static DeclarationTableModifications PrioritiseAlreadyDone(DeclarationTableModifications alreadyDone, DeclarationTableModifications toBeDone)
+            {
+                var result = new DeclarationTableModifications();
+                foreach (var (guid, (modification, id)) in toBeDone._data)
+                {
+                    if (!alreadyDone._data.ContainsKey(guid))
+                        result._data.Add(guid, (modification, id));
+                }
+                return result;
+            }
+
+            /// <summary>
+            /// toBeDone rewritten for a table that already has alreadyDone applied, so that
+            /// toBeDone wins every conflict: an object toBeDone adds or changes where alreadyDone
+            /// removed it is added back, one it adds where alreadyDone added or changed it is
+            /// changed, and a removal alreadyDone made as well is dropped.
+            /// </summary>
+            public static DeclarationTableModifications PrioritiseToBeDone(DeclarationTableModifications alreadyDone, DeclarationTableModifications toBeDone)
+            {
+                var result = new DeclarationTableModifications();
+                foreach (var (guid, (modification, id)) in toBeDone._data)
+                {
+                    if (!alreadyDone._data.TryGetValue(guid, out var done))
+                    {
+                        result._data.Add(guid, (modification, id));
+                        continue;
+                    }
+                    switch (modification)
+                    {
+                        case ModificationEnum.Addition:
+                        case ModificationEnum.Change:
+                            result._data.Add(guid, (done.modification == ModificationEnum.Removal ? ModificationEnum.Addition : ModificationEnum.Change, id));
+                            break;
+                        case ModificationEnum.Removal:
+                            if (done.modification != ModificationEnum.Removal)
+                                result._data.Add(guid, (ModificationEnum.Removal, default));
+                            break;
+                    }
+                }
+                return result;
+            }
+
+            /// <summary>
             /// Self joining variant of <see cref="Merge(DeclarationTableModifications, DeclarationTableModifications, out List{QGuid})"/>
             /// </summary>
             public void MergeIntoMe(DeclarationTableModifications other, out List<QGuid>? conflicts) => MergeIntoMeImplementation(other, out conflicts);
@@ -490,7 +536,7 @@ namespace Obtevia.MicroIfc
             /// buildReverse is true, otherwise null. Any exception midway leaves earlier entries
             /// applied.
             /// </summary>
-            public DeclarationTableModifications ApplyModifications(DeclarationTableModifications diff, bool buildReverse)
+            public DeclarationTableModifications ApplyModifications(DeclarationTableModifications diff, bool buildReverse = true)
             {
                 var res = buildReverse ? new DeclarationTableModifications() : null;
 

@@ -259,7 +259,7 @@ namespace Obtevia.MicroIfc {
       /// Applies the forward set to this state in place and returns the undo set, or null when
       /// buildReverse is false.
       /// </summary>
-      public PropertyTableModifications ApplyModifications(PropertyTableModifications forward, bool buildReverse) {
+      public PropertyTableModifications ApplyModifications(PropertyTableModifications forward, bool buildReverse = true) {
         var reverse = buildReverse ? new PropertyTableModifications() : null;
 
         // Buckets are updated one by one. If one of these calls throws, the buckets before it stay

@@ -261,8 +261,21 @@ namespace Obtevia.MicroIfc {
 			public static RelationTableModifications Concat(RelationTableModifications earlier, RelationTableModifications later) => ConcatImplementation(earlier, later);
 			public void ConcatLaterIntoMe(RelationTableModifications later) => ConcatLaterIntoMeImplementation(later);
 
-			public static RelationTableModifications PrioritiseAlreadyDone(RelationTableModifications alreadyDone, RelationTableModifications toBeDone) => throw new NotImplementedException();
-			public static RelationTableModifications PrioritiseToBeDone(RelationTableModifications alreadyDone, RelationTableModifications toBeDone) => throw new NotImplementedException();
+			/// <summary>
+			/// What is left of toBeDone when alreadyDone wins every conflict: the relations
+			/// alreadyDone touched are dropped from toBeDone.
+			/// </summary>
+			public static RelationTableModifications PrioritiseAlreadyDone(RelationTableModifications alreadyDone, RelationTableModifications toBeDone)
+				=> new RelationTableModifications(toBeDone._data.Where(kvp => !alreadyDone._data.ContainsKey(kvp.Key)).ToDictionary(kvp => kvp.Key, kvp => kvp.Value));
+
+			/// <summary>
+			/// toBeDone rewritten for a table that already has alreadyDone applied: a relation
+			/// both add, or both remove, needs nothing more; every other entry of toBeDone stays.
+			/// </summary>
+			public static RelationTableModifications PrioritiseToBeDone(RelationTableModifications alreadyDone, RelationTableModifications toBeDone)
+				=> new RelationTableModifications(toBeDone._data
+					.Where(kvp => !(alreadyDone._data.TryGetValue(kvp.Key, out var done) && done == kvp.Value))
+					.ToDictionary(kvp => kvp.Key, kvp => kvp.Value));
 
 			public static (RelationTableModifications, RelationTableModifications) Compare(RelationTableState original, RelationTableState novel, bool both) => CompareImplementation(original, novel, both);
 
@@ -570,7 +583,7 @@ namespace Obtevia.MicroIfc {
 
 			public override async Task<RelationTableModifications> ApplyModification(RelationTableModifications modificationsWithData) => ApplyModifications(modificationsWithData, true);
 
-			public RelationTableModifications ApplyModifications(RelationTableModifications diff, bool buildReverse) {
+			public RelationTableModifications ApplyModifications(RelationTableModifications diff, bool buildReverse = true) {
 				var revert = buildReverse ? new RelationTableModifications() : null;
 
 				foreach (var kvp in diff.GetEnumerator()) {
