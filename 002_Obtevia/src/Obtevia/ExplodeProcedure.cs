@@ -44,7 +44,7 @@ namespace Obtevia
 
 	public static partial class Procs
 	{
-		class ExplodeProcedure : Procs.Procedure
+		partial class ExplodeProcedure : Procs.Procedure
 		{
 			public ExplodeProcedure() : base("Explode")
 			{ }

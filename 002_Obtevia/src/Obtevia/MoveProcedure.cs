@@ -1,4 +1,5 @@
 using Obtevia.CalculationBasis;
+using Obtevia.Procedures;
 using static Obtevia.MicroIfc.RelationTable;
 using OblaVio.Transformations;
 using System;

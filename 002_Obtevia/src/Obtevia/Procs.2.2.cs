@@ -61,7 +61,7 @@ public static partial class Procs
                             {
                                 // Name goes in as a compact string; Description below goes in as
                                 // an IfcLabel string.
-                                modifications.PropertyTableModifications.CompactStringDiffs.Add(product, new FullPropertyPathId(EntityPropertyPathEnum.Name), ModificationEnum.Change, new PropertyTable.CompactStringProperty(input.NewVal));
+                                modifications.PropertyTableModifications.CompactStringDiffs.Add(product, new FullPropertyPathId(EntityPropertyPathEnum.Name), ModificationEnum.Change, PropertyTable.CompactStringProperty.Decompose(input.NewVal));
                             }
                             else if (input.EAttributeToChange is EAttributeToChange.eDescription)
                             {

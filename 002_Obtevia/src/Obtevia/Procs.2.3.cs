@@ -104,7 +104,7 @@ namespace Obtevia
                 // Execute checks its inputs again and returns a plain cause, since it may be
                 // called without validation having run first.
                 if (procedureInput is not ModelMoveInput input || input.Model == null || input.Translation == null)
-                    return new ProcedureExecutionResult(cause: "Invalid input");
+                    return new ProcedureExecutionResult("Invalid input", "", "");
 
                 var errors = new ErrorCollection(Name);
                 var isCanceled = false;
@@ -115,12 +115,12 @@ namespace Obtevia
                     var model = input.Model;
                     var geometryTable = await model.GetGeometry();
 
-                    var transform = TransformCreator.Translation(input.Translation.Value);
-                    var modifications = await geometryTable.StartModification();
-                    // Every vertex is transformed, and the scope filter is never consulted here;
+                    // The whole model moves by changing its global translation (in model units),
+                    // so no geometry is rewritten; the scope filter is never consulted here,
                     // validation is what keeps scoped models out.
-                    await modifications.TransformVertices(geometryTable.AllVertices, transform);
-                    await model.ApplyModification(geometryTable: modifications);
+                    var modifications = GeometryTableModifications.StartFrom(geometryTable);
+                    modifications.AddGlobalTranslation(input.Translation.Value * geometryTable.OneMeter);
+                    await model.ApplyModification(geometryTableModifications: modifications);
                     // Cancellation is read only after the change is applied, so it flags the
                     // result but rolls nothing back.
                     if (await isCanceledWithYield()) isCanceled = true;
@@ -131,7 +131,7 @@ namespace Obtevia
                 }
 
                 var message = Localization.Moved ?? "";
-                var type = input.Model?.ShortModelName;
+                var type = input.Model?.Name;
                 return new ProcedureExecutionResult(message, type, "", errors, exceptions, isCanceled);
             }
         }

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using static Obtevia.Procs;
+using OblaVio.MathUtilities;
+using OblaVio.BrepVariants;
 
 namespace Obtevia
 {
@@ -119,7 +121,7 @@ namespace Obtevia
                 if (!input.PointOnProduct.HasValue)
                 {
                     validationMessages.Add(Localization.NoPointOnProduct);
-                    parameterValidations[PointOnProductName] = new ParameterValidation(false, validationMessages.Last());
+                    parameterValidations[AddLayerInput.PointOnProductName] = new ParameterValidation(false, validationMessages.Last());
                 }
                 else
                 {
@@ -129,12 +131,12 @@ namespace Obtevia
                     if (!product.IsValid)
                     {
                         validationMessages.Add(Localization.NoProductFound);
-                        parameterValidations[PointOnProductName] = new ParameterValidation(false, validationMessages.Last());
+                        parameterValidations[AddLayerInput.PointOnProductName] = new ParameterValidation(false, validationMessages.Last());
                     }
-                    else if (!CheckEditableModel(model))
+                    else if (!ProcedureImplementationUtilities.CheckEditableModel(model))
                     {
                         validationMessages.Add(Localization.ReadOnlyModel);
-                        parameterValidations[PointOnProductName] = new ParameterValidation(false, validationMessages.Last());
+                        parameterValidations[AddLayerInput.PointOnProductName] = new ParameterValidation(false, validationMessages.Last());
                     }
                     else
                     {
@@ -142,7 +144,7 @@ namespace Obtevia
                         if (needsSplit)
                         {
                             validationMessages.Add(Localization.ProceduresAddLayerNeedsSplit);
-                            parameterValidations[PointOnProductName] = new ParameterValidation(false, validationMessages.Last());
+                            parameterValidations[AddLayerInput.PointOnProductName] = new ParameterValidation(false, validationMessages.Last());
                         }
                         else if (checkLayer)
                         {
@@ -151,12 +153,12 @@ namespace Obtevia
                             if (TypesUtilities.IsWindowOrDoor(await model.GetDeclarationTable(), product))
                             {
                                 validationMessages.Add(Localization.ProceduresAddLayerWindowDoor);
-                                parameterValidations[PointOnProductName] = new ParameterValidation(false, validationMessages.Last());
+                                parameterValidations[AddLayerInput.PointOnProductName] = new ParameterValidation(false, validationMessages.Last());
                             }
                             else
                             {
                                 validationMessages.Add(Localization.ProceduresAddLayerType);
-                                parameterValidations[PointOnProductName] = new ParameterValidation(false, validationMessages.Last());
+                                parameterValidations[AddLayerInput.PointOnProductName] = new ParameterValidation(false, validationMessages.Last());
                             }
                         }
                     }
@@ -184,12 +186,12 @@ namespace Obtevia
                 var (product, model) = await GetProductAndModel(input.PointOnProduct.Value.Path);
                 if (!product.IsValid)
                 {
-                    errors.AddError(new CalculationError(Globals.QLogLevel.Error, "No product found based on HitWithPath",
+                    errors.AddError(new CalculationError(QLogLevel.Error, "No product found based on HitWithPath",
                         null, input.PointOnProduct.Value.Path.InstancePath.ProductGuid));
                     return new ProcedureExecutionResult("", "", "", errors, exceptions);
                 }
 
-                if (!CheckEditableModel(model, errors))
+                if (!ProcedureImplementationUtilities.CheckEditableModel(model, errors))
                 {
                     return new ProcedureExecutionResult("", "", "", errors, exceptions);
                 }
@@ -306,7 +308,7 @@ namespace Obtevia
                         // modifications applied together.
                         foreach (var (model, productsPerModel) in productsPerModelReferences.GroupBy(pRef => pRef.Model).Select(grp => (grp.Key, grp.Select(i => i.ProductId).ToList())).ToList())
                         {
-                            if (!CheckEditableModel(model, errors))
+                            if (!ProcedureImplementationUtilities.CheckEditableModel(model, errors))
                             {
                                 // A read-only model only records an error; the other models still
                                 // get the property.
@@ -425,7 +427,7 @@ namespace Obtevia
                     return null;
                 }
                 var labeled = await ip.GetBrep();
-                var face = labeled.Brep.GetFace(target.SubentId.Id);
+                var face = labeled.Brep.GetFaces()[target.SubentId.Id];
                 var surf = face.GetSurface(true);
                 // The brep transform is applied first, then the model-to-global one, so the
                 // surface is in world coordinates.
@@ -448,7 +450,7 @@ namespace Obtevia
                 var target = await ExtractTarget(input.TargetFace.Value);
                 if (!target.HasValue)
                 {
-                    errors.AddError(new CalculationError(Globals.QLogLevel.Error,
+                    errors.AddError(new CalculationError(QLogLevel.Error,
                         "Invalid input", null));
                     return new ProcedureExecutionResult("", "", "", errors, exceptions);
                 }
@@ -466,7 +468,7 @@ namespace Obtevia
                     try
                     {
                         var model = ProcedureUtilities.ModelFromGeometryTable(group.Key);
-                        if (!CheckEditableModel(model, errors))
+                        if (!ProcedureImplementationUtilities.CheckEditableModel(model, errors))
                         {
                             continue; // Don't execute on the Readonly-Model
                         }

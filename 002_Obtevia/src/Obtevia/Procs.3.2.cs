@@ -1,3 +1,4 @@
+using Obtevia.CalculationBasis;
 using Obtevia.Procedures;
 using OblaVio.Transformations;
 using System;

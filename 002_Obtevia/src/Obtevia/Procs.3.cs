@@ -1,5 +1,7 @@
 using Newtonsoft.Json;
 using Obtevia.MicroIfc;
+using Obtevia.Procedures;
+using Obtevia.ProductPredicates;
 using System;
 using System.Collections.Generic;
 

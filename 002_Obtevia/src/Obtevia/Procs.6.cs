@@ -43,7 +43,7 @@ namespace Obtevia
                         // Meters become model units through OneMeter, so with OneMeter 1000 and
                         // Meter 2.5 the parts rise 2500 units along Z.
                         var transformation =
-                            new TransformSRT(new IwVector3d(0, 0, geometryTable.OneMeter * input.Meter.Value));
+                            new TransformSRT(new IwVector3d(0, 0, geometryTable.OneMeter * input.Meter.Value), IwVector3d.UnitX, IwVector3d.UnitY);
                         // All part changes gather in one diff, so each model receives a single
                         // ApplyModification.
                         var geomDiff = GeometryTableModifications.StartFrom(geometryTable);
@@ -54,7 +54,7 @@ namespace Obtevia
                             await geomDiff.AssignGeometry(geom, part, geometryTable);
                         }
 
-                        await model.ApplyModification(geometryTable: geomDiff);
+                        await model.ApplyModification(geometryTableModifications: geomDiff);
                     }
                     catch (Exception ex)
                     {

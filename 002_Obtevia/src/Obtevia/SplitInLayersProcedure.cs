@@ -60,13 +60,13 @@ namespace Obtevia
             // Only edit sessions may change models. This check comes before the parts check, so a
             // read-only session always reports read-only.
             if (Session.Mode != SessionMode.Edit)
-               return new ProcedureValidation(input, false, errorMessage: Localization.ReadOnlySession);
+               return new ProcedureValidation(input, false, validationMessage: Localization.ReadOnlySession);
 
             var parameterValidations = new Dictionary<string, ParameterValidation>();
             if (input.Parts == null || !input.Parts.Any())
             {
                parameterValidations["Parts"] = new ParameterValidation(false, "No parts selected");
-               return new ProcedureValidation(input, false, "No parts selected", parameterValidations: parameterValidations);
+               return new ProcedureValidation(input, false, "No parts selected", parameterValidation: parameterValidations);
             }
 
             foreach ((Model model, HashSet<QGuid> guids) in input.Parts.SplitPerModel())
@@ -83,7 +83,7 @@ namespace Obtevia
 
             var errMsg = "No splittable parts found";
             parameterValidations["Parts"] = new ParameterValidation(false, errMsg);
-            return new ProcedureValidation(input, false, errMsg, parameterValidations: parameterValidations);
+            return new ProcedureValidation(input, false, errMsg, parameterValidation: parameterValidations);
          }
 
          /// <summary>

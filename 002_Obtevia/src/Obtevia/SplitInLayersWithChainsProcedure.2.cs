@@ -50,7 +50,7 @@ namespace Obtevia
                         {
                             // Rebuilds the side from the flag sent to the helper, so the cached
                             // entry goes under the same key that was asked for.
-                            var orientation = prod2refSideUse.TryGetValue(prod, out var useRefBrep) ? (useRefBrep ? LeadSurfaceUse.Reference : LeadSurfaceUse.External) : LeadSurfaceUse.Reference;
+                            var orientation = prod2refSideUse.TryGetValue(prod, out var useRefBrep) ? (useRefBrep ? LeadSurfaceUse.Reference : LeadSurfaceUse.Opposing) : LeadSurfaceUse.Reference;
                             if (modelInfo.ProductInfos.TryGetValue(prod, out var productInfo))
                             {
                                 // A product the helper returned nothing for gets an empty list, so
@@ -96,7 +96,7 @@ namespace Obtevia
                 switch (state)
                 {
                     case 0: return original;
-                    case 1: return original == LeadSurfaceUse.Reference ? LeadSurfaceUse.External : LeadSurfaceUse.Reference;
+                    case 1: return original == LeadSurfaceUse.Reference ? LeadSurfaceUse.Opposing : LeadSurfaceUse.Reference;
                     default: return null;
                 }
             }

@@ -110,7 +110,7 @@ namespace Obtevia
 
             var input = procedureInput as SplitInLayersWithChainsInput;
             if (Session.Mode != SessionMode.Edit)
-               return new ProcedureValidation(input, false, errorMessage: Localization.ReadOnlySession);
+               return new ProcedureValidation(input, false, validationMessage: Localization.ReadOnlySession);
 
             await UpdateState(input, scopeFilters, isCanceledWithYield);
 
@@ -121,26 +121,26 @@ namespace Obtevia
             {
                string messageNoSelection = Localization.NoPartsSelected;
 
-               parameterValidations["Parts"] = new ParameterValidation(false, errorMessage: messageNoSelection);
-               return new ProcedureValidation(input, false, messageNoSelection, parameterValidations: parameterValidations);
+               parameterValidations["Parts"] = new ParameterValidation(false, validationMessage: messageNoSelection);
+               return new ProcedureValidation(input, false, messageNoSelection, parameterValidation: parameterValidations);
             }
             else if (_stateEvaluation == StateEvaluation.CantBeSplit)
             {
                string message = Localization.ProceduresSplitIntoLayersFilter;
 
                parameterValidations["Parts"] = new ParameterValidation(false, message);
-               return new ProcedureValidation(input, false, message, parameterValidations: parameterValidations);
+               return new ProcedureValidation(input, false, message, parameterValidation: parameterValidations);
             }
 
             parameterValidations["Parts"] = new ParameterValidation(true, "");
 
             if (input.LastModifiedBy(SplitInLayersWithChainsInput.CompositionOrientationName) != ModifiedBy.User)
             {
-               validatedInput = input.Clone();
+               validatedInput = (SplitInLayersWithChainsInput)input.Clone();
                validatedInput.Set(SplitInLayersWithChainsInput.CompositionOrientationName, lww(), modifiedBy: ModifiedBy.Procedure);
             }
 
-            return new ProcedureValidation(validatedInput, true, parameterValidations: parameterValidations);
+            return new ProcedureValidation(validatedInput, true, parameterValidation: parameterValidations);
          }
 
          public override bool CanGeneratePreview => true;
@@ -170,7 +170,7 @@ namespace Obtevia
             }
 
             return await WallChainingPreviewUtils.CollectFromModelInfos(_modelInfos, input.Parts,
-               getCurrentOrientation: (guid, model) => GetCurrentOrientation(guid, model, input!.CompositionOrientation));
+               getLeadSurfaceUse: (guid, model) => GetCurrentOrientation(guid, model, input!.CompositionOrientation));
          }
 
          /// <summary>
@@ -208,8 +208,8 @@ namespace Obtevia
                   Dictionary<QGuid, bool> prod2refSideUse = new();
                   foreach (QGuid product in info.InputProducts)
                   {
-                     // Products without a stored orientation default to the material side.
-                     LeadSurfaceUse orientationNeeded = GetCurrentOrientation(product, model, input.CompositionOrientation) ?? LeadSurfaceUse.Material;
+                     // Products without a stored orientation default to the reference side.
+                     LeadSurfaceUse orientationNeeded = GetCurrentOrientation(product, model, input.CompositionOrientation) ?? LeadSurfaceUse.Reference;
 
                      if (await PlySplittingHelper.CanBeSplitInPlies(product, model, scopeFilter))
                      {

@@ -73,7 +73,7 @@ namespace Obtevia.Procedures {
 
         #region public constructors
 
-        public AddBaseboardHelper(Model modelContext, MT19937 twister) {
+        public AddBaseboardHelper(Model modelContext, MT19937 twister = null) {
             _model = modelContext;
             _twister = twister;
         }

@@ -26,7 +26,7 @@ namespace Obtevia.Procedures
         private readonly bool _addToOpenings;
 
 
-        public AddRoomLayersOperator(Model modelContext, bool addToOpenings, MT19937 twister)
+        public AddRoomLayersOperator(Model modelContext, bool addToOpenings, MT19937 twister = null)
         {
             _model = modelContext;
             _addToOpenings = addToOpenings;

@@ -15,7 +15,7 @@ namespace Obtevia.Procedures
     /// </summary>
     public class BooleanHelper
     {
-        public BooleanHelper(Model model, IwBooleanOperationType booleanType, ScopeFilter scopeFilter, MT19937 twister)
+        public BooleanHelper(Model model, IwBooleanOperationType booleanType, ScopeFilter scopeFilter, MT19937 twister = null)
         {
             _model = model;
             _scopeFilter = scopeFilter;

@@ -26,7 +26,7 @@ namespace Obtevia.Procedures
             {
                 classificationChanges.AssignClassification(classification, guid, classificationTable);
             }
-            await model.ApplyModification(classificationTable: classificationChanges);
+            await model.ApplyModification(classificationTableModifications: classificationChanges);
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Obtevia.Procedures
             {
                 classificationChanges.DetachClassification(classification, guid, classificationTable);
             }
-            await model.ApplyModification(classificationTable: classificationChanges);
+            await model.ApplyModification(classificationTableModifications: classificationChanges);
         }
     }
 }

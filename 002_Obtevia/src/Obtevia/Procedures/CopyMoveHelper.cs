@@ -203,7 +203,7 @@ namespace Obtevia.Procedures {
 
             // All copies are moved in memory first and the geometry and metadata changes are
             // applied together in one step.
-            await model.ApplyModification( geomDiff, geomMetaDiff: geomMetaDiff );
+            await model.ApplyModification( geomDiff, geometryMetaDataModifications: geomMetaDiff );
             return originalsToCopies;
         }
 

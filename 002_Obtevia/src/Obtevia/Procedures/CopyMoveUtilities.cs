@@ -94,7 +94,7 @@ namespace Obtevia.Procedures {
             if ( detectWindowsAndDoors && ContainsDoorsOrWindowsToMove( productsToMove, relations, declarations, scopeFilter ) ) {
                 var mover = new WindowDoorMover( twister );
                 if ( await mover.Initialize( productsToMove, model, scopeFilter, productsToMove ) ) {
-                    await mover.MoveProducts( transform, () => Task.FromResult( false ), scopeFilter, true, errors: errors );
+                    await mover.MoveProducts( transform, () => Task.FromResult( false ), scopeFilter, true, moveErrors: errors );
                 } else {
                     // A failed mover setup is reported and nothing is moved; there is no fallback
                     // to a direct transform.

@@ -8,6 +8,10 @@ namespace Obtevia.Procedures
     public enum EConnectionType:int
     {
         eTConnect = 0,
-        eLConnect = 1
+        eLConnect = 1,
+        /// <summary>A product joins the side of the other (T).</summary>
+        Side = eTConnect,
+        /// <summary>Both products are cut where they meet at a corner (L).</summary>
+        Cut = eLConnect
     }
 }

@@ -46,7 +46,7 @@ namespace Obtevia.Procedures
         public IReadOnlyDictionary<QGuid, QGuid> ReplacementMap => _replacementMap;
         private readonly Dictionary<QGuid, QGuid> _replacementMap = new Dictionary<QGuid, QGuid>();
 
-        public LayerAddingHelper(Model model, MT19937 twister)
+        public LayerAddingHelper(Model model, MT19937 twister = null)
         {
             this._model = model;
             this._twister = twister;

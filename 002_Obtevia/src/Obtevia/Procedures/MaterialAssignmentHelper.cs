@@ -313,7 +313,7 @@ namespace Obtevia.Procedures
       {
         // The tables are fetched again for each product because earlier steps in the loop changed
         // the model.
-        Library.MaterialTable.MaterialTable materialTable = await _model.GetMaterials();
+        Library.MaterialTable materialTable = await _model.GetMaterials();
         GeometryTable geomTable = await _model.GetGeometry();
 
         // The thickness is adjusted before the material is assigned. If the adjustment adds
@@ -383,7 +383,7 @@ namespace Obtevia.Procedures
         materialDiff.AssignMaterialLayerSet(layerSet, product, materialTable);
         // The layer set is applied before ply splitting, because splitting reads it from the
         // model.
-        await _model.ApplyModification(materialDiff: materialDiff);
+        await _model.ApplyModification(materialTableModifications: materialDiff);
 
         await PlySplittingHelper.SplitInPlies(new List<QGuid>() { product }, _model, errors, isCanceledWithYield, scopeFilter, _twister);
 
@@ -491,7 +491,7 @@ namespace Obtevia.Procedures
       if (layerUsageDataOriginal is null || layerUsageDataOriginal.TotalThickness is null)
       {
         IwVector3d outwardNormal = originalLeadSurfaces.GetOutwardRefNormal();
-        layerUsageData = geomMetaDiff.CreateLayerUsageData(null, outwardNormal, compositionThickness);
+        layerUsageData = geomMetaDiff.CreateLayerUsageData(null, outwardNormal, compositionThickness, false);
       }
       else
       {

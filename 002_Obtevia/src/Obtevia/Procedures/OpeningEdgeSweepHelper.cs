@@ -80,7 +80,7 @@ namespace Obtevia.Procedures
 
         private readonly IEnumerable<QGuid> _products;
 
-        public OpeningEdgeSweepHelper(Model modelContext, in SweepData sweepData, IEnumerable<QGuid> products, MT19937 twister)
+        public OpeningEdgeSweepHelper(Model modelContext, in SweepData sweepData, IEnumerable<QGuid> products, MT19937 twister = null)
         {
             _model = modelContext;
             _sweepData = sweepData;

@@ -23,7 +23,7 @@ namespace Obtevia.Procedures
 		private readonly Model _model;
 		private readonly MT19937 _twister;
 
-		public SlabToWallsConnectOperator(Model model, MT19937 twister)
+		public SlabToWallsConnectOperator(Model model, MT19937 twister = null)
 		{
 			_model = model;
 			_twister = twister;

@@ -37,7 +37,7 @@ namespace Obtevia.Procedures
 
 		public bool CheckOpeningSufficiency { get; set; } = true;
 
-		public WindowDoorMover(MT19937 twister)
+		public WindowDoorMover(MT19937 twister = null)
 		{
 			_twister = twister;
 		}

@@ -57,7 +57,7 @@ namespace Obtevia.Procedures
         Dictionary<QGuid, WindowDoorDescription> _productsToReplace = new Dictionary<QGuid, WindowDoorDescription>();
 
 
-        public WindowDoorReplacer(MT19937 twister)
+        public WindowDoorReplacer(MT19937 twister = null)
             : base(twister)
         { }
 

@@ -121,7 +121,7 @@ namespace Obtevia.RecognitionUtils
             {
                 var labeledBrep = await path.GetBrep();
 
-                var face = labeledBrep.Brep.GetFace(path.SubentId.Id);
+                var face = labeledBrep.Brep.GetFaces()[path.SubentId.Id];
                 var transformation = labeledBrep.Transformation;
 
                 // Unlike the solid overloads, a face without a box still has its edge points
