@@ -53,7 +53,7 @@ namespace NotIfc.Ifc2x3
 
             // Add the properties to the diff
             foreach (var kv in pset2spd)
-                InsertPropertySetProperty(diff, kv.Value.Item2, kv.Value.Item1, kv.Key.Item1, kv.Key.Item2, ctx);
+                diff.InsertPropertySetProperty(kv.Value.Item2, kv.Value.Item1, kv.Key.Item1, kv.Key.Item2, ctx);
 
             // Add predefined properties to the diff
             foreach (var kv in pid2spd)
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
             // result contains only what this import produced.
             var diff = GeneratePropertyTableModifications(db, instanceToType, categoryMap, ctx);
             var state =  new PropertyTableState();
-            state.ApplyModifications(diff);
+            state.ApplyModifications(diff, false);
             return state;
         }
 
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc2x3
                     if (!categoryMap.ContainsKey(valueObj.GlobalId))
                         continue;
                     var relationKey = new RelationKey(
-                        GuidRelationEnum.GroupHasAssignment,
+                        GuidRelationEnum.GroupToObjectDef,
                         keyObj.GlobalId,
                         valueObj.GlobalId);
                     diff.Import(relationKey);
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc2x3
                 // case above, so both sources give one relation direction. Swapping the order here
                 // would create a second, mismatched key for the same link.
                 var relationKey = new RelationKey(
-                    GuidRelationEnum.ElementHasPort,
+                    GuidRelationEnum.ElementToPort,
                     relatedObj.GlobalId,
                     keyObj.GlobalId);
                 diff.Import(relationKey);
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc2x3
                     if (!categoryMap.ContainsKey(valueObj.GlobalId))
                         continue;
                     var relationKey = new RelationKey(
-                        valueObj is IfcPort ? GuidRelationEnum.ElementHasPort : GuidRelationEnum.NestHasSubObject,
+                        valueObj is IfcPort ? GuidRelationEnum.ElementToPort : GuidRelationEnum.NestsWholeToPart,
                         keyObj.GlobalId,
                         valueObj.GlobalId);
                     diff.Import(relationKey);
@@ -203,7 +203,7 @@ namespace NotIfc.Ifc2x3
                     if (!categoryMap.ContainsKey(valueObj.GlobalId))
                         continue;
                     var relationKey = new RelationKey(
-                        GuidRelationEnum.SpaceContainsElement,
+                        GuidRelationEnum.SpatialStructureToProduct,
                         keyObj.GlobalId,
                         valueObj.GlobalId);
                     diff.Import(relationKey);
@@ -226,7 +226,7 @@ namespace NotIfc.Ifc2x3
                 if (!categoryMap.ContainsKey(voidObj.GlobalId) || !categoryMap.ContainsKey(buildingObj.GlobalId))
                     continue;
                 var relationKey = new RelationKey(
-                    GuidRelationEnum.OpeningFilledByElement,
+                    GuidRelationEnum.FillsOpeningToElement,
                     voidObj.GlobalId,
                     buildingObj.GlobalId);
                 diff.Import(relationKey);
@@ -251,7 +251,7 @@ namespace NotIfc.Ifc2x3
                 if (!categoryMap.ContainsKey(buildingObj.GlobalId) || !categoryMap.ContainsKey(voidObj.GlobalId))
                     continue;
                 var relationKey = new RelationKey(
-                    GuidRelationEnum.ElementHasOpening,
+                    GuidRelationEnum.VoidsElementToSubtraction,
                     buildingObj.GlobalId,
                     voidObj.GlobalId);
                 diff.Import(relationKey);
@@ -281,7 +281,7 @@ namespace NotIfc.Ifc2x3
                     if (!categoryMap.ContainsKey(valueObj.GlobalId))
                         continue;
                     var relationKey = new RelationKey(
-                        GuidRelationEnum.DecompositionHasSubObject,
+                        GuidRelationEnum.AggregatesWholeToPart,
                         defObj.GlobalId,
                         valueObj.GlobalId);
                     diff.Import(relationKey);
@@ -294,7 +294,7 @@ namespace NotIfc.Ifc2x3
             foreach (var kv in instanceToType)
             {
                 var relationKey = new RelationKey(
-                    GuidRelationEnum.DefinitionHasInstances,
+                    GuidRelationEnum.DefinesTypeToObject,
                     kv.Value,
                     kv.Key);
                 diff.Import(relationKey);
@@ -327,7 +327,7 @@ namespace NotIfc.Ifc2x3
                     // the element as parent. No separate covering relation is used, so readers of
                     // that relation see these coverings mixed with aggregation children.
                     var relationKey = new RelationKey(
-                        GuidRelationEnum.DecompositionHasSubObject,
+                        GuidRelationEnum.AggregatesWholeToPart,
                         buildingObj.GlobalId,
                         valueObj.GlobalId);
                     diff.Import(relationKey);
@@ -362,7 +362,7 @@ namespace NotIfc.Ifc2x3
                     // Space coverings reuse SpaceContainsElement with the space first. They become
                     // indistinguishable from elements placed by spatial containment.
                     var relationKey = new RelationKey(
-                        GuidRelationEnum.SpaceContainsElement,
+                        GuidRelationEnum.SpatialStructureToProduct,
                         spaceObj.GlobalId,
                         valueObj.GlobalId);
                     diff.Import(relationKey);
@@ -381,7 +381,7 @@ namespace NotIfc.Ifc2x3
         {
             var diff = GenerateRelationTableModifications(db, instanceToType, categoryMap);
             var state = new RelationTableState();
-            state.ApplyModifications(diff);
+            state.ApplyModifications(diff, false);
             return state;
         }
 
@@ -421,118 +421,6 @@ namespace NotIfc.Ifc2x3
             }
 
             return ctx;
-        }
-
-        /// <summary>
-        /// This maps each schema enum value to the member of the same name in the units library.
-        /// Any value not listed, such as one added to the schema later, falls back to NULL instead
-        /// of throwing.
-        /// </summary>
-        public static DerivedUnitEnum Convert(this IfcDerivedUnitEnum derivedUnitType) {
-            switch (derivedUnitType) {
-                case IfcDerivedUnitEnum.NULL:
-                    return DerivedUnitEnum.NULL;
-                case IfcDerivedUnitEnum.ANGULARVELOCITYUNIT:
-                    return DerivedUnitEnum.ANGULARVELOCITYUNIT;
-                case IfcDerivedUnitEnum.COMPOUNDPLANEANGLEUNIT:
-                    return DerivedUnitEnum.COMPOUNDPLANEANGLEUNIT;
-                case IfcDerivedUnitEnum.DYNAMICVISCOSITYUNIT:
-                    return DerivedUnitEnum.DYNAMICVISCOSITYUNIT;
-                case IfcDerivedUnitEnum.HEATFLUXDENSITYUNIT:
-                    return DerivedUnitEnum.HEATFLUXDENSITYUNIT;
-                case IfcDerivedUnitEnum.INTEGERCOUNTRATEUNIT:
-                    return DerivedUnitEnum.INTEGERCOUNTRATEUNIT;
-                case IfcDerivedUnitEnum.ISOTHERMALMOISTURECAPACITYUNIT:
-                    return DerivedUnitEnum.ISOTHERMALMOISTURECAPACITYUNIT;
-                case IfcDerivedUnitEnum.KINEMATICVISCOSITYUNIT:
-                    return DerivedUnitEnum.KINEMATICVISCOSITYUNIT;
-                case IfcDerivedUnitEnum.LINEARVELOCITYUNIT:
-                    return DerivedUnitEnum.LINEARVELOCITYUNIT;
-                case IfcDerivedUnitEnum.MASSDENSITYUNIT:
-                    return DerivedUnitEnum.MASSDENSITYUNIT;
-                case IfcDerivedUnitEnum.MASSFLOWRATEUNIT:
-                    return DerivedUnitEnum.MASSFLOWRATEUNIT;
-                case IfcDerivedUnitEnum.MOISTUREDIFFUSIVITYUNIT:
-                    return DerivedUnitEnum.MOISTUREDIFFUSIVITYUNIT;
-                case IfcDerivedUnitEnum.MOLECULARWEIGHTUNIT:
-                    return DerivedUnitEnum.MOLECULARWEIGHTUNIT;
-                case IfcDerivedUnitEnum.SPECIFICHEATCAPACITYUNIT:
-                    return DerivedUnitEnum.SPECIFICHEATCAPACITYUNIT;
-                case IfcDerivedUnitEnum.THERMALADMITTANCEUNIT:
-                    return DerivedUnitEnum.THERMALADMITTANCEUNIT;
-                case IfcDerivedUnitEnum.THERMALCONDUCTANCEUNIT:
-                    return DerivedUnitEnum.THERMALCONDUCTANCEUNIT;
-                case IfcDerivedUnitEnum.THERMALRESISTANCEUNIT:
-                    return DerivedUnitEnum.THERMALRESISTANCEUNIT;
-                case IfcDerivedUnitEnum.THERMALTRANSMITTANCEUNIT:
-                    return DerivedUnitEnum.THERMALTRANSMITTANCEUNIT;
-                case IfcDerivedUnitEnum.VAPORPERMEABILITYUNIT:
-                    return DerivedUnitEnum.VAPORPERMEABILITYUNIT;
-                case IfcDerivedUnitEnum.VOLUMETRICFLOWRATEUNIT:
-                    return DerivedUnitEnum.VOLUMETRICFLOWRATEUNIT;
-                case IfcDerivedUnitEnum.ROTATIONALFREQUENCYUNIT:
-                    return DerivedUnitEnum.ROTATIONALFREQUENCYUNIT;
-                case IfcDerivedUnitEnum.TORQUEUNIT:
-                    return DerivedUnitEnum.TORQUEUNIT;
-                case IfcDerivedUnitEnum.MOMENTOFINERTIAUNIT:
-                    return DerivedUnitEnum.MOMENTOFINERTIAUNIT;
-                case IfcDerivedUnitEnum.LINEARMOMENTUNIT:
-                    return DerivedUnitEnum.LINEARMOMENTUNIT;
-                case IfcDerivedUnitEnum.LINEARFORCEUNIT:
-                    return DerivedUnitEnum.LINEARFORCEUNIT;
-                case IfcDerivedUnitEnum.PLANARFORCEUNIT:
-                    return DerivedUnitEnum.PLANARFORCEUNIT;
-                case IfcDerivedUnitEnum.MODULUSOFELASTICITYUNIT:
-                    return DerivedUnitEnum.MODULUSOFELASTICITYUNIT;
-                case IfcDerivedUnitEnum.SHEARMODULUSUNIT:
-                    return DerivedUnitEnum.SHEARMODULUSUNIT;
-                case IfcDerivedUnitEnum.LINEARSTIFFNESSUNIT:
-                    return DerivedUnitEnum.LINEARSTIFFNESSUNIT;
-                case IfcDerivedUnitEnum.ROTATIONALSTIFFNESSUNIT:
-                    return DerivedUnitEnum.ROTATIONALSTIFFNESSUNIT;
-                case IfcDerivedUnitEnum.MODULUSOFSUBGRADEREACTIONUNIT:
-                    return DerivedUnitEnum.MODULUSOFSUBGRADEREACTIONUNIT;
-                case IfcDerivedUnitEnum.ACCELERATIONUNIT:
-                    return DerivedUnitEnum.ACCELERATIONUNIT;
-                case IfcDerivedUnitEnum.CURVATUREUNIT:
-                    return DerivedUnitEnum.CURVATUREUNIT;
-                case IfcDerivedUnitEnum.HEATINGVALUEUNIT:
-                    return DerivedUnitEnum.HEATINGVALUEUNIT;
-                case IfcDerivedUnitEnum.IONCONCENTRATIONUNIT:
-                    return DerivedUnitEnum.IONCONCENTRATIONUNIT;
-                case IfcDerivedUnitEnum.LUMINOUSINTENSITYDISTRIBUTIONUNIT:
-                    return DerivedUnitEnum.LUMINOUSINTENSITYDISTRIBUTIONUNIT;
-                case IfcDerivedUnitEnum.MASSPERLENGTHUNIT:
-                    return DerivedUnitEnum.MASSPERLENGTHUNIT;
-                case IfcDerivedUnitEnum.MODULUSOFLINEARSUBGRADEREACTIONUNIT:
-                    return DerivedUnitEnum.MODULUSOFLINEARSUBGRADEREACTIONUNIT;
-                case IfcDerivedUnitEnum.MODULUSOFROTATIONALSUBGRADEREACTIONUNIT:
-                    return DerivedUnitEnum.MODULUSOFROTATIONALSUBGRADEREACTIONUNIT;
-                case IfcDerivedUnitEnum.PHUNIT:
-                    return DerivedUnitEnum.PHUNIT;
-                case IfcDerivedUnitEnum.ROTATIONALMASSUNIT:
-                    return DerivedUnitEnum.ROTATIONALMASSUNIT;
-                case IfcDerivedUnitEnum.SECTIONAREAINTEGRALUNIT:
-                    return DerivedUnitEnum.SECTIONAREAINTEGRALUNIT;
-                case IfcDerivedUnitEnum.SECTIONMODULUSUNIT:
-                    return DerivedUnitEnum.SECTIONMODULUSUNIT;
-                case IfcDerivedUnitEnum.SOUNDPOWERUNIT:
-                    return DerivedUnitEnum.SOUNDPOWERUNIT;
-                case IfcDerivedUnitEnum.SOUNDPRESSUREUNIT:
-                    return DerivedUnitEnum.SOUNDPRESSUREUNIT;
-                case IfcDerivedUnitEnum.TEMPERATUREGRADIENTUNIT:
-                    return DerivedUnitEnum.TEMPERATUREGRADIENTUNIT;
-                case IfcDerivedUnitEnum.THERMALEXPANSIONCOEFFICIENTUNIT:
-                    return DerivedUnitEnum.THERMALEXPANSIONCOEFFICIENTUNIT;
-                case IfcDerivedUnitEnum.WARPINGCONSTANTUNIT:
-                    return DerivedUnitEnum.WARPINGCONSTANTUNIT;
-                case IfcDerivedUnitEnum.WARPINGMOMENTUNIT:
-                    return DerivedUnitEnum.WARPINGMOMENTUNIT;
-                case IfcDerivedUnitEnum.USERDEFINED:
-                    return DerivedUnitEnum.USERDEFINED;
-                default:
-                    return DerivedUnitEnum.NULL;
-            }
         }
 
         /// <summary>

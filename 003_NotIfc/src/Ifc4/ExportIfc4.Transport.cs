@@ -44,7 +44,7 @@ namespace NotIfc.Ifc4
             };
             // This is read after the mapping so that a user-entered element type string can take
             // priority over the derived one.
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             // A stored element type string always wins over the derived one. The explicit
             // "USERDEFINED" is left alone because it has no category name worth keeping. Only the
             // mapped newer categories reach the assignment.
@@ -55,20 +55,20 @@ namespace NotIfc.Ifc4
                 typeString = "Ifc4x3.IfcMemberType." + predefinedType;
             }
             return new IfcMemberType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
                 "NOTDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
                 _ => IfcBuildingElementProxyTypeEnum.USERDEFINED,
             };
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             // Because typeOut is always USERDEFINED here, this branch runs whenever no element
             // type string is stored and the value is not the literal "USERDEFINED". For example,
             // "NOTDEFINED" gives "Ifc4x3.IfcMooringDeviceType.NOTDEFINED".
@@ -101,20 +101,20 @@ namespace NotIfc.Ifc4
                 typeString = "Ifc4x3.IfcMooringDeviceType." + predefinedType;
             }
             return new IfcBuildingElementProxyType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -133,27 +133,27 @@ namespace NotIfc.Ifc4
                 "NOTDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
                 _ => IfcBuildingElementProxyTypeEnum.USERDEFINED,
             };
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             if (typeOut == IfcBuildingElementProxyTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && typeString == null)
             {
                 // For example, "BUOY" gives "Ifc4x3.IfcNavigationElementType.BUOY".
                 typeString = "Ifc4x3.IfcNavigationElementType." + predefinedType;
             }
             return new IfcBuildingElementProxyType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -172,27 +172,27 @@ namespace NotIfc.Ifc4
                 "NOTDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
                 _ => IfcBuildingElementProxyTypeEnum.USERDEFINED,
             };
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             if (typeOut == IfcBuildingElementProxyTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && typeString == null)
             {
                 // For example, "RIGID" gives "Ifc4x3.IfcPavementType.RIGID".
                 typeString = "Ifc4x3.IfcPavementType." + predefinedType;
             }
             return new IfcBuildingElementProxyType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -219,27 +219,27 @@ namespace NotIfc.Ifc4
                 "WEB_PLATE" => IfcPlateTypeEnum.USERDEFINED,
                 _ => IfcPlateTypeEnum.NOTDEFINED,
             };
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             if (typeOut == IfcPlateTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && typeString == null)
             {
                 // For example, "GUSSET_PLATE" gives "Ifc4x3.IfcPlateType.GUSSET_PLATE".
                 typeString = "Ifc4x3.IfcPlateType." + predefinedType;
             }
             return new IfcPlateType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -260,27 +260,27 @@ namespace NotIfc.Ifc4
                 "FENCE" => IfcRailingTypeEnum.USERDEFINED,
                 _ => IfcRailingTypeEnum.NOTDEFINED,
             };
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             if (typeOut == IfcRailingTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && typeString == null)
             {
                 // For example, "FENCE" gives "Ifc4x3.IfcRailingType.FENCE".
                 typeString = "Ifc4x3.IfcRailingType." + predefinedType;
             }
             return new IfcRailingType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -303,27 +303,27 @@ namespace NotIfc.Ifc4
                 "NOTDEFINED" => IfcBuildingElementProxyTypeEnum.USERDEFINED,
                 _ => IfcBuildingElementProxyTypeEnum.USERDEFINED,
             };
-            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
+            string? typeString = ctx.Properties.StringProperties.TryGetValue(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType), out var typeStringEntry) && typeStringEntry.HasValue ? typeStringEntry.Value : null;
             if (typeOut == IfcBuildingElementProxyTypeEnum.USERDEFINED && predefinedType != "USERDEFINED" && typeString == null)
             {
                 // For example, "CHECKRAIL" gives "Ifc4x3.IfcRailType.CHECKRAIL".
                 typeString = "Ifc4x3.IfcRailType." + predefinedType;
             }
             return new IfcBuildingElementProxyType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: typeString != null
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                typeString != null
                     ? new(DataEntry.Value, ObteviaString.Spawn(ctx.Database, typeString).IfcId)
                     : new(DataEntry.Null, IfcId.Null),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -343,18 +343,18 @@ namespace NotIfc.Ifc4
                 _ => IfcRampFlightTypeEnum.NOTDEFINED,
             };
             return new IfcRampFlightType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType)),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -378,18 +378,18 @@ namespace NotIfc.Ifc4
                 _ => IfcRampTypeEnum.NOTDEFINED,
             };
             return new IfcRampType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType)),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
 
         /// <summary>
@@ -420,18 +420,18 @@ namespace NotIfc.Ifc4
                 _ => IfcRoofTypeEnum.NOTDEFINED,
             };
             return new IfcRoofType(
-                target: ctx.Database,
-                id: ctx.NextMaxIfcId,
-                globalId: guid,
-                ownerHistory: ctx.OwnerHistory(guid),
-                name: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
-                description: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
-                objectType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ObjectType)),
-                propertySets: ctx.HasPropertySets(guid),
-                representationMaps: ctx.RepresentationMaps(guid),
-                tag: ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                elementType: ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedTypeEnumType)),
-                predefinedType: new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
+                ctx.Database,
+                ctx.NextMaxIfcId,
+                guid,
+                ctx.OwnerHistory(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Name)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Description)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ApplicableOccurrence)),
+                ctx.HasPropertySets(guid),
+                ctx.RepresentationMaps(guid),
+                ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
+                ctx.StringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.ElementType)),
+                new((byte)typeOut > 0 ? DataEntry.Value : DataEntry.Null, typeOut));
         }
     }
 }

@@ -30,8 +30,8 @@ namespace NotIfc.Ifc4
     /// Elements that are not unit elements are dropped. A missing unit gives null, and a missing
     /// exponent gives 0. Example: m·s⁻² yields (m, 1), (s, -2).
     /// </summary>
-    public IEnumerable<(INamedUnit unit, int exponent)> UnitElements => Elements.Data != DataEntry.Value 
-      ? Array.Empty<(INamedUnit unit, int exponent)>() 
+    public IEnumerable<(INamedUnit, int)> UnitElements => Elements.Data != DataEntry.Value 
+      ? Array.Empty<(INamedUnit, int)>() 
       : Elements.Value.Select(Database.GetObject).OfType<IfcDerivedUnitElement>()
         .Select(e => ( 
           e.Unit.Data == DataEntry.Value ? Database.GetObject(e.Unit.Value) as INamedUnit : null, 
@@ -42,7 +42,7 @@ namespace NotIfc.Ifc4
     /// </summary>
     public Obtevia.Units.IfcDerivedUnitEnum DerivedUnitType => UnitType.Data != DataEntry.Value 
       ? default 
-      : UnitType.Value;
+      : (Obtevia.Units.IfcDerivedUnitEnum)UnitType.Value;
 
     /// <summary>
     /// Registers itself in the database, just as the profile constructor does.
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out elements_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // On failure the collection is the shared empty one rather than null, so later code may
         // read Value without a null check.
         elements_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out unitType_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDerivedUnitEnum> from " + s);
+        Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDerivedUnitEnum> from " + s);
         unitType_2 = new Entry<IfcDerivedUnitEnum>(DataEntry.Null, IfcDerivedUnitEnum.NULL);
       }
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out userDefinedType_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         userDefinedType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -77,35 +77,35 @@ namespace NotIfc.Ifc4
             // A short record is treated as having unset trailing attributes rather than being
             // rejected.
             s = (1 < data.Count) ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var ownerHistory_2))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (2 < data.Count) ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var name_3))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (3 < data.Count) ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var description_4))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (4 < data.Count) ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var applicableOccurrence_5))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (5 < data.Count) ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString<Entry<ReadOnlyCollection<IfcId>>>(s, out var hasPropertySets_6))
+            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
@@ -114,28 +114,28 @@ namespace NotIfc.Ifc4
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = (6 < data.Count) ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString<Entry<ReadOnlyCollection<IfcId>>>(s, out var representationMaps_7))
+            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = (7 < data.Count) ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var tag_8))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (8 < data.Count) ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var elementType_9))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (9 < data.Count) ? data[9] : "$";
-            if (!ImportIO.TryFromIfcString(s, out var predefinedType_10))
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcElementAssemblyTypeEnum> predefinedType_10))
             {
                 ok = false;
                 Messages.Handle(Messages.Type.Error, "IfcElementAssemblyType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcElementAssemblyTypeEnum> from " + s);
@@ -305,13 +305,13 @@ namespace NotIfc.Ifc4
         public override uint DeepHash(Dictionary<IfcId, List<IfcId>> addOns, bool callAsAddOn)
         {
             var crc = new Crc32();
-            Database.AddDeepHash(crc, Name, addOns);
-            Database.AddDeepHash(crc, Description, addOns);
-            Database.AddDeepHash(crc, ApplicableOccurrence, addOns);
-            Database.AddDeepHashExpressSet(crc, HasPropertySets, addOns);
-            Database.AddDeepHash(RepresentationMaps, crc, addOns);
-            Database.AddDeepHash(crc, Tag, addOns);
-            Database.AddDeepHash(crc, ElementType, addOns);
+            crc.AddDeepHash(Database, Name, addOns);
+            crc.AddDeepHash(Database, Description, addOns);
+            crc.AddDeepHash(Database, ApplicableOccurrence, addOns);
+            crc.AddDeepHashExpressSet(Database, HasPropertySets, addOns);
+            crc.AddDeepHash(Database, RepresentationMaps, addOns);
+            crc.AddDeepHash(Database, Tag, addOns);
+            crc.AddDeepHash(Database, ElementType, addOns);
             crc.Add((byte)PredefinedType.Data);
             if (PredefinedType.Data == DataEntry.Value)
                 crc.Add((byte)PredefinedType.Value);

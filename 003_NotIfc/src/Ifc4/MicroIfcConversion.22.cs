@@ -171,6 +171,23 @@ namespace NotIfc.Ifc4 {
 			return diff;
 		}
 
+		/// <summary>
+		/// Imports the entity attributes of every object definition that has a category through the
+		/// converter of its class (InsertAttributes), passing the object's type object when
+		/// instanceToType has one. Uncategorised definitions (controls, processes, resources, ...) are
+		/// skipped, as they are by the property sets.
+		/// </summary>
+		static void RunEntityAttributes(PropertyTableModifications diff, IfcDatabase db, Dictionary<QGuid, QGuid> instanceToType, Dictionary<QGuid, MicroIfcTools.FullCategoryInfo> categoryMap, UnitContext ctx)
+		{
+			foreach (IfcObjectDefinition item in db.GetAllEntitiesOfType(IfcClassId.IfcObjectDefinition).Select(x => (IfcObjectDefinition)x))
+			{
+				if (!categoryMap.ContainsKey(item.GlobalId))
+					continue;
+				IfcTypeObject type = instanceToType.TryGetValue(item.GlobalId, out QGuid typeGuid) ? db.GetObject(typeGuid) as IfcTypeObject : null;
+				InsertAttributes(diff, item, type, ctx.UnitTable);
+			}
+		}
+
 		static void RunPropertySetDefinitions(
 			PropertyTableModifications diff,
 			IfcDatabase db,
@@ -212,7 +229,7 @@ namespace NotIfc.Ifc4 {
 		{
 			PropertyTableModifications diff = GeneratePropertyTableModifications(db, instanceToType, categoryMap, ctx);
 			PropertyTableState state = new PropertyTableState();
-			state.ApplyModifications(diff);
+			state.ApplyModifications(diff, false);
 			return state;
 		}
 
@@ -238,7 +255,7 @@ namespace NotIfc.Ifc4 {
 						foreach (IfcId obj in objs.Value) {
 							IfcObjectDefinition elem = db.GetObject(obj) as IfcObjectDefinition;
 							if (elem != null && categoryMap.ContainsKey(elem.GlobalId)) {
-								importer.Import(new RelationKey(GuidRelationEnum.group_contains_object, group.GlobalId, elem.GlobalId));
+								importer.Import(new RelationKey(GuidRelationEnum.GroupToObjectDef, group.GlobalId, elem.GlobalId));
 							}
 						}
 					}
@@ -254,7 +271,7 @@ namespace NotIfc.Ifc4 {
 						// The key is written element first and port second, the reverse of the IFC
 						// attribute order, matching the container-first order used by the other
 						// relations.
-						importer.Import(new RelationKey(GuidRelationEnum.element_contains_port, elem.GlobalId, port.GlobalId));
+						importer.Import(new RelationKey(GuidRelationEnum.ElementToPort, elem.GlobalId, port.GlobalId));
 					}
 				}
 			}
@@ -270,7 +287,7 @@ namespace NotIfc.Ifc4 {
 								// Ports nested under an object are recorded as
 								// element_contains_port, the same as IfcRelConnectsPortToElement,
 								// so both ways of attaching a port give one relation kind.
-								var k = elemB is IfcPort ? GuidRelationEnum.element_contains_port : GuidRelationEnum.nested_contains_object;
+								var k = elemB is IfcPort ? GuidRelationEnum.ElementToPort : GuidRelationEnum.NestsWholeToPart;
 								importer.Import(new RelationKey(k, elemA.GlobalId, elemB.GlobalId));
 							}
 						}
@@ -286,7 +303,7 @@ namespace NotIfc.Ifc4 {
 						foreach (IfcId obj in objs.Value) {
 							IfcProduct product = db.GetObject(obj) as IfcProduct;
 							if (product != null && categoryMap.ContainsKey(product.GlobalId)) {
-								importer.Import(new RelationKey(GuidRelationEnum.container_spatial_contains, spatialElement.GlobalId, product.GlobalId));
+								importer.Import(new RelationKey(GuidRelationEnum.SpatialStructureToProduct, spatialElement.GlobalId, product.GlobalId));
 							}
 						}
 					}
@@ -301,7 +318,7 @@ namespace NotIfc.Ifc4 {
 					if (openingElement != null && fillElement != null && categoryMap.ContainsKey(openingElement.GlobalId) && categoryMap.ContainsKey(fillElement.GlobalId)) {
 						// The opening is stored as the container and the filling element as the
 						// member.
-						importer.Import(new RelationKey(GuidRelationEnum.fill_fills_opening, openingElement.GlobalId, fillElement.GlobalId));
+						importer.Import(new RelationKey(GuidRelationEnum.FillsOpeningToElement, openingElement.GlobalId, fillElement.GlobalId));
 					}
 				}
 			}
@@ -315,7 +332,7 @@ namespace NotIfc.Ifc4 {
 					// relation above.
 					IfcFeatureElementSubtraction openingElement = db.GetObject(open.Value) as IfcFeatureElementSubtraction;
 					if (parentElement != null && openingElement != null && categoryMap.ContainsKey(parentElement.GlobalId) && categoryMap.ContainsKey(openingElement.GlobalId)) {
-						importer.Import(new RelationKey(GuidRelationEnum.parent_contains_opening, parentElement.GlobalId, openingElement.GlobalId));
+						importer.Import(new RelationKey(GuidRelationEnum.VoidsElementToSubtraction, parentElement.GlobalId, openingElement.GlobalId));
 					}
 				}
 			}
@@ -328,7 +345,7 @@ namespace NotIfc.Ifc4 {
 						foreach (IfcId objB in objBs.Value) {
 							IfcObjectDefinition elemB = db.GetObject(objB) as IfcObjectDefinition;
 							if (elemB != null && categoryMap.ContainsKey(elemB.GlobalId)) {
-								importer.Import(new RelationKey(GuidRelationEnum.aggregate_contains_object, elemA.GlobalId, elemB.GlobalId));
+								importer.Import(new RelationKey(GuidRelationEnum.AggregatesWholeToPart, elemA.GlobalId, elemB.GlobalId));
 							}
 						}
 					}
@@ -337,7 +354,7 @@ namespace NotIfc.Ifc4 {
 			// These pairs are imported without a categoryMap check; each entry gives type as
 			// container and instance as member.
 			foreach (var kvp in instanceToType) {
-				importer.Import(new RelationKey(GuidRelationEnum.type_defines_instance, kvp.Value, kvp.Key));
+				importer.Import(new RelationKey(GuidRelationEnum.DefinesTypeToObject, kvp.Value, kvp.Key));
 			}
 			foreach (IfcRelCoversBldgElements ifc in db.GetAllEntitiesOfType(IfcClassId.IfcRelCoversBldgElements).Select(x => (IfcRelCoversBldgElements)x)) {
 				Entry<IfcId> elem = ifc.RelatingBuildingElement;
@@ -351,7 +368,7 @@ namespace NotIfc.Ifc4 {
 								// Coverings of a building element reuse aggregate_contains_object,
 								// so they cannot be told apart from IfcRelAggregates children in
 								// the table.
-								importer.Import(new RelationKey(GuidRelationEnum.aggregate_contains_object, bldgElement.GlobalId, covering.GlobalId));
+								importer.Import(new RelationKey(GuidRelationEnum.AggregatesWholeToPart, bldgElement.GlobalId, covering.GlobalId));
 							}
 						}
 					}
@@ -368,7 +385,7 @@ namespace NotIfc.Ifc4 {
 							if (covering != null && categoryMap.ContainsKey(covering.GlobalId)) {
 								// Coverings of a space reuse container_spatial_contains, so they
 								// appear like elements contained in the spatial structure.
-								importer.Import(new RelationKey(GuidRelationEnum.container_spatial_contains, sp.GlobalId, covering.GlobalId));
+								importer.Import(new RelationKey(GuidRelationEnum.SpatialStructureToProduct, sp.GlobalId, covering.GlobalId));
 							}
 						}
 					}
@@ -388,7 +405,7 @@ namespace NotIfc.Ifc4 {
 		{
 			RelationTableModifications diff = GenerateRelationTableModifications(db, instanceToType, categoryMap);
 			RelationTableState state = new RelationTableState();
-			state.ApplyModifications(diff);
+			state.ApplyModifications(diff, false);
 			return state;
 		}
 

@@ -75,9 +75,9 @@ namespace NotIfc.Ifc4
       {
         ok=false;
         Handle(
-          Type.Warning,
+          Messages.Type.WARNING,
           $"IfcSurfaceStyleWithTextures {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {attrIndex}" );
-        textures_1=new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null,(System.Collections.ObjectModel.ReadOnlyCollection<IfcId>) EmptyIfcIdCollection);
+        textures_1=new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null,(System.Collections.ObjectModel.ReadOnlyCollection<IfcId>) ImportIO.EmptyIfcIdCollection);
       }
       return (ok, new IfcSurfaceStyleWithTextures(database, id,
         textures_1));
@@ -132,8 +132,8 @@ namespace NotIfc.Ifc4
               map.Add(IfcId, idx);
 #if DEBUG
               Handle(
-                Type.Error,
-                "NotIfc.Ifc4.IfcSurfaceStyleWithTextures " + this.IfcId.AsString() + " in target " + target.Id + " already exists as " + obj.IfcId.AsString());
+                Messages.Type.ERROR,
+                "NotIfc.Ifc4.IfcSurfaceStyleWithTextures " + this.IfcId.ToIfcString() + " already exists in target as " + obj.IfcId.ToIfcString());
 #endif
               return;
             }
@@ -145,8 +145,8 @@ namespace NotIfc.Ifc4
         map.Add(IfcId,sink.IfcId);
 #if DEBUG
         Handle(
-          Type.Error,
-          "NotIfc.Ifc4.IfcSurfaceStyleWithTextures " + this.IfcId.AsString() + " = " + sink.IfcId.AsString() );
+          Messages.Type.ERROR,
+          "NotIfc.Ifc4.IfcSurfaceStyleWithTextures " + this.IfcId.ToIfcString() + " = " + sink.IfcId.ToIfcString() );
 #endif
         if (thisAddOns.TryGetValue(IfcId, out List<IfcId> addOnIds))
         {
@@ -155,8 +155,8 @@ namespace NotIfc.Ifc4
             IfcBase[] addOns = addOnIds.Select(id => Database.GetObject(id)).Where(x => x != null).ToArray();
 #if DEBUG
             Handle(
-              Type.Error,
-              $"NotIfc.Ifc4.IfcSurfaceStyleWithTextures {this.IfcId.AsString()} : {addOns.Length} add-ons");
+              Messages.Type.ERROR,
+              $"NotIfc.Ifc4.IfcSurfaceStyleWithTextures {this.IfcId.ToIfcString()} : {addOns.Length} add-ons");
 #endif
             foreach (IfcBase addOn in addOns)
               addOn.SpawnAddOnTo(map,thisAddOns,target,targetAddOns,sink.IfcId);
@@ -170,8 +170,8 @@ namespace NotIfc.Ifc4
     {
       #if DEBUG
       Handle(
-        Type.Error,
-        "NotIfc.Ifc4.IfcSurfaceStyleWithTextures " + this.IfcId.AsString() + " : SpawnAddOnTo not supported");
+        Messages.Type.ERROR,
+        "NotIfc.Ifc4.IfcSurfaceStyleWithTextures " + this.IfcId.ToIfcString() + " : SpawnAddOnTo not supported");
         #endif
     }
 

@@ -20,14 +20,14 @@ namespace NotIfc.Ifc4x3Add2
         /// yields a null unit, and an unset Exponent yields 0. When Elements is not set at all the
         /// result is empty.
         /// </summary>
-        public IEnumerable<(INamedUnit unit, int exp)> UnitElements => Elements.Data == DataEntry.Value ? Elements.Value.Select(_ => Database.GetObject(_)).OfType<IfcDerivedUnitElement>().Select(e => (e.Unit.Data == DataEntry.Value ? Database.GetObject(e.Unit.Value) as INamedUnit : null, e.Exponent.Data == DataEntry.Value ? e.Exponent.Value : 0)) : Array.Empty< (INamedUnit unit, int exp)>();
+        public IEnumerable<(INamedUnit, int)> UnitElements => Elements.Data == DataEntry.Value ? Elements.Value.Select(_ => Database.GetObject(_)).OfType<IfcDerivedUnitElement>().Select(e => (e.Unit.Data == DataEntry.Value ? Database.GetObject(e.Unit.Value) as INamedUnit : null, e.Exponent.Data == DataEntry.Value ? e.Exponent.Value : 0)) : Array.Empty< (INamedUnit, int)>();
 
         public readonly Entry<IfcDerivedUnitEnum> UnitType;
         /// <summary>
         /// An unset UnitType reads as IfcDerivedUnitEnum.NULL, so callers cannot tell an explicit
         /// NULL from a missing value.
         /// </summary>
-        public Obtevia.Units.IfcDerivedUnitEnum DerivedUnitType => UnitType.Data == DataEntry.Value ? UnitType.Value : IfcDerivedUnitEnum.NULL;
+        public Obtevia.Units.IfcDerivedUnitEnum DerivedUnitType => UnitType.Data == DataEntry.Value ? UnitType.Value.Convert() : Obtevia.Units.IfcDerivedUnitEnum.NULL;
 
         public readonly Entry<IfcId> UserDefinedType;
         /// <summary>The name to be use for reporting the value in which the unit is used.</summary>

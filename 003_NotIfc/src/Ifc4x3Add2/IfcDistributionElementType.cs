@@ -57,21 +57,21 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			var correct = true;
 			var str = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute OwnerHistory:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute OwnerHistory:Entry<IfcId>:$"
 			str = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Name:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Name:Entry<IfcId>:$"
 			str = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Description:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Description:Entry<IfcId>:$"
 			str = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute ApplicableOccurrence:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute ApplicableOccurrence:Entry<IfcId>:$"
 			str = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); } // "Attribute HasPropertySets:Entry<ReadOnlyCollection<IfcId>>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); } // "Attribute HasPropertySets:Entry<ReadOnlyCollection<IfcId>>:$"
 			str = 6 < data.Count ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); } // "Attribute RepresentationMaps:Entry<ReadOnlyCollection<IfcId>>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); } // "Attribute RepresentationMaps:Entry<ReadOnlyCollection<IfcId>>:$"
 			str = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Tag:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Tag:Entry<IfcId>:$"
 			str = 8 < data.Count ? data[8] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute ElementType:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute ElementType:Entry<IfcId>:$"
 			return (correct, new IfcDistributionElementType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9));
 		}
 
@@ -176,7 +176,7 @@ namespace NotIfc.Ifc4x3Add2
 			hash.AddDeepHash(Database, RepresentationMaps, addOns);
 			hash.AddDeepHash(Database, Tag, addOns);
 			hash.AddDeepHash(Database, ElementType, addOns);
-			IEnumerable<IfcId> ie = (addOns != null && addOns.TryGetValue(IfcId, out var l)) ? l : null;
+			IList<IfcId> ie = (addOns != null && addOns.TryGetValue(IfcId, out var l)) ? l : null;
 			hash.Add(SharedDeepComparison.DeepHashExpressSet(Database, ie, addOns, true));
 			return hash.Inverse;
 		}
@@ -197,8 +197,8 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportDeepComparison.DeepEquals(Database, RepresentationMaps, thisAddOns, data.Database, data.RepresentationMaps, itemAddOns)) { return false; }
 			if (!ImportDeepComparison.DeepEquals(Database, Tag, thisAddOns, data.Database, data.Tag, itemAddOns)) { return false; }
 			if (!ImportDeepComparison.DeepEquals(Database, ElementType, thisAddOns, data.Database, data.ElementType, itemAddOns)) { return false; }
-			IEnumerable<IfcId> ieThis = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var lThis)) ? lThis : null;
-			IEnumerable<IfcId> ieItem = (itemAddOns != null && itemAddOns.TryGetValue(data.IfcId, out var lItem)) ? lItem : null;
+			IList<IfcId> ieThis = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var lThis)) ? lThis : null;
+			IList<IfcId> ieItem = (itemAddOns != null && itemAddOns.TryGetValue(data.IfcId, out var lItem)) ? lItem : null;
 			return SharedDeepComparison.DeepEqualsExpressSet(Database, ieThis, thisAddOns, data.Database, ieItem, itemAddOns, true);
 		}
 	}

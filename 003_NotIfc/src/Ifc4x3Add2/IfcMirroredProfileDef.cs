@@ -99,10 +99,10 @@ namespace NotIfc.Ifc4x3Add2 {
       // ToIfcString, the name and label through the select form.
       return ImportIO.ToIfcString(IfcId) + "= IFCMIRROREDPROFILEDEF("
         + ImportIO.ToIfcString(ProfileType) + ","
-        + ImportIO.SelectToIfcString(ProfileName, data: Database) + ","
+        + ImportIO.SelectToIfcString(ProfileName, Database) + ","
         + ImportIO.ToIfcString(ParentProfile) + ","
         + ImportIO.ToIfcString(Operator) + ","
-        + ImportIO.SelectToIfcString(Label, data: Database)
+        + ImportIO.SelectToIfcString(Label, Database)
         + ");";
     }
 
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc4x3Add2 {
       ImportDeepComparison.AddDeepHash(crc, Database, Label, addOns);
       {
         var theseAddOns = addOns != null && addOns.TryGetValue(IfcId, out var vAddOns) ? vAddOns : null;
-        crc.Add(SharedDeepComparison.DeepHashExpressSet(data: Database, theseAddOns, addOns, callAsAddOn: true));
+        crc.Add(SharedDeepComparison.DeepHashExpressSet(Database, theseAddOns, addOns, true));
       }
       return crc.Inverse;
     }

@@ -14,10 +14,10 @@ namespace NotIfc.Ifc4x3Add2
 
         private static void InsertPermeableCoveringProperties(PropertyTableModifications diff, IList<QGuid> guids, IfcPermeableCoveringProperties source, UnitTable unitTable)
         {
-            const PsetPropertyPathEnum fieldEnum_operationType = PsetPropertyPathEnum.Pset_PermeableCoveringCommon_OperationType;
-            const PsetPropertyPathEnum fieldEnum_panelPosition = PsetPropertyPathEnum.Pset_PermeableCoveringCommon_PanelPosition;
-            const PsetPropertyPathEnum fieldEnum_frameDepth = PsetPropertyPathEnum.Pset_PermeableCoveringCommon_FrameDepth;
-            const PsetPropertyPathEnum fieldEnum_frameThickness = PsetPropertyPathEnum.Pset_PermeableCoveringCommon_FrameThickness;
+            const PsetPropertyPathEnum fieldEnum_operationType = PsetPropertyPathEnum.Pset_PermeableCoveringProperties_OperationType;
+            const PsetPropertyPathEnum fieldEnum_panelPosition = PsetPropertyPathEnum.Pset_PermeableCoveringProperties_PanelPosition;
+            const PsetPropertyPathEnum fieldEnum_frameDepth = PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameDepth;
+            const PsetPropertyPathEnum fieldEnum_frameThickness = PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameThickness;
             const DefinedTypeEnum t_operationType = DefinedTypeEnum.IfcLabel;
             const DefinedTypeEnum t_panelPosition = DefinedTypeEnum.IfcLabel;
             const DefinedTypeEnum t_frame = DefinedTypeEnum.IfcPositiveLengthMeasure;
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4x3Add2
             {
                 // An unrecognised subtype is reported as Critical and treated as unnamed, so
                 // callers drop it instead of failing.
-                Messages.Handle(Messages.Type.Error, "Unknown IfcPropertySetDefinition type : " + pset.ClassId().ToString());
+                Messages.Handle(Messages.Type.ERROR, "Unknown IfcPropertySetDefinition type : " + pset.ClassId().ToString());
                 return null;
             }
         }
@@ -305,9 +305,9 @@ namespace NotIfc.Ifc4x3Add2
                                                         if (!kept.ContentEquals(discarded))
                                                         {
                                                             string linkType = v.directlyLinked ? "directly" : "indirectly"; 
-                                                            Messages.Handle(Messages.Type.Error, "Multiple properties " + psetName + ", " + propName + " " + linkType + " associated with " + guid.IfcGuid);
-                                                            Messages.Handle(Obtevia.Messages.Type.Debug, "        Keeping " + kept.ToIfcString());
-                                                            Messages.Handle(Obtevia.Messages.Type.Debug, "        Discarding " + discarded.ToIfcString());
+                                                            Messages.Handle(Messages.Type.ERROR, "Multiple properties " + psetName + ", " + propName + " " + linkType + " associated with " + guid.IfcGuid);
+                                                            Messages.Handle(Obtevia.Messages.Type.DEBUG, "        Keeping " + kept.ToIfcString());
+                                                            Messages.Handle(Obtevia.Messages.Type.DEBUG, "        Discarding " + discarded.ToIfcString());
                                                         }
                                                     }
                                                 }
@@ -348,12 +348,12 @@ namespace NotIfc.Ifc4x3Add2
                             // Directly linked candidates win over indirect ones whatever their
                             // ids.
                             propDef = groups.Where(x => x.directlyLinked).OrderBy(x => x.pset.IfcId.Id).Select(x => x.pset).First();
-                            if (countDirect > 1) Messages.Handle(Messages.Type.Debug, $"Multiple {groups.Key.Item2} directly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
+                            if (countDirect > 1) Messages.Handle(Messages.Type.DEBUG, $"Multiple {groups.Key.Item2} directly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
                         }
                         else
                         {
                             propDef = groups.OrderBy(x => x.pset.IfcId.Id).Select(x => x.pset).First();
-                            if (groups.Count() > 1) Messages.Handle(Messages.Type.Debug, $"Multiple {groups.Key.Item2} indirectly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
+                            if (groups.Count() > 1) Messages.Handle(Messages.Type.DEBUG, $"Multiple {groups.Key.Item2} indirectly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
                         }
                         // Elements whose chosen predefined set is the same instance share one
                         // entry, so HandlePredefinedPset can write that set once for all of their
@@ -379,7 +379,7 @@ namespace NotIfc.Ifc4x3Add2
             else if (psetDef is IfcPermeableCoveringProperties iPermeableCoveringProperties) InsertPermeableCoveringProperties(diff, guids, iPermeableCoveringProperties, ctx.UnitTable);
             else if (psetDef is IfcWindowLiningProperties iWindowLiningProperties) InsertWindowLiningProperties(diff, guids, iWindowLiningProperties, ctx.UnitTable);
             else if (psetDef is IfcWindowPanelProperties iWindowPanelProperties) InsertWindowPanelProperties(diff, guids, iWindowPanelProperties, ctx.UnitTable);
-            else Messages.Handle(Messages.Type.Error, "Not implemented : " + psetDef.ToIfcString());
+            else Messages.Handle(Messages.Type.ERROR, "Not implemented : " + psetDef.ToIfcString());
         }
 
 
@@ -391,6 +391,23 @@ namespace NotIfc.Ifc4x3Add2
             RunPropertySetDefinitions(diff, db, instanceToType, categoryMap, ctx);
             RunEntityAttributes(diff, db ,instanceToType, categoryMap, ctx);
             return diff;
+        }
+
+        /// <summary>
+        /// Imports the entity attributes of every object definition that has a category through the
+        /// converter of its class (InsertAttributes), passing the object's type object when
+        /// instanceToType has one. Uncategorised definitions (controls, processes, resources, ...) are
+        /// skipped, as they are by the property sets.
+        /// </summary>
+        static void RunEntityAttributes(PropertyTableModifications diff, IfcDatabase db, Dictionary<QGuid, QGuid> instanceToType, Dictionary<QGuid, MicroIfcTools.FullCategoryInfo> categoryMap, UnitContext ctx)
+        {
+            foreach (IfcObjectDefinition item in db.GetAllEntitiesOfType(IfcClassId.IfcObjectDefinition).Select(x => (IfcObjectDefinition)x))
+            {
+                if (!categoryMap.ContainsKey(item.GlobalId))
+                    continue;
+                IfcTypeObject type = instanceToType.TryGetValue(item.GlobalId, out QGuid typeGuid) ? db.GetObject(typeGuid) as IfcTypeObject : null;
+                InsertAttributes(diff, item, type, ctx.UnitTable);
+            }
         }
     }
 }
