@@ -1213,7 +1213,7 @@ namespace Obtevia
 				{
 					case (BrepInMemoryType.SerializedOnly):
 						{
-							byte[] bytes = brep.BrepToBytes();
+							byte[] bytes = BrepSerialization.BrepToBytes(brep);
 							var brepGen = ConversionTools.FuncBrep(bytes);
 							return new BrepGenerators(AsyncValues.CreateFromGenerator(in brepGen, true),
 																								AsyncValues.CreateConstant<byte[]>(bytes));
@@ -1620,19 +1620,19 @@ namespace Obtevia
 		{
 			public static Func<Task<byte[]>> FuncBytes(Brep brep)
 			{
-				return () => Task.FromResult(brep.BrepToBytes());
+				return () => Task.FromResult(BrepSerialization.BrepToBytes(brep));
 			}
 			
 			public static Func<Task<Brep>> FuncBrep(byte[] bytes)
 			{
-				return () => Task.FromResult(bytes.BytesToBrep());
+				return () => Task.FromResult(BrepSerialization.BytesToBrep(bytes));
 			}
 
 			public static Func<Task<List<byte[]>>> FuncBytesList(List<Brep> brepList)
 			{
 				// Conversion runs immediately, not on each call, and every call returns the same
 				// list.
-				List<byte[]> bytesList = brepList.Select(b => b.BrepToBytes()).ToList();
+				List<byte[]> bytesList = brepList.Select(b => BrepSerialization.BrepToBytes(b)).ToList();
 
 				return () => Task.FromResult(bytesList);
 			}
@@ -1640,7 +1640,7 @@ namespace Obtevia
 			public static Func<Task<List<Brep>>> FuncBrepList(List<byte[]> bytesList)
 			{
 				// Converted once here. The generator always returns this same list object.
-				List<Brep> brepList = bytesList.Select(b => b.BytesToBrep()).ToList();
+				List<Brep> brepList = bytesList.Select(b => BrepSerialization.BytesToBrep(b)).ToList();
 
 				return () => Task.FromResult(brepList);
 			}
@@ -1662,7 +1662,7 @@ namespace Obtevia
 				{
 					using (Stream stream = await provider.GetData(GetBrepFileName(reference)))
 					using (BinaryReader reader = new BinaryReader(stream))
-						return reader.ReadListBinary();
+						return BrepSerialization.ReadListBinary(reader);
 				};
 			}
 			
@@ -1672,7 +1672,7 @@ namespace Obtevia
 				return async () =>
 				{
 					byte[] bytes = await byteGenerator.Get();
-					return bytes.BytesToBrep();
+					return BrepSerialization.BytesToBrep(bytes);
 				};
 			}
 			
@@ -1681,7 +1681,7 @@ namespace Obtevia
 				return async () =>
 				{
 					List<byte[]> list = await byteListGenerator.Get();
-					return list.Select(b => b.BytesToBrep()).ToList();
+					return list.Select(b => BrepSerialization.BytesToBrep(b)).ToList();
 				};
 			}
 
@@ -1700,7 +1700,7 @@ namespace Obtevia
 				{
 					using (Stream stream = await provider.GetData(GetBrepFileName(reference)))
 					using (BinaryReader reader = new BinaryReader(stream))
-						return reader.ReadListBinary().Select(b => b.BrepToBytes()).ToList();
+						return BrepSerialization.ReadListBinary(reader).Select(b => BrepSerialization.BrepToBytes(b)).ToList();
 				};
 			}
 
@@ -1710,7 +1710,7 @@ namespace Obtevia
 				return async () =>
 				{
 					Brep brep = await brepGenerator.Get();
-					return brep.BrepToBytes();
+					return BrepSerialization.BrepToBytes(brep);
 				};
 			}
 
@@ -1719,7 +1719,7 @@ namespace Obtevia
 				return async () =>
 				{
 					List<Brep> list = await brepListGenerator.Get();
-					return list.Select(b => b.BrepToBytes()).ToList();
+					return list.Select(b => BrepSerialization.BrepToBytes(b)).ToList();
 				};
 			}
 		}

@@ -23,7 +23,7 @@ namespace Obtevia {
         public static async Task<LodTree> BuildPreProcessedLodTree(Model model, ScopeFilter scopeFilter) {
             var declarations = await model.GetDeclarationTable();
             var relations = await model.GetRelationTable();
-            var leafIds = GetVisibleLeafProductGuids(declarations, relations, scopeFilter).Where(qGuid => qGuid.IsValid);
+            var leafIds = declarations.GetVisibleLeafProductGuids(relations, scopeFilter).Where(qGuid => qGuid.IsValid);
             var root = await DefaultLodTreeBuilder.BuildLodCompressedTreeRoot(model, leafIds, scopeFilter);
             // A null active set is taken to mean that every node is active.
             const HashSet<LodNode> activateNodes = null; // DefaultLodTreeBuilder produces a deeply compressed Lod Tree (all leafs are root level children). All Nodes are activated.
@@ -33,7 +33,7 @@ namespace Obtevia {
         public static async Task<LodTree> BuildLodTree(Model model, int numLevels, ScopeFilter scopeFilter) {
             var declarations = await model.GetDeclarationTable();
             var relations = await model.GetRelationTable();
-            var leafIds = GetVisibleLeafProductGuids(declarations, relations, scopeFilter).Where(qGuid => qGuid.IsValid);
+            var leafIds = declarations.GetVisibleLeafProductGuids(relations, scopeFilter).Where(qGuid => qGuid.IsValid);
             var root = await RuntimeLodTreeBuilder.BuildLodTreeRoot(model, leafIds, numLevels, scopeFilter);
             return new LodTree(root.Item1, root.Item2);
         }

@@ -82,7 +82,7 @@ namespace Obtevia
 						{
 							// Inside needs every triangle inside the query. Any other query type
 							// needs only that the mesh is not wholly outside.
-							var ok = queryType == SelectionQueryType.Inside
+							var ok = queryType == SelectionQueryType.StrictlyInside
 								? mesh.IsInsideSelectionQuery(query)
 								: !mesh.IsOutsideSelectionQuery(query);
 

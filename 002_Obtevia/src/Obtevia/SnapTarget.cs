@@ -37,10 +37,10 @@ public class PlanarFaceSnapTarget : ISnapTarget
         public void Serialize(BinaryWriter writer)
         {
             SubentId.Serialize(writer);
-            // Position and normal are written with precision 3 and read back the same way, so the
-            // stored values are rounded.
-            writer.Write(in Position, precision: 3);
-            writer.Write(in Normal, precision: 3);
+            // Position and normal are written with all three components and read back the same
+            // way.
+            writer.Write(in Position, dimension: 3);
+            writer.Write(in Normal, dimension: 3);
             writer.Write(in A);
             writer.Write(in B);
             writer.Write(in C);
@@ -52,8 +52,8 @@ public class PlanarFaceSnapTarget : ISnapTarget
         public static BrepLocalData Deserialize(BinaryReader reader)
         {
             var subentId = GeometryTable.SubentId.Deserialize(reader);
-            var position = reader.ReadVector3d(precision: 3);
-            var normal = reader.ReadVector3d(precision: 3);
+            var position = reader.ReadVector3d(dimension: 3);
+            var normal = reader.ReadVector3d(dimension: 3);
             var a = reader.ReadVector3f();
             var b = reader.ReadVector3f();
             var c = reader.ReadVector3f();
@@ -89,6 +89,37 @@ public class PlanarFaceSnapTarget : ISnapTarget
     }
 
     /// <summary>
+    /// The face's stored position in global coordinates.
+    /// </summary>
+    public IwVector3d Center => _instancePath.GeometryTable.PointFromModelToGlobal(_instancePath.LeafToWorld()
+        .TransformPoint(_data.Position));
+
+    /// <summary>
+    /// The face normal in global coordinates, unit length.
+    /// </summary>
+    public IwVector3d GlobalNormal
+    {
+        get
+        {
+            var toGlobal = _instancePath.LeafToWorld().ConcatenateBefore(_instancePath.GeometryTable.GetModelToGlobalTransform());
+            return toGlobal.TransformVector(_data.Normal).Normalize();
+        }
+    }
+
+    /// <summary>
+    /// The signed distance of the face plane from the base point along the direction; only a
+    /// face whose normal is parallel (or opposite) to the direction within the angular tolerance
+    /// has one.
+    /// </summary>
+    public double? GetSnapDistance(IwVector3d basePoint, IwVector3d direction, double angularTolDegrees = 0.01)
+    {
+        var cosTol = Math.Cos(angularTolDegrees * Math.PI / 180.0);
+        if (Math.Abs(GlobalNormal.Dot(direction)) < cosTol)
+            return null;
+        return (Center - basePoint).Dot(direction);
+    }
+
+    /// <summary>
     /// The caller's span must hold at least four points, or the writes past its end throw.
     /// </summary>
     public Span<IwVector3d> GetOutlines(Span<IwVector3d> points)
@@ -98,10 +129,10 @@ public class PlanarFaceSnapTarget : ISnapTarget
         // Leaf-to-world and model-to-global are combined once here, while the edge and point
         // targets apply the two steps one at a time.
         var foo = t.ConcatenateBefore(modelToGlobal);
-        points[0] = foo.TransformPoint(_data.A);
-        points[1] = foo.TransformPoint(_data.B);
-        points[2] = foo.TransformPoint(_data.C);
-        points[3] = foo.TransformPoint(_data.D);
+        points[0] = foo.TransformPoint(_data.A.GetVector3d());
+        points[1] = foo.TransformPoint(_data.B.GetVector3d());
+        points[2] = foo.TransformPoint(_data.C.GetVector3d());
+        points[3] = foo.TransformPoint(_data.D.GetVector3d());
         return points[0..4];
     }
 
@@ -132,8 +163,8 @@ public class LinearEdgeSnapTarget : ISnapTarget
         public void Serialize(BinaryWriter writer)
         {
             SubentId.Serialize(writer);
-            writer.Write(in Start, precision: 3);
-            writer.Write(in End, precision: 3);
+            writer.Write(in Start, dimension: 3);
+            writer.Write(in End, dimension: 3);
             // The area is written and read the same way as for faces, so all three formats keep a
             // trailing double.
             writer.Write(Area);
@@ -141,8 +172,8 @@ public class LinearEdgeSnapTarget : ISnapTarget
         public static BrepLocalData Deserialize(BinaryReader reader)
         {
             var subentId = GeometryTable.SubentId.Deserialize(reader);
-            var start = reader.ReadVector3d(precision: 3);
-            var end = reader.ReadVector3d(precision: 3);
+            var start = reader.ReadVector3d(dimension: 3);
+            var end = reader.ReadVector3d(dimension: 3);
             var area = reader.ReadDouble();
             return new BrepLocalData(subentId, start, end, area);
         }
@@ -170,6 +201,39 @@ public class LinearEdgeSnapTarget : ISnapTarget
     {
         _instancePath = instancePath;
         _data = data;
+    }
+
+    /// <summary>
+    /// The middle of the edge in global coordinates.
+    /// </summary>
+    public IwVector3d Center
+    {
+        get
+        {
+            var t = _instancePath.LeafToWorld();
+            var start = _instancePath.GeometryTable.PointFromModelToGlobal(t.TransformPoint(_data.Start));
+            var end = _instancePath.GeometryTable.PointFromModelToGlobal(t.TransformPoint(_data.End));
+            return (start + end) * 0.5;
+        }
+    }
+
+    /// <summary>
+    /// The signed distance of the edge from the base point along the direction; only an edge
+    /// perpendicular to the direction within the angular tolerance (so that all its points lie
+    /// at one distance) has one.
+    /// </summary>
+    public double? GetSnapDistance(IwVector3d basePoint, IwVector3d direction, double angularTolDegrees = 0.01)
+    {
+        Span<IwVector3d> points = stackalloc IwVector3d[2];
+        GetOutlines(points);
+        var edgeVector = points[1] - points[0];
+        var length = edgeVector.Length();
+        if (length <= 0.0)
+            return (points[0] - basePoint).Dot(direction);
+        var sinTol = Math.Sin(angularTolDegrees * Math.PI / 180.0);
+        if (Math.Abs(edgeVector.Dot(direction)) / length > sinTol)
+            return null;
+        return (Center - basePoint).Dot(direction);
     }
 
     /// <summary>
@@ -213,13 +277,13 @@ public class PointOnEdgeSnapTarget : ISnapTarget
         public void Serialize(BinaryWriter writer)
         {
             SubentId.Serialize(writer);
-            writer.Write(in Position, precision: 3);
+            writer.Write(in Position, dimension: 3);
             writer.Write(Area);
         }
         public static BrepLocalData Deserialize(BinaryReader reader)
         {
             var subentId = GeometryTable.SubentId.Deserialize(reader);
-            var position = reader.ReadVector3d(precision: 3);
+            var position = reader.ReadVector3d(dimension: 3);
             var area = reader.ReadDouble();
             return new BrepLocalData(subentId, position, area);
         }
@@ -245,6 +309,14 @@ public class PointOnEdgeSnapTarget : ISnapTarget
     /// </summary>
     public IwVector3d Center => _instancePath.GeometryTable.PointFromModelToGlobal(_instancePath.LeafToWorld()
         .TransformPoint(_data.Position));
+
+    /// <summary>
+    /// A point has a distance along every direction: its signed offset from the base point.
+    /// </summary>
+    public double? GetSnapDistance(IwVector3d basePoint, IwVector3d direction, double angularTolDegrees = 0.01)
+    {
+        return (Center - basePoint).Dot(direction);
+    }
 
     public PointOnEdgeSnapTarget(GeometryTable.InstancePath instancePath, BrepLocalData data)
     {

@@ -561,7 +561,7 @@ namespace Obtevia
                     GeometryTable.SubentId subentId = new GeometryTable.SubentId(index, GeometryTable.SubentId.EType.Face);
                     double faceAreaScore = scoreCalculator.GetFaceAreaScore(face);
 
-                    planarFaceSnaps.Add(new PlanarFaceSnapTarget.BrepLocalData(subentId, origin, normal, (IwVector3f)v1, (IwVector3f)v2, (IwVector3f)v3, (IwVector3f)v4, faceAreaScore));
+                    planarFaceSnaps.Add(new PlanarFaceSnapTarget.BrepLocalData(subentId, origin, normal, new IwVector3f(v1), new IwVector3f(v2), new IwVector3f(v3), new IwVector3f(v4), faceAreaScore));
                 }
             }
 

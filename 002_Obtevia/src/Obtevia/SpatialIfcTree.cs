@@ -163,7 +163,7 @@ namespace Obtevia
                 case SpatialIfcTreeInternalNode internalNode:
                     // Children whose box does not intersect the query region are skipped together
                     // with their whole subtree.
-                    foreach (var childId in internalNode.Children.Where(childId => _data[childId].Extents.Intersect(extents, tol) != null))
+                    foreach (var childId in internalNode.Children.Where(childId => !_data[childId].Extents.AreDisjoint(extents, tol)))
                     {
                         QueryData(extents, childId, resultData, scopeFilter, tol);
                     }
@@ -340,7 +340,7 @@ namespace Obtevia
                     double volOverlap = leftBBoxes[i].Volume() + rightBBoxes[i + 1].Volume();
                     // The smaller overlap volume wins; on an equal overlap within Epsilon, the
                     // smaller total volume of both halves decides.
-                    if (distOverlap < best_distNorm || (MathUtilities.DoubleCompare.Equal(distOverlap, best_distNorm, Epsilon) && volOverlap < best_volNorm))
+                    if (distOverlap < best_distNorm || (OblaVio.MathUtilities.DoubleCompare.Equal(distOverlap, best_distNorm, Epsilon) && volOverlap < best_volNorm))
                     {
                         best_distNorm = distOverlap;
                         best_volNorm = volOverlap;
@@ -553,7 +553,7 @@ namespace Obtevia
                 var dir = transform.TransformVector(Dir);
                 // Scaling changes the length of the direction, so it is unitized again; with a
                 // scale of 1 it stays unit length.
-                if (!MathUtilities.DoubleCompare.Equal(transform.Scale, 1.0, Epsilon))
+                if (!OblaVio.MathUtilities.DoubleCompare.Equal(transform.Scale, 1.0, Epsilon))
                 {
                     dir.Unitize();
                 }
@@ -699,30 +699,24 @@ namespace Obtevia
                             // We got to a hit on the bounding box. Convert to ray to get the
                             // geometry hit. We assume that this function only returns hits
                             // inside the trimmed surface.
-                            var brep = geomTable.GetGeometryAsBrep(brepBbHit.Brep);
-                            if (brep.HasValue)
+                            var hit = RayHitOnBrep(brepBbHit.Brep, brepBbHit.Path, ray);
+                            if (hit is GeometryTableQuery.HitWithPath brepHit)
                             {
-                                await foreach (var hit in new GeometryTableQuery().RayQueryInstance(ray.Start, ray.Dir, brep.Value, brepBbHit.Path, null))
+                                var distance = ray.Start.DistanceBetween(brepHit.HitPoint);
+                                // Only hits strictly within the interval are queued, keyed by
+                                // their exact distance.
+                                if (filterInterval.Value.ContainsValueNotOnBoundary(distance))
                                 {
-                                    // Only hits inside the trimmed surface and strictly within the
-                                    // interval are queued, keyed by their exact distance.
-                                    if (hit.HitWithinTrim && filterInterval.Value.InternallyContains(hit.HitInfo.Distance))
-                                    {
-                                        Enqueue(queue, new BrepHit(hit, hit.HitInfo.Distance));
-                                    }
+                                    Enqueue(queue, new BrepHit(brepHit, distance));
                                 }
-                            }
-                            else
-                            {
-                                Console.WriteLine("Labeled brep could not be converted to a Brep and was ignored");
                             }
                             break;
                         }
                     case ProductBbHit productHit:
                         foreach (var path in await queryCandidates(geomTable, productHit.Guid, scopeFilter))
                         {
-                            var labeledBrep = await geomTable.GetGeometry(path.GeometryID);
-                            var bbox = labeledBrep.GetBboxForLine(ray.Start, ray.Dir);
+                            var labeledBrep = await path.GetBrep();
+                            var bbox = RayIntervalOfBrep(labeledBrep, ray);
 
                             if (bbox is IwExtent1d { Min: var l, Max: var r } ext)
                             {

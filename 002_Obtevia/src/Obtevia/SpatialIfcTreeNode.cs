@@ -14,6 +14,11 @@ namespace Obtevia
 
         public int NodeId { get; set; }
 
+        /// <summary>
+        /// The box around everything below this node, as last set through SetExtent.
+        /// </summary>
+        public IwExtent3d Extents => _extents;
+
         public void SetExtent(in IwExtent3d extent)
         {
             _extents = extent;

@@ -16,7 +16,7 @@ public static class SpatialLocationTools
 
     public static async Task<List<SpatialLocation>> SpawnList(ScopeFilters scopeFilters)
     {
-        using var _ = QLog.NamedScope(QLogArea.Calc, "SpatialLocationTools.SpawnList()");
+        using var namedScope = QLog.NamedScope(QLogArea.Calc, "SpatialLocationTools.SpawnList()");
 
         // Keyed by model and guid because the same building guid can appear in several loaded
         // models.

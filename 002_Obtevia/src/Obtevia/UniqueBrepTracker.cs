@@ -34,10 +34,9 @@ public partial class UniqueBrepTracker
             {
                 var brepGeom = _table.GetGeometry(id) as GeometryTable.BrepGeometry;
                 Brep existingBrep = await brepGeom.GetBrep();
-                var comparer = new OblaVio.BrepCompare.BrepTolerantCompare(existingBrep, brep);
                 // The first candidate that matches up to translation wins; the returned transform
                 // maps the stored shape onto the new one.
-                if (comparer.CompareTranslationInvariant(out var transform))
+                if (CompareTranslationInvariant(existingBrep, brep, out var transform))
                     return (brepGeom, transform, compareKey);
             }
         }

@@ -110,13 +110,13 @@ public static class GeomTableComparator
             return false;
         // The tree is built on the reference centers with a fixed 1e-5 box, so only references
         // whose center lies that close are considered before the scaled tolerance check.
-        var tree = labeledVertsCharsRef.ToDictionary(b => b.Key, b => b.Value.Center).BuildTree(1e-5);
+        var tree = TreeExtensions.BuildTree(labeledVertsCharsRef.ToDictionary(b => b.Key, b => b.Value.Center), 1e-5);
         var matchingLVerts = new Dictionary<LabeledVertices, LabeledVertices>();
 
         
         foreach (var (lVert, charac) in labeledVertsChars)
         {
-            var candidates = tree.EnumerateObjectsInBox(charac.Center, 1e-5)
+            var candidates = TreeExtensions.EnumerateObjectsInBox(tree, charac.Center, 1e-5)
                 .Where(lv => labeledVertsCharsRef.ContainsKey(lv))
                 .Where(lv=> !matchingLVerts.ContainsKey(lv))
                 .Where(lv => charac.EqualOnCounts(labeledVertsCharsRef[lv]))
@@ -205,7 +205,7 @@ public static class GeomTableComparator
         }
 
         // Faces are not counted and stay zero; a set without a bounding box gets a zero center.
-        return new Characteristic(nVerts, nEdges, default, vertices.BoundingBoxFromVerticesOnly()?.Mid ?? IwVector3d.Zero);
+        return new Characteristic(nVerts, nEdges, default, TreeExtensions.BoundingBoxFromVerticesOnly(vertices)?.Mid ?? IwVector3d.Zero);
     }
     
     private static async IAsyncEnumerable<(QGuid, IList<LabeledBrep>)> GetLabeledBreps(IEnumerable<QGuid> guids,

@@ -286,7 +286,7 @@ namespace Obtevia.GeometryOperations
             // The best-fit line through the edge samples is always offered as an extra candidate,
             // alongside at most two guide groups.
             if (IwGeometryUtilities.BestFitLine(brepSamplePoints.ToList(), out IwVector3d point, out IwVector3d direction))
-                candidateAxes.Add(IwLine.CreateCanonical(in direction, in point, freealgNonPar: 3));
+                candidateAxes.Add(IwLine.CreateCanonical(in point, in direction, 3));
 
             return candidateAxes;
         }
@@ -553,7 +553,7 @@ namespace Obtevia.GeometryOperations
             guideCurve.Evaluate1st(param, true, out IwVector3d center, out IwVector3d axisDir);
             axisDir.Normalize();
 
-            Brep sliceBrep = CutOperations.IntersectWithPlane(sidesInfo.Brep, center, axisDir);
+            Brep sliceBrep = CutOperations.IntersectWithPlane(sidesInfo.Brep, center, axisDir) ?? Brep.Empty();
             // Slicing by a plane can give several faces, for example where the plane also crosses
             // distant parts; only the face containing, or else nearest to, the centre point is
             // kept.
@@ -809,40 +809,23 @@ namespace Obtevia.GeometryOperations
             return info;
         }
 
+        /// <summary>
+        /// Widens the line's interval so that the projections of both points onto it are covered
+        /// (a point at parameter t lies at LinePoint + Scale * t * LineVector).
+        /// </summary>
         private static void EnlargeToCover(this IwLine line, IwVector3d startPoint, IwVector3d endPoint)
         {
-            IwVector3d dir = line.LineVector.Normalize();
+            double speed = line.Scale * line.LineVector.LengthSquared();
+            if (speed == 0)
+                return;
 
-            void checkPoint(IwVector3d point)
-            {
-                bool isPointOnLine = line.ClosestPoint(point, out double t);
-                if (isPointOnLine)
-                {
-                    if (t < 0)
-                    {
-                        line.LineVector = -dir * (line.Point0.DistanceBetween(point) + dir.Length());
-                    }
+            double ParamOf(IwVector3d point) => (point - line.LinePoint).Dot(line.LineVector) / speed;
 
-                    if (t > 1)
-                    {
-                        dir = line.LineVector.Normalize();
-                        line.LineVector = dir * (line.Point0.DistanceBetween(point) + dir.Length());
-                    }
-                }
-                else
-                {
-                    IwExtent1d old = line.NaturalInterval;
-                    t = old.Max;
-
-
-                    double newT = new IwAxis2Placement(line.Point0, IwAxis2Placement.Wcs.ZAxis).XYYIntersect(new IwAxis2Placement(point, dir), out _, out _) ? 1 : -1;
-                    IwExtent1d combined = new IwExtent1d(Math.Min(t, newT), Math.Max(0, newT));
-                    line.Trim(ref combined);
-                }
-            }
-
-            checkPoint(startPoint);
-            checkPoint(endPoint);
+            IwExtent1d old = line.NaturalInterval;
+            double t0 = ParamOf(startPoint);
+            double t1 = ParamOf(endPoint);
+            IwExtent1d combined = new IwExtent1d(Math.Min(old.Min, Math.Min(t0, t1)), Math.Max(old.Max, Math.Max(t0, t1)));
+            line.Trim(ref combined);
         }
 
         private static IwExtent1d EnlargeToCoverInterval(IwAxis2Placement position, IwVector3d startPoint, IwVector3d endPoint, IwExtent1d naturalInterval, double xRadius, double yRadius)
