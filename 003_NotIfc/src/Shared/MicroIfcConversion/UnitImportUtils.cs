@@ -127,7 +127,7 @@ namespace Shared.MicroIfcConversion
             // Currencies are looked up by a fixed dimensions vector with a single 1; this must
             // match the dimensions CreateCurrency produces, or existing currencies are never
             // found.
-            var withSameDimensions = ctx.DimensionMap.GetValueOrDefault(new Obtevia.Units.Dimensions(0, 0, 0, 0, 0, 0, 0, 0, 1, 0));
+            var withSameDimensions = ctx.DimensionMap.GetValueOrDefault(Obtevia.Units.Dimensions.Of(Obtevia.Units.Dimensions.Currency));
 
             // Currency matching is by name only; conversion plays no part.
             var existingCurrency = withSameDimensions?.FirstOrDefault(u => u.Name == name) ?? Obtevia.Units.Unit.Null;
