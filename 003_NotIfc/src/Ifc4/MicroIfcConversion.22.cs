@@ -62,9 +62,9 @@ namespace NotIfc.Ifc4 {
 														// element's IfcGuid.
 														if (!p1.ContentEquals(p2)) {
 															string directStr = direct ? "directly" : "indirectly";
-															Messages.Handle(Messages.Type.WARNING, $"Multiple properties {psetName}, {propName} {directStr} associated with {guid.IfcGuid}");
-															Messages.Handle(Messages.Type.INFO, "        Keeping " + p1.ToIfcString());
-															Messages.Handle(Messages.Type.INFO, "        Discarding " + p2.ToIfcString());
+															Messages.Handle(Messages.Type.Warning, $"Multiple properties {psetName}, {propName} {directStr} associated with {guid.IfcGuid}");
+															Messages.Handle(Messages.Type.Info, "        Keeping " + p1.ToIfcString());
+															Messages.Handle(Messages.Type.Info, "        Discarding " + p2.ToIfcString());
 														}
 													}
 												} else if (direct) {
@@ -100,14 +100,14 @@ namespace NotIfc.Ifc4 {
 						if (directCount > 0) {
 							propDef = psetGroup.Where(x => x.Item3).OrderBy(x => x.Item2.IfcId.Id).Select(x => x.Item2).First();
 							if (directCount > 1) {
-								Messages.Handle(Messages.Type.INFO, $"Multiple {psetGroup.Key.Item2} directly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
+								Messages.Handle(Messages.Type.Info, $"Multiple {psetGroup.Key.Item2} directly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
 							}
 						} else {
 							propDef = psetGroup.OrderBy(x => x.Item2.IfcId.Id).Select(x => x.Item2).First();
 							// Reached only when every entry in the group is indirect, so the total
 							// count is the indirect count.
 							if (psetGroup.Count() > 1) {
-								Messages.Handle(Messages.Type.INFO, $"Multiple {psetGroup.Key.Item2} indirectly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
+								Messages.Handle(Messages.Type.Info, $"Multiple {psetGroup.Key.Item2} indirectly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
 
 							}
 						}
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4 {
 				InsertWindowPanelProperties(diff, guids, winPanel, ctx.UnitTable);
 				break;
 			default:
-				Messages.Handle(Messages.Type.WARNING, "Not implemented : " + psetDef.ToIfcString());
+				Messages.Handle(Messages.Type.Warning, "Not implemented : " + psetDef.ToIfcString());
 				break;
 			}
 		}
@@ -169,6 +169,23 @@ namespace NotIfc.Ifc4 {
 			RunPropertySetDefinitions(diff, db, instanceToType, categoryMap, ctx);
 			RunEntityAttributes(diff, db, instanceToType, categoryMap, ctx);
 			return diff;
+		}
+
+		/// <summary>
+		/// Imports the entity attributes of every object definition that has a category through the
+		/// converter of its class (InsertAttributes), passing the object's type object when
+		/// instanceToType has one. Uncategorised definitions (controls, processes, resources, ...) are
+		/// skipped, as they are by the property sets.
+		/// </summary>
+		static void RunEntityAttributes(PropertyTableModifications diff, IfcDatabase db, Dictionary<QGuid, QGuid> instanceToType, Dictionary<QGuid, MicroIfcTools.FullCategoryInfo> categoryMap, UnitContext ctx)
+		{
+			foreach (IfcObjectDefinition item in db.GetAllEntitiesOfType(IfcClassId.IfcObjectDefinition).Select(x => (IfcObjectDefinition)x))
+			{
+				if (!categoryMap.ContainsKey(item.GlobalId))
+					continue;
+				IfcTypeObject type = instanceToType.TryGetValue(item.GlobalId, out QGuid typeGuid) ? db.GetObject(typeGuid) as IfcTypeObject : null;
+				InsertAttributes(diff, item, type, ctx.UnitTable);
+			}
 		}
 
 		static void RunPropertySetDefinitions(
@@ -212,7 +229,7 @@ namespace NotIfc.Ifc4 {
 		{
 			PropertyTableModifications diff = GeneratePropertyTableModifications(db, instanceToType, categoryMap, ctx);
 			PropertyTableState state = new PropertyTableState();
-			state.ApplyModifications(diff);
+			state.ApplyModifications(diff, false);
 			return state;
 		}
 
@@ -388,7 +405,7 @@ namespace NotIfc.Ifc4 {
 		{
 			RelationTableModifications diff = GenerateRelationTableModifications(db, instanceToType, categoryMap);
 			RelationTableState state = new RelationTableState();
-			state.ApplyModifications(diff);
+			state.ApplyModifications(diff, false);
 			return state;
 		}
 

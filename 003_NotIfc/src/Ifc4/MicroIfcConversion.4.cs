@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4 {
                     if (!map.TryGetValue(obj.GlobalId, out QGuid existingType)) {
                         map.Add(obj.GlobalId, typeObject.GlobalId);
                     } else {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "Multiple IfcTypeObject " + existingType.IfcGuid + " and " + typeObject.GlobalId.IfcGuid + " associated with " + obj.GlobalId.IfcGuid + ".");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "Multiple IfcTypeObject " + existingType.IfcGuid + " and " + typeObject.GlobalId.IfcGuid + " associated with " + obj.GlobalId.IfcGuid + ".");
                     }
                 }
             }
@@ -338,24 +338,24 @@ namespace NotIfc.Ifc4 {
             var stairflight = (IfcStairFlight)basis;
 
             if (stairflight.NumberOfRisers.HasValue) {
-                var key = Obtevia.MicroIfc.DefaultPsetPropertyPaths.NumberOfRisers;
+                var key = new FullPropertyPathId(Obtevia.MicroIfc.PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfRiser);
                 var found = new IntegerProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger, stairflight.NumberOfRisers.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger));
                 // Only an existing entry that actually holds a value blocks the import; an entry
                 // that is present but empty is overwritten by the attribute.
                 if (diff.IntegerDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value.");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value.");
                     }
                 } else {
                     diff.IntegerDiffs.Import(stairflight.GlobalId, key, found);
                 }
             }
             if (stairflight.NumberOfTreads.HasValue) {
-                var key = Obtevia.MicroIfc.DefaultPsetPropertyPaths.NumberOfTreads;
+                var key = new FullPropertyPathId(Obtevia.MicroIfc.PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfTreads);
                 var found = new IntegerProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger, stairflight.NumberOfTreads.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcInteger));
                 if (diff.IntegerDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value.");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value.");
                     }
                 } else {
                     diff.IntegerDiffs.Import(stairflight.GlobalId, key, found);
@@ -365,22 +365,22 @@ namespace NotIfc.Ifc4 {
             // not converted here. A mismatch with the pset value is reported but never resolved in
             // favour of the attribute.
             if (stairflight.RiserHeight.HasValue) {
-                var key = Obtevia.MicroIfc.DefaultPsetPropertyPaths.RiserHeight;
+                var key = new FullPropertyPathId(Obtevia.MicroIfc.PsetPropertyPathEnum.Pset_StairFlightCommon_RiserHeight);
                 var found = new DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, stairflight.RiserHeight.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure));
                 if (diff.DoubleDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value (the latter is often erroneously in ft).");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value (the latter is often erroneously in ft).");
                     }
                 } else {
                     diff.DoubleDiffs.Import(stairflight.GlobalId, key, found);
                 }
             }
             if (stairflight.TreadLength.HasValue) {
-                var key = Obtevia.MicroIfc.DefaultPsetPropertyPaths.TreadLength;
+                var key = new FullPropertyPathId(Obtevia.MicroIfc.PsetPropertyPathEnum.Pset_StairFlightCommon_TreadLength);
                 var found = new DoubleProperty(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure, stairflight.TreadLength.Value, unitTable.DefaultUnit(Obtevia.MicroIfc.DefinedTypeEnum.IfcLengthMeasure));
                 if (diff.DoubleDiffs.TryGetValue(stairflight.GlobalId, key, out var _, out var existing) && existing.HasValue) {
                     if (!existing.Equals(found)) {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value (the latter is often erroneously in ft).");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, $"Keeping pset property for {stairflight.GlobalId.IfcGuid} {key} and discarding attribute value (the latter is often erroneously in ft).");
                     }
                 } else {
                     diff.DoubleDiffs.Import(stairflight.GlobalId, key, found);
