@@ -172,13 +172,13 @@ namespace NotIfc.Ifc4
             // area unit, not a length unit.
             if (target.CrossSectionArea != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P30_Area_AreaValue), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, target.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, target.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.CrossSectionArea != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P30_Area_AreaValue), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, typeRoleTyped.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, typeRoleTyped.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
                 }
             }
 
@@ -367,13 +367,13 @@ namespace NotIfc.Ifc4
 
             if (target.CrossSectionArea != null)
             {
-                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P30_Area_AreaValue), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, target.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
+                diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, target.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
             }
             else if (typeRoleTyped != null)
             {
                 if (typeRoleTyped.CrossSectionArea != null)
                 {
-                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.P30_Area_AreaValue), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, typeRoleTyped.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
+                    diff.DoubleDiffs.Import(target.GlobalId, new FullPropertyPathId(EntityPropertyPathEnum.CrossSectionArea), new DoubleProperty(DefinedTypeEnum.IfcAreaMeasure, typeRoleTyped.CrossSectionArea.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcAreaMeasure)));
                 }
             }
 
