@@ -54,7 +54,6 @@ namespace NotIfc.Ifc4
 			case IfcClassId.IfcFeatureElementAddition:
 			case IfcClassId.IfcProjectionElement:
 			case IfcClassId.IfcFeatureElementSubtraction:
-			case IfcClassId.IfcVoidingFeature:
 			case IfcClassId.IfcSurfaceFeature:
 			case IfcClassId.IfcGrid:
 			case IfcClassId.IfcPort:
@@ -377,6 +376,8 @@ namespace NotIfc.Ifc4
 				return objDef is IfcOpeningElement e111 ? Category(IfcObjectDefinitionEnum.IfcOpeningElement, EntityPropertyPathEnum.IfcOpeningElement_PredefinedType, e111.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e111.ObjectType, e111.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcOpeningStandardCase:
 				return objDef is IfcOpeningStandardCase e112 ? Category(IfcObjectDefinitionEnum.IfcOpeningElement, EntityPropertyPathEnum.IfcOpeningElement_PredefinedType, e112.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e112.ObjectType, e112.Database) : MicroIfcTools.FullCategoryInfo.Null;
+			case IfcClassId.IfcVoidingFeature:
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcVoidingFeature, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFurnishingElement:
 				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFurnishingElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFurniture:

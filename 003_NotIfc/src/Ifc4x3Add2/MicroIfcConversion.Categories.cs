@@ -54,7 +54,6 @@ namespace NotIfc.Ifc4x3Add2
 			case IfcClassId.IfcFeatureElementAddition:
 			case IfcClassId.IfcProjectionElement:
 			case IfcClassId.IfcFeatureElementSubtraction:
-			case IfcClassId.IfcVoidingFeature:
 			case IfcClassId.IfcSurfaceFeature:
 			case IfcClassId.IfcLinearElement:
 			case IfcClassId.IfcAlignmentCant:
@@ -414,6 +413,8 @@ namespace NotIfc.Ifc4x3Add2
 				return objDef is IfcEarthworksCut e124 ? Category(IfcObjectDefinitionEnum.IfcEarthworksCut, EntityPropertyPathEnum.IfcEarthworksCut_PredefinedType, e124.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e124.ObjectType, e124.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcOpeningElement:
 				return objDef is IfcOpeningElement e125 ? Category(IfcObjectDefinitionEnum.IfcOpeningElement, EntityPropertyPathEnum.IfcOpeningElement_PredefinedType, e125.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e125.ObjectType, e125.Database) : MicroIfcTools.FullCategoryInfo.Null;
+			case IfcClassId.IfcVoidingFeature:
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcVoidingFeature, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFurnishingElement:
 				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcFurnishingElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcFurniture:
