@@ -16,14 +16,14 @@ namespace NotIfc.Ifc2x3
 				// ELECTRICMETER folds into ENERGYMETER, so after conversion it cannot be told
 				// apart from a real 2x3 ENERGYMETER.
 				case IfcFlowMeterTypeEnum.ELECTRICMETER:
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, "Ifc2x3.IfcFlowMeterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcFlowMeterTypeEnum.ELECTRICMETER to Ifc4.IfcFlowMeterTypeEnum.ENERGYMETER.");
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "Ifc2x3.IfcFlowMeterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcFlowMeterTypeEnum.ELECTRICMETER to Ifc4.IfcFlowMeterTypeEnum.ENERGYMETER.");
 					return new Entry<Ifc4.IfcFlowMeterTypeEnum>(DataEntry.Value, Ifc4.IfcFlowMeterTypeEnum.ENERGYMETER);
 				case IfcFlowMeterTypeEnum.ENERGYMETER:
 					return new Entry<Ifc4.IfcFlowMeterTypeEnum>(DataEntry.Value, Ifc4.IfcFlowMeterTypeEnum.ENERGYMETER);
 				// FLOWMETER has no counterpart here. It falls back to NOTDEFINED, and the old kind
 				// survives only in the message.
 				case IfcFlowMeterTypeEnum.FLOWMETER:
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, "Ifc2x3.IfcFlowMeterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcFlowMeterTypeEnum.FLOWMETER to Ifc4.IfcFlowMeterTypeEnum.NOTDEFINED.");
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "Ifc2x3.IfcFlowMeterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcFlowMeterTypeEnum.FLOWMETER to Ifc4.IfcFlowMeterTypeEnum.NOTDEFINED.");
 					return new Entry<Ifc4.IfcFlowMeterTypeEnum>(DataEntry.Value, Ifc4.IfcFlowMeterTypeEnum.NOTDEFINED);
 				case IfcFlowMeterTypeEnum.GASMETER:
 					return new Entry<Ifc4.IfcFlowMeterTypeEnum>(DataEntry.Value, Ifc4.IfcFlowMeterTypeEnum.GASMETER);

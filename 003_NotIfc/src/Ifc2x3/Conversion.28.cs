@@ -35,7 +35,7 @@ namespace NotIfc.Ifc2x3
             // becomes a plain styled item. The fill style target point and the global or local
             // flag have no place there and are dropped.
             if (entity2x3.FillStyleTarget.Data == DataEntry.Value || entity2x3.GlobalOrLocal.Data == DataEntry.Value)
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcAnnotationFillAreaOccurrence " + ImportIO.ToIfcString(entity2x3.IfcId) + " attributes FillStyleTarget and GlobalOrLocal have no Ifc4 counterpart : dropped.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcAnnotationFillAreaOccurrence " + ImportIO.ToIfcString(entity2x3.IfcId) + " attributes FillStyleTarget and GlobalOrLocal have no Ifc4 counterpart : dropped.");
             new Ifc4.IfcStyledItem(db4, entity2x3.IfcId, entity2x3.Item, entity2x3.Styles, entity2x3.Name);
         }
 
@@ -54,7 +54,7 @@ namespace NotIfc.Ifc2x3
             // approval, a second one requests it, and the actor's role has no place and is dropped.
             if (entity2x3.Approval.Data != DataEntry.Value || entity2x3.Actor.Data != DataEntry.Value || Ifc4.IfcClassId.IfcApproval != db4.GetClassId(entity2x3.Approval.Value))
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcApprovalActorRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect an actor to a converted approval : skipping conversion.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcApprovalActorRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect an actor to a converted approval : skipping conversion.");
                 return;
             }
             var approval = (Ifc4.IfcApproval)db4.GetObject(entity2x3.Approval.Value);
@@ -63,7 +63,7 @@ namespace NotIfc.Ifc2x3
             else if (approval.RequestingApproval.Data != DataEntry.Value)
                 new Ifc4.IfcApproval(db4, approval.IfcId, approval.Identifier, approval.Name, approval.Description, approval.TimeOfApproval, approval.Status, approval.Level, approval.Qualifier, entity2x3.Actor, approval.GivingApproval);
             else
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcApprovalActorRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " : approval " + ImportIO.ToIfcString(approval.IfcId) + " already has a giving and a requesting actor : skipping conversion.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcApprovalActorRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " : approval " + ImportIO.ToIfcString(approval.IfcId) + " already has a giving and a requesting actor : skipping conversion.");
         }
 
         static void CustomConvertApprovalRelationship(Ifc4.IfcDatabase db4, IfcApprovalRelationship entity2x3)
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
             // original id, further ones get ids above the highest id in either database.
             if (entity2x3.RelatedClassifications.Data != DataEntry.Value || entity2x3.ClassifiedConstraint.Data != DataEntry.Value)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcConstraintClassificationRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " has no classifications or no constraint : skipping conversion.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcConstraintClassificationRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " has no classifications or no constraint : skipping conversion.");
                 return;
             }
             var constraint = SingletonList(entity2x3.ClassifiedConstraint);
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3
                 IfcClassId classId = entity2x3.Database.GetClassId(classification);
                 if (classId != IfcClassId.IfcClassificationReference)
                 {
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcConstraintClassificationRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " entry " + ImportIO.ToIfcString(classification) + " refers to " + classId.ToString() + " : skipping entry conversion.");
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcConstraintClassificationRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " entry " + ImportIO.ToIfcString(classification) + " refers to " + classId.ToString() + " : skipping entry conversion.");
                     continue;
                 }
                 new Ifc4.IfcExternalReferenceRelationship(db4, first ? entity2x3.IfcId : new IfcId(nextId++), NullId(), NullId(), new Entry<IfcId>(DataEntry.Value, classification), constraint);
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc2x3
             // ID becomes Identification and the two date selects become date-time texts. The
             // submitting, preparing and target actors have no attribute in the newer schema.
             if (entity2x3.SubmittedBy.Data == DataEntry.Value || entity2x3.PreparedBy.Data == DataEntry.Value || entity2x3.TargetUsers.Data == DataEntry.Value)
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcCostSchedule " + ImportIO.ToIfcString(entity2x3.IfcId) + " attributes SubmittedBy, PreparedBy and TargetUsers have no Ifc4 counterpart : dropped.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcCostSchedule " + ImportIO.ToIfcString(entity2x3.IfcId) + " attributes SubmittedBy, PreparedBy and TargetUsers have no Ifc4 counterpart : dropped.");
             new Ifc4.IfcCostSchedule(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, entity2x3.ObjectType, entity2x3.ID, ConvertCostScheduleTypeEnum(entity2x3.PredefinedType), entity2x3.Status, ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.SubmittedOn, Ifc4.IfcClassId.IfcDateTime), ConvertDateTimeSelect(entity2x3.Database, db4, entity2x3.UpdateDate, Ifc4.IfcClassId.IfcDateTime));
         }
 
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc2x3
         {
             // ControlElementId was removed from the newer schema.
             if (entity2x3.ControlElementId.Data == DataEntry.Value)
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcDistributionControlElement " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute ControlElementId has no Ifc4 counterpart : dropped.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcDistributionControlElement " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute ControlElementId has no Ifc4 counterpart : dropped.");
             new Ifc4.IfcDistributionControlElement(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, entity2x3.ObjectType, entity2x3.ObjectPlacement, entity2x3.Representation, entity2x3.Tag);
         }
 
@@ -238,7 +238,7 @@ namespace NotIfc.Ifc2x3
                             tiles.Add(symbol.Value);
                     }
                     else
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcFillAreaStyleTiles " + ImportIO.ToIfcString(entity2x3.IfcId) + " tile " + ImportIO.ToIfcString(tile) + " has no Ifc4 counterpart : skipping entry conversion.");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcFillAreaStyleTiles " + ImportIO.ToIfcString(entity2x3.IfcId) + " tile " + ImportIO.ToIfcString(tile) + " has no Ifc4 counterpart : skipping entry conversion.");
                 }
             }
             new Ifc4.IfcFillAreaStyleTiles(db4, entity2x3.IfcId, tilingPattern, new Entry<ReadOnlyCollection<IfcId>>(tiles.Count != 0 ? DataEntry.Value : DataEntry.Null, tiles.Count != 0 ? new ReadOnlyCollection<IfcId>(tiles) : ImportIO.EmptyIfcIdCollection), entity2x3.TilingScale);
@@ -308,7 +308,7 @@ namespace NotIfc.Ifc2x3
             Entry<IfcId> textStyle = entity2x3.TextStyle;
             if (textStyle.Data == DataEntry.Value && IfcClassId.IfcTextStyleTextModel != entity2x3.Database.GetClassId(textStyle.Value))
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcTextStyle " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute TextStyle refers to " + entity2x3.Database.GetClassId(textStyle.Value).ToString() + " : dropped.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcTextStyle " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute TextStyle refers to " + entity2x3.Database.GetClassId(textStyle.Value).ToString() + " : dropped.");
                 textStyle = NullId();
             }
             new Ifc4.IfcTextStyle(db4, entity2x3.IfcId, entity2x3.Name, entity2x3.TextCharacterAppearance, textStyle, entity2x3.TextFontStyle, new Entry<bool>(DataEntry.Null, false));

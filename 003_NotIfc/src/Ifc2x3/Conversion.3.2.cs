@@ -17,26 +17,26 @@ namespace NotIfc.Ifc2x3
 				// Each collapsing case posts a suggestion with the entity id before returning, so
 				// the lost detail is recorded for each entity.
 				case IfcSpaceHeaterTypeEnum.SECTIONALRADIATOR:
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, "Ifc2x3.IfcSpaceHeaterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcSpaceHeaterTypeEnum.SECTIONALRADIATOR to Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR.");
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "Ifc2x3.IfcSpaceHeaterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcSpaceHeaterTypeEnum.SECTIONALRADIATOR to Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR.");
 					return new Entry<Ifc4.IfcSpaceHeaterTypeEnum>(DataEntry.Value, Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR);
 				case IfcSpaceHeaterTypeEnum.PANELRADIATOR:
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, "Ifc2x3.IfcSpaceHeaterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcSpaceHeaterTypeEnum.PANELRADIATOR to Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR.");
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "Ifc2x3.IfcSpaceHeaterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcSpaceHeaterTypeEnum.PANELRADIATOR to Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR.");
 					return new Entry<Ifc4.IfcSpaceHeaterTypeEnum>(DataEntry.Value, Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR);
 				case IfcSpaceHeaterTypeEnum.TUBULARRADIATOR:
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, "Ifc2x3.IfcSpaceHeaterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcSpaceHeaterTypeEnum.TUBULARRADIATOR to Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR.");
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "Ifc2x3.IfcSpaceHeaterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcSpaceHeaterTypeEnum.TUBULARRADIATOR to Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR.");
 					return new Entry<Ifc4.IfcSpaceHeaterTypeEnum>(DataEntry.Value, Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR);
 				// CONVECTOR maps one to one without a message. Afterwards it differs from
 				// converted BASEBOARDHEATER or UNITHEATER entries only through the messages.
 				case IfcSpaceHeaterTypeEnum.CONVECTOR:
 					return new Entry<Ifc4.IfcSpaceHeaterTypeEnum>(DataEntry.Value, Ifc4.IfcSpaceHeaterTypeEnum.CONVECTOR);
 				case IfcSpaceHeaterTypeEnum.BASEBOARDHEATER:
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, "Ifc2x3.IfcSpaceHeaterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcSpaceHeaterTypeEnum.BASEBOARDHEATER to Ifc4.IfcSpaceHeaterTypeEnum.CONVECTOR.");
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "Ifc2x3.IfcSpaceHeaterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcSpaceHeaterTypeEnum.BASEBOARDHEATER to Ifc4.IfcSpaceHeaterTypeEnum.CONVECTOR.");
 					return new Entry<Ifc4.IfcSpaceHeaterTypeEnum>(DataEntry.Value, Ifc4.IfcSpaceHeaterTypeEnum.CONVECTOR);
 				case IfcSpaceHeaterTypeEnum.FINNEDTUBEUNIT:
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, "Ifc2x3.IfcSpaceHeaterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcSpaceHeaterTypeEnum.FINNEDTUBEUNIT to Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR.");
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "Ifc2x3.IfcSpaceHeaterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcSpaceHeaterTypeEnum.FINNEDTUBEUNIT to Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR.");
 					return new Entry<Ifc4.IfcSpaceHeaterTypeEnum>(DataEntry.Value, Ifc4.IfcSpaceHeaterTypeEnum.RADIATOR);
 				case IfcSpaceHeaterTypeEnum.UNITHEATER:
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, "Ifc2x3.IfcSpaceHeaterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcSpaceHeaterTypeEnum.UNITHEATER to Ifc4.IfcSpaceHeaterTypeEnum.CONVECTOR.");
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "Ifc2x3.IfcSpaceHeaterType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcSpaceHeaterTypeEnum.UNITHEATER to Ifc4.IfcSpaceHeaterTypeEnum.CONVECTOR.");
 					return new Entry<Ifc4.IfcSpaceHeaterTypeEnum>(DataEntry.Value, Ifc4.IfcSpaceHeaterTypeEnum.CONVECTOR);
 				case IfcSpaceHeaterTypeEnum.USERDEFINED:
 					return new Entry<Ifc4.IfcSpaceHeaterTypeEnum>(DataEntry.Value, Ifc4.IfcSpaceHeaterTypeEnum.USERDEFINED);

@@ -16,10 +16,10 @@ namespace NotIfc.Ifc2x3
 			switch (original.Value)
 			{
 				case IfcTankTypeEnum.PREFORMED:
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, "Ifc2x3.IfcTankType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcTankTypeEnum.PREFORMED to Ifc4.IfcTankTypeEnum.NOTDEFINED.");
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "Ifc2x3.IfcTankType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcTankTypeEnum.PREFORMED to Ifc4.IfcTankTypeEnum.NOTDEFINED.");
 					return new Entry<Ifc4.IfcTankTypeEnum>(DataEntry.Value, Ifc4.IfcTankTypeEnum.NOTDEFINED);
 				case IfcTankTypeEnum.SECTIONAL:
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, "Ifc2x3.IfcTankType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcTankTypeEnum.SECTIONAL to Ifc4.IfcTankTypeEnum.NOTDEFINED.");
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, "Ifc2x3.IfcTankType " + ImportIO.ToIfcString(ifcId) + " : Converting Ifc2x3.IfcTankTypeEnum.SECTIONAL to Ifc4.IfcTankTypeEnum.NOTDEFINED.");
 					return new Entry<Ifc4.IfcTankTypeEnum>(DataEntry.Value, Ifc4.IfcTankTypeEnum.NOTDEFINED);
 				case IfcTankTypeEnum.EXPANSION:
 					return new Entry<Ifc4.IfcTankTypeEnum>(DataEntry.Value, Ifc4.IfcTankTypeEnum.EXPANSION);

@@ -318,7 +318,7 @@ namespace NotIfc.Ifc2x3 {
             // A missing FontFamily produces only an informational message. The entity is still
             // built, with the Null entry passed through as it stands.
             if (entity2x3.FontFamily.Data == DataEntry.Null) {
-                Messages.Handle(Messages.Type.INFO,
+                Messages.Handle(Messages.Type.Info,
                     "Ifc4.IfcTextStyleFontModel.FontFamily is NOT optional, while Ifc2x3.IfcTextStyleFontModel "
                     + ImportIO.ToIfcString(entity2x3.IfcId) + " FontFamily is NIL."
                 );
@@ -840,21 +840,21 @@ namespace NotIfc.Ifc2x3 {
             IfcChamferEdgeFeature entity2x3
         ) {
             if (entity2x3.FeatureLength.Data == DataEntry.Value) {
-                Messages.Handle(Messages.Type.INFO, "Ifc2x3.IfcChamferEdgeFeature "
+                Messages.Handle(Messages.Type.Info, "Ifc2x3.IfcChamferEdgeFeature "
                     + ImportIO.ToIfcString(entity2x3.IfcId) + " : FeatureLength = "
                     + ImportIO.ToIfcString(entity2x3.FeatureLength)
                     + " not converted to Ifc4.IfcVoidingFeature attribute."
                 );
             }
             if (entity2x3.Width.Data == DataEntry.Value) {
-                Messages.Handle(Messages.Type.INFO, "Ifc2x3.IfcChamferEdgeFeature "
+                Messages.Handle(Messages.Type.Info, "Ifc2x3.IfcChamferEdgeFeature "
                     + ImportIO.ToIfcString(entity2x3.IfcId) + " : Width = "
                     + ImportIO.ToIfcString(entity2x3.Width)
                     + " not converted to Ifc4.IfcVoidingFeature attribute."
                 );
             }
             if (entity2x3.Height.Data == DataEntry.Value) {
-                Messages.Handle(Messages.Type.INFO, "Ifc2x3.IfcChamferEdgeFeature "
+                Messages.Handle(Messages.Type.Info, "Ifc2x3.IfcChamferEdgeFeature "
                     + ImportIO.ToIfcString(entity2x3.IfcId) + " : Height = "
                     + ImportIO.ToIfcString(entity2x3.Height)
                     + " not converted to Ifc4.IfcVoidingFeature attribute."
@@ -888,14 +888,14 @@ namespace NotIfc.Ifc2x3 {
             IfcRoundedEdgeFeature entity2x3
         ) {
             if (entity2x3.FeatureLength.Data == DataEntry.Value) {
-                Messages.Handle(Messages.Type.INFO, "Ifc2x3.IfcRoundedEdgeFeature "
+                Messages.Handle(Messages.Type.Info, "Ifc2x3.IfcRoundedEdgeFeature "
                     + ImportIO.ToIfcString(entity2x3.IfcId) + " : FeatureLength = "
                     + ImportIO.ToIfcString(entity2x3.FeatureLength)
                     + " not converted to Ifc4.IfcVoidingFeature attribute."
                 );
             }
             if (entity2x3.Radius.Data == DataEntry.Value) {
-                Messages.Handle(Messages.Type.INFO, "Ifc2x3.IfcRoundedEdgeFeature "
+                Messages.Handle(Messages.Type.Info, "Ifc2x3.IfcRoundedEdgeFeature "
                     + ImportIO.ToIfcString(entity2x3.IfcId) + " : Radius = "
                     + ImportIO.ToIfcString(entity2x3.Radius)
                     + " not converted to Ifc4.IfcVoidingFeature attribute."
@@ -939,7 +939,7 @@ namespace NotIfc.Ifc2x3 {
             string enumString = "Ifc2x3.IfcSurfaceTextureEnum."
                 + entity2x3.TextureType.Value;
             Messages.Handle(
-                Messages.Type.WARNING,
+                Messages.Type.Warning,
                 "Ifc2x3." + entity2x3.ClassId().ToString() + " "
                 + ImportIO.ToIfcString(entity2x3.IfcId)
                 + " : Converting TextureType "
@@ -1030,7 +1030,7 @@ namespace NotIfc.Ifc2x3 {
                     || ((byte)entity2x3.Currency.Value == 0)) {
                 // USER FALLBACK
                 Messages.Handle(
-                    Messages.Type.INFO,
+                    Messages.Type.Info,
                     "Skipping conversion of Ifc2x3.IfcMonetaryUnit "
                     + ImportIO.ToIfcString(entity2x3.IfcId)
                     + " with Currency = "

@@ -14,32 +14,32 @@ namespace NotIfc.Ifc2x3
             // db4.
             if (entity2x3.Degree.Data != DataEntry.Value)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute Degree " + ImportIO.ToIfcString(entity2x3.Degree) + ", but requires value.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute Degree " + ImportIO.ToIfcString(entity2x3.Degree) + ", but requires value.");
                 return;
             }
             int degree = entity2x3.Degree.Value;
             if (degree < 1)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute Degree " + degree + " < 1.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute Degree " + degree + " < 1.");
                 return;
             }
             if (entity2x3.ControlPointsList.Data != DataEntry.Value)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute ControlPointsList " + ImportIO.ToIfcString(entity2x3.ControlPointsList) + ", but requires value.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute ControlPointsList " + ImportIO.ToIfcString(entity2x3.ControlPointsList) + ", but requires value.");
                 return;
             }
             int lastControlPointsIndex = entity2x3.ControlPointsList.Value.Count - 1;
             // A curve needs at least two control points, so the last index must be at least 1.
             if (lastControlPointsIndex < 1)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute SIZE(ControlPointsList) " + (lastControlPointsIndex + 1) + " < 2.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute SIZE(ControlPointsList) " + (lastControlPointsIndex + 1) + " < 2.");
                 return;
             }
             // Keeps n - p non-negative, so segs is at least 0, the arrays below have at least two
             // entries, and the first and last multiplicity slots are distinct.
             if (lastControlPointsIndex < degree)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Conversion of Ifc2x3.IfcBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " to Ifc4.IfcBSplineCurveWithKnots requires upper index control points " + lastControlPointsIndex + " >= degree " + degree + ".");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Conversion of Ifc2x3.IfcBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " to Ifc4.IfcBSplineCurveWithKnots requires upper index control points " + lastControlPointsIndex + " >= degree " + degree + ".");
                 return;
             }
             // n = last control-point index and p = degree. The curve must split into whole Bezier
@@ -49,7 +49,7 @@ namespace NotIfc.Ifc2x3
             int segs = ((lastControlPointsIndex - degree) / degree);
             if (segs * degree + degree != lastControlPointsIndex)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has inconsistent Degree " + degree + " and SIZE(ControlPointsList) " + (lastControlPointsIndex + 1) + ".");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has inconsistent Degree " + degree + " and SIZE(ControlPointsList) " + (lastControlPointsIndex + 1) + ".");
                 return;
             }
             // There are segs + 2 distinct knots: 0, 1, …, segs + 1. Interior knots have
@@ -66,35 +66,35 @@ namespace NotIfc.Ifc2x3
         {
             if (entity2x3.Degree.Data != DataEntry.Value)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcRationalBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute Degree " + ImportIO.ToIfcString(entity2x3.Degree) + ", but requires value.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcRationalBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute Degree " + ImportIO.ToIfcString(entity2x3.Degree) + ", but requires value.");
                 return;
             }
             int degree = entity2x3.Degree.Value;
             if (degree < 1)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcRationalBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute Degree " + degree + " < 1.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcRationalBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute Degree " + degree + " < 1.");
                 return;
             }
             if (entity2x3.ControlPointsList.Data != DataEntry.Value) 
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcRationalBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute ControlPointsList " + ImportIO.ToIfcString(entity2x3.ControlPointsList) + ", but requires value.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcRationalBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute ControlPointsList " + ImportIO.ToIfcString(entity2x3.ControlPointsList) + ", but requires value.");
                 return;
             }
             int lastControlPointsIndex = entity2x3.ControlPointsList.Value.Count - 1;
             if (lastControlPointsIndex < 1)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcRationalBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute SIZE(ControlPointsList) " + (lastControlPointsIndex + 1) + " < 2.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcRationalBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has attribute SIZE(ControlPointsList) " + (lastControlPointsIndex + 1) + " < 2.");
                 return;
             }
             if (lastControlPointsIndex < degree)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Conversion of Ifc2x3.IfcRationalBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " to Ifc4.IfcRationalBSplineCurveWithKnots requires upper index control points " + lastControlPointsIndex + " >= degree " + degree + ".");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Conversion of Ifc2x3.IfcRationalBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " to Ifc4.IfcRationalBSplineCurveWithKnots requires upper index control points " + lastControlPointsIndex + " >= degree " + degree + ".");
                 return;
             }
             int segs = ((lastControlPointsIndex - degree) / degree);
             if (segs * degree + degree != lastControlPointsIndex)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcRationalBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has inconsistent Degree " + degree + " and SIZE(ControlPointsList) " + (lastControlPointsIndex + 1) + ".");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcRationalBezierCurve " + ImportIO.ToIfcString(entity2x3.IfcId) + " has inconsistent Degree " + degree + " and SIZE(ControlPointsList) " + (lastControlPointsIndex + 1) + ".");
                 return;
             }
             // Same knot derivation as for the plain Bezier curve. Weights are passed through
@@ -142,14 +142,14 @@ namespace NotIfc.Ifc2x3
                     }
                     else
                     {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcClassificationItem " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute Notation = " + ImportIO.ToIfcString(entity2x3.Notation) + " refers to " + idtNotation.ToString() + " : skipping conversion.");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcClassificationItem " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute Notation = " + ImportIO.ToIfcString(entity2x3.Notation) + " refers to " + idtNotation.ToString() + " : skipping conversion.");
                         return;
                     }
                 }
             }
             // Reached when Notation is unset or null, or is not an entity reference. The item is
             // then not converted at all.
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcClassificationItem " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute Notation = " + ImportIO.ToIfcString(entity2x3.Notation) + " : skipping conversion.");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcClassificationItem " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute Notation = " + ImportIO.ToIfcString(entity2x3.Notation) + " : skipping conversion.");
         }
         
         static void CustomConvertClassificationItemRelationship(NotIfc.Ifc4.IfcDatabase db4, IfcClassificationItemRelationship entity2x3)
@@ -194,13 +194,13 @@ namespace NotIfc.Ifc2x3
                 }
                 else
                 {
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcClassificationItemRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect Items : skipping conversion.");
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcClassificationItemRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect Items : skipping conversion.");
                     return;
                 }
             }
             else
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcClassificationItemRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect Items : skipping conversion.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcClassificationItemRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " does not connect Items : skipping conversion.");
             }
         }
 
@@ -243,12 +243,12 @@ namespace NotIfc.Ifc2x3
                             }
                             else
                             {
-                                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcClassificationNotation " + ImportIO.ToIfcString(notation.IfcId) + " attribute NotationFacets[" + i + "] = " + ImportIO.ToIfcString(notNotationFacet) + " refers to " + idtNotationFacet.ToString() + " : skipping conversion.");
+                                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcClassificationNotation " + ImportIO.ToIfcString(notation.IfcId) + " attribute NotationFacets[" + i + "] = " + ImportIO.ToIfcString(notNotationFacet) + " refers to " + idtNotationFacet.ToString() + " : skipping conversion.");
                             }
                         }
                         return;
                     }
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcClassificationNotation " + ImportIO.ToIfcString(notation.IfcId) + " attribute NotationFacets = " + ImportIO.ToIfcString(notation.NotationFacets) + " : empty : skipping conversion.");
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcClassificationNotation " + ImportIO.ToIfcString(notation.IfcId) + " attribute NotationFacets = " + ImportIO.ToIfcString(notation.NotationFacets) + " : empty : skipping conversion.");
                     return;
                 }
                 else if (idtRelatingClassification == IfcClassId.IfcClassificationReference)
@@ -256,10 +256,10 @@ namespace NotIfc.Ifc2x3
                     new NotIfc.Ifc4.IfcRelAssociatesClassification(db4, entity2x3.IfcId, entity2x3.GlobalId, entity2x3.OwnerHistory, entity2x3.Name, entity2x3.Description, entity2x3.RelatedObjects, entity2x3.RelatingClassification);
                     return;
                 }
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcRelAssociatesClassification " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute RelatingClassification = " + ImportIO.ToIfcString(entity2x3.RelatingClassification) + " refers to " + idtRelatingClassification.ToString() + " : skipping conversion.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcRelAssociatesClassification " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute RelatingClassification = " + ImportIO.ToIfcString(entity2x3.RelatingClassification) + " refers to " + idtRelatingClassification.ToString() + " : skipping conversion.");
                 return;
             }
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcRelAssociatesClassification " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute RelatingClassification = " + ImportIO.ToIfcString(entity2x3.RelatingClassification) + " : skipping conversion.");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcRelAssociatesClassification " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute RelatingClassification = " + ImportIO.ToIfcString(entity2x3.RelatingClassification) + " : skipping conversion.");
         }
 
         static void CustomConvertMaterialClassificationRelationship(NotIfc.Ifc4.IfcDatabase db4, IfcMaterialClassificationRelationship entity2x3)
@@ -302,7 +302,7 @@ namespace NotIfc.Ifc2x3
                                 }
                                 else
                                 {
-                                    Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcClassificationNotation " + ImportIO.ToIfcString(notation.IfcId) + " attribute NotationFacets[" + i + "] = " + ImportIO.ToIfcString(notNotationFacet) + " refers to " + idtNotationFacet.ToString() + " : skipping conversion.");
+                                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcClassificationNotation " + ImportIO.ToIfcString(notation.IfcId) + " attribute NotationFacets[" + i + "] = " + ImportIO.ToIfcString(notNotationFacet) + " refers to " + idtNotationFacet.ToString() + " : skipping conversion.");
                                 }
                             }
                         }
@@ -313,7 +313,7 @@ namespace NotIfc.Ifc2x3
                     }
                     else
                     {
-                        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute MaterialClassifications entry " + ImportIO.ToIfcString(idt) + " refers to " + idtNotationApparent.ToString() + " : skipping entry conversion.");
+                        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute MaterialClassifications entry " + ImportIO.ToIfcString(idt) + " refers to " + idtNotationApparent.ToString() + " : skipping entry conversion.");
                     }
                 }
                 // Creates the relationship only if at least one usable reference survived.
@@ -322,10 +322,10 @@ namespace NotIfc.Ifc2x3
                     new NotIfc.Ifc4.IfcMaterialClassificationRelationship(db4, entity2x3.IfcId, new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, new ReadOnlyCollection<IfcId>(rgidts.ToArray())), entity2x3.ClassifiedMaterial);
                     return;
                 }
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute MaterialClassifications does not contain valid data : skipping conversion.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute MaterialClassifications does not contain valid data : skipping conversion.");
                 return;
             }
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute MaterialClassifications = " + ImportIO.ToIfcString(entity2x3.MaterialClassifications) + " : skipping conversion.");
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcMaterialClassificationRelationship " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute MaterialClassifications = " + ImportIO.ToIfcString(entity2x3.MaterialClassifications) + " : skipping conversion.");
         }
 
         static void CustomConvertMetric(NotIfc.Ifc4.IfcDatabase db4, IfcMetric entity2x3)
@@ -399,7 +399,7 @@ namespace NotIfc.Ifc2x3
             // converted.
             if (entity2x3.ResultValues.Data != DataEntry.Null)
             {
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "Ifc2x3.IfcObjective " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute ResultValues = " + ImportIO.ToIfcString(entity2x3.ResultValues) + " deprecated : skipping conversion.");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "Ifc2x3.IfcObjective " + ImportIO.ToIfcString(entity2x3.IfcId) + " attribute ResultValues = " + ImportIO.ToIfcString(entity2x3.ResultValues) + " deprecated : skipping conversion.");
             }
             // The single BenchmarkValues reference becomes a one-element list. Its unset or null
             // state is copied, and an empty collection is used when it has no value. The logical

@@ -76,19 +76,19 @@ namespace NotIfc.Ifc2x3
             // On a parse failure the attribute falls back to an unset entry and the overall result
             // turns false, but parsing goes on so every bad attribute is reported and an object is
             // still built.
-            if (!ImportIO.TryFromIfcString(datum, out baseSurface_1)) { r = false; Messages.Handle(Messages.Type.ERROR, "IfcPolygonalBoundedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId> " + "from " + datum); baseSurface_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(datum, out baseSurface_1)) { r = false; Messages.Handle(Messages.Type.Error, "IfcPolygonalBoundedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId> " + "from " + datum); baseSurface_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
             datum = data.Count > 1 ? data[1] : "$";
             Entry<bool> agreementFlag_2;
-            if (!ImportIO.TryFromIfcString(datum, out agreementFlag_2)) { r = false; Messages.Handle(Messages.Type.ERROR, "IfcPolygonalBoundedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<bool> " + "from " + datum); agreementFlag_2 = new Entry<bool>(DataEntry.Null, false); }
+            if (!ImportIO.TryFromIfcString(datum, out agreementFlag_2)) { r = false; Messages.Handle(Messages.Type.Error, "IfcPolygonalBoundedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<bool> " + "from " + datum); agreementFlag_2 = new Entry<bool>(DataEntry.Null, false); }
 
             datum = data.Count > 2 ? data[2] : "$";
             Entry<IfcId> position_3;
-            if (!ImportIO.TryFromIfcString(datum, out position_3)) { r = false; Messages.Handle(Messages.Type.ERROR, "IfcPolygonalBoundedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId> " + "from " + datum); position_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(datum, out position_3)) { r = false; Messages.Handle(Messages.Type.Error, "IfcPolygonalBoundedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId> " + "from " + datum); position_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
             datum = data.Count > 3 ? data[3] : "$";
             Entry<IfcId> polygonalBoundary_4;
-            if (!ImportIO.TryFromIfcString(datum, out polygonalBoundary_4)) { r = false; Messages.Handle(Messages.Type.ERROR, "IfcPolygonalBoundedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId> " + "from " + datum); polygonalBoundary_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(datum, out polygonalBoundary_4)) { r = false; Messages.Handle(Messages.Type.Error, "IfcPolygonalBoundedHalfSpace " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId> " + "from " + datum); polygonalBoundary_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 
             // The object is built and registered even when r is false, so callers must check the
             // flag to tell a partial object from a clean one.
@@ -258,7 +258,7 @@ namespace NotIfc.Ifc2x3
             Entry<ReadOnlyCollection<IfcId>> points_1;
             // A failed parse leaves an unset entry backed by the shared empty collection, so later
             // code sees an empty list rather than null.
-            if (!ImportIO.TryFromIfcString(datum, out points_1)) { r = false; Messages.Handle(Messages.Type.ERROR, "IfcPolyline " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>> " + "from " + datum); points_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(datum, out points_1)) { r = false; Messages.Handle(Messages.Type.Error, "IfcPolyline " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>> " + "from " + datum); points_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
             return (r, new IfcPolyline(database, id, points_1));
         }
@@ -393,7 +393,7 @@ namespace NotIfc.Ifc2x3
             Entry<ReadOnlyCollection<IfcId>> polygon_1;
             // A failed parse leaves an unset entry with the shared empty collection, so downstream
             // code never sees a null list.
-            if (!ImportIO.TryFromIfcString(datum, out polygon_1)) { r = false; Messages.Handle(Messages.Type.ERROR, "IfcPolyLoop " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>> " + "from " + datum); polygon_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(datum, out polygon_1)) { r = false; Messages.Handle(Messages.Type.Error, "IfcPolyLoop " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<ReadOnlyCollection<IfcId>> " + "from " + datum); polygon_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
             return (r, new IfcPolyLoop(database, id, polygon_1));
         }

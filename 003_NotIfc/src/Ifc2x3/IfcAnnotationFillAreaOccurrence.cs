@@ -71,7 +71,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(m_1, out Item_1))
             {
                 ok = false;
-                Messages.Handle(Type.ERROR, $"IfcAnnotationFillAreaOccurrence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_1}");
+                Messages.Handle(Type.Error, $"IfcAnnotationFillAreaOccurrence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_1}");
                 // On a parse failure the attribute falls back to unset and ok turns false, but
                 // reading goes on, so one bad field still yields an object and every bad field is
                 // reported.
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(m_2, out Styles_2))
             {
                 ok = false;
-                Messages.Handle(Type.ERROR, $"IfcAnnotationFillAreaOccurrence {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {m_2}");
+                Messages.Handle(Type.Error, $"IfcAnnotationFillAreaOccurrence {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {m_2}");
                 Styles_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(m_3, out Name_3))
             {
                 ok = false;
-                Messages.Handle(Type.ERROR, $"IfcAnnotationFillAreaOccurrence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_3}");
+                Messages.Handle(Type.Error, $"IfcAnnotationFillAreaOccurrence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_3}");
                 Name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(m_4, out FillStyleTarget_4))
             {
                 ok = false;
-                Messages.Handle(Type.ERROR, $"IfcAnnotationFillAreaOccurrence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_4}");
+                Messages.Handle(Type.Error, $"IfcAnnotationFillAreaOccurrence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_4}");
                 FillStyleTarget_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(m_5, out GlobalOrLocal_5))
             {
                 ok = false;
-                Messages.Handle(Type.ERROR, $"IfcAnnotationFillAreaOccurrence {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcGlobalOrLocalEnum> from {m_5}");
+                Messages.Handle(Type.Error, $"IfcAnnotationFillAreaOccurrence {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcGlobalOrLocalEnum> from {m_5}");
                 GlobalOrLocal_5 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
             }
 

@@ -62,7 +62,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(m_1, out Item_1))
             {
                 ok = false;
-                Messages.Handle(Type.ERROR, $"IfcAnnotationSurface {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_1}");
+                Messages.Handle(Type.Error, $"IfcAnnotationSurface {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_1}");
                 // A failed field becomes unset and clears ok; the entity is still created and
                 // registered.
                 Item_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(m_2, out TextureCoordinates_2))
             {
                 ok = false;
-                Messages.Handle(Type.ERROR, $"IfcAnnotationSurface {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_2}");
+                Messages.Handle(Type.Error, $"IfcAnnotationSurface {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_2}");
                 TextureCoordinates_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

@@ -58,7 +58,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(m_1, out Item_1))
             {
                 ok = false;
-                Messages.Handle(Type.ERROR, $"IfcAnnotationSurfaceOccurrence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_1}");
+                Messages.Handle(Type.Error, $"IfcAnnotationSurfaceOccurrence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_1}");
                 Item_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(m_2, out Styles_2))
             {
                 ok = false;
-                Messages.Handle(Type.ERROR, $"IfcAnnotationSurfaceOccurrence {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {m_2}");
+                Messages.Handle(Type.Error, $"IfcAnnotationSurfaceOccurrence {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {m_2}");
                 // Unparseable styles fall back to an unset empty collection, so later set
                 // operations always get a non-null list.
                 Styles_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(m_3, out Name_3))
             {
                 ok = false;
-                Messages.Handle(Type.ERROR, $"IfcAnnotationSurfaceOccurrence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_3}");
+                Messages.Handle(Type.Error, $"IfcAnnotationSurfaceOccurrence {id.ToIfcString()} : Cannot parse Entry<IfcId> from {m_3}");
                 Name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

@@ -60,7 +60,7 @@ public class IfcBooleanResult : IfcGeometricRepresentationItem, IIfcBooleanOpera
     string ifcString = data.Count > 0 ? data[0] : "$";
     if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcBooleanOperator> operator_1)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.ERROR, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcBooleanOperator> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcBooleanOperator> from " + ifcString);
       // On a parse failure the field falls back to a null entry and parsing continues, so one bad
       // field still yields an object, with the failure reported through the returned flag.
       operator_1 = new Entry<IfcBooleanOperator>(DataEntry.Null, IfcBooleanOperator.NULL);
@@ -69,14 +69,14 @@ public class IfcBooleanResult : IfcGeometricRepresentationItem, IIfcBooleanOpera
     ifcString = data.Count > 1 ? data[1] : "$";
     if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> firstOperand_2)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.ERROR, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString);
       firstOperand_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     // SecondOperand : IfcBooleanOperand
     ifcString = data.Count > 2 ? data[2] : "$";
     if (!ImportIO.TrySelectFromIfcString(ifcString, database, out Entry<IfcId> secondOperand_3)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.ERROR, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBooleanResult " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString);
       secondOperand_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     // The object is registered under the id from the record even when isSuccess is false.

@@ -80,7 +80,7 @@ public sealed class IfcBoundaryEdgeCondition : IfcBoundaryCondition {
     string ifcString = data.Count > 0 ? data[0] : "$";
     if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> name_1)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
       // A field that cannot be parsed becomes a null entry, gets reported, and parsing continues,
       // so the object is still built and registered while the returned flag records the failure.
       name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -89,7 +89,7 @@ public sealed class IfcBoundaryEdgeCondition : IfcBoundaryCondition {
     ifcString = data.Count > 1 ? data[1] : "$";
     if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> linearStiffnessByLengthX_2)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
       // The fallback pairs DataEntry.Null with 0; the 0 only matters if later code reads Value
       // without checking Data.
       linearStiffnessByLengthX_2 = new Entry<double>(DataEntry.Null, 0);
@@ -98,35 +98,35 @@ public sealed class IfcBoundaryEdgeCondition : IfcBoundaryCondition {
     ifcString = data.Count > 2 ? data[2] : "$";
     if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> linearStiffnessByLengthY_3)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
       linearStiffnessByLengthY_3 = new Entry<double>(DataEntry.Null, 0);
     }
     // LinearStiffnessByLengthZ : IfcModulusOfLinearSubgradeReactionMeasure
     ifcString = data.Count > 3 ? data[3] : "$";
     if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> linearStiffnessByLengthZ_4)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
       linearStiffnessByLengthZ_4 = new Entry<double>(DataEntry.Null, 0);
     }
     // RotationalStiffnessByLengthX : IfcModulusOfRotationalSubgradeReactionMeasure
     ifcString = data.Count > 4 ? data[4] : "$";
     if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> rotationalStiffnessByLengthX_5)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
       rotationalStiffnessByLengthX_5 = new Entry<double>(DataEntry.Null, 0);
     }
     // RotationalStiffnessByLengthY : IfcModulusOfRotationalSubgradeReactionMeasure
     ifcString = data.Count > 5 ? data[5] : "$";
     if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> rotationalStiffnessByLengthY_6)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
       rotationalStiffnessByLengthY_6 = new Entry<double>(DataEntry.Null, 0);
     }
     // RotationalStiffnessByLengthZ : IfcModulusOfRotationalSubgradeReactionMeasure
     ifcString = data.Count > 6 ? data[6] : "$";
     if (!ImportIO.TryFromIfcString(ifcString, out Entry<double> rotationalStiffnessByLengthZ_7)) {
       isSuccess = false;
-      Messages.Handle(Messages.Type.ERROR, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
+      Messages.Handle(Messages.Type.Error, "IfcBoundaryEdgeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcString);
       rotationalStiffnessByLengthZ_7 = new Entry<double>(DataEntry.Null, 0);
     }
     // The object is registered under the record's id even when some fields failed to parse.

@@ -73,13 +73,13 @@ namespace NotIfc.Ifc2x3
             // On a parse failure the method logs a message, marks the result as failed and
             // substitutes a null entry, so it still returns an object. Callers must check the bool
             // flag.
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { success = false; Messages.Handle(Messages.Type.INFO, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { success = false; Messages.Handle(Messages.Type.Info, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = data.Count > 1 ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<Double> linearStiffnessByAreaX_2)) { success = false; Messages.Handle(Messages.Type.INFO, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); linearStiffnessByAreaX_2 = new Entry<Double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<Double> linearStiffnessByAreaX_2)) { success = false; Messages.Handle(Messages.Type.Info, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); linearStiffnessByAreaX_2 = new Entry<Double>(DataEntry.Null, 0); }
             s = data.Count > 2 ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<Double> linearStiffnessByAreaY_3)) { success = false; Messages.Handle(Messages.Type.INFO, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); linearStiffnessByAreaY_3 = new Entry<Double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<Double> linearStiffnessByAreaY_3)) { success = false; Messages.Handle(Messages.Type.Info, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); linearStiffnessByAreaY_3 = new Entry<Double>(DataEntry.Null, 0); }
             s = data.Count > 3 ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<Double> linearStiffnessByAreaZ_4)) { success = false; Messages.Handle(Messages.Type.INFO, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); linearStiffnessByAreaZ_4 = new Entry<Double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<Double> linearStiffnessByAreaZ_4)) { success = false; Messages.Handle(Messages.Type.Info, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); linearStiffnessByAreaZ_4 = new Entry<Double>(DataEntry.Null, 0); }
             // Constructing through the public constructor registers the record under the given id
             // even when parsing failed.
             return (success, new IfcBoundaryFaceCondition(database, id, name_1, linearStiffnessByAreaX_2, linearStiffnessByAreaY_3, linearStiffnessByAreaZ_4));

@@ -72,21 +72,21 @@ namespace NotIfc.Ifc2x3
             bool success = true;
             string s;
             s = data.Count > 0 ? data[0] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { success = false; Messages.Handle(Messages.Type.INFO, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { success = false; Messages.Handle(Messages.Type.Info, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = data.Count > 1 ? data[1] : "$";
             // Each failure logs a message, clears success and falls back to a null entry with 0,
             // so one bad field doesn't stop the rest from being parsed.
-            if (!ImportIO.TryFromIfcString(s, out Entry<Double> linearStiffnessX_2)) { success = false; Messages.Handle(Messages.Type.INFO, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); linearStiffnessX_2 = new Entry<Double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<Double> linearStiffnessX_2)) { success = false; Messages.Handle(Messages.Type.Info, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); linearStiffnessX_2 = new Entry<Double>(DataEntry.Null, 0); }
             s = data.Count > 2 ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<Double> linearStiffnessY_3)) { success = false; Messages.Handle(Messages.Type.INFO, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); linearStiffnessY_3 = new Entry<Double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<Double> linearStiffnessY_3)) { success = false; Messages.Handle(Messages.Type.Info, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); linearStiffnessY_3 = new Entry<Double>(DataEntry.Null, 0); }
             s = data.Count > 3 ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<Double> linearStiffnessZ_4)) { success = false; Messages.Handle(Messages.Type.INFO, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); linearStiffnessZ_4 = new Entry<Double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<Double> linearStiffnessZ_4)) { success = false; Messages.Handle(Messages.Type.Info, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); linearStiffnessZ_4 = new Entry<Double>(DataEntry.Null, 0); }
             s = data.Count > 4 ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<Double> rotationalStiffnessX_5)) { success = false; Messages.Handle(Messages.Type.INFO, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); rotationalStiffnessX_5 = new Entry<Double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<Double> rotationalStiffnessX_5)) { success = false; Messages.Handle(Messages.Type.Info, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); rotationalStiffnessX_5 = new Entry<Double>(DataEntry.Null, 0); }
             s = data.Count > 5 ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<Double> rotationalStiffnessY_6)) { success = false; Messages.Handle(Messages.Type.INFO, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); rotationalStiffnessY_6 = new Entry<Double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<Double> rotationalStiffnessY_6)) { success = false; Messages.Handle(Messages.Type.Info, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); rotationalStiffnessY_6 = new Entry<Double>(DataEntry.Null, 0); }
             s = data.Count > 6 ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<Double> rotationalStiffnessZ_7)) { success = false; Messages.Handle(Messages.Type.INFO, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); rotationalStiffnessZ_7 = new Entry<Double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<Double> rotationalStiffnessZ_7)) { success = false; Messages.Handle(Messages.Type.Info, "IfcBoundaryNodeCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s); rotationalStiffnessZ_7 = new Entry<Double>(DataEntry.Null, 0); }
             // The record is registered under the given id whether or not parsing succeeded.
             return (success, new IfcBoundaryNodeCondition(database, id, name_1, linearStiffnessX_2, linearStiffnessY_3, linearStiffnessZ_4, rotationalStiffnessX_5, rotationalStiffnessY_6, rotationalStiffnessZ_7));
         }

@@ -52,7 +52,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(data1, out element1))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data1}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data1}");
                 // On a parse failure the field falls back to a null entry and parsing continues.
                 // This lets every bad field be reported in one pass.
                 element1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -62,7 +62,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(data2, out element2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data2}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data2}");
                 element2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data3 = data.Count > 3 ? data[3] : "$";
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(data3, out element3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data3}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data3}");
                 element3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data4 = data.Count > 4 ? data[4] : "$";
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(data4, out element4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data4}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data4}");
                 element4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data5 = data.Count > 5 ? data[5] : "$";
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(data5, out element5))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data5}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data5}");
                 // Collection fields fall back to the shared empty collection instead of null, so
                 // later set and list comparisons never see a null list.
                 element5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(data6, out element6))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data6}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data6}");
                 element6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var data7 = data.Count > 7 ? data[7] : "$";
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(data7, out element7))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data7}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data7}");
                 element7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data8 = data.Count > 8 ? data[8] : "$";
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(data8, out element8))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data8}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data8}");
                 element8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data9 = data.Count > 9 ? data[9] : "$";
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(data9, out element9))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcCableCarrierSegmentTypeEnum> from {data9}");
+                Messages.Handle(Messages.Type.Error, $"IfcCableCarrierSegmentType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcCableCarrierSegmentTypeEnum> from {data9}");
                 element9 = new Entry<IfcCableCarrierSegmentTypeEnum>(DataEntry.Null, IfcCableCarrierSegmentTypeEnum.NULL);
             }
             // The record is built and registered even when result is false. The flag only tells

@@ -58,63 +58,63 @@ namespace NotIfc.Ifc2x3
 			if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> ownerHistory_2 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
 			if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> name_3 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
 				name_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
 			if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> description_4 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
 				description_4 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
 			if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> applicableOccurrence_5 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
 				applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$";
 			if ( !ImportIO.TryFromIfcString( s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
 				hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}
 			s = 6 < data.Count ? data[6] : "$";
 			if ( !ImportIO.TryFromIfcString( s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s );
 				representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
 			}
 			s = 7 < data.Count ? data[7] : "$";
 			if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> tag_8 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
 				tag_8 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 8 < data.Count ? data[8] : "$";
 			if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> elementType_9 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
 				elementType_9 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 9 < data.Count ? data[9] : "$";
 			if ( !ImportIO.TryFromIfcString( s, out Entry<IfcCoilTypeEnum> predefinedType_10 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcCoilTypeEnum> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcCoilType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcCoilTypeEnum> from " + s );
 				predefinedType_10 = new Entry<IfcCoilTypeEnum>( DataEntry.Null, IfcCoilTypeEnum.NULL);
 			}
 			return (allOk, new IfcCoilType( database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10) );

@@ -57,28 +57,28 @@ namespace NotIfc.Ifc2x3
 			if ( !ImportIO.TryFromIfcString( s, out Entry<IfcId> name_1 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcColourRgb " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcColourRgb " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s );
 				name_1 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 1 < data.Count ? data[1] : "$";
 			if ( !ImportIO.TryFromIfcString( s, out Entry<double> red_2 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcColourRgb " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcColourRgb " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s );
 				red_2 = new Entry<double>( DataEntry.Null, 0.0);
 			}
 			s = 2 < data.Count ? data[2] : "$";
 			if ( !ImportIO.TryFromIfcString( s, out Entry<double> green_3 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcColourRgb " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcColourRgb " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s );
 				green_3 = new Entry<double>( DataEntry.Null, 0.0);
 			}
 			s = 3 < data.Count ? data[3] : "$";
 			if ( !ImportIO.TryFromIfcString( s, out Entry<double> blue_4 ) )
 			{
 				allOk = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcColourRgb " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s );
+				Messages.Handle( Messages.Type.Error, "IfcColourRgb " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s );
 				blue_4 = new Entry<double>( DataEntry.Null, 0.0);
 			}
 			return (allOk, new IfcColourRgb( database, id, name_1, red_2, green_3, blue_4 ) );

@@ -53,7 +53,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(str_1, out Entry<IfcId> ownerHistory_2))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.ERROR, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_1}");
+        Messages.Handle(Messages.Type.Error, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_1}");
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(str_2, out Entry<IfcId> name_3))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.ERROR, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_2}");
+        Messages.Handle(Messages.Type.Error, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_2}");
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(str_3, out Entry<IfcId> description_4))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.ERROR, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_3}");
+        Messages.Handle(Messages.Type.Error, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_3}");
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(str_4, out Entry<IfcId> objectType_5))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.ERROR, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_4}");
+        Messages.Handle(Messages.Type.Error, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_4}");
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(str_5, out Entry<IfcId> objectPlacement_6))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.ERROR, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_5}");
+        Messages.Handle(Messages.Type.Error, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_5}");
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(str_6, out Entry<IfcId> representation_7))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.ERROR, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_6}");
+        Messages.Handle(Messages.Type.Error, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_6}");
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(str_7, out Entry<IfcId> tag_8))
       {
         noErrors = false;
-        Messages.Handle(Messages.Type.ERROR, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_7}");
+        Messages.Handle(Messages.Type.Error, $@"IfcColumn {id.ToIfcString()} : Cannot parse Entry<IfcId> from {str_7}");
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

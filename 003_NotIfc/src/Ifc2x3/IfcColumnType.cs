@@ -87,35 +87,35 @@ namespace NotIfc.Ifc2x3
 				// Parse failures do not stop parsing: each bad attribute is reported, replaced by
 				// a null entry, and the object is still built and added, with ok_1 false.
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ownerHistory_2);
+				Messages.Handle(Messages.Type.Error, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ownerHistory_2);
 				ownerHistory_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var name_4 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(name_4, out Entry<IfcId> name_5))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + name_4);
+				Messages.Handle(Messages.Type.Error, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + name_4);
 				name_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var description_7 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(description_7, out Entry<IfcId> description_8))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + description_7);
+				Messages.Handle(Messages.Type.Error, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + description_7);
 				description_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var applicableOccurrence_10 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(applicableOccurrence_10, out Entry<IfcId> applicableOccurrence_11))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + applicableOccurrence_10);
+				Messages.Handle(Messages.Type.Error, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + applicableOccurrence_10);
 				applicableOccurrence_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var hasPropertySets_13 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(hasPropertySets_13, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_14))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + hasPropertySets_13);
+				Messages.Handle(Messages.Type.Error, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + hasPropertySets_13);
 				// A failed list falls back to an empty collection with a null marker, so later
 				// code never sees a null collection.
 				hasPropertySets_14 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -124,28 +124,28 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(representationMaps_16, out Entry<ReadOnlyCollection<IfcId>> representationMaps_17))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + representationMaps_16);
+				Messages.Handle(Messages.Type.Error, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + representationMaps_16);
 				representationMaps_17 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			var tag_19 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(tag_19, out Entry<IfcId> tag_20))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tag_19);
+				Messages.Handle(Messages.Type.Error, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tag_19);
 				tag_20 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var elementType_22 = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(elementType_22, out Entry<IfcId> elementType_23))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + elementType_22);
+				Messages.Handle(Messages.Type.Error, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + elementType_22);
 				elementType_23 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var predefinedType_25 = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(predefinedType_25, out Entry<IfcColumnTypeEnum> predefinedType_26))
 			{
 				ok_1 = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcColumnTypeEnum> from " + predefinedType_25);
+				Messages.Handle(Messages.Type.Error, "IfcColumnType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcColumnTypeEnum> from " + predefinedType_25);
 				predefinedType_26 = new Entry<IfcColumnTypeEnum>(DataEntry.Null, IfcColumnTypeEnum.NULL);
 			}
 			return (ok_1, new IfcColumnType(database, id, globalId_1, 

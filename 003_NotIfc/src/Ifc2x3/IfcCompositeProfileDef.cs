@@ -93,19 +93,19 @@ namespace NotIfc.Ifc2x3
         { bool success = true; string s = (0 < data.Count ? data[0] : "$");
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcProfileTypeEnum> profileType_1))
             { success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + s);
                 profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
             s = (1 < data.Count ? data[1] : "$");
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> profileName_2))
             { success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = (2 < data.Count ? data[2] : "$");
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> profiles_3))
             { success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // An unparsable profile list becomes unset with an empty collection, so later
                 // enumeration finds nothing instead of a null.
                 profiles_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3
             s = (3 < data.Count ? data[3] : "$");
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> label_4))
             { success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCompositeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcCompositeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 label_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcCompositeProfileDef(database, id, profileType_1, profileName_2, profiles_3, label_4)); }

@@ -66,35 +66,35 @@ namespace NotIfc.Ifc2x3
 			// they point to must be readable from it.
 			if(!ImportIO.TrySelectFromIfcString(dataString, database, out pointOnRelatingElement_1)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ($"{nameof(IfcConnectionPointEccentricity)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {dataString}"));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ($"{nameof(IfcConnectionPointEccentricity)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {dataString}"));
 				pointOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (1 < data.Count ? data[1] : "$");
 			Entry<IfcId> pointOnRelatedElement_2;
 			if(!ImportIO.TrySelectFromIfcString(dataString, database, out pointOnRelatedElement_2)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ($"{nameof(IfcConnectionPointEccentricity)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {dataString}"));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ($"{nameof(IfcConnectionPointEccentricity)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {dataString}"));
 				pointOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (2 < data.Count ? data[2] : "$");
 			Entry<double> eccentricityInX_3;
 			if(!ImportIO.TryFromIfcString(dataString, out eccentricityInX_3)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ($"{nameof(IfcConnectionPointEccentricity)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataString}"));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ($"{nameof(IfcConnectionPointEccentricity)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataString}"));
 				eccentricityInX_3 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			dataString = (3 < data.Count ? data[3] : "$");
 			Entry<double> eccentricityInY_4;
 			if(!ImportIO.TryFromIfcString(dataString, out eccentricityInY_4)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ($"{nameof(IfcConnectionPointEccentricity)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataString}"));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ($"{nameof(IfcConnectionPointEccentricity)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataString}"));
 				eccentricityInY_4 = new Entry<double>(DataEntry.Null, default(double));
 			}
 			dataString = (4 < data.Count ? data[4] : "$");
 			Entry<double> eccentricityInZ_5;
 			if(!ImportIO.TryFromIfcString(dataString, out eccentricityInZ_5)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ($"{nameof(IfcConnectionPointEccentricity)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataString}"));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ($"{nameof(IfcConnectionPointEccentricity)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {dataString}"));
 				eccentricityInZ_5 = new Entry<double>(DataEntry.Null, default(double));
 			}
 

@@ -50,14 +50,14 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcId> pointOnRelatingElement_1;
 			if(!ImportIO.TrySelectFromIfcString(dataString, database, out pointOnRelatingElement_1)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ($"{nameof(IfcConnectionPointGeometry)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {dataString}"));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ($"{nameof(IfcConnectionPointGeometry)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {dataString}"));
 				pointOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (1 < data.Count ? data[1] : "$");
 			Entry<IfcId> pointOnRelatedElement_2;
 			if(!ImportIO.TrySelectFromIfcString(dataString, database, out pointOnRelatedElement_2)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ($"{nameof(IfcConnectionPointGeometry)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {dataString}"));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ($"{nameof(IfcConnectionPointGeometry)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {dataString}"));
 				pointOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

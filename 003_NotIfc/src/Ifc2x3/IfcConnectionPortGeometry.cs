@@ -50,21 +50,21 @@ namespace NotIfc.Ifc2x3
 			Entry<IfcId> locationAtRelatingElement_1;
 			if(!ImportIO.TrySelectFromIfcString(dataString, database, out locationAtRelatingElement_1)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ($"{nameof(IfcConnectionPortGeometry)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {dataString}"));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ($"{nameof(IfcConnectionPortGeometry)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {dataString}"));
 				locationAtRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (1 < data.Count ? data[1] : "$");
 			Entry<IfcId> locationAtRelatedElement_2;
 			if(!ImportIO.TrySelectFromIfcString(dataString, database, out locationAtRelatedElement_2)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ($"{nameof(IfcConnectionPortGeometry)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {dataString}"));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ($"{nameof(IfcConnectionPortGeometry)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {dataString}"));
 				locationAtRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataString = (2 < data.Count ? data[2] : "$");
 			Entry<IfcId> profileOfPort_3;
 			if(!ImportIO.TryFromIfcString(dataString, out profileOfPort_3)) {
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ($"{nameof(IfcConnectionPortGeometry)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}"));
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ($"{nameof(IfcConnectionPortGeometry)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {dataString}"));
 				profileOfPort_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

@@ -67,7 +67,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out ownerHistory_2 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				ownerHistory_2 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 2 < data.Count ) ? data [ 2 ] : "$" ;
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out name_3 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				name_3 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 3 < data.Count ) ? data [ 3 ] : "$" ;
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out description_4 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				description_4 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 4 < data.Count ) ? data [ 4 ] : "$" ;
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out objectType_5 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				objectType_5 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 5 < data.Count ) ? data [ 5 ] : "$" ;
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out resourceIdentifier_6 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				resourceIdentifier_6 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 6 < data.Count ) ? data [ 6 ] : "$" ;
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out resourceGroup_7 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				resourceGroup_7 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 7 < data.Count ) ? data [ 7 ] : "$" ;
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out resourceConsumption_8 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<Ifc2x3.IfcResourceConsumptionEnum> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<Ifc2x3.IfcResourceConsumptionEnum> from " + str ) ;
 				resourceConsumption_8 = new Entry<IfcResourceConsumptionEnum> ( DataEntry.Null, IfcResourceConsumptionEnum.NULL ) ;
 			}
 			str = ( 8 < data.Count ) ? data [ 8 ] : "$" ;
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out baseQuantity_9 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionEquipmentResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				baseQuantity_9 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			

@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out ownerHistory_2 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				ownerHistory_2 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 2 < data.Count ) ? data [ 2 ] : "$" ;
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out name_3 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				name_3 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 3 < data.Count ) ? data [ 3 ] : "$" ;
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out description_4 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				description_4 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 4 < data.Count ) ? data [ 4 ] : "$" ;
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out objectType_5 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				objectType_5 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 5 < data.Count ) ? data [ 5 ] : "$" ;
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out resourceIdentifier_6 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				resourceIdentifier_6 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 6 < data.Count ) ? data [ 6 ] : "$" ;
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out resourceGroup_7 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				resourceGroup_7 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 7 < data.Count ) ? data [ 7 ] : "$" ;
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out resourceConsumption_8 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<Ifc2x3.IfcResourceConsumptionEnum> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<Ifc2x3.IfcResourceConsumptionEnum> from " + str ) ;
 				resourceConsumption_8 = new Entry<IfcResourceConsumptionEnum> ( DataEntry.Null, IfcResourceConsumptionEnum.NULL ) ;
 			}
 			str = ( 8 < data.Count ) ? data [ 8 ] : "$" ;
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out baseQuantity_9 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<IfcId> from " + str ) ;
 				baseQuantity_9 = new Entry<IfcId> ( DataEntry.Null, NotIfc.IfcId.Null ) ;
 			}
 			str = ( 9 < data.Count ) ? data [ 9 ] : "$" ;
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TrySelectFromIfcString ( str, database, out suppliers_10 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<SELECT (IfcId)> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<SELECT (IfcId)> from " + str ) ;
 				// A failed supplier parse leaves an empty collection with the Null state, not a
 				// null reference.
 				suppliers_10 = new Entry<ReadOnlyCollection<IfcId>> ( DataEntry.Null, ImportIO.EmptyIfcIdCollection ) ;
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc2x3
 			if ( ! ImportIO.TryFromIfcString ( str, out usageRatio_11 ) )
 			{
 				ok = false ;
-				Messages.Handle ( Messages.Type.ERROR, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<double> from " + str ) ;
+				Messages.Handle ( Messages.Type.Error, "IfcConstructionMaterialResource " + id.ToIfcString () + " : Cannot parse Entry<double> from " + str ) ;
 				// A failed ratio is stored as Null with the value 0. The 0 is only meaningful if
 				// the state is checked first.
 				usageRatio_11 = new Entry<double> ( DataEntry.Null, 0 ) ;

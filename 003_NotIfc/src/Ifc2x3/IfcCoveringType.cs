@@ -139,7 +139,7 @@ namespace NotIfc.Ifc2x3
                 // is still built and added to the database, and the false flag in the result is
                 // the only sign it is incomplete.
                 can = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o_2);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o_2);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(o_3, out name_3))
             {
                 can = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o_3);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o_3);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             
@@ -157,7 +157,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(o_4, out description_4))
             {
                 can = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o_4);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o_4);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             
@@ -166,7 +166,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(o_5, out applicableOccurrence_5))
             {
                 can = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o_5);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o_5);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(o_6, out hasPropertySets_6))
             {
                 can = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + o_6);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + o_6);
                 // Collections fall back to the shared empty collection rather than to a null
                 // reference, so later hashing and comparing can enumerate them.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(o_7, out representationMaps_7))
             {
                 can = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + o_7);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + o_7);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             
@@ -195,7 +195,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(o_8, out tag_8))
             {
                 can = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o_8);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o_8);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             
@@ -204,7 +204,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(o_9, out elementType_9))
             {
                 can = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o_9);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + o_9);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -213,7 +213,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(o_10, out predefinedType_10))
             {
                 can = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcCoveringTypeEnum> from " + o_10);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcCoveringType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcCoveringTypeEnum> from " + o_10);
                 // The enum falls back to NULL with a Null entry state, so its hash adds only the
                 // state byte.
                 predefinedType_10 = new Entry<IfcCoveringTypeEnum>(DataEntry.Null, IfcCoveringTypeEnum.NULL);

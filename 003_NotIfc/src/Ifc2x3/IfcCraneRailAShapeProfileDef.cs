@@ -168,105 +168,105 @@ namespace NotIfc.Ifc2x3
                 // A field that fails to parse is logged and replaced by a null entry with a
                 // default value. Parsing continues so every field gets reported, and the entity is
                 // still built and added to the database, with success returned as false.
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from " + entryString);
                 profileType_1 = new Entry<Ifc2x3.IfcProfileTypeEnum>(DataEntry.Null, Ifc2x3.IfcProfileTypeEnum.NULL);
             }
             entryString = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> profileName_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString);
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             entryString = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> position_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString);
                 position_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             entryString = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<double> overallHeight_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 overallHeight_4 = new Entry<double>(DataEntry.Null, 0);
             }
             entryString = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<double> baseWidth2_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 baseWidth2_5 = new Entry<double>(DataEntry.Null, 0);
             }
             entryString = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<double> radius_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 radius_6 = new Entry<double>(DataEntry.Null, 0);
             }
             entryString = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<double> headWidth_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 headWidth_7 = new Entry<double>(DataEntry.Null, 0);
             }
             entryString = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<double> headDepth2_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 headDepth2_8 = new Entry<double>(DataEntry.Null, 0);
             }
             entryString = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<double> headDepth3_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 headDepth3_9 = new Entry<double>(DataEntry.Null, 0);
             }
             entryString = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<double> webThickness_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 webThickness_10 = new Entry<double>(DataEntry.Null, 0);
             }
             entryString = (10 < data.Count) ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<double> baseWidth4_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 baseWidth4_11 = new Entry<double>(DataEntry.Null, 0);
             }
             entryString = (11 < data.Count) ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<double> baseDepth1_12))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 baseDepth1_12 = new Entry<double>(DataEntry.Null, 0);
             }
             entryString = (12 < data.Count) ? data[12] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<double> baseDepth2_13))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 baseDepth2_13 = new Entry<double>(DataEntry.Null, 0);
             }
             entryString = (13 < data.Count) ? data[13] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<double> baseDepth3_14))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 baseDepth3_14 = new Entry<double>(DataEntry.Null, 0);
             }
             entryString = (14 < data.Count) ? data[14] : "$";
             if (!ImportIO.TryFromIfcString(entryString, out Entry<double> centreOfGravityInY_15))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
+                Messages.Handle(Messages.Type.Error, "IfcCraneRailAShapeProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString);
                 centreOfGravityInY_15 = new Entry<double>(DataEntry.Null, 0);
             }
             return (success, new IfcCraneRailAShapeProfileDef(database, id,

@@ -101,7 +101,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(input, out Entry<double> visibleSegmentLength_1))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcCurveStyleFontPattern " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcCurveStyleFontPattern " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + input);
                 // The placeholder value 0 sits behind a Null marker.
                 visibleSegmentLength_1 = new Entry<double>(DataEntry.Null, 0);
             }
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(input, out Entry<double> invisibleSegmentLength_2))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcCurveStyleFontPattern " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcCurveStyleFontPattern " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + input);
                 invisibleSegmentLength_2 = new Entry<double>(DataEntry.Null, 0);
             }
             return (noError, new IfcCurveStyleFontPattern(database, id, 

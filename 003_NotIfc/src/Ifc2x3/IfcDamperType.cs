@@ -134,35 +134,35 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> ownerHistory_2))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 2 ? data[2] : "$" ;
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> name_3))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 3 ? data[3] : "$" ;
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> description_4))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 4 ? data[4] : "$" ;
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> applicableOccurrence_5))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 5 ? data[5] : "$" ;
             if (!ImportIO.TryFromIfcString(input, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
                 // Failed list arguments fall back to an empty collection rather than a null
                 // reference.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -171,28 +171,28 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(input, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             input = data.Count > 7 ? data[7] : "$" ;
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> tag_8))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 8 ? data[8] : "$" ;
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> elementType_9))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 9 ? data[9] : "$" ;
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcDamperTypeEnum> predefinedType_10))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcDamperTypeEnum> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcDamperType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcDamperTypeEnum> from " + input);
                 // The enum gets its NULL member behind a Null marker.
                 predefinedType_10 = new Entry<IfcDamperTypeEnum>(DataEntry.Null, IfcDamperTypeEnum.NULL);
             }

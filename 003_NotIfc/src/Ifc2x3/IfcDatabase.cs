@@ -192,7 +192,7 @@ namespace NotIfc.Ifc2x3
                 removed = CleanUpCycle(toEvaluate, cache, cycles == 0);
                 removedTotal += removed;
                 cycles++;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO,
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Info,
                                       $"----------------- End of clean-up cycle {cycles}; removed: {removed} ------------------");
                 Console.WriteLine($"----------------- End of clean-up cycle {cycles}; removed: {removed} ------------------");
             } 

@@ -90,14 +90,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> dateComponent_1))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcDateAndTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcDateAndTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
                 dateComponent_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = data.Count > 1 ? data[1] : "$" ;
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> timeComponent_2))
             {
                 noError = false;
-                Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcDateAndTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
+                Obtevia.Messages.Handle(Messages.Type.Warning, "IfcDateAndTime " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + input);
                 timeComponent_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (noError, new IfcDateAndTime(database, id, 

@@ -77,7 +77,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out unit_1))
             {
                 hasErrors = true;
-                Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnitElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
+                Messages.Handle(Messages.Type.Error, "IfcDerivedUnitElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + token);
                 unit_1 = new Entry<IfcId>(NotIfc.DataEntry.Null, IfcId.Null);
             }
             token = (1 < data.Count) ? data[1] : "$";
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out exponent_2))
             {
                 hasErrors = true;
-                Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnitElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
+                Messages.Handle(Messages.Type.Error, "IfcDerivedUnitElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
                 exponent_2 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
 

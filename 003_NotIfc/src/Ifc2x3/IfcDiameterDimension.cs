@@ -65,7 +65,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(token, database, out contents_1))
             {
                 hasErrors = true;
-                Messages.Handle(Messages.Type.ERROR, "IfcDiameterDimension " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + token);
+                Messages.Handle(Messages.Type.Error, "IfcDiameterDimension " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + token);
                 contents_1 = new Entry<ReadOnlyCollection<IfcId>>(NotIfc.DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 

@@ -65,14 +65,14 @@ namespace NotIfc.Ifc2x3
             if (!s.TryFromIfcString(out item_1))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionCurveTerminator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionCurveTerminator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 item_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$"; Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> styles_2;
             if (!s.TryFromIfcString(out styles_2))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionCurveTerminator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionCurveTerminator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // A failed set keeps an empty collection rather than null, so later hashing and
                 // comparison never see a null list.
                 styles_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -81,21 +81,21 @@ namespace NotIfc.Ifc2x3
             if (!s.TryFromIfcString(out name_3))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionCurveTerminator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionCurveTerminator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$"; Entry<IfcId> annotatedCurve_4;
             if (!s.TryFromIfcString(out annotatedCurve_4))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionCurveTerminator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionCurveTerminator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 annotatedCurve_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$"; Entry<IfcDimensionExtentUsage> role_5;
             if (!s.TryFromIfcString(out role_5))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionCurveTerminator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcDimensionExtentUsage> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionCurveTerminator " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcDimensionExtentUsage> from " + s);
                 role_5 = new Entry<IfcDimensionExtentUsage>(DataEntry.Null, IfcDimensionExtentUsage.NULL);
             }
             return (valid, new IfcDimensionCurveTerminator(database, id, item_1, styles_2, name_3, annotatedCurve_4, role_5));

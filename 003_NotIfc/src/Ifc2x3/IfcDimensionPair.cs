@@ -54,28 +54,28 @@ namespace NotIfc.Ifc2x3
             if (!s.TryFromIfcString(out name_1))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionPair " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionPair " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$"; Entry<IfcId> description_2;
             if (!s.TryFromIfcString(out description_2))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionPair " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionPair " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$"; Entry<IfcId> relatingDraughtingCallout_3;
             if (!s.TryFromIfcString(out relatingDraughtingCallout_3))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionPair " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionPair " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 relatingDraughtingCallout_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$"; Entry<IfcId> relatedDraughtingCallout_4;
             if (!s.TryFromIfcString(out relatedDraughtingCallout_4))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDimensionPair " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDimensionPair " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 relatedDraughtingCallout_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (valid, new IfcDimensionPair(database, id, name_1, description_2, relatingDraughtingCallout_3, relatedDraughtingCallout_4));

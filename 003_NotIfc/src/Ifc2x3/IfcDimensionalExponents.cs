@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out lengthExponent_1))
             {
                 hasErrors = true;
-                Messages.Handle(Messages.Type.ERROR, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
+                Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
                 // The 0 placed here sits under a null marker, so it is kept apart from a real
                 // exponent of 0 only while the null flag is compared.
                 lengthExponent_1 = new Entry<int>(NotIfc.DataEntry.Null, 0);
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out massExponent_2))
             {
                 hasErrors = true;
-                Messages.Handle(Messages.Type.ERROR, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
+                Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
                 massExponent_2 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
             token = (2 < data.Count) ? data[2] : "$";
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out timeExponent_3))
             {
                 hasErrors = true;
-                Messages.Handle(Messages.Type.ERROR, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
+                Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
                 timeExponent_3 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
             token = (3 < data.Count) ? data[3] : "$";
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out electricCurrentExponent_4))
             {
                 hasErrors = true;
-                Messages.Handle(Messages.Type.ERROR, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
+                Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
                 electricCurrentExponent_4 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
             token = (4 < data.Count) ? data[4] : "$";
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out thermodynamicTemperatureExponent_5))
             {
                 hasErrors = true;
-                Messages.Handle(Messages.Type.ERROR, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
+                Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
                 thermodynamicTemperatureExponent_5 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
             token = (5 < data.Count) ? data[5] : "$";
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out amountOfSubstanceExponent_6))
             {
                 hasErrors = true;
-                Messages.Handle(Messages.Type.ERROR, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
+                Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
                 amountOfSubstanceExponent_6 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
             token = (6 < data.Count) ? data[6] : "$";
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(token, out luminousIntensityExponent_7))
             {
                 hasErrors = true;
-                Messages.Handle(Messages.Type.ERROR, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
+                Messages.Handle(Messages.Type.Error, "IfcDimensionalExponents " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + token);
                 luminousIntensityExponent_7 = new Entry<int>(NotIfc.DataEntry.Null, 0);
             }
 

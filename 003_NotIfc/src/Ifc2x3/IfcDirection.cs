@@ -49,7 +49,7 @@ namespace NotIfc.Ifc2x3
             if (!s.TryFromIfcString(out directionRatios_1))
             {
                 valid = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcDirection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcDirection " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
                 // A failed parse keeps an empty ratio list, never null, marked as unset.
                 directionRatios_1 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
             }

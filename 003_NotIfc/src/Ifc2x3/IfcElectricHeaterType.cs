@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out ownerHistory_2))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -75,7 +75,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out name_3))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out description_4))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out applicableOccurrence_5))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out hasPropertySets_6))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + property);
 				// On failure the set gets an empty collection rather than null, so later hashing
 				// and comparison can enumerate it.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out representationMaps_7))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + property);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out tag_8))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out elementType_9))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + property);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -140,7 +140,7 @@ namespace NotIfc.Ifc2x3
 			if(!ImportIO.TryFromIfcString(property, out predefinedType_10))
 			{
 				valid &= false;
-				Messages.Handle(Messages.Type.WARNING, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElectricHeaterTypeEnum> from " + property);
+				Messages.Handle(Messages.Type.Warning, "IfcElectricHeaterType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElectricHeaterTypeEnum> from " + property);
 				predefinedType_10 = new Entry<IfcElectricHeaterTypeEnum>(DataEntry.Null, IfcElectricHeaterTypeEnum.NULL);
 			}
 			return (valid, new IfcElectricHeaterType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

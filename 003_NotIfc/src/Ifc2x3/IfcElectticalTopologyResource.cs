@@ -74,91 +74,91 @@ namespace NotIfc.Ifc2x3
             if (! ImportIO.TryFromIfcString(text, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = (2 < data.Count) ? data[2] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = (3 < data.Count) ? data[3] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = (4 < data.Count) ? data[4] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<IfcEnergySequenceEnum> energySequence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcEnergySequenceEnum> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcEnergySequenceEnum> from " + text);
                 energySequence_5 = new Entry<IfcEnergySequenceEnum>(DataEntry.Null, IfcEnergySequenceEnum.NULL);
             }
             text = (5 < data.Count) ? data[5] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<IfcId> userDefinedEnergySequence_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 userDefinedEnergySequence_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = (6 < data.Count) ? data[6] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<IfcElectricCurrentEnum> electricCurrentType_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElectricCurrentEnum> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElectricCurrentEnum> from " + text);
                 electricCurrentType_7 = new Entry<IfcElectricCurrentEnum>(DataEntry.Null, IfcElectricCurrentEnum.NULL);
             }
             text = (7 < data.Count) ? data[7] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<double> inputVoltage_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
                 inputVoltage_8 = new Entry<double>(DataEntry.Null, 0d);
             }
             text = (8 < data.Count) ? data[8] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<double> inputFrequency_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
                 inputFrequency_9 = new Entry<double>(DataEntry.Null, 0d);
             }
             text = (9 < data.Count) ? data[9] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<double> fullLoadCurrent_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
                 fullLoadCurrent_10 = new Entry<double>(DataEntry.Null, 0d);
             }
             text = (10 < data.Count) ? data[10] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<double> minimumCircuitCurrent_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
                 minimumCircuitCurrent_11 = new Entry<double>(DataEntry.Null, 0d);
             }
             text = (11 < data.Count) ? data[11] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<double> maximumPowerInput_12))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
                 maximumPowerInput_12 = new Entry<double>(DataEntry.Null, 0d);
             }
             text = (12 < data.Count) ? data[12] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<double> ratedPowerInput_13))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
                 ratedPowerInput_13 = new Entry<double>(DataEntry.Null, 0d);
             }
             text = (13 < data.Count) ? data[13] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<int> inputPhase_14))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalBaseProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + text);
                 inputPhase_14 = new Entry<int>(DataEntry.Null, 0);
             }
             return (success, new IfcElectricalBaseProperties(database, id, globalId_1, ownerHistory_2, name_3, description_4, energySequence_5, userDefinedEnergySequence_6, electricCurrentType_7, inputVoltage_8, inputFrequency_9, fullLoadCurrent_10, minimumCircuitCurrent_11, maximumPowerInput_12, ratedPowerInput_13, inputPhase_14));
@@ -424,28 +424,28 @@ namespace NotIfc.Ifc2x3
             if (! ImportIO.TryFromIfcString(text, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = (2 < data.Count) ? data[2] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = (3 < data.Count) ? data[3] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             text = (4 < data.Count) ? data[4] : "$";
             if (! ImportIO.TryFromIfcString(text, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcElectricalCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+                Messages.Handle(Messages.Type.Warning, "IfcElectricalCircuit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcElectricalCircuit(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5));

@@ -88,7 +88,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(_IfcString, out ownerHistory_2))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(_IfcString, out name_3))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(_IfcString, out description_4))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(_IfcString, out energySequence_5))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcEnergySequenceEnum> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcEnergySequenceEnum> from " + _IfcString);
 				energySequence_5 = new Entry<IfcEnergySequenceEnum>(DataEntry.Null, IfcEnergySequenceEnum.NULL);
 			}
 			
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(_IfcString, out userDefinedEnergySequence_6))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnergyProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnergyProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
 				userDefinedEnergySequence_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			

@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(_IfcString, out name_1))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(_IfcString, out description_2))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(_IfcString, database, out appliedValue_3))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + _IfcString);
 				appliedValue_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(_IfcString, out unitBasis_4))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
 				unitBasis_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(_IfcString, database, out applicableDate_5))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + _IfcString);
 				applicableDate_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(_IfcString, database, out fixedUntilDate_6))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + _IfcString);
 				fixedUntilDate_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(_IfcString, out impactType_7))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
 				impactType_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
@@ -154,7 +154,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(_IfcString, out category_8))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcEnvironmentalImpactCategoryEnum> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcEnvironmentalImpactCategoryEnum> from " + _IfcString);
 				category_8 = new Entry<IfcEnvironmentalImpactCategoryEnum>(DataEntry.Null, IfcEnvironmentalImpactCategoryEnum.NULL);
 			}
 			
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(_IfcString, out userDefinedCategory_9))
 			{
 				parsed = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
+				Messages.Handle(Messages.Type.Error, "IfcEnvironmentalImpactValue " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + _IfcString);
 				userDefinedCategory_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			

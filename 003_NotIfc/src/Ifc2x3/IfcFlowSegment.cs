@@ -59,7 +59,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Handle(Messages.Type.ERROR, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Handle(Messages.Type.Error, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 // A field that fails to parse becomes a null entry so construction can still go
                 // ahead with the remaining fields.
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
@@ -68,42 +68,42 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
             {
                 success = false;
-                Handle(Messages.Type.ERROR, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Handle(Messages.Type.Error, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
             {
                 success = false;
-                Handle(Messages.Type.ERROR, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Handle(Messages.Type.Error, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Handle(Messages.Type.ERROR, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Handle(Messages.Type.Error, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Handle(Messages.Type.ERROR, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Handle(Messages.Type.Error, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Handle(Messages.Type.ERROR, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Handle(Messages.Type.Error, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             dataString = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Handle(Messages.Type.ERROR, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
+                Handle(Messages.Type.Error, "IfcFlowSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (success, new IfcFlowSegment(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

@@ -60,49 +60,49 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(v_1, out Entry<IfcId> ownerHistory_2))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_1);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_1);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string v_2 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(v_2, out Entry<IfcId> name_3))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_2);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_2);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string v_3 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(v_3, out Entry<IfcId> description_4))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_3);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_3);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string v_4 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(v_4, out Entry<IfcId> objectType_5))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_4);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_4);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string v_5 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(v_5, out Entry<IfcId> objectPlacement_6))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_5);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_5);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string v_6 = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(v_6, out Entry<IfcId> representation_7))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_6);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_6);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			string v_7 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(v_7, out Entry<IfcId> tag_8))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_7);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowTerminal " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v_7);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			IfcFlowTerminal res = new IfcFlowTerminal(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8);

@@ -130,7 +130,7 @@ namespace NotIfc.Ifc2x3
 			s = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ContextIdentifier_1))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
 					s);
 				ok = false;
 				ContextIdentifier_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc2x3
 			s = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ContextType_2))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
 					s);
 				ok = false;
 				ContextType_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc2x3
 			s = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<int> CoordinateSpaceDimension_3))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " +
 					s);
 				ok = false;
 				CoordinateSpaceDimension_3 = new Entry<int>(DataEntry.Null, 0);
@@ -157,7 +157,7 @@ namespace NotIfc.Ifc2x3
 			s = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> Precision_4))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " +
 					s);
 				ok = false;
 				Precision_4 = new Entry<double>(DataEntry.Null, 0d);
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc2x3
 			// more than one entity type.
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> WorldCoordinateSystem_5))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " +
 					s);
 				ok = false;
 				WorldCoordinateSystem_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -177,7 +177,7 @@ namespace NotIfc.Ifc2x3
 			s = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> TrueNorth_6))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
 					s);
 				ok = false;
 				TrueNorth_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

@@ -167,7 +167,7 @@ namespace NotIfc.Ifc2x3
 			s = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ContextIdentifier_1))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
 					s);
 				ok = false;
 				ContextIdentifier_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -176,7 +176,7 @@ namespace NotIfc.Ifc2x3
 			s = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ContextType_2))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
 					s);
 				ok = false;
 				ContextType_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc2x3
 			s = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<int> CoordinateSpaceDimension_3))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " +
 					s);
 				ok = false;
 				CoordinateSpaceDimension_3 = new Entry<int>(DataEntry.Null, 0);
@@ -194,7 +194,7 @@ namespace NotIfc.Ifc2x3
 			s = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> Precision_4))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " +
 					s);
 				ok = false;
 				Precision_4 = new Entry<double>(DataEntry.Null, 0d);
@@ -203,7 +203,7 @@ namespace NotIfc.Ifc2x3
 			s = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> WorldCoordinateSystem_5))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " +
 					s);
 				ok = false;
 				WorldCoordinateSystem_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -212,7 +212,7 @@ namespace NotIfc.Ifc2x3
 			s = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> TrueNorth_6))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
 					s);
 				ok = false;
 				TrueNorth_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -221,7 +221,7 @@ namespace NotIfc.Ifc2x3
 			s = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ParentContext_7))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
 					s);
 				ok = false;
 				ParentContext_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -230,7 +230,7 @@ namespace NotIfc.Ifc2x3
 			s = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> TargetScale_8))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " +
 					s);
 				ok = false;
 				TargetScale_8 = new Entry<double>(DataEntry.Null, 0d);
@@ -241,7 +241,7 @@ namespace NotIfc.Ifc2x3
 			// only the null entry marker and never the enum value.
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcGeometricProjectionEnum> TargetView_9))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcGeometricProjectionEnum> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcGeometricProjectionEnum> from " +
 					s);
 				ok = false;
 				TargetView_9 = new Entry<IfcGeometricProjectionEnum>(DataEntry.Null, IfcGeometricProjectionEnum.NULL);
@@ -250,7 +250,7 @@ namespace NotIfc.Ifc2x3
 			s = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> UserDefinedTargetView_10))
 			{
-				Messages.Handle(Messages.Type.ERROR, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
+				Messages.Handle(Messages.Type.Error, "IfcGeometricRepresentationSubContext " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " +
 					s);
 				ok = false;
 				UserDefinedTargetView_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

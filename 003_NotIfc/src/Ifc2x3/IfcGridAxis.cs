@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> AxisTag_1))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGridAxis " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcGridAxis " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				// On a parse failure the attribute falls back to unset and parsing continues. The
 				// entity is still created and added, and only the returned flag reports the error.
 				AxisTag_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -92,14 +92,14 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> AxisCurve_2))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGridAxis " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcGridAxis " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				AxisCurve_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<bool> SameSense_3))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGridAxis " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcGridAxis " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + s);
 				SameSense_3 = new Entry<bool>(DataEntry.Null, false);
 			}
 

@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> PlacementLocation_1))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGridPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcGridPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				// A failed field becomes unset and the entity is still built. Only the returned
 				// flag signals the error.
 				PlacementLocation_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> PlacementRefDirection_2))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGridPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcGridPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				PlacementRefDirection_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

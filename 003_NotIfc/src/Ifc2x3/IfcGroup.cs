@@ -83,7 +83,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				// A failed attribute becomes unset and the group is still created and registered.
 				// The returned flag carries the failure.
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -92,21 +92,21 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
 			{
 				allOk = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcGroup " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

@@ -77,91 +77,91 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> name_1))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
 				name_1 = new Entry < IfcId > (DataEntry.Null, IfcId.Null);
 			}
 			stringValue = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> lightColour_2))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
 				lightColour_2 = new Entry < IfcId > (DataEntry.Null, IfcId.Null);
 			}
 			stringValue = (2 < data.Count) ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> ambientIntensity_3))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
 				ambientIntensity_3 = new Entry < double > (DataEntry.Null, 0.0);
 			}
 			stringValue = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> intensity_4))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
 				intensity_4 = new Entry < double > (DataEntry.Null, 0.0);
 			}
 			stringValue = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> position_5))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
 				position_5 = new Entry < IfcId > (DataEntry.Null, IfcId.Null);
 			}
 			stringValue = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> radius_6))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
 				radius_6 = new Entry < double > (DataEntry.Null, 0.0);
 			}
 			stringValue = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> constantAttenuation_7))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
 				constantAttenuation_7 = new Entry < double > (DataEntry.Null, 0.0);
 			}
 			stringValue = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> distanceAttenuation_8))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
 				distanceAttenuation_8 = new Entry < double > (DataEntry.Null, 0.0);
 			}
 			stringValue = (8 < data.Count) ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> quadricAttenuation_9))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
 				quadricAttenuation_9 = new Entry < double > (DataEntry.Null, 0.0);
 			}
 			stringValue = (9 < data.Count) ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> orientation_10))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
 				orientation_10 = new Entry < IfcId > (DataEntry.Null, IfcId.Null);
 			}
 			stringValue = (10 < data.Count) ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> concentrationExponent_11))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
 				concentrationExponent_11 = new Entry < double > (DataEntry.Null, 0.0);
 			}
 			stringValue = (11 < data.Count) ? data[11] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> spreadAngle_12))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
 				spreadAngle_12 = new Entry < double > (DataEntry.Null, 0.0);
 			}
 			stringValue = (12 < data.Count) ? data[12] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<double> beamWidthAngle_13))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLightSourceSpot " + id.ToIfcString() + " : Cannot parse Entry<double> from " + stringValue);
 				beamWidthAngle_13 = new Entry < double > (DataEntry.Null, 0.0);
 			}
 			// Goes through the public constructor, so the parsed object is added to the database

@@ -57,14 +57,14 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> pnt_1))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
 				pnt_1 = new Entry < IfcId > (DataEntry.Null, IfcId.Null);
 			}
 			stringValue = (1 < data.Count) ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> dir_2))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + stringValue);
 				dir_2 = new Entry < IfcId > (DataEntry.Null, IfcId.Null);
 			}
 			return (success, new IfcLine(database: database, id: id, pnt_1: pnt_1, dir_2: dir_2));

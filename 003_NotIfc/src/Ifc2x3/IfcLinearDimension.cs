@@ -48,7 +48,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(stringValue, database, out Entry<ReadOnlyCollection<IfcId>> contents_1))
     		{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcLinearDimension " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
+				Messages.Handle(Messages.Type.Error, "IfcLinearDimension " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
 				// On failure the contents become a null entry holding an empty collection instead
 				// of a null collection, so later set operations never see null.
 				contents_1 = new Entry < ReadOnlyCollection < IfcId > > (DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -180,39 +180,39 @@ namespace NotIfc.Ifc2x3
         {
             string s; bool success = true;
             s = 0 < data.Count ? data[0] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) 
-	{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+	{ success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
 	
             s = 1 < data.Count ? data[1] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) 
-	{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+	{ success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
 	
             s = 2 < data.Count ? data[2] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcConstraintEnum> constraintGrade_3)) 
-	{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcConstraintEnum> from " + s); constraintGrade_3 = new Entry<IfcConstraintEnum>(DataEntry.Null, IfcConstraintEnum.NULL);}
+	{ success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcConstraintEnum> from " + s); constraintGrade_3 = new Entry<IfcConstraintEnum>(DataEntry.Null, IfcConstraintEnum.NULL);}
 	
             s = 3 < data.Count ? data[3] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> constraintSource_4)) 
-	{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); constraintSource_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+	{ success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); constraintSource_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
 	
             // Creating actor and creation time are select types, so they are resolved against the
             // database rather than parsed alone.
             s = 4 < data.Count ? data[4] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> creatingActor_5))   
-	{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); creatingActor_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+	{ success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); creatingActor_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
 	
             s = 5 < data.Count ? data[5] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> creationTime_6))   
-	{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); creationTime_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+	{ success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); creationTime_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
 	
             s = 6 < data.Count ? data[6] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> userDefinedGrade_7)) 
-	{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); userDefinedGrade_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+	{ success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); userDefinedGrade_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
 	
             s = 7 < data.Count ? data[7] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> benchmarkValues_8)) 
-	{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); benchmarkValues_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+	{ success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); benchmarkValues_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
 	
             s = 8 < data.Count ? data[8] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> resultValues_9)) 
-	{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); resultValues_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+	{ success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); resultValues_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
 	
             s = 9 < data.Count ? data[9] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcObjectiveEnum> objectiveQualifier_10)) 
-	{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcObjectiveEnum> from " + s); objectiveQualifier_10 = new Entry<IfcObjectiveEnum>(DataEntry.Null, IfcObjectiveEnum.NULL);}
+	{ success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcObjectiveEnum> from " + s); objectiveQualifier_10 = new Entry<IfcObjectiveEnum>(DataEntry.Null, IfcObjectiveEnum.NULL);}
 	
             s = 10 < data.Count ? data[10] : "$"; if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> userDefinedQualifier_11)) 
-	{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); userDefinedQualifier_11 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
+	{ success = false; Messages.Handle(Messages.Type.Error, "IfcObjective " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); userDefinedQualifier_11 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);}
 	
             return (success, new IfcObjective(database, id,
 				name_1,

@@ -63,31 +63,31 @@ namespace NotIfc.Ifc2x3
 			var str = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = (5 < data.Count ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> permitID_6)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPermit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				permitID_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (separateSuccess, new IfcPermit(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, permitID_6));
@@ -248,49 +248,49 @@ namespace NotIfc.Ifc2x3
 			var str = (0 < data.Count ? data[0] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> v_id_1)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				v_id_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> v_familyName_2)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				v_familyName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> v_givenName_3)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				v_givenName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			str = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> v_middleNames_4)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				v_middleNames_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			str = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> v_prefixTitles_5)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				v_prefixTitles_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			str = (5 < data.Count ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> v_suffixTitles_6)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				v_suffixTitles_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			str = (6 < data.Count ? data[6] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> v_roles_7)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				v_roles_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			str = (7 < data.Count ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> v_addresses_8)) {
 				separateSuccess = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcPerson " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				v_addresses_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 			}
 			return (separateSuccess, new IfcPerson(database, id, v_id_1, v_familyName_2, v_givenName_3, v_middleNames_4, v_prefixTitles_5, v_suffixTitles_6, v_roles_7, v_addresses_8));

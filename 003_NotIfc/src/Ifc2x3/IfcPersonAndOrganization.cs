@@ -71,13 +71,13 @@ namespace NotIfc.Ifc2x3
         {
             bool success = true;
 						string dataItem = 0 < data.Count ? data[0] : "$";
-						Entry<IfcId> thePerson_1; if (!ImportIO.TryFromIfcString( dataItem, out thePerson_1 )) { success = false; Messages.Handle( Messages.Type.WARNING, "IfcPersonAndOrganization " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); thePerson_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+						Entry<IfcId> thePerson_1; if (!ImportIO.TryFromIfcString( dataItem, out thePerson_1 )) { success = false; Messages.Handle( Messages.Type.Warning, "IfcPersonAndOrganization " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); thePerson_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 						dataItem = 1 < data.Count ? data[1] : "$";
-						Entry<IfcId> theOrganization_2; if (!ImportIO.TryFromIfcString( dataItem, out theOrganization_2 )) { success = false; Messages.Handle( Messages.Type.WARNING, "IfcPersonAndOrganization " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); theOrganization_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+						Entry<IfcId> theOrganization_2; if (!ImportIO.TryFromIfcString( dataItem, out theOrganization_2 )) { success = false; Messages.Handle( Messages.Type.Warning, "IfcPersonAndOrganization " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); theOrganization_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 						dataItem = 2 < data.Count ? data[2] : "$";
 						// On failure Roles gets an empty collection rather than null so later
 						// collection code can still enumerate it.
-						Entry<ReadOnlyCollection<IfcId>> roles_3; if (!ImportIO.TryFromIfcString( dataItem, out roles_3 )) { success = false; Messages.Handle( Messages.Type.WARNING, "IfcPersonAndOrganization " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataItem ); roles_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+						Entry<ReadOnlyCollection<IfcId>> roles_3; if (!ImportIO.TryFromIfcString( dataItem, out roles_3 )) { success = false; Messages.Handle( Messages.Type.Warning, "IfcPersonAndOrganization " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataItem ); roles_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 						return (success, new IfcPersonAndOrganization(
 								database,
 								id,

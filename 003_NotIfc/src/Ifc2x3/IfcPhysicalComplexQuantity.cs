@@ -69,19 +69,19 @@ namespace NotIfc.Ifc2x3
         {
             bool success = true;
 						string dataItem = 0 < data.Count ? data[0] : "$";
-						Entry<IfcId> name_1; if (!ImportIO.TryFromIfcString( dataItem, out name_1 )) { success = false; Messages.Handle( Messages.Type.WARNING, "IfcPhysicalComplexQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+						Entry<IfcId> name_1; if (!ImportIO.TryFromIfcString( dataItem, out name_1 )) { success = false; Messages.Handle( Messages.Type.Warning, "IfcPhysicalComplexQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 						dataItem = 1 < data.Count ? data[1] : "$";
-						Entry<IfcId> description_2; if (!ImportIO.TryFromIfcString( dataItem, out description_2 )) { success = false; Messages.Handle( Messages.Type.WARNING, "IfcPhysicalComplexQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+						Entry<IfcId> description_2; if (!ImportIO.TryFromIfcString( dataItem, out description_2 )) { success = false; Messages.Handle( Messages.Type.Warning, "IfcPhysicalComplexQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 						dataItem = 2 < data.Count ? data[2] : "$";
 						// The failure fallback uses an empty collection so HasQuantities.Value is
 						// never null after a failed parse.
-						Entry<ReadOnlyCollection<IfcId>> hasQuantities_3; if (!ImportIO.TryFromIfcString( dataItem, out hasQuantities_3 )) { success = false; Messages.Handle( Messages.Type.WARNING, "IfcPhysicalComplexQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataItem ); hasQuantities_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+						Entry<ReadOnlyCollection<IfcId>> hasQuantities_3; if (!ImportIO.TryFromIfcString( dataItem, out hasQuantities_3 )) { success = false; Messages.Handle( Messages.Type.Warning, "IfcPhysicalComplexQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataItem ); hasQuantities_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 						dataItem = 3 < data.Count ? data[3] : "$";
-						Entry<IfcId> discrimination_4; if (!ImportIO.TryFromIfcString( dataItem, out discrimination_4 )) { success = false; Messages.Handle( Messages.Type.WARNING, "IfcPhysicalComplexQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); discrimination_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+						Entry<IfcId> discrimination_4; if (!ImportIO.TryFromIfcString( dataItem, out discrimination_4 )) { success = false; Messages.Handle( Messages.Type.Warning, "IfcPhysicalComplexQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); discrimination_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 						dataItem = 4 < data.Count ? data[4] : "$";
-						Entry<IfcId> quality_5; if (!ImportIO.TryFromIfcString( dataItem, out quality_5 )) { success = false; Messages.Handle( Messages.Type.WARNING, "IfcPhysicalComplexQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); quality_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+						Entry<IfcId> quality_5; if (!ImportIO.TryFromIfcString( dataItem, out quality_5 )) { success = false; Messages.Handle( Messages.Type.Warning, "IfcPhysicalComplexQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); quality_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 						dataItem = 5 < data.Count ? data[5] : "$";
-						Entry<IfcId> usage_6; if (!ImportIO.TryFromIfcString( dataItem, out usage_6 )) { success = false; Messages.Handle( Messages.Type.WARNING, "IfcPhysicalComplexQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); usage_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+						Entry<IfcId> usage_6; if (!ImportIO.TryFromIfcString( dataItem, out usage_6 )) { success = false; Messages.Handle( Messages.Type.Warning, "IfcPhysicalComplexQuantity " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + dataItem ); usage_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 						return (success, new IfcPhysicalComplexQuantity(
 								database,
 								id,

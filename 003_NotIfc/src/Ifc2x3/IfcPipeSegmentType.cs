@@ -62,31 +62,31 @@ namespace NotIfc.Ifc2x3
 			// parse with the remaining attributes set to null.
 			dataString = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> ownerHistory_2))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			dataString = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> name_3))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			dataString = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> description_4))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			dataString = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> applicableOccurrence_5))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			dataString = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			dataString = data.Count > 6 ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			dataString = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> tag_8))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			dataString = data.Count > 8 ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> elementType_9))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			dataString = data.Count > 9 ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcPipeSegmentTypeEnum> predefinedType_10))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcPipeSegmentTypeEnum> from " + dataString); predefinedType_10 = new Entry<IfcPipeSegmentTypeEnum>(DataEntry.Null, IfcPipeSegmentTypeEnum.NULL); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegmentType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcPipeSegmentTypeEnum> from " + dataString); predefinedType_10 = new Entry<IfcPipeSegmentTypeEnum>(DataEntry.Null, IfcPipeSegmentTypeEnum.NULL); }
 			// The object is built and registered even when success is false; callers must check
 			// the flag to know whether it holds fallback values.
 			return (success, new IfcPipeSegmentType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -81,28 +81,28 @@ namespace NotIfc.Ifc2x3
 			bool success = true;
 			dataString = data.Count > 0 ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<bool> repeatS_1))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + dataString); repeatS_1 = new Entry<bool>(DataEntry.Null, false); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + dataString); repeatS_1 = new Entry<bool>(DataEntry.Null, false); }
 			dataString = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<bool> repeatT_2))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + dataString); repeatT_2 = new Entry<bool>(DataEntry.Null, false); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + dataString); repeatT_2 = new Entry<bool>(DataEntry.Null, false); }
 			dataString = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcSurfaceTextureEnum> textureType_3))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSurfaceTextureEnum> from " + dataString); textureType_3 = new Entry<IfcSurfaceTextureEnum>(DataEntry.Null, IfcSurfaceTextureEnum.NULL); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSurfaceTextureEnum> from " + dataString); textureType_3 = new Entry<IfcSurfaceTextureEnum>(DataEntry.Null, IfcSurfaceTextureEnum.NULL); }
 			dataString = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<IfcId> textureTransform_4))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); textureTransform_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString); textureTransform_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			dataString = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<int> width_5))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + dataString); width_5 = new Entry<int>(DataEntry.Null, 0); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + dataString); width_5 = new Entry<int>(DataEntry.Null, 0); }
 			dataString = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<int> height_6))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + dataString); height_6 = new Entry<int>(DataEntry.Null, 0); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + dataString); height_6 = new Entry<int>(DataEntry.Null, 0); }
 			dataString = data.Count > 6 ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<int> colourComponents_7))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + dataString); colourComponents_7 = new Entry<int>(DataEntry.Null, 0); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + dataString); colourComponents_7 = new Entry<int>(DataEntry.Null, 0); }
 			dataString = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(dataString, out Entry<ReadOnlyCollection<IfcId>> pixel_8))
-			{ success = false; Messages.Handle(Messages.Type.ERROR, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString); pixel_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			{ success = false; Messages.Handle(Messages.Type.Error, "IfcPixelTexture " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString); pixel_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			// The object is registered even when some fields failed to parse; the returned flag
 			// tells the caller.
 			return (success, new IfcPixelTexture(database, id, repeatS_1, repeatT_2, textureType_3, textureTransform_4, width_5, height_6, colourComponents_7, pixel_8));

@@ -65,35 +65,35 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // A failed set falls back to an empty collection rather than null, so later set
                 // comparison and hashing have a collection to work on.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -102,28 +102,28 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 9 ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcPlateTypeEnum> predefinedType_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcPlateTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPlateType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcPlateTypeEnum> from " + s);
                 // The NULL enum member is paired with DataEntry.Null, so the placeholder value is
                 // never hashed; only the Data byte is.
                 predefinedType_10 = new Entry<IfcPlateTypeEnum>(DataEntry.Null, IfcPlateTypeEnum.NULL);

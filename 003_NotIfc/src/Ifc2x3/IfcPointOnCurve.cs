@@ -64,14 +64,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> basisCurve_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPointOnCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPointOnCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 basisCurve_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> pointParameter_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPointOnCurve " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPointOnCurve " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 // A failed parameter becomes a Null entry with value 0. A point holding this
                 // fallback still compares equal to another point that failed the same way.
                 pointParameter_2 = new Entry<double>(DataEntry.Null, 0);

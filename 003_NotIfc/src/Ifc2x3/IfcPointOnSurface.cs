@@ -63,21 +63,21 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> basisSurface_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPointOnSurface " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPointOnSurface " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
                 basisSurface_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> pointParameterU_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPointOnSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPointOnSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 pointParameterU_2 = new Entry<double>(DataEntry.Null, 0);
             }
             s = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> pointParameterV_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPointOnSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcPointOnSurface " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
                 // A failed U or V becomes a Null entry with value 0, and success turns false, but
                 // the record is still built and added.
                 pointParameterV_3 = new Entry<double>(DataEntry.Null, 0);

@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tName))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcSurfaceStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 // On a parse failure the field becomes absent and the record is still built; the
                 // caller learns of the failure only through the returned flag.
                 tName = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -83,14 +83,14 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcSurfaceSide> tSide))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyle " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc2x3.IfcSurfaceSide> from " + s );
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcSurfaceStyle " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<Ifc2x3.IfcSurfaceSide> from " + s );
                 tSide = new Entry<IfcSurfaceSide>(DataEntry.Null, IfcSurfaceSide.NULL);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TrySelectFromIfcString( s, database, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId> > tStyles))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyle " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + s );
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcSurfaceStyle " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<SELECT (IfcId)> from " + s );
                 // A failed styles parse leaves an absent entry with an empty collection, so code
                 // that reads Value gets an empty collection rather than null.
                 tStyles = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -300,28 +300,28 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tDiffuseTransmissionColour))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleLighting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleLighting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 tDiffuseTransmissionColour = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tDiffuseReflectionColour))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleLighting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleLighting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 tDiffuseReflectionColour = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tTransmissionColour))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleLighting " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleLighting " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
                 tTransmissionColour = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tReflectanceColour))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleLighting " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleLighting " + ImportIO.ToIfcString( id ) + " : Cannot parse Entry<IfcId> from " + s );
                 tReflectanceColour = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -530,7 +530,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<double> tRefractionIndex))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRefraction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRefraction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 // An unparsed real becomes absent with 0 as its placeholder; the placeholder is
                 // not meaningful while the entry is absent.
                 tRefractionIndex = new Entry<double>(DataEntry.Null, 0d);
@@ -539,7 +539,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<double> tDispersionFactor))
             {
                 success = false;
-                Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcSurfaceStyleRefraction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Messages.Type.Error, "IfcSurfaceStyleRefraction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
                 tDispersionFactor = new Entry<double>(DataEntry.Null, 0d);
             }
 

@@ -85,7 +85,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> name_1))
             {
                 ok = false;
-                Handle(Type.ERROR, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + stringValue);
+                Handle(Type.Error, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + stringValue);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> description_2))
             {
                 ok = false;
-                Handle(Type.ERROR, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + stringValue);
+                Handle(Type.Error, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + stringValue);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(stringValue, database, out Entry<ReadOnlyCollection<IfcId>> assignedItems_3))
             {
                 ok = false;
-                Handle(Type.ERROR, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
+                Handle(Type.Error, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
                 // On failure the list falls back to an empty collection rather than null, so later
                 // code that reads Value does not meet null.
                 assignedItems_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<IfcId> identifier_4))
             {
                 ok = false;
-                Handle(Type.ERROR, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + stringValue);
+                Handle(Type.Error, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + stringValue);
                 identifier_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<LOGICAL> layerOn_5))
             {
                 ok = false;
-                Handle(Type.ERROR, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from " + stringValue);
+                Handle(Type.Error, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from " + stringValue);
                 layerOn_5 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<LOGICAL> layerFrozen_6))
             {
                 ok = false;
-                Handle(Type.ERROR, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from " + stringValue);
+                Handle(Type.Error, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from " + stringValue);
                 layerFrozen_6 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
 
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(stringValue, out Entry<LOGICAL> layerBlocked_7))
             {
                 ok = false;
-                Handle(Type.ERROR, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from " + stringValue);
+                Handle(Type.Error, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<LOGICAL> from " + stringValue);
                 layerBlocked_7 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
 
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(stringValue, database, out Entry<ReadOnlyCollection<IfcId>> layerStyles_8))
             {
                 ok = false;
-                Handle(Type.ERROR, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
+                Handle(Type.Error, $"{nameof(IfcPresentationLayerWithStyle)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
                 layerStyles_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 

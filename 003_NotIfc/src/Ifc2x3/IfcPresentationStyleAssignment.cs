@@ -69,7 +69,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TrySelectFromIfcString(stringValue, database, out Entry<ReadOnlyCollection<IfcId>> styles_1))
             {
                 ok = false;
-                Handle(Type.ERROR, $"{nameof(IfcPresentationStyleAssignment)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
+                Handle(Type.Error, $"{nameof(IfcPresentationStyleAssignment)} {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from " + stringValue);
                 styles_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 

@@ -59,34 +59,34 @@ namespace NotIfc.Ifc2x3
             // missing trailing field is read as "$", the unset marker.
             string d = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> ownerHistory_2))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             d = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> name_3))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             d = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> description_4))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             d = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> applicableOccurrence_5))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             d = data.Count > 5 ? data[5] : "$";
             // A set that fails to parse falls back to an empty id collection rather than a null
             // reference. Later set comparisons and hashing can then assume a collection is
             // present.
             if (!ImportIO.TryFromIfcString(d, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             d = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             d = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> tag_8))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             d = data.Count > 8 ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> elementType_9))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             d = data.Count > 9 ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcPumpTypeEnum> predefinedType_10))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcPumpTypeEnum> from " + d); predefinedType_10 = new Entry<IfcPumpTypeEnum>(DataEntry.Null, IfcPumpTypeEnum.NULL); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcPumpType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcPumpTypeEnum> from " + d); predefinedType_10 = new Entry<IfcPumpTypeEnum>(DataEntry.Null, IfcPumpTypeEnum.NULL); }
             // The public constructor is used, so a parsed object is registered even when success
             // is false.
             return (success, new IfcPumpType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -55,16 +55,16 @@ namespace NotIfc.Ifc2x3
             
             string d = data.Count > 0 ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> name_1))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             d = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> description_2))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             d = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> unit_3))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d); unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             d = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(d, out Entry<double> areaValue_4))
-            { success = false; Messages.Handle(Messages.Type.ERROR, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d); areaValue_4 = new Entry<double>(DataEntry.Null, 0); }
+            { success = false; Messages.Handle(Messages.Type.Error, "IfcQuantityArea " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d); areaValue_4 = new Entry<double>(DataEntry.Null, 0); }
             return (success, new IfcQuantityArea(database, id, name_1, description_2, unit_3, areaValue_4));
         }
         

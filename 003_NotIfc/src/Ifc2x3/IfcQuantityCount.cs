@@ -86,25 +86,25 @@ namespace NotIfc.Ifc2x3
 			txt = data.Count > 0 ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> name_1)) {
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcQuantityCount {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}");
+				Messages.Handle(Messages.Type.Error, $"IfcQuantityCount {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}");
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			txt = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> description_2)) {
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcQuantityCount {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}");
+				Messages.Handle(Messages.Type.Error, $"IfcQuantityCount {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}");
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			txt = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(txt, out Entry<IfcId> unit_3)) {
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcQuantityCount {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}");
+				Messages.Handle(Messages.Type.Error, $"IfcQuantityCount {id.ToIfcString()} : Cannot parse Entry<IfcId> from {txt}");
 				unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			txt = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(txt, out Entry<double> countValue_4)) {
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcQuantityCount {id.ToIfcString()} : Cannot parse Entry<double> from {txt}");
+				Messages.Handle(Messages.Type.Error, $"IfcQuantityCount {id.ToIfcString()} : Cannot parse Entry<double> from {txt}");
 				// A failed count falls back to a null entry holding 0, so the value is only
 				// meaningful when the entry is not null.
 				countValue_4 = new Entry<double>(DataEntry.Null, 0d);

@@ -54,21 +54,21 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(attribute, out Entry<IfcId> name_1))
 			{
 				ok = false;
-				Handle(Type.ERROR, "IfcQuantityVolume " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
+				Handle(Type.Error, "IfcQuantityVolume " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
 				name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			attribute = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(attribute, out Entry<IfcId> description_2))
 			{
 				ok = false;
-				Handle(Type.ERROR, "IfcQuantityVolume " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
+				Handle(Type.Error, "IfcQuantityVolume " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
 				description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			attribute = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(attribute, out Entry<IfcId> unit_3))
 			{
 				ok = false;
-				Handle(Type.ERROR, "IfcQuantityVolume " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
+				Handle(Type.Error, "IfcQuantityVolume " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attribute);
 				unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			attribute = 3 < data.Count ? data[3] : "$";
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(attribute, out Entry<double> volumeValue_4))
 			{
 				ok = false;
-				Handle(Type.ERROR, "IfcQuantityVolume " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + attribute);
+				Handle(Type.Error, "IfcQuantityVolume " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + attribute);
 				volumeValue_4 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			return (ok, new IfcQuantityVolume(database, id,

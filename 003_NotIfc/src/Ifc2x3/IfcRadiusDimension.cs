@@ -47,7 +47,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TrySelectFromIfcString(attribute, database, out Entry<ReadOnlyCollection<IfcId>> contents_1))
 			{
 				ok = false;
-				Handle(Type.ERROR, "IfcRadiusDimension " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + attribute);
+				Handle(Type.Error, "IfcRadiusDimension " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + attribute);
 				contents_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			return (ok, new IfcRadiusDimension(database, id,

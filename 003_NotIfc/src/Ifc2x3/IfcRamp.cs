@@ -109,49 +109,49 @@ namespace NotIfc.Ifc2x3 {
             Entry<IfcId> v1;
             if (!ImportIO.TryFromIfcString(element, out v1)) {
                 returnValue = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
                 v1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             element = data.Count > 2 ? data[2] : "$";
             Entry<IfcId> v2;
             if (!ImportIO.TryFromIfcString(element, out v2)) {
                 returnValue = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
                 v2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             element = data.Count > 3 ? data[3] : "$";
             Entry<IfcId> v3;
             if (!ImportIO.TryFromIfcString(element, out v3)) {
                 returnValue = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
                 v3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             element = data.Count > 4 ? data[4] : "$";
             Entry<IfcId> v4;
             if (!ImportIO.TryFromIfcString(element, out v4)) {
                 returnValue = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
                 v4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             element = data.Count > 5 ? data[5] : "$";
             Entry<IfcId> v5;
             if (!ImportIO.TryFromIfcString(element, out v5)) {
                 returnValue = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
                 v5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             element = data.Count > 6 ? data[6] : "$";
             Entry<IfcId> v6;
             if (!ImportIO.TryFromIfcString(element, out v6)) {
                 returnValue = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
                 v6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             element = data.Count > 7 ? data[7] : "$";
             Entry<IfcId> v7;
             if (!ImportIO.TryFromIfcString(element, out v7)) {
                 returnValue = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + element);
                 v7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             element = data.Count > 8 ? data[8] : "$";
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc2x3 {
             Entry<IfcRampTypeEnum> v8;
             if (!ImportIO.TryFromIfcString(element, out v8)) {
                 returnValue = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcRampTypeEnum> from " + element);
+                Messages.Handle(Messages.Type.Warning, "IfcRamp " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcRampTypeEnum> from " + element);
                 v8 = new Entry<IfcRampTypeEnum>(DataEntry.Null, IfcRampTypeEnum.NULL);
             }
             return (returnValue, new IfcRamp(database, id, globalId_1, v1, v2, v3, v4, v5, v6, v7, v8));

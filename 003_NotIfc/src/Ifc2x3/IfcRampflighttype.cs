@@ -66,7 +66,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out ownerHistoryParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         ownerHistoryParsed = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (2 < data.Count) ? data[2] : "$";
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out nameParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         nameParsed = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (3 < data.Count) ? data[3] : "$";
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out descriptionParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         descriptionParsed = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (4 < data.Count) ? data[4] : "$";
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out applicableOccurrenceParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         applicableOccurrenceParsed = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (5 < data.Count) ? data[5] : "$";
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out hasPropertySetsParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // An empty collection is used rather than null, so later hashing and comparison can read
         // the value without a null check.
         hasPropertySetsParsed = new Entry<ReadOnlyCollection<IfcId>> (DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out representationMapsParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         representationMapsParsed = new Entry<ReadOnlyCollection<IfcId>> (DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = (7 < data.Count) ? data[7] : "$";
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out tagParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         tagParsed = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (8 < data.Count) ? data[8] : "$";
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out elementTypeParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         elementTypeParsed = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (9 < data.Count) ? data[9] : "$";
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out predefinedTypeParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcRampFlightTypeEnum> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRampFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcRampFlightTypeEnum> from " + s);
         predefinedTypeParsed = new Entry<IfcRampFlightTypeEnum>(DataEntry.Null, IfcRampFlightTypeEnum.NULL);
       }
       // Built with the public constructor, so even a partly failed parse adds the record to the

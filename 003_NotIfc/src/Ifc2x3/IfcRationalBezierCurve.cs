@@ -70,7 +70,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out degreeParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
         // The 0 only fills the slot. The entry is marked Null, and hashing and comparison see that
         // state.
         degreeParsed = new Entry<int>(DataEntry.Null, 0);
@@ -80,7 +80,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out controlPointsListParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         controlPointsListParsed = new Entry<ReadOnlyCollection<IfcId>> (DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = (2 < data.Count) ? data[2] : "$";
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out curveFormParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcBSplineCurveForm> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcBSplineCurveForm> from " + s);
         curveFormParsed = new Entry<IfcBSplineCurveForm>(DataEntry.Null, IfcBSplineCurveForm.NULL);
       }
       s = (3 < data.Count) ? data[3] : "$";
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out closedCurveParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
         closedCurveParsed = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
       s = (4 < data.Count) ? data[4] : "$";
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out selfIntersectParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + s);
         selfIntersectParsed = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
       s = (5 < data.Count) ? data[5] : "$";
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc2x3
       if(!ImportIO.TryFromIfcString(s, out weightsDataParsed))
       {
         result = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRationalBezierCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s);
         weightsDataParsed = new Entry<ReadOnlyCollection<double>> (DataEntry.Null, ImportIO.EmptyDoubleCollection);
       }
       var entityParsed = new IfcRationalBezierCurve(database, id, degreeParsed, controlPointsListParsed, curveFormParsed, closedCurveParsed, selfIntersectParsed, weightsDataParsed);

@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out ownerHistory_2))
 			{
 				ret = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Obtevia.Messages.Handle(Messages.Type.Error, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out name_3))
 			{
 				ret = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Obtevia.Messages.Handle(Messages.Type.Error, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out description_4))
 			{
 				ret = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Obtevia.Messages.Handle(Messages.Type.Error, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out relatedObjects_5))
 			{
 				ret = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
+				Obtevia.Messages.Handle(Messages.Type.Error, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
 				// A failed set becomes a null entry holding an empty collection, not a null
 				// reference.
 				relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out relatedObjectsType_6))
 			{
 				ret = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from {str}");
+				Obtevia.Messages.Handle(Messages.Type.Error, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from {str}");
 				relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
 			}
 
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out relatingProcess_7))
 			{
 				ret = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Obtevia.Messages.Handle(Messages.Type.Error, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				relatingProcess_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc2x3
 			if (!ImportIO.TryFromIfcString(str, out quantityInProcess_8))
 			{
 				ret = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+				Obtevia.Messages.Handle(Messages.Type.Error, $"IfcRelAssignsToProcess {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
 				quantityInProcess_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 

@@ -63,7 +63,7 @@ namespace NotIfc.Ifc2x3
                 // A failed field is logged and replaced by an unset default, and parsing goes on.
                 // The record is still built and returned, with success set to false.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error,"IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -71,7 +71,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error,"IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -79,7 +79,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error,"IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error,"IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // An unparseable list falls back to an unset entry holding an empty collection
                 // rather than null.
                 relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcObjectTypeEnum> relatedObjectsType_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error,"IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + s);
                 relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null,IfcObjectTypeEnum.NULL);
             }
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingProduct_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error,"IfcRelAssignsToProduct " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
                 relatingProduct_7 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 

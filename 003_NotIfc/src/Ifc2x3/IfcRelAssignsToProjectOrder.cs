@@ -52,7 +52,7 @@ namespace NotIfc.Ifc2x3
                 // A bad field is logged, set to an unset default, and flagged through success
                 // while parsing continues.
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRelAssignsToProjectOrder " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error,"IfcRelAssignsToProjectOrder " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -60,7 +60,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRelAssignsToProjectOrder " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error,"IfcRelAssignsToProjectOrder " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRelAssignsToProjectOrder " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error,"IfcRelAssignsToProjectOrder " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRelAssignsToProjectOrder " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error,"IfcRelAssignsToProjectOrder " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
             }
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcObjectTypeEnum> relatedObjectsType_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRelAssignsToProjectOrder " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error,"IfcRelAssignsToProjectOrder " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + s);
                 relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null,IfcObjectTypeEnum.NULL);
             }
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingControl_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRelAssignsToProjectOrder " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error,"IfcRelAssignsToProjectOrder " + ImportIO.ToIfcString(id) +" : Cannot parse Entry<IfcId> from " + s);
                 relatingControl_7 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 

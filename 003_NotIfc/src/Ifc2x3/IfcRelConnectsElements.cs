@@ -73,7 +73,7 @@ public class IfcRelConnectsElements : IfcRelConnects
         if ( ! ImportIO.TryFromIfcString( d_1, out ownerHistory_2 ) )
         {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcRelConnectsElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1 );
+            Messages.Handle( Messages.Type.Error, "IfcRelConnectsElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1 );
             ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
         string d_2;// Entry<IfcId>
@@ -82,7 +82,7 @@ public class IfcRelConnectsElements : IfcRelConnects
         if ( ! ImportIO.TryFromIfcString( d_2, out name_3 ) )
         {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcRelConnectsElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_2 );
+            Messages.Handle( Messages.Type.Error, "IfcRelConnectsElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_2 );
             name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
         string d_3;// Entry<IfcId>
@@ -91,7 +91,7 @@ public class IfcRelConnectsElements : IfcRelConnects
         if ( ! ImportIO.TryFromIfcString( d_3, out description_4 ) )
         {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcRelConnectsElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_3 );
+            Messages.Handle( Messages.Type.Error, "IfcRelConnectsElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_3 );
             description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
         string d_4;// IfcConnectionGeometry
@@ -100,7 +100,7 @@ public class IfcRelConnectsElements : IfcRelConnects
         if ( ! ImportIO.TryFromIfcString( d_4, out connectionGeometry_5 ) )
         {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcRelConnectsElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_4 );
+            Messages.Handle( Messages.Type.Error, "IfcRelConnectsElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_4 );
             connectionGeometry_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
         string d_5;// IfcElement
@@ -109,7 +109,7 @@ public class IfcRelConnectsElements : IfcRelConnects
         if ( ! ImportIO.TryFromIfcString( d_5, out relatingElement_6 ) )
         {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcRelConnectsElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_5 );
+            Messages.Handle( Messages.Type.Error, "IfcRelConnectsElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_5 );
             relatingElement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
         string d_6;// IfcElement
@@ -118,7 +118,7 @@ public class IfcRelConnectsElements : IfcRelConnects
         if ( ! ImportIO.TryFromIfcString( d_6, out relatedElement_7 ) )
         {
             success = false;
-            Messages.Handle( Messages.Type.ERROR, "IfcRelConnectsElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_6 );
+            Messages.Handle( Messages.Type.Error, "IfcRelConnectsElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_6 );
             relatedElement_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
         return ( success, new IfcRelConnectsElements( database, id, globalId_1, ownerHistory_2, name_3, description_4, connectionGeometry_5, relatingElement_6, relatedElement_7 ) );

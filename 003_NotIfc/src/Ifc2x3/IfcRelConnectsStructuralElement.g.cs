@@ -34,35 +34,35 @@ namespace NotIfc.Ifc2x3
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> ownerHistory_2 )) 
 			{
 				isValid = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcRelConnectsStructuralElement {(ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle( Messages.Type.Error, $"IfcRelConnectsStructuralElement {(ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {s}");
 				ownerHistory_2 = new Entry<IfcId>( DataEntry.Null , IfcId.Null );
 			} 
 			s  = data.Count > 2 ? data[2] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> name_3 )) 
 			{
 				isValid = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcRelConnectsStructuralElement {(ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle( Messages.Type.Error, $"IfcRelConnectsStructuralElement {(ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {s}");
 				name_3 = new Entry<IfcId>( DataEntry.Null , IfcId.Null );
 			} 
 			s  = data.Count > 3 ? data[3] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> description_4 )) 
 			{
 				isValid = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcRelConnectsStructuralElement {(ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle( Messages.Type.Error, $"IfcRelConnectsStructuralElement {(ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {s}");
 				description_4 = new Entry<IfcId>( DataEntry.Null , IfcId.Null );
 			} 
 			s  = data.Count > 4 ? data[4] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> relatingElement_5 )) 
 			{
 				isValid = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcRelConnectsStructuralElement {(ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle( Messages.Type.Error, $"IfcRelConnectsStructuralElement {(ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {s}");
 				relatingElement_5 = new Entry<IfcId>( DataEntry.Null , IfcId.Null );
 			} 
 			s  = data.Count > 5 ? data[5] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> relatedStructuralMember_6 )) 
 			{
 				isValid = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcRelConnectsStructuralElement {(ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle( Messages.Type.Error, $"IfcRelConnectsStructuralElement {(ImportIO.ToIfcString(id))} : Cannot parse Entry<IfcId> from {s}");
 				relatedStructuralMember_6 = new Entry<IfcId>( DataEntry.Null , IfcId.Null );
 			} 
 			return (isValid, new IfcRelConnectsStructuralElement( database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingElement_5, relatedStructuralMember_6));

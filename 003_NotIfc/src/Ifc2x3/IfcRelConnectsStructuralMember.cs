@@ -72,25 +72,25 @@ namespace NotIfc.Ifc2x3
 			// Index 0 holds the GlobalId, already parsed by the caller, so parsing starts at index
 			// 1.
 			ifcArg = data.Count > 1 ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			ifcArg = data.Count > 2 ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			ifcArg = data.Count > 3 ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			ifcArg = data.Count > 4 ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> relatingStructuralMember_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); relatingStructuralMember_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> relatingStructuralMember_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); relatingStructuralMember_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			ifcArg = data.Count > 5 ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> relatedStructuralConnection_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); relatedStructuralConnection_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> relatedStructuralConnection_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); relatedStructuralConnection_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			ifcArg = data.Count > 6 ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> appliedCondition_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); appliedCondition_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> appliedCondition_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); appliedCondition_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			ifcArg = data.Count > 7 ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> additionalConditions_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); additionalConditions_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> additionalConditions_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); additionalConditions_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			ifcArg = data.Count > 8 ? data[8] : "$";
 			// The fallback for the length is 0.0 marked Null, so it is not taken as a real zero
 			// length.
-			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<Double> supportedLength_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcArg); supportedLength_9 = new Entry<Double>(DataEntry.Null, 0.0d); }
+			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<Double> supportedLength_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<double> from " + ifcArg); supportedLength_9 = new Entry<Double>(DataEntry.Null, 0.0d); }
 			ifcArg = data.Count > 9 ? data[9] : "$";
-			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> conditionCoordinateSystem_10)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(ifcArg, out Entry<IfcId> conditionCoordinateSystem_10)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRelConnectsStructuralMember " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcArg); conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (success, new IfcRelConnectsStructuralMember(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingStructuralMember_5, relatedStructuralConnection_6, appliedCondition_7, additionalConditions_8, supportedLength_9, conditionCoordinateSystem_10));
 		}
 

@@ -68,7 +68,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelContainedInSpatialStructure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelContainedInSpatialStructure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelContainedInSpatialStructure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelContainedInSpatialStructure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelContainedInSpatialStructure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelContainedInSpatialStructure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> relatedElements_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelContainedInSpatialStructure {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelContainedInSpatialStructure {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
                 // A failed element set falls back to a null entry over an empty collection, so
                 // later code never meets a null list from this path.
                 relatedElements_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> relatingStructure_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelContainedInSpatialStructure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelContainedInSpatialStructure {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 relatingStructure_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

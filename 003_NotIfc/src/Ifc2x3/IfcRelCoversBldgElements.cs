@@ -64,7 +64,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelCoversBldgElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelCoversBldgElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelCoversBldgElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelCoversBldgElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelCoversBldgElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelCoversBldgElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> relatingBuildingElement_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelCoversBldgElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelCoversBldgElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 relatingBuildingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> relatedCoverings_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcRelCoversBldgElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcRelCoversBldgElements {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
                 // A failed covering set becomes a null entry over an empty collection rather than
                 // a null list.
                 relatedCoverings_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -66,21 +66,21 @@ namespace NotIfc.Ifc2x3
          // Position 0 holds the global id, which the caller has already parsed, so reading starts
          // at position 1.
          str = (1 < data.Count) ? data[1] : "$";
-         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> OwnerHistory_2)) { OK = false; Messages.Handle(Messages.Type.INFO, "IfcRelCoversSpaces " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); OwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> OwnerHistory_2)) { OK = false; Messages.Handle(Messages.Type.Info, "IfcRelCoversSpaces " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); OwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 
          str = (2 < data.Count) ? data[2] : "$";
-         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> Name_3)) { OK = false; Messages.Handle(Messages.Type.INFO, "IfcRelCoversSpaces " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); Name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> Name_3)) { OK = false; Messages.Handle(Messages.Type.Info, "IfcRelCoversSpaces " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); Name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 
          str = (3 < data.Count) ? data[3] : "$";
-         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> Description_4)) { OK = false; Messages.Handle(Messages.Type.INFO, "IfcRelCoversSpaces " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); Description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> Description_4)) { OK = false; Messages.Handle(Messages.Type.Info, "IfcRelCoversSpaces " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); Description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 
          str = (4 < data.Count) ? data[4] : "$";
-         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> RelatedSpace_5)) { OK = false; Messages.Handle(Messages.Type.INFO, "IfcRelCoversSpaces " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); RelatedSpace_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> RelatedSpace_5)) { OK = false; Messages.Handle(Messages.Type.Info, "IfcRelCoversSpaces " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); RelatedSpace_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 
          str = (5 < data.Count) ? data[5] : "$";
          // An unparsable covering list falls back to a null entry holding an empty collection
          // rather than a null reference, so later code can still enumerate it.
-         if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> RelatedCoverings_6)) { OK = false; Messages.Handle(Messages.Type.INFO, "IfcRelCoversSpaces " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); RelatedCoverings_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); };
+         if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> RelatedCoverings_6)) { OK = false; Messages.Handle(Messages.Type.Info, "IfcRelCoversSpaces " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); RelatedCoverings_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); };
 
          var decode = (IfcBase)new IfcRelCoversSpaces(database, id, globalId_1, OwnerHistory_2, Name_3, Description_4, RelatedSpace_5, RelatedCoverings_6);
 

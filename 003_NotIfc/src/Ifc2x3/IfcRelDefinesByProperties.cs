@@ -53,21 +53,21 @@ namespace NotIfc.Ifc2x3
          string str;
 
          str = (1 < data.Count) ? data[1] : "$";
-         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> OwnerHistory_2)) { OK = false; Messages.Handle(Messages.Type.INFO, "IfcRelDefinesByProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); OwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> OwnerHistory_2)) { OK = false; Messages.Handle(Messages.Type.Info, "IfcRelDefinesByProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); OwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 
          str = (2 < data.Count) ? data[2] : "$";
-         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> Name_3)) { OK = false; Messages.Handle(Messages.Type.INFO, "IfcRelDefinesByProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); Name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> Name_3)) { OK = false; Messages.Handle(Messages.Type.Info, "IfcRelDefinesByProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); Name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 
          str = (3 < data.Count) ? data[3] : "$";
-         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> Description_4)) { OK = false; Messages.Handle(Messages.Type.INFO, "IfcRelDefinesByProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); Description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> Description_4)) { OK = false; Messages.Handle(Messages.Type.Info, "IfcRelDefinesByProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); Description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 
          str = (4 < data.Count) ? data[4] : "$";
          // An unparsable object list falls back to a null entry holding an empty collection, not a
          // null reference.
-         if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> RelatedObjects_5)) { OK = false; Messages.Handle(Messages.Type.INFO, "IfcRelDefinesByProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); RelatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); };
+         if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> RelatedObjects_5)) { OK = false; Messages.Handle(Messages.Type.Info, "IfcRelDefinesByProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str); RelatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); };
 
          str = (5 < data.Count) ? data[5] : "$";
-         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> RelatingPropertyDefinition_6)) { OK = false; Messages.Handle(Messages.Type.INFO, "IfcRelDefinesByProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); RelatingPropertyDefinition_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> RelatingPropertyDefinition_6)) { OK = false; Messages.Handle(Messages.Type.Info, "IfcRelDefinesByProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); RelatingPropertyDefinition_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 
          var decode = (IfcBase)new IfcRelDefinesByProperties(database, id, globalId_1, OwnerHistory_2, Name_3, Description_4, RelatedObjects_5, RelatingPropertyDefinition_6);
 

@@ -60,7 +60,7 @@ namespace NotIfc.Ifc2x3
 			text = 3 < data.Count ? data[3] : "$";
 			if (!text.TryFromIfcString(out Entry<IfcId> description_4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRelReferencedInSpatialStructure " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + text); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			text = 4 < data.Count ? data[4] : "$";
-			if (!text.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> relatedElements_5)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRelReferencedInSpatialStructure " + id.ToIfcString() + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); relatedElements_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!text.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> relatedElements_5)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRelReferencedInSpatialStructure " + id.ToIfcString() + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); relatedElements_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			text = 5 < data.Count ? data[5] : "$";
 			if (!text.TryFromIfcString(out Entry<IfcId> relatingStructure_6)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRelReferencedInSpatialStructure " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + text); relatingStructure_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			IfcBase entity = new IfcRelReferencedInSpatialStructure(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedElements_5, relatingStructure_6);

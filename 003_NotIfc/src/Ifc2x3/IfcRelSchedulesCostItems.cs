@@ -54,7 +54,7 @@ namespace NotIfc.Ifc2x3
 			text = 3 < data.Count ? data[3] : "$";
 			if (!text.TryFromIfcString(out Entry<IfcId> description_4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<IfcId> from " + text); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			text = 4 < data.Count ? data[4] : "$";
-			if (!text.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!text.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			text = 5 < data.Count ? data[5] : "$";
 			// An unparsable type falls back to an unset entry holding IfcObjectTypeEnum.NULL.
 			if (!text.TryFromIfcString(out Entry<IfcObjectTypeEnum> relatedObjectsType_6)) { result = false; Messages.Handle(Messages.Type.Error, "IfcRelSchedulesCostItems " + id.ToIfcString() + " : " + "Cannot parse Entry<Ifc2x3.IfcObjectTypeEnum> from " + text); relatedObjectsType_6 = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL); }

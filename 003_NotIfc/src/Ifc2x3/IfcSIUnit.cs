@@ -45,25 +45,25 @@ namespace NotIfc.Ifc2x3
             str = 0 < data.Count ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> dimensions_1)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 dimensions_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcUnitEnum> unitType_2)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcUnitEnum> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcUnitEnum> from " + str);
                 unitType_2 = new Entry<IfcUnitEnum>(DataEntry.Null, IfcUnitEnum.NULL);
             }
             str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcSIPrefix> prefix_3)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSIPrefix> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSIPrefix> from " + str);
                 prefix_3 = new Entry<IfcSIPrefix>(DataEntry.Null, IfcSIPrefix.NULL);
             }
             str = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcSIUnitName> name_4)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSIUnitName> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSIUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSIUnitName> from " + str);
                 name_4 = new Entry<IfcSIUnitName>(DataEntry.Null, IfcSIUnitName.NULL);
             }
             // The unit is built and registered even when some attributes failed and were replaced

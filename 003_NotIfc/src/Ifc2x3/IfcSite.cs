@@ -57,55 +57,55 @@ namespace NotIfc.Ifc2x3
             // failure.
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> longName_8)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 longName_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcElementCompositionEnum> compositionType_9)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElementCompositionEnum> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcElementCompositionEnum> from " + str);
                 compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
             }
             str = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<int>> refLatitude_10)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + str);
                 // Failed coordinates fall back to an empty integer list, so later comparison and
                 // hashing never see a null collection.
                 refLatitude_10 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
@@ -113,25 +113,25 @@ namespace NotIfc.Ifc2x3
             str = 10 < data.Count ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<int>> refLongitude_11)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + str);
                 refLongitude_11 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
             }
             str = 11 < data.Count ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<double> refElevation_12)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
                 refElevation_12 = new Entry<double>(DataEntry.Null, 0.0);
             }
             str = 12 < data.Count ? data[12] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> landTitleNumber_13)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 landTitleNumber_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = 13 < data.Count ? data[13] : "$";
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> siteAddress_14)) {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 siteAddress_14 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (valid, new IfcSite(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, longName_8, compositionType_9, refLatitude_10, refLongitude_11, refElevation_12, landTitleNumber_13, siteAddress_14));

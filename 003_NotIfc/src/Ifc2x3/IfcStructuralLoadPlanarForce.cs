@@ -80,28 +80,28 @@ namespace NotIfc.Ifc2x3
                 if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcId> name_1))
                 {
                     ok = false;
-                    Handle(Type.WARNING, $"IfcStructuralLoadPlanarForce {id.ToIfcString()} : Cannot parse Entry<IfcId> from {currentString}");
+                    Handle(Type.Warning, $"IfcStructuralLoadPlanarForce {id.ToIfcString()} : Cannot parse Entry<IfcId> from {currentString}");
                     name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 currentString = 1 < data.Count ? data[1] : "$";
                 if (!ImportIO.TryFromIfcString(currentString, out Entry<double> planarForceX_2))
                 {
                     ok = false;
-                    Handle(Type.WARNING, $"IfcStructuralLoadPlanarForce {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
+                    Handle(Type.Warning, $"IfcStructuralLoadPlanarForce {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
                     planarForceX_2 = new Entry<double>(DataEntry.Null, 0);
                 }
                 currentString = 2 < data.Count ? data[2] : "$";
                 if (!ImportIO.TryFromIfcString(currentString, out Entry<double> planarForceY_3))
                 {
                     ok = false;
-                    Handle(Type.WARNING, $"IfcStructuralLoadPlanarForce {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
+                    Handle(Type.Warning, $"IfcStructuralLoadPlanarForce {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
                     planarForceY_3 = new Entry<double>(DataEntry.Null, 0);
                 }
                 currentString = 3 < data.Count ? data[3] : "$";
                 if (!ImportIO.TryFromIfcString(currentString, out Entry<double> planarForceZ_4))
                 {
                     ok = false;
-                    Handle(Type.WARNING, $"IfcStructuralLoadPlanarForce {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
+                    Handle(Type.Warning, $"IfcStructuralLoadPlanarForce {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
                     planarForceZ_4 = new Entry<double>(DataEntry.Null, 0);
                 }
                 // Built through the public constructor, so the record is added to the database

@@ -93,49 +93,49 @@ namespace NotIfc.Ifc2x3
                 if (!ImportIO.TryFromIfcString(currentString, out Entry<IfcId> name_1))
                 {
                     ok = false;
-                    Handle(Type.WARNING, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {currentString}");
+                    Handle(Type.Warning, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {currentString}");
                     name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
                 currentString = 1 < data.Count ? data[1] : "$";
                 if (!ImportIO.TryFromIfcString(currentString, out Entry<double> displacementX_2))
                 {
                     ok = false;
-                    Handle(Type.WARNING, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
+                    Handle(Type.Warning, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
                     displacementX_2 = new Entry<double>(DataEntry.Null, 0);
                 }
                 currentString = 2 < data.Count ? data[2] : "$";
                 if (!ImportIO.TryFromIfcString(currentString, out Entry<double> displacementY_3))
                 {
                     ok = false;
-                    Handle(Type.WARNING, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
+                    Handle(Type.Warning, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
                     displacementY_3 = new Entry<double>(DataEntry.Null, 0);
                 }
                 currentString = 3 < data.Count ? data[3] : "$";
                 if (!ImportIO.TryFromIfcString(currentString, out Entry<double> displacementZ_4))
                 {
                     ok = false;
-                    Handle(Type.WARNING, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
+                    Handle(Type.Warning, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
                     displacementZ_4 = new Entry<double>(DataEntry.Null, 0);
                 }
                 currentString = 4 < data.Count ? data[4] : "$";
                 if (!ImportIO.TryFromIfcString(currentString, out Entry<double> rotationalDisplacementRX_5))
                 {
                     ok = false;
-                    Handle(Type.WARNING, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
+                    Handle(Type.Warning, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
                     rotationalDisplacementRX_5 = new Entry<double>(DataEntry.Null, 0);
                 }
                 currentString = 5 < data.Count ? data[5] : "$";
                 if (!ImportIO.TryFromIfcString(currentString, out Entry<double> rotationalDisplacementRY_6))
                 {
                     ok = false;
-                    Handle(Type.WARNING, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
+                    Handle(Type.Warning, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
                     rotationalDisplacementRY_6 = new Entry<double>(DataEntry.Null, 0);
                 }
                 currentString = 6 < data.Count ? data[6] : "$";
                 if (!ImportIO.TryFromIfcString(currentString, out Entry<double> rotationalDisplacementRZ_7))
                 {
                     ok = false;
-                    Handle(Type.WARNING, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
+                    Handle(Type.Warning, $"IfcStructuralLoadSingleDisplacement {id.ToIfcString()} : Cannot parse Entry<double> from {currentString}");
                     rotationalDisplacementRZ_7 = new Entry<double>(DataEntry.Null, 0);
                 }
                 // Built through the public constructor, so the record is registered even when ok

@@ -73,63 +73,63 @@ namespace NotIfc.Ifc2x3
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 parseSucceeded = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 parseSucceeded = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 parseSucceeded = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 parseSucceeded = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> taskId_6))
             {
                 parseSucceeded = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 taskId_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> status_7))
             {
                 parseSucceeded = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 status_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> workMethod_8))
             {
                 parseSucceeded = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 workMethod_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<bool> isMilestone_9))
             {
                 parseSucceeded = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
                 isMilestone_9 = new Entry<bool>(DataEntry.Null, false);
             }
             s = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<int> priority_10))
             {
                 parseSucceeded = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcTask " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
                 priority_10 = new Entry<int>(DataEntry.Null, 0);
             }
             return (parseSucceeded, new IfcTask(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, taskId_6, status_7, workMethod_8, isMilestone_9, priority_10));

@@ -140,49 +140,49 @@ namespace NotIfc.Ifc2x3
 			if (!raw.TrySelectFromIfcString(database, out Entry<IfcId> textIndent_1))
 			{
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {raw}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {raw}");
 				textIndent_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			raw = 1 < data.Count ? data[1] : "$";
 			if (!raw.TryFromIfcString(out Entry<IfcId> textAlign_2))
 			{
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {raw}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {raw}");
 				textAlign_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			raw = 2 < data.Count ? data[2] : "$";
 			if (!raw.TryFromIfcString(out Entry<IfcId> textDecoration_3))
 			{
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {raw}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {raw}");
 				textDecoration_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			raw = 3 < data.Count ? data[3] : "$";
 			if (!raw.TrySelectFromIfcString(database, out Entry<IfcId> letterSpacing_4))
 			{
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {raw}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {raw}");
 				letterSpacing_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			raw = 4 < data.Count ? data[4] : "$";
 			if (!raw.TrySelectFromIfcString(database, out Entry<IfcId> wordSpacing_5))
 			{
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {raw}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {raw}");
 				wordSpacing_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			raw = 5 < data.Count ? data[5] : "$";
 			if (!raw.TryFromIfcString(out Entry<IfcId> textTransform_6))
 			{
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {raw}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<IfcId> from {raw}");
 				textTransform_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			raw = 6 < data.Count ? data[6] : "$";
 			if (!raw.TrySelectFromIfcString(database, out Entry<IfcId> lineHeight_7))
 			{
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {raw}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleTextModel {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {raw}");
 				lineHeight_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (valid, new IfcTextStyleTextModel(database, id,

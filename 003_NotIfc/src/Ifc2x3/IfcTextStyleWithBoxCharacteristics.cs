@@ -97,35 +97,35 @@ namespace NotIfc.Ifc2x3
 			if (!raw.TryFromIfcString(out Entry<double> boxHeight_1))
 			{
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleWithBoxCharacteristics {id.ToIfcString()} : Cannot parse Entry<double> from {raw}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleWithBoxCharacteristics {id.ToIfcString()} : Cannot parse Entry<double> from {raw}");
 				boxHeight_1 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			raw = 1 < data.Count ? data[1] : "$";
 			if (!raw.TryFromIfcString(out Entry<double> boxWidth_2))
 			{
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleWithBoxCharacteristics {id.ToIfcString()} : Cannot parse Entry<double> from {raw}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleWithBoxCharacteristics {id.ToIfcString()} : Cannot parse Entry<double> from {raw}");
 				boxWidth_2 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			raw = 2 < data.Count ? data[2] : "$";
 			if (!raw.TryFromIfcString(out Entry<double> boxSlantAngle_3))
 			{
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleWithBoxCharacteristics {id.ToIfcString()} : Cannot parse Entry<double> from {raw}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleWithBoxCharacteristics {id.ToIfcString()} : Cannot parse Entry<double> from {raw}");
 				boxSlantAngle_3 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			raw = 3 < data.Count ? data[3] : "$";
 			if (!raw.TryFromIfcString(out Entry<double> boxRotateAngle_4))
 			{
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleWithBoxCharacteristics {id.ToIfcString()} : Cannot parse Entry<double> from {raw}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleWithBoxCharacteristics {id.ToIfcString()} : Cannot parse Entry<double> from {raw}");
 				boxRotateAngle_4 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			raw = 4 < data.Count ? data[4] : "$";
 			if (!raw.TrySelectFromIfcString(database, out Entry<IfcId> characterSpacing_5))
 			{
 				valid = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcTextStyleWithBoxCharacteristics {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {raw}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcTextStyleWithBoxCharacteristics {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {raw}");
 				characterSpacing_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (valid, new IfcTextStyleWithBoxCharacteristics(database, id,

@@ -102,39 +102,39 @@ namespace NotIfc.Ifc2x3
 			text = data.Count > 1 ? data[1] : "$";
 			Entry<IfcId>
  ownerHistory_2;
-			if (!ImportIO.TryFromIfcString( text, out ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString( text, out ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			text = data.Count > 2 ? data[2] : "$";
 			Entry<IfcId>
  name_3;
-			if (!ImportIO.TryFromIfcString( text, out name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString( text, out name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			text = data.Count > 3 ? data[3] : "$";
 			Entry<IfcId>
  description_4;
-			if (!ImportIO.TryFromIfcString( text, out description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString( text, out description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			text = data.Count > 4 ? data[4] : "$";
 			Entry<IfcId>
  applicableOccurrence_5;
-			if (!ImportIO.TryFromIfcString( text, out applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString( text, out applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			text = data.Count > 5 ? data[5] : "$";
 			Entry<ReadOnlyCollection<IfcId>>
  hasPropertySets_6;
-			if (!ImportIO.TryFromIfcString( text, out hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString( text, out hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			text = data.Count > 6 ? data[6] : "$";
 			Entry<ReadOnlyCollection<IfcId>>
  representationMaps_7;
-			if (!ImportIO.TryFromIfcString( text, out representationMaps_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString( text, out representationMaps_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			text = data.Count > 7 ? data[7] : "$";
 			Entry<IfcId>
  tag_8;
-			if (!ImportIO.TryFromIfcString( text, out tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString( text, out tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			text = data.Count > 8 ? data[8] : "$";
 			Entry<IfcId>
  elementType_9;
-			if (!ImportIO.TryFromIfcString( text, out elementType_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString( text, out elementType_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			text = data.Count > 9 ? data[9] : "$";
 			Entry<IfcTubeBundleTypeEnum>
  predefinedType_10;
-			if (!ImportIO.TryFromIfcString( text, out predefinedType_10)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcTubeBundleTypeEnum> from " + text); predefinedType_10 = new Entry<IfcTubeBundleTypeEnum>(DataEntry.Null, IfcTubeBundleTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString( text, out predefinedType_10)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundleType " + id.ToIfcString() + " : Cannot parse Entry<Ifc2x3.IfcTubeBundleTypeEnum> from " + text); predefinedType_10 = new Entry<IfcTubeBundleTypeEnum>(DataEntry.Null, IfcTubeBundleTypeEnum.NULL); }
 			return new(success, new IfcTubeBundleType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
 		}
 

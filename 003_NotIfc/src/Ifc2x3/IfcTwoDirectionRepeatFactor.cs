@@ -81,11 +81,11 @@ namespace NotIfc.Ifc2x3
 			text = 0 < data.Count ? data[0] : "$";
 			Entry<IfcId>
  repeatFactor_1;
-			if (!ImportIO.TryFromIfcString( text, out repeatFactor_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTwoDirectionRepeatFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); repeatFactor_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString( text, out repeatFactor_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTwoDirectionRepeatFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); repeatFactor_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			text = 1 < data.Count ? data[1] : "$";
 			Entry<IfcId>
  secondRepeatFactor_2;
-			if (!ImportIO.TryFromIfcString( text, out secondRepeatFactor_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTwoDirectionRepeatFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); secondRepeatFactor_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString( text, out secondRepeatFactor_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTwoDirectionRepeatFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + text); secondRepeatFactor_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return new(success, new IfcTwoDirectionRepeatFactor(database, id, repeatFactor_1, secondRepeatFactor_2));
 		}
 

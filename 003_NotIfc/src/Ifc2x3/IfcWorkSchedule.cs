@@ -47,50 +47,50 @@ namespace NotIfc.Ifc2x3
             bool parsed = true;
             data_string = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<IfcId> ownerHistory_2))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             data_string = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<IfcId> name_3))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             data_string = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<IfcId> description_4))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             data_string = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<IfcId> objectType_5))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             data_string = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<IfcId> identifier_6))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); identifier_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); identifier_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             data_string = 6 < data.Count ? data[6] : "$";
             // CreationDate is a select, so it is resolved against the database rather than read as
             // a plain reference. StartTime and FinishTime below follow the same rule.
             if (!ImportIO.TrySelectFromIfcString(data_string, database, out Entry<IfcId> creationDate_7))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {data_string}"); creationDate_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {data_string}"); creationDate_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             data_string = 7 < data.Count ? data[7] : "$";
             // A failed creators list falls back to a Null entry holding the shared empty
             // collection, not to null.
             if (!ImportIO.TryFromIfcString(data_string, out Entry<ReadOnlyCollection<IfcId>> creators_8))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data_string}"); creators_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {data_string}"); creators_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             data_string = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<IfcId> purpose_9))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); purpose_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); purpose_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             data_string = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<double> duration_10))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<double> from {data_string}"); duration_10 = new Entry<double>(DataEntry.Null, 0d); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<double> from {data_string}"); duration_10 = new Entry<double>(DataEntry.Null, 0d); }
             data_string = 10 < data.Count ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<double> totalFloat_11))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<double> from {data_string}"); totalFloat_11 = new Entry<double>(DataEntry.Null, 0d); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<double> from {data_string}"); totalFloat_11 = new Entry<double>(DataEntry.Null, 0d); }
             data_string = 11 < data.Count ? data[11] : "$";
             if (!ImportIO.TrySelectFromIfcString(data_string, database, out Entry<IfcId> startTime_12))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {data_string}"); startTime_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {data_string}"); startTime_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             data_string = 12 < data.Count ? data[12] : "$";
             if (!ImportIO.TrySelectFromIfcString(data_string, database, out Entry<IfcId> finishTime_13))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {data_string}"); finishTime_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {data_string}"); finishTime_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             data_string = 13 < data.Count ? data[13] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<IfcWorkControlTypeEnum> workControlType_14))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcWorkControlTypeEnum> from {data_string}"); workControlType_14 = new Entry<IfcWorkControlTypeEnum>(DataEntry.Null, IfcWorkControlTypeEnum.NULL); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<Ifc2x3.IfcWorkControlTypeEnum> from {data_string}"); workControlType_14 = new Entry<IfcWorkControlTypeEnum>(DataEntry.Null, IfcWorkControlTypeEnum.NULL); }
             data_string = 14 < data.Count ? data[14] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<IfcId> userDefinedControlType_15))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); userDefinedControlType_15 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcWorkSchedule {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); userDefinedControlType_15 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             return (parsed, new IfcWorkSchedule(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identifier_6, creationDate_7, creators_8, purpose_9, duration_10, totalFloat_11, startTime_12, finishTime_13, workControlType_14, userDefinedControlType_15));
         }
 

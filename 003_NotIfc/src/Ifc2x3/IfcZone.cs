@@ -39,16 +39,16 @@ namespace NotIfc.Ifc2x3
             bool parsed = true;
             data_string = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<IfcId> ownerHistory_2))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcZone {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcZone {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             data_string = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<IfcId> name_3))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcZone {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcZone {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             data_string = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<IfcId> description_4))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcZone {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcZone {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             data_string = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(data_string, out Entry<IfcId> objectType_5))
-            { parsed = false; Obtevia.Messages.Handle(Messages.Type.WARNING, $"IfcZone {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { parsed = false; Obtevia.Messages.Handle(Messages.Type.Warning, $"IfcZone {id.ToIfcString()} : Cannot parse Entry<IfcId> from {data_string}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             return (parsed, new IfcZone(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5));
         }
 

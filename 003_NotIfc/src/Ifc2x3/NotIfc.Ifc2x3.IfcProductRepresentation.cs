@@ -120,7 +120,7 @@ namespace NotIfc.Ifc2x3
         // A parse failure does not stop the import. The field becomes a null entry, the failure is
         // reported, and success is set to false.
         success = false;
-        Handle(Type.ERROR,
+        Handle(Type.Error,
           "IfcProductRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> description_2))
       {
         success = false;
-        Handle(Type.ERROR,
+        Handle(Type.Error,
           "IfcProductRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out Entry<ReadOnlyCollection<IfcId>> representations_3))
       {
         success = false;
-        Handle(Type.ERROR,
+        Handle(Type.Error,
           "IfcProductRepresentation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + d);
         representations_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }

@@ -114,7 +114,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out Entry<IfcId> material_1))
       {
         success = false;
-        Handle(Type.ERROR,
+        Handle(Type.Error,
           "IfcProductsOfCombustionProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
         material_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out Entry<double> specificHeatCapacity_2))
       {
         success = false;
-        Handle(Type.ERROR,
+        Handle(Type.Error,
           "IfcProductsOfCombustionProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
         // An unparsable number becomes a null entry holding 0, so it compares equal to any other
         // null entry holding 0.
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out Entry<double> n20Content_3))
       {
         success = false;
-        Handle(Type.ERROR,
+        Handle(Type.Error,
           "IfcProductsOfCombustionProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
         n20Content_3 = new Entry<double>(DataEntry.Null, 0);
       }
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out Entry<double> cOContent_4))
       {
         success = false;
-        Handle(Type.ERROR,
+        Handle(Type.Error,
           "IfcProductsOfCombustionProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
         cOContent_4 = new Entry<double>(DataEntry.Null, 0);
       }
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc2x3
       if (!ImportIO.TryFromIfcString(d, out Entry<double> cO2Content_5))
       {
         success = false;
-        Handle(Type.ERROR,
+        Handle(Type.Error,
           "IfcProductsOfCombustionProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
         cO2Content_5 = new Entry<double>(DataEntry.Null, 0);
       }

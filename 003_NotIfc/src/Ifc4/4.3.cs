@@ -73,28 +73,28 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMaterialRelationship {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcMaterialRelationship {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				name_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMaterialRelationship {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcMaterialRelationship {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				description_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingMaterial_3))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMaterialRelationship {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcMaterialRelationship {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				relatingMaterial_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> relatedMaterials_4))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMaterialRelationship {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcMaterialRelationship {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
 				// On failure the collection is empty rather than null, so later code that reads
 				// Value does not have to check for null.
 				relatedMaterials_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> expression_5))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMaterialRelationship {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcMaterialRelationship {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				expression_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			// The object is built and added to the database even when an attribute failed to
@@ -408,14 +408,14 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> valueComponent_1))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMeasureWithUnit {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcMeasureWithUnit {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
 				valueComponent_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = (1 < data.Count ? data[1] : "$");
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> unitComponent_2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcMeasureWithUnit {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcMeasureWithUnit {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from {s}");
 				unitComponent_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			return (result, new IfcMeasureWithUnit(database, id, valueComponent_1, unitComponent_2));

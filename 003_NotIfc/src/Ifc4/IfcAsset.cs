@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(d_1, out Entry<IfcId> ownerHistory_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(d_1, out Entry<IfcId> name_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(d_1, out Entry<IfcId> description_4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(d_1, out Entry<IfcId> objectType_5))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(d_1, out Entry<IfcId> identification_6))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
                 identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(d_1, out Entry<IfcId> originalValue_7))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
                 originalValue_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(d_1, out Entry<IfcId> currentValue_8))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
                 currentValue_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(d_1, out Entry<IfcId> totalReplacementCost_9))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
                 totalReplacementCost_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TrySelectFromIfcString(d_1, database, out Entry<IfcId> owner_10))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + d_1);
                 owner_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TrySelectFromIfcString(d_1, database, out Entry<IfcId> user_11))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + d_1);
                 user_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(d_1, out Entry<IfcId> responsiblePerson_12))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
                 responsiblePerson_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -176,7 +176,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(d_1, out Entry<IfcId> incorporationDate_13))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
                 incorporationDate_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -184,7 +184,7 @@ namespace NotIfc.Ifc4
             if(!ImportIO.TryFromIfcString(d_1, out Entry<IfcId> depreciatedValue_14))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
+                Messages.Handle(Messages.Type.Error, "IfcAsset " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d_1);
                 depreciatedValue_14 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

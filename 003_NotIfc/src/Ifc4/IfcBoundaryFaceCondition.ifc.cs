@@ -65,7 +65,7 @@ public sealed class IfcBoundaryFaceCondition : IfcBoundaryCondition
 		if (!ImportIO.TryFromIfcString(ifc, out name_1))
 		{
 			valid = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifc);
 			name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		ifc = 1 < data.Count ? data[1] : "$";
@@ -75,7 +75,7 @@ public sealed class IfcBoundaryFaceCondition : IfcBoundaryCondition
 		if (!ImportIO.TrySelectFromIfcString(ifc, database, out translationalStiffnessByAreaX_2))
 		{
 			valid = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifc);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifc);
 			translationalStiffnessByAreaX_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		ifc = 2 < data.Count ? data[2] : "$";
@@ -83,7 +83,7 @@ public sealed class IfcBoundaryFaceCondition : IfcBoundaryCondition
 		if (!ImportIO.TrySelectFromIfcString(ifc, database, out translationalStiffnessByAreaY_3))
 		{
 			valid = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifc);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifc);
 			translationalStiffnessByAreaY_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		ifc = 3 < data.Count ? data[3] : "$";
@@ -91,7 +91,7 @@ public sealed class IfcBoundaryFaceCondition : IfcBoundaryCondition
 		if (!ImportIO.TrySelectFromIfcString(ifc, database, out translationalStiffnessByAreaZ_4))
 		{
 			valid = false;
-			Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifc);
+			Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcBoundaryFaceCondition " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + ifc);
 			translationalStiffnessByAreaZ_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		// The entry is built and added to the database even when valid is false; callers must

@@ -52,28 +52,28 @@ namespace NotIfc.Ifc4
 			bool success = true;
 
 			var token = 1 < data.Count ? data[1] : "$";
-			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 2 < data.Count ? data[2] : "$";
-			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 3 < data.Count ? data[3] : "$";
-			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 4 < data.Count ? data[4] : "$";
-			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 5 < data.Count ? data[5] : "$";
-			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 6 < data.Count ? data[6] : "$";
-			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 7 < data.Count ? data[7] : "$";
-			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {token}"); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 			token = 8 < data.Count ? data[8] : "$";
-			if(!ImportIO.TryFromIfcString(token, out Entry<IfcBuildingElementPartTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcBuildingElementPartTypeEnum> from {token}"); predefinedType_9 = new Entry<IfcBuildingElementPartTypeEnum>(DataEntry.Null, IfcBuildingElementPartTypeEnum.NULL); }
+			if(!ImportIO.TryFromIfcString(token, out Entry<IfcBuildingElementPartTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcBuildingElementPart {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcBuildingElementPartTypeEnum> from {token}"); predefinedType_9 = new Entry<IfcBuildingElementPartTypeEnum>(DataEntry.Null, IfcBuildingElementPartTypeEnum.NULL); }
 
 			return (success, new IfcBuildingElementPart(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
 		}

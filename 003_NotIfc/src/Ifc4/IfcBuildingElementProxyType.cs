@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4
             if (!tmp.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Error, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
             if (!tmp.TryFromIfcString(out Entry<IfcId> name_3))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Error, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
             if (!tmp.TryFromIfcString(out Entry<IfcId> description_4))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Error, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
             if (!tmp.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Error, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
             if (!tmp.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + tmp);
+                Messages.Handle(Messages.Type.Error, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + tmp);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
             if (!tmp.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + tmp);
+                Messages.Handle(Messages.Type.Error, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + tmp);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4
             if (!tmp.TryFromIfcString(out Entry<IfcId> tag_8))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Error, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -124,7 +124,7 @@ namespace NotIfc.Ifc4
             if (!tmp.TryFromIfcString(out Entry<IfcId> elementType_9))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
+                Messages.Handle(Messages.Type.Error, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + tmp);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4
             if (!tmp.TryFromIfcString(out Entry<IfcBuildingElementProxyTypeEnum> predefinedType_10))
             {
                 result = false;
-                Messages.Handle(Messages.Type.ERROR, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcBuildingElementProxyTypeEnum> from " + tmp);
+                Messages.Handle(Messages.Type.Error, funcName + " " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcBuildingElementProxyTypeEnum> from " + tmp);
                 predefinedType_10 = new Entry<IfcBuildingElementProxyTypeEnum>(DataEntry.Null, IfcBuildingElementProxyTypeEnum.NULL);
             }
 

@@ -64,56 +64,56 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> ownerHistory_2))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> name_3))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> description_4))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> objectType_5))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> objectPlacement_6))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> representation_7))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcId> tag_8))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             input = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(input, out Entry<IfcCableCarrierFittingTypeEnum> predefinedType_9))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCableCarrierFittingTypeEnum> from " + input);
+                Messages.Handle(Messages.Type.Error, "IfcCableCarrierFitting " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCableCarrierFittingTypeEnum> from " + input);
                 predefinedType_9 = new Entry<IfcCableCarrierFittingTypeEnum>(DataEntry.Null, IfcCableCarrierFittingTypeEnum.NULL);
             }
             return (ret, new IfcCableCarrierFitting(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -46,49 +46,49 @@ namespace NotIfc.Ifc4 {
 			Entry<IfcId>  ownerHistory_2_;
 			if(!ImportIO.TryFromIfcString(currentData, out ownerHistory_2_)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
 				ownerHistory_2_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			currentData = 2 < data.Count ? data[2] : "$";
 			Entry<IfcId>  name_3_;
 			if(!ImportIO.TryFromIfcString(currentData, out name_3_)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
 				name_3_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			currentData = 3 < data.Count ? data[3] : "$";
 			Entry<IfcId>  description_4_;
 			if(!ImportIO.TryFromIfcString(currentData, out description_4_)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
 				description_4_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			currentData = 4 < data.Count ? data[4] : "$";
 			Entry<IfcId>  objectType_5_;
 			if(!ImportIO.TryFromIfcString(currentData, out objectType_5_)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
 				objectType_5_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			currentData = 5 < data.Count ? data[5] : "$";
 			Entry<IfcId>  objectPlacement_6_;
 			if(!ImportIO.TryFromIfcString(currentData, out objectPlacement_6_)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
 				objectPlacement_6_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			currentData = 6 < data.Count ? data[6] : "$";
 			Entry<IfcId>  representation_7_;
 			if(!ImportIO.TryFromIfcString(currentData, out representation_7_)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
 				representation_7_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			currentData = 7 < data.Count ? data[7] : "$";
 			Entry<IfcId>  tag_8_;
 			if(!ImportIO.TryFromIfcString(currentData, out tag_8_)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + currentData );
 				tag_8_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			currentData = 8 < data.Count ? data[8] : "$";
 			Entry<IfcCableFittingTypeEnum>  predefinedType_9_;
 			if(!ImportIO.TryFromIfcString(currentData, out predefinedType_9_)) {
 				isOk = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCableFittingTypeEnum> from " + currentData );
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcCableFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCableFittingTypeEnum> from " + currentData );
 				predefinedType_9_ = new Entry<IfcCableFittingTypeEnum>(DataEntry.Null, IfcCableFittingTypeEnum.NULL); }
 			return (isOk, new IfcCableFitting(database, id, globalId_1, ownerHistory_2_, name_3_, description_4_, objectType_5_, objectPlacement_6_, representation_7_, tag_8_, predefinedType_9_)); }
 

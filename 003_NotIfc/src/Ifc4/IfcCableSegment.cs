@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(text, out ownerHistory_2))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				// On a parse failure the field becomes a null entry and parsing goes on, so every
 				// bad field is reported and the entity is still built.
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
@@ -83,49 +83,49 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(text, out name_3))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(text, out description_4))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(text, out objectType_5))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(text, out objectPlacement_6))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(text, out representation_7))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(text, out tag_8))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			text = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(text, out predefinedType_9))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCableSegmentTypeEnum> from " + text);
+				Messages.Handle(Messages.Type.Warning, "IfcCableSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcCableSegmentTypeEnum> from " + text);
 				predefinedType_9 = new Entry<IfcCableSegmentTypeEnum>(DataEntry.Null, IfcCableSegmentTypeEnum.NULL);
 			}
 			// The entity is constructed and added to the database even when flag is false; callers

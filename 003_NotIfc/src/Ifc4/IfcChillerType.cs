@@ -80,31 +80,31 @@ namespace NotIfc.Ifc4
       {
         // A parse failure is logged and the attribute falls back to a null entry. Parsing goes on
         // so that every bad field is reported.
-        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
       {
-        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (3 < data.Count) ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
       {
-        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (4 < data.Count) ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
       {
-        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (5 < data.Count) ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
       {
-        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
+        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
         // Collection attributes fall back to an empty collection rather than a null reference, so
         // later code can enumerate them.
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -112,25 +112,25 @@ namespace NotIfc.Ifc4
       s = (6 < data.Count) ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
       {
-        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
+        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s);
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = (7 < data.Count) ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
       {
-        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (8 < data.Count) ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
       {
-        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
+        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+s);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (9 < data.Count) ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcChillerTypeEnum> predefinedType_10))
       {
-        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcChillerTypeEnum> from "+s);
+        allOK = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error,      "IfcChillerType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcChillerTypeEnum> from "+s);
         predefinedType_10 = new Entry<IfcChillerTypeEnum>(DataEntry.Null, IfcChillerTypeEnum.NULL);
       }
 

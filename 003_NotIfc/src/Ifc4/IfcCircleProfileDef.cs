@@ -105,16 +105,16 @@ namespace NotIfc.Ifc4
 			// A missing trailing field is read as "$", the unset marker, instead of raising an
 			// index error.
 			var entryString = (0 < data.Count ? data[0] : "$");
-            if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcProfileTypeEnum> profileType_1)) { parsedEverything = false; Messages.Handle(Messages.Type.ERROR, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + entryString); profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcProfileTypeEnum> profileType_1)) { parsedEverything = false; Messages.Handle(Messages.Type.Error, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + entryString); profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL); }
 			
 			entryString = (1 < data.Count ? data[1] : "$");
-            if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> profileName_2)) { parsedEverything = false; Messages.Handle(Messages.Type.ERROR, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString); profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> profileName_2)) { parsedEverything = false; Messages.Handle(Messages.Type.Error, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString); profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			
 			entryString = (2 < data.Count ? data[2] : "$");
-            if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> position_3)) { parsedEverything = false; Messages.Handle(Messages.Type.ERROR, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString); position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> position_3)) { parsedEverything = false; Messages.Handle(Messages.Type.Error, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + entryString); position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			
 			entryString = (3 < data.Count ? data[3] : "$");
-            if (!ImportIO.TryFromIfcString(entryString, out Entry<double> radius_4)) { parsedEverything = false; Messages.Handle(Messages.Type.ERROR, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString); radius_4 = new Entry<double>(DataEntry.Null, 0); }
+            if (!ImportIO.TryFromIfcString(entryString, out Entry<double> radius_4)) { parsedEverything = false; Messages.Handle(Messages.Type.Error, "IfcCircleProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + entryString); radius_4 = new Entry<double>(DataEntry.Null, 0); }
 			
 			return (parsedEverything,
                 new IfcCircleProfileDef(database, id, profileType_1, profileName_2, position_3, radius_4));

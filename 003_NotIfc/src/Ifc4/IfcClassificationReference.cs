@@ -140,7 +140,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out value_1))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcClassificationReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcClassificationReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 // A failed attribute becomes a Null entry and the instance is still created;
                 // callers must check the returned flag to detect bad input.
                 value_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out value_2))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcClassificationReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcClassificationReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 value_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (2 < data.Count) ? data[2] : "$";
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out value_3))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcClassificationReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcClassificationReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 value_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (3 < data.Count) ? data[3] : "$";
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TrySelectFromIfcString(str, database, out value_4))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcClassificationReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcClassificationReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {str}");
                 value_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (4 < data.Count) ? data[4] : "$";
@@ -176,7 +176,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out value_5))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcClassificationReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcClassificationReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 value_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             str = (5 < data.Count) ? data[5] : "$";
@@ -184,7 +184,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out value_6))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcClassificationReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcClassificationReference {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
                 value_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The public constructor is used here, so the parsed instance is added to the database

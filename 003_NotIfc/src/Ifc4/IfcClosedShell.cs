@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out value_1))
             {
                 valid = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcClosedShell {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
+                Messages.Handle(Messages.Type.Error, $"IfcClosedShell {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
                 // An unparsable face list becomes a Null entry holding an empty collection rather
                 // than null, so later set operations need no null checks.
                 value_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

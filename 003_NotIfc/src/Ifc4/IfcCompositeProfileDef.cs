@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcProfileTypeEnum> profileType_1))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompositeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcCompositeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + str);
 				profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
 			}
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> profileName_2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompositeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcCompositeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> profiles_3))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompositeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcCompositeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
 				// An unparsable profile set becomes an empty collection rather than null, so
 				// readers of Profiles.Value need not check for null here.
 				profiles_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> label_4))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompositeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcCompositeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				label_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

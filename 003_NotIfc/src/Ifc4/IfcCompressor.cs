@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcCompressorTypeEnum> predefinedType_9))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCompressorTypeEnum> from " + str);
+				Messages.Handle(Messages.Type.Error, "IfcCompressor " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCompressorTypeEnum> from " + str);
 				predefinedType_9 = new Entry<IfcCompressorTypeEnum>(DataEntry.Null, IfcCompressorTypeEnum.NULL);
 			}
 

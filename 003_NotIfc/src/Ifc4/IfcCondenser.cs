@@ -49,56 +49,56 @@ namespace NotIfc.Ifc4
                 success = false;
                 // A parse failure does not stop reading. The attribute falls back to unset, the
                 // remaining attributes are still parsed, and the caller sees success as false.
-                Messages.Handle(Messages.Type.ERROR, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data0}");
+                Messages.Handle(Messages.Type.Error, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data0}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data1 = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(data1, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data1}");
+                Messages.Handle(Messages.Type.Error, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data1}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data2 = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(data2, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data2}");
+                Messages.Handle(Messages.Type.Error, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data2}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data3 = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(data3, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data3}");
+                Messages.Handle(Messages.Type.Error, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data3}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data4 = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(data4, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data4}");
+                Messages.Handle(Messages.Type.Error, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data4}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data5 = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(data5, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data5}");
+                Messages.Handle(Messages.Type.Error, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data5}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data6 = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(data6, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data6}");
+                Messages.Handle(Messages.Type.Error, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {data6}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var data7 = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(data7, out Entry<IfcCondenserTypeEnum> predefinedType_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcCondenserTypeEnum> from {data7}");
+                Messages.Handle(Messages.Type.Error, $"IfcCondenser {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcCondenserTypeEnum> from {data7}");
                 predefinedType_9 = new Entry<IfcCondenserTypeEnum>(DataEntry.Null, IfcCondenserTypeEnum.NULL);
             }
             // The object is built and registered even when some attribute failed to parse, so the

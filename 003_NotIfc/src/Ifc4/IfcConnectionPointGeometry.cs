@@ -108,8 +108,8 @@ namespace NotIfc.Ifc4
 
             // A missing field is read as "$", the empty marker; a field that fails to parse
             // becomes a null entry and clears success, but the record is still built and returned.
-            s = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> pointOnRelatingElement_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ("IfcConnectionPointGeometry " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s)); pointOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-            s = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> pointOnRelatedElement_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ("IfcConnectionPointGeometry " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s)); pointOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> pointOnRelatingElement_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ("IfcConnectionPointGeometry " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s)); pointOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> pointOnRelatedElement_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ("IfcConnectionPointGeometry " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s)); pointOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             // The record is built and registered even when success is false, so callers must check
             // the flag rather than the object.

@@ -107,8 +107,8 @@ namespace NotIfc.Ifc4
 
             // A short data list reads the missing fields as "$"; parse failure stores a null
             // entry, clears success and logs an error, but the record is still produced.
-            s = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> surfaceOnRelatingElement_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ("IfcConnectionSurfaceGeometry " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s)); surfaceOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-            s = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> surfaceOnRelatedElement_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, ("IfcConnectionSurfaceGeometry " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s)); surfaceOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = data.Count > 0 ? data[0] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> surfaceOnRelatingElement_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ("IfcConnectionSurfaceGeometry " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s)); surfaceOnRelatingElement_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            s = data.Count > 1 ? data[1] : "$"; if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> surfaceOnRelatedElement_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, ("IfcConnectionSurfaceGeometry " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s)); surfaceOnRelatedElement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             // The record is registered even on failure; only the returned flag reports the error.
             return (success, new IfcConnectionSurfaceGeometry(database, id, surfaceOnRelatingElement_1, surfaceOnRelatedElement_2));

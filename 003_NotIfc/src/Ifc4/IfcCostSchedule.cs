@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
                 // is reported and the record is still built, and only the returned flag shows that
                 // something failed.
                 result = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle( Messages.Type.Error, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             } 
 
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out name_3))
             {
                 result = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle( Messages.Type.Error, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             } 
 
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out description_4))
             {
                 result = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle( Messages.Type.Error, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             } 
 
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out objectType_5))
             {
                 result = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle( Messages.Type.Error, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             } 
 
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out identification_6))
             {
                 result = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle( Messages.Type.Error, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 identification_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             } 
 
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out predefinedType_7))
             {
                 result = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCostScheduleTypeEnum> from " + d);
+                Messages.Handle( Messages.Type.Error, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcCostScheduleTypeEnum> from " + d);
                 predefinedType_7 = new Entry<IfcCostScheduleTypeEnum>(DataEntry.Null, IfcCostScheduleTypeEnum.NULL);
             } 
 
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out status_8))
             {
                 result = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle( Messages.Type.Error, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 status_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             } 
 
@@ -171,7 +171,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out submittedOn_9))
             {
                 result = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle( Messages.Type.Error, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 submittedOn_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             } 
 
@@ -180,7 +180,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out updateDate_10))
             {
                 result = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle( Messages.Type.Error, "IfcCostSchedule " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d);
                 updateDate_10 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             } 
 

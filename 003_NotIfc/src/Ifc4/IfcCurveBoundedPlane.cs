@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4
       s = (0 < data.Count) ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> basisSurface_1)) 
       {
-        ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcCurveBoundedPlane {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        ok = false; Messages.Handle(Messages.Type.Error, $"IfcCurveBoundedPlane {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         // On a parse failure the slot becomes a Null entry, the entity is still built, and ok
         // reports the failure to the caller.
         basisSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -61,13 +61,13 @@ namespace NotIfc.Ifc4
       s = (1 < data.Count) ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> outerBoundary_2)) 
       {
-        ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcCurveBoundedPlane {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        ok = false; Messages.Handle(Messages.Type.Error, $"IfcCurveBoundedPlane {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         outerBoundary_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> innerBoundaries_3)) 
       {
-        ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcCurveBoundedPlane {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+        ok = false; Messages.Handle(Messages.Type.Error, $"IfcCurveBoundedPlane {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
         // A failed set falls back to the shared empty collection, not null, so later enumeration
         // is guarded by Data rather than by Value.
         innerBoundaries_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

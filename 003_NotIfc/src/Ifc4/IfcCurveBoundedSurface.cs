@@ -44,13 +44,13 @@ namespace NotIfc.Ifc4
       s = (0 < data.Count) ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> basisSurface_1)) 
       {
-        ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcCurveBoundedSurface {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+        ok = false; Messages.Handle(Messages.Type.Error, $"IfcCurveBoundedSurface {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
         basisSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = (1 < data.Count) ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> boundaries_2)) 
       {
-        ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcCurveBoundedSurface {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+        ok = false; Messages.Handle(Messages.Type.Error, $"IfcCurveBoundedSurface {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
         // An unparsable boundary set becomes Null with the shared empty collection, so the entity
         // still builds and ok turns false.
         boundaries_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
       s = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<Boolean> implicitOuter_3)) 
       {
-        ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcCurveBoundedSurface {id.ToIfcString()} : Cannot parse Entry<bool> from {s}");
+        ok = false; Messages.Handle(Messages.Type.Error, $"IfcCurveBoundedSurface {id.ToIfcString()} : Cannot parse Entry<bool> from {s}");
         // On a parse failure the flag is stored as a Null entry whose placeholder value is false.
         implicitOuter_3 = new Entry<Boolean>(DataEntry.Null, false);
       }

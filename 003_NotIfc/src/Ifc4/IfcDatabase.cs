@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
                     removed += newRemoved;
                     count++;
 
-                    Obtevia.Messages.Handle(Messages.Type.INFO,
+                    Obtevia.Messages.Handle(Messages.Type.Info,
                         $"----------------- End of clean-up cycle {count}; removed: {newRemoved} ------------------");
                     System.Console.WriteLine(
                         $"----------------- End of clean-up cycle {count}; removed: {newRemoved} ------------------");

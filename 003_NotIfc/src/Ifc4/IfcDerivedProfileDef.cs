@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out profileType_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s);
         profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
       }
 
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out profileName_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out parentProfile_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         parentProfile_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out operator_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         operator_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out label_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         label_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out elements_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
         // On failure the collection is the shared empty one rather than null, so later code may
         // read Value without a null check.
         elements_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out unitType_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDerivedUnitEnum> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcDerivedUnitEnum> from " + s);
         unitType_2 = new Entry<IfcDerivedUnitEnum>(DataEntry.Null, IfcDerivedUnitEnum.NULL);
       }
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out userDefinedType_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+        Messages.Handle(Messages.Type.Error, "IfcDerivedUnit " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
         userDefinedType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

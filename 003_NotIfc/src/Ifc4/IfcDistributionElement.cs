@@ -107,49 +107,49 @@ namespace NotIfc.Ifc4
 				// A failed attribute still produces an object with that attribute null; only the
 				// returned flag reports the failure.
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataStr = (2 < data.Count) ? data[2] : "$";
 			Entry<IfcId> name_3;
 			if (!ImportIO.TryFromIfcString(dataStr, out name_3)) {
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataStr = (3 < data.Count) ? data[3] : "$";
 			Entry<IfcId> description_4;
 			if (!ImportIO.TryFromIfcString(dataStr, out description_4)) {
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataStr = (4 < data.Count) ? data[4] : "$";
 			Entry<IfcId> objectType_5;
 			if (!ImportIO.TryFromIfcString(dataStr, out objectType_5)) {
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataStr = (5 < data.Count) ? data[5] : "$";
 			Entry<IfcId> objectPlacement_6;
 			if (!ImportIO.TryFromIfcString(dataStr, out objectPlacement_6)) {
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataStr = (6 < data.Count) ? data[6] : "$";
 			Entry<IfcId> representation_7;
 			if (!ImportIO.TryFromIfcString(dataStr, out representation_7)) {
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			dataStr = (7 < data.Count) ? data[7] : "$";
 			Entry<IfcId> tag_8;
 			if (!ImportIO.TryFromIfcString(dataStr, out tag_8)) {
 				valid = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
+				Messages.Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataStr);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The public constructor runs here, so the element joins the database even when valid

@@ -72,39 +72,39 @@ public sealed partial class IfcEventType : IfcTypeProcess
 		// A missing trailing field reads as "$", the unset marker, so short records parse with
 		// unset fields instead of throwing.
 		s = data.Count > 1 ? data[1] : "$";
-		Entry<IfcId> ownerHistory_2; if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		Entry<IfcId> ownerHistory_2; if (!ImportIO.TryFromIfcString(s, out ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 		s = data.Count > 2 ? data[2] : "$";
-		Entry<IfcId> name_3; if (!ImportIO.TryFromIfcString(s, out name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		Entry<IfcId> name_3; if (!ImportIO.TryFromIfcString(s, out name_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 		s = data.Count > 3 ? data[3] : "$";
-		Entry<IfcId> description_4; if (!ImportIO.TryFromIfcString(s, out description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		Entry<IfcId> description_4; if (!ImportIO.TryFromIfcString(s, out description_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 		s = data.Count > 4 ? data[4] : "$";
-		Entry<IfcId> applicableOccurrence_5; if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		Entry<IfcId> applicableOccurrence_5; if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 		s = data.Count > 5 ? data[5] : "$";
 		// A failed set falls back to the shared empty collection, not to null, so later loops over
 		// it need no null check.
-		Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6; if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+		Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6; if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
 		s = data.Count > 6 ? data[6] : "$";
-		Entry<IfcId> identification_7; if (!ImportIO.TryFromIfcString(s, out identification_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); identification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		Entry<IfcId> identification_7; if (!ImportIO.TryFromIfcString(s, out identification_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); identification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 		s = data.Count > 7 ? data[7] : "$";
-		Entry<IfcId> longDescription_8; if (!ImportIO.TryFromIfcString(s, out longDescription_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); longDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		Entry<IfcId> longDescription_8; if (!ImportIO.TryFromIfcString(s, out longDescription_8)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); longDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 		s = data.Count > 8 ? data[8] : "$";
-		Entry<IfcId> processType_9; if (!ImportIO.TryFromIfcString(s, out processType_9)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); processType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		Entry<IfcId> processType_9; if (!ImportIO.TryFromIfcString(s, out processType_9)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); processType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
 		s = data.Count > 9 ? data[9] : "$";
-		Entry<IfcEventTypeEnum> predefinedType_10; if (!ImportIO.TryFromIfcString(s, out predefinedType_10)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcEventTypeEnum> from " + s); predefinedType_10 = new Entry<IfcEventTypeEnum>(DataEntry.Null, IfcEventTypeEnum.NULL); }
+		Entry<IfcEventTypeEnum> predefinedType_10; if (!ImportIO.TryFromIfcString(s, out predefinedType_10)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcEventTypeEnum> from " + s); predefinedType_10 = new Entry<IfcEventTypeEnum>(DataEntry.Null, IfcEventTypeEnum.NULL); }
 
 		s = data.Count > 10 ? data[10] : "$";
-		Entry<IfcEventTriggerTypeEnum> eventTriggerType_11; if (!ImportIO.TryFromIfcString(s, out eventTriggerType_11)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcEventTriggerTypeEnum> from " + s); eventTriggerType_11 = new Entry<IfcEventTriggerTypeEnum>(DataEntry.Null, IfcEventTriggerTypeEnum.NULL); }
+		Entry<IfcEventTriggerTypeEnum> eventTriggerType_11; if (!ImportIO.TryFromIfcString(s, out eventTriggerType_11)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcEventTriggerTypeEnum> from " + s); eventTriggerType_11 = new Entry<IfcEventTriggerTypeEnum>(DataEntry.Null, IfcEventTriggerTypeEnum.NULL); }
 
 		s = data.Count > 11 ? data[11] : "$";
-		Entry<IfcId> userDefinedEventTriggerType_12; if (!ImportIO.TryFromIfcString(s, out userDefinedEventTriggerType_12)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); userDefinedEventTriggerType_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		Entry<IfcId> userDefinedEventTriggerType_12; if (!ImportIO.TryFromIfcString(s, out userDefinedEventTriggerType_12)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); userDefinedEventTriggerType_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		// The public constructor registers the object even when ok is false; the caller must check
 		// the flag to reject partial data.
 		return (ok, new IfcEventType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, identification_7, longDescription_8, processType_9, predefinedType_10, eventTriggerType_11, userDefinedEventTriggerType_12));

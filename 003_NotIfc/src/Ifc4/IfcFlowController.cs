@@ -81,49 +81,49 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 7 ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFlowController)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcFlowController(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

@@ -70,7 +70,7 @@ public class IfcFlowFitting : IfcDistributionFlowElement
             // every bad field is reported. The element is still built and registered, with false
             // returned alongside it.
             result = false;
-            Messages.Handle(Messages.Type.ERROR,
+            Messages.Handle(Messages.Type.Error,
                 "IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
             ownerHistory_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
@@ -79,7 +79,7 @@ public class IfcFlowFitting : IfcDistributionFlowElement
         if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> name_))
         {
             result = false;
-            Messages.Handle(Messages.Type.ERROR,
+            Messages.Handle(Messages.Type.Error,
                 "IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
             name_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
@@ -88,7 +88,7 @@ public class IfcFlowFitting : IfcDistributionFlowElement
         if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> description_))
         {
             result = false;
-            Messages.Handle(Messages.Type.ERROR,
+            Messages.Handle(Messages.Type.Error,
                 "IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
             description_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
@@ -97,7 +97,7 @@ public class IfcFlowFitting : IfcDistributionFlowElement
         if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> objectType_))
         {
             result = false;
-            Messages.Handle(Messages.Type.ERROR,
+            Messages.Handle(Messages.Type.Error,
                 "IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
             objectType_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
@@ -106,7 +106,7 @@ public class IfcFlowFitting : IfcDistributionFlowElement
         if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> objectPlacement_))
         {
             result = false;
-            Messages.Handle(Messages.Type.ERROR,
+            Messages.Handle(Messages.Type.Error,
                 "IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
             objectPlacement_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
@@ -115,7 +115,7 @@ public class IfcFlowFitting : IfcDistributionFlowElement
         if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> representation_))
         {
             result = false;
-            Messages.Handle(Messages.Type.ERROR,
+            Messages.Handle(Messages.Type.Error,
                 "IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
             representation_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
@@ -124,7 +124,7 @@ public class IfcFlowFitting : IfcDistributionFlowElement
         if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> tag_))
         {
             result = false;
-            Messages.Handle(Messages.Type.ERROR,
+            Messages.Handle(Messages.Type.Error,
                 "IfcFlowFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
             tag_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }

@@ -78,43 +78,43 @@ namespace NotIfc.Ifc4
 			str = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = data.Count > 6 ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) {
 				ok = false;
-				Messages.Handle(Messages.Type.WARNING, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle(Messages.Type.Warning, "IfcFlowMovingDevice " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			return (ok, new IfcFlowMovingDevice(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

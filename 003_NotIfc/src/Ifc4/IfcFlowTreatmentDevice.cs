@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> ownerHistory_2))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
 				// On a parse failure the attribute falls back to a null entry so the constructor
 				// still receives a valid value.
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -115,42 +115,42 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> name_3))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryString = (3 < data.Count) ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> description_4))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryString = (4 < data.Count) ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> objectType_5))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryString = (5 < data.Count) ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> objectPlacement_6))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryString = (6 < data.Count) ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> representation_7))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entryString = (7 < data.Count) ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(entryString, out Entry<IfcId> tag_8))
 			{
 				succeeded = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
+				Messages.Handle(Messages.Type.Error, "IfcFlowTreatmentDevice " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entryString);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (succeeded, new IfcFlowTreatmentDevice(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

@@ -40,56 +40,56 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				foundErrors = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (2 < data.Count ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				foundErrors = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (3 < data.Count ? data[3] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				foundErrors = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (4 < data.Count ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
 			{
 				foundErrors = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (5 < data.Count ? data[5] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
 			{
 				foundErrors = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (6 < data.Count ? data[6] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
 			{
 				foundErrors = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (7 < data.Count ? data[7] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
 			{
 				foundErrors = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = (8 < data.Count ? data[8] : "$");
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcFurnitureTypeEnum> predefinedType_9))
 			{
 				foundErrors = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcFurnitureTypeEnum> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcFurniture {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcFurnitureTypeEnum> from {s}");
 				predefinedType_9 = new Entry<IfcFurnitureTypeEnum>(DataEntry.Null, IfcFurnitureTypeEnum.NULL);
 			}
 			return (foundErrors, new IfcFurniture(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4 {
       value = (data.Count > 0 ? data[0] : "$");
       if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> axisTag_1)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcGridAxis " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcGridAxis " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
         // On a parse failure the attribute falls back to a null entry and parsing continues, so
         // one bad field still yields an entity but the result is flagged unsuccessful.
         axisTag_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -102,13 +102,13 @@ namespace NotIfc.Ifc4 {
       value = (data.Count > 1 ? data[1] : "$");
       if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> axisCurve_2)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcGridAxis " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcGridAxis " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
         axisCurve_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       value = (data.Count > 2 ? data[2] : "$");
       if (!ImportIO.TryFromIfcString(value, out Entry<bool> sameSense_3)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcGridAxis " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcGridAxis " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + value);
         sameSense_3 = new Entry<bool>(DataEntry.Null, false);
       }
       // The entity is built and added to the database even when success is false; callers must

@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4 {
       value = (data.Count > 0 ? data[0] : "$");
       if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> placementLocation_1)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcGridPlacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcGridPlacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
         placementLocation_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       value = (data.Count > 1 ? data[1] : "$");
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4 {
       // value may be one of several entity kinds; PlacementLocation uses the plain reader.
       if (!ImportIO.TrySelectFromIfcString(value, database, out Entry<IfcId> placementRefDirection_2)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcGridPlacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcGridPlacement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + value);
         placementRefDirection_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // The entity is created and registered even when parsing failed; only the returned flag

@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
       {
 	      result = false;
-	      Messages.Handle(Messages.Type.ERROR, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+	      Messages.Handle(Messages.Type.Error, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
 	      ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out name_3))
       {
 	      result = false;
-	      Messages.Handle(Messages.Type.ERROR, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+	      Messages.Handle(Messages.Type.Error, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
 	      name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out description_4))
       {
 	      result = false;
-	      Messages.Handle(Messages.Type.ERROR, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+	      Messages.Handle(Messages.Type.Error, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
 	      description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(s, out objectType_5))
       {
 	      result = false;
-	      Messages.Handle(Messages.Type.ERROR, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+	      Messages.Handle(Messages.Type.Error, "IfcGroup "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
 	      objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

@@ -67,7 +67,7 @@ AgreementFlag = agreementFlag_2;
       if (!ImportIO.TryFromIfcString(s, out baseSurface_1))
       {
 	      result = false;
-	      Messages.Handle(Messages.Type.ERROR, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
+	      Messages.Handle(Messages.Type.Error, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s);
 	      baseSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -76,7 +76,7 @@ AgreementFlag = agreementFlag_2;
       if (!ImportIO.TryFromIfcString(s, out agreementFlag_2))
       {
 	      result = false;
-	      Messages.Handle(Messages.Type.ERROR, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from "+s);
+	      Messages.Handle(Messages.Type.Error, "IfcHalfSpaceSolid "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<bool> from "+s);
 	      // A null flag defaults to false, with its Data marked Null.
 	      agreementFlag_2 = new Entry<bool>(DataEntry.Null, false);
       }

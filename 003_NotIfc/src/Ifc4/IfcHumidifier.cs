@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(txtOwnerHistory, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtOwnerHistory);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtOwnerHistory);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(txtName, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtName);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtName);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(txtDescription, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtDescription);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtDescription);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(txtObjectType, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtObjectType);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtObjectType);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(txtObjectPlacement, out Entry<IfcId> objectPlacement_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtObjectPlacement);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtObjectPlacement);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(txtRepresentation, out Entry<IfcId> representation_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtRepresentation);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtRepresentation);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(txtTag, out Entry<IfcId> tag_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtTag);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + txtTag);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(txtPredefinedType, out Entry<IfcHumidifierTypeEnum> predefinedType_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcHumidifierTypeEnum> from " + txtPredefinedType);
+				Messages.Handle(Messages.Type.Error, "IfcHumidifier " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcHumidifierTypeEnum> from " + txtPredefinedType);
 				predefinedType_9 = new Entry<IfcHumidifierTypeEnum>(DataEntry.Null, IfcHumidifierTypeEnum.NULL);
 			}
 

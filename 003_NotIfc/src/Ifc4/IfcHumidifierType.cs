@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 // A field that fails to parse becomes Null and the remaining fields are still
                 // parsed. This way one bad field reports its own error and does not hide the
                 // others.
@@ -87,28 +87,28 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // Collection fields fall back to an empty collection rather than null, so later
                 // set and hash code can enumerate them without checks.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -117,28 +117,28 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Ifc4.IfcHumidifierTypeEnum> predefinedType_10))
             {
 				success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcHumidifierTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcHumidifierType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcHumidifierTypeEnum> from " + s);
                 predefinedType_10 = new Entry<IfcHumidifierTypeEnum>(DataEntry.Null, IfcHumidifierTypeEnum.NULL);
             }
             return (success, new IfcHumidifierType(database, id, globalId_1, ownerHistory_2

@@ -96,28 +96,28 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(unparsedString, out name))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             unparsedString = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(unparsedString, out lightColour))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 lightColour = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             unparsedString = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(unparsedString, out ambientIntensity))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
                 ambientIntensity = new Entry<double>(DataEntry.Null, default(double));
             }
             unparsedString = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(unparsedString, out intensity))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceAmbient)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
                 intensity = new Entry<double>(DataEntry.Null, default(double));
             }
             return (ret, new IfcLightSourceAmbient(database, id, name, lightColour, ambientIntensity, intensity));
@@ -332,35 +332,35 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(unparsedString, out name))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             unparsedString = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(unparsedString, out lightColour))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 lightColour = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             unparsedString = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(unparsedString, out ambientIntensity))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
                 ambientIntensity = new Entry<double>(DataEntry.Null, default(double));
             }
             unparsedString = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(unparsedString, out intensity))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {unparsedString}");
                 intensity = new Entry<double>(DataEntry.Null, default(double));
             }
             unparsedString = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(unparsedString, out orientation))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcLightSourceDirectional)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {unparsedString}");
                 orientation = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (ret, new IfcLightSourceDirectional(database, id, name, lightColour, ambientIntensity, intensity, orientation));

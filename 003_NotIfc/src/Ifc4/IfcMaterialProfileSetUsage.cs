@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out forProfileSet))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcMaterialProfileSetUsage)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsage)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 forProfileSet = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out cardinalPoint))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcMaterialProfileSetUsage)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsage)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {s}");
                 cardinalPoint = new Entry<int>(DataEntry.Null, 0);
             }
 
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out referenceExtent))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcMaterialProfileSetUsage)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsage)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}");
                 referenceExtent = new Entry<double>(DataEntry.Null, 0d);
             }
             return (allOk, new IfcMaterialProfileSetUsage(

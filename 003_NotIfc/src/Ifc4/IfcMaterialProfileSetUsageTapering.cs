@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out forProfileSet))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 forProfileSet = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out cardinalPoint))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {s}");
                 cardinalPoint = new Entry<int>(DataEntry.Null, 0);
             }
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out referenceExtent))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}");
                 referenceExtent = new Entry<double>(DataEntry.Null, 0d);
             }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out forProfileEndSet))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
                 forProfileEndSet = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out cardinalEndPoint))
             {
                 allOk = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {s}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcMaterialProfileSetUsageTapering)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {s}");
                 cardinalEndPoint = new Entry<int>(DataEntry.Null, 0);
             }
             return (allOk, new IfcMaterialProfileSetUsageTapering(

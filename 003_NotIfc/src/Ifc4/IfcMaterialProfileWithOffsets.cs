@@ -112,27 +112,27 @@ namespace NotIfc.Ifc4
 			bool result = true; string s;
 			// [1]
 			s = 0 < data.Count ? data[0] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { result = false; Messages.Handle(Messages.Type.Error, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// [2]
 			s = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { result = false; Messages.Handle(Messages.Type.Error, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// [3]
 			s = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> material_3)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); material_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> material_3)) { result = false; Messages.Handle(Messages.Type.Error, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); material_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// [4]
 			s = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> profile_4)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); profile_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> profile_4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); profile_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// [5]
 			s = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<int> priority_5)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<int> from " + s); priority_5 = new Entry<int>(DataEntry.Null, default); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<int> priority_5)) { result = false; Messages.Handle(Messages.Type.Error, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<int> from " + s); priority_5 = new Entry<int>(DataEntry.Null, default); }
 			// [6]
 			s = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> category_6)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); category_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> category_6)) { result = false; Messages.Handle(Messages.Type.Error, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); category_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// [7]
 			s = 6 < data.Count ? data[6] : "$";
 			// A failed offset list falls back to a shared empty collection rather than null, so
 			// hashing and ContentEquals can always work on the value.
-			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<double>> offsetValues_7)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s); offsetValues_7 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<double>> offsetValues_7)) { result = false; Messages.Handle(Messages.Type.Error, "IfcMaterialProfileWithOffsets " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + s); offsetValues_7 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }
 			return (result, new IfcMaterialProfileWithOffsets(database, id,
 				name_1,
 				description_2,

@@ -80,17 +80,17 @@ namespace NotIfc.Ifc4
 			bool result = true; string s;
 			// [1]
 			s = 0 < data.Count ? data[0] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { result = false; Messages.Handle(Messages.Type.Error, "IfcMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// [2]
 			s = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { result = false; Messages.Handle(Messages.Type.Error, "IfcMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// [3]
 			s = 2 < data.Count ? data[2] : "$";
 			// A failed property list falls back to a shared empty id collection, never to null.
-			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> properties_3)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); properties_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> properties_3)) { result = false; Messages.Handle(Messages.Type.Error, "IfcMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); properties_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			// [4]
 			s = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> material_4)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); material_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> material_4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcMaterialProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); material_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (result, new IfcMaterialProperties(database, id,
 				name_1,
 				description_2,

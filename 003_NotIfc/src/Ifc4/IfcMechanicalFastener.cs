@@ -97,70 +97,70 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> nominalDiameter_9))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				nominalDiameter_9 = new Entry<double>(DataEntry.Null, 0);
 			}
 			s = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> nominalLength_10))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				nominalLength_10 = new Entry<double>(DataEntry.Null, 0);
 			}
 			s = 10 < data.Count ? data[10] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcMechanicalFastenerTypeEnum> predefinedType_11))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcMechanicalFastenerTypeEnum> from " + s);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcMechanicalFastener " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcMechanicalFastenerTypeEnum> from " + s);
 				predefinedType_11 = new Entry<Ifc4.IfcMechanicalFastenerTypeEnum>(DataEntry.Null, Ifc4.IfcMechanicalFastenerTypeEnum.NULL);
 			}
 			return (ok, new IfcMechanicalFastener(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, nominalDiameter_9, nominalLength_10, predefinedType_11));

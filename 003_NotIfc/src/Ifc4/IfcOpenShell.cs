@@ -56,7 +56,7 @@ namespace NotIfc.Ifc4
       // null entry with an empty collection and clears ok.
       var i0 = 0 < data.Count ? data[0] : "$";
       Entry<ReadOnlyCollection<IfcId>> cfsFaces_1;
-      if (! ImportIO.TryFromIfcString(i0, out cfsFaces_1)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcOpenShell " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i0); cfsFaces_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (! ImportIO.TryFromIfcString(i0, out cfsFaces_1)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcOpenShell " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i0); cfsFaces_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       return (ok, new IfcOpenShell(database, id, cfsFaces_1));
     }
     

@@ -62,28 +62,28 @@ namespace NotIfc.Ifc4
       
       var i0 = 1 < data.Count ? data[1] : "$";
       Entry<IfcId> ownerHistory_2;
-      if (! ImportIO.TryFromIfcString(i0, out ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i0); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (! ImportIO.TryFromIfcString(i0, out ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i0); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       var i1 = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> name_3;
-      if (! ImportIO.TryFromIfcString(i1, out name_3)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i1); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (! ImportIO.TryFromIfcString(i1, out name_3)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i1); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       var i2 = 3 < data.Count ? data[3] : "$";
       Entry<IfcId> description_4;
-      if (! ImportIO.TryFromIfcString(i2, out description_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i2); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (! ImportIO.TryFromIfcString(i2, out description_4)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i2); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       var i3 = 4 < data.Count ? data[4] : "$";
       Entry<IfcId> objectType_5;
-      if (! ImportIO.TryFromIfcString(i3, out objectType_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i3); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (! ImportIO.TryFromIfcString(i3, out objectType_5)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i3); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       var i4 = 5 < data.Count ? data[5] : "$";
       Entry<IfcId> objectPlacement_6;
-      if (! ImportIO.TryFromIfcString(i4, out objectPlacement_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i4); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (! ImportIO.TryFromIfcString(i4, out objectPlacement_6)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i4); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       var i5 = 6 < data.Count ? data[6] : "$";
       Entry<IfcId> representation_7;
-      if (! ImportIO.TryFromIfcString(i5, out representation_7)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i5); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (! ImportIO.TryFromIfcString(i5, out representation_7)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i5); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       var i6 = 7 < data.Count ? data[7] : "$";
       Entry<IfcId> tag_8;
-      if (! ImportIO.TryFromIfcString(i6, out tag_8)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i6); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+      if (! ImportIO.TryFromIfcString(i6, out tag_8)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i6); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
       var i7 = 8 < data.Count ? data[8] : "$";
       Entry<IfcOpeningElementTypeEnum> predefinedType_9;
-      if (! ImportIO.TryFromIfcString(i7, out predefinedType_9)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcOpeningElementTypeEnum> from " + i7); predefinedType_9 = new Entry<IfcOpeningElementTypeEnum>(DataEntry.Null, Ifc4.IfcOpeningElementTypeEnum.NULL); }
+      if (! ImportIO.TryFromIfcString(i7, out predefinedType_9)) { ok = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcOpeningStandardCase " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcOpeningElementTypeEnum> from " + i7); predefinedType_9 = new Entry<IfcOpeningElementTypeEnum>(DataEntry.Null, Ifc4.IfcOpeningElementTypeEnum.NULL); }
       return (ok, new IfcOpeningStandardCase(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
     }
     

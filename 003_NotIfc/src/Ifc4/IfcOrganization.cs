@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(input, out var_identification_1))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcOrganization " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, "IfcOrganization " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
 				var_identification_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = 1 < data.Count ? data[1] : "$";
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(input, out var_name_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcOrganization " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, "IfcOrganization " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
 				var_name_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = 2 < data.Count ? data[2] : "$";
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(input, out var_description_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcOrganization " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+				Messages.Handle(Messages.Type.Error, "IfcOrganization " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
 				var_description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			input = 3 < data.Count ? data[3] : "$";
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(input, out var_roles_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcOrganization " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
+				Messages.Handle(Messages.Type.Error, "IfcOrganization " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
 				// Collection fields fall back to the shared empty id collection rather than null.
 				var_roles_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(input, out var_addresses_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcOrganization " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
+				Messages.Handle(Messages.Type.Error, "IfcOrganization " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + input);
 				var_addresses_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			return (success, new IfcOrganization(database, id,

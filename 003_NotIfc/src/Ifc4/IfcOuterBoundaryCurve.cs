@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> segments_1))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOuterBoundaryCurve " +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOuterBoundaryCurve " +
                     ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 segments_1 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(
                     DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<LOGICAL> selfIntersect_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOuterBoundaryCurve " +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOuterBoundaryCurve " +
                     ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + str);
                 selfIntersect_2 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }

@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOutlet " +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOutlet " +
                     ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOutlet " +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOutlet " +
                     ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOutlet " +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOutlet " +
                     ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOutlet " +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOutlet " +
                     ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOutlet " +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOutlet " +
                     ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOutlet " +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOutlet " +
                     ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -143,7 +143,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOutlet " +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOutlet " +
                     ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcOutletTypeEnum> predefinedType_9))
             {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcOutlet " +
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcOutlet " +
                     ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcOutletTypeEnum> from " + str);
                 predefinedType_9 = new Entry<IfcOutletTypeEnum>(DataEntry.Null, IfcOutletTypeEnum.NULL);
             }

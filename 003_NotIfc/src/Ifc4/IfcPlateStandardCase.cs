@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(valueString, out ownerHistory_2))
         {
           success = false;
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
           ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(valueString, out name_3))
         {
           success = false;
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
           name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(valueString, out description_4))
         {
           success = false;
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
           description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(valueString, out objectType_5))
         {
           success = false;
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
           objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(valueString, out objectPlacement_6))
         {
           success = false;
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
           objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(valueString, out representation_7))
         {
           success = false;
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
           representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(valueString, out tag_8))
         {
           success = false;
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<IfcId>" + " from " + valueString);
           tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
       }
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(valueString, out predefinedType_9))
         {
           success = false;
-          Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<Ifc4.IfcPlateTypeEnum>" + " from " + valueString);
+          Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcPlateStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse " + "Entry<Ifc4.IfcPlateTypeEnum>" + " from " + valueString);
           predefinedType_9 = new Entry<IfcPlateTypeEnum>(DataEntry.Null, IfcPlateTypeEnum.NULL);
         }
       }

@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
        if(!ImportIO.TryFromIfcString(arg_3, out OwnerHistory)) 
        {
        ok = false;
-       Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_3);
+       Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_3);
        OwnerHistory = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
        }
 
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4
        if(!ImportIO.TryFromIfcString(arg_4, out Name)) 
        {
        ok = false;
-       Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_4);
+       Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_4);
        Name = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
        }
 
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4
        if(!ImportIO.TryFromIfcString(arg_5, out Description)) 
        {
        ok = false;
-       Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_5);
+       Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_5);
        Description = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
        }
 
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4
        if(!ImportIO.TryFromIfcString(arg_6, out ApplicableOccurrence)) 
        {
        ok = false;
-       Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_6);
+       Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_6);
        ApplicableOccurrence = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
        }
 
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4
        if(!ImportIO.TryFromIfcString(arg_7, out HasPropertySets)) 
        {
        ok = false;
-       Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+arg_7);
+       Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+arg_7);
        // A collection attribute that fails to parse falls back to an empty id collection with Null
        // data rather than a null reference.
        HasPropertySets = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -173,7 +173,7 @@ namespace NotIfc.Ifc4
        if(!ImportIO.TryFromIfcString(arg_8, out RepresentationMaps)) 
        {
        ok = false;
-       Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+arg_8);
+       Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+arg_8);
        RepresentationMaps = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
        }
 
@@ -182,7 +182,7 @@ namespace NotIfc.Ifc4
        if(!ImportIO.TryFromIfcString(arg_9, out Tag)) 
        {
        ok = false;
-       Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_9);
+       Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_9);
        Tag = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
        }
 
@@ -191,7 +191,7 @@ namespace NotIfc.Ifc4
        if(!ImportIO.TryFromIfcString(arg_10, out ElementType)) 
        {
        ok = false;
-       Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_10);
+       Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_10);
        ElementType = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
        }
 
@@ -203,7 +203,7 @@ namespace NotIfc.Ifc4
        if(!ImportIO.TryFromIfcString(arg_11, out PredefinedType)) 
        {
        ok = false;
-       Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPlateTypeEnum> from "+arg_11);
+       Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcPlateType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcPlateTypeEnum> from "+arg_11);
        // A failed enum parse stores IfcPlateTypeEnum.NULL under Null data, so hashing writes only
        // the Data tag for it.
        PredefinedType = new Entry<IfcPlateTypeEnum>(DataEntry.Null, IfcPlateTypeEnum.NULL);

@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
        if(!ImportIO.TryFromIfcString(arg_0, out BasisCurve)) 
        {
        ok = false;
-       Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcPointOnCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_0);
+       Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcPointOnCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+arg_0);
        BasisCurve = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
        }
 
@@ -107,7 +107,7 @@ namespace NotIfc.Ifc4
        if(!ImportIO.TryFromIfcString(arg_1, out PointParameter)) 
        {
        ok = false;
-       Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING,"IfcPointOnCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+arg_1);
+       Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning,"IfcPointOnCurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from "+arg_1);
        // A failed parameter falls back to 0.0 under Null data; Null data keeps it apart from a
        // real 0.0 value.
        PointParameter = new Entry<double>(DataEntry.Null, 0.0);

@@ -50,49 +50,49 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				ownerHistory_ = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			item = /*if*/(2 < data.Count/*then*/ ? data[2] : /*else*/"$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				name_ = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			item = /*if*/(3 < data.Count/*then*/ ? data[3] : /*else*/"$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				description_ = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			item = /*if*/(4 < data.Count/*then*/ ? data[4] : /*else*/"$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectType_))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				objectType_ = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			item = /*if*/(5 < data.Count/*then*/ ? data[5] : /*else*/"$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> identification_))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				identification_ = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			item = /*if*/(6 < data.Count/*then*/ ? data[6] : /*else*/"$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> longDescription_))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				longDescription_ = new Entry<IfcId>(DataEntry.Null, global::NotIfc.IfcId.Null);
 			}
 			item = /*if*/(7 < data.Count/*then*/ ? data[7] : /*else*/"$");
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcProcedureTypeEnum> predefinedType_))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProcedureTypeEnum> from " + item);
+				Obtevia.Messages.Handle(Messages.Type.Error, "IfcProcedure " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProcedureTypeEnum> from " + item);
 				predefinedType_ = new Entry<IfcProcedureTypeEnum>(DataEntry.Null, IfcProcedureTypeEnum.NULL);
 			}
 			return (ok, new IfcProcedure(database, id, globalId_1, ownerHistory_, name_, description_, objectType_, identification_, longDescription_, predefinedType_));

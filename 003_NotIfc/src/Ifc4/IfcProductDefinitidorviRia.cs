@@ -53,9 +53,9 @@ namespace NotIfc.Ifc4
 			// Missing trailing fields read as "$", the unset marker; a parse failure logs an
 			// error, stores a null entry and clears ok, but the entity is still built and
 			// returned.
-			s = 0 < data.Count ? data[0] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-			s = 1 < data.Count ? data[1] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-			s = 2 < data.Count ? data[2] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representations_3)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representations_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			s = 0 < data.Count ? data[0] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			s = 1 < data.Count ? data[1] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			s = 2 < data.Count ? data[2] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representations_3)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representations_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			return (ok,new IfcProductDefinitidorviRia(database, id, name_1, description_2, representations_3)); 
 		}
 

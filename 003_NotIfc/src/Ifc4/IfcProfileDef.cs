@@ -52,8 +52,8 @@ namespace NotIfc.Ifc4
 			string s;
 			// Parse failures fall back to a null entry with the NULL enum value, log an error and
 			// clear ok; the entity is still created.
-			s = 0 < data.Count ? data[0] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<IfcProfileTypeEnum> profileType_1)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s); profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL); }
-			s = 1 < data.Count ? data[1] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> profileName_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.ERROR, "IfcProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			s = 0 < data.Count ? data[0] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<IfcProfileTypeEnum> profileType_1)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProfileTypeEnum> from " + s); profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL); }
+			s = 1 < data.Count ? data[1] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> profileName_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (ok,new IfcProfileDef(database, id, profileType_1, profileName_2)); 
 		}
 

@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg2, out Entry<IfcId> ownerHistory_2))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg2);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg2);
                 ownerHistory_2 = new(DataEntry.Null, IfcId.Null);
             }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg3, out Entry<IfcId> name_3))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg3);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg3);
                 name_3 = new(DataEntry.Null, IfcId.Null);
             }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg4, out Entry<IfcId> description_4))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg4);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg4);
                 description_4 = new(DataEntry.Null, IfcId.Null);
             }
 
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg5, out Entry<IfcId> objectType_5))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg5);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg5);
                 objectType_5 = new(DataEntry.Null, IfcId.Null);
             }
 
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg6, out Entry<IfcId> identification_6))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg6);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg6);
                 identification_6 = new(DataEntry.Null, IfcId.Null);
             }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg7, out Entry<IfcProjectOrderTypeEnum> predefinedType_7))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProjectOrderTypeEnum> from " + arg7);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcProjectOrderTypeEnum> from " + arg7);
                 // The enum field falls back to the NULL enum member rather than IfcId.Null.
                 predefinedType_7 = new(DataEntry.Null, IfcProjectOrderTypeEnum.NULL);
             }
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg8, out Entry<IfcId> status_8))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg8);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg8);
                 status_8 = new(DataEntry.Null, IfcId.Null);
             }
 
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(arg9, out Entry<IfcId> longDescription_9))
             {
                 isCorrectlyParsed = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg9);
+                Messages.Handle(Messages.Type.Error, "IfcProjectOrder " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg9);
                 longDescription_9 = new(DataEntry.Null, IfcId.Null);
             }
             // assemble entity

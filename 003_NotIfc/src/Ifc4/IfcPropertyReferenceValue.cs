@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
 			if (! ImportIO.TryFromIfcString(strName_1, out Entry<IfcId> parseName_1))
 			{
 				numErrors++;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strName_1);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strName_1);
 				parseName_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
 			if (! ImportIO.TryFromIfcString(strDescription_2, out Entry<IfcId> parseDescription_2))
 			{
 				numErrors++;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strDescription_2);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strDescription_2);
 				parseDescription_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
 			if (! ImportIO.TryFromIfcString(strUsageName_3, out Entry<IfcId> parseUsageName_3))
 			{
 				numErrors++;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strUsageName_3);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strUsageName_3);
 				parseUsageName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
 			if (! ImportIO.TrySelectFromIfcString(strPropertyReference_4, database, out Entry<IfcId> parsePropertyReference_4))
 			{
 				numErrors++;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strPropertyReference_4);
+				Messages.Handle(Messages.Type.Error, "IfcPropertyReferenceValue " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + strPropertyReference_4);
 				parsePropertyReference_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			return (0 == numErrors, new IfcPropertyReferenceValue(database,id,parseName_1, parseDescription_2, parseUsageName_3, parsePropertyReference_4));

@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
 			if (! ImportIO.TryFromIfcString(strOwnerHistory_2, out Entry<IfcId> parseOwnerHistory_2))
 			{
 				numErrors++;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strOwnerHistory_2);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strOwnerHistory_2);
 				parseOwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
 			if (! ImportIO.TryFromIfcString(strName_3, out Entry<IfcId> parseName_3))
 			{
 				numErrors++;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strName_3);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strName_3);
 				parseName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
 			if (! ImportIO.TryFromIfcString(strDescription_4, out Entry<IfcId> parseDescription_4))
 			{
 				numErrors++;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strDescription_4);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + strDescription_4);
 				parseDescription_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
 			if (! ImportIO.TryFromIfcString(strHasProperties_5, out Entry<ReadOnlyCollection<IfcId>> parseHasProperties_5))
 			{
 				numErrors++;
-				Messages.Handle(Messages.Type.ERROR, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strHasProperties_5);
+				Messages.Handle(Messages.Type.Error, "IfcPropertySet " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + strHasProperties_5);
 				// A failed property list becomes an empty collection, not null, so later iteration
 				// stays valid.
 				parseHasProperties_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

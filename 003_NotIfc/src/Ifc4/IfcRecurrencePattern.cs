@@ -68,21 +68,21 @@ namespace NotIfc.Ifc4
 			bool success = true;
 			string p;
 			p = 0 < data.Count ? data[0] : "$";
-			if (!ImportIO.TryFromIfcString(p, out Entry<IfcRecurrenceTypeEnum> recurrenceType)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcRecurrenceTypeEnum> from " + p); recurrenceType = new Entry<IfcRecurrenceTypeEnum>(DataEntry.Null, IfcRecurrenceTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(p, out Entry<IfcRecurrenceTypeEnum> recurrenceType)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcRecurrenceTypeEnum> from " + p); recurrenceType = new Entry<IfcRecurrenceTypeEnum>(DataEntry.Null, IfcRecurrenceTypeEnum.NULL); }
 			p = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<int>> dayComponent)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + p); dayComponent = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection); }
+			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<int>> dayComponent)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + p); dayComponent = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection); }
 			p = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<int>> weekdayComponent)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + p); weekdayComponent = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection); }
+			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<int>> weekdayComponent)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + p); weekdayComponent = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection); }
 			p = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<int>> monthComponent)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + p); monthComponent = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection); }
+			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<int>> monthComponent)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + p); monthComponent = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection); }
 			p = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(p, out Entry<int> position)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<int> from " + p); position = new Entry<int>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(p, out Entry<int> position)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<int> from " + p); position = new Entry<int>(DataEntry.Null, 0); }
 			p = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(p, out Entry<int> interval)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<int> from " + p); interval = new Entry<int>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(p, out Entry<int> interval)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<int> from " + p); interval = new Entry<int>(DataEntry.Null, 0); }
 			p = 6 < data.Count ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(p, out Entry<int> occurrences)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<int> from " + p); occurrences = new Entry<int>(DataEntry.Null, 0); }
+			if (!ImportIO.TryFromIfcString(p, out Entry<int> occurrences)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<int> from " + p); occurrences = new Entry<int>(DataEntry.Null, 0); }
 			p = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<IfcId>> timePeriods)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p); timePeriods = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!ImportIO.TryFromIfcString(p, out Entry<ReadOnlyCollection<IfcId>> timePeriods)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcRecurrencePattern " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p); timePeriods = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			return (success, new IfcRecurrencePattern(database, id, recurrenceType, dayComponent, weekdayComponent, monthComponent, position, interval, occurrences, timePeriods));
 		}
 

@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e1, out name))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e1);
+        Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e1);
         name = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL Description
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e2, out description))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e2);
+        Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e2);
         description = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL StartTime
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e3, out startTime))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e3);
+        Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e3);
         startTime = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL EndTime
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e4, out endTime))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e4);
+        Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e4);
         endTime = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL TimeSeriesDataType
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e5, out timeSeriesDataType))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTimeSeriesDataTypeEnum> from " + e5);
+        Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTimeSeriesDataTypeEnum> from " + e5);
         timeSeriesDataType = new Entry<IfcTimeSeriesDataTypeEnum>(DataEntry.Null, IfcTimeSeriesDataTypeEnum.NULL);
       }
       // LABEL DataOrigin
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e6, out dataOrigin))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from " + e6);
+        Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcDataOriginEnum> from " + e6);
         dataOrigin = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL);
       }
       // LABEL UserDefinedDataOrigin
@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e7, out userDefinedDataOrigin))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e7);
+        Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + e7);
         userDefinedDataOrigin = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL Unit
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TrySelectFromIfcString(e8, database, out unit))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + e8);
+        Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + e8);
         unit = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       // LABEL TimeStep
@@ -167,7 +167,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e9, out timeStep))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<double> from " + e9);
+        Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<double> from " + e9);
         timeStep = new Entry<double>(DataEntry.Null, 0.0);
       }
       // LABEL Values
@@ -176,7 +176,7 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(e10, out values))
       {
         successful_8 = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + e10);
+        Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + e10);
         // A failed list falls back to an unset entry holding the shared empty collection, never
         // null.
         values = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

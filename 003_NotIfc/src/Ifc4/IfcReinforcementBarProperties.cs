@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out totalcrosssectionarea1))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
                 // When parsing fails, the attribute falls back to an unset entry and the object is
                 // still built. The caller must check the returned flag to tell corrupt input from
                 // valid input.
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out steelgrade2))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
                 steelgrade2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = (2 < data.Count) ? data[2] : "$";
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out barsurface3))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcReinforcingBarSurfaceEnum> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcReinforcingBarSurfaceEnum> from " + temp);
                 barsurface3 = new Entry<IfcReinforcingBarSurfaceEnum>(DataEntry.Null, IfcReinforcingBarSurfaceEnum.NULL);
             }
             temp = (3 < data.Count) ? data[3] : "$";
@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out effectivedepte4))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
                 effectivedepte4 = new Entry<double>(DataEntry.Null, 0d);
             }
             temp = (4 < data.Count) ? data[4] : "$";
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out nominalbardiameter5))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
                 nominalbardiameter5 = new Entry<double>(DataEntry.Null, 0d);
             }
             temp = (5 < data.Count) ? data[5] : "$";
@@ -142,7 +142,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out barcount6))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementBarProperties " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
                 barcount6 = new Entry<double>(DataEntry.Null, 0d);
             }
             // The public constructor registers the object in the database even when isOk is false.

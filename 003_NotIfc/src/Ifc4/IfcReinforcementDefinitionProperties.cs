@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out ownerhistory2))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
                 ownerhistory2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = (2 < data.Count) ? data[2] : "$";
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out name3))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
                 name3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = (3 < data.Count) ? data[3] : "$";
@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out description4))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
                 description4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = (4 < data.Count) ? data[4] : "$";
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out definitiontype5))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
                 definitiontype5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             temp = (5 < data.Count) ? data[5] : "$";
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(temp, out reinforcementsectiondefinitions6))
             {
                 isOk = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp);
+                Messages.Handle(Messages.Type.Error, "IfcReinforcementDefinitionProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp);
                 // A failed list parse falls back to an unset entry with an empty collection, not a
                 // null one, so later enumeration does not hit a null.
                 reinforcementsectiondefinitions6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

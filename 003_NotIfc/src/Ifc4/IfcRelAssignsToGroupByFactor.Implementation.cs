@@ -55,43 +55,43 @@ namespace NotIfc.Ifc4
 			var ownerHistory_2 = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(ownerHistory_2, out Entry<IfcId> ownerHistory_2P)) {
 				isOk = false;
-				Handle(Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ownerHistory_2);
+				Handle(Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ownerHistory_2);
 				ownerHistory_2P = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			var name_3 = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(name_3, out Entry<IfcId> name_3P)) {
 				isOk = false;
-				Handle(Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + name_3);
+				Handle(Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + name_3);
 				name_3P = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			var description_4 = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(description_4, out Entry<IfcId> description_4P)) {
 				isOk = false;
-				Handle(Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + description_4);
+				Handle(Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + description_4);
 				description_4P = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			var relatedObjects_5 = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(relatedObjects_5, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5P)) {
 				isOk = false;
-				Handle(Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + relatedObjects_5);
+				Handle(Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + relatedObjects_5);
 				relatedObjects_5P = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			var relatedObjectsType_6 = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(relatedObjectsType_6, out Entry<IfcObjectTypeEnum> relatedObjectsType_6P)) {
 				isOk = false;
-				Handle(Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + relatedObjectsType_6);
+				Handle(Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcObjectTypeEnum> from " + relatedObjectsType_6);
 				relatedObjectsType_6P = new Entry<IfcObjectTypeEnum>(DataEntry.Null, IfcObjectTypeEnum.NULL);
 			}
 			var relatingGroup_7 = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(relatingGroup_7, out Entry<IfcId> relatingGroup_7P)) {
 				isOk = false;
-				Handle(Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + relatingGroup_7);
+				Handle(Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + relatingGroup_7);
 				relatingGroup_7P = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			var factor_8 = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(factor_8, out Entry<double> factor_8P)) {
 				isOk = false;
-				Handle(Type.ERROR, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<double> from " + factor_8);
+				Handle(Type.Error, "IfcRelAssignsToGroupByFactor " + id.ToIfcString() + " : Cannot parse Entry<double> from " + factor_8);
 				factor_8P = new Entry<double>(DataEntry.Null, default(double));
 			}
 			return ( isOk, new IfcRelAssignsToGroupByFactor(database, id, globalId_1, ownerHistory_2P, name_3P, description_4P, relatedObjects_5P, relatedObjectsType_6P, relatingGroup_7P, factor_8P) );

@@ -48,42 +48,42 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(val_1, out Entry<IfcId> ownerHistory_2))
             {
                 success_1 = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_1}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_1}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var val_2 = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(val_2, out Entry<IfcId> name_3))
             {
                 success_1 = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_2}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_2}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var val_3 = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(val_3, out Entry<IfcId> description_4))
             {
                 success_1 = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_3}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_3}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var val_4 = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TrySelectFromIfcString(val_4, database, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
             {
                 success_1 = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {val_4}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {val_4}");
                 relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var val_5 = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(val_5, out Entry<IfcId> intent_6))
             {
                 success_1 = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_5}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_5}");
                 intent_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             var val_6 = data.Count > 6 ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(val_6, out Entry<IfcId> relatingConstraint_7))
             {
                 success_1 = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_6}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelAssociatesConstraint)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {val_6}");
                 relatingConstraint_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             return (success_1, new IfcRelAssociatesConstraint(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, intent_6, relatingConstraint_7));

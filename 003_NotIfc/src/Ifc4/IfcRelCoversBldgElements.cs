@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4
 				// A failed field is logged, given a null placeholder and parsing goes on, so one
 				// call reports every bad field and still builds an instance.
 				success = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelCoversBldgElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelCoversBldgElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out name_3))
 			{
 				success = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelCoversBldgElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelCoversBldgElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out description_4))
 			{
 				success = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelCoversBldgElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelCoversBldgElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out relatingBuildingElement_5))
 			{
 				success = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelCoversBldgElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelCoversBldgElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				relatingBuildingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$";
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out relatedCoverings_6))
 			{
 				success = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelCoversBldgElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelCoversBldgElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// The fallback uses an empty collection rather than a null value so later code
 				// that reads the collection has something to enumerate.
 				relatedCoverings_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -50,7 +50,7 @@ namespace NotIfc.Ifc4
 			ifcString = (1 < data.Count) ? data[1] : "$";
 			if( !ImportIO.TryFromIfcString( ifcString, out Entry<IfcId> ownerHistory_2 ) ) {
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelDefinesByProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString );
+				Messages.Handle( Messages.Type.Error, "IfcRelDefinesByProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString );
 				// On a parse failure the attribute falls back to a null entry and ok becomes
 				// false, but the object is still built and added, so the caller decides what to do
 				// with the partial record.
@@ -60,21 +60,21 @@ namespace NotIfc.Ifc4
 			ifcString = (2 < data.Count) ? data[2] : "$";
 			if( !ImportIO.TryFromIfcString( ifcString, out Entry<IfcId> name_3 ) ) {
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelDefinesByProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString );
+				Messages.Handle( Messages.Type.Error, "IfcRelDefinesByProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString );
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
 			ifcString = (3 < data.Count) ? data[3] : "$";
 			if( !ImportIO.TryFromIfcString( ifcString, out Entry<IfcId> description_4 ) ) {
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelDefinesByProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString );
+				Messages.Handle( Messages.Type.Error, "IfcRelDefinesByProperties " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ifcString );
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
 			ifcString = (4 < data.Count) ? data[4] : "$";
 			if( !ImportIO.TryFromIfcString( ifcString, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5 ) ) {
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelDefinesByProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString );
+				Messages.Handle( Messages.Type.Error, "IfcRelDefinesByProperties " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString );
 				// A failed set parse falls back to an empty collection rather than a null one, so
 				// enumerating the value stays valid.
 				relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
 			// instead of parsed as a plain reference.
 			if( !ImportIO.TrySelectFromIfcString( ifcString, database, out Entry<IfcId> relatingPropertyDefinition_6 ) ) {
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, "IfcRelDefinesByProperties " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString );
+				Messages.Handle( Messages.Type.Error, "IfcRelDefinesByProperties " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + ifcString );
 				relatingPropertyDefinition_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 

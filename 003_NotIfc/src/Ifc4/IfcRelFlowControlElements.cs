@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) 
 			{
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelFlowControlElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelFlowControlElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) 
 			{
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelFlowControlElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelFlowControlElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) 
 			{
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelFlowControlElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelFlowControlElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> relatedControlElements_5)) 
 			{
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelFlowControlElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelFlowControlElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // A failed field is set to null and parsing goes on, so every bad field is
                 // reported and the record is still built; success then reports false.
                 relatedControlElements_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> relatingFlowElement_6)) 
 			{
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelFlowControlElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcRelFlowControlElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 relatingFlowElement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 

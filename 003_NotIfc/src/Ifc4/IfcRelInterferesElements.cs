@@ -53,7 +53,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> ownerHistory_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
 				// On a parse failure the attribute falls back to unset, the error is reported, and
 				// parsing goes on so every bad field is logged; ok tells the caller the record is
 				// incomplete.
@@ -63,49 +63,49 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> name_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
 				name_3 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			p = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> description_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
 				description_4 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			p = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> relatingElement_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
 				relatingElement_5 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			p = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> relatedElement_6))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
 				relatedElement_6 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			p = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> interferenceGeometry_7))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
 				interferenceGeometry_7 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			p = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<NotIfc.IfcId> interferenceType_8))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
 				interferenceType_8 = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			p = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(p, out Entry<LOGICAL> impliedOrder_9))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + p);
+				Messages.Handle(Messages.Type.Error, "IfcRelInterferesElements " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<LOGICAL> from " + p);
 				impliedOrder_9 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
 			}
 			// The record is added to the database even when ok is false.

@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  sweptArea_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 // A failed field becomes a null entry, so the entity can still be built and the
                 // remaining fields are still checked and reported.
                 sweptArea_1 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  position_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 position_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  axis_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 axis_3 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out Entry<double>  angle_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolid " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
                 // A failed Angle is stored as a null entry holding 0.0. Comparisons look at the
                 // whole entry, not just the number.
                 angle_4 = new Entry<double>(DataEntry.Null,default(double));

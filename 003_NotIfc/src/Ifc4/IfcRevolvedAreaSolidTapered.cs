@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  sweptArea_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 sweptArea_1 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  position_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 position_2 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  axis_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 axis_3 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out Entry<double>  angle_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + d);
                 angle_4 = new Entry<double>(DataEntry.Null,default(double));
             }
             
@@ -122,7 +122,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(d, out Entry<IfcId>  endSweptArea_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                Messages.Handle(Messages.Type.Error,"IfcRevolvedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                 endSweptArea_5 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             

@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str_0, out Entry<IfcId> position_0))
             {
                 readSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRightCircularCone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str_0}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRightCircularCone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str_0}");
                 // On a parse failure the field becomes a null entry and reading continues, so one
                 // bad argument still yields an object and every error is reported, with ok set to
                 // false.
@@ -77,14 +77,14 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str_1, out Entry<double> height_1))
             {
                 readSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRightCircularCone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str_1}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRightCircularCone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str_1}");
                 height_1 = new Entry<double>(DataEntry.Null, 0d);
             }
             var str_2 = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str_2, out Entry<double> bottomRadius_2))
             {
                 readSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRightCircularCone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str_2}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRightCircularCone)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str_2}");
                 bottomRadius_2 = new Entry<double>(DataEntry.Null, 0d);
             }
             // The object is built and added to the database even when ok is false.

@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str_0, out Entry<IfcId> position_0))
             {
                 readSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRightCircularCylinder)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str_0}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRightCircularCylinder)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str_0}");
                 // A bad argument becomes a null entry so parsing goes on and reports every
                 // failure; the object is still created and added, with ok false.
                 position_0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -71,14 +71,14 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(str_1, out Entry<double> height_1))
             {
                 readSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRightCircularCylinder)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str_1}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRightCircularCylinder)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str_1}");
                 height_1 = new Entry<double>(DataEntry.Null, 0d);
             }
             var str_2 = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(str_2, out Entry<double> radius_2))
             {
                 readSuccess = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRightCircularCylinder)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str_2}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcRightCircularCylinder)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {str_2}");
                 radius_2 = new Entry<double>(DataEntry.Null, 0d);
             }
             return (readSuccess, new IfcRightCircularCylinder(database, id, position_0, height_1, radius_2));

@@ -52,63 +52,63 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+        Messages.Handle(Messages.Type.Error, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       item = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+        Messages.Handle(Messages.Type.Error, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       item = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+        Messages.Handle(Messages.Type.Error, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       item = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> applicableOccurrence_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+        Messages.Handle(Messages.Type.Error, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       item = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+        Messages.Handle(Messages.Type.Error, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       item = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+        Messages.Handle(Messages.Type.Error, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       item = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+        Messages.Handle(Messages.Type.Error, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       item = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> elementType_9))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+        Messages.Handle(Messages.Type.Error, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       item = 9 < data.Count ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcShadingDeviceTypeEnum> predefinedType_10))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcShadingDeviceTypeEnum> from " + item);
+        Messages.Handle(Messages.Type.Error, "IfcShadingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcShadingDeviceTypeEnum> from " + item);
         predefinedType_10 = new Entry<IfcShadingDeviceTypeEnum>(DataEntry.Null, IfcShadingDeviceTypeEnum.NULL);
       }
       // This constructor also adds the record to the database, even when success is false.

@@ -64,56 +64,56 @@ public static (bool success, IfcBase result) TrySiteFromIfcString(IfcDatabase da
     var = 1 < data.Count ? data[1] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> ownerHistory_2)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 2 < data.Count ? data[2] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> name_3)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 3 < data.Count ? data[3] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> description_4)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 4 < data.Count ? data[4] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> objectType_5)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 5 < data.Count ? data[5] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> objectPlacement_6)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 6 < data.Count ? data[6] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> representation_7)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 7 < data.Count ? data[7] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> longName_8)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         longName_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 8 < data.Count ? data[8] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<IfcElementCompositionEnum> compositionType_9))
     {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcElementCompositionEnum> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcElementCompositionEnum> from " + var);
         compositionType_9 = new Entry<IfcElementCompositionEnum>(DataEntry.Null, IfcElementCompositionEnum.NULL);
     }
     var = 9 < data.Count ? data[9] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<ReadOnlyCollection<int>> refLatitude_10)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + var);
         // The fallback for a bad coordinate is a null entry holding an empty collection, not a
         // null reference.
         refLatitude_10 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
@@ -121,26 +121,26 @@ public static (bool success, IfcBase result) TrySiteFromIfcString(IfcDatabase da
     var = 10 < data.Count ? data[10] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<ReadOnlyCollection<int>> refLongitude_11)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + var);
         refLongitude_11 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
     }
     var = 11 < data.Count ? data[11] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<double> refElevation_12)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + var);
         // The fallback elevation is a null entry whose stored value is 0.
         refElevation_12 = new Entry<double>(DataEntry.Null, 0);
     }
     var = 12 < data.Count ? data[12] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> landTitleNumber_13)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         landTitleNumber_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     var = 13 < data.Count ? data[13] : "$";
     if (!ImportIO.TryFromIfcString(var, out Entry<IfcId> siteAddress_14)) {
         success = false;
-        Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
+        Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcSite " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + var);
         siteAddress_14 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     // The site is constructed and registered even when success is false.

@@ -67,63 +67,63 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> result))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				result = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = ((2 >= data.Count) ? "$" : data[2]);
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> result2))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				result2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = ((3 >= data.Count) ? "$" : data[3]);
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> result3))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				result3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = ((4 >= data.Count) ? "$" : data[4]);
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> result4))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				result4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = ((5 >= data.Count) ? "$" : data[5]);
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> result5))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				result5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = ((6 >= data.Count) ? "$" : data[6]);
 			if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> result6))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				result6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = ((7 >= data.Count) ? "$" : data[7]);
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> result7))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				result7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = ((8 >= data.Count) ? "$" : data[8]);
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> result8))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				result8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = ((9 >= data.Count) ? "$" : data[9]);
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcSolarDeviceTypeEnum> result9))
 			{
 				flag = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSolarDeviceTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcSolarDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSolarDeviceTypeEnum> from " + s);
 				result9 = new Entry<IfcSolarDeviceTypeEnum>(DataEntry.Null, IfcSolarDeviceTypeEnum.NULL);
 			}
 			// The flag reports whether every field parsed; the item is returned either way.

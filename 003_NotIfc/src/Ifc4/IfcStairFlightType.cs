@@ -44,35 +44,35 @@ namespace NotIfc.Ifc4 {
             Entry<IfcId> ownerHistory_2;
             if (!ImportIO.TryFromIfcString(v, out ownerHistory_2)) {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             v = 2 < data.Count ? data[2] : "$";
             Entry<IfcId> name_3;
             if (!ImportIO.TryFromIfcString(v, out name_3)) {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             v = 3 < data.Count ? data[3] : "$";
             Entry<IfcId> description_4;
             if (!ImportIO.TryFromIfcString(v, out description_4)) {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             v = 4 < data.Count ? data[4] : "$";
             Entry<IfcId> applicableOccurrence_5;
             if (!ImportIO.TryFromIfcString(v, out applicableOccurrence_5)) {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             v = 5 < data.Count ? data[5] : "$";
             Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6;
             if (!ImportIO.TryFromIfcString(v, out hasPropertySets_6)) {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + v);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + v);
                 // A set that cannot be parsed falls back to a null entry with an empty collection
                 // rather than a null collection, so later code can iterate it.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -81,28 +81,28 @@ namespace NotIfc.Ifc4 {
             Entry<ReadOnlyCollection<IfcId>> representationMaps_7;
             if (!ImportIO.TryFromIfcString(v, out representationMaps_7)) {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + v);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + v);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             v = 7 < data.Count ? data[7] : "$";
             Entry<IfcId> tag_8;
             if (!ImportIO.TryFromIfcString(v, out tag_8)) {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             v = 8 < data.Count ? data[8] : "$";
             Entry<IfcId> elementType_9;
             if (!ImportIO.TryFromIfcString(v, out elementType_9)) {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             v = 9 < data.Count ? data[9] : "$";
             Entry<IfcStairFlightTypeEnum> predefinedType_10;
             if (!ImportIO.TryFromIfcString(v, out predefinedType_10)) {
                 result = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStairFlightTypeEnum> from " + v);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStairFlightType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStairFlightTypeEnum> from " + v);
                 predefinedType_10 = new Entry<IfcStairFlightTypeEnum>(DataEntry.Null, IfcStairFlightTypeEnum.NULL);
             }
             return (result, new IfcStairFlightType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out name_3))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out description_4))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$";
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// A failed set falls back to the shared empty collection rather than a null
 				// reference, so later enumeration never meets null.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out representationMaps_7))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			s = 7 < data.Count ? data[7] : "$";
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out tag_8))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 8 < data.Count ? data[8] : "$";
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out elementType_9))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 9 < data.Count ? data[9] : "$";
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4
 			if (!ImportIO.TryFromIfcString(s, out predefinedType_10))
 			{
 				ok = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStairTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStairTypeEnum> from " + s);
 				predefinedType_10 = new Entry<IfcStairTypeEnum>(DataEntry.Null, IfcStairTypeEnum.NULL);
 			}
 			return (ok, new IfcStairType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

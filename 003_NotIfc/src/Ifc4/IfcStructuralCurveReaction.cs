@@ -48,23 +48,23 @@ bool ok = true;
 var val_3 = data.Count>1 ? data[1] : "$";
 // On a parse failure the error is logged as severe, ok turns false and a null entry stands in, so
 // the entity can still be built.
-if(!ImportIO.TryFromIfcString(val_3, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_3); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if(!ImportIO.TryFromIfcString(val_3, out Entry<IfcId> ownerHistory_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_3); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 var val_4 = data.Count>2 ? data[2] : "$";
-if(!ImportIO.TryFromIfcString(val_4, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_4); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if(!ImportIO.TryFromIfcString(val_4, out Entry<IfcId> name_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_4); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 var val_5 = data.Count>3 ? data[3] : "$";
-if(!ImportIO.TryFromIfcString(val_5, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_5); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if(!ImportIO.TryFromIfcString(val_5, out Entry<IfcId> description_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_5); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 var val_6 = data.Count>4 ? data[4] : "$";
-if(!ImportIO.TryFromIfcString(val_6, out Entry<IfcId> objectType_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_6); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if(!ImportIO.TryFromIfcString(val_6, out Entry<IfcId> objectType_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_6); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 var val_7 = data.Count>5 ? data[5] : "$";
-if(!ImportIO.TryFromIfcString(val_7, out Entry<IfcId> objectPlacement_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_7); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if(!ImportIO.TryFromIfcString(val_7, out Entry<IfcId> objectPlacement_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_7); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 var val_8 = data.Count>6 ? data[6] : "$";
-if(!ImportIO.TryFromIfcString(val_8, out Entry<IfcId> representation_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_8); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if(!ImportIO.TryFromIfcString(val_8, out Entry<IfcId> representation_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_8); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 var val_9 = data.Count>7 ? data[7] : "$";
-if(!ImportIO.TryFromIfcString(val_9, out Entry<IfcId> appliedLoad_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_9); appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+if(!ImportIO.TryFromIfcString(val_9, out Entry<IfcId> appliedLoad_8)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "+ val_9); appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 var val_10 = data.Count>8 ? data[8] : "$";
-if(!ImportIO.TryFromIfcString(val_10, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from "+ val_10); globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL); }
+if(!ImportIO.TryFromIfcString(val_10, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from "+ val_10); globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL); }
 var val_11 = data.Count>9 ? data[9] : "$";
-if(!ImportIO.TryFromIfcString(val_11, out Entry<IfcStructuralCurveActivityTypeEnum> predefinedType_10)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStructuralCurveActivityTypeEnum> from "+ val_11); predefinedType_10 = new Entry<IfcStructuralCurveActivityTypeEnum>(DataEntry.Null, IfcStructuralCurveActivityTypeEnum.NULL); }
+if(!ImportIO.TryFromIfcString(val_11, out Entry<IfcStructuralCurveActivityTypeEnum> predefinedType_10)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralCurveReaction "+ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStructuralCurveActivityTypeEnum> from "+ val_11); predefinedType_10 = new Entry<IfcStructuralCurveActivityTypeEnum>(DataEntry.Null, IfcStructuralCurveActivityTypeEnum.NULL); }
 	// The public constructor adds the entity to the database even when ok is false. Callers must
 	// check the flag.
 	return (ok, new IfcStructuralCurveReaction(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9, predefinedType_10)); }

@@ -67,21 +67,21 @@ namespace NotIfc.Ifc4
             string s;
             bool ok = true;
             s = 0 < data.Count ? data[0] : "$";
-            if (!s.TryFromIfcString(out Entry<IfcId> name_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!s.TryFromIfcString(out Entry<IfcId> name_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 1 < data.Count ? data[1] : "$";
-            if (!s.TryFromIfcString(out Entry<double> displacementX_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); displacementX_2 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> displacementX_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); displacementX_2 = new Entry<double>(DataEntry.Null, 0); }
             s = 2 < data.Count ? data[2] : "$";
-            if (!s.TryFromIfcString(out Entry<double> displacementY_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); displacementY_3 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> displacementY_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); displacementY_3 = new Entry<double>(DataEntry.Null, 0); }
             s = 3 < data.Count ? data[3] : "$";
-            if (!s.TryFromIfcString(out Entry<double> displacementZ_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); displacementZ_4 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> displacementZ_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); displacementZ_4 = new Entry<double>(DataEntry.Null, 0); }
             s = 4 < data.Count ? data[4] : "$";
-            if (!s.TryFromIfcString(out Entry<double> rotationalDisplacementRX_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); rotationalDisplacementRX_5 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> rotationalDisplacementRX_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); rotationalDisplacementRX_5 = new Entry<double>(DataEntry.Null, 0); }
             s = 5 < data.Count ? data[5] : "$";
-            if (!s.TryFromIfcString(out Entry<double> rotationalDisplacementRY_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); rotationalDisplacementRY_6 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> rotationalDisplacementRY_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); rotationalDisplacementRY_6 = new Entry<double>(DataEntry.Null, 0); }
             s = 6 < data.Count ? data[6] : "$";
-            if (!s.TryFromIfcString(out Entry<double> rotationalDisplacementRZ_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); rotationalDisplacementRZ_7 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> rotationalDisplacementRZ_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); rotationalDisplacementRZ_7 = new Entry<double>(DataEntry.Null, 0); }
             s = 7 < data.Count ? data[7] : "$";
-            if (!s.TryFromIfcString(out Entry<double> distortion_8)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); distortion_8 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> distortion_8)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleDisplacementDistortion " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); distortion_8 = new Entry<double>(DataEntry.Null, 0); }
             // Goes through the public constructor, so the parsed record is registered under the id
             // from the file without deduplication.
             return (ok, new IfcStructuralLoadSingleDisplacementDistortion(database, id, name_1, displacementX_2, displacementY_3, displacementZ_4, rotationalDisplacementRX_5, rotationalDisplacementRY_6, rotationalDisplacementRZ_7, distortion_8));

@@ -70,19 +70,19 @@ namespace NotIfc.Ifc4
             string s;
             bool ok = true;
             s = 0 < data.Count ? data[0] : "$";
-            if (!s.TryFromIfcString(out Entry<IfcId> name_1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!s.TryFromIfcString(out Entry<IfcId> name_1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 1 < data.Count ? data[1] : "$";
-            if (!s.TryFromIfcString(out Entry<double> forceX_2)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); forceX_2 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> forceX_2)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); forceX_2 = new Entry<double>(DataEntry.Null, 0); }
             s = 2 < data.Count ? data[2] : "$";
-            if (!s.TryFromIfcString(out Entry<double> forceY_3)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); forceY_3 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> forceY_3)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); forceY_3 = new Entry<double>(DataEntry.Null, 0); }
             s = 3 < data.Count ? data[3] : "$";
-            if (!s.TryFromIfcString(out Entry<double> forceZ_4)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); forceZ_4 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> forceZ_4)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); forceZ_4 = new Entry<double>(DataEntry.Null, 0); }
             s = 4 < data.Count ? data[4] : "$";
-            if (!s.TryFromIfcString(out Entry<double> momentX_5)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); momentX_5 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> momentX_5)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); momentX_5 = new Entry<double>(DataEntry.Null, 0); }
             s = 5 < data.Count ? data[5] : "$";
-            if (!s.TryFromIfcString(out Entry<double> momentY_6)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); momentY_6 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> momentY_6)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); momentY_6 = new Entry<double>(DataEntry.Null, 0); }
             s = 6 < data.Count ? data[6] : "$";
-            if (!s.TryFromIfcString(out Entry<double> momentZ_7)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); momentZ_7 = new Entry<double>(DataEntry.Null, 0); }
+            if (!s.TryFromIfcString(out Entry<double> momentZ_7)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcStructuralLoadSingleForce " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s); momentZ_7 = new Entry<double>(DataEntry.Null, 0); }
             return (ok, new IfcStructuralLoadSingleForce(database, id, name_1, forceX_2, forceY_3, forceZ_4, momentX_5, momentY_6, momentZ_7));
         }
 

@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entryString, out ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 2 < data.Count ? data[2] : "$";
@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entryString, out name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 3 < data.Count ? data[3] : "$";
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entryString, out description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 4 < data.Count ? data[4] : "$";
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entryString, out objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 5 < data.Count ? data[5] : "$";
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entryString, out objectPlacement_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 6 < data.Count ? data[6] : "$";
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entryString, out representation_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 7 < data.Count ? data[7] : "$";
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entryString, out appliedLoad_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {entryString}");
                 appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             entryString = 8 < data.Count ? data[8] : "$";
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entryString, out globalOrLocal_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from {entryString}");
                 globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
             }
             entryString = 9 < data.Count ? data[9] : "$";
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(entryString, out destabilizingLoad_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {entryString}");
+                Messages.Handle(Messages.Type.Error, $"{nameof(IfcStructuralPointAction)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<bool> from {entryString}");
                 destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false);
             }
             return (success, new IfcStructuralPointAction(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9, destabilizingLoad_10));

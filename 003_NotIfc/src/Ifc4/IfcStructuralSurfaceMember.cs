@@ -46,56 +46,56 @@ Thickness = thickness_9;
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Warning, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<Ifc4.IfcStructuralSurfaceMemberTypeEnum> predefinedType_8))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcStructuralSurfaceMemberTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Warning, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcStructuralSurfaceMemberTypeEnum> from " + s);
                 predefinedType_8 = new Entry<IfcStructuralSurfaceMemberTypeEnum>(DataEntry.Null, IfcStructuralSurfaceMemberTypeEnum.NULL);
             }
             s = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> thickness_9))
             {
                 ok = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<double> from " + s);
+                Messages.Handle(Messages.Type.Warning, $"IfcStructuralSurfaceMember {id.ToIfcString()} : Cannot parse Entry<double> from " + s);
                 thickness_9 = new Entry<double>(DataEntry.Null, 0.0);
             }
             // The object is built and registered even when parsing failed. Fields that failed are

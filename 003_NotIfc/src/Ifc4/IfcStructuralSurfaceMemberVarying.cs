@@ -62,21 +62,21 @@ namespace NotIfc.Ifc4
 			var ok = true;
 
 			var v1 = 1 < data.Count() ? data[1] : "$";
-			if(!ImportIO.TryFromIfcString(v1, out Entry<IfcId> ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v1); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+			if(!ImportIO.TryFromIfcString(v1, out Entry<IfcId> ownerHistory_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Warning, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v1); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
 			var v2 = 2 < data.Count() ? data[2] : "$";
-			if(!ImportIO.TryFromIfcString(v2, out Entry<IfcId> name_3)) { ok = false; Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v2); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+			if(!ImportIO.TryFromIfcString(v2, out Entry<IfcId> name_3)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Warning, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v2); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
 			var v3 = 3 < data.Count() ? data[3] : "$";
-			if(!ImportIO.TryFromIfcString(v3, out Entry<IfcId> description_4)) { ok = false; Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v3); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+			if(!ImportIO.TryFromIfcString(v3, out Entry<IfcId> description_4)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Warning, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v3); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
 			var v4 = 4 < data.Count() ? data[4] : "$";
-			if(!ImportIO.TryFromIfcString(v4, out Entry<IfcId> objectType_5)) { ok = false; Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v4); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+			if(!ImportIO.TryFromIfcString(v4, out Entry<IfcId> objectType_5)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Warning, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v4); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
 			var v5 = 5 < data.Count() ? data[5] : "$";
-			if(!ImportIO.TryFromIfcString(v5, out Entry<IfcId> objectPlacement_6)) { ok = false; Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v5); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+			if(!ImportIO.TryFromIfcString(v5, out Entry<IfcId> objectPlacement_6)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Warning, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v5); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
 			var v6 = 6 < data.Count() ? data[6] : "$";
-			if(!ImportIO.TryFromIfcString(v6, out Entry<IfcId> representation_7)) { ok = false; Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v6); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+			if(!ImportIO.TryFromIfcString(v6, out Entry<IfcId> representation_7)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Warning, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + v6); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
 			var v7 = 7 < data.Count() ? data[7] : "$";
-			if(!ImportIO.TryFromIfcString(v7, out Entry<IfcStructuralSurfaceMemberTypeEnum> predefinedType_8)) { ok = false; Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStructuralSurfaceMemberTypeEnum> from " + v7); predefinedType_8 = new Entry<IfcStructuralSurfaceMemberTypeEnum>(DataEntry.Null, IfcStructuralSurfaceMemberTypeEnum.NULL);}
+			if(!ImportIO.TryFromIfcString(v7, out Entry<IfcStructuralSurfaceMemberTypeEnum> predefinedType_8)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Warning, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcStructuralSurfaceMemberTypeEnum> from " + v7); predefinedType_8 = new Entry<IfcStructuralSurfaceMemberTypeEnum>(DataEntry.Null, IfcStructuralSurfaceMemberTypeEnum.NULL);}
 			var v8 = 8 < data.Count() ? data[8] : "$";
-			if(!ImportIO.TryFromIfcString(v8, out Entry<double> thickness_9)) { ok = false; Obtevia.Messages.Handle(Messages.Type.WARNING, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + v8); thickness_9 = new Entry<double>(DataEntry.Null, 0.0);}
+			if(!ImportIO.TryFromIfcString(v8, out Entry<double> thickness_9)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Warning, "IfcStructuralSurfaceMemberVarying " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + v8); thickness_9 = new Entry<double>(DataEntry.Null, 0.0);}
 			return (ok, new IfcStructuralSurfaceMemberVarying(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, predefinedType_8, thickness_9));
 		}
 

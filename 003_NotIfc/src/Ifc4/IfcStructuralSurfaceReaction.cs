@@ -36,55 +36,55 @@ public readonly Entry<IfcStructuralSurfaceActivityTypeEnum> PredefinedType;
 			string OwnerHistory_2_String = 1 < data.Count ? data[1] : "$";
 			if(!ImportIO.TryFromIfcString(OwnerHistory_2_String, out Entry<IfcId> OwnerHistory_2)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + OwnerHistory_2_String);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + OwnerHistory_2_String);
 				OwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string Name_3_String = 2 < data.Count ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(Name_3_String, out Entry<IfcId> Name_3)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Name_3_String);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Name_3_String);
 				Name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string Description_4_String = 3 < data.Count ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(Description_4_String, out Entry<IfcId> Description_4)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Description_4_String);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Description_4_String);
 				Description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string ObjectType_5_String = 4 < data.Count ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(ObjectType_5_String, out Entry<IfcId> ObjectType_5)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ObjectType_5_String);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ObjectType_5_String);
 				ObjectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string ObjectPlacement_6_String = 5 < data.Count ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(ObjectPlacement_6_String, out Entry<IfcId> ObjectPlacement_6)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ObjectPlacement_6_String);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ObjectPlacement_6_String);
 				ObjectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string Representation_7_String = 6 < data.Count ? data[6] : "$";
 			if(!ImportIO.TryFromIfcString(Representation_7_String, out Entry<IfcId> Representation_7)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Representation_7_String);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + Representation_7_String);
 				Representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string AppliedLoad_8_String = 7 < data.Count ? data[7] : "$";
 			if(!ImportIO.TryFromIfcString(AppliedLoad_8_String, out Entry<IfcId> AppliedLoad_8)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + AppliedLoad_8_String);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + AppliedLoad_8_String);
 				AppliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			string globalOrLocal_String = 8 < data.Count ? data[8] : "$";
 			if(!ImportIO.TryFromIfcString(globalOrLocal_String, out Entry<IfcGlobalOrLocalEnum> globalOrLocal)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from " + globalOrLocal_String);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcGlobalOrLocalEnum> from " + globalOrLocal_String);
 				globalOrLocal = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
 			}
 			string predefinedType_String = 9 < data.Count ? data[9] : "$";
 			if(!ImportIO.TryFromIfcString(predefinedType_String, out Entry<IfcStructuralSurfaceActivityTypeEnum> predefinedType)) {
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcStructuralSurfaceActivityTypeEnum> from " + predefinedType_String);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralSurfaceReaction " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcStructuralSurfaceActivityTypeEnum> from " + predefinedType_String);
 				predefinedType = new Entry<IfcStructuralSurfaceActivityTypeEnum>(DataEntry.Null, IfcStructuralSurfaceActivityTypeEnum.NULL);
 			}
 			return (ok, new IfcStructuralSurfaceReaction(database, id, globalId_1, OwnerHistory_2, Name_3, Description_4, ObjectType_5, ObjectPlacement_6, Representation_7, AppliedLoad_8, globalOrLocal, predefinedType));

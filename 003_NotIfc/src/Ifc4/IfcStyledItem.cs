@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(auxStr, out item_1))
         {
             sucesso = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcStyledItem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + auxStr);
+            Messages.Handle(Messages.Type.Warning, "IfcStyledItem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + auxStr);
             item_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         auxStr = (1 < data.Count) ? data[1] : "$";
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TrySelectFromIfcString(auxStr, database, out styles_2))
         {
             sucesso = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcStyledItem " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + auxStr);
+            Messages.Handle(Messages.Type.Warning, "IfcStyledItem " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + auxStr);
             // The fallback uses the shared empty collection rather than null, so readers of
             // Styles.Value need no null check.
             styles_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(auxStr, out name_3))
         {
             sucesso = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcStyledItem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + auxStr);
+            Messages.Handle(Messages.Type.Warning, "IfcStyledItem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + auxStr);
             name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         return (sucesso, new IfcStyledItem(database, id, item_1, styles_2, name_3));

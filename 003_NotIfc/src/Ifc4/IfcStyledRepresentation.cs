@@ -43,7 +43,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(auxStr, out contextOfItems_1))
         {
             sucesso = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcStyledRepresentation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + auxStr);
+            Messages.Handle(Messages.Type.Warning, "IfcStyledRepresentation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + auxStr);
             contextOfItems_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         auxStr = (1 < data.Count) ? data[1] : "$";
@@ -51,7 +51,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(auxStr, out representationIdentifier_2))
         {
             sucesso = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcStyledRepresentation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + auxStr);
+            Messages.Handle(Messages.Type.Warning, "IfcStyledRepresentation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + auxStr);
             representationIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         auxStr = (2 < data.Count) ? data[2] : "$";
@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(auxStr, out representationType_3))
         {
             sucesso = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcStyledRepresentation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + auxStr);
+            Messages.Handle(Messages.Type.Warning, "IfcStyledRepresentation " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + auxStr);
             representationType_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         auxStr = (3 < data.Count) ? data[3] : "$";
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4
         if (!ImportIO.TryFromIfcString(auxStr, out items_4))
         {
             sucesso = false;
-            Messages.Handle(Messages.Type.WARNING, "IfcStyledRepresentation " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + auxStr);
+            Messages.Handle(Messages.Type.Warning, "IfcStyledRepresentation " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + auxStr);
             items_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         return (sucesso, new IfcStyledRepresentation(database, id, contextOfItems_1, representationIdentifier_2, representationType_3, items_4));

@@ -48,35 +48,35 @@ namespace NotIfc.Ifc4
                 // a null entry, and the rest of the record is still read. The caller gets the
                 // entry together with success false.
                 ifcSuccess = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 ownerHistory_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> name_2))
             {
                 ifcSuccess = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 name_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> description_3))
             {
                 ifcSuccess = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> applicableOccurrence_4))
             {
                 ifcSuccess = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 applicableOccurrence_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_5))
             {
                 ifcSuccess = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
                 // Collection fields that fail to parse fall back to a null entry holding an empty
                 // collection, so later code that walks the collection does not meet a missing
                 // list.
@@ -86,42 +86,42 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> identification_6))
             {
                 ifcSuccess = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> longDescription_7))
             {
                 ifcSuccess = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 longDescription_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> resourceType_8))
             {
                 ifcSuccess = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 resourceType_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> baseCosts_9))
             {
                 ifcSuccess = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + value);
                 baseCosts_9 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             value = 10 < data.Count ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<IfcId> baseQuantity_10))
             {
                 ifcSuccess = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value);
                 baseQuantity_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             value = 11 < data.Count ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(value, out Entry<Ifc4.IfcSubContractResourceTypeEnum> predefinedType_11))
             {
                 ifcSuccess = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSubContractResourceTypeEnum> from " + value);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcSubContractResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSubContractResourceTypeEnum> from " + value);
                 predefinedType_11 = new Entry<Ifc4.IfcSubContractResourceTypeEnum>(DataEntry.Null, Ifc4.IfcSubContractResourceTypeEnum.NULL);
             }
             // This constructor adds the entry to the database even when parsing failed, so a

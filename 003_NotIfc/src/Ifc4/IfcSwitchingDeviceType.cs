@@ -49,35 +49,35 @@ namespace NotIfc.Ifc4
             item = 1 < data.Count ? data[1] : "$";
             // A field that fails to parse is logged, marks the whole result as failed and falls
             // back to a null entry, so parsing continues and still yields an element.
-            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2)) { success_total = false; Messages.Handle(Messages.Type.ERROR, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2)) { success_total = false; Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             item = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3)) { success_total = false; Messages.Handle(Messages.Type.ERROR, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3)) { success_total = false; Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             item = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4)) { success_total = false; Messages.Handle(Messages.Type.ERROR, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4)) { success_total = false; Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             item = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> applicableOccurrence_5)) { success_total = false; Messages.Handle(Messages.Type.ERROR, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> applicableOccurrence_5)) { success_total = false; Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             item = 5 < data.Count ? data[5] : "$";
             // Collection fallbacks use the shared empty id collection instead of null, so later
             // code can enumerate them.
-            if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success_total = false; Messages.Handle(Messages.Type.ERROR, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success_total = false; Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
             item = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { success_total = false; Messages.Handle(Messages.Type.ERROR, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+            if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { success_total = false; Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 
             item = 7 < data.Count ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8)) { success_total = false; Messages.Handle(Messages.Type.ERROR, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8)) { success_total = false; Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             item = 8 < data.Count ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> elementType_9)) { success_total = false; Messages.Handle(Messages.Type.ERROR, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> elementType_9)) { success_total = false; Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             item = 9 < data.Count ? data[9] : "$";
             // The enum fallback is NULL with a null flag, matching how the hash treats entries
             // without a value.
-            if (!ImportIO.TryFromIfcString(item, out Entry<IfcSwitchingDeviceTypeEnum> predefinedType_10)) { success_total = false; Messages.Handle(Messages.Type.ERROR, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSwitchingDeviceTypeEnum> from " + item); predefinedType_10 = new Entry<IfcSwitchingDeviceTypeEnum>(DataEntry.Null, IfcSwitchingDeviceTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(item, out Entry<IfcSwitchingDeviceTypeEnum> predefinedType_10)) { success_total = false; Messages.Handle(Messages.Type.Error, "IfcSwitchingDeviceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcSwitchingDeviceTypeEnum> from " + item); predefinedType_10 = new Entry<IfcSwitchingDeviceTypeEnum>(DataEntry.Null, IfcSwitchingDeviceTypeEnum.NULL); }
 
 
             // The element is built even when success is false; callers decide from the flag

@@ -67,21 +67,21 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> maps_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.DEBUG, $"IfcTextureCoordinateGenerator {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
+        Messages.Handle(Messages.Type.Debug, $"IfcTextureCoordinateGenerator {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
         maps_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       item = data.Count > 1 ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> mode_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.DEBUG, $"IfcTextureCoordinateGenerator {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Debug, $"IfcTextureCoordinateGenerator {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         mode_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       item = data.Count > 2 ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<double>> parameter_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.DEBUG, $"IfcTextureCoordinateGenerator {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<double>> from {item}");
+        Messages.Handle(Messages.Type.Debug, $"IfcTextureCoordinateGenerator {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<double>> from {item}");
         parameter_3 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
       }
       return (success, new IfcTextureCoordinateGenerator(database, id, maps_1, mode_2, parameter_3));

@@ -59,21 +59,21 @@ namespace NotIfc.Ifc4
       if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> maps_1))
       {
         success = false;
-        Messages.Handle(Messages.Type.DEBUG, $"IfcTextureMap {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
+        Messages.Handle(Messages.Type.Debug, $"IfcTextureMap {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
         maps_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       item = data.Count > 1 ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> vertices_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.DEBUG, $"IfcTextureMap {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
+        Messages.Handle(Messages.Type.Debug, $"IfcTextureMap {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
         vertices_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       item = data.Count > 2 ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> mappedTo_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.DEBUG, $"IfcTextureMap {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
+        Messages.Handle(Messages.Type.Debug, $"IfcTextureMap {id.ToIfcString()} : Cannot parse Entry<IfcId> from {item}");
         mappedTo_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcTextureMap(database, id, maps_1, vertices_2, mappedTo_3));

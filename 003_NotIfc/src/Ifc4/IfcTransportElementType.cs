@@ -78,7 +78,7 @@ ATTRIBUTES:
                 // entry, the fault is reported, and the object is still built with worked set to
                 // false.
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -86,7 +86,7 @@ ATTRIBUTES:
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -94,7 +94,7 @@ ATTRIBUTES:
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -102,7 +102,7 @@ ATTRIBUTES:
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -110,7 +110,7 @@ ATTRIBUTES:
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
                 // Failed list attributes fall back to the shared empty collection instead of null,
                 // so later set and hash code can enumerate them.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -120,7 +120,7 @@ ATTRIBUTES:
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
 
@@ -128,7 +128,7 @@ ATTRIBUTES:
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -136,7 +136,7 @@ ATTRIBUTES:
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -144,7 +144,7 @@ ATTRIBUTES:
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcTransportElementTypeEnum> predefinedType_10))
             {
                 worked = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcTransportElementTypeEnum> from {s}");
+                Messages.Handle(Messages.Type.Error, $"IfcTransportElementType {id.ToIfcString()} : Cannot parse Entry<Ifc4.IfcTransportElementTypeEnum> from {s}");
                 predefinedType_10 = new Entry<IfcTransportElementTypeEnum>(DataEntry.Null, Ifc4.IfcTransportElementTypeEnum.NULL);
             }
 

@@ -76,21 +76,21 @@ namespace NotIfc.Ifc4
 			// A short list is not an error: "$" is the exchange-file null marker, so absent
 			// attributes become null entries rather than failures.
 			str = data.Count > 1 ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = data.Count > 2 ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = data.Count > 3 ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = data.Count > 4 ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = data.Count > 5 ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = data.Count > 6 ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = data.Count > 7 ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			str = data.Count > 8 ? data[8] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcTubeBundleTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTubeBundleTypeEnum> from " + str); predefinedType_9 = new Entry<IfcTubeBundleTypeEnum>(DataEntry.Null, IfcTubeBundleTypeEnum.NULL); }
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcTubeBundleTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcTubeBundle " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcTubeBundleTypeEnum> from " + str); predefinedType_9 = new Entry<IfcTubeBundleTypeEnum>(DataEntry.Null, IfcTubeBundleTypeEnum.NULL); }
             
 			// Spawn result.
 			return (success, new IfcTubeBundle(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

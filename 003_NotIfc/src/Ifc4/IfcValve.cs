@@ -38,56 +38,56 @@ namespace NotIfc.Ifc4
 				// valve is still built, with the flag telling the caller the record was not fully
 				// read.
 				success = false;
-				Messages.Handle (Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle (Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle (Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle (Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle (Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle (Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle (Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle (Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6))
 			{
 				success = false;
-				Messages.Handle (Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle (Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7))
 			{
 				success = false;
-				Messages.Handle (Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle (Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
 			{
 				success = false;
-				Messages.Handle (Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+				Messages.Handle (Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			str = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcValveTypeEnum> predefinedType_9))
 			{
 				success = false;
-				Messages.Handle (Messages.Type.ERROR, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcValveTypeEnum> from " + str);
+				Messages.Handle (Messages.Type.Error, "IfcValve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcValveTypeEnum> from " + str);
 				predefinedType_9 = new Entry<IfcValveTypeEnum>(DataEntry.Null, IfcValveTypeEnum.NULL);
 			}
 			return (success, new IfcValve(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -70,21 +70,21 @@ namespace NotIfc.Ifc4
       s = data.Count > 1 ? data[1] : "$";
       // A field that fails to parse logs an error and falls back to a null entry. The element is
       // still built, and the first item returns false.
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { all = false; Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { all = false; Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = data.Count > 2 ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { all = false; Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { all = false; Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = data.Count > 3 ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { all = false; Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { all = false; Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = data.Count > 4 ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { all = false; Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { all = false; Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = data.Count > 5 ? data[5] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { all = false; Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { all = false; Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = data.Count > 6 ? data[6] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) { all = false; Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) { all = false; Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = data.Count > 7 ? data[7] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { all = false; Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { all = false; Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       s = data.Count > 8 ? data[8] : "$";
-      if (!ImportIO.TryFromIfcString(s, out Entry<IfcVibrationIsolatorTypeEnum> predefinedType_9)) { all = false; Handle(Messages.Type.ERROR, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcVibrationIsolatorTypeEnum> from " + s); predefinedType_9 = new Entry<IfcVibrationIsolatorTypeEnum>(DataEntry.Null, IfcVibrationIsolatorTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(s, out Entry<IfcVibrationIsolatorTypeEnum> predefinedType_9)) { all = false; Handle(Messages.Type.Error, "IfcVibrationIsolator " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcVibrationIsolatorTypeEnum> from " + s); predefinedType_9 = new Entry<IfcVibrationIsolatorTypeEnum>(DataEntry.Null, IfcVibrationIsolatorTypeEnum.NULL); }
       return (all, new IfcVibrationIsolator(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
     }
     override public string ToString() { return IfcId.ToIfcString() + "= IFCVIBRATIONISOLATOR(" + GlobalId.ToIfcString() + "," + OwnerHistory.ToIfcString() + "," + Name.SelectToIfcString(Database) + "," + Description.SelectToIfcString(Database) + "," + ObjectType.SelectToIfcString(Database) + "," + ObjectPlacement.ToIfcString() + "," + Representation.ToIfcString() + "," + Tag.SelectToIfcString(Database) + "," + PredefinedType.ToIfcString() + ");"; }

@@ -474,7 +474,7 @@ namespace NotIfc.Ifc4
                 // 305.
                 if (value != _value)
                 {
-                    Obtevia.Messages.Handle(Obtevia.Messages.Type.INFO, string.Format("Converting {0} {1} to {2} {3}, which is rounded to {4} {5}.", data.Value, data.Unit, _value, unit, value, unit));
+                    Obtevia.Messages.Handle(Obtevia.Messages.Type.Info, string.Format("Converting {0} {1} to {2} {3}, which is rounded to {4} {5}.", data.Value, data.Unit, _value, unit, value, unit));
                 }
             }
             else

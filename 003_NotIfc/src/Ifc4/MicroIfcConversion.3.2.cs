@@ -46,7 +46,7 @@ namespace NotIfc.Ifc4
             }
             // Any other subclass is reported as critical, and null is still returned so that the
             // set is skipped.
-            Handle(Type.ERROR, "Unknown IfcPropertySetDefinition type : "+pset.ClassId().ToString());
+            Handle(Type.Error, "Unknown IfcPropertySetDefinition type : "+pset.ClassId().ToString());
             return null;
         }
 

@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4
       {
         ok=false;
         Handle(
-          Messages.Type.WARNING,
+          Messages.Type.Warning,
           $"IfcSurfaceStyleShading {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {attrIndex}" );
         surfaceColour_1=new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4
       {
         ok=false;
         Handle(
-          Messages.Type.WARNING,
+          Messages.Type.Warning,
           $"IfcSurfaceStyleShading {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {attrIndex}" );
         transparency_2=new Entry<double>(DataEntry.Null, 0);
       }
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
               map.Add(IfcId, idx);
 #if DEBUG
               Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.ToIfcString() + " already exists in target as " + obj.IfcId.ToIfcString());
 #endif
               return;
@@ -158,7 +158,7 @@ namespace NotIfc.Ifc4
         map.Add(IfcId,sink.IfcId);
 #if DEBUG
         Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.ToIfcString() + " = " + sink.IfcId.ToIfcString() );
 #endif
         if (thisAddOns.TryGetValue(IfcId, out List<IfcId> addOnIds))
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc4
             IfcBase[] addOns = addOnIds.Select(id => Database.GetObject(id)).Where(x => x != null).ToArray();
 #if DEBUG
             Handle(
-              Messages.Type.ERROR,
+              Messages.Type.Error,
               $"NotIfc.Ifc4.IfcSurfaceStyleShading {this.IfcId.ToIfcString()} : {addOns.Length} add-ons");
 #endif
             foreach (IfcBase addOn in addOns)
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4
     {
       #if DEBUG
       Handle(
-        Messages.Type.ERROR,
+        Messages.Type.Error,
         "NotIfc.Ifc4.IfcSurfaceStyleShading " + this.IfcId.ToIfcString() + " : SpawnAddOnTo not supported");
         #endif
     }

@@ -75,7 +75,7 @@ namespace NotIfc.Ifc4
       {
         ok=false;
         Handle(
-          Messages.Type.WARNING,
+          Messages.Type.Warning,
           $"IfcSurfaceStyleWithTextures {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {attrIndex}" );
         textures_1=new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null,(System.Collections.ObjectModel.ReadOnlyCollection<IfcId>) ImportIO.EmptyIfcIdCollection);
       }
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4
               map.Add(IfcId, idx);
 #if DEBUG
               Handle(
-                Messages.Type.ERROR,
+                Messages.Type.Error,
                 "NotIfc.Ifc4.IfcSurfaceStyleWithTextures " + this.IfcId.ToIfcString() + " already exists in target as " + obj.IfcId.ToIfcString());
 #endif
               return;
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4
         map.Add(IfcId,sink.IfcId);
 #if DEBUG
         Handle(
-          Messages.Type.ERROR,
+          Messages.Type.Error,
           "NotIfc.Ifc4.IfcSurfaceStyleWithTextures " + this.IfcId.ToIfcString() + " = " + sink.IfcId.ToIfcString() );
 #endif
         if (thisAddOns.TryGetValue(IfcId, out List<IfcId> addOnIds))
@@ -155,7 +155,7 @@ namespace NotIfc.Ifc4
             IfcBase[] addOns = addOnIds.Select(id => Database.GetObject(id)).Where(x => x != null).ToArray();
 #if DEBUG
             Handle(
-              Messages.Type.ERROR,
+              Messages.Type.Error,
               $"NotIfc.Ifc4.IfcSurfaceStyleWithTextures {this.IfcId.ToIfcString()} : {addOns.Length} add-ons");
 #endif
             foreach (IfcBase addOn in addOns)
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4
     {
       #if DEBUG
       Handle(
-        Messages.Type.ERROR,
+        Messages.Type.Error,
         "NotIfc.Ifc4.IfcSurfaceStyleWithTextures " + this.IfcId.ToIfcString() + " : SpawnAddOnTo not supported");
         #endif
     }

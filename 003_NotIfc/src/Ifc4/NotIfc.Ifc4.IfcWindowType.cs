@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_1, out ownerHistory_2))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
+                Messages.Handle(Messages.Type.Warning, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             i_1 = 2 < data.Count ? data[2] : "$";
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_1, out name_3))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
+                Messages.Handle(Messages.Type.Warning, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             i_1 = 3 < data.Count ? data[3] : "$";
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_1, out description_4))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
+                Messages.Handle(Messages.Type.Warning, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             i_1 = 4 < data.Count ? data[4] : "$";
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_1, out applicableOccurrence_5))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
+                Messages.Handle(Messages.Type.Warning, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             i_1 = 5 < data.Count ? data[5] : "$";
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_1, out hasPropertySets_6))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i_1);
+                Messages.Handle(Messages.Type.Warning, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i_1);
                 // A failed list falls back to the shared empty collection instead of null, so
                 // later code can enumerate it.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_1, out representationMaps_7))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i_1);
+                Messages.Handle(Messages.Type.Warning, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + i_1);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             i_1 = 7 < data.Count ? data[7] : "$";
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_1, out tag_8))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
+                Messages.Handle(Messages.Type.Warning, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             i_1 = 8 < data.Count ? data[8] : "$";
@@ -167,7 +167,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_1, out elementType_9))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
+                Messages.Handle(Messages.Type.Warning, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             i_1 = 9 < data.Count ? data[9] : "$";
@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_1, out predefinedType_10))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcWindowTypeEnum> from " + i_1);
+                Messages.Handle(Messages.Type.Warning, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcWindowTypeEnum> from " + i_1);
                 predefinedType_10 = new Entry<IfcWindowTypeEnum>(DataEntry.Null, IfcWindowTypeEnum.NULL);
             }
             i_1 = 10 < data.Count ? data[10] : "$";
@@ -183,7 +183,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_1, out partitioningType_11))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcWindowTypePartitioningEnum> from " + i_1);
+                Messages.Handle(Messages.Type.Warning, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcWindowTypePartitioningEnum> from " + i_1);
                 partitioningType_11 = new Entry<IfcWindowTypePartitioningEnum>(DataEntry.Null, IfcWindowTypePartitioningEnum.NULL);
             }
             i_1 = 11 < data.Count ? data[11] : "$";
@@ -191,7 +191,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_1, out parameterTakesPrecedence_12))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + i_1);
+                Messages.Handle(Messages.Type.Warning, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<bool> from " + i_1);
                 // A failed bool gets a null entry holding false; the false is only a filler and is
                 // ignored wherever Data is checked.
                 parameterTakesPrecedence_12 = new Entry<bool>(DataEntry.Null, default(bool));
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(i_1, out userDefinedPartitioningType_13))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.WARNING, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
+                Messages.Handle(Messages.Type.Warning, "IfcWindowType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + i_1);
                 userDefinedPartitioningType_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The instance is created and registered even when ret is false, so the caller decides

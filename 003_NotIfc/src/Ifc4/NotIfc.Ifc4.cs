@@ -90,42 +90,42 @@ namespace NotIfc.Ifc4
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> sweptArea_1))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFixedReferenceSweptAreaSolid)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFixedReferenceSweptAreaSolid)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 sweptArea_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> position_2))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFixedReferenceSweptAreaSolid)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFixedReferenceSweptAreaSolid)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 position_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> directrix_3))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFixedReferenceSweptAreaSolid)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFixedReferenceSweptAreaSolid)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 directrix_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> startParam_4))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFixedReferenceSweptAreaSolid)} {id.ToIfcString()} : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFixedReferenceSweptAreaSolid)} {id.ToIfcString()} : Cannot parse Entry<double> from " + s);
                 startParam_4 = new Entry<double>(DataEntry.Null, 0);
             }
             s = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> endParam_5))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFixedReferenceSweptAreaSolid)} {id.ToIfcString()} : Cannot parse Entry<double> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFixedReferenceSweptAreaSolid)} {id.ToIfcString()} : Cannot parse Entry<double> from " + s);
                 endParam_5 = new Entry<double>(DataEntry.Null, 0);
             }
             s = data.Count > 5 ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> fixedReference_6))
             {
                 success = false;
-                Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"{nameof(IfcFixedReferenceSweptAreaSolid)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+                Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"{nameof(IfcFixedReferenceSweptAreaSolid)} {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
                 fixedReference_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (success, new IfcFixedReferenceSweptAreaSolid(database, id, sweptArea_1, position_2, directrix_3, startParam_4, endParam_5, fixedReference_6));

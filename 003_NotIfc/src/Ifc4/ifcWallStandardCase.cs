@@ -49,35 +49,35 @@ namespace NotIfc.Ifc4
 
             //Entry<IfcId> ownerHistory_2
             string s = 1 < data.Count ? data[1] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             //Entry<IfcId> name_3
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             //Entry<IfcId> description_4
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             //Entry<IfcId> objectType_5
             s = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             //Entry<IfcId> objectPlacement_6
             s = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             //Entry<IfcId> representation_7
             s = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             //Entry<IfcId> tag_8
             s = 7 < data.Count ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
             //Entry<IfcWallTypeEnum> predefinedType_9
             s = 8 < data.Count ? data[8] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcWallTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.WARNING, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWallTypeEnum> from " + s); predefinedType_9 = new Entry<IfcWallTypeEnum>(DataEntry.Null,IfcWallTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcWallTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.Warning, "IfcWallStandardCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcWallTypeEnum> from " + s); predefinedType_9 = new Entry<IfcWallTypeEnum>(DataEntry.Null,IfcWallTypeEnum.NULL); }
 
             return (success, new IfcWallStandardCase(database, id, globalId_1,  ownerHistory_2,  name_3,  description_4,  objectType_5,  objectPlacement_6,  representation_7,  tag_8,  predefinedType_9));
         }

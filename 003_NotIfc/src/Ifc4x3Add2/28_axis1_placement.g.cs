@@ -73,8 +73,8 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			string item;
 			var ok = true;
-			item = 0 < data.Count ?  data[0] : "$";  if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> /* (IfcCartesianPoint) */ f0)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcAxis1Placement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); f0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-			item = 1 < data.Count ?  data[1] : "$";  if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> /* (IfcDirection) */ f1)) { ok = false; Messages.Handle(Messages.Type.ERROR, "IfcAxis1Placement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); f1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			item = 0 < data.Count ?  data[0] : "$";  if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> /* (IfcCartesianPoint) */ f0)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcAxis1Placement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); f0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			item = 1 < data.Count ?  data[1] : "$";  if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> /* (IfcDirection) */ f1)) { ok = false; Messages.Handle(Messages.Type.Error, "IfcAxis1Placement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); f1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			return (ok, new IfcAxis1Placement(database, id, f0, f1));
 		}
 	

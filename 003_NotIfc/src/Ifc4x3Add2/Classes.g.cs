@@ -42,42 +42,42 @@ namespace NotIfc.Ifc4x3Add2
 			s = 1 < data.Count ? data[1] : "$";
 			if(!s.TryFromIfcString(out Entry<IfcId> _3)) {
 				ok = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Info, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			s = 2 < data.Count ? data[2] : "$";
 			if(!s.TryFromIfcString(out Entry<IfcId> _4)) {
 				ok = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Info, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			s = 3 < data.Count ? data[3] : "$";
 			if(!s.TryFromIfcString(out Entry<IfcId> _5)) {
 				ok = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Info, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			s = 4 < data.Count ? data[4] : "$";
 			if(!s.TryFromIfcString(out Entry<IfcId> _6)) {
 				ok = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Info, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			s = 5 < data.Count ? data[5] : "$";
 			if(!s.TryFromIfcString(out Entry<IfcId> _7)) {
 				ok = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Info, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			s = 6 < data.Count ? data[6] : "$";
 			if(!s.TryFromIfcString(out Entry<IfcId> _8)) {
 				ok = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Info, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			s = 7 < data.Count ? data[7] : "$";
 			if(!s.TryFromIfcString(out Entry<IfcId> _9)) {
 				ok = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Info, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
 				_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			s = 8 < data.Count ? data[8] : "$";
 			if(!s.TryFromIfcString(out Entry<IfcOpeningElementTypeEnum> _10)) {
 				ok = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcOpeningElementTypeEnum> from {s}");
+				Messages.Handle(Messages.Type.Info, $"IfcOpeningElement {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcOpeningElementTypeEnum> from {s}");
 				_10 = new Entry<IfcOpeningElementTypeEnum>(DataEntry.Null, IfcOpeningElementTypeEnum.NULL); }
 			return (ok, new IfcOpeningElement(database, id, globalId_1, _3, _4, _5, _6, _7, _8, _9, _10));
 		}
@@ -226,7 +226,7 @@ namespace NotIfc.Ifc4x3Add2
 			s = 0 < data.Count ? data[0] : "$";
 			if(!s.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> _2)) {
 				ok = false;
-				Messages.Handle(Messages.Type.INFO, $"IfcOpenShell {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+				Messages.Handle(Messages.Type.Info, $"IfcOpenShell {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
 				_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			return (ok, new IfcOpenShell(database, id, _2));
 		}

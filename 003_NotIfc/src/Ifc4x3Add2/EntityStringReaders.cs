@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (index >= 0 && index < _ifcEntityReaders.Length)
 				return _ifcEntityReaders[index](db, ifcId, qGuid, data);
 
-			Messages.Handle(Messages.Type.ERROR, $"Ifc4x3Add2.{classId} is not an ENTITY.");
+			Messages.Handle(Messages.Type.Error, $"Ifc4x3Add2.{classId} is not an ENTITY.");
 			return (false, null);
 		}
 	}

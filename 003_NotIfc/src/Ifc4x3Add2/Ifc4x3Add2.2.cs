@@ -92,21 +92,21 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> entry))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				entry = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = ((1 < data.Count) ? data[1] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> entry2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				entry2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = ((2 < data.Count) ? data[2] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> entry3))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				entry3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = ((3 < data.Count) ? data[3] : "$");
@@ -115,14 +115,14 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<double> entry4))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + text);
 				entry4 = new Entry<double>(DataEntry.Null, 0.0);
 			}
 			text = ((4 < data.Count) ? data[4] : "$");
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> entry5))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcExtrudedAreaSolidTapered " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				entry5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The entity is always built and added to the database, even when result is false.
@@ -330,7 +330,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> entry))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcFace " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 				// On failure Bounds becomes a null entry over the shared empty collection, not a
 				// null list, so readers of Value do not meet null.
 				entry = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -505,7 +505,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<ReadOnlyCollection<IfcId>> entry))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFaceBasedSurfaceModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcFaceBasedSurfaceModel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 				// A failed parse leaves a null entry over the empty id collection, so Value is
 				// never null.
 				entry = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -667,7 +667,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<IfcId> entry))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFaceBound " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcFaceBound " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 				entry = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			text = ((1 < data.Count) ? data[1] : "$");
@@ -676,7 +676,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(text, out Entry<bool> entry2))
 			{
 				result = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcFaceBound " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + text);
+				Messages.Handle(Messages.Type.Error, "IfcFaceBound " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + text);
 				entry2 = new Entry<bool>(DataEntry.Null, false);
 			}
 			// The entity is registered even when parsing failed, and callers must check the flag.

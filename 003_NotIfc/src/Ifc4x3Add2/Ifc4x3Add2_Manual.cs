@@ -65,31 +65,31 @@ namespace NotIfc.Ifc4x3Add2
       // the returned flag.
       Boolean success = true;
       item = data.Count > 0 ? data[0] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 1 ? data[1] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 2 ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> startTime_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); startTime_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> startTime_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); startTime_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 3 ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> endTime_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); endTime_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> endTime_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); endTime_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 4 ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcTimeSeriesDataTypeEnum> timeSeriesDataType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTimeSeriesDataTypeEnum> from " + item); timeSeriesDataType_5 = new Entry<IfcTimeSeriesDataTypeEnum>(DataEntry.Null, IfcTimeSeriesDataTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcTimeSeriesDataTypeEnum> timeSeriesDataType_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTimeSeriesDataTypeEnum> from " + item); timeSeriesDataType_5 = new Entry<IfcTimeSeriesDataTypeEnum>(DataEntry.Null, IfcTimeSeriesDataTypeEnum.NULL); }
       item = data.Count > 5 ? data[5] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcDataOriginEnum> dataOrigin_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from " + item); dataOrigin_6 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcDataOriginEnum> dataOrigin_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDataOriginEnum> from " + item); dataOrigin_6 = new Entry<IfcDataOriginEnum>(DataEntry.Null, IfcDataOriginEnum.NULL); }
       item = data.Count > 6 ? data[6] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> userDefinedDataOrigin_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); userDefinedDataOrigin_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> userDefinedDataOrigin_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); userDefinedDataOrigin_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 7 ? data[7] : "$";
       // Unit is a select type and can hold references of several kinds, so it is parsed with the
       // database in hand rather than as a plain reference.
-      if (!ImportIO.TrySelectFromIfcString(item, database, out Entry<IfcId> unit_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item); unit_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TrySelectFromIfcString(item, database, out Entry<IfcId> unit_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item); unit_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 8 ? data[8] : "$";
       // An unparseable time step becomes a null entry holding 0. The Null data marker, not the 0,
       // is what shows the field is unset.
-      if (!ImportIO.TryFromIfcString(item, out Entry<double> timeStep_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item); timeStep_9 = new Entry<double>(DataEntry.Null, 0); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<double> timeStep_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item); timeStep_9 = new Entry<double>(DataEntry.Null, 0); }
       item = data.Count > 9 ? data[9] : "$";
       // A failed list falls back to the shared empty collection rather than null, so later code
       // can enumerate Values without a null check.
-      if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> values_10)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); values_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> values_10)) { success = false; Messages.Handle(Messages.Type.Error, "IfcRegularTimeSeries " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item); values_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       // This goes through the public constructor, so the parsed object is added to the database
       // even when success is false.
       return (success, new IfcRegularTimeSeries(database, id, name_1, description_2, startTime_3, endTime_4, timeSeriesDataType_5, dataOrigin_6, userDefinedDataOrigin_7, unit_8, timeStep_9, values_10));
@@ -319,21 +319,21 @@ namespace NotIfc.Ifc4x3Add2
       // Index 0 holds the GlobalId, which the caller has already parsed and passed in, so reading
       // starts at index 1.
       item = data.Count > 1 ? data[1] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 2 ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 3 ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 4 ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 5 ? data[5] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 6 ? data[6] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 7 ? data[7] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       item = data.Count > 8 ? data[8] : "$";
-      if (!ImportIO.TryFromIfcString(item, out Entry<IfcReinforcedSoilTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcedSoilTypeEnum> from " + item); predefinedType_9 = new Entry<IfcReinforcedSoilTypeEnum>(DataEntry.Null, IfcReinforcedSoilTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(item, out Entry<IfcReinforcedSoilTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReinforcedSoil " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcedSoilTypeEnum> from " + item); predefinedType_9 = new Entry<IfcReinforcedSoilTypeEnum>(DataEntry.Null, IfcReinforcedSoilTypeEnum.NULL); }
       return (success, new IfcReinforcedSoil(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
     }
 

@@ -56,31 +56,31 @@ namespace NotIfc.Ifc4x3Add2 {
       // parsing continues so one bad field still yields an entity.
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
         // Unset collections fall back to the shared empty collection rather than null, so later
         // code can enumerate them without a null check.
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -88,25 +88,25 @@ namespace NotIfc.Ifc4x3Add2 {
       s = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       s = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 9 < data.Count ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcActuatorTypeEnum> predefinedType_10)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcActuatorTypeEnum> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcActuatorType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcActuatorTypeEnum> from {s}");
         predefinedType_10 = new Entry<IfcActuatorTypeEnum>(DataEntry.Null, IfcActuatorTypeEnum.NULL);
       }
       // The entity is built and registered even when success is false; the flag only tells the

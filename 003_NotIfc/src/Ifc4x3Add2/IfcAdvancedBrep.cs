@@ -39,7 +39,7 @@ namespace NotIfc.Ifc4x3Add2 {
       string s = 0 < data.Count ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> outer_1)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcAdvancedBrep {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcAdvancedBrep {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
         outer_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcAdvancedBrep(database, id, outer_1));

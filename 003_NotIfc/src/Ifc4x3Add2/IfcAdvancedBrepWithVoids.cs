@@ -43,14 +43,14 @@ namespace NotIfc.Ifc4x3Add2 {
       string s = 0 < data.Count ? data[0] : "$";
       if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> outer_1)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcAdvancedBrepWithVoids {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcAdvancedBrepWithVoids {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
         outer_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       s = 1 < data.Count ? data[1] : "$";
       // A missing Voids attribute reads as unset and falls back to the shared empty collection.
       if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> voids_2)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcAdvancedBrepWithVoids {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+        Messages.Handle(Messages.Type.Error, $"IfcAdvancedBrepWithVoids {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
         voids_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       return (success, new IfcAdvancedBrepWithVoids(database, id, outer_1, voids_2));

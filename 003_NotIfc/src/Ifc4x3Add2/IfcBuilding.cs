@@ -67,63 +67,63 @@ namespace NotIfc.Ifc4x3Add2
                 // A bad field does not stop parsing: it is logged, replaced with a null entry, and
                 // the whole result is flagged as failed.
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d1 );
+                Messages.Handle( Messages.Type.Error, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d1 );
                 ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d2 = 2 < data.Count ? data[2] : "$";
             if ( !ImportIO.TryFromIfcString( d2, out Entry<IfcId> name_3 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d2 );
+                Messages.Handle( Messages.Type.Error, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d2 );
                 name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d3 = 3 < data.Count ? data[3] : "$";
             if ( !ImportIO.TryFromIfcString( d3, out Entry<IfcId> description_4 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d3 );
+                Messages.Handle( Messages.Type.Error, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d3 );
                 description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d4 = 4 < data.Count ? data[4] : "$";
             if ( !ImportIO.TryFromIfcString( d4, out Entry<IfcId> objectType_5 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d4 );
+                Messages.Handle( Messages.Type.Error, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d4 );
                 objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d5 = 5 < data.Count ? data[5] : "$";
             if ( !ImportIO.TryFromIfcString( d5, out Entry<IfcId> objectPlacement_6 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d5 );
+                Messages.Handle( Messages.Type.Error, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d5 );
                 objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d6 = 6 < data.Count ? data[6] : "$";
             if ( !ImportIO.TryFromIfcString( d6, out Entry<IfcId> representation_7 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d6 );
+                Messages.Handle( Messages.Type.Error, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d6 );
                 representation_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d7 = 7 < data.Count ? data[7] : "$";
             if ( !ImportIO.TryFromIfcString( d7, out Entry<IfcId> longName_8 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d7 );
+                Messages.Handle( Messages.Type.Error, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d7 );
                 longName_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d8 = 8 < data.Count ? data[8] : "$";
             if ( !ImportIO.TryFromIfcString( d8, out Entry<IfcElementCompositionEnum> compositionType_9 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + d8 );
+                Messages.Handle( Messages.Type.Error, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcElementCompositionEnum> from " + d8 );
                 compositionType_9 = new Entry<IfcElementCompositionEnum>( DataEntry.Null, IfcElementCompositionEnum.NULL );
             }            
             var d9 = 9 < data.Count ? data[9] : "$";
             if ( !ImportIO.TryFromIfcString( d9, out Entry<double> elevationOfRefHeight_10 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d9 );
+                Messages.Handle( Messages.Type.Error, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d9 );
                 // A null entry carries 0 only as a placeholder; the Null flag, not the number,
                 // marks the value as absent.
                 elevationOfRefHeight_10 = new Entry<double>( DataEntry.Null, 0 );
@@ -132,14 +132,14 @@ namespace NotIfc.Ifc4x3Add2
             if ( !ImportIO.TryFromIfcString( d10, out Entry<double> elevationOfTerrain_11 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d10 );
+                Messages.Handle( Messages.Type.Error, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<double> from " + d10 );
                 elevationOfTerrain_11 = new Entry<double>( DataEntry.Null, 0 );
             }            
             var d11 = 11 < data.Count ? data[11] : "$";
             if ( !ImportIO.TryFromIfcString( d11, out Entry<IfcId> buildingAddress_12 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d11 );
+                Messages.Handle( Messages.Type.Error, "IfcBuilding " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d11 );
                 buildingAddress_12 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }
             // The entity is built and registered even when parseOk is false, so callers must check

@@ -54,56 +54,56 @@ namespace NotIfc.Ifc4x3Add2
                 // A failed field is logged and set to a null entry; parsing carries on so every
                 // bad field gets reported.
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d1 );
+                Messages.Handle( Messages.Type.Error, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d1 );
                 ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d2 = 2 < data.Count ? data[2] : "$";
             if ( !ImportIO.TryFromIfcString( d2, out Entry<IfcId> name_3 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d2 );
+                Messages.Handle( Messages.Type.Error, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d2 );
                 name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d3 = 3 < data.Count ? data[3] : "$";
             if ( !ImportIO.TryFromIfcString( d3, out Entry<IfcId> description_4 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d3 );
+                Messages.Handle( Messages.Type.Error, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d3 );
                 description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d4 = 4 < data.Count ? data[4] : "$";
             if ( !ImportIO.TryFromIfcString( d4, out Entry<IfcId> objectType_5 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d4 );
+                Messages.Handle( Messages.Type.Error, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d4 );
                 objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d5 = 5 < data.Count ? data[5] : "$";
             if ( !ImportIO.TryFromIfcString( d5, out Entry<IfcId> objectPlacement_6 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d5 );
+                Messages.Handle( Messages.Type.Error, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d5 );
                 objectPlacement_6 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d6 = 6 < data.Count ? data[6] : "$";
             if ( !ImportIO.TryFromIfcString( d6, out Entry<IfcId> representation_7 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d6 );
+                Messages.Handle( Messages.Type.Error, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d6 );
                 representation_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d7 = 7 < data.Count ? data[7] : "$";
             if ( !ImportIO.TryFromIfcString( d7, out Entry<IfcId> tag_8 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d7 );
+                Messages.Handle( Messages.Type.Error, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + d7 );
                 tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
             }            
             var d8 = 8 < data.Count ? data[8] : "$";
             if ( !ImportIO.TryFromIfcString( d8, out Entry<IfcBuildingElementPartTypeEnum> predefinedType_9 ) )
             {
                 parseOk = false;
-                Messages.Handle( Messages.Type.ERROR, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcBuildingElementPartTypeEnum> from " + d8 );
+                Messages.Handle( Messages.Type.Error, "IfcBuildingElementPart " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcBuildingElementPartTypeEnum> from " + d8 );
                 predefinedType_9 = new Entry<IfcBuildingElementPartTypeEnum>( DataEntry.Null, IfcBuildingElementPartTypeEnum.NULL );
             }
             // The entity is created and registered even when parsing failed; the returned flag is

@@ -52,56 +52,56 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectType_5))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> objectPlacement_6))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> representation_7))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcCaissonFoundationTypeEnum> predefinedType_9))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCaissonFoundationTypeEnum> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundation " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCaissonFoundationTypeEnum> from " + item);
 				predefinedType_9 = new Entry<IfcCaissonFoundationTypeEnum>(DataEntry.Null, IfcCaissonFoundationTypeEnum.NULL);
 			}
 			return (ok, new IfcCaissonFoundation(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));

@@ -53,63 +53,63 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> ownerHistory_2))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> name_3))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> description_4))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> applicableOccurrence_5))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			item = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			item = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> tag_8))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> elementType_9))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(item, out Entry<IfcCaissonFoundationTypeEnum> predefinedType_10))
 			{
 				ok = false;
-				Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCaissonFoundationTypeEnum> from " + item);
+				Messages.Handle(Obtevia.Messages.Type.Error, "IfcCaissonFoundationType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCaissonFoundationTypeEnum> from " + item);
 				predefinedType_10 = new Entry<IfcCaissonFoundationTypeEnum>(DataEntry.Null, IfcCaissonFoundationTypeEnum.NULL);
 			}
 			return (ok, new IfcCaissonFoundationType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

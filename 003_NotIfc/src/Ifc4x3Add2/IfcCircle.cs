@@ -56,14 +56,14 @@ namespace NotIfc.Ifc4x3Add2
             Entry<IfcId> arg_0;
             if (!ImportIO.TrySelectFromIfcString(item, database, out arg_0)) {
                 all = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCircle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcCircle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + item);
                 arg_0 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = data.Count > 1 ? data[1] : "$";
             Entry<double> arg_1;
             if (!ImportIO.TryFromIfcString(item, out arg_1)) {
                 all = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCircle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcCircle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 arg_1 = new Entry<double>(DataEntry.Null, 0);
             }
             return (all, new IfcCircle(database, id, arg_0, arg_1));

@@ -45,31 +45,31 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcProfileTypeEnum> arg_0)) {
                 all = false;
                 // Parsing continues after a failure so every bad field is reported once.
-                Messages.Handle(Messages.Type.ERROR, "IfcCircleHollowProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcCircleHollowProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + item);
                 arg_0 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
             item = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> arg_1)) {
                 all = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCircleHollowProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcCircleHollowProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
                 arg_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(item, out Entry<IfcId> arg_2)) {
                 all = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCircleHollowProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcCircleHollowProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + item);
                 arg_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             item = data.Count > 3 ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(item, out Entry<double> arg_3)) {
                 all = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCircleHollowProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcCircleHollowProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 arg_3 = new Entry<double>(DataEntry.Null, 0);
             }
             item = data.Count > 4 ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(item, out Entry<double> arg_4)) {
                 all = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcCircleHollowProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
+                Messages.Handle(Messages.Type.Error, "IfcCircleHollowProfileDef " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + item);
                 arg_4 = new Entry<double>(DataEntry.Null, 0);
             }
             return (all, new IfcCircleHollowProfileDef(database, id, arg_0, arg_1, arg_2, arg_3, arg_4));

@@ -50,22 +50,22 @@ namespace NotIfc.Ifc4x3Add2 {
       var result = true;
       
       var value2 = (1 < data.Count) ? data[1] : "$";
-      if (!ImportIO.TryFromIfcString(value2, out Entry<IfcId> ownerHistory_2)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value2); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value2, out Entry<IfcId> ownerHistory_2)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value2); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value3 = (2 < data.Count) ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(value3, out Entry<IfcId> name_3)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value3); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value3, out Entry<IfcId> name_3)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value3); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value4 = (3 < data.Count) ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(value4, out Entry<IfcId> description_4)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value4); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value4, out Entry<IfcId> description_4)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value4); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value5 = (4 < data.Count) ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(value5, out Entry<IfcId> objectType_5)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value5); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value5, out Entry<IfcId> objectType_5)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value5); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value6 = (5 < data.Count) ? data[5] : "$";
-      if (!ImportIO.TryFromIfcString(value6, out Entry<IfcId> objectPlacement_6)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value6); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value6, out Entry<IfcId> objectPlacement_6)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value6); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value7 = (6 < data.Count) ? data[6] : "$";
-      if (!ImportIO.TryFromIfcString(value7, out Entry<IfcId> representation_7)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value7); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value7, out Entry<IfcId> representation_7)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value7); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value8 = (7 < data.Count) ? data[7] : "$";
-      if (!ImportIO.TryFromIfcString(value8, out Entry<IfcId> tag_8)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value8); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(value8, out Entry<IfcId> tag_8)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + value8); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       var value9 = (8 < data.Count) ? data[8] : "$";
       // A failed type parse falls back to the NULL enum value with a null data marker.
-      if (!ImportIO.TryFromIfcString(value9, out Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_9)) { result = false; Messages.Handle(Messages.Type.ERROR, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCommunicationsApplianceTypeEnum> from " + value9); predefinedType_9 = new Entry<IfcCommunicationsApplianceTypeEnum>(DataEntry.Null, IfcCommunicationsApplianceTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(value9, out Entry<IfcCommunicationsApplianceTypeEnum> predefinedType_9)) { result = false; Messages.Handle(Messages.Type.Error, "IfcCommunicationsAppliance " +ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcCommunicationsApplianceTypeEnum> from " + value9); predefinedType_9 = new Entry<IfcCommunicationsApplianceTypeEnum>(DataEntry.Null, IfcCommunicationsApplianceTypeEnum.NULL); }
       return (result, new IfcCommunicationsAppliance(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9)); 
     }
 

@@ -71,28 +71,28 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(item, out Entry<NotIfc.IfcId> name))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcComplexProperty {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcComplexProperty {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				name = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 1 < data.Count ? data[1] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<NotIfc.IfcId> specification))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcComplexProperty {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcComplexProperty {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				specification = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 2 < data.Count ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<NotIfc.IfcId> usageName))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcComplexProperty {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcComplexProperty {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				usageName = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 3 < data.Count ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<NotIfc.IfcId>> hasProperties))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcComplexProperty {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcComplexProperty {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
 				// An unparsable set becomes a null entry holding the shared empty collection,
 				// never a null reference.
 				hasProperties = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

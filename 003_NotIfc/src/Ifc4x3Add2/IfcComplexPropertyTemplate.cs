@@ -57,35 +57,35 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(item, out Entry<NotIfc.IfcId> ownerHistory))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcComplexPropertyTemplate {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcComplexPropertyTemplate {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				ownerHistory = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 2 < data.Count ? data[2] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<NotIfc.IfcId> name))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcComplexPropertyTemplate {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcComplexPropertyTemplate {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				name = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 3 < data.Count ? data[3] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<NotIfc.IfcId> description))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcComplexPropertyTemplate {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcComplexPropertyTemplate {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				description = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 4 < data.Count ? data[4] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<NotIfc.IfcId> usageName))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcComplexPropertyTemplate {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcComplexPropertyTemplate {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {item}");
 				usageName = new Entry<NotIfc.IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			item = 5 < data.Count ? data[5] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<IfcComplexPropertyTemplateTypeEnum> templateType))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcComplexPropertyTemplate {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcComplexPropertyTemplateTypeEnum> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcComplexPropertyTemplate {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcComplexPropertyTemplateTypeEnum> from {item}");
 				// An unparsable enum falls back to a null entry carrying the NULL member.
 				templateType = new Entry<IfcComplexPropertyTemplateTypeEnum>(DataEntry.Null, IfcComplexPropertyTemplateTypeEnum.NULL);
 			}
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertyTemplates))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcComplexPropertyTemplate {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcComplexPropertyTemplate {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
 				hasPropertyTemplates = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			return (success, new IfcComplexPropertyTemplate(database, id, globalId_1, ownerHistory, name, description, usageName, templateType, hasPropertyTemplates));

@@ -61,14 +61,14 @@ namespace NotIfc.Ifc4x3Add2
 			if(!ImportIO.TryFromIfcString(item, out Entry<ReadOnlyCollection<NotIfc.IfcId>> segments))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcCompositeCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcCompositeCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {item}");
 				segments = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			item = 1 < data.Count ? data[1] : "$";
 			if(!ImportIO.TryFromIfcString(item, out Entry<LOGICAL> selfIntersect))
 			{
 				success = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcCompositeCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {item}");
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, $"IfcCompositeCurve {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {item}");
 				selfIntersect = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
 			}
 			return (success, new IfcCompositeCurve(database, id, segments, selfIntersect));

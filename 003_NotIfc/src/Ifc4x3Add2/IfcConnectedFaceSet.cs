@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s.TryFromIfcString(out cfsFaces_d))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConnectedFaceSet " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcConnectedFaceSet " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// On a parse failure the entry becomes Null with an empty id list, so the object
 				// is still built and registered, and the caller sees false.
 				cfsFaces_d = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s.TrySelectFromIfcString(database, out curveOnRelatingElement_d))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConnectionCurveGeometry " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcConnectionCurveGeometry " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				// A failed attribute falls back to Null and parsing goes on, so every error is
 				// reported and the object still exists.
 				curveOnRelatingElement_d = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s.TrySelectFromIfcString(database, out curveOnRelatedElement_d))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConnectionCurveGeometry " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcConnectionCurveGeometry " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				curveOnRelatedElement_d = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 

@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s.TrySelectFromIfcString(database, out pointOnRelatingElement_d))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConnectionPointEccentricity " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcConnectionPointEccentricity " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				pointOnRelatingElement_d = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
             s = 1 < data.Count ? data[1] : "$";
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s.TrySelectFromIfcString(database, out pointOnRelatedElement_d))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConnectionPointEccentricity " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcConnectionPointEccentricity " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				pointOnRelatedElement_d = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
             s = 2 < data.Count ? data[2] : "$";
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s.TryFromIfcString(out eccentricityInX_d))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConnectionPointEccentricity " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcConnectionPointEccentricity " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				// An offset that fails to parse becomes Null with value 0, so it still differs
 				// from a real 0 offset set to Value.
 				eccentricityInX_d = new Entry<double>(DataEntry.Null, 0);
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s.TryFromIfcString(out eccentricityInY_d))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConnectionPointEccentricity " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcConnectionPointEccentricity " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				eccentricityInY_d = new Entry<double>(DataEntry.Null, 0);
 			}
             s = 4 < data.Count ? data[4] : "$";
@@ -135,7 +135,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!s.TryFromIfcString(out eccentricityInZ_d))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, "IfcConnectionPointEccentricity " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error, "IfcConnectionPointEccentricity " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				eccentricityInZ_d = new Entry<double>(DataEntry.Null, 0);
 			}
 

@@ -54,27 +54,27 @@ namespace NotIfc.Ifc4x3Add2
             // A field that fails to parse is reported and replaced with a null entry, and the
             // later fields are still read. The record is always built, and ParsedSuccessfully
             // tells the caller whether any field was replaced.
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { success=false; Messages.Handle(Messages.Type.ERROR,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); ownerHistory_2=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) { success=false; Messages.Handle(Messages.Type.Error,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); ownerHistory_2=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 2 < data.Count ? data[2] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { success=false; Messages.Handle(Messages.Type.ERROR,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); name_3=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) { success=false; Messages.Handle(Messages.Type.Error,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); name_3=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 3 < data.Count ? data[3] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { success=false; Messages.Handle(Messages.Type.ERROR,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); description_4=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) { success=false; Messages.Handle(Messages.Type.Error,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); description_4=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 4 < data.Count ? data[4] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { success=false; Messages.Handle(Messages.Type.ERROR,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); objectType_5=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) { success=false; Messages.Handle(Messages.Type.Error,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); objectType_5=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 5 < data.Count ? data[5] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> identification_6)) { success=false; Messages.Handle(Messages.Type.ERROR,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); identification_6=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> identification_6)) { success=false; Messages.Handle(Messages.Type.Error,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); identification_6=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 6 < data.Count ? data[6] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> longDescription_7)) { success=false; Messages.Handle(Messages.Type.ERROR,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); longDescription_7=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> longDescription_7)) { success=false; Messages.Handle(Messages.Type.Error,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); longDescription_7=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 7 < data.Count ? data[7] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> usage_8)) { success=false; Messages.Handle(Messages.Type.ERROR,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); usage_8=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> usage_8)) { success=false; Messages.Handle(Messages.Type.Error,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); usage_8=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 8 < data.Count ? data[8] : "$";
             // A failed list is replaced with an empty id collection instead of a null reference,
             // so later code can enumerate BaseCosts without a null check.
-            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> baseCosts_9)) { success=false; Messages.Handle(Messages.Type.ERROR,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s); baseCosts_9=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
+            if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> baseCosts_9)) { success=false; Messages.Handle(Messages.Type.Error,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+s); baseCosts_9=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);}
             s = 9 < data.Count ? data[9] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> baseQuantity_10)) { success=false; Messages.Handle(Messages.Type.ERROR,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); baseQuantity_10=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> baseQuantity_10)) { success=false; Messages.Handle(Messages.Type.Error,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<IfcId> from "+s); baseQuantity_10=new Entry<IfcId>(DataEntry.Null, IfcId.Null);}
             s = 10 < data.Count ? data[10] : "$";
-            if (!ImportIO.TryFromIfcString(s, out Entry<IfcConstructionProductResourceTypeEnum> predefinedType_11)) { success=false; Messages.Handle(Messages.Type.ERROR,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4x3Add2.IfcConstructionProductResourceTypeEnum> from "+s); predefinedType_11=new Entry<IfcConstructionProductResourceTypeEnum>(DataEntry.Null, IfcConstructionProductResourceTypeEnum.NULL);}
+            if (!ImportIO.TryFromIfcString(s, out Entry<IfcConstructionProductResourceTypeEnum> predefinedType_11)) { success=false; Messages.Handle(Messages.Type.Error,"IfcConstructionProductResource "+ImportIO.ToIfcString(id)+" : Cannot parse Entry<Ifc4x3Add2.IfcConstructionProductResourceTypeEnum> from "+s); predefinedType_11=new Entry<IfcConstructionProductResourceTypeEnum>(DataEntry.Null, IfcConstructionProductResourceTypeEnum.NULL);}
             return (success,new  IfcConstructionProductResource(database,id,globalId_1,ownerHistory_2,name_3,description_4,objectType_5,identification_6,longDescription_7,usage_8,baseCosts_9,baseQuantity_10,predefinedType_11));
         }
 

@@ -67,31 +67,31 @@ namespace NotIfc.Ifc4x3Add2 {
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
                  success = false;
-                 Messages.Handle(Messages.Type.ERROR, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
+                 Messages.Handle(Messages.Type.Error, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
                  ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
                  success = false;
-                 Messages.Handle(Messages.Type.ERROR, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
+                 Messages.Handle(Messages.Type.Error, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
                  name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
                  success = false;
-                 Messages.Handle(Messages.Type.ERROR, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
+                 Messages.Handle(Messages.Type.Error, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
                  description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5)) {
                  success = false;
-                 Messages.Handle(Messages.Type.ERROR, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
+                 Messages.Handle(Messages.Type.Error, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
                  applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
                  success = false;
-                 Messages.Handle(Messages.Type.ERROR, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "  + s);
+                 Messages.Handle(Messages.Type.Error, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "  + s);
                  // A failed set falls back to an empty collection rather than null, so later code
                  // that walks the collection does not need a null check.
                  hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -99,37 +99,37 @@ namespace NotIfc.Ifc4x3Add2 {
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> identification_7)) {
                  success = false;
-                 Messages.Handle(Messages.Type.ERROR, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
+                 Messages.Handle(Messages.Type.Error, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
                  identification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> longDescription_8)) {
                  success = false;
-                 Messages.Handle(Messages.Type.ERROR, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
+                 Messages.Handle(Messages.Type.Error, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
                  longDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> resourceType_9)) {
                  success = false;
-                 Messages.Handle(Messages.Type.ERROR, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
+                 Messages.Handle(Messages.Type.Error, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
                  resourceType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> baseCosts_10)) {
                  success = false;
-                 Messages.Handle(Messages.Type.ERROR, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "  + s);
+                 Messages.Handle(Messages.Type.Error, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "  + s);
                  baseCosts_10 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = 10 < data.Count ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> baseQuantity_11)) {
                  success = false;
-                 Messages.Handle(Messages.Type.ERROR, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
+                 Messages.Handle(Messages.Type.Error, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from "  + s);
                  baseQuantity_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 11 < data.Count ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcConstructionProductResourceTypeEnum> predefinedType_12)) {
                  success = false;
-                 Messages.Handle(Messages.Type.ERROR, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcConstructionProductResourceTypeEnum> from "  + s);
+                 Messages.Handle(Messages.Type.Error, "IfcConstructionProductResourceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcConstructionProductResourceTypeEnum> from "  + s);
                  // Enum fallback uses the NULL member together with DataEntry.Null, which keeps
                  // the hash and comparisons consistent for an unparsed value.
                  predefinedType_12 = new Entry<IfcConstructionProductResourceTypeEnum>(DataEntry.Null, IfcConstructionProductResourceTypeEnum.NULL);

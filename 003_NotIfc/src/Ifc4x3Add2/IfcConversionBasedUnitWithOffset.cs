@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4x3Add2
         // A parse failure is reported and the attribute becomes null, but reading carries on, so
         // the caller gets an object together with success false.
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnitWithOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnitWithOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         dimensions_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       str = data.Count > 1 ? data[1] : "$";
@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out unitType_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnitWithOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcUnitEnum> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnitWithOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcUnitEnum> from " + str);
         unitType_2 = new Entry<Ifc4x3Add2.IfcUnitEnum>(DataEntry.Null, Ifc4x3Add2.IfcUnitEnum.NULL);
       }
       str = data.Count > 2 ? data[2] : "$";
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out name_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnitWithOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnitWithOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       str = data.Count > 3 ? data[3] : "$";
@@ -149,7 +149,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out conversionFactor_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnitWithOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnitWithOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         conversionFactor_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       str = data.Count > 4 ? data[4] : "$";
@@ -157,7 +157,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out conversionOffset_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcConversionBasedUnitWithOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
+        Messages.Handle(Messages.Type.Error, "IfcConversionBasedUnitWithOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str);
         conversionOffset_5 = new Entry<double>(DataEntry.Null, 0.0);
       }
       return (success, new IfcConversionBasedUnitWithOffset(

@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
         // Each failed attribute becomes null and is reported, and parsing goes on, so a single
         // call lists every bad attribute of the record.
         success = false;
-        Messages.Handle(Type.ERROR, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Type.Error, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       str = data.Count > 2 ? data[2] : "$";
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out name_3))
       {
         success = false;
-        Messages.Handle(Type.ERROR, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Type.Error, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       str = data.Count > 3 ? data[3] : "$";
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out description_4))
       {
         success = false;
-        Messages.Handle(Type.ERROR, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Type.Error, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       str = data.Count > 4 ? data[4] : "$";
@@ -153,7 +153,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out objectType_5))
       {
         success = false;
-        Messages.Handle(Type.ERROR, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Type.Error, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       str = data.Count > 5 ? data[5] : "$";
@@ -161,7 +161,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out objectPlacement_6))
       {
         success = false;
-        Messages.Handle(Type.ERROR, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Type.Error, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       str = data.Count > 6 ? data[6] : "$";
@@ -169,7 +169,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out representation_7))
       {
         success = false;
-        Messages.Handle(Type.ERROR, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Type.Error, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       str = data.Count > 7 ? data[7] : "$";
@@ -177,7 +177,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out tag_8))
       {
         success = false;
-        Messages.Handle(Type.ERROR, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
+        Messages.Handle(Type.Error, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str);
         tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       str = data.Count > 8 ? data[8] : "$";
@@ -185,7 +185,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out predefinedType_9))
       {
         success = false;
-        Messages.Handle(Type.ERROR, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcConveyorSegmentTypeEnum> from " + str);
+        Messages.Handle(Type.Error, "IfcConveyorSegment " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcConveyorSegmentTypeEnum> from " + str);
         predefinedType_9 = new Entry<Ifc4x3Add2.IfcConveyorSegmentTypeEnum>(DataEntry.Null, Ifc4x3Add2.IfcConveyorSegmentTypeEnum.NULL);
       }
       return (success, new IfcConveyorSegment(

@@ -154,7 +154,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -170,7 +170,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> identification_6))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				identification_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -194,7 +194,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> longDescription_7))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				longDescription_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -202,7 +202,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> usage_8))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				usage_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -210,7 +210,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (false == ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> baseCosts_9))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
 				// Failed collections fall back to a shared empty id collection rather than null,
 				// so later content checks and hashing can still walk BaseCosts.
 				baseCosts_9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -220,7 +220,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcId> baseQuantity_10))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
 				baseQuantity_10 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
@@ -228,7 +228,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (false == ImportIO.TryFromIfcString(s, out Entry<IfcCrewResourceTypeEnum> predefinedType_11))
 			{
 				success = false;
-				Messages.Handle(Messages.Type.ERROR, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcCrewResourceTypeEnum> from {s}");
+				Messages.Handle(Messages.Type.Error, $"IfcCrewResource {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcCrewResourceTypeEnum> from {s}");
 				// NULL is the enum placeholder paired with a null entry.
 				predefinedType_11 = new Entry<IfcCrewResourceTypeEnum>(DataEntry.Null, IfcCrewResourceTypeEnum.NULL);
 			}

@@ -101,67 +101,67 @@ string txt1 = 1 < data.Count ? data[1] : "$";
             // on and only the returned flag reports the failure, so the object is always built.
             if (!ImportIO.TryFromIfcString(txt1, out Entry<IfcId> val1)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt1}");
+                Messages.Handle(Messages.Type.Warning, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt1}");
                 val1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var txt2 = 2 < data.Count ? data[2] : "$"; 
             if (!ImportIO.TryFromIfcString(txt2, out Entry<IfcId> val2)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt2}");
+                Messages.Handle(Messages.Type.Warning, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt2}");
                 val2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var txt3 = 3 < data.Count ? data[3] : "$"; 
             if (!ImportIO.TryFromIfcString(txt3, out Entry<IfcId> val3)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt3}");
+                Messages.Handle(Messages.Type.Warning, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt3}");
                 val3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var txt4 = 4 < data.Count ? data[4] : "$"; 
             if (!ImportIO.TryFromIfcString(txt4, out Entry<IfcId> val4)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt4}");
+                Messages.Handle(Messages.Type.Warning, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt4}");
                 val4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var txt5 = 5 < data.Count ? data[5] : "$"; 
             if (!ImportIO.TryFromIfcString(txt5, out Entry<ReadOnlyCollection<IfcId>> val5)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {txt5}");
+                Messages.Handle(Messages.Type.Warning, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {txt5}");
                 val5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var txt6 = 6 < data.Count ? data[6] : "$"; 
             if (!ImportIO.TryFromIfcString(txt6, out Entry<IfcId> val6)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt6}");
+                Messages.Handle(Messages.Type.Warning, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt6}");
                 val6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var txt7 = 7 < data.Count ? data[7] : "$"; 
             if (!ImportIO.TryFromIfcString(txt7, out Entry<IfcId> val7)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt7}");
+                Messages.Handle(Messages.Type.Warning, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt7}");
                 val7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var txt8 = 8 < data.Count ? data[8] : "$"; 
             if (!ImportIO.TryFromIfcString(txt8, out Entry<IfcId> val8)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt8}");
+                Messages.Handle(Messages.Type.Warning, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt8}");
                 val8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var txt9 = 9 < data.Count ? data[9] : "$"; 
             if (!ImportIO.TryFromIfcString(txt9, out Entry<ReadOnlyCollection<IfcId>> val9)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {txt9}");
+                Messages.Handle(Messages.Type.Warning, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {txt9}");
                 val9 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             var txt10 = 10 < data.Count ? data[10] : "$"; 
             if (!ImportIO.TryFromIfcString(txt10, out Entry<IfcId> val10)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt10}");
+                Messages.Handle(Messages.Type.Warning, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {txt10}");
                 val10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var txt11 = 11 < data.Count ? data[11] : "$"; 
             if (!ImportIO.TryFromIfcString(txt11, out Entry<IfcCrewResourceTypeEnum> val11)) {
                 result = false;
-                Messages.Handle(Messages.Type.WARNING, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcCrewResourceTypeEnum> from {txt11}");
+                Messages.Handle(Messages.Type.Warning, $"IfcCrewResourceType {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcCrewResourceTypeEnum> from {txt11}");
                 val11 = new Entry<IfcCrewResourceTypeEnum>(DataEntry.Null, IfcCrewResourceTypeEnum.NULL);
             }
 

@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4x3Add2 {
 			dataString = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TrySelectFromIfcString(dataString, database, out Entry<IfcId> treeRootExpression_1)) {
 				r = false;
-				Messages.Handle(Messages.Type.ERROR,"IfcCsgSolid "+id.ToIfcString()+" : Cannot parse Entry<SELECT (IfcId)> from "+dataString);
+				Messages.Handle(Messages.Type.Error,"IfcCsgSolid "+id.ToIfcString()+" : Cannot parse Entry<SELECT (IfcId)> from "+dataString);
 				// On a parse failure the field becomes a null entry and the record is still built
 				// and registered; only the returned flag and the error message show the failure.
 				treeRootExpression_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

@@ -58,7 +58,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Type.Error, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out name_3))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Type.Error, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out description_4))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Type.Error, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
@@ -82,7 +82,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Type.Error, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 < data.Count ? data[5] : "$";
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+                Messages.Handle(Type.Error, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
                 // A failed list falls back to an empty collection rather than a null one, so later
                 // code can enumerate it without a null check.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out representationMaps_7))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+                Messages.Handle(Type.Error, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             s = 7 < data.Count ? data[7] : "$";
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out tag_8))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Type.Error, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 8 < data.Count ? data[8] : "$";
@@ -116,7 +116,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out elementType_9))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Type.Error, $"IfcDeepFoundationType {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (valid, new IfcDeepFoundationType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9));

@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out profileType_1))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDerivedProfileDef {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from {s}");
+                Messages.Handle(Type.Error, $"IfcDerivedProfileDef {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from {s}");
                 profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
             }
             s = 1 < data.Count ? data[1] : "$";
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out profileName_2))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDerivedProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Type.Error, $"IfcDerivedProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out parentProfile_3))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDerivedProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Type.Error, $"IfcDerivedProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 parentProfile_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 < data.Count ? data[3] : "$";
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out operator_4))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDerivedProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Type.Error, $"IfcDerivedProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 operator_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 < data.Count ? data[4] : "$";
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out label_5))
             {
                 valid = false;
-                Messages.Handle(Type.ERROR, $"IfcDerivedProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
+                Messages.Handle(Type.Error, $"IfcDerivedProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}");
                 label_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (valid, new IfcDerivedProfileDef(database, id, profileType_1, profileName_2, parentProfile_3, operator_4, label_5));

@@ -60,49 +60,49 @@ public sealed class IfcDistributionBoard : IfcFlowController {
         // For example, with only five fields present, indices 5 to 8 all read "$".
         s = 1 < data.Count ? data[1] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             ownerHistory_2 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 2 < data.Count ? data[2] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             name_3 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 3 < data.Count ? data[3] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             description_4 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 4 < data.Count ? data[4] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             objectType_5 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 5 < data.Count ? data[5] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             objectPlacement_6 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 6 < data.Count ? data[6] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             representation_7 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 7 < data.Count ? data[7] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             tag_8 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 8 < data.Count ? data[8] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcDistributionBoardTypeEnum> predefinedType_9)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionBoardTypeEnum> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoard " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionBoardTypeEnum> from " + s);
             predefinedType_9 = new(DataEntry.Null, IfcDistributionBoardTypeEnum.NULL);
             ok = false;
         }

@@ -57,31 +57,31 @@ public sealed class IfcDistributionBoardType : IfcFlowControllerType {
         string s;
         s = 1 < data.Count ? data[1] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             ownerHistory_2 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 2 < data.Count ? data[2] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             name_3 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 3 < data.Count ? data[3] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             description_4 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 4 < data.Count ? data[4] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> applicableOccurrence_5)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             applicableOccurrence_5 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 5 < data.Count ? data[5] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
             // A failed collection falls back to a null entry over the shared empty collection,
             // never a null reference.
             hasPropertySets_6 = new(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -89,25 +89,25 @@ public sealed class IfcDistributionBoardType : IfcFlowControllerType {
         }
         s = 6 < data.Count ? data[6] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
             representationMaps_7 = new(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             ok = false;
         }
         s = 7 < data.Count ? data[7] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> tag_8)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             tag_8 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 8 < data.Count ? data[8] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> elementType_9)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             elementType_9 = new(DataEntry.Null, IfcId.Null);
             ok = false;
         }
         s = 9 < data.Count ? data[9] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcDistributionBoardTypeEnum> predefinedType_10)) {
-            Messages.Handle(Messages.Type.ERROR, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionBoardTypeEnum> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcDistributionBoardType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionBoardTypeEnum> from " + s);
             predefinedType_10 = new(DataEntry.Null, IfcDistributionBoardTypeEnum.NULL);
             ok = false;
         }

@@ -78,56 +78,56 @@ namespace NotIfc.Ifc4x3Add2
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> ownerHistory_2))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 ownerHistory_2 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(2 < data.Count) ? data[2] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> name_3))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 name_3 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(3 < data.Count) ? data[3] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> description_4))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 description_4 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(4 < data.Count) ? data[4] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> objectType_5))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 objectType_5 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(5 < data.Count) ? data[5] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> objectPlacement_6))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 objectPlacement_6 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(6 < data.Count) ? data[6] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> representation_7))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 representation_7 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(7 < data.Count) ? data[7] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> tag_8))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 tag_8 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(8 < data.Count) ? data[8] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_9))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> from " + attributeString );
                 predefinedType_9 = new Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum>(DataEntry.Null,NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum.NULL);
             }
             // The entity is constructed and added to the database even when ok is false, so a

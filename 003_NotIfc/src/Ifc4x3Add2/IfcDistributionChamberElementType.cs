@@ -68,35 +68,35 @@ namespace NotIfc.Ifc4x3Add2
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> ownerHistory_2))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 ownerHistory_2 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(2 < data.Count) ? data[2] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> name_3))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 name_3 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(3 < data.Count) ? data[3] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> description_4))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 description_4 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(4 < data.Count) ? data[4] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> applicableOccurrence_5))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 applicableOccurrence_5 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(5 < data.Count) ? data[5] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<ReadOnlyCollection<NotIfc.IfcId>> hasPropertySets_6))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + attributeString );
                 // A failed list falls back to a Null entry holding the shared empty id collection,
                 // so later code never sees a null collection.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
@@ -105,28 +105,28 @@ namespace NotIfc.Ifc4x3Add2
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<ReadOnlyCollection<NotIfc.IfcId>> representationMaps_7))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + attributeString );
                 representationMaps_7 = new Entry<ReadOnlyCollection<NotIfc.IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
             }
             attributeString =(7 < data.Count) ? data[7] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> tag_8))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 tag_8 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(8 < data.Count) ? data[8] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.IfcId> elementType_9))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + attributeString );
                 elementType_9 = new Entry<NotIfc.IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
             }
             attributeString =(9 < data.Count) ? data[9] : "$";
             if( !ImportIO.TryFromIfcString( attributeString, out Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> predefinedType_10))
             {
                 ok = false;
-                Handle(Type.ERROR, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> from " + attributeString );
+                Handle(Type.Error, "IfcDistributionChamberElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcDistributionChamberElementTypeEnum> from " + attributeString );
                 predefinedType_10 = new Entry<NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum>(DataEntry.Null,NotIfc.Ifc4x3Add2.IfcDistributionChamberElementTypeEnum.NULL);
             }
             // The entity is built and registered even when a field failed; ok is the only signal

@@ -62,19 +62,19 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			var correct = true;
 			var str = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute OwnerHistory:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute OwnerHistory:Entry<IfcId>:$"
 			str = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Name:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Name:Entry<IfcId>:$"
 			str = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Description:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Description:Entry<IfcId>:$"
 			str = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute ObjectType:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute ObjectType:Entry<IfcId>:$"
 			str = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute ObjectPlacement:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectPlacement_6)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute ObjectPlacement:Entry<IfcId>:$"
 			str = 6 < data.Count ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Representation:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> representation_7)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Representation:Entry<IfcId>:$"
 			str = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { correct = false; Handle(Messages.Type.ERROR, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Tag:Entry<IfcId>:$"
+			if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8)) { correct = false; Handle(Messages.Type.Error, "IfcDistributionElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); } // "Attribute Tag:Entry<IfcId>:$"
 			return (correct, new IfcDistributionElement(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));
 		}
 

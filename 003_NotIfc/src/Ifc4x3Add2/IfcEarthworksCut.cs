@@ -60,7 +60,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -68,7 +68,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> name_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> description_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> objectType_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> objectPlacement_6))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> representation_7))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> tag_8))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -118,7 +118,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcEarthworksCutTypeEnum> predefinedType_9))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcEarthworksCutTypeEnum> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksCut " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcEarthworksCutTypeEnum> from " + input);
         predefinedType_9 = new Entry<IfcEarthworksCutTypeEnum>(DataEntry.Null, IfcEarthworksCutTypeEnum.NULL);
       }
 

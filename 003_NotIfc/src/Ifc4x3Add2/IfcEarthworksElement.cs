@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> ownerHistory_2))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> name_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> description_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> objectType_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> objectPlacement_6))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> representation_7))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!input.TryFromIfcString(out Entry<IfcId> tag_8))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
+        Messages.Handle(Messages.Type.Error, "IfcEarthworksElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + input);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 

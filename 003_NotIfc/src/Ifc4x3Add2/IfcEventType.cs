@@ -79,39 +79,39 @@ namespace NotIfc.Ifc4x3Add2
       // On a parse failure the field falls back to an unset entry and parsing continues, so every
       // bad field is reported, not just the first; the caller gets the entity anyway, flagged
       // invalid.
-      if (!ImportIO.TryFromIfcString(c, out fromOwnerHistory_2)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromOwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(c, out fromOwnerHistory_2)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromOwnerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       c = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> fromName_3;
-      if (!ImportIO.TryFromIfcString(c, out fromName_3)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(c, out fromName_3)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       c = 3 < data.Count ? data[3] : "$";
       Entry<IfcId> fromDescription_4;
-      if (!ImportIO.TryFromIfcString(c, out fromDescription_4)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromDescription_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(c, out fromDescription_4)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromDescription_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       c = 4 < data.Count ? data[4] : "$";
       Entry<IfcId> fromApplicableOccurrence_5;
-      if (!ImportIO.TryFromIfcString(c, out fromApplicableOccurrence_5)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromApplicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(c, out fromApplicableOccurrence_5)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromApplicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       c = 5 < data.Count ? data[5] : "$";
       Entry<ReadOnlyCollection<IfcId>> fromHasPropertySets_6;
       // The fallback for a list is an empty collection rather than null, so later code that
       // enumerates Value on an unset entry does not meet null.
-      if (!ImportIO.TryFromIfcString(c, out fromHasPropertySets_6)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + c); fromHasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+      if (!ImportIO.TryFromIfcString(c, out fromHasPropertySets_6)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + c); fromHasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
       c = 6 < data.Count ? data[6] : "$";
       Entry<IfcId> fromIdentification_7;
-      if (!ImportIO.TryFromIfcString(c, out fromIdentification_7)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromIdentification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(c, out fromIdentification_7)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromIdentification_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       c = 7 < data.Count ? data[7] : "$";
       Entry<IfcId> fromLongDescription_8;
-      if (!ImportIO.TryFromIfcString(c, out fromLongDescription_8)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromLongDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(c, out fromLongDescription_8)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromLongDescription_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       c = 8 < data.Count ? data[8] : "$";
       Entry<IfcId> fromProcessType_9;
-      if (!ImportIO.TryFromIfcString(c, out fromProcessType_9)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromProcessType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(c, out fromProcessType_9)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromProcessType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       c = 9 < data.Count ? data[9] : "$";
       Entry<IfcEventTypeEnum> fromPredefinedType_10;
-      if (!ImportIO.TryFromIfcString(c, out fromPredefinedType_10)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcEventTypeEnum> from " + c); fromPredefinedType_10 = new Entry<IfcEventTypeEnum>(DataEntry.Null, IfcEventTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(c, out fromPredefinedType_10)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcEventTypeEnum> from " + c); fromPredefinedType_10 = new Entry<IfcEventTypeEnum>(DataEntry.Null, IfcEventTypeEnum.NULL); }
       c = 10 < data.Count ? data[10] : "$";
       Entry<IfcEventTriggerTypeEnum> fromEventTriggerType_11;
-      if (!ImportIO.TryFromIfcString(c, out fromEventTriggerType_11)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcEventTriggerTypeEnum> from " + c); fromEventTriggerType_11 = new Entry<IfcEventTriggerTypeEnum>(DataEntry.Null, IfcEventTriggerTypeEnum.NULL); }
+      if (!ImportIO.TryFromIfcString(c, out fromEventTriggerType_11)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcEventTriggerTypeEnum> from " + c); fromEventTriggerType_11 = new Entry<IfcEventTriggerTypeEnum>(DataEntry.Null, IfcEventTriggerTypeEnum.NULL); }
       c = 11 < data.Count ? data[11] : "$";
       Entry<IfcId> fromUserDefinedEventTriggerType_12;
-      if (!ImportIO.TryFromIfcString(c, out fromUserDefinedEventTriggerType_12)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromUserDefinedEventTriggerType_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(c, out fromUserDefinedEventTriggerType_12)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcEventType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromUserDefinedEventTriggerType_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       // The public constructor is used, so the parsed entity is registered in the database even
       // when valid is false.
       return (valid, new IfcEventType(database, id, globalId_1, fromOwnerHistory_2, fromName_3, fromDescription_4, fromApplicableOccurrence_5, fromHasPropertySets_6, fromIdentification_7, fromLongDescription_8, fromProcessType_9, fromPredefinedType_10, fromEventTriggerType_11, fromUserDefinedEventTriggerType_12));

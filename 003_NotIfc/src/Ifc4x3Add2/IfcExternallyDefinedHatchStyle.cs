@@ -56,13 +56,13 @@ namespace NotIfc.Ifc4x3Add2
       // Unlike rooted entities, the fields start at index 0, since there is no GlobalId in front.
       c = 0 < data.Count ? data[0] : "$";
       Entry<IfcId> fromLocation_1;
-      if (!ImportIO.TryFromIfcString(c, out fromLocation_1)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedHatchStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromLocation_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(c, out fromLocation_1)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedHatchStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromLocation_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       c = 1 < data.Count ? data[1] : "$";
       Entry<IfcId> fromIdentification_2;
-      if (!ImportIO.TryFromIfcString(c, out fromIdentification_2)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedHatchStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromIdentification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(c, out fromIdentification_2)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedHatchStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromIdentification_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       c = 2 < data.Count ? data[2] : "$";
       Entry<IfcId> fromName_3;
-      if (!ImportIO.TryFromIfcString(c, out fromName_3)) { valid = false; Messages.Handle(Messages.Type.ERROR, "IfcExternallyDefinedHatchStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      if (!ImportIO.TryFromIfcString(c, out fromName_3)) { valid = false; Messages.Handle(Messages.Type.Error, "IfcExternallyDefinedHatchStyle " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + c); fromName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
       // The public constructor both hashes and registers, so import does not deduplicate: equal
       // records in a file stay separate entities.
       return (valid, new IfcExternallyDefinedHatchStyle(database, id, fromLocation_1, fromIdentification_2, fromName_3));

@@ -59,7 +59,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> bound_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFaceOuterBound " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcFaceOuterBound " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
                 // After a parse failure the field becomes an unset entry, and the entity is still
                 // built and registered. Callers must check the returned flag instead of relying on
                 // a null result.
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(part, out Entry<bool> orientation_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFaceOuterBound " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcFaceOuterBound " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + part);
                 orientation_2 = new Entry<bool>(DataEntry.Null, false);
             }
             return (success, new IfcFaceOuterBound(database, id, bound_1, orientation_2));

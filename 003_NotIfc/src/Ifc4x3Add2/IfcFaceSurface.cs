@@ -64,7 +64,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(part, out Entry<ReadOnlyCollection<IfcId>> bounds_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFaceSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcFaceSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + part);
                 // An unparsable Bounds field becomes an unset entry holding an empty collection,
                 // not null, so later set operations can still iterate over it.
                 bounds_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -73,14 +73,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> faceSurface_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFaceSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcFaceSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
                 faceSurface_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             part = data.Count > 2 ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(part, out Entry<bool> sameSense_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFaceSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcFaceSurface " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + part);
                 sameSense_3 = new Entry<bool>(DataEntry.Null, false);
             }
             return (success, new IfcFaceSurface(database, id, bounds_1, faceSurface_2, sameSense_3));

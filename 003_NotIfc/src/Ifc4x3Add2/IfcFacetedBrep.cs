@@ -54,7 +54,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> outer_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFacetedBrep " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcFacetedBrep " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
                 // A parse failure still yields a registered entity with Outer unset. The returned
                 // flag is the only sign of the error.
                 outer_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);

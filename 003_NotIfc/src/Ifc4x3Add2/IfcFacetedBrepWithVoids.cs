@@ -61,14 +61,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(part, out Entry<IfcId> outer_1))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFacetedBrepWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcFacetedBrepWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + part);
                 outer_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             part = data.Count > 1 ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(part, out Entry<ReadOnlyCollection<IfcId>> voids_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcFacetedBrepWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + part);
+                Messages.Handle(Messages.Type.Error, "IfcFacetedBrepWithVoids " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + part);
                 // An unparsable Voids field becomes unset with an empty collection, never null.
                 voids_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }

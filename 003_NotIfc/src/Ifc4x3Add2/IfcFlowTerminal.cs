@@ -57,49 +57,49 @@ namespace NotIfc.Ifc4x3Add2 {
       Entry<IfcId> ownerHistory_2;
       if(!ImportIO.TryFromIfcString(str, out ownerHistory_2)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       if(2 < data.Count) str = data[2]; else str = "$";
       Entry<IfcId> name_3;
       if(!ImportIO.TryFromIfcString(str, out name_3)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       if(3 < data.Count) str = data[3]; else str = "$";
       Entry<IfcId> description_4;
       if(!ImportIO.TryFromIfcString(str, out description_4)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       if(4 < data.Count) str = data[4]; else str = "$";
       Entry<IfcId> objectType_5;
       if(!ImportIO.TryFromIfcString(str, out objectType_5)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
         objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       if(5 < data.Count) str = data[5]; else str = "$";
       Entry<IfcId> objectPlacement_6;
       if(!ImportIO.TryFromIfcString(str, out objectPlacement_6)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
         objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       if(6 < data.Count) str = data[6]; else str = "$";
       Entry<IfcId> representation_7;
       if(!ImportIO.TryFromIfcString(str, out representation_7)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
         representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       if(7 < data.Count) str = data[7]; else str = "$";
       Entry<IfcId> tag_8;
       if(!ImportIO.TryFromIfcString(str, out tag_8)) {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
+        Messages.Handle(Messages.Type.Error, string.Format("{0} {1} : Cannot parse Entry<IfcId> from {2}", "IfcFlowTerminal", ImportIO.ToIfcString(id), str));
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       return (success, new IfcFlowTerminal(database, id, globalId, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8));

@@ -69,35 +69,35 @@ namespace NotIfc.Ifc4x3Add2
 				if (!ImportIO.TryFromIfcString(item, out ownerHistory_2))
 				{
 						succeeded = false;
-						Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+						Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 						ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 				item = data.Count > 2 ? data[2] : "$";
 				if (!ImportIO.TryFromIfcString(item, out name_3))
 				{
 						succeeded = false;
-						Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+						Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 						name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 				item = data.Count > 3 ? data[3] : "$";
 				if (!ImportIO.TryFromIfcString(item, out description_4))
 				{
 						succeeded = false;
-						Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+						Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 						description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 				item = data.Count > 4 ? data[4] : "$";
 				if (!ImportIO.TryFromIfcString(item, out applicableOccurrence_5))
 				{
 						succeeded = false;
-						Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+						Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 						applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 				item = data.Count > 5 ? data[5] : "$";
 				if (!ImportIO.TryFromIfcString(item, out hasPropertySets_6))
 				{
 						succeeded = false;
-						Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+						Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 						// A failed aggregate falls back to the shared empty id collection, never
 						// to a null reference.
 						hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -106,28 +106,28 @@ namespace NotIfc.Ifc4x3Add2
 				if (!ImportIO.TryFromIfcString(item, out representationMaps_7))
 				{
 						succeeded = false;
-						Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
+						Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + item);
 						representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 				}
 				item = data.Count > 7 ? data[7] : "$";
 				if (!ImportIO.TryFromIfcString(item, out tag_8))
 				{
 						succeeded = false;
-						Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+						Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 						tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 				item = data.Count > 8 ? data[8] : "$";
 				if (!ImportIO.TryFromIfcString(item, out elementType_9))
 				{
 						succeeded = false;
-						Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
+						Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item);
 						elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 				item = data.Count > 9 ? data[9] : "$";
 				if (!ImportIO.TryFromIfcString(item, out predefinedType_10))
 				{
 						succeeded = false;
-						Messages.Handle(Messages.Type.ERROR, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcGeographicElementTypeEnum> from " + item);
+						Messages.Handle(Messages.Type.Error, "IfcGeographicElementType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcGeographicElementTypeEnum> from " + item);
 						predefinedType_10 = new Entry<IfcGeographicElementTypeEnum>(DataEntry.Null, IfcGeographicElementTypeEnum.NULL);
 				}
 				return (succeeded, new IfcGeographicElementType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

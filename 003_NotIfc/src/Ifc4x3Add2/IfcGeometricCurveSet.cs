@@ -63,7 +63,7 @@ namespace NotIfc.Ifc4x3Add2
 				if (!ImportIO.TrySelectFromIfcString(item, database, out elements_1))
 				{
 						succeeded = false;
-						Messages.Handle(Messages.Type.ERROR, "IfcGeometricCurveSet " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item);
+						Messages.Handle(Messages.Type.Error, "IfcGeometricCurveSet " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item);
 						elements_1 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 				}
 				return (succeeded, new IfcGeometricCurveSet(database, id, elements_1));

@@ -221,7 +221,7 @@ namespace NotIfc.Ifc4x3Add2
 			s = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcProfileTypeEnum> profileType_1)) { 
 				success = false; 
-				Messages.Handle(Messages.Type.ERROR,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + s);
+				Messages.Handle(Messages.Type.Error,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from " + s);
 				// Each failed attribute is logged, replaced by an unset entry and parsing
 				// continues, so the success flag reports any failure but an entity is still built.
 				profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL);
@@ -229,50 +229,50 @@ namespace NotIfc.Ifc4x3Add2
 			s = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> profileName_2)) { 
 				success = false; 
-				Messages.Handle(Messages.Type.ERROR,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> position_3)) { 
 				success = false; 
-				Messages.Handle(Messages.Type.ERROR,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> depth_4)) { 
 				success = false; 
-				Messages.Handle(Messages.Type.ERROR,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				// The fallback is marked unset; the zero stored with it is never read as a value.
 				depth_4 = new Entry<double>(DataEntry.Null, default(Double));
 			}
 			s = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> width_5)) { 
 				success = false; 
-				Messages.Handle(Messages.Type.ERROR,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				width_5 = new Entry<double>(DataEntry.Null, default(Double));
 			}
 			s = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> thickness_6)) { 
 				success = false; 
-				Messages.Handle(Messages.Type.ERROR,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				thickness_6 = new Entry<double>(DataEntry.Null, default(Double));
 			}
 			s = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> filletRadius_7)) { 
 				success = false; 
-				Messages.Handle(Messages.Type.ERROR,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				filletRadius_7 = new Entry<double>(DataEntry.Null, default(Double));
 			}
 			s = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> edgeRadius_8)) { 
 				success = false; 
-				Messages.Handle(Messages.Type.ERROR,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				edgeRadius_8 = new Entry<double>(DataEntry.Null, default(Double));
 			}
 			s = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<double> legSlope_9)) { 
 				success = false; 
-				Messages.Handle(Messages.Type.ERROR,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
+				Messages.Handle(Messages.Type.Error,  "IfcLShapeProfileDef " + id.ToIfcString() + " : Cannot parse Entry<double> from " + s);
 				legSlope_9 = new Entry<double>(DataEntry.Null, default(Double));
 			}
 			// Built through the public constructor, so the entity enters the database even when

@@ -62,35 +62,35 @@ namespace NotIfc.Ifc4x3Add2
 				// A bad field is reported and replaced by an unset entry so the object can still
 				// be built. The caller learns of the failure only through parseOk.
 				parseOk_1 = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry_2);
 				val_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entry_2 = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(entry_2, out Entry<IfcId> val_4))
 			{
 				parseOk_1 = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry_2);
 				val_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entry_2 = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(entry_2, out Entry<IfcId> val_5))
 			{
 				parseOk_1 = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry_2);
 				val_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entry_2 = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(entry_2, out Entry<IfcId> val_6))
 			{
 				parseOk_1 = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry_2);
 				val_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entry_2 = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(entry_2, out Entry<ReadOnlyCollection<IfcId>> val_7))
 			{
 				parseOk_1 = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry_2);
 				// Unparsable lists fall back to the shared empty collection, not to null, so later
 				// code can enumerate them.
 				val_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -99,28 +99,28 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry_2, out Entry<ReadOnlyCollection<IfcId>> val_8))
 			{
 				parseOk_1 = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry_2);
 				val_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			entry_2 = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(entry_2, out Entry<IfcId> val_9))
 			{
 				parseOk_1 = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry_2);
 				val_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entry_2 = data.Count > 8 ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(entry_2, out Entry<IfcId> val_10))
 			{
 				parseOk_1 = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + entry_2);
 				val_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			entry_2 = data.Count > 9 ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(entry_2, out Entry<IfcLightFixtureTypeEnum> val_11))
 			{
 				parseOk_1 = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcLightFixtureTypeEnum> from " + entry_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightFixtureType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcLightFixtureTypeEnum> from " + entry_2);
 				val_11 = new Entry<IfcLightFixtureTypeEnum>(DataEntry.Null, IfcLightFixtureTypeEnum.NULL);
 			}
 			return (parseOk_1, new IfcLightFixtureType(database, id, globalId_1, val_3, val_4, val_5, val_6, val_7, val_8, val_9, val_10, val_11));

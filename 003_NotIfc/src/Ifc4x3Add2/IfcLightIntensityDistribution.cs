@@ -65,14 +65,14 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(entry_2, out Entry<IfcLightDistributionCurveEnum> val_3))
 			{
 				parseOk_1 = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightIntensityDistribution " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcLightDistributionCurveEnum> from " + entry_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightIntensityDistribution " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcLightDistributionCurveEnum> from " + entry_2);
 				val_3 = new Entry<IfcLightDistributionCurveEnum>(DataEntry.Null, IfcLightDistributionCurveEnum.NULL);
 			}
 			entry_2 = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(entry_2, out Entry<ReadOnlyCollection<IfcId>> val_4))
 			{
 				parseOk_1 = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcLightIntensityDistribution " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry_2);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcLightIntensityDistribution " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + entry_2);
 				val_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			return (parseOk_1, new IfcLightIntensityDistribution(database, id, val_3, val_4));

@@ -206,91 +206,91 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(read_string, out Entry<IfcId> name_1))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             read_string = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<IfcId> lightColour_2))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
                 lightColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             read_string = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<double> ambientIntensity_3))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 ambientIntensity_3 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<double> intensity_4))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 intensity_4 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<IfcId> position_5))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
                 position_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             read_string = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<double> radius_6))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 radius_6 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<double> constantAttenuation_7))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 constantAttenuation_7 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<double> distanceAttenuation_8))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 distanceAttenuation_8 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<double> quadricAttenuation_9))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 quadricAttenuation_9 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (9 < data.Count) ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<IfcId> orientation_10))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
                 orientation_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             read_string = (10 < data.Count) ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<double> concentrationExponent_11))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 concentrationExponent_11 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (11 < data.Count) ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<double> spreadAngle_12))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 spreadAngle_12 = new Entry<double>(DataEntry.Null, 0d);
             }
             read_string = (12 < data.Count) ? data[12] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<double> beamWidthAngle_13))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLightSourceSpot {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {read_string}");
                 beamWidthAngle_13 = new Entry<double>(DataEntry.Null, 0d);
             }
             return (ret, new IfcLightSourceSpot(database, id,

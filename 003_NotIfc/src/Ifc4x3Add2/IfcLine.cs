@@ -88,14 +88,14 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(read_string, out Entry<IfcId> pnt_1))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLine {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLine {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
                 pnt_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             read_string = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(read_string, out Entry<IfcId> dir_2))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcLine {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
+                Messages.Handle(Messages.Type.Error, $"IfcLine {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {read_string}");
                 dir_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (ret, new IfcLine(database, id,

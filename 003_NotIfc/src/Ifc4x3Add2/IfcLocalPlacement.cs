@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4x3Add2
 			s = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> placementRelTo_1)) { 
 				success = false; 
-				Messages.Handle(Messages.Type.ERROR,  "IfcLocalPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle(Messages.Type.Error,  "IfcLocalPlacement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				// On a parse failure the attribute becomes an unset entry and parsing continues,
 				// so an entity is always returned; the caller learns of the failure only through
 				// the success flag.
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
 			// unlike the plain reference above.
 			if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<IfcId> relativePlacement_2)) { 
 				success = false; 
-				Messages.Handle(Messages.Type.ERROR,  "IfcLocalPlacement " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle(Messages.Type.Error,  "IfcLocalPlacement " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				relativePlacement_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// The public constructor is used, so the parsed entity is added to the database even

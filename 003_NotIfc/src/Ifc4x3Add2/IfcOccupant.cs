@@ -136,25 +136,25 @@ namespace NotIfc.Ifc4x3Add2
                 // A parse failure is reported and replaced by a null entry so the rest of the
                 // record can still load.
                 issues = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOccupant {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {z}");
+                Messages.Handle(Messages.Type.Error, $"IfcOccupant {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {z}");
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 			z = 2 < data.Count ? data[2] : "$"; if (! ImportIO.TryFromIfcString(z, out Entry<IfcId> name_3))
             {
                 issues = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOccupant {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {z}");
+                Messages.Handle(Messages.Type.Error, $"IfcOccupant {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {z}");
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 			z = 3 < data.Count ? data[3] : "$"; if (! ImportIO.TryFromIfcString(z, out Entry<IfcId> description_4))
             {
                 issues = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOccupant {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {z}");
+                Messages.Handle(Messages.Type.Error, $"IfcOccupant {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {z}");
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 			z = 4 < data.Count ? data[4] : "$"; if (! ImportIO.TryFromIfcString(z, out Entry<IfcId> objectType_5))
             {
                 issues = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOccupant {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {z}");
+                Messages.Handle(Messages.Type.Error, $"IfcOccupant {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {z}");
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -162,14 +162,14 @@ namespace NotIfc.Ifc4x3Add2
 			z = 5 < data.Count ? data[5] : "$"; if (! ImportIO.TrySelectFromIfcString(z, database, out Entry<IfcId> theActor_6))
             {
                 issues = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOccupant {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {z}");
+                Messages.Handle(Messages.Type.Error, $"IfcOccupant {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {z}");
                 theActor_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 			// On failure the enum falls back to a null entry carrying IfcOccupantTypeEnum.NULL.
 			z = 6 < data.Count ? data[6] : "$"; if (! ImportIO.TryFromIfcString(z, out Entry<IfcOccupantTypeEnum> predefinedType_7))
             {
                 issues = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOccupant {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcOccupantTypeEnum> from {z}");
+                Messages.Handle(Messages.Type.Error, $"IfcOccupant {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcOccupantTypeEnum> from {z}");
                 predefinedType_7 = new Entry<IfcOccupantTypeEnum>(DataEntry.Null, IfcOccupantTypeEnum.NULL);
             }
             // The public constructor is used, so the loaded instance is registered with the

@@ -130,7 +130,7 @@ namespace NotIfc.Ifc4x3Add2
 			z = 0 < data.Count ? data[0] : "$"; if (! ImportIO.TryFromIfcString(z, out Entry<IfcId> basisCurve_1))
             {
                 issues = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOffsetCurve2D {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {z}");
+                Messages.Handle(Messages.Type.Error, $"IfcOffsetCurve2D {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {z}");
                 basisCurve_1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
@@ -138,7 +138,7 @@ namespace NotIfc.Ifc4x3Add2
 			z = 1 < data.Count ? data[1] : "$"; if (! ImportIO.TryFromIfcString(z, out Entry<double> distance_2))
             {
                 issues = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOffsetCurve2D {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {z}");
+                Messages.Handle(Messages.Type.Error, $"IfcOffsetCurve2D {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {z}");
                 // A failed distance falls back to a null entry holding 0, which is not a real
                 // offset of zero.
                 distance_2 = new Entry<double>(DataEntry.Null, 0);
@@ -146,7 +146,7 @@ namespace NotIfc.Ifc4x3Add2
 			z = 2 < data.Count ? data[2] : "$"; if (! ImportIO.TryFromIfcString(z, out Entry<LOGICAL> selfIntersect_3))
             {
                 issues = false;
-                Messages.Handle(Messages.Type.ERROR, $"IfcOffsetCurve2D {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {z}");
+                Messages.Handle(Messages.Type.Error, $"IfcOffsetCurve2D {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {z}");
                 selfIntersect_3 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
             }
             // Result is false whenever any attribute failed, yet the instance is still created and

@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> identification_1))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
         identification_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> name_2))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
         name_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> description_3))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
         description_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out Entry<ReadOnlyCollection<IfcId>> roles_4))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
         // A failed list falls back to a null entry that holds an empty collection rather than a
         // null reference.
         roles_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out Entry<ReadOnlyCollection<IfcId>> addresses_5))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
         addresses_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 

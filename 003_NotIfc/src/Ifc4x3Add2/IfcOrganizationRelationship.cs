@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> name_1))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
         name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> description_2))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
         description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> relatingOrganization_3))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {v}");
         relatingOrganization_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(v, out Entry<ReadOnlyCollection<IfcId>> relatedOrganizations_4))
       {
         parseSuccess = false;
-        Messages.Handle(Messages.Type.ERROR, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
+        Messages.Handle(Messages.Type.Error, $"IfcOrganizationRelationship {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {v}");
         relatedOrganizations_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 

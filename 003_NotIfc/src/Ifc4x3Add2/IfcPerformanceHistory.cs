@@ -56,43 +56,43 @@ namespace NotIfc.Ifc4x3Add2
             // drops the whole record.
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcId> ownerHistory_2)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcstring = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcId> name_3)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcstring = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcId> description_4)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcstring = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcId> objectType_5)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcstring = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcId> identification_6)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
                 identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcstring = (6 < data.Count) ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcId> lifeCyclePhase_7)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
                 lifeCyclePhase_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcstring = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcPerformanceHistoryTypeEnum> predefinedType_8)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPerformanceHistoryTypeEnum> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPerformanceHistory " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPerformanceHistoryTypeEnum> from " + ifcstring);
                 predefinedType_8 = new Entry<IfcPerformanceHistoryTypeEnum>(DataEntry.Null, IfcPerformanceHistoryTypeEnum.NULL);
             }
             // The object is built through the registering constructor even when ok is false.

@@ -54,31 +54,31 @@ namespace NotIfc.Ifc4x3Add2
             var ifcstring = (1 < data.Count) ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcId> ownerHistory_2)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcstring = (2 < data.Count) ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcId> name_3)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcstring = (3 < data.Count) ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcId> description_4)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             ifcstring = (4 < data.Count) ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcPermeableCoveringOperationEnum> operationType_5)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPermeableCoveringOperationEnum> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPermeableCoveringOperationEnum> from " + ifcstring);
                 operationType_5 = new Entry<IfcPermeableCoveringOperationEnum>(DataEntry.Null, IfcPermeableCoveringOperationEnum.NULL);
             }
             ifcstring = (5 < data.Count) ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcWindowPanelPositionEnum> panelPosition_6)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcWindowPanelPositionEnum> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcWindowPanelPositionEnum> from " + ifcstring);
                 panelPosition_6 = new Entry<IfcWindowPanelPositionEnum>(DataEntry.Null, IfcWindowPanelPositionEnum.NULL);
             }
             ifcstring = (6 < data.Count) ? data[6] : "$";
@@ -86,19 +86,19 @@ namespace NotIfc.Ifc4x3Add2
             // state marks it unset, so the 0.0 must not be read as a real size.
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<double> frameDepth_7)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstring);
                 frameDepth_7 = new Entry<double>(DataEntry.Null, default(double));
             }
             ifcstring = (7 < data.Count) ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<double> frameThickness_8)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + ifcstring);
                 frameThickness_8 = new Entry<double>(DataEntry.Null, default(double));
             }
             ifcstring = (8 < data.Count) ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(ifcstring, out Entry<IfcId> shapeAspectStyle_9)) {
                 ok = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
+                Messages.Handle(Messages.Type.Error, "IfcPermeableCoveringProperties " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcstring);
                 shapeAspectStyle_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The entity is built and registered even after a parse failure.

@@ -163,25 +163,25 @@ public sealed class IfcPerson : IfcBase, IIfcActorSelect {
         // continue.
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> identification_1)) {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             identification_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 1 < data.Count ? data[1] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> familyName_2)) {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             familyName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 2 < data.Count ? data[2] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> givenName_3)) {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             givenName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 3 < data.Count ? data[3] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> middleNames_4)) {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
             // Failed list attributes fall back to ImportIO.EmptyIfcIdCollection rather than null.
             // This keeps later Value accesses on a Null entry from dereferencing null.
             middleNames_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -189,25 +189,25 @@ public sealed class IfcPerson : IfcBase, IIfcActorSelect {
         s = 4 < data.Count ? data[4] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> prefixTitles_5)) {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
             prefixTitles_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         s = 5 < data.Count ? data[5] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> suffixTitles_6)) {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
             suffixTitles_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         s = 6 < data.Count ? data[6] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> roles_7)) {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
             roles_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         s = 7 < data.Count ? data[7] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> addresses_8)) {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcPerson {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
             addresses_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         // The public constructor is used here, so the parsed entry is added to the database even

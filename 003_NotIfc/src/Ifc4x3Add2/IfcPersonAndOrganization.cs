@@ -108,19 +108,19 @@ public sealed class IfcPersonAndOrganization : IfcBase, IIfcActorSelect {
         // false. Parsing goes on so every bad attribute gets reported.
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> thePerson_1)) {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcPersonAndOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcPersonAndOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             thePerson_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 1 < data.Count ? data[1] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> theOrganization_2)) {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcPersonAndOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcPersonAndOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             theOrganization_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 2 < data.Count ? data[2] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> roles_3)) {
             rc = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcPersonAndOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcPersonAndOrganization {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
             // An unparsable role list becomes a Null entry holding the shared empty collection,
             // not null.
             roles_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -64,35 +64,35 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> ownerHistory_2))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 2 < data.Count ? data[2] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> name_3))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 3 < data.Count ? data[3] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> description_4))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 4 < data.Count ? data[4] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> applicableOccurrence_5))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 5 < data.Count ? data[5] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp);                
                 // A failed list attribute falls back to the shared empty id collection rather than
                 // null, so later set comparisons and hashing still get a collection to work on.
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -101,28 +101,28 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(temp, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + temp);                
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
             temp = 7 < data.Count ? data[7] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> tag_8))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 8 < data.Count ? data[8] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> elementType_9))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 9 < data.Count ? data[9] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcPileTypeEnum> predefinedType_10))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPileTypeEnum> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPileType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPileTypeEnum> from " + temp);                
                 // The enum fallback is the NULL member with a null marker, which hashes to the
                 // marker byte alone.
                 predefinedType_10 = new Entry<IfcPileTypeEnum>(DataEntry.Null, IfcPileTypeEnum.NULL);

@@ -55,56 +55,56 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> ownerHistory_2))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 2 < data.Count ? data[2] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> name_3))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 3 < data.Count ? data[3] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> description_4))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 4 < data.Count ? data[4] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> objectType_5))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 5 < data.Count ? data[5] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> objectPlacement_6))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 6 < data.Count ? data[6] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> representation_7))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 7 < data.Count ? data[7] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcId> tag_8))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + temp);                
                 tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             temp = 8 < data.Count ? data[8] : "$";
             if(!ImportIO.TryFromIfcString(temp, out Entry<IfcPipeFittingTypeEnum> predefinedType_9))
             {
                 ret = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPipeFittingTypeEnum> from " + temp);                
+                Messages.Handle(Messages.Type.Error, "IfcPipeFitting " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPipeFittingTypeEnum> from " + temp);                
                 // The enum fallback is the NULL member with a null marker.
                 predefinedType_9 = new Entry<IfcPipeFittingTypeEnum>(DataEntry.Null, IfcPipeFittingTypeEnum.NULL);
             }

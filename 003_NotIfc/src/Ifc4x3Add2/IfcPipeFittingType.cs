@@ -75,25 +75,25 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			var success = true;
 			var string_3 = 1 < data.Count ? data[1] : "$";
-			if (!string_3.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_3); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_3.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_3); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_4 = 2 < data.Count ? data[2] : "$";
-			if (!string_4.TryFromIfcString(out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_4); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_4.TryFromIfcString(out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_4); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_5 = 3 < data.Count ? data[3] : "$";
-			if (!string_5.TryFromIfcString(out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_5); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_5.TryFromIfcString(out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_5); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_6 = 4 < data.Count ? data[4] : "$";
-			if (!string_6.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_6); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_6.TryFromIfcString(out Entry<IfcId> applicableOccurrence_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_6); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_7 = 5 < data.Count ? data[5] : "$";
 			// Failed collections fall back to an empty collection rather than null, so later code
 			// can enumerate them without a null check.
-			if (!string_7.TryFromIfcString(out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + string_7); hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!string_7.TryFromIfcString(out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> hasPropertySets_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + string_7); hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			var string_8 = 6 < data.Count ? data[6] : "$";
-			if (!string_8.TryFromIfcString(out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + string_8); representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			if (!string_8.TryFromIfcString(out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> representationMaps_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + string_8); representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 			var string_9 = 7 < data.Count ? data[7] : "$";
-			if (!string_9.TryFromIfcString(out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_9); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_9.TryFromIfcString(out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_9); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_10 = 8 < data.Count ? data[8] : "$";
-			if (!string_10.TryFromIfcString(out Entry<IfcId> elementType_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_10); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_10.TryFromIfcString(out Entry<IfcId> elementType_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_10); elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_11 = 9 < data.Count ? data[9] : "$";
-			if (!string_11.TryFromIfcString(out Entry<IfcPipeFittingTypeEnum> predefinedType_10)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPipeFittingTypeEnum> from " + string_11); predefinedType_10 = new Entry<IfcPipeFittingTypeEnum>(DataEntry.Null, IfcPipeFittingTypeEnum.NULL); }
+			if (!string_11.TryFromIfcString(out Entry<IfcPipeFittingTypeEnum> predefinedType_10)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeFittingType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPipeFittingTypeEnum> from " + string_11); predefinedType_10 = new Entry<IfcPipeFittingTypeEnum>(DataEntry.Null, IfcPipeFittingTypeEnum.NULL); }
 			return (success, new IfcPipeFittingType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
 		}
 

@@ -60,21 +60,21 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			var success = true;
 			var string_3 = 1 < data.Count ? data[1] : "$";
-			if (!string_3.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_3); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_3.TryFromIfcString(out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_3); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_4 = 2 < data.Count ? data[2] : "$";
-			if (!string_4.TryFromIfcString(out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_4); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_4.TryFromIfcString(out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_4); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_5 = 3 < data.Count ? data[3] : "$";
-			if (!string_5.TryFromIfcString(out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_5); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_5.TryFromIfcString(out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_5); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_6 = 4 < data.Count ? data[4] : "$";
-			if (!string_6.TryFromIfcString(out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_6); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_6.TryFromIfcString(out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_6); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_7 = 5 < data.Count ? data[5] : "$";
-			if (!string_7.TryFromIfcString(out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_7); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_7.TryFromIfcString(out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_7); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_8 = 6 < data.Count ? data[6] : "$";
-			if (!string_8.TryFromIfcString(out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_8); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_8.TryFromIfcString(out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_8); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_9 = 7 < data.Count ? data[7] : "$";
-			if (!string_9.TryFromIfcString(out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_9); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+			if (!string_9.TryFromIfcString(out Entry<IfcId> tag_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + string_9); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 			var string_10 = 8 < data.Count ? data[8] : "$";
-			if (!string_10.TryFromIfcString(out Entry<IfcPipeSegmentTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPipeSegmentTypeEnum> from " + string_10); predefinedType_9 = new Entry<IfcPipeSegmentTypeEnum>(DataEntry.Null, IfcPipeSegmentTypeEnum.NULL); }
+			if (!string_10.TryFromIfcString(out Entry<IfcPipeSegmentTypeEnum> predefinedType_9)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPipeSegment " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPipeSegmentTypeEnum> from " + string_10); predefinedType_9 = new Entry<IfcPipeSegmentTypeEnum>(DataEntry.Null, IfcPipeSegmentTypeEnum.NULL); }
 			return (success, new IfcPipeSegment(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
 		}
 

@@ -57,11 +57,11 @@ public sealed class IfcPlanarBox : IfcPlanarExtent
     {
         var success = true;
 		var str = (0 < data.Count) ? data[0] : "$";
-		if (!ImportIO.TryFromIfcString(str, out Entry<double> sizeInX_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPlanarBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); sizeInX_1 = new Entry<double>(DataEntry.Null, 0d); }
+		if (!ImportIO.TryFromIfcString(str, out Entry<double> sizeInX_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPlanarBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); sizeInX_1 = new Entry<double>(DataEntry.Null, 0d); }
 		str = (1 < data.Count) ? data[1] : "$";
-		if (!ImportIO.TryFromIfcString(str, out Entry<double> sizeInY_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPlanarBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); sizeInY_2 = new Entry<double>(DataEntry.Null, 0d); }
+		if (!ImportIO.TryFromIfcString(str, out Entry<double> sizeInY_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPlanarBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); sizeInY_2 = new Entry<double>(DataEntry.Null, 0d); }
 		str = (2 < data.Count) ? data[2] : "$";
-		if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> placement_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPlanarBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str); placement_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> placement_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPlanarBox " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str); placement_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
         return (success, new IfcPlanarBox(database, id, sizeInX_1, sizeInY_2, placement_3));
     }
 

@@ -57,9 +57,9 @@ public class IfcPlanarExtent : IfcGeometricRepresentationItem
     {
         var success = true;
 		var str = (0 < data.Count) ? data[0] : "$";
-		if (!ImportIO.TryFromIfcString(str, out Entry<double> sizeInX_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPlanarExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); sizeInX_1 = new Entry<double>(DataEntry.Null, 0d); }
+		if (!ImportIO.TryFromIfcString(str, out Entry<double> sizeInX_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPlanarExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); sizeInX_1 = new Entry<double>(DataEntry.Null, 0d); }
 		str = (1 < data.Count) ? data[1] : "$";
-		if (!ImportIO.TryFromIfcString(str, out Entry<double> sizeInY_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPlanarExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); sizeInY_2 = new Entry<double>(DataEntry.Null, 0d); }
+		if (!ImportIO.TryFromIfcString(str, out Entry<double> sizeInY_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPlanarExtent " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + str); sizeInY_2 = new Entry<double>(DataEntry.Null, 0d); }
         return (success, new IfcPlanarExtent(database, id, sizeInX_1, sizeInY_2));
     }
 

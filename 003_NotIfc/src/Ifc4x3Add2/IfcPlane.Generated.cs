@@ -51,7 +51,7 @@ public sealed class IfcPlane : IfcElementarySurface
     {
         var success = true;
 		var str = (0 < data.Count) ? data[0] : "$";
-		if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> position_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcPlane " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+		if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> position_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcPlane " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
         return (success, new IfcPlane(database, id, position_1));
     }
 

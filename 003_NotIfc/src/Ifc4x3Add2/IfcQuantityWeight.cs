@@ -63,28 +63,28 @@ namespace NotIfc.Ifc4x3Add2
             string v = 0 < data.Count ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> name_1)) {
                 result = false;
-                Obtevia.Messages.Handle(MessageType.ERROR, $"IfcQuantityWeight {id.ToIfcString()} : Cannot parse Entry<IfcId> from {v}");
+                Obtevia.Messages.Handle(MessageType.Error, $"IfcQuantityWeight {id.ToIfcString()} : Cannot parse Entry<IfcId> from {v}");
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             v = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> description_2)) {
                 result = false;
-                Obtevia.Messages.Handle(MessageType.ERROR, $"IfcQuantityWeight {id.ToIfcString()} : Cannot parse Entry<IfcId> from {v}");
+                Obtevia.Messages.Handle(MessageType.Error, $"IfcQuantityWeight {id.ToIfcString()} : Cannot parse Entry<IfcId> from {v}");
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             v = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> unit_3)) {
                 result = false;
-                Obtevia.Messages.Handle(MessageType.ERROR, $"IfcQuantityWeight {id.ToIfcString()} : Cannot parse Entry<IfcId> from {v}");
+                Obtevia.Messages.Handle(MessageType.Error, $"IfcQuantityWeight {id.ToIfcString()} : Cannot parse Entry<IfcId> from {v}");
                 unit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             v = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(v, out Entry<double> weightValue_4)) {
                 result = false;
-                Obtevia.Messages.Handle(MessageType.ERROR, $"IfcQuantityWeight {id.ToIfcString()} : Cannot parse Entry<double> from {v}");
+                Obtevia.Messages.Handle(MessageType.Error, $"IfcQuantityWeight {id.ToIfcString()} : Cannot parse Entry<double> from {v}");
                 // A failed weight value is stored as null with 0 as a placeholder.
                 weightValue_4 = new Entry<double>(DataEntry.Null, 0d);
             }
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
             v = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(v, out Entry<IfcId> formula_5)) {
                 result = false;
-                Obtevia.Messages.Handle(MessageType.ERROR, $"IfcQuantityWeight {id.ToIfcString()} : Cannot parse Entry<IfcId> from {v}");
+                Obtevia.Messages.Handle(MessageType.Error, $"IfcQuantityWeight {id.ToIfcString()} : Cannot parse Entry<IfcId> from {v}");
                 formula_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 

@@ -95,63 +95,63 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(str, out Entry<int> degree_1)) 
 			{
 				allOk = false;
-				Handle(Messages.Type.ERROR, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {str}");
+				Handle(Messages.Type.Error, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<int> from {str}");
 				degree_1 = new Entry<int>(DataEntry.Null, 0);
 			}
 			str = data.Count > 1 ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> controlPointsList_2)) 
 			{
 				allOk = false;
-				Handle(Messages.Type.ERROR, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
+				Handle(Messages.Type.Error, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {str}");
 				controlPointsList_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			str = data.Count > 2 ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcBSplineCurveForm> curveForm_3)) 
 			{
 				allOk = false;
-				Handle(Messages.Type.ERROR, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcBSplineCurveForm> from {str}");
+				Handle(Messages.Type.Error, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcBSplineCurveForm> from {str}");
 				curveForm_3 = new Entry<IfcBSplineCurveForm>(DataEntry.Null, IfcBSplineCurveForm.NULL);
 			}
 			str = data.Count > 3 ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<LOGICAL> closedCurve_4)) 
 			{
 				allOk = false;
-				Handle(Messages.Type.ERROR, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {str}");
+				Handle(Messages.Type.Error, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {str}");
 				closedCurve_4 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
 			}
 			str = data.Count > 4 ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<LOGICAL> selfIntersect_5)) 
 			{
 				allOk = false;
-				Handle(Messages.Type.ERROR, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {str}");
+				Handle(Messages.Type.Error, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<LOGICAL> from {str}");
 				selfIntersect_5 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
 			}
 			str = data.Count > 5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<int>> knotMultiplicities_6)) 
 			{
 				allOk = false;
-				Handle(Messages.Type.ERROR, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {str}");
+				Handle(Messages.Type.Error, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<int>> from {str}");
 				knotMultiplicities_6 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection);
 			}
 			str = data.Count > 6 ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<double>> knots_7)) 
 			{
 				allOk = false;
-				Handle(Messages.Type.ERROR, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<double>> from {str}");
+				Handle(Messages.Type.Error, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<double>> from {str}");
 				knots_7 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
 			}
 			str = data.Count > 7 ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<IfcKnotType> knotSpec_8)) 
 			{
 				allOk = false;
-				Handle(Messages.Type.ERROR, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcKnotType> from {str}");
+				Handle(Messages.Type.Error, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcKnotType> from {str}");
 				knotSpec_8 = new Entry<IfcKnotType>(DataEntry.Null, IfcKnotType.NULL);
 			}
 			str = data.Count > 8 ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<double>> weightsData_9)) 
 			{
 				allOk = false;
-				Handle(Messages.Type.ERROR, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<double>> from {str}");
+				Handle(Messages.Type.Error, $"{nameof(IfcRationalBSplineCurveWithKnots)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<double>> from {str}");
 				weightsData_9 = new Entry<ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection);
 			}
 			// The public constructor hashes the content and adds the entity to the database, so a

@@ -87,23 +87,23 @@ namespace NotIfc.Ifc4x3Add2
       // On a parse failure the field falls back to a null entry and parsing continues. An object
       // is still built and registered, and the caller learns of the problem only through the
       // success flag.
-      if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> typeIdentifier_1)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s1); typeIdentifier_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> typeIdentifier_1)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s1); typeIdentifier_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
       ++index;
 
       string s2 = index < data.Count ? data[index] : "$";
-      if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> attributeIdentifier_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s2); attributeIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> attributeIdentifier_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s2); attributeIdentifier_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
       ++index;
 
       string s3 = index < data.Count ? data[index] : "$";
-      if (!ImportIO.TryFromIfcString(s3, out Entry<IfcId> instanceName_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s3); instanceName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(s3, out Entry<IfcId> instanceName_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s3); instanceName_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
       ++index;
 
       string s4 = index < data.Count ? data[index] : "$";
-      if (!ImportIO.TryFromIfcString(s4, out Entry<ReadOnlyCollection<int>> listPositions_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReference " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s4); listPositions_4 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection); };
+      if (!ImportIO.TryFromIfcString(s4, out Entry<ReadOnlyCollection<int>> listPositions_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReference " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<int>> from " + s4); listPositions_4 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection); };
       ++index;
 
       string s5 = index < data.Count ? data[index] : "$";
-      if (!ImportIO.TryFromIfcString(s5, out Entry<IfcId> innerReference_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s5); innerReference_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(s5, out Entry<IfcId> innerReference_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReference " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s5); innerReference_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
       ++index;
 
       // Construction runs even when success is false, so the returned object may hold fallback

@@ -58,23 +58,23 @@ namespace NotIfc.Ifc4x3Add2
       // Index 0 holds the guid, which the caller has already parsed and passes in as globalId_1,
       // so attributes are read from index 1 on. A missing index reads as "$", unset.
       string s1 = 1 < data.Count ? data[1] : "$";
-      if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s1); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(s1, out Entry<IfcId> ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s1); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
       string s2 = 2 < data.Count ? data[2] : "$";
-      if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s2); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(s2, out Entry<IfcId> name_3)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s2); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
       string s3 = 3 < data.Count ? data[3] : "$";
-      if (!ImportIO.TryFromIfcString(s3, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s3); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(s3, out Entry<IfcId> description_4)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s3); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
       string s4 = 4 < data.Count ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(s4, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s4); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(s4, out Entry<IfcId> objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s4); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 
       string s5 = 5 < data.Count ? data[5] : "$";
-      if (!ImportIO.TryFromIfcString(s5, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s5); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(s5, out Entry<IfcId> objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s5); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
       string s6 = 6 < data.Count ? data[6] : "$";
-      if (!ImportIO.TryFromIfcString(s6, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s6); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
+      if (!ImportIO.TryFromIfcString(s6, out Entry<IfcId> representation_7)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s6); representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); };
 
       string s7 = 7 < data.Count ? data[7] : "$";
       // An unparsable predefined type falls back to a null entry holding IfcReferentTypeEnum.NULL,
       // and the object is still constructed.
-      if (!ImportIO.TryFromIfcString(s7, out Entry<IfcReferentTypeEnum> predefinedType_8)) { success = false; Messages.Handle(Messages.Type.ERROR, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcReferentTypeEnum> from " + s7); predefinedType_8 = new Entry<IfcReferentTypeEnum>(DataEntry.Null, IfcReferentTypeEnum.NULL); };
+      if (!ImportIO.TryFromIfcString(s7, out Entry<IfcReferentTypeEnum> predefinedType_8)) { success = false; Messages.Handle(Messages.Type.Error, "IfcReferent " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcReferentTypeEnum> from " + s7); predefinedType_8 = new Entry<IfcReferentTypeEnum>(DataEntry.Null, IfcReferentTypeEnum.NULL); };
 
       var result = new IfcReferent(database, id, globalId_1,
         ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, predefinedType_8);

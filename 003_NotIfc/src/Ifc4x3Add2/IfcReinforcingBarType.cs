@@ -81,65 +81,65 @@ namespace NotIfc.Ifc4x3Add2 {
             // unset marker, so absent trailing attributes parse as unset.
             val = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> ownerHistory_2)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             val = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> name_3)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             val = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> description_4)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             val = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> applicableOccurrence_5)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
                 applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             val = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val);
                 hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             val = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + val);
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             val = 7 < data.Count ? data[7] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> tag_8)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
                 tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             val = 8 < data.Count ? data[8] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> elementType_9)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
                 elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             val = 9 < data.Count ? data[9] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcReinforcingBarTypeEnum> predefinedType_10)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingBarTypeEnum> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingBarTypeEnum> from " + val);
                 predefinedType_10 = new Entry<IfcReinforcingBarTypeEnum>(DataEntry.Null, IfcReinforcingBarTypeEnum.NULL); }
             val = 10 < data.Count ? data[10] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<double> nominalDiameter_11)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + val);
                 nominalDiameter_11 = new Entry<double>(DataEntry.Null, 0); }
             val = 11 < data.Count ? data[11] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<double> crossSectionArea_12)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + val);
                 crossSectionArea_12 = new Entry<double>(DataEntry.Null, 0); }
             val = 12 < data.Count ? data[12] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<double> barLength_13)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + val);
                 barLength_13 = new Entry<double>(DataEntry.Null, 0); }
             val = 13 < data.Count ? data[13] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcReinforcingBarSurfaceEnum> barSurface_14)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingBarSurfaceEnum> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReinforcingBarSurfaceEnum> from " + val);
                 barSurface_14 = new Entry<IfcReinforcingBarSurfaceEnum>(DataEntry.Null, IfcReinforcingBarSurfaceEnum.NULL); }
             val = 14 < data.Count ? data[14] : "$";
             if (!ImportIO.TryFromIfcString(val, out Entry<IfcId> bendingShapeCode_15)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + val);
                 bendingShapeCode_15 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             val = 15 < data.Count ? data[15] : "$";
             // BendingParameters is a list of SELECT values, so it is parsed with the database as
             // context instead of as plain ids.
             if (!ImportIO.TrySelectFromIfcString(val, database, out Entry<ReadOnlyCollection<IfcId>> bendingParameters_16)) {
-                ok = false; Messages.Handle(Messages.Type.ERROR, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + val);
+                ok = false; Messages.Handle(Messages.Type.Error, "IfcReinforcingBarType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + val);
                 bendingParameters_16 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
             // The record is built and added to the database even when ok is false, so callers must
             // check ok and not rely on a failed parse leaving the database unchanged.

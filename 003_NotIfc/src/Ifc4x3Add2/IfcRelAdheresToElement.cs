@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(p, out ownerHistory_2))
                 {
                     anyFailed = true;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAdheresToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAdheresToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                     ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(p, out name_3))
                 {
                     anyFailed = true;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAdheresToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAdheresToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                     name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(p, out description_4))
                 {
                     anyFailed = true;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAdheresToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAdheresToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                     description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(p, out relatingElement_5))
                 {
                     anyFailed = true;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAdheresToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAdheresToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                     relatingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(p, out relatedSurfaceFeatures_6))
                 {
                     anyFailed = true;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAdheresToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAdheresToElement " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p);
                     // A failed set parse is replaced with a null entry holding an empty
                     // collection, not a null reference, so later enumeration of the value does not
                     // have to guard against null.

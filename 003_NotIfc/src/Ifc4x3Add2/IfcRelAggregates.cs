@@ -79,7 +79,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(p, out ownerHistory_2))
                 {
                     anyFailed = true;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                     ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(p, out name_3))
                 {
                     anyFailed = true;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                     name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(p, out description_4))
                 {
                     anyFailed = true;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                     description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(p, out relatingObject_5))
                 {
                     anyFailed = true;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + p);
                     relatingObject_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(p, out relatedObjects_6))
                 {
                     anyFailed = true;
-                    Messages.Handle(Messages.Type.ERROR, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p);
+                    Messages.Handle(Messages.Type.Error, "IfcRelAggregates " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + p);
                     // A failed set parse becomes a null entry holding an empty collection, not a
                     // null reference.
                     relatedObjects_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

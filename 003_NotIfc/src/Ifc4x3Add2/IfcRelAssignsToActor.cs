@@ -63,28 +63,28 @@ namespace NotIfc.Ifc4x3Add2
          if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> ownerHistory_2))
          {
             ok = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+            Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          arg = (2 < data.Count) ? data[2] : "$";
          if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> name_3))
          {
             ok = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+            Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
             name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          arg = (3 < data.Count) ? data[3] : "$";
          if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> description_4))
          {
             ok = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+            Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
             description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          arg = (4 < data.Count) ? data[4] : "$";
          if (!ImportIO.TryFromIfcString(arg, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5))
          {
             ok = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
+            Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
             // An unparsable object list falls back to an empty collection rather than a null
             // reference, so later enumeration stays valid.
             relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -93,21 +93,21 @@ namespace NotIfc.Ifc4x3Add2
          if (!ImportIO.TryFromIfcString(arg, out Entry<bool> relatedObjectsType_6))
          {
             ok = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + arg);
+            Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + arg);
             relatedObjectsType_6 = new Entry<bool>(DataEntry.Null, false);
          }
          arg = (6 < data.Count) ? data[6] : "$";
          if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> relatingActor_7))
          {
             ok = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+            Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
             relatingActor_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          arg = (7 < data.Count) ? data[7] : "$";
          if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> actingRole_8))
          {
             ok = false;
-            Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+            Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssignsToActor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
             actingRole_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          return (ok, new IfcRelAssignsToActor(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatedObjectsType_6, relatingActor_7, actingRole_8));

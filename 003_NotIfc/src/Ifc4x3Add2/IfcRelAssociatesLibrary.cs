@@ -74,15 +74,15 @@ namespace NotIfc.Ifc4x3Add2
          str = (1 < data.Count) ? data[1] : "$";
          // On failure the error is reported, parseOk is cleared, and a null entry stands in so
          // construction still goes ahead.
-         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { parseOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesLibrary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2)) { parseOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesLibrary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
          str = (2 < data.Count) ? data[2] : "$";
-         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { parseOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesLibrary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3)) { parseOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesLibrary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
          str = (3 < data.Count) ? data[3] : "$";
-         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { parseOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesLibrary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+         if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4)) { parseOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesLibrary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + str); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
          str = (4 < data.Count) ? data[4] : "$";
-         if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5)) { parseOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesLibrary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str); relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+         if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<ReadOnlyCollection<IfcId>> relatedObjects_5)) { parseOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesLibrary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str); relatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
          str = (5 < data.Count) ? data[5] : "$";
-         if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> relatingLibrary_6)) { parseOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcRelAssociatesLibrary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str); relatingLibrary_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+         if (!ImportIO.TrySelectFromIfcString(str, database, out Entry<IfcId> relatingLibrary_6)) { parseOk = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesLibrary " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + str); relatingLibrary_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
          // The object is registered even when parseOk is false; callers must check the flag.
          return (parseOk, new IfcRelAssociatesLibrary(database, id,

@@ -61,35 +61,35 @@ namespace NotIfc.Ifc4x3Add2
             if( ! datum.TryFromIfcString( out Entry<IfcId> ownerHistory_2 ) )
             {
                 retVal = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsPortToElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsPortToElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             datum = 2 < data.Count ? data[2] : "$";
             if( ! datum.TryFromIfcString( out Entry<IfcId> name_3 ) )
             {
                 retVal = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsPortToElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsPortToElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             datum = 3 < data.Count ? data[3] : "$";
             if( ! datum.TryFromIfcString( out Entry<IfcId> description_4 ) )
             {
                 retVal = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsPortToElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsPortToElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             datum = 4 < data.Count ? data[4] : "$";
             if( ! datum.TryFromIfcString( out Entry<IfcId> relatingPort_5 ) )
             {
                 retVal = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsPortToElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsPortToElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum);
                 relatingPort_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             datum = 5 < data.Count ? data[5] : "$";
             if( ! datum.TryFromIfcString( out Entry<IfcId> relatedElement_6 ) )
             {
                 retVal = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcRelConnectsPortToElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum);
+                Messages.Handle(Messages.Type.Error, "IfcRelConnectsPortToElement " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + datum);
                 relatedElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             return (retVal, new IfcRelConnectsPortToElement(database, id, globalId_1 , ownerHistory_2 , name_3 , description_4 , relatingPort_5 , relatedElement_6 ));

@@ -62,28 +62,28 @@ namespace NotIfc.Ifc4x3Add2
 				// parsing continues. The item is still built and registered, and the caller
 				// decides what to do with the false flag.
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> name_3))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> description_4))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(a, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedElements_5))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {a}");
 				// An unparseable list falls back to an empty collection rather than null, so later
 				// code reading Value finds a collection.
 				relatedElements_5 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> relatingStructure_6))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelContainedInSpatialStructure)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				relatingStructure_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			return (isValid, new IfcRelContainedInSpatialStructure(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedElements_5, relatingStructure_6));

@@ -55,35 +55,35 @@ namespace NotIfc.Ifc4x3Add2
 				// A parse failure is logged, the field is set to unset, and the record is flagged
 				// invalid while parsing continues. The item is still built and registered.
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> name_3))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> description_4))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(a, out Entry<IfcId> relatingBuildingElement_5))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {a}");
 				relatingBuildingElement_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			a = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(a, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedCoverings_6))
 			{
 				isValid = false;
-				Messages.Handle(Messages.Type.ERROR, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {a}");
+				Messages.Handle(Messages.Type.Error, $"{nameof(IfcRelCoversBldgElements)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {a}");
 				// Falls back to an empty collection so that Value is never null after a failed
 				// parse.
 				relatedCoverings_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);

@@ -66,41 +66,41 @@ namespace NotIfc.Ifc4x3Add2
       // index 1.
       arg = 1 < data.Count ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> ownerHistory_2))
-      { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      { success = false; Messages.Handle(Messages.Type.Warning, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       arg = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> name_3))
-      { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      { success = false; Messages.Handle(Messages.Type.Warning, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       arg = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> description_4))
-      { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      { success = false; Messages.Handle(Messages.Type.Warning, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       arg = 4 < data.Count ? data[4] : "$";
       // The two element ends are parsed as SELECT values against the database, unlike the plain
       // entity references.
       if (!ImportIO.TrySelectFromIfcString(arg, database, out Entry<IfcId> relatingElement_5))
-      { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + arg); relatingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      { success = false; Messages.Handle(Messages.Type.Warning, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + arg); relatingElement_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       arg = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TrySelectFromIfcString(arg, database, out Entry<IfcId> relatedElement_6))
-      { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + arg); relatedElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      { success = false; Messages.Handle(Messages.Type.Warning, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + arg); relatedElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       arg = 6 < data.Count ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> interferenceGeometry_7))
-      { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg); interferenceGeometry_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      { success = false; Messages.Handle(Messages.Type.Warning, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg); interferenceGeometry_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       arg = 7 < data.Count ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> interferenceType_8))
-      { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg); interferenceType_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      { success = false; Messages.Handle(Messages.Type.Warning, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg); interferenceType_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       arg = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<LOGICAL> impliedOrder_9))
-      { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + arg); impliedOrder_9 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); }
+      { success = false; Messages.Handle(Messages.Type.Warning, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<LOGICAL> from " + arg); impliedOrder_9 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL); }
 
       arg = 9 < data.Count ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(arg, out Entry<IfcId> interferenceSpace_10))
-      { success = false; Messages.Handle(Messages.Type.WARNING, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg); interferenceSpace_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+      { success = false; Messages.Handle(Messages.Type.Warning, "IfcRelInterferesElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + arg); interferenceSpace_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 
       return (success, new IfcRelInterferesElements(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatingElement_5, relatedElement_6, interferenceGeometry_7, interferenceType_8, impliedOrder_9, interferenceSpace_10));
     }

@@ -80,7 +80,7 @@ namespace NotIfc.Ifc4x3Add2
                     // A failed attribute does not abort parsing: it is reported as a warning, set
                     // to an unset value, and the entity is still created with success false.
                     success = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcResourceConstraintRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                    Messages.Handle(Messages.Type.Warning, "IfcResourceConstraintRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                     name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -90,7 +90,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(d, out description_2))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcResourceConstraintRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                    Messages.Handle(Messages.Type.Warning, "IfcResourceConstraintRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                     description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -100,7 +100,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TryFromIfcString(d, out relatingConstraint_3))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcResourceConstraintRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
+                    Messages.Handle(Messages.Type.Warning, "IfcResourceConstraintRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + d);
                     relatingConstraint_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             }
@@ -112,7 +112,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (!ImportIO.TrySelectFromIfcString(d, database, out relatedResourceObjects_4))
                 {
                     success = false;
-                    Messages.Handle(Messages.Type.WARNING, "IfcResourceConstraintRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + d);
+                    Messages.Handle(Messages.Type.Warning, "IfcResourceConstraintRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + d);
                     relatedResourceObjects_4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
                 }
             }

@@ -63,25 +63,25 @@ namespace NotIfc.Ifc4x3Add2
 			ps = 1 < data.Count ? data[1] : "$";
 			// On a parse failure the attribute becomes a Null entry and parsing continues, so one
 			// bad field still yields an object while the returned flag reports the failure.
-			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> ownerHistory_2)) { succeeded = false; Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
+			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> ownerHistory_2)) { succeeded = false; Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
 			ps = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> name_3)) { succeeded = false; Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
+			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> name_3)) { succeeded = false; Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
 			ps = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> description_4)) { succeeded = false; Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
+			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> description_4)) { succeeded = false; Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
 			ps = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> applicableOccurrence_5)) { succeeded = false; Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
+			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> applicableOccurrence_5)) { succeeded = false; Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
 			ps = 5 < data.Count ? data[5] : "$";
 			// Failed list attributes fall back to the shared empty collection instead of null, so
 			// later hashing, copying and comparing never meet a null list.
-			if (!ImportIO.TryFromIfcString(ps, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { succeeded = false; Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ps); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);  }
+			if (!ImportIO.TryFromIfcString(ps, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) { succeeded = false; Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ps); hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);  }
 			ps = 6 < data.Count ? data[6] : "$";
-			if (!ImportIO.TryFromIfcString(ps, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { succeeded = false; Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ps); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);  }
+			if (!ImportIO.TryFromIfcString(ps, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) { succeeded = false; Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ps); representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);  }
 			ps = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> tag_8)) { succeeded = false; Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
+			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> tag_8)) { succeeded = false; Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
 			ps = 8 < data.Count ? data[8] : "$";
-			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> elementType_9)) { succeeded = false; Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
+			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> elementType_9)) { succeeded = false; Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
 			ps = 9 < data.Count ? data[9] : "$";
-			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcSanitaryTerminalTypeEnum> predefinedType_10)) { succeeded = false; Handle(Messages.Type.ERROR, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSanitaryTerminalTypeEnum> from " + ps); predefinedType_10 = new Entry<IfcSanitaryTerminalTypeEnum>(DataEntry.Null, IfcSanitaryTerminalTypeEnum.NULL);  }
+			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcSanitaryTerminalTypeEnum> predefinedType_10)) { succeeded = false; Handle(Messages.Type.Error, "IfcSanitaryTerminalType " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcSanitaryTerminalTypeEnum> from " + ps); predefinedType_10 = new Entry<IfcSanitaryTerminalTypeEnum>(DataEntry.Null, IfcSanitaryTerminalTypeEnum.NULL);  }
 			// This calls the public constructor, so the parsed entity is hashed and added to the
 			// database even when parsing failed.
 			return (succeeded, new IfcSanitaryTerminalType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));

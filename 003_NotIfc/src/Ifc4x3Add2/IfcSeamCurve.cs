@@ -58,11 +58,11 @@ namespace NotIfc.Ifc4x3Add2
 			// This entity has no GlobalId, so its attributes start at index 0; a missing one is
 			// read as "$".
 			ps = 0 < data.Count ? data[0] : "$";
-			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> curve3D_1)) { succeeded = false; Handle(Messages.Type.ERROR, "IfcSeamCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); curve3D_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
+			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcId> curve3D_1)) { succeeded = false; Handle(Messages.Type.Error, "IfcSeamCurve " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + ps); curve3D_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);  }
 			ps = 1 < data.Count ? data[1] : "$";
-			if (!ImportIO.TryFromIfcString(ps, out Entry<ReadOnlyCollection<IfcId>> associatedGeometry_2)) { succeeded = false; Handle(Messages.Type.ERROR, "IfcSeamCurve " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ps); associatedGeometry_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);  }
+			if (!ImportIO.TryFromIfcString(ps, out Entry<ReadOnlyCollection<IfcId>> associatedGeometry_2)) { succeeded = false; Handle(Messages.Type.Error, "IfcSeamCurve " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ps); associatedGeometry_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);  }
 			ps = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcPreferredSurfaceCurveRepresentation> masterRepresentation_3)) { succeeded = false; Handle(Messages.Type.ERROR, "IfcSeamCurve " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPreferredSurfaceCurveRepresentation> from " + ps); masterRepresentation_3 = new Entry<IfcPreferredSurfaceCurveRepresentation>(DataEntry.Null, IfcPreferredSurfaceCurveRepresentation.NULL);  }
+			if (!ImportIO.TryFromIfcString(ps, out Entry<IfcPreferredSurfaceCurveRepresentation> masterRepresentation_3)) { succeeded = false; Handle(Messages.Type.Error, "IfcSeamCurve " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcPreferredSurfaceCurveRepresentation> from " + ps); masterRepresentation_3 = new Entry<IfcPreferredSurfaceCurveRepresentation>(DataEntry.Null, IfcPreferredSurfaceCurveRepresentation.NULL);  }
 			// The public constructor adds the entity to the database even when parsing failed; the
 			// flag is the only sign of failure.
 			return (succeeded, new IfcSeamCurve(database, id, curve3D_1, associatedGeometry_2, masterRepresentation_3));

@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TrySelectFromIfcString(str, database, out position_1))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcSecondOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
+            Messages.Handle(Messages.Type.Error, "IfcSecondOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + str);
             // After a parse failure the field is stored as null and parsing goes on, so every bad
             // field gets its own message and the entity is still built; the result flag reports
             // the failure.
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(str, out quadraticTerm_2))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcSecondOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+            Messages.Handle(Messages.Type.Error, "IfcSecondOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
             // A null entry is stored with a value of 0; only the null marker tells it apart from a
             // coefficient that really is zero.
             quadraticTerm_2 = new Entry<double>(DataEntry.Null, 0);
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(str, out linearTerm_3))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcSecondOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+            Messages.Handle(Messages.Type.Error, "IfcSecondOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
             linearTerm_3 = new Entry<double>(DataEntry.Null, 0);
          }
          str = (3 < data.Count ? data[3] : "$");
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(str, out constantTerm_4))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcSecondOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
+            Messages.Handle(Messages.Type.Error, "IfcSecondOrderPolynomialSpiral " + id.ToIfcString() + " : Cannot parse Entry<double> from " + str);
             constantTerm_4 = new Entry<double>(DataEntry.Null, 0);
          }
          return (success, new IfcSecondOrderPolynomialSpiral(database, id, position_1, quadraticTerm_2, linearTerm_3, constantTerm_4));

@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(str, out directrix_1))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcSectionedSolidHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+            Messages.Handle(Messages.Type.Error, "IfcSectionedSolidHorizontal " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
             directrix_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          str = (1 < data.Count ? data[1] : "$");
@@ -99,7 +99,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(str, out crossSections_2))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcSectionedSolidHorizontal " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+            Messages.Handle(Messages.Type.Error, "IfcSectionedSolidHorizontal " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
             // A failed list parse is stored as null with a shared empty collection, so later code
             // that reads the value never receives a null collection.
             crossSections_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(str, out crossSectionPositions_3))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcSectionedSolidHorizontal " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+            Messages.Handle(Messages.Type.Error, "IfcSectionedSolidHorizontal " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
             crossSectionPositions_3 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
          }
          // The entity is built and registered even when some fields failed; the boolean reports

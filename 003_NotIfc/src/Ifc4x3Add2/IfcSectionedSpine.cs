@@ -66,7 +66,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(str, out spineCurve_1))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcSectionedSpine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+            Messages.Handle(Messages.Type.Error, "IfcSectionedSpine " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
             spineCurve_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
          }
          str = (1 < data.Count ? data[1] : "$");
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(str, out crossSections_2))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcSectionedSpine " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+            Messages.Handle(Messages.Type.Error, "IfcSectionedSpine " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
             // On a parse failure the field becomes null with an empty collection, and the error is
             // reported while parsing continues.
             crossSections_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -84,7 +84,7 @@ namespace NotIfc.Ifc4x3Add2
          if(!ImportIO.TryFromIfcString(str, out crossSectionPositions_3))
          {
             success = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcSectionedSpine " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+            Messages.Handle(Messages.Type.Error, "IfcSectionedSpine " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
             crossSectionPositions_3 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
          }
          return (success, new IfcSectionedSpine(database, id, spineCurve_1, crossSections_2, crossSectionPositions_3));

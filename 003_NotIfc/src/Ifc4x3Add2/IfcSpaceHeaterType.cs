@@ -148,35 +148,35 @@ namespace NotIfc.Ifc4x3Add2
         // A field that fails to parse does not stop parsing. The flag records the failure, a
         // warning is logged, and the attribute is replaced with an unset entry.
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 2 < data.Count ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 3 < data.Count ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 4 < data.Count ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> applicableOccurrence_5))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 5 < data.Count ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> "
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> "
         + $"from {str}");
         // An unparsable collection falls back to an unset entry holding an empty collection, never
         // a null reference, so later set operations still have a collection to work on.
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> "
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> "
         + $"from {str}");
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
@@ -194,21 +194,21 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> tag_8))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 8 < data.Count ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> elementType_9))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {str}");
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       str = 9 < data.Count ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(str, out Entry<IfcSpaceHeaterTypeEnum> predefinedType_10))
       {
         success = false;
-        Messages.Handle(Messages.Type.WARNING, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcSpaceHeaterTypeEnum> "
+        Messages.Handle(Messages.Type.Warning, $"{nameof(IfcSpaceHeaterType)} {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcSpaceHeaterTypeEnum> "
         + $"from {str}");
         // An unparsable enum falls back to unset with the NULL member. Its hash then contributes
         // only the Data flag.

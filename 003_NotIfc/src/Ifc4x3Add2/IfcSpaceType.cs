@@ -48,7 +48,7 @@ namespace NotIfc.Ifc4x3Add2
 
         private static void ReportUnparsed(IfcId id, string typeName, string argumentData)
         {
-            Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id) + " : Cannot parse " + typeName + " from " + argumentData);
+            Messages.Handle(Messages.Type.Error, "IfcSpaceType " + ImportIO.ToIfcString(id) + " : Cannot parse " + typeName + " from " + argumentData);
         }
 
         /// <summary>

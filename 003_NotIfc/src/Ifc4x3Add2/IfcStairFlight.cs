@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.DEBUG, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Debug, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -87,7 +87,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out name_3))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.DEBUG, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Debug, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -96,7 +96,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out description_4))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.DEBUG, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Debug, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out objectType_5))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.DEBUG, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Debug, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -114,7 +114,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out objectPlacement_6))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.DEBUG, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Debug, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out representation_7))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.DEBUG, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Debug, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -132,7 +132,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out tag_8))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.DEBUG, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Debug, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
@@ -141,7 +141,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out numberOfRisers_9))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.DEBUG, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Debug, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
 				numberOfRisers_9 = new Entry<int>(DataEntry.Null, default);
 			}
 
@@ -150,7 +150,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out numberOfTreads_10))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.DEBUG, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Debug, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + s);
 				numberOfTreads_10 = new Entry<int>(DataEntry.Null, default);
 			}
 
@@ -159,7 +159,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out riserHeight_11))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.DEBUG, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Debug, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 				riserHeight_11 = new Entry<double>(DataEntry.Null, default);
 			}
 
@@ -168,7 +168,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out treadLength_12))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.DEBUG, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Debug, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
 				treadLength_12 = new Entry<double>(DataEntry.Null, default);
 			}
 
@@ -177,7 +177,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(s, out predefinedType_13))
 			{
 				ok = false;
-				Obtevia.Messages.Handle(Obtevia.Messages.Type.DEBUG, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStairFlightTypeEnum> from " + s);
+				Obtevia.Messages.Handle(Obtevia.Messages.Type.Debug, "IfcStairFlight " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStairFlightTypeEnum> from " + s);
 				// For the enum, the null entry carries the NULL member rather than default, since
 				// default may not be NULL.
 				predefinedType_13 = new Entry<IfcStairFlightTypeEnum>(DataEntry.Null, IfcStairFlightTypeEnum.NULL);

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(ifcString, out ownerHistory_2))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			ifcString = 2 < data.Count ? data[2] : "$";
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(ifcString, out name_3))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			ifcString = 3 < data.Count ? data[3] : "$";
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(ifcString, out description_4))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			ifcString = 4 < data.Count ? data[4] : "$";
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(ifcString, out applicableOccurrence_5))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			ifcString = 5 < data.Count ? data[5] : "$";
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(ifcString, out hasPropertySets_6))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			ifcString = 6 < data.Count ? data[6] : "$";
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(ifcString, out representationMaps_7))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + ifcString);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			ifcString = 7 < data.Count ? data[7] : "$";
@@ -109,7 +109,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(ifcString, out tag_8))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			ifcString = 8 < data.Count ? data[8] : "$";
@@ -117,7 +117,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(ifcString, out elementType_9))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + ifcString);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			ifcString = 9 < data.Count ? data[9] : "$";
@@ -125,7 +125,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (!ImportIO.TryFromIfcString(ifcString, out predefinedType_10))
 			{
 				success = false;
-				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.ERROR, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStairTypeEnum> from " + ifcString);
+				global::Obtevia.Messages.Handle(global::Obtevia.Messages.Type.Error, "IfcStairType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStairTypeEnum> from " + ifcString);
 				predefinedType_10 = new Entry<IfcStairTypeEnum>(DataEntry.Null, IfcStairTypeEnum.NULL);
 			}
 			// The entity is constructed and added to the database even when success is false.

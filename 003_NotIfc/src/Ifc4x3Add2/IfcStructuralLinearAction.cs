@@ -63,77 +63,77 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> ownerHistory_2))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 2 >= data.Count ? "$" : data[2];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_3))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 3 >= data.Count ? "$" : data[3];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_4))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 4 >= data.Count ? "$" : data[4];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectType_5))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 5 >= data.Count ? "$" : data[5];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> objectPlacement_6))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 6 >= data.Count ? "$" : data[6];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> representation_7))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 7 >= data.Count ? "$" : data[7];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> appliedLoad_8))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 appliedLoad_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             s = 8 >= data.Count ? "$" : data[8];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcGlobalOrLocalEnum> globalOrLocal_9))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcGlobalOrLocalEnum> from " + s);
                 globalOrLocal_9 = new Entry<IfcGlobalOrLocalEnum>(DataEntry.Null, IfcGlobalOrLocalEnum.NULL);
             }
             s = 9 >= data.Count ? "$" : data[9];
             if (!ImportIO.TryFromIfcString(s, out Entry<bool> destabilizingLoad_10))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<bool> from " + s);
                 destabilizingLoad_10 = new Entry<bool>(DataEntry.Null, false);
             }
             s = 10 >= data.Count ? "$" : data[10];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcProjectedOrTrueLengthEnum> projectedOrTrue_11))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProjectedOrTrueLengthEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcProjectedOrTrueLengthEnum> from " + s);
                 projectedOrTrue_11 = new Entry<IfcProjectedOrTrueLengthEnum>(DataEntry.Null, IfcProjectedOrTrueLengthEnum.NULL);
             }
             s = 11 >= data.Count ? "$" : data[11];
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcStructuralCurveActivityTypeEnum> predefinedType_12))
             {
                 goodRead = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStructuralCurveActivityTypeEnum> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcStructuralLinearAction " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcStructuralCurveActivityTypeEnum> from " + s);
                 predefinedType_12 = new Entry<IfcStructuralCurveActivityTypeEnum>(DataEntry.Null, IfcStructuralCurveActivityTypeEnum.NULL);
             }
             return (goodRead, new IfcStructuralLinearAction(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, appliedLoad_8, globalOrLocal_9, destabilizingLoad_10, projectedOrTrue_11, predefinedType_12));

@@ -94,47 +94,47 @@ namespace NotIfc.Ifc4x3Add2
 			parse = 1 < data.Count ? data[1] : "$";
 			// On a parse failure a Fatal message is reported and a Null entry is substituted. The
 			// object is still built, and the failure shows only in the returned Success flag.
-			if (!ImportIO.TryFromIfcString(parse, out ownerHistory_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parse); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }}
+			if (!ImportIO.TryFromIfcString(parse, out ownerHistory_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parse); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }}
 			Entry<IfcId> name_3;//_3=data[2] IfcLabel;optional
 			{string parse;
 			parse = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(parse, out name_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parse); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }}
+			if (!ImportIO.TryFromIfcString(parse, out name_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parse); name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }}
 			Entry<IfcId> description_4;//_4=data[3] IfcText;optional
 			{string parse;
 			parse = 3 < data.Count ? data[3] : "$";
-			if (!ImportIO.TryFromIfcString(parse, out description_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parse); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }}
+			if (!ImportIO.TryFromIfcString(parse, out description_4)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parse); description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }}
 			Entry<IfcId> objectType_5;//_5=data[4] IfcLabel;optional
 			{string parse;
 			parse = 4 < data.Count ? data[4] : "$";
-			if (!ImportIO.TryFromIfcString(parse, out objectType_5)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parse); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }}
+			if (!ImportIO.TryFromIfcString(parse, out objectType_5)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parse); objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }}
 			Entry<IfcLoadGroupTypeEnum> predefinedType_6;//_6=data[5] IfcLoadGroupTypeEnum;optional
 			{string parse;
 			parse = 5 < data.Count ? data[5] : "$";
-			if (!ImportIO.TryFromIfcString(parse, out predefinedType_6)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcLoadGroupTypeEnum> from " + parse); predefinedType_6 = new Entry<IfcLoadGroupTypeEnum>(DataEntry.Null, IfcLoadGroupTypeEnum.NULL); }}
+			if (!ImportIO.TryFromIfcString(parse, out predefinedType_6)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcLoadGroupTypeEnum> from " + parse); predefinedType_6 = new Entry<IfcLoadGroupTypeEnum>(DataEntry.Null, IfcLoadGroupTypeEnum.NULL); }}
 			Entry<IfcActionTypeEnum> actionType_7;//_7=data[6] IfcActionTypeEnum;
 			{string parse;
 			parse = 6 < data.Count ? data[6] : "$";
 			// The action type is a required field, yet it still falls back to Null here. Validity
 			// must be judged from Success, not from the constructed object.
-			if (!ImportIO.TryFromIfcString(parse, out actionType_7)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcActionTypeEnum> from " + parse); actionType_7 = new Entry<IfcActionTypeEnum>(DataEntry.Null, IfcActionTypeEnum.NULL); }}
+			if (!ImportIO.TryFromIfcString(parse, out actionType_7)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcActionTypeEnum> from " + parse); actionType_7 = new Entry<IfcActionTypeEnum>(DataEntry.Null, IfcActionTypeEnum.NULL); }}
 			Entry<IfcActionSourceTypeEnum> actionSource_8;//_8=data[7] IfcActionSourceTypeEnum;
 			{string parse;
 			parse = 7 < data.Count ? data[7] : "$";
-			if (!ImportIO.TryFromIfcString(parse, out actionSource_8)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcActionSourceTypeEnum> from " + parse); actionSource_8 = new Entry<IfcActionSourceTypeEnum>(DataEntry.Null, IfcActionSourceTypeEnum.NULL); }}
+			if (!ImportIO.TryFromIfcString(parse, out actionSource_8)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcActionSourceTypeEnum> from " + parse); actionSource_8 = new Entry<IfcActionSourceTypeEnum>(DataEntry.Null, IfcActionSourceTypeEnum.NULL); }}
 			Entry<double> coefficient_9;//_9=data[8] IfcRatioMeasure;optional
 			{string parse;
 			parse = 8 < data.Count ? data[8] : "$";
-			if (!ImportIO.TryFromIfcString(parse, out coefficient_9)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parse); coefficient_9 = new Entry<double>(DataEntry.Null, 0); }}
+			if (!ImportIO.TryFromIfcString(parse, out coefficient_9)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + parse); coefficient_9 = new Entry<double>(DataEntry.Null, 0); }}
 			Entry<IfcId> purpose_10;//_10=data[9] IfcLabel;optional
 			{string parse;
 			parse = 9 < data.Count ? data[9] : "$";
-			if (!ImportIO.TryFromIfcString(parse, out purpose_10)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parse); purpose_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }}
+			if (!ImportIO.TryFromIfcString(parse, out purpose_10)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parse); purpose_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }}
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>> selfWeightCoefficients_11;//_11=data[10] IfcReal;optional
 			{string parse;
 			parse = 10 < data.Count ? data[10] : "$";
 			// The fallback uses the shared empty collection with a Null marker, so later code
 			// never sees a null collection reference.
-			if (!ImportIO.TryFromIfcString(parse, out selfWeightCoefficients_11)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + parse); selfWeightCoefficients_11 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }}
+			if (!ImportIO.TryFromIfcString(parse, out selfWeightCoefficients_11)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadCase " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<double>> from " + parse); selfWeightCoefficients_11 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<double>>(DataEntry.Null, ImportIO.EmptyDoubleCollection); }}
 			return (success, new IfcStructuralLoadCase(database, id,
 				globalId_1,//_1  IfcGloballyUniqueId {0}
 				ownerHistory_2,//_2 IfcOwnerHistory

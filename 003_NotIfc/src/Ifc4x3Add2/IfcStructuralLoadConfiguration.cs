@@ -61,17 +61,17 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> name_1;//_1=data[0] IfcLabel;optional
 			{string parse;
 			parse = 0 < data.Count ? data[0] : "$";
-			if (!ImportIO.TryFromIfcString(parse, out name_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadConfiguration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parse); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }}
+			if (!ImportIO.TryFromIfcString(parse, out name_1)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadConfiguration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + parse); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }}
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> values_2;//_2=data[1] no wrapper : SELECT;
 			{string parse;
 			parse = 1 < data.Count ? data[1] : "$";
 			// Values and locations each fall back to an empty collection marked Null when parsing
 			// fails.
-			if (!ImportIO.TryFromIfcString(parse, out values_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadConfiguration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + parse); values_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }}
+			if (!ImportIO.TryFromIfcString(parse, out values_2)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadConfiguration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + parse); values_2 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }}
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<System.Collections.ObjectModel.ReadOnlyCollection<double>>> locations_3;//_3=data[2] IfcLengthMeasure;
 			{string parse;
 			parse = 2 < data.Count ? data[2] : "$";
-			if (!ImportIO.TryFromIfcString(parse, out locations_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcStructuralLoadConfiguration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + parse); locations_3 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<System.Collections.ObjectModel.ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection); }}
+			if (!ImportIO.TryFromIfcString(parse, out locations_3)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcStructuralLoadConfiguration " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from " + parse); locations_3 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<System.Collections.ObjectModel.ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection); }}
 			return (success, new IfcStructuralLoadConfiguration(database, id,
 				name_1,//_1  IfcLabel
 				values_2,//_2 no wrapper : SELECT

@@ -88,14 +88,14 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> curve3D_1))
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcSurfaceCurve {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle( Messages.Type.Error, $"IfcSurfaceCurve {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
 				curve3D_1 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 1 < data.Count ? data[1] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> associatedGeometry_2))
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcSurfaceCurve {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+				Messages.Handle( Messages.Type.Error, $"IfcSurfaceCurve {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// Fallback is an empty collection rather than null, so later code reading Value
 				// does not meet null.
 				associatedGeometry_2 = new Entry< System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcPreferredSurfaceCurveRepresentation> masterRepresentation_3))
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcSurfaceCurve {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcPreferredSurfaceCurveRepresentation> from " + s);
+				Messages.Handle( Messages.Type.Error, $"IfcSurfaceCurve {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcPreferredSurfaceCurveRepresentation> from " + s);
 				masterRepresentation_3 = new Entry< IfcPreferredSurfaceCurveRepresentation>( DataEntry.Null, IfcPreferredSurfaceCurveRepresentation.NULL);
 			}
 			// Goes through the public constructor, so the parsed object is registered even when ok

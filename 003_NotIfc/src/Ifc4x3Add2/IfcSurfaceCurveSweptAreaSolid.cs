@@ -93,21 +93,21 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> sweptArea_1))
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcSurfaceCurveSweptAreaSolid {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle( Messages.Type.Error, $"IfcSurfaceCurveSweptAreaSolid {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
 				sweptArea_1 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 1 < data.Count ? data[1] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> position_2))
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcSurfaceCurveSweptAreaSolid {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle( Messages.Type.Error, $"IfcSurfaceCurveSweptAreaSolid {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
 				position_2 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 2 < data.Count ? data[2] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> directrix_3))
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcSurfaceCurveSweptAreaSolid {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle( Messages.Type.Error, $"IfcSurfaceCurveSweptAreaSolid {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
 				directrix_3 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 3 < data.Count ? data[3] : "$";
@@ -116,21 +116,21 @@ namespace NotIfc.Ifc4x3Add2
 			if( !ImportIO.TrySelectFromIfcString( s, database, out Entry<IfcId> startParam_4))
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcSurfaceCurveSweptAreaSolid {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle( Messages.Type.Error, $"IfcSurfaceCurveSweptAreaSolid {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				startParam_4 = new Entry< IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 4 < data.Count ? data[4] : "$";
 			if( !ImportIO.TrySelectFromIfcString( s, database, out Entry<IfcId> endParam_5))
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcSurfaceCurveSweptAreaSolid {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from " + s);
+				Messages.Handle( Messages.Type.Error, $"IfcSurfaceCurveSweptAreaSolid {id.ToIfcString()} : Cannot parse Entry<SELECT (IfcId)> from " + s);
 				endParam_5 = new Entry< IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			s = 5 < data.Count ? data[5] : "$";
 			if( !ImportIO.TryFromIfcString( s, out Entry<IfcId> referenceSurface_6))
 			{
 				ok = false;
-				Messages.Handle( Messages.Type.ERROR, $"IfcSurfaceCurveSweptAreaSolid {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
+				Messages.Handle( Messages.Type.Error, $"IfcSurfaceCurveSweptAreaSolid {id.ToIfcString()} : Cannot parse Entry<IfcId> from " + s);
 				referenceSurface_6 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			return (ok, new IfcSurfaceCurveSweptAreaSolid( database, id, sweptArea_1, position_2, directrix_3, startParam_4, endParam_5, referenceSurface_6));

@@ -61,13 +61,13 @@ public static (bool, IfcBase) TrySurfaceStyleLightingFromIfcString(IfcDatabase d
   s = (0<data.Count) ? data[0] : "$";
   // A parse failure is reported as fatal but parsing continues with an unset entry, so every bad
   // argument is reported and the object is still created; the caller must check the returned flag.
-  if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> diffuseTransmissionColour_1)) {ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcSurfaceStyleLighting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); diffuseTransmissionColour_1 = new(DataEntry.Null,IfcId.Null);}
+  if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> diffuseTransmissionColour_1)) {ok = false; Messages.Handle(Messages.Type.Error, $"IfcSurfaceStyleLighting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); diffuseTransmissionColour_1 = new(DataEntry.Null,IfcId.Null);}
   s = (1<data.Count) ? data[1] : "$";
-  if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> diffuseReflectionColour_2)) {ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcSurfaceStyleLighting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); diffuseReflectionColour_2 = new(DataEntry.Null,IfcId.Null);}
+  if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> diffuseReflectionColour_2)) {ok = false; Messages.Handle(Messages.Type.Error, $"IfcSurfaceStyleLighting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); diffuseReflectionColour_2 = new(DataEntry.Null,IfcId.Null);}
   s = (2<data.Count) ? data[2] : "$";
-  if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> transmissionColour_3)) {ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcSurfaceStyleLighting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); transmissionColour_3 = new(DataEntry.Null,IfcId.Null);}
+  if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> transmissionColour_3)) {ok = false; Messages.Handle(Messages.Type.Error, $"IfcSurfaceStyleLighting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); transmissionColour_3 = new(DataEntry.Null,IfcId.Null);}
   s = (3<data.Count) ? data[3] : "$";
-  if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> reflectanceColour_4)) {ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcSurfaceStyleLighting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); reflectanceColour_4 = new(DataEntry.Null,IfcId.Null);}
+  if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> reflectanceColour_4)) {ok = false; Messages.Handle(Messages.Type.Error, $"IfcSurfaceStyleLighting {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}"); reflectanceColour_4 = new(DataEntry.Null,IfcId.Null);}
   return (ok, new IfcSurfaceStyleLighting(database, id, diffuseTransmissionColour_1, diffuseReflectionColour_2, transmissionColour_3, reflectanceColour_4));
 }
 

@@ -50,9 +50,9 @@ public static (bool, IfcBase) TrySurfaceStyleRefractionFromIfcString(IfcDatabase
   s = (0<data.Count) ? data[0] : "$";
   // On failure the attribute becomes unset with value 0 and the overall result is marked not ok,
   // while the object is still constructed and registered.
-  if (!ImportIO.TryFromIfcString(s, out Entry<double> refractionIndex_1)) {ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcSurfaceStyleRefraction {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); refractionIndex_1 = new(DataEntry.Null,0);}
+  if (!ImportIO.TryFromIfcString(s, out Entry<double> refractionIndex_1)) {ok = false; Messages.Handle(Messages.Type.Error, $"IfcSurfaceStyleRefraction {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); refractionIndex_1 = new(DataEntry.Null,0);}
   s = (1<data.Count) ? data[1] : "$";
-  if (!ImportIO.TryFromIfcString(s, out Entry<double> dispersionFactor_2)) {ok = false; Messages.Handle(Messages.Type.ERROR, $"IfcSurfaceStyleRefraction {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); dispersionFactor_2 = new(DataEntry.Null,0);}
+  if (!ImportIO.TryFromIfcString(s, out Entry<double> dispersionFactor_2)) {ok = false; Messages.Handle(Messages.Type.Error, $"IfcSurfaceStyleRefraction {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {s}"); dispersionFactor_2 = new(DataEntry.Null,0);}
   return (ok, new IfcSurfaceStyleRefraction(database, id, refractionIndex_1, dispersionFactor_2));
 }
 

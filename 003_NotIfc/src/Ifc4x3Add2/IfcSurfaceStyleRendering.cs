@@ -81,7 +81,7 @@ public sealed class IfcSurfaceStyleRendering : IfcSurfaceStyleShading
         if (!ImportIO.TryFromIfcString(s, out surfaceColour_1))
         {
             allParsed = false;
-            Messages.Handle(Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             surfaceColour_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 1 < data.Count ? data[1] : "$";
@@ -89,7 +89,7 @@ public sealed class IfcSurfaceStyleRendering : IfcSurfaceStyleShading
         if (!ImportIO.TryFromIfcString(s, out transparency_2))
         {
             allParsed = false;
-            Messages.Handle(Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+            Messages.Handle(Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
             transparency_2 = new Entry<double>(DataEntry.Null, 0);
         }
         // Attributes 3 to 8 are select types, so they are parsed against the database rather than
@@ -99,7 +99,7 @@ public sealed class IfcSurfaceStyleRendering : IfcSurfaceStyleShading
         if (!ImportIO.TrySelectFromIfcString(s, database, out diffuseColour_3))
         {
             allParsed = false;
-            Messages.Handle(Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+            Messages.Handle(Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
             diffuseColour_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 3 < data.Count ? data[3] : "$";
@@ -107,7 +107,7 @@ public sealed class IfcSurfaceStyleRendering : IfcSurfaceStyleShading
         if (!ImportIO.TrySelectFromIfcString(s, database, out transmissionColour_4))
         {
             allParsed = false;
-            Messages.Handle(Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+            Messages.Handle(Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
             transmissionColour_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 4 < data.Count ? data[4] : "$";
@@ -115,7 +115,7 @@ public sealed class IfcSurfaceStyleRendering : IfcSurfaceStyleShading
         if (!ImportIO.TrySelectFromIfcString(s, database, out diffuseTransmissionColour_5))
         {
             allParsed = false;
-            Messages.Handle(Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+            Messages.Handle(Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
             diffuseTransmissionColour_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 5 < data.Count ? data[5] : "$";
@@ -123,7 +123,7 @@ public sealed class IfcSurfaceStyleRendering : IfcSurfaceStyleShading
         if (!ImportIO.TrySelectFromIfcString(s, database, out reflectionColour_6))
         {
             allParsed = false;
-            Messages.Handle(Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+            Messages.Handle(Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
             reflectionColour_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 6 < data.Count ? data[6] : "$";
@@ -131,7 +131,7 @@ public sealed class IfcSurfaceStyleRendering : IfcSurfaceStyleShading
         if (!ImportIO.TrySelectFromIfcString(s, database, out specularColour_7))
         {
             allParsed = false;
-            Messages.Handle(Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+            Messages.Handle(Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
             specularColour_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 7 < data.Count ? data[7] : "$";
@@ -139,7 +139,7 @@ public sealed class IfcSurfaceStyleRendering : IfcSurfaceStyleShading
         if (!ImportIO.TrySelectFromIfcString(s, database, out specularHighlight_8))
         {
             allParsed = false;
-            Messages.Handle(Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
+            Messages.Handle(Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s);
             specularHighlight_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 8 < data.Count ? data[8] : "$";
@@ -147,7 +147,7 @@ public sealed class IfcSurfaceStyleRendering : IfcSurfaceStyleShading
         if (!ImportIO.TryFromIfcString(s, out reflectanceMethod_9))
         {
             allParsed = false;
-            Messages.Handle(Type.ERROR, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReflectanceMethodEnum> from " + s);
+            Messages.Handle(Type.Error, "IfcSurfaceStyleRendering " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcReflectanceMethodEnum> from " + s);
             reflectanceMethod_9 = new Entry<IfcReflectanceMethodEnum>(DataEntry.Null, IfcReflectanceMethodEnum.NULL);
         }
 

@@ -63,7 +63,7 @@ public class IfcSurfaceStyleShading : IfcPresentationItem , IIfcSurfaceStyleElem
         if (!ImportIO.TryFromIfcString(s, out surfaceColour_1))
         {
             allParsed = false;
-            Messages.Handle(Type.ERROR, "IfcSurfaceStyleShading " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Type.Error, "IfcSurfaceStyleShading " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             surfaceColour_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 1 < data.Count ? data[1] : "$";
@@ -71,7 +71,7 @@ public class IfcSurfaceStyleShading : IfcPresentationItem , IIfcSurfaceStyleElem
         if (!ImportIO.TryFromIfcString(s, out transparency_2))
         {
             allParsed = false;
-            Messages.Handle(Type.ERROR, "IfcSurfaceStyleShading " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
+            Messages.Handle(Type.Error, "IfcSurfaceStyleShading " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + s);
             transparency_2 = new Entry<double>(DataEntry.Null, 0);
         }
 

@@ -77,70 +77,70 @@ namespace NotIfc.Ifc4x3Add2
             Entry<IfcId> ownerHistory_2;
             // Each failure is reported and replaced with a null entry, so one bad field does not
             // stop the rest from being read.
-            if (!ImportIO.TryFromIfcString(input_2, out ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_2}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(input_2, out ownerHistory_2)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_2}"); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             string input_3;
             input_3 = 2 < data.Count ? data[2] : "$";
             Entry<IfcId> name_3;
-            if (!ImportIO.TryFromIfcString(input_3, out name_3)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_3}"); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(input_3, out name_3)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_3}"); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             string input_4;
             input_4 = 3 < data.Count ? data[3] : "$";
             Entry<IfcId> description_4;
-            if (!ImportIO.TryFromIfcString(input_4, out description_4)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_4}"); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(input_4, out description_4)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_4}"); description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             string input_5;
             input_5 = 4 < data.Count ? data[4] : "$";
             Entry<IfcId> objectType_5;
-            if (!ImportIO.TryFromIfcString(input_5, out objectType_5)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_5}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(input_5, out objectType_5)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_5}"); objectType_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             string input_6;
             input_6 = 5 < data.Count ? data[5] : "$";
             Entry<IfcId> objectPlacement_6;
-            if (!ImportIO.TryFromIfcString(input_6, out objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_6}"); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(input_6, out objectPlacement_6)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_6}"); objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             string input_7;
             input_7 = 6 < data.Count ? data[6] : "$";
             Entry<IfcId> representation_7;
-            if (!ImportIO.TryFromIfcString(input_7, out representation_7)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_7}"); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(input_7, out representation_7)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_7}"); representation_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             string input_8;
             input_8 = 7 < data.Count ? data[7] : "$";
             Entry<IfcId> tag_8;
-            if (!ImportIO.TryFromIfcString(input_8, out tag_8)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_8}"); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(input_8, out tag_8)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_8}"); tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             string input_9;
             input_9 = 8 < data.Count ? data[8] : "$";
             Entry<IfcId> steelGrade_9;
-            if (!ImportIO.TryFromIfcString(input_9, out steelGrade_9)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_9}"); steelGrade_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
+            if (!ImportIO.TryFromIfcString(input_9, out steelGrade_9)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {input_9}"); steelGrade_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             string input_10;
             input_10 = 9 < data.Count ? data[9] : "$";
             Entry<IfcTendonTypeEnum> predefinedType_10;
             // The enum fallback uses its NULL member with a null data state.
-            if (!ImportIO.TryFromIfcString(input_10, out predefinedType_10)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcTendonTypeEnum> from {input_10}"); predefinedType_10 = new Entry<IfcTendonTypeEnum>(DataEntry.Null, IfcTendonTypeEnum.NULL); }
+            if (!ImportIO.TryFromIfcString(input_10, out predefinedType_10)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcTendonTypeEnum> from {input_10}"); predefinedType_10 = new Entry<IfcTendonTypeEnum>(DataEntry.Null, IfcTendonTypeEnum.NULL); }
             string input_11;
             input_11 = 10 < data.Count ? data[10] : "$";
             Entry<double> nominalDiameter_11;
             // Numeric fallbacks carry 0.0 with a null data state; the value 0.0 is not used as
             // data while the state is null.
-            if (!ImportIO.TryFromIfcString(input_11, out nominalDiameter_11)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_11}"); nominalDiameter_11 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(input_11, out nominalDiameter_11)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_11}"); nominalDiameter_11 = new Entry<double>(DataEntry.Null, 0.0); }
             string input_12;
             input_12 = 11 < data.Count ? data[11] : "$";
             Entry<double> crossSectionArea_12;
-            if (!ImportIO.TryFromIfcString(input_12, out crossSectionArea_12)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_12}"); crossSectionArea_12 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(input_12, out crossSectionArea_12)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_12}"); crossSectionArea_12 = new Entry<double>(DataEntry.Null, 0.0); }
             string input_13;
             input_13 = 12 < data.Count ? data[12] : "$";
             Entry<double> tensionForce_13;
-            if (!ImportIO.TryFromIfcString(input_13, out tensionForce_13)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_13}"); tensionForce_13 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(input_13, out tensionForce_13)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_13}"); tensionForce_13 = new Entry<double>(DataEntry.Null, 0.0); }
             string input_14;
             input_14 = 13 < data.Count ? data[13] : "$";
             Entry<double> preStress_14;
-            if (!ImportIO.TryFromIfcString(input_14, out preStress_14)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_14}"); preStress_14 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(input_14, out preStress_14)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_14}"); preStress_14 = new Entry<double>(DataEntry.Null, 0.0); }
             string input_15;
             input_15 = 14 < data.Count ? data[14] : "$";
             Entry<double> frictionCoefficient_15;
-            if (!ImportIO.TryFromIfcString(input_15, out frictionCoefficient_15)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_15}"); frictionCoefficient_15 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(input_15, out frictionCoefficient_15)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_15}"); frictionCoefficient_15 = new Entry<double>(DataEntry.Null, 0.0); }
             string input_16;
             input_16 = 15 < data.Count ? data[15] : "$";
             Entry<double> anchorageSlip_16;
-            if (!ImportIO.TryFromIfcString(input_16, out anchorageSlip_16)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_16}"); anchorageSlip_16 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(input_16, out anchorageSlip_16)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_16}"); anchorageSlip_16 = new Entry<double>(DataEntry.Null, 0.0); }
             string input_17;
             input_17 = 16 < data.Count ? data[16] : "$";
             Entry<double> minCurvatureRadius_17;
-            if (!ImportIO.TryFromIfcString(input_17, out minCurvatureRadius_17)) { success = false; Messages.Handle(Messages.Type.ERROR, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_17}"); minCurvatureRadius_17 = new Entry<double>(DataEntry.Null, 0.0); }
+            if (!ImportIO.TryFromIfcString(input_17, out minCurvatureRadius_17)) { success = false; Messages.Handle(Messages.Type.Error, $"IfcTendon {ImportIO.ToIfcString(id)} : Cannot parse Entry<double> from {input_17}"); minCurvatureRadius_17 = new Entry<double>(DataEntry.Null, 0.0); }
             return (success, new IfcTendon(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, steelGrade_9, predefinedType_10, nominalDiameter_11, crossSectionArea_12, tensionForce_13, preStress_14, frictionCoefficient_15, anchorageSlip_16, minCurvatureRadius_17));
         }
 

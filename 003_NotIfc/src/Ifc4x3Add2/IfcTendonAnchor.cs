@@ -73,7 +73,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x1, out Entry<IfcId> ownerHistory_x3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x1);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x1);
         ownerHistory_x3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -81,7 +81,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x2, out Entry<IfcId> name_x4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x2);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x2);
         name_x4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -89,7 +89,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x3, out Entry<IfcId> description_x5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x3);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x3);
         description_x5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -97,7 +97,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x4, out Entry<IfcId> objectType_x6))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x4);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x4);
         objectType_x6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -105,7 +105,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x5, out Entry<IfcId> objectPlacement_x7))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x5);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x5);
         objectPlacement_x7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x6, out Entry<IfcId> representation_x8))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x6);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x6);
         representation_x8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -121,7 +121,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x7, out Entry<IfcId> tag_x9))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x7);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x7);
         tag_x9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -129,7 +129,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x8, out Entry<IfcId> steelGrade_x10))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x8);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x8);
         steelGrade_x10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -139,7 +139,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x9, out Entry<IfcTendonAnchorTypeEnum> predefinedType_x11))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTendonAnchorTypeEnum> from " + dataString_x9);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchor " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTendonAnchorTypeEnum> from " + dataString_x9);
         predefinedType_x11 = new Entry<IfcTendonAnchorTypeEnum>(DataEntry.Null, IfcTendonAnchorTypeEnum.NULL);
       }
 

@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x1, out Entry<IfcId> ownerHistory_x3))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x1);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x1);
         ownerHistory_x3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x2, out Entry<IfcId> name_x4))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x2);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x2);
         name_x4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x3, out Entry<IfcId> description_x5))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x3);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x3);
         description_x5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x4, out Entry<IfcId> applicableOccurrence_x6))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x4);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x4);
         applicableOccurrence_x6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x5, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_x7))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_x5);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_x5);
         // A list that fails to parse becomes Null with an empty collection rather than a null
         // reference, so later set and list comparisons have something to iterate.
         hasPropertySets_x7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x6, out Entry<ReadOnlyCollection<IfcId>> representationMaps_x8))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_x6);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + dataString_x6);
         representationMaps_x8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
 
@@ -111,7 +111,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x7, out Entry<IfcId> tag_x9))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x7);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x7);
         tag_x9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -119,7 +119,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x8, out Entry<IfcId> elementType_x10))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x8);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + dataString_x8);
         elementType_x10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
@@ -127,7 +127,7 @@ namespace NotIfc.Ifc4x3Add2
       if (!ImportIO.TryFromIfcString(dataString_x9, out Entry<IfcTendonAnchorTypeEnum> predefinedType_x11))
       {
         success = false;
-        Messages.Handle(Messages.Type.ERROR, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTendonAnchorTypeEnum> from " + dataString_x9);
+        Messages.Handle(Messages.Type.Error, "IfcTendonAnchorType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcTendonAnchorTypeEnum> from " + dataString_x9);
         predefinedType_x11 = new Entry<IfcTendonAnchorTypeEnum>(DataEntry.Null, IfcTendonAnchorTypeEnum.NULL);
       }
 

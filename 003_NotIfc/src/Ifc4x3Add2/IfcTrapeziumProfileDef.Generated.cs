@@ -83,25 +83,25 @@ namespace NotIfc.Ifc4x3Add2
             // than treated as an error.
             s = 0 < data.Count ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcProfileTypeEnum> entry_profileType_1))
-            { r = false; Messages.Handle(Type.WARNING, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from {s}"); entry_profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL); }
+            { r = false; Messages.Handle(Type.Warning, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<Ifc4x3Add2.IfcProfileTypeEnum> from {s}"); entry_profileType_1 = new Entry<IfcProfileTypeEnum>(DataEntry.Null, IfcProfileTypeEnum.NULL); }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entry_profileName_2))
-            { r = false; Messages.Handle(Type.WARNING, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}"); entry_profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { r = false; Messages.Handle(Type.Warning, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}"); entry_profileName_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entry_position_3))
-            { r = false; Messages.Handle(Type.WARNING, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}"); entry_position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { r = false; Messages.Handle(Type.Warning, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}"); entry_position_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> entry_bottomXDim_4))
-            { r = false; Messages.Handle(Type.WARNING, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {s}"); entry_bottomXDim_4 = new Entry<double>(DataEntry.Null, 0); }
+            { r = false; Messages.Handle(Type.Warning, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {s}"); entry_bottomXDim_4 = new Entry<double>(DataEntry.Null, 0); }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> entry_topXDim_5))
-            { r = false; Messages.Handle(Type.WARNING, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {s}"); entry_topXDim_5 = new Entry<double>(DataEntry.Null, 0); }
+            { r = false; Messages.Handle(Type.Warning, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {s}"); entry_topXDim_5 = new Entry<double>(DataEntry.Null, 0); }
             s = 5 < data.Count ? data[5] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> entry_yDim_6))
-            { r = false; Messages.Handle(Type.WARNING, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {s}"); entry_yDim_6 = new Entry<double>(DataEntry.Null, 0); }
+            { r = false; Messages.Handle(Type.Warning, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {s}"); entry_yDim_6 = new Entry<double>(DataEntry.Null, 0); }
             s = 6 < data.Count ? data[6] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<double> entry_topXOffset_7))
-            { r = false; Messages.Handle(Type.WARNING, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {s}"); entry_topXOffset_7 = new Entry<double>(DataEntry.Null, 0); }
+            { r = false; Messages.Handle(Type.Warning, $"IfcTrapeziumProfileDef {id.ToIfcString()} : Cannot parse Entry<double> from {s}"); entry_topXOffset_7 = new Entry<double>(DataEntry.Null, 0); }
             return (r,new IfcTrapeziumProfileDef(database, id, entry_profileType_1, entry_profileName_2, entry_position_3, entry_bottomXDim_4, entry_topXDim_5, entry_yDim_6, entry_topXOffset_7));
         }
         /// <summary>

@@ -73,19 +73,19 @@ namespace NotIfc.Ifc4x3Add2
             // Fields beyond the end of data are treated as "$", meaning unset.
             s = 0 < data.Count ? data[0] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> entry_coordinates_1))
-            { r = false; Messages.Handle(Type.WARNING, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}"); entry_coordinates_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+            { r = false; Messages.Handle(Type.Warning, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<IfcId> from {s}"); entry_coordinates_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
             s = 1 < data.Count ? data[1] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> entry_normals_2))
-            { r = false; Messages.Handle(Type.WARNING, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from {s}"); entry_normals_2 = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection); }
+            { r = false; Messages.Handle(Type.Warning, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<double>>> from {s}"); entry_normals_2 = new Entry<ReadOnlyCollection<ReadOnlyCollection<double>>>(DataEntry.Null, ImportIO.EmptyDoubleCollectionCollection); }
             s = 2 < data.Count ? data[2] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<bool> entry_closed_3))
-            { r = false; Messages.Handle(Type.WARNING, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<bool> from {s}"); entry_closed_3 = new Entry<bool>(DataEntry.Null, false); }
+            { r = false; Messages.Handle(Type.Warning, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<bool> from {s}"); entry_closed_3 = new Entry<bool>(DataEntry.Null, false); }
             s = 3 < data.Count ? data[3] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> entry_coordIndex_4))
-            { r = false; Messages.Handle(Type.WARNING, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from {s}"); entry_coordIndex_4 = new Entry<ReadOnlyCollection<ReadOnlyCollection<int>>>(DataEntry.Null, ImportIO.EmptyInt32CollectionCollection); }
+            { r = false; Messages.Handle(Type.Warning, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<ReadOnlyCollection<int>>> from {s}"); entry_coordIndex_4 = new Entry<ReadOnlyCollection<ReadOnlyCollection<int>>>(DataEntry.Null, ImportIO.EmptyInt32CollectionCollection); }
             s = 4 < data.Count ? data[4] : "$";
             if (!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<int>> entry_pnIndex_5))
-            { r = false; Messages.Handle(Type.WARNING, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<int>> from {s}"); entry_pnIndex_5 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection); }
+            { r = false; Messages.Handle(Type.Warning, $"IfcTriangulatedFaceSet {id.ToIfcString()} : Cannot parse Entry<ReadOnlyCollection<int>> from {s}"); entry_pnIndex_5 = new Entry<ReadOnlyCollection<int>>(DataEntry.Null, ImportIO.EmptyInt32Collection); }
             return (r,new IfcTriangulatedFaceSet(database, id, entry_coordinates_1, entry_normals_2, entry_closed_3, entry_coordIndex_4, entry_pnIndex_5));
         }
         public override string ToString() => $"{this.IfcId.ToIfcString()}= IFCTRIANGULATEDFACESET({Coordinates.ToIfcString()},{Normals.ToIfcString()},{Closed.ToIfcString()},{CoordIndex.ToIfcString()},{PnIndex.ToIfcString()});";

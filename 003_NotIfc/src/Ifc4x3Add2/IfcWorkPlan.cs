@@ -62,7 +62,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> ownerHistory_2))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -70,7 +70,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> name_3))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -78,7 +78,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> description_4))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> objectType_5))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> identification_6))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 identification_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -102,7 +102,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> creationDate_7))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 creationDate_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -110,7 +110,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<ReadOnlyCollection<IfcId>> creators_8))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + str);
                 // An unparsable creator list becomes null with an empty collection, not a null
                 // reference, so later set hashing and copying can iterate it.
                 creators_8 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -120,7 +120,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> purpose_9))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 purpose_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -128,7 +128,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> duration_10))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 duration_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -136,7 +136,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> totalFloat_11))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 totalFloat_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -144,7 +144,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> startTime_12))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 startTime_12 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -152,7 +152,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcId> finishTime_13))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + str);
                 finishTime_13 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
@@ -160,7 +160,7 @@ namespace NotIfc.Ifc4x3Add2
             if (!ImportIO.TryFromIfcString(str, out Entry<IfcWorkPlanTypeEnum> predefinedType_14))
             {
                 success = false;
-                Messages.Handle(Messages.Type.ERROR, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcWorkPlanTypeEnum> from " + str);
+                Messages.Handle(Messages.Type.Error, "IfcWorkPlan " + id.ToIfcString() + " : Cannot parse Entry<Ifc4x3Add2.IfcWorkPlanTypeEnum> from " + str);
                 // NULL is the enum's placeholder paired with a null entry; its value is ignored by
                 // the hash because the flag is not Value.
                 predefinedType_14 = new Entry<IfcWorkPlanTypeEnum>(DataEntry.Null, IfcWorkPlanTypeEnum.NULL);

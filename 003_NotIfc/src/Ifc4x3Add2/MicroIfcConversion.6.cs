@@ -133,7 +133,7 @@ namespace NotIfc.Ifc4x3Add2
             {
                 // An unrecognised subtype is reported as Critical and treated as unnamed, so
                 // callers drop it instead of failing.
-                Messages.Handle(Messages.Type.ERROR, "Unknown IfcPropertySetDefinition type : " + pset.ClassId().ToString());
+                Messages.Handle(Messages.Type.Error, "Unknown IfcPropertySetDefinition type : " + pset.ClassId().ToString());
                 return null;
             }
         }
@@ -305,9 +305,9 @@ namespace NotIfc.Ifc4x3Add2
                                                         if (!kept.ContentEquals(discarded))
                                                         {
                                                             string linkType = v.directlyLinked ? "directly" : "indirectly"; 
-                                                            Messages.Handle(Messages.Type.ERROR, "Multiple properties " + psetName + ", " + propName + " " + linkType + " associated with " + guid.IfcGuid);
-                                                            Messages.Handle(Obtevia.Messages.Type.DEBUG, "        Keeping " + kept.ToIfcString());
-                                                            Messages.Handle(Obtevia.Messages.Type.DEBUG, "        Discarding " + discarded.ToIfcString());
+                                                            Messages.Handle(Messages.Type.Error, "Multiple properties " + psetName + ", " + propName + " " + linkType + " associated with " + guid.IfcGuid);
+                                                            Messages.Handle(Obtevia.Messages.Type.Debug, "        Keeping " + kept.ToIfcString());
+                                                            Messages.Handle(Obtevia.Messages.Type.Debug, "        Discarding " + discarded.ToIfcString());
                                                         }
                                                     }
                                                 }
@@ -348,12 +348,12 @@ namespace NotIfc.Ifc4x3Add2
                             // Directly linked candidates win over indirect ones whatever their
                             // ids.
                             propDef = groups.Where(x => x.directlyLinked).OrderBy(x => x.pset.IfcId.Id).Select(x => x.pset).First();
-                            if (countDirect > 1) Messages.Handle(Messages.Type.DEBUG, $"Multiple {groups.Key.Item2} directly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
+                            if (countDirect > 1) Messages.Handle(Messages.Type.Debug, $"Multiple {groups.Key.Item2} directly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
                         }
                         else
                         {
                             propDef = groups.OrderBy(x => x.pset.IfcId.Id).Select(x => x.pset).First();
-                            if (groups.Count() > 1) Messages.Handle(Messages.Type.DEBUG, $"Multiple {groups.Key.Item2} indirectly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
+                            if (groups.Count() > 1) Messages.Handle(Messages.Type.Debug, $"Multiple {groups.Key.Item2} indirectly associated with {guid.IfcGuid} : keeping {propDef.IfcId}.");
                         }
                         // Elements whose chosen predefined set is the same instance share one
                         // entry, so HandlePredefinedPset can write that set once for all of their
@@ -379,7 +379,7 @@ namespace NotIfc.Ifc4x3Add2
             else if (psetDef is IfcPermeableCoveringProperties iPermeableCoveringProperties) InsertPermeableCoveringProperties(diff, guids, iPermeableCoveringProperties, ctx.UnitTable);
             else if (psetDef is IfcWindowLiningProperties iWindowLiningProperties) InsertWindowLiningProperties(diff, guids, iWindowLiningProperties, ctx.UnitTable);
             else if (psetDef is IfcWindowPanelProperties iWindowPanelProperties) InsertWindowPanelProperties(diff, guids, iWindowPanelProperties, ctx.UnitTable);
-            else Messages.Handle(Messages.Type.ERROR, "Not implemented : " + psetDef.ToIfcString());
+            else Messages.Handle(Messages.Type.Error, "Not implemented : " + psetDef.ToIfcString());
         }
 
 

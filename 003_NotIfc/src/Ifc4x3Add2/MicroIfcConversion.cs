@@ -161,7 +161,7 @@ namespace NotIfc.Ifc4x3Add2
 						{
 							// Reported as critical through Messages.Handle but not thrown here, so
 							// the loop keeps going and the first mapping stays in place.
-							Messages.Handle(Messages.Type.ERROR, "Multiple IfcTypeObject " + existingType.IfcGuid + " and " + ifcTypeObject.GlobalId.IfcGuid + " associated with " + ifcObject.GlobalId.IfcGuid + ".");
+							Messages.Handle(Messages.Type.Error, "Multiple IfcTypeObject " + existingType.IfcGuid + " and " + ifcTypeObject.GlobalId.IfcGuid + " associated with " + ifcObject.GlobalId.IfcGuid + ".");
 						}
 					}
 				}
