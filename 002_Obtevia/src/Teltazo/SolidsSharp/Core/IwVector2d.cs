@@ -10,9 +10,9 @@ namespace Teltazo.SolidsSharp.Core {
     public partial struct IwVector2d : IEquatable<IwVector2d> {
         public double x, y;
 
-        public IwVector2d(double xVal, double yVal) {
-            x = xVal;
-            y = yVal;
+        public IwVector2d(double x, double y) {
+            this.x = x;
+            this.y = y;
         }
 
         public IwVector2d(in IwVector2d other) {

@@ -438,7 +438,7 @@ public abstract partial class IwCurve
     /// </summary>
     public virtual void SubdivideToTolerances(IwExtent1d interval, double angleToleranceDeg, double chordHeightTolerance,
         double max3DDistance, int minimumNumberOfSegments, double offAxisTolerance, double minimumParametricRatio,
-        List<IwExtent1d> segments, List<double> optMaxTurningAngles, List<double> optMaxChordHeights, List<double> optMaxLengths)
+        List<IwExtent1d> segments, List<double> optMaxTurningAngles = null, List<double> optMaxChordHeights = null, List<double> optMaxLengths = null)
     {
         segments.Clear();
         optMaxTurningAngles?.Clear();

@@ -74,9 +74,9 @@ public partial class IwSurfOfExtrusion
          IwVector3d direction = ExtrusionVec;   direction.Unitize();
          GenCurve.CreatePlaneProjection(
              IwProjectionType.Parallel,
-             basePointArg         : GenCurve.StartPoint,
-             directionVecArg      : direction,
-             projectionVecArg     : direction,
+             GenCurve.StartPoint,
+             direction,
+             direction,
              out m_projectedCurve);
       }
    }
@@ -212,7 +212,7 @@ public partial class IwSurfOfExtrusion
                                      maxAdjacentAngle,
                                      tolerances.ChordHeight,
                                      tolerances.MaximumSideLength3D,
-                                     maximumSideLengthUV    : 1.0,
+                                     1,
                                      tolerances.MinimumSideLength3D,
                                      tolerances.MinimumSideLengthRatioUV,
                                      vertParIntervals);
@@ -239,7 +239,7 @@ public partial class IwSurfOfExtrusion
    public override IwExtent3d? CalculateBoundingBox(in IwExtent2d domain, bool tightBBox = false)
    {
       var analyticDomain = SwapUVFlag ? domain.GetSwapped() : domain;
-      using var checkOutPoints = ObjectPool.CheckoutList<IwVector3d>(eInitialCapacity: 16, out var points);
+      using var checkOutPoints = ObjectPool.CheckoutList<IwVector3d>(16, out var points);
       GetBoundingPoints(analyticDomain, points);
       var bBoxBuilder = new IwExtent3dBuilder();
       bBoxBuilder.AddPoints(points);
@@ -254,7 +254,7 @@ public partial class IwSurfOfExtrusion
       IwPseudoBoxBuilder pseudoBoxBuilder = new(basis);
       var analyticDomain = SwapUVFlag ? domain.GetSwapped() : domain;
       using var checkoutPoints = ObjectPool.CheckoutList<IwVector3d>(
-         eInitialCapacity: 16, 
+         16, 
          out var points);
       GetBoundingPoints(analyticDomain, points);
       for(int i = 0; i < points.Count; i++)
@@ -317,10 +317,10 @@ public partial class IwSurfOfExtrusion
          // other direction gives a translated copy of the generator.
          case IwSrfParamType.UDirection:
             IwVector3d direction = m_extrusionVec; direction.Unitize();
-            newIsoCurve = new IwLine(basePointArg: GenCurve.EvaluatePoint(isoParameter),
-                                      directionVecArg: direction,
-                                      paramIntervalArg: domain.GetYInterval(),
-                                      vectorLenArg: m_extrusionVec.Length());
+            newIsoCurve = new IwLine(GenCurve.EvaluatePoint3d(isoParameter),
+                                      direction,
+                                      domain.GetYInterval(),
+                                      m_extrusionVec.Length(), IwConstants.IW_SP_3D);
             break;
 
          default:
@@ -605,7 +605,7 @@ public partial class IwSurfOfExtrusion
             new_sol.m_eSolutionType = curveSolution.m_eSolutionType;
             new_sol.m_lNumObjects = 1;
             new_sol.m_apObjects[0] = this;
-            new_sol.m_apNodes[0] = null;
+            new_sol.m_apNodes[0] = default;
             new_sol.m_lNumVariables = 2;
             new_sol.m_vStart[0] = local_parameters.x;
             new_sol.m_vStart[1] = local_parameters.y;
@@ -660,7 +660,7 @@ public partial class IwSurfOfExtrusion
                                    projectedP,
                                    distTol,
                                    default,
-                                   default,
+                                   IwVector3d.Zero,
                                    solutionRequested,
                                    curveSolutions);
          solutions.AddRange(curveSolutions);
@@ -672,7 +672,7 @@ public partial class IwSurfOfExtrusion
                                            projectedP,
                                            distTol,
                                            default,
-                                           default,
+                                           IwVector3d.Zero,
                                            IwSolutionRequestedType.All,
                                            curveSolutions);
          // Solutions on a projected B-spline are returned with the projected curve's parameters
@@ -986,10 +986,10 @@ public partial class IwSurfOfExtrusion
          case IwSrfParamType.UDirection:
             IwVector3d direction = m_extrusionVec; direction.Unitize();
             checkout = IwLine.PooledCreate(
-                basePointArg     : GenCurve.EvaluatePoint(isoParameter),
-                directionVecArg  : direction,
-                paramIntervalArg : domain.GetYInterval(),
-                vectorLenArg     : m_extrusionVec.Length(),
+                GenCurve.EvaluatePoint3d(isoParameter),
+                direction,
+                domain.GetYInterval(),
+                m_extrusionVec.Length(),
                 3,
                 out IwLine isoLine);
             newIsoCurve = isoLine;
