@@ -46,6 +46,11 @@ namespace Teltazo.SolidsSharp.Curve
         public override IwExtent1d NaturalInterval => m_vAnalInterval.ToNonPeriodic();
 
         /// <summary>
+        /// The analytic interval as stored, with its period (null for a non-periodic curve).
+        /// </summary>
+        public IwPeriodicExtent1d AnalyticInterval => m_vAnalInterval;
+
+        /// <summary>
         /// The widest parameter range the curve's equation allows.
         /// </summary>
         public abstract IwExtent1d GetUnboundInterval();
