@@ -10,7 +10,7 @@ using System.Collections.Generic;
 /// Surface that evaluates a base surface and then moves each point through a space deformer.
 /// m_bOwnsSurface records whether the base surface belongs to this object.
 /// </summary>
-public class IwDeformedSurface : IwSurface
+public partial class IwDeformedSurface : IwSurface
 {
     private IwSpaceDeformer m_pSD;
     private bool            m_bOwnsSurface;

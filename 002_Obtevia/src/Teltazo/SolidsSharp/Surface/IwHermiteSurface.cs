@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// Bicubic patch on the fixed unit domain [0,1]x[0,1], with a single span and knots of multiplicity
 /// 2 at each end.
 /// </summary>
-public class IwHermiteSurface : IwSurface
+public partial class IwHermiteSurface : IwSurface
 {
     protected IwVector3d m_vCU0, m_vDU0;
     protected IwVector3d m_vCU1, m_vDU1;
@@ -18,7 +18,7 @@ public class IwHermiteSurface : IwSurface
 
     public override IwBSplineSurface GetSplineRepresentation()
     {
-        return null;
+        return my_spline();
     }
 
     public override IwExtent2d NaturalUVDomain

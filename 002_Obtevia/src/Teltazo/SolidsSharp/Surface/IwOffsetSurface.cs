@@ -26,7 +26,7 @@ namespace Teltazo.SolidsSharp.Surface
         private bool m_bIsPeriodicOnV;
         private bool m_bOwnsSurface = true;
 
-        public IwOffsetSurface(double dOffsetDistance, IwSurface crSurface, bool bOwnsSurface)
+        public IwOffsetSurface(double dOffsetDistance, IwSurface crSurface, bool bOwnsSurface = false)
         {
             m_dOffsetDistance = dOffsetDistance;
             m_bAllowExtension = false;

@@ -9,7 +9,7 @@ namespace Teltazo.SolidsSharp.Surface;
 /// Presents the wrapped surface in its STEP parameterization: domain, evaluation and knots all come
 /// from the STEP variants of the wrapped surface.
 /// </summary>
-public class IwSTEPSurface(IwSurface crSurface) : IwSurface
+public partial class IwSTEPSurface(IwSurface crSurface) : IwSurface
 {
     private IwSurface m_crSurface = crSurface;
 

@@ -1,0 +1,30 @@
+using Teltazo.SolidsSharp.Core;
+
+namespace Teltazo.SolidsSharp.Surface;
+
+/// <summary>
+/// The editing operations of the STEP view of a surface: they act on the wrapped surface (the
+/// view keeps showing it in its STEP parameterization); splitting wraps the two halves.
+/// </summary>
+public partial class IwSTEPSurface
+{
+    /// <summary>The wrapped surface.</summary>
+    public IwSurface WrappedSurface => m_crSurface;
+
+    public override int GetDegree(IwSrfParamType eSurfParam) => m_crSurface.GetDegree(eSurfParam);
+
+    public override void Reverse(IwSrfParamType eSurfParam) => m_crSurface.Reverse(eSurfParam);
+
+    public override void TrimWithDomain(IwExtent2d crTrimInterval) => m_crSurface.AdjustSTEPUVDomain(crTrimInterval);
+
+    public override void AdjustSTEPUVDomain(IwExtent2d crNewSTEPUVDomain) => m_crSurface.AdjustSTEPUVDomain(crNewSTEPUVDomain);
+
+    public override void Transform(IwAxis2Placement crRotateNMove, IwVector3d? cpOptScale) => m_crSurface.Transform(crRotateNMove, cpOptScale);
+
+    public override void SplitAt(double dParam, IwSrfParamType eSurfParam, out IwSurface rpLeftSurface, out IwSurface rpRightSurface)
+    {
+        m_crSurface.SplitAt(dParam, eSurfParam, out IwSurface left, out IwSurface right);
+        rpLeftSurface = new IwSTEPSurface(left);
+        rpRightSurface = new IwSTEPSurface(right);
+    }
+}
