@@ -740,13 +740,13 @@ namespace Teltazo.SolidsSharp.Surface
                     // A curve at constant U runs along V, so it is trimmed to the domain's V
                     // range, and the reverse for V.
                     IwExtent1d domain = new IwExtent1d(iwExtent2d.Min.y, iwExtent2d.Max.y);
-                    if (orignal.Trim(domain) != IwBSplineCurve.TrimStates.success)
+                    if (orignal.Trim(domain) != IwStatus.Success)
                         IwAssert.Fails("IwBSplineSurface.CreateIsoParametricCurve");
                 }
                 else
                 {
                     IwExtent1d domain = new IwExtent1d(iwExtent2d.Min.x, iwExtent2d.Max.x);
-                    if (orignal.Trim(domain) != IwBSplineCurve.TrimStates.success)
+                    if (orignal.Trim(domain) != IwStatus.Success)
                         IwAssert.Fails("IwBSplineSurface.CreateIsoParametricCurve");
                 }
             }

@@ -321,6 +321,48 @@ namespace Teltazo.SolidsSharp.Surface
       return RemoveAllMulitpleUKnots() + RemoveAllMultipleVKnots();
     }
 
+    /// <summary>
+    /// Lowers every interior U knot of multiplicity above one as far as the surface allows
+    /// without changing its shape (each removal checked to a size-relative 1e-10); returns the
+    /// number of knots removed.
+    /// </summary>
+    internal int RemoveAllMulitpleUKnots() => my_remove_multiple_knots(IwSrfParamType.UDirection);
+
+    /// <summary>As RemoveAllMulitpleUKnots for the V knots.</summary>
+    internal int RemoveAllMultipleVKnots() => my_remove_multiple_knots(IwSrfParamType.VDirection);
+
+    private int my_remove_multiple_knots(IwSrfParamType dir)
+    {
+      IwVector4d[][] points = MakeCopyOfHControlPoints();
+      double size = 0.0;
+      foreach (IwVector4d[] row in points)
+        foreach (IwVector4d p in row)
+          size = Math.Max(size, Math.Max(Math.Abs(p.x), Math.Max(Math.Abs(p.y), Math.Abs(p.z))));
+      double tol = 1e-10 * (1.0 + size);
+      int degree = dir == IwSrfParamType.UDirection ? DegreeU : DegreeV;
+      int removed = 0;
+      var knots = new List<double>(dir == IwSrfParamType.UDirection ? KnotVectorU : KnotVectorV);
+      var distinct = new List<double>();
+      for (int i = degree + 1; i < knots.Count - degree - 1; i++)
+        if (distinct.Count == 0 || knots[i] != distinct[^1])
+          distinct.Add(knots[i]);
+      foreach (double knot in distinct)
+      {
+        while (true)
+        {
+          List<double> current = dir == IwSrfParamType.UDirection ? KnotVectorU : KnotVectorV;
+          int multiplicity = 0;
+          foreach (double k in current)
+            if (k == knot)
+              multiplicity++;
+          if (multiplicity <= 1 || KnotRemoval(dir, knot, tol) != 1)
+            break;
+          removed++;
+        }
+      }
+      return removed;
+    }
+
     internal int RemoveAllVKnots(double tol)
     {
       // Same algorithm as RemoveAllUKnots with the indices swapped; here the removed direction is
@@ -597,13 +639,13 @@ namespace Teltazo.SolidsSharp.Surface
       // that go with them are dropped.
       while (startSkip < knotVector.Count)
       {
-        if (MathUtilities.DoubleCompare.Equal(knotVector[startSkip], startParam, 1e-10))
+        if (OblaVio.MathUtilities.DoubleCompare.Equal(knotVector[startSkip], startParam, 1e-10))
           break;
         ++startSkip;
       }
       int endSkip;
       // The same count from the back for knots after the last copy of endParam.
-      for (endSkip = 0; endSkip < knotVector.Count && !MathUtilities.DoubleCompare.Equal(knotVector[knotVector.Count - endSkip - 1], endParam, 1e-10); ++endSkip)
+      for (endSkip = 0; endSkip < knotVector.Count && !OblaVio.MathUtilities.DoubleCompare.Equal(knotVector[knotVector.Count - endSkip - 1], endParam, 1e-10); ++endSkip)
         ;
       // The trimmed count comes from GetNumKnots after the insertions, so it matches the current
       // knotVector.
