@@ -701,7 +701,7 @@ public static partial class CalculationUtilities
         }
     }
 
-    public static async Task<List<GeometryTable.InstancePath>> CollectInstancePathsWithAggregates(QGuid product, GeometryTable geomTable,
+    public static async Task<List<GeometryTable.InstancePath>> CollectInstancePathsWithAggregates(this QGuid product, GeometryTable geomTable,
         RelationTableState relations, ScopeFilter scopeFilter)
     {
         var result = await GeometryTableQuery.CollectInstancePaths(geomTable, product).ConfigureAwait(false);

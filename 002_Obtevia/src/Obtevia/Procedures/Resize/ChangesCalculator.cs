@@ -342,7 +342,7 @@ namespace Obtevia.Procedures.Resize
         if (!f.IsPlanar())
           continue;
         var faceNormal = brep.Transformation.TransformVector(TopologyAnalysis.GetFaceNormal(f));
-        if (!faceNormal.Dot(direction).IsZero(0.0001))
+        if (!faceNormal.Dot(direction).Zero(0.0001))
         {
           var fsp = new FullSubentPath(path, new SubentId(faceIndex, SubentId.EType.Face));
           paths.Add(fsp);
@@ -371,7 +371,7 @@ namespace Obtevia.Procedures.Resize
           if (f2.IsPlanar())
           {
             var normal = TopologyAnalysis.GetFaceNormal(f2);
-            if (!normal.Dot(startNormal).IsZero(0.0001))
+            if (!normal.Dot(startNormal).Zero(0.0001))
               continue;
             if (RecognitionUtilities.IsChamferOrBlendBetween(f1, startFace, f2))
             {
@@ -466,9 +466,9 @@ namespace Obtevia.Procedures.Resize
         bool isMoveFaceInHeightDirection = off.OffsetDirection.IsBiparallel(Extents.AxisY);
 
         // Skips glass faces on an axis whose total requested change is zero.
-        if (isMoveFaceInWidthDirection && widthChanges.IsZero())
+        if (isMoveFaceInWidthDirection && widthChanges.Zero())
           continue;
-        if (isMoveFaceInHeightDirection && heightChanges.IsZero())
+        if (isMoveFaceInHeightDirection && heightChanges.Zero())
           continue;
 
         if (!glassInfo.SideFaces.TryGetValue(action.Fsp, out Face moveFace))
@@ -498,7 +498,7 @@ namespace Obtevia.Procedures.Resize
           // opposite face moves by the difference.
           var distance = face.GetSurface(true).DistanceToPoint(TopologyAnalysis.GetPointInFace(moveFace).GetValueOrDefault(), true, false);
           var movement = targetSize - distance;
-          if (movement.IsZero())
+          if (movement.Zero())
             continue;
 
           newActions.Add(new OffsetAction(fsp, face, movement, "Move glass element side to keep proportions."));
@@ -738,7 +738,7 @@ namespace Obtevia.Procedures.Resize
 
       public override IEnumerable<Face> EnumerateAdjacent(Face face)
       {
-        return face.EnumerateAdjacentFaces().Where(f => _allowedFaces.ContainsKey(f));
+        return face.EnumerateAdjacentFaces(false).Where(f => _allowedFaces.ContainsKey(f));
       }
     }
   }

@@ -277,7 +277,7 @@ namespace Obtevia.Procedures.Resize
 
         public IEnumerable<List<(FullSubentPath, Face?)>> GetConnectivityComponents()
         {
-            using var _2 = ObjectPool.CheckoutHashSet(RelationsGraph.VerticesNumber, out var visited);
+            using var _2 = ObjectPool.CheckoutHashSet(RelationsGraph.VerticesNumber, out HashSet<int> visited);
 
             foreach (var vertex in RelationsGraph.EnumerateVertices())
             {
@@ -518,7 +518,7 @@ namespace Obtevia.Procedures.Resize
                     }
 
                     var labeledBrep = await path.GetBrep();
-                    var axisInfo = labeledBrep.Brep.CalculateAxisInfo();
+                    var axisInfo = labeledBrep.Brep.CalculateAxisInfo(cutAxis: true);
 
                     if (axisInfo != null)
                     {
@@ -728,7 +728,7 @@ namespace Obtevia.Procedures.Resize
                 if (extent.Thickness.Equals(minThickness) || !(whRatio > 5))
                 {
                     var labeledBrep = await path.GetBrep();
-                    var axisInfo = labeledBrep.Brep.CalculateAxisInfo();
+                    var axisInfo = labeledBrep.Brep.CalculateAxisInfo(cutAxis: true);
 
                     if (axisInfo != null)
                     {
@@ -772,7 +772,7 @@ namespace Obtevia.Procedures.Resize
                 foreach (var path in instancePaths)
                 {
                     var labeledBrep = await path.GetBrep();
-                    var axisInfo = labeledBrep.Brep.CalculateAxisInfo();
+                    var axisInfo = labeledBrep.Brep.CalculateAxisInfo(cutAxis: true);
 
                     // Only bodies without an extrusion axis can be frames. Bodies with an axis are
                     // left for the glass and linear checks.
@@ -978,16 +978,16 @@ namespace Obtevia.Procedures.Resize
             var forbidden = new HashSet<InstancePath>(RigidParts.Keys);
 
             forbidden.UnionWith(openingFaces.Select(fsp => fsp.InstancePath));
-            forbidden.UnionWith(relatedVoids.Select(id => new InstancePath(id)));
 
             foreach (var (fsp, face, _) in allFaces)
             {
-                if (forbidden.Contains(fsp.InstancePath))
+                // Related voids are recognised by their product, whatever path their body has.
+                if (forbidden.Contains(fsp.InstancePath) || (relatedVoids != null && relatedVoids.Contains(fsp.ProductGuid)))
                 {
                     continue;
                 }
 
-                var loops = face.GetAdjacentFaceLoops(filterNonPlanar: false);
+                var loops = GetAdjacentFaceLoops(face, filterNonPlanar: false);
 
                 // Faces with fewer than two adjacent loops are skipped, because there is no second
                 // loop to compare.
@@ -996,7 +996,7 @@ namespace Obtevia.Procedures.Resize
                     continue;
                 }
 
-                var loopIndices = loops.Select((loop, id) => new { Indice = id, Extents = loop.CalculateLoopFaces() })
+                var loopIndices = loops.Select((loop, id) => new { Indice = id, Extents = CalculateLoopExtents(loop) })
                                        .Where(info => info.Extents != null)
                                        .ToDictionary(info => info.Indice, info => info.Extents.Value);
 
@@ -1006,7 +1006,7 @@ namespace Obtevia.Procedures.Resize
                 }
 
                 // Faces with the biggest extents first
-                var sortedLoopIndices = loopIndices.OrderByDescending(kv => kv.Value.GetPerimeter())
+                var sortedLoopIndices = loopIndices.OrderByDescending(kv => BoxPerimeter(kv.Value))
                                                    .Select(kv => kv.Key).ToList();
 
                 foreach (var loopId in sortedLoopIndices)
@@ -1027,15 +1027,19 @@ namespace Obtevia.Procedures.Resize
 
                     foreach (var otherLoop in otherLoops)
                     {
-                        SymmetricPlacementLoops.Add(otherLoop.Select(f =>
-                        {
-                            loopFaceToPath.TryGetValue(f, out var fsp);
-                            return (fsp, f);
-                        }).ToDictionary(item => item.fsp, item => item.f));
+                        // Faces outside the examined set (non-planar ones) have no path and are
+                        // left out of the loop.
+                        SymmetricPlacementLoops.Add(otherLoop
+                            .Where(f => loopFaceToPath.ContainsKey(f))
+                            .Select(f => (fsp: loopFaceToPath[f], f))
+                            .ToDictionary(item => item.fsp, item => item.f));
 
-                        foreach (var path in otherLoop)
+                        foreach (var loopFace in otherLoop)
                         {
-                            SymmetricPlacementParts.Add(path.GetInstancePath());
+                            if (loopFaceToPath.TryGetValue(loopFace, out var loopFsp) && !loopFsp.IsEmpty())
+                            {
+                                SymmetricPlacementParts.Add(loopFsp.InstancePath);
+                            }
                         }
                     }
                 }

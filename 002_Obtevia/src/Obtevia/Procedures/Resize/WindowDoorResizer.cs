@@ -49,7 +49,7 @@ public class WindowDoorResizer
                 // back into the instance's local frame before it is written.
                 outputBrep.Transform(toWorld.Invert());
                 return outputBrep;
-            }, model, errors, isResize: true);
+            }, model, errors, detachMetadata: true);
         return true;
     }
 
