@@ -670,7 +670,7 @@ namespace Obtevia.CalculationBasis
         static bool AreAdjacent(in Face firstFace, in Face secondFace)
         {
             Face faceToUse = firstFace;
-            foreach (Face adjacentFace in faceToUse.EnumerateAdjacentFaces())
+            foreach (Face adjacentFace in faceToUse.EnumerateAdjacentFaces(false))
             {
                 if (adjacentFace.Equals(secondFace))
                     return true;
@@ -862,12 +862,12 @@ namespace Obtevia.CalculationBasis
                     _openingBrep = await GenerateSubtractorFromOpening(_openingFaces.Select(fp => fp.Item1));
                 if (!_openingBrep.HasValue)
                     return false;
-                ClashOptions options = new(ClashMode.DetectAndClassify, null);
+                ClashOptions options = new(ClashMode.Regular, null);
                 BrepClashType clashType = _openingBrep.Value.Clash(brep, options).Type;
                 return clashType switch
                 {
-                    BrepClashType.None or BrepClashType.Disjoint => false,
-                    BrepClashType.Touching or BrepClashType.TouchingInside => allowTouches,
+                    BrepClashType.None or BrepClashType.NoClash or BrepClashType.NoClashWithDistance or BrepClashType.Distance => false,
+                    BrepClashType.Touch or BrepClashType.TouchInside => allowTouches,
                     _ => true
                 };
             }

@@ -204,7 +204,7 @@ namespace Obtevia.Procedures
 
                 var geomMetaData = await model.GetGeometryMetaData();
 
-                await DirectGeometryChange.ExecuteFaceOperation(subents, f, geomMetaData, geomDiff, geomMetaDiff, errorsOp, removeEmptyFaces: false);
+                await DirectGeometryChange.ExecuteFaceOperation(subents, f, geomMetaData, geomDiff, geomMetaDiff, errorsOp);
 
                 if (!errorsOp.IsEmpty())
                 {
@@ -219,16 +219,14 @@ namespace Obtevia.Procedures
 
         private static async Task HealOpenings(IEnumerable<QGuid> products, DeclarationTableState declarationTable, Model modelContext, HashSet<QGuid> productsInsideOpenings, GeometryTableModifications geomDiff, GeometryMetaDataModifications geomMetaDiff, ErrorCollection errorCollection, ScopeFilter scopeFilter)
         {
-            bool IsOpening(QGuid p)
-            {
-                // A window or door that is itself being deleted is not treated as an opening to
-                // heal, so its faces are left to the normal removal path.
-                return declarationTable.IsWindowOrDoor(p) && !products.Contains(p);
-            }
+            // The openings to heal are those of the windows and doors being deleted: their faces
+            // are removed from the hosts, and what else sits in them is reported for deletion.
+            var extractor = new OpeningExtractor(modelContext);
+            await extractor.ExamineProducts(products.Where(p => declarationTable.IsWindowOrDoor(p)).ToList(), scopeFilter);
 
-            var extractor = await OpeningExtractor.CreateFrom(modelContext, IsOpening);
-
-            var openings = extractor.GetOpeningsWithGeometry();
+            var openings = extractor.FoundOpenings
+                .Select(found => (opening: found.Item1, openingFaces: found.Item2.ToList()))
+                .ToList();
 
             await RemoveOpeningFaces(openings, modelContext, geomDiff, geomMetaDiff, errorCollection);
 
@@ -236,21 +234,23 @@ namespace Obtevia.Procedures
             // scan per product.
             var setOfProducts = products.ToHashSet();
 
-            foreach (var guidOpening in openings.Select(x => x.opening))
+            foreach (var guidOpening in openings.Select(x => x.opening).Distinct())
             {
                 // Only products that are not already being deleted are reported, so the caller
                 // adds just the newly found contents.
-                productsInsideOpenings.UnionWith(extractor.GetProductsInsideOpening(guidOpening).Select(x => x.product).Where(fsp => !setOfProducts.Contains(fsp.ProductGuid)).Select(x => x.ProductGuid));
+                var inside = extractor.RelatedProducts(guidOpening);
+                if (inside != null)
+                    productsInsideOpenings.UnionWith(inside.Where(g => !setOfProducts.Contains(g)));
             }
         }
 
         private static void RemoveRelations(QGuid guid, RelationTableState relationTable, RelationTableModifications propertyTableModifications)
         {
-            foreach (var relation in relationTable.GetEnumerator(guid))
+            foreach (var (otherGuid, relationKind) in relationTable.GetEnumerator(guid))
             {
                 // The deleted item is always the first guid of the key, matching how its relations
                 // are enumerated.
-                RelationKey key = new RelationKey(relation.relationKind, myGuid0: guid, otherGuid1: relation.otherguid);
+                RelationKey key = new RelationKey(relationKind, guid, otherGuid);
                 propertyTableModifications.SetRemoval(key);
             }
         }

@@ -444,7 +444,7 @@ namespace Obtevia.Procedures
 			// When every offset is within 1e-10 the sizes already match and success is returned
 			// with the geometry map left empty, which makes the caller copy with the plain
 			// transform.
-			if (targetOffsets.IsNullOrEmpty() || targetOffsets.All(item => DoubleCompare.Zero(item.offsetDistance, tolerance: 1e-10)))
+			if (targetOffsets.IsNullOrEmpty() || targetOffsets.All(item => DoubleCompare.Zero(item.offsetDistance, tol: 1e-10)))
 				return true;
 
 			var analyser = await source.GetRelations(model, scopeFilter, errors);

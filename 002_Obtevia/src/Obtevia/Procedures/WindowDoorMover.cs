@@ -60,7 +60,7 @@ namespace Obtevia.Procedures
 			await _openingExtractor.ExamineProducts(productsToMove, scopeFilter);
 
 			if (_openingExtractor.FoundOpenings.Count > 0)
-				_openingAxis = await _openingExtractor.GetOpeningDirection((_openingExtractor.FoundOpenings.First().Openings), scopeFilter);
+				_openingAxis = await _openingExtractor.GetOpeningDirection((_openingExtractor.FoundOpenings.First().Item2), scopeFilter);
 			else
 				_openingAxis = null;
 
@@ -83,7 +83,7 @@ namespace Obtevia.Procedures
 				return null;
 
 			return await OpeningExtractor.GetDistanceToOpening(
-				_openingExtractor.FoundOpenings.First().Openings, direction, centerPoint);
+				_openingExtractor.FoundOpenings.First().Item2, direction, centerPoint);
 		}
 
 		public async Task InitializeSubtractors(
@@ -627,9 +627,10 @@ namespace Obtevia.Procedures
 				indices.Add(face.GetIndex());
 
 			subtractor.TagFaces(0, indices);
-			foreach (var (brep, transform) in breps)
+			foreach (var labeledBrep in breps)
 			{
-				var transformed = brep.GetTransformedClone(finalTransform.ConcatenateAfter(transform));
+				var brep = labeledBrep.Brep;
+				var transformed = brep.GetTransformedClone(finalTransform.ConcatenateAfter(labeledBrep.Transformation));
 				transformed.TagFaces(nSubtractorFaces);
 				var remainder = transformed.Subtract(subtractor, mode: IGBooleanMode.Region, tolerance: Math.Max(brep.GetTolerance(), subtractor.GetTolerance()));
 				if (remainder is null || remainder.Value.IsEmpty())
@@ -927,10 +928,10 @@ namespace Obtevia.Procedures
 		private static async Task<bool> HasClashWith(Brep solid, QGuid product, Model model, ScopeFilter scopeFilter)
 		{
 			var breps = await CalculationUtilities.GetLabeledBreps(product, true, model, scopeFilter);
-			var options = new ClashOptions(ClashMode.DetectOnly);
-			foreach (var (brep, transformation) in breps)
+			var options = new ClashOptions(ClashMode.Binary);
+			foreach (var labeledBrep in breps)
 			{
-				var result = brep.GetTransformedClone(transformation).Clash(solid, options);
+				var result = labeledBrep.Brep.GetTransformedClone(labeledBrep.Transformation).Clash(solid, options);
 				if (!result.NoClash())
 					return true;
 			}

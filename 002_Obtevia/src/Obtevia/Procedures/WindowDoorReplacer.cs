@@ -68,6 +68,7 @@ namespace Obtevia.Procedures
         {
             base.Reset();
             _productsToReplace.Clear();
+            _templateReferencePoints = null;
         }
 
 
@@ -131,6 +132,7 @@ namespace Obtevia.Procedures
             // Clear first, so a failed or repeated initialisation never keeps descriptions from an
             // earlier set of products.
             _productsToReplace.Clear();
+            _templateReferencePoints = null;
 
             bool initialized = await base.Initialize(products, model, scopeFilter, allowedProducts);
 

@@ -133,7 +133,7 @@ namespace Obtevia.Procedures.Resize
     /// the moved cut-outs, then whole-body transforms. Face ids stay valid through the face moves,
     /// which keep the topology. False when a body cannot be changed.
     /// </summary>
-    private async Task<bool> DetermineGeometryChangesForActions(List<IAction> actions, Dictionary<InstancePath, Brep> results)
+    public async Task<bool> DetermineGeometryChangesForActions(List<IAction> actions, Dictionary<InstancePath, Brep> results)
     {
       if (actions == null)
         return false;

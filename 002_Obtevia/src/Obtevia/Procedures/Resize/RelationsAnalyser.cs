@@ -1431,7 +1431,7 @@ namespace Obtevia.Procedures.Resize
                     (_, face, _) = group.Faces.First();
                     var possibleInterpenetratedBrep = face.Brep;
 
-                    var options = new ClashOptions(ClashMode.DetectAndClassify);
+                    var options = new ClashOptions(ClashMode.Regular);
 
                     var clashInfo = brep.Clash(possibleInterpenetratedBrep, options);
 
