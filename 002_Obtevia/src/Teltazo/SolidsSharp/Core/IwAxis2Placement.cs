@@ -594,7 +594,7 @@ namespace Teltazo.SolidsSharp.Core
             // scales along the placement's own axes.
             if (IsScaling)
             {
-                inputVec = inputVec.Multiply(scale);
+                inputVec = inputVec.Multiply(new IwVector3f(scale));
             }
 
             IwVector3d localZAxis = ZAxis;

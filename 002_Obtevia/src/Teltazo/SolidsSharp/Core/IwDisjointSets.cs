@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Teltazo.SolidsSharp.Core
 {
-    class IwDisjointSetUnion
+    partial class IwDisjointSetUnion
     {
         /// <summary>
         /// For a root, this holds every member of its set; entries at non-root indices are not

@@ -1,3 +1,4 @@
+using System;
 namespace Teltazo.SolidsSharp.Core
 {
     public enum IwStatus
@@ -14,6 +15,18 @@ namespace Teltazo.SolidsSharp.Core
     public enum IwAlgorithmMsgs
     {
         Success_Msg
+    }
+
+    /// <summary>
+    /// Which optional fields of a Radiance RGBE (HDR) header were read: the program type, the
+    /// gamma and the exposure.
+    /// </summary>
+    [Flags]
+    public enum InfoFlags
+    {
+        RGBE_VALID_PROGRAMTYPE = 0x01,
+        RGBE_VALID_GAMMA = 0x02,
+        RGBE_VALID_EXPOSURE = 0x04
     }
 
     public enum ReturnStatus

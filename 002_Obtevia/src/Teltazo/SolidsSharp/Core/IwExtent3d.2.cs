@@ -27,6 +27,14 @@ public readonly partial struct IwExtent3d
     }
 
     /// <summary>
+    /// The cube of half-size tolerance around the point.
+    /// </summary>
+    public IwExtent3d(in IwVector3d point, double tolerance)
+        : this(point, point, false, Math.Abs(tolerance))
+    {
+    }
+
+    /// <summary>
     /// As the two-corner constructor, then grown by tolerance on every side.
     /// </summary>
     public IwExtent3d(in IwVector3d min, in IwVector3d max, bool canSwap, double tolerance)

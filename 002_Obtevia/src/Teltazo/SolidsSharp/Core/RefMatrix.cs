@@ -11,7 +11,7 @@ namespace Teltazo.SolidsSharp.Core;
 /// Matrix view over a caller-owned 2D span; it allocates nothing itself, so every write lands in
 /// the caller's storage.
 /// </summary>
-public ref struct RefMatrix
+public ref partial struct RefMatrix
 {
     private Span2d<double> _data;
 
