@@ -27,6 +27,24 @@ public readonly partial struct IwExtent3d
     }
 
     /// <summary>
+    /// The smallest and largest projections of the box's corners on the direction, measured
+    /// from the origin ((corner - origin) . direction).
+    /// </summary>
+    public (double min, double max) GetMinMaxAlongAxis(in IwVector3d origin, in IwVector3d direction)
+    {
+        double lo = double.MaxValue, hi = double.MinValue;
+        for (int corner = 0; corner < 8; corner++)
+        {
+            var p = new IwVector3d((corner & 1) == 0 ? _min.x : _max.x, (corner & 2) == 0 ? _min.y : _max.y,
+                (corner & 4) == 0 ? _min.z : _max.z);
+            double t = (p - origin).Dot(direction);
+            lo = Math.Min(lo, t);
+            hi = Math.Max(hi, t);
+        }
+        return (lo, hi);
+    }
+
+    /// <summary>
     /// The cube of half-size tolerance around the point.
     /// </summary>
     public IwExtent3d(in IwVector3d point, double tolerance)

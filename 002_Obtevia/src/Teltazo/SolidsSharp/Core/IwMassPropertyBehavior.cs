@@ -10,7 +10,7 @@ public class IwMassPropertyBehavior(
     double dEdgeCrossSectionRadius,
     double dVertexSphereRadius,
     IwMassPropertyBehavior.EFaceAreaBehaviour lFaceAreaBehavior,
-    int lFaceVolumeBehavior)
+    int lFaceVolumeBehavior = 0)
 {
     /// <summary>
     /// Selects how face area counts toward mass properties.

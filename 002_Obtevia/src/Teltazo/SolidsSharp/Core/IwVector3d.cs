@@ -254,7 +254,7 @@ namespace Teltazo.SolidsSharp.Core {
         /// True when the angle between the two directions is within <paramref name="angleTolDeg"/>
         /// degrees of 90.
         /// </summary>
-        public readonly bool IsPerpendicularTo(in IwVector3d other, double angleTolDeg) {
+        public readonly bool IsPerpendicularTo(in IwVector3d other, double angleTolDeg = 0.01) {
             if (IsZeroVector(0.0) || other.IsZeroVector(0.0))
                 return false;
             return Math.Abs(AngleBetweenInDegrees(other) - 90.0) <= angleTolDeg;

@@ -275,7 +275,7 @@ namespace Teltazo.SolidsSharp.Core
         /// <summary>
         /// A readable stream over the bytes the text encodes.
         /// </summary>
-        public static MemoryStream ConvertFromBase64String(string str)
+        public static MemoryStream ConvertFromBase64String(this string str)
         {
             return new MemoryStream(Convert.FromBase64String(str), false);
         }

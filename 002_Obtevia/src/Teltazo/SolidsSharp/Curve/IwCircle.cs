@@ -21,7 +21,7 @@ namespace Teltazo.SolidsSharp.Curve
         /// <summary>
         /// The single radius is passed to the ellipse base as both the X and Y radius.
         /// </summary>
-        public IwCircle(in IwVector3d center, in IwVector3d xAxis, in IwVector3d yAxis, double startAngle, double endAngle, double radius, byte dimension)
+        public IwCircle(in IwVector3d center, in IwVector3d xAxis, in IwVector3d yAxis, double startAngle, double endAngle, double radius, byte dimension = 3)
             :base(in center, in xAxis, in yAxis, startAngle, endAngle, radius, radius, dimension)
         {
         }

@@ -395,7 +395,7 @@ namespace Teltazo.SolidsSharp.Curve
         /// <param name="bIsClosed">TRUE means curve ends equal.</param>
         /// <param name="cpSenses">NULL means all true. Otherwise, indicates whether the corresponding curve should be reversed or not.</param>
         /// <param name="cpGaps">NULL pointer means all NO_GAP. Otherwise, describes the minimum continuity class at the start and end of a curve.</param>
-        public IwCompositeCurve(byte lDimension, List<IwCurve> crCurves, bool bIsClosed, List<bool> cpSenses, List<double> cpGaps)
+        public IwCompositeCurve(byte lDimension, List<IwCurve> crCurves, bool bIsClosed = false, List<bool> cpSenses = null, List<double> cpGaps = null)
             : base(lDimension)
         {
             // Each list is indexed in step with crCurves, so cpSenses and cpGaps must have at

@@ -41,7 +41,7 @@ public abstract partial class IwCurve : IwAObject
     /// <summary>
     /// Gets the NURBS representation of this curve.
     /// </summary>
-    public abstract IwBSplineCurve GetNURBS(bool bAnalytic);
+    public abstract IwBSplineCurve GetNURBS(bool bAnalytic = true);
 
     /// <summary>
     /// Reverses the parameterization of the curve.

@@ -28,7 +28,7 @@ namespace Teltazo.SolidsSharp.Curve
         /// <param name="crLinePoint">Any point on the line.</param>
         /// <param name="crLineVector">A direction vector for the line.</param>
         /// <param name="lDimension">The dimension of the curve. For 2D curves, always use the value 2.</param>
-        public IwLine(in IwVector3d crLinePoint, in IwVector3d crLineVector, byte lDimension) : base(lDimension)
+        public IwLine(in IwVector3d crLinePoint, in IwVector3d crLineVector, byte lDimension = 3) : base(lDimension)
         {
 
             // Unbounded lines get a large finite interval instead of an infinite one, so that end

@@ -221,8 +221,8 @@ namespace Teltazo.SolidsSharp.Surface
 			List<IwCurve>? pOpt3DCurves,
 			List<IwCurve>? pOptSurface1UVCurves = null,
 			List<IwCurve>? pOptSurface2UVCurves = null,
-			List<IwTsectCurveType>? pOptCurveTypes = null,
-			List<double>? pOptDeviations = null)
+			List<IwTsectCurveType>? curveTypes = null,
+			List<double>? deviations = null)
 		{
 			IwGlobalSurfaceIntersector.Intersect(
 				this,
@@ -235,8 +235,8 @@ namespace Teltazo.SolidsSharp.Surface
 				pOpt3DCurves,
 				pOptSurface1UVCurves,
 				pOptSurface2UVCurves,
-				pOptCurveTypes,
-				pOptDeviations);
+				curveTypes,
+				deviations);
 		}
 		
 		public override void LocalPointSolve(

@@ -525,7 +525,7 @@ namespace Teltazo.SolidsSharp.Surface
           double dStartAngleDeg,
           double dEndAngleDeg,
           double dHeight,
-          IwSrfParamType direction)
+          IwSrfParamType direction = IwSrfParamType.UDirection)
         {
             IwAssert.GreaterThanOrEqualToZero(dBottomRadius);
             IwAssert.GreaterThanOrEqualToZero(dTopRadius);

@@ -571,13 +571,13 @@ namespace Teltazo.SolidsSharp.Surface
         }
 
         public virtual void GlobalSurfaceIntersect(IwExtent2d crUVDomain, IwSurface crOtherSurface, IwExtent2d crOtherUVDomain, Span<bool> bUseSurfaceEdges, double? pdOpt3DApproximationTol, double? pdOptAngleTolRadians,
-            List<IwCurve>? pOpt3DCurves, List<IwCurve>? pOptSurface1UVCurves = null, List<IwCurve>? pOptSurface2UVCurves = null, List<IwTsectCurveType>? pOptCurveTypes = null, List<double>? pOptDeviations = null)
+            List<IwCurve>? pOpt3DCurves, List<IwCurve>? pOptSurface1UVCurves = null, List<IwCurve>? pOptSurface2UVCurves = null, List<IwTsectCurveType>? curveTypes = null, List<double>? deviations = null)
         {
             IwAdvSurfaceIntersection intersection = new IwAdvSurfaceIntersection(this, crUVDomain, crOtherSurface, crOtherUVDomain);
             // bUseSurfaceEdges must hold at least two entries: one for this surface, then one for
             // the other surface.
             intersection.SetUseSurfaceEdges(bUseSurfaceEdges[0], bUseSurfaceEdges[1]);
-            intersection.DoIntersection(pdOpt3DApproximationTol, pdOptAngleTolRadians, pOpt3DCurves, pOptSurface1UVCurves, pOptSurface2UVCurves, pOptCurveTypes, pOptDeviations);
+            intersection.DoIntersection(pdOpt3DApproximationTol, pdOptAngleTolRadians, pOpt3DCurves, pOptSurface1UVCurves, pOptSurface2UVCurves, curveTypes, deviations);
         }
 
         public virtual unsafe void GlobalSurfaceSelfIntersect(IwExtent2d crUVDomain, double? pdOpt3DApproximationTol, double? pdOptAngleTolRadians, List<IwCurve>? pOpt3DCurves,
