@@ -27,6 +27,12 @@ namespace Teltazo.SolidsSharp.Core
             if (!assertValid) Fails();
         }
 
+        /// <summary>Fails with the message when the condition does not hold.</summary>
+        public static void IsTrue(bool assertValid, string msg)
+        {
+            if (!assertValid) Fails(msg);
+        }
+
         /// <summary>
         /// Does nothing in this build, whatever the argument.
         /// </summary>

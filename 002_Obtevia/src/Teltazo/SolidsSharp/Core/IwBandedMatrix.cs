@@ -9,7 +9,7 @@ namespace Teltazo.SolidsSharp.Core
     /// The band is stored one row at a time: column k of row i holds element (i, i - subDiagonal +
     /// k), so a full row has sub + super + 1 slots.
     /// </summary>
-    class IwBandedMatrix
+    partial class IwBandedMatrix
     {
         protected int m_subDiagonal;
         protected int m_superDiagonal;

@@ -138,7 +138,7 @@ namespace Teltazo.SolidsSharp.Core
             };
         }
 
-        public void LoadFromIntersection(object cpObject, IwSolutionEnd crSolutionEnd, int lOffset)
+        public void LoadFromIntersection(object cpObject, IwSolutionEnd crSolutionEnd, int lOffset = 0)
         {
             // These checks are separate ifs, not else ifs; an object matching more than one type
             // takes the settings of the last check it matches.
@@ -166,7 +166,7 @@ namespace Teltazo.SolidsSharp.Core
             }
         }
 
-        public void Merge(IwVector3d sVertexPoint, double dTolerance, List<Edge> pOptNewEdges, List<IwVertex> pOptNewVertices)
+        public void Merge(IwVector3d sVertexPoint, double dTolerance, List<Edge> pOptNewEdges = null, List<IwVertex> pOptNewVertices = null)
         {
             IwVertex pVertex;
             double dDeviation;

@@ -305,7 +305,7 @@ namespace Teltazo.SolidsSharp.Curve
             iw.ApproximateCurve(IwApproxAlgorithmType.Hermite, array, distanceTol, out double maxError, out offset, false);
         }
 
-        public void DampenKnotSpacing(double dMaximumDeltaFactor, int lMultiplicityOfNewKnots)
+        public void DampenKnotSpacing(double dMaximumDeltaFactor, int lMultiplicityOfNewKnots = 1)
         {
             // Adding knots breaks any special knot pattern that was recorded, so the type is reset
             // before editing.

@@ -99,7 +99,7 @@ namespace Teltazo.SolidsSharp.Curve
         /// </summary>
         /// <param name="dNewKnot"></param>
         /// <param name="lNumKnotInsertions"></param>
-        public void InsertOneKnot(double dNewKnot, int lNumKnotInsertions)
+        public void InsertOneKnot(double dNewKnot, int lNumKnotInsertions = 1)
         {
             // Any explicit knot classification no longer holds once knots are inserted, so the
             // knot type is reset to unspecified.

@@ -247,7 +247,7 @@ namespace Teltazo.SolidsSharp.Curve
 				}
 			}
 		}
-		public static void SyncronizeKnotsOfCurves(List<IwBSplineCurve> rCurvesToSyncronize, double dToleranceForIdenticalKnots, double dOptMinimumKnotSpacing)
+		public static void SyncronizeKnotsOfCurves(List<IwBSplineCurve> rCurvesToSyncronize, double dToleranceForIdenticalKnots, double dOptMinimumKnotSpacing = 0.0)
 		{
 			// With fewer than two curves there is nothing to match.
 			if (rCurvesToSyncronize.Count < 2)

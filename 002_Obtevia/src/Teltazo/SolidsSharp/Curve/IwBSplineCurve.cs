@@ -261,7 +261,7 @@ namespace Teltazo.SolidsSharp.Curve
             double radius,
             double startAngle,
             double endAngle,
-            IwNurbCircleParam parameterization,
+            IwNurbCircleParam parameterization = IwNurbCircleParam.Quadric,
             int? optArcNum = null)
         {
             // The radius must be positive, and the result may only be 2D or 3D.

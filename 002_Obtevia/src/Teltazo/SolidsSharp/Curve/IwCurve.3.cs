@@ -195,4 +195,133 @@ public abstract partial class IwCurve
         double length = normal.Length();
         return length > 1e-14 * (1.0 + tangent.Length()) ? normal * (1.0 / length) : IwVector3d.Zero;
     }
+
+    /// <summary>An edit scope of the curve (edits inside it are reported when it ends).</summary>
+    public IwAObject.EditScoper CreateEditScope() => new IwAObject.EditScoper(this);
+
+    /// <summary>
+    /// Tests whether the curve is the cross section of a fillet: a planar curve that turns
+    /// one way between its ends. A circular arc (number 1, as IW_FSG_CIRCULAR) gives its
+    /// radius as rdEndTangentDelta and 1 as rdShape, the frame of the arc (origin at the
+    /// centre, x towards the start, y along the start tangent); any other such curve (number
+    /// 3, a blend curve) gives 0 and the ratio of its middle's distance from the chord to that
+    /// of the tangents' intersection as rdShape, the frame at the start (x along the start
+    /// tangent, y into the plane towards the curve). rdFractionalDistance is the chord length.
+    /// Straight curves are not fillet sections.
+    /// </summary>
+    public void TestForFilletCrossSection(double dTolerance, out bool rbIsFillet, out int rlCrossSectionNumber,
+        out double rdFractionalDistance, out double rdEndTangentDelta, out double rdShape, ref IwAxis2Placement rStart)
+    {
+        rbIsFillet = false;
+        rlCrossSectionNumber = 0;
+        rdFractionalDistance = 0.0;
+        rdEndTangentDelta = 0.0;
+        rdShape = 0.0;
+        IwExtent1d interval = NaturalInterval;
+        Evaluate1st(interval.Min, false, out IwVector3d p0, out IwVector3d t0);
+        Evaluate1st(interval.Max, true, out IwVector3d p1, out IwVector3d t1);
+        IwVector3d chord = p1 - p0;
+        double chordLength = chord.Length();
+        if (chordLength <= dTolerance || !(t0.Length() > 0.0) || !(t1.Length() > 0.0))
+            return;
+
+        const int count = 24;
+        var samples = new List<IwVector3d>(count + 1);
+        for (int i = 0; i <= count; i++)
+        {
+            EvaluatePoint(interval.Evaluate((double)i / count), out IwVector3d p);
+            samples.Add(p);
+        }
+        // Straight: every sample on the chord.
+        IwVector3d chordUnit = chord * (1.0 / chordLength);
+        double lineDeviation = 0.0;
+        foreach (var p in samples)
+        {
+            IwVector3d offset = p - p0;
+            lineDeviation = Math.Max(lineDeviation, (offset - chordUnit * offset.Dot(chordUnit)).Length());
+        }
+        if (lineDeviation <= dTolerance)
+            return;
+
+        // The plane through the start, the chord and the sample farthest from it.
+        IwVector3d normal = new IwVector3d(0.0, 0.0, 0.0);
+        double farthest = 0.0;
+        foreach (var p in samples)
+        {
+            IwVector3d n = chord.CrossProduct(p - p0);
+            double length = n.Length();
+            if (length > farthest)
+            {
+                farthest = length;
+                normal = n;
+            }
+        }
+        if (!(farthest > 0.0))
+            return;
+        normal = normal * (1.0 / farthest);
+        foreach (var p in samples)
+            if (Math.Abs((p - p0).Dot(normal)) > dTolerance)
+                return;
+
+        // Turning one way: the tangents' turn about the normal keeps its sign.
+        double previousSign = 0.0;
+        for (int i = 0; i <= count; i++)
+        {
+            Evaluate2nd(interval.Evaluate((double)i / count), i == count, out _, out IwVector3d d1, out IwVector3d d2);
+            double turn = d1.CrossProduct(d2).Dot(normal);
+            if (Math.Abs(turn) <= 1e-12 * Math.Pow(d1.Length(), 3) / Math.Max(chordLength, 1e-300))
+                continue;
+            double sign = Math.Sign(turn);
+            if (previousSign != 0.0 && sign != previousSign)
+                return;
+            previousSign = sign;
+        }
+
+        rdFractionalDistance = chordLength;
+        IwAxis2Placement circleFrame = new IwAxis2Placement(false);
+        IwGeometryUtilities.CircleFromPointsTangents(p0, t0, p1, t1, 2.0, out bool isCircle, ref circleFrame, out double radius,
+            out _, out _);
+        if (isCircle)
+        {
+            IwVector3d center = circleFrame.Origin;
+            bool onCircle = true;
+            foreach (var p in samples)
+            {
+                if (Math.Abs(p.DistanceBetween(center) - radius) > dTolerance)
+                {
+                    onCircle = false;
+                    break;
+                }
+            }
+            if (onCircle)
+            {
+                rbIsFillet = true;
+                rlCrossSectionNumber = 1;
+                rdEndTangentDelta = radius;
+                rdShape = 1.0;
+                rStart = circleFrame;
+                return;
+            }
+        }
+
+        // A blend curve: the shoulder ratio of the middle against the tangents' corner.
+        IwVector3d x = t0.Unit();
+        IwVector3d y = normal.CrossProduct(x);
+        if ((samples[count / 2] - p0).Dot(y) < 0.0)
+            y = -y;
+        IwVector3d midChord = (p0 + p1) * 0.5;
+        double middleHeight = (samples[count / 2] - midChord).Length();
+        double shape = 0.0;
+        if (IwGeometryUtilities.LineLineIntersect(p0, p0 + t0, p1, p1 + t1, 1e-9 * (1.0 + chordLength), out IwVector3d corner))
+        {
+            double cornerHeight = (corner - midChord).Length();
+            if (cornerHeight > 0.0)
+                shape = middleHeight / cornerHeight;
+        }
+        rbIsFillet = true;
+        rlCrossSectionNumber = 3;
+        rdEndTangentDelta = 0.0;
+        rdShape = shape;
+        rStart = new IwAxis2Placement(p0, x, y);
+    }
 }

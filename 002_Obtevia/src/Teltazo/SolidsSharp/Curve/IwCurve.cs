@@ -63,7 +63,7 @@ public abstract partial class IwCurve : IwAObject
     /// </summary>
     /// <param name="crRotateNMove">Target axis placement to apply.</param>
     /// <param name="cpOptScale">An optional scale to apply.</param>
-    public abstract void Transform(IwAxis2Placement crRotateNMove, IwVector3d? cpOptScale);
+    public abstract void Transform(IwAxis2Placement crRotateNMove, IwVector3d? cpOptScale = null);
 
     /// <summary>
     /// Trims the curve to an interval.
@@ -463,7 +463,7 @@ public abstract partial class IwCurve : IwAObject
     /// Gives an approximate length of the curve using <see cref="ApproximateLength(IwExtent1d, int)"/>.
     /// </summary>
     /// <param name="lNumberOfSamplePoints">Number of polygon segments to use for the approximation.</param>
-    public virtual double ApproximateLength(int lNumberOfSamplePoints)
+    public virtual double ApproximateLength(int lNumberOfSamplePoints = 10)
     {
         IwExtent1d intv = NaturalInterval;
         return ApproximateLength(intv, lNumberOfSamplePoints);
@@ -2790,7 +2790,7 @@ public abstract partial class IwCurve : IwAObject
     /// <summary>
     /// Calculates the length of the curve within an interval.
     /// </summary>
-    public double Length(IwExtent1d interval, double accuracy)
+    public double Length(IwExtent1d interval, double accuracy = 1e-6)
     {
         Length(interval, accuracy, out double len);
         return len;

@@ -2623,7 +2623,7 @@ namespace Teltazo.SolidsSharp.Surface
           List<IwBSplineCurve> railCurves,
           List<IwBSplineCurve> crossSections,
           out IwBSplineSurface rpNewSurf,
-          List<IwBSplineCurve> optNewRailCrvs)
+          List<IwBSplineCurve> optNewRailCrvs = null)
         {
             CreateRationalCrosssectionsSweeperSurface(railCurves, crossSections, out rpNewSurf, optNewRailCrvs);
             IwAssert.NotNull(rpNewSurf);

@@ -8,7 +8,7 @@ using Obtevia.Utils;
 /// Scans every control point of the net, keeping the lNumToFind nearest and farthest by squared
 /// distance.
 /// </summary>
-public class IwNURBSRef
+public partial class IwNURBSRef
 {
     public static void find_net_extrema(IwNurbsSurface pSur,
                           IwVector3d rTestPoint,

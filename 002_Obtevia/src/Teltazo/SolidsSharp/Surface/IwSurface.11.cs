@@ -23,7 +23,7 @@ namespace Teltazo.SolidsSharp.Surface
         /// continuity). maxDistToSurf is the achieved deviation. Error when nothing is made.
         /// </summary>
         public virtual IwStatus LiftCurve(IwExtent2d uvDomain, IwCurve uvCurveToLift, IwExtent1d interval, double tol,
-            out double maxDistToSurf, out IwCurve curve, bool skipContinuityChecks)
+            out double maxDistToSurf, out IwCurve curve, bool skipContinuityChecks = false)
         {
             maxDistToSurf = 0.0;
             curve = null;

@@ -28,7 +28,7 @@ public abstract partial class IwSurface : IwAObject
 
    public abstract void SwapUV();
 
-   public abstract void Transform(IwAxis2Placement crRotateNMove, IwVector3d? cpOptScale);
+   public abstract void Transform(IwAxis2Placement crRotateNMove, IwVector3d? cpOptScale = null);
 
    public abstract void TrimWithDomain(IwExtent2d crTrimUVDomain);
 
