@@ -3,6 +3,8 @@ using Teltazo.SolidsSharp.Surface;
 using Obtevia.GeometryOperations;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;
+using OblaVio.Projection;
+using Obtevia.Utils;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -29,6 +31,25 @@ public static class ProjectionSurfaceDetection
     ///   <item>Keine Brep-Fläche parallel → die berechnete Ebene wird zurückgegeben.</item>
     /// </list>
     /// </summary>
+    /// <summary>
+    /// The placed breps projected onto their projection plane (see DetectProjectionPlane) as
+    /// one planar brep, with onlyOuter keeping only the outer outlines; an error text when there
+    /// is nothing to project or the projection is empty.
+    /// </summary>
+    public static (Brep projection, string? error) GetProjectionBrep(this List<OblaVio.BrepVariants.LabeledBrep> labeledBreps, bool onlyOuter)
+    {
+        var placed = labeledBreps?.Where(lb => !lb.IsEmpty()).ToList();
+        if (placed.IsNullOrEmpty())
+            return (Brep.Empty(), "No geometry to project.");
+
+        IwPlane plane = placed.DetectProjectionPlane();
+        var breps = placed.Select(lb => lb.Brep.GetTransformedClone(lb.Transformation)).ToList();
+        Brep projection = ProjectionUtils.ProjectOntoSurface(breps, plane, onlyOuter);
+        if (projection.IsEmpty())
+            return (projection, "The projection of the geometry is empty.");
+        return (projection, null);
+    }
+
     public static IwPlane DetectProjectionPlane(this List<OblaVio.BrepVariants.LabeledBrep> labeledBreps)
     {
         // The plane is fitted only to points sampled along the brep edges, so face interiors have

@@ -673,7 +673,7 @@ namespace Obtevia.Quantities
             // Only main thickness faces get extended surfaces, because GetSurface receives the
             // membership test as its extend flag. The default angle tolerance is 20 degrees.
             var frame = creator.CreateFrame(brep.EnumerateFaces().Select(f => GetSurface(in creator, brep, f, mainThicknessFaces.Contains(f))), new[] {surface}, b,
-                angleTolRadians ?? IwMath.DegreesToRadians(20.0));
+                angleTolRadians ?? IwMath.DegreesToRadians(20.0), false);
             if (frame is null)
             {
                 return default;
@@ -778,7 +778,7 @@ namespace Obtevia.Quantities
             var gray = new HashSet<IwEdge>();
             foreach (var edge in ig.Edges())
             {
-                var facesBelongingThisEdge = edge.Surfaces().Select(surf => GetFace(surf)).Where(face => !face.IsNull());
+                var facesBelongingThisEdge = edge.Surfaces().Select(surf => GetFace(surf)).Where(face => face.HasValue && !face.Value.IsNull()).Select(face => face.Value);
                 // An edge touching any must-use face is always kept, even if it also lies on a
                 // face that must not be used.
                 if (!facesMustBeUsed.Any(f => facesBelongingThisEdge.Contains(f)))
@@ -1143,8 +1143,8 @@ namespace Obtevia.Quantities
                         // Each edge use is sampled once, at parameter 0.5. The tangent is reversed
                         // for opposite-oriented uses so that it follows the loop direction.
                         var tuple = wire.Item1.Evaluate1st(0.5);
-                        IwVector3d point = tuple.point;
-                        IwVector3d direction = tuple.direction;
+                        IwVector3d point = tuple.p;
+                        IwVector3d direction = tuple.d1;
                         if (wire.Item2 == IwOrientationType.OppositeOrientation)
                         {
                             direction = -direction;
@@ -1156,7 +1156,7 @@ namespace Obtevia.Quantities
                             // The cross product of the face normal and the loop tangent gives a
                             // direction lying in the surface, across the edge.
                             var versor = providedSurfaceNormal.Value.CrossProduct(direction);
-                            foreach (var connectedSurface in wire.Item1.Get().EnumerateSurfaces())
+                            foreach (var connectedSurface in wire.Item1.Surfaces())
                             {
                                 if (connectedSurface == face.Surface)
                                 {

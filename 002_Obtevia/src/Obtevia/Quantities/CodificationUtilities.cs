@@ -40,7 +40,7 @@ namespace Obtevia.Quantities
         {
             return new List<MeasureDefinitionItem>
             {
-                new MeasureDefinitionItem("Default", default(CostCalculationItem), Calculators.CreateDefaultParameters(QuantityCalculator.CalculatorType.Volume), new Unit(UnitName.CubicMeters))
+                new MeasureDefinitionItem("Default", default(CostCalculationItem), Calculators.CreateDefaultParameters(QuantityCalculator.CalculatorType.Volume), new Unit(UnitName.CubicMeter))
             };
         }
 

@@ -303,7 +303,7 @@ namespace Obtevia.Quantities
             // the allowed angular deviation.
             var maxAngularDeviation = IwMath.DegreesToRadians(20);
             var iGCreator = new IntersectionGraphCreator();
-            var frame = iGCreator.CreateFrame(boundingSurfaces, Std.Enumerate(new[] { sectionSurface }), tol, maxAngularDeviation);
+            var frame = iGCreator.CreateFrame(boundingSurfaces, Std.Enumerate(new[] { sectionSurface }), tol, maxAngularDeviation, false);
             if (frame is null) return null;
 
             // Seam curves of the section surface are merged into the frame so the graph closes
@@ -440,7 +440,7 @@ namespace Obtevia.Quantities
         {
             // Slab faces are projected onto the section plane so the clip happens in one plane
             // with the wall section.
-            var projectedFaces = floorSlabFaces.Select(f => f.ConvertToBrep()).ProjectOntoSurface(sectionPlane);
+            var projectedFaces = ProjectionUtils.ProjectOntoSurface(floorSlabFaces.Select(f => f.ConvertToBrep()), sectionPlane, false);
             var areaGrossBrepSlabsIntersected = new Brep(areaGrossIwBrep).IntersectWith(projectedFaces, IGBooleanMode.Shell);
 
             if (areaGrossBrepSlabsIntersected != null)
