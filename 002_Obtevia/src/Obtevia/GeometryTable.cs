@@ -2499,12 +2499,12 @@ namespace Obtevia
 
 		public static class FSPUtils
 		{
-			public static async Task<(IwSurface, bool)> GetFaceSurface(FullSubentPath fsp)
+			public static async Task<(IwSurface surface, bool normalIsOutward)> GetFaceSurface(FullSubentPath fsp)
 			{
 				var optPair = await GetFace(fsp);
 				return GetFaceSurface(optPair);
 			}
-			public static (IwSurface, bool) GetFaceSurface((Face, TransformSRT)? optPair)
+			public static (IwSurface surface, bool normalIsOutward) GetFaceSurface((Face, TransformSRT)? optPair)
 			{
 				if (!optPair.HasValue)
 					return (null, false);

@@ -137,16 +137,16 @@ namespace Obtevia
 
         /// <summary>
         /// Splitting into separate products is refused for an element with more than one instance
-        /// path, one that contains elements, or one that has a ClassifiesElement relation.
+        /// path, a spatial structure that contains elements, or a type that defines objects.
         /// </summary>
         public static bool AllowedToSplitInMultipleProducts(QGuid guid, RelationTableState relationTable, List<GeometryTable.InstancePath> paths)
         {
             if (paths.Count() > 1)
                 return false;
             var relTypes = relationTable.GetEnumerator(guid).Select(rel => rel.Item2);
-            if (relTypes.Contains(GuidRelationEnum.ContainsElements))
+            if (relTypes.Contains(GuidRelationEnum.SpatialStructureToProduct))
                 return false;
-            if (relTypes.Contains(GuidRelationEnum.ClassifiesElement))
+            if (relTypes.Contains(GuidRelationEnum.DefinesTypeToObject))
                 return false;
             return true;
         }

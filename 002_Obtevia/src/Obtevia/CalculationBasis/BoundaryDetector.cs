@@ -471,7 +471,7 @@ namespace Obtevia.CalculationBasis
         /// leaves here with no bounding attributes or marks. Edges with no accepted attribute have
         /// no entry in the mapping.
         /// </summary>
-        public static async Task<Boundary> ConvertToBoundary(Brep brep, double tol, bool tryToSimplify)
+        public static async Task<Boundary> ConvertToBoundary(Brep brep, double tol, bool tryToSimplify = false)
         {
             var mapping = new Dictionary<Edge, BoundingElementsFinder.BoundingInfo>();
             foreach (var edge in brep.EnumerateEdges())

@@ -12,6 +12,7 @@ using static Obtevia.MicroIfc.DeclarationTable;
 using static Obtevia.MicroIfc.RelationTable;
 using Obtevia.Utils;
 using OblaVio.Booleans;
+using OblaVio.Booleans.IntersectionGraph;
 using OblaVio.BrepAnalysis;
 using OblaVio.BrepCompare;
 using OblaVio.BrepTranslation;
@@ -70,8 +71,8 @@ namespace Obtevia.CalculationBasis
 			var geomTree = await _model.GetGeometry();
 			var declarations = await _model.GetDeclarationTable();
 			var relations = await _model.GetRelationTable();
-			var leadSurfacePaths = new Dictionary<Utils.QGuid, List<GeometryTable.InstancePath>>();
-			var topProductPaths = new Dictionary<Utils.QGuid, List<GeometryTable.InstancePath>>();
+			var leadSurfacePaths = new Dictionary<QGuid, List<GeometryTable.InstancePath>>();
+			var topProductPaths = new Dictionary<QGuid, List<GeometryTable.InstancePath>>();
 			var instancePaths = new HashSet<GeometryTable.InstancePath>();
 			foreach (var product in products)
 			{
@@ -347,7 +348,18 @@ namespace Obtevia.CalculationBasis
 					}
 				}
 
-				result = result.IsEmpty() ? faceResult : result.DoBoolean(faceResult, IwBooleanOperationType.Union, _tol);
+				if (result.IsEmpty())
+				{
+					result = faceResult;
+				}
+				else
+				{
+					// The per-face regions are sheets, so they are united as shells.
+					var united = result.UniteWith(faceResult, IGBooleanMode.Shell);
+					if (united == null || united.Value.IsEmpty())
+						return Brep.Empty();
+					result = united.Value;
+				}
 			}
 
 			return result;
@@ -621,7 +633,7 @@ namespace Obtevia.CalculationBasis
 			{
 				if (copy == null || copy.FindAttribute<FaceInfoAttrib>() != null)
 					return;
-				var clone = this.CloneT<FaceInfoAttrib>();
+				var clone = CloneUtils.CloneT(this);
 				copy.AddAttribute(clone);
 			}
 		}
@@ -719,8 +731,8 @@ namespace Obtevia.CalculationBasis
 			var result = new List<IwCurve>();
 			if (curve is IwLine line)
 			{
-				if (DoubleCompare.Zero(Misc.DistToPlane(line.StartPoint, plane.Point, plane.Normal), tol) &&
-					DoubleCompare.Zero(Misc.DistToPlane(line.EndPoint, plane.Point, plane.Normal), tol))
+				if (DoubleCompare.Zero(DistToPlane(line.StartPoint, plane.Point, plane.Normal), tol) &&
+					DoubleCompare.Zero(DistToPlane(line.EndPoint, plane.Point, plane.Normal), tol))
 				{
 					return new List<IwCurve> { curve };
 				}
@@ -730,7 +742,7 @@ namespace Obtevia.CalculationBasis
 
 			if (curve is IwPlanarCurve planarCurve)
 			{
-				if (DoubleCompare.Zero(Misc.DistToPlane(planarCurve.Position.Origin, plane.Point, plane.Normal), tol))
+				if (DoubleCompare.Zero(DistToPlane(planarCurve.Position.Origin, plane.Point, plane.Normal), tol))
 				{
 					if (planarCurve.Position.ZAxis.IsParallelTo(plane.Normal, tol))
 					{

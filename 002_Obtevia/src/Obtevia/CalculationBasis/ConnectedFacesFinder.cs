@@ -189,13 +189,13 @@ public class ConnectedFacesFinder
   }
 
   private static IEnumerable<(Edge thisEdge, IwExtent1d intvThis, Edge otherEdge, IwExtent1d intvOther)> ConnectedEdges(
-    FaceData faceData, Brep brep, Transformations.TransformSRT brepToWorld, double tol)
+    FaceData faceData, Brep brep, OblaVio.Transformations.TransformSRT brepToWorld, double tol)
   {
     foreach (var e in faceData.Face.EnumerateEdges())
     foreach (var otherEdge in brep.EnumerateEdges())
     {
       // A face without a path is taken to be in world coordinates already.
-      var eToWorld = faceData.Path is not null ? faceData.Path.LeafToWorld() : Transformations.TransformSRT.Identity();
+      var eToWorld = faceData.Path is not null ? faceData.Path.LeafToWorld() : OblaVio.Transformations.TransformSRT.Identity();
       // Only overlaps that report both parameter intervals are used; overlaps missing either
       // interval are dropped.
       if (e.AreOverlappingEdges(eToWorld, otherEdge, brepToWorld, tol, out var otherI,
@@ -239,8 +239,8 @@ public class ConnectedFacesFinder
     
     var geomTable = await model.GetGeometry();
 
-    var transformSrt = faceData.Path?.LeafToWorld() ?? Transformations.TransformSRT.Identity();
-    var extents3d = BoundingBoxes.BoundingBoxUtilities.CalculateExtents(faceData.Face, transformSrt);
+    var transformSrt = faceData.Path?.LeafToWorld() ?? OblaVio.Transformations.TransformSRT.Identity();
+    var extents3d = OblaVio.BoundingBoxes.BoundingBoxUtilities.CalculateExtents(faceData.Face, transformSrt);
     // A face with no computable extents has no near elements, so the list stays empty.
     if (extents3d is null) return paths;
 

@@ -191,9 +191,9 @@ public static class MetaDataUtils
     var dot = refNormal.Value.Dot(in axisNormal);
     // When the reference normal points outward, the dot-product sign is read the other way round.
     if (leadSurfacesWorld.ReferenceSurfaceNormalIsOutward())
-      return Positive(dot, 1e-10) ? IwOrientationType.OppositeOrientation : IwOrientationType.SameOrientation;
+      return dot.Positive(1e-10) ? IwOrientationType.OppositeOrientation : IwOrientationType.SameOrientation;
 
-    return Positive(dot, 1e-10) ? IwOrientationType.SameOrientation : IwOrientationType.OppositeOrientation;
+    return dot.Positive(1e-10) ? IwOrientationType.SameOrientation : IwOrientationType.OppositeOrientation;
   }
 
   private struct MaterialInterval(Material? material, IwExtent1d interval, LeadSurfaces leadSurfaces, bool flipped, QGuid partGuid)
@@ -209,7 +209,7 @@ public static class MetaDataUtils
       // Two intervals can match only if both have a material or both have none.
       if (Material == null != (other.Material == null)) return false;
       if (Material != null && other.Material != null && !other.Material.Id.Equals(Material.Id)) return false;
-      if (!Equal(other.Interval.Min, Interval.Min, tol) || !Equal(other.Interval.Max, Interval.Max, tol)) return false;
+      if (!other.Interval.Min.Equal(Interval.Min, tol) || !other.Interval.Max.Equal(Interval.Max, tol)) return false;
       return true;
     }
   }
@@ -294,7 +294,7 @@ public static class MetaDataUtils
     // ends the whole rebuild with an error.
     for (var i = 0; i < intervals.Count - 1; i++)
     {
-      if (!Equal(intervals[i].Interval.Max, intervals[i + 1].Interval.Min, tol))
+      if (!intervals[i].Interval.Max.Equal(intervals[i + 1].Interval.Min, tol))
         return ErrorLayerData(new CalculationError(QLogLevel.Error, $"Error in {nameof(ReconstructMaterialLayers)}: overlapping intervals", null, productGuid));
     }
 
@@ -343,7 +343,7 @@ public static class MetaDataUtils
     var flipped = false;
     // Swapping keeps Min at or below Max; Flipped records that the part's reference side lies on
     // the far end of its interval.
-    if (Less(d2, d1, 1e-10))
+    if (d2.Less(d1, 1e-10))
     {
       Std.Swap(ref d1, ref d2);
       flipped = true;
@@ -355,6 +355,6 @@ public static class MetaDataUtils
   /// <returns>Points sampled along the curve, moved along the curve normal by the given offset.</returns>
   private static IwVector3d[] GetOffsetSamples(this IwCurve curve, double offset)
   {
-    return curve.SampleCurveParams(curve.NaturalInterval).Select(p => curve.EvaluatePoint3d(p) + curve.EvaluateNormalVector(p) * offset).ToArray();
+    return curve.SampleCurveParams(curve.NaturalInterval, true, true, false, 4).Select(p => curve.EvaluatePoint3d(p) + curve.EvaluateNormalVector(p) * offset).ToArray();
   }
 }

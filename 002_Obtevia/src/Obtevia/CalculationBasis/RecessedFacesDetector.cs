@@ -332,7 +332,7 @@ namespace Obtevia.CalculationBasis
         {
             foreach (Face face in faces)
             {
-                foreach (Face adjacentFace in face.EnumerateAdjacentFaces())
+                foreach (Face adjacentFace in face.EnumerateAdjacentFaces(false))
                 {
                     if (faces.Contains(adjacentFace))
                         continue;
@@ -629,7 +629,7 @@ namespace Obtevia.CalculationBasis
         {
             Face? result = null;
 
-            foreach (Face otherFace in face.EnumerateAdjacentFaces())
+            foreach (Face otherFace in face.EnumerateAdjacentFaces(false))
             {
                 if (targetFaces.Contains(otherFace))
                 {
@@ -655,7 +655,7 @@ namespace Obtevia.CalculationBasis
 
             foreach (Face face in recess)
             {
-                foreach (Face adjacentFace in face.EnumerateAdjacentFaces())
+                foreach (Face adjacentFace in face.EnumerateAdjacentFaces(false))
                 {
                     if (targetFaces.Contains(adjacentFace) || recess.Contains(adjacentFace))
                         continue;
@@ -711,7 +711,7 @@ namespace Obtevia.CalculationBasis
                 foreach (Face face in facesToCheck)
                 {
                     using var checkout = ObjectPool.CheckoutList<Face>(4, out List<Face> adjacentOutsideFaces);
-                    foreach (Face adjacentFace in face.EnumerateAdjacentFaces())
+                    foreach (Face adjacentFace in face.EnumerateAdjacentFaces(false))
                     {
                         if (facesToCheck.Contains(adjacentFace))
                             continue;
@@ -1069,7 +1069,7 @@ namespace Obtevia.CalculationBasis
                     if (referenceFaces.Contains(edgeFace))
                         continue;
 
-                    if (edgeFace.EnumerateAdjacentFaces().Any(af => opposingFaces.Contains(af)))
+                    if (edgeFace.EnumerateAdjacentFaces(false).Any(af => opposingFaces.Contains(af)))
                         borderFaces.Add(edgeFace);
                 }
             }

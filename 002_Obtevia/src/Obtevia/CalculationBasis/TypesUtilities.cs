@@ -188,7 +188,7 @@ namespace Obtevia.CalculationBasis
         /// Climbs from a building element part through its parents until it reaches a non-part
         /// object. It returns an invalid guid if the chain runs out before that.
         /// </summary>
-        public static QGuid TopNonPartObj(QGuid guid, DeclarationTableState declarations, RelationTableState relations, ScopeFilter scopeFilter)
+        public static QGuid TopNonPartObj(this QGuid guid, DeclarationTableState declarations, RelationTableState relations, ScopeFilter scopeFilter)
         {
             QGuid obj = guid;
             while (obj.IsValid && declarations.IsOfType(obj, IfcObjectDefinitionEnum.IfcBuildingElementPart))

@@ -54,7 +54,7 @@ namespace Obtevia.GeometryOperations
 		/// <returns>Detected lead surfaces. Null if none were detected, or multiple valid detection exist. </returns>
 		public static LeadSurfaces DetectLeadSurfaces(this IEnumerable<LabeledBrep> breps, IEnumerable<IwVector3d> optPointsOnRefSurface, double distTol, double angleTolDeg)
 		{
-			var result = CalculationBasis.LeadSurfaceCalc.Method == CalculationBasis.EMethod.MPhi ?
+			var result = CalculationBasis.LeadSurfaceCalc.Method == CalculationBasis.LeadSurfaceCalc.EMethod.FaceClustering ?
 				LeadSurfaceDetectionMI.DetectLeadSurfacesMI(breps, optPointsOnRefSurface, distTol, angleTolDeg) :
 				DetectLeadSurfaces(breps, optPointsOnRefSurface, null, distTol, angleTolDeg).ToEnumerable().ToList();
 			// The MPhi method can return several candidate results; this entry point only accepts
@@ -90,7 +90,7 @@ namespace Obtevia.GeometryOperations
 		/// <returns>Detected lead surfaces. Null if none were detected, or multiple valid detection exist. </returns>
 		public static LeadSurfaces DetectLeadSurfaces(this IEnumerable<LabeledBrep> breps, double knownThickness, IEnumerable<IwVector3d> optPointsOnRefSurface, double distTol)
 		{
-			var result = CalculationBasis.LeadSurfaceCalc.Method == CalculationBasis.EMethod.MPhi ?
+			var result = CalculationBasis.LeadSurfaceCalc.Method == CalculationBasis.LeadSurfaceCalc.EMethod.FaceClustering ?
 				LeadSurfaceDetectionMI.DetectLeadSurfacesMI(breps, knownThickness, optPointsOnRefSurface, distTol) :
 				DetectLeadSurfaces(breps, optPointsOnRefSurface, knownThickness, distTol, 0.01).ToEnumerable().ToList();
 			if (result is { Count: 1 })
@@ -123,7 +123,7 @@ namespace Obtevia.GeometryOperations
 		/// <returns>All detected composite face sets for all possible combinations of first and second surfaces.</returns>
 		public static List<LeadSurfaces> DetectCompositeLeadSurfaces(this IEnumerable<LabeledBrep> breps, IEnumerable<IwVector3d> optPointsOnRefSurface, double distTol, double angleTolDeg)
 		{
-			if (CalculationBasis.LeadSurfaceCalc.Method == CalculationBasis.EMethod.MPhi)
+			if (CalculationBasis.LeadSurfaceCalc.Method == CalculationBasis.LeadSurfaceCalc.EMethod.FaceClustering)
 			{
 				return LeadSurfaceDetectionMI.DetectLeadSurfacesMI(breps, optPointsOnRefSurface, distTol, angleTolDeg);
 			}
@@ -147,7 +147,7 @@ namespace Obtevia.GeometryOperations
 		/// <returns>All detected composite face sets for all possible combinations of first and second surfaces.</returns>
 		public static List<LeadSurfaces> DetectCompositeLeadSurfaces(this IEnumerable<LabeledBrep> breps, double knownThickness, IEnumerable<IwVector3d> optPointsOnRefSurface, double distTol)
 		{
-			if (CalculationBasis.LeadSurfaceCalc.Method == CalculationBasis.EMethod.MPhi)
+			if (CalculationBasis.LeadSurfaceCalc.Method == CalculationBasis.LeadSurfaceCalc.EMethod.FaceClustering)
 			{
 				return LeadSurfaceDetectionMI.DetectLeadSurfacesMI(breps, knownThickness, optPointsOnRefSurface, distTol);
 			}
@@ -385,7 +385,7 @@ namespace Obtevia.GeometryOperations
 						var orientation = (faces[i].SurfaceNormalIsOutward() == oposing) ? IwOrientationType.SameOrientation : IwOrientationType.OppositeOrientation;
 						// The library's approximate area is used when available; otherwise the
 						// area is computed with the 1cm² accuracy threshold.
-						var a = faces[i].ApproximateArea() ?? BrepAnalysis.CalculateFaceArea(faces[i], _accFaceArea); // Area used in computation and result.
+						var a = faces[i].ApproximateArea(7) ?? BrepAnalysis.CalculateFaceArea(faces[i], _accFaceArea); // Area used in computation and result.
 						AddToFaceSets(brep, i, surface, orientation, a * scating, faceSets, guideSurface, distanceTol);
 					}
 				}
@@ -423,6 +423,17 @@ namespace Obtevia.GeometryOperations
 			newFaceSet.SharedOffset = surface.OffsetFromGuideSurface(guideSurface);
 			newFaceSet.SharedOrientation = faceOrientationToGuide;
 			faceSets.Add(newFaceSet);
+		}
+
+		/// <summary>
+		/// A face joins a set when it faces the guide the same way as the set and lies at the
+		/// set's offset from the guide surface (within the distance tolerance).
+		/// </summary>
+		private static bool BelongsToLeadFaceSet(IwSurface surface, IwOrientationType faceOrientationToGuide, in LeadFaceSet faceSet, IwSurface guideSurface, double distanceTol)
+		{
+			if (faceSet.SharedOrientation != faceOrientationToGuide)
+				return false;
+			return DoubleCompare.Equal(surface.OffsetFromGuideSurface(guideSurface), faceSet.SharedOffset, distanceTol);
 		}
 
 		private static void AddToFaceSet(LabeledBrep brep, int faceId, double area, ref LeadFaceSet faceSet)

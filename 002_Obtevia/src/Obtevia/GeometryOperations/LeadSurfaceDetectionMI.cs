@@ -560,7 +560,7 @@ namespace Obtevia.GeometryOperations
 
             // A zero median means the clusters lie on the same surface. This is reported as
             // success with thickness zero and avoids dividing by zero.
-            if (DoubleCompare.Zero(medianDistance, tolerance : 1e-10))
+            if (DoubleCompare.Zero(medianDistance, tol: 1e-10))
             {
                 thickness = 0;
                 return true;
@@ -643,7 +643,7 @@ namespace Obtevia.GeometryOperations
 
 
                 // A zero scale cannot be inverted, so only a negated translation is used instead.
-                TransformSRT strt = DoubleCompare.Equal(TransfClosestBrep.Scale, 0, tolerance: 1e-10)
+                TransformSRT strt = DoubleCompare.Equal(TransfClosestBrep.Scale, 0, tol: 1e-10)
                     ? new TransformSRT(-TransfClosestBrep.Translation, TransfClosestBrep.XAxis, TransfClosestBrep.YAxis, 1)
                     : TransfClosestBrep.Invert();
                 foreach (Face face in otherCluster.Faces(breps))
@@ -1299,7 +1299,7 @@ namespace Obtevia.GeometryOperations
 
             public bool Equals(double lhs, double rhs)
             {
-                return DoubleCompare.Equal(lhs, rhs, tolerance: Tol);
+                return DoubleCompare.Equal(lhs, rhs, tol: Tol);
             }
 
             public int GetHashCode(double val)
@@ -1332,7 +1332,7 @@ namespace Obtevia.GeometryOperations
             public override IEnumerable<Face> EnumerateAdjacent(Face face)
             {
                 // A neighbour is reached only when every shared edge passes the tangency test.
-                return from f in face.EnumerateAdjacentFaces(realBreps: false)
+                return from f in face.EnumerateAdjacentFaces(false)
                        where !_notSpreadFaces.Contains(f)
                        where face.GetCommonEdges(f).All(edge => _commonEdgeAcceptor(edge, face, f))
                        select f;

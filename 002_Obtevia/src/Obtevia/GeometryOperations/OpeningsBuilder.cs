@@ -551,7 +551,7 @@ namespace Obtevia.GeometryOperations
 					if (CreateCoverPlanarCurve(planarTolerance, startVertexCCW.PrevCoEdge, startVertexCCW.Vertex,
 						endVertexCCW.NextCoEdge, endVertexCCW.Vertex) is SolutionPlanarCurve coverSolution)
 					{
-						yield return (Utils.Std.ToList(new SolutionPlanarCurve[] { coverSolution }), EBridgeType.eCover);
+						yield return (Obtevia.Utils.Std.ToList(new SolutionPlanarCurve[] { coverSolution }), EBridgeType.eCover);
 					}
 				}
 
@@ -561,20 +561,20 @@ namespace Obtevia.GeometryOperations
 				if (CreateExtrapolationPlanarCurveTo(true, planarTolerance, startVertexCCW.PrevCoEdge, startVertexCCW.Vertex,
 					endVertexCCW.NextCoEdge, endVertexCCW.Vertex) is SolutionPlanarCurve extrapolatedSolution)
 				{
-					yield return (Utils.Std.ToList(new SolutionPlanarCurve[] { extrapolatedSolution }), EBridgeType.eExtrapolation);
+					yield return (Obtevia.Utils.Std.ToList(new SolutionPlanarCurve[] { extrapolatedSolution }), EBridgeType.eExtrapolation);
 				}
 
 				if (CreateExtrapolationPlanarCurveTo(false, planarTolerance, endVertexCCW.NextCoEdge, endVertexCCW.Vertex,
 					startVertexCCW.PrevCoEdge, startVertexCCW.Vertex) is SolutionPlanarCurve extrapolation2)
 				{
-					yield return (Utils.Std.ToList(new SolutionPlanarCurve[] { extrapolation2 }), EBridgeType.eExtrapolation);
+					yield return (Obtevia.Utils.Std.ToList(new SolutionPlanarCurve[] { extrapolation2 }), EBridgeType.eExtrapolation);
 				}
 
 				// straight line
 				IwLine straightLine = CurveCreation.CreateLineSegment(planarEndPoint, planarStartPoint);
 				if (straightLine != null)  // sanity
 				{
-					yield return (Utils.Std.ToList(new SolutionPlanarCurve[] { new SolutionPlanarCurve(straightLine, endVertexCCW.Vertex, startVertexCCW.Vertex) }), EBridgeType.eLine);
+					yield return (Obtevia.Utils.Std.ToList(new SolutionPlanarCurve[] { new SolutionPlanarCurve(straightLine, endVertexCCW.Vertex, startVertexCCW.Vertex) }), EBridgeType.eLine);
 				}
 			}
 		}
@@ -637,7 +637,7 @@ namespace Obtevia.GeometryOperations
 								int newStartIndex = ((startIndex == 0) ? loop.Count : startIndex) - 1;
 								int newEndIndex = (endIndex + 1) % loop.Count; // consider overlay
 
-								foreach ((int newIndexStart, int newIndexEnd) in Utils.Std.Enumerate(
+								foreach ((int newIndexStart, int newIndexEnd) in Obtevia.Utils.Std.Enumerate(
 									(newStartIndex, newEndIndex),
 									(newStartIndex, endIndex),
 									(startIndex, newEndIndex)))

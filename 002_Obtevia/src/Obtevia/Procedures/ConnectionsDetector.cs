@@ -1,3 +1,4 @@
+using System;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Surface;
 using Obtevia.CalculationBasis;
@@ -269,15 +270,15 @@ namespace Obtevia.Procedures
 				var targetFaces = brep.Brep.GetFaces();
 				// The source face tolerance is carried into world space and then into the target
 				// brep's local space by multiplying both absolute scales.
-				var faceTolTransf = faceTol * faceToWorld.Scale.Abs() * worldToTargetBrep.Scale.Abs();
+				var faceTolTransf = faceTol * Math.Abs(faceToWorld.Scale) * Math.Abs(worldToTargetBrep.Scale);
 
 				foreach (var targetFace in targetFaces)
 				{
 					if (samplePoints.Any(p =>
 					{
 						var pTargetLocal = worldToTargetBrep.TransformPoint(p);
-						if (!targetFace.IsPointOnFace(pTargetLocal, checkOnPlane: true,
-							tolerance: faceTolTransf + targetFace.GetTolerance()))
+						if (!targetFace.IsPointOnFace(pTargetLocal, allowBoundary: true,
+							tol: faceTolTransf + targetFace.GetTolerance()))
 						{
 							return false;
 						}
@@ -316,7 +317,7 @@ namespace Obtevia.Procedures
 		private IList<IwVector3d> SampleFaceEdgesForBoxWorld(in Face face, IwExtent3d boxWorld,
 			TransformSRT faceToWorld)
 		{
-			var faceTolWorld = face.GetTolerance() * faceToWorld.Scale.Abs();
+			var faceTolWorld = face.GetTolerance() * Math.Abs(faceToWorld.Scale);
 			var worldToFace = faceToWorld.Invert();
 			return face.EnumerateEdges()
 				.SelectMany(edge => DetectionUtilities.SampleEdge(in edge, boxWorld, worldToFace,

@@ -302,7 +302,7 @@ namespace Obtevia.Procedures
           brepData.RemoveOpeningFaces(brepData.Distance.Value, brepData.Distance.Value);
       }
 
-      private static bool TryToFindIntersection(IwSurface resSurface, Vertex vertex, IwVector3d direction, out IwVector3d resPoint)
+      internal static bool TryToFindIntersection(IwSurface resSurface, Vertex vertex, IwVector3d direction, out IwVector3d resPoint)
       {
         using var _ = ObjectPool.CheckoutList<IwSolution>(16, out var solutions);
         resSurface.GlobalLineIntersect(resSurface.NaturalUVDomain, vertex.GetPoint(),

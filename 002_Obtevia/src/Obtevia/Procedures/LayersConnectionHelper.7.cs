@@ -212,7 +212,7 @@ namespace Obtevia.Procedures
                 ExactMatch, NoMatchPositive, NoMatchNegative
             }
         }
-        private class BrepIntersectionHandler
+        internal class BrepIntersectionHandler
         {
             private readonly Teltazo.SolidsSharp.Surface.IwSurface _referenceMajorSurface ;
             private readonly Teltazo.SolidsSharp.Surface.IwSurface _opposingMajorSurface;
@@ -323,7 +323,7 @@ namespace Obtevia.Procedures
                 resultBreps.Add(path, result);
             }
         }
-        private sealed class BrepData
+        internal sealed class BrepData
         {
             private readonly Dictionary<int, FaceData> _data = new Dictionary<int, FaceData>();
             private readonly double _tolerance;
@@ -448,7 +448,7 @@ namespace Obtevia.Procedures
                 return Math.Abs(faceData.Distance - refDist) > thickness * 2;
             }
         }
-        private sealed class FaceData
+        internal sealed class FaceData
         {
             public (double paramBeg, double paramEnd) Interval;
             public double Distance { get; private set; }

@@ -137,7 +137,7 @@ namespace Obtevia.Procedures
                         foreach (var face in resultFaces)
                         {
                             resultFsps.Add(new GeometryTable.FullSubentPath(instancePath,
-                                GeometryTable.SubentId.Create((uint)face.GetIndex(),
+                                GeometryTable.SubentId.Create(face.GetIndex(),
                                     GeometryTable.SubentId.EType.Face)));
                         }
                     }
