@@ -364,7 +364,7 @@ public static partial class CalculationUtilities
         // therefore has to check the error string rather than catch.
         try
         {
-            var projBrep = breps.ProjectOntoSurface(projIwSurface, onlyOuter);
+            var projBrep = ProjectionUtils.ProjectOntoSurface(breps, projIwSurface, onlyOuter);
             return (projBrep, null);
         }
         catch

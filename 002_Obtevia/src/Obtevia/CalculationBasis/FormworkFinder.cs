@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Surface;
 using static Obtevia.MicroIfc.DeclarationTable;
 using static Obtevia.MicroIfc.RelationTable;
 using OblaVio.BoundingBoxes;
@@ -115,7 +116,7 @@ namespace Obtevia.CalculationBasis
             var spatialTree = await _model.GetSpatialTree();
 
             // A face without extents gets no boundary and so no formwork.
-            if (faceData.Face.CalculateExtents(faceData.Path.LeafToWorld()) is not { } faceExtent)
+            if (BoundingBoxUtilities.CalculateExtents(faceData.Face, faceData.Path.LeafToWorld()) is not { } faceExtent)
             {
                 return boundaries;
             }

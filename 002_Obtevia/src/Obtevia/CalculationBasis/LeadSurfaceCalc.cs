@@ -252,11 +252,10 @@ namespace Obtevia.CalculationBasis
 
         public static async Task<(List<LeadSurfaces>? surfaces, List<LabeledBrep> breps, CalculationError? error)> GetCompositeLeadSurfacesWithBreps(this QGuid productGuid, Model model, ScopeFilter scopeFilter)
         {
-            var result = await (await model.GetGeometryCache()).GetCompositeLeadSurfaces(productGuid, model, scopeFilter, false);
-            var surfaces = result.surfaces;
+            var (surfaces, error) = await (await model.GetGeometryCache()).GetCompositeLeadSurfaces(productGuid, model, scopeFilter, false);
             var breps = await CalculationUtilities.GetLabeledBreps(productGuid, true, model, scopeFilter);
 
-            return (surfaces, breps, result.error);
+            return (surfaces, breps, error);
         }
 
         /// <summary>

@@ -219,7 +219,7 @@ namespace Obtevia.GeometryOperations
 					// and then reused for every loop.
 					if (pointCloud == null)
 					{
-						PlanarCurve.Tolerance planarTolerance = curve0.GetTolerance(parameter: 0.0, linearTolerance: _samplePointTolerance).Value;
+						PlanarCurve.Tolerance planarTolerance = curve0.GetTolerance(0.0, _samplePointTolerance).Value;
 						SamplerCache.SetSamplePointTolerance(planarTolerance.PlanarTolerance);
 						pointCloud = SamplerCache.GetSamplePoints(edgeIterator.Faces);
 					}
@@ -323,7 +323,7 @@ namespace Obtevia.GeometryOperations
 			if (_totalArea == null)
 			{
 				// Computed lazily once and cached; later changes to the brep do not update it.
-				_totalArea= _brep.EnumerateFaces().Sum(face => face.CalculateFaceArea(faceTolerance: 0.1));
+				_totalArea= _brep.EnumerateFaces().Sum(face => face.CalculateFaceArea(0.1));
 			}
 
 			return _totalArea.Value;
@@ -443,8 +443,8 @@ namespace Obtevia.GeometryOperations
 				parameter += step;
 			}
 
-			firstCurve.EvaluatePlanar(firstTrim, out IwVector3d _, out var startDer);
-			secondCurve.EvaluatePlanar(secondTrim, out IwVector3d _, out var endDer);
+			EvaluatePlanarWithDerivative(firstCurve, firstTrim, out IwVector3d _, out var startDer);
+			EvaluatePlanarWithDerivative(secondCurve, secondTrim, out IwVector3d _, out var endDer);
 			var curve = IwBSplineCurve.ApproximatePoints(polyLine, IwCurveParameterizationType.Centripetal,
 				startDer, endDer, periodic: false, tolerance: tolerance.PlanarTolerance);
 			if (curve == null)

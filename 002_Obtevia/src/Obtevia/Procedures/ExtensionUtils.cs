@@ -57,7 +57,7 @@ internal static partial class ExtensionUtils {
       try {
         var disposable2 = ObjectPool.CheckoutList(edgesUsesCount, out List<ManagedObjectPool.Checkout> ownership);
         try {
-          using ListDisposer<ManagedObjectPool.Checkout> _ = new(ownership);
+          using ListDisposer<ManagedObjectPool.Checkout> disposer = new(ownership);
           face.CreateOrientedTrimBoundary(true, true, loopEndIndices, boundary, out _, ownership);
           if (loopEndIndices.IsNullOrEmpty())
             return null;

@@ -64,7 +64,7 @@ namespace Obtevia.Procedures
             var relationTable = await model.GetRelationTable();
             // The check is made on the topmost non-part object, so a part inherits its owner's
             // eligibility.
-            var topProduct = TopNonPartObj(product, declarations, relationTable, scopeFilter);
+            var topProduct = product.TopNonPartObj(declarations, relationTable, scopeFilter);
             if (!topProduct.IsValid)
             {
                 return false;
@@ -78,7 +78,7 @@ namespace Obtevia.Procedures
         public static async Task<(bool, bool)> EvaluateProduct(QGuid product, Model model)
         {
             var declarations = await model.GetDeclarationTable();
-            var isIncorrectObject = IsNotConstructionElement(declarations, product);
+            var isIncorrectObject = !declarations.IsConstructionElement(product);
 
             MaterialTable materialTable = await model.GetMaterials();
             var hasLayerSets = materialTable.GetMaterialLayerSet(product) != null;
@@ -1498,7 +1498,7 @@ namespace Obtevia.Procedures
                 {
                     foreach (var position in GetSampleSurfacePositionsFromFace(face))
                     {
-                        var positionExt = new IwExtent3d(position, tol);
+                        var positionExt = new IwExtent3d(position).GetAbsoluteExpanded(tol);
                         // A sample is kept only if no earlier sample lies inside a box of
                         // tolerance size around it. Faces that share borders therefore do not
                         // count the same point twice.
@@ -1836,7 +1836,7 @@ namespace Obtevia.Procedures
                 var breps = new List<Brep>();
                 foreach (var product in productLayerGroup)
                 {
-                    var labeledBreps = await GetLabeledBreps(product, true, this._model, scopeFilter);
+                    var labeledBreps = await CalculationUtilities.GetLabeledBreps(product, true, this._model, scopeFilter);
                     breps.AddRange(labeledBreps.Select(labeledBrep => labeledBrep.Transformation.IsIdentity
                             ? labeledBrep.Brep
                             : labeledBrep.Brep.GetTransformedClone(labeledBrep.Transformation)));
@@ -1902,7 +1902,7 @@ namespace Obtevia.Procedures
 
             private async Task<bool> IsProductAdjacentToBrep(QGuid product, Brep brep, ScopeFilter scopeFilter)
             {
-                var labeledBreps = await GetLabeledBreps(product, false, _model, scopeFilter);
+                var labeledBreps = await CalculationUtilities.GetLabeledBreps(product, false, _model, scopeFilter);
 
                 foreach (var labeledBrep in labeledBreps)
                 {

@@ -63,7 +63,7 @@ namespace Obtevia.Procedures
             var detector = new ConnectionsDetector(model, true);
             var tracker = new FSPTracker();
 
-            var errorsConnDetect = new ErrorCollection();
+            var errorsConnDetect = new ErrorCollection("Connection detection");
             // Detection runs before anything moves, because connections must be read from the
             // original geometry. Its errors are kept apart and downgraded to warnings so the move
             // still goes ahead.
@@ -92,7 +92,7 @@ namespace Obtevia.Procedures
             // warnings, not errors.
             if (connectionsDetected)
             {
-                var errorsConn = new ErrorCollection();
+                var errorsConn = new ErrorCollection("Connection restoring");
                 await RestoreConnections(detector, model, tracker, scopeFilter, errorsConn);
                 if (!errorsConn.IsEmpty())
                 {

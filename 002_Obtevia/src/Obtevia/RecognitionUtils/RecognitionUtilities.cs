@@ -778,7 +778,7 @@ namespace Obtevia.RecognitionUtils
             {
                 // Each brep is cloned into world space first so every box is measured in the same
                 // basis.
-                var box = lbrep.Brep.GetTransformedClone(lbrep.Transformation).CalculatePseudoBox(basicBox: true, descriptivePoints: false, noBoundaryTest: false, basis: basis);
+                var box = lbrep.Brep.GetTransformedClone(lbrep.Transformation).CalculatePseudoBox(true, false, false, basis);
 
                 builder.AddBox(box);
             }
@@ -838,7 +838,7 @@ namespace Obtevia.RecognitionUtils
                 var localBasis = transformation.Invert().TransformBasis(basis); // invert scale and rotation to get basis in local space
                 foreach (var face in brep.Brep.GetFaces(group.FaceIds))
                 {
-                    var box = face.CalculatePseudoBox(basicBox: true, descriptivePoints: true, noBoundaryTest: false, basis: localBasis);
+                    var box = face.CalculatePseudoBox(true, true, false, localBasis);
                     if (box != null)
                     {
                         builder.AddBox(box.Value.GetTransformed(transformation));
@@ -852,7 +852,7 @@ namespace Obtevia.RecognitionUtils
         /// <summary>
         /// Gets pseudo box (with current <paramref name="basis"/>) encompassing all provided products, represented by Obtevia.ModelKernel.QGuid.
         /// </summary>
-        public static async Task<IwPseudoBox?> GetExtentsForProducts(IEnumerable<QGuid> products, Model model, ModelKernel.ScopeFilter scopeFilter, IwBasis basis)
+        public static async Task<IwPseudoBox?> GetExtentsForProducts(IEnumerable<QGuid> products, Model model, ScopeFilter scopeFilter, IwBasis basis)
         {
             if(products.IsNullOrEmpty())
             {
@@ -876,8 +876,9 @@ namespace Obtevia.RecognitionUtils
         {
             // The direction is that of the underlying edge curve, not corrected for the coedge
             // orientation.
-            coedge.Evaluate(normalizedParameter, out _, out var direction);
-            return direction;
+            Span<IwVector3d> pointAndDerivative = stackalloc IwVector3d[2];
+            coedge.Evaluate(normalizedParameter, 1, pointAndDerivative);
+            return pointAndDerivative[1];
         }
 
 

@@ -328,31 +328,4 @@ namespace Obtevia.Procedures.Resize
             return Task.CompletedTask;
         }
     }
-
-    public static class InstancePathExtentsExtensions
-    {
-        /// <summary>
-        /// The box around the placed bodies of the paths, aligned with the basis; null when no
-        /// path has a body.
-        /// </summary>
-        public static async Task<IwPseudoBox?> GetExtentsForPaths(this IEnumerable<InstancePath> paths, IwBasis basis)
-        {
-            var builder = new IwPseudoBoxBuilder(in basis);
-            bool any = false;
-            foreach (var path in paths)
-            {
-                var labeledBrep = await path.GetBrep();
-                if (labeledBrep.IsEmpty())
-                    continue;
-                var placed = labeledBrep.Brep.GetTransformedClone(labeledBrep.Transformation);
-                var box = placed.CalculatePseudoBox(true, false, false, in basis);
-                if (box.HasValue)
-                {
-                    builder.AddAlignedBox(box.Value);
-                    any = true;
-                }
-            }
-            return any ? builder.ToPseudoBox() : null;
-        }
-    }
 }

@@ -1670,7 +1670,7 @@ namespace Obtevia.Procedures.Resize
                 SideFaces = []
             };
 
-            var extentsOption = await paths.GetExtentsForPaths(basis);
+            var extentsOption = await RecognitionUtilities.GetExtentsForPaths(paths, basis);
 
             if (extentsOption == null)
             {
