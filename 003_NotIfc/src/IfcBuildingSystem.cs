@@ -49,42 +49,42 @@ namespace NotIfc {
 				Entry<IfcId> ownerHistory_2;
 				if( !ImportIO.TryFromIfcString( item, out ownerHistory_2 ) ) {
 					retVal = false;
-					Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcBuildingSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item );
+					Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcBuildingSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item );
 					ownerHistory_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 				}
 				item = ( 2 < data.Count ? data[2] : "$" );
 				Entry<IfcId> name_3;
 				if( !ImportIO.TryFromIfcString( item, out name_3 ) ) {
 					retVal = false;
-					Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcBuildingSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item );
+					Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcBuildingSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item );
 					name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 				}
 				item = ( 3 < data.Count ? data[3] : "$" );
 				Entry<IfcId> description_4;
 				if( !ImportIO.TryFromIfcString( item, out description_4 ) ) {
 					retVal = false;
-					Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcBuildingSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item );
+					Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcBuildingSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item );
 					description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 				}
 				item = ( 4 < data.Count ? data[4] : "$" );
 				Entry<IfcId> objectType_5;
 				if( !ImportIO.TryFromIfcString( item, out objectType_5 ) ) {
 					retVal = false;
-					Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcBuildingSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item );
+					Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcBuildingSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item );
 					objectType_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 				}
 				item = ( 5 < data.Count ? data[5] : "$" );
 				Entry<IfcBuildingSystemTypeEnum> predefinedType_6;
 				if( !ImportIO.TryFromIfcString( item, out predefinedType_6 ) ) {
 					retVal = false;
-					Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcBuildingSystem " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcBuildingSystemTypeEnum> from " + item );
+					Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcBuildingSystem " + id.ToIfcString() + " : Cannot parse Entry<Ifc4.IfcBuildingSystemTypeEnum> from " + item );
 					predefinedType_6 = new Entry<IfcBuildingSystemTypeEnum>( DataEntry.Null, IfcBuildingSystemTypeEnum.NULL );
 				}
 				item = ( 6 < data.Count ? data[6] : "$" );
 				Entry<IfcId> longName_7;
 				if( !ImportIO.TryFromIfcString( item, out longName_7 ) ) {
 					retVal = false;
-					Obtevia.Messages.Handle( Obtevia.Messages.Type.ERROR, "IfcBuildingSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item );
+					Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, "IfcBuildingSystem " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + item );
 					longName_7 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 				}
 				return ( retVal, new IfcBuildingSystem( database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, predefinedType_6, longName_7 ) );

@@ -53,7 +53,7 @@ namespace NotIfc
 					// A bad field does not stop the import: it is logged, stored as unset, and the
 					// object is still built, with ok reporting false.
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+					Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 					ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 				}
 				arg = ((2 < data.Count) ? data[2] : "$");
@@ -62,7 +62,7 @@ namespace NotIfc
 				if (!b2_)
 				{
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+					Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 					name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 				}
 				arg = ((3 < data.Count) ? data[3] : "$");
@@ -71,7 +71,7 @@ namespace NotIfc
 				if (!b3_)
 				{
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+					Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 					description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 				}
 				arg = ((4 < data.Count) ? data[4] : "$");
@@ -80,7 +80,7 @@ namespace NotIfc
 				if (!b4_)
 				{
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+					Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 					applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 				}
 				arg = ((5 < data.Count) ? data[5] : "$");
@@ -89,7 +89,7 @@ namespace NotIfc
 				if (!b5_)
 				{
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
+					Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
 					// Unset collections fall back to an empty collection, not null, so later
 					// comparisons and hashing can walk them without a null check.
 					hasPropertySets_6 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -100,7 +100,7 @@ namespace NotIfc
 				if (!b6_)
 				{
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
+					Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + arg);
 					representationMaps_7 = new Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 				}
 				arg = ((7 < data.Count) ? data[7] : "$");
@@ -109,7 +109,7 @@ namespace NotIfc
 				if (!b7_)
 				{
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+					Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 					tag_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 				}
 				arg = ((8 < data.Count) ? data[8] : "$");
@@ -118,7 +118,7 @@ namespace NotIfc
 				if (!b8_)
 				{
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
+					Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + arg);
 					elementType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 				}
 				arg = ((9 < data.Count) ? data[9] : "$");
@@ -127,7 +127,7 @@ namespace NotIfc
 				if (!b9_)
 				{
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcCoolingTowerTypeEnum> from " + arg);
+					Messages.Handle(Messages.Type.Error, "IfcCoolingTowerType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcCoolingTowerTypeEnum> from " + arg);
 					predefinedType_10 = new Entry<IfcCoolingTowerTypeEnum>(DataEntry.Null, IfcCoolingTowerTypeEnum.NULL);
 				}
 				// The object is created and added to the database even when ok is false, so

@@ -59,7 +59,7 @@ namespace NotIfc
 				if (!b1_)
 				{
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcCoordinatedUniversalTimeOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + arg);
+					Messages.Handle(Messages.Type.Error, "IfcCoordinatedUniversalTimeOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + arg);
 					// Unparsable offsets become unset with a value of 0; the state marks them
 					// unset, and hash and equality take that state into account.
 					hourOffset_1 = new Entry<int>(DataEntry.Null, 0);
@@ -70,7 +70,7 @@ namespace NotIfc
 				if (!b2_)
 				{
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcCoordinatedUniversalTimeOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + arg);
+					Messages.Handle(Messages.Type.Error, "IfcCoordinatedUniversalTimeOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<int> from " + arg);
 					minuteOffset_2 = new Entry<int>(DataEntry.Null, 0);
 				}
 				arg = ((2 < data.Count) ? data[2] : "$");
@@ -79,7 +79,7 @@ namespace NotIfc
 				if (!b3_)
 				{
 					ok = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcCoordinatedUniversalTimeOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAheadOrBehind> from " + arg);
+					Messages.Handle(Messages.Type.Error, "IfcCoordinatedUniversalTimeOffset " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcAheadOrBehind> from " + arg);
 					sense_3 = new Entry<IfcAheadOrBehind>(DataEntry.Null, IfcAheadOrBehind.NULL);
 				}
 				return (ok, new IfcCoordinatedUniversalTimeOffset(database, id, hourOffset_1, minuteOffset_2, sense_3));

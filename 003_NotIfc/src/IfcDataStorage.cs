@@ -335,7 +335,7 @@ namespace NotIfc
                 for (ushort i = 0; i < max; ++i)
                     foreach (IIfcBase b in GetSingleBucket(i))
                         b.Update(replacements);
-                Messages.Handle(Messages.Type.INFO, "Compress cycle " + (++loop) + " removed " + replacements.Count + " objects.");
+                Messages.Handle(Messages.Type.Info, "Compress cycle " + (++loop) + " removed " + replacements.Count + " objects.");
             }
         }
 
@@ -361,7 +361,7 @@ namespace NotIfc
                         // Add throws if an id would be replaced twice.
                         IfcId prefId = new IfcId(value.Min(x => x.Id));
                         foreach (IfcId id in value.Where(x => x != prefId)) {
-                            Messages.Handle(Messages.Type.INFO, "Removing " + BucketName(classNr) + " "
+                            Messages.Handle(Messages.Type.Info, "Removing " + BucketName(classNr) + " "
                                 + ImportIO.ToIfcString(id) + " which is completely identical (with add-ons) to "
                                 + ImportIO.ToIfcString(prefId) + ".");
                             replacements.Add(id, prefId);

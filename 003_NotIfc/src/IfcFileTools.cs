@@ -1176,7 +1176,7 @@ namespace NotIfc
             switch (file.FileSchema.Version)
             {
                 case IfcVersion.IFC2X3:
-                    Messages.Handle(Messages.Type.INFO, "Converting Ifc2x3 file internally to Ifc4 data!");
+                    Messages.Handle(Messages.Type.Info, "Converting Ifc2x3 file internally to Ifc4 data!");
                     file.DataStorage = Ifc2x3.IfcDatabase.ToIfc4((Ifc2x3.IfcDatabase)file.DataStorage, bucketVersion);
                     file.FileSchema = new FileSchema(IfcVersion.IFC4);
                     // goto case passes the converted IFC4 data on to the optional export
@@ -1189,7 +1189,7 @@ namespace NotIfc
                     {
                         if (readyForExport)
                         {
-                            Messages.Handle(Messages.Type.INFO, "Converting Ifc4 data internally to Ifc4.Add2.Tc1 data!");
+                            Messages.Handle(Messages.Type.Info, "Converting Ifc4 data internally to Ifc4.Add2.Tc1 data!");
                             Ifc4.Conversion.Run((Ifc4.IfcDatabase)file.DataStorage);
                         }
                         break;

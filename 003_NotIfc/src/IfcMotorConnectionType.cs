@@ -70,7 +70,7 @@ namespace NotIfc
 				if (!ImportIO.TryFromIfcString(text, out ownerHistory))
 				{
 					ok=false;
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 					ownerHistory=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 				}
 				text = 2 < data.Count ? data[2] : "$";
@@ -78,7 +78,7 @@ namespace NotIfc
 				if (!ImportIO.TryFromIfcString(text, out name))
 				{
 					ok=false;
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 					name=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 				}
 				text = 3 < data.Count ? data[3] : "$";
@@ -86,7 +86,7 @@ namespace NotIfc
 				if (!ImportIO.TryFromIfcString(text, out description))
 				{
 					ok=false;
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 					description=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 				}
 				text = 4 < data.Count ? data[4] : "$";
@@ -94,7 +94,7 @@ namespace NotIfc
 				if (!ImportIO.TryFromIfcString(text, out applicableOccurrence))
 				{
 					ok=false;
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 					applicableOccurrence=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 				}
 				text = 5 < data.Count ? data[5] : "$";
@@ -102,7 +102,7 @@ namespace NotIfc
 				if (!ImportIO.TryFromIfcString(text, out hasPropertySets))
 				{
 					ok=false;
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 					// Collection attributes fall back to an empty collection rather than null, so
 					// later Contains and hash calls need no null checks.
 					hasPropertySets=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
@@ -112,7 +112,7 @@ namespace NotIfc
 				if (!ImportIO.TryFromIfcString(text, out representationMaps))
 				{
 					ok=false;
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + text);
 					representationMaps=new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null,ImportIO.EmptyIfcIdCollection);
 				}
 				text = 7 < data.Count ? data[7] : "$";
@@ -120,7 +120,7 @@ namespace NotIfc
 				if (!ImportIO.TryFromIfcString(text, out tag))
 				{
 					ok=false;
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 					tag=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 				}
 				text = 8 < data.Count ? data[8] : "$";
@@ -128,7 +128,7 @@ namespace NotIfc
 				if (!ImportIO.TryFromIfcString(text, out elementType))
 				{
 					ok=false;
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + text);
 					elementType=new Entry<IfcId>(DataEntry.Null,NotIfc.IfcId.Null);
 				}
 				text = 9 < data.Count ? data[9] : "$";
@@ -136,7 +136,7 @@ namespace NotIfc
 				if (!ImportIO.TryFromIfcString(text, out predefinedType))
 				{
 					ok=false;
-					Obtevia.Messages.Handle(Obtevia.Messages.Type.WARNING, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcMotorConnectionTypeEnum> from " + text);
+					Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcMotorConnectionType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcMotorConnectionTypeEnum> from " + text);
 					predefinedType=new Entry<IfcMotorConnectionTypeEnum>(DataEntry.Null,IfcMotorConnectionTypeEnum.NULL);
 				}
 				return (ok,new IfcMotorConnectionType(database,id,globalId_1,ownerHistory,name,description,applicableOccurrence,hasPropertySets,representationMaps,tag,elementType,predefinedType));

@@ -92,7 +92,7 @@ Obtevia.QGuid globalId_1, List<string> data)
           if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
           {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
         }
@@ -103,7 +103,7 @@ Obtevia.QGuid globalId_1, List<string> data)
           if (!ImportIO.TryFromIfcString(s, out name_3))
           {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
         }
@@ -114,7 +114,7 @@ Obtevia.QGuid globalId_1, List<string> data)
           if (!ImportIO.TryFromIfcString(s, out description_4))
           {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
         }
@@ -125,7 +125,7 @@ Obtevia.QGuid globalId_1, List<string> data)
           if (!ImportIO.TryFromIfcString(s, out applicableOccurrence_5))
           {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
         }
@@ -136,7 +136,7 @@ Obtevia.QGuid globalId_1, List<string> data)
           if (!ImportIO.TryFromIfcString(s, out hasPropertySets_6))
           {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
             // A failed list falls back to an empty collection with a null marker rather than a
             // null reference.
             hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -149,7 +149,7 @@ Obtevia.QGuid globalId_1, List<string> data)
           if (!ImportIO.TryFromIfcString(s, out representationMaps_7))
           {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
             representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
           }
         }
@@ -160,7 +160,7 @@ Obtevia.QGuid globalId_1, List<string> data)
           if (!ImportIO.TryFromIfcString(s, out tag_8))
           {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
         }
@@ -171,7 +171,7 @@ Obtevia.QGuid globalId_1, List<string> data)
           if (!ImportIO.TryFromIfcString(s, out elementType_9))
           {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
         }
@@ -182,7 +182,7 @@ Obtevia.QGuid globalId_1, List<string> data)
           if (!ImportIO.TryFromIfcString(s, out predefinedType_10))
           {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPavementTypeEnum> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcPavementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4x3Add2.IfcPavementTypeEnum> from " + s);
             // The enum fallback is its NULL member together with a null marker.
             predefinedType_10 = new Entry<IfcPavementTypeEnum>(DataEntry.Null, IfcPavementTypeEnum.NULL);
           }

@@ -84,7 +84,7 @@ Obtevia.QGuid GlobalId_, List<string> data)
           if (!ImportIO.TryFromIfcString(s, out basisSurface_1))
           {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPcurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcPcurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             basisSurface_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
         }
@@ -95,7 +95,7 @@ Obtevia.QGuid GlobalId_, List<string> data)
           if (!ImportIO.TryFromIfcString(s, out referenceCurve_2))
           {
             ok = false;
-            Messages.Handle(Messages.Type.ERROR, "IfcPcurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+            Messages.Handle(Messages.Type.Error, "IfcPcurve " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
             referenceCurve_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
           }
         }

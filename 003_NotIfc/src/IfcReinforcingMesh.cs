@@ -120,7 +120,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out ownerHistory_2))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 					// The fallback is Null rather than a missing entry, so the constructor and the
 					// hash always get a full set of fields.
 					ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
@@ -131,7 +131,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out name_3))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 					name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 
@@ -140,7 +140,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out description_4))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 					description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 
@@ -149,7 +149,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out objectType_5))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 					objectType_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 
@@ -158,7 +158,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out objectPlacement_6))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 					objectPlacement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 
@@ -167,7 +167,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out representation_7))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 					representation_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 
@@ -176,7 +176,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out tag_8))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 					tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 
@@ -185,7 +185,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out steelGrade_9))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + temp);
 					steelGrade_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 				}
 
@@ -196,7 +196,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out meshLength_10))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
 					meshLength_10 = new Entry<double>(DataEntry.Null, 0d);
 				}
 
@@ -205,7 +205,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out meshWidth_11))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
 					meshWidth_11 = new Entry<double>(DataEntry.Null, 0d);
 				}
 
@@ -214,7 +214,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out longitudinalBarNominalDiameter_12))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
 					longitudinalBarNominalDiameter_12 = new Entry<double>(DataEntry.Null, 0d);
 				}
 
@@ -223,7 +223,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out transverseBarNominalDiameter_13))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
 					transverseBarNominalDiameter_13 = new Entry<double>(DataEntry.Null, 0d);
 				}
 
@@ -232,7 +232,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out longitudinalBarCrossSectionArea_14))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
 					longitudinalBarCrossSectionArea_14 = new Entry<double>(DataEntry.Null, 0d);
 				}
 
@@ -241,7 +241,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out transverseBarCrossSectionArea_15))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
 					transverseBarCrossSectionArea_15 = new Entry<double>(DataEntry.Null, 0d);
 				}
 
@@ -250,7 +250,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out longitudinalBarSpacing_16))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
 					longitudinalBarSpacing_16 = new Entry<double>(DataEntry.Null, 0d);
 				}
 
@@ -259,7 +259,7 @@ namespace NotIfc
 				if(!ImportIO.TryFromIfcString(temp, out transverseBarSpacing_17))
 				{
 					resultb = false;
-					Messages.Handle(Messages.Type.ERROR, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
+					Messages.Handle(Messages.Type.Error, "IfcReinforcingMesh " + id.ToIfcString() + " : Cannot parse Entry<double> from " + temp);
 					transverseBarSpacing_17 = new Entry<double>(DataEntry.Null, 0d);
 				}
 

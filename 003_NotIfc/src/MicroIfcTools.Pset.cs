@@ -83,7 +83,7 @@ namespace NotIfc
 			// meaning the name or type did not match any standard property.
 			if (customPath.HasValue && ifcProps != null)
 			{
-				Messages.Handle(Messages.Type.ERROR, $"Creating custom property for {psetName} : {property.ToIfcString()}");
+				Messages.Handle(Messages.Type.Error, $"Creating custom property for {psetName} : {property.ToIfcString()}");
 			}
 			return customPath;
 		}
@@ -184,7 +184,7 @@ namespace NotIfc
 			var fppId = FindPath(psetName.StartsWith("Pset_") ? PsetInfo.GetPsetInfo(psetName).Item1 : null, psetName, propName, ref property);
 			if (!fppId.HasValue)
 			{
-				Messages.Handle(Messages.Type.ERROR, $"Import not supported : {psetName} : {property.ToIfcString()}");
+				Messages.Handle(Messages.Type.Error, $"Import not supported : {psetName} : {property.ToIfcString()}");
 				return;
 			}
 			if (property is IPropertySingleValue singleValue)

@@ -245,7 +245,7 @@ namespace NotIfc
 					// definitions.
 					if (objectId2 != new ObjectId(IfcObjectDefinitionEnum.IfcProject) && !objectId2.IsOfType(IfcObjectDefinitionEnum.IfcObjectDefinition))
 					{
-						Messages.Handle(Messages.Type.ERROR, $"Parent {objectId2.AsIfcObjectDefinitionEnum} {tuple.Value.Item2.IfcGuid} of {objectId.AsIfcObjectDefinitionEnum} {item2.IfcGuid} is not an IfcProject of IfcProduct : placing it directly under IfcProject {item}.");
+						Messages.Handle(Messages.Type.Error, $"Parent {objectId2.AsIfcObjectDefinitionEnum} {tuple.Value.Item2.IfcGuid} of {objectId.AsIfcObjectDefinitionEnum} {item2.IfcGuid} is not an IfcProject of IfcProduct : placing it directly under IfcProject {item}.");
 						dictionary.Add(item2, (GuidRelationEnum.Null, item));
 					}
 					else
@@ -255,7 +255,7 @@ namespace NotIfc
 				}
 				else
 				{
-					Messages.Handle(Messages.Type.ERROR, $"Could not find parent for {objectId.AsIfcObjectDefinitionEnum} {item2} : placing it directly under IfcProject {item}.");
+					Messages.Handle(Messages.Type.Error, $"Could not find parent for {objectId.AsIfcObjectDefinitionEnum} {item2} : placing it directly under IfcProject {item}.");
 					dictionary.Add(item2, (GuidRelationEnum.Null, item));
 				}
 				// The counter is incremented once per entry; the tree build later compares it with

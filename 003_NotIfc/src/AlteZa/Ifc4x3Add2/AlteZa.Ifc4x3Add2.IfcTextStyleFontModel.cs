@@ -78,35 +78,35 @@ namespace NotIfc.Ifc4x3Add2
         if (!ImportIO.TryFromIfcString(w, out Entry<IfcId> name_1))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTextStyleFontModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + w);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTextStyleFontModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + w);
             name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         w = (1 < data.Count) ? data[1] : "$";
         if (!ImportIO.TryFromIfcString(w, out Entry<ReadOnlyCollection<IfcId>> fontFamily_2))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTextStyleFontModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + w);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTextStyleFontModel " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + w);
             fontFamily_2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
         }
         w = (2 < data.Count) ? data[2] : "$";
         if (!ImportIO.TryFromIfcString(w, out Entry<IfcId> fontStyle_3))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTextStyleFontModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + w);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTextStyleFontModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + w);
             fontStyle_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         w = (3 < data.Count) ? data[3] : "$";
         if (!ImportIO.TryFromIfcString(w, out Entry<IfcId> fontVariant_4))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTextStyleFontModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + w);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTextStyleFontModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + w);
             fontVariant_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         w = (4 < data.Count) ? data[4] : "$";
         if (!ImportIO.TryFromIfcString(w, out Entry<IfcId> fontWeight_5))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTextStyleFontModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + w);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTextStyleFontModel " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + w);
             fontWeight_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         w = (5 < data.Count) ? data[5] : "$";
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
         if (!ImportIO.TrySelectFromIfcString(w, database, out Entry<IfcId> fontSize_6))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTextStyleFontModel " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + w);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTextStyleFontModel " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + w);
             fontSize_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         // Constructing here registers the entity under the id taken from the file, even when

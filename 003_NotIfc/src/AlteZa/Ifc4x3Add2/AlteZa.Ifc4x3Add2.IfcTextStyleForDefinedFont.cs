@@ -64,14 +64,14 @@ namespace NotIfc.Ifc4x3Add2
             // The failure is reported and the field falls back to a null entry, so the entity is
             // still created and registered.
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTextStyleForDefinedFont " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + w);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTextStyleForDefinedFont " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + w);
             colour_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         w = (1 < data.Count) ? data[1] : "$";
         if (!ImportIO.TrySelectFromIfcString(w, database, out Entry<IfcId> backgroundColour_2))
         {
             success = false;
-            Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, "IfcTextStyleForDefinedFont " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + w);
+            Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcTextStyleForDefinedFont " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + w);
             backgroundColour_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
         }
         return (success, new IfcTextStyleForDefinedFont(database, id, colour_1, backgroundColour_2));

@@ -94,7 +94,7 @@ public sealed class IfcEdgeLoop : IfcLoop
         s = 0 < data.Count ? data[0] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry <ReadOnlyCollection<IfcId>> edgeList_1)) {
             r = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcEdgeLoop {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcEdgeLoop {ImportIO.ToIfcString(id)} : Cannot parse Entry<ReadOnlyCollection<IfcId>> from {s}");
             // On a parse failure the list becomes unset with an empty collection, so the loop is
             // still created and registered and the caller learns of the failure only from the
             // false flag.

@@ -108,7 +108,7 @@ public sealed class IfcElectricAppliance : IfcFlowTerminal
         s = 1 < data.Count ? data[1] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry <IfcId> ownerHistory_2)) {
             r = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             // Each failed field falls back to unset and parsing continues, so one call reports
             // every bad field and still builds an object; the false flag marks the failure.
             ownerHistory_2 = new Entry <IfcId>(DataEntry.Null, IfcId.Null);
@@ -116,43 +116,43 @@ public sealed class IfcElectricAppliance : IfcFlowTerminal
         s = 2 < data.Count ? data[2] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry <IfcId> name_3)) {
             r = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             name_3 = new Entry <IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 3 < data.Count ? data[3] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry <IfcId> description_4)) {
             r = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             description_4 = new Entry <IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 4 < data.Count ? data[4] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry <IfcId> objectType_5)) {
             r = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             objectType_5 = new Entry <IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 5 < data.Count ? data[5] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry <IfcId> objectPlacement_6)) {
             r = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             objectPlacement_6 = new Entry <IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 6 < data.Count ? data[6] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry <IfcId> representation_7)) {
             r = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             representation_7 = new Entry <IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 7 < data.Count ? data[7] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry <IfcId> tag_8)) {
             r = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {s}");
             tag_8 = new Entry <IfcId>(DataEntry.Null, IfcId.Null);
         }
         s = 8 < data.Count ? data[8] : "$";
         if (!ImportIO.TryFromIfcString(s, out Entry <IfcElectricApplianceTypeEnum> predefinedType_9)) {
             r = false;
-            Messages.Handle(Messages.Type.ERROR, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcElectricApplianceTypeEnum> from {s}");
+            Messages.Handle(Messages.Type.Error, $"IfcElectricAppliance {ImportIO.ToIfcString(id)} : Cannot parse Entry<Ifc4x3Add2.IfcElectricApplianceTypeEnum> from {s}");
             // The enum fallback pairs Null with the NULL member so the value is well defined even
             // though the field is unset.
             predefinedType_9 = new Entry <IfcElectricApplianceTypeEnum>(DataEntry.Null, IfcElectricApplianceTypeEnum.NULL);
