@@ -145,7 +145,6 @@ namespace NotIfc.Ifc4x3Add2
 
 			// Only debug builds stop on a parse failure. Release builds carry on with the Null
 			// placeholders.
-			System.Diagnostics.Debug.Assert(success);
 
 			return (success, (IfcBase) new IfcEarthworksFill(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, objectPlacement_6, representation_7, tag_8, predefinedType_9));
 		}

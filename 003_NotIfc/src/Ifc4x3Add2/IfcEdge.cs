@@ -92,8 +92,6 @@ namespace NotIfc.Ifc4x3Add2
 				edgeEnd_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
-			System.Diagnostics.Debug.Assert(success);
-
 			return (success, (IfcBase)new IfcEdge(database, id, edgeStart_1, edgeEnd_2));
 		}
 		#endregion

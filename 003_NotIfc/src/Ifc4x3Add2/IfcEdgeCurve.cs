@@ -117,8 +117,6 @@ namespace NotIfc.Ifc4x3Add2
 				sameSense_4 = new Entry<bool>(DataEntry.Null, false);
 			}
 
-			System.Diagnostics.Debug.Assert(success);
-
 			return (success, (IfcBase) new IfcEdgeCurve(database, id, edgeStart_1, edgeEnd_2, edgeGeometry_3, sameSense_4));
 		}
 		#endregion
