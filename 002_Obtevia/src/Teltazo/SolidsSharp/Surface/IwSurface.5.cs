@@ -35,7 +35,18 @@ namespace Teltazo.SolidsSharp.Surface
                 GlobalLineIntersect(crUVDomain, points[0], points[1], crInterval, false, dDistanceTolerance, rSolutions);
                 return;
             }
+            GlobalCurveIntersectGeneral(crUVDomain, crCurve, crInterval, dDistanceTolerance, rSolutions, justDetectCoincidence);
+        }
 
+        /// <summary>
+        /// The curve-surface intersection through the coincidence check and the global solver on
+        /// the curve and surface caches, for any curve (lines included; GlobalCurveIntersect sends
+        /// lines to GlobalLineIntersect, whose generic form comes back here).
+        /// </summary>
+        protected void GlobalCurveIntersectGeneral(IwExtent2d crUVDomain, IwCurve crCurve, IwExtent1d crInterval, double dDistanceTolerance,
+            List<IwSolution> rSolutions, bool justDetectCoincidence)
+        {
+            rSolutions.Clear();
             IwSolution intersectSolution = new IwSolution();
             bool pbUVRestricted = false;
             //! Try for a trivial solution. This will be in the form of a range of values. The simplest of these entails finding the
@@ -560,7 +571,7 @@ namespace Teltazo.SolidsSharp.Surface
         }
 
         public virtual void GlobalSurfaceIntersect(IwExtent2d crUVDomain, IwSurface crOtherSurface, IwExtent2d crOtherUVDomain, Span<bool> bUseSurfaceEdges, double? pdOpt3DApproximationTol, double? pdOptAngleTolRadians,
-            List<IwCurve>? pOpt3DCurves, List<IwCurve>? pOptSurface1UVCurves, List<IwCurve>? pOptSurface2UVCurves, List<IwTsectCurveType>? pOptCurveTypes, List<double>? pOptDeviations)
+            List<IwCurve>? pOpt3DCurves, List<IwCurve>? pOptSurface1UVCurves = null, List<IwCurve>? pOptSurface2UVCurves = null, List<IwTsectCurveType>? pOptCurveTypes = null, List<double>? pOptDeviations = null)
         {
             IwAdvSurfaceIntersection intersection = new IwAdvSurfaceIntersection(this, crUVDomain, crOtherSurface, crOtherUVDomain);
             // bUseSurfaceEdges must hold at least two entries: one for this surface, then one for
