@@ -214,7 +214,7 @@ namespace RevitExportPlugin
             }
 
             MutableGeometryTable geometryTable = exporter.GeometryTable;
-            BrepValueGeometry brepGeom = new BrepValueGeometry(ref geometryTable, brep, hash);
+            BrepValueGeometry brepGeom = new BrepValueGeometry(geometryTable, brep, hash);
             geometries.Add(brepGeom);
             return brepGeom;
         }
