@@ -238,7 +238,7 @@ namespace Obtevia
                             }
 
                             // Move rest
-                            await CopyMoveUtilities.MoveAllLeafProducts(stillToBeMoved, modelTransform, model, scopeFilter);
+                            await CopyMoveUtilities.MoveAllLeafProducts(stillToBeMoved, modelTransform, model, scopeFilter, null);
 
                             // Releases brep memory once the model is done, so peak memory stays
                             // lower across many models.

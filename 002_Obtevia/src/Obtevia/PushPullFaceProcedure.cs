@@ -367,12 +367,12 @@ namespace Obtevia
                         if (!ProcedureImplementationUtilities.CheckEditableModel(model!, errors))
                             continue;
 
-                        // Removes every selected face of each brep in the group.
-                        // fillHolesForNoSelectedFaces is passed as true.
+                        // Removes every selected face of each brep in the group; the removal
+                        // closes the gaps the faces leave.
                         await DirectGeometryChange.ExecuteFaceOperation(grp, async (brep, faceIndices, brepTransf, instancePath) =>
                         {
                             return FaceRemoval.RemoveFaces(brep, faceIndices, FaceRemovalType.All);
-                        }, model!, errors, null, fillHolesForNoSelectedFaces: true);
+                        }, model!, errors, null);
                     }
                     catch (Exception e)
                     {

@@ -130,7 +130,7 @@ namespace Obtevia.CalculationBasis
 
             // Throws when the collected faces cannot form a graph, including when the caller has
             // not reset between paths.
-            Graph<Face, List<Edge>> graph = OblaVio.Graph.GraphUtilities.CreateFromFaces(_openingFaces, convert: true, expandCompoundEdges: true) ??
+            Graph<Face, List<Edge>> graph = OblaVio.Graph.GraphUtilities.CreateFromFaces(_openingFaces, true, false) ??
                                             throw new ArgumentException("Cannot create graph from faces");
 
             // Adjacency is by shared edges only, so faces touching a lead face at a single vertex
@@ -480,7 +480,7 @@ namespace Obtevia.CalculationBasis
                         IwExtent3d bbFaceOtherLocal = bbFaceOther.Value;
                         // Box centres must lie closer than the configured fraction of this face's
                         // box diagonal.
-                        if (faceBB.Mid.DistanceBetween(in bbFaceOtherLocal.Mid) <
+                        if (faceBB.Mid.DistanceBetween(bbFaceOtherLocal.Mid) <
                             faceBB.DiagonalVector.Length() * Options.ComplimentaryFacesMaxSpacingRatio)
                             set.Add(brepFace);
                     }

@@ -128,10 +128,10 @@ namespace Obtevia.CalculationBasis
         {
             this._modelContext = modelContext;
 
-            this.Options = options ?? new RecessedFacesDetectorOpts(recessedFacesVisualize: true,
+            this.Options = options ?? new RecessedFacesDetectorOpts(
                 recognizeRecesses: true, recognizeOpenings: false, recessClassificationMode: RecessedFacesDetectorOpts.ERecessClassificationMode.eAllRecesses,
                 openingClassificationMode: RecessedFacesDetectorOpts.EOpeningClassificationMode.eExpandToLeadSurfaces,
-                minimalChamferAngleInDegrees: 30, maximalChamferAngleInDegrees: 60);
+                minimalChamferAngle: 30, maximalChamferAngle: 60);
         }
 
         public RecessedFacesDetectorOpts Options { get; set; }
@@ -400,7 +400,9 @@ namespace Obtevia.CalculationBasis
                         vertices[adjacentFace] = vertex.Value;
                     }
 
-                    int? edge = graph.AddEdge(vertices[leadFace], vertices[adjacentFace], 1);
+                    // The edge carries the edges the subgroup shares with the adjacent face.
+                    var sharedEdges = faceGroup.SelectMany(f => f.EnumerateEdges()).Intersect(adjacentFace.EnumerateEdges()).ToList();
+                    int? edge = graph.AddEdge(vertices[leadFace], vertices[adjacentFace], 1, sharedEdges);
                     if (edge == null)
                         return null;
                 }
@@ -478,7 +480,7 @@ namespace Obtevia.CalculationBasis
                 return false;
 
             // check that all internal bounds are outside the set of recess faces
-            if (RecognitionUtilities.IsOpeningOrHole(facesGroup, internalEdgesCache: _internalEdgesCache))
+            if (RecognitionUtilities.IsOpeningOrHole(facesGroup, null, null, internalEdgesCache: _internalEdgesCache))
                 return true;
             
             var adjacencyGraph = CreateAdjacencyGraph(finder, facesGroup);
@@ -514,7 +516,7 @@ namespace Obtevia.CalculationBasis
         {
             foreach ((_, Edge edge) in face.EnumerateAdjacentFacesWithEdges())
             {
-                var convexity = TopologyAnalysis.GetEdgeConvexity(edge, toleranceInDegrees: 0.5);
+                var convexity = TopologyAnalysis.GetEdgeConvexity(edge);
                 if (convexity == EConvexity.eTangent)
                     return true;
             }
@@ -917,7 +919,7 @@ namespace Obtevia.CalculationBasis
                     (isTopOpening && !isCutThrough
                         && (!Options.RecognizeRecesses && Options.OpeningClassificationMode == RecessedFacesDetectorOpts.EOpeningClassificationMode.eKeepMinimalPossible
                             || Options.RecessClassificationMode ==
-                            RecessedFacesDetectorOpts.ERecessClassificationMode.eFullRecessesOnly)
+                            RecessedFacesDetectorOpts.ERecessClassificationMode.ePureRecesses)
                         && RecessContainsFullOpening(recess, stackOfRecesses, cutThroughIndices, leadFaces, oppositeFaces)))
                 {
                     // this group is ignored and its feature faces can be used to detect other features

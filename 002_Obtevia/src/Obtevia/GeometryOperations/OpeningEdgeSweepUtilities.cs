@@ -4,6 +4,10 @@ using Teltazo.SolidsSharp.Surface;
 using Newtonsoft.Json;
 using OblaVio.BrepVariants;
 using System.Collections.Generic;
+using System.Linq;
+using OblaVio.Profiles;
+using OblaVio.Sweeping;
+using OblaVio.Transformations;
 
 namespace Obtevia.GeometryOperations
 {
@@ -34,6 +38,47 @@ namespace Obtevia.GeometryOperations
                 ContourEdges = contourEdges;
                 Thickness = thickness;
             }
+        }
+
+        /// <summary>
+        /// The profile swept along every edge of the contour, each placed on the contour's middle
+        /// surface moved by the offset along the contour normal; straight edges are lengthened by
+        /// the extension at both ends. Edges that cannot be swept are left out.
+        /// </summary>
+        public static List<Brep> SweepContour(EdgesContour contour, double offset, double extension, in Profile2D profile)
+        {
+            var result = new List<Brep>();
+            if (contour.ContourEdges == null || contour.MiddleSurface == null)
+                return result;
+
+            var shift = contour.Normal.LengthSquared() > 0 ? contour.Normal.Normalize() * offset : IwVector3d.Zero;
+            var placement = TransformCreator.Translation(shift);
+            var referenceSurface = contour.MiddleSurface.GetTransformed(placement);
+
+            foreach (var edge in contour.ContourEdges)
+            {
+                var directrix = edge.GetEdgeCurve()?.Copy();
+                if (directrix == null)
+                    continue;
+                double tol = edge.EnumerateVertices().Select(v => v.GetTolerance()).DefaultIfEmpty(1e-5).Max();
+
+                if (directrix is IwLine line && extension > 0)
+                {
+                    double speed = line.Scale * line.LineVector.Length();
+                    if (speed > 0)
+                    {
+                        var interval = line.NaturalInterval;
+                        var longer = new IwExtent1d(interval.Min - extension / speed, interval.Max + extension / speed);
+                        line.Trim(ref longer);
+                    }
+                }
+
+                var placed = directrix.GetTransformed(placement);
+                var swept = profile.SweepAlongSurfaceCurve(placed, referenceSurface, tol);
+                if (swept != null)
+                    result.Add(swept);
+            }
+            return result;
         }
     }
 }

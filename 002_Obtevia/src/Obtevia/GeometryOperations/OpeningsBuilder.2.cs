@@ -1,3 +1,4 @@
+using OblaVio.BrepAnalysis;
 using OblaVio.CurveAnalysis;
 using OblaVio.Creation;
 using OblaVio.BrepVariants;
@@ -23,6 +24,53 @@ namespace Obtevia.GeometryOperations
 			var interval = curve.PlanarCurveInterval;
 			curve.Curve.Evaluate1st(interval.Evaluate(curveParameter), true, out point, out var firstDerivative);
 			derivative = firstDerivative * (opposite ? -interval.Length : interval.Length);
+		}
+
+		/// <summary>
+		/// Every corner of every loop classified by convexity only (no hull test, so each carries
+		/// eNotHullVertex). With treatAllInternalLoopsAsOpenings, the corners of every loop but
+		/// the first (the outer boundary) count as concave, as an opening's rim does. Null when a
+		/// loop cannot be entered or a corner's plane is unknown.
+		/// </summary>
+		public Classification? ClassifyLoopsConvexityOnly(EdgeIterator edgeIterator, bool treatAllInternalLoopsAsOpenings)
+		{
+			var loops = new List<List<VertexClassification>>();
+			for (int loopIndex = 0; loopIndex < edgeIterator.NbLoops; loopIndex++)
+			{
+				if (!edgeIterator.SwitchToLoop(loopIndex))
+					return null;
+
+				var corners = new List<VertexClassification>();
+				foreach ((CoEdge coEdge, CoEdge nextCoEdge) in edgeIterator.EnumeratePairsLoopCoEdges())
+				{
+					var vertex = coEdge.EndVertex();
+					if (vertex == null)
+						continue;
+					if (_skipVertices != null && _skipVertices.Contains(vertex.Value))
+						continue;
+
+					EConvexity convexity;
+					if (treatAllInternalLoopsAsOpenings && loopIndex > 0)
+					{
+						convexity = EConvexity.eConcave;
+					}
+					else
+					{
+						var curve0 = _planarCurveCache.GetCurve(coEdge);
+						var curve1 = _planarCurveCache.GetCurve(nextCoEdge);
+						if (!curve0.HasValue || !curve1.HasValue)
+							return null;
+						var tolerance = curve0.Value.GetDefaultTolerance(_brep.GetTolerance());
+						var planeNormal = curve0.Value.GetPlaneNormal(curve0.Value.EvaluatePlanar(1.0), tolerance);
+						if (!planeNormal.HasValue)
+							return null;
+						convexity = TopologyAnalysis.ClassifyCornerConvexity(curve0.Value, curve1.Value, planeNormal.Value, deviationInterpolation: 2.0);
+					}
+					corners.Add(new VertexClassification(vertex.Value, coEdge, nextCoEdge, convexity, EVertexApproxHull.eNotHullVertex));
+				}
+				loops.Add(corners);
+			}
+			return new Classification(loops, _planarCurveCache, _samplerCache);
 		}
 
 		/// <summary>

@@ -64,7 +64,7 @@ namespace Obtevia.GeometryOperations
 								text = "ALL";
 								break;
 						}
-						// Vertices with HullResult eNone, or values not listed above, are not
+						// Vertices not on the hull (eNotHullVertex), or values not listed above, are not
 						// drawn.
 						if (text.Length > 0)
 						{
@@ -236,15 +236,15 @@ namespace Obtevia.GeometryOperations
 
 					EConvexity cornerConvexity = TopologyAnalysis.ClassifyCornerConvexity(curve0, curve1, planeNormal.Value, deviationInterpolation: 2.0);
 
-					// Concave corners are never recorded, so only non-concave corners with a hull
-					// result other than eNone can bound a bridge.
+					// Concave corners are never recorded, so only non-concave corners on the hull
+					// (a result other than eNotHullVertex) can bound a bridge.
 					if (EConvexity.eConcave != cornerConvexity)
 					{
 						EVertexApproxHull cornerHull = TopologyAnalysis.ClassifyCornerHull(curve0, curve1, planeNormal.Value,
 							thresholdTolerance: halfSpaceTolerance.PlanarTolerance,
 							localTolerance: localTolerance.PlanarTolerance, pointCloud);
 
-						if (EVertexApproxHull.eNone != cornerHull)
+						if (EVertexApproxHull.eNotHullVertex != cornerHull)
 						{
 							VertexClassification vClass = new VertexClassification(coEdge.EndVertex().Value, coEdge, nextCoEdge, cornerConvexity, cornerHull);
 							vertexClassification.Add(vClass);

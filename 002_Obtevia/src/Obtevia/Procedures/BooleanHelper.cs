@@ -112,7 +112,7 @@ namespace Obtevia.Procedures
             // write to toolBodies: whole transformation to global | Globaltrafo o ModelTotGlobalTrafo o partialInstance2 trafo
             foreach (var guid in toolGuids)
             {
-                var labeledBreps = await CalculationUtilities.GetLabeledBreps(guid, excludeBreepRepresentation: false, _model, _scopeFilter);
+                var labeledBreps = await CalculationUtilities.GetLabeledBreps(guid, true, _model, _scopeFilter);
                 foreach (var labeledBrep in labeledBreps)
                 {
                     if (labeledBrep.IsEmpty())

@@ -239,7 +239,7 @@ namespace Obtevia.Procedures
 
             await DirectGeometryChange.ExecuteFaceOperation(facePaths, transformNeedingFaces,
                 geometryMetaData, geomDiff, geomMetaDiff,
-                errors, surroundingOperation: false);
+                errors);
         }
 
         private static IwSurface GetMidSurface(LeadSurfaces   leadSurfaces,

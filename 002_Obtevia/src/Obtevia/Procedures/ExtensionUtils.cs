@@ -136,7 +136,7 @@ internal static partial class ExtensionUtils {
 
             uvBoundary = BoundingElementsFinder.LiftCurves(uvBoundary, surface, tol, optUVTol.Value);
             List<List<IwCurve>> uvHoles = holes.Select(loop => BoundingElementsFinder.LiftCurves(loop, surface, tol, optUVTol.Value)).ToList();
-            result = ObjectsToBrepConvert.ConvertToBrep(uvBoundary, uvHoles, surface, tol);
+            result = ObjectsToBrepConvert.ConvertToBrep(uvBoundary, uvHoles, surface, tol, false);
             CurvesIntersectionsFinder.TransferAttrsToEdges(result);
           }
           finally {

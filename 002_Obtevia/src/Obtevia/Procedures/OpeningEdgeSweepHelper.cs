@@ -237,7 +237,7 @@ namespace Obtevia.Procedures
             {
                 return (null, criticalError);
             }
-            var (openingBrep, brepError) = await OpeningAreaCalculation.GetOpeningBrep(_model, guid, scopeFilter, isCanceledWithYield, calculateCenter: true);
+            var (openingBrep, brepError) = await OpeningAreaCalculation.GetOpeningBrep(_model, guid, scopeFilter, isCanceledWithYield);
             if (brepError != null)
             {
                 return (null, brepError);
@@ -317,10 +317,9 @@ namespace Obtevia.Procedures
                 {
                     continue;
                 }
-                IwExtent1d interval = edge.Interval;
-                // Each edge is sampled at its start, middle and end, so a curved edge that bulges
-                // out between its ends can still win.
-                foreach (double param in Std.Enumerate(interval.Min, interval.Mid, interval.Max))
+                // Each edge is sampled at its start, middle and end (normalized parameters), so a
+                // curved edge that bulges out between its ends can still win.
+                foreach (double param in Std.Enumerate(0.0, 0.5, 1.0))
                 {
                     IwVector3d point = edge.EvaluatePoint(param);
                     // The tolerant comparison replaces the extreme edge only when a point lies
