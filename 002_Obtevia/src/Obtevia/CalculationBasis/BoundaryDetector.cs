@@ -221,7 +221,7 @@ namespace Obtevia.CalculationBasis
                 var faceBrep = BrepAnalysis.CopyFaces(halfConn.Face.Brep, [halfConn.Face]);
                 faceBrep.Transform(transformSRT);
                 faceBrep.SetTolerance(boundary.GetTolerance());
-                var inters = boundary.DoSafeBoolean(faceBrep, IwBooleanOperationType.Intersection);
+                var inters = BooleanOperations.DoBoolean(boundary, faceBrep, IwBooleanOperationType.Intersection);
                 if (!inters.IsEmpty())
                     filtered.Add(connection);
             }
@@ -737,7 +737,7 @@ namespace Obtevia.CalculationBasis
             copiedFace.Transform(transf);
             var actualTol = Math.Max(connectionTol, Math.Min(unionBrep.GetTolerance(), copiedFace.GetTolerance()));
             if (!unionBrep.IsEmpty())
-                return unionBrep.DoBoolean(copiedFace, IwBooleanOperationType.Union, actualTol, false, false);
+                return BooleanOperations.DoBoolean(unionBrep, copiedFace, IwBooleanOperationType.Union, actualTol, false, false);
             return copiedFace;
         }
 

@@ -268,10 +268,10 @@ namespace Obtevia.Procedures
 
                     // Rays are cast both ways from both domain corners, in the brep's local space,
                     // to see if the brep lies beside the lead surface's ends.
-                    bool lateralSideHit = labeledBrep.Brep.IsHitByRay(innerPointMin, innerLateralDirMin) != null ||
-                                          labeledBrep.Brep.IsHitByRay(innerPointMax, innerLateralDirMax) != null ||
-                                          labeledBrep.Brep.IsHitByRay(innerPointMin, -innerLateralDirMin) != null ||
-                                          labeledBrep.Brep.IsHitByRay(innerPointMax, -innerLateralDirMax) != null;
+                    bool lateralSideHit = labeledBrep.Brep.IsHitByRay(innerPointMin, innerLateralDirMin, labeledBrep.Brep.GetTolerance()) != null ||
+                                          labeledBrep.Brep.IsHitByRay(innerPointMax, innerLateralDirMax, labeledBrep.Brep.GetTolerance()) != null ||
+                                          labeledBrep.Brep.IsHitByRay(innerPointMin, -innerLateralDirMin, labeledBrep.Brep.GetTolerance()) != null ||
+                                          labeledBrep.Brep.IsHitByRay(innerPointMax, -innerLateralDirMax, labeledBrep.Brep.GetTolerance()) != null;
 
                     if (lateralSideHit)
                         return await CalculationUtilities.GetExtendedSurface(leadSurface, product, _modelContext, scopeFilter);

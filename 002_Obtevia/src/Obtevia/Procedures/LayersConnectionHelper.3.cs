@@ -194,9 +194,9 @@ public sealed partial class LayersConnectionHelper
 			// source layer is offered once, and the matrix may still refuse it.
 			while (pairs.Count != 0)
 			{
-				ComplexLayer closestSourceLayer = connectionMatrix.GetClosestConnection(pairs, considerSource: true).Item1;
+				ComplexLayer closestSourceLayer = connectionMatrix.GetClosestConnection(pairs, useSourceLayer: true).Item1;
 				List<(ComplexLayer, ComplexLayer)> pairsWithClosestSource = pairs.Where<(ComplexLayer, ComplexLayer)>(((ComplexLayer, ComplexLayer) pair) => (object)pair.Item1 == closestSourceLayer).ToList();
-				(ComplexLayer, ComplexLayer) closestConnection = connectionMatrix.GetClosestConnection(pairsWithClosestSource, considerSource: false);
+				(ComplexLayer, ComplexLayer) closestConnection = connectionMatrix.GetClosestConnection(pairsWithClosestSource, useSourceLayer: false);
 				foreach (var pairToRemove in pairs.Where(((ComplexLayer, ComplexLayer) pair) => (object)pair.Item1 == closestSourceLayer).ToList())
 				{
 					pairs.Remove(pairToRemove);

@@ -113,7 +113,7 @@ namespace Obtevia.Procedures
           var (leadSurfaces, labeledBrep) = instancePathToLeadSurfaces[originalPath];
           return AttachElementToSurface(brep, leafToWorld, originalPath, resultSurface, handler, dir, leadSurfaces, labeledBrep);
         }, metadata,
-          _modelModifications.GeometryTableModifications, _modelModifications.GeometryMetaDataModifications, errors, createNewMetadataIfRequired: false);
+          _modelModifications.GeometryTableModifications, _modelModifications.GeometryMetaDataModifications, errors);
 
         // Only the first collected error is returned; the rest stay in the collection.
         if (errors.Count > 0)
@@ -220,7 +220,7 @@ namespace Obtevia.Procedures
           return newBrep;
         }, 
         geoMetaData,
-          _modelModifications.GeometryTableModifications, _modelModifications.GeometryMetaDataModifications, errors, createNewMetadataIfRequired: false);
+          _modelModifications.GeometryTableModifications, _modelModifications.GeometryMetaDataModifications, errors);
       }
 
       private async Task SplitMultilumpBreps(ICollection<GeometryTable.InstancePath> instancePaths, ScopeFilter scopeFilter, Dictionary<GeometryTable.InstancePath, Brep> pathToChangedBrep)
@@ -235,7 +235,7 @@ namespace Obtevia.Procedures
             continue;
 
           // Split errors go into a throwaway collection, so a failed split never fails the cut.
-          await ProductSplitting.SplitBrepInstance(instancePath, _model, _modelModifications, scopeFilter, breps, new ErrorCollection(""), _twister);
+          await ProductSplitting.SplitBrepInstance(instancePath, _model, _modelModifications, scopeFilter, breps, new ErrorCollection(""), _twister, keepAsOneProduct: false);
         }
       }
 
@@ -253,7 +253,7 @@ namespace Obtevia.Procedures
         if (!leafToWorld.IsIdentity)
           adjustedTool.Transform(leafToWorld.Invert());
 
-        var newBrep = brep.DoSafeBoolean(adjustedTool, IwBooleanOperationType.Difference);
+        var newBrep = BooleanOperations.DoBoolean(brep, adjustedTool, IwBooleanOperationType.Difference);
         return newBrep;
       }
     }

@@ -170,7 +170,7 @@ namespace Obtevia.Procedures
                             var globalPoint = transf.TransformPoint(point);
                             // The pooled list is returned when the using scope ends, so the
                             // solution must be read before leaving this iteration.
-                            using var checkout = ObjectPool.CheckoutList<IwSolution>(count: 4, out var solutions);
+                            using var checkout = ObjectPool.CheckoutList<IwSolution>(4, out var solutions);
                             surface.GlobalLineIntersect(surface.NaturalUVDomain, globalPoint, dir, null, false, edge.Tolerance, solutions);
                             switch (solutions.Count)
                             {

@@ -166,8 +166,8 @@ namespace Obtevia.Procedures
                 QGuid firstSourceProduct = sourceLayers.First().Products[0];
                 QGuid firstTargetProduct = targetLayers.First().Products[0];
 
-                var (errorSourceTargetDirection, sourceTweakDir, targetTweakDir) =
-                    await _connectionAnalyzer.GetSourceAndTargetTweakDirections(firstSourceProduct, firstTargetProduct, connectionType, scopeFilter);
+                var (errorSourceTargetDirection, _, sourceTweakDir, _, targetTweakDir) =
+                    await _connectionAnalyzer.GetSourceAndTargetTweakInfo(firstSourceProduct, firstTargetProduct, connectionType, scopeFilter);
 
                 error = errorSourceTargetDirection;
                 if (error != null)

@@ -292,9 +292,9 @@ namespace Obtevia.Procedures
 
                 foreach (var layersPair in connectionPairs)
                 {
-                    // Normal matches connect layer to layer. Any other match type connects product
+                    // Exact matches connect layer to layer. Any other match type connects product
                     // to product, with a flag that is true only for NoMatchPositive.
-                    var error = layersPair.Type == ConnectionPair.MatchType.Normal
+                    var error = layersPair.Type == ConnectionPair.MatchType.ExactMatch
                         ? await connectOperator.ConnectProducts(layersPair.Source, layersPair.Target, _connectionType, scopeFilter: scopeFilter)
                         : await connectOperator.ConnectProductToProduct(
                             layersPair.Source, 
@@ -405,7 +405,7 @@ namespace Obtevia.Procedures
                 // to the caller.
                 var errors = new ErrorCollection("CutBlockingLayers");
                 // The cut applies to the source as well as the target.
-                await cutOperator.CutBlockingLayers(toolBrep, fromProduct, scopeFilter, errors, isProductPartOfAggregate, alsoCutSource: true);
+                await cutOperator.CutBlockingLayers(toolBrep, fromProduct, scopeFilter, errors, isProductPartOfAggregate, alsoCutTarget: true);
                 
                 if (errors.Count != 0)
                 {
@@ -589,6 +589,15 @@ namespace Obtevia.Procedures
             return normal;
         }
         
+        /// <summary>
+        /// The brep of an instance path placed in the world (a copy).
+        /// </summary>
+        private static async Task<Brep> GetPlacedBrep(GeometryTable.InstancePath path)
+        {
+            var labeledBrep = await path.GetBrep();
+            return labeledBrep.IsEmpty() ? Brep.Empty() : labeledBrep.Brep.GetTransformedClone(labeledBrep.Transformation);
+        }
+
         private static async Task<(CalculationError?, Brep)> GetUnitedToolBrep(QGuid product, Model context, ScopeFilter scopeFilter)
         {
             var (error, instancePaths) = await TryCollectInstancePathsWithAggregates(context, product, scopeFilter);
@@ -601,11 +610,11 @@ namespace Obtevia.Procedures
             
             // Every instance path of the product, including those reached through aggregates, is
             // unioned into one tool body. For three paths that means two union operations.
-            var sourceBrep = await BrepManager.GetMicroBrepFromElement(instancePaths[0], context, CancellationToken.None);
+            var sourceBrep = await GetPlacedBrep(instancePaths[0]);
 
             for (var ind = 1; ind < instancePaths.Count; ind++)
             {
-                var brep = await BrepManager.GetMicroBrepFromElement(instancePaths[ind], context, CancellationToken.None);
+                var brep = await GetPlacedBrep(instancePaths[ind]);
                 sourceBrep = BooleanOperations.DoBoolean(sourceBrep, brep, IwBooleanOperationType.Union);
             }
             
