@@ -77,7 +77,7 @@ namespace Obtevia.GeometryOperations
                 // Picks which side of this cut is the finished layer: with the reference normal
                 // outward the offset moves inward, so the kept side follows the normal flip and
                 // the reference direction together.
-                var sideTarget = offsetSurfaces[0].NormalFlipped ? refNormalOutward ? SurfaceSide.Outside : SurfaceSide.Inside : refNormalOutward ? SurfaceSide.Inside : SurfaceSide.Outside;
+                var sideTarget = offsetSurfaces[0].NormalFlipped ? refNormalOutward ? SurfaceSide.PositiveNormal : SurfaceSide.NegativeNormal : refNormalOutward ? SurfaceSide.NegativeNormal : SurfaceSide.PositiveNormal;
 
                 // The slicing tolerance is capped at a tenth of the layer, so thin layers are not
                 // swallowed by the brep's own tolerance.
@@ -136,9 +136,10 @@ namespace Obtevia.GeometryOperations
                 {
                     if (side == SurfaceSide.Unknown)
                         continue;
-                    // Unlike the surface path, the side kept as the layer is always Inside,
+                    // Unlike the surface path, the side kept as the layer is always the negative
+                    // (inner) side,
                     // relative to the reference normal.
-                    if (side == SurfaceSide.Inside)
+                    if (side == SurfaceSide.NegativeNormal)
                     {
                         result.Add((b, i));
                     }
