@@ -458,7 +458,8 @@ namespace NotIfc
 
                 // Enum parsing ignores case. Names it cannot match exactly are matched by prefix
                 // against "IFC4X3" first and then against "IFC4". The longer prefix has to be
-                // tested first, because "IFC4X3..." also starts with "IFC4".
+                // tested first, because "IFC4X3..." also starts with "IFC4". Either way the name in
+                // content becomes the one ToString writes (IFC4X3_ADD2 is written as IFC4X3).
                 if (!Enum.TryParse(
                     chunks[0].Item2,
                     true,
@@ -488,6 +489,8 @@ namespace NotIfc
                         }
                     }
                 }
+                else if (chunks[0].Item2 != VersionToString(version))
+                    content = content.Replace(chunks[0].Item2, VersionToString(version));
 
                 // This returns true even when the schema is still UNKNOWN. ReadFile is the place
                 // that rejects that case.

@@ -35,7 +35,7 @@ namespace NotIfc.Tests
         [InlineData("wall-ifc4x3.ifc", IfcVersion.IFC4X3_ADD2)]
         public void ReadsWritesAndReadsBackEqual(string name, IfcVersion version)
         {
-            var first = Read(DataFile(name));
+            var first = Read(DataFile(name), check: true);
             Assert.Equal(version, first.FileSchema.Version);
             var path = Path.GetTempFileName();
             try
