@@ -458,7 +458,8 @@ namespace NotIfc
 
                 // Enum parsing ignores case. Names it cannot match exactly are matched by prefix
                 // against "IFC4X3" first and then against "IFC4". The longer prefix has to be
-                // tested first, because "IFC4X3..." also starts with "IFC4".
+                // tested first, because "IFC4X3..." also starts with "IFC4". Either way the name in
+                // content becomes the one ToString writes (IFC4X3_ADD2 is written as IFC4X3).
                 if (!Enum.TryParse(
                     chunks[0].Item2,
                     true,
@@ -488,6 +489,8 @@ namespace NotIfc
                         }
                     }
                 }
+                else if (chunks[0].Item2 != VersionToString(version))
+                    content = content.Replace(chunks[0].Item2, VersionToString(version));
 
                 // This returns true even when the schema is still UNKNOWN. ReadFile is the place
                 // that rejects that case.
@@ -1176,7 +1179,7 @@ namespace NotIfc
             switch (file.FileSchema.Version)
             {
                 case IfcVersion.IFC2X3:
-                    Messages.Handle(Messages.Type.INFO, "Converting Ifc2x3 file internally to Ifc4 data!");
+                    Messages.Handle(Messages.Type.Info, "Converting Ifc2x3 file internally to Ifc4 data!");
                     file.DataStorage = Ifc2x3.IfcDatabase.ToIfc4((Ifc2x3.IfcDatabase)file.DataStorage, bucketVersion);
                     file.FileSchema = new FileSchema(IfcVersion.IFC4);
                     // goto case passes the converted IFC4 data on to the optional export
@@ -1189,7 +1192,7 @@ namespace NotIfc
                     {
                         if (readyForExport)
                         {
-                            Messages.Handle(Messages.Type.INFO, "Converting Ifc4 data internally to Ifc4.Add2.Tc1 data!");
+                            Messages.Handle(Messages.Type.Info, "Converting Ifc4 data internally to Ifc4.Add2.Tc1 data!");
                             Ifc4.Conversion.Run((Ifc4.IfcDatabase)file.DataStorage);
                         }
                         break;

@@ -128,10 +128,10 @@ namespace Obtevia.CalculationBasis
         {
             this._modelContext = modelContext;
 
-            this.Options = options ?? new RecessedFacesDetectorOpts(recessedFacesVisualize: true,
+            this.Options = options ?? new RecessedFacesDetectorOpts(
                 recognizeRecesses: true, recognizeOpenings: false, recessClassificationMode: RecessedFacesDetectorOpts.ERecessClassificationMode.eAllRecesses,
                 openingClassificationMode: RecessedFacesDetectorOpts.EOpeningClassificationMode.eExpandToLeadSurfaces,
-                minimalChamferAngleInDegrees: 30, maximalChamferAngleInDegrees: 60);
+                minimalChamferAngle: 30, maximalChamferAngle: 60);
         }
 
         public RecessedFacesDetectorOpts Options { get; set; }
@@ -332,7 +332,7 @@ namespace Obtevia.CalculationBasis
         {
             foreach (Face face in faces)
             {
-                foreach (Face adjacentFace in face.EnumerateAdjacentFaces())
+                foreach (Face adjacentFace in face.EnumerateAdjacentFaces(false))
                 {
                     if (faces.Contains(adjacentFace))
                         continue;
@@ -400,7 +400,9 @@ namespace Obtevia.CalculationBasis
                         vertices[adjacentFace] = vertex.Value;
                     }
 
-                    int? edge = graph.AddEdge(vertices[leadFace], vertices[adjacentFace], 1);
+                    // The edge carries the edges the subgroup shares with the adjacent face.
+                    var sharedEdges = faceGroup.SelectMany(f => f.EnumerateEdges()).Intersect(adjacentFace.EnumerateEdges()).ToList();
+                    int? edge = graph.AddEdge(vertices[leadFace], vertices[adjacentFace], 1, sharedEdges);
                     if (edge == null)
                         return null;
                 }
@@ -478,7 +480,7 @@ namespace Obtevia.CalculationBasis
                 return false;
 
             // check that all internal bounds are outside the set of recess faces
-            if (RecognitionUtilities.IsOpeningOrHole(facesGroup, internalEdgesCache: _internalEdgesCache))
+            if (RecognitionUtilities.IsOpeningOrHole(facesGroup, null, null, internalEdgesCache: _internalEdgesCache))
                 return true;
             
             var adjacencyGraph = CreateAdjacencyGraph(finder, facesGroup);
@@ -514,7 +516,7 @@ namespace Obtevia.CalculationBasis
         {
             foreach ((_, Edge edge) in face.EnumerateAdjacentFacesWithEdges())
             {
-                var convexity = TopologyAnalysis.GetEdgeConvexity(edge, toleranceInDegrees: 0.5);
+                var convexity = TopologyAnalysis.GetEdgeConvexity(edge);
                 if (convexity == EConvexity.eTangent)
                     return true;
             }
@@ -629,7 +631,7 @@ namespace Obtevia.CalculationBasis
         {
             Face? result = null;
 
-            foreach (Face otherFace in face.EnumerateAdjacentFaces())
+            foreach (Face otherFace in face.EnumerateAdjacentFaces(false))
             {
                 if (targetFaces.Contains(otherFace))
                 {
@@ -655,7 +657,7 @@ namespace Obtevia.CalculationBasis
 
             foreach (Face face in recess)
             {
-                foreach (Face adjacentFace in face.EnumerateAdjacentFaces())
+                foreach (Face adjacentFace in face.EnumerateAdjacentFaces(false))
                 {
                     if (targetFaces.Contains(adjacentFace) || recess.Contains(adjacentFace))
                         continue;
@@ -711,7 +713,7 @@ namespace Obtevia.CalculationBasis
                 foreach (Face face in facesToCheck)
                 {
                     using var checkout = ObjectPool.CheckoutList<Face>(4, out List<Face> adjacentOutsideFaces);
-                    foreach (Face adjacentFace in face.EnumerateAdjacentFaces())
+                    foreach (Face adjacentFace in face.EnumerateAdjacentFaces(false))
                     {
                         if (facesToCheck.Contains(adjacentFace))
                             continue;
@@ -917,7 +919,7 @@ namespace Obtevia.CalculationBasis
                     (isTopOpening && !isCutThrough
                         && (!Options.RecognizeRecesses && Options.OpeningClassificationMode == RecessedFacesDetectorOpts.EOpeningClassificationMode.eKeepMinimalPossible
                             || Options.RecessClassificationMode ==
-                            RecessedFacesDetectorOpts.ERecessClassificationMode.eFullRecessesOnly)
+                            RecessedFacesDetectorOpts.ERecessClassificationMode.ePureRecesses)
                         && RecessContainsFullOpening(recess, stackOfRecesses, cutThroughIndices, leadFaces, oppositeFaces)))
                 {
                     // this group is ignored and its feature faces can be used to detect other features
@@ -1069,7 +1071,7 @@ namespace Obtevia.CalculationBasis
                     if (referenceFaces.Contains(edgeFace))
                         continue;
 
-                    if (edgeFace.EnumerateAdjacentFaces().Any(af => opposingFaces.Contains(af)))
+                    if (edgeFace.EnumerateAdjacentFaces(false).Any(af => opposingFaces.Contains(af)))
                         borderFaces.Add(edgeFace);
                 }
             }

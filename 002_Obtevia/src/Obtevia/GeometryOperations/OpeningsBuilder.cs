@@ -64,7 +64,7 @@ namespace Obtevia.GeometryOperations
 								text = "ALL";
 								break;
 						}
-						// Vertices with HullResult eNone, or values not listed above, are not
+						// Vertices not on the hull (eNotHullVertex), or values not listed above, are not
 						// drawn.
 						if (text.Length > 0)
 						{
@@ -219,7 +219,7 @@ namespace Obtevia.GeometryOperations
 					// and then reused for every loop.
 					if (pointCloud == null)
 					{
-						PlanarCurve.Tolerance planarTolerance = curve0.GetTolerance(parameter: 0.0, linearTolerance: _samplePointTolerance).Value;
+						PlanarCurve.Tolerance planarTolerance = curve0.GetTolerance(0.0, _samplePointTolerance).Value;
 						SamplerCache.SetSamplePointTolerance(planarTolerance.PlanarTolerance);
 						pointCloud = SamplerCache.GetSamplePoints(edgeIterator.Faces);
 					}
@@ -236,15 +236,15 @@ namespace Obtevia.GeometryOperations
 
 					EConvexity cornerConvexity = TopologyAnalysis.ClassifyCornerConvexity(curve0, curve1, planeNormal.Value, deviationInterpolation: 2.0);
 
-					// Concave corners are never recorded, so only non-concave corners with a hull
-					// result other than eNone can bound a bridge.
+					// Concave corners are never recorded, so only non-concave corners on the hull
+					// (a result other than eNotHullVertex) can bound a bridge.
 					if (EConvexity.eConcave != cornerConvexity)
 					{
 						EVertexApproxHull cornerHull = TopologyAnalysis.ClassifyCornerHull(curve0, curve1, planeNormal.Value,
 							thresholdTolerance: halfSpaceTolerance.PlanarTolerance,
 							localTolerance: localTolerance.PlanarTolerance, pointCloud);
 
-						if (EVertexApproxHull.eNone != cornerHull)
+						if (EVertexApproxHull.eNotHullVertex != cornerHull)
 						{
 							VertexClassification vClass = new VertexClassification(coEdge.EndVertex().Value, coEdge, nextCoEdge, cornerConvexity, cornerHull);
 							vertexClassification.Add(vClass);
@@ -323,7 +323,7 @@ namespace Obtevia.GeometryOperations
 			if (_totalArea == null)
 			{
 				// Computed lazily once and cached; later changes to the brep do not update it.
-				_totalArea= _brep.EnumerateFaces().Sum(face => face.CalculateFaceArea(faceTolerance: 0.1));
+				_totalArea= _brep.EnumerateFaces().Sum(face => face.CalculateFaceArea(0.1));
 			}
 
 			return _totalArea.Value;
@@ -443,8 +443,8 @@ namespace Obtevia.GeometryOperations
 				parameter += step;
 			}
 
-			firstCurve.EvaluatePlanar(firstTrim, out IwVector3d _, out var startDer);
-			secondCurve.EvaluatePlanar(secondTrim, out IwVector3d _, out var endDer);
+			EvaluatePlanarWithDerivative(firstCurve, firstTrim, out IwVector3d _, out var startDer);
+			EvaluatePlanarWithDerivative(secondCurve, secondTrim, out IwVector3d _, out var endDer);
 			var curve = IwBSplineCurve.ApproximatePoints(polyLine, IwCurveParameterizationType.Centripetal,
 				startDer, endDer, periodic: false, tolerance: tolerance.PlanarTolerance);
 			if (curve == null)
@@ -551,7 +551,7 @@ namespace Obtevia.GeometryOperations
 					if (CreateCoverPlanarCurve(planarTolerance, startVertexCCW.PrevCoEdge, startVertexCCW.Vertex,
 						endVertexCCW.NextCoEdge, endVertexCCW.Vertex) is SolutionPlanarCurve coverSolution)
 					{
-						yield return (Utils.Std.ToList(new SolutionPlanarCurve[] { coverSolution }), EBridgeType.eCover);
+						yield return (Obtevia.Utils.Std.ToList(new SolutionPlanarCurve[] { coverSolution }), EBridgeType.eCover);
 					}
 				}
 
@@ -561,20 +561,20 @@ namespace Obtevia.GeometryOperations
 				if (CreateExtrapolationPlanarCurveTo(true, planarTolerance, startVertexCCW.PrevCoEdge, startVertexCCW.Vertex,
 					endVertexCCW.NextCoEdge, endVertexCCW.Vertex) is SolutionPlanarCurve extrapolatedSolution)
 				{
-					yield return (Utils.Std.ToList(new SolutionPlanarCurve[] { extrapolatedSolution }), EBridgeType.eExtrapolation);
+					yield return (Obtevia.Utils.Std.ToList(new SolutionPlanarCurve[] { extrapolatedSolution }), EBridgeType.eExtrapolation);
 				}
 
 				if (CreateExtrapolationPlanarCurveTo(false, planarTolerance, endVertexCCW.NextCoEdge, endVertexCCW.Vertex,
 					startVertexCCW.PrevCoEdge, startVertexCCW.Vertex) is SolutionPlanarCurve extrapolation2)
 				{
-					yield return (Utils.Std.ToList(new SolutionPlanarCurve[] { extrapolation2 }), EBridgeType.eExtrapolation);
+					yield return (Obtevia.Utils.Std.ToList(new SolutionPlanarCurve[] { extrapolation2 }), EBridgeType.eExtrapolation);
 				}
 
 				// straight line
 				IwLine straightLine = CurveCreation.CreateLineSegment(planarEndPoint, planarStartPoint);
 				if (straightLine != null)  // sanity
 				{
-					yield return (Utils.Std.ToList(new SolutionPlanarCurve[] { new SolutionPlanarCurve(straightLine, endVertexCCW.Vertex, startVertexCCW.Vertex) }), EBridgeType.eLine);
+					yield return (Obtevia.Utils.Std.ToList(new SolutionPlanarCurve[] { new SolutionPlanarCurve(straightLine, endVertexCCW.Vertex, startVertexCCW.Vertex) }), EBridgeType.eLine);
 				}
 			}
 		}
@@ -637,7 +637,7 @@ namespace Obtevia.GeometryOperations
 								int newStartIndex = ((startIndex == 0) ? loop.Count : startIndex) - 1;
 								int newEndIndex = (endIndex + 1) % loop.Count; // consider overlay
 
-								foreach ((int newIndexStart, int newIndexEnd) in Utils.Std.Enumerate(
+								foreach ((int newIndexStart, int newIndexEnd) in Obtevia.Utils.Std.Enumerate(
 									(newStartIndex, newEndIndex),
 									(newStartIndex, endIndex),
 									(startIndex, newEndIndex)))
