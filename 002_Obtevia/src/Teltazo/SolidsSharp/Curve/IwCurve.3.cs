@@ -324,4 +324,49 @@ public abstract partial class IwCurve
         rdShape = shape;
         rStart = new IwAxis2Placement(p0, x, y);
     }
+
+    /// <summary>
+    /// The normal of the plane a curve nearly lies in: the least-spread direction of its
+    /// samples (sixteen per knot span). False when the curve is (nearly) straight or a point,
+    /// so no plane is defined.
+    /// </summary>
+    public bool ApproximateQuasiPlanarCurvePlaneNormal(out IwVector3d rNormal)
+    {
+        rNormal = new IwVector3d(0.0, 0.0, 1.0);
+        IwExtent1d interval = NaturalInterval;
+        var knots = new List<double>();
+        GetKnots(knots);
+        var breaks = new List<double> { interval.Min };
+        foreach (double knot in knots)
+            if (knot > interval.Min && knot < interval.Max && knot > breaks[^1])
+                breaks.Add(knot);
+        breaks.Add(interval.Max);
+        var samples = new List<IwVector3d>();
+        for (int span = 0; span + 1 < breaks.Count; span++)
+        {
+            for (int i = 0; i < 16; i++)
+            {
+                EvaluatePoint(breaks[span] + (breaks[span + 1] - breaks[span]) * i / 16.0, out IwVector3d p);
+                samples.Add(p);
+            }
+        }
+        EvaluatePoint(interval.Max, out IwVector3d last);
+        samples.Add(last);
+        if (!IwGeometryUtilities.BestFitLine(samples, out IwVector3d linePoint, out IwVector3d direction))
+            return false;
+        double spread = 0.0, across = 0.0;
+        foreach (IwVector3d p in samples)
+        {
+            IwVector3d offset = p - linePoint;
+            double along = offset.Dot(direction);
+            spread = Math.Max(spread, Math.Abs(along));
+            across = Math.Max(across, (offset - direction * along).Length());
+        }
+        if (!(spread > 0.0) || across <= 1e-9 * spread)
+            return false;
+        if (!IwGeometryUtilities.BestFitPlane(samples, null, out IwVector3d normal, out _))
+            return false;
+        rNormal = normal.Unit();
+        return true;
+    }
 }
