@@ -244,7 +244,7 @@ namespace Teltazo.SolidsSharp.Core {
         /// True when the angle between the two directions is at most <paramref name="angleTolDeg"/>
         /// degrees (same sense only).
         /// </summary>
-        public readonly bool IsParallelTo(in IwVector3d other, double angleTolDeg) {
+        public readonly bool IsParallelTo(in IwVector3d other, double angleTolDeg = 0.01) {
             if (IsZeroVector(0.0) || other.IsZeroVector(0.0))
                 return false;
             return AngleBetweenInDegrees(other) <= angleTolDeg;

@@ -40,7 +40,7 @@ namespace Teltazo.SolidsSharp.Core
 
 
 
-        public void ReadReference(IwObject forObj, Action<IwObject, IwObject> fillRef)
+        public void ReadReference(IwObject forObj, Action<IwObject, IwObject> fillRef = null)
         {
             var numIdx = ReadIdx();
 

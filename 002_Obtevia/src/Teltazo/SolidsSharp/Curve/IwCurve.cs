@@ -1550,16 +1550,6 @@ public abstract partial class IwCurve : IwAObject
     }
 
     /// <summary>
-    /// Evaluates a curve at a parameter, returning the X and Y of the point.
-    /// </summary>
-    public virtual void EvaluatePoint(double dParameter, out IwVector2d rPoint)
-    {
-        EvaluatePoint(dParameter, out IwVector3d point);
-        // The z coordinate is dropped, which suits 2D curves.
-        rPoint = new IwVector2d(point.x, point.y);
-    }
-
-    /// <summary>
     /// Evaluates a curve at a parameter, returning the point.
     /// </summary>
     public virtual void EvaluatePoint(double dParameter, out IwVector3d rPoint)

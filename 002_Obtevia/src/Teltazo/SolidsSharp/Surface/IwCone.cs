@@ -55,8 +55,8 @@ namespace Teltazo.SolidsSharp.Surface
                       IwVector3d crYAxis,
                       double dBotRadius,
                       double dSemiAngle,
-                      bool bSwapUV,
-                      bool insideOutFlag)
+                      bool bSwapUV = false,
+                      bool insideOutFlag = false)
         {
             SwapUVFlag = bSwapUV;
             m_vPosition.SetCanonical(in crOrigin, in crXAxis, in crYAxis);
@@ -109,8 +109,8 @@ namespace Teltazo.SolidsSharp.Surface
                       double dStartAngle,
                       double dEndAngle,
                       double dHeight,
-                      bool bSwapUV,
-                      bool insideOutFlag)
+                      bool bSwapUV = false,
+                      bool insideOutFlag = false)
         {
             SwapUVFlag = bSwapUV;
             m_vPosition.SetCanonical(in crOrigin, in crXAxis, in crYAxis);
@@ -163,8 +163,8 @@ namespace Teltazo.SolidsSharp.Surface
                       double dBotRadius,
                       double dTopRadius,
                       IwPeriodicUVDomain domain,
-                      bool bSwapUV,
-                      bool insideOutFlag)
+                      bool bSwapUV = false,
+                      bool insideOutFlag = false)
         {
             SwapUVFlag = bSwapUV;
             m_vPosition.SetCanonical(in crOrigin, in crXAxis, in crYAxis);

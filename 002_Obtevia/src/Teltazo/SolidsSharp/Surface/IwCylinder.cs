@@ -14,14 +14,14 @@ namespace Teltazo.SolidsSharp.Surface
         public IwCylinder(IwVector3d crOrigin, IwVector3d crXAxis, IwVector3d crYAxis,
                    double dRadius,
                    double dStartAngle, double dEndAngle, double dHeight,
-                   bool bSwapUV, bool insideOutFlag)
+                   bool bSwapUV = false, bool insideOutFlag = false)
             : base(crOrigin, crXAxis, crYAxis, dRadius, dRadius,
                    dStartAngle, dEndAngle, dHeight, bSwapUV, insideOutFlag)
         { }
 
         public IwCylinder(IwVector3d crOrigin, IwVector3d crXAxis, IwVector3d crYAxis,
                    double dRadius,
-                   IwPeriodicUVDomain domain, bool bSwapUV, bool insideOutFlag)
+                   IwPeriodicUVDomain domain, bool bSwapUV = false, bool insideOutFlag = false)
             : base(crOrigin, crXAxis, crYAxis, dRadius, dRadius,
                    domain, bSwapUV, insideOutFlag)
         { }
@@ -32,7 +32,7 @@ namespace Teltazo.SolidsSharp.Surface
         /// </summary>
         public IwCylinder(IwVector3d crOrigin, IwVector3d crXAxis, IwVector3d crYAxis,
                    double dRadius,
-                   bool bSwapUV, bool insideOutFlag)
+                   bool bSwapUV = false, bool insideOutFlag = false)
             : base(crOrigin, crXAxis, crYAxis, dRadius, 0.0,
                    bSwapUV, insideOutFlag)
         { }

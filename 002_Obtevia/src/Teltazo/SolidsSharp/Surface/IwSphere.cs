@@ -31,7 +31,7 @@ namespace Teltazo.SolidsSharp.Surface
         /// <param name="bInsideOut">False means the sphere defines the volume <em>inside</em> the sphere, while 
         /// true means defining the volume <em>outside</em> of the sphere.</param>
         public IwSphere(IwVector3d crOrigin, IwVector3d crXAxis, IwVector3d crYAxis, 
-            IwPeriodicUVDomain crAnalUVDomain, double dRadius, bool bSwapUV, bool bInsideOut)
+            IwPeriodicUVDomain crAnalUVDomain, double dRadius, bool bSwapUV = false, bool bInsideOut = false)
             : base(crOrigin, crXAxis, crYAxis, bSwapUV)
         {
             // Longitude must lie within 0..360 and latitude within −90..90 before the domain is

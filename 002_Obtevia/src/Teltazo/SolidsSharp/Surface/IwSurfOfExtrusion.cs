@@ -25,7 +25,7 @@ public partial class IwSurfOfExtrusion
       IwCurve?                               genCurve, 
       IwVector3d                             extrusionVec,
       IwPeriodicUVDomain                     analyticUVDomain,
-      bool                                   swapUVFlag)
+      bool                                   swapUVFlag = false)
    {
       GenCurve       = genCurve;
       m_extrusionVec = extrusionVec;

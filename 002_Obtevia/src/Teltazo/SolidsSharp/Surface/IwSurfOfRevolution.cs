@@ -45,7 +45,7 @@ namespace Teltazo.SolidsSharp.Surface
           IwVector3d crXAxis,
           IwVector3d crYAxis,
           IwPeriodicUVDomain crAnalUVDomain,
-          bool bSwapUV, bool insideOut)
+          bool bSwapUV = false, bool insideOut = false)
         {
             // Must be set before CorrectDomain, which reads m_pGenCurve to decide whether the
             // generator direction gets a period.

@@ -45,8 +45,8 @@ namespace Teltazo.SolidsSharp.Surface
       IwPeriodicUVDomain crAnalUVDomain,
       double dMajorRadius,
       double dMinorRadius,
-      bool bSwapUV,
-      bool insideOutFlag) :
+      bool bSwapUV = false,
+      bool insideOutFlag = false) :
       base(crOrigin, crXAxis, crYAxis, bSwapUV)
     {
       // Both radii must be strictly positive beyond a 1e-10 tolerance, so a radius of 1e-11 is
