@@ -6,6 +6,17 @@ namespace Teltazo.SolidsSharp.Core
     public partial class IwTree<TYPE>
     {
         /// <summary>
+        /// Fills the list (cleared first) with the objects of type T whose boxes overlap the box.
+        /// </summary>
+        public void EnumerateObjectsInBox<T>(IwExtent3d crBBox, System.Collections.Generic.List<T> objectsInBox) where T : TYPE
+        {
+            objectsInBox.Clear();
+            foreach (var boxedNode in EnumerateOverlappingBoxedNodes(crBBox))
+                if (boxedNode.m_pObject is T found)
+                    objectsInBox.Add(found);
+        }
+
+        /// <summary>
         /// Splits a leaf in two along the longest side of its box: each child keeps
         /// 1 - NodeReduction of that side from its own end (so with 0.4545 the children overlap
         /// by a tenth of it around the middle, letting boxes near the middle go down). The node's
