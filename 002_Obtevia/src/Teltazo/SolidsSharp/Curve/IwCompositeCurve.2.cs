@@ -1088,11 +1088,15 @@ namespace Teltazo.SolidsSharp.Curve
         }
 
         /// <summary>
-        /// Unsupported
+        /// The composite of the segments' mirror images, with the same gaps, closedness and
+        /// parameter offset.
         /// </summary>
         public override IwCurve CreateMirrorCurve(in IwAxis2Placement mirrorPlane)
         {
-            throw new NotSupportedException();
+            var mirrored = new IwCompositeCurve(this);
+            for (int i = 0; i < m_lNumSegments; ++i)
+                mirrored.m_paSegments[i].m_pParentCurve = m_paSegments[i].m_pParentCurve.CreateMirrorCurve(mirrorPlane);
+            return mirrored;
         }
 
         private (IwCurve component, double peakLocalParam, int index)? GetSegmentByParam(double param, bool fromLeft = false)
@@ -1174,27 +1178,56 @@ namespace Teltazo.SolidsSharp.Curve
         }
 
         /// <summary>
-        /// Unsupported
+        /// Reverses the direction: the segments are taken in the opposite order, each reversed,
+        /// their start and end gaps exchanged; the composite keeps its interval, so rNewInterval
+        /// is the mirror image of crOldInterval in it (t becomes a + b - t).
         /// </summary>
         public override void ReverseParameterization(IwExtent1d crOldInterval, ref IwExtent1d rNewInterval)
         {
-            throw new NotSupportedException();
+            IwExtent1d whole = NaturalInterval;
+            var reversed = new IwCompositeCurveSegment[m_lNumSegments];
+            for (int i = 0; i < m_lNumSegments; ++i)
+            {
+                IwCompositeCurveSegment segment = m_paSegments[m_lNumSegments - 1 - i];
+                segment.m_pParentCurve.ReverseParameterization();
+                (segment.m_dGapStart, segment.m_dGapEnd) = (segment.m_dGapEnd, segment.m_dGapStart);
+                reversed[i] = segment;
+            }
+            m_paSegments = reversed;
+            double sum = whole.Min + whole.Max;
+            rNewInterval = new IwExtent1d(sum - crOldInterval.Max, sum - crOldInterval.Min);
         }
 
-        /// <summary>
-        /// Unsupported
-        /// </summary>
+        /// <summary>Moves the start point of the first segment or the end point of the last.</summary>
         public override bool EditEndPoint(IwVector3d newEndPoint, bool editStartPoint, double? optWeight, double tol = 1e-10)
         {
-            throw new NotSupportedException();
+            if (m_lNumSegments == 0)
+                return false;
+            IwCurve curve = editStartPoint ? m_paSegments[0].m_pParentCurve : m_paSegments[m_lNumSegments - 1].m_pParentCurve;
+            return curve.EditEndPoint(newEndPoint, editStartPoint, optWeight, tol);
         }
 
         /// <summary>
-        /// Unsupported
+        /// Maps the composite interval linearly onto the new one: every segment keeps its start
+        /// parameter and gets its length times the ratio of the new length to the old, and the
+        /// offset becomes the new start.
         /// </summary>
         public override void EditParameterization(IwExtent1d crNewParameterization)
         {
-            throw new NotSupportedException();
+            IwExtent1d whole = NaturalInterval;
+            if (!(whole.Length > 0.0))
+                return;
+            double ratio = crNewParameterization.Length / whole.Length;
+            if (ratio != 1.0)
+            {
+                for (int i = 0; i < m_lNumSegments; ++i)
+                {
+                    IwCurve curve = m_paSegments[i].m_pParentCurve;
+                    IwExtent1d interval = curve.NaturalInterval;
+                    curve.EditParameterization(new IwExtent1d(interval.Min, interval.Min + interval.Length * ratio));
+                }
+            }
+            _compositeIntervalOffset = crNewParameterization.Min;
         }
 
         public override void Trim(ref IwExtent1d trimInterval)
@@ -1252,12 +1285,20 @@ namespace Teltazo.SolidsSharp.Curve
         }
 
         /// <summary>
-        /// Unsupported
+        /// The composite of the segments' projections, with the same gaps, closedness and
+        /// parameter offset.
         /// </summary>
         public override void CreatePlaneProjection(IwProjectionType eProjectionType, IwVector3d rProjectionPlanePoint,
                          IwVector3d rProjectionPlaneNormal, IwVector3d rProjDirOrCenterOfProj, out IwCurve rpProjectedCurve)
         {
-            throw new NotSupportedException();
+            var projected = new IwCompositeCurve(this);
+            for (int i = 0; i < m_lNumSegments; ++i)
+            {
+                m_paSegments[i].m_pParentCurve.CreatePlaneProjection(eProjectionType, rProjectionPlanePoint, rProjectionPlaneNormal,
+                    rProjDirOrCenterOfProj, out IwCurve segment);
+                projected.m_paSegments[i].m_pParentCurve = segment;
+            }
+            rpProjectedCurve = projected;
         }
 
         public override ManagedObjectPool.Checkout PooledCopy(out IwCurve copy)

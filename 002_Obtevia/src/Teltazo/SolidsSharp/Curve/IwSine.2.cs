@@ -70,5 +70,25 @@ namespace Teltazo.SolidsSharp.Curve
             _phaseDeg = -_phaseDeg;
             _amplitude = -_amplitude;
         }
+    
+        /// <summary>
+        /// Applies the component-wise scale to the sine in place (before the placement's move):
+        /// exact when the stretched X and Y axes keep their directions (each along a world axis,
+        /// or the scale uniform); otherwise the scaled curve is no sine and an IwException tells.
+        /// </summary>
+        private void my_apply_scale(IwVector3d scale)
+        {
+            IwVector3d x = m_vPosition.XAxis, y = m_vPosition.YAxis;
+            IwVector3d sx = x.Multiply(scale), sy = y.Multiply(scale);
+            double kx = sx.Length(), ky = sy.Length();
+            if (!(kx > 0.0) || !(ky > 0.0) || sx.CrossProduct(x).Length() > 1e-12 * kx || sy.CrossProduct(y).Length() > 1e-12 * ky)
+                throw new IwException("IwSine: a scale that turns the sine's axes does not keep it a sine");
+            IwVector3d origin = m_vPosition.Origin.Multiply(scale);
+            m_vPosition.SetCanonical(origin, x, y);
+            IwExtent1d interval = NaturalInterval;
+            m_vAnalInterval = new IwPeriodicExtent1d(interval.Min * kx, interval.Max * kx, m_vAnalInterval.Period is double p ? p * kx : null);
+            _frequency /= kx;
+            _amplitude *= ky;
+        }
     }
 }

@@ -73,9 +73,11 @@ namespace Teltazo.SolidsSharp.Curve
         /// <param name="cpOptScale"></param>
         public override void Transform(IwAxis2Placement crRotateNMove, IwVector3d? cpOptScale)
         {
-            // Only rigid moves are supported; any scale throws.
-            if (cpOptScale != null)
-                throw new NotImplementedException();
+            // A scale keeps the curve a sine when it stretches the frame's X and Y axes without
+            // turning them: the parameter follows the stretch of X (interval times kx, frequency
+            // over kx), the amplitude the stretch of Y; the origin is scaled as a point.
+            if (cpOptScale is IwVector3d scale)
+                my_apply_scale(scale);
             IwAxis2Placement newPosition = new IwAxis2Placement(false);
             m_vPosition.TransformAxis2Placement(crRotateNMove, ref newPosition);
             // The placement is transformed into a new object and then swapped in, so the old

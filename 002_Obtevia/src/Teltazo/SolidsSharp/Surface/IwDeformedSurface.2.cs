@@ -109,4 +109,29 @@ public partial class IwDeformedSurface
         using var _ = new EditScoper(this);
         my_owned_base().AdjustSTEPUVDomain(crNewSTEPUVDomain);
     }
+
+    /// <summary>
+    /// A bicubic interpolating the deformed points of a grid over the domain (four samples per
+    /// knot span of the base in each direction, at least eight), given the surface's domain.
+    /// The deformation is not polynomial, so this is an approximation.
+    /// </summary>
+    private IwBSplineSurface my_spline_approximation()
+    {
+        IwExtent2d domain = NaturalUVDomain;
+        int CountAlong(IwSrfParamType direction)
+        {
+            var knots = new System.Collections.Generic.List<double>();
+            m_crSurface.GetKnots(direction, knots, null);
+            return Math.Max(8, 4 * Math.Max(1, knots.Count - 1) + 1);
+        }
+        int numU = CountAlong(IwSrfParamType.UDirection), numV = CountAlong(IwSrfParamType.VDirection);
+        var points = new System.Collections.Generic.List<IwVector3d>(numU * numV);
+        for (int i = 0; i < numU; i++)
+            for (int j = 0; j < numV; j++)
+                points.Add(EvaluatePoint(domain.Evaluate((double)i / (numU - 1), (double)j / (numV - 1))));
+        IwBSplineSurface.InterpolatePoints(points, numU, numV, 3, 3, null, null, null, IwCurveParameterizationType.Uniform,
+            out IwBSplineSurface spline);
+        spline?.Reparameterize(domain);
+        return spline;
+    }
 }

@@ -51,7 +51,7 @@ public partial class IwDeformedSurface : IwSurface
 
     public override IwBSplineSurface GetSplineRepresentation()
     {
-        return null;
+        return my_spline_approximation();
     }
 
     public bool CheckDeformationMagnitude(double dTol)

@@ -27,4 +27,23 @@ public partial class IwSTEPSurface
         rpLeftSurface = new IwSTEPSurface(left);
         rpRightSurface = new IwSTEPSurface(right);
     }
+
+    /// <summary>
+    /// The wrapped surface's spline form over its STEP domain: the spline reparameterized from
+    /// the natural domain onto the STEP one when they differ.
+    /// </summary>
+    private IwBSplineSurface my_step_spline()
+    {
+        IwBSplineSurface spline = m_crSurface.GetSplineRepresentation();
+        if (spline == null)
+            return null;
+        IwExtent2d step = m_crSurface.STEPUVDomain;
+        IwExtent2d natural = spline.NaturalUVDomain;
+        if (!natural.IsContainedBy(step, 1e-12) || !step.IsContainedBy(natural, 1e-12))
+        {
+            spline = (IwBSplineSurface)spline.Copy();
+            spline.Reparameterize(step);
+        }
+        return spline;
+    }
 }

@@ -17,7 +17,7 @@ public partial class IwSTEPSurface(IwSurface crSurface) : IwSurface
 
     public override IwBSplineSurface GetSplineRepresentation()
     {
-        return null;
+        return my_step_spline();
     }
 
     public override void EvaluatePoint(IwVector2d crUV, out IwVector3d rPoint)
