@@ -2759,9 +2759,44 @@ public abstract partial class IwCurve : IwAObject
     /// <param name="planeNormal">Normal of the plane.</param>
     public virtual bool IsPlanar(double d3DTolerance, out IwVector3d planePoint, out IwVector3d planeNormal)
     {
+        // The best-fit plane of the curve's samples, when every sample is within the tolerance.
         planePoint = IwVector3d.Zero;
         planeNormal = IwVector3d.Zero;
-        return false;
+        List<IwVector3d> samples = my_plane_samples();
+        if (!IwGeometryUtilities.BestFitPlane(samples, null, out IwVector3d normal, out IwVector3d point))
+            return false;
+        normal = normal.Unit();
+        foreach (IwVector3d p in samples)
+            if (Math.Abs((p - point).Dot(normal)) > d3DTolerance)
+                return false;
+        planePoint = point;
+        planeNormal = normal;
+        return true;
+    }
+
+    /// <summary>Sixteen samples per knot span of the natural interval, and its end.</summary>
+    private List<IwVector3d> my_plane_samples()
+    {
+        IwExtent1d interval = NaturalInterval;
+        var knots = new List<double>();
+        GetKnots(knots);
+        var breaks = new List<double> { interval.Min };
+        foreach (double knot in knots)
+            if (knot > interval.Min && knot < interval.Max && knot > breaks[^1])
+                breaks.Add(knot);
+        breaks.Add(interval.Max);
+        var samples = new List<IwVector3d>();
+        for (int span = 0; span + 1 < breaks.Count; span++)
+        {
+            for (int i = 0; i < 16; i++)
+            {
+                EvaluatePoint(breaks[span] + (breaks[span + 1] - breaks[span]) * i / 16.0, out IwVector3d p);
+                samples.Add(p);
+            }
+        }
+        EvaluatePoint(interval.Max, out IwVector3d last);
+        samples.Add(last);
+        return samples;
     }
 
     /// <summary>
@@ -2774,7 +2809,14 @@ public abstract partial class IwCurve : IwAObject
     /// </summary>
     public virtual bool IsOnPlane(IwVector3d planePoint, IwVector3d planeNormal, double tolerance)
     {
-        return false;
+        // Every sample of the curve within the tolerance of the plane.
+        if (!(planeNormal.Length() > 0.0))
+            return false;
+        IwVector3d normal = planeNormal.Unit();
+        foreach (IwVector3d p in my_plane_samples())
+            if (Math.Abs((p - planePoint).Dot(normal)) > tolerance)
+                return false;
+        return true;
     }
 
     /// <summary>
