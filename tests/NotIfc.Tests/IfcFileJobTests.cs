@@ -86,6 +86,26 @@ namespace NotIfc.Tests
             Assert.Equal(new IfcId(10), solid.ExtrudedDirection);
         }
 
+        [Theory]
+        [InlineData(IfcVersion.IFC2X3)]
+        [InlineData(IfcVersion.IFC4)]
+        [InlineData(IfcVersion.IFC4X3_ADD2)]
+        public void GeometryViewWritesAnExtrudedAreaSolidIntoEachSchema(IfcVersion version)
+        {
+            var view = version switch
+            {
+                IfcVersion.IFC2X3 => new Geometry.Database(new Ifc2x3.IfcDatabase(BucketVersion.ClientEditable)),
+                IfcVersion.IFC4 => new Geometry.Database(new Ifc4.IfcDatabase(BucketVersion.ClientEditable)),
+                _ => new Geometry.Database(new Ifc4x3Add2.IfcDatabase(BucketVersion.ClientEditable)),
+            };
+            var direction = Geometry.Direction.Spawn(view, new System.Collections.ObjectModel.ReadOnlyCollection<double>(new[] { 0.0, 0.0, 1.0 }));
+            var solid = Geometry.ExtrudedAreaSolid.Spawn(view, IfcId.Null, IfcId.Null, direction.IfcId, 2500.0);
+            var back = Assert.IsType<Geometry.ExtrudedAreaSolid>(view.GetObject(solid.IfcId));
+            Assert.Equal(2500.0, back.Depth);
+            Assert.Equal(direction.IfcId, back.ExtrudedDirection);
+            Assert.True(back.SweptArea.IsNull);
+        }
+
         [Fact]
         public void MalformedLineIsReportedAndTheRestIsRead()
         {
