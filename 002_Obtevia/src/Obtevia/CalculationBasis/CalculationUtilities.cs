@@ -364,7 +364,7 @@ public static partial class CalculationUtilities
         // therefore has to check the error string rather than catch.
         try
         {
-            var projBrep = breps.ProjectOntoSurface(projIwSurface, onlyOuter);
+            var projBrep = ProjectionUtils.ProjectOntoSurface(breps, projIwSurface, onlyOuter);
             return (projBrep, null);
         }
         catch
@@ -701,7 +701,7 @@ public static partial class CalculationUtilities
         }
     }
 
-    public static async Task<List<GeometryTable.InstancePath>> CollectInstancePathsWithAggregates(QGuid product, GeometryTable geomTable,
+    public static async Task<List<GeometryTable.InstancePath>> CollectInstancePathsWithAggregates(this QGuid product, GeometryTable geomTable,
         RelationTableState relations, ScopeFilter scopeFilter)
     {
         var result = await GeometryTableQuery.CollectInstancePaths(geomTable, product).ConfigureAwait(false);

@@ -57,7 +57,7 @@ internal static partial class ExtensionUtils {
       try {
         var disposable2 = ObjectPool.CheckoutList(edgesUsesCount, out List<ManagedObjectPool.Checkout> ownership);
         try {
-          using ListDisposer<ManagedObjectPool.Checkout> _ = new(ownership);
+          using ListDisposer<ManagedObjectPool.Checkout> disposer = new(ownership);
           face.CreateOrientedTrimBoundary(true, true, loopEndIndices, boundary, out _, ownership);
           if (loopEndIndices.IsNullOrEmpty())
             return null;
@@ -136,7 +136,7 @@ internal static partial class ExtensionUtils {
 
             uvBoundary = BoundingElementsFinder.LiftCurves(uvBoundary, surface, tol, optUVTol.Value);
             List<List<IwCurve>> uvHoles = holes.Select(loop => BoundingElementsFinder.LiftCurves(loop, surface, tol, optUVTol.Value)).ToList();
-            result = ObjectsToBrepConvert.ConvertToBrep(uvBoundary, uvHoles, surface, tol);
+            result = ObjectsToBrepConvert.ConvertToBrep(uvBoundary, uvHoles, surface, tol, false);
             CurvesIntersectionsFinder.TransferAttrsToEdges(result);
           }
           finally {

@@ -219,10 +219,10 @@ namespace Teltazo.SolidsSharp.Surface
 			double? pdOpt3DApproximationTol,
 			double? pdOptAngleTolRadians,
 			List<IwCurve>? pOpt3DCurves,
-			List<IwCurve>? pOptSurface1UVCurves,
-			List<IwCurve>? pOptSurface2UVCurves,
-			List<IwTsectCurveType>? pOptCurveTypes,
-			List<double>? pOptDeviations)
+			List<IwCurve>? pOptSurface1UVCurves = null,
+			List<IwCurve>? pOptSurface2UVCurves = null,
+			List<IwTsectCurveType>? curveTypes = null,
+			List<double>? deviations = null)
 		{
 			IwGlobalSurfaceIntersector.Intersect(
 				this,
@@ -235,8 +235,8 @@ namespace Teltazo.SolidsSharp.Surface
 				pOpt3DCurves,
 				pOptSurface1UVCurves,
 				pOptSurface2UVCurves,
-				pOptCurveTypes,
-				pOptDeviations);
+				curveTypes,
+				deviations);
 		}
 		
 		public override void LocalPointSolve(
