@@ -88,7 +88,7 @@ namespace Teltazo.SolidsSharp.Performance
     /// <summary>
     /// Class defining methods for using the Bounding volume hierarchy object: 
     /// </summary>
-    public class IwTreeRef<TYPE>
+    public partial class IwTreeRef<TYPE>
     {
         public List<IwTreeNodeRef<TYPE>> m_pNodes;                    //  list containing the tree nodes
 

@@ -475,7 +475,7 @@ namespace Teltazo.SolidsSharp.Polygon
         }
     }
 
-    public class IwPLSPlaneEdge : IwPLSPlane
+    public partial class IwPLSPlaneEdge : IwPLSPlane
     {
         public IwPLSPlaneEdge(IwPolyPlaneSolver rPolySolver) : base(rPolySolver) { }
     }
