@@ -1313,7 +1313,7 @@ namespace Teltazo.SolidsSharp.Polygon
             // SubD meshes skip the geometry update, so the surviving vertex keeps its position
             // unchanged.
             if (!bIsSubDMesh)
-                pSurvivingVertex.UpdateMovedVertex(optimizeGeometry: bOptOptimizeGeometry);
+                pSurvivingVertex.UpdateMovedVertex(bOptOptimizeGeometry);
         }
     }
 }

@@ -56,7 +56,7 @@ namespace Teltazo.SolidsSharp.Polygon
 			case IwSolverOperationType.RayFire:
 				break;
 			default:
-				IwAssert.IsTrue(b: false);
+				IwAssert.IsTrue(false);
 				break;
 			}
 			m_eSolverOperation = eSolverOperation;
@@ -521,7 +521,7 @@ namespace Teltazo.SolidsSharp.Polygon
             IwAssert.NotNull(cpPolyBrep);
             rSolutions.Clear();
             IwPolySolver rPS = new IwPolySolver(eSolverOperation, eSolutionRequested, d3dTolerance, dBestAnswerSoFarSq, cpOptVectors, rSolutions);
-            IwBrepCache cache = cpPolyBrep.GetCache(createIfMissing: true);
+            IwBrepCache cache = cpPolyBrep.GetCache(createIfNotExist: true);
             IwAssert.NotNull(cache);
             IwTree<IwAObject> rTree = new IwTree<IwAObject>(crPoint, 0.0);
 
@@ -582,7 +582,7 @@ namespace Teltazo.SolidsSharp.Polygon
             IwAssert.NotNull(cpPolyBrep);
             rSolutions.Clear();
             IwPolySolver rPS = new IwPolySolver(eSolverOperation, eSolutionRequested, d3dTolerance, dBestAnswerSoFarSq, cpOptVectors, rSolutions);
-            IwBrepCache cache = cpPolyBrep.GetCache(createIfMissing: true);
+            IwBrepCache cache = cpPolyBrep.GetCache(createIfNotExist: true);
             IwAssert.NotNull(cache);
             IwTree<IwAObject> rTree = new IwTree<IwAObject>(crPoint, 0.0);
 
@@ -657,9 +657,9 @@ namespace Teltazo.SolidsSharp.Polygon
 			}
 			rSolutions.Clear();
 			IwPolySolver rPS = new IwPolySolver(eSolverOperation, eSolutionRequested, d3dTolerance, dBestAnswerSoFarSq, cpOptVectors, rSolutions);
-			IwBrepCache cache = cpPolyBrep1.GetCache(createIfMissing: true);
+			IwBrepCache cache = cpPolyBrep1.GetCache(createIfNotExist: true);
 			IwAssert.NotNull(cache);
-			IwBrepCache cache2 = cpPolyBrep2.GetCache(createIfMissing: true);
+			IwBrepCache cache2 = cpPolyBrep2.GetCache(createIfNotExist: true);
 			IwAssert.NotNull(cache2);
 			IwTree<IwAObject> vertexTree = cache.VertexTree;
 			IwTree<IwAObject> edgeTree = cache.EdgeTree;
