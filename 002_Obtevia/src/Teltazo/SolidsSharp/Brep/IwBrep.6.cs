@@ -264,8 +264,8 @@ namespace Teltazo.SolidsSharp.Brep
                         // points such as the midpoint. With an interval of [0, 2], dMid is about
                         // 0.914.
                         double dMid = si.Evaluate(0.45678); //random param
-                        survivingCurve.EvaluatePoint(dMid, out var p1);
-                        edgeToDeleteCurve.EvaluatePoint(dMid, out var p2);
+                        survivingCurve.EvaluatePoint(dMid, out IwVector3d p1);
+                        edgeToDeleteCurve.EvaluatePoint(dMid, out IwVector3d p2);
                         // The distance threshold scales with the point's size. For a point with
                         // largest coordinate 1000, d is about 1e-7.
                         double d = 1e-10 * (1.0 + p1.MaxDimension);

@@ -164,8 +164,8 @@ public partial class IwBrep : IwAObject
                         iStartOrient = 1;
                     }
 
-                    c.EvaluatePoint(dParameter, out var vPoint);
-                    c.EvaluatePoint(dParameter2, out var vPoint2);
+                    c.EvaluatePoint(dParameter, out IwVector3d vPoint);
+                    c.EvaluatePoint(dParameter2, out IwVector3d vPoint2);
 
                     my_search_vertex_list(xNewShellVertices, vPoint, dTolerance, out var bFound, out int iFoundIndex,
                     out double dDiff);
@@ -816,7 +816,7 @@ public partial class IwBrep : IwAObject
         }
 
         // Calculate the new 3D location, and set up the new vertex
-        pEdgeToSplit.Curve.EvaluatePoint(dEdgeSplitParameter, out var newPosition);
+        pEdgeToSplit.Curve.EvaluatePoint(dEdgeSplitParameter, out IwVector3d newPosition);
         pNewVertex.Point = newPosition;
 
         // Get a array of just the new edge-uses to be added to the newly-created edge

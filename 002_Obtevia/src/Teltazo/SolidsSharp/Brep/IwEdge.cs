@@ -201,8 +201,8 @@ namespace Teltazo.SolidsSharp.Brep
             }
             else
             {
-                Curve.EvaluatePoint(interval.Min, out var point3dMinParam);
-                Curve.EvaluatePoint(interval.Max, out var point3dMaxParam);
+                Curve.EvaluatePoint(interval.Min, out IwVector3d point3dMinParam);
+                Curve.EvaluatePoint(interval.Max, out IwVector3d point3dMaxParam);
 
                 // Projects the old end points onto the new curve. If either projection fails the
                 // method returns before anything has changed, so the old curve and interval are
@@ -668,7 +668,7 @@ namespace Teltazo.SolidsSharp.Brep
             set => SetTolerance(value, true);
         }
 
-        public void SetTolerance(double value, bool bUpdateOnlyIfLarger)
+        public void SetTolerance(double value, bool bUpdateOnlyIfLarger = false)
         {
             // Reads Brep only for its side effect of asserting when the edge has no primary use or
             // shell.
@@ -1379,8 +1379,8 @@ namespace Teltazo.SolidsSharp.Brep
             IwCurve pCurve = Curve;
 
             //Do a checking of vertices and fit them...
-            pCurve.EvaluatePoint(Interval.Min, out var ptStartParam);
-            pCurve.EvaluatePoint(Interval.Max, out var ptEndParam);
+            pCurve.EvaluatePoint(Interval.Min, out IwVector3d ptStartParam);
+            pCurve.EvaluatePoint(Interval.Max, out IwVector3d ptEndParam);
             var dStartDist = ptStartParam.DistanceBetween(pStartVert.Point);
             if (dStartDist > pStartVert.Tolerance)
             {
@@ -1479,7 +1479,7 @@ namespace Teltazo.SolidsSharp.Brep
             for (var vSamp = 1; vSamp <= lInteriorPointNumber; vSamp++)
             {
                 double d = dt0 + (vSamp * dTIncr);
-                Curve.EvaluatePoint(d, out var pt);
+                Curve.EvaluatePoint(d, out IwVector3d pt);
                 rSamplePnts.Add(pt);
             }
 
@@ -1536,8 +1536,8 @@ namespace Teltazo.SolidsSharp.Brep
             for (var i = 1; i <= lInteriorPointNum; i++)
             {
                 var dt = (i) * dT;
-                uv1.EvaluatePoint(uv1.NaturalInterval.Evaluate(dt), out var pt2d_1);
-                uv2.EvaluatePoint(uv2.NaturalInterval.Evaluate(dt), out var pt2d_2);
+                uv1.EvaluatePoint(uv1.NaturalInterval.Evaluate(dt), out IwVector2d pt2d_1);
+                uv2.EvaluatePoint(uv2.NaturalInterval.Evaluate(dt), out IwVector2d pt2d_2);
                 srf1.EvaluateNormal(pt2d_1, true, true, out var n1);
                 srf2.EvaluateNormal(pt2d_2, true, true, out var n2);
                 var dot = n1.Dot(n2);
@@ -1581,8 +1581,8 @@ namespace Teltazo.SolidsSharp.Brep
             for (var i = 1; i <= lInteriorPointNum; i++)
             {
                 var dt = (i) * dT;
-                uv1.EvaluatePoint(uv1.NaturalInterval.Evaluate(dt), out var pt2d_1);
-                uv2.EvaluatePoint(uv2.NaturalInterval.Evaluate(dt), out var pt2d_2);
+                uv1.EvaluatePoint(uv1.NaturalInterval.Evaluate(dt), out IwVector2d pt2d_1);
+                uv2.EvaluatePoint(uv2.NaturalInterval.Evaluate(dt), out IwVector2d pt2d_2);
 #pragma warning disable IDE0059 // Unnecessary assignment of a value
                 srf1.EvaluateGeometric(pt2d_1, true, true,
                         out double scalar1A, out double scalar1B, out double scalar1C, out double scalar1D,

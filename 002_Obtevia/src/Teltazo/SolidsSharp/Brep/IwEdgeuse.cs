@@ -50,7 +50,7 @@ namespace Teltazo.SolidsSharp.Brep
 				return;
 
 			if (m_pUVTrimCurve != null)
-				_ = m_pUVTrimCurve.Unlink();
+				m_pUVTrimCurve.Unlink();
 
 			IntrusiveListExtensions.Dispose(this);
 			base.Dispose();
@@ -127,7 +127,7 @@ namespace Teltazo.SolidsSharp.Brep
 			{
 				const int deg = 2;
 				IwBSplineCurve.CreateDegenerateCurve(deg, crvPts[0], out var cpCrv);
-				_ = cpCrv.EditParameterization(oEI);
+				cpCrv.EditParameterization(oEI);
 				IwAssert.NotNull(cpCrv);
 				rpNewUVCurve = cpCrv;
 				return;
@@ -140,7 +140,7 @@ namespace Teltazo.SolidsSharp.Brep
 				// If that throws, a straight segment between the first and last points is used
 				// instead.
 				IwBSplineCurve.InterpolatePoints(crvPts, parVals, 3, null, null, false, IwCurveParameterizationType.ChordLength, out cpCurve);
-				_ = cpCurve.EditParameterization(oEI);
+				cpCurve.EditParameterization(oEI);
 				if (cpCurve == null)
 					IwAssert.Throw(IwThrowExceptions.ComputationError);
 			}
@@ -153,12 +153,12 @@ namespace Teltazo.SolidsSharp.Brep
 					const int deg = 2;
 					IwBSplineCurve.CreateDegenerateCurve(deg, crvPts[0], out var cpCrv);
 					IwAssert.NotNull(cpCrv);
-					_ = cpCrv.EditParameterization(oEI);
+					cpCrv.EditParameterization(oEI);
 					rpNewUVCurve = cpCrv;
 				}
 				else
 				{
-					_ = cpCurve.EditParameterization(oEI);
+					cpCurve.EditParameterization(oEI);
 				}
 			}
 
@@ -205,7 +205,7 @@ namespace Teltazo.SolidsSharp.Brep
 				if (Faceuse.Orientation == IwOrientationType.OppositeOrientation)
 					expectedOrientation = !expectedOrientation;
 
-				_ = sUVCurves[0].Evaluate1st(sUVCurves[0].NaturalInterval.Mid, true, out var iClosestPointOnA, out var evalCurve1);
+				sUVCurves[0].Evaluate1st(sUVCurves[0].NaturalInterval.Mid, true, out var iClosestPointOnA, out var evalCurve1);
 				var iClosestPointOnB = sUVCurves[1].EvaluatePoint(sUVCurves[1].NaturalInterval.Mid);
 				var startPt = new IwVector2d(iClosestPointOnA);
 				var endPt = new IwVector2d(iClosestPointOnB);
@@ -233,13 +233,13 @@ namespace Teltazo.SolidsSharp.Brep
 						// The swap orders the candidates by V before the index is picked. After
 						// it, index 0 is always the lower curve.
 						if (iClosestPointOnA.y > iClosestPointOnB.y)
-							_ = sUVCurves.Swap(0, 1);
+							sUVCurves.Swap(0, 1);
 						reverseIndex = x.Positive(tol) ^ expectedOrientation ? 1 : 0;
 					}
 					else if (!y.Zero(tol))
 					{
 						if (iClosestPointOnA.x > iClosestPointOnB.x)
-							_ = sUVCurves.Swap(0, 1);
+							sUVCurves.Swap(0, 1);
 						reverseIndex = y.Positive(tol) ^ expectedOrientation ? 0 : 1;
 					}
 				}
@@ -249,8 +249,8 @@ namespace Teltazo.SolidsSharp.Brep
 				if (reverseIndex >= 0)
 				{
 					if (reverseIndex != 0)
-						_ = sUVCurves.Swap(0, reverseIndex);
-					_ = sUVCurves[1].Unlink();
+						sUVCurves.Swap(0, reverseIndex);
+					sUVCurves[1].Unlink();
 					sUVCurves.RemoveAt(1);
 					return true;
 				}
@@ -327,13 +327,13 @@ namespace Teltazo.SolidsSharp.Brep
 						// parameterisation. Each resulting UV curve is then reversed back over the
 						// same interval, so its direction matches the original edge.
 						pC.Copy(out var pC2);
-						_ = pC2.ReverseParameterization(iInterval, ref iIntervalPlus);
+						pC2.ReverseParameterization(iInterval, ref iIntervalPlus);
 						try
 						{
 							_ = pS.DropCurve(pF.UVDomain, pC2, iIntervalPlus, pE.Tolerance / 2.0, out rdMaxDistanceToSurface, out var dSum, sUVCurves);
 
 							for (var u = 0; u < sUVCurves.Count; u++)
-								_ = sUVCurves[u].ReverseParameterization(iIntervalPlus, ref iIntervalPlus);
+								sUVCurves[u].ReverseParameterization(iIntervalPlus, ref iIntervalPlus);
 						}
 						catch
 						{
@@ -359,13 +359,13 @@ namespace Teltazo.SolidsSharp.Brep
 					catch
 					{
 						pC.Copy(out var pC2);
-						_ = pC2.ReverseParameterization(iInterval, ref iIntervalPlus);
+						pC2.ReverseParameterization(iInterval, ref iIntervalPlus);
 						try
 						{
 							_ = pS.DropCurve(pF.UVDomain, pC2, iIntervalPlus, pE.Tolerance, out rdMaxDistanceToSurface, out var dSum, sUVCurves);
 
 							for (var u = 0; u < sUVCurves.Count; u++)
-								_ = sUVCurves[u].ReverseParameterization(iIntervalPlus, ref iIntervalPlus);
+								sUVCurves[u].ReverseParameterization(iIntervalPlus, ref iIntervalPlus);
 						}
 						catch
 						{
@@ -389,13 +389,13 @@ namespace Teltazo.SolidsSharp.Brep
 					catch
 					{
 						pC.Copy(out var pC2);
-						_ = pC2.ReverseParameterization(iInterval, ref iIntervalPlus);
+						pC2.ReverseParameterization(iInterval, ref iIntervalPlus);
 						try
 						{
 							_ = pS.DropCurve(pF.UVDomain, pC2, iIntervalPlus, pE.Tolerance / 100.0, out rdMaxDistanceToSurface, out var dSum, sUVCurves);
 
 							for (var u = 0; u < sUVCurves.Count; u++)
-								_ = sUVCurves[u].ReverseParameterization(iIntervalPlus, ref iIntervalPlus);
+								sUVCurves[u].ReverseParameterization(iIntervalPlus, ref iIntervalPlus);
 						}
 						catch
 						{
@@ -419,13 +419,13 @@ namespace Teltazo.SolidsSharp.Brep
 					catch
 					{
 						pC.Copy(out var pC2);
-						_ = pC2.ReverseParameterization(iInterval, ref iIntervalPlus);
+						pC2.ReverseParameterization(iInterval, ref iIntervalPlus);
 						try
 						{
 							_ = pS.DropCurve(pF.UVDomain, pC2, iIntervalPlus, pE.Tolerance * 25.0, out rdMaxDistanceToSurface, out var dSum, sUVCurves);
 
 							for (var u = 0; u < sUVCurves.Count; u++)
-								_ = sUVCurves[u].ReverseParameterization(iIntervalPlus, ref iIntervalPlus);
+								sUVCurves[u].ReverseParameterization(iIntervalPlus, ref iIntervalPlus);
 						}
 						catch
 						{
@@ -449,13 +449,13 @@ namespace Teltazo.SolidsSharp.Brep
 					catch
 					{
 						pC.Copy(out var pC2);
-						_ = pC2.ReverseParameterization(iInterval, ref iIntervalPlus);
+						pC2.ReverseParameterization(iInterval, ref iIntervalPlus);
 						try
 						{
 							_ = pS.DropCurve(pF.UVDomain, pC2, iIntervalPlus, pE.Tolerance * 25.0, out rdMaxDistanceToSurface, out var dSum, sUVCurves);
 
 							for (var u = 0; u < sUVCurves.Count; u++)
-								_ = sUVCurves[u].ReverseParameterization(iIntervalPlus, ref iIntervalPlus);
+								sUVCurves[u].ReverseParameterization(iIntervalPlus, ref iIntervalPlus);
 						}
 						catch
 						{
@@ -493,13 +493,13 @@ namespace Teltazo.SolidsSharp.Brep
 					catch
 					{
 						pC.Copy(out var pC2);
-						_ = pC2.ReverseParameterization(iInterval, ref iIntervalPlus);
+						pC2.ReverseParameterization(iInterval, ref iIntervalPlus);
 						try
 						{
 							_ = pS.DropCurve(pF.UVDomain, pC2, iIntervalPlus, pE.Tolerance * 100.0, out rdMaxDistanceToSurface, out var dSum, sUVCurves);
 
 							for (var u = 0; u < sUVCurves.Count; u++)
-								_ = sUVCurves[u].ReverseParameterization(iIntervalPlus, ref iIntervalPlus);
+								sUVCurves[u].ReverseParameterization(iIntervalPlus, ref iIntervalPlus);
 						}
 						catch
 						{
@@ -535,10 +535,10 @@ namespace Teltazo.SolidsSharp.Brep
 							{
 								for (var v = 0; v < sUVCurves.Count; v++)
 									if (v != u)
-										_ = sUVCurves[v].Unlink();
+										sUVCurves[v].Unlink();
 								sUVCurves.Clear();
 								var iIntervalPass = iInterval;
-								_ = pCurve.EditParameterization(iIntervalPass);
+								pCurve.EditParameterization(iIntervalPass);
 								sUVCurves.Add(pCurve);
 								break;
 							}
@@ -567,7 +567,7 @@ namespace Teltazo.SolidsSharp.Brep
 						else
 						{
 							var pUV = sUVCurves[0];
-							_ = pUV.Unlink();
+							pUV.Unlink();
 							continue;
 						}
 					}
@@ -578,7 +578,7 @@ namespace Teltazo.SolidsSharp.Brep
 						else
 						{
 							var pUV = sUVCurves[0];
-							_ = pUV.Unlink();
+							pUV.Unlink();
 							continue;
 						}
 					}
@@ -846,7 +846,7 @@ namespace Teltazo.SolidsSharp.Brep
 				if (tDouble > 1.0e-5)
 				{
 					IwAssert.Message("UV Trim Curve Problem with mismatch intervals - fixing");
-					_ = pUVTrimCurve.EditParameterization(eInterval);
+					pUVTrimCurve.EditParameterization(eInterval);
 				}
 			}
 
@@ -858,7 +858,7 @@ namespace Teltazo.SolidsSharp.Brep
 			{
 				if (pEU.m_pUVTrimCurve != pUVTrimCurve)
 				{
-					_ = pEU.m_pUVTrimCurve.Unlink();
+					pEU.m_pUVTrimCurve.Unlink();
 					m_pUVTrimCurve = null;
 					pEU.m_pUVTrimCurve = pUVTrimCurve;
 				}
@@ -866,7 +866,7 @@ namespace Teltazo.SolidsSharp.Brep
 			else
 			{
 				if (m_pUVTrimCurve != null && m_pUVTrimCurve != pUVTrimCurve)
-					_ = m_pUVTrimCurve.Unlink();
+					m_pUVTrimCurve.Unlink();
 
 				m_pUVTrimCurve = pUVTrimCurve;
 			}
@@ -882,7 +882,7 @@ namespace Teltazo.SolidsSharp.Brep
 		public void SetUVTrimCurvePointer(IwCurve? uvTrimCurve)
 		{
 			if (m_pUVTrimCurve != null) 
-				_ = m_pUVTrimCurve.Unlink();
+				m_pUVTrimCurve.Unlink();
 
 			m_pUVTrimCurve = uvTrimCurve;
 		}

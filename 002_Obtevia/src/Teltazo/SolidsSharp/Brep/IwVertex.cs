@@ -463,7 +463,7 @@ namespace Teltazo.SolidsSharp.Brep
         /// first tolerance. Once it is attached and bUpdateOnlyIfLarger is true, a smaller value is
         /// ignored and the tolerance can only grow.
         /// </summary>
-        public void SetTolerance(double value, bool bUpdateOnlyIfLarger)
+        public void SetTolerance(double value, bool bUpdateOnlyIfLarger = false)
         {
             if (this.PrimaryVertexuse != null)
             {

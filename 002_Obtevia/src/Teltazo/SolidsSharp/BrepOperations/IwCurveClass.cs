@@ -569,7 +569,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 }
 
                 result2.Faceuse.Face.FindVertexSector(iwVertex, curve, null, dVStart, curveOrientation, curveTolerance,
-                    findOnSeamIfapplicable: true, out result2, out var _);
+                    true, out result2, out var _);
                 if (result2 != null)
                 {
                     orig.PointClass = IwPointClassType.Vertexuse;
@@ -2007,9 +2007,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
             double vStart2 = iwCurveInterval.Interval.Max;
             IwOrientationType orientationType = IwOrientationType.OppositeOrientation;
             iwFace2.FindVertexSector(iwVertex, iwCurve3, iwCurve2, vStart, IwOrientationType.SameOrientation,
-                brep2.Tolerance, findOnSeamIfapplicable: false, out var pVUFound, out var _);
+                brep2.Tolerance, false, out var pVUFound, out var _);
             iwFace2.FindVertexSector(iwVertex2, iwCurve3, iwCurve2, vStart2, orientationType, brep2.Tolerance,
-                findOnSeamIfapplicable: false, out var pVUFound2, out var _);
+                false, out var pVUFound2, out var _);
             // If the vertex sectors are not found on the stated face, any face shared by both
             // vertices is tried.
             if (pVUFound == null || pVUFound2 == null)
@@ -2030,10 +2030,10 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         }
 
                         iwFace3.FindVertexSector(iwVertex, iwCurve3, iwCurve2, vStart,
-                            IwOrientationType.SameOrientation, brep2.Tolerance, findOnSeamIfapplicable: false,
+                            IwOrientationType.SameOrientation, brep2.Tolerance, false,
                             out pVUFound, out var _);
                         iwFace3.FindVertexSector(iwVertex2, iwCurve3, iwCurve2, vStart2, orientationType,
-                            brep2.Tolerance, findOnSeamIfapplicable: false, out pVUFound2, out var _);
+                            brep2.Tolerance, false, out pVUFound2, out var _);
                         if (pVUFound != null && pVUFound2 != null)
                         {
                             break;
@@ -2281,7 +2281,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                             IwVertex iwVertex = (IwVertex)rCurveInterval.StartPointClass.ObjectUsed;
                             IwAssert.NotNull(iwVertex);
                             pCurrFace.FindVertexSector(iwVertex, m_cpCurve, CurveUV, rCurveInterval.Interval.Min,
-                                IwOrientationType.SameOrientation, m_dTolerance, findOnSeamIfapplicable: true,
+                                IwOrientationType.SameOrientation, m_dTolerance, true,
                                 out pVUFound, out bPossibleProblem);
                             if (pVUFound != null)
                             {
@@ -2317,7 +2317,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                             IwVertex iwVertex2 = (IwVertex)rCurveInterval.EndPointClass.ObjectUsed;
                             IwAssert.NotNull(iwVertex2);
                             pCurrFace.FindVertexSector(iwVertex2, m_cpCurve, CurveUV, rCurveInterval.Interval.Max,
-                                IwOrientationType.OppositeOrientation, m_dTolerance, findOnSeamIfapplicable: true,
+                                IwOrientationType.OppositeOrientation, m_dTolerance, true,
                                 out pVUFound, out bPossibleProblem);
                             if (pVUFound != null)
                             {

@@ -667,12 +667,12 @@ namespace Teltazo.SolidsSharp.BrepOperations
 		/// </summary>
 		public void IntersectInsertRelate()
 		{
-			IwBrepCache cache = m_brep.GetCache(create: true);
+			IwBrepCache cache = m_brep.GetCache(true);
 			IwAssert.NotNull(cache);
 			cache.GetBBox(out IwExtent3d bbox);
 			bbox = bbox.GetAbsoluteExpanded(m_brep.Tolerance);
 
-			IwBrepCache cache2 = m_otherBrep.GetCache(create: true);
+			IwBrepCache cache2 = m_otherBrep.GetCache(true);
 			IwAssert.NotNull(cache2);
 			cache2.GetBBox(out IwExtent3d bbox2);
 			bbox2 = bbox2.GetAbsoluteExpanded(m_otherBrep.Tolerance);
@@ -765,7 +765,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 				m_otherBrep.SetDeletedCurvesArray(list4);
 				// The other brep's cache is fetched again, because the edge inserts above may have
 				// rebuilt it.
-				cache2 = m_otherBrep.GetCache(create: true);
+				cache2 = m_otherBrep.GetCache(true);
 				IwAssert.NotNull(cache2);
 				cache2.EdgeTree.GetObjectListInBox(iwExtent3d2, list2);
 				list3.Clear();
@@ -792,9 +792,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
 				}
 
 				m_otherBrep.SetDeletedCurvesArray(null);
-				cache = m_brep.GetCache(create: true);
+				cache = m_brep.GetCache(true);
 				IwAssert.NotNull(cache);
-				cache2 = m_otherBrep.GetCache(create: true);
+				cache2 = m_otherBrep.GetCache(true);
 				IwAssert.NotNull(cache2);
 				List<IwFace> list5 = new List<IwFace>();
 				List<IwFace> list6 = new List<IwFace>();
@@ -821,7 +821,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 				for (int num2 = 0; num2 < list8.Count; num2++)
 				{
 					IwFace iwFace = list8[num2];
-					IwBrepCache cache4 = m_otherBrep.GetCache(create: true);
+					IwBrepCache cache4 = m_otherBrep.GetCache(true);
 					IwAssert.NotNull(cache4);
 					cache4.FaceTree.GetObjectListInBox(list10[num2], list2);
 					list9.Clear();
@@ -994,8 +994,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 			if (!cpIntersectionBBox.HasValue)
 			{
-				IwExtent3d? iwExtent3d2 = pThisFace.CalculateBoundingBox(precision: true);
-				IwExtent3d? iwExtent3d3 = pOtherFace.CalculateBoundingBox(precision: true);
+				IwExtent3d? iwExtent3d2 = pThisFace.CalculateBoundingBox(true, false, true);
+				IwExtent3d? iwExtent3d3 = pOtherFace.CalculateBoundingBox(true, false, true);
 
 				if (!iwExtent3d2.HasValue || !iwExtent3d3.HasValue)
 				{
@@ -1068,7 +1068,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 							IwExtent3d value = iwExtent3d2.Value;
 							IwCurveClass rCurveClass = new IwCurveClass(iwBSplineCurve, iwExtent1d, value, list2[j], 10.0 * m_d3DApproximationTolerance);
 							
-							pThisFace.CurveOnClassify(bRuntimeOnly: true, rCurveClass, bValidate: true, null);
+							pThisFace.CurveOnClassify(true, rCurveClass, true, null);
 							
 							if (rCurveClass.Intervals[0].MidPointClass.PointClass != IwPointClassType.Edge)
 							{
@@ -1077,7 +1077,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 							IwCurveClass rCurveClass2 = new IwCurveClass(iwBSplineCurve, iwExtent1d, value, list3[j], 10.0 * m_d3DApproximationTolerance);
 							
-							pOtherFace.CurveOnClassify(bRuntimeOnly: true, rCurveClass2, bValidate: true, null);
+							pOtherFace.CurveOnClassify(true, rCurveClass2, true, null);
 							
 							if (rCurveClass2.Intervals[0].MidPointClass.PointClass != IwPointClassType.Edge)
 							{
@@ -1284,9 +1284,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			iwCurveInterval.EndPointClass.PointClass = IwPointClassType.Vertex;
 			iwCurveInterval.EndPointClass.Deviation = 0.0;
 			IwCurve curve = rCurveClass.Curve;
-			curve.EvaluatePoint(rCurveClass.Interval.Min, out var rPoint);
+			curve.EvaluatePoint(rCurveClass.Interval.Min, out IwVector3d rPoint);
 			IwCurve curve2 = rCurveClass.Curve;
-			curve2.EvaluatePoint(rCurveClass.Interval.Max, out var rPoint2);
+			curve2.EvaluatePoint(rCurveClass.Interval.Max, out IwVector3d rPoint2);
 
 			// If the class interval covers the edge interval, the vertex ends are kept. Otherwise,
 			// an end farther than (vertex tolerance + class tolerance) from its vertex is changed
@@ -1552,8 +1552,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 					if (iwCurveInterval.MidPointClass.PointClass != IwPointClassType.Unknown && iwCurveInterval2.MidPointClass.PointClass != IwPointClassType.Unknown)
 					{
-						rCurveClassBrep.Curve.EvaluatePoint(iwCurveInterval.Interval.Min, out var rPoint);
-						rCurveClassBrep.Curve.EvaluatePoint(iwCurveInterval.Interval.Max, out var rPoint2);
+						rCurveClassBrep.Curve.EvaluatePoint(iwCurveInterval.Interval.Min, out IwVector3d rPoint);
+						rCurveClassBrep.Curve.EvaluatePoint(iwCurveInterval.Interval.Max, out IwVector3d rPoint2);
 						// Point class i is the start of interval i, and i + 1 is its end.
 						FixEndPointClass(i, rCurveClassBrep, rCurveClassOther, rPoint, out var rbModified);
 
@@ -2334,8 +2334,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 			IwFace owningFace = pBSurface.OwningFace;
 			IwFace owningFace2 = pOSurface.OwningFace;
-			IwExtent3d? iwExtent3d = owningFace.CalculateBoundingBox(precision: true);
-			IwExtent3d? iwExtent3d2 = owningFace2.CalculateBoundingBox(precision: true);
+			IwExtent3d? iwExtent3d = owningFace.CalculateBoundingBox(true, false, true);
+			IwExtent3d? iwExtent3d2 = owningFace2.CalculateBoundingBox(true, false, true);
 
 			if (!iwExtent3d.HasValue || !iwExtent3d2.HasValue)
 			{
@@ -2794,8 +2794,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 				p3DCurve.EvaluatePoint(naturalInterval.Min, out rPoint);
 				IwPointClass rPointClass = default(IwPointClass);
 				IwPointClass rPointClass2 = default(IwPointClass);
-				pBrepFace.Point3DClassify(rPoint, dCurveTolerance, bRuntimeOnly: true, ref rPointClass);
-				pOtherFace.Point3DClassify(rPoint, dCurveTolerance, bRuntimeOnly: true, ref rPointClass2);
+				pBrepFace.Point3DClassify(rPoint, dCurveTolerance, true, ref rPointClass);
+				pOtherFace.Point3DClassify(rPoint, dCurveTolerance, true, ref rPointClass2);
 				
 				if (rPointClass.PointClass != IwPointClassType.Unknown && rPointClass2.PointClass != IwPointClassType.Unknown)
 				{
@@ -2812,7 +2812,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 			if (m_bIgnoreTangency)
 			{
-				iwCurveClass.SetIgnoreTangency(bIgnoreIt: true);
+				iwCurveClass.SetIgnoreTangency(true);
 			}
 
 			if (pBrepEdge != null)
@@ -2821,14 +2821,14 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			}
 			else
 			{
-				pBrepFace.CurveOnClassify(bRuntimeOnly: true, iwCurveClass);
+				pBrepFace.CurveOnClassify(true, iwCurveClass);
 			}
 
 			IwCurveClass iwCurveClass2 = new IwCurveClass(p3DCurve, p3DCurve.NaturalInterval, bboxOf3DCurve, pUVCurve2, dCurveTolerance);
 
 			if (m_bIgnoreTangency)
 			{
-				iwCurveClass2.SetIgnoreTangency(bIgnoreIt: true);
+				iwCurveClass2.SetIgnoreTangency(true);
 			}
 
 			if (pOtherEdge != null)
@@ -2837,7 +2837,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			}
 			else
 			{
-				pOtherFace.CurveOnClassify(bRuntimeOnly: true, iwCurveClass2);
+				pOtherFace.CurveOnClassify(true, iwCurveClass2);
 			}
 
 			iwCurveClass.TestForPartialCoincidentEdges(iwCurveClass2, out var dMinCorrectDistance, out var rpOrphanedBit);
@@ -2860,9 +2860,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 				IwExtent3d value = iwExtent3d.Value;
 				IwCurveClass iwCurveClass3 = new IwCurveClass(rpOrphanedBit, rpOrphanedBit.NaturalInterval, value, null, dMinCorrectDistance);
-				pBrepFace.CurveOnClassify(bRuntimeOnly: true, iwCurveClass3);
+				pBrepFace.CurveOnClassify(true, iwCurveClass3);
 				IwCurveClass iwCurveClass4 = new IwCurveClass(rpOrphanedBit, rpOrphanedBit.NaturalInterval, value, null, dMinCorrectDistance);
-				pOtherFace.CurveOnClassify(bRuntimeOnly: true, iwCurveClass4);
+				pOtherFace.CurveOnClassify(true, iwCurveClass4);
 				MergeCurveClasses(iwCurveClass3, iwCurveClass4, bMergeSingularities: false, out rbDeletedTopology);
 				IwCurveClass iwCurveClass5 = new IwCurveClass(p3DCurve, p3DCurve.NaturalInterval, bboxOf3DCurve, pUVCurve1, dCurveTolerance);
 
@@ -2872,7 +2872,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 				}
 				else
 				{
-					pBrepFace.CurveOnClassify(bRuntimeOnly: true, iwCurveClass5);
+					pBrepFace.CurveOnClassify(true, iwCurveClass5);
 				}
 
 				IwCurveClass iwCurveClass6 = new IwCurveClass(p3DCurve, p3DCurve.NaturalInterval, bboxOf3DCurve, pUVCurve2, dCurveTolerance);
@@ -2883,7 +2883,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 				}
 				else
 				{
-					pOtherFace.CurveOnClassify(bRuntimeOnly: true, iwCurveClass6);
+					pOtherFace.CurveOnClassify(true, iwCurveClass6);
 				}
 
 				MergeCurveClasses(iwCurveClass5, iwCurveClass6, bMergeSingularities: false, out rbDeletedTopology);
@@ -2924,7 +2924,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 			if (m_bIgnoreTangency)
 			{
-				iwFilletSideEdgeCurveClass.SetIgnoreTangency(bIgnoreIt: true);
+				iwFilletSideEdgeCurveClass.SetIgnoreTangency(true);
 			}
 
 			List<IwVertex> list = new List<IwVertex>(30);
@@ -2936,7 +2936,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 			if (m_bIgnoreTangency)
 			{
-				iwCurveClass.SetIgnoreTangency(bIgnoreIt: true);
+				iwCurveClass.SetIgnoreTangency(true);
 			}
 
 			my_set_edge_class(iwCurveClass, pEdgeOnOtherBrep);

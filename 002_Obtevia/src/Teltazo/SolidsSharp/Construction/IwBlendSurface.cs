@@ -346,7 +346,7 @@ namespace Teltazo.SolidsSharp.Construction
 
                         // Cook up a tangent
                         var r1_3DCurve = aF3DCurves[lStartIndex];
-                        c3d.EvaluatePoint(c3d.NaturalInterval.Evaluate(0.0), out var pos1);
+                        c3d.EvaluatePoint(c3d.NaturalInterval.Evaluate(0.0), out IwVector3d pos1);
                         r1_3DCurve.Evaluate(r1_3DCurve.NaturalInterval.Evaluate(u), 1, true, tanStart);
 
                         // Make sure that our curve and rail match up properly
@@ -464,7 +464,7 @@ namespace Teltazo.SolidsSharp.Construction
             {
                 // I need to constuct a point curve
                 var c3d = aF3DCurves[lR1Index];
-                c3d.EvaluatePoint(c3d.NaturalInterval.Max, out var pos1);
+                c3d.EvaluatePoint(c3d.NaturalInterval.Max, out IwVector3d pos1);
                 r2_C3d_reduced = IwBSplineCurve.CreatePointCurve(pos1, 2);
             }
             else
@@ -1785,7 +1785,7 @@ namespace Teltazo.SolidsSharp.Construction
                 for (int cur = 0; cur < m_vProfiles.Count; cur++)
                 {
                     var pProfile = m_vProfiles[cur];
-                    pProfile.EvaluatePoint(dPos, out var p1);
+                    pProfile.EvaluatePoint(dPos, out IwVector3d p1);
                     vPoints.Add(p1);
                 }
 

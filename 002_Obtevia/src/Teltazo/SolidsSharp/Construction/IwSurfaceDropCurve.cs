@@ -274,7 +274,7 @@ namespace Teltazo.SolidsSharp.Construction {
                 // The Hermite tangents are scaled by the step size, so the local t in [0, 1] maps
                 // to the curve parameter current + t * step.
                 double dT = ((double)i + 1.0) / ((double)num + 1.0);
-                iwHermiteCurve.EvaluatePoint(dT, out var rPoint);
+                iwHermiteCurve.EvaluatePoint(dT, out IwVector3d rPoint);
                 IwVector2d iwVector2d = new IwVector2d(rPoint.x, rPoint.y);
                 iwVector2d = m_vUVDomain.ClampPoint2d(iwVector2d);
                 IwVector2d rUVFound = default;

@@ -372,7 +372,7 @@ namespace Teltazo.SolidsSharp.Construction
       {
 
         var chkreal = extent.Min + crvinc * i;
-        crv.EvaluatePoint(chkreal, out var crvPnt);
+        crv.EvaluatePoint(chkreal, out IwVector3d crvPnt);
         srf.DropPoint(crvPnt, out var uvCrvOnSpnt);
         srf.EvaluatePoint(uvCrvOnSpnt, out var crvOnSPnt);
         crvPnts.Add(crvPnt);
@@ -411,7 +411,7 @@ namespace Teltazo.SolidsSharp.Construction
 
       var extent = uvCrv.NaturalInterval;
 
-      uvCrv.EvaluatePoint(extent.Evaluate(uvCurveParam), out var UVPoint);
+      uvCrv.EvaluatePoint(extent.Evaluate(uvCurveParam), out IwVector2d UVPoint);
 
       var startUV = new IwVector2d(UVPoint.x, UVPoint.y);
 

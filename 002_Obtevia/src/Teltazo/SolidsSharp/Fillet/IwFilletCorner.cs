@@ -1916,7 +1916,7 @@ namespace Teltazo.SolidsSharp.Fillet
         /// <param name="pEU2">The eu 2.</param>
         /// <param name="pEU3">The eu 3.</param>
         /// <returns>The face by two edgeuses.</returns>
-        public static Brep.IwFace? my_get_face_by_two_edgeuses(Brep.IwEdgeuse pEU1, Brep.IwEdgeuse pEU2, Brep.IwEdgeuse pEU3)
+        public static Brep.IwFace? my_get_face_by_two_edgeuses(Brep.IwEdgeuse pEU1, Brep.IwEdgeuse pEU2, Brep.IwEdgeuse pEU3 = null)
         {
             if (pEU1 is null || pEU2 is null)
             {

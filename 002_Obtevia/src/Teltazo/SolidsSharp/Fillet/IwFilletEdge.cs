@@ -275,7 +275,7 @@ namespace Teltazo.SolidsSharp.Fillet
             if (p3DCurve == null)
             {
                 IwAssert.NotNull(pFlpUVCurve);
-                _ = pFlpSurface.LiftCurve(pFlpSurface.NaturalUVDomain, pFlpUVCurve,
+                pFlpSurface.LiftCurve(pFlpSurface.NaturalUVDomain, pFlpUVCurve,
                                             pFlpUVCurve.NaturalInterval, dFp_approx_tol / 10.0, 
                                             out _, out p3DCurve, false);
                 IwAssert.NotNull(p3DCurve);
@@ -1220,7 +1220,7 @@ namespace Teltazo.SolidsSharp.Fillet
             // match.
             if (pSurf1 is IwAnalyticSurface && pSurf2 is IwAnalyticSurface)
             {
-                _ = pSurf1.GlobalSurfaceIntersect(tSurfDom1, pSurf2, tSurfDom2,
+                pSurf1.GlobalSurfaceIntersect(tSurfDom1, pSurf2, tSurfDom2,
                         bABCD,
                         dSurfIntTol, dAngleTol,
                         p3DcrvCollect, pUV1Collect, pUV2Collect,
@@ -1231,7 +1231,7 @@ namespace Teltazo.SolidsSharp.Fillet
                 var pPlane = pSurf1 as IwPlane;
                 if (pPlane is not null)
                 {
-                    _ = pSurf2.GlobalSurfaceIntersect(tSurfDom2,
+                    pSurf2.GlobalSurfaceIntersect(tSurfDom2,
                                         pPlane, tSurfDom1,
                                         bABCD,
                                         dSurfIntTol, dAngleTol,
@@ -1243,7 +1243,7 @@ namespace Teltazo.SolidsSharp.Fillet
                     var pPlane2 = pSurf2 as IwPlane;
                     if (pPlane2 is not null)
                     {
-                        _ = pSurf1.GlobalSurfaceIntersect(tSurfDom1,
+                        pSurf1.GlobalSurfaceIntersect(tSurfDom1,
                                             pPlane2, tSurfDom2,
                                             bABCD,
                                             dSurfIntTol, dAngleTol,
@@ -1297,9 +1297,9 @@ namespace Teltazo.SolidsSharp.Fillet
                         return;
 
                     var dCrvParam = rp3DCurve.NaturalInterval;   // Curve Param.
-                    rp3DCurve.EvaluatePoint(dCrvParam.Min, out var tStVtxBoundary);
+                    rp3DCurve.EvaluatePoint(dCrvParam.Min, out IwVector3d tStVtxBoundary);
 
-                    rp3DCurve.EvaluatePoint(dCrvParam.Max, out var tEdVtxBoundary);
+                    rp3DCurve.EvaluatePoint(dCrvParam.Max, out IwVector3d tEdVtxBoundary);
 
                     // Check that the curve ends at the vertices.
                     if (tStVtxBoundary.DistanceBetween(pStartV.Point) < (100.0 * dApproxTol))
@@ -1396,7 +1396,7 @@ namespace Teltazo.SolidsSharp.Fillet
                 // by comparing the 3D distance Start point of the curve collected vs. ref point given.
                 if (pOptDirOrRefPnt != null)
                 {
-                    p3Dcrv.EvaluatePoint(crvDom.Min, out var tRefPnt);
+                    p3Dcrv.EvaluatePoint(crvDom.Min, out IwVector3d tRefPnt);
 
                     var dCurDist = tRefPnt.DistanceBetween(pOptDirOrRefPnt.Value);
                     if (dCurDist < dDist)
@@ -1611,7 +1611,7 @@ namespace Teltazo.SolidsSharp.Fillet
             using var tReturnSolutions = ObjectPool.CheckoutList<IwSolution>(8, out var solutions);
 
             // We need to find point closest to the base point of the line with the cylinder
-            _ = pSideCurve.GlobalPointSolve(tSideCrvDom,
+            pSideCurve.GlobalPointSolve(tSideCrvDom,
                                                 IwSolverOperationType.Minimize,
                                                 tEvalInfs[0],
                                                 1e-10,
@@ -1626,7 +1626,7 @@ namespace Teltazo.SolidsSharp.Fillet
 
             // Now Move along the normal's direction untill get at the
             //  local max  maximum distanced from the base point tEvalInfs[0]
-            pSideCurve.EvaluatePoint(dSideCurveParam1, out var tSideCrvPoint);
+            pSideCurve.EvaluatePoint(dSideCurveParam1, out IwVector3d tSideCrvPoint);
 
             // This is an arbitray value
 
@@ -1723,7 +1723,7 @@ namespace Teltazo.SolidsSharp.Fillet
 
             IwCurve pUVCurve = null;
 
-            _ = sSideFace.LiftCurve(surfaceDom, 
+            sSideFace.LiftCurve(surfaceDom, 
                                     pNewCurve,
                                     tNewEU_Interval, 
                                     toleranceUse,
@@ -1735,7 +1735,7 @@ namespace Teltazo.SolidsSharp.Fillet
 
 
             //  Now create the rail curve which was the Owner of this Edge of this fillet geom.
-            _ = pFilletSurface.CreateIsoParametricCurve(IwSrfParamType.UDirection,
+            pFilletSurface.CreateIsoParametricCurve(IwSrfParamType.UDirection,
                                                         oMin, 
                                                         0.0, 
                                                         out var pNewCrv);
@@ -1811,7 +1811,7 @@ namespace Teltazo.SolidsSharp.Fillet
 
             // The owner's 3D curve is rebuilt from the extended fillet surface's V-min iso curve,
             // or V-max for rail 1.
-            _ = pFilletSurface.CreateIsoParametricCurve(IwSrfParamType.VDirection, edgeCoordinate, 0.0, out pCurCrv);
+            pFilletSurface.CreateIsoParametricCurve(IwSrfParamType.VDirection, edgeCoordinate, 0.0, out pCurCrv);
 
             pOwnerCurve.Curve = pCurCrv;      // Set the owner edge's Curve.
                                               // Old member will be destroyed.

@@ -1758,8 +1758,8 @@ public partial class IwFilletGeom {
     ///<param name= "pOptBelongingRail"> the belonging edge. (this or previous)</param>
     public void MakeRailEdgeuse(IwFilletBrep pPseudoBrep, int lRailIndex,
                         IwFilletVertex pFilVertex, out IwFilletEdgeuse? rpNewEdgeuse,
-                        IwOrientationType eOrient,
-                        IwFilletEdge? pOptBelongingRail)
+                        IwOrientationType eOrient = IwOrientationType.SameOrientation,
+                        IwFilletEdge? pOptBelongingRail = null)
     {
       rpNewEdgeuse= null;
       if(lRailIndex == 99999999)

@@ -384,7 +384,7 @@ public partial class IwFilletVertex : IwVertex
             pFS.GetSurface(lRailXIdx).BaseSurface.EvaluatePoint(vUV1, out var VPOS1);
 
             var crv = pBKE.Edge.Curve;
-            crv.EvaluatePoint(dEndT, out var V2);
+            crv.EvaluatePoint(dEndT, out IwVector3d V2);
 
             // check the parameter to see if it is the closet point
             // on the edgeuse move t value if need to
@@ -1067,7 +1067,7 @@ public partial class IwFilletVertex : IwVertex
     /// <param name="pOptFilletGeom">optional fillet geometry</param>
     /// <param name="pOptExculdeVU">optional  fillet vertex use</param>
     /// <returns> the vertex use at the rail end</returns>
-    public IwFilletVertexuse GetVUAtRailEnd(IwFilletGeom pOptFilletGeom, IwFilletVertexuse pOptExculdeVU)
+    public IwFilletVertexuse GetVUAtRailEnd(IwFilletGeom pOptFilletGeom, IwFilletVertexuse pOptExculdeVU = null)
     {
         var vVUs = new List<IwVertexuse>();
         GetVertexuses(vVUs);

@@ -115,7 +115,7 @@ namespace Teltazo.SolidsSharp.Performance
                 if (pSolutionList.Count != 1) continue;
 
                 IwCurve uvCurve = pEU.UVTrimCurve;
-                uvCurve.EvaluatePoint(pSolutionList[0].m_vStart[0], out var crUVPoint);
+                uvCurve.EvaluatePoint(pSolutionList[0].m_vStart[0], out IwVector2d crUVPoint);
                 // The edge's nearest point must map, through the UV trim curve, into this cell's
                 // own domain. Otherwise a point on the same edge in a neighbouring cell would be
                 // reported.
