@@ -9,7 +9,7 @@ namespace Teltazo.SolidsSharp.Performance
      /// <summary>
      /// Point solver for a vertex on the point side; IwTLSVertexVertex derives from it.
      /// </summary>
-     internal class IwTLSPointVertex : IwTLSPoint
+     internal partial class IwTLSPointVertex : IwTLSPoint
     {
         internal IwTLSPointVertex(
             IwTopologySolver	rTopologySolver,

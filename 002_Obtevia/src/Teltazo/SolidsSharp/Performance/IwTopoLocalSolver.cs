@@ -156,7 +156,7 @@ namespace Teltazo.SolidsSharp.Performance
 
     internal IwCurve m_pSurfaceCurve;
   }
-  internal class IwTLSPointFace : IwTLSPoint
+  internal partial class IwTLSPointFace : IwTLSPoint
   {
     internal IwTLSPointFace(IwTopologySolver rTopologySolver, bool bSwapOrder)
       : base(rTopologySolver, bSwapOrder)
