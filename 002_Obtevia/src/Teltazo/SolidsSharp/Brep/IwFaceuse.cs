@@ -8,7 +8,7 @@ namespace Teltazo.SolidsSharp.Brep
     /// One side of a face inside a shell; it owns its loopuses, and the first loopuse in that list
     /// is treated as the outer boundary.
     /// </summary>
-    public class IwFaceuse : IwTopology, IIntrusiveListNode<IwFaceuse, IwShell>
+    public partial class IwFaceuse : IwTopology, IIntrusiveListNode<IwFaceuse, IwShell>
     {		
         public IntrusiveList<IwFaceuse, IwShell>    List             { get; set; }
         public IwFaceuse                            NextListNode     { get; set; }	

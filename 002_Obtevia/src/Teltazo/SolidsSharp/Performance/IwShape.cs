@@ -11,7 +11,7 @@ namespace Teltazo.SolidsSharp.Performance
 	\brief Implements an IwShape object.
     It is a temp. object created to run faster intersections.
 */
-public class IwShape
+public partial class IwShape
 {
 	/*!   The vertex tree. */
 	IwTree<IwAObject>				m_pVertexTree;
