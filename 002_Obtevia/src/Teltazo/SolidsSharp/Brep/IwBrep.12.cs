@@ -499,7 +499,7 @@ public partial class IwBrep : IwAObject
     /// left with exactly two edges. At the end every curve that lost its owner is bound back to an
     /// edge.
     /// </summary>
-    public void RemoveTopologicalEdgesAndVertices(bool removeSeamEdges, List<IwFace> facesToSimplify = null,
+    public void RemoveTopologicalEdgesAndVertices(bool removeSeamEdges = false, List<IwFace> facesToSimplify = null,
         bool mergeOnlySameCurveTypes = false)
     {
         using var pooledList = ObjectPool.CheckoutList<IwEdge>(EdgesCount(), out var list);

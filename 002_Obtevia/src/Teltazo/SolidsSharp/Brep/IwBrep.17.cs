@@ -13,7 +13,6 @@ using Obtevia.Utils;
 using OblaVio;
 using OblaVio.CurveAnalysis;
 using OblaVio.MathUtilities;
-using IwClosedSolidRemesher = Teltazo.SolidsSharp.MeshGeneration.IwClosedSolidRemesher;
 
 namespace Teltazo.SolidsSharp.Brep
 {
@@ -344,15 +343,15 @@ namespace Teltazo.SolidsSharp.Brep
 				_polyBrep.Sew
 			    (
 			        _polyBrep.Tolerance,
-					doMergeVertices: true,
-					doMergeEdgesAndFaces: false,
-					doMergeIsolatedFaces: false,
+					true,
+					false,
+					false,
 					out int _,
 					out int _,
-					doForceEdgeFaceCountTwo: false,
-					stitchResultIsolatedFaces: false,
+					false,
+					false,
 					new double?(0),
-					doUpdateBrepOrientation: true
+					true
 			    );
 			}
 

@@ -13,7 +13,7 @@ namespace Teltazo.SolidsSharp.Brep
     /// <summary>
     /// brep constructor
     /// </summary>
-    public class IwBrepConstructor
+    public partial class IwBrepConstructor
     {
         private IwBrep m_pBrep;
         private IwRegion m_pRegion;
@@ -484,9 +484,9 @@ namespace Teltazo.SolidsSharp.Brep
         /// <param name="pOptExistingEndVertex"></param>
         /// <returns></returns>
         public IwEdge StartEdge(IwOrientationType eOrientationInLoop,
-                                IwEdge pOptExistingEdge,
-                                IwVertex pOptExistingStartVertex, // required only if pEdge is not NULL
-                                IwVertex pOptExistingEndVertex)   // required only if pEdge is not NULL
+                                IwEdge pOptExistingEdge = null,
+                                IwVertex pOptExistingStartVertex = null, // required only if pEdge is not NULL
+                                IwVertex pOptExistingEndVertex = null)   // required only if pEdge is not NULL
         {
             // An edge can only be started inside an open loop.
             IwAssert.NotNull(m_pLoop);
@@ -684,7 +684,7 @@ namespace Teltazo.SolidsSharp.Brep
         /// </summary>
         /// <param name="pCurve"></param>
         /// <param name="bUVCurve"></param>
-        public void SetEdgeCurve(IwCurve pCurve, bool bUVCurve)
+        public void SetEdgeCurve(IwCurve pCurve, bool bUVCurve = false)
         {
             if (null == m_pEdge || null == m_pEdgeuse)
             {

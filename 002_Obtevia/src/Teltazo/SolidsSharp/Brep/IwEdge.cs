@@ -1162,7 +1162,7 @@ namespace Teltazo.SolidsSharp.Brep
         /// </summary>
         /// <param name="crSurface"></param>
         /// <param name="bKnowSurfacesAreSame">Even if they are the same surface, they may still not knot vector up.  In this case they will not fit the if criteria. set to yes to ignore these cases.</param>
-        public bool IsSeam(IwSurface crSurface, bool bKnowSurfacesAreSame)
+        public bool IsSeam(IwSurface crSurface, bool bKnowSurfacesAreSame = false)
         {
             var dTol = Tolerance;
             var isClosedInU = crSurface.IsClosed(crSurface.NaturalUVDomain, IwSrfParamType.UDirection, dTol);

@@ -1138,7 +1138,7 @@ namespace Teltazo.SolidsSharp.Brep
 						 dTangencyTolDeg)
 	\endif
 	*/
-		public bool IsTangentSector(double dTangencyTolDeg)
+		public bool IsTangentSector(double dTangencyTolDeg = 1.0)
 		{
 			// Sample in 0.34, 0.78, 0.55, 0.12, 0.93 positions
 			var doubles = new List<double> { 0.34, 0.78, 0.55, 0.12, 0.93 };

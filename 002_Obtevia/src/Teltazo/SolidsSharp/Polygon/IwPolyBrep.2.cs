@@ -15,7 +15,7 @@ namespace Teltazo.SolidsSharp.Polygon
 		/// correspondence maps, and the optional pointer maps are cleared and then filled both
 		/// ways.
 		/// </summary>
-		public void CopyFacesFrom(IwPolyBrep crPolyBrepToCopy, IEnumerable<IwPolyFace> optFacesToCopy, bool copyAttributes, Dictionary<IwObject, IwObject> optBackPointers = null, Dictionary<IwObject, IwObject> optForwardPointers = null)
+		public void CopyFacesFrom(IwPolyBrep crPolyBrepToCopy, IEnumerable<IwPolyFace> optFacesToCopy, bool copyAttributes = true, Dictionary<IwObject, IwObject> optBackPointers = null, Dictionary<IwObject, IwObject> optForwardPointers = null)
 		{
 			using (var _ = ObjectPool.CheckoutList(256, out List<IwPolyEdge> cRemainingE))
 			{
