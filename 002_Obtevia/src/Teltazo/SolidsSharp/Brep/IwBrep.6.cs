@@ -358,7 +358,7 @@ namespace Teltazo.SolidsSharp.Brep
                         null // pVisitedShells
                     );
 
-                    if (result != IwFindStatusType.Found)
+                    if (result != IwStatus.Success)
                         IwAssert.Fails();
 
                     if (edgeuseOut == null)
@@ -427,7 +427,7 @@ namespace Teltazo.SolidsSharp.Brep
                         null // pVisitedShells
                     );
 
-                    if (result != IwFindStatusType.Found)
+                    if (result != IwStatus.Success)
                         IwAssert.Fails();
 
                     if (pEdgeUseOut == null)

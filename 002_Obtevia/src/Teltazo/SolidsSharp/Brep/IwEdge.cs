@@ -12,7 +12,7 @@ using OblaVio.MathUtilities;
 
 namespace Teltazo.SolidsSharp.Brep
 {
-    public class IwEdge
+    public partial class IwEdge
         : IwTopology
         , IIntrusiveListNode<IwEdge, IwBrep>
     {
@@ -151,7 +151,7 @@ namespace Teltazo.SolidsSharp.Brep
             rdParameter = 0.0;
             rdDistance = 0.0;
             using var listObject = ObjectPool.CheckoutList<IwSolution>(4, out List<IwSolution> solutions);
-            Curve.GlobalPointSolve(Interval, IwSolverOperationType.Minimize, crPoint, Tolerance, solutions: solutions);
+            Curve.GlobalPointSolve(Interval, IwSolverOperationType.Minimize, crPoint, Tolerance, null, null, IwSolutionRequestedType.Single, solutions);
             if (solutions.Count < 1)
             {
                 return;
@@ -193,8 +193,8 @@ namespace Teltazo.SolidsSharp.Brep
             double newMaxParam;
             // When the edge spans the whole old curve, it spans the whole new one, and no point
             // projection is needed.
-            if (MathUtilities.DoubleCompare.Equal(interval.Min, Curve.NaturalInterval.Min) &&
-                MathUtilities.DoubleCompare.Equal(interval.Max, Curve.NaturalInterval.Max))
+            if (DoubleCompare.Equal(interval.Min, Curve.NaturalInterval.Min) &&
+                DoubleCompare.Equal(interval.Max, Curve.NaturalInterval.Max))
             {
                 newMinParam = newCurve.NaturalInterval.Min;
                 newMaxParam = newCurve.NaturalInterval.Max;

@@ -52,7 +52,7 @@ namespace Teltazo.SolidsSharp.Brep
 			if (m_pUVTrimCurve != null)
 				m_pUVTrimCurve.Unlink();
 
-			IntrusiveListExtensions.Dispose(this);
+			IntrusiveListExtensions.Dispose<IwEdgeuse, IwEdge>(this);
 			base.Dispose();
 		}
 
@@ -233,13 +233,13 @@ namespace Teltazo.SolidsSharp.Brep
 						// The swap orders the candidates by V before the index is picked. After
 						// it, index 0 is always the lower curve.
 						if (iClosestPointOnA.y > iClosestPointOnB.y)
-							sUVCurves.Swap(0, 1);
+							Std.Swap(sUVCurves, 0, 1);
 						reverseIndex = x.Positive(tol) ^ expectedOrientation ? 1 : 0;
 					}
 					else if (!y.Zero(tol))
 					{
 						if (iClosestPointOnA.x > iClosestPointOnB.x)
-							sUVCurves.Swap(0, 1);
+							Std.Swap(sUVCurves, 0, 1);
 						reverseIndex = y.Positive(tol) ^ expectedOrientation ? 0 : 1;
 					}
 				}
@@ -249,7 +249,7 @@ namespace Teltazo.SolidsSharp.Brep
 				if (reverseIndex >= 0)
 				{
 					if (reverseIndex != 0)
-						sUVCurves.Swap(0, reverseIndex);
+						Std.Swap(sUVCurves, 0, reverseIndex);
 					sUVCurves[1].Unlink();
 					sUVCurves.RemoveAt(1);
 					return true;
@@ -1203,7 +1203,7 @@ namespace Teltazo.SolidsSharp.Brep
 			return toStr.ToString();
 		}
 
-		private class IwFindStepOffENFO : IwEvalNFunctionsObject
+		private partial class IwFindStepOffENFO : IwEvalNFunctionsObject
 		{
 			private double m_dStepOffDist;
 			private IwVector3d m_crPoint;

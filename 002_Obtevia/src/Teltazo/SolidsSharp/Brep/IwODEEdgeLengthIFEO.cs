@@ -6,7 +6,7 @@ using static Obtevia.ManagedObjectPool;
 
 namespace Teltazo.SolidsSharp.Brep
 {
-    public class IwODEEdgeLengthIFEO : IwODEIntegFuncEvalObj
+    public partial class IwODEEdgeLengthIFEO : IwODEIntegFuncEvalObj
     {
         public IwODEEdgeLengthIFEO(IwCurve crCurve, IwVector3d crOriginOfComputation, double dCrossSectionRadius)
         {

@@ -189,11 +189,11 @@ namespace Teltazo.SolidsSharp.Brep
             {
                 // Vertex and edge shells enumerate from their single use node rather than from an
                 // owned list.
-                return Vertexuse.EnumerateFromNode().Select(vertexuse => (IwTopology)vertexuse);
+                return IntrusiveListExtensions.EnumerateFromNode<IwVertexuse, IwVertex>(Vertexuse).Select(vertexuse => (IwTopology)vertexuse);
             }
             else if(Edgeuse != null)
             {
-                return Edgeuse.EnumerateFromNode().Select(edgeuse => (IwTopology)edgeuse);
+                return IntrusiveListExtensions.EnumerateFromNode<IwEdgeuse, IwEdge>(Edgeuse).Select(edgeuse => (IwTopology)edgeuse);
             }
 
             // Reached only if the slot holds an object of some other type.

@@ -511,7 +511,7 @@ namespace Teltazo.SolidsSharp.Brep
         /// </summary>
         public void UpdateTolerance()
         {
-            using var _ = ObjectPool.CheckoutList(VertexuseList.Count, out var rVertexuses);
+            using var _ = ObjectPool.CheckoutList<IwVertexuse>(VertexuseList.Count, out var rVertexuses);
             
             GetVertexuses(rVertexuses);
             double maxTol = 0.0;

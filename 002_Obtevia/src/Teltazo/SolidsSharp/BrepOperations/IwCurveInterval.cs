@@ -6,7 +6,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 /// <summary>
 /// Holds one parameter range of a curve with point classifications for its start, middle and end.
 /// </summary>
-public class IwCurveInterval // Aggregates IwExtent1d
+public partial class IwCurveInterval // Aggregates IwExtent1d
 {
 	/// <summary>
 	/// Default Constructor
