@@ -103,7 +103,7 @@ namespace NotIfc.Ifc4x3Add2
             // NumberOfRisers
             if (arg.NumberOfRisers.HasValue)
             {
-                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfRisers);
+                var propertyPathId = new FullPropertyPathId(PsetPropertyPathEnum.Pset_StairFlightCommon_NumberOfRiser);
                 // The count is stored as an IfcInteger with that type's default unit, so it
                 // compares against an existing pset integer of the same form.
                 var prop = new IntegerProperty(DefinedTypeEnum.IfcInteger, (arg.NumberOfRisers.Value), unitTable.DefaultUnit(DefinedTypeEnum.IfcInteger));
@@ -115,7 +115,7 @@ namespace NotIfc.Ifc4x3Add2
                     // Equal values stay silent; only a real conflict warns, and in both cases the
                     // attribute value is dropped rather than written.
                     if (!existing.Equals(prop))
-                        Messages.Handle(Messages.Type.WARNING, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value.");
+                        Messages.Handle(Messages.Type.Warning, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value.");
                 }
                 else
                 {
@@ -131,7 +131,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (diff.IntegerDiffs.TryGetValue(arg.GlobalId, propertyPathId, out var _, out var existing) && existing.HasValue)
                 {
                     if (!existing.Equals(prop))
-                        Messages.Handle(Messages.Type.WARNING, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value.");
+                        Messages.Handle(Messages.Type.Warning, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value.");
                 }
                 else
                 {
@@ -148,7 +148,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (diff.DoubleDiffs.TryGetValue(arg.GlobalId, propertyPathId, out var _, out var existing) && existing.HasValue)
                 {
                     if (!existing.Equals(prop))
-                        Messages.Handle(Messages.Type.WARNING, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value (the latter is often erroneously in ft).");
+                        Messages.Handle(Messages.Type.Warning, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value (the latter is often erroneously in ft).");
                 }
                 else
                 {
@@ -165,7 +165,7 @@ namespace NotIfc.Ifc4x3Add2
                 if (diff.DoubleDiffs.TryGetValue(arg.GlobalId, propertyPathId, out var _, out var existing) && existing.HasValue)
                 {
                     if (!existing.Equals(prop))
-                        Messages.Handle(Messages.Type.WARNING, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value (the latter is often erroneously in ft).");
+                        Messages.Handle(Messages.Type.Warning, $"Keeping pset property for {arg.GlobalId.IfcGuid} {propertyPathId} and discarding attribute value (the latter is often erroneously in ft).");
                 }
                 else
                 {
