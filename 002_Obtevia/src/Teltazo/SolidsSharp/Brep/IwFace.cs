@@ -1364,7 +1364,7 @@ namespace Teltazo.SolidsSharp.Brep
         }
 
         public void CurveOnClassify(bool bDoPointClassify, IwCurveClass rCurveClassification,
-            bool bUseProjection, IwSurface pTempSurface)
+            bool bUseProjection, IwSurface pTempSurface = null)
         {
             rCurveClassification.OriginatingSurface = this.Surface;
             // A face with no edges must be a closed surface of one of these kinds. The whole curve

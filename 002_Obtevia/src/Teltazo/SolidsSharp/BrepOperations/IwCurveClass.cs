@@ -1281,7 +1281,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         double num = (m_vInterval.Max - m_vInterval.Min) / 20.0;
                         if (iwSolution.m_vStart[0] <= iwSolution.m_vEnd[0] - num)
                         {
-                            iwFace.CurveOnClassify(bFlipCurveClass: true, this, bUseProjection: false, null);
+                            iwFace.CurveOnClassify(true, this, false, null);
                         }
                     }
                 }

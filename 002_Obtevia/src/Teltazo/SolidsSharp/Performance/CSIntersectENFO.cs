@@ -19,7 +19,7 @@ namespace Teltazo.SolidsSharp.Performance
 		The gradient is IwBoolean( IwVector3d[], double[] ).  It calculates the derivatives
 		in both u and v, and the product, to feed Newton's method.
 */
-public class IwCSIntersectENFO : IwEvalNFunctionsObject
+public partial class IwCSIntersectENFO : IwEvalNFunctionsObject
 {
 	/*!   The curve.*/
 	IwCurve		m_crCurve;
@@ -62,7 +62,7 @@ public class IwCSIntersectENFO : IwEvalNFunctionsObject
 		p is the given point, s is the surface point, n is the plane normal,
 		n' is the normalized vector p - s, and D is the target distance.
 */
-public class IwFindPSDirectedDistanceENFO : IwEvalNFunctionsObject
+public partial class IwFindPSDirectedDistanceENFO : IwEvalNFunctionsObject
 {
 	/*!   The point.*/
 	IwVector3d m_crPoint;
@@ -94,7 +94,7 @@ public class IwFindPSDirectedDistanceENFO : IwEvalNFunctionsObject
 				Gradient is square of the cross product and the derivatives of
 					two dot products--one of which is constant.
 */
-public class IwFindPSNormalENFO : IwEvalNFunctionsObject
+public partial class IwFindPSNormalENFO : IwEvalNFunctionsObject
 {
 	/*!   The point.*/
 	IwVector3d m_crPoint;

@@ -26,7 +26,7 @@ namespace Teltazo.SolidsSharp.Performance
 
 			Refer to CSIntersectENFO, same approach.
 */
-public class IwCSNormalizeENFO : IwEvalNFunctionsObject
+public partial class IwCSNormalizeENFO : IwEvalNFunctionsObject
 {
 	/*!   The curve 1.*/
 	IwCurve			m_crCurve;
@@ -103,7 +103,7 @@ public class IwCSNormalizeENFO : IwEvalNFunctionsObject
 /** @ingroup iwgeomsolvers
 	 @brief Calculate line-surface normalize.
 */
-public class IwLSNormalizeENFO : IwEvalNFunctionsObject
+public partial class IwLSNormalizeENFO : IwEvalNFunctionsObject
 {
 	/*!   The line.*/
     IwLine m_line;

@@ -1,5 +1,6 @@
 using System;
 using Obtevia;
+using Teltazo.SolidsSharp.Core;
 
 namespace Teltazo.SolidsSharp.Performance
 {

@@ -304,8 +304,8 @@ namespace Teltazo.SolidsSharp.Performance
 								}
 							}
 
-							double dDiffThreshold = (1.0 + rSolution.m_vStart[j]) * 1.0e-05;
-							if (Math.Abs(rSolution.m_vStart[j] - crSolution.m_vStart[j]) > dDiffThreshold)
+							double dDiffThresholdJ = (1.0 + rSolution.m_vStart[j]) * 1.0e-05;
+							if (Math.Abs(rSolution.m_vStart[j] - crSolution.m_vStart[j]) > dDiffThresholdJ)
 							{
 								break;
 							}
@@ -539,7 +539,7 @@ namespace Teltazo.SolidsSharp.Performance
 			{
 				// The base version records only which tree each node came from; derived solvers
 				// replace this with a real local solve.
-				lSolution.m_apNodes[i] = new int?(i);
+				lSolution.m_apNodes[i] = i;
 			}
 			m_pSolutions.Add(lSolution);
 			rbNeedsMoreSubdivision = false; // just indicate that we're done.

@@ -7,7 +7,7 @@ namespace Teltazo.SolidsSharp.Performance
   /// Integrand whose value at a parameter is the length contribution along the iso curve at fixed
   /// u.
   /// </summary>
-  internal class IwIsoCurveLengthIFEO : IwIntegFuncEvalObj
+  internal partial class IwIsoCurveLengthIFEO : IwIntegFuncEvalObj
   {
 
     private Teltazo.SolidsSharp.Surface.IwSurface m_crSurface;

@@ -383,7 +383,7 @@ namespace Teltazo.SolidsSharp.Performance
 
 					// A residual that is unchanged to 1e-20 while still above the acceptable
 					// limits means the iteration has stalled.
-					if (MathUtilities.DoubleCompare.Equal(sumAbsFvecNew, dSumAbsFvec, 1e-20) &&
+					if (OblaVio.MathUtilities.DoubleCompare.Equal(sumAbsFvecNew, dSumAbsFvec, 1e-20) &&
 					    dSumAbsFvec > m_dAcceptableAccuracy / 100.0 && m_lCurrentItteration > 2 &&
 					    sumAbsFvecNew > m_dAcceptableAccuracy)
 					{

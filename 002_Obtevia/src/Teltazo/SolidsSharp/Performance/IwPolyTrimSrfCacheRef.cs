@@ -79,7 +79,7 @@ namespace Teltazo.SolidsSharp.Performance {
                     : ldist > dist)
                 {
                     dist = ldist;
-                    var pt = edge.Evaluate(lpt);
+                    var pt = edge.EvaluatePoint(lpt);
                     // The result is given in the plane's UV space, not in 3D.
                     Plane.ProjectPointToUVDomain(pt, out res);
                     rc = true;

@@ -14,7 +14,7 @@ namespace Teltazo.SolidsSharp.Performance
     /// slots 0 and 1 and the second surface's (u, v) in slots 2 and 3. Each surface has its own UV
     /// domain limit.
     /// </summary>
-    public class IwSSGlobalSolverRef : IwGlobalSolverRef
+    public partial class IwSSGlobalSolverRef : IwGlobalSolverRef
     {
         /// <summary>
         /// Answers on the first surface must lie in this UV domain; it clips node domains in
@@ -30,7 +30,7 @@ namespace Teltazo.SolidsSharp.Performance
             IwTreeRef<int> pSurfaceTree2,
             IwExtent2d crUVDomain1,
             IwExtent2d crUVDomain2
-        ) : base(pSurfaceTree, pSurfaceTree2, numVariables: 4)
+        ) : base(pSurfaceTree, pSurfaceTree2, lNumVariables: 4)
         {
             m_crUVDomain = crUVDomain1;
             m_crUVDomain2 = crUVDomain2;

@@ -19,7 +19,7 @@ namespace Teltazo.SolidsSharp.Performance
 		the directional vector, and validating the state of the options vector
 		to meet the operation requested.
 */
-public class IwSSINormalizeENFO : IwEvalNFunctionsObject
+public partial class IwSSINormalizeENFO : IwEvalNFunctionsObject
 {
 	/*!   The surface 1.*/
 	IwSurface		m_crSurface;

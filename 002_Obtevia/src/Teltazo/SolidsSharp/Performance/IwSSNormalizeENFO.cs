@@ -23,7 +23,7 @@ namespace Teltazo.SolidsSharp.Performance
 
 			Refer to IwSSIntersectENFO.
 */
-public class IwSSNormalizeENFO : IwEvalNFunctionsObject
+public partial class IwSSNormalizeENFO : IwEvalNFunctionsObject
 {
 	/*!   The surface 1.*/
 	IwSurface		m_crSurface;

@@ -12,7 +12,7 @@ namespace Teltazo.SolidsSharp.Performance
 /** @ingroup iwgeomsolvers
 	@brief Surface plane ion minimum-distance operation.  Evaluates surface minimum distance, plus a difference squared with the dot of a plane normal.                                 
 */
-public class IwSSPIntersectENFO : IwEvalNFunctionsObject
+public partial class IwSSPIntersectENFO : IwEvalNFunctionsObject
 {
 	/*!   The surface 1.*/
 	IwSurface		m_crSurface;

@@ -14,7 +14,7 @@ namespace Teltazo.SolidsSharp.Performance
 		intersection routine normalizes the result, so this function does a simple
 		three-or-more-surface intersect.
 */
-public class IwSSSIntersectENFO : IwEvalNFunctionsObject
+public partial class IwSSSIntersectENFO : IwEvalNFunctionsObject
 {
 	/*!   Surface 1 in the intersection.*/
 	IwSurface	m_crSurface1;

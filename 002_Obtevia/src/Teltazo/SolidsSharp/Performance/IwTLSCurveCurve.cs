@@ -113,13 +113,13 @@ namespace Teltazo.SolidsSharp.Performance
                     if (m_rTopologySolver.m_eSolverOperation == IwSolverOperationType.Intersect)
                         m_pCurve.GlobalCurveIntersect(m_vInterval, m_pCurve2, m_vInterval2, m_rTopologySolver.m_d3dTolerance, pvRealStarts);
                     else
-                        m_pCurve.GlobalCurveSolve(m_vInterval, m_pCurve2, m_vInterval2, m_rTopologySolver.m_eSolverOperation, m_rTopologySolver.m_d3dTolerance, maxDistance: dMaxDistance, m_rTopologySolver.m_cpOptVectors, IwSolutionRequestedType.All, pvRealStarts);		
+                        m_pCurve.GlobalCurveSolve(m_vInterval, m_pCurve2, m_vInterval2, m_rTopologySolver.m_eSolverOperation, m_rTopologySolver.m_d3dTolerance, dMaxDistance, m_rTopologySolver.m_cpOptVectors, IwSolutionRequestedType.All, pvRealStarts);		
                 }
                 else {
                     if (m_rTopologySolver.m_eSolverOperation == IwSolverOperationType.Intersect)
                         m_pCurve2.GlobalCurveIntersect(m_vInterval2, m_pCurve, m_vInterval, m_rTopologySolver.m_d3dTolerance, pvRealStarts);
                     else
-                        m_pCurve2.GlobalCurveSolve(m_vInterval2, m_pCurve, m_vInterval, m_rTopologySolver.m_eSolverOperation, m_rTopologySolver.m_d3dTolerance, maxDistance: dMaxDistance, m_rTopologySolver.m_cpOptVectors, IwSolutionRequestedType.All, pvRealStarts);			
+                        m_pCurve2.GlobalCurveSolve(m_vInterval2, m_pCurve, m_vInterval, m_rTopologySolver.m_eSolverOperation, m_rTopologySolver.m_d3dTolerance, dMaxDistance, m_rTopologySolver.m_cpOptVectors, IwSolutionRequestedType.All, pvRealStarts);			
                 }
                 for (int i = 0; i < pvRealStarts.Count; i++) {
                     IwSolution pRealStart = pvRealStarts[i];

@@ -108,8 +108,8 @@ namespace Teltazo.SolidsSharp.Performance
                 IwEdgeuse pEU = dCurveListRef.m_pEU as IwEdgeuse;
                 using var solutions = ObjectPool.CheckoutList<IwSolution>(4, out var pSolutionList, null);
                 pEU.Edge.Curve.GlobalPointSolve(pEU.Edge.Interval, operationType, point,
-                        pEU.Edge.Tolerance, solutionRequestedType: IwSolutionRequestedType.Single,
-                        solutionList: pSolutionList);
+                        pEU.Edge.Tolerance, null, (IwVector3d[])null, IwSolutionRequestedType.Single,
+                        pSolutionList);
                 // Only a single solution is used. An edge that returns none, or more than one, is
                 // ignored for this cell.
                 if (pSolutionList.Count != 1) continue;
@@ -314,7 +314,7 @@ namespace Teltazo.SolidsSharp.Performance
             pvTol.x = vertex.Tolerance / uLength;
             pvTol.y = vertex.Tolerance / vLength;
 
-            IwExtent2d vertexUVExtent = new IwExtent2d(vUVPoint - pvTol, vUVPoint + pvTol, expand: false);
+            IwExtent2d vertexUVExtent = new IwExtent2d(vUVPoint - pvTol, vUVPoint + pvTol, canSwap: false);
 
             List<int> ivlAdjacentNodes = new List<int>(16);
             FindUVNodes(vertexUVExtent, ivlAdjacentNodes);

@@ -402,7 +402,7 @@ namespace Teltazo.SolidsSharp.Performance
                 if (m_eLocalSolverType == IwLocalSolverAlgorithmType.BrentMaximize && m_lCurrentItteration > 1 && m_vCurr.m_dFOfT > m_v1Prev.m_dFOfT && m_vCurr.m_dFOfT > m_v2Prev.m_dFOfT)
                 {
                     // now we have a good third point that is a local maximum, lets try the brent method for minmax
-                    IwExtent1d testpreV1 = new IwExtent1d(m_v1Prev.m_dT, m_v2Prev.m_dT, useBounds: true);
+                    IwExtent1d testpreV1 = new IwExtent1d(m_v1Prev.m_dT, m_v2Prev.m_dT, canSwap: true);
                     if (testpreV1.ContainsValue(m_vCurr.m_dT, 1e-10))
                     {
                         SolveByBrent(m_v1Prev.m_dT, m_vCurr.m_dT, m_v2Prev.m_dT, m_dDesiredAccuracy, bMaximize: true, out rdFoundT, out _);
@@ -416,7 +416,7 @@ namespace Teltazo.SolidsSharp.Performance
                 if (m_eLocalSolverType == IwLocalSolverAlgorithmType.BrentMinimize && m_lCurrentItteration > 1 && m_vCurr.m_dFOfT < m_v1Prev.m_dFOfT && m_vCurr.m_dFOfT < m_v2Prev.m_dFOfT)
                 {
                     // now we have a postive good third point that is local minimum, lets try the brent method for minmax
-                    IwExtent1d testpreV1 = new IwExtent1d(m_v1Prev.m_dT, m_v2Prev.m_dT, useBounds: true);
+                    IwExtent1d testpreV1 = new IwExtent1d(m_v1Prev.m_dT, m_v2Prev.m_dT, canSwap: true);
                     if (testpreV1.ContainsValue(m_vCurr.m_dT, 1e-10))
                     {
                         SolveByBrent(m_v1Prev.m_dT, m_vCurr.m_dT, m_v2Prev.m_dT, m_dDesiredAccuracy, bMaximize: false, out rdFoundT, out _);

@@ -444,7 +444,7 @@ namespace Teltazo.SolidsSharp.Polygon
 			face.StartEdgeLoop(out var loop);
 			// Consecutive pairs including last-to-first; repeated vertices are skipped so no
 			// zero-length edge is made.
-			foreach (var (item, item2) in verticesOfLoop.EnumeratePairsCycle())
+			foreach (var (item, item2) in Misc.EnumeratePairsCycle(verticesOfLoop))
 			{
 				if (item == item2)
 					continue;

@@ -706,8 +706,8 @@ namespace Teltazo.SolidsSharp.Polygon
         {
           foreach (var adjacent in face.EnumerateAdjacentFacesWithEdges())
           {
-            var a = adjacent.face;
-            g.AddEdge(idx[face], idx[a], 1);
+            var a = adjacent.Item1;
+            g.AddEdge(idx[face], idx[a], 1, null);
           }
         }
 

@@ -1359,7 +1359,7 @@ namespace Teltazo.SolidsSharp.Polygon
 			int numEdges = laminaEdge.PolyFace.GetNumberOfPolyEdges();
 
 			//This face must have at least 3 sides
-			MakeVertexSplitPolyEdge(laminaEdge, laminaEdge.Evaluate(0.5), out IwPolyEdge outEdge, out _);
+			MakeVertexSplitPolyEdge(laminaEdge, laminaEdge.EvaluatePoint(0.5), out IwPolyEdge outEdge, out _);
 			if (outEdge == null)
 			{
 				return;
@@ -1372,7 +1372,7 @@ namespace Teltazo.SolidsSharp.Polygon
 				IwPolyEdge opposite = outEdge.CCWPolyEdge.CCWPolyEdge;
 
 				//Evaluate the opposite edge and split again.
-				IwVector3d a = opposite.Evaluate(0.5);
+				IwVector3d a = opposite.EvaluatePoint(0.5);
 
 				MakeVertexSplitPolyEdge(opposite, a, out IwPolyEdge out2Edge, out _);
 
@@ -1398,7 +1398,7 @@ namespace Teltazo.SolidsSharp.Polygon
 						IwPolyEdge opposite2 = rMateEdge.CCWPolyEdge.CCWPolyEdge;
 
 						//Evaluate the opposite edge and split again.
-						MakeVertexSplitPolyEdge(opposite2, opposite2.Evaluate(0.5), out out3Edge, out _);
+						MakeVertexSplitPolyEdge(opposite2, opposite2.EvaluatePoint(0.5), out out3Edge, out _);
 						if (out3Edge == null)
 						{
 							return;

@@ -357,8 +357,8 @@ namespace Teltazo.SolidsSharp.Polygon
     public void GlueEdges(IwPolyEdge pEdge,
       IwPolyEdge pOtherEdge,
       IwOrientationType eOrient,
-      List<IwPolyEdge>? rpOptEdgesBetweenGluedVertices,
-      List<IwPolyVertex>? rpOptDeletedVertices)
+      List<IwPolyEdge>? rpOptEdgesBetweenGluedVertices = null,
+      List<IwPolyVertex>? rpOptDeletedVertices = null)
     {
       bool bDoEdges = rpOptEdgesBetweenGluedVertices != null;
       bool bDoVertices = rpOptDeletedVertices != null;

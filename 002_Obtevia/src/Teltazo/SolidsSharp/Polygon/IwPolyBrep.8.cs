@@ -221,13 +221,13 @@ namespace Teltazo.SolidsSharp.Polygon
             Gfx.Red();
             foreach(var polyEdge in laminaEdges)
             {
-                polyEdge.Draw(wire: true);
+                polyEdge.Draw(true);
             }
 
             Gfx.Yellow();
             foreach (var polyEdge in nonManifoldEdges)
             {
-                polyEdge.Draw(wire: true);
+                polyEdge.Draw(true);
             }
 
             Gfx.Blue();
@@ -237,7 +237,7 @@ namespace Teltazo.SolidsSharp.Polygon
                 // 0.55 so it stays distinguishable from the overlapping lamina edge.
                 if (polyEdge.Radial != null && polyEdge.Radial.IsLamina())
                 {
-                    Gfx.DrawLine(polyEdge.Evaluate(0.25), polyEdge.Evaluate(0.55));
+                    Gfx.DrawLine(polyEdge.EvaluatePoint(0.25), polyEdge.EvaluatePoint(0.55));
                 }
                 else
                 {

@@ -249,7 +249,7 @@ namespace Teltazo.SolidsSharp.Polygon
         m_pNextEdgeAtV = null;
         m_pPrevEdgeAtV = null;
         m_pVertex = null;
-        this.Dispose<IwPolyEdge,IwAObject>();
+        IntrusiveListExtensions.Dispose<IwPolyEdge, IwAObject>(this);
         base.Dispose();
       }
     }

@@ -101,7 +101,7 @@ namespace Teltazo.SolidsSharp.Polygon
     /// A face is degenerate when it has fewer than three vertices or no width: its area is
     /// within the tolerance times its longest edge.
     /// </summary>
-    public bool IsDegenerate(bool bForceRecompute)
+    public bool IsDegenerate(bool bForceRecompute = false)
     {
       int count = 0;
       double longest = 0.0;

@@ -69,8 +69,8 @@ namespace Teltazo.SolidsSharp.Polygon
       LoopList = new IntrusiveList<IwPolyLoop, IwPolyFace>(this);
     }
 
-    public IwPolyFace(double dTolerance, IwPolyBrep pOptPolyBrep, IwPolyRegion pOptPolyRegion,
-      IwPolyShell pOptPolyShell)
+    public IwPolyFace(double dTolerance, IwPolyBrep pOptPolyBrep, IwPolyRegion pOptPolyRegion = null,
+      IwPolyShell pOptPolyShell = null)
       : base()
     {
       LoopList = new IntrusiveList<IwPolyLoop, IwPolyFace>(this);

@@ -555,8 +555,8 @@ public class IwPolyMerge
         var radial = edgeSec.Radial;
 
         radial.GetTangentAndCurvatureDir(out _, out var rvNeighbor);
-        if (rvNFirst.IsZeroVector(epsilon: 1e-10) || rvNeighbor.IsZeroVector(epsilon: 1e-10) ||
-            rvN1_ToClassify.IsZeroVector(epsilon: 1e-10))
+        if (rvNFirst.IsZeroVector(1e-10) || rvNeighbor.IsZeroVector(1e-10) ||
+            rvN1_ToClassify.IsZeroVector(1e-10))
         {
             IwAssert.Message("Bad Vector");
         }

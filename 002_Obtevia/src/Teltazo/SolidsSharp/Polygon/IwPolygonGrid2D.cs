@@ -7,7 +7,7 @@ namespace Teltazo.SolidsSharp.Polygon
     // This is an analogue to IwLineOrPoint that just ignores W
     // It's easier to do it this way, duplicating a bit of code, then to put all this crud
     // in IwLineOrPoint
-    public class IwSimple2DLineOrPoint
+    public partial class IwSimple2DLineOrPoint : IwObject
     {
 
         public IwVector3d m_startPoint;

@@ -81,7 +81,7 @@ namespace Teltazo.SolidsSharp.Polygon
                 for (var j = range.Item1; j < range.Item2; j++)
                 {
                     var face = allFaces[j];
-                    areaTemp[j] = face.ComputeArea();
+                    areaTemp[j] = face.CalculateFaceArea();
                 }
             });
 
@@ -277,7 +277,7 @@ namespace Teltazo.SolidsSharp.Polygon
                     // on how Unit handles zero length.
                     var outFaceNorm = tempNormal.Unit();
                     averagedNormalsTemp[j] = outFaceNorm;
-                    var faceArea = face.ComputeArea();
+                    var faceArea = face.CalculateFaceArea();
                     areaTemp[j] = faceArea;
                 }
             });

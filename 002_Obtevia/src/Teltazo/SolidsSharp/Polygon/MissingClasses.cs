@@ -72,7 +72,7 @@ namespace Teltazo.SolidsSharp.Polygon
             if (!IsDisposed)
             {
                 this.ShellList.DisposeContents();
-                this.Dispose<IwPolyRegion, IwPolyBrep>();
+                IntrusiveListExtensions.Dispose<IwPolyRegion, IwPolyBrep>(this);
 
                 base.Dispose();
             }
@@ -251,7 +251,7 @@ namespace Teltazo.SolidsSharp.Polygon
             if (!IsDisposed)
             {
                 FaceList.DisposeContents();
-                this.Dispose<IwPolyShell, IwPolyRegion>();
+                IntrusiveListExtensions.Dispose<IwPolyShell, IwPolyRegion>(this);
 
                 base.Dispose();
             }
