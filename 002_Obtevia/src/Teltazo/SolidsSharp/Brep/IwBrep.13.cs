@@ -511,7 +511,7 @@ namespace Teltazo.SolidsSharp.Brep
             }
 
             // Editing is disabled while the surface and domains change.
-            using (var editScope = new IwAObject.EditScoper(pFace, editEnabled: false))
+            using (var editScope = new IwAObject.EditScoper(pFace, false))
             {
                 // trim the main face
                 pSurface.TrimWithDomain(uvDomain);
@@ -533,7 +533,7 @@ namespace Teltazo.SolidsSharp.Brep
                     // trim the subfaces. We can't guarantee any intersection now
                     foreach (var subFace in pCFace.EnumerateFaces())
                     {
-                        using (var efScope = new IwAObject.EditScoper(subFace, editEnabled: false))
+                        using (var efScope = new IwAObject.EditScoper(subFace, false))
                         {
 
                             // When the domain was a problem, each sub-face takes the parent's

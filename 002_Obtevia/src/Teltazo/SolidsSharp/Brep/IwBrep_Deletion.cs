@@ -242,8 +242,8 @@ namespace Teltazo.SolidsSharp.Brep
 				IwAssert.Fails();
 			}
 
-			using var pbrepEditScoper = new IwAObject.EditScoper(this, doUpdateNotificationOnExit: false);
-			using var pfaceEditScoper = new IwAObject.EditScoper(pFaceToDelete, doUpdateNotificationOnExit: true);
+			using var pbrepEditScoper = new IwAObject.EditScoper(this, skipPostEdit: true);
+			using var pfaceEditScoper = new IwAObject.EditScoper(pFaceToDelete, skipPostEdit: false);
 
 			List<IwVertex> lFaceVertices = new List<IwVertex>(256);
 			pFaceToDelete.GetVertices(lFaceVertices);

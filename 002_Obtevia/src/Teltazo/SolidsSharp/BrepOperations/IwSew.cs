@@ -111,7 +111,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
             try
             {
                 if (pEdge.Brep.MakeVertexSplitEdge(pEdge, dParam, out pNewEdge1,
-                    out pNewEdge2, out pNewVertex) != Outcome.Okay)
+                    out pNewEdge2, out pNewVertex) != IwStatus.Success)
                     return;
             }
             catch(Exception)

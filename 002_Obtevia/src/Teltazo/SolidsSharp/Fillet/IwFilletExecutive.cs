@@ -930,7 +930,7 @@ public class IwFilletExecutive : IwMerge
 
         // Fillet faces are sewn only to each other here; laminar edges are left open so they can
         // be joined to the original body later.
-        IwSew pSewFillets = new IwSew(new IwSewCallBack(), m_pFilletBrep.Tolerance, leavesAsLaminar: true, twoPassSewFaces: true);
+        IwSew pSewFillets = new IwSew(new IwSewCallBack(), m_pFilletBrep.Tolerance, true, true);
         pSewFillets.m_bDoRegionNesting = false;
         pSewFillets.m_bIgnoreProblems = true;
         pSewFillets.m_bFastEdgeCompare = true;
@@ -1197,7 +1197,7 @@ public class IwFilletExecutive : IwMerge
             // The upper sewing limit scales with model size: 0.0008 of the largest bounding-box
             // diagonal component, so a 500-unit part stops at 0.4.
             double dMaxTol = 0.0008 * pBBoxW.Value.DiagonalVector.MaxDimension;
-            IwSew pSewOrig = new IwSew(new IwSewCallBack(), Tol, leavesAsLaminar: true, twoPassSewFaces: true);
+            IwSew pSewOrig = new IwSew(new IwSewCallBack(), Tol, true, true);
             pSewOrig.m_bDoRegionNesting = true;
             pSewOrig.m_bIgnoreProblems = false;
             pSewOrig.m_bValidateResult = false;
