@@ -245,7 +245,7 @@ namespace Teltazo.SolidsSharp.Brep
 									}
 									var blendParams = new IwEdgeEdgeBlend();
 
-									blendParams.m_lBlendType = (int)IwEdgeuse.BlendType.ConstantRadius;
+									blendParams.m_lBlendType = (int)IwEdgeEdgeBlend.BlendType.ConstantRadius;
 									CreateEdgeEdgeBlend(blendParams, startEdgeuse, startTanEdgeuse, out var blendSurface);
 									CreateFaceFromSurface(blendSurface, blendSurface.NaturalUVDomain, out var pBlendFace);
 									//we could check for vertex connections but might make things unstable

@@ -188,7 +188,7 @@ namespace Teltazo.SolidsSharp.Brep
         {
             // A NullBlend request creates nothing, so the method returns before any lamina search,
             // blending or sewing.
-            if (crEEBlend.m_lBlendType == IwEdgeEdgeBlend.BlendType.NullBlend)
+            if (crEEBlend.m_lBlendType == (int)IwEdgeEdgeBlend.BlendType.NullBlend)
             {
                 return;
             }
