@@ -832,7 +832,7 @@ namespace Teltazo.SolidsSharp.Brep
 		public void MergeCurvesOnSurface(IwSurface crSurface,
 			double d3DTolerance, List<IwCurve> cr3DCurves,
 			List<IwCurve> cpOptUVCurves, List<IwFace> rNewFaces,
-			List<IwEdge> rEdges, bool bUseProjection, bool bMergeSeamCurves, bool bSingleDirectionSeam = false)
+			List<IwEdge> rEdges, bool bUseProjection = false, bool bMergeSeamCurves = false, bool bSingleDirectionSeam = false)
 		{
 
 			if (EditingEnabled == false || MakeComposites == false)

@@ -34,7 +34,7 @@ public partial class IwBrep : IwAObject
                 if (list.Count > 0)
                 {
                     var iwSolution = list[0];
-                    rPointClassification.LoadFromIntersection(iwSolution.m_apObjects[0], iwSolution.m_vStart);
+                    rPointClassification.LoadFromIntersection(iwSolution.m_apObjects[0], iwSolution.m_vStart, 0);
                     list[0] = iwSolution;
                     return;
                 }

@@ -860,7 +860,7 @@ namespace Teltazo.SolidsSharp.Brep
 
                 List<IwEdge> edges = new List<IwEdge>(7);
                 face.GetEdges(edges);
-                curveClass.IntersectEdges(edges, crSurface, intersectUV: true, pTempSurface, true);
+                curveClass.IntersectEdges(edges, crSurface, true, pTempSurface, true);
                 List<IwEdge> mergedEdges = new List<IwEdge>();
                 List<IwVertex> mergedVertices = new List<IwVertex>();
                 for (int i = 0; i < curveClass.Intervals.Count; ++i)

@@ -189,7 +189,7 @@ namespace Teltazo.SolidsSharp.Brep
                 pSurface.CopyNotification(pNURBSSurface);
 
                 using var editScoper = new IwAObject.EditScoper(pSurfaceParent, false);
-                ReplaceSurface(pSurfaceParent, pNURBSSurface, false, null, false, true);
+                ReplaceSurface(pSurfaceParent, pNURBSSurface, false, null, false, true, true);
             }
 
 

@@ -870,9 +870,9 @@ namespace Teltazo.SolidsSharp.Brep
                     IwEdgeuse pCCWEdgeuse = pEdgeuse.CCWEdgeuse;
 
                     IwVector3d edgeUseHead;
-                    bool success1 = pEdgeuse.NormalizedEvaluate(1, true, out edgeUseHead);
+                    bool success1 = pEdgeuse.NormalizedEvaluate(1, true, out edgeUseHead) == IwStatus.Success;
                     IwVector3d edgeUseTail;
-                    bool success2 = pCCWEdgeuse.NormalizedEvaluate(0, true, out edgeUseTail);
+                    bool success2 = pCCWEdgeuse.NormalizedEvaluate(0, true, out edgeUseTail) == IwStatus.Success;
 
                     // This measures the gap between the end of an edgeuse and the start of the
                     // next edgeuse around the loop. The largest value is kept in dFaceMax, which

@@ -55,7 +55,7 @@ namespace Teltazo.SolidsSharp.Brep
 
                 IwCurve pCurve = pEdge.Curve;
 
-                bool bReversed = pEdge.PrimaryEdgeuse.m_eOrientation == IwEdgeuse.EOrientation.eReversedSense;
+                bool bReversed = pEdge.PrimaryEdgeuse.m_eOrientation == IwOrientationType.OppositeOrientation;
 
                 // evaluate a point on the edge from the map.  If the point lies on the second edge (from the map),
                 // then they share the same curve and orientation and
@@ -82,7 +82,7 @@ namespace Teltazo.SolidsSharp.Brep
                 aPrimaryEdgeuse = pEdge.PrimaryEdgeuse;
                 // The primary edgeuse is swapped for its mate when its faceuse is reversed, so the
                 // normal and binormal below are always taken from the forward-facing side.
-                if (aPrimaryEdgeuse.Faceuse.Orientation == IwFaceuse.EOrientation.eReversedSense)
+                if (aPrimaryEdgeuse.Faceuse.Orientation == IwOrientationType.OppositeOrientation)
                     aPrimaryEdgeuse = aPrimaryEdgeuse.Mate;
 
                 aPrimaryEdgeuse.EvaluateBinormal(fParam, UPDATE_PLANE, out _, out IwVector3d pNormal, out IwVector3d pBinormal1, out IwVector3d pTangent1);

@@ -773,7 +773,7 @@ namespace Teltazo.SolidsSharp.Brep
 				pEdge.Curve.Copy(out IwCurve pCurve);
 				IwExtent1d curveExtents = pEdge.Interval;
 				pCurve.Trim(ref curveExtents);
-				apWorldCurves.Add(pCurve.GetNURBS());
+				apWorldCurves.Add(pCurve.GetNURBS(false));
 
 				// Do not cull out any of the edges since this implementation does not look up the optional bools within "CreateCornerBlend".
 
@@ -804,7 +804,7 @@ namespace Teltazo.SolidsSharp.Brep
 					}
 					if (pUvTrim == null)
 						IwAssert.Fails();
-					apNativeUvCurves.Add(pUvTrim.GetNURBS());
+					apNativeUvCurves.Add(pUvTrim.GetNURBS(false));
 
 					// Also save off the surface associated with this face. Note, we could have more than one surface
 					// on the face, but that's not relevant here since we're not trying to double fillet the edges on the combined

@@ -208,7 +208,7 @@ namespace Teltazo.SolidsSharp.Brep
       IwAssert.NotNull(pRegionArg);
       IwAssert.NotNull(pSurfaceArg);
       IwBrep pBrepArg = this;
-      IwExtent2d periodicUvDomain = pSurfaceArg.PeriodicUVDomain;
+      IwExtent2d periodicUvDomain = pSurfaceArg.PeriodicUVDomain.ConvertToExtent2d();
       List<IwCurve> lOpt3DCurvesArg = new List<IwCurve>();
       List<IwCurve> rLUVCurves = new List<IwCurve>();
       List<IwOrientationType> rLCurveOrientations = new List<IwOrientationType>();
@@ -521,7 +521,7 @@ namespace Teltazo.SolidsSharp.Brep
       brep.MakeComposites = true;
       // Merging splits the face into pieces; those new faces are appended so later edge sweeps and
       // the result see every piece.
-      brep.MergeCurvesOnSurface(rpNewFaceArg.Surface, brep.Tolerance, cpOpt3DCurvesArg, (List<IwBSplineCurve>) null, iwFaceList1, iwEdgeList1, false, false, false);
+      brep.MergeCurvesOnSurface(rpNewFaceArg.Surface, brep.Tolerance, cpOpt3DCurvesArg, null, iwFaceList1, iwEdgeList1, false, false, false);
       iwFaceList.AddRange((IEnumerable<IwFace>) iwFaceList1);
       // Distinct is needed because an edge shared by two faces is enumerated once per face;
       // deleting it twice would act on a removed edge.

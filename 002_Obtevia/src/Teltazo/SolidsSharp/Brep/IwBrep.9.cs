@@ -145,7 +145,7 @@ public partial class IwBrep : IwAObject
                     // are unlinked, nulled in the caller's 3D list, and subtracted from the loop
                     // size.
                     if (c.IsDegenerate() ||
-                        c.ApproximateLength(rCurveExtent) < dTolerance)
+                        c.ApproximateLength(rCurveExtent, 5) < dTolerance)
                     {
                         iDegenerateCnt++;
                         c.Unlink();
@@ -204,7 +204,7 @@ public partial class IwBrep : IwAObject
                     // ends are the same vertex with no length, so it is rejected.
                     if (vPoint2.DistanceBetweenSquared(in vPoint) < dTolerance * dTolerance)
                     {
-                        if (c.ApproximateLength(rCurveExtent) < dTolerance)
+                        if (c.ApproximateLength(rCurveExtent, 5) < dTolerance)
                         {
                             IwAssert.Warning("3D Edge of Face is less than tolerance of Brep");
                             IwAssert.Throw(IwThrowExceptions.ComputationError);
@@ -232,7 +232,7 @@ public partial class IwBrep : IwAObject
 
                         if (p10Vertex == xNewShellVertices[xNewShellVertices.Count - 1])
                         {
-                            var iax = c.ApproximateLength(c.NaturalInterval);
+                            var iax = c.ApproximateLength(c.NaturalInterval, 5);
                             if (iax < dTolerance)
                             {
                                 IwAssert.Throw(IwThrowExceptions.ComputationError);

@@ -16,7 +16,7 @@ namespace Teltazo.SolidsSharp.Brep
 		/// reports the result, and rDeletedEdgeVertices, when given, receives the edge's distinct
 		/// end vertices, one entry when the edge is closed.
 		/// </summary>
-		public void DeleteEdgeIfTopological(IwEdge pEdge, bool deleteSeamEdges, out bool rbIsDeleted, List<IwVertex>? rDeletedEdgeVertices)
+		public void DeleteEdgeIfTopological(IwEdge pEdge, bool deleteSeamEdges, out bool rbIsDeleted, List<IwVertex>? rDeletedEdgeVertices = null)
 		{
 			rbIsDeleted = false;
 			rDeletedEdgeVertices?.Clear();
@@ -865,8 +865,8 @@ namespace Teltazo.SolidsSharp.Brep
 							}
 							if (!badEdgeFound)
 							{
-								CreatePlanarFaceWith3DCurves(InfiniteRegion, curves, Tolerance, out var _, holesforbidden: false,
-									sense_determines_region: true);
+								CreatePlanarFaceWith3DCurves(InfiniteRegion, curves, Tolerance, out var _, false,
+									true);
 								createdAnyFaces = true;
 							}
 						}

@@ -561,7 +561,7 @@ namespace Teltazo.SolidsSharp.Brep;
                     }
                     // Parameter space curves were dropped above because they were based on the old
                     // surface; they are built again for that face's new surface.
-                    current.CreateTrimCurves(true, null, null, out var dummy, out dummy, out dummy, out dummy, out dummy, out dummy);
+                    current.CreateTrimCurves(true, null, null, out double dummy, out dummy, out dummy, out dummy, out dummy, out dummy);
 
                 }
 

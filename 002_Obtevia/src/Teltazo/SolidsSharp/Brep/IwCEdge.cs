@@ -192,7 +192,7 @@ namespace Teltazo.SolidsSharp.Brep
             reader.ReadList(this, addEdgeToList, ERefType.eSoft);
             if (opts.ObjVersion(SerializationType.eCEdge) == 1)
             {
-                reader.ReadReference(this); // brep to ignore
+                reader.ReadReference(this, static (_, _) => { }); // brep to ignore: the edge belongs to the brep that reads it
             }
         }
 

@@ -833,7 +833,7 @@ namespace Teltazo.SolidsSharp.Brep
 				   want to be owned by the IwEdge).
 	\endif
    */
-		public void SetUVTrimCurve(IwCurve? pUVTrimCurve, double dMaxDistanceToSurface)
+		public void SetUVTrimCurve(IwCurve? pUVTrimCurve = null, double dMaxDistanceToSurface = 0.0)
 		{
 			if (pUVTrimCurve != null)
 			{

@@ -2986,7 +2986,7 @@ namespace Teltazo.SolidsSharp.Brep
 
             // Matching U values mean a constant-U line. Anything else is treated as a constant-V
             // line.
-            if (sUVStart.x.AreSame(sUVEnd.x))
+            if (IwMath.AreSame(sUVStart.x, sUVEnd.x))
             {
                 if (!sURange.ContainsValue(sUVStart.x, 1.0e-10)) return;
 
@@ -3117,7 +3117,7 @@ namespace Teltazo.SolidsSharp.Brep
             var sVRange = new IwExtent1d(sUVExtent.Min.y, sUVExtent.Max.y);
 
             // Same splitting as TessellateUVIsoCurve, but each kept piece is drawn right away.
-            if (sUVStart.x.AreSame(sUVEnd.x))
+            if (IwMath.AreSame(sUVStart.x, sUVEnd.x))
             {
                 if (!sURange.ContainsValue(sUVStart.x, 1.0e-10)) return;
 

@@ -172,7 +172,7 @@ namespace Teltazo.SolidsSharp.Brep
                     {
                         IwCrvOnSurf pPS = new IwCrvOnSurf(pOptUVCrv, pS);
                         IwCurve pEdgeCrv = pE.Curve;
-                        pEdgeCrv.CurveMaxDistanceBetween(in t_intervalE, pPS, pPS.NaturalInterval.Min, pPS.NaturalInterval.Max, 8, null, out dCurrentDist);
+                        pEdgeCrv.CurveMaxDistanceBetween(t_intervalE, pPS, pPS.NaturalInterval.Min, pPS.NaturalInterval.Max, 8, null, out dCurrentDist);
                         // The coarse check samples 8 points. With a brep tolerance of 0.001, a gap
                         // under 1e-6 counts as a fortunate match and skips the fine pass.
                         bool bFortunateMatch = dCurrentDist < pE.Brep.Tolerance / 1000;   // fortunate match, no closer inspection needed
@@ -200,7 +200,7 @@ namespace Teltazo.SolidsSharp.Brep
                             if (!bFortunateMatch)
                             {
                                 // do a more in depth close inspection since these values are so small..
-                                pEdgeCrv.CurveMaxDistanceBetween(in t_intervalE, pPS, pPS.NaturalInterval.Min, pPS.NaturalInterval.Max, 0, null, out dCurrentDist);
+                                pEdgeCrv.CurveMaxDistanceBetween(t_intervalE, pPS, pPS.NaturalInterval.Min, pPS.NaturalInterval.Max, 0, null, out dCurrentDist);
                             }
 
                             dTotalGap += dCurrentDist;

@@ -165,7 +165,7 @@ namespace Teltazo.SolidsSharp.Brep
                     // The shorter of the two line pieces sets the angular tolerance. A sideways
                     // offset of Tolerance over that length gives the allowed angle in radians. For
                     // example, Tolerance 0.01 and a shortest length of 10 give 0.001.
-                    var dCurve1Length = Math.Min(pLine1.Length(pEdge1.Interval), pLine2.Length(pEdge2.Interval));
+                    var dCurve1Length = Math.Min(pLine1.Length(pEdge1.Interval, Tolerance), pLine2.Length(pEdge2.Interval, Tolerance));
                     var dAngleTol = Tolerance / dCurve1Length;
                     // Biparallel accepts both same and opposite direction vectors, because edge
                     // direction along a line does not matter here.

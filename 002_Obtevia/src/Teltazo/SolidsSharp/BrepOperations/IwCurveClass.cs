@@ -1294,7 +1294,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
         /// same surface point, found by projecting both the vertex and the curve point onto
         /// crSurface.
         /// </summary>
-        public virtual void IntersectVertices(List<IwVertex> crVertices, IwSurface crSurface, bool bUseProjection,
+        public virtual void IntersectVertices(List<IwVertex> crVertices, IwSurface crSurface, bool bUseProjection = false,
             IwSurface pTempSurface = null)
         {
             using (ObjectPool.CheckoutList<IwSolution>(4, out var rSolutions))
@@ -2209,7 +2209,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
         /// Merges every interval of this side alone. An interval whose merge throws is skipped, and
         /// its partial results are not added.
         /// </summary>
-        public void MergeIntervals(List<IwFace> pOptNewFaces, List<IwEdge> pOptNewEdges, List<IwVertex> pOptNewVertices)
+        public void MergeIntervals(List<IwFace> pOptNewFaces, List<IwEdge> pOptNewEdges, List<IwVertex> pOptNewVertices = null)
         {
             pOptNewFaces?.Clear();
 
