@@ -54,8 +54,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
                 // Seeds made by SolveBranch always fill both node slots, so the null-forgiving
                 // access assumes every seed came from there.
-                int surf1Node = pSolution.m_apNodes[0]!.Value;
-                int surf2Node = pSolution.m_apNodes[1]!.Value;
+                int surf1Node = pSolution.m_apNodes[0];
+                int surf2Node = pSolution.m_apNodes[1];
 
                 IwSurfaceCacheRef sp1 = m_apTrees[0].OwningTree as IwSurfaceCacheRef;
                 IwSurfaceCacheRef sp2 = m_apTrees[1].OwningTree as IwSurfaceCacheRef;
@@ -309,7 +309,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
             IwVector3d sPrinK1Vec1 = new IwVector3d();
             IwVector3d sPrinK2Vec2 = new IwVector3d();
 
-            var varS = new Span2d<IwVector3d>(aSurfaceEval);
+            var varS = new Span2d<IwVector3d>(System.Runtime.InteropServices.MemoryMarshal.CreateSpan(ref aSurfaceEval[0, 0], aSurfaceEval.Length), aSurfaceEval.GetLength(0), aSurfaceEval.GetLength(1));
             IwSurface.iwsurf_EvaluateGeometric(varS, out double _, out double _, out rdPrinK1, out rdPrinK2, out sDir, out sNrm, out sPrinK1Vec1, out sPrinK2Vec2);
             rPrinK1Vec = sPrinK1Vec1;
             rPrinK2Vec = sPrinK2Vec2;
@@ -339,13 +339,13 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 rdPrinK2 = 0.0;
             }
 
-            if ((MathUtilities.DoubleCompare.Zero(rdPrinK1, 1e-10) ||
-                 MathUtilities.DoubleCompare.Zero(rdPrinK2, 1e-10)))
+            if ((OblaVio.MathUtilities.DoubleCompare.Zero(rdPrinK1, 1e-10) ||
+                 OblaVio.MathUtilities.DoubleCompare.Zero(rdPrinK2, 1e-10)))
             {
                 double dK = rdPrinK1;
                 double dDirection = (Math.PI / 2.0);
 
-                if ((MathUtilities.DoubleCompare.Zero(dK, 1e-10)))
+                if ((OblaVio.MathUtilities.DoubleCompare.Zero(dK, 1e-10)))
                 {
                     dK = rdPrinK2;
                     dDirection = 0.0;

@@ -1393,8 +1393,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     continue;
                 }
 
-                iwCrvOnSurf.Evaluate(iwSolution.m_vStart[0], 1, bLeftSideOfC1discontinuity: true, span);
-                cr3DCurve2.Evaluate(iwSolution.m_vStart[1], 1, bLeftSideOfC1discontinuity: true, span2);
+                iwCrvOnSurf.Evaluate(iwSolution.m_vStart[0], 1, true, span);
+                cr3DCurve2.Evaluate(iwSolution.m_vStart[1], 1, true, span2);
                 double num2 = span[0].DistanceBetween(span2[0]);
                 // Without 3D refinement, only near-tangent hits (within 5° of parallel or
                 // anti-parallel) are refined. Those are the hits whose UV position is least
@@ -1432,7 +1432,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
         {
             IwSurface surface = cpFace.Surface;
             IwAssert.NotNull(surface);
-            IwTrimSrfCacheRef trimCache = cpFace.GetTrimCache(bMaintainUvIntersectionCache: true);
+            IwTrimSrfCacheRef trimCache = cpFace.GetTrimCache(true);
             IwAssert.NotNull(trimCache);
             using (ObjectPool.CheckoutList<IwSolution>(4, out var rSolutions))
             {
@@ -1504,7 +1504,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 }
                 else
                 {
-                    IwCurveCacheRef cache = curve.GetCache(bMaintainIntersectionCache: true);
+                    IwCurveCacheRef cache = curve.GetCache(true);
                     IwAssert.NotNull(cache);
                     IwTreeRef<int> tree = cache.Tree;
                     int topNode = tree.TopNode;
@@ -1925,12 +1925,12 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     iwCurve = iwPlanarIsoCurve.IsoCurve;
                 }
 
-                iwCurve.Evaluate(iwCurveInterval.Interval.Evaluate(0.5), 1, bLeftSideOfC1discontinuity: true, span);
+                iwCurve.Evaluate(iwCurveInterval.Interval.Evaluate(0.5), 1, true, span);
                 curve.DropPoint(iwEdge2.Interval, span[0], null, m_dTolerance * 10.0,
                     null, out var bDidConverge, out var rdCurveParameter, out var _);
                 if (bDidConverge)
                 {
-                    curve.Evaluate(rdCurveParameter, 1, bLeftSideOfC1discontinuity: true, span2);
+                    curve.Evaluate(rdCurveParameter, 1, true, span2);
                     // Opposite tangents at the midpoint mean the edge runs against the curve, so
                     // its range is swapped before measuring.
                     if (span[1].Dot(span2[1]) < 0.0)
@@ -2060,7 +2060,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
             IwAssert.NotNull(pVUFound);
             IwAssert.NotNull(pVUFound2);
             brep2.MakeEdgeInFaceWithVU(iwFace2, pVUFound, pVUFound2, iwCurve3, iwCurve2, iwCurveInterval.Interval,
-                IwOrientationType.SameOrientation, val, bTruncateToLeft: false, out var rEdge2, out var _, out var rFace);
+                IwOrientationType.SameOrientation, val, false, out var rEdge2, out var _, out var rFace);
             if (rFace != null && pOptNewFaces != null)
             {
                 pOptNewFaces.Add(rFace);
@@ -2436,7 +2436,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                             m_cpCurve.EvaluatePoint(arg, out IwVector3d rPoint2);
                             try
                             {
-                                iwFace2.Point3DClassify(rPoint2, m_dTolerance, bTryToUseWheneverTrimActualIsCalled: false,
+                                iwFace2.Point3DClassify(rPoint2, m_dTolerance, false,
                                     bUseProjection, ref iwCurveInterval.MidPointClass);
                             }
                             catch
@@ -2932,7 +2932,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     {
                         if (iwEdge7.Curve is IwLine lin)
                         {
-                            copy = lin.GetNURBS(bBoundedOnly: false);
+                            copy = lin.GetNURBS(false);
                         }
                         else
                         {

@@ -71,7 +71,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 	///  These values are then stored in the passed in array.
 	/// </summary>
 	public virtual void TessellateCurve(IwEdge edge,IwCurve crCurve,
-	IwExtent1d crInterval,List<double>? pParameters,List<IwVector3d>? pPoints)
+	IwExtent1d crInterval,List<double>? pParameters,List<IwVector3d>? pPoints = null)
 	{
 		// At least one output list is required, otherwise the tessellation has nowhere to go.
 		if(pParameters ==null && pPoints == null)
@@ -199,6 +199,34 @@ namespace Teltazo.SolidsSharp.BrepOperations
 	}
 	#endregion
 	
+	/// <summary>
+	/// The first parameter step from the curvature at the start: with the point and first two
+	/// derivatives (C, C', C''), the radius of curvature |C'|^3 / |C' x C''| gives the arc-length
+	/// step that keeps the chord height and the turning angle (degrees) within their tolerances
+	/// (EstimateStep3d), divided by the speed |C'| to a parameter step. A straight start (no
+	/// curvature, or no second derivative given) allows the whole interval; so does a vanishing
+	/// speed, where the arc-length step has no parametric size.
+	/// </summary>
+		private static double EstimateStep(IwExtent1d crInterval, ReadOnlySpan<IwVector3d> aPntAndDerivs,
+			double dChordHeight, double dAngleToleranceDegrees)
+		{
+			double dWhole = crInterval.Max - crInterval.Min;
+			if (aPntAndDerivs.Length < 2)
+				return dWhole;
+			IwVector3d vFirst = aPntAndDerivs[1];
+			double dSpeed = vFirst.Length();
+			if (dSpeed <= IwMath.ZERO_TOLERANCE || aPntAndDerivs.Length < 3)
+				return dWhole;
+			double dCross = vFirst.CrossProduct(aPntAndDerivs[2]).Length();
+			if (dCross <= IwMath.ZERO_TOLERANCE * dSpeed * dSpeed)
+				return dWhole;
+			double dRadius = dSpeed * dSpeed * dSpeed / dCross;
+			double dArcStep = EstimateStep3d(dRadius, dChordHeight, IwMath.DegreesToRadians(dAngleToleranceDegrees));
+			if (dArcStep >= 1.0e300)
+				return dWhole;
+			return dArcStep / dSpeed;
+		}
+
 	////////////////////////////////EstimateStep3d()//////////////////////////////////////
 		private static double EstimateStep3d
 		(

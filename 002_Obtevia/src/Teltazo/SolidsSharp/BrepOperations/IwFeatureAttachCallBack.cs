@@ -34,13 +34,13 @@ namespace Teltazo.SolidsSharp.BrepOperations
           // Both the collected faces and their edges are searched, so a tag on a single bounding
           // edge is enough to keep the whole group.
           List<IwTopology> ots = new List<IwTopology>(); // collect the other faces and edges
-          ArrayListUtils.Append(ots, rCollectedFaces);
+          ots.AddRange(rCollectedFaces);
           for (int i = 0; i < rCollectedFaces.Count; i++)
           {
             IwFace pOFace = rCollectedFaces[i];
             List<IwEdge> oEs = new List<IwEdge>();
             pOFace.GetEdges(oEs);
-            ArrayListUtils.Append(ots, oEs);
+            ots.AddRange(oEs);
           }
 
           for (int i = 0; i < ots.Count; i++)

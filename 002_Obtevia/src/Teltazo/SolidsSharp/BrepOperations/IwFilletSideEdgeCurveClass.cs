@@ -566,6 +566,14 @@ namespace Teltazo.SolidsSharp.BrepOperations
 {
 	public class IwFeatureMergeCallBack : IwMergeCallBack
 	{
+		/// <summary>
+		/// Tag ordinals of a feature's topology (IwTopologySweep): side faces and edges count up
+		/// from 1, end faces lie one base above (+FEATURE_ORDINAL_BASE), start faces one base
+		/// below (-FEATURE_ORDINAL_BASE - n), and ordinals under -2 * FEATURE_ORDINAL_BASE mark the
+		/// closed profile face.
+		/// </summary>
+		public const long FEATURE_ORDINAL_BASE = 100000;
+
 		public IwMerge m_rMerge;
 		public long m_lTagID;
 		public IwOrientationType m_eFeatureOrienation;

@@ -1095,9 +1095,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         m_pOffsetBrep.MakeComposites = false;
                         try {
                             List<IwBSplineCurve> rSelfIntersections1 = new List<IwBSplineCurve>();
-                            rSelfIntersections1.Append(rSelfIntersections.m_vUVCurves1);
+                            rSelfIntersections1.Append<IwBSplineCurve, IwBSplineCurve, IwCurve>(rSelfIntersections.m_vUVCurves1);
                             List<IwBSplineCurve> rSelfIntersections2 = new List<IwBSplineCurve>();
-                            rSelfIntersections2.Append(rSelfIntersections.m_vUVCurves2);
+                            rSelfIntersections2.Append<IwBSplineCurve, IwBSplineCurve, IwCurve>(rSelfIntersections.m_vUVCurves2);
 
                             m_pOffsetBrep.MergeSelfIntersectionCurves(pEffectiveSCurve, m_pOffsetBrep.Tolerance, rSelfIntersections.m_v3DCurves, rSelfIntersections1, rSelfIntersections2, rEdgesForCleanUp);
                         }
@@ -1258,7 +1258,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     pPlaneCandidate.AdjustSTEPUVDomain(rUVBuilder.ToExtent().Value);
 
                     List<IwCurve> rCurves2 = new List<IwCurve>();
-                    rCurves2.Append(rCurves);
+                    rCurves2.AddRange(rCurves);
                     IwRegion pOutRegion;
                     IwShell pOutShell;
                     pHelper.MakeFaceWithCurves(pHelper.InfiniteRegion, rCurveCounts, rCurves2, null, rOrientations,
@@ -2125,7 +2125,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
             for (int i = 0; i < rEdgeuses.Count; i++)
             {
                 IwEdgeuse pEdgeuse = rEdgeuses[i];
-                double dCandidature = pEdgeuse.Edge.Curve.ApproximateLength(pEdgeuse.Edge.Interval);
+                double dCandidature = pEdgeuse.Edge.Curve.ApproximateLength(pEdgeuse.Edge.Interval, 5);
                 rLengths.Add(dCandidature);
                 dLength += dCandidature;
             }

@@ -338,13 +338,13 @@ namespace Teltazo.SolidsSharp.BrepOperations
 						{
 							continue;
 						}
-						IwExtent3d? iwExtent3d = iwCurve.CalculateBoundingBox(bDoFullCalc: false);
+						IwExtent3d? iwExtent3d = iwCurve.CalculateBoundingBox(false);
 						// The pooled list is cleared even when the box test skips the solve, so
 						// stale solutions from the previous curve are never reprocessed.
 						poolList.Clear();
 						if (iwExtent3d.HasValue && (!iwExtent3d.Value.AreDisjoint(in crIntersectionBox, m_d3DApproximationTol)))
 						{
-							m_cpSurface[1 - j].GlobalCurveIntersect(m_vUVDomain[1 - j], iwCurve, cpCurveInterval, m_d3DApproximationTol, poolList, bDoFullCalc: false);
+							m_cpSurface[1 - j].GlobalCurveIntersect(m_vUVDomain[1 - j], iwCurve, cpCurveInterval, m_d3DApproximationTol, poolList);
 						}
 						for (int num11 = 0; num11 < poolList.Count; num11++)
 						{
@@ -430,8 +430,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			for (int i = 0; i < poolList.Count; i++)
 			{
 				IwSolution iwSolution = poolList[i];
-				int value = iwSolution.m_apNodes[0].Value;
-				int value2 = iwSolution.m_apNodes[1].Value;
+				int value = iwSolution.m_apNodes[0];
+				int value2 = iwSolution.m_apNodes[1];
 				IwAuxDataType nodeAuxDataType = m_apTrees[0].GetNodeAuxDataType(value);
 				IwAuxDataType nodeAuxDataType2 = m_apTrees[1].GetNodeAuxDataType(value2);
 				IwAssert.IsTrue(nodeAuxDataType == IwAuxDataType.BezierSurface);
@@ -856,7 +856,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			{
 				IwExtent2d uvDomainOpt = naturalUVDomain;
 				IwExtent2d uvDomainOpt2 = naturalUVDomain2;
-				pSurf1.PointBasedSurfaceIntersect(uvDomainOpt, pSurf2, uvDomainOpt2, list, list2, bCurveIsClosed: false, bCrossSeamOpt: false, pDirection, num, align_ang, bSingularityTest: false, out rp3DCurve, out rpUVCurve1, out rpUVCurve2, out var _, out var _);
+				pSurf1.PointBasedSurfaceIntersect(uvDomainOpt, pSurf2, uvDomainOpt2, list, list2, false, false, pDirection, num, align_ang, false, out rp3DCurve, out rpUVCurve1, out rpUVCurve2, out var _, out var _);
 				num *= 2.0;
 			}
 		}
@@ -927,7 +927,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			}
 			list[list.Count - 1] = 4;
 			byte value = 3;
-			IwBSplineCurve.CreateCanonical(lDimension, value, rCntrlPoly, IwBSplineCurveForm.Unspecified, list, rKnots, IwKnotType.UnspecifiedKnots, null, null, out var rpBSplineCurve, bIsInSplitCurveFunction: true);
+			IwBSplineCurve.CreateCanonical(lDimension, value, rCntrlPoly, IwBSplineCurveForm.Unspecified, list, rKnots, IwKnotType.UnspecifiedKnots, null, null, out var rpBSplineCurve);
 			crCurves.Add(rpBSplineCurve);
 		}
 
@@ -984,8 +984,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			// The UV curves are evaluated as 3D points, with x and y taken as u and v.
 			IwVector2d cInitialSolnOpt = new IwVector2d(position.x, position.y);
 			IwVector2d cInitialSolnOpt2 = new IwVector2d(position2.x, position2.y);
-			cpSurface1.EvaluateNormal(cInitialSolnOpt, bDoFullCalc: true, bDoShortCut: true, out rNormal);
-			cpSurface2.EvaluateNormal(cInitialSolnOpt2, bDoFullCalc: true, bDoShortCut: true, out rNormal2);
+			cpSurface1.EvaluateNormal(cInitialSolnOpt, true, true, out rNormal);
+			cpSurface2.EvaluateNormal(cInitialSolnOpt2, true, true, out rNormal2);
 			double num = 1.0;
 			if (rNormal.Dot(in rNormal2) < 0.0)
 			{
@@ -994,8 +994,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			if (Math.Abs(rNormal.Dot(rNormal2)) > 0.99999)
 			{
 				result = IwTsectCurveType.Tangent;
-				cpSurface1.EvaluateGeometric(cInitialSolnOpt, bDoFullCalc: true, bDoShortCut: true, out var _, out var _, out var rdMaxPrincipalCurvature, out var rdMinPrincipalCurvature, out var _, out var _, out var rMaxCurvatureDirection, out var _);
-				cpSurface2.EvaluateGeometric(cInitialSolnOpt2, bDoFullCalc: true, bDoShortCut: true, out var _, out var _, out var rdMaxPrincipalCurvature2, out var rdMinPrincipalCurvature2, out var _, out var _, out var rMaxCurvatureDirection2, out var rMinCurvatureDirection2);
+				cpSurface1.EvaluateGeometric(cInitialSolnOpt, true, true, out var _, out var _, out var rdMaxPrincipalCurvature, out var rdMinPrincipalCurvature, out var _, out var _, out var rMaxCurvatureDirection, out var _);
+				cpSurface2.EvaluateGeometric(cInitialSolnOpt2, true, true, out var _, out var _, out var rdMaxPrincipalCurvature2, out var rdMinPrincipalCurvature2, out var _, out var _, out var rMaxCurvatureDirection2, out var rMinCurvatureDirection2);
 				double num2 = 1.0 + Math.Abs(rdMaxPrincipalCurvature);
 				if (Math.Abs(rdMaxPrincipalCurvature - rdMinPrincipalCurvature) < 1E-05 * num2)
 				{

@@ -1058,7 +1058,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 							IwBSplineCurve iwBSplineCurve = (IwBSplineCurve)list[j];
 							IwExtent1d iwExtent1d = iwBSplineCurve.NaturalInterval;
-							IwExtent3d? iwExtent3d2 = iwBSplineCurve.CalculateBoundingBox(precision: false);
+							IwExtent3d? iwExtent3d2 = iwBSplineCurve.CalculateBoundingBox(false);
 
 							if (!iwExtent3d2.HasValue)
 							{
@@ -1127,7 +1127,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 					}
 
 					IwCurve iwCurve = list[m];
-					IwExtent3d? iwExtent3d2 = iwCurve.CalculateBoundingBox(precision: false);
+					IwExtent3d? iwExtent3d2 = iwCurve.CalculateBoundingBox(false);
 
 					if (iwExtent3d2 == null)
 					{
@@ -1242,7 +1242,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 				// Merge resolves the hit into vertex topology. ObjectUsed is then cast to topology
 				// and related, with the order chosen by bSwapOrder.
-				iwPointClass.Merge(pVertex.Point, pVertex.Tolerance);
+				iwPointClass.Merge(pVertex.Point, pVertex.Tolerance, null, null);
 
 				if (!bSwapOrder)
 				{
@@ -2104,7 +2104,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			List<IwEdge> rDeletedSqueezeEdges = new List<IwEdge>();
 			List<IwFace> list = new List<IwFace>();
 			List<IwVertex> list2 = new List<IwVertex>();
-			crvClass1.MergeClassifications(crvClass2, bMergeSingularities, null, null, rBrepsEdgesDeleted, rOthrEdgesDeleted, list2);
+			crvClass1.MergeClassifications(crvClass2, bMergeSingularities, null, null, rBrepsEdgesDeleted, rOthrEdgesDeleted, list2, null);
 			m_newVertices.AddRange(list2);
 
 			// Edges deleted during the merge lose their mapping. Indices below the brep count
@@ -2799,8 +2799,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 				
 				if (rPointClass.PointClass != IwPointClassType.Unknown && rPointClass2.PointClass != IwPointClassType.Unknown)
 				{
-					rPointClass.Merge(rPoint, dCurveTolerance);
-					rPointClass2.Merge(rPoint, dCurveTolerance);
+					rPointClass.Merge(rPoint, dCurveTolerance, null, null);
+					rPointClass2.Merge(rPoint, dCurveTolerance, null, null);
 					IwVertex iwVertex = (IwVertex)rPointClass.ObjectUsed;
 					IwVertex pOther = (IwVertex)rPointClass2.ObjectUsed;
 					Relate(iwVertex, pOther);

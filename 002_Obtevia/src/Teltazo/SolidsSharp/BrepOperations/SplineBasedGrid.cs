@@ -453,7 +453,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         }
                     }
                 }
-                while (stack.Count > 0);
+                while (stackStorage.Count > 0);
 
                 
             }
