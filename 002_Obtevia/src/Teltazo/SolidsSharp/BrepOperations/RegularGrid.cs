@@ -12,7 +12,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
     /// Regular grid over the natural UV domain of an analytic surface, with the cell counts taken
     /// from the surface's grid knots.
     /// </summary>
-    internal class RegularGrid : ISurfaceTessellationGrid
+    internal partial class RegularGrid : ISurfaceTessellationGrid
     {
         private IwSurface _surface;
         private IwExtent2d _uvDomain;

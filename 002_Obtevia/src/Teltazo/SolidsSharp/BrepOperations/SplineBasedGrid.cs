@@ -14,7 +14,7 @@ using OblaVio.Utils;
 
 namespace Teltazo.SolidsSharp.BrepOperations
 {
-    internal class SplineBasedGrid : ISurfaceTessellationGrid
+    internal partial class SplineBasedGrid : ISurfaceTessellationGrid
     {
         private class TessGrid : Grid2D<int>
         {
