@@ -1171,9 +1171,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
                     if (rSucBadFaces.Count > 0)
                     {
-                        IwTopologyIntersector rChecker = new IwTopologyIntersector(m_pOffsetBrep, m_pOffsetBrep);
-                        rChecker.SetReferenceTol(1.0E-10);
-                        rChecker.SetTargetTol(1.0E-10);
+                        IwTopologyIntersector rChecker = new IwTopologyIntersector(m_pOffsetBrep, m_pOffsetBrep, 1.0E-10, IwMath.DegreesToRadians(30));
 
                         // Flagged faces are deleted from the model and from the list, so they are
                         // not mapped below.

@@ -12,7 +12,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
     /// <summary>
     /// Cuts a brep with an infinite plane given by a point and a normal.
     /// </summary>
-    public class IwPlaneCutter : IwCutter
+    public partial class IwPlaneCutter : IwCutter
     {
         private IwVector3d m_vPlanePoint;
         private IwVector3d m_vPlaneNormal;
