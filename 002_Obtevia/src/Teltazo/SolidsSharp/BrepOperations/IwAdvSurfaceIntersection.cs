@@ -16,7 +16,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
     /// Surface/surface intersector that seeds curve tracing from the closest pair of patch
     /// midpoints found in each leaf pair of the two subdivision trees.
     /// </summary>
-    public class IwAdvSurfaceIntersection : IwSurfaceIntersector
+    public partial class IwAdvSurfaceIntersection : IwSurfaceIntersector
     {
 
         private double m_dClosestValue;

@@ -264,7 +264,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			}
 			List<IwTsectPnt> list = new List<IwTsectPnt>(4);
 			IwTsectPnt iwTsectPnt = new IwTsectPnt();
-			if (ComputePointValues(span, iwTsectPnt, null, null, list))
+			if (!ComputePointValues(span, iwTsectPnt, null, null, list))
 			{
 				// The main point is added after the extra points, so every point gets the same
 				// deviation and boundary routing.

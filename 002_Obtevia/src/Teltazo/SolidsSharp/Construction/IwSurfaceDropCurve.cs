@@ -415,7 +415,7 @@ namespace Teltazo.SolidsSharp.Construction {
             }
 
             _ = rUVFound.DistanceBetween(iwVector2d2);
-            ComputePointValues(rUVFound, rNextPnt, rTracePnt);
+            ComputePointValues(rUVFound, rNextPnt, rTracePnt, null);
             IwVector2d iwVector2d3 = rNextPnt.m_vUVCurvePV[0] - rTracePnt.m_vUVCurvePV[0];
             double num4 = iwVector2d3.Length();
             iwVector2d3 = rTracePnt.m_vUVCurvePV[0] - rUVFound;

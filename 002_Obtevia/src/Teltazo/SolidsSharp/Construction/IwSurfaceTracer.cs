@@ -458,7 +458,7 @@ namespace Teltazo.SolidsSharp.Construction
 			for (int i = 0; i < solutions.Count; i++)
 			{
 				IwSolution solution = solutions[i];
-				int nodeIndex = solution.m_apNodes[0].Value;
+				int nodeIndex = solution.m_apNodes[0];
 				IwTreeRef<int> tree = m_apTrees[0];
 				int nodeData = tree.GetNodeData(nodeIndex);
 				IwExtent2d auxUVDomain = ((IwSurfaceCacheRef)tree.OwningTree).GetAuxUVDomain(nodeData);
