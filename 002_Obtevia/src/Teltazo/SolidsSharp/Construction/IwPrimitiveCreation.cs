@@ -581,7 +581,7 @@ namespace Teltazo.SolidsSharp.Construction
                         arrFacesToDelete.Add(pFace);
                     }
                 }
-                iwTopologyIntersector.DeleteFaces(arrFacesToDelete, includeClusterRelationship: false);
+                iwTopologyIntersector.DeleteFaces(arrFacesToDelete, false);
                 bool bFacesAdded = false;
                 List<int> arrCurveTrimTypes = new List<int>();
                 List<IwCurve> arrOtherCurves = new List<IwCurve>();
@@ -630,7 +630,7 @@ namespace Teltazo.SolidsSharp.Construction
                         IwEdge pEdge = arrEdgesA[m];
                         if (pEdge.IsManifold())
                         {
-                            pBrepA.DeleteEdge(pEdge, includeClusterRelationship: false);
+                            pBrepA.DeleteEdge(pEdge, false);
                         }
                     }
                     pBrepA.GetVertices(arrVerticesA);
@@ -640,7 +640,7 @@ namespace Teltazo.SolidsSharp.Construction
                         pVertex.GetEdges(arrEdgesA);
                         if (arrEdgesA.Count == 0)
                         {
-                            pBrepA.DeleteVertex(pVertex, includeClusterRelationship: false);
+                            pBrepA.DeleteVertex(pVertex, false);
                         }
                     }
                 }
@@ -662,9 +662,9 @@ namespace Teltazo.SolidsSharp.Construction
             double dMinCurveLength = 1.7976931348623158E+307;
             for (int i = 0; i < r3DCurves.Count; i++)
             {
-                IwExtent3d? curveExtent = r3DCurves[i].CalculateBoundingBox(includeSweepZone: false);
+                IwExtent3d? curveExtent = r3DCurves[i].CalculateBoundingBox(false);
                 extentBuilder.AddExtent(curveExtent);
-                double dCurveLength = r3DCurves[i].ApproximateLength(r3DCurves[i].NaturalInterval);
+                double dCurveLength = r3DCurves[i].ApproximateLength(r3DCurves[i].NaturalInterval, 5);
                 if (dCurveLength < dMinCurveLength)
                 {
                     dMinCurveLength = dCurveLength;
@@ -692,7 +692,7 @@ namespace Teltazo.SolidsSharp.Construction
             List<IwCompositeCurve> arrFaceComposites = new List<IwCompositeCurve>();
             List<IwCompositeCurve> rArrCompositeCurves = new List<IwCompositeCurve>();
             IwVector3d oZ = default(IwVector3d);
-            if (pProfileBrep.CreatePlanarFacesWith3DCurves(pProfileBrep.InfiniteRegion, r3DCurves, pProfileBrep.Tolerance, arrPlanarFaces, includeClusterRelationship: false, keepWorking: true) == IwBrep.PlanarFacesCreationStatus.pfcs_Success)
+            if (pProfileBrep.CreatePlanarFacesWith3DCurves(pProfileBrep.InfiniteRegion, r3DCurves, pProfileBrep.Tolerance, arrPlanarFaces, false, true) == IwStatus.Success)
             {
                 for (int j = 0; j < arrPlanarFaces.Count; j++)
                 {
@@ -730,7 +730,7 @@ namespace Teltazo.SolidsSharp.Construction
                         IwAssert.Fails();
                     }
                 }
-                IwCompositeCurve.BuildCompositesFromCurves(arrCurvesForBuilding, bClosed: false, dApproximationTolerance, dApproximationTolerance, 0.0, 0.0, 0.0, 0.0, rArrCompositeCurves);
+                IwCompositeCurve.BuildCompositesFromCurves(arrCurvesForBuilding, false, dApproximationTolerance, dApproximationTolerance, 0.0, 0.0, 0.0, 0.0, rArrCompositeCurves);
                 for (int l = 0; l < rArrCompositeCurves.Count; l++)
                 {
                     arrOffsetTypesOfCurves.Add(lOffsetType);
@@ -755,7 +755,7 @@ namespace Teltazo.SolidsSharp.Construction
             pOffsetBrep.MakeComposites = true;
             // The offset brep tolerance scales with the profile size. For example, a diagonal of
             // 10 gives 1e-4.
-            pOffsetBrep.SetTolerance(dDiagonalLength * 1E-05, keepRatio: false);
+            pOffsetBrep.SetTolerance(dDiagonalLength * 1E-05, false);
             List<IwCurve> arrCurveCopies = new List<IwCurve>();
             for (int m = 0; m < rArrOffsetedCurves.Count; m++)
             {
@@ -769,7 +769,7 @@ namespace Teltazo.SolidsSharp.Construction
                 {
                     arrOffsetCurves.Add(pOffsetCurve);
                 }
-                if (pOffsetBrep.CreatePlanarFacesWith3DCurves(pOffsetBrep.InfiniteRegion, arrOffsetCurves, pOffsetBrep.Tolerance, arrPlanarFaces, includeClusterRelationship: false, keepWorking: true) != 0)
+                if (pOffsetBrep.CreatePlanarFacesWith3DCurves(pOffsetBrep.InfiniteRegion, arrOffsetCurves, pOffsetBrep.Tolerance, arrPlanarFaces, false, true) != IwStatus.Success)
                 {
                     IwAssert.Fails();
                 }
