@@ -511,7 +511,7 @@ namespace Teltazo.SolidsSharp.Brep
             }
 
             // Editing is disabled while the surface and domains change.
-            using (var editScope = new IwAObject.EditScoper(pFace, editEnabled: false))
+            using (var editScope = new IwAObject.EditScoper(pFace, false))
             {
                 // trim the main face
                 pSurface.TrimWithDomain(uvDomain);
@@ -533,7 +533,7 @@ namespace Teltazo.SolidsSharp.Brep
                     // trim the subfaces. We can't guarantee any intersection now
                     foreach (var subFace in pCFace.EnumerateFaces())
                     {
-                        using (var efScope = new IwAObject.EditScoper(subFace, editEnabled: false))
+                        using (var efScope = new IwAObject.EditScoper(subFace, false))
                         {
 
                             // When the domain was a problem, each sub-face takes the parent's
@@ -860,7 +860,7 @@ namespace Teltazo.SolidsSharp.Brep
 
                 List<IwEdge> edges = new List<IwEdge>(7);
                 face.GetEdges(edges);
-                curveClass.IntersectEdges(edges, crSurface, intersectUV: true, pTempSurface, true);
+                curveClass.IntersectEdges(edges, crSurface, true, pTempSurface, true);
                 List<IwEdge> mergedEdges = new List<IwEdge>();
                 List<IwVertex> mergedVertices = new List<IwVertex>();
                 for (int i = 0; i < curveClass.Intervals.Count; ++i)

@@ -1364,7 +1364,7 @@ namespace Teltazo.SolidsSharp.Brep
         }
 
         public void CurveOnClassify(bool bDoPointClassify, IwCurveClass rCurveClassification,
-            bool bUseProjection, IwSurface pTempSurface)
+            bool bUseProjection, IwSurface pTempSurface = null)
         {
             rCurveClassification.OriginatingSurface = this.Surface;
             // A face with no edges must be a closed surface of one of these kinds. The whole curve
@@ -2986,7 +2986,7 @@ namespace Teltazo.SolidsSharp.Brep
 
             // Matching U values mean a constant-U line. Anything else is treated as a constant-V
             // line.
-            if (sUVStart.x.AreSame(sUVEnd.x))
+            if (IwMath.AreSame(sUVStart.x, sUVEnd.x))
             {
                 if (!sURange.ContainsValue(sUVStart.x, 1.0e-10)) return;
 
@@ -3117,7 +3117,7 @@ namespace Teltazo.SolidsSharp.Brep
             var sVRange = new IwExtent1d(sUVExtent.Min.y, sUVExtent.Max.y);
 
             // Same splitting as TessellateUVIsoCurve, but each kept piece is drawn right away.
-            if (sUVStart.x.AreSame(sUVEnd.x))
+            if (IwMath.AreSame(sUVStart.x, sUVEnd.x))
             {
                 if (!sURange.ContainsValue(sUVStart.x, 1.0e-10)) return;
 

@@ -14,7 +14,7 @@ using OblaVio.Utils;
 
 namespace Teltazo.SolidsSharp.BrepOperations
 {
-    internal class SplineBasedGrid : ISurfaceTessellationGrid
+    internal partial class SplineBasedGrid : ISurfaceTessellationGrid
     {
         private class TessGrid : Grid2D<int>
         {
@@ -453,7 +453,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         }
                     }
                 }
-                while (stack.Count > 0);
+                while (stackStorage.Count > 0);
 
                 
             }
