@@ -8,7 +8,7 @@ namespace Obtevia
     /// Resolves each stored data section of one model by asking the data provider for the path that
     /// the relative-path scheme gives for that section.
     /// </summary>
-    public class ModelDataProvider
+    public partial class ModelDataProvider
     {
         public readonly IDataProvider DataProvider;
         public readonly IRelativePaths RelativePaths;
@@ -19,10 +19,6 @@ namespace Obtevia
             RelativePaths = relativePaths;
         }
 
-        public Model Get(bool highEffort)
-        {
-            return new Model(this, null, null, false, highEffort);
-        }
 
         /// <summary>
         /// Every section accessor asks the data provider again on each call; nothing is cached
