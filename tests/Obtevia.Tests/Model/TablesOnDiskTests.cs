@@ -6,7 +6,7 @@ using Obtevia.MicroIfc;
 using static Obtevia.MicroIfc.DeclarationTable;
 using static Obtevia.MicroIfc.RelationTable;
 
-namespace Obtevia.Tests.Cycle;
+namespace Obtevia.Tests.Model;
 
 /// <summary>
 /// Job 14: a model's tables staged to a disk storage load back equal.
