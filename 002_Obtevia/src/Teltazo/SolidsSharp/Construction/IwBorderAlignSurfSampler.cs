@@ -9,7 +9,7 @@ namespace Teltazo.SolidsSharp.Construction
 {
     // sample surface in the U and the V parameter direction. The u and v curves specify which
     // iso curves are to be considered.
-    public class IwBorderAlignSurfSampler : IwSurfSampler
+    public partial class IwBorderAlignSurfSampler : IwSurfSampler
     {
         /// <summary>
         /// Maximum angle, in degrees, used when aligning at the surface boundaries. It is stored

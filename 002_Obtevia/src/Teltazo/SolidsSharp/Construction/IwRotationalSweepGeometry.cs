@@ -133,9 +133,9 @@ namespace Teltazo.SolidsSharp.Construction
             {
                 Obtevia.Utils.Std.Swap(ref dEndPointParam, ref dStartPointParam);
             }
-            var axisLine = new IwLine(rBasePt, rAxis, (byte)(IwLine.EFlags.Unitized | IwLine.EFlags.Infinite));
+            var axisLine = new IwLine(rBasePt, rAxis, 3);
 
-            using var solutions = Obtevia.ObjectPool.CheckoutList<IwSolution>(out var list);
+            using var solutions = Obtevia.ObjectPool.CheckoutList<IwSolution>(4, out var list);
 
             pEdge.Curve.GlobalCurveIntersect(
                 pEdge.Interval, axisLine,
@@ -201,7 +201,7 @@ namespace Teltazo.SolidsSharp.Construction
 
             // The test tolerance is the looser of the sweep and B-rep tolerances, so a curve that
             // is nearly straight within either one counts as a line.
-            bool bLine = pOriginalCurve.IsApproxLine(IwCurveTypeTolerance.StrictSame, dTestEps, out var _, out var _);
+            bool bLine = pOriginalCurve.IsApproxLine((int)IwCurveTypeTolerance.StrictSame, dTestEps, out var _, out var _);
 
             my_check_edge_on_axis(
                 m_sBasePt, m_sAxis, pOriginalEdge, bLine, Math.Max(m_dEps, dTol), out bool bOnAxis);
@@ -248,7 +248,7 @@ namespace Teltazo.SolidsSharp.Construction
             IwAssert.NotNull(pNewSurf);
             IwAxis2Placement vec = new IwAxis2Placement(false);
             vec.RotateAboutAxisAtPointDegrees(m_dAngle, m_sBasePt, m_sAxis);
-            pNewSurf.Transform(vec);
+            pNewSurf.Transform(vec, null);
             rpNewSurface = pNewSurf;
             rdNewFaceTolerance = dTol;
         }

@@ -129,13 +129,13 @@ namespace Teltazo.SolidsSharp.Construction
             {
                 conicalSurf = new IwCylinder(
                     cylinderOrigin.Origin, cylinderOrigin.XAxis, cylinderOrigin.YAxis, majorRadius,
-                    surfaceHeight.Min, surfaceHeight.Max, angleTol);
+                    ArcDomain(ellipse1, surfaceHeight, angleTol), false, false);
             }
             else
             {
                 conicalSurf = new IwCone(
                     cylinderOrigin.Origin, cylinderOrigin.XAxis, cylinderOrigin.YAxis, majorRadius, minorRadius,
-                    surfaceHeight.Min, surfaceHeight.Max, angleTol);
+                    ArcDomain(ellipse1, surfaceHeight, angleTol), false, false);
             }
             // Swaps U and V when the surface orientation at its domain start matches the normal of
             // the bottom ellipse.

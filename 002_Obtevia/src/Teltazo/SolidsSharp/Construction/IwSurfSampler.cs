@@ -21,7 +21,7 @@ namespace Teltazo.SolidsSharp.Construction
 
 
 
-    public abstract class IwSurfSampler
+    public abstract partial class IwSurfSampler
     {
         /// <summary>
         /// Builds one Hermite patch from the four corner samples of a grid cell, returning null
