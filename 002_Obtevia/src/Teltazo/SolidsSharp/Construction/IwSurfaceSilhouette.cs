@@ -10,7 +10,7 @@ namespace Teltazo.SolidsSharp.Construction
     /// Traces silhouette curves of a surface seen from an eye point, or along a view direction when
     /// not in perspective.
     /// </summary>
-    public class IwSurfaceSilhouette : IwSurfaceTracer
+    public partial class IwSurfaceSilhouette : IwSurfaceTracer
     {
         private bool m_bPerspective;
         private IwVector3d m_vEye;

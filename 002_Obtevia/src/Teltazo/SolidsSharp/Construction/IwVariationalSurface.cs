@@ -1660,7 +1660,7 @@ public partial class IwVariationalSurface
 		_curveConstraints.Add(cst);
 	}//AddBlendSectionConstraint
 
-	public void AddCurveWithOptionalNormalConstraint(IwCurve curve3D, double weightCurve, IwSurface normalVectorField, double weightNormal)
+	public void AddCurveWithOptionalNormalConstraint(IwCurve curve3D, double weightCurve, IwSurface normalVectorField = null, double weightNormal = 0.0)
 	{
 		// The drop is retried at 10x and then 100x the tolerance. If all three fail, the assert
 		// fires and the constraint gets a null uv curve.
