@@ -95,7 +95,7 @@ public static class BoundingBoxUtilities
 		};
 
 	// Computes the object-oriented bounding box of Brep with the option to compute the tightest fit
-	public static IwPseudoBox? GetObb(this NetBrep brep, bool bTight)
+	public static IwPseudoBox? GetObb(this NetBrep brep, bool bTight = false)
 		=> brep.Get() switch
 		{
 			IwBrep iwBrep       => iwBrep.GetObb(bTight),

@@ -81,7 +81,7 @@ public readonly struct BoundingSphere
 		var dV     = new IwPeriodicExtent1d(-90, 90);
 		var domain = new IwPeriodicUVDomain(in dU, in dV);
 
-		var sphere = new IwSphere(Center, IwVector3d.UnitX, IwVector3d.UnitY, domain, Radius);
+		var sphere = new IwSphere(Center, IwVector3d.UnitX, IwVector3d.UnitY, domain, Radius, false, false);
 
 		// Draws the sphere surface as its UV grid.
 		sphere.DrawUV(4, 2);

@@ -34,7 +34,7 @@ namespace OblaVio.BrepAnalysis {
                         foreach (var face in brep.EnumerateFaces()) {
                             // Each polygon face is cut with its supporting plane; plane hits
                             // outside the polygon are dropped by the point-in-polygon test.
-                            using (var pooledPlane = PolyTopologyAnalysis.GetPooledPlaneFromPolyFace(face, reverse: false, out var plane)) {
+                            using (var pooledPlane = PolyTopologyAnalysis.GetPooledPlaneFromPolyFace(face, false, out var plane)) {
 
                                 // A line crossing a shared edge or vertex can hit several faces,
                                 // so the result may hold duplicate points.

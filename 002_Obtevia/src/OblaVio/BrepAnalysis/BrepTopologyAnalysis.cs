@@ -141,7 +141,7 @@ namespace OblaVio.BrepAnalysis
             if (uvPoint == null) {
                 return (null, null);
             }
-            face.Surface.EvaluateNormal(uvPoint.Value, exact: true, normalizeMagnitude: true, out var point, out IwVector3d normal);
+            face.Surface.EvaluateNormal(uvPoint.Value, true, true, out var point, out IwVector3d normal);
             return (point, normal);
         }
         public static double? DistanceToPoint(this IwEdge edge, IwVector3d point)
@@ -208,7 +208,7 @@ namespace OblaVio.BrepAnalysis
 
                 // Only faceuses with outer orientation are checked, so each face's surface is
                 // tested from one side only.
-                if (vu.Faceuse.Orientation == IwFaceuse.FaceuseOrientation.Outer)
+                if (vu.Faceuse.Orientation == IwOrientationType.SameOrientation)
                 {
                     var surface = vu.Faceuse.Face.Surface;
                     if (vertex.IsSingularVertex(surface))

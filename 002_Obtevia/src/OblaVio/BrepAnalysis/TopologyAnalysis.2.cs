@@ -4,6 +4,7 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
 using OblaVio.BrepVariants;
 using OblaVio.CurveAnalysis;
+using OblaVio.Tessellation;
 
 namespace OblaVio.BrepAnalysis;
 
@@ -31,6 +32,60 @@ public static partial class TopologyAnalysis
             default:
                 throw new ArgumentException("Unknown type");
         }
+    }
+
+    /// <summary>
+    /// Convexity of the corner where prevCurve ends and nextCurve starts, seen from the face the
+    /// loop bounds (the face lies counterclockwise about planeNormal from the outgoing direction
+    /// to the incoming one): convex when the face's angle at the corner is below 180 degrees,
+    /// concave when above, tangent when the two directions deviate from a straight continuation
+    /// by at most deviationInterpolation degrees.
+    /// </summary>
+    public static EConvexity ClassifyCornerConvexity(PlanarCurve prevCurve, PlanarCurve nextCurve, IwVector3d planeNormal, double deviationInterpolation)
+    {
+        GetPlanarCornerFrustum(prevCurve, nextCurve, out _, out var backAlongPrevious, out var forwardAlongNext);
+        double faceAngle = planeNormal.CCWPositiveAngleBetweenInDegrees(forwardAlongNext, backAlongPrevious);
+        if (Math.Abs(faceAngle - 180.0) <= deviationInterpolation)
+            return EConvexity.eTangent;
+        return faceAngle < 180.0 ? EConvexity.eConvex : EConvexity.eConcave;
+    }
+
+    /// <summary>
+    /// Whether the corner where prevCurve ends and nextCurve starts lies on the approximate hull
+    /// of the point cloud: the line along the incoming direction supports the cloud (in), the
+    /// line along the outgoing direction does (out), both, or neither. A line supports the cloud
+    /// when no point lies more than thresholdTolerance on the far side from the face (the face is
+    /// on the left of the loop about planeNormal); points within localTolerance of the corner are
+    /// not judged, as curved edges leave their tangent there.
+    /// </summary>
+    public static EVertexApproxHull ClassifyCornerHull(PlanarCurve prevCurve, PlanarCurve nextCurve, IwVector3d planeNormal,
+        double thresholdTolerance, double localTolerance, PointCloud pointCloud)
+    {
+        GetPlanarCornerFrustum(prevCurve, nextCurve, out var corner, out var backAlongPrevious, out var forwardAlongNext);
+        var normal = planeNormal.Normalize();
+        // Unit vectors to the face's side of each line.
+        var insideOfIncoming = normal.CrossProduct(-backAlongPrevious).Normalize();
+        var insideOfOutgoing = normal.CrossProduct(forwardAlongNext).Normalize();
+
+        bool incomingSupports = true, outgoingSupports = true;
+        foreach (var point in pointCloud)
+        {
+            var offset = point - corner;
+            if (offset.Length() <= localTolerance)
+                continue;
+            if (incomingSupports && offset.Dot(insideOfIncoming) < -thresholdTolerance)
+                incomingSupports = false;
+            if (outgoingSupports && offset.Dot(insideOfOutgoing) < -thresholdTolerance)
+                outgoingSupports = false;
+            if (!incomingSupports && !outgoingSupports)
+                break;
+        }
+
+        if (incomingSupports && outgoingSupports)
+            return EVertexApproxHull.eBothHullVertex;
+        if (incomingSupports)
+            return EVertexApproxHull.eInHullVertex;
+        return outgoingSupports ? EVertexApproxHull.eOutHullVertex : EVertexApproxHull.eNotHullVertex;
     }
 
     /// <summary>

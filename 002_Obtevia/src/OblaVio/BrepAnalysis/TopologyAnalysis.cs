@@ -362,7 +362,7 @@ public static partial class TopologyAnalysis
         // method.
         using var _ = CheckoutList<IwSolution>(4, out var solutions);
         
-        face.GlobalFaceSolve(otherFace, IwSolverOperationType.Minimize, tol, solutionArray:solutions);
+        face.GlobalFaceSolve(otherFace, IwSolverOperationType.Minimize, tol, null, null, IwSolutionRequestedType.Single, solutions);
         if (solutions.Count == 0)
             return false;
             
@@ -418,7 +418,7 @@ public static partial class TopologyAnalysis
         {
             using var pp0 = polyFace.GetPooledPlaneFromPolyFace(true, out var polyFacePlane);
             face.GlobalSurfaceSolve(polyFacePlane, polyFacePlane.NaturalUVDomain, 
-                IwSolverOperationType.Minimize, tol, solutionArray:solutions);
+                IwSolverOperationType.Minimize, tol, null, null, IwSolutionRequestedType.Single, solutions);
 
             foreach (var s in solutions)
             {
@@ -461,7 +461,7 @@ public static partial class TopologyAnalysis
             
             using var pp1 = IwLine.PooledCreateLineSegment(3, polyEdgeBase.StartPoint, polyEdgeBase.EndPoint,
                 out var polyCurve);
-            face.GlobalCurveSolve(polyCurve, polyCurve.NaturalInterval, IwSolverOperationType.Minimize, tol, solutionArray:solutions);
+            face.GlobalCurveSolve(polyCurve, polyCurve.NaturalInterval, IwSolverOperationType.Minimize, tol, null, null, IwSolutionRequestedType.Single, solutions);
                         
             foreach (var s in solutions)
             {

@@ -160,7 +160,7 @@ namespace OblaVio.BrepCleanup
             foreach (var v in polyFace.EnumerateVertices())
             {
                 var box = new IwExtent3d(v.Point, 4 * tol);
-                foreach (var e in cache.EdgeTree.EnumerateObjectsInBox(box))
+                foreach (IwPolyEdge e in cache.EdgeTree.EnumerateObjectsInBox(box))
                 {
                     if (e.StartVertex != v && e.EndVertex != v)
                     {

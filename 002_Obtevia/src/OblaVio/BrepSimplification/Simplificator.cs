@@ -109,10 +109,10 @@ namespace OblaVio.BrepSimplification
                 }
                 if (options.TopologicalEdgesAndVertices)
                 {
-                    brep.RemoveTopologicalEdgesAndVertices(optFacesToSimplify: optFacesToSimplify, mergeOnlySameCurveTypes: options.MergeOnlySameCurveTypes);
+                    brep.RemoveTopologicalEdgesAndVertices(facesToSimplify: optFacesToSimplify, mergeOnlySameCurveTypes: options.MergeOnlySameCurveTypes);
                     using IDisposableCollectionCheckout<List<IwFace>> checkOut = ObjectPool.CheckoutList(optFacesToSimplify?.Count ?? brep.FacesCount(), out List<IwFace> newSplices);
                     // First split the brep if simplification aggregates faces.
-                    brep.SplitAtSeams(splitNonPeriodicFaces: false, splices: newSplices, noFaceHalfEdge: false, mergeSplicedFragments: true, optFacesToSimplify: optFacesToSimplify);
+                    brep.SplitAtSeams(false, newSplices, false, true, optFacesToSimplify);
 
                     // With no restriction the second pass works only on the split pieces; with a
                     // restriction, the caller's list is extended in place, so the caller sees the
@@ -123,7 +123,7 @@ namespace OblaVio.BrepSimplification
                         optFacesToSimplify.AddRange(newSplices);
                     }
                     // Then remove verts/edges leftover from the split.
-                    brep.RemoveTopologicalEdgesAndVertices(optFacesToSimplify: optFacesToSimplify, mergeOnlySameCurveTypes: options.MergeOnlySameCurveTypes);
+                    brep.RemoveTopologicalEdgesAndVertices(facesToSimplify: optFacesToSimplify, mergeOnlySameCurveTypes: options.MergeOnlySameCurveTypes);
                     // This resets the local reference to null so the remaining steps cover the
                     // whole brep again rather than only the pooled list, which is returned to the
                     // pool at the end of the block.

@@ -20,7 +20,7 @@ namespace OblaVio.BrepTranslation
                 return null;
             }
 
-            var shells = brep.GetShells();
+            var shells = GetShells(brep);
             if (shells == null || !shells.Any())
             {
                 return null;
@@ -28,7 +28,7 @@ namespace OblaVio.BrepTranslation
 
             // Tolerance and notifications come from the source body, and all shells go into a
             // single region.
-            var tmp = ExternalToPolyBrepTranslation.TranslateGivenTolNoCleanup(shells, brep.Tolerance, generateSingleRegion: true);
+            var tmp = ExternalToPolyBrepTranslation.TranslateGivenTolNoCleanup(shells, brep.Tolerance);
             brep.CopyNotification(tmp);
 
             return tmp;

@@ -173,7 +173,7 @@ public class BrepRepairer : IBrepRepairer
                 continue;
             }
 
-            region.Remove();
+            region.Remove<IwRegion, IwBrep>();
 
             FixedCount++;
         }
@@ -264,7 +264,7 @@ public class BrepRepairer : IBrepRepairer
 
             foreach (var face in faceList)
             {
-                face.Remove();
+                face.Remove<IwFaceuse, IwShell>();
                 newShell.PostInsert(face);
             }
 

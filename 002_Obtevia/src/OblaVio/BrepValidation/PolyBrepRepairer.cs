@@ -436,7 +436,7 @@ namespace OblaVio.BrepValidation
                 // children become inverted inner shells of that region, alternating outer and
                 // inner by nesting level.
                 var newRegion = new IwPolyRegion(brep);
-                curNode.Shell.Remove();
+                curNode.Shell.Remove<IwPolyShell, IwPolyRegion>();
                 newRegion.ShellList.PostInsert(curNode.Shell);
                 if (curNode.ActualChildren == null)
                 {
@@ -445,7 +445,7 @@ namespace OblaVio.BrepValidation
                 foreach (var child in curNode.ActualChildren)
                 {
                     child.Shell.ReverseOrientation();
-                    child.Shell.Remove();
+                    child.Shell.Remove<IwPolyShell, IwPolyRegion>();
                     newRegion.ShellList.PostInsert(child.Shell);
                     if (child.ActualChildren == null)
                     {

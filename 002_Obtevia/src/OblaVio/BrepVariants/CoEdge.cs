@@ -217,7 +217,7 @@ namespace OblaVio.BrepVariants
 
 
           // Get the plane
-          var plane = PolyTopologyAnalysis.GetPooledPlaneFromPolyFace(polyFace, false, out Checkout<IwPlane> pooledPlane);
+          var pooledPlane = PolyTopologyAnalysis.GetPooledPlaneFromPolyFace(polyFace, false, out IwPlane plane);
           try
           {
             var lineSegment = PolyTopologyAnalysis.GetUVLineSegmentFromPolyEdge(polyEdge, plane);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
+using OblaVio.Attributes;
 using OblaVio.MathUtilities;
 using OblaVio.SurfaceAnalysis;
 
@@ -24,10 +25,58 @@ namespace OblaVio.BrepVariants
         }
 
         /// <summary>
+        /// The attribute tag under which TagFaces numbers faces.
+        /// </summary>
+        private const string FaceTagAttrId = "faceTagAttrId";
+
+        /// <summary>
+        /// Numbers the faces of the brep with startIndex plus their index (only the faces whose
+        /// index is in onlyFaces, when given). The numbers are attributes, so they go along when a
+        /// face is copied or split, as in a boolean: the faces of a result can be told by where
+        /// they came from.
+        /// </summary>
+        public static void TagFaces(this Brep brep, int startIndex, IEnumerable<int>? onlyFaces = null)
+        {
+            var only = onlyFaces != null ? new HashSet<int>(onlyFaces) : null;
+            var faces = brep.GetFaces();
+            for (int index = 0; index < faces.Count; index++)
+            {
+                if (only == null || only.Contains(index))
+                    faces[index].Get().AddIntAttribute(FaceTagAttrId, startIndex + index);
+            }
+        }
+
+        /// <summary>
+        /// Sorts the faces of the brep by the numbers TagFaces gave: a tagged face goes into
+        /// faceToTag with its number (when faceToTag is given), a face without a number (one that
+        /// came from an untagged operand) into untaggedFaces.
+        /// </summary>
+        public static void MapFacesToTags(this Brep brep, IDictionary<Face, int>? faceToTag, HashSet<Face> untaggedFaces)
+        {
+            foreach (var face in brep.EnumerateFaces())
+            {
+                var tag = IwTaggedIntAttribute.FindValue(face.Get(), FaceTagAttrId);
+                if (tag == null)
+                    untaggedFaces.Add(face);
+                else if (faceToTag != null)
+                    faceToTag[face] = tag.Value;
+            }
+        }
+
+        /// <summary>
+        /// Takes the numbers TagFaces gave off all faces of the brep.
+        /// </summary>
+        public static void RemoveTags(this Brep brep)
+        {
+            foreach (var face in brep.EnumerateFaces())
+                face.Get().RemoveAttributes<IwTaggedIntAttribute>(attribute => attribute.Tag == FaceTagAttrId);
+        }
+
+        /// <summary>
         /// Length of the edge approximated by the polyline through the given number of points,
         /// spread evenly over its normalized parameter.
         /// </summary>
-        private static double ApproximateLength(Edge edge, int numberOfSamples)
+        public static double ApproximateLength(this Edge edge, int numberOfSamples = 10)
         {
             var samples = Math.Max(2, numberOfSamples);
             var length = 0.0;

@@ -286,7 +286,7 @@ namespace OblaVio.Creation
             {
                 case GeometryType.PureAnalytic:
                 case GeometryType.ApproxWithPureSpline:
-                    msrf = new IwSphere(origin, xAxis, yAxis, new IwPeriodicUVDomain(in uvDomain), radius);
+                    msrf = new IwSphere(origin, xAxis, yAxis, new IwPeriodicUVDomain(in uvDomain), radius, false, false);
                     break;
                 case GeometryType.PureSpline:
                     msrf = CreatePureSplineSphere(in origin, in xAxis, in yAxis, radius, in uvDomain);
@@ -315,7 +315,7 @@ namespace OblaVio.Creation
                     // The analytic cone always sits in the world frame at the origin with X and Y
                     // axes, so here only the spline branch uses the passed origin and axes.
                     msrf = new IwCone(IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, bottomRadius, topRadius,
-                        0.0, 360.0, height);
+                        0.0, 360.0, height, false, false);
                     break;
                 case GeometryType.PureSpline:
                     IwAxis2Placement refFrame = new IwAxis2Placement(origin, xAxis, yAxis); 
@@ -345,7 +345,7 @@ namespace OblaVio.Creation
             {
                 case GeometryType.PureAnalytic:
                 case GeometryType.ApproxWithPureSpline:
-                    msrf = new IwCylinder(origin, xAxis, yAxis, radius, 0.0, 360.0, height);
+                    msrf = new IwCylinder(origin, xAxis, yAxis, radius, 0.0, 360.0, height, false, false);
                     break;
                 case GeometryType.PureSpline:
                     IwAxis2Placement refFrame = new IwAxis2Placement(origin, xAxis, yAxis); 
@@ -409,7 +409,7 @@ namespace OblaVio.Creation
                 case GeometryType.ApproxWithPureSpline:
                     // Only a full turn is supported: u and v both run from 0 to 360.
                     msrf = new IwSurfOfRevolution(genCurve, origin, xAxis, yAxis,
-                        new IwPeriodicUVDomain(new IwVector2d(0, 0), new IwVector2d(360, 360))); //assumed to always be 360
+                        new IwPeriodicUVDomain(new IwVector2d(0, 0), new IwVector2d(360, 360)), false, false); //assumed to always be 360
                     break;
                 case GeometryType.PureSpline:
                     // The spline branch needs a spline profile; any other curve type makes the

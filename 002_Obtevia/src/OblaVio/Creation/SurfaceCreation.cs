@@ -79,8 +79,8 @@ public static partial class SurfaceCreation
         // converts it to a spline surface. Any other value throws.
         IwSurface sw = geometryType switch
         {
-            GeometryType.PureAnalytic or GeometryType.SplineAnalytic => new IwCylinder(origin, axisX, axisY, radius, startAngle, endAngle, height),
-            GeometryType.PureSpline => new IwCylinder(origin, axisX, axisY, radius, startAngle, endAngle, height)
+            GeometryType.PureAnalytic or GeometryType.SplineAnalytic => new IwCylinder(origin, axisX, axisY, radius, startAngle, endAngle, height, false, false),
+            GeometryType.PureSpline => new IwCylinder(origin, axisX, axisY, radius, startAngle, endAngle, height, false, false)
                 .GetSplineRepresentation(),
             _ => throw new ArgumentOutOfRangeException(nameof(geometryType),
                 $"Not expected geometry type value: {geometryType}")
@@ -98,7 +98,7 @@ public static partial class SurfaceCreation
         var origin = placement.Origin;
         // The extent is wrapped as a periodic domain, so the angular direction can run past one
         // period.
-        return new IwCylinder(in origin, placement.XAxis, placement.YAxis, radius, new IwPeriodicUVDomain(domain));
+        return new IwCylinder(origin, placement.XAxis, placement.YAxis, radius, new IwPeriodicUVDomain(domain), false, false);
     }
 
     public static IwSurface CreateCone(in IwVector3d origin,
@@ -113,8 +113,8 @@ public static partial class SurfaceCreation
     {
         IwSurface sw = geometryType switch
         {
-            GeometryType.PureAnalytic or GeometryType.SplineAnalytic => new IwCone(origin, axisX, axisY, botRadius, topRadius, startAngle, endAngle, height),
-            GeometryType.PureSpline => new IwCone(origin, axisX, axisY, botRadius, topRadius, startAngle, endAngle, height)
+            GeometryType.PureAnalytic or GeometryType.SplineAnalytic => new IwCone(origin, axisX, axisY, botRadius, topRadius, startAngle, endAngle, height, false, false),
+            GeometryType.PureSpline => new IwCone(origin, axisX, axisY, botRadius, topRadius, startAngle, endAngle, height, false, false)
                 .GetSplineRepresentation(),
             _ => throw new ArgumentOutOfRangeException(nameof(geometryType),
                 $"Not expected geometry type value: {geometryType}")
@@ -136,8 +136,8 @@ public static partial class SurfaceCreation
         var end = new IwVector2d(endLongitude, endLatitude);
         IwSurface sw = geometryType switch
         {
-            GeometryType.PureAnalytic or GeometryType.SplineAnalytic => new IwSphere(origin, axisX, axisY, new IwPeriodicUVDomain(start, end), radius),
-            GeometryType.PureSpline => new IwSphere(origin, axisX, axisY, new IwPeriodicUVDomain(start, end), radius).GetSplineRepresentation(),
+            GeometryType.PureAnalytic or GeometryType.SplineAnalytic => new IwSphere(origin, axisX, axisY, new IwPeriodicUVDomain(start, end), radius, false, false),
+            GeometryType.PureSpline => new IwSphere(origin, axisX, axisY, new IwPeriodicUVDomain(start, end), radius, false, false).GetSplineRepresentation(),
             _ => throw new ArgumentOutOfRangeException(nameof(geometryType),
                 $"Not expected geometry type value: {geometryType}")
         };
@@ -165,8 +165,8 @@ public static partial class SurfaceCreation
         var end = new IwVector2d(endLongitude, endLatitude);
         IwSurface sw = geometryType switch
         {
-            GeometryType.PureAnalytic or GeometryType.SplineAnalytic => new IwTorus(origin, axisX, axisY, new IwPeriodicUVDomain(start, end), majorRadius, minorRadius),
-            GeometryType.PureSpline => new IwTorus(origin, axisX, axisY, new IwPeriodicUVDomain(start, end), majorRadius, minorRadius).GetSplineRepresentation(),
+            GeometryType.PureAnalytic or GeometryType.SplineAnalytic => new IwTorus(origin, axisX, axisY, new IwPeriodicUVDomain(start, end), majorRadius, minorRadius, false, false),
+            GeometryType.PureSpline => new IwTorus(origin, axisX, axisY, new IwPeriodicUVDomain(start, end), majorRadius, minorRadius, false, false).GetSplineRepresentation(),
             _ => throw new ArgumentOutOfRangeException(nameof(geometryType),
                 $"Not expected geometry type value: {geometryType}")
         };
@@ -188,9 +188,9 @@ public static partial class SurfaceCreation
         IwSurface sw = geometryType switch
         {
             GeometryType.PureAnalytic or GeometryType.SplineAnalytic => new IwSurfOfRevolution(genCurve, origin, axisX, axisY,
-                new IwPeriodicUVDomain(uvStart, uvEnd)),
+                new IwPeriodicUVDomain(uvStart, uvEnd), false, false),
             GeometryType.PureSpline => new IwSurfOfRevolution(genCurve, origin, axisX, axisY,
-                    new IwPeriodicUVDomain(uvStart, uvEnd))
+                    new IwPeriodicUVDomain(uvStart, uvEnd), false, false)
                 .GetSplineRepresentation(),
             _ => throw new ArgumentOutOfRangeException(nameof(geometryType),
                 $"Not expected geometry type value: {geometryType}")
@@ -213,9 +213,9 @@ public static partial class SurfaceCreation
         IwSurface sw = geometryType switch
         {
             GeometryType.PureAnalytic or GeometryType.SplineAnalytic => new IwSurfOfExtrusion(genCurve, extrusionDir,
-                new IwPeriodicUVDomain(domain)),
+                new IwPeriodicUVDomain(domain), false),
             GeometryType.PureSpline => new IwSurfOfExtrusion(genCurve, extrusionDir,
-                    new IwPeriodicUVDomain(domain))
+                    new IwPeriodicUVDomain(domain), false)
                 .GetSplineRepresentation(),
             _ => throw new ArgumentOutOfRangeException(nameof(geometryType),
                 $"Not expected geometry type value: {geometryType}")
@@ -241,7 +241,7 @@ public static partial class SurfaceCreation
 
         var uvDomain = new IwPeriodicUVDomain(uPeriodicExtent, vPeriodicExtent);
 
-        return new IwTorus(proposedPlacement.Origin, proposedPlacement.XAxis, proposedPlacement.YAxis, uvDomain, majorRadius, minorRadius);
+        return new IwTorus(proposedPlacement.Origin, proposedPlacement.XAxis, proposedPlacement.YAxis, uvDomain, majorRadius, minorRadius, false, false);
     }
 
 }

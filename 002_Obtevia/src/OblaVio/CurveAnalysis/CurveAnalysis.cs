@@ -238,10 +238,10 @@ namespace OblaVio.CurveAnalysis
             // The interval end is evaluated with includeEndParameter set, so the derivative comes
             // from the last span.
             var thisEnd = thisCurve.NaturalInterval.Evaluate(1);
-            thisCurve.Evaluate1st(thisEnd, includeEndParameter: true, pLocation: out _, out var thisVel);
+            thisCurve.Evaluate1st(thisEnd, true, out IwVector3d _, out IwVector3d thisVel);
 
             var otherStart = otherCurve.NaturalInterval.Evaluate(0);
-            otherCurve.Evaluate1st(otherStart, true, pLocation: out _, out var otherVel);
+            otherCurve.Evaluate1st(otherStart, true, out IwVector3d _, out IwVector3d otherVel);
             // Tangency is checked on direction within 0.01 degrees. Reversed tangents, at 180
             // degrees, do not count.
             return DoubleCompare.Zero(thisVel.AngleBetweenInDegrees(otherVel), 0.01);

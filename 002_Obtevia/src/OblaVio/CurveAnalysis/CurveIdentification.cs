@@ -301,8 +301,8 @@ namespace OblaVio.CurveAnalysis
             curve1.Evaluate1st(curve1.NaturalInterval.Min, true, out IwVector3d curve1Position, out IwVector3d curve1Tangent);
 
             using var _ = ObjectPool.CheckoutList(1, out List<IwSolution> solutions);
-            curve2.GlobalPointSolve(solKnotExtent: curve2.NaturalInterval, IwSolverOperationType.Minimize,
-                                    initPoint: curve1Position, tol: tolDist, pSolutions: solutions);
+            curve2.GlobalPointSolve(curve2.NaturalInterval, IwSolverOperationType.Minimize,
+                                    curve1Position, tolDist, null, IwVector3d.Zero, IwSolutionRequestedType.Single, solutions);
 
             // If no closest point is found, the directions are treated as matching, so callers
             // leave the curve unreversed.

@@ -33,7 +33,7 @@ namespace OblaVio.Filleting
             var crossSectionGenerator = new IwCircularCrossSectionFSG(false, 1.0e-3, false, false);
 
             // Create the fillet executive (owns fillet creation)
-            var filletExecutive = new IwFilletExecutive(brep, hasPatternFillets : false, usePureAnalyticFillets: usePureAnalytics);
+            var filletExecutive = new IwFilletExecutive(brep, false, usePureAnalytics);
 
             // Loop thru the edges to fillet
             foreach (var edge in edges)
@@ -58,7 +58,7 @@ namespace OblaVio.Filleting
                 // a 30 degree start angle, a 2 degree end angle, and no override of radius
                 double startAngle = 0.5235987755982988;
                 double endAngle = 0.03490658503988659;
-                var filletSurfGen = new IwConstantRadiusFS(brep.Tolerance, startAngle, endAngle, radius, edgeuse);
+                var filletSurfGen = new IwConstantRadiusFS(brep.Tolerance, startAngle, endAngle, radius, edgeuse, null);
                 filletSurfGen.SetFilletSurfaceGenerator(crossSectionGenerator);
                 filletExecutive.LoadFilletSolver(filletSurfGen);
             }

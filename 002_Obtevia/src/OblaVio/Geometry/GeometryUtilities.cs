@@ -398,7 +398,7 @@ namespace OblaVio.Geometry
                         if (curve is IwLine line)
                         {
                             IwGeometryUtilities.LineClosestPoint(line.LinePoint, line.LineVector, point, out var tCrv);
-                            line.EvaluatePoint(tCrv, out var evalPoint);
+                            line.EvaluatePoint(tCrv, out IwVector3d evalPoint);
                             if (evalPoint.DistanceBetween(point) < tol)
                             {
                                 ExtendOrTrimToParam(line, tCrv, start);

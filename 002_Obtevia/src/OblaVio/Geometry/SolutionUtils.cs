@@ -7,7 +7,7 @@ using OblaVio.MathUtilities;
 
 namespace OblaVio.Geometry
 {
-    public static class SolutionUtils
+    public static partial class SolutionUtils
     {
         public static void ConvertCurveIntersectionsToSolutions(Span<IwVector3d> intersections, IwCurve curve,
             in IwPeriodicExtent1d interval,

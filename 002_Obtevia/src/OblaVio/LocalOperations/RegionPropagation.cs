@@ -1424,7 +1424,7 @@ namespace OblaVio.LocalOperations
                     }
 
                     var regionBrep = BrepTopologyAnalysis.CreateBrepFromSimpleRegion(region);
-                    regionBrep.AddColor(region.IsVoidRegion ? voidColor : nonVoidColor);
+                    regionBrep.AddColor((region.IsVoidRegion ? voidColor : nonVoidColor).AsInt);
 
                     var fileName = Path.Combine(path, NameFromIds(region.MaterialIdsFromAttribute(DiffType.Subtract).ToList(), region.IsVoidRegion ? "VoidRegion" : "NonVoidRegion"));
                     // The Add name is combined under the Subtract name, so it nests as a subpath.
@@ -1438,7 +1438,7 @@ namespace OblaVio.LocalOperations
                 foreach (var face in removedFaces)
                 {
                     var faceBrep = BrepTopologyAnalysis.CreateBrepFromFace(face);
-                    faceBrep.AddColor(removedColor);
+                    faceBrep.AddColor(removedColor.AsInt);
                     var fileName = Path.Combine(path, NameFromIds(new List<int> { face.LocalOpIdFromAttribute() }, "RemovedFace"));
                     faceBrep.WriteToFile(fileName);
                 }

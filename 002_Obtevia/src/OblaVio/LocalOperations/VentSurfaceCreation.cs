@@ -100,7 +100,7 @@ namespace OblaVio.LocalOperations
                                           // When the gap between the closest points on both faces
                                           // is parallel to the normal, the rail starts on the edge
                                           // itself; otherwise it starts at the start offset.
-                                          return (p2 - d).IsParallelTo(normal)
+                                          return (p2 - d).IsParallelTo(normal, 0.01)
                                                      ? normal.CreateBSpline(x, x + normal * distEndRelToSurf)
                                                      : normal.CreateBSpline(x + normal * distStartRelToSurf,
                                                                     x + normal * distEndRelToSurf);

@@ -37,7 +37,7 @@ namespace OblaVio.Solvers
       {
         // Intersection uses only tolerance; every other operation also passes the best answer so
         // far and the optimization vectors.
-        if (m_rTopologySolver.m_eSolverOperation == IwSolverOperation.Intersect)
+        if (m_rTopologySolver.m_eSolverOperation == IwSolverOperationType.Intersect)
         {
           Surface.GlobalCurveIntersect(UVDomain, rEdge.Curve, rEdge.Interval, m_rTopologySolver.m_d3dTolerance, pSolutions);
         }

@@ -47,7 +47,7 @@ namespace OblaVio.SurfOfExtrusionUnifier
             // Works on the fully joined profile, after all joins succeed.
             var (domain, extrVec) = CalculateNewSurfaceParams(baseCurve, extrSurfaces);
 
-            return new IwSurfOfExtrusion(baseCurve, extrVec, new IwPeriodicUVDomain(domain));
+            return new IwSurfOfExtrusion(baseCurve, extrVec, new IwPeriodicUVDomain(domain), false);
         }
 
         /// <summary>

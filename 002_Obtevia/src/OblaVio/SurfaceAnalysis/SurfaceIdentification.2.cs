@@ -51,7 +51,7 @@ public static partial class SurfaceIdentification
     /// A plane when every sampled point lies within the tolerance, taken relative to the size of
     /// the surface, of the plane through the mid point normal to the surface there.
     /// </summary>
-    private static bool IsNurbSurfacePlane(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol)
+    public static bool IsNurbSurfacePlane(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol)
     {
         newSurface = null;
         var samples = SampleGrid(splineSurface);
@@ -153,7 +153,7 @@ public static partial class SurfaceIdentification
         return true;
     }
 
-    private static bool IsNurbSurfaceCone(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol)
+    public static bool IsNurbSurfaceCone(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol)
     {
         newSurface = null;
         if (!TryGetAxisFromIsoCircles(splineSurface, tol, false, out var axis, out _))
@@ -227,7 +227,7 @@ public static partial class SurfaceIdentification
         return true;
     }
 
-    private static bool IsNurbSurfaceSurfOfRevolution(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol)
+    public static bool IsNurbSurfaceSurfOfRevolution(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol)
     {
         newSurface = null;
         foreach (var circleDirection in new[] { IwSrfParamType.UDirection, IwSrfParamType.VDirection })
@@ -282,7 +282,7 @@ public static partial class SurfaceIdentification
         return false;
     }
 
-    internal static bool IsNurbSurfaceSurfOfExtrusion(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol = 1.0)
+    public static bool IsNurbSurfaceSurfOfExtrusion(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol = 1.0)
     {
         newSurface = null;
         if (!IsCandidateForSurfOfExtrusion(splineSurface))

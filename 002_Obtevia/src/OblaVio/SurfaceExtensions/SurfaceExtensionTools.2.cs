@@ -11,6 +11,31 @@ namespace OblaVio.SurfaceExtensions
 {
     public static partial class SurfaceExtensionTools
     {
+        /// <summary>
+        /// Extension points that make a surface extended with them cover the box: its eight
+        /// corners, and for a curved surface also the midpoints of its edges and faces and its
+        /// centre, since a curved surface may bend away between corners. The points are reached
+        /// as they are, whatever the offset (zero vectors).
+        /// </summary>
+        public static List<PointExtension> GetBBoxExtensions(this IwExtent3d bbox, IwSurface surface)
+        {
+            var min = bbox.Min;
+            var max = bbox.Max;
+            int steps = surface is IwPlane ? 1 : 2;
+            var extensions = new List<PointExtension>((steps + 1) * (steps + 1) * (steps + 1));
+            for (int i = 0; i <= steps; i++)
+                for (int j = 0; j <= steps; j++)
+                    for (int k = 0; k <= steps; k++)
+                    {
+                        var point = new IwVector3d(
+                            min.x + (max.x - min.x) * i / steps,
+                            min.y + (max.y - min.y) * j / steps,
+                            min.z + (max.z - min.z) * k / steps);
+                        extensions.Add(new PointExtension(point, IwVector3d.Zero));
+                    }
+            return extensions;
+        }
+
         private static IwSurface? ExtendPlane(IwPlane plane, List<PointExtension> extensionsToInclude, double inflateFactor, double tol)
             => ExtendAnalyticSurface(plane, ExtensionSamples(null, extensionsToInclude, tol), inflateFactor);
 

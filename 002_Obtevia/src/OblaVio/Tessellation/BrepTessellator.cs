@@ -35,16 +35,16 @@ namespace OblaVio.Tessellation
             _callBack.SetGraphicsFlags(false, false, false);
             _chordHeightTol = chordHeightTol;
             var tessDriver = new IwCurveTessDriver(
-                numKnotSpans: 0,
-                chordHeightTol: _chordHeightTol,
-                angleTolDegrees: angleTolDegrees ?? 0,
-                maxSpatialDeviation: maximum3DDistanceBetweenPoints ?? 0,
-                maxParametricDist: 0.00001,
-                useChordHeightDev: false);
+                0,
+                _chordHeightTol,
+                angleTolDegrees ?? 0,
+                maximum3DDistanceBetweenPoints ?? 0,
+                0.00001,
+                false);
 
             _tess = new IwTriangulator(
-                crvTessDriver: tessDriver,
-                par: new TessellationTolerances(
+                tessDriver,
+                new TessellationTolerances(
                     chordHeightTol,
                     (angleTolDegrees != null) ? IwMath.DegreesToRadians(angleTolDegrees.GetValueOrDefault()) : 0,
                     maximum3DDistanceBetweenPoints ?? 0,

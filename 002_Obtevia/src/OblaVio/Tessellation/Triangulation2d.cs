@@ -11,7 +11,7 @@ using static Teltazo.SolidsSharp.Core.IwMath;
 
 namespace OblaVio.Tessellation
 {
-    public class Triangulation2d : IDisposable
+    public partial class Triangulation2d : IDisposable
     {
         private List<Triangle2d<Vertex2d>> _faces = new List<Triangle2d<Vertex2d>>();
         private HashSet<Vertex2d> _vertices = new HashSet<Vertex2d>();
@@ -159,7 +159,7 @@ namespace OblaVio.Tessellation
             {
                 IwVector2d center = new IwVector2d(0.0, 0.0);
                 
-                face.GetVerticesVisibility(vertices, showSeamEdges: false);
+                face.GetVerticesVisibility(vertices, false);
                 foreach ((Vertex2d v, _) in vertices)
                     center += _verticesWorkspace[v.Index].Point;
 

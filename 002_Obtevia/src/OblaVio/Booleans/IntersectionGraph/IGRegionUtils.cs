@@ -212,7 +212,7 @@ namespace OblaVio.Booleans.IntersectionGraph
                 // combining regions must be after all objects (faces, edges, vertices) are moved
                 // because combine affects shell's cedges, so there must not be cedge list entries for
                 // objects that are moved after the region is combined (the moving function adds objects to list heads)
-                if (pointClass.PointClass == IwClassificationType.Unknown || region == null)
+                if (pointClass.PointClass == IwPointClassType.Unknown || region == null)
                 {
                     region = brep.InfiniteRegion;
                 }

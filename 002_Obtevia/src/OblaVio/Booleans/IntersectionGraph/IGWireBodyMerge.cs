@@ -805,7 +805,7 @@ namespace OblaVio.Booleans.IntersectionGraph
                                 continue;
                             foreach (var otherVertex in intersectionToVertex[intersection])
                                 if (!checkedVertices.Contains(otherVertex.Attribute))
-                                    intersectionsGraph.AddEdge(vertex.Key, otherVertex.Key, 1.0);
+                                    intersectionsGraph.AddEdge(vertex.Key, otherVertex.Key, 1.0, null);
                         }
                     }
                     return intersectionsGraph;
@@ -993,7 +993,7 @@ namespace OblaVio.Booleans.IntersectionGraph
                         continue;
                     var sphere2 = new BoundingSphere(v2.Point, v2.Tolerance);
                     if (sphere1.Intersects(sphere2))
-                        duplicatesGraph.AddEdgeByAttr(v1, v2, 1.0);
+                        duplicatesGraph.AddEdgeByAttr(v1, v2, 1.0, null);
                 }
             }
 
@@ -1006,7 +1006,7 @@ namespace OblaVio.Booleans.IntersectionGraph
                         continue;
                     var sphere2 = new BoundingSphere(vertices[v2Ind].Point, vertices[v2Ind].Tolerance);
                     if (sphere1.Intersects(sphere2))
-                        duplicatesGraph.AddEdge(v1Ind, v2Ind, 1.0);
+                        duplicatesGraph.AddEdge(v1Ind, v2Ind, 1.0, null);
                 }
             }
 

@@ -37,12 +37,12 @@ namespace OblaVio.BrepValidation.Body
                 if (!vertex.CheckAllFlags(BrepObject.BrepObjectFlags.Degenerate))
                     continue;
                 
-                IwExtent3d? boundingBox = vertex.CalculateBoundingBox(false, true);
+                IwExtent3d? boundingBox = vertex.CalculateBoundingBox(true);
                 Debug.Assert(boundingBox != null);
                 // The pooled list is returned when the checkout is disposed at the end of each
                 // iteration, so it must not be kept past the loop body.
                 using var sameVerticesCheckout = ObjectPool.CheckoutList<IwVertex>(4, out var sameVertices);
-                cache.VertexTree.EnumerateObjectsInBox(boundingBox.Value, sameVertices);
+                sameVertices.AddRange(cache.VertexTree.EnumerateObjectsInBox(boundingBox.Value).OfType<IwVertex>());
                 foreach (IwVertex foundedVertex in sameVertices)
                 {
                     // the vertex itself is also in the result, so ignore it

@@ -15,10 +15,10 @@ namespace OblaVio.BrepValidation.Edge
       edge.EvaluatePoint(0.0, out var storedStartPoint);
       edge.EvaluatePoint(1.0, out var storedEndPoint);
 
-      // When both vertices share an orientation, the end points must lie within the sum of the two
-      // vertex tolerances, plus 1e-10 of slack. For example, tolerances of 0.001 and 0.002 allow a
-      // gap of 0.003.
-      if (edge.StartVertex.Orientation == edge.EndVertex.Orientation)
+      // On a closed edge (one vertex at both ends), the end points must lie within the sum of the
+      // two vertex tolerances, plus 1e-10 of slack. For example, tolerances of 0.001 and 0.002 allow
+      // a gap of 0.003.
+      if (edge.StartVertex == edge.EndVertex)
       {
         var distance = storedStartPoint.DistanceTo(storedEndPoint);
         if (DoubleCompare.Less(edge.StartVertex.Tolerance + edge.EndVertex.Tolerance, distance, 1e-10))

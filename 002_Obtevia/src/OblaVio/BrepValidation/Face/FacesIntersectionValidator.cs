@@ -25,7 +25,7 @@ namespace OblaVio.BrepValidation.Face
 
       foreach (IwFace face in brep.EnumerateFaces())
       {
-        var faceBbox = face.CalculateBoundingBox(useHugeBox: true);
+        var faceBbox = face.CalculateBoundingBox(true);
         if (faceBbox == null)
           continue;
 
@@ -48,8 +48,8 @@ namespace OblaVio.BrepValidation.Face
             checkedPairs.Add((stitFace, otherStitFace));
             checkedPairs.Add((otherStitFace, stitFace));
 
-            var bbox = stitFace.CalculateBoundingBox(useHugeBox: true);
-            var otherBbox = otherStitFace.CalculateBoundingBox(useHugeBox: true);
+            var bbox = stitFace.CalculateBoundingBox(true);
+            var otherBbox = otherStitFace.CalculateBoundingBox(true);
             // A face without a bounding box cannot be tested and is silently skipped.
             if (bbox == null || otherBbox == null)
               continue;
