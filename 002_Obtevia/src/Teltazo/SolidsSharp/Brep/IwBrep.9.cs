@@ -145,7 +145,7 @@ public partial class IwBrep : IwAObject
                     // are unlinked, nulled in the caller's 3D list, and subtracted from the loop
                     // size.
                     if (c.IsDegenerate() ||
-                        c.ApproximateLength(rCurveExtent) < dTolerance)
+                        c.ApproximateLength(rCurveExtent, 5) < dTolerance)
                     {
                         iDegenerateCnt++;
                         c.Unlink();
@@ -164,8 +164,8 @@ public partial class IwBrep : IwAObject
                         iStartOrient = 1;
                     }
 
-                    c.EvaluatePoint(dParameter, out var vPoint);
-                    c.EvaluatePoint(dParameter2, out var vPoint2);
+                    c.EvaluatePoint(dParameter, out IwVector3d vPoint);
+                    c.EvaluatePoint(dParameter2, out IwVector3d vPoint2);
 
                     my_search_vertex_list(xNewShellVertices, vPoint, dTolerance, out var bFound, out int iFoundIndex,
                     out double dDiff);
@@ -204,7 +204,7 @@ public partial class IwBrep : IwAObject
                     // ends are the same vertex with no length, so it is rejected.
                     if (vPoint2.DistanceBetweenSquared(in vPoint) < dTolerance * dTolerance)
                     {
-                        if (c.ApproximateLength(rCurveExtent) < dTolerance)
+                        if (c.ApproximateLength(rCurveExtent, 5) < dTolerance)
                         {
                             IwAssert.Warning("3D Edge of Face is less than tolerance of Brep");
                             IwAssert.Throw(IwThrowExceptions.ComputationError);
@@ -232,7 +232,7 @@ public partial class IwBrep : IwAObject
 
                         if (p10Vertex == xNewShellVertices[xNewShellVertices.Count - 1])
                         {
-                            var iax = c.ApproximateLength(c.NaturalInterval);
+                            var iax = c.ApproximateLength(c.NaturalInterval, 5);
                             if (iax < dTolerance)
                             {
                                 IwAssert.Throw(IwThrowExceptions.ComputationError);
@@ -816,7 +816,7 @@ public partial class IwBrep : IwAObject
         }
 
         // Calculate the new 3D location, and set up the new vertex
-        pEdgeToSplit.Curve.EvaluatePoint(dEdgeSplitParameter, out var newPosition);
+        pEdgeToSplit.Curve.EvaluatePoint(dEdgeSplitParameter, out IwVector3d newPosition);
         pNewVertex.Point = newPosition;
 
         // Get a array of just the new edge-uses to be added to the newly-created edge

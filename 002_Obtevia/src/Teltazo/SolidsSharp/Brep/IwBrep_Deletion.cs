@@ -16,7 +16,7 @@ namespace Teltazo.SolidsSharp.Brep
 		/// reports the result, and rDeletedEdgeVertices, when given, receives the edge's distinct
 		/// end vertices, one entry when the edge is closed.
 		/// </summary>
-		public void DeleteEdgeIfTopological(IwEdge pEdge, bool deleteSeamEdges, out bool rbIsDeleted, List<IwVertex>? rDeletedEdgeVertices)
+		public void DeleteEdgeIfTopological(IwEdge pEdge, bool deleteSeamEdges, out bool rbIsDeleted, List<IwVertex>? rDeletedEdgeVertices = null)
 		{
 			rbIsDeleted = false;
 			rDeletedEdgeVertices?.Clear();
@@ -242,8 +242,8 @@ namespace Teltazo.SolidsSharp.Brep
 				IwAssert.Fails();
 			}
 
-			using var pbrepEditScoper = new IwAObject.EditScoper(this, doUpdateNotificationOnExit: false);
-			using var pfaceEditScoper = new IwAObject.EditScoper(pFaceToDelete, doUpdateNotificationOnExit: true);
+			using var pbrepEditScoper = new IwAObject.EditScoper(this, skipPostEdit: true);
+			using var pfaceEditScoper = new IwAObject.EditScoper(pFaceToDelete, skipPostEdit: false);
 
 			List<IwVertex> lFaceVertices = new List<IwVertex>(256);
 			pFaceToDelete.GetVertices(lFaceVertices);
@@ -865,8 +865,8 @@ namespace Teltazo.SolidsSharp.Brep
 							}
 							if (!badEdgeFound)
 							{
-								CreatePlanarFaceWith3DCurves(InfiniteRegion, curves, Tolerance, out var _, holesforbidden: false,
-									sense_determines_region: true);
+								CreatePlanarFaceWith3DCurves(InfiniteRegion, curves, Tolerance, out var _, false,
+									true);
 								createdAnyFaces = true;
 							}
 						}

@@ -569,7 +569,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 }
 
                 result2.Faceuse.Face.FindVertexSector(iwVertex, curve, null, dVStart, curveOrientation, curveTolerance,
-                    findOnSeamIfapplicable: true, out result2, out var _);
+                    true, out result2, out var _);
                 if (result2 != null)
                 {
                     orig.PointClass = IwPointClassType.Vertexuse;
@@ -1281,7 +1281,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         double num = (m_vInterval.Max - m_vInterval.Min) / 20.0;
                         if (iwSolution.m_vStart[0] <= iwSolution.m_vEnd[0] - num)
                         {
-                            iwFace.CurveOnClassify(bFlipCurveClass: true, this, bUseProjection: false, null);
+                            iwFace.CurveOnClassify(true, this, false, null);
                         }
                     }
                 }
@@ -1294,7 +1294,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
         /// same surface point, found by projecting both the vertex and the curve point onto
         /// crSurface.
         /// </summary>
-        public virtual void IntersectVertices(List<IwVertex> crVertices, IwSurface crSurface, bool bUseProjection,
+        public virtual void IntersectVertices(List<IwVertex> crVertices, IwSurface crSurface, bool bUseProjection = false,
             IwSurface pTempSurface = null)
         {
             using (ObjectPool.CheckoutList<IwSolution>(4, out var rSolutions))
@@ -1393,8 +1393,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     continue;
                 }
 
-                iwCrvOnSurf.Evaluate(iwSolution.m_vStart[0], 1, bLeftSideOfC1discontinuity: true, span);
-                cr3DCurve2.Evaluate(iwSolution.m_vStart[1], 1, bLeftSideOfC1discontinuity: true, span2);
+                iwCrvOnSurf.Evaluate(iwSolution.m_vStart[0], 1, true, span);
+                cr3DCurve2.Evaluate(iwSolution.m_vStart[1], 1, true, span2);
                 double num2 = span[0].DistanceBetween(span2[0]);
                 // Without 3D refinement, only near-tangent hits (within 5° of parallel or
                 // anti-parallel) are refined. Those are the hits whose UV position is least
@@ -1432,7 +1432,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
         {
             IwSurface surface = cpFace.Surface;
             IwAssert.NotNull(surface);
-            IwTrimSrfCacheRef trimCache = cpFace.GetTrimCache(bMaintainUvIntersectionCache: true);
+            IwTrimSrfCacheRef trimCache = cpFace.GetTrimCache(true);
             IwAssert.NotNull(trimCache);
             using (ObjectPool.CheckoutList<IwSolution>(4, out var rSolutions))
             {
@@ -1504,7 +1504,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 }
                 else
                 {
-                    IwCurveCacheRef cache = curve.GetCache(bMaintainIntersectionCache: true);
+                    IwCurveCacheRef cache = curve.GetCache(true);
                     IwAssert.NotNull(cache);
                     IwTreeRef<int> tree = cache.Tree;
                     int topNode = tree.TopNode;
@@ -1925,12 +1925,12 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     iwCurve = iwPlanarIsoCurve.IsoCurve;
                 }
 
-                iwCurve.Evaluate(iwCurveInterval.Interval.Evaluate(0.5), 1, bLeftSideOfC1discontinuity: true, span);
+                iwCurve.Evaluate(iwCurveInterval.Interval.Evaluate(0.5), 1, true, span);
                 curve.DropPoint(iwEdge2.Interval, span[0], null, m_dTolerance * 10.0,
                     null, out var bDidConverge, out var rdCurveParameter, out var _);
                 if (bDidConverge)
                 {
-                    curve.Evaluate(rdCurveParameter, 1, bLeftSideOfC1discontinuity: true, span2);
+                    curve.Evaluate(rdCurveParameter, 1, true, span2);
                     // Opposite tangents at the midpoint mean the edge runs against the curve, so
                     // its range is swapped before measuring.
                     if (span[1].Dot(span2[1]) < 0.0)
@@ -2007,9 +2007,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
             double vStart2 = iwCurveInterval.Interval.Max;
             IwOrientationType orientationType = IwOrientationType.OppositeOrientation;
             iwFace2.FindVertexSector(iwVertex, iwCurve3, iwCurve2, vStart, IwOrientationType.SameOrientation,
-                brep2.Tolerance, findOnSeamIfapplicable: false, out var pVUFound, out var _);
+                brep2.Tolerance, false, out var pVUFound, out var _);
             iwFace2.FindVertexSector(iwVertex2, iwCurve3, iwCurve2, vStart2, orientationType, brep2.Tolerance,
-                findOnSeamIfapplicable: false, out var pVUFound2, out var _);
+                false, out var pVUFound2, out var _);
             // If the vertex sectors are not found on the stated face, any face shared by both
             // vertices is tried.
             if (pVUFound == null || pVUFound2 == null)
@@ -2030,10 +2030,10 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         }
 
                         iwFace3.FindVertexSector(iwVertex, iwCurve3, iwCurve2, vStart,
-                            IwOrientationType.SameOrientation, brep2.Tolerance, findOnSeamIfapplicable: false,
+                            IwOrientationType.SameOrientation, brep2.Tolerance, false,
                             out pVUFound, out var _);
                         iwFace3.FindVertexSector(iwVertex2, iwCurve3, iwCurve2, vStart2, orientationType,
-                            brep2.Tolerance, findOnSeamIfapplicable: false, out pVUFound2, out var _);
+                            brep2.Tolerance, false, out pVUFound2, out var _);
                         if (pVUFound != null && pVUFound2 != null)
                         {
                             break;
@@ -2060,7 +2060,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
             IwAssert.NotNull(pVUFound);
             IwAssert.NotNull(pVUFound2);
             brep2.MakeEdgeInFaceWithVU(iwFace2, pVUFound, pVUFound2, iwCurve3, iwCurve2, iwCurveInterval.Interval,
-                IwOrientationType.SameOrientation, val, bTruncateToLeft: false, out var rEdge2, out var _, out var rFace);
+                IwOrientationType.SameOrientation, val, false, out var rEdge2, out var _, out var rFace);
             if (rFace != null && pOptNewFaces != null)
             {
                 pOptNewFaces.Add(rFace);
@@ -2209,7 +2209,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
         /// Merges every interval of this side alone. An interval whose merge throws is skipped, and
         /// its partial results are not added.
         /// </summary>
-        public void MergeIntervals(List<IwFace> pOptNewFaces, List<IwEdge> pOptNewEdges, List<IwVertex> pOptNewVertices)
+        public void MergeIntervals(List<IwFace> pOptNewFaces, List<IwEdge> pOptNewEdges, List<IwVertex> pOptNewVertices = null)
         {
             pOptNewFaces?.Clear();
 
@@ -2281,7 +2281,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                             IwVertex iwVertex = (IwVertex)rCurveInterval.StartPointClass.ObjectUsed;
                             IwAssert.NotNull(iwVertex);
                             pCurrFace.FindVertexSector(iwVertex, m_cpCurve, CurveUV, rCurveInterval.Interval.Min,
-                                IwOrientationType.SameOrientation, m_dTolerance, findOnSeamIfapplicable: true,
+                                IwOrientationType.SameOrientation, m_dTolerance, true,
                                 out pVUFound, out bPossibleProblem);
                             if (pVUFound != null)
                             {
@@ -2317,7 +2317,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                             IwVertex iwVertex2 = (IwVertex)rCurveInterval.EndPointClass.ObjectUsed;
                             IwAssert.NotNull(iwVertex2);
                             pCurrFace.FindVertexSector(iwVertex2, m_cpCurve, CurveUV, rCurveInterval.Interval.Max,
-                                IwOrientationType.OppositeOrientation, m_dTolerance, findOnSeamIfapplicable: true,
+                                IwOrientationType.OppositeOrientation, m_dTolerance, true,
                                 out pVUFound, out bPossibleProblem);
                             if (pVUFound != null)
                             {
@@ -2436,7 +2436,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                             m_cpCurve.EvaluatePoint(arg, out IwVector3d rPoint2);
                             try
                             {
-                                iwFace2.Point3DClassify(rPoint2, m_dTolerance, bTryToUseWheneverTrimActualIsCalled: false,
+                                iwFace2.Point3DClassify(rPoint2, m_dTolerance, false,
                                     bUseProjection, ref iwCurveInterval.MidPointClass);
                             }
                             catch
@@ -2932,7 +2932,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     {
                         if (iwEdge7.Curve is IwLine lin)
                         {
-                            copy = lin.GetNURBS(bBoundedOnly: false);
+                            copy = lin.GetNURBS(false);
                         }
                         else
                         {
