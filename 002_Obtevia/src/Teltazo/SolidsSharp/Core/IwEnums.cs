@@ -779,6 +779,18 @@ namespace Teltazo.SolidsSharp.Core
         Part
     }
 
+    /// <summary>
+    /// How the parameter lengths of joined pieces are chosen: one each (Uniform), each piece's
+    /// chord (ChordLength), or each piece's length over the pieces' average
+    /// (RelativeChordLengthAverage).
+    /// </summary>
+    public enum IwKnotVectorGenerationType
+    {
+        Uniform,
+        ChordLength,
+        RelativeChordLengthAverage
+    }
+
     public enum Outcome
     {
         Okay

@@ -109,6 +109,16 @@ public readonly partial struct IwExtent3d
     /// <summary>
     /// The extent with both corners scaled about the world origin, per axis.
     /// </summary>
+    /// <summary>
+    /// The box scaled uniformly about the origin (its corners times the factor, exchanged when
+    /// the factor is negative).
+    /// </summary>
+    public IwExtent3d Scale(double scale)
+    {
+        IwVector3d a = _min * scale, b = _max * scale;
+        return new IwExtent3d(a, b, true);
+    }
+
     public IwExtent3d Scale(in IwVector3d scale)
     {
         return new IwExtent3d(_min.Multiply(scale), _max.Multiply(scale), true);

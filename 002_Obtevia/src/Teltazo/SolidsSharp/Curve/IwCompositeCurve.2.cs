@@ -581,6 +581,7 @@ namespace Teltazo.SolidsSharp.Curve
                 paOrientationArray.Add(true); // Build an array of orientations to give to CreateByJoining.
             }
 
+            my_apply_knot_generation(pNurbsCurveArray);
             rpCompositeNurb = IwBSplineCurve.CreateByJoining(pNurbsCurveArray, paOrientationArray); // Create a NURBS curve from an array of curve segments.
         }
 

@@ -197,7 +197,7 @@ namespace Teltazo.SolidsSharp.Surface
             // Example: a sphere of radius 10 puts the support plane 11 units from the centre.
             double radius = 1.1 * sphRadius;
             IwVector3d dir1 = -dir;
-            IwSurface support = IwPrimitiveCreation.CreatePlaneFromSphere(in sphCenter, in radius, in dir1);
+            IwSurface support = IwPrimitiveCreation.CreatePlaneFromSphere(in sphCenter, radius, in dir1);
             if (support == null)
                 return new IwVector3d?();
             using (ObjectPool.CheckoutList(2, out List<IwSolution> pRetSolutions, null))
