@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Curve;
+using Teltazo.SolidsSharp.Surface;
+
+namespace Obtevia.Tests.Teltazo;
+
+/// <summary>
+/// Job 34: NURBS and analytic curves and surfaces are created, evaluated and intersected by the
+/// kernel (Teltazo.SolidsSharp).
+/// </summary>
+public class CurvesAndSurfacesTests
+{
+    private static List<IwVector3d> HelixPoints()
+    {
+        var points = new List<IwVector3d>();
+        for (int i = 0; i <= 8; i++)
+        {
+            double a = i * Math.PI / 8.0;
+            points.Add(new IwVector3d(10.0 * Math.Cos(a), 10.0 * Math.Sin(a), 2.0 * i));
+        }
+        return points;
+    }
+
+    [Fact]
+    public void BSplineThroughPointsPassesThroughThemAndEvaluatesItsDerivatives()
+    {
+        List<IwVector3d> points = HelixPoints();
+        var parameters = new List<double>();
+        for (int i = 0; i < points.Count; i++)
+            parameters.Add(i / 8.0);
+
+        IwBSplineCurve.InterpolatePoints(points, parameters, 3, null, null, false, IwCurveParameterizationType.ChordLength, out IwBSplineCurve curve);
+
+        Assert.NotNull(curve);
+        for (int i = 0; i < points.Count; i++)
+        {
+            curve.EvaluatePoint(parameters[i], out IwVector3d p);
+            Assert.True(p.DistanceBetween(points[i]) < 1e-9, $"point {i} is {p.DistanceBetween(points[i])} away");
+        }
+
+        // The first and second derivatives agree with central differences of the points.
+        const double t = 0.37, h = 1e-4;
+        Span<IwVector3d> derivatives = stackalloc IwVector3d[3];
+        curve.Evaluate(t, 2, false, derivatives);
+        curve.EvaluatePoint(t - h, out IwVector3d before);
+        curve.EvaluatePoint(t + h, out IwVector3d after);
+        IwVector3d first = (after - before) * (1.0 / (2.0 * h));
+        IwVector3d second = (after - derivatives[0] * 2.0 + before) * (1.0 / (h * h));
+        Assert.True(first.DistanceBetween(derivatives[1]) < 1e-5 * (1.0 + derivatives[1].Length()));
+        Assert.True(second.DistanceBetween(derivatives[2]) < 1e-3 * (1.0 + derivatives[2].Length()));
+    }
+
+    [Fact]
+    public void CircleEvaluatesPointAndTangentInDegrees()
+    {
+        var center = new IwVector3d(1.0, 2.0, 3.0);
+        var circle = new IwCircle(center, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 0.0, 360.0, 5.0);
+
+        Span<IwVector3d> d = stackalloc IwVector3d[2];
+        circle.Evaluate(90.0, 1, false, d);
+
+        Assert.True(d[0].DistanceBetween(center + new IwVector3d(0.0, 5.0, 0.0)) < 1e-12);
+        // The parameter is in degrees, so the speed is r * pi / 180, towards -X at 90 degrees.
+        Assert.True(d[1].DistanceBetween(new IwVector3d(-5.0 * Math.PI / 180.0, 0.0, 0.0)) < 1e-12);
+    }
+
+    [Fact]
+    public void LineThroughASphereMeetsItTwiceOnItsSurface()
+    {
+        var domain = new IwPeriodicUVDomain(new IwVector2d(0.0, -90.0), new IwVector2d(360.0, 90.0), 360.0, null);
+        var sphere = new IwSphere(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), domain, 2.0);
+
+        var hits = new List<IwSolution>();
+        sphere.GlobalLineIntersect(sphere.NaturalUVDomain, new IwVector3d(-5.0, 0.5, 0.0), new IwVector3d(1.0, 0.0, 0.0), null, false, 1e-9, hits);
+
+        Assert.Equal(2, hits.Count);
+        foreach (IwSolution hit in hits)
+        {
+            IwVector3d onLine = new IwVector3d(-5.0 + hit.m_vStart[0], 0.5, 0.0);
+            IwVector3d onSphere = sphere.EvaluatePoint(new IwVector2d(hit.m_vStart[1], hit.m_vStart[2]));
+            Assert.True(onLine.DistanceBetween(onSphere) < 1e-7);
+            Assert.True(Math.Abs(onSphere.Length() - 2.0) < 1e-9);
+        }
+    }
+
+    [Fact]
+    public void SphereNormalPointsAwayFromItsCentre()
+    {
+        var domain = new IwPeriodicUVDomain(new IwVector2d(0.0, -90.0), new IwVector2d(360.0, 90.0), 360.0, null);
+        var sphere = new IwSphere(new IwVector3d(1, 1, 1), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), domain, 3.0);
+        var uv = new IwVector2d(30.0, 20.0);
+
+        IwVector3d p = sphere.EvaluatePoint(uv);
+        sphere.EvaluateNormal(uv, false, false, out IwVector3d normal);
+
+        Assert.True(Math.Abs(p.DistanceBetween(new IwVector3d(1, 1, 1)) - 3.0) < 1e-12);
+        Assert.True((p - new IwVector3d(1, 1, 1)).Unit().DistanceBetween(normal.Unit()) < 1e-9);
+    }
+}
