@@ -251,10 +251,18 @@ namespace Teltazo.SolidsSharp.Surface
                 m_pGenCurve.DropPoint(genInterval, plus, null, tol, null, out bool okPlus, out double tPlus, out double dPlus);
                 IwVector3d minus = frame.Origin - frame.XAxis * radius + frame.ZAxis * local.z;
                 m_pGenCurve.DropPoint(genInterval, minus, null, tol, null, out bool okMinus, out double tMinus, out double dMinus);
+                // A point off the surface is not dropped within the tolerance; its closest generator
+                // point then comes from the global solve.
                 if (!okPlus)
+                {
+                    tPlus = genInterval.ClampValue(m_pGenCurve.ClosestPoint(plus, tol));
                     dPlus = (m_pGenCurve.EvaluatePoint3d(tPlus) - plus).Length();
+                }
                 if (!okMinus)
+                {
+                    tMinus = genInterval.ClampValue(m_pGenCurve.ClosestPoint(minus, tol));
                     dMinus = (m_pGenCurve.EvaluatePoint3d(tMinus) - minus).Length();
+                }
                 bool usePlus = dPlus <= dMinus;
                 genParam = usePlus ? tPlus : tMinus;
                 rotation = usePlus ? 0.0 : 180.0;
