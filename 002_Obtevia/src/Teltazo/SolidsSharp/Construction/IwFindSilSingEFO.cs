@@ -8,7 +8,7 @@ namespace Teltazo.SolidsSharp.Construction
     /// Stores the inputs for evaluating silhouette singularities between two UV points; bZeroGauss
     /// and bPerspective are kept as given.
     /// </summary>
-    public class IwFindSilSingEFO : IwEvalFunctionObject
+    public partial class IwFindSilSingEFO : IwEvalFunctionObject
     {
         private IwSurface m_crSurface;
         private IwVector2d m_crUVStart;

@@ -101,7 +101,7 @@ namespace Teltazo.SolidsSharp.Construction
                 pts2.Add(new IwVector3d(5.00003, 0, 0));
                 pts2.Add(new IwVector3d(5.00004, 0, 0));
                 pts2.Add(new IwVector3d(5.00005, 0, 0));
-                IwBSplineCurve.CreateApproximatingCurve(6, IwCurveParameterizationType.Uniform, 3, 3, pts2, null, intPoints, tangents, out IwBSplineCurve curve0, false);
+                IwBSplineCurve.CreateApproximatingCurve(6, IwCurveParameterizationType.Uniform, 3, 3, pts2, null, intPoints, null, out IwBSplineCurve curve0, false);
 
                 IwCurve curve1;
                 curve0.Copy(out curve1);
@@ -127,7 +127,7 @@ namespace Teltazo.SolidsSharp.Construction
                 intPoints.Add(new IwVector3d(2, 10, 0));
                 intPoints.Add(new IwVector3d(10, 10, 0));
 
-                IwBSplineCurve.CreateApproximatingCurve(6, IwCurveParameterizationType.Uniform, 3, 3, pts2, null, intPoints, tangents, out IwBSplineCurve curveA0, false);
+                IwBSplineCurve.CreateApproximatingCurve(6, IwCurveParameterizationType.Uniform, 3, 3, pts2, null, intPoints, null, out IwBSplineCurve curveA0, false);
 
                 pts2.Clear();
                 pts2.Add(new IwVector3d(5.5, 5.5, 2));
@@ -144,7 +144,7 @@ namespace Teltazo.SolidsSharp.Construction
                 intPoints.Add(new IwVector3d(10, 3, 0));
                 intPoints.Add(new IwVector3d(10, 0, 0));
 
-                IwBSplineCurve.CreateApproximatingCurve(6, IwCurveParameterizationType.Uniform, 3, 3, pts2, null, intPoints, tangents, out IwBSplineCurve curveC0, false);
+                IwBSplineCurve.CreateApproximatingCurve(6, IwCurveParameterizationType.Uniform, 3, 3, pts2, null, intPoints, null, out IwBSplineCurve curveC0, false);
 
                 pts2.Clear();
                 pts2.Add(new IwVector3d(9, 9, 2));
@@ -158,7 +158,7 @@ namespace Teltazo.SolidsSharp.Construction
                 intPoints.Add(new IwVector3d(0, -10, 0));
                 intPoints.Add(new IwVector3d(0, -10, 0));
 
-                IwBSplineCurve.CreateApproximatingCurve(6, IwCurveParameterizationType.Uniform, 3, 3, pts2, null, intPoints, tangents, out IwBSplineCurve curveD0, false);
+                IwBSplineCurve.CreateApproximatingCurve(6, IwCurveParameterizationType.Uniform, 3, 3, pts2, null, intPoints, null, out IwBSplineCurve curveD0, false);
 
                 pts2.Clear();
                 pts2.Add(new IwVector3d(8, 4, 2));
@@ -172,7 +172,7 @@ namespace Teltazo.SolidsSharp.Construction
                 intPoints.Add(new IwVector3d(-5, 0, 0));
                 intPoints.Add(new IwVector3d(-5, -2, 0));
 
-                IwBSplineCurve.CreateApproximatingCurve(6, IwCurveParameterizationType.Uniform, 3, 3, pts2, null, intPoints, tangents, out IwBSplineCurve curveE0, false);
+                IwBSplineCurve.CreateApproximatingCurve(6, IwCurveParameterizationType.Uniform, 3, 3, pts2, null, intPoints, null, out IwBSplineCurve curveE0, false);
 
                 curveA0.Copy(out IwCurve curveA1);
                 IwAxis2Placement placement2 = new IwAxis2Placement(new IwVector3d(1, -1, 4));
