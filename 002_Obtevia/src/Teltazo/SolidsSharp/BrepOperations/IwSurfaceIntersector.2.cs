@@ -334,10 +334,11 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			{
 				lCount++;
 				IwTsectPnt pLast = m_vCurvePoints.LastNodeInList;
-				// A tangent or singular point reached by a step ends the curve.
+				// A tangent or singular point reached by a step ends the curve; all its branches
+				// are queued as start points (the one just traced is found again as a duplicate).
 				if (lCount > 1 && IsBranchPoint(pLast) && pLast != m_vCurvePoints.FirstNodeInList)
 				{
-					AddStartPoint(new IwTsectPnt(pLast));
+					QueueBranches(pLast);
 					break;
 				}
 				ComputeStepSize(pLast, dStep, out dStep);
@@ -416,6 +417,41 @@ namespace Teltazo.SolidsSharp.BrepOperations
 				}
 			}
 			return m_bSkipFlush;
+		}
+
+		/// <summary>
+		/// Queues every branch of a tangent or singular point as a start point: the point's
+		/// values are computed afresh (without a previous point, so no branch is dropped and the
+		/// point stays where it is).
+		/// </summary>
+		private void QueueBranches(IwTsectPnt pBranchPoint)
+		{
+			Span<IwVector2d> uvs = stackalloc IwVector2d[2];
+			uvs[0] = pBranchPoint.m_vUVCurvePV[0, 0];
+			uvs[1] = pBranchPoint.m_vUVCurvePV[1, 0];
+			var branches = new List<IwTsectPnt>(4);
+			var pMain = new IwTsectPnt();
+			bool bKeep = m_bDontAllowRefinementToMovePoint;
+			m_bDontAllowRefinementToMovePoint = true;
+			bool bFailed;
+			try
+			{
+				bFailed = ComputePointValues(uvs, pMain, null, null, branches);
+			}
+			finally
+			{
+				m_bDontAllowRefinementToMovePoint = bKeep;
+			}
+			if (bFailed)
+			{
+				return;
+			}
+			branches.Add(pMain);
+			foreach (IwTsectPnt pBranch in branches)
+			{
+				pBranch.m_dDeviation = pBranchPoint.m_dDeviation;
+				AddStartPoint(pBranch);
+			}
 		}
 
 		private static bool IsBranchPoint(IwTsectPnt pnt)
