@@ -10,7 +10,7 @@ using Teltazo.SolidsSharp.Surface;
 
 namespace Teltazo.SolidsSharp.Fillet
 {
-    public class IwConstantDistanceFS : IwFilletSolver
+    public partial class IwConstantDistanceFS : IwFilletSolver
     {
         
         private double m_dDistance;

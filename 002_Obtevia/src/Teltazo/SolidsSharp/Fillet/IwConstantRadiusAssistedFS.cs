@@ -64,7 +64,7 @@ namespace Teltazo.SolidsSharp.Fillet
                             {
                                 // On failure, the same start is retried once with plane adjustment
                                 // enabled.
-                                engine.SetPlaneAdjusts(bFlag: true);
+                                engine.SetPlaneAdjusts(true);
                                 iwLocalSolveNd.SolveIt(result3, m_dApproximationTol, out rbFoundSolution, result4);
                             }
                             if (rbFoundSolution)

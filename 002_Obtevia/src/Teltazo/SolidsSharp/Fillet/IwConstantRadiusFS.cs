@@ -15,7 +15,7 @@ namespace Teltazo.SolidsSharp.Fillet
     /// Fillet solver whose two offset surfaces sit at fixed radii, one per side. The radii are
     /// equal unless a second radius is given.
     /// </summary>
-    public class IwConstantRadiusFS : IwFilletSolver
+    public partial class IwConstantRadiusFS : IwFilletSolver
     {
         public double[] m_dFilletRadii = new double[2];
 
@@ -51,8 +51,8 @@ namespace Teltazo.SolidsSharp.Fillet
             IwEdge edge = m_pEdgeuses[0].Edge;
             // Both binormals are sampled at the midpoint of the edge interval. This single sample
             // decides the offset side for the whole edge.
-            m_pEdgeuses[0].EvaluateBinormal(edge.Interval.Evaluate(0.5), bUseSi: false, out rvPoint, out rvPoint2, out iwVector3d3, out iwVector3d);
-            m_pEdgeuses[1].EvaluateBinormal(edge.Interval.Evaluate(0.5), bUseSi: false, out rvPoint3, out rvPoint4, out iwVector3d3, out iwVector3d2);
+            m_pEdgeuses[0].EvaluateBinormal(edge.Interval.Evaluate(0.5), false, out rvPoint, out rvPoint2, out iwVector3d3, out iwVector3d);
+            m_pEdgeuses[1].EvaluateBinormal(edge.Interval.Evaluate(0.5), false, out rvPoint3, out rvPoint4, out iwVector3d3, out iwVector3d2);
             // The face normal is flipped when the faceuse is reversed so the side test uses the
             // face's material side.
             if (m_pEdgeuses[0].Loopuse.Faceuse.Orientation == IwOrientationType.OppositeOrientation)
@@ -209,7 +209,7 @@ namespace Teltazo.SolidsSharp.Fillet
                     // The seed is rejected where the partial derivatives are nearly parallel
                     // (under 5 or over 175 degrees) or differ in size by more than 10000 times.
                     // There the parameterization is too degenerate for a good start.
-                    baseSurface.Evaluate(new IwVector2d(rvPoint2.x, rvPoint2.y), 1, 1, b1FlagAll: true, b2FlagAll: true, b3FlagAll: true, rvSrfPnts);
+                    baseSurface.Evaluate(new IwVector2d(rvPoint2.x, rvPoint2.y), 1, 1, true, true, true, rvSrfPnts);
                     rvPoint4 = rvSrfPnts[1, 0];
                     rvPoint5 = rvSrfPnts[0, 1];
                     rvPoint4.AngleBetweenInRadians(in rvPoint5, out var pdRadians);

@@ -163,7 +163,7 @@ namespace Teltazo.SolidsSharp.Fillet
 
                 //find mainF
                 pTempCurve2.GlobalPointSolve(extMod, IwSolverOperationType.Minimize, pMainF, m_d3DApproximationTol,
-                dcTolerance: null, (IwVector3d[])null, IwSolutionRequestedType.Single, vSolutions);
+                null, (IwVector3d[])null, IwSolutionRequestedType.Single, vSolutions);
                 // Exactly one minimizing solution is expected for a single-solution request;
                 // vSolutions is reused for the mate point, so the main parameter must be read
                 // before the second solve.
@@ -176,7 +176,7 @@ namespace Teltazo.SolidsSharp.Fillet
                 var mainT = pMainSolution.m_vStart[0];
                 //find mateF
                 pTempCurve2.GlobalPointSolve(extMod, IwSolverOperationType.Minimize, pMateF, m_d3DApproximationTol,
-                dcTolerance: null, (IwVector3d[])null, IwSolutionRequestedType.Single, vSolutions);
+                null, (IwVector3d[])null, IwSolutionRequestedType.Single, vSolutions);
                 if (vSolutions.Count != 1)
                 {
                     IwAssert.Fails();
@@ -252,7 +252,7 @@ namespace Teltazo.SolidsSharp.Fillet
                 {
                     IwFilletEdge.MakeFilletEdge(m_pPseudoBrep, pMateTVertex1, pMainTVertex1, out pPrevFilEdge, this);
                     pPrevFilEdge.SetFilletEdgeType(IwFilletEdgeType.IW_FE_CROSS_SECTION);
-                    pPrevFilEdge.PrimaryEdgeuse.As<IwFilletEdgeuse>().FilletGeom = pGeom;
+                    ((IwFilletEdgeuse)pPrevFilEdge.PrimaryEdgeuse).FilletGeom = pGeom;
                     m_vEdges.Add(pPrevFilEdge);
                 }
                 else
@@ -295,7 +295,7 @@ namespace Teltazo.SolidsSharp.Fillet
                     pPrevFilEdge.SetFilletEdgeType(IwFilletEdgeType.IW_FE_CROSS_SECTION);
                     pNextFilEdge.SetFilletEdgeType(IwFilletEdgeType.IW_FE_BLENDING_RAIL);
 
-                    pPrevFilEdge.PrimaryEdgeuse.As<IwFilletEdgeuse>().FilletGeom = pGeom;
+                    ((IwFilletEdgeuse)pPrevFilEdge.PrimaryEdgeuse).FilletGeom = pGeom;
                     pNextFilEdge.SetOriginalFace(pMateFace);
 
                     var pUV = pMateIntPoint.m_vUVCurvePV[nFace, 0];
@@ -313,7 +313,7 @@ namespace Teltazo.SolidsSharp.Fillet
             m_vVertices.Clear();
             for (int iV = 0; iV < m_vEdges.Count; iV++)
             {
-                m_vVertices.Add(m_vEdges[iV].StartVertex.As<IwFilletVertex>());
+                m_vVertices.Add(((IwFilletVertex)m_vEdges[iV].StartVertex));
             }
         }
 
@@ -424,7 +424,7 @@ namespace Teltazo.SolidsSharp.Fillet
             IwFilletEdge.MakeFilletEdge(m_pPseudoBrep, m_vVertices[0], m_vVertices[1], out pEdge, this);
             IwFilletEdgeuse pFilEU = (IwFilletEdgeuse)pEdge.PrimaryEdgeuse;
             pFilEU.FilletGeom = pGeom0;
-            pFilEU.Mate.As<IwFilletEdgeuse>().FilletGeom = pGeom1;
+            ((IwFilletEdgeuse)pFilEU.Mate).FilletGeom = pGeom1;
 
             if (m_bBlending)
             {

@@ -237,7 +237,7 @@ public partial class IwFilletGeom {
 
 		    // The primary UV curve is a straight line along the same isoline, reparameterised to
 		    // match the 3D rail. Points at equal parameters then correspond.
-		    IwCurve? pRailUVNew = IwCurve.CreateLineSegment(Core.CurveClosedType.Open, true,
+		    IwCurve? pRailUVNew = IwCurve.CreateLineSegment(2, true,
 				        new IwVector3d(uvStart), new IwVector3d(uvEnd));
 		    IwAssert.NotNull(pRailUVNew);
 		    pRailUVNew!.EditParameterization(railInterval);
@@ -572,7 +572,7 @@ public partial class IwFilletGeom {
 		  dTol, angTol
 	  );
 
-	  pBlendSurface.SetRailUsage(Core.CurveUsedType.Part);
+	  pBlendSurface.SetRailUsage(1);
 	  // The corner blend samples 12 steps along the rails and 3 across the profile.
 	  pBlendSurface.SetNumberRailSteps(12);
 	  pBlendSurface.SetNumberProfileSteps(3);
@@ -899,7 +899,7 @@ public partial class IwFilletGeom {
     /// </summary>
     /// <param name="pFilletBrep"> IwBrep for the pFillet</param>
 
-	public void InsertIntersectionTopology(IwBrep? pFilletBrep)
+	public void InsertIntersectionTopology(IwBrep? pFilletBrep = null)
   {
     IwFilletSolver pFilletSolver = m_pFilletSolver!;
     IwFilletExecutive pFilletExec = pFilletSolver.FilletExecutive!;
@@ -1322,13 +1322,13 @@ public partial class IwFilletGeom {
          bRectangle = true;
          IwVector3d[] pTestPts = new IwVector3d[2];
          for(int y = 0; y < 2; y++) {
-            IwFilletEdge pFilRail    = m_vRails[y];
-            IwEdgeuse? pFilEUPrime = pFilRail.PrimaryEdgeuse;
+            IwFilletEdge pTestRail   = m_vRails[y];
+            IwEdgeuse? pFilEUPrime = pTestRail.PrimaryEdgeuse;
 
             IwAssert.NotNull(pFilEUPrime);
             IwCurve? pUVCurve = pFilEUPrime!.UVTrimCurve;
             IwAssert.NotNull(pUVCurve);
-            IwExtent1d pFilRailIntv = pFilRail.Interval;
+            IwExtent1d pFilRailIntv = pTestRail.Interval;
             pUVCurve!.EvaluatePoint(pFilRailIntv.Evaluate(0.5), out pTestPts[y]);
             }
 
@@ -1940,7 +1940,7 @@ public partial class IwFilletGeom {
             }
           } else
           {
-            if(intPt.m_ePointType == TsectIntersectionType.VERTEX) {
+            if(intPt.m_ePointType == IwIntersectionPointType.IW_IP_UNKNOWN) {
                 IwVector2d uvVertex = intPt.m_vUVCurvePV[0, 0];
 		        double uvdist;
                 pfilSolver.SetupOffsetValues(intPt, out uvdist);
@@ -2486,7 +2486,7 @@ public partial class IwFilletGeom {
 
             if(newUVCurve == null) {
                 newUVCurve = IwCurve.CreateLineSegment(
-                                Core.CurveClosedType.Open, true, new IwVector3d(uvStart),
+                                (byte)2, true, new IwVector3d(uvStart),
                                 new IwVector3d(uvEnd));
                 IwAssert.NotNull(newUVCurve);
                 newUVCurve!.EditParameterization(origDomain);
@@ -2517,7 +2517,7 @@ public partial class IwFilletGeom {
                         IwAssert.Fails();
                     }
 
-                    IwSolution? pSoln = rSolnList[0];
+                    IwSolution pSoln = rSolnList[0];
                     x1 = pSoln.m_vStart[0];
 
                     // The start end takes the smallest solved parameter and the end takes the
@@ -3054,7 +3054,7 @@ public partial class IwFilletGeom {
     if(uv1.DistanceBetween(uv3) > 1.0e-05) {
 
         pUVCurveNew = IwCurve.CreateLineSegment(
-            Core.CurveClosedType.Open, true, new IwVector3d(uv1.x, uv1.y, 0.0),
+            (byte)2, true, new IwVector3d(uv1.x, uv1.y, 0.0),
             new IwVector3d(uv3.x, uv3.y, 0.0));
 
         // Each UV segment is lifted to 3D on the surface, so the cap has both representations like
@@ -3075,7 +3075,7 @@ public partial class IwFilletGeom {
 
     if(uv3.DistanceBetween(uv4) > 1.0e-05) {
         pUVCurveNew = IwCurve.CreateLineSegment(
-            Core.CurveClosedType.Open,
+            (byte)2,
             true,
             new IwVector3d(uv3.x, uv3.y, 0.0),
             new IwVector3d(uv4.x, uv4.y, 0.0));
@@ -3096,7 +3096,7 @@ public partial class IwFilletGeom {
 
     if(uv4.DistanceBetween(uv2) > 1.0e-05) {
         pUVCurveNew = IwCurve.CreateLineSegment(
-            Core.CurveClosedType.Open,
+            (byte)2,
             true, new IwVector3d(uv4.x, uv4.y, 0.0),
             new IwVector3d(uv2.x, uv2.y, 0.0));
 

@@ -13,7 +13,7 @@ namespace Teltazo.SolidsSharp.Fillet;
 /// The IwFilletIntersection class is derived from IwAdvSurfaceIntersection and is used to compute 
 /// the intersection of two fillet surfaces.
 /// </summary>
-public class IwFilletIntersection : IwAdvSurfaceIntersection
+public partial class IwFilletIntersection : IwAdvSurfaceIntersection
 {
 	private IwFilletSolver m_rFilletSolver;
 	private IwFilletGeom m_pCurrFilletGeom;

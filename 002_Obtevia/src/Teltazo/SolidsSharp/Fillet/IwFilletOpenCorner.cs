@@ -248,7 +248,7 @@ namespace Teltazo.SolidsSharp.Fillet
       // shorter geometry. It is unlinked and CurveUV is cleared so that the base patch builder
       // computes it again from the joined curve.
       IwFilletEdgeuse mateEdgeuse = (IwFilletEdgeuse)pShortEdge.PrimaryEdgeuse.Mate;
-      IwTrimCurve endTrimCurv = mateEdgeuse.UVTrimCurve;
+      IwCurve endTrimCurv = mateEdgeuse.UVTrimCurve;
       if (endTrimCurv != null)
         endTrimCurv.Unlink();
       mateEdgeuse.CurveUV = null;
@@ -282,7 +282,7 @@ namespace Teltazo.SolidsSharp.Fillet
       // pEU0 must be the edgeuse whose fillet runs into the extended side surface. When pEU1 and
       // the side edgeuse form the concave pair, the roles are swapped so that the code below can
       // assume a fixed order.
-      if (IwFilletCorner.my_check_concavity(m_cpVertex, pEU1, pSdEU))
+      if (IwFilletCorner.my_check_concavity(m_cpVertex, pEU1, pSdEU, null))
       {
         Std.Swap(ref pEU1, ref pEU0);
       }

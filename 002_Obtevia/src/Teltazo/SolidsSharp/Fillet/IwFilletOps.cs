@@ -115,7 +115,7 @@ namespace Teltazo.SolidsSharp.Fillet
             m_pTagAttr = null;
             if (orig.m_pTagAttr != null)
             {
-                m_pTagAttr = orig.m_pTagAttr.CloneT<IwFilletAttribute>();
+                m_pTagAttr = CloneUtils.CloneT(orig.m_pTagAttr);
             }
         }
 

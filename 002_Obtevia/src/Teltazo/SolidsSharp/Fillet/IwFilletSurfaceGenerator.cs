@@ -19,6 +19,7 @@ namespace Teltazo.SolidsSharp.Fillet
     using IwStatus = Core.IwStatus;
     using IwSrfParamType = Surface.IwSrfParamType;
     using ArrayListUtils = Core.ArrayListUtils;
+    using IwFilletSolverType = Core.IwFilletSolverType;
 
     /// <summary>
     /// ＜summary＞

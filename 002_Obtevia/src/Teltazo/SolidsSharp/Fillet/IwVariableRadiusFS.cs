@@ -10,7 +10,7 @@ using Teltazo.SolidsSharp.Surface;
 namespace Teltazo.SolidsSharp.Fillet
 {
 
-    public class IwVariableRadiusFS : IwCurveBasedFS
+    public partial class IwVariableRadiusFS : IwCurveBasedFS
     {
         // member variables
         public IwLawCurve               m_rLaw;
@@ -81,7 +81,7 @@ namespace Teltazo.SolidsSharp.Fillet
                         IwFilletVertex pVertex = pVuse.Vertex as IwFilletVertex;
                         // Only vertices that already have an intersection point are used as seeds;
                         // mate vertices and rail-to-extended-edgeuse vertices are skipped.
-                        if (pVertex.StatusOfVertex != IwFilletVertexStatus.IW_FVS_UNSET
+                        if (pVertex.StatusOfVertex != IwFilStatus.Unprocessed
                             && pVertex.TypeOfVertex != IwFilletVertexType.IW_FV_MATE
                             && pVertex.TypeOfVertex != IwFilletVertexType.IW_FV_RAIL_X_EXTENDED_EDGEUSE)
                         {
@@ -174,7 +174,7 @@ namespace Teltazo.SolidsSharp.Fillet
 
             // start intersecting the surfaces with the variable radial solver
             IwFilletIntersection cIntersector = new IwFilletIntersection(pOffsetSurface1, surfDom1, pOffsetSurface2, surfDom2,
-                                                                          this);
+                                                                          this, rGarbo);
 
             // create the space curve from the nominal radius point and mate point
             IwBSplineCurve pSpaceCurve;
