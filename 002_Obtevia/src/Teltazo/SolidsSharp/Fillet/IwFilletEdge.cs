@@ -11,7 +11,7 @@ namespace Teltazo.SolidsSharp.Fillet
     using Teltazo.SolidsSharp.Curve;
     using Teltazo.SolidsSharp.Surface;
 
-    public class IwFilletEdge : IwEdge
+    public partial class IwFilletEdge : IwEdge
     {
         public IwFilletEdgeType m_typeOfEdge;
 
@@ -541,7 +541,7 @@ namespace Teltazo.SolidsSharp.Fillet
                 // Create Line Curve - whose direction is U and v is known.
                 var tCrPt1 = new IwVector2d(p3DCurveDom.Min, dCurveV);
                 var tCrPt2 = new IwVector2d(p3DCurveDom.Max, dCurveV);
-                pPrimaryUV = IwCurve.CreateLineSegment(IwDimensionality.TwoSpace,
+                pPrimaryUV = IwCurve.CreateLineSegment((byte)IwDimensionality.TwoSpace,
                                                         true,
                                                         new IwVector3d(tCrPt1),
                                                         new IwVector3d(tCrPt2));
@@ -669,7 +669,7 @@ namespace Teltazo.SolidsSharp.Fillet
             if (pBaseSurface is null)
                 pBaseSurface = pFilOriginalFace.Surface;
 
-            var tSupportCurve = IwCurve.CreateLineSegment(IwDimensionality.ThreeSpace,
+            var tSupportCurve = IwCurve.CreateLineSegment((byte)IwDimensionality.ThreeSpace,
                     true, tStartVertexPoint, tEndVertexPoint);
             List<IwCurve> hHistory = new();
             // The line is dropped onto the corner's extended surface when one exists, so the end
@@ -1372,7 +1372,7 @@ namespace Teltazo.SolidsSharp.Fillet
                         if (dPntParam1 > dPntParam2)
                         {
                             bNeedsReverse = true;
-                            Utils.Std.Swap(ref dPntParam1, ref dPntParam2);
+                            Obtevia.Utils.Std.Swap(ref dPntParam1, ref dPntParam2);
                         }
 
                         crvDom = new IwExtent1d(dPntParam1, dPntParam2);
@@ -1482,7 +1482,7 @@ namespace Teltazo.SolidsSharp.Fillet
             // The seam test compares the iso direction's derivative with rRefDirection. For
             // example, on a U-closed surface, a UV at U-min whose V derivative points more than 90
             // degrees from the reference is moved to U-max.
-            _ = pSurf.Evaluate1stDerivatives(rUV, true, true,
+            pSurf.Evaluate1stDerivatives(rUV, true, true,
                                 out var tPnt, out var tUDervative, out var tVDervative);
 
             // U Closed - v is unclosed.
@@ -1972,7 +1972,7 @@ namespace Teltazo.SolidsSharp.Fillet
             if (dv != Rajan)
             {
                 if (pFlpSurf.SyncronizeSurfaceKnots(pSlpSurf,
-                    IwSrfParamType.VDirection) != IwSynchKnotType.SW_SYNCH_As_Is)
+                    IwSrfParamType.VDirection) != IwStatus.Success)
                 {
                     IwAssert.Fails();
                     return;

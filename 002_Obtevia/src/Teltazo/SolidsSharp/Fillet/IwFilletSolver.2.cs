@@ -254,15 +254,6 @@ namespace Teltazo.SolidsSharp.Fillet
             IwSurface pSurface2 = m_pSurfaces[1];
             int lSurface2Index = 2;
             LoadInitialValues(4, 0, m_pSurfaces[0], 0, ref pSurface2, ref lSurface2Index, intervals, periodic, guess);
-            if (pOptPreviousPnt != null)
-            {
-                // The extra unknowns change slowly along the curve: start from the previous point's.
-                for (int i = 4; i < guess.Count && i - 4 < IwTsectPnt.IW_MAX_USER_DOUBLES; i++)
-                {
-                    guess[i] = pOptPreviousPnt.m_adUserDoubles[i - 4];
-                }
-            }
-
             IwVector3d vDirection;
             if (pOptPreviousPnt != null && !pOptPreviousPnt.m_v3DCurvePV[1].IsZeroVector())
             {

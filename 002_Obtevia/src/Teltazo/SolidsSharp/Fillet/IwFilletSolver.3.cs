@@ -176,10 +176,23 @@ namespace Teltazo.SolidsSharp.Fillet
             pFilletGeom.FilletSurface = pFilletSurface;
             pFilletGeom.SetCenterLineCurve(pCenterLine);
 
-            // Which v-boundary rail 0 lies on: the one nearer its start.
-            IwExtent2d vSurfaceDomain = pFilletSurface.NaturalUVDomain;
             aRails[0].EvaluatePoint(aRails[0].NaturalInterval.Min, out IwVector3d vRailStart);
             aRails[0].EvaluatePoint(aRails[0].NaturalInterval.Max, out IwVector3d vRailEnd);
+            AssignRailsFromFilletSurface(pFilletGeom, pFilletSurface, vRailStart, vRailEnd, aBases, aUVCurves);
+        }
+
+        /// <summary>
+        /// Gives the geom's rail edges the fillet surface's v-boundaries: rail 0 the boundary
+        /// nearer the given rail-0 points (its ends), rail 1 the other; each rail gets the
+        /// boundary iso curve (u along the rail) with its interval, the boundary line as the
+        /// primary edgeuse's UV curve on the fillet, and its UV curve on its base surface (from
+        /// the traced UV curve when given and parameterised alike, else by dropping) on the mate.
+        /// </summary>
+        public void AssignRailsFromFilletSurface(IwFilletGeom pFilletGeom, IwSurface pFilletSurface, IwVector3d vRailStart,
+            IwVector3d vRailEnd, IwSurface[] aBases, IwBSplineCurve[] aOptUVCurves)
+        {
+            // Which v-boundary rail 0 lies on: the one nearer its start.
+            IwExtent2d vSurfaceDomain = pFilletSurface.NaturalUVDomain;
             double dAtMin = Math.Min(DistanceToIso(pFilletSurface, vSurfaceDomain.Min.y, vRailStart),
                 DistanceToIso(pFilletSurface, vSurfaceDomain.Min.y, vRailEnd));
             double dAtMax = Math.Min(DistanceToIso(pFilletSurface, vSurfaceDomain.Max.y, vRailStart),
@@ -214,30 +227,36 @@ namespace Teltazo.SolidsSharp.Fillet
                 if (pPrimary.Mate is IwFilletEdgeuse pMate)
                 {
                     pMate.UVTrimCurvePointer?.Unlink();
-                    pMate.CurveUV = RailUVCurveOnBase(aBases[i], pIso, vRailInterval, aUVCurves[i]);
+                    pMate.CurveUV = RailUVCurveOnBase(aBases[i], pIso, vRailInterval, aOptUVCurves?[i]);
                 }
             }
         }
 
         /// <summary>
         /// The rail's UV curve on its base surface at the rail's parameterisation: the traced UV
-        /// curve when it runs over the same interval, else the rail dropped onto the surface.
+        /// curve when it runs over the same interval, else the rail dropped onto the surface (the
+        /// traced curve reparameterised when the drop gives no single curve).
         /// </summary>
-        private IwCurve RailUVCurveOnBase(IwSurface pBase, IwCurve pRail, IwExtent1d crRailInterval, IwBSplineCurve pTracedUV)
+        private IwCurve RailUVCurveOnBase(IwSurface pBase, IwCurve pRail, IwExtent1d crRailInterval, IwBSplineCurve? pTracedUV)
         {
-            IwExtent1d vTraced = pTracedUV.NaturalInterval;
             double dTol = 1.0e-9 * (1.0 + Math.Abs(crRailInterval.Min) + Math.Abs(crRailInterval.Max));
-            if (Math.Abs(vTraced.Min - crRailInterval.Min) < dTol && Math.Abs(vTraced.Max - crRailInterval.Max) < dTol)
+            if (pTracedUV != null && Math.Abs(pTracedUV.NaturalInterval.Min - crRailInterval.Min) < dTol
+                && Math.Abs(pTracedUV.NaturalInterval.Max - crRailInterval.Max) < dTol)
             {
                 pTracedUV.Copy(out IwCurve pCopy);
                 return pCopy;
             }
             var dropped = new List<IwCurve>();
-            int lStatus = pBase.DropCurve(DomainAround(pBase.NaturalUVDomain, pTracedUV), pRail, crRailInterval,
+            IwExtent2d vDomain = pTracedUV != null ? DomainAround(pBase.NaturalUVDomain, pTracedUV) : pBase.NaturalUVDomain;
+            int lStatus = pBase.DropCurve(vDomain, pRail, crRailInterval,
                 m_dApproximationTol, out _, out _, dropped);
-            if (lStatus == 0 && dropped.Count == 1)
+            if (lStatus == 0 && dropped.Count == 1 || pTracedUV == null && dropped.Count > 0)
             {
                 return dropped[0];
+            }
+            if (pTracedUV == null)
+            {
+                IwAssert.Throw(IwThrowExceptions.ComputationError);
             }
             pTracedUV.Copy(out IwCurve pReparameterized);
             pReparameterized.EditParameterization(crRailInterval);
