@@ -25,7 +25,7 @@ namespace Teltazo.SolidsSharp.Fillet
         /// The edgeuse and its radial partner supply the two faces being blended. The null check
         /// only reports, so pEdgeuse.Radial still dereferences null.
         /// </summary>
-        public IwConstantRadiusFS(double dApproximationTol, double dAngleTolerance, double dTangencyTolerance, double dFilletRadius, IwEdgeuse pEdgeuse, double? pdOptSecondRadius)
+        public IwConstantRadiusFS(double dApproximationTol, double dAngleTolerance, double dTangencyTolerance, double dFilletRadius, IwEdgeuse pEdgeuse, double? pdOptSecondRadius = null)
             : base(dApproximationTol, dAngleTolerance, dTangencyTolerance)
         {
             m_dFilletRadii = new double[2];

@@ -7,7 +7,7 @@ namespace Teltazo.SolidsSharp.Fillet
     /// <summary>
     /// Produces no cross-section curve and reports an Unknown generator type.
     /// </summary>
-    public class IwEiffelTowerCrossSectionFSG : IwFilletSurfaceGenerator
+    public partial class IwEiffelTowerCrossSectionFSG : IwFilletSurfaceGenerator
     {
         public IwEiffelTowerCrossSectionFSG()
         {

@@ -10,7 +10,7 @@ using System.Linq;
 using System.Threading.Tasks;
 
 namespace Teltazo.SolidsSharp.Fillet { 
-public class IwFilletExecutive : IwMerge
+public partial class IwFilletExecutive : IwMerge
 {
     public IwBrep m_pTargetBrep;
     public IwBrep m_pFilletBrep;
