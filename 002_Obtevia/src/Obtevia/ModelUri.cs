@@ -43,7 +43,7 @@ namespace Obtevia
     /// <summary>
     /// A model at a known version.
     /// </summary>
-    public class ModelUriWithVersion : ModelUri
+    public partial class ModelUriWithVersion : ModelUri
     {
         public readonly VersionInfo Version;
 
@@ -54,20 +54,13 @@ namespace Obtevia
             ModelName = modelName;
         }
 
-        /// <summary>
-        /// The database info of a model known to the API by project and model id; null when the
-        /// ids are not known, so the info is read from storage instead.
-        /// </summary>
-        public DbInfo ExtractOnlineDbInfo()
-            => string.IsNullOrEmpty(ProjectId) || string.IsNullOrEmpty(ModelId) ? null : DbInfo.InitializeForDbModels(ProjectId, ModelId);
-
         public override string ToString() => $"{BaseUri} (version {Version?.Id})";
     }
 
     /// <summary>
     /// A model at a version given by id; the version's details come from the version history.
     /// </summary>
-    public class ModelUriWithVersionId : ModelUri
+    public partial class ModelUriWithVersionId : ModelUri
     {
         public readonly string VersionId;
 
@@ -77,9 +70,6 @@ namespace Obtevia
             VersionId = versionId;
         }
 
-        public ModelUriWithVersion AddVersionInfo(VersionHistorySnapshot history)
-            => CopyDetailsTo(new ModelUriWithVersion(BaseUri, WriteUri, Access, history.Get(VersionId)));
-
         public override string ToString() => $"{BaseUri} (version {VersionId})";
     }
 
@@ -87,13 +77,10 @@ namespace Obtevia
     /// A model at the version the history opens by default: the user's last personal version, else
     /// the last public one.
     /// </summary>
-    public class ModelUriLastVersion : ModelUri
+    public partial class ModelUriLastVersion : ModelUri
     {
         public ModelUriLastVersion(string baseUri, string writeUri, ModelAccess access)
             : base(baseUri, writeUri, access) { }
-
-        public ModelUriWithVersion AddVersionInfo(VersionHistorySnapshot history)
-            => CopyDetailsTo(new ModelUriWithVersion(BaseUri, WriteUri, Access, history.GetDefaultVersionToOpen()));
 
         public override string ToString() => $"{BaseUri} (last version)";
     }
