@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using OblaVio.BrepAnalysis;
+using Obtevia.MicroIfc;
+using Teltazo.SolidsSharp.Core;
+
+namespace Obtevia.Tests.Cycle;
+
+/// <summary>
+/// Job 17: the subtract procedure, run on a model opened for editing in the session, removes the
+/// tool's volume from the blank.
+/// </summary>
+public class BooleanProcedureTests
+{
+    [Fact]
+    public async Task SubtractRemovesTheToolsVolume()
+    {
+        var builder = new BoxModelBuilder();
+        // A 4 x 0.2 x 3 wall (2.4 m3) and a 1 m cube through its middle: the cut takes 1 x 0.2 x 1.
+        var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        var cutter = await builder.AddBox(IfcObjectDefinitionEnum.IfcBuildingElementProxy, "Cutter", 1, 1, 1, new IwVector3d(2, 0.1, 1.5));
+        using var folder = new TempFolder();
+
+        // The model is stored as a local database with one public version, then opened with
+        // full access, as the client opens a model it may edit.
+        var storage = new DiskDataStorage(folder.Path);
+        Assert.True(await storage.Initialize());
+        var version = new VersionInfo(VersionId.New(), "Boxes", VersionVisibility.ePublic, VersionState.Full, null, null, null, DateTime.UtcNow);
+        await builder.Build().Save(storage, DataProvider.For(folder.Path), version.Id, null);
+        DbInfo.InitializeForDiskModels(storage, version).StageSave(storage);
+        await storage.AwaitAllStagedWrites();
+
+        Session.SetLocalTestUser();
+        try
+        {
+            var model = (await Session.Load(new ModelUriLastVersion(folder.Path, folder.Path, ModelAccess.Full))).Model;
+            var input = new Procs.BooleanInput
+            {
+                Blanks = Parts.Create(model, new[] { wall }),
+                Tools = Parts.Create(model, new[] { cutter }),
+            };
+            var procedure = Procs.Subtract();
+            Procs.ProcedureExecutionResult result = null;
+            procedure.Executed = new() { r => { result = r; return Task.CompletedTask; } };
+
+            await procedure.TryExecute(input, new ScopeFilters(), () => Task.FromResult(false));
+
+            Assert.NotNull(result);
+            Assert.True(result.Errors.IsEmpty(), string.Join("; ", result.Errors.Errors));
+            Assert.Empty(result.Exceptions);
+            var geometry = await model.GetGeometry();
+            async Task<double> Volume(QGuid product) =>
+                (await geometry.GetGeometry(product).GetInstancedBreps()).Sum(brep => brep.CalculateVolume());
+            Assert.Equal(2.2, await Volume(wall), 4);
+            Assert.Equal(1.0, await Volume(cutter), 4);
+        }
+        finally
+        {
+            Session.Clear();
+        }
+    }
+}

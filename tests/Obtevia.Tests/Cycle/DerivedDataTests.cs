@@ -1,0 +1,47 @@
+using System.IO;
+using System.Threading.Tasks;
+using Obtevia.MicroIfc;
+using Teltazo.SolidsSharp.Core;
+
+namespace Obtevia.Tests.Cycle;
+
+/// <summary>
+/// Job 15: derived data (mesh table, LOD tree, geometry and snap-target caches) is written for a
+/// model with one box, as the exporter writes it after the tables.
+/// </summary>
+public class DerivedDataTests
+{
+    [Fact]
+    public async Task DerivedDataIsWrittenForAModelWithOneBox()
+    {
+        var builder = new BoxModelBuilder();
+        var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        var model = builder.Build();
+        using var folder = new TempFolder();
+        var storage = new DiskDataStorage(folder.Path);
+        Assert.True(await storage.Initialize());
+        const string version = "version-1";
+
+        await ModelSerialization.SaveDerivedData(storage, DataProvider.For(folder.Path), model, version, new RelativePaths(version));
+        await storage.AwaitAllStagedWrites();
+
+        foreach (var path in new[] { StoragePaths.GeometryMeshes(version), StoragePaths.LodTree(version), StoragePaths.GeometryCache(version), StoragePaths.SnapTargetsCache(version) })
+        {
+            var file = new FileInfo(storage.GetFullPath(path));
+            Assert.True(file.Exists && file.Length > 0, $"{path} is not written");
+        }
+
+        // The mesh table is read back against a model without geometry, so the bounds can only
+        // come from the file.
+        var emptyModel = new BoxModelBuilder().Build();
+        using var stream = File.OpenRead(storage.GetFullPath(StoragePaths.GeometryMeshes(version)));
+        var meshes = await GeometryMeshTable.Load(stream, emptyModel, null);
+        var bounds = await meshes.GetBounds(wall);
+        Assert.Equal(0, bounds.MinX, 6);
+        Assert.Equal(0, bounds.MinY, 6);
+        Assert.Equal(0, bounds.MinZ, 6);
+        Assert.Equal(4, bounds.MaxX, 6);
+        Assert.Equal(0.2, bounds.MaxY, 6);
+        Assert.Equal(3, bounds.MaxZ, 6);
+    }
+}

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Obtevia.MicroIfc;
+using Obtevia.ProductPredicates;
+using Teltazo.SolidsSharp.Core;
+using static Obtevia.IfcExplorerUtils;
+
+namespace Obtevia.Tests.Cycle;
+
+using Model = Obtevia.Model;
+
+/// <summary>
+/// Job 19: an explorer search over a model's tables finds a product by its name.
+/// </summary>
+public class ExplorerSearchTests
+{
+    [Fact]
+    public async Task SearchFindsTheNamedProduct()
+    {
+        var builder = new BoxModelBuilder();
+        var kitchenWall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Kitchen wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        var slab = await builder.AddBox(IfcObjectDefinitionEnum.IfcSlab, "Ground slab", 4, 4, 0.2, new IwVector3d(2, 2, -0.1));
+        var model = builder.Build();
+        var scopeFilters = new ScopeFilters();
+        var propData = new Dictionary<Model, SearchPropData>
+        {
+            [model] = new SearchPropData(await model.GetPropertyTable(), scopeFilters.GetScopeFilter(model)),
+        };
+
+        var results = await Search("kitchen", new[] { model }, scopeFilters, new Dictionary<string, HashSet<ModelProductReference>>(), false, propData);
+
+        var found = results.Where(r => r.FilterValue == "Kitchen wall").ToList();
+        Assert.NotEmpty(found);
+        var products = found.SelectMany(r => r.ProductRefs).Select(p => p.ProductId).Distinct().ToList();
+        Assert.Equal(new[] { kitchenWall }, products);
+        Assert.DoesNotContain(results.SelectMany(r => r.ProductRefs), p => p.ProductId == slab);
+    }
+}

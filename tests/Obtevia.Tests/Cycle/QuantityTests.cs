@@ -1,0 +1,36 @@
+using System.Threading.Tasks;
+using Obtevia.CalculationBasis;
+using Obtevia.MicroIfc;
+using Obtevia.Quantities;
+using Teltazo.SolidsSharp.Core;
+using static Obtevia.Quantities.QuantityCalculator;
+
+namespace Obtevia.Tests.Cycle;
+
+/// <summary>
+/// Job 18: the quantity calculators give a box's area and volume.
+/// </summary>
+public class QuantityTests
+{
+    [Fact]
+    public async Task AreaAndVolumeOfAWallShapedBox()
+    {
+        var builder = new BoxModelBuilder();
+        // 4 m long, 0.2 m thick, 3 m high: its area is the 4 x 3 face, its volume 2.4 m3.
+        var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        var model = builder.Build();
+
+        async Task<double> Calculate(CalculatorType type)
+        {
+            var calculator = Calculators.CreateDefaultParameters(type).InstantiateCalculator();
+            var errors = new ErrorCollection(type.ToString());
+            var result = await calculator.Calculate(new[] { wall }, model, new ScopeFilter(), errors, () => Task.FromResult(false));
+            Assert.True(errors.IsEmpty(), string.Join("; ", errors.Errors));
+            Assert.Equal(result.TotalQuantity, result.ElementQuantities[wall]);
+            return result.TotalQuantity.Value.ToDouble();
+        }
+
+        Assert.Equal(12.0, await Calculate(CalculatorType.Area), 3);
+        Assert.Equal(2.4, await Calculate(CalculatorType.Volume), 3);
+    }
+}

@@ -1,0 +1,45 @@
+using System.Linq;
+using System.Threading.Tasks;
+using OblaVio.Booleans;
+using OblaVio.BrepAnalysis;
+using OblaVio.Creation;
+using OblaVio.Transformations;
+using Teltazo.SolidsSharp.BrepOperations;
+using Teltazo.SolidsSharp.Core;
+
+namespace Obtevia.Tests.Cycle;
+
+/// <summary>
+/// Job 20: a replay recorded from a kernel boolean plays back to the same result.
+/// </summary>
+public class ReplayTests
+{
+    [Fact]
+    public async Task RecordedBooleanPlaysBackToTheSameResult()
+    {
+        var blank = PrimitiveCreation.CreateBox(2, 2, 2);
+        var tool = PrimitiveCreation.CreateBox(1, 1, 1);
+        tool.Transform(new TransformSRT(new IwVector3d(1, 1, 1), IwVector3d.UnitX, IwVector3d.UnitY));
+
+        // Replays are recorded only while a service logs them for the kernel's area and level.
+        var service = new ReplayTestingLogService(QLogLevel.Debug, QLogArea.SolidsKernel);
+        QLog.AddService(service);
+        try
+        {
+            var result = BooleanOperations.DoNativeBoolean(blank, tool, IwBooleanOperationType.Difference);
+            Assert.Equal(8 - 1.0 / 8, result.CalculateVolume(1e-6), 4);
+        }
+        finally
+        {
+            QLog.RemoveService(service);
+        }
+
+        // Nested operations log first, so the boolean called here is the last replay.
+        var reader = ReplayFactory.MakeReplayReader(service.Replays.Last());
+        Assert.IsType<BooleanReplayReader>(reader);
+        Assert.True(reader.Parse());
+        var player = reader.GetReplayPlayer(false);
+        Assert.True(await player.RunReplay());
+        Assert.True(player.ValidateResult());
+    }
+}
