@@ -198,7 +198,7 @@ public class ConnectedFacesFinder
       var eToWorld = faceData.Path is not null ? faceData.Path.LeafToWorld() : OblaVio.Transformations.TransformSRT.Identity();
       // Only overlaps that report both parameter intervals are used; overlaps missing either
       // interval are dropped.
-      if (e.AreOverlappingEdges(eToWorld, otherEdge, brepToWorld, tol, out var otherI,
+      if (OblaVio.BrepAnalysis.BrepAnalysis.AreOverlappingEdges(e, eToWorld, otherEdge, brepToWorld, tol, out var otherI,
         out var intv) && otherI.HasValue && intv.HasValue)
         yield return (e, otherI.Value, otherEdge, intv.Value);
     }

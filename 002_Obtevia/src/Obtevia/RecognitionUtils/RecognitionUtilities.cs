@@ -716,7 +716,7 @@ namespace Obtevia.RecognitionUtils
         /// <summary>
         /// Returns point composed from sample values.
         /// </summary>
-        public static IEnumerable<IwVector3d> GetSamplePoints(Face face, IwSurface surface, int nbSamplePointsPerDimension = 15)
+        public static IEnumerable<IwVector3d> GetSamplePoints(this Face face, IwSurface surface, int nbSamplePointsPerDimension = 15)
         {
             var domain = face.GetFaceDomain();
             var tol = face.GetTolerance();
@@ -747,7 +747,7 @@ namespace Obtevia.RecognitionUtils
         /// <summary>
         /// Returns point composed from sample values.
         /// </summary>
-        public static IEnumerable<IwVector3d> GetSamplePoints(Face face, int nbSamplePointsPerDimension = 15)
+        public static IEnumerable<IwVector3d> GetSamplePoints(this Face face, int nbSamplePointsPerDimension = 15)
         {
             // The pooled surface is released when this method returns, before the lazy sequence is
             // enumerated.
