@@ -18,7 +18,7 @@ namespace NotIfc.Ifc4
             return IfcClassId.IfcAbsorbedDoseMeasure;
         }
 
-        public DefinedTypeEnum DefinedType => (DefinedTypeEnum) 2;
+        public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcAbsorbedDoseMeasure;
 
         public double GetData => Value;
 

@@ -18,7 +18,7 @@ namespace NotIfc.Ifc4
             return IfcClassId.IfcAccelerationMeasure;
         }
 
-        public DefinedTypeEnum DefinedType => (DefinedTypeEnum) 3;
+        public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcAccelerationMeasure;
 
         public double GetData => Value;
 

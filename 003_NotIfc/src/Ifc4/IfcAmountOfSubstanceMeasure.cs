@@ -18,7 +18,7 @@ namespace NotIfc.Ifc4
             return IfcClassId.IfcAmountOfSubstanceMeasure;
         }
 
-        public DefinedTypeEnum DefinedType => (DefinedTypeEnum) 23;
+        public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcAmountOfSubstanceMeasure;
 
         public double GetData => Value;
 

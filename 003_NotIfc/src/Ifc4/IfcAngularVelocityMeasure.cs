@@ -18,7 +18,7 @@ namespace NotIfc.Ifc4
             return IfcClassId.IfcAngularVelocityMeasure;
         }
 
-        public DefinedTypeEnum DefinedType => (DefinedTypeEnum) 27;
+        public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcAngularVelocityMeasure;
 
         public double GetData => Value;
 

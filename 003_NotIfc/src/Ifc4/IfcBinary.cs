@@ -12,7 +12,7 @@ namespace NotIfc.Ifc4 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcBinary; }
 
-    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get { return (Obtevia.MicroIfc.DefinedTypeEnum)1174; } }
+    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get { return Obtevia.MicroIfc.DefinedTypeEnum.IfcBinary; } }
 
     public string GetData { get { return String; } }
 

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcComplexNumber; }
 
-    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get => (Obtevia.MicroIfc.DefinedTypeEnum)131; }
+    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get => Obtevia.MicroIfc.DefinedTypeEnum.IfcComplexNumber; }
     public System.Collections.ObjectModel.ReadOnlyCollection<double> GetData { get => Value; }
 
     public static bool ValidData(IfcDatabase database, System.Collections.ObjectModel.ReadOnlyCollection<double> value) {

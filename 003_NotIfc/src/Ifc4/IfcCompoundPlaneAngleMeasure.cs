@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcCompoundPlaneAngleMeasure; }
 
-    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get => (Obtevia.MicroIfc.DefinedTypeEnum)136; }
+    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get => Obtevia.MicroIfc.DefinedTypeEnum.IfcCompoundPlaneAngleMeasure; }
     public System.Collections.ObjectModel.ReadOnlyCollection<int> GetData { get => Value; }
 
     public static bool ValidData(IfcDatabase database, System.Collections.ObjectModel.ReadOnlyCollection<int> value) {

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcContextDependentMeasure; }
 
-    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get => (Obtevia.MicroIfc.DefinedTypeEnum)162; }
+    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get => Obtevia.MicroIfc.DefinedTypeEnum.IfcContextDependentMeasure; }
     public double GetData { get => Value; }
 
     public static bool ValidData(IfcDatabase database, double value) {

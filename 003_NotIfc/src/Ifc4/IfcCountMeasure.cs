@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcCountMeasure; }
 
-    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get => (Obtevia.MicroIfc.DefinedTypeEnum)177; }
+    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get => Obtevia.MicroIfc.DefinedTypeEnum.IfcCountMeasure; }
     /// <summary>
     /// The cast truncates toward zero, so 2.9 reads as 2 and -2.9 reads as -2.
     /// </summary>

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcCurvatureMeasure; }
 
-    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get => (Obtevia.MicroIfc.DefinedTypeEnum)193; }
+    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get => Obtevia.MicroIfc.DefinedTypeEnum.IfcCurvatureMeasure; }
     public double GetData { get => Value; }
 
     public static bool ValidData(IfcDatabase database, double value) {

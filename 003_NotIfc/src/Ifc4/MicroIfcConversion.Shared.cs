@@ -489,8 +489,9 @@ namespace NotIfc.Ifc4
             /// <summary>
             /// Chooses which property definitions are exported. A null result skips the property.
             /// Standard property sets are exported (all but Pset_Address, which the address entity
-            /// carries), as are express attributes, post-IFC4 entries and imported properties;
-            /// Obtevia's own and Revit-link data are not. A null source throws.
+            /// carries), as are post-IFC4 entries and imported properties; express attributes are
+            /// written by the entity exporters as attributes, not as psets, and Obtevia's own and
+            /// Revit-link data are not exported. A null source throws.
             /// </summary>
             private static FullPropertyPathId? ExportToIfc4Pset(FullPropertyPathId fppId)
             {
@@ -507,10 +508,10 @@ namespace NotIfc.Ifc4
                         {
                             return fppId;
                         }
-                    case Source.IfcExpressMerged:
                     case Source.Post4X:
                     case Source.Import:
                         return fppId;
+                    case Source.IfcExpressMerged:
                     case Source.ObteviaStatic:
                     case Source.ObteviaDatabase:
                     case Source.ObteviaLibrary:

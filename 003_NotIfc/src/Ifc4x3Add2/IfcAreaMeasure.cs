@@ -10,7 +10,7 @@ namespace NotIfc.Ifc4x3Add2 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcAreaMeasure; }
 
-    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get { return (Obtevia.MicroIfc.DefinedTypeEnum)48; } }
+    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get { return Obtevia.MicroIfc.DefinedTypeEnum.IfcAreaMeasure; } }
 
     public double GetData { get { return Value; } }
 

@@ -11,7 +11,7 @@ namespace NotIfc.Ifc4x3Add2 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcBoolean; }
 
-    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get { return (Obtevia.MicroIfc.DefinedTypeEnum)66; } }
+    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get { return Obtevia.MicroIfc.DefinedTypeEnum.IfcBoolean; } }
 
     public bool GetData { get { return Value; } }
 

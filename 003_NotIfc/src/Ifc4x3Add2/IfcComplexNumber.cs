@@ -11,7 +11,7 @@ namespace NotIfc.Ifc4x3Add2 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcComplexNumber; }
 
-    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get { return (Obtevia.MicroIfc.DefinedTypeEnum)131; } }
+    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get { return Obtevia.MicroIfc.DefinedTypeEnum.IfcComplexNumber; } }
 
     public ReadOnlyCollection<double> GetData { get { return Value; } }
 

@@ -11,7 +11,7 @@ namespace NotIfc.Ifc4x3Add2 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcCompoundPlaneAngleMeasure; }
 
-    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get { return (Obtevia.MicroIfc.DefinedTypeEnum)136; } }
+    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get { return Obtevia.MicroIfc.DefinedTypeEnum.IfcCompoundPlaneAngleMeasure; } }
 
     public ReadOnlyCollection<int> GetData { get { return Value; } }
 

@@ -10,7 +10,7 @@ namespace NotIfc.Ifc4x3Add2 {
 
     public override IfcClassId ClassId() { return IfcClassId.IfcContextDependentMeasure; }
 
-    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get { return (Obtevia.MicroIfc.DefinedTypeEnum)162; } }
+    public Obtevia.MicroIfc.DefinedTypeEnum DefinedType { get { return Obtevia.MicroIfc.DefinedTypeEnum.IfcContextDependentMeasure; } }
 
     public double GetData { get { return Value; } }
 

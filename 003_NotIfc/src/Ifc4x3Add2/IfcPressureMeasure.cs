@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() => IfcClassId.IfcPressureMeasure;
-		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => (Obtevia.MicroIfc.DefinedTypeEnum) 597;
+		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcPressureMeasure;
 
 		public double GetData => Value;
 

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() => IfcClassId.IfcRadioActivityMeasure;
-		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => (Obtevia.MicroIfc.DefinedTypeEnum) 641;
+		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcRadioActivityMeasure;
 
 		public double GetData => Value;
 

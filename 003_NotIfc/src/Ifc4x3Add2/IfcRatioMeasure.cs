@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() => IfcClassId.IfcRatioMeasure;
-		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => (Obtevia.MicroIfc.DefinedTypeEnum) 651;
+		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcRatioMeasure;
 
 		public double GetData => Value;
 

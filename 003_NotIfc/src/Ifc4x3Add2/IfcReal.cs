@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() => IfcClassId.IfcReal;
-		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => (Obtevia.MicroIfc.DefinedTypeEnum) 653;
+		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcReal;
 
 		public double GetData => Value;
 

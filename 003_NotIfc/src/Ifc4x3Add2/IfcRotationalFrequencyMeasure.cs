@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() => IfcClassId.IfcRotationalFrequencyMeasure;
-		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => (Obtevia.MicroIfc.DefinedTypeEnum) 734;
+		public Obtevia.MicroIfc.DefinedTypeEnum DefinedType => Obtevia.MicroIfc.DefinedTypeEnum.IfcRotationalFrequencyMeasure;
 
 		public double GetData => Value;
 

@@ -26,7 +26,7 @@ namespace NotIfc.Ifc4x3Add2
 		}
 		
 		public DefinedTypeEnum DefinedType
-		{ get { return (DefinedTypeEnum) 900; } }
+		{ get { return DefinedTypeEnum.IfcThermalConductivityMeasure; } }
 		
 		public double GetData
 		{ get { return this.Value; } }

@@ -26,7 +26,7 @@ namespace NotIfc.Ifc4x3Add2
 		}
 		
 		public DefinedTypeEnum DefinedType
-		{ get { return (DefinedTypeEnum) 901; } }
+		{ get { return DefinedTypeEnum.IfcThermalExpansionCoefficientMeasure; } }
 		
 		public double GetData
 		{ get { return this.Value; } }

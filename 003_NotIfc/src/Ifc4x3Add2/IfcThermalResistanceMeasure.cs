@@ -26,7 +26,7 @@ namespace NotIfc.Ifc4x3Add2
 		}
 		
 		public DefinedTypeEnum DefinedType
-		{ get { return (DefinedTypeEnum) 905; } }
+		{ get { return DefinedTypeEnum.IfcThermalResistanceMeasure; } }
 		
 		public double GetData
 		{ get { return this.Value; } }

@@ -28,7 +28,7 @@ namespace NotIfc.Ifc4x3Add2
 		}
 		
 		public DefinedTypeEnum DefinedType
-		{ get { return (DefinedTypeEnum) 1472; } }
+		{ get { return DefinedTypeEnum.IfcTime; } }
 		
 		public string GetData
 		{ get { return this.String; } }

@@ -26,7 +26,7 @@ namespace NotIfc.Ifc4x3Add2
 		}
 		
 		public DefinedTypeEnum DefinedType
-		{ get { return (DefinedTypeEnum) 908; } }
+		{ get { return DefinedTypeEnum.IfcTimeMeasure; } }
 		
 		public double GetData
 		{ get { return this.Value; } }

@@ -26,7 +26,7 @@ namespace NotIfc.Ifc4x3Add2
 		}
 		
 		public DefinedTypeEnum DefinedType
-		{ get { return (DefinedTypeEnum) 915; } }
+		{ get { return DefinedTypeEnum.IfcTimeStamp; } }
 		
 		public int GetData
 		{ get { return this.Value; } }
