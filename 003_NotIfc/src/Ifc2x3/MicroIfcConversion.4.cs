@@ -1027,7 +1027,7 @@ namespace NotIfc.Ifc2x3
 				}
 				// A window style always gets the predefined text "NOTDEFINED" and null user text.
 				// No attribute of the style is read; the cast only rejects a mismatched CLR type.
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcWindowType, new FullPropertyPathId(EntityPropertyPathEnum.IfcWindowStyle_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcWindowType, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_WindowType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), null);
 			}
 			case IfcClassId.IfcDoorStyle:
 			{
@@ -1038,7 +1038,7 @@ namespace NotIfc.Ifc2x3
 				}
 				// A door style always gets the predefined text "NOTDEFINED" and null user text, in
 				// the same way as the window style.
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDoorType, new FullPropertyPathId(EntityPropertyPathEnum.IfcDoorStyle_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDoorType, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_DoorType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcElementType_ElementType), null);
 			}
 			case IfcClassId.IfcDistributionElement:
 				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
@@ -1071,11 +1071,11 @@ namespace NotIfc.Ifc2x3
 						// only the predefined text carries the function.
 						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcUnitaryControlElement, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "ALARMPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.CONSUMERUNIT:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "CONSUMERUNIT", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType), "CONSUMERUNIT", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.CONTROLPANEL:
 						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcUnitaryControlElement, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "CONTROLPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.DISTRIBUTIONBOARD:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "DISTRIBUTIONBOARD", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType), "DISTRIBUTIONBOARD", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.GASDETECTORPANEL:
 						// The source member GASDETECTORPANEL is written as "GASDETECTIONPANEL".
 						// The text is not the source member name.
@@ -1085,21 +1085,21 @@ namespace NotIfc.Ifc2x3
 					case IfcElectricDistributionPointFunctionEnum.MIMICPANEL:
 						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcUnitaryControlElement, new FullPropertyPathId(EntityPropertyPathEnum.IfcUnitaryControlElement_PredefinedType), "MIMICPANEL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.MOTORCONTROLCENTRE:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "MOTORCONTROLCENTRE", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType), "MOTORCONTROLCENTRE", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.SWITCHBOARD:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "SWITCHBOARD", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType), "SWITCHBOARD", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					case IfcElectricDistributionPointFunctionEnum.USERDEFINED:
 						// User text is taken from UserDefinedFunction, not ObjectType. Text "X"
 						// gives "IfcElectricDistributionPoint.USERDEFINED.X", and an absent or
 						// null value gives "IfcElectricDistributionPoint.USERDEFINED".
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), "IfcElectricDistributionPoint.USERDEFINED" + ((element0.UserDefinedFunction.HasValue && !element0.UserDefinedFunction.Value.IsNull) ? ("." + element0.Database.GetString(element0.UserDefinedFunction.Value)) : string.Empty));
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType), "USERDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), "IfcElectricDistributionPoint.USERDEFINED" + ((element0.UserDefinedFunction.HasValue && !element0.UserDefinedFunction.Value.IsNull) ? ("." + element0.Database.GetString(element0.UserDefinedFunction.Value)) : string.Empty));
 					case IfcElectricDistributionPointFunctionEnum.NULL:
 					case IfcElectricDistributionPointFunctionEnum.NOTDEFINED:
 						// NULL, NOTDEFINED and any member without its own case all give a
 						// distribution board with predefined text "NOTDEFINED".
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					default:
-						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+						return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionBoard, new FullPropertyPathId(EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType), "NOTDEFINED", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 					}
 				}
 			case IfcClassId.IfcProxy:
@@ -1131,7 +1131,7 @@ namespace NotIfc.Ifc2x3
 				// text is always "ELECTRICAL" and the user text is null.
 				if (objDef is IfcElectricalCircuit)
 				{
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionCircuit, new FullPropertyPathId(EntityPropertyPathEnum.IfcElectricalCircuit_PredefinedType), "ELECTRICAL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcDistributionCircuit, new FullPropertyPathId(EntityPropertyPathEnum.IfcDistributionSystem_PredefinedType), "ELECTRICAL", new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), null);
 				}
 				else
 				{
@@ -1230,8 +1230,8 @@ namespace NotIfc.Ifc2x3
 						return MicroIfcTools.FullCategoryInfo.Null;
 					}
 					// The reinforcing bar's BarRole supplies the predefined-type text, through the
-					// IfcReinforcingBar_BarRole path.
-					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcReinforcingBar, new FullPropertyPathId(EntityPropertyPathEnum.IfcReinforcingBar_BarRole), (element8.BarRole.HasValue && element8.BarRole.Value != IfcReinforcingBarRoleEnum.NULL && element8.BarRole.Value != IfcReinforcingBarRoleEnum.NOTDEFINED) ? element8.BarRole.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element8.ObjectType.HasValue && !element8.ObjectType.Value.IsNull) ? element8.Database.GetString(element8.ObjectType.Value) : null);
+					// IfcReinforcingBar_PredefinedType path (IFC4 replaced BarRole by PredefinedType).
+					return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcReinforcingBar, new FullPropertyPathId(EntityPropertyPathEnum.IfcReinforcingBar_PredefinedType), (element8.BarRole.HasValue && element8.BarRole.Value != IfcReinforcingBarRoleEnum.NULL && element8.BarRole.Value != IfcReinforcingBarRoleEnum.NOTDEFINED) ? element8.BarRole.Value.ToString() : null, new FullPropertyPathId(EntityPropertyPathEnum.IfcObject_ObjectType), (element8.ObjectType.HasValue && !element8.ObjectType.Value.IsNull) ? element8.Database.GetString(element8.ObjectType.Value) : null);
 				}
 			case IfcClassId.IfcReinforcingMesh:
 				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcReinforcingMesh, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);

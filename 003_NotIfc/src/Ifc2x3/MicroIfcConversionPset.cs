@@ -390,6 +390,7 @@ namespace NotIfc.Ifc2x3
 			// Property sets are applied before entity attributes, so the attribute step operates
 			// on a diff that already holds the set values.
 			RunPropertySetDefinitions(resultDiff, db, instanceToType, categoryMap, ctx);
+			resultDiff.ImportPredefinedTypes(categoryMap);
 			RunEntityAttributes(resultDiff, db, instanceToType, categoryMap, ctx);
 
 			return resultDiff;

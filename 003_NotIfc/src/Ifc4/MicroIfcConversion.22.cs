@@ -167,6 +167,7 @@ namespace NotIfc.Ifc4 {
 		{
 			PropertyTableModifications diff = new PropertyTableModifications();
 			RunPropertySetDefinitions(diff, db, instanceToType, categoryMap, ctx);
+			diff.ImportPredefinedTypes(categoryMap);
 			RunEntityAttributes(diff, db, instanceToType, categoryMap, ctx);
 			return diff;
 		}

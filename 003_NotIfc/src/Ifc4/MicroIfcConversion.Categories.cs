@@ -179,7 +179,7 @@ namespace NotIfc.Ifc4
 			case IfcClassId.IfcSlabElementedCase:
 				return objDef is IfcSlabElementedCase e26 ? Category(IfcObjectDefinitionEnum.IfcSlab, EntityPropertyPathEnum.IfcSlab_PredefinedType, e26.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e26.ObjectType, e26.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcSlabStandardCase:
-				return objDef is IfcSlabStandardCase e27 ? Category(IfcObjectDefinitionEnum.IfcSlabStandardCase, EntityPropertyPathEnum.IfcSlab_PredefinedType, e27.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e27.ObjectType, e27.Database) : MicroIfcTools.FullCategoryInfo.Null;
+				return objDef is IfcSlabStandardCase e27 ? Category(IfcObjectDefinitionEnum.IfcSlab, EntityPropertyPathEnum.IfcSlab_PredefinedType, e27.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e27.ObjectType, e27.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcStair:
 				return objDef is IfcStair e28 ? Category(IfcObjectDefinitionEnum.IfcStair, EntityPropertyPathEnum.IfcStair_PredefinedType, e28.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e28.ObjectType, e28.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcStairFlight:
@@ -189,7 +189,7 @@ namespace NotIfc.Ifc4
 			case IfcClassId.IfcWallElementedCase:
 				return objDef is IfcWallElementedCase e31 ? Category(IfcObjectDefinitionEnum.IfcWall, EntityPropertyPathEnum.IfcWall_PredefinedType, e31.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e31.ObjectType, e31.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcWallStandardCase:
-				return objDef is IfcWallStandardCase e32 ? Category(IfcObjectDefinitionEnum.IfcWallStandardCase, EntityPropertyPathEnum.IfcWall_PredefinedType, e32.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e32.ObjectType, e32.Database) : MicroIfcTools.FullCategoryInfo.Null;
+				return objDef is IfcWallStandardCase e32 ? Category(IfcObjectDefinitionEnum.IfcWall, EntityPropertyPathEnum.IfcWall_PredefinedType, e32.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e32.ObjectType, e32.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcWindow:
 				return objDef is IfcWindow e33 ? Category(IfcObjectDefinitionEnum.IfcWindow, EntityPropertyPathEnum.IfcWindow_PredefinedType, e33.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e33.ObjectType, e33.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcWindowStandardCase:
@@ -267,7 +267,7 @@ namespace NotIfc.Ifc4
 			case IfcClassId.IfcDamper:
 				return objDef is IfcDamper e64 ? Category(IfcObjectDefinitionEnum.IfcDamper, EntityPropertyPathEnum.IfcDamper_PredefinedType, e64.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e64.ObjectType, e64.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcElectricDistributionBoard:
-				return objDef is IfcElectricDistributionBoard e65 ? Category(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType, e65.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e65.ObjectType, e65.Database) : MicroIfcTools.FullCategoryInfo.Null;
+				return objDef is IfcElectricDistributionBoard e65 ? Category(IfcObjectDefinitionEnum.IfcDistributionBoard, EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType, e65.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e65.ObjectType, e65.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcElectricTimeControl:
 				return objDef is IfcElectricTimeControl e66 ? Category(IfcObjectDefinitionEnum.IfcElectricTimeControl, EntityPropertyPathEnum.IfcElectricTimeControl_PredefinedType, e66.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e66.ObjectType, e66.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcFlowMeter:
@@ -521,7 +521,7 @@ namespace NotIfc.Ifc4
 			case IfcClassId.IfcDamperType:
 				return objDef is IfcDamperType e171 ? Category(IfcObjectDefinitionEnum.IfcDamperType, EntityPropertyPathEnum.IfcDamper_PredefinedType, e171.PredefinedType, EntityPropertyPathEnum.IfcElementType_ElementType, e171.ElementType, e171.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcElectricDistributionBoardType:
-				return objDef is IfcElectricDistributionBoardType e172 ? Category(IfcObjectDefinitionEnum.IfcElectricDistributionBoardType, EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType, e172.PredefinedType, EntityPropertyPathEnum.IfcElementType_ElementType, e172.ElementType, e172.Database) : MicroIfcTools.FullCategoryInfo.Null;
+				return objDef is IfcElectricDistributionBoardType e172 ? Category(IfcObjectDefinitionEnum.IfcDistributionBoardType, EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType, e172.PredefinedType, EntityPropertyPathEnum.IfcElementType_ElementType, e172.ElementType, e172.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcElectricTimeControlType:
 				return objDef is IfcElectricTimeControlType e173 ? Category(IfcObjectDefinitionEnum.IfcElectricTimeControlType, EntityPropertyPathEnum.IfcElectricTimeControl_PredefinedType, e173.PredefinedType, EntityPropertyPathEnum.IfcElementType_ElementType, e173.ElementType, e173.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcFlowMeterType:

@@ -389,6 +389,7 @@ namespace NotIfc.Ifc4x3Add2
             // Property sets are imported before entity attributes, so attribute imports run later
             // against the same diff.
             RunPropertySetDefinitions(diff, db, instanceToType, categoryMap, ctx);
+            diff.ImportPredefinedTypes(categoryMap);
             RunEntityAttributes(diff, db ,instanceToType, categoryMap, ctx);
             return diff;
         }

@@ -48,7 +48,6 @@ namespace NotIfc.Ifc4x3Add2
 			case IfcClassId.IfcProduct:
 			case IfcClassId.IfcAnnotation:
 			case IfcClassId.IfcElement:
-			case IfcClassId.IfcBuiltElement:
 			case IfcClassId.IfcElementComponent:
 			case IfcClassId.IfcFeatureElement:
 			case IfcClassId.IfcFeatureElementAddition:
@@ -100,7 +99,6 @@ namespace NotIfc.Ifc4x3Add2
 			case IfcClassId.IfcProcedureType:
 			case IfcClassId.IfcTaskType:
 			case IfcClassId.IfcElementType:
-			case IfcClassId.IfcBuiltElementType:
 			case IfcClassId.IfcDistributionControlElementType:
 			case IfcClassId.IfcDistributionFlowElementType:
 			case IfcClassId.IfcEnergyConversionDeviceType:
@@ -123,6 +121,11 @@ namespace NotIfc.Ifc4x3Add2
 			case IfcClassId.IfcLaborResourceType:
 			case IfcClassId.IfcSubContractResourceType:
 				return MicroIfcTools.FullCategoryInfo.Null;
+			// IFC4.3 instantiates the built element and its type (IFC4's abstract building element).
+			case IfcClassId.IfcBuiltElement:
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcBuiltElement, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+			case IfcClassId.IfcBuiltElementType:
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcBuiltElementType, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcProject:
 				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcProject, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcProjectLibrary:
@@ -208,7 +211,7 @@ namespace NotIfc.Ifc4x3Add2
 			case IfcClassId.IfcWall:
 				return objDef is IfcWall e35 ? Category(IfcObjectDefinitionEnum.IfcWall, EntityPropertyPathEnum.IfcWall_PredefinedType, e35.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e35.ObjectType, e35.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcWallStandardCase:
-				return objDef is IfcWallStandardCase e36 ? Category(IfcObjectDefinitionEnum.IfcWallStandardCase, EntityPropertyPathEnum.IfcWall_PredefinedType, e36.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e36.ObjectType, e36.Database) : MicroIfcTools.FullCategoryInfo.Null;
+				return objDef is IfcWallStandardCase e36 ? Category(IfcObjectDefinitionEnum.IfcWall, EntityPropertyPathEnum.IfcWall_PredefinedType, e36.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e36.ObjectType, e36.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcWindow:
 				return objDef is IfcWindow e37 ? Category(IfcObjectDefinitionEnum.IfcWindow, EntityPropertyPathEnum.IfcWindow_PredefinedType, e37.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e37.ObjectType, e37.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcCivilElement:
@@ -286,7 +289,7 @@ namespace NotIfc.Ifc4x3Add2
 			case IfcClassId.IfcDistributionBoard:
 				return objDef is IfcDistributionBoard e68 ? Category(IfcObjectDefinitionEnum.IfcDistributionBoard, EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType, e68.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e68.ObjectType, e68.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcElectricDistributionBoard:
-				return objDef is IfcElectricDistributionBoard e69 ? Category(IfcObjectDefinitionEnum.IfcElectricDistributionBoard, EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType, e69.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e69.ObjectType, e69.Database) : MicroIfcTools.FullCategoryInfo.Null;
+				return objDef is IfcElectricDistributionBoard e69 ? Category(IfcObjectDefinitionEnum.IfcDistributionBoard, EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType, e69.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e69.ObjectType, e69.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcElectricTimeControl:
 				return objDef is IfcElectricTimeControl e70 ? Category(IfcObjectDefinitionEnum.IfcElectricTimeControl, EntityPropertyPathEnum.IfcElectricTimeControl_PredefinedType, e70.PredefinedType, EntityPropertyPathEnum.IfcObject_ObjectType, e70.ObjectType, e70.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcFlowMeter:
@@ -618,7 +621,7 @@ namespace NotIfc.Ifc4x3Add2
 			case IfcClassId.IfcDistributionBoardType:
 				return objDef is IfcDistributionBoardType e207 ? Category(IfcObjectDefinitionEnum.IfcDistributionBoardType, EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType, e207.PredefinedType, EntityPropertyPathEnum.IfcElementType_ElementType, e207.ElementType, e207.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcElectricDistributionBoardType:
-				return objDef is IfcElectricDistributionBoardType e208 ? Category(IfcObjectDefinitionEnum.IfcElectricDistributionBoardType, EntityPropertyPathEnum.IfcElectricDistributionBoard_PredefinedType, e208.PredefinedType, EntityPropertyPathEnum.IfcElementType_ElementType, e208.ElementType, e208.Database) : MicroIfcTools.FullCategoryInfo.Null;
+				return objDef is IfcElectricDistributionBoardType e208 ? Category(IfcObjectDefinitionEnum.IfcDistributionBoardType, EntityPropertyPathEnum.IfcDistributionBoard_PredefinedType, e208.PredefinedType, EntityPropertyPathEnum.IfcElementType_ElementType, e208.ElementType, e208.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcElectricTimeControlType:
 				return objDef is IfcElectricTimeControlType e209 ? Category(IfcObjectDefinitionEnum.IfcElectricTimeControlType, EntityPropertyPathEnum.IfcElectricTimeControl_PredefinedType, e209.PredefinedType, EntityPropertyPathEnum.IfcElementType_ElementType, e209.ElementType, e209.Database) : MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcFlowMeterType:
