@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Performance;
 using Teltazo.SolidsSharp.Surface;
 
