@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Teltazo.SolidsSharp.Brep;
+using Teltazo.SolidsSharp.BrepOperations;
+using Teltazo.SolidsSharp.Construction;
+using Teltazo.SolidsSharp.Core;
+
+namespace Obtevia.Tests.Teltazo;
+
+/// <summary>
+/// Job 35 (breps and booleans through IwPrimitiveCreation, IwMerge and the mass properties) and
+/// job 36 (kernel objects written and read back with ReadWriteUtils).
+/// </summary>
+public class BrepBooleanAndReadWriteTests
+{
+    /// <summary>An axis-aligned box with a corner at the origin point.</summary>
+    private static IwBrep MakeBox(IwVector3d corner, double length, double width, double height)
+    {
+        var brep = new IwBrep();
+        var creator = new IwPrimitiveCreation(brep.InfiniteRegion);
+        creator.CreateBox(length, width, height, new IwAxis2Placement(corner, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0)));
+        return brep;
+    }
+
+    private static (int Faces, int Edges, int Vertices) Topology(IwBrep brep)
+    {
+        var faces = new List<IwFace>();
+        var edges = new List<IwEdge>();
+        var vertices = new List<IwVertex>();
+        brep.GetFaces(faces);
+        brep.GetEdges(edges);
+        brep.GetVertices(vertices);
+        return (faces.Count, edges.Count, vertices.Count);
+    }
+
+    private static (double Area, double Volume) AreaAndVolume(IwBrep brep)
+    {
+        var behavior = new IwMassPropertyBehavior(1.0, 0.0, 0.0, 0.0, IwMassPropertyBehavior.EFaceAreaBehaviour.eSolidRegion);
+        brep.ComputePreciseProperties(1e-8, IwVector3d.Zero, behavior, false, out double area, out double volume,
+            out _, out _, new List<IwVector3d>());
+        return (area, volume);
+    }
+
+    private static List<IwVector3d> SortedVertexPoints(IwBrep brep)
+    {
+        var vertices = new List<IwVertex>();
+        brep.GetVertices(vertices);
+        return vertices.Select(v => v.Point).OrderBy(p => p.x).ThenBy(p => p.y).ThenBy(p => p.z).ToList();
+    }
+
+    [Fact]
+    public void ABoxIsAClosedSolidWithTheVolumeOfItsSides()
+    {
+        IwBrep box = MakeBox(new IwVector3d(1, 2, 3), 4, 5, 6);
+
+        Assert.True(box.IsManifoldSolid());
+        Assert.Equal((6, 12, 8), Topology(box));
+        var (area, volume) = AreaAndVolume(box);
+        Assert.Equal(120.0, volume, 6);
+        Assert.Equal(2.0 * (20 + 24 + 30), area, 6);
+    }
+
+    [Fact]
+    public void ABoxMinusABoxOverItsCornerHasTheExpectedVolumeAndTopology()
+    {
+        IwBrep target = MakeBox(new IwVector3d(0, 0, 0), 10, 10, 10);
+        IwBrep tool = MakeBox(new IwVector3d(5, 5, 5), 10, 10, 10);
+
+        IwBrep result;
+        using (var merge = new IwMerge(target, tool, target.Tolerance, IwMath.DegreesToRadians(20.0)))
+        {
+            merge.ManifoldBoolean(IwBooleanOperationType.Difference, out result);
+            merge.BooleanPostProcess(true);
+        }
+
+        Assert.NotNull(result);
+        Assert.True(result.IsManifoldSolid());
+        // The cube loses its corner octant: three L-shaped faces, three untouched faces and the
+        // three 5 x 5 faces of the tool's corner; 7 old and 7 new vertices; V - E + F = 2.
+        Assert.Equal((9, 21, 14), Topology(result));
+        var (area, volume) = AreaAndVolume(result);
+        Assert.Equal(1000.0 - 125.0, volume, 5);
+        Assert.Equal(600.0, area, 5);
+        Assert.Contains(SortedVertexPoints(result), p => p.DistanceBetween(new IwVector3d(5, 5, 5)) < 1e-6);
+        Assert.DoesNotContain(SortedVertexPoints(result), p => p.DistanceBetween(new IwVector3d(10, 10, 10)) < 1e-6);
+    }
+
+    [Fact]
+    public void ABrepWrittenWithReadWriteUtilsReadsBackEqual()
+    {
+        IwBrep box = MakeBox(new IwVector3d(-1, 0.5, 2), 3, 7, 2.5);
+
+        Assert.True(box.WriteToString(out string text));
+        IwBrep fromText = ReadWriteUtils.ReadFromString<IwBrep>(text);
+
+        using var stream = new MemoryStream();
+        using (var writer = new BinaryWriter(stream, System.Text.Encoding.UTF8, leaveOpen: true))
+        {
+            Assert.True(box.WriteBinary(writer));
+        }
+        stream.Position = 0;
+        IwBrep fromBinary;
+        using (var reader = new BinaryReader(stream))
+        {
+            fromBinary = ReadWriteUtils.ReadBinary<IwBrep>(reader);
+        }
+
+        foreach (IwBrep copy in new[] { fromText, fromBinary })
+        {
+            Assert.NotNull(copy);
+            Assert.Equal(Topology(box), Topology(copy));
+            Assert.Equal(box.Tolerance, copy.Tolerance, 12);
+            List<IwVector3d> expected = SortedVertexPoints(box);
+            List<IwVector3d> actual = SortedVertexPoints(copy);
+            for (int i = 0; i < expected.Count; i++)
+            {
+                Assert.True(expected[i].DistanceBetween(actual[i]) < 1e-12, $"vertex {i} moved");
+            }
+            Assert.Equal(AreaAndVolume(box).Volume, AreaAndVolume(copy).Volume, 9);
+        }
+    }
+}
