@@ -10,7 +10,7 @@ namespace Teltazo.SolidsSharp.Construction
     /// Settings for a curve blended through an ordered list of blend points. The list order is the
     /// order of the points along the curve.
     /// </summary>
-    public class IwBlendCurve
+    public partial class IwBlendCurve
     {
         public IwBlendCurve(IwCurve crCurve)
         {

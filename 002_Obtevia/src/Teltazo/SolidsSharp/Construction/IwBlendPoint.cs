@@ -9,7 +9,7 @@ namespace Teltazo.SolidsSharp.Construction
     /// One point of a blend curve, with the derivatives the curve should match there. Index 0 of
     /// m_vDerivs is the tangent, and later entries are higher-order derivatives.
     /// </summary>
-    public class IwBlendPoint
+    public partial class IwBlendPoint
     {
         /// <summary>
         /// The entries of rDerivs are copied into the point's own list, so later changes to rDerivs

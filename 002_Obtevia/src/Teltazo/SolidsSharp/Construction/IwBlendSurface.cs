@@ -1582,9 +1582,9 @@ namespace Teltazo.SolidsSharp.Construction
             }
 
             // Compute UV endpoint tangents
-            pSec1.EvaluateUV(0.0, 1, pos1, vStartDerivatives);
+            pSec1.EvaluateUV(0.0, 1, out pos1, vStartDerivatives);
             vUVTangents.Add(vStartDerivatives[0]);
-            pSec1.EvaluateUV(1.0, 1, pos2, vEndDerivatives);
+            pSec1.EvaluateUV(1.0, 1, out pos2, vEndDerivatives);
             vUVTangents.Add(vEndDerivatives[0]);
 
             IwCurve pUVCurve = pSec1.m_pUVCurve;
@@ -1641,7 +1641,7 @@ namespace Teltazo.SolidsSharp.Construction
                     pSec1.Evaluate(dP1, 0, out pos1, vStartDerivatives);
                     vCrossCurvePoints.Add(pos1);
 
-                    pSec1.EvaluateUV(dP1, 0, pos2, vEndDerivatives);
+                    pSec1.EvaluateUV(dP1, 0, out pos2, vEndDerivatives);
                     vCrossCurvePoints2.Add(pos2);
                 }
 
@@ -2616,10 +2616,10 @@ namespace Teltazo.SolidsSharp.Construction
                     {
                         var vSections = new List<IwBlendSection>();
                         IwBlendSection pSection1 = null;
-                        my_stepoff_n_trim_surface(pSurface, eSide, true, dStepOffDist, dTolerance, pSection1);
+                        my_stepoff_n_trim_surface(pSurface, eSide, true, dStepOffDist, dTolerance, out pSection1);
                         pSection1.CrossBoundaryType = eCrossBoundaryType;
                         IwBlendSection pSection2 = null;
-                        my_stepoff_n_trim_surface(pOtherSurf, eOtherSide, false, dStepOffDist, dTolerance, pSection2);
+                        my_stepoff_n_trim_surface(pOtherSurf, eOtherSide, false, dStepOffDist, dTolerance, out pSection2);
                         pSection2.CrossBoundaryType = eCrossBoundaryType;
                         vSections.Add(pSection1);
                         vSections.Add(pSection2);

@@ -7,7 +7,7 @@ namespace Teltazo.SolidsSharp.Construction
     /// <summary>
     /// Curve on a surface that also holds a tangent direction type and start and end tangents.
     /// </summary>
-    public class IwTangentField : IwCrvOnSurf
+    public partial class IwTangentField : IwCrvOnSurf
     {
         private IwTangentDirType m_tangentFieldType;
         private IwVector3d m_vStartTangent;
