@@ -109,8 +109,7 @@ namespace Teltazo.SolidsSharp.Construction
                     {
                         pCurve2 = crCurves[j];
 
-                        using Obtevia.CollectionPool<IwVector3d, IwVector3d[]>.Checkout projectionPlanes =
-                             Obtevia.ObjectPool.Checkout(new IwVector3d[] { m_vPlaneNormal });
+                        IwVector3d[] projectionPlanes = { m_vPlaneNormal };
                         // Intersections are taken in projection onto the plane with normal
                         // m_vPlaneNormal, so curves that only cross in the view still split each
                         // other.
@@ -119,7 +118,7 @@ namespace Teltazo.SolidsSharp.Construction
                             IwSolverOperationType.ProjectedIntersect,
                             1e-05,
                             null,
-                            projectionPlanes.Value,
+                            projectionPlanes,
                             IwSolutionRequestedType.All, solutionList);
 
                         for (int k = 0; k < solutionList.Count; k++)

@@ -526,7 +526,7 @@ namespace Teltazo.SolidsSharp.Construction
 
 				bool bDoMinSide = true;
 				ReplaceSurfaceEdge(dTolerance, pSplit1.GetSplineRepresentation(), eParam, bDoMinSide, pBlendMin, vReplaced);
-				ArrayListUtils.Append(rStepBackSurfaces, vReplaced);
+				ArrayListUtils.Append<IwBSplineSurface, IwBSplineSurface, IwSurface>(rStepBackSurfaces, vReplaced);
 
 				// other end hasn't got a step back so its straight forward.
 				if (!bFindMax) 
@@ -544,7 +544,7 @@ namespace Teltazo.SolidsSharp.Construction
 				rStepBackSurfaces.Add(pSplit1.GetSplineRepresentation());
 				bool bDoMinSide = false;
 				ReplaceSurfaceEdge(dTolerance, pSplit2.GetSplineRepresentation(), eParam, bDoMinSide, pBlendMax, vReplaced);
-				ArrayListUtils.Append(rStepBackSurfaces, vReplaced);
+				ArrayListUtils.Append<IwBSplineSurface, IwBSplineSurface, IwSurface>(rStepBackSurfaces, vReplaced);
 			}
 		}
 

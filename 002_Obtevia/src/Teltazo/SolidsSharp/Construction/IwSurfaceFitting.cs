@@ -59,8 +59,7 @@ namespace Teltazo.SolidsSharp.Construction
 
       // One pooled result list is reused for every solve, so each check reads only results[0]
       // right after its own solve.
-      using var solutionChk = ObjectPool.CheckoutList<IwSolution>(5);
-      var results = solutionChk.Result;
+      using var solutionChk = ObjectPool.CheckoutList<IwSolution>(5, out var results);
 
       var minParams = new IwVector3d(0, 0, 0);
       // Blend-section and position-curve tests use three times PointTolerance, e.g. 0.01 becomes

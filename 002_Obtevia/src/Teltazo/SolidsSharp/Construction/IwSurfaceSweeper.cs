@@ -1437,7 +1437,7 @@ namespace Teltazo.SolidsSharp.Construction
 									false, rMappedSweepToRailParameters, ppSkinnedSurfaces, out pSweptSurface,default);
 							} else
 							{
-								if (IwBSplineSurface.CreateRailsSweeperSurface(new List<IwBSplineCurve>() ,pSweptProfiles,out pSweptSurface,null)!= IwAlgorithmMsgs.Success_Msg)
+								if (IwBSplineSurface.CreateRailsSweeperSurface(new List<IwBSplineCurve>() ,pSweptProfiles,out pSweptSurface,null)!= IwStatus.Success)
 									{
 										IwAssert.Fails();
 										return;

@@ -464,7 +464,7 @@ namespace Teltazo.SolidsSharp.Construction
 				if (pFace.IsDisposed)
 					continue;
 
-				IwTopoTrimError eTrim;
+				IwStatus eTrim;
 				try
 				{
 					eTrim = pFace.CreateTrimCurvesWithError(
@@ -477,7 +477,7 @@ namespace Teltazo.SolidsSharp.Construction
 						out _ /*dLargestParametricSpaceError*/,
 						out _ /*dLargestModelSpaceError*/,
 						out _ /*dRecommended3DTolerance*/);
-					if (eTrim != IwTopoTrimError.NoTrimError)
+					if (eTrim != IwStatus.Success)
 					{
 						//Invalid get rid of the face as it is probably a sliver.
 						badFaces.Add(pFace);

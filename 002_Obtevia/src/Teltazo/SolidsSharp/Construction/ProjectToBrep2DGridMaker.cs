@@ -142,9 +142,8 @@ namespace Teltazo.SolidsSharp.Construction
             isctNorms.Clear();
             // The solution list is borrowed from a pool and handed back when the using block ends,
             // so no reference to it may outlive this method.
-            using (CollectionPool<IwSolution, List<IwSolution>>.Checkout pvSolnIx = Obtevia.ObjectPool.CheckoutList<IwSolution>())
+            using (Obtevia.ObjectPool.CheckoutList<IwSolution>(8, out List<IwSolution> pSolnIx))
             {
-                List<IwSolution> pSolnIx = pvSolnIx.Value;
                 // All intersections over the circle's full natural interval are requested, at the
                 // brep's own tolerance.
                 IwTopologySolver.BrepCurveSolve(pBrep, circle, circle.NaturalInterval, IwSolverOperationType.Intersect, IwSolutionRequestedType.All, pBrep.Tolerance, 1.7976931348623158e+307, null, pSolnIx);
@@ -294,20 +293,20 @@ namespace Teltazo.SolidsSharp.Construction
             IwVector3d[] pNewDir = new IwVector3d[1];
             pNewDir[0] = projVector;
 
-            using (var soln = Obtevia.ObjectPool.CheckoutList<IwSolution>())
+            using (Obtevia.ObjectPool.CheckoutList<IwSolution>(4, out List<IwSolution> soln))
             {
                 // A single ray-fire solution is requested, so only the first hit along projVector
                 // seeds the grid.
-                IwTopologySolver.BrepPointSolve(m_projBrep, testPoint, IwSolverOperationType.RayFire, IwSolutionRequestedType.Single, m_projBrep.Tolerance, 1.7976931348623158e+307, pNewDir, soln.Value);
+                IwTopologySolver.BrepPointSolve(m_projBrep, testPoint, IwSolverOperationType.RayFire, IwSolutionRequestedType.Single, m_projBrep.Tolerance, 1.7976931348623158e+307, pNewDir, soln);
                 // Check if there were no solutions returned
-                if (soln.Value.Count == 0)
+                if (soln.Count == 0)
                 {
                     // With no hit there is no seed point, so the grid is left as passed in.
                     return IwStatus.Error;
                 }
 
                 // "Soln" has the result
-                my_get_point_normal_from_sol(soln.Value[0], out IwVector3d rPnt, out IwVector3d rNormal);
+                my_get_point_normal_from_sol(soln[0], out IwVector3d rPnt, out IwVector3d rNormal);
                 // The fill starts at the chosen grid index from the projected point and its
                 // surface normal.
                 if (FlowFillGrid(rPnt, rNormal, lUStartIx, lVStartIx, rGrid2DPoints, rGrid2DNormals) != IwStatus.Success)
