@@ -221,7 +221,7 @@ namespace Teltazo.SolidsSharp.Construction
         /// the stations (slopes from the neighbouring stations), as Bezier pieces in u; v is made
         /// of lPieces Bezier pieces of degree lVDegree over [0, 1].
         /// </summary>
-        private static IwBSplineSurface HermiteSkin(List<double> stations, List<IwVector3d[]> rows, List<double[]> weights, int lVDegree, int lPieces)
+        internal static IwBSplineSurface HermiteSkin(List<double> stations, List<IwVector3d[]> rows, List<double[]> weights, int lVDegree, int lPieces)
         {
             int n = stations.Count;
             int lRow = rows[0].Length;

@@ -629,7 +629,7 @@ namespace Teltazo.SolidsSharp.Construction
 													pOrigSurface,
 													uvBinormal,
 													dTolerance,
-													pNewTanfield);
+													out pNewTanfield);
 				vChSurfaces.Add(pNewTanfield);
 
 				// Small B-spline boundaries are rebuilt with 30 control points. Larger ones are
@@ -663,7 +663,7 @@ namespace Teltazo.SolidsSharp.Construction
 												pOrigSurface,
 												uvBinormal,
 												dTolerance,
-												pNewTanfield);
+												out pNewTanfield);
 				vChSurfaces.Add(pNewTanfield);
 
 				if (my_fixup_curve(pIsoCurve, out pSmoothCurve))
@@ -696,7 +696,7 @@ namespace Teltazo.SolidsSharp.Construction
 															pOrigSurface,
 															uvBinormal,
 															dTolerance,
-															pNewTanfield);
+															out pNewTanfield);
 				vChSurfaces.Add(pNewTanfield);
 
 				if (my_fixup_curve(pIsoCurve, out pSmoothCurve))
@@ -727,7 +727,7 @@ namespace Teltazo.SolidsSharp.Construction
 															pOrigSurface,
 															uvBinormal,
 															dTolerance,
-															pNewTanfield);
+															out pNewTanfield);
 				vChSurfaces.Add(pNewTanfield);
 
 				if (my_fixup_curve(pIsoCurve, out pSmoothCurve))

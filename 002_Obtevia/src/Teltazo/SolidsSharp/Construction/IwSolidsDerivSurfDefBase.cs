@@ -69,7 +69,7 @@ namespace Teltazo.SolidsSharp.Construction
         }
     }
 
-    public class IwDerivSurfDefinition
+    public partial class IwDerivSurfDefinition
     {
         public int                    m_lNumSamples;
         public double                 m_dAngleTolerance;
