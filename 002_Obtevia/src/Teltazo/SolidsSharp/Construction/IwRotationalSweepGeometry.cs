@@ -9,7 +9,7 @@ namespace Teltazo.SolidsSharp.Construction
     //****************************************************************************
     //**** IwRotationalSweepGeometry
     //****************************************************************************
-    public class IwRotationalSweepGeometry : IwSweepGeometryCreation
+    public partial class IwRotationalSweepGeometry : IwSweepGeometryCreation
     {
         /// <summary>
         /// Rotation centre; together with m_sAxis it defines the sweep axis line.

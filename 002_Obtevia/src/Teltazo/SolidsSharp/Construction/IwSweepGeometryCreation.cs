@@ -10,7 +10,7 @@ namespace Teltazo.SolidsSharp.Construction
     /// Hooks that build the geometry a sweep needs: a vertex becomes a curve or point, an edge
     /// becomes a surface or curve, and a face becomes a surface, each with its tolerance.
     /// </summary>
-    public abstract class IwSweepGeometryCreation
+    public abstract partial class IwSweepGeometryCreation
     {
         internal bool m_bMakeAnalytics;
 

@@ -9,7 +9,7 @@ namespace Teltazo.SolidsSharp.Construction
       /// <summary>
       /// This class provides a translational sweeping transformation.
       /// </summary>
-      public class IwTranslationalSweepGeometry : IwSweepGeometryCreation
+      public partial class IwTranslationalSweepGeometry : IwSweepGeometryCreation
       {
             #region Member Fields
 
