@@ -7,7 +7,7 @@ using Teltazo.SolidsSharp.Surface;
 
 namespace Teltazo.SolidsSharp.Construction
 {
-    public class IwNRailSweeper : IwSurfaceSweeper
+    public partial class IwNRailSweeper : IwSurfaceSweeper
     {
 
         private int m_lProfileContinuity;

@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Teltazo.SolidsSharp.Construction
 {
-	public class IwSurfaceSweeper : IwAdvancedSurfacing
+	public partial class IwSurfaceSweeper : IwAdvancedSurfacing
 	{
 		public IwVector3d m_vRotationAxis;
 		public IwSweepRail m_pLeftRail;
@@ -1275,7 +1275,7 @@ namespace Teltazo.SolidsSharp.Construction
 							m_d3DTolerance, out bool isCoincidence, ref solution);
 						bool continuity_check = true;
 						if (isCoincidence)
-							CheckContinuity(crv, pFirstIteration, continuity_check);
+							CheckContinuity(crv, pFirstIteration, out continuity_check);
 						
 						if (!isCoincidence || !continuity_check)
 						{
