@@ -243,9 +243,9 @@ private static void my_get_control_column(List<IwVector3d> rControlPts, int lNum
 			rTanArray1.Reverse();
 		}
 		IwVector3d rRefTan = default(IwVector3d);
-		my_compute_column_plane_normal(rTanArray1, lCount, rRefTan);
+		my_compute_column_plane_normal(rTanArray1, lCount, out rRefTan);
 		IwVector3d rTanVec = default(IwVector3d);
-		my_compute_column_plane_normal(rArray2, lCount, rTanVec);
+		my_compute_column_plane_normal(rArray2, lCount, out rTanVec);
 		bool bParallel = false;
 		// The row planes are compared with a loose tolerance of 0.1. Only when they are nearly
 		// parallel are further rows adjusted; otherwise only the first inner row is changed.
