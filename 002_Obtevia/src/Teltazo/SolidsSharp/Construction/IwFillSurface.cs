@@ -526,7 +526,7 @@ namespace Teltazo.SolidsSharp.Construction
 
 				bool bDoMinSide = true;
 				ReplaceSurfaceEdge(dTolerance, pSplit1.GetSplineRepresentation(), eParam, bDoMinSide, pBlendMin, vReplaced);
-				ArrayListUtils.Append(rStepBackSurfaces, vReplaced);
+				ArrayListUtils.Append<IwBSplineSurface, IwBSplineSurface, IwSurface>(rStepBackSurfaces, vReplaced);
 
 				// other end hasn't got a step back so its straight forward.
 				if (!bFindMax) 
@@ -544,7 +544,7 @@ namespace Teltazo.SolidsSharp.Construction
 				rStepBackSurfaces.Add(pSplit1.GetSplineRepresentation());
 				bool bDoMinSide = false;
 				ReplaceSurfaceEdge(dTolerance, pSplit2.GetSplineRepresentation(), eParam, bDoMinSide, pBlendMax, vReplaced);
-				ArrayListUtils.Append(rStepBackSurfaces, vReplaced);
+				ArrayListUtils.Append<IwBSplineSurface, IwBSplineSurface, IwSurface>(rStepBackSurfaces, vReplaced);
 			}
 		}
 
@@ -629,7 +629,7 @@ namespace Teltazo.SolidsSharp.Construction
 													pOrigSurface,
 													uvBinormal,
 													dTolerance,
-													pNewTanfield);
+													out pNewTanfield);
 				vChSurfaces.Add(pNewTanfield);
 
 				// Small B-spline boundaries are rebuilt with 30 control points. Larger ones are
@@ -663,7 +663,7 @@ namespace Teltazo.SolidsSharp.Construction
 												pOrigSurface,
 												uvBinormal,
 												dTolerance,
-												pNewTanfield);
+												out pNewTanfield);
 				vChSurfaces.Add(pNewTanfield);
 
 				if (my_fixup_curve(pIsoCurve, out pSmoothCurve))
@@ -696,7 +696,7 @@ namespace Teltazo.SolidsSharp.Construction
 															pOrigSurface,
 															uvBinormal,
 															dTolerance,
-															pNewTanfield);
+															out pNewTanfield);
 				vChSurfaces.Add(pNewTanfield);
 
 				if (my_fixup_curve(pIsoCurve, out pSmoothCurve))
@@ -727,7 +727,7 @@ namespace Teltazo.SolidsSharp.Construction
 															pOrigSurface,
 															uvBinormal,
 															dTolerance,
-															pNewTanfield);
+															out pNewTanfield);
 				vChSurfaces.Add(pNewTanfield);
 
 				if (my_fixup_curve(pIsoCurve, out pSmoothCurve))
