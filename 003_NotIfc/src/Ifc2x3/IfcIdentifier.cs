@@ -12,7 +12,7 @@ namespace NotIfc.Ifc2x3
     /// This is an inline IFC class
     /// There should be exactly one instance of this class for every different value.
     /// The constructors are non-public, instead static methods Spawn should be used.
-    public sealed class IfcIdentifier: IfcBase, IIfcInline, IEquatable<IIfcBase>, IIfcSimpleValue
+    public sealed class IfcIdentifier: IfcBase, IIfcInline, IEquatable<IIfcBase>, IIfcSimpleValue, IString
     {
         # region Attributes
         

@@ -11,7 +11,7 @@ namespace NotIfc.Ifc2x3
     /// This is an inline IFC class
     /// There should be exactly one instance of this class for every different value.
     /// The constructors are non-public, instead static methods Spawn should be used.
-    public sealed class IfcIlluminanceMeasure: IfcBase, IIfcInline, IEquatable<IIfcBase>, IIfcDerivedMeasureValue
+    public sealed class IfcIlluminanceMeasure: IfcBase, IIfcInline, IEquatable<IIfcBase>, IIfcDerivedMeasureValue, IReal
     {
         # region Attributes
         

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc2x3
 /// <summary>
 /// <p>The actual type shall be compatible with the type DOUBLE.</p><p>Set of expressions.</p>
 /// </summary>
-public sealed class IfcLinearMomentMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue {
+public sealed class IfcLinearMomentMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal {
 
 	public readonly double Value;
 

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc2x3
 /// <summary>
 /// <p>The actual type of the IfcLogical shall be a TRUE, FALSE or UNKNOWN data type.  TRUE represents that the condition is satisfied; FALSE represents that the condition is not satisfied; and UNKNOWN represents the case in which it has not been determined by the means available of whether the condition is satisfied or not.</p>
 /// </summary>
-public sealed class IfcLogical : IfcBase, IIfcInline, IIfcSimpleValue {
+public sealed class IfcLogical : IfcBase, IIfcInline, IIfcSimpleValue, ILogical {
 
 	public readonly LOGICAL Value;
 

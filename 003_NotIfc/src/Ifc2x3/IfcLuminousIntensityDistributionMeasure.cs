@@ -7,7 +7,7 @@ namespace NotIfc.Ifc2x3
 /// <summary>
 /// <p>The actual shall be compatible with the type REAL.</p><p>Set of expressions.</p>
 /// </summary>
-public sealed class IfcLuminousIntensityDistributionMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue {
+public sealed class IfcLuminousIntensityDistributionMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal {
 
 	public readonly double Value;
 

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc2x3
 /// <summary>
 /// <p>The actual type shall be compatible with the type REAL.</p><p>Set of expressions.</p>
 /// </summary>
-public sealed class IfcLuminousIntensityMeasure : IfcBase, IIfcInline, IIfcMeasureValue {
+public sealed class IfcLuminousIntensityMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IReal {
 
 	public readonly double Value;
 

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4 {
   /// Wraps one non-negative length so it can be stored, shared and written like any other entry in
   /// the database.
   /// </summary>
-  public sealed class IfcNonNegativeLengthMeasure : IfcBase, IIfcInline, IIfcMeasureValue {
+  public sealed class IfcNonNegativeLengthMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IReal {
     public readonly double Value;
     public override IfcClassId ClassId() => IfcClassId.IfcNonNegativeLengthMeasure;
     public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcNonNegativeLengthMeasure;

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4 {
   /// <summary>
   /// Wraps one ratio that must lie in the closed range from 0 to 1.
   /// </summary>
-  public sealed class IfcNormalisedRatioMeasure : IfcBase, IIfcInline, IIfcColourOrFactor, IIfcMeasureValue, IIfcSizeSelect {
+  public sealed class IfcNormalisedRatioMeasure : IfcBase, IIfcInline, IIfcColourOrFactor, IIfcMeasureValue, IIfcSizeSelect, IReal {
     public readonly double Value;
     public override IfcClassId ClassId() => IfcClassId.IfcNormalisedRatioMeasure;
     public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcNormalisedRatioMeasure;

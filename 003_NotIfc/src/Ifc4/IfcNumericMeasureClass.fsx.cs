@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4 {
   /// <summary>
   /// Wraps a plain number with no range limit.
   /// </summary>
-  public sealed class IfcNumericMeasure : IfcBase, IIfcInline, IIfcMeasureValue {
+  public sealed class IfcNumericMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IReal {
     public readonly double Value;
     public override IfcClassId ClassId() => IfcClassId.IfcNumericMeasure;
     public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcNumericMeasure;

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4 {
   /// <summary>
   /// Wraps a parameter value; it can be used as a trimming select.
   /// </summary>
-  public sealed class IfcParameterValue : IfcBase, IIfcInline, IIfcMeasureValue, IIfcTrimmingSelect {
+  public sealed class IfcParameterValue : IfcBase, IIfcInline, IIfcMeasureValue, IIfcTrimmingSelect, IReal {
     public readonly double Value;
     public override IfcClassId ClassId() => IfcClassId.IfcParameterValue;
     public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcParameterValue;

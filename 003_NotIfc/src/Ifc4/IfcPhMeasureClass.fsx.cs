@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4 {
   /// <summary>
   /// Wraps a pH value, which must lie between 0 and 14 inclusive.
   /// </summary>
-  public sealed class IfcPHMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue {
+  public sealed class IfcPHMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal {
     public readonly double Value;
     public override IfcClassId ClassId() => IfcClassId.IfcPHMeasure;
     public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcPHMeasure;

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4 {
   /// <summary>
   /// Wraps a force per area value with no range limit.
   /// </summary>
-  public sealed class IfcPlanarForceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue {
+  public sealed class IfcPlanarForceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal {
     public readonly double Value;
     public override IfcClassId ClassId() => IfcClassId.IfcPlanarForceMeasure;
     public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcPlanarForceMeasure;

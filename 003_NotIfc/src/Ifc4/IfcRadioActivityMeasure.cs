@@ -5,7 +5,7 @@ using System.Linq;
 namespace NotIfc.Ifc4
 {
     //ENTITY
-    public sealed class IfcRadioActivityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
+    public sealed class IfcRadioActivityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         //ATTRIBUTE System.Double
         public readonly double Value;

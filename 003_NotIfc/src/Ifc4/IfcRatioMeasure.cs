@@ -5,7 +5,7 @@ using System.Linq;
 namespace NotIfc.Ifc4
 {
     //ENTITY
-    public sealed class IfcRatioMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IIfcTimeOrRatioSelect, IIfcSizeSelect
+    public sealed class IfcRatioMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IIfcTimeOrRatioSelect, IIfcSizeSelect, IReal
     {
         //ATTRIBUTE System.Double
         public readonly double Value;

@@ -5,7 +5,7 @@ using System.Linq;
 namespace NotIfc.Ifc4
 {
     //ENTITY
-    public sealed class IfcReal : IfcBase, IIfcInline, IIfcSimpleValue
+    public sealed class IfcReal : IfcBase, IIfcInline, IIfcSimpleValue, IReal
     {
         //ATTRIBUTE System.Double
         public readonly double Value;

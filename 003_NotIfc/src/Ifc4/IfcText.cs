@@ -10,7 +10,7 @@ namespace NotIfc.Ifc4
 	/// Text value wrapping the id of a string held in the model database. Instances are shared:
 	/// Spawn returns the existing one for the same string id.
 	/// </summary>
-	public sealed class IfcText : IfcBase, IIfcInline, IEquatable<IIfcBase>, IIfcSimpleValue
+	public sealed class IfcText : IfcBase, IIfcInline, IEquatable<IIfcBase>, IIfcSimpleValue, IString
 	{
 		public readonly IfcId Value;
 		public string String => Database.GetString(Value);

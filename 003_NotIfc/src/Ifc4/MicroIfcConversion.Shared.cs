@@ -397,8 +397,9 @@ namespace NotIfc.Ifc4
             {
                 foreach ((QGuid guid, ObjectId oId) in Declarations.GetEnumerator())
                 {
-                    // Projects are always in scope; the filter does not apply to them.
-                    if (oId.IsOfType(IfcObjectDefinitionEnum.IfcProject))
+                    // Projects are always in scope; the filter does not apply to them. IsOfType only
+                    // answers for descendants, so the project itself is matched by its own value.
+                    if (oId.AsIfcObjectDefinitionEnum == IfcObjectDefinitionEnum.IfcProject || oId.IsOfType(IfcObjectDefinitionEnum.IfcProject))
                     {
                         _exportScope.Add(guid);
                     }

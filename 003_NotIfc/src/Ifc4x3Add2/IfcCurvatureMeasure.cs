@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Immutable derived measure holding one double. Instances are shared: Spawn returns any stored
     /// instance with the same value instead of adding a duplicate.
     /// </summary>
-    public sealed class IfcCurvatureMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
+    public sealed class IfcCurvatureMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
 

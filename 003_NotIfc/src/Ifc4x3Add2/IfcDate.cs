@@ -11,7 +11,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Date value kept as the id of a stored string, not as the text itself. Instances are shared
     /// through Spawn.
     /// </summary>
-    public sealed class IfcDate : IfcBase, IIfcInline, IIfcSimpleValue
+    public sealed class IfcDate : IfcBase, IIfcInline, IIfcSimpleValue, IString
     {
         public readonly IfcId Value;
 

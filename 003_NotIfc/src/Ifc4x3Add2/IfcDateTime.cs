@@ -11,7 +11,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Date-time value kept as the id of a stored string. Instances are deduplicated by string id
     /// through Spawn.
     /// </summary>
-    public sealed class IfcDateTime : IfcBase, IIfcInline, IIfcSimpleValue
+    public sealed class IfcDateTime : IfcBase, IIfcInline, IIfcSimpleValue, IString
     {
         public readonly IfcId Value;
 

@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
     /// <summary>
     /// Descriptive measure holding the id of a stored string. It also serves as a size select.
     /// </summary>
-    public sealed class IfcDescriptiveMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IIfcSizeSelect
+    public sealed class IfcDescriptiveMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IIfcSizeSelect, IString
     {
         public readonly IfcId Value;
 

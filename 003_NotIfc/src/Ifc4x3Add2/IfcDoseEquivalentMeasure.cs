@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Derived measure holding one double. Equal values are shared through Spawn instead of being
     /// stored twice.
     /// </summary>
-    public sealed class IfcDoseEquivalentMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
+    public sealed class IfcDoseEquivalentMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
 

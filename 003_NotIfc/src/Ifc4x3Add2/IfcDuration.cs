@@ -10,7 +10,7 @@ namespace NotIfc.Ifc4x3Add2
     /// <summary>
     /// Duration kept as the id of a stored string. It also serves as a time-or-ratio select.
     /// </summary>
-    public sealed class IfcDuration : IfcBase, IIfcInline, IIfcSimpleValue, IIfcTimeOrRatioSelect
+    public sealed class IfcDuration : IfcBase, IIfcInline, IIfcSimpleValue, IIfcTimeOrRatioSelect, IString
     {
         public readonly IfcId Value;
 

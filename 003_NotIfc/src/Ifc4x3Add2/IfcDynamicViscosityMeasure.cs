@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// Value record for one double, stored once per database and found again by content. It
 	/// references no other record and is never an add-on.
 	/// </summary>
-	public sealed class IfcDynamicViscosityMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline {
+	public sealed class IfcDynamicViscosityMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline, IReal {
 		public readonly double Value;
 
 		public override IfcClassId ClassId() {

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// Holds one double capacitance value, kept once per database and looked up by content. It
 	/// references nothing and adds on to nothing.
 	/// </summary>
-	public sealed class IfcElectricCapacitanceMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline {
+	public sealed class IfcElectricCapacitanceMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline, IReal {
 		public readonly double Value;
 
 		public override IfcClassId ClassId() {

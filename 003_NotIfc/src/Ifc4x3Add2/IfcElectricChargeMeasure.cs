@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// Holds a single double charge value, stored once per database and matched by content. It
 	/// holds no references to other records.
 	/// </summary>
-	public sealed class IfcElectricChargeMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline {
+	public sealed class IfcElectricChargeMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline, IReal {
 		public readonly double Value;
 
 		public override IfcClassId ClassId() {

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// Holds a single double conductance value. Each value is stored once per database and found by
 	/// content, and the record points at nothing else.
 	/// </summary>
-	public sealed class IfcElectricConductanceMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline {
+	public sealed class IfcElectricConductanceMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline, IReal {
 		public readonly double Value;
 
 		public override IfcClassId ClassId() {

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// Unlike the other measures here, this is a base measure value, not a derived one. It holds a
 	/// single double, stored once per database.
 	/// </summary>
-	public sealed class IfcElectricCurrentMeasure : IfcBase, IIfcMeasureValue, IIfcInline {
+	public sealed class IfcElectricCurrentMeasure : IfcBase, IIfcMeasureValue, IIfcInline, IReal {
 		public readonly double Value;
 
 		public override IfcClassId ClassId() {

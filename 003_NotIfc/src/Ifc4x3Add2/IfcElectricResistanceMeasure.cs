@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// Holds a single double resistance value, stored once per database and matched by content. It
 	/// has no references and no add-ons.
 	/// </summary>
-	public sealed class IfcElectricResistanceMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline {
+	public sealed class IfcElectricResistanceMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline, IReal {
 		public readonly double Value;
 
 		public override IfcClassId ClassId() {

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// Holds a single double voltage value, stored once per database and matched by content. It
 	/// references no other record.
 	/// </summary>
-	public sealed class IfcElectricVoltageMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline {
+	public sealed class IfcElectricVoltageMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline, IReal {
 		public readonly double Value;
 
 		public override IfcClassId ClassId() {

@@ -6,7 +6,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// <summary>
 	/// Holds a single double energy value, stored once per database and compared by content.
 	/// </summary>
-	public sealed class IfcEnergyMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline {
+	public sealed class IfcEnergyMeasure : IfcBase, IIfcDerivedMeasureValue, IIfcInline, IReal {
 		public readonly double Value;
 
 		public override IfcClassId ClassId() {

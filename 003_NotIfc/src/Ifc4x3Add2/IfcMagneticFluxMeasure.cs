@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="IfcMagneticFluxMeasure0">A measure of magnetic flux.</para>
 	/// <para _locid="notes"><i>IFC Specification: </i>Values are in webers (volt seconds, equivalently joules per ampere).</para>
 	/// </summary>
-	public sealed class IfcMagneticFluxMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
+	public sealed class IfcMagneticFluxMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcMagneticFluxMeasure; }

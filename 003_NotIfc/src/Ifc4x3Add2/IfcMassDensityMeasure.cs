@@ -10,7 +10,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="homogeneity">For a homogenous solid, the ratio of the total mass to the total volume. For a non-homogenous solid, the limit of the ratio of mass to volume for volume tending to zero around a point.</para>
 	/// <para _locid="notes"><i>IFC Specification: </i>Values are in kg per cubic metre.</para>
 	/// </summary>
-	public sealed class IfcMassDensityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
+	public sealed class IfcMassDensityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcMassDensityMeasure; }

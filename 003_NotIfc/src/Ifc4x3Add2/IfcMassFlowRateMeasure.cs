@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="IfcMassFlowRateMeasure0">A measure of mass per time interval. The number of units of mass that pass a given point per unit of time.</para>
 	/// <para _locid="notes"><i>IFC Specification: </i>Values are in kg per sec.</para>
 	/// </summary>
-	public sealed class IfcMassFlowRateMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
+	public sealed class IfcMassFlowRateMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcMassFlowRateMeasure; }

@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="IfcMassMeasure0">A measure of mass [m].</para>
 	/// <para _locid="notes"><i>IFC Specification: </i>Values are in kg.</para>
 	/// </summary>
-	public sealed class IfcMassMeasure : IfcBase, IIfcInline, IIfcMeasureValue
+	public sealed class IfcMassMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IReal
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcMassMeasure; }

@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="IfcMassPerLengthMeasure0">A measure of the mass (weight) per unit length (tex), useful for expressing textile weight as grams per kilometre.</para>
 	/// <para _locid="notes"><i>IFC Specification: </i>Values are in kg per m.</para>
 	/// </summary>
-	public sealed class IfcMassPerLengthMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
+	public sealed class IfcMassPerLengthMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcMassPerLengthMeasure; }

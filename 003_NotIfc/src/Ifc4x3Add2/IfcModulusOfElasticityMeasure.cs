@@ -10,7 +10,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="modulusofelasticity">In terms of axial stress and linear strain, it is expressed as the ratio of the unit stress Sigma to the unit longitudinal strain epsilon1.</para>
 	/// <para _locid="notes"><i>IFC Specification: </i>Values are in Pascals (Newtons per square metre).</para>
 	/// </summary>
-	public sealed class IfcModulusOfElasticityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
+	public sealed class IfcModulusOfElasticityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcModulusOfElasticityMeasure; }

@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="IfcModulusOfLinearSubgradeReactionMeasure0">A measure of the translational stiffness of a spring used to simulate soil.</para>
 	/// <para _locid="definition">It expresses the ratio between pressure exerted at a point on a surface and the settlement (i.e., the depth of penetration into the surface) at that point.</para>
 	/// </summary>
-	public sealed class IfcModulusOfLinearSubgradeReactionMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcModulusOfTranslationalSubgradeReactionSelect
+	public sealed class IfcModulusOfLinearSubgradeReactionMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcModulusOfTranslationalSubgradeReactionSelect, IReal
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcModulusOfLinearSubgradeReactionMeasure; }

@@ -9,7 +9,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// <para _locid="IfcModulusOfRotationalSubgradeReactionMeasure0">A measure of the rotational stiffness of a spring used to simulate soil.</para>
 	/// <para _locid="notes"><i>IFC Specification: </i>Value is in NewtonMeterPerRadian.</para>
 	/// </summary>
-	public sealed class IfcModulusOfRotationalSubgradeReactionMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcModulusOfRotationalSubgradeReactionSelect
+	public sealed class IfcModulusOfRotationalSubgradeReactionMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcModulusOfRotationalSubgradeReactionSelect, IReal
 	{
 		public readonly double Value;
 		public override IfcClassId ClassId() { return IfcClassId.IfcModulusOfRotationalSubgradeReactionMeasure; }

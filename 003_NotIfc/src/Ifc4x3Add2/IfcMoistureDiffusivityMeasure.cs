@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Immutable moisture diffusivity value. Instances are pooled per database by value, so one
     /// value maps to one stored object.
     /// </summary>
-    public sealed class IfcMoistureDiffusivityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
+    public sealed class IfcMoistureDiffusivityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
         public override IfcClassId ClassId()

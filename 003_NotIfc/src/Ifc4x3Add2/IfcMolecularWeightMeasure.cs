@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Immutable molecular weight value. It is deduplicated in the database by value, and it
     /// references no other objects.
     /// </summary>
-    public sealed class IfcMolecularWeightMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
+    public sealed class IfcMolecularWeightMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
         public override IfcClassId ClassId()

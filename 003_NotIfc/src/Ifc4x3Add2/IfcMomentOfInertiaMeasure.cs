@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2
     /// <summary>
     /// Immutable moment of inertia value. ValidData accepts any double here, so any value goes.
     /// </summary>
-    public sealed class IfcMomentOfInertiaMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
+    public sealed class IfcMomentOfInertiaMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
         public override IfcClassId ClassId()

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Immutable monetary amount stored as a double. It is pooled by value per database, and any
     /// double passes ValidData.
     /// </summary>
-    public sealed class IfcMonetaryMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue
+    public sealed class IfcMonetaryMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal
     {
         public readonly double Value;
         public override IfcClassId ClassId()

@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Non-negative length value. It is deduplicated per database and holds no references to other
     /// objects.
     /// </summary>
-    public sealed class IfcNonNegativeLengthMeasure : IfcBase, IIfcInline, IIfcMeasureValue
+    public sealed class IfcNonNegativeLengthMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IReal
     {
         public readonly double Value;
         public override IfcClassId ClassId()

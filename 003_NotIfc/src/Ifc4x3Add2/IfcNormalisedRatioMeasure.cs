@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Ratio value that can stand for a colour-or-factor, a measure value or a size select. It is
     /// pooled by value per database.
     /// </summary>
-    public sealed class IfcNormalisedRatioMeasure : IfcBase, IIfcInline, IIfcColourOrFactor, IIfcMeasureValue, IIfcSizeSelect
+    public sealed class IfcNormalisedRatioMeasure : IfcBase, IIfcInline, IIfcColourOrFactor, IIfcMeasureValue, IIfcSizeSelect, IReal
     {
         public readonly double Value;
         public override IfcClassId ClassId()

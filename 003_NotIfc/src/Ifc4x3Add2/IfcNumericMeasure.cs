@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Unitless numeric measure. Any double passes ValidData, and equal values share one stored
     /// object.
     /// </summary>
-    public sealed class IfcNumericMeasure : IfcBase, IIfcInline, IIfcMeasureValue
+    public sealed class IfcNumericMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IReal
     {
         public readonly double Value;
         public override IfcClassId ClassId()

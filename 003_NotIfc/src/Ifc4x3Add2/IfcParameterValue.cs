@@ -8,7 +8,7 @@ namespace NotIfc.Ifc4x3Add2
     /// Parameter value usable as a curve-measure select, a measure value or a trimming select. It
     /// holds one double and no references.
     /// </summary>
-    public sealed class IfcParameterValue : IfcBase, IIfcInline, IIfcCurveMeasureSelect, IIfcMeasureValue, IIfcTrimmingSelect
+    public sealed class IfcParameterValue : IfcBase, IIfcInline, IIfcCurveMeasureSelect, IIfcMeasureValue, IIfcTrimmingSelect, IReal
     {
         public readonly double Value;
         public override IfcClassId ClassId()

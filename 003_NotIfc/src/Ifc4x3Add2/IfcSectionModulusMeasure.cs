@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// <summary>
 	/// IFC4X3_ADD2 EXPRESS Type
 	/// </summary>
-	public sealed class IfcSectionModulusMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue {
+	public sealed class IfcSectionModulusMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal {
 		/// <summary>
 		/// The single stored number. It is readonly, so a stored instance can be shared by every
 		/// user of that value.

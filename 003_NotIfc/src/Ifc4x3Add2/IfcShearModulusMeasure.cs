@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// <summary>
 	/// IFC4X3_ADD2 EXPRESS Type
 	/// </summary>
-	public sealed class IfcShearModulusMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue {
+	public sealed class IfcShearModulusMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal {
 		/// <summary>
 		/// The stored value. Instances are shared between users through Spawn, so this field must
 		/// stay readonly.

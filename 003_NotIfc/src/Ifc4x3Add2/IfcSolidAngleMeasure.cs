@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// <summary>
 	/// IFC4X3_ADD2 EXPRESS Type
 	/// </summary>
-	public sealed class IfcSolidAngleMeasure : IfcBase, IIfcInline, IIfcMeasureValue {
+	public sealed class IfcSolidAngleMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IReal {
 		/// <summary>
 		/// The single number this type holds. It is readonly because found instances are returned
 		/// to many callers.

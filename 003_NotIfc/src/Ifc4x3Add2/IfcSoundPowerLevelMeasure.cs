@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// <summary>
 	/// IFC4X3_ADD2 EXPRESS Type
 	/// </summary>
-	public sealed class IfcSoundPowerLevelMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue {
+	public sealed class IfcSoundPowerLevelMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal {
 		/// <summary>
 		/// Readonly so that a shared, deduplicated instance cannot change under its other users.
 		/// </summary>

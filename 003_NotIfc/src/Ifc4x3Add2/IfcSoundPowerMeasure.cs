@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// <summary>
 	/// IFC4X3_ADD2 EXPRESS Type
 	/// </summary>
-	public sealed class IfcSoundPowerMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue {
+	public sealed class IfcSoundPowerMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal {
 		/// <summary>
 		/// The one held number. It must stay immutable because Spawn hands the same object to
 		/// several callers.

@@ -7,7 +7,7 @@ namespace NotIfc.Ifc4x3Add2 {
 	/// <summary>
 	/// IFC4X3_ADD2 EXPRESS Type
 	/// </summary>
-	public sealed class IfcSoundPressureLevelMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue {
+	public sealed class IfcSoundPressureLevelMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IReal {
 		/// <summary>
 		/// Immutable value. Spawn shares one instance among all users of an equal value, so it must
 		/// not change.

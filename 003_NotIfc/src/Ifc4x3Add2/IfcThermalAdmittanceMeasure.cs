@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// Inline value with no outgoing references, so content equality and the cached content hash
 	/// decide identity.
 	/// </summary>
-	public sealed class IfcThermalAdmittanceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 899
+	public sealed class IfcThermalAdmittanceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 899, IReal
 	{
 		public readonly double Value;
 		

@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// Inline value with no outgoing references, so content equality and the cached content hash
 	/// decide identity.
 	/// </summary>
-	public sealed class IfcThermalConductivityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 900
+	public sealed class IfcThermalConductivityMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 900, IReal
 	{
 		public readonly double Value;
 		

@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// Inline value with no outgoing references, so content equality and the cached content hash
 	/// decide identity.
 	/// </summary>
-	public sealed class IfcThermalExpansionCoefficientMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 901
+	public sealed class IfcThermalExpansionCoefficientMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 901, IReal
 	{
 		public readonly double Value;
 		

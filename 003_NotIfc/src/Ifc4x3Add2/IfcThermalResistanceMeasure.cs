@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// Inline value with no outgoing references, so content equality and the cached content hash
 	/// decide identity.
 	/// </summary>
-	public sealed class IfcThermalResistanceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 905
+	public sealed class IfcThermalResistanceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 905, IReal
 	{
 		public readonly double Value;
 		

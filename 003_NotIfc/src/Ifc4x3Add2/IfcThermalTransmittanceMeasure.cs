@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// Inline value with no outgoing references, so content equality and the cached content hash
 	/// decide identity.
 	/// </summary>
-	public sealed class IfcThermalTransmittanceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 906
+	public sealed class IfcThermalTransmittanceMeasure : IfcBase, IIfcInline, IIfcDerivedMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 906, IReal
 	{
 		public readonly double Value;
 		

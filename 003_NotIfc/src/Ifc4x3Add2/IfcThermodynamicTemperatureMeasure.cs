@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// Inline base measure with no outgoing references, so content equality and the cached content
 	/// hash decide identity.
 	/// </summary>
-	public sealed class IfcThermodynamicTemperatureMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 907
+	public sealed class IfcThermodynamicTemperatureMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 907, IReal
 	{
 		public readonly double Value;
 		

@@ -11,7 +11,7 @@ using System.Linq;
 
 namespace NotIfc.Ifc4x3Add2
 {
-	public sealed class IfcTime : IfcBase, IIfcInline, IIfcSimpleValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IString // 1472
+	public sealed class IfcTime : IfcBase, IIfcInline, IIfcSimpleValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IString // 1472, IString
 	{
 		/// <summary>
 		/// Holds the id of a stored string object, not the text; the text is read through the

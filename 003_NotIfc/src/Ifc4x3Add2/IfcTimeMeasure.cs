@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// Inline base measure with no outgoing references, so content equality and the cached content
 	/// hash decide identity.
 	/// </summary>
-	public sealed class IfcTimeMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 908
+	public sealed class IfcTimeMeasure : IfcBase, IIfcInline, IIfcMeasureValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IReal // 908, IReal
 	{
 		public readonly double Value;
 		

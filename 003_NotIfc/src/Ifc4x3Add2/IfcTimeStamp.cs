@@ -15,7 +15,7 @@ namespace NotIfc.Ifc4x3Add2
 	/// Integer inline value with no outgoing references, so content equality and the cached content
 	/// hash decide identity.
 	/// </summary>
-	public sealed class IfcTimeStamp : IfcBase, IIfcInline, IIfcSimpleValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IInteger // 915
+	public sealed class IfcTimeStamp : IfcBase, IIfcInline, IIfcSimpleValue, IIfcValue, IIfcAppliedValueSelect, IIfcMetricValueSelect, IValue, IInteger // 915, IInteger
 	{
 		public readonly int Value;
 		
