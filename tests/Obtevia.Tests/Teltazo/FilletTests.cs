@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using OblaVio.BrepVariants;
+using OblaVio.Filleting;
+using Teltazo.SolidsSharp.Brep;
+using Teltazo.SolidsSharp.Construction;
+using Teltazo.SolidsSharp.Core;
+
+namespace Obtevia.Tests.Teltazo;
+
+/// <summary>
+/// Job 29 (FilletCreator.FilletEdges) and the fillets of job 35 (IwFilletExecutive).
+/// </summary>
+public class FilletTests
+{
+    /// <summary>A 10 x 10 x 10 box at the origin and the index of its edge along z at x = y = 10.</summary>
+    private static (IwBrep Box, int EdgeIndex) BoxAndVerticalEdge()
+    {
+        var box = new IwBrep();
+        new IwPrimitiveCreation(box.InfiniteRegion).CreateBox(10, 10, 10,
+            new IwAxis2Placement(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0)));
+        int index = box.GetEdges().FindIndex(e =>
+        {
+            var vertices = new List<IwVertex>();
+            e.GetVertices(vertices);
+            return vertices.All(v => Math.Abs(v.Point.x - 10) < 1e-9 && Math.Abs(v.Point.y - 10) < 1e-9);
+        });
+        return (box, index);
+    }
+
+    [Fact]
+    public void FilletingOneBoxEdgeRoundsItWithTheRadius()
+    {
+        var (box, index) = BoxAndVerticalEdge();
+
+        var filleted = (IwBrep)((Brep)box).FilletEdges(new List<int> { index }, 2.0);
+
+        Assert.True(filleted.IsManifoldSolid());
+        var faces = new List<IwFace>();
+        filleted.GetFaces(faces);
+        Assert.Equal(7, faces.Count);
+        Assert.Equal(15, filleted.GetEdges().Count);
+        var behavior = new IwMassPropertyBehavior(1.0, 0.0, 0.0, 0.0, IwMassPropertyBehavior.EFaceAreaBehaviour.eSolidRegion);
+        filleted.ComputePreciseProperties(1e-8, IwVector3d.Zero, behavior, false, out double area, out double volume,
+            out _, out _, new List<IwVector3d>());
+        // Along the 10 long edge the 2 x 2 corner square of the section keeps only a quarter disc;
+        // the two side strips of 2 x 10 give way to the quarter cylinder.
+        Assert.Equal(1000.0 - 10.0 * 4.0 * (1.0 - Math.PI / 4.0), volume, 4);
+        Assert.Equal(600.0 - 40.0 - 2.0 * (4.0 - Math.PI) + 10.0 * Math.PI, area, 4);
+        // The input brep is not changed.
+        Assert.Equal(12, box.GetEdges().Count);
+    }
+
+    [Fact]
+    public void AZeroRadiusLeavesTheBrepAsItIs()
+    {
+        var (box, index) = BoxAndVerticalEdge();
+        Brep input = box;
+
+        Assert.Same(box, (IwBrep)input.FilletEdges(new List<int> { index }, 0.0));
+    }
+}
