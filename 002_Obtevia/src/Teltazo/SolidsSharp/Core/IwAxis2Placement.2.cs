@@ -83,6 +83,7 @@ namespace Teltazo.SolidsSharp.Core
         /// </summary>
         private void UpdateFlags()
         {
+            zAxis = xAxis.CrossProduct(yAxis);
             const double tol = 1e-14;
             bool unitScale = Math.Abs(scale.x - 1.0) <= tol && Math.Abs(scale.y - 1.0) <= tol && Math.Abs(scale.z - 1.0) <= tol;
             isScaling = !unitScale;

@@ -10,10 +10,10 @@ namespace Teltazo.SolidsSharp.Core;
 public readonly partial struct IwExtent3d
 {
     /// <summary>
-    /// An extent from its two corners, which must already be ordered per axis.
+    /// An extent from two opposite corners, ordered per axis (a line's start and end, say).
     /// </summary>
     public IwExtent3d(in IwVector3d min, in IwVector3d max)
-        : this(min, max, false, 0.0)
+        : this(min, max, true, 0.0)
     {
     }
 

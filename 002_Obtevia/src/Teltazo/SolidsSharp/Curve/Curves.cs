@@ -606,6 +606,30 @@ namespace Teltazo.SolidsSharp.Curve
             firstDerivative = pointAndDerivatives[1];
         }
 
+        /// <summary>
+        /// The surface at the UV curve's point, derivatives by the chain rule from the UV curve's
+        /// (C' = Su u' + Sv v', C'' = Suu u'^2 + 2 Suv u'v' + Svv v'^2 + Su u'' + Sv v''), higher ones by differences.
+        /// </summary>
+        public override void Evaluate(double dParameter, int lNumDerivatives, bool bFromLeft, Span<IwVector3d> aPointAndDerivatives)
+        {
+            int analytic = Math.Min(lNumDerivatives, 2);
+            Span<IwVector3d> uvDers = stackalloc IwVector3d[3];
+            m_pUVCurve.Evaluate(dParameter, analytic, bFromLeft, uvDers);
+            Span<IwVector3d> data = stackalloc IwVector3d[9];
+            var s = new Obtevia.Utils.Span2d<IwVector3d>(data, 3, 3);
+            IwVector2d uv = m_vUVDomain.ClampPoint2d(new IwVector2d(uvDers[0].x, uvDers[0].y));
+            m_pSurface.Evaluate(uv, analytic, analytic, bFromLeft, bFromLeft, true, s);
+            aPointAndDerivatives[0] = s[0, 0];
+            if (analytic >= 1)
+            {
+                double u1 = uvDers[1].x, v1 = uvDers[1].y;
+                aPointAndDerivatives[1] = s[1, 0] * u1 + s[0, 1] * v1;
+                if (analytic >= 2)
+                    aPointAndDerivatives[2] = s[2, 0] * (u1 * u1) + s[1, 1] * (2.0 * u1 * v1) + s[0, 2] * (v1 * v1) + s[1, 0] * uvDers[2].x + s[0, 1] * uvDers[2].y;
+            }
+            FillDerivativesByDifferences(dParameter, 3, lNumDerivatives, aPointAndDerivatives);
+        }
+
 
         /// <summary>
         /// Evaluate the position. It is good practice to use crParameterValue clamped to a valid parameterization.
