@@ -12,7 +12,7 @@ namespace Teltazo.SolidsSharp.Performance
 		public IwSolutionRequestedType m_eSolutionRequested = IwSolutionRequestedType.All;   // : Maps into KT_SOLUTION::m_eSolutionRequested
 		public static int IW_GS_MAX_TREES = 3;
 		public IwTree<TYPE>[] m_apTrees = new IwTree<TYPE>[IW_GS_MAX_TREES];
-		public static SolverStatistics m_stat = null;
+		public static SolverStatistics m_stat = new SolverStatistics();
 		public bool m_bProjectedOperation = false;
 		public int m_lNumTrees;
 		public int m_lNumVariables;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Surface;
@@ -27,6 +28,33 @@ namespace Teltazo.SolidsSharp.Performance
       this.m_lNumTrees = 1;
       this.m_lNumVariables = 1;
       this.m_crUVDomain = crUVDomain;
+    }
+
+    /// <summary>
+    /// Point-surface answers on a leaf patch: Newton from the patch's guesses (and the patch
+    /// boundary where the cache asks for it) for Minimize, Maximize, Normalize and Intersect;
+    /// u, v in slots 0 and 1, value = distance; answers outside a trimmed face are dropped.
+    /// </summary>
+    public override void LocalSolveTree(int node, out bool rbNeedsMoreSubdivision)
+    {
+      rbNeedsMoreSubdivision = false;
+      if (!my_surface_node(m_apTrees[0], node, m_crUVDomain, out IwTreeNodeRef<int> nodeRef, out IwSurfaceCacheRef cache,
+        out IwPatchRef patch, out IwExtent2d domain, out IwContinuityPair uConts, out IwContinuityPair vConts))
+        return;
+      var found = new List<IwSolution>(4);
+      IwSurface.my_sp_local_solve_ref(nodeRef, patch, domain, uConts, vConts, m_vSolverPoint, m_d3dTolerance, m_eSolverOperation,
+        true, cache.ProcessBoundaryLimitsFlag, found);
+      foreach (IwSolution s in found)
+      {
+        if (!my_is_inside_trim(nodeRef, s.m_vStart[0], s.m_vStart[1]))
+          continue;
+        IwSolution solution = s;
+        solution.m_eSolutionType = IwSolutionType.SingleValue;
+        solution.m_lNumVariables = 2;
+        solution.m_lNumObjects = 1;
+        solution.m_apObjects[0] = cache.Surface;
+        AddSortedSolution(solution, IwSortKeyType.BySolutionValue);
+      }
     }
   }
   public class IwLSIGlobalSolverRef : IwGlobalSolverRef
@@ -67,6 +95,90 @@ namespace Teltazo.SolidsSharp.Performance
       this.m_bRayFire = bRayFire;
       this.m_dDistanceTolerance = dDistanceTolerance;
     }
+
+    /// <summary>
+    /// Line-surface intersection points on a leaf patch: Newton on S(u, v) - (P + t V) = 0 from
+    /// the patch's centre and corners (t from projecting the guess point on the line), inside
+    /// the patch, the line interval and, for a ray, t >= 0. Slots t, u, v; the value is the
+    /// distance along the ray for a ray fire, else the distance of the points (within the
+    /// distance tolerance). Answers outside a trimmed face and repeats are dropped.
+    /// </summary>
+    public override void LocalSolveTree(int node, out bool rbNeedsMoreSubdivision)
+    {
+      rbNeedsMoreSubdivision = false;
+      if (!my_surface_node(m_apTrees[0], node, m_crUVDomain, out IwTreeNodeRef<int> nodeRef, out IwSurfaceCacheRef cache,
+        out _, out IwExtent2d domain, out _, out _))
+        return;
+      IwSurface surface = cache.Surface;
+      double speedSq = m_vLineVector.Dot(m_vLineVector);
+      if (!(speedSq > 0.0))
+        return;
+      double tMin = m_bRayFire ? 0.0 : double.NegativeInfinity, tMax = double.PositiveInfinity;
+      if (m_bHasLineInterval)
+      {
+        tMin = Math.Max(tMin, m_crLineInterval.Min);
+        tMax = m_crLineInterval.Max;
+      }
+      double tol = m_dDistanceTolerance > 0.0 ? m_dDistanceTolerance : m_d3dTolerance;
+      int lGuesses = 0;
+      sUVGuesses[lGuesses++] = domain.Mid;
+      foreach (IwVector2d corner in domain.EnumerateCorners())
+        sUVGuesses[lGuesses++] = domain.Evaluate(0.5, 0.5) * 0.2 + corner * 0.8;
+      var found = new List<IwSolution>(2);
+      for (int g = 0; g < lGuesses; g++)
+      {
+        IwVector2d uv = sUVGuesses[g];
+        surface.EvaluatePoint(uv, out IwVector3d guessPoint);
+        sTGuesses[g] = Math.Clamp((guessPoint - m_vLinePoint).Dot(m_vLineVector) / speedSq, tMin, tMax);
+        double t = sTGuesses[g];
+        double distance = double.MaxValue;
+        for (int iteration = 0; iteration < 50; iteration++)
+        {
+          surface.Evaluate1stDerivatives(uv, true, true, out IwVector3d s, out IwVector3d su, out IwVector3d sv);
+          IwVector3d r = s - (m_vLinePoint + m_vLineVector * t);
+          distance = r.Length();
+          if (distance <= 1e-3 * tol)
+            break;
+          // J (du, dv, dt) = -r with J = [Su, Sv, -V] (Cramer's rule).
+          IwVector3d c2 = -m_vLineVector;
+          double det = su.Dot(sv.CrossProduct(c2));
+          if (Math.Abs(det) <= 1e-300)
+            break;
+          double du = -r.Dot(sv.CrossProduct(c2)) / det;
+          double dv = -su.Dot(r.CrossProduct(c2)) / det;
+          double dt = -su.Dot(sv.CrossProduct(r)) / det;
+          IwVector2d next = domain.ClampPoint2d(new IwVector2d(uv.x + du, uv.y + dv));
+          double nextT = Math.Clamp(t + dt, tMin, tMax);
+          double moved = next.DistanceBetween(uv) + Math.Abs(nextT - t);
+          uv = next;
+          t = nextT;
+          if (moved <= 1e-15 * Math.Max(1.0, domain.DiagonalVector.Length() + Math.Abs(t)))
+          {
+            surface.EvaluatePoint(uv, out s);
+            distance = s.DistanceBetween(m_vLinePoint + m_vLineVector * t);
+            break;
+          }
+        }
+        if (distance > tol || !my_is_inside_trim(nodeRef, uv.x, uv.y))
+          continue;
+        IwVector3d hit = m_vLinePoint + m_vLineVector * t;
+        if (found.Exists(f => (m_vLinePoint + m_vLineVector * f.m_vStart[0]).DistanceBetween(hit) <= tol) ||
+          m_pSolutions.Exists(f => f.m_lNumVariables == 3 && (m_vLinePoint + m_vLineVector * f.m_vStart[0]).DistanceBetween(hit) <= tol))
+          continue;
+        IwSolution solution = default;
+        solution.m_eSolutionType = IwSolutionType.SingleValue;
+        solution.m_lNumVariables = 3;
+        solution.m_lNumObjects = 1;
+        solution.m_apObjects[0] = surface;
+        solution.m_vStart[0] = t;
+        solution.m_vStart[1] = uv.x;
+        solution.m_vStart[2] = uv.y;
+        solution.m_vStart.m_dSolutionValue = m_bRayFire ? t * Math.Sqrt(speedSq) : distance;
+        found.Add(solution);
+      }
+      foreach (IwSolution solution in found)
+        AddSortedSolution(solution, m_bRayFire ? IwSortKeyType.BySolutionValue : IwSortKeyType.ByFirstParameter);
+    }
   }
   public class IwCSGlobalSolverRef : IwGlobalSolverRef
   {
@@ -99,6 +211,16 @@ namespace Teltazo.SolidsSharp.Performance
     private IwExtent1d m_crInterval;
 
     private IwExtent2d m_crUVDomain;
+
+    /// <summary>
+    /// Curve-surface answers of a curve span and a surface patch (t, u, v; value = distance)
+    /// by Newton on the distance from guesses over both, for the operation asked.
+    /// </summary>
+    public override void LocalSolve(int tree0Node, int tree1Node, int tree2Node, out bool rbNeedsMoreSubdivision)
+    {
+      rbNeedsMoreSubdivision = false;
+      my_curve_surface_local_solve(tree0Node, tree1Node, m_crInterval, m_crUVDomain, IwSortKeyType.BySolutionValue, false);
+    }
   }
   public class IwCSIGlobalSolverRef : IwGlobalSolverRef
   {
@@ -133,5 +255,17 @@ namespace Teltazo.SolidsSharp.Performance
     private IwExtent1d m_crInterval;
 
     private IwExtent2d m_crUVDomain;
+
+    /// <summary>
+    /// Curve-surface intersection points of a curve span and a surface patch (t, u, v; value
+    /// = distance, within the tolerance), kept in the order of the curve parameter for the
+    /// caller's merge of neighbouring answers; a point met again from a neighbouring patch is
+    /// added once.
+    /// </summary>
+    public override void LocalSolve(int tree0Node, int tree1Node, int tree2Node, out bool rbNeedsMoreSubdivision)
+    {
+      rbNeedsMoreSubdivision = false;
+      my_curve_surface_local_solve(tree0Node, tree1Node, m_crInterval, m_crUVDomain, IwSortKeyType.ByFirstParameter, true);
+    }
   }
 }

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Curve;
+using Teltazo.SolidsSharp.Surface;
 
 namespace Teltazo.SolidsSharp.Performance
 {
@@ -82,6 +85,107 @@ namespace Teltazo.SolidsSharp.Performance
 			IwTreeRef<int> tree = m_apTrees[0];
 			IwExtent3d pointBox = new IwExtent3d(m_vSolverPoint, m_vSolverPoint);
 			rbReverse = IwSolverPruning.SecondChildFirst(m_eSolverOperation, tree.GetChild1BBox(node), tree.GetChild2BBox(node), pointBox);
+		}
+
+		/// <summary>
+		/// The patch of a surface tree node for a local solve, as IwSSGlobalSolverRef.LocalSolve
+		/// prepares it: false when the node has no patch, is pruned by the trim cache or lies
+		/// outside the limit; else its UV domain clipped to the limit, and the continuities of its
+		/// sides, Discontinuous where the limit cuts the node (a real end of the solve).
+		/// </summary>
+		internal static bool my_surface_node(IwTreeRef<int> tree, int node, IwExtent2d limit, out IwTreeNodeRef<int> nodeRef,
+			out IwSurfaceCacheRef cache, out IwPatchRef patch, out IwExtent2d domain, out IwContinuityPair uConts, out IwContinuityPair vConts)
+		{
+			nodeRef = tree.GetTreeNode(node);
+			cache = nodeRef.m_pTree.OwningTree as IwSurfaceCacheRef;
+			patch = null;
+			domain = default;
+			uConts = new IwContinuityPair();
+			vConts = new IwContinuityPair();
+			if (cache == null || !nodeRef.HasPatchRef() || !IsNodeValid(nodeRef))
+				return false;
+			patch = cache.GetNodePatch(node);
+			domain = patch.GetUVDomain(node, cache);
+			if (domain.AreDisjoint(limit, 1e-10))
+				return false;
+			uConts[0] = patch.m_eUCurveConts0;
+			uConts[1] = patch.m_eUCurveConts1;
+			vConts[0] = patch.m_eVCurveConts0;
+			vConts[1] = patch.m_eVCurveConts1;
+			if (limit.Min.x >= domain.Min.x)
+				uConts[0] = IwContinuityType.Discontinuous;
+			if (limit.Max.x <= domain.Max.x)
+				uConts[1] = IwContinuityType.Discontinuous;
+			if (limit.Min.y >= domain.Min.y)
+				vConts[0] = IwContinuityType.Discontinuous;
+			if (limit.Max.y <= domain.Max.y)
+				vConts[1] = IwContinuityType.Discontinuous;
+			if (!domain.IsContainedBy(limit, 1e-10))
+			{
+				IwExtent2d? clipped = domain.Intersect(limit);
+				if (!clipped.HasValue)
+					return false;
+				domain = clipped.Value;
+				if (IwMath.AreSame(domain.Max.x, domain.Min.x) || IwMath.AreSame(domain.Max.y, domain.Min.y))
+					return false;
+			}
+			return true;
+		}
+
+		/// <summary>A UV answer on a trimmed face's cache counts only inside the trim.</summary>
+		internal static bool my_is_inside_trim(IwTreeNodeRef<int> nodeRef, double u, double v)
+		{
+			return nodeRef.m_pTree.OwningTree is not IwTrimSrfCacheRef || IwSurface.IsPointValidBySurfaceCacheRef(nodeRef, new IwVector2d(u, v));
+		}
+
+		/// <summary>
+		/// The curve-surface answers of a curve span and a surface patch (t in slot 0, the
+		/// surface's u, v in slots 1 and 2, value = distance), inside the trim, added in the order
+		/// of the key; with bDistinctPoints an answer whose curve point lies within the tolerance
+		/// of one already found is the same answer met from a neighbouring node.
+		/// </summary>
+		internal void my_curve_surface_local_solve(int curveNode, int surfaceNode, IwExtent1d curveLimit, IwExtent2d surfaceLimit,
+			IwSortKeyType eSortKey, bool bDistinctPoints)
+		{
+			IwExtent1d? clipped = IwCurveSolverUtils.NodeInterval(m_apTrees[0], curveNode, curveLimit);
+			if (!clipped.HasValue)
+				return;
+			if (!my_surface_node(m_apTrees[1], surfaceNode, surfaceLimit, out IwTreeNodeRef<int> nodeRef, out IwSurfaceCacheRef cache,
+				out IwPatchRef patch, out IwExtent2d domain, out IwContinuityPair uConts, out IwContinuityPair vConts))
+				return;
+			IwCurve curve = IwCurveSolverUtils.Cache(m_apTrees[0]).GetCurve();
+			IwContinuityPair curveConts = IwCurveSolverUtils.SpanContinuities(m_apTrees[0], curveNode, clipped.Value);
+			var found = new List<IwSolution>(4);
+			IwSurface.SurfaceCurveLocalSolveRef(nodeRef, patch, domain, uConts, vConts, null, curve, clipped.Value, curveConts,
+				m_d3dTolerance, m_cpOptVectors, m_eSolverOperation, false, cache.ProcessBoundaryLimitsFlag, m_dBestAnswerSoFarSq, found);
+			foreach (IwSolution s in found)
+			{
+				if (!my_is_inside_trim(nodeRef, s.m_vStart[1], s.m_vStart[2]))
+					continue;
+				IwSolution solution = s;
+				solution.m_eSolutionType = IwSolutionType.SingleValue;
+				solution.m_lNumVariables = 3;
+				solution.m_lNumObjects = 2;
+				solution.m_apObjects[0] = curve;
+				solution.m_apObjects[1] = cache.Surface;
+				if (bDistinctPoints && my_has_curve_point(curve, solution.m_vStart[0]))
+					continue;
+				AddSortedSolution(solution, eSortKey);
+			}
+		}
+
+		private bool my_has_curve_point(IwCurve curve, double t)
+		{
+			curve.EvaluatePoint(t, out IwVector3d p);
+			foreach (IwSolution other in m_pSolutions)
+			{
+				if (other.m_eSolutionType != IwSolutionType.SingleValue)
+					continue;
+				curve.EvaluatePoint(other.m_vStart[0], out IwVector3d q);
+				if (p.DistanceBetween(q) <= m_d3dTolerance)
+					return true;
+			}
+			return false;
 		}
 	}
 }

@@ -44,7 +44,7 @@ namespace Teltazo.SolidsSharp.Performance
 		public static readonly int IW_GS_MAX_TREES = 3;
 
 		
-		public static SolverStatistics m_stat;
+		public static SolverStatistics m_stat = new SolverStatistics();
 
 		
 		public IwSolverOperationType m_eSolverOperation;
