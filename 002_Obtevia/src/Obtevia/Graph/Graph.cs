@@ -48,7 +48,7 @@ public abstract class Graph<V, E>
 
 		public static bool operator ==(Vertex left, Vertex right)
 		{
-			return left.Equals(right);
+			return left is null ? right is null : right is not null && left.Equals(right);
 		}
 
 		public static bool operator !=(Vertex left, Vertex right)
@@ -97,7 +97,7 @@ public abstract class Graph<V, E>
 
 		public static bool operator ==(Edge left, Edge right)
 		{
-			return left.Equals(right);
+			return left is null ? right is null : right is not null && left.Equals(right);
 		}
 
 		public static bool operator !=(Edge left, Edge right)

@@ -66,7 +66,7 @@ namespace Obtevia.MicroIfc
                 }
                 if (_dataId == default)
                 {
-                    return new StringProperty(this._definedType, null);
+                    return StringProperty.NoValue;
                 }
                 var str = buckets.GetString(_dataId);
                 return new StringProperty(this._definedType, str);
