@@ -61,5 +61,18 @@ namespace NotIfc
 			declarations.ApplyModifications(diff, false);
 			return declarations;
 		}
+
+		/// <summary>
+		/// Writes each categorised object's predefined type as text at its category's predefined-type
+		/// path, where the exporters read it. NOTDEFINED and NULL were dropped by FullCategoryInfo.
+		/// </summary>
+		public static void ImportPredefinedTypes(this PropertyTableModifications diff, Dictionary<QGuid, FullCategoryInfo> categoryMap)
+		{
+			foreach (var (guid, info) in categoryMap)
+			{
+				if (info.PredefinedTypeValue == null || info.PredefinedTypeFppId.IsNull) continue;
+				diff.StringDiffs.Import(guid, info.PredefinedTypeFppId, StringProperty.Create(DefinedTypeEnum.IfcLabel, info.PredefinedTypeValue));
+			}
+		}
 	}
 }

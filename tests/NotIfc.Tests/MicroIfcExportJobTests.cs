@@ -1,0 +1,41 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using Obtevia;
+using Obtevia.MicroIfc;
+using Obtevia.Units;
+
+namespace NotIfc.Tests
+{
+    // Job 11: Ifc4.MicroIfcConversion.ExportContext writes the imported tables back as IFC4 entities.
+    public partial class MicroIfcJobTests
+    {
+        [Fact]
+        public void ExportsTheTablesBackAsIfc4()
+        {
+            var (declarations, relations, properties, units) = Import.ExtractMicroIfcTables(Read("wall-ifc4.ifc"));
+            var context = new Ifc4.MicroIfcConversion.ExportContext(declarations, relations, properties, units,
+                new MicroIfcTools.UserInfo("Doe", "John", "Obtevia", "john@example.com", 1714564800));
+            context.Run(db => Ifc4.IfcGeometricRepresentationContext.Spawn(db,
+                new Entry<IfcId>(DataEntry.Null, IfcId.Null),
+                new Entry<IfcId>(DataEntry.Value, db.InsertString("Model")),
+                new Entry<int>(DataEntry.Value, 3),
+                new Entry<double>(DataEntry.Value, 1e-5),
+                new Entry<IfcId>(DataEntry.Value, Ifc4.IfcAxis2Placement3D.Spawn(db,
+                    new Entry<IfcId>(DataEntry.Value, Ifc4.IfcCartesianPoint.Spawn(db, new Entry<ReadOnlyCollection<double>>(DataEntry.Value, new ReadOnlyCollection<double>(new[] { 0.0, 0.0, 0.0 }))).IfcId),
+                    new Entry<IfcId>(DataEntry.Null, IfcId.Null), new Entry<IfcId>(DataEntry.Null, IfcId.Null)).IfcId),
+                new Entry<IfcId>(DataEntry.Null, IfcId.Null)).IfcId);
+
+            var db = context.Database;
+            var wall = Assert.Single(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcWall).OfType<Ifc4.IfcWall>());
+            Assert.Equal(Wall, wall.GlobalId);
+            Assert.Equal("Wall A", db.GetString(wall.Name.Value));
+            var contained = Assert.Single(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcRelContainedInSpatialStructure).OfType<Ifc4.IfcRelContainedInSpatialStructure>());
+            Assert.Contains(wall.IfcId, contained.RelatedElements.Value);
+            Assert.Contains(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcPropertySet).OfType<Ifc4.IfcPropertySet>(), p => db.GetString(p.Name.Value) == "Pset_WallCommon");
+            var length = Assert.Single(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcSIUnit).OfType<Ifc4.IfcSIUnit>(), u => u.UnitType.Value == Ifc4.IfcUnitEnum.LENGTHUNIT);
+            Assert.Equal(Ifc4.IfcSIPrefix.MILLI, length.Prefix.Value);
+        }
+    }
+}
