@@ -31,6 +31,7 @@ namespace NotIfc.Tests
             var wall = Assert.Single(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcWall).OfType<Ifc4.IfcWall>());
             Assert.Equal(Wall, wall.GlobalId);
             Assert.Equal("Wall A", db.GetString(wall.Name.Value));
+            Assert.Equal(Ifc4.IfcWallTypeEnum.STANDARD, wall.PredefinedType.Value);
             var contained = Assert.Single(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcRelContainedInSpatialStructure).OfType<Ifc4.IfcRelContainedInSpatialStructure>());
             Assert.Contains(wall.IfcId, contained.RelatedElements.Value);
             Assert.Contains(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcPropertySet).OfType<Ifc4.IfcPropertySet>(), p => db.GetString(p.Name.Value) == "Pset_WallCommon");
