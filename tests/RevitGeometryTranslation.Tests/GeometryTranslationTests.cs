@@ -51,6 +51,21 @@ public class RevitToKernelTests
         Assert.Equal(4, iwBrep.EnumerateFaces().Count());
         Assert.True(new Brep(iwBrep).IsClosed());
     }
+
+    [Fact]
+    public void ClosedMeshBecomesClosedPolyBrep()
+    {
+        var corners = new[] { new XYZ(0, 0, 0), new XYZ(1, 0, 0), new XYZ(0, 1, 0), new XYZ(0, 0, 1) };
+        var mesh = new Mesh(corners, new[] { 0, 2, 1, 0, 1, 3, 0, 3, 2, 1, 2, 3 }, ElementId.InvalidElementId);
+
+        var (breps, error) = GeometryDispatcher.Translate((GeometryObject)mesh);
+
+        Assert.Null(error);
+        Brep brep = Assert.Single(breps);
+        Assert.IsType<IwPolyBrep>(brep.Get());
+        Assert.True(brep.IsClosed());
+        Assert.Equal(1.0 / 6, brep.CalculateVolume(), 9);
+    }
 }
 
 /// <summary>Job 6: kernel breps into Revit solids (BrepToRevit.TranslateToRevit through BRepBuilder).</summary>
@@ -67,6 +82,18 @@ public class KernelToRevitTests
         Assert.Equal(6, solid.Faces.Size);
         Assert.All(solid.Faces.Cast<Face>(), f => Assert.IsType<PlanarFace>(f));
         Assert.Equal(2 * (6 + 8 + 12), solid.Faces.Cast<Face>().Sum(f => f.Area), 6);
+    }
+
+    [Fact]
+    public void CurvedBrepBuildsCylindricalAndPlanarFaces()
+    {
+        var (breps, _) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.HalfCylinder(1, 2));
+
+        Solid solid = Assert.Single(breps).TranslateToRevit();
+
+        Assert.Equal(4, solid.Faces.Size);
+        Assert.Single(solid.Faces.Cast<Face>().OfType<CylindricalFace>());
+        Assert.Equal(3 * Math.PI + 4, solid.Faces.Cast<Face>().Sum(f => f.Area), 6);
     }
 }
 
