@@ -486,11 +486,44 @@ namespace Teltazo.SolidsSharp.Construction
             {
                 lDegree = 3;
             }
+            // More samples and steps until the sections and rails are met within a tenth of the
+            // tolerance by their interpolations.
+            double dFitTol = m_d3DTolerance / 10.0;
+            bool bTopShape = bMorphToTop && !m_pTopProfile.Curve3D.IsDegenerate();
+            while (lSamples < 256 && (!SamplesFit(m_pBottomProfile, lSamples, lDegree, dFitTol) ||
+                                      (bTopShape && !SamplesFit(m_pTopProfile, lSamples, lDegree, dFitTol))))
+            {
+                lSamples *= 2;
+            }
+            while (lSteps < 256 && (!SamplesFit(m_pLeftRail, lSteps, 3, dFitTol) || !SamplesFit(m_pRightRail, lSteps, 3, dFitTol)))
+            {
+                lSteps *= 2;
+            }
             ProfileShape(m_pBottomProfile, lSamples, out List<IwVector3d> bottomShape, out IwVector3d vBottomNormal);
             List<IwVector3d> topShape = bottomShape;
-            if (bMorphToTop && !m_pTopProfile.Curve3D.IsDegenerate())
+            IwVector3d vTopNormal = vBottomNormal;
+            if (bTopShape)
             {
-                ProfileShape(m_pTopProfile, lSamples, out topShape, out _);
+                ProfileShape(m_pTopProfile, lSamples, out topShape, out vTopNormal);
+            }
+
+            // One parameterization for every profile (the mean of the two shapes' normalized chord
+            // lengths), so the profiles share their knots and skin without knot merging.
+            var profileParameters = new List<double>(lSamples + 1) { 0.0 };
+            double dBottomLength = 0.0, dTopLength = 0.0;
+            for (int q = 1; q <= lSamples; q++)
+            {
+                dBottomLength += bottomShape[q].DistanceBetween(bottomShape[q - 1]);
+                dTopLength += topShape[q].DistanceBetween(topShape[q - 1]);
+            }
+            double dBottomSoFar = 0.0, dTopSoFar = 0.0;
+            for (int q = 1; q <= lSamples; q++)
+            {
+                dBottomSoFar += bottomShape[q].DistanceBetween(bottomShape[q - 1]);
+                dTopSoFar += topShape[q].DistanceBetween(topShape[q - 1]);
+                double dBottom = dBottomLength > 0.0 ? dBottomSoFar / dBottomLength : (double)q / lSamples;
+                double dTop = dTopLength > 0.0 ? dTopSoFar / dTopLength : (double)q / lSamples;
+                profileParameters.Add(0.5 * (dBottom + dTop));
             }
 
             var leftStations = RailStations(m_pLeftRail, lSteps, bSyncronizeRails);
@@ -507,7 +540,12 @@ namespace Teltazo.SolidsSharp.Construction
                 IwVector3d vChord = pR - pL;
                 double dChord = vChord.Length();
                 IwVector3d vX = dChord > 0.0 ? vChord * (1.0 / dChord) : IwVector3d.UnitX;
-                IwVector3d vNormal = vBottomNormal;
+                // Morphing, the section's plane turns from the bottom section's to the top's.
+                IwVector3d vNormal = bMorphToTop ? vBottomNormal * (1.0 - s) + vTopNormal * s : vBottomNormal;
+                if (vNormal.Length() < 1.0e-6)
+                {
+                    vNormal = vBottomNormal;
+                }
                 if (bAdjustNormal && m_pBottomProfile.Surface != null)
                 {
                     var cross = new List<IwVector3d>();
@@ -534,7 +572,7 @@ namespace Teltazo.SolidsSharp.Construction
                 }
                 points[0] = pL;
                 points[lSamples] = pR;
-                IwBSplineCurve.InterpolatePoints(points, null, lDegree, null, null, false, IwCurveParameterizationType.ChordLength,
+                IwBSplineCurve.InterpolatePoints(points, profileParameters, lDegree, null, null, false, IwCurveParameterizationType.ChordLength,
                     out IwBSplineCurve pProfile);
                 IwAssert.NotNull(pProfile);
                 m_vProfiles.Add(pProfile);
@@ -543,6 +581,41 @@ namespace Teltazo.SolidsSharp.Construction
             IwBSplineCurve.InterpolatePoints(rightPoints, null, 3, null, null, false, IwCurveParameterizationType.ChordLength, out IwBSplineCurve pRight);
             m_vCrossCurves.Add(pLeft);
             m_vCrossCurves.Add(pRight);
+        }
+
+        /// <summary>
+        /// Whether the curve of degree lDegree through the section's points at lSamples equal
+        /// parameter steps (chord-length parameters) passes within the tolerance of the section's
+        /// points halfway between them. A section shrunk to a point always fits.
+        /// </summary>
+        private static bool SamplesFit(IwBlendSection pSection, int lSamples, int lDegree, double dTolerance)
+        {
+            if (pSection.Curve3D == null || pSection.Curve3D.IsDegenerate())
+            {
+                return true;
+            }
+            var points = new List<IwVector3d>(lSamples + 1);
+            for (int q = 0; q <= lSamples; q++)
+            {
+                pSection.Evaluate((double)q / lSamples, 0, out IwVector3d p, null, null);
+                points.Add(p);
+            }
+            IwBSplineCurve.InterpolatePoints(points, null, lDegree, null, null, false, IwCurveParameterizationType.ChordLength,
+                out IwBSplineCurve pCurve);
+            if (pCurve == null)
+            {
+                return false;
+            }
+            for (int q = 0; q < lSamples; q++)
+            {
+                pSection.Evaluate((q + 0.5) / lSamples, 0, out IwVector3d p, null, null);
+                pCurve.DropPoint(p, 10.0 * dTolerance, out bool bFound, out _, out double dDistance);
+                if (!bFound || dDistance > dTolerance)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         /// <summary>

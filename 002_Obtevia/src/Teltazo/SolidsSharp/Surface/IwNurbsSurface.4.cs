@@ -683,7 +683,7 @@ namespace Teltazo.SolidsSharp.Surface
             int numberOfCurves = sectionCurves.Count;
             int curveCPts = sectionCurves[0].NumberControlPoints;
 
-            if (vParameters.Count == 0)
+            if (vParameters == null || vParameters.Count == 0)
             {
                 CalcParams(sectionCurves, out vParameters);
             }
