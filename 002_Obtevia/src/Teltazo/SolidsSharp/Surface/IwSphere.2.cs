@@ -134,6 +134,46 @@ namespace Teltazo.SolidsSharp.Surface
         }
 
         /// <summary>
+        /// The iso curves as circles: a meridian (latitudes as its angles) at a fixed longitude,
+        /// a parallel (longitudes as its angles) at a fixed latitude, a point curve at a pole.
+        /// </summary>
+        public override Obtevia.ManagedObjectPool.Checkout PooledCreateIsoParametricCurve(IwSrfParamType eSurfParam,
+            double dIsoParameter, double d3DTolerance, out IwCurve rpNewIsoCurve, IwExtent2d? pOptDomain)
+        {
+            IwExtent2d domain = pOptDomain ?? NaturalUVDomain;
+            IwExtent2d canonical = SwapUVFlag ? domain.GetSwapped() : domain;
+            IwAxis2Placement frame = RefPosition;
+            IwVector3d center = frame.Origin, xDirection, yDirection;
+            IwExtent1d interval;
+            double radius = m_dRadius;
+            if ((eSurfParam == IwSrfParamType.UDirection) ^ SwapUVFlag)
+            {
+                double phi = IwMath.DegreesToRadians(AngleSign * dIsoParameter);
+                xDirection = frame.XAxis * Math.Cos(phi) + frame.YAxis * Math.Sin(phi);
+                yDirection = frame.ZAxis;
+                interval = canonical.GetYInterval();
+            }
+            else
+            {
+                double lat = IwMath.DegreesToRadians(dIsoParameter);
+                center = frame.Origin + frame.ZAxis * (m_dRadius * Math.Sin(lat));
+                radius = m_dRadius * Math.Cos(lat);
+                if (radius <= Math.Max(d3DTolerance, IwMath.ZERO_TOLERANCE))
+                {
+                    var pointCheckout = IwBSplineCurve.PooledCreatePointCurve(center, 2, out IwBSplineCurve pointCurve);
+                    rpNewIsoCurve = pointCurve;
+                    return pointCheckout;
+                }
+                xDirection = frame.XAxis;
+                yDirection = frame.YAxis * AngleSign;
+                interval = canonical.GetXInterval();
+            }
+            var checkout = IwCircle.PooledCreate(center, xDirection, yDirection, interval.Min, interval.Max, radius, 3, out IwCircle circle);
+            rpNewIsoCurve = circle;
+            return checkout;
+        }
+
+        /// <summary>
         /// The meridian at the longitude: the circle through the poles in that direction,
         /// parameterized by the latitude over the latitude interval.
         /// </summary>
