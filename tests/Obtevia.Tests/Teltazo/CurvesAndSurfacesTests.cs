@@ -98,4 +98,40 @@ public class CurvesAndSurfacesTests
         Assert.True(Math.Abs(p.DistanceBetween(new IwVector3d(1, 1, 1)) - 3.0) < 1e-12);
         Assert.True((p - new IwVector3d(1, 1, 1)).Unit().DistanceBetween(normal.Unit()) < 1e-9);
     }
+
+    [Fact]
+    public void CircleCrossesAPlaneWhereItsHeightIsThePlanes()
+    {
+        // The plane's own local solve (not the general Newton one) finds the crossings.
+        var plane = new IwPlane(new IwVector3d(0, 0, 1), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), new IwVector2d(1, 1),
+            new IwExtent2d(new IwVector2d(-10, -10), new IwVector2d(10, 10)));
+        var circle = new IwCircle(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 0, 1), 0.0, 360.0, 5.0);
+
+        var hits = new List<IwSolution>();
+        plane.GlobalCurveIntersect(plane.NaturalUVDomain, circle, circle.NaturalInterval, 1e-9, hits);
+
+        // sin t = 1/5: t = 11.54 and 168.46 degrees.
+        Assert.Equal(2, hits.Count);
+        double t0 = Math.Asin(0.2) * 180.0 / Math.PI;
+        Assert.Contains(hits, h => Math.Abs(h.m_vStart[0] - t0) < 1e-6);
+        Assert.Contains(hits, h => Math.Abs(h.m_vStart[0] - (180.0 - t0)) < 1e-6);
+    }
+
+    [Fact]
+    public void CurveOnACylinderHasTheChainRuleDerivatives()
+    {
+        var cylinder = new IwCylinder(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 2.0, 0.0, 360.0, 5.0);
+        // UV line (u, v) = (90 t, 0.5 + 3 t): a helix piece.
+        var curve = new IwCrvOnSurf(new IwLine(new IwVector3d(0, 0.5, 0), new IwVector3d(90, 3, 0), 2), cylinder);
+
+        const double t = 0.4, h = 1e-5;
+        Span<IwVector3d> d = stackalloc IwVector3d[3];
+        curve.Evaluate(t, 2, true, d);
+        curve.EvaluatePoint(t - h, out IwVector3d before);
+        curve.EvaluatePoint(t + h, out IwVector3d after);
+
+        Assert.True(d[0].DistanceBetween(cylinder.EvaluatePoint(new IwVector2d(36.0, 1.7))) < 1e-12);
+        Assert.True(d[1].DistanceBetween((after - before) * (1.0 / (2.0 * h))) < 1e-6);
+        Assert.True(d[2].DistanceBetween((after - d[0] * 2.0 + before) * (1.0 / (h * h))) < 1e-3);
+    }
 }

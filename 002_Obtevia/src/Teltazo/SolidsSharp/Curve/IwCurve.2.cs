@@ -286,7 +286,7 @@ public abstract partial class IwCurve
 
     /// <summary>
     /// Local solve for a property of the curve from the guess parameter, inside the interval.
-    /// Root properties (PlaneIntersection: n.C + value = 0 with n = vectors[0];
+    /// Root properties (PlaneIntersection, and IwCurveLinearity as the plane's local solve asks it: n.C + value = 0 with n = vectors[0];
     /// PerpendicularToVector and SilhouetteVector: C'.v = 0; ParallelToVector: C' x v = 0;
     /// SilhouettePoint: C'.(C - eye) = 0 with eye = vectors[0]) are found by safeguarded Newton
     /// steps; extremal properties (first derivative length, radius of curvature, angle to a
@@ -309,6 +309,7 @@ public abstract partial class IwCurve
             switch (eCurveProperty)
             {
                 case IwCurvePropertyType.PlaneIntersection:
+                case IwCurvePropertyType.IwCurveLinearity:
                     return v0.Dot(d[0]) + dPropertyValue;
                 case IwCurvePropertyType.PerpendicularToVector:
                 case IwCurvePropertyType.SilhouetteVector:

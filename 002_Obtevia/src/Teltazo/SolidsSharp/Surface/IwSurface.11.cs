@@ -480,12 +480,14 @@ namespace Teltazo.SolidsSharp.Surface
                 uvGuesses.Add(corner);
             Span<double> tGuesses = stackalloc double[3] { crInterval.Min, crInterval.Mid, crInterval.Max };
             bool minimizing = eSolverOperation != IwSolverOperationType.Maximize;
+            // An intersection is a closest pair within the tolerance (the plane's local solve knows only the minimizing form).
+            IwSolverOperationType localOperation = eSolverOperation == IwSolverOperationType.Intersect ? IwSolverOperationType.Minimize : eSolverOperation;
             foreach (IwVector2d uvGuess in uvGuesses)
             {
                 foreach (double tGuess in tGuesses)
                 {
                     IwSolution solution = default;
-                    surface.LocalCurveSolve(crUVDomain, crCurve, crInterval, eSolverOperation, d3dTolerance, null, cpOptVectors,
+                    surface.LocalCurveSolve(crUVDomain, crCurve, crInterval, localOperation, d3dTolerance, null, cpOptVectors,
                         uvGuess, tGuess, out bool found, ref solution);
                     if (!found)
                         continue;
