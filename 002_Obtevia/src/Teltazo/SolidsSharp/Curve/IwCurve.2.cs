@@ -286,7 +286,8 @@ public abstract partial class IwCurve
 
     /// <summary>
     /// Local solve for a property of the curve from the guess parameter, inside the interval.
-    /// Root properties (PlaneIntersection, and IwCurveLinearity as the plane's local solve asks it: n.C + value = 0 with n = vectors[0];
+    /// Root properties (PlaneIntersection, and IwCurveLinearity as the plane's local solve asks it: n.C + value = 0 with n = vectors[0],
+    /// for IwCurveLinearity the point of least |n.C + value| over the interval when there is no crossing;
     /// PerpendicularToVector and SilhouetteVector: C'.v = 0; ParallelToVector: C' x v = 0;
     /// SilhouettePoint: C'.(C - eye) = 0 with eye = vectors[0]) are found by safeguarded Newton
     /// steps; extremal properties (first derivative length, radius of curvature, angle to a
@@ -358,13 +359,15 @@ public abstract partial class IwCurve
                 case IwCurvePropertyType.ProjectedPointMinimize:
                 case IwCurvePropertyType.ProjectedPointMaximize:
                     return (d[0] - v0).ProjectToPlane(v1.Unit()).Length();
+                case IwCurvePropertyType.IwCurveLinearity:
+                    return Math.Abs(v0.Dot(d[0]) + dPropertyValue);
                 default:
                     return double.NaN;
             }
         }
 
-        double t;
-        double value;
+        double t = guess;
+        double value = 0.0;
         bool rootType = !double.IsNaN(Root(guess));
         if (rootType)
         {
@@ -385,11 +388,16 @@ public abstract partial class IwCurve
                 f = Root(t);
                 converged |= Math.Abs(f) <= 1e-12 * (1.0 + d[0].MaxDimension);
             }
-            if (!converged)
-                return;
             value = Math.Abs(f);
+            if (!converged)
+            {
+                // A span that doesn't cross the plane: its point nearest to it.
+                if (eCurveProperty != IwCurvePropertyType.IwCurveLinearity)
+                    return;
+                rootType = false;
+            }
         }
-        else
+        if (!rootType)
         {
             bool maximize = eCurveProperty == IwCurvePropertyType.MaximizeFirstDerivative ||
                             eCurveProperty == IwCurvePropertyType.MaximizeRadiusOfCurvature ||
@@ -397,7 +405,7 @@ public abstract partial class IwCurve
             if (double.IsNaN(Measure(guess)))
                 return;
             double Objective(double x) => maximize ? -Measure(x) : Measure(x);
-            double span = crInterval.Length * 0.25;
+            double span = eCurveProperty == IwCurvePropertyType.IwCurveLinearity ? crInterval.Length : crInterval.Length * 0.25;
             double lo = Math.Max(crInterval.Min, guess - span), hi = Math.Min(crInterval.Max, guess + span);
             const double r = 0.6180339887498949;
             double x1 = hi - r * (hi - lo), x2 = lo + r * (hi - lo);
