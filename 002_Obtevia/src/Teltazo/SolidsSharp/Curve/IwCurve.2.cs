@@ -748,6 +748,10 @@ public abstract partial class IwCurve
         if (!IwMath.AreSame(breaks[breaks.Count - 1], natural.Max))
             breaks.Add(natural.Max);
         breaks.Sort();
+        // Repeated breaks (a caller's knots plus the interval ends) would give zero-length spans.
+        for (int b = breaks.Count - 1; b > 0; b--)
+            if (IwMath.AreSame(breaks[b], breaks[b - 1]))
+                breaks.RemoveAt(b);
 
         var poles = new List<IwVector3d>();
         var parameters = new List<double>();
