@@ -134,4 +134,24 @@ public class CurvesAndSurfacesTests
         Assert.True(d[1].DistanceBetween((after - before) * (1.0 / (2.0 * h))) < 1e-6);
         Assert.True(d[2].DistanceBetween((after - d[0] * 2.0 + before) * (1.0 / (h * h))) < 1e-3);
     }
+
+    [Fact]
+    public void PointDropsOntoACubicSurfaceWithAnInteriorKnot()
+    {
+        // The solver's patches must be Bezier pieces of the net, also across the simple knot 5.5.
+        var points = new IwVector3d[5, 5];
+        for (int i = 0; i < 5; i++)
+            for (int j = 0; j < 5; j++)
+                points[i, j] = new IwVector3d(i * 2.5, j * 2.5, Math.Sin(i) * Math.Cos(j));
+        var mults = new List<int> { 4, 1, 4 };
+        var knots = new List<double> { 0.4, 5.5, 10.6 };
+        IwBSplineSurface.CreateCanonical(3, 3, points, mults, mults, knots, knots, IwKnotType.UnspecifiedKnots, null, null, out IwBSplineSurface surface);
+
+        var uv = new IwVector2d(3.3, 7.7);
+        surface.EvaluateNormal(uv, true, true, out IwVector3d onSurface, out IwVector3d normal);
+
+        Assert.True(surface.DropPoint(onSurface + normal.Unit() * 0.3, out IwVector2d dropped, out double distance, null));
+        Assert.Equal(0.3, distance, 9);
+        Assert.True(Math.Abs(dropped.x - 3.3) + Math.Abs(dropped.y - 7.7) < 1e-7);
+    }
 }

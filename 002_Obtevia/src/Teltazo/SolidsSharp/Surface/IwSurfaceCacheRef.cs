@@ -157,6 +157,15 @@ namespace Teltazo.SolidsSharp.Surface
             }
             my_clip_splits(uSplits, m_sUVDomain.Min.x, m_sUVDomain.Max.x);
             my_clip_splits(vSplits, m_sUVDomain.Min.y, m_sUVDomain.Max.y);
+            if (m_splineData != null)
+            {
+                // Each cell's patch is read off the net between its knots, which holds only in
+                // Bezier form: knots of full multiplicity at every cell boundary.
+                foreach (double u in uSplits)
+                    my_make_full_multiplicity(IwSrfParamType.UDirection, u);
+                foreach (double v in vSplits)
+                    my_make_full_multiplicity(IwSrfParamType.VDirection, v);
+            }
 
             m_aUContinuities = null;
             m_aVContinuities = null;
@@ -186,6 +195,15 @@ namespace Teltazo.SolidsSharp.Surface
                     my_set_box(n);
                 my_refine_to_tolerances(baseNodes);
             }
+        }
+
+        private void my_make_full_multiplicity(IwSrfParamType dir, double param)
+        {
+            bool uDir = dir == IwSrfParamType.UDirection;
+            var knots = uDir ? m_splineData.UKnots : m_splineData.VKnots;
+            int degree = uDir ? m_splineData.DegreeU : m_splineData.DegreeV;
+            if (param > knots[0] && param < knots[knots.Count - 1] && IwNurbsBasis.FindKnotMult(knots, param) < degree)
+                m_splineData.SplitAt(dir, param);
         }
 
         private static void my_clip_splits(List<double> splits, double min, double max)
