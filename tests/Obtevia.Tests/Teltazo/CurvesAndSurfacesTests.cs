@@ -154,4 +154,19 @@ public class CurvesAndSurfacesTests
         Assert.Equal(0.3, distance, 9);
         Assert.True(Math.Abs(dropped.x - 3.3) + Math.Abs(dropped.y - 7.7) < 1e-7);
     }
+
+    [Fact]
+    public void SplineArcOnACircleIntersectsItAlongTheWholeArc()
+    {
+        var circle = new IwCircle(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 0.0, 360.0, 5.0);
+        IwBSplineCurve arc = new IwCircle(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 0.0, 90.0, 5.0).GetNURBS(true);
+
+        var hits = new List<IwSolution>();
+        arc.GlobalCurveIntersect(arc.NaturalInterval, circle, circle.NaturalInterval, 1e-7, hits);
+
+        IwSolution overlap = Assert.Single(hits);
+        Assert.Equal(IwSolutionType.RangeOfValues, overlap.m_eSolutionType);
+        Assert.Equal(0.0, overlap.m_vStart[1], 6);
+        Assert.Equal(90.0, overlap.m_vEnd[1], 6);
+    }
 }

@@ -220,6 +220,7 @@ public abstract partial class IwCurve
     {
         GlobalCurveSolve(crInterval, crOtherCurve, crOtherInterval, IwSolverOperationType.Intersect, dDistanceTolerance,
             null, null, IwSolutionRequestedType.All, rSolutions);
+        IwCurveIntersections.AddOverlaps(this, crInterval, crOtherCurve, crOtherInterval, dDistanceTolerance, rSolutions);
     }
 
     /// <summary>

@@ -141,6 +141,56 @@ namespace Teltazo.SolidsSharp.Curve
             return result;
         }
 
+        /// <summary>
+        /// Replaces the point answers of a curve-curve intersection that lie along an overlap by
+        /// the overlap: when at least two of the four interval ends lie on the other curve, the
+        /// coincident runs (GlobalCoincidence) whose two ends are each an end point of one of the
+        /// curves and that reach beyond the tolerance zone of a shared end are added as RangeOfValues
+        /// (a run with an end elsewhere is a tangent graze and is left to the points), the points inside them dropped, and all sorted by this curve's
+        /// parameter.
+        /// </summary>
+        public static void AddOverlaps(IwCurve curve, IwExtent1d interval, IwCurve other, IwExtent1d otherInterval, double tolerance,
+            List<IwSolution> solutions)
+        {
+            int endsOn = 0;
+            foreach (double t in new[] { interval.Min, interval.Max })
+                if (my_on_other(curve, t, other, otherInterval, tolerance, out _))
+                    endsOn++;
+            foreach (double t in new[] { otherInterval.Min, otherInterval.Max })
+                if (my_on_other(other, t, curve, interval, tolerance, out _))
+                    endsOn++;
+            if (endsOn < 2)
+                return;
+
+            var ends = new[] { curve.EvaluatePoint(interval.Min), curve.EvaluatePoint(interval.Max),
+                other.EvaluatePoint(otherInterval.Min), other.EvaluatePoint(otherInterval.Max) };
+            bool IsEndPoint(double t)
+            {
+                IwVector3d p = curve.EvaluatePoint(t);
+                foreach (IwVector3d end in ends)
+                    if (p.DistanceBetween(end) <= 4.0 * tolerance)
+                        return true;
+                return false;
+            }
+            var runs = new List<IwSolution>();
+            GlobalCoincidence(curve, interval, other, otherInterval, tolerance, out _, runs);
+            // A run that is only the tolerance zone about a shared end point is no overlap.
+            bool IsLong(IwSolution run)
+            {
+                IwVector3d mid = curve.EvaluatePoint(0.5 * (run.m_vStart[0] + run.m_vEnd[0]));
+                return mid.DistanceBetween(curve.EvaluatePoint(run.m_vStart[0])) > 8.0 * tolerance &&
+                       mid.DistanceBetween(curve.EvaluatePoint(run.m_vEnd[0])) > 8.0 * tolerance;
+            }
+            runs.RemoveAll(run => run.m_eSolutionType != IwSolutionType.RangeOfValues || !IsEndPoint(run.m_vStart[0]) || !IsEndPoint(run.m_vEnd[0]) || !IsLong(run));
+            if (runs.Count == 0)
+                return;
+            double slack = 1e-9 * (1.0 + Math.Abs(interval.Min) + Math.Abs(interval.Max));
+            solutions.RemoveAll(s => s.m_eSolutionType == IwSolutionType.SingleValue &&
+                runs.Exists(run => s.m_vStart[0] >= run.m_vStart[0] - slack && s.m_vStart[0] <= run.m_vEnd[0] + slack));
+            solutions.AddRange(runs);
+            solutions.Sort((a, b) => a.m_vStart[0].CompareTo(b.m_vStart[0]));
+        }
+
         private static bool my_on_other(IwCurve curve, double t, IwCurve other, in IwExtent1d otherInterval, double tolerance, out double otherParameter)
         {
             curve.EvaluatePoint(t, out IwVector3d point);
