@@ -88,6 +88,25 @@ public class BrepBooleanAndReadWriteTests
     }
 
     [Fact]
+    public void ARayFiredFromAPointFindsTheRegionThePointLiesIn()
+    {
+        IwBrep box = MakeBox(new IwVector3d(0, 0, 0), 10, 10, 10);
+        IwPointClass hit = default;
+
+        // The ray leaves the inside point through the top face, at (3.5, 5, 10).
+        box.RayFire(new IwVector3d(3, 4, 5), new IwVector3d(0.1, 0.2, 1), 1e-6, out IwRegion inside, ref hit);
+        Assert.NotSame(box.InfiniteRegion, inside);
+        Assert.Equal(IwPointClassType.Face, hit.PointClass);
+        var top = (IwFace)hit.ObjectUsed;
+        Assert.True(top.Surface.EvaluatePoint(hit.SurfUVParameter).DistanceBetween(new IwVector3d(3.5, 5, 10)) < 1e-6);
+
+        // From outside, the ray enters at x = 0 and leaves at x = 10.
+        box.RayFire(new IwVector3d(-20, 4, 5), new IwVector3d(1, 0.1, 0.05), 1e-6, out IwRegion outside, ref hit);
+        Assert.Same(box.InfiniteRegion, outside);
+        Assert.True(((IwFace)hit.ObjectUsed).Surface.EvaluatePoint(hit.SurfUVParameter).DistanceBetween(new IwVector3d(0, 6, 6)) < 1e-6);
+    }
+
+    [Fact]
     public void ABrepWrittenWithReadWriteUtilsReadsBackEqual()
     {
         IwBrep box = MakeBox(new IwVector3d(-1, 0.5, 2), 3, 7, 2.5);

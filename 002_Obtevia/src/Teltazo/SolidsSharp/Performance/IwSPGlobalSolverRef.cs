@@ -41,11 +41,16 @@ namespace Teltazo.SolidsSharp.Performance
       if (!my_surface_node(m_apTrees[0], node, m_crUVDomain, out IwTreeNodeRef<int> nodeRef, out IwSurfaceCacheRef cache,
         out IwPatchRef patch, out IwExtent2d domain, out IwContinuityPair uConts, out IwContinuityPair vConts))
         return;
+      // The surfaces' local point solve minimizes for an intersection; the answers within the
+      // tolerance are the intersections.
+      bool bIntersect = m_eSolverOperation == IwSolverOperationType.Intersect;
       var found = new List<IwSolution>(4);
-      IwSurface.my_sp_local_solve_ref(nodeRef, patch, domain, uConts, vConts, m_vSolverPoint, m_d3dTolerance, m_eSolverOperation,
-        true, cache.ProcessBoundaryLimitsFlag, found);
+      IwSurface.my_sp_local_solve_ref(nodeRef, patch, domain, uConts, vConts, m_vSolverPoint, m_d3dTolerance,
+        bIntersect ? IwSolverOperationType.Minimize : m_eSolverOperation, true, cache.ProcessBoundaryLimitsFlag, found);
       foreach (IwSolution s in found)
       {
+        if (bIntersect && s.m_vStart.m_dSolutionValue > m_d3dTolerance)
+          continue;
         if (!my_is_inside_trim(nodeRef, s.m_vStart[0], s.m_vStart[1]))
           continue;
         IwSolution solution = s;

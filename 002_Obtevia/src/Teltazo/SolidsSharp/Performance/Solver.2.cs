@@ -156,8 +156,11 @@ namespace Teltazo.SolidsSharp.Performance
 			IwCurve curve = IwCurveSolverUtils.Cache(m_apTrees[0]).GetCurve();
 			IwContinuityPair curveConts = IwCurveSolverUtils.SpanContinuities(m_apTrees[0], curveNode, clipped.Value);
 			var found = new List<IwSolution>(4);
-			IwSurface.SurfaceCurveLocalSolveRef(nodeRef, patch, domain, uConts, vConts, null, curve, clipped.Value, curveConts,
-				m_d3dTolerance, m_cpOptVectors, m_eSolverOperation, false, cache.ProcessBoundaryLimitsFlag, m_dBestAnswerSoFarSq, found);
+			if (m_eSolverOperation == IwSolverOperationType.Intersect)
+				my_curve_surface_intersections(cache.Surface, domain, curve, clipped.Value, found);
+			else
+				IwSurface.SurfaceCurveLocalSolveRef(nodeRef, patch, domain, uConts, vConts, null, curve, clipped.Value, curveConts,
+					m_d3dTolerance, m_cpOptVectors, m_eSolverOperation, false, cache.ProcessBoundaryLimitsFlag, m_dBestAnswerSoFarSq, found);
 			foreach (IwSolution s in found)
 			{
 				if (!my_is_inside_trim(nodeRef, s.m_vStart[1], s.m_vStart[2]))
@@ -171,6 +174,39 @@ namespace Teltazo.SolidsSharp.Performance
 				if (bDistinctPoints && my_has_curve_point(curve, solution.m_vStart[0]))
 					continue;
 				AddSortedSolution(solution, eSortKey);
+			}
+		}
+
+		/// <summary>
+		/// The intersection points of a curve span and a surface patch: IwSurface.LocalCurveIntersect
+		/// from the patch's centre and points towards its corners, each against the span's middle
+		/// and ends; distinct points within the tolerance (t, u, v; value = distance).
+		/// </summary>
+		private void my_curve_surface_intersections(IwSurface surface, IwExtent2d domain, IwCurve curve, IwExtent1d interval,
+			List<IwSolution> found)
+		{
+			var uvGuesses = new List<IwVector2d> { domain.Mid };
+			foreach (IwVector2d corner in domain.EnumerateCorners())
+				uvGuesses.Add(domain.Mid * 0.2 + corner * 0.8);
+			foreach (IwVector2d uvGuess in uvGuesses)
+			{
+				foreach (double tGuess in new[] { interval.Mid, interval.Evaluate(0.1), interval.Evaluate(0.9) })
+				{
+					IwVector2d uv = uvGuess;
+					surface.LocalCurveIntersect(domain, curve, interval, m_d3dTolerance, uvGuess, tGuess, out bool bFound, ref uv,
+						out double t, out double dDeviation);
+					if (!bFound)
+						continue;
+					curve.EvaluatePoint(t, out IwVector3d p);
+					if (found.Exists(f => curve.EvaluatePoint(f.m_vStart[0]).DistanceBetween(p) <= m_d3dTolerance))
+						continue;
+					IwSolution solution = default;
+					solution.m_vStart[0] = t;
+					solution.m_vStart[1] = uv.x;
+					solution.m_vStart[2] = uv.y;
+					solution.m_vStart.m_dSolutionValue = dDeviation;
+					found.Add(solution);
+				}
 			}
 		}
 
