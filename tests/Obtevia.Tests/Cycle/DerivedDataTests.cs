@@ -37,11 +37,12 @@ public class DerivedDataTests
         using var stream = File.OpenRead(storage.GetFullPath(StoragePaths.GeometryMeshes(version)));
         var meshes = await GeometryMeshTable.Load(stream, emptyModel, null);
         var bounds = await meshes.GetBounds(wall);
-        Assert.Equal(0, bounds.MinX, 6);
-        Assert.Equal(0, bounds.MinY, 6);
-        Assert.Equal(0, bounds.MinZ, 6);
-        Assert.Equal(4, bounds.MaxX, 6);
-        Assert.Equal(0.2, bounds.MaxY, 6);
-        Assert.Equal(3, bounds.MaxZ, 6);
+        // Mesh corners sit on the mesh's grid, whose step is about the mesh accuracy (1 mm here).
+        Assert.Equal(0, bounds.MinX, 0.001);
+        Assert.Equal(0, bounds.MinY, 0.001);
+        Assert.Equal(0, bounds.MinZ, 0.001);
+        Assert.Equal(4, bounds.MaxX, 0.001);
+        Assert.Equal(0.2, bounds.MaxY, 0.001);
+        Assert.Equal(3, bounds.MaxZ, 0.001);
     }
 }
