@@ -147,13 +147,18 @@ namespace Obtevia.Units
                 for (int len = Math.Min(3, words.Count - i); len >= 1 && !found; len--)
                 {
                     var phrase = string.Concat(words.Skip(i).Take(len));
-                    if (TryAtom(phrase, out var atom, out var prefixFactor, out var prefixSymbol, out var prefixEssence))
+                    if (TryAtom(phrase, out var atom, out var word, out var prefixFactor, out var prefixSymbol, out var prefixEssence))
                     {
                         var exponent = denominator ? -power : power;
-                        var atomUnit = Unit.CreateBase(phrase, prefixSymbol + atom.Symbol, atom.Dimensions,
+                        // A unit word that UnitName names is that catalog unit (Millimeter is 1e-3
+                        // Meter), so it carries its own factor; the unit of the word itself, and words
+                        // UnitName lacks, are base units of their dimension with the factor in the
+                        // prefactor.
+                        var wordName = UnitName.Null;
+                        var named = word != name && Enum.TryParse(word, true, out wordName);
+                        var atomUnit = named ? new Unit(wordName) : Unit.CreateBase(phrase, prefixSymbol + atom.Symbol, atom.Dimensions,
                             (atom.Metric ? UnitTraits.Metric : UnitTraits.None) | (prefixEssence ? UnitTraits.Essence : UnitTraits.None));
-                        // An atom is a base unit of its own dimension; its factor goes into the prefactor.
-                        prefactor *= Math.Pow(atom.Factor * prefixFactor, exponent);
+                        prefactor *= Math.Pow((named ? 1 : atom.Factor) * prefixFactor, exponent);
                         if (atom.Offset != 0)
                         {
                             if (elements.Count > 0 || words.Count > i + len) return false;
@@ -174,19 +179,20 @@ namespace Obtevia.Units
             return elements.Count > 0;
         }
 
-        private static bool TryAtom(string phrase, out Atom atom, out double prefixFactor, out string prefixSymbol, out bool prefixEssence)
+        private static bool TryAtom(string phrase, out Atom atom, out string word, out double prefixFactor, out string prefixSymbol, out bool prefixEssence)
         {
             prefixFactor = 1;
             prefixSymbol = "";
             prefixEssence = true;
-            if (_atoms.TryGetValue(phrase, out atom) || (phrase.EndsWith("s") && _atoms.TryGetValue(phrase[..^1], out atom)))
+            word = phrase;
+            if (_atoms.TryGetValue(phrase, out atom) || (phrase.EndsWith("s") && _atoms.TryGetValue(word = phrase[..^1], out atom)))
                 return true;
-            foreach (var (word, symbol, factor, essence) in _prefixes)
+            foreach (var (prefix, symbol, factor, essence) in _prefixes)
             {
-                if (phrase.Length > word.Length && phrase.StartsWith(word, StringComparison.OrdinalIgnoreCase))
+                if (phrase.Length > prefix.Length && phrase.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                 {
-                    var rest = phrase.Substring(word.Length);
-                    if (_atoms.TryGetValue(rest, out atom) || (rest.EndsWith("s") && _atoms.TryGetValue(rest[..^1], out atom)))
+                    var rest = phrase.Substring(prefix.Length);
+                    if (_atoms.TryGetValue(word = rest, out atom) || (rest.EndsWith("s") && _atoms.TryGetValue(word = rest[..^1], out atom)))
                     {
                         prefixFactor = factor;
                         prefixSymbol = symbol;
