@@ -33,4 +33,15 @@ public class QuantityTests
         Assert.Equal(12.0, await Calculate(CalculatorType.Area), 3);
         Assert.Equal(2.4, await Calculate(CalculatorType.Volume), 3);
     }
+
+    /// <summary>
+    /// Opening areas and spatial queries find hosts among construction elements: walls are, doors
+    /// are not (the test runs through kinds without stored metadata, like IfcWallStandardCase).
+    /// </summary>
+    [Fact]
+    public void WallsAreConstructionElementsDoorsAreNot()
+    {
+        Assert.True(new ObjectId(IfcObjectDefinitionEnum.IfcWall).IsConstructionElement());
+        Assert.False(new ObjectId(IfcObjectDefinitionEnum.IfcDoor).IsConstructionElement());
+    }
 }

@@ -38,7 +38,9 @@ namespace Obtevia.MicroIfc
 
         public static bool IsOfType(this ObjectId id, IfcObjectDefinitionEnum type)
         {
-            return ObjectInfo.GetObjectDefInfo(type).HasDescendant(id);
+            // Kinds without stored metadata (IfcWallStandardCase, which imports as IfcWall) are
+            // never declared, so no id is of them.
+            return ObjectInfo.GetObjectDefInfo(type)?.HasDescendant(id) ?? false;
         }
     }
 }
