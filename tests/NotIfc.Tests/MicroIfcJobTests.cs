@@ -43,5 +43,31 @@ namespace NotIfc.Tests
             var (declarations, relations, properties, units) = Import.ExtractMicroIfcTables(Read(name));
             AssertTablesHoldTheWall(declarations, relations, properties, units);
         }
+
+        [Fact]
+        public void AnOccurrenceTakesThePredefinedTypeOfItsType()
+        {
+            // The wall's own predefined type is NOTDEFINED; its IfcWallType says SHEAR.
+            var lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Data", "wall-ifc4.ifc")).ToList();
+            var wall = lines.FindIndex(l => l.StartsWith("#26="));
+            lines[wall] = lines[wall].Replace(".STANDARD.", ".NOTDEFINED.");
+            lines.InsertRange(wall + 1, new[] { "#31=IFCWALLTYPE('2TT1_NXa0IrleG6woopoDz',#5,'Type A',$,$,$,$,$,$,.SHEAR.);",
+                "#32=IFCRELDEFINESBYTYPE('3TT1_NXa0IrleG6woopoDz',#5,$,$,(#26),#31);" });
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllLines(path, lines);
+                Assert.True(IfcFileTools.ReadFile(path, out var file, false, BucketVersion.FileRead));
+                var (declarations, _, properties, _) = Import.ExtractMicroIfcTables(file);
+                Assert.True(declarations.TryGet(Wall, out var declared));
+                Assert.Equal(IfcObjectDefinitionEnum.IfcWall, declared.AsIfcObjectDefinitionEnum);
+                Assert.True(properties.StringProperties.TryGetValue(Wall, new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_WallType), out var type));
+                Assert.Equal("SHEAR", type.Value);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
