@@ -25,6 +25,9 @@ namespace RevitExportPlugin
         /// </summary>
         public Action<ModelView, Exception> Finished { get; set; } = (model, error) => { };
 
+        /// <summary>The tables the last Execute read from the document (for the host to report).</summary>
+        internal IxnoMex Exporter { get; private set; }
+
         public string GetName() => "Obtevia export";
 
         public void Execute(UIApplication app)
@@ -56,7 +59,7 @@ namespace RevitExportPlugin
                 return !cancelled;
             }
 
-            IxnoMex exporter = new IxnoMex(doc);
+            IxnoMex exporter = Exporter = new IxnoMex(doc);
             if (!exporter.ExportRevitDB(percent => Progress(percent / 2)))
             {
                 return Task.FromResult<ModelView>(null);

@@ -203,7 +203,7 @@ namespace RevitExportPlugin
             }
             else
             {
-                byte[] serializedBrep = brep.BrepToBytes();
+                byte[] serializedBrep = BrepSerialization.BrepToBytes(brep);
                 foreach (BrepGeometry existingBrepGeom in geometries)
                 {
                     if (ImmutableByteArrayStorage.AreEqual(serializedBrep, existingBrepGeom.GetSerializedBrep().Result))

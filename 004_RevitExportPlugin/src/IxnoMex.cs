@@ -101,9 +101,8 @@ namespace RevitExportPlugin
 
         public void SetName(QGuid guid, string? name)
         {
-            // A null name is stored as an explicit "no value" rather than being skipped, so a
-            // replace always clears any earlier name.
-            Properties.CompactStringDiffs.Add(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name), ModificationEnum.Change, name is null ? CompactStringProperty.NoValue : CompactStringProperty.Decompose(name));
+            // A null name is stored as an explicit "no value" rather than being skipped.
+            Properties.CompactStringDiffs.Add(guid, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoot_Name), ModificationEnum.Addition, name is null ? CompactStringProperty.NoValue : CompactStringProperty.Decompose(name));
         }
 
         /// <summary>

@@ -1,35 +1,41 @@
 // The example host: it plays Revit for the add-in. Like Revit it reads the add-in's manifest and loads the
-// commands it names; it opens a document built in the Revit stand-in (two walls, a floor, a roof and a family
-// instance, each with solid geometry); then it does what ExportDialog does after the user signs in, picks a
-// project and names the model: it raises the export's external event, and, being the host, runs the raised
-// ExportHandler, which reads the document and uploads it as a new model to the cloud stand-in (stubs/CloudServer,
-// at OBTEVIA_SERVER_URL, by default http://127.0.0.1:5280; the README starts both). Only the WPF window is left out.
+// commands it names; it opens a document built in the Revit stand-in (stubs/Revit: two walls joined at a corner,
+// a floor, a flat roof and a door hosted in a wall, solids in feet); then it does what ExportDialog does after the
+// user signs in, picks a project and names the model: it raises the export's external event and, being the host,
+// runs the raised ExportHandler, which reads the document and uploads it as a new model to the cloud stand-in
+// (stubs/CloudServer, at OBTEVIA_SERVER_URL, by default http://127.0.0.1:5280; the README starts both). Then it
+// loads the registered version back from the server with the library. Only the WPF window is left out.
+// With the argument "dashboard" it also runs DashboardCommand, which opens the project's models page through the shell.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using OblaVio.BrepVariants;
-using OblaVio.Creation;
 using Obtevia;
+using Obtevia.MicroIfc;
 using RevitExportPlugin;
-using RevitGeometryTranslation.ObteviaToRevit;
+using RevitGeometryTranslation.Tests;
 
 // Revit's start: the manifest names the assembly and the command classes.
 string manifest = Path.Combine(AppContext.BaseDirectory, "RevitExportPlugin.addin");
+var commands = new Dictionary<string, IExternalCommand>();
 foreach (XElement addIn in XDocument.Load(manifest).Root.Elements("AddIn"))
 {
     Assembly assembly = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(manifest), (string)addIn.Element("Assembly")));
     var command = (IExternalCommand)Activator.CreateInstance(assembly.GetType((string)addIn.Element("FullClassName"), true));
+    commands[command.GetType().Name] = command;
     Console.WriteLine($"Add-in command \"{(string)addIn.Element("Text")}\": {command.GetType().FullName}");
 }
 
-var app = new UIApplication(BuildDocument());
+Document doc = BuildDocument();
+var app = new UIApplication(doc);
+Console.WriteLine("Document: " + string.Join(", ", new FilteredElementCollector(doc).WherePasses(new ElementIsElementTypeFilter(true))
+    .GroupBy(e => e.Category?.Name ?? e.GetType().Name).Select(g => $"{g.Count()} {g.Key}")));
 
 // The dialog's part: sign in (this host plays the browser for the stand-in's sign-in page), choose a project that
 // allows new models, name the model.
@@ -43,37 +49,78 @@ ExportCommand.DefaultRole = "Viewer";
 Console.WriteLine($"Signed in as {ApiClient.CurrentEmail}; exporting to project \"{project.Name}\"");
 
 var finished = new TaskCompletionSource<ModelView>();
+int nextReport = 25;
 var handler = new ExportHandler
 {
-    UpdateProgress = percent => { Console.Write($"\rProgress {percent,3}%"); return true; },
+    UpdateProgress = percent =>
+    {
+        for (; percent >= nextReport; nextReport += 25) Console.WriteLine($"Progress {percent}%");
+        return true;
+    },
     Finished = (model, error) => { if (error is null) finished.SetResult(model); else finished.SetException(error); },
 };
 ExternalEvent.Create(handler).Raise();
 // Revit, when idle, runs the handlers of raised events in API context.
 app.ExecutePendingEvents();
 ModelView exported = await finished.Task;
-Console.WriteLine();
-Console.WriteLine(exported is null ? "The export was cancelled or failed." : $"Exported model {exported.Name} ({exported.Id}) to {exported.StorageUrl}");
-Console.WriteLine($"The dashboard command opens {ExportCommand.ModelsUrl}");
-return exported is null ? 1 : 0;
+if (exported is null)
+{
+    Console.WriteLine("The export was cancelled or failed.");
+    return 1;
+}
 
-// Two walls, a floor, a flat roof and a family instance, in feet (Revit's internal unit). The boxes are made by
-// the kernel and built into Revit solids by the geometry translation.
+// Family instances of classes the exporter doesn't declare (the door) keep their geometry and properties only.
+IxnoMex exporter = handler.Exporter;
+Console.WriteLine($"Exported: {Classes(exporter.Declarations.GetEnumerator().Select(d => d.id))}; {exporter.ProductMapper.Count} products " +
+    $"with geometry, {exporter.Declarations.GetEnumerator().Count(d => exporter.ProductMapper.ContainsKey(d.guid))} of them declared");
+
+// What the server registered, loaded back from its storage with the library.
+VersionInfo version = (await ApiClient.GetVersionHistory(DbInfo.InitializeForDbModels(exported.ProjectId, exported.Id))).GetDefaultVersionToOpen();
+Console.WriteLine($"Server registered model \"{exported.Name}\" ({exported.Id}), version {version.Id} \"{version.Title}\" ({version.Visibility}, {version.State})");
+Model loaded = await ModelSerialization.Load(exported.StorageUrl, version.Id);
+var declarations = await loaded.GetDeclarationTable();
+GeometryTable geometry = await loaded.GetGeometry();
+Console.WriteLine($"Loaded back: {Classes(declarations.GetEnumerator().Select(d => d.Item2))}; " +
+    $"{declarations.GetEnumerator().Count(d => geometry.GetGeometry(d.Item1) is not null)} declared products with geometry");
+Console.WriteLine($"Thumbnails: {exported.StorageUrl.TrimEnd('/')}/{StoragePaths.Thumbnail(version.Id, 0)} (to Thumbnail3.png)");
+
+if (args.Contains("dashboard"))
+{
+    string message = "";
+    try
+    {
+        commands["DashboardCommand"].Execute(new ExternalCommandData(app), ref message, new ElementSet());
+        Console.WriteLine("Dashboard opened: " + ExportCommand.ModelsUrl);
+    }
+    catch (Exception e)
+    {
+        Console.WriteLine($"The shell could not open {ExportCommand.ModelsUrl}: {e.Message}");
+    }
+}
+return 0;
+
+// "2 IfcWall, 1 IfcSlab, ...": the IFC names of the declared classes.
+static string Classes(IEnumerable<ObjectId> ids) => string.Join(", ", ids.GroupBy(id => id.AsIfcObjectDefinitionEnum).OrderBy(g => g.Key)
+    .Select(g => $"{g.Count()} {Enum.GetNames<IfcObjectDefinitionEnum>().First(n => n.StartsWith("Ifc") && Enum.Parse<IfcObjectDefinitionEnum>(n) == g.Key)}"));
+
+// Two walls joined at a corner, a floor, a flat roof and a door in the first wall, in feet (Revit's internal unit).
+// The boxes are built by the stand-in's BRepBuilder (RevitSolids, shared with the tests).
 static Document BuildDocument()
 {
     var doc = new Document();
-    Solid Box(double x, double y, double z, double dx, double dy, double dz) => SolidUtils.CreateTransformed(
-        new Brep(PrimitiveCreation.CreateBox(dx, dy, dz)).TranslateToRevit(), Transform.CreateTranslation(new XYZ(x, y, z)));
+    Solid Box(double x, double y, double z, double dx, double dy, double dz) =>
+        SolidUtils.CreateTransformed(RevitSolids.Box(dx, dy, dz), Transform.CreateTranslation(new XYZ(x, y, z)));
     var concrete = new Material(doc) { Name = "Concrete", Color = new Color(180, 180, 180) };
     var wallType = new WallType(doc, WallKind.Basic) { Name = "Concrete 200", FamilyName = "Basic Wall" };
     wallType.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new[] { new CompoundStructureLayer(0.66, concrete.Id) }));
-    new Wall(doc, wallType).SetGeometry(new[] { Box(0, 0, 0, 30, 0.66, 10) });
-    new Wall(doc, wallType).SetGeometry(new[] { Box(0, 19.34, 0, 30, 0.66, 10) });
+    var front = new Wall(doc, wallType);
+    front.SetGeometry(new[] { Box(0, 0, 0, 30, 0.66, 10) });
+    new Wall(doc, wallType).SetGeometry(new[] { Box(0, 0.66, 0, 0.66, 19.34, 10) });
     new Floor(doc, new FloorType(doc) { Name = "Slab 300", FamilyName = "Floor" }).SetGeometry(new[] { Box(0, 0, -1, 30, 20, 1) });
     new RoofBase(doc, new HostObjAttributes(doc) { Name = "Flat 300", FamilyName = "Basic Roof" }).SetGeometry(new[] { Box(0, 0, 10, 30, 20, 1) });
-    var table = new FamilySymbol(doc) { Name = "1800x900", FamilyName = "Table" };
-    table.SetGeometry(new[] { Box(0, 0, 0, 6, 3, 2.5) });
-    new FamilyInstance(doc, table, Transform.CreateTranslation(new XYZ(12, 8, 0)), null);
+    var door = new FamilySymbol(doc) { Name = "900x2100", FamilyName = "Single Door" };
+    door.SetGeometry(new[] { Box(0, 0, 0, 3, 0.2, 7) });
+    new FamilyInstance(doc, door, Transform.CreateTranslation(new XYZ(12, 0.23, 0)), front) { Category = new Category(BuiltInCategory.OST_Doors) };
     return doc;
 }
 
@@ -88,7 +135,7 @@ static async Task WaitForServer()
             (await client.GetAsync(QEnvironment.ApiUrl + "projects")).Dispose();
             return;
         }
-        catch (HttpRequestException) when (attempt < 100)
+        catch (HttpRequestException) when (attempt < 150)
         {
             await Task.Delay(200);
         }

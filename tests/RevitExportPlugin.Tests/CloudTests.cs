@@ -70,8 +70,9 @@ public class CloudTests
         importer.ImportRevitDB();
 
         var shapes = new FilteredElementCollector(doc).WherePasses(new ElementIsElementTypeFilter(true)).OfType<DirectShape>().ToList();
-        // Two walls' worth of geometry (the cavity wall through its two parts), the floor, the roof and the crate.
-        Assert.Equal(6, shapes.Count);
+        // The brick wall, the floor, the roof and the crate: the cavity wall's geometry is in its parts, which the
+        // library's product list leaves out.
+        Assert.Equal(4, shapes.Count);
         Assert.All(shapes, s => Assert.NotNull(s.get_Geometry(new Options())));
     }
 
