@@ -52,8 +52,8 @@ namespace OblaVio.Tessellation
                 return false;
 
             // The triangulation keeps the side left of each boundary edge: the loops must run
-            // counterclockwise around the face (a negative shoelace sum here).
-            if (CalculateUVPolygonSignedArea(boundaryEdges) > 0.0)
+            // counterclockwise around the face (a positive shoelace sum here).
+            if (CalculateUVPolygonSignedArea(boundaryEdges) < 0.0)
             {
                 for (int i = 0; i < boundaryEdges.Count; i++)
                     boundaryEdges[i] = (boundaryEdges[i].b, boundaryEdges[i].a, boundaryEdges[i].isBoundary);

@@ -93,7 +93,7 @@ namespace OblaVio.Tessellation
                 ref Vertex2dData pB = ref _verticesWorkspace[vB.Index];
                 // Shoelace sum over directed edges: each edge adds (yA + yB)(xA - xB), twice the
                 // trapezoid area under it. For the unit square (0,0)->(1,0)->(1,1)->(0,1)->(0,0)
-                // the terms are 0, 0, -2, 0, so the result is -1.
+                // the terms are 0, 0, 2, 0, so the result is 1.
                 a += (pA.Point.y + pB.Point.y) * (pA.Point.x - pB.Point.x);
             }
 
