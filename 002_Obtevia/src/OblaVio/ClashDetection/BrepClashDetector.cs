@@ -92,7 +92,7 @@ namespace OblaVio.ClashDetection
         }
 
         /// <summary>
-        /// Turns the collected face clashes into one solid-level type; outside Regular mode one
+        /// Turns the collected face clashes into one solid-level type; outside Binary mode one
         /// Intersection alone settles it as Interpenetration.
         /// </summary>
         private BrepClashResult Finish(Brep brep, Brep other)
@@ -105,11 +105,11 @@ namespace OblaVio.ClashDetection
                 // only a point-in-solid test tells these apart.
                 brepInside = this.GetBrepInside(brep, other, Face.Empty(), Face.Empty());
                 type = brepInside.IsEmpty() ? BrepClashType.NoClash :
-                    (Options.Mode == ClashMode.Regular ? BrepClashType.Unclassified : BrepClashType.NoClashWithDistance);
+                    (Options.Mode == ClashMode.Binary ? BrepClashType.Unclassified : BrepClashType.NoClashWithDistance);
             }
-            else if (Options.Mode == ClashMode.Regular)
+            else if (Options.Mode == ClashMode.Binary)
             {
-                // Regular mode stops at the first face clash, so the list cannot support a finer
+                // Binary mode stops at the first face clash, so the list cannot support a finer
                 // type.
                 type = BrepClashType.Unclassified;
             }
@@ -536,7 +536,7 @@ namespace OblaVio.ClashDetection
         }
 
         /// <summary>
-        /// Regular mode ends at the first face clash; other modes go on until an Intersection,
+        /// Binary mode ends at the first face clash; other modes go on until an Intersection,
         /// because it already fixes the result as Interpenetration.
         /// </summary>
         private bool CanFinishNow()
@@ -545,7 +545,7 @@ namespace OblaVio.ClashDetection
             {
                 return false;
             }
-            if (Options.Mode == ClashMode.Regular)
+            if (Options.Mode == ClashMode.Binary)
             {
                 return true;
             }
