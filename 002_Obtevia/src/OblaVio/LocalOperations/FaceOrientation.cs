@@ -12,6 +12,8 @@ namespace OblaVio.LocalOperations
         Outer,
         Side1,
         Side2,
-        Unchanged
+        // A moved face whose surface normal already points to the void: its offset keeps the
+        // requested sign, so a positive distance moves it outwards.
+        Unchanged = SurfaceToVoid
     }
 }
