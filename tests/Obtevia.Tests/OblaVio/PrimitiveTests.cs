@@ -1,0 +1,24 @@
+using System;
+using OblaVio.BrepAnalysis;
+using OblaVio.BrepVariants;
+using OblaVio.Creation;
+
+namespace Obtevia.Tests.OblaVio;
+
+/// <summary>
+/// Job 30: each primitive has its expected volume.
+/// </summary>
+public class PrimitiveTests
+{
+    [Fact]
+    public void PrimitivesHaveTheirVolumes()
+    {
+        Assert.Equal(2 * 3 * 4, new Brep(PrimitiveCreation.CreateBox(2, 3, 4)).CalculateVolume(), 4);
+        Assert.Equal(4.0 / 3.0 * Math.PI * 8, new Brep(PrimitiveCreation.CreateSphere(2)).CalculateVolume(), 3);
+        Assert.Equal(Math.PI * 4 * 3, new Brep(PrimitiveCreation.CreateCylinder(3, 2)).CalculateVolume(), 3);
+        // A frustum: pi h (R^2 + R r + r^2) / 3.
+        Assert.Equal(Math.PI * 3 * (4 + 2 + 1) / 3, new Brep(PrimitiveCreation.CreateCone(3, 2, 1)).CalculateVolume(), 3);
+        // A torus: 2 pi^2 R r^2.
+        Assert.Equal(2 * Math.PI * Math.PI * 3 * 1, new Brep(PrimitiveCreation.CreateTorus(3, 1)).CalculateVolume(), 3);
+    }
+}

@@ -1,0 +1,25 @@
+using System.Linq;
+using OblaVio.BrepValidation;
+using Teltazo.SolidsSharp.Brep;
+
+namespace Obtevia.Tests.OblaVio;
+
+/// <summary>
+/// Job 25: a box validates clean; with its solid marked void, validation reports it and repair
+/// rebuilds the regions so it validates clean again.
+/// </summary>
+public class RepairTests
+{
+    [Fact]
+    public void VoidMarkedSolidIsReportedAndRepaired()
+    {
+        var box = Boxes.At(0, 0, 0);
+        Assert.Empty(box.ValidateWithMediumLevel());
+
+        box.Get<IwBrep>().GetRegions().First(r => r != box.Get<IwBrep>().InfiniteRegion).IsVoidRegion = true;
+        Assert.Contains(box.ValidateWithMediumLevel(), d => d.Type == DefectType.RegionVoidOrMaterialPropertyIsNotCorrect);
+
+        Assert.True(box.Repair());
+        Assert.Empty(box.ValidateWithMediumLevel());
+    }
+}

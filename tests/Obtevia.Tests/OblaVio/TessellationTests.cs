@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Linq;
+using OblaVio.Tessellation;
+using Teltazo.SolidsSharp.Core;
+
+namespace Obtevia.Tests.OblaVio;
+
+/// <summary>
+/// Job 26: a box tessellates into a closed triangle mesh with the box's area.
+/// </summary>
+public class TessellationTests
+{
+    [Fact]
+    public void BoxGivesAClosedMeshWithTheBoxArea()
+    {
+        var meshes = new Tessellator(Boxes.At(0, 0, 0), 0.01).TrianglesPerMaterial().Select(m => m.meshOut).ToList();
+
+        double area = 0;
+        // Each side of a closed, consistently oriented mesh is met once in each direction.
+        var sides = new Dictionary<(IwVector3d, IwVector3d), int>();
+        IwVector3d Key(IwVector3d p) => new(System.Math.Round(p.x, 6), System.Math.Round(p.y, 6), System.Math.Round(p.z, 6));
+        foreach (var mesh in meshes)
+        {
+            foreach (var t in mesh.EnumerateTriangles())
+            {
+                area += 0.5 * (t.B - t.A).CrossProduct(t.C - t.A).Length();
+                foreach (var (a, b) in new[] { (t.A, t.B), (t.B, t.C), (t.C, t.A) })
+                    sides[(Key(a), Key(b))] = sides.GetValueOrDefault((Key(a), Key(b))) + 1;
+            }
+        }
+
+        Assert.Equal(24.0, area, 6);
+        Assert.All(sides, side => Assert.Equal(side.Value, sides.GetValueOrDefault((side.Key.Item2, side.Key.Item1))));
+    }
+}
