@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using OblaVio.Creation;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Construction;
@@ -85,6 +86,37 @@ public class BrepBooleanAndReadWriteTests
         Assert.Equal(600.0, area, 5);
         Assert.Contains(SortedVertexPoints(result), p => p.DistanceBetween(new IwVector3d(5, 5, 5)) < 1e-6);
         Assert.DoesNotContain(SortedVertexPoints(result), p => p.DistanceBetween(new IwVector3d(10, 10, 10)) < 1e-6);
+    }
+
+    [Fact]
+    public void ABoxUnitedWithABoxOverItsCornerIsOneSolidOfBothVolumes()
+    {
+        IwBrep target = MakeBox(new IwVector3d(0, 0, 0), 10, 10, 10);
+        IwBrep tool = MakeBox(new IwVector3d(5, 5, 5), 10, 10, 10);
+
+        IwBrep result;
+        using (var merge = new IwMerge(target, tool, target.Tolerance, IwMath.DegreesToRadians(20.0)))
+        {
+            merge.ManifoldBoolean(IwBooleanOperationType.Union, out result);
+            merge.BooleanPostProcess(true);
+        }
+
+        // The region the tool's outside faces close off is material, and so is the whole union.
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal((12, 30, 20), Topology(result));
+        var (area, volume) = AreaAndVolume(result);
+        Assert.Equal(2000.0 - 125.0, volume, 5);
+        Assert.Equal(1200.0 - 150.0, area, 5);
+    }
+
+    [Fact]
+    public void ASphereWhoseOnlyEdgeIsItsSeamHasTheAreaAndVolumeOfItsRadius()
+    {
+        IwBrep sphere = PrimitiveCreation.CreateSphere(2.0);
+
+        var (area, volume) = AreaAndVolume(sphere);
+        Assert.Equal(4.0 * Math.PI * 4.0, area, 6);
+        Assert.Equal(4.0 / 3.0 * Math.PI * 8.0, volume, 6);
     }
 
     [Fact]

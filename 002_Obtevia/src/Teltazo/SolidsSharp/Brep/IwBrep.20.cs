@@ -15,8 +15,11 @@ namespace Teltazo.SolidsSharp.Brep
         /// After a face was added with both faceuses in one shell: when the faceuses reachable
         /// from pFaceuse no longer include its mate, the face closed off a volume, and those
         /// faceuses move into a new shell of a new region (returned; null when nothing split). The
-        /// new region starts as material; FindAndSetInfiniteRegion (when bDoInfiniteRegionCheck
-        /// is set, the caller runs it on the new shell) sorts out which side is unbounded.
+        /// new region takes the void flag of the region it was split from, and is material when
+        /// bDoInfiniteRegionCheck is set (the caller then runs FindAndSetInfiniteRegion on the new
+        /// shell to sort out which side is unbounded) or while the infinite region is unset (the
+        /// merge does that when it builds a solid's outside faceuse into the infinite region, so
+        /// the volume closed off is that solid's material).
         /// </summary>
         public void TestClosureSplitRegion(bool bDoInfiniteRegionCheck, IwFaceuse pFaceuse, out IwShell rpNewShell,
             out IwRegion rpNewRegion)
@@ -37,7 +40,7 @@ namespace Teltazo.SolidsSharp.Brep
             rpNewRegion = new IwRegion();
             RegionList.PostInsert(rpNewRegion);
             rpNewRegion.ShellList.PostInsert(rpNewShell);
-            rpNewRegion.IsVoidRegion = bDoInfiniteRegionCheck ? false : pOldRegion?.IsVoidRegion ?? false;
+            rpNewRegion.IsVoidRegion = !bDoInfiniteRegionCheck && InfiniteRegion != null && (pOldRegion?.IsVoidRegion ?? false);
             foreach (var pMoved in aComponent)
             {
                 if (pMoved.Shell != pShell)

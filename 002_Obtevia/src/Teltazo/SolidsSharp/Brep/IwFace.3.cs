@@ -84,14 +84,20 @@ namespace Teltazo.SolidsSharp.Brep
         }
 
         /// <summary>One edgeuse of a trim loop, traversed along the loop from t0 to t1, with the
-        /// whole periods its UV points are shifted by to continue the previous edgeuse.</summary>
+        /// whole periods its UV points are shifted by to continue the previous edgeuse; or, with
+        /// no curve, the straight UV segment from m_vShift to m_vTo (t from 0 to 1) that joins
+        /// two edgeuses meeting in 3D only (along a pole of the surface).</summary>
         private struct TrimPiece
         {
             public IwCurve m_pUVCurve;
             public double m_dT0, m_dT1;
             public IwVector2d m_vShift;
+            public IwVector2d m_vTo;
             public bool m_bIsLine;
         }
+
+        private static TrimPiece my_join_piece(IwVector2d vFrom, IwVector2d vTo) =>
+            new TrimPiece { m_dT0 = 0.0, m_dT1 = 1.0, m_vShift = vFrom, m_vTo = vTo, m_bIsLine = true };
 
         private sealed class TrimLoop
         {
@@ -107,6 +113,7 @@ namespace Teltazo.SolidsSharp.Brep
             var sPeriodic = Surface.PeriodicUVDomain;
             double dUPeriod = sPeriodic.UPeriod ?? 0.0, dVPeriod = sPeriodic.VPeriod ?? 0.0;
             bool bFirstLoop = true;
+            double dJoinTolerance = 1e-9 * (1.0 + UVDomain.DiagonalVector.Length());
             foreach (var pLoopuse in EnumerateUpwardLoopuses())
             {
                 if (pLoopuse.IsVertexLoopuse())
@@ -115,6 +122,12 @@ namespace Teltazo.SolidsSharp.Brep
                 bFirstLoop = false;
                 IwVector2d vShift = default, vStart = default, vPrevEnd = default;
                 bool bFirst = true;
+                // An edge the loop runs along twice is a seam: its two sides must lie a period
+                // apart in UV. When the second side comes out on the first (trim curves that are
+                // alike, or unwrapped onto each other), it is moved one period on, and the loop
+                // is closed by segments along the poles the sides end at.
+                var aSeamSides = new Dictionary<IwEdge, IwVector2d>();
+                bool bSeamShifted = false;
                 foreach (var pEdgeuse in pLoopuse.EnumerateEdgeuses())
                 {
                     if (pEdgeuse.UVTrimCurve == null && !bTrimsCreated)
@@ -147,6 +160,22 @@ namespace Teltazo.SolidsSharp.Brep
                         if (dVPeriod > 0.0)
                             vShift.y -= Math.Round(vGap.y / dVPeriod) * dVPeriod;
                     }
+                    IwVector2d vMid = (vPieceStart + vPieceEnd) * 0.5 + vShift;
+                    if (aSeamSides.TryGetValue(pEdgeuse.Edge, out IwVector2d vOtherSide))
+                    {
+                        if (vMid.DistanceBetween(vOtherSide) <= dJoinTolerance)
+                        {
+                            if (dUPeriod > 0.0 && Math.Abs(vPieceEnd.x - vPieceStart.x) <= dJoinTolerance)
+                                vShift.x += dUPeriod;
+                            else if (dVPeriod > 0.0)
+                                vShift.y += dVPeriod;
+                            bSeamShifted = true;
+                        }
+                    }
+                    else
+                        aSeamSides[pEdgeuse.Edge] = vMid;
+                    if (!bFirst && (vPieceStart + vShift - vPrevEnd).Length() > dJoinTolerance)
+                        pLoop.m_aPieces.Add(my_join_piece(vPrevEnd, vPieceStart + vShift));
                     bFirst = false;
                     sPiece.m_vShift = vShift;
                     vPrevEnd = vPieceEnd + vShift;
@@ -154,6 +183,11 @@ namespace Teltazo.SolidsSharp.Brep
                 }
                 if (pLoop.m_aPieces.Count == 0)
                     continue;
+                if (bSeamShifted && (vPrevEnd - vStart).Length() > dJoinTolerance)
+                {
+                    pLoop.m_aPieces.Add(my_join_piece(vPrevEnd, vStart));
+                    vPrevEnd = vStart;
+                }
                 pLoop.m_vDisplacement = vPrevEnd - vStart;
                 aLoops.Add(pLoop);
             }
@@ -257,8 +291,18 @@ namespace Teltazo.SolidsSharp.Brep
                         for (int g = 0; g < s_adGaussNodes.Length; g++)
                         {
                             double t = sPiece.m_dT0 + dStep * (k + 0.5 + 0.5 * s_adGaussNodes[g]);
-                            sPiece.m_pUVCurve.Evaluate(t, 1, aDerivs);
-                            var vUV = new IwVector2d(aDerivs[0].x, aDerivs[0].y) + sPiece.m_vShift;
+                            IwVector2d vUV;
+                            if (sPiece.m_pUVCurve == null)
+                            {
+                                IwVector2d vChord = sPiece.m_vTo - sPiece.m_vShift;
+                                vUV = sPiece.m_vShift + vChord * t;
+                                aDerivs[1] = new IwVector3d(vChord.x, vChord.y, 0.0);
+                            }
+                            else
+                            {
+                                sPiece.m_pUVCurve.Evaluate(t, 1, aDerivs);
+                                vUV = new IwVector2d(aDerivs[0].x, aDerivs[0].y) + sPiece.m_vShift;
+                            }
                             double dW = 0.5 * dStep * s_adGaussWeights[g];
                             // Green: -G du (inner integral along v) or +F dv (inner along u).
                             double dOuter = bAlongU ? aDerivs[1].y * dW : -aDerivs[1].x * dW;
