@@ -118,7 +118,7 @@ namespace Obtevia
             /// </summary>
             private static bool BoundaryTypeFilter(QGuid boundaryProduct, DeclarationTable.DeclarationTableState declarations, RelationTable.RelationTableState relations, ScopeFilter scopeFilter)
             {
-                if (declarations.IsOfType(boundaryProduct, IfcObjectDefinitionEnum.Roof))
+                if (declarations.IsOfType(boundaryProduct, IfcObjectDefinitionEnum.IfcRoof))
                 {
                     // honorable exception for roof instances
                     return true;
@@ -131,7 +131,7 @@ namespace Obtevia
 
                 // check for roof elements
                 var parentGuids = CalculationUtilities.GetAllParents(boundaryProduct, relations, scopeFilter);
-                return parentGuids.Any(p => declarations.IsOfType(p, IfcObjectDefinitionEnum.Roof));
+                return parentGuids.Any(p => declarations.IsOfType(p, IfcObjectDefinitionEnum.IfcRoof));
             }
 
             /// <summary>

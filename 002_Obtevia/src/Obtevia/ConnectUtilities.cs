@@ -156,8 +156,8 @@ namespace Obtevia
             public static bool ValidType(QGuid product, DeclarationTable.DeclarationTableState declarations, RelationTable.RelationTableState relations, ScopeFilter scopeFilter)
             {
                 var data = declarations.Get(product);
-                if (data.IsOfType(IfcObjectDefinitionEnum.Roof) ||
-                    data.IsOfType(IfcObjectDefinitionEnum.Slab) ||
+                if (data.IsOfType(IfcObjectDefinitionEnum.IfcRoof) ||
+                    data.IsOfType(IfcObjectDefinitionEnum.IfcSlab) ||
                     data.IsOfType(IfcObjectDefinitionEnum.StandardCase))
                 {
                     return true;

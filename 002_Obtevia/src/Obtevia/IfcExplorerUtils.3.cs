@@ -141,20 +141,20 @@ namespace Obtevia
             {
                 // Spatial and project checks run first, so an object of those types is skipped
                 // even if it also counts as an element or type.
-                if (declarationTable.IsOfType(guid, IfcObjectDefinitionEnum.SPATIALSTRUCTUREELEMENT) ||
-                    declarationTable.IsOfType(guid, IfcObjectDefinitionEnum.SPATIALZONE) ||
-                    declarationTable.IsOfType(guid, IfcObjectDefinitionEnum.PROJECT))
+                if (declarationTable.IsOfType(guid, IfcObjectDefinitionEnum.IfcSpatialStructureElement) ||
+                    declarationTable.IsOfType(guid, IfcObjectDefinitionEnum.IfcSpatialZone) ||
+                    declarationTable.IsOfType(guid, IfcObjectDefinitionEnum.IfcProject))
                 {
                     continue;
                 }
                 // These checks are independent ifs, not else-ifs. A guid that is both an element
                 // and a type object adds itself and its related products.
-                if (declarationTable.IsOfType(guid, IfcObjectDefinitionEnum.ELEMENT))
+                if (declarationTable.IsOfType(guid, IfcObjectDefinitionEnum.IfcElement))
                 {
                     products.Add(new ModelProductReference(model, guid));
                 }
 
-                if (declarationTable.IsOfType(guid, IfcObjectDefinitionEnum.TYPEOBJECT))
+                if (declarationTable.IsOfType(guid, IfcObjectDefinitionEnum.IfcTypeObject))
                 {
                     // Duplicates are not removed here. A product listed directly and also reached
                     // through its type appears twice.

@@ -35,49 +35,49 @@ public static partial class IfcExplorerUtils
 						// Only hits that are declared as products and are visible are kept; other
 						// property owners such as types or hidden items are dropped.
 						tempStr.ProductRefs.AddRange(propTable.BooleanProperties.QueryPropSetProperties(boolVal, item.FilterType, item.Set, equalsOnly)
-							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
+							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
 						tempStr.FilterValue = boolVal.ToString();
 						break;
 					}
 				case StringProperty stringVal:
 					{
 						tempStr.ProductRefs.AddRange(propTable.StringProperties.QueryPropSetProperties(stringVal, item.FilterType, item.Set, equalsOnly)
-							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
+							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
 						tempStr.FilterValue = stringVal.ToString();
 						break;
 					}
 				case CompactStringProperty compactStringVal:
 					{
 						tempStr.ProductRefs.AddRange(propTable.CompactStringProperties.QueryPropSetProperties(compactStringVal, item.FilterType, item.Set, equalsOnly)
-							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
+							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
 						tempStr.FilterValue = compactStringVal.ToString();
 						break;
 					}
 				case CompoundPlaneAngleProperty compoundVal:
 					{
 						tempStr.ProductRefs.AddRange(propTable.CompoundPlaneAngleProperties.QueryPropSetProperties(compoundVal, item.FilterType, item.Set, equalsOnly)
-							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
+							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
 						tempStr.FilterValue = compoundVal.ToString();
 						break;
 					}
 				case DoubleProperty doubleVal:
 					{
 						tempStr.ProductRefs.AddRange(propTable.DoubleProperties.QueryPropSetProperties(doubleVal, item.FilterType, item.Set, equalsOnly)
-							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
+							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
 						tempStr.FilterValue = doubleVal.ToString();
 						break;
 					}
 				case IntegerProperty integerVal:
 					{
 						tempStr.ProductRefs.AddRange(propTable.IntegerProperties.QueryPropSetProperties(integerVal, item.FilterType, item.Set, equalsOnly)
-							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
+							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
 						tempStr.FilterValue = integerVal.ToString();
 						break;
 					}
 				case LogicalProperty logicalVal:
 					{
 						tempStr.ProductRefs.AddRange(propTable.LogicalProperties.QueryPropSetProperties(logicalVal, item.FilterType, item.Set, equalsOnly)
-							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
+							.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
 						tempStr.FilterValue = logicalVal.ToString();
 						break;
 					}
@@ -91,7 +91,7 @@ public static partial class IfcExplorerUtils
 						{
 							var dp = new PropertyList<DoubleProperty>(new ReadOnlyCollection<DoubleProperty>(item.PropValList.Select(p => (DoubleProperty)p).ToList()));
 							tempStr.ProductRefs.AddRange(propTable.DoubleListProperties.QueryPropSetProperties(dp, item.FilterType, item.Set, equalsOnly)
-								.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
+								.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
 							tempStr.FilterValue = dp.ToString();
 							break;
 						}
@@ -100,7 +100,7 @@ public static partial class IfcExplorerUtils
 						{
 							var dp = new PropertyList<IntegerProperty>(new ReadOnlyCollection<IntegerProperty>(item.PropValList.Select(p => (IntegerProperty)p).ToList()));
 							tempStr.ProductRefs.AddRange(propTable.IntegerListProperties.QueryPropSetProperties(dp, item.FilterType, item.Set, equalsOnly)
-								.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
+								.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
 							tempStr.FilterValue = dp.ToString();
 							break;
 						}
@@ -109,7 +109,7 @@ public static partial class IfcExplorerUtils
 						{
 							var dp = new PropertyList<StringProperty>(new ReadOnlyCollection<StringProperty>(item.PropValList.Select(p => (StringProperty)p).ToList()));
 							tempStr.ProductRefs.AddRange(propTable.StringListProperties.QueryPropSetProperties(dp, item.FilterType, item.Set, equalsOnly)
-								.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
+								.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
 							tempStr.FilterValue = dp.ToString();
 							break;
 						}
@@ -120,7 +120,7 @@ public static partial class IfcExplorerUtils
 						{
 							var dp = new PropertyList<BooleanProperty>(new ReadOnlyCollection<BooleanProperty>(item.PropValList.Select(p => (BooleanProperty)p).ToList()));
 							tempStr.ProductRefs.AddRange(propTable.BooleanListProperties.QueryPropSetProperties(dp, item.FilterType, item.Set, equalsOnly)
-								.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
+								.Where(g => declarationTable.IsOfType(g, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(g)).Select(guid => new ProductPredicates.ModelProductReference(model, guid)));
 							tempStr.FilterValue = dp.ToString();
 						}
 
@@ -163,7 +163,7 @@ public static partial class IfcExplorerUtils
 				// values 3 and 4 match but 2 and 5 do not. Properties without a value are skipped
 				// before the comparison.
 				return data.data.HasValue && data.data.Value > item.Min && data.data.Value < item.Max
-				       && declarationTable.IsOfType(data.guid, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(data.guid);
+				       && declarationTable.IsOfType(data.guid, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(data.guid);
 			}).Select(it => new FilterInfo
 			{
 				FilterType = item.FilterType, FilterValue = it.data.ToString(), FppId = it.fppId, Unit = it.data.Unit,
@@ -181,7 +181,7 @@ public static partial class IfcExplorerUtils
 				if (item.Set != "" && !data.fppId.Info.Path.First().Contains(item.Set))
 					return false;
 				return data.data.HasValue && data.data.Value > item.Min && data.data.Value < item.Max
-				       && declarationTable.IsOfType(data.guid, IfcObjectDefinitionEnum.Product) && declarationTable.IsVisible(data.guid);
+				       && declarationTable.IsOfType(data.guid, IfcObjectDefinitionEnum.IfcProduct) && declarationTable.IsVisible(data.guid);
 			}).Select(it => new FilterInfo
 			{
 				FilterType = item.FilterType, FilterValue = it.data.ToString(), Unit = it.data.Unit, FppId = it.fppId,

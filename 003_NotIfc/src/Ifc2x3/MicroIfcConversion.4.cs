@@ -269,7 +269,7 @@ namespace NotIfc.Ifc2x3
 			case IfcClassId.IfcStructuralSurfaceMemberVarying:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcProject:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.PROJECT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcProject, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcResource:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcConstructionResource:
@@ -287,7 +287,7 @@ namespace NotIfc.Ifc2x3
 			case IfcClassId.IfcSubContractResource:
 				return MicroIfcTools.FullCategoryInfo.Null;
 			case IfcClassId.IfcTypeObject:
-				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.TYPEOBJECT, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
+				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcTypeObject, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcTypeProduct:
 				return new MicroIfcTools.FullCategoryInfo(IfcObjectDefinitionEnum.IfcTypeProduct, FullPropertyPathId.Null, null, FullPropertyPathId.Null, null);
 			case IfcClassId.IfcElementType:

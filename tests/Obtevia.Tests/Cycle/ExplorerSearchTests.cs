@@ -36,4 +36,20 @@ public class ExplorerSearchTests
         Assert.Equal(new[] { kitchenWall }, products);
         Assert.DoesNotContain(results.SelectMany(r => r.ProductRefs), p => p.ProductId == slab);
     }
+
+    /// <summary>
+    /// The category search matches class names: each class is found once, under its own name.
+    /// </summary>
+    [Fact]
+    public async Task CategorySearchFindsEachClassOnce()
+    {
+        var builder = new BoxModelBuilder();
+        var slab = await builder.AddBox(IfcObjectDefinitionEnum.IfcSlab, "Ground slab", 4, 4, 0.2, new IwVector3d(2, 2, -0.1));
+        var model = builder.Build();
+
+        var categories = await SearchInDeclarationTables("IfcSlab", new[] { model }, new ScopeFilters(), false);
+
+        var category = Assert.Single(categories);
+        Assert.Equal(new[] { slab }, category.ProductRefs.Select(p => p.ProductId));
+    }
 }

@@ -28,7 +28,7 @@ namespace Obtevia.MicroIfc
         public static bool IsOfType(this DeclarationTable.DeclarationTableState table, QGuid guid, IfcObjectDefinitionEnum type)
         {
             // The None value never matches, even for declared guids.
-            if (type == IfcObjectDefinitionEnum.None_IfcObjectDefinitionEnum) return false;
+            if (type == IfcObjectDefinitionEnum.Null) return false;
             // Guids with no declaration are not of any type.
             if (!table.TryGet(guid, out var objectId)) return false;
             // An exact match returns before the descendant lookup.

@@ -72,7 +72,7 @@ namespace Obtevia.MicroIfc {
             /// definition.
             /// </summary>
             private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>(new[] {
-                new ObjectId(IfcObjectDefinitionEnum.OD_110_IfcFooting),
+                new ObjectId(IfcObjectDefinitionEnum.IfcFooting),
             });
             /// <summary>
             /// This must stay below _descendants and _groups. Static initializers run top to
@@ -141,7 +141,7 @@ namespace Obtevia.MicroIfc {
             /// Only the kerb definition itself is listed, so these groups reach no subtype.
             /// </summary>
             private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>(new[] {
-                new ObjectId(IfcObjectDefinitionEnum.OD_401_IfcKerb),
+                new ObjectId(IfcObjectDefinitionEnum.IfcKerb),
             });
             /// <summary>
             /// Versions3 is passed here, where footing and member pass Versions234. This field must
@@ -218,7 +218,7 @@ namespace Obtevia.MicroIfc {
             /// every group above.
             /// </summary>
             private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>(new[] {
-                new ObjectId(IfcObjectDefinitionEnum.OD_127_IfcMember),
+                new ObjectId(IfcObjectDefinitionEnum.IfcMember),
             });
             /// <summary>
             /// This uses the same Versions234 and NoProfileVersions arguments as footing. It must
@@ -281,7 +281,7 @@ namespace Obtevia.MicroIfc {
             /// Only the mooring device definition itself is listed.
             /// </summary>
             private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>(new[] {
-                new ObjectId(IfcObjectDefinitionEnum.OD_411_IfcMooringDevice),
+                new ObjectId(IfcObjectDefinitionEnum.IfcMooringDevice),
             });
             /// <summary>
             /// This passes Versions3 like kerb. It must remain the last field so that the

@@ -72,7 +72,7 @@ public static partial class ObjectInfo
 		// Descendants
 		private static readonly HashSet<ObjectId> _descendants =
 		[
-			new ObjectId(IfcObjectDefinitionEnum.MOBILETELECOMMUNICATIONSAPPLIANCE)
+			new ObjectId(IfcObjectDefinitionEnum.IfcMobileTelecommunicationsAppliance)
 		];
 
 
@@ -137,7 +137,7 @@ public static partial class ObjectInfo
 		// Descendants
 		private static readonly HashSet<ObjectId> _descendants =
 		[
-			new ObjectId(IfcObjectDefinitionEnum.OUTLET)
+			new ObjectId(IfcObjectDefinitionEnum.IfcOutlet)
 		];
 
 
@@ -211,7 +211,7 @@ public static partial class ObjectInfo
 		// Descendants
 		private static readonly HashSet<ObjectId> _descendants =
 		[
-			new ObjectId(IfcObjectDefinitionEnum.SANITARYTERMINAL)
+			new ObjectId(IfcObjectDefinitionEnum.IfcSanitaryTerminal)
 		];
 
 

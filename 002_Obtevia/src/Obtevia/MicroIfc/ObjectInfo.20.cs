@@ -80,7 +80,7 @@ namespace Obtevia.MicroIfc
             /// so the groups above apply to that single entity. It is a HashSet, so adding the same
             /// ObjectId twice has no effect.
             /// </summary>
-            private static readonly global::System.Collections.Generic.HashSet<ObjectId> _descendants = new global::System.Collections.Generic.HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IFCEVAPORATOR) };
+            private static readonly global::System.Collections.Generic.HashSet<ObjectId> _descendants = new global::System.Collections.Generic.HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IfcEvaporator) };
             /// <summary>
             /// Static field initializers run in textual order, so _descendants and _groups must
             /// stay above Info. If Info were moved above them, it would be built while both are
@@ -160,7 +160,7 @@ namespace Obtevia.MicroIfc
             /// <summary>
             /// Only the heat exchanger entity itself is listed.
             /// </summary>
-            private static readonly global::System.Collections.Generic.HashSet<ObjectId> _descendants = new global::System.Collections.Generic.HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IFCHEATEXCHANGER) };
+            private static readonly global::System.Collections.Generic.HashSet<ObjectId> _descendants = new global::System.Collections.Generic.HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IfcHeatExchanger) };
             /// <summary>
             /// Same ordering rule as the other Info fields. This line must stay below _descendants
             /// and _groups, and it uses the same version range, Ifc4 through Ifc4X3_Rc2.
@@ -234,7 +234,7 @@ namespace Obtevia.MicroIfc
             /// <summary>
             /// A single-entry set holding the humidifier entity.
             /// </summary>
-            private static readonly global::System.Collections.Generic.HashSet<ObjectId> _descendants = new global::System.Collections.Generic.HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IFCHUMIDIFIER) };
+            private static readonly global::System.Collections.Generic.HashSet<ObjectId> _descendants = new global::System.Collections.Generic.HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IfcHumidifier) };
             /// <summary>
             /// Must follow _descendants and _groups. Its version range matches the sibling tables.
             /// </summary>
@@ -306,7 +306,7 @@ namespace Obtevia.MicroIfc
             /// <summary>
             /// Only the motor connection entity itself is listed.
             /// </summary>
-            private static readonly global::System.Collections.Generic.HashSet<ObjectId> _descendants = new global::System.Collections.Generic.HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IFCMOTORCONNECTION) };
+            private static readonly global::System.Collections.Generic.HashSet<ObjectId> _descendants = new global::System.Collections.Generic.HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IfcMotorConnection) };
             /// <summary>
             /// Must stay the last field in the class so that every field it reads is already
             /// assigned. It uses the same Ifc4 to Ifc4X3_Rc2 range as the other tables.

@@ -58,7 +58,7 @@ namespace Obtevia.MicroIfc
             /// Four ObjectId entries are passed here, which is more than in any other table in this
             /// file.
             /// </summary>
-            private static readonly HashSet<ObjectId> _descendants = new() { new ObjectId(IfcObjectDefinitionEnum.IFCCOMPRESSOR), new ObjectId(IfcObjectDefinitionEnum.IFCFAN), new ObjectId(IfcObjectDefinitionEnum.IFCPUMP), new ObjectId(IfcObjectDefinitionEnum.IFCVIBRATIONDAMPER) };
+            private static readonly HashSet<ObjectId> _descendants = new() { new ObjectId(IfcObjectDefinitionEnum.IfcCompressor), new ObjectId(IfcObjectDefinitionEnum.IfcFan), new ObjectId(IfcObjectDefinitionEnum.IfcPump), new ObjectId(IfcObjectDefinitionEnum.IfcVibrationDamper) };
             /// <summary>
             /// Keep this last in the class so every field it reads is already initialized. This is
             /// the only table here that lists Ifc2x2 as well as Ifc2x3 and Ifc4, so trimming the
@@ -87,7 +87,7 @@ namespace Obtevia.MicroIfc
             /// A single ObjectId entry. Adding more means adding them to this set, since the
             /// initializer is the only place it is filled.
             /// </summary>
-            private static readonly HashSet<ObjectId> _descendants = new() { new ObjectId(IfcObjectDefinitionEnum.IFCFAN) };
+            private static readonly HashSet<ObjectId> _descendants = new() { new ObjectId(IfcObjectDefinitionEnum.IfcFan) };
             /// <summary>
             /// Must follow _descendants and _groups. The version tag holds Ifc2x3 and Ifc4 only,
             /// even though the flow moving device table also lists Ifc2x2.
@@ -116,7 +116,7 @@ namespace Obtevia.MicroIfc
             /// <summary>
             /// A single ObjectId entry, passed to Info as its first argument.
             /// </summary>
-            private static readonly HashSet<ObjectId> _descendants = new() { new ObjectId(IfcObjectDefinitionEnum.IFCPUMP) };
+            private static readonly HashSet<ObjectId> _descendants = new() { new ObjectId(IfcObjectDefinitionEnum.IfcPump) };
             /// <summary>
             /// Must follow _descendants and _groups, because static initializers run top to bottom.
             /// </summary>

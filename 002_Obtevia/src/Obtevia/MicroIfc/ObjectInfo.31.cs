@@ -77,7 +77,7 @@ public static partial class ObjectInfo {
 		/// subtype is matched by this table.
 		/// </summary>
 		private static readonly HashSet<ObjectId> _descendants = new() { 
-			new ObjectId(IfcObjectDefinitionEnum.IfcSignal_dfb0b2c7),
+			new ObjectId(IfcObjectDefinitionEnum.IfcSignal),
 		};
 		/// <summary>
 		/// The version argument differs from the other three tables: only IFC4X3 is passed here,
@@ -148,7 +148,7 @@ public static partial class ObjectInfo {
 		/// each table here lists a single entry of its own kind.
 		/// </summary>
 		private static readonly HashSet<ObjectId> _descendants = new() { 
-			new ObjectId(IfcObjectDefinitionEnum.IfcSpaceHeater_b3cce3fd),
+			new ObjectId(IfcObjectDefinitionEnum.IfcSpaceHeater),
 		};
 		/// <summary>
 		/// The version argument names IFC4 and IFC4X3, the same pair used for the stack terminal
@@ -214,7 +214,7 @@ public static partial class ObjectInfo {
 		/// Set of object definitions this entry covers. It holds only the stack terminal itself.
 		/// </summary>
 		private static readonly HashSet<ObjectId> _descendants = new() { 
-			new ObjectId(IfcObjectDefinitionEnum.IfcStackTerminal_f91e1a78),
+			new ObjectId(IfcObjectDefinitionEnum.IfcStackTerminal),
 		};
 		/// <summary>
 		/// The version argument names IFC4 and IFC4X3, and the third argument is left at its
@@ -287,7 +287,7 @@ public static partial class ObjectInfo {
 		/// Set of object definitions this entry covers. It holds only the waste terminal itself.
 		/// </summary>
 		private static readonly HashSet<ObjectId> _descendants = new() { 
-			new ObjectId(IfcObjectDefinitionEnum.IfcWasteTerminal_5b56cd8e),
+			new ObjectId(IfcObjectDefinitionEnum.IfcWasteTerminal),
 		};
 		/// <summary>
 		/// The version argument names IFC4 and IFC4X3, the same as the space heater and stack

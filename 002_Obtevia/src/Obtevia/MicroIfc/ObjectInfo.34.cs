@@ -93,7 +93,7 @@ namespace Obtevia.MicroIfc
             /// Subtypes are not matched unless they are added to this set.
             /// </summary>
             private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{
-                new ObjectId(IfcObjectDefinitionEnum.Owl_IfcDiscreteAccessory),
+                new ObjectId(IfcObjectDefinitionEnum.IfcDiscreteAccessory),
             };
             /// <summary>
             /// Static field initializers run in textual order, so this field must stay below
@@ -165,7 +165,7 @@ namespace Obtevia.MicroIfc
             /// must be added explicitly.
             /// </summary>
             private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{
-                new ObjectId(IfcObjectDefinitionEnum.Owl_IfcFastener),
+                new ObjectId(IfcObjectDefinitionEnum.IfcFastener),
             };
             /// <summary>
             /// This field must stay below _descendants and _groups because of the textual order of
@@ -234,7 +234,7 @@ namespace Obtevia.MicroIfc
             /// This set holds the single object kind covered by this declaration.
             /// </summary>
             private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{
-                new ObjectId(IfcObjectDefinitionEnum.Owl_IfcImpactProtectionDevice),
+                new ObjectId(IfcObjectDefinitionEnum.IfcImpactProtectionDevice),
             };
             /// <summary>
             /// This declaration is tagged for Ifc4 only, while the other entities here also list
@@ -310,7 +310,7 @@ namespace Obtevia.MicroIfc
             /// This set holds the single object kind covered by this declaration.
             /// </summary>
             private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{
-                new ObjectId(IfcObjectDefinitionEnum.Owl_IfcMechanicalFastener),
+                new ObjectId(IfcObjectDefinitionEnum.IfcMechanicalFastener),
             };
             /// <summary>
             /// This field must stay below _descendants and _groups. Both are read when the class is
@@ -331,12 +331,12 @@ namespace Obtevia.MicroIfc
             /// once.
             /// </summary>
             private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{
-                new ObjectId(IfcObjectDefinitionEnum.Owl_IfcReinforcingBar),
-                new ObjectId(IfcObjectDefinitionEnum.Owl_IfcReinforcingElement),
-                new ObjectId(IfcObjectDefinitionEnum.Owl_IfcReinforcingMesh),
-                new ObjectId(IfcObjectDefinitionEnum.Owl_IfcTendon),
-                new ObjectId(IfcObjectDefinitionEnum.Owl_IfcTendonAnchor),
-                new ObjectId(IfcObjectDefinitionEnum.Owl_IfcTendonConduit)
+                new ObjectId(IfcObjectDefinitionEnum.IfcReinforcingBar),
+                new ObjectId(IfcObjectDefinitionEnum.IfcReinforcingElement),
+                new ObjectId(IfcObjectDefinitionEnum.IfcReinforcingMesh),
+                new ObjectId(IfcObjectDefinitionEnum.IfcTendon),
+                new ObjectId(IfcObjectDefinitionEnum.IfcTendonAnchor),
+                new ObjectId(IfcObjectDefinitionEnum.IfcTendonConduit)
             };
             /// <summary>
             /// This is the only entry here with a non-default second version tag and a null group

@@ -72,7 +72,7 @@ namespace Obtevia.MicroIfc
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new()
 			{
-				new ObjectId(IfcObjectDefinitionEnum.TendonConduit),
+				new ObjectId(IfcObjectDefinitionEnum.IfcTendonConduit),
 			};
 
 			/// <summary>
@@ -149,7 +149,7 @@ namespace Obtevia.MicroIfc
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new()
 			{
-				new ObjectId(IfcObjectDefinitionEnum.Sign),
+				new ObjectId(IfcObjectDefinitionEnum.IfcSign),
 			};
 
 			/// <summary>
@@ -221,7 +221,7 @@ namespace Obtevia.MicroIfc
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new()
 			{
-				new ObjectId(IfcObjectDefinitionEnum.VibrationDamper),
+				new ObjectId(IfcObjectDefinitionEnum.IfcVibrationDamper),
 			};
 
 			/// <summary>
@@ -292,7 +292,7 @@ namespace Obtevia.MicroIfc
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new()
 			{
-				new ObjectId(IfcObjectDefinitionEnum.VibrationIsolator),
+				new ObjectId(IfcObjectDefinitionEnum.IfcVibrationIsolator),
 			};
 
 			/// <summary>
@@ -321,8 +321,8 @@ namespace Obtevia.MicroIfc
 			private static readonly HashSet<ObjectId> _descendants = new()
 			{
 				new ObjectId(IfcObjectDefinitionEnum.FeatureElementAddition),
-				new ObjectId(IfcObjectDefinitionEnum.FeatureElementSubtraction),
-				new ObjectId(IfcObjectDefinitionEnum.OpeningElement),
+				new ObjectId(IfcObjectDefinitionEnum.IfcFeatureElementSubtraction),
+				new ObjectId(IfcObjectDefinitionEnum.IfcOpeningElement),
 			};
 
 			/// <summary>
@@ -348,8 +348,8 @@ namespace Obtevia.MicroIfc
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new()
 			{
-				new ObjectId(IfcObjectDefinitionEnum.FeatureElementSubtraction),
-				new ObjectId(IfcObjectDefinitionEnum.OpeningElement),
+				new ObjectId(IfcObjectDefinitionEnum.IfcFeatureElementSubtraction),
+				new ObjectId(IfcObjectDefinitionEnum.IfcOpeningElement),
 			};
 
 			/// <summary>
@@ -423,7 +423,7 @@ namespace Obtevia.MicroIfc
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new()
 			{
-				new ObjectId(IfcObjectDefinitionEnum.OpeningElement),
+				new ObjectId(IfcObjectDefinitionEnum.IfcOpeningElement),
 			};
 
 			/// <summary>

@@ -73,7 +73,7 @@ namespace Obtevia.MicroIfc
       /// </summary>
       private static readonly HashSet<ObjectId> _descendants = new()
       {
-        new( IfcObjectDefinitionEnum.IfcCourse_896932553 ),
+        new( IfcObjectDefinitionEnum.IfcCourse ),
       };
 
       /// <summary>
@@ -156,7 +156,7 @@ namespace Obtevia.MicroIfc
       /// </summary>
       private static readonly HashSet<ObjectId> _descendants = new()
       {
-        new( IfcObjectDefinitionEnum.IfcCovering_2016517767 ),
+        new( IfcObjectDefinitionEnum.IfcCovering ),
       };
 
       /// <summary>
@@ -235,7 +235,7 @@ namespace Obtevia.MicroIfc
       /// </summary>
       private static readonly HashSet<ObjectId> _descendants = new()
       {
-        new( IfcObjectDefinitionEnum.IfcCurtainWall_2001442428 ),
+        new( IfcObjectDefinitionEnum.IfcCurtainWall ),
       };
 
       /// <summary>
@@ -309,9 +309,9 @@ namespace Obtevia.MicroIfc
       /// </summary>
       private static readonly HashSet<ObjectId> _descendants = new()
       {
-        new( IfcObjectDefinitionEnum.IfcDeepFoundation_2036798180 ),
-        new( IfcObjectDefinitionEnum.IfcCaissonFoundation_361837227 ),
-        new( IfcObjectDefinitionEnum.IfcPile_1687234759 ),
+        new( IfcObjectDefinitionEnum.IfcDeepFoundation ),
+        new( IfcObjectDefinitionEnum.IfcCaissonFoundation ),
+        new( IfcObjectDefinitionEnum.IfcPile ),
       };
 
       /// <summary>
@@ -385,7 +385,7 @@ namespace Obtevia.MicroIfc
       /// </summary>
       private static readonly HashSet<ObjectId> _descendants = new()
       {
-        new( IfcObjectDefinitionEnum.IfcCaissonFoundation_361837227 ),
+        new( IfcObjectDefinitionEnum.IfcCaissonFoundation ),
       };
 
       /// <summary>

@@ -89,7 +89,7 @@ namespace Obtevia.MicroIfc {
 			/// Info would receive null.
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId> {
-				new ObjectId(IfcObjectDefinitionEnum.ActuatorType)
+				new ObjectId(IfcObjectDefinitionEnum.IfcActuatorType)
 			};
 			/// <summary>
 			/// Info must stay the last field in the class, so that _descendants and _groups are
@@ -170,7 +170,7 @@ namespace Obtevia.MicroIfc {
 			/// Names only the alarm type. It must be declared before Info is built.
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId> {
-				new ObjectId(IfcObjectDefinitionEnum.AlarmType)
+				new ObjectId(IfcObjectDefinitionEnum.IfcAlarmType)
 			};
 			/// <summary>
 			/// Info is declared last, so that the fields it uses are already set. The type is
@@ -256,7 +256,7 @@ namespace Obtevia.MicroIfc {
 			/// Names only the controller type. It must be declared before Info is built.
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId> {
-				new ObjectId(IfcObjectDefinitionEnum.ControllerType)
+				new ObjectId(IfcObjectDefinitionEnum.IfcControllerType)
 			};
 			/// <summary>
 			/// Info is declared last, so that the fields it uses are already set. The type is
@@ -340,7 +340,7 @@ namespace Obtevia.MicroIfc {
 			/// Names only the flow instrument type. It must be declared before Info is built.
 			/// </summary>
 			private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId> {
-				new ObjectId(IfcObjectDefinitionEnum.FlowInstrumentType)
+				new ObjectId(IfcObjectDefinitionEnum.IfcFlowInstrumentType)
 			};
 			/// <summary>
 			/// Info is declared last, so that the fields it uses are already set. The type is

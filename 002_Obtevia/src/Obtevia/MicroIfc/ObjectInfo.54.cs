@@ -63,7 +63,7 @@ public static partial class ObjectInfo
         /// The set is readonly only as a reference, so its contents can still be changed by any
         /// code in this class.
         /// </summary>
-        private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum._217) };
+        private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IfcTubeBundleType) };
         /// <summary>
         /// This must stay below _descendants and _groups, since it reads both at initialization. A
         /// reordering would pass null.
@@ -128,7 +128,7 @@ public static partial class ObjectInfo
         /// <summary>
         /// The subtype set has a single id.
         /// </summary>
-        private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum._220) };
+        private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IfcUnitaryEquipmentType) };
         /// <summary>
         /// It uses the same three schema versions and the default second tag as the other typed
         /// entries. It must stay below _descendants and _groups.
@@ -143,7 +143,7 @@ public static partial class ObjectInfo
         /// This set includes _4 and _48, the same ids the air terminal box and damper entries list
         /// as their own descendants. Adding a subtype elsewhere may need a matching entry here.
         /// </summary>
-        private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum._95), new ObjectId(IfcObjectDefinitionEnum._4), new ObjectId(IfcObjectDefinitionEnum._48), new ObjectId(IfcObjectDefinitionEnum._385), new ObjectId(IfcObjectDefinitionEnum._74), new ObjectId(IfcObjectDefinitionEnum._99), new ObjectId(IfcObjectDefinitionEnum._152), new ObjectId(IfcObjectDefinitionEnum._206), new ObjectId(IfcObjectDefinitionEnum._221) };
+        private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IfcFlowControllerType), new ObjectId(IfcObjectDefinitionEnum.IfcAirTerminalBoxType), new ObjectId(IfcObjectDefinitionEnum.IfcDamperType), new ObjectId(IfcObjectDefinitionEnum.IfcDistributionBoardType), new ObjectId(IfcObjectDefinitionEnum.IfcElectricTimeControlType), new ObjectId(IfcObjectDefinitionEnum.IfcFlowMeterType), new ObjectId(IfcObjectDefinitionEnum.IfcProtectiveDeviceType), new ObjectId(IfcObjectDefinitionEnum.IfcSwitchingDeviceType), new ObjectId(IfcObjectDefinitionEnum.IfcValveType) };
         /// <summary>
         /// This type has no property groups of its own (null) and passes a second version tag where
         /// the other types pass default, so it is the only entry here with a non-default value in
@@ -205,7 +205,7 @@ public static partial class ObjectInfo
         /// <summary>
         /// This id is also listed among the flow controller descendants.
         /// </summary>
-        private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum._4) };
+        private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IfcAirTerminalBoxType) };
         /// <summary>
         /// This must follow _descendants and _groups in the file so that both are set before
         /// construction.
@@ -270,7 +270,7 @@ public static partial class ObjectInfo
         /// <summary>
         /// This id is also listed among the flow controller descendants.
         /// </summary>
-        private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum._48) };
+        private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>() { new ObjectId(IfcObjectDefinitionEnum.IfcDamperType) };
         /// <summary>
         /// This must stay after _descendants and _groups for the same initialization-order reason
         /// as the other entries.

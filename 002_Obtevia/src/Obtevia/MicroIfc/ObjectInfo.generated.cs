@@ -47,7 +47,7 @@ namespace Obtevia.MicroIfc
 			/// The set holds only the generator's own identifier, so this entry covers exactly one
 			/// object kind.
 			/// </summary>
-			private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{new ObjectId(IfcObjectDefinitionEnum.@ifcelectricgenerator)};
+			private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{new ObjectId(IfcObjectDefinitionEnum.IfcElectricGenerator)};
 			/// <summary>
 			/// Must stay last in the class, because it reads _descendants and _groups, which would
 			/// still be null if they were declared below it. The first version tag spans IFC4 to
@@ -92,7 +92,7 @@ namespace Obtevia.MicroIfc
 			/// <summary>
 			/// Holds only the motor's identifier.
 			/// </summary>
-			private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{new ObjectId(IfcObjectDefinitionEnum.@ifcelectricmotor)};
+			private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{new ObjectId(IfcObjectDefinitionEnum.IfcElectricMotor)};
 			/// <summary>
 			/// Declared after the fields it reads, so they are already set when this runs. The
 			/// version span is IFC4 to IFC4x3, the same as the other tables.
@@ -134,7 +134,7 @@ namespace Obtevia.MicroIfc
 			/// <summary>
 			/// Holds only the engine's identifier.
 			/// </summary>
-			private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{new ObjectId(IfcObjectDefinitionEnum.@ifcengine)};
+			private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{new ObjectId(IfcObjectDefinitionEnum.IfcEngine)};
 			/// <summary>
 			/// Must come after _descendants and _groups; the version span is IFC4 to IFC4x3.
 			/// </summary>
@@ -173,7 +173,7 @@ namespace Obtevia.MicroIfc
 			/// <summary>
 			/// Holds only the evaporative cooler's identifier.
 			/// </summary>
-			private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{new ObjectId(IfcObjectDefinitionEnum.@ifcevaporativecooler)};
+			private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{new ObjectId(IfcObjectDefinitionEnum.IfcEvaporativeCooler)};
 			/// <summary>
 			/// Declared last so the fields it reads are initialized first; the version span is IFC4
 			/// to IFC4x3.
