@@ -1,19 +1,26 @@
 using System.Collections.Generic;
 using System.Linq;
+using OblaVio.BrepTranslation;
+using OblaVio.BrepVariants;
 using OblaVio.Tessellation;
+using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 26: a box tessellates into a closed triangle mesh with the box's area.
+/// Job 26: a box, as a brep and as a polygonal brep, tessellates into a closed triangle mesh with
+/// the box's area.
 /// </summary>
 public class TessellationTests
 {
-    [Fact]
-    public void BoxGivesAClosedMeshWithTheBoxArea()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BoxGivesAClosedMeshWithTheBoxArea(bool polygonal)
     {
-        var meshes = new Tessellator(Boxes.At(0, 0, 0), 0.01).TrianglesPerMaterial().Select(m => m.meshOut).ToList();
+        var box = polygonal ? new Brep(Boxes.At(0, 0, 0).Get<IwBrep>().TranslateToPolyBrep()) : Boxes.At(0, 0, 0);
+        var meshes = new Tessellator(box, 0.01).TrianglesPerMaterial().Select(m => m.meshOut).ToList();
 
         double area = 0;
         // Each side of a closed, consistently oriented mesh is met once in each direction.

@@ -9,8 +9,8 @@ using static OblaVio.BrepTranslation.ExternalToBrepTranslation;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 31: a tetrahedron given as planar faces bounded by shared straight edges translates to a
-/// closed brep of volume 1/6.
+/// Job 31: a tetrahedron given as planar faces bounded by shared straight edges, or as polygons,
+/// translates to a closed brep of volume 1/6.
 /// </summary>
 public class TranslationTests
 {
@@ -43,5 +43,20 @@ public class TranslationTests
 
         Assert.Equal(4, brep.GetFaces().Count);
         Assert.Equal(1.0 / 6.0, ((Brep)brep).CalculateVolume(), 6);
+    }
+
+    [Fact]
+    public void TetrahedronPolygonsBecomeAClosedPolyBrep()
+    {
+        IwVector3d o = new(0, 0, 0), a = new(1, 0, 0), b = new(0, 1, 0), c = new(0, 0, 1);
+        var faces = new List<PolyFaceInfo>
+        {
+            new([o, b, a], null), new([o, a, c], null), new([o, c, b], null), new([a, b, c], null),
+        };
+
+        var polyBrep = faces.Translate();
+
+        Assert.Equal(4, ((Brep)polyBrep).GetFaces().Count);
+        Assert.Equal(1.0 / 6.0, ((Brep)polyBrep).CalculateVolume(), 6);
     }
 }
