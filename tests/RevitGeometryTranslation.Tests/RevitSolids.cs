@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
@@ -6,8 +7,11 @@ namespace RevitGeometryTranslation.Tests;
 /// <summary>Solids built in the Revit stand-in through its BRepBuilder, as test input.</summary>
 static class RevitSolids
 {
-    /// <summary>A face: its surface and one loop of (edge index, co-edge flipped), counter-clockwise about its normal.</summary>
-    public record FaceSpec(Surface Surface, params (int edge, bool flipped)[] Loop);
+    /// <summary>
+    /// A face: its Surface (or BRepBuilderSurfaceGeometry) and one loop of (edge index, co-edge flipped),
+    /// counter-clockwise about its normal.
+    /// </summary>
+    public record FaceSpec(object Surface, params (int edge, bool flipped)[] Loop);
 
     public static Solid Build(IList<Curve> edges, params FaceSpec[] faces)
     {
@@ -19,7 +23,8 @@ static class RevitSolids
         }
         foreach (FaceSpec face in faces)
         {
-            var faceId = builder.AddFace(BRepBuilderSurfaceGeometry.Create(face.Surface, null), false);
+            var faceId = builder.AddFace(face.Surface as BRepBuilderSurfaceGeometry
+                ?? BRepBuilderSurfaceGeometry.Create((Surface)face.Surface, null), false);
             var loopId = builder.AddLoop(faceId);
             foreach (var (edge, flipped) in face.Loop)
             {
@@ -89,5 +94,31 @@ static class RevitSolids
             new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 0, 1), a1), (3, false), (1, false)),
             new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 1, 0), a0), (4, false), (1, true), (5, true), (0, false)),
             new FaceSpec(RuledSurface.Create(bottom, top), (2, false), (5, false), (3, true), (4, true)));
+    }
+
+    /// <summary>
+    /// A quarter cylinder of radius 1 and height 1 about the z axis, for x, y &gt;= 0, its round side a rational
+    /// quadratic NURBS surface and its arcs rational NURBS curves.
+    /// </summary>
+    public static Solid RationalQuarterCylinder()
+    {
+        double w = Math.Sqrt(0.5);
+        Curve Arc(double z) => NurbSpline.CreateCurve(2, new double[] { 0, 0, 0, 1, 1, 1 },
+            new[] { new XYZ(1, 0, z), new XYZ(1, 1, z), new XYZ(0, 1, z) }, new[] { 1, w, 1 });
+        XYZ o0 = new XYZ(0, 0, 0), a0 = new XYZ(1, 0, 0), b0 = new XYZ(0, 1, 0);
+        XYZ o1 = new XYZ(0, 0, 1), a1 = new XYZ(1, 0, 1), b1 = new XYZ(0, 1, 1);
+        var edges = new List<Curve>
+        {
+            Arc(0), Arc(1), Line.CreateBound(a0, a1), Line.CreateBound(b0, b1), Line.CreateBound(o0, a0),
+            Line.CreateBound(b0, o0), Line.CreateBound(o1, a1), Line.CreateBound(b1, o1), Line.CreateBound(o0, o1),
+        };
+        var round = BRepBuilderSurfaceGeometry.CreateNURBSSurface(2, 1, new double[] { 0, 0, 0, 1, 1, 1 }, new double[] { 0, 0, 1, 1 },
+            new[] { a0, a1, new XYZ(1, 1, 0), new XYZ(1, 1, 1), b0, b1 }, new[] { 1, 1, w, w, 1, 1 }, false, null);
+        return Build(edges,
+            new FaceSpec(round, (0, false), (3, false), (1, true), (2, true)),
+            new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 0, -1), o0), (4, true), (5, true), (0, true)),
+            new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 0, 1), o1), (6, false), (1, false), (7, false)),
+            new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, -1, 0), o0), (4, false), (2, false), (6, true), (8, true)),
+            new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(-1, 0, 0), o0), (5, false), (8, false), (7, true), (3, true)));
     }
 }
