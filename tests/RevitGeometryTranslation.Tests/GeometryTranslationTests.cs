@@ -66,6 +66,15 @@ public class RevitToKernelTests
         Assert.True(brep.IsClosed());
         Assert.Equal(1.0 / 6, brep.CalculateVolume(), 9);
     }
+
+    [Fact]
+    public void OtherGeometryIsReportedNotTranslated()
+    {
+        var (breps, error) = GeometryDispatcher.Translate(Line.CreateBound(new XYZ(0, 0, 0), new XYZ(1, 0, 0)));
+
+        Assert.Null(breps);
+        Assert.NotNull(error);
+    }
 }
 
 /// <summary>Job 6: kernel breps into Revit solids (BrepToRevit.TranslateToRevit through BRepBuilder).</summary>
@@ -94,6 +103,20 @@ public class KernelToRevitTests
         Assert.Equal(4, solid.Faces.Size);
         Assert.Single(solid.Faces.Cast<Face>().OfType<CylindricalFace>());
         Assert.Equal(3 * Math.PI + 4, solid.Faces.Cast<Face>().Sum(f => f.Area), 6);
+    }
+
+    [Fact]
+    public void PolyBrepBuildsASolidOfItsPolygons()
+    {
+        var (breps, _) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.Box(2, 3, 4));
+
+        Brep brep = Assert.Single(breps);
+        Assert.IsType<IwPolyBrep>(brep.Get());
+
+        Solid solid = brep.TranslateToRevit();
+
+        Assert.Equal(6, solid.Faces.Size);
+        Assert.Equal(2 * (6 + 8 + 12), solid.Faces.Cast<Face>().Sum(f => f.Area), 6);
     }
 }
 
