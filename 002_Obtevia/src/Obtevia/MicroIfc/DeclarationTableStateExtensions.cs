@@ -28,7 +28,7 @@ namespace Obtevia.MicroIfc
         public static bool IsOfType(this DeclarationTable.DeclarationTableState table, QGuid guid, IfcObjectDefinitionEnum type)
         {
             // The None value never matches, even for declared guids.
-            if (type == IfcObjectDefinitionEnum.None_IfcObjectDefinitionEnum) return false;
+            if (type == IfcObjectDefinitionEnum.Null) return false;
             // Guids with no declaration are not of any type.
             if (!table.TryGet(guid, out var objectId)) return false;
             // An exact match returns before the descendant lookup.
@@ -38,7 +38,9 @@ namespace Obtevia.MicroIfc
 
         public static bool IsOfType(this ObjectId id, IfcObjectDefinitionEnum type)
         {
-            return ObjectInfo.GetObjectDefInfo(type).HasDescendant(id);
+            // Kinds without stored metadata (IfcWallStandardCase, which imports as IfcWall) are
+            // never declared, so no id is of them.
+            return ObjectInfo.GetObjectDefInfo(type)?.HasDescendant(id) ?? false;
         }
     }
 }
