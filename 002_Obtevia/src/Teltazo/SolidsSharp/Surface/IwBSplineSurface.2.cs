@@ -35,7 +35,16 @@ namespace Teltazo.SolidsSharp.Surface
                 my_clamp_multiplicities(uMults, lUDegree, crControlPoints.GetLength(0));
                 my_clamp_multiplicities(vMults, lVDegree, crControlPoints.GetLength(1));
             }
-            IwNurbsSurface.CreateCanonical(lUDegree, lVDegree, crControlPoints, uMults, vMults, new List<double>(crUKnots),
+            // The NURBS stores rational control points weighted (w P).
+            IwVector3d[,] controlPoints = crControlPoints;
+            if (cpOptWeights != null)
+            {
+                controlPoints = (IwVector3d[,])crControlPoints.Clone();
+                for (int i = 0; i < controlPoints.GetLength(0); i++)
+                    for (int j = 0; j < controlPoints.GetLength(1); j++)
+                        controlPoints[i, j] = controlPoints[i, j] * cpOptWeights[i, j];
+            }
+            IwNurbsSurface.CreateCanonical(lUDegree, lVDegree, controlPoints, uMults, vMults, new List<double>(crUKnots),
                 new List<double>(crVKnots), cpOptWeights, cpOptTrimDomain, out IwNurbsSurface nurb);
             rpNewBSplineSurface = new IwBSplineSurface(nurb, false);
             rpNewBSplineSurface.m_eUKnotType = eKnotType;
