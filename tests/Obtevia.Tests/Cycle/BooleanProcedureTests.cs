@@ -21,20 +21,10 @@ public class BooleanProcedureTests
         var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
         var cutter = await builder.AddBox(IfcObjectDefinitionEnum.IfcBuildingElementProxy, "Cutter", 1, 1, 1, new IwVector3d(2, 0.1, 1.5));
         using var folder = new TempFolder();
-
-        // The model is stored as a local database with one public version, then opened with
-        // full access, as the client opens a model it may edit.
-        var storage = new DiskDataStorage(folder.Path);
-        Assert.True(await storage.Initialize());
-        var version = new VersionInfo(VersionId.New(), "Boxes", VersionVisibility.ePublic, VersionState.Full, null, null, null, DateTime.UtcNow);
-        await builder.Build().Save(storage, DataProvider.For(folder.Path), version.Id, null);
-        DbInfo.InitializeForDiskModels(storage, version).StageSave(storage);
-        await storage.AwaitAllStagedWrites();
-
         Session.SetLocalTestUser();
         try
         {
-            var model = (await Session.Load(new ModelUriLastVersion(folder.Path, folder.Path, ModelAccess.Full))).Model;
+            var model = await OpenLocal(builder, folder, ModelAccess.Full);
             var input = new Procs.BooleanInput
             {
                 Blanks = Parts.Create(model, new[] { wall }),
@@ -59,5 +49,49 @@ public class BooleanProcedureTests
         {
             Session.Clear();
         }
+    }
+
+    /// <summary>
+    /// A model opened read-only is not edited: the procedure is refused and the geometry stays.
+    /// </summary>
+    [Fact]
+    public async Task ReadOnlyModelIsNotEdited()
+    {
+        var builder = new BoxModelBuilder();
+        var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        var cutter = await builder.AddBox(IfcObjectDefinitionEnum.IfcBuildingElementProxy, "Cutter", 1, 1, 1, new IwVector3d(2, 0.1, 1.5));
+        using var folder = new TempFolder();
+        Session.SetLocalTestUser();
+        try
+        {
+            var model = await OpenLocal(builder, folder, ModelAccess.ReadOnly);
+            var input = new Procs.BooleanInput { Blanks = Parts.Create(model, new[] { wall }), Tools = Parts.Create(model, new[] { cutter }) };
+
+            var validation = await Procs.Subtract().Validate(input, new ScopeFilters(), () => Task.FromResult(false));
+            await Procs.Subtract().TryExecute(input, new ScopeFilters(), () => Task.FromResult(false));
+
+            Assert.False(validation.Valid);
+            var volume = (await (await model.GetGeometry()).GetGeometry(wall).GetInstancedBreps()).Sum(brep => brep.CalculateVolume());
+            Assert.Equal(2.4, volume, 4);
+        }
+        finally
+        {
+            Session.Clear();
+        }
+    }
+
+    /// <summary>
+    /// Stores the model as a local database with one public version and opens its last version,
+    /// as the client opens a model.
+    /// </summary>
+    private static async Task<Obtevia.Model> OpenLocal(BoxModelBuilder builder, TempFolder folder, ModelAccess access)
+    {
+        var storage = new DiskDataStorage(folder.Path);
+        Assert.True(await storage.Initialize());
+        var version = new VersionInfo(VersionId.New(), "Boxes", VersionVisibility.ePublic, VersionState.Full, null, null, null, DateTime.UtcNow);
+        await builder.Build().Save(storage, DataProvider.For(folder.Path), version.Id, null);
+        DbInfo.InitializeForDiskModels(storage, version).StageSave(storage);
+        await storage.AwaitAllStagedWrites();
+        return (await Session.Load(new ModelUriLastVersion(folder.Path, folder.Path, access))).Model;
     }
 }
