@@ -8,15 +8,16 @@ using static Obtevia.Quantities.QuantityCalculator;
 namespace Obtevia.Tests.Cycle;
 
 /// <summary>
-/// Job 18: the quantity calculators give a box's area and volume.
+/// Job 18: the quantity calculators give a box's count, area, volume, mass and length.
 /// </summary>
 public class QuantityTests
 {
     [Fact]
-    public async Task AreaAndVolumeOfAWallShapedBox()
+    public async Task QuantitiesOfAWallShapedBox()
     {
         var builder = new BoxModelBuilder();
-        // 4 m long, 0.2 m thick, 3 m high: its area is the 4 x 3 face, its volume 2.4 m3.
+        // 4 m long, 0.2 m thick, 3 m high: its area is the 4 x 3 face, its volume 2.4 m3, its mass
+        // 2400 kg at the default 1000 kg/m3, its length the 4 m along the wall.
         var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
         var model = builder.Build();
 
@@ -32,6 +33,9 @@ public class QuantityTests
 
         Assert.Equal(12.0, await Calculate(CalculatorType.Area), 3);
         Assert.Equal(2.4, await Calculate(CalculatorType.Volume), 3);
+        Assert.Equal(1, await Calculate(CalculatorType.Count), 3);
+        Assert.Equal(2400, await Calculate(CalculatorType.Mass), 1);
+        Assert.Equal(4, await Calculate(CalculatorType.Length), 3);
     }
 
     /// <summary>
