@@ -970,7 +970,7 @@ namespace OblaVio.Booleans
                         if (currentFace == null) continue;
 
                         //See textbook slideset "BRepsGeometricIntersection.ppt"
-                        isVoidRegion = faceBooleanAttribute.SurfaceOrientation == IGBoolean.SurfaceOrientation.BetweenMaterial && faceUse.Orientation == IwOrientationType.SameOrientation;
+                        isVoidRegion = faceBooleanAttribute.SurfaceOrientation == IGBoolean.SurfaceOrientation.ToVoid && faceUse.Orientation == IwOrientationType.SameOrientation;
                         isVoidRegion |= faceBooleanAttribute.SurfaceOrientation == IGBoolean.SurfaceOrientation.ToMaterial && faceUse.Orientation == IwOrientationType.OppositeOrientation;
 
                         if (isVoidRegion)
