@@ -28,6 +28,9 @@ public class TessellationTests
         IwVector3d Key(IwVector3d p) => new(System.Math.Round(p.x, 6), System.Math.Round(p.y, 6), System.Math.Round(p.z, 6));
         foreach (var mesh in meshes)
         {
+            // Normals and edge flags run per triangle corner.
+            Assert.Equal(mesh.VertexIndices.Count, mesh.Normals.Count);
+            Assert.Equal(mesh.VertexIndices.Count, mesh.ActualEdges.Length);
             foreach (var t in mesh.EnumerateTriangles())
             {
                 area += 0.5 * (t.B - t.A).CrossProduct(t.C - t.A).Length();

@@ -58,8 +58,8 @@ namespace OblaVio.Tessellation
 
 			/// <summary>
 			/// Fills the mesh with the triangles: their corners become the mesh's points, one per
-			/// point and normal, the normals are those of the triangles, and the visible edges are
-			/// flagged per corner. The flag list is a scratch buffer.
+			/// point and normal; the normals (those of the triangles) and the visible-edge flags run
+			/// per corner, after those of faces already in the output. The flag list is a scratch buffer.
 			/// </summary>
 			private static void AddMeshOutput(TriangleMeshOutput output, List<IwVector3d> points,
 				List<(Triangle2d<int>, IwVector3d)> triangles, List<bool> actualEdges)
@@ -76,17 +76,20 @@ namespace OblaVio.Tessellation
 						{
 							index = output.Points.Count;
 							output.Points.Add(points[vertex]);
-							output.Normals.Add(normal);
 							localIndex.Add((vertex, normal), index);
 						}
+						// Normals and actual edges run per corner, beside VertexIndices.
 						output.VertexIndices.Add(index);
+						output.Normals.Add(normal);
 						actualEdges.Add(isVisible);
 					}
 				}
 
-				output.ActualEdges.Length = actualEdges.Count;
+				// A material's faces share one output, so this face's edges follow the earlier ones.
+				int offset = output.ActualEdges.Length;
+				output.ActualEdges.Length = offset + actualEdges.Count;
 				for (int i = 0; i < actualEdges.Count; i++)
-					output.ActualEdges[i] = actualEdges[i];
+					output.ActualEdges[offset + i] = actualEdges[i];
 				output.TwoSidedTriangle.Length = output.TriangleCount;
 				output.TwoSidedTriangle.SetAll(false);
 			}
