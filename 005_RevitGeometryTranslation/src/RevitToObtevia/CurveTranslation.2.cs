@@ -11,13 +11,13 @@ namespace RevitGeometryTranslation.RevitToObtevia
 	{
 		/// <summary>
 		/// Revit gives the full knot vector; the kernel takes the distinct knots with their multiplicities. The
-		/// weights go along only for a rational spline.
+		/// weights go along only for a rational spline, whose control points the kernel takes weighted (w P).
 		/// </summary>
 		private static IwCurve Translate(this NurbSpline revitNurbSpline)
 		{
 			var (knots, multiplicities) = SharedUtils.GetKnots(revitNurbSpline.Knots);
-			var controlPoints = revitNurbSpline.CtrlPoints.Select(p => p.ToIwVector3d()).ToList();
 			List<double> weights = revitNurbSpline.isRational ? revitNurbSpline.Weights.ToList() : null;
+			var controlPoints = revitNurbSpline.CtrlPoints.Select((p, i) => p.ToIwVector3d() * (weights?[i] ?? 1.0)).ToList();
 			IwBSplineCurve.CreateCanonical(3, revitNurbSpline.Degree, controlPoints, IwBSplineCurveForm.Unspecified,
 				multiplicities, knots, IwKnotType.UnspecifiedKnots, weights, null, out IwBSplineCurve curve);
 			return curve;
