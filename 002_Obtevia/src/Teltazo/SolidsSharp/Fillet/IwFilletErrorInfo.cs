@@ -17,13 +17,13 @@ namespace Teltazo.SolidsSharp.Fillet
         public int m_lErrorCode;
         public IwBrep m_pBrep;
         public IwBrep m_pFilletBrep;
-        public List<int> m_vProblemEdges;
-        public List<int> m_vEdgeProblems;
-        public List<int> m_vProblemVertices;
-        public List<int> m_vVertexProblems;
+        public List<int> m_vProblemEdges = new List<int>();
+        public List<int> m_vEdgeProblems = new List<int>();
+        public List<int> m_vProblemVertices = new List<int>();
+        public List<int> m_vVertexProblems = new List<int>();
 
         /// <summary>
-        /// Lists stay null until filled; a code of 0 and stage None mean nothing recorded.
+        /// A code of 0, stage None and empty lists mean nothing recorded.
         /// </summary>
         public IwFilletErrorInfo()
         {
