@@ -15,7 +15,7 @@ namespace Obtevia.Tests.Teltazo;
 public class FilletTests
 {
     /// <summary>A 10 x 10 x 10 box at the origin and the index of its edge along z at x = y = 10.</summary>
-    private static (IwBrep Box, int EdgeIndex) BoxAndVerticalEdge()
+    internal static (IwBrep Box, int EdgeIndex) BoxAndVerticalEdge()
     {
         var box = new IwBrep();
         new IwPrimitiveCreation(box.InfiniteRegion).CreateBox(10, 10, 10,
@@ -50,34 +50,6 @@ public class FilletTests
         Assert.Equal(600.0 - 40.0 - 2.0 * (4.0 - Math.PI) + 10.0 * Math.PI, area, 4);
         // The input brep is not changed.
         Assert.Equal(12, box.GetEdges().Count);
-    }
-
-    [Fact]
-    public void FilletingThreeEdgesOfABoxCornerRoundsTheCornerToASphereOctant()
-    {
-        var (box, vertical) = BoxAndVerticalEdge();
-        List<IwEdge> edges = box.GetEdges();
-        int EdgeAt(Func<IwVector3d, bool> onEdge) => edges.FindIndex(e =>
-        {
-            var vertices = new List<IwVertex>();
-            e.GetVertices(vertices);
-            return vertices.All(v => onEdge(v.Point));
-        });
-        var indices = new List<int> { vertical, EdgeAt(p => p.x == 10 && p.z == 10), EdgeAt(p => p.y == 10 && p.z == 10) };
-
-        var filleted = (IwBrep)((Brep)box).FilletEdges(indices, 2.0);
-
-        Assert.True(filleted.IsManifoldSolid());
-        var faces = new List<IwFace>();
-        filleted.GetFaces(faces);
-        Assert.Equal(10, faces.Count);
-        var behavior = new IwMassPropertyBehavior(1.0, 0.0, 0.0, 0.0, IwMassPropertyBehavior.EFaceAreaBehaviour.eSolidRegion);
-        filleted.ComputePreciseProperties(1e-8, IwVector3d.Zero, behavior, false, out double area, out double volume,
-            out _, out _, new List<IwVector3d>());
-        // Three quarter cylinders 8 long, and in the 2 x 2 x 2 corner cube a sphere octant of
-        // radius 2 (the corner patch is a B-spline close to it).
-        Assert.Equal(1000.0 - 3.0 * 8.0 * (4.0 - Math.PI) - (8.0 - Math.PI * 8.0 / 6.0), volume, 2);
-        Assert.Equal(480.0 + 29.0 * Math.PI, area, 2);
     }
 
     [Fact]
