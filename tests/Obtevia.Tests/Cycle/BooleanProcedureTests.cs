@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using OblaVio.BrepAnalysis;
 using Obtevia.MicroIfc;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Surface;
 
 namespace Obtevia.Tests.Cycle;
 
@@ -73,6 +75,38 @@ public class BooleanProcedureTests
             Assert.False(validation.Valid);
             var volume = (await (await model.GetGeometry()).GetGeometry(wall).GetInstancedBreps()).Sum(brep => brep.CalculateVolume());
             Assert.Equal(2.4, volume, 4);
+        }
+        finally
+        {
+            Session.Clear();
+        }
+    }
+
+    /// <summary>
+    /// Slicing a wall by a plane through its middle leaves two products, the wall and a new one,
+    /// each holding one half.
+    /// </summary>
+    [Fact]
+    public async Task SliceSplitsAWallIntoTwoProducts()
+    {
+        var builder = new BoxModelBuilder();
+        var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        using var folder = new TempFolder();
+        Session.SetLocalTestUser();
+        try
+        {
+            var model = await OpenLocal(builder, folder, ModelAccess.Full);
+            var input = new Procs.SliceInput { Parts = Parts.Create(model, new[] { wall }), Surfaces = new() { (new IwPlane(new IwVector3d(1, 0, 0), IwVector3d.UnitX), null) } };
+
+            await Procs.Slice("Slice").TryExecute(input, new ScopeFilters(), () => Task.FromResult(false));
+
+            var geometry = await model.GetGeometry();
+            var products = (await model.GetDeclarationTable()).GetVisibleLeafProductGuids(await model.GetRelationTable(), new ScopeFilter()).ToList();
+            var volumes = new List<double>();
+            foreach (var product in products)
+                volumes.Add((await geometry.GetGeometry(product).GetInstancedBreps()).Sum(brep => brep.CalculateVolume()));
+            Assert.Contains(wall, products);
+            Assert.Equal(new[] { 0.6, 1.8 }, volumes.Select(v => Math.Round(v, 4)).OrderBy(v => v));
         }
         finally
         {
