@@ -40,7 +40,7 @@ namespace Obtevia.Tests.Client
             var multipartUploads = _server.CountRequests("POST /api/storage/complete-upload 200");
             await storage.WriteData("Versions/v1/Large.bin", large);
             await storage.AwaitAllStagedWrites();
-            Assert.Equal(multipartUploads + 1, _server.CountRequests("POST /api/storage/complete-upload 200"));
+            Assert.Equal(multipartUploads + 1, _server.CountRequests("POST /api/storage/complete-upload 200", multipartUploads + 1));
 
             var provider = new HttpClientDataProvider(model.StorageUrl);
             foreach (var (path, data) in files)
@@ -59,7 +59,7 @@ namespace Obtevia.Tests.Client
             var unauthorized = _server.CountRequests("GET /api/projects 401");
 
             Assert.Null(await ApiClient.ListProjects());
-            Assert.Equal(unauthorized + 2, _server.CountRequests("GET /api/projects 401"));
+            Assert.Equal(unauthorized + 2, _server.CountRequests("GET /api/projects 401", unauthorized + 2));
         }
 
         [Fact]

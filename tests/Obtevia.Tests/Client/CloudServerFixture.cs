@@ -57,7 +57,18 @@ namespace Obtevia.Tests.Client
             }
         }
 
-        public int CountRequests(string line) => _requests.Count(l => l == line);
+        /// <summary>
+        /// Counts the server's request lines equal to <paramref name="line"/>, waiting up to five seconds for
+        /// <paramref name="atLeast"/> of them: the server prints a line after its answer has gone out.
+        /// </summary>
+        public int CountRequests(string line, int atLeast = 0)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(5);
+            int count;
+            while ((count = _requests.Count(l => l == line)) < atLeast && DateTime.UtcNow < deadline)
+                Thread.Sleep(20);
+            return count;
+        }
 
         public void Dispose()
         {
