@@ -169,4 +169,17 @@ public class CurvesAndSurfacesTests
         Assert.Equal(0.0, overlap.m_vStart[1], 6);
         Assert.Equal(90.0, overlap.m_vEnd[1], 6);
     }
+
+    [Fact]
+    public void PointDropsOntoTheOffsetOfACylinder()
+    {
+        // An offset surface has no spline form: the solver's cache approximates it.
+        var cylinder = new IwCylinder(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 2.0, 0.0, 90.0, 5.0);
+        var offset = new IwOffsetSurface(0.5, cylinder);
+
+        Assert.True(offset.DropPoint(new IwVector3d(3, 3, 1), out IwVector2d uv, out double distance, null));
+        Assert.Equal(Math.Sqrt(18.0) - 2.5, distance, 9);
+        Assert.Equal(45.0, uv.x, 6);
+        Assert.Equal(1.0, uv.y, 6);
+    }
 }

@@ -137,6 +137,7 @@ namespace Teltazo.SolidsSharp.Surface
             m_sAuxMgr = new List<IwAuxDataRef>();
             m_sPatchMgr = new List<IwPatchRef>();
             m_splineData = null;
+            m_dApproximationDeviation = 0.0;
 
             var uSplits = new List<double>();
             var vSplits = new List<double>();
@@ -148,7 +149,8 @@ namespace Teltazo.SolidsSharp.Surface
             }
             else
             {
-                IwBSplineSurface spline = m_crSurface as IwBSplineSurface ?? m_crSurface.GetSplineRepresentation();
+                IwBSplineSurface spline = m_crSurface as IwBSplineSurface ?? m_crSurface.GetSplineRepresentation()
+                    ?? my_hermite_approximation(out m_dApproximationDeviation);
                 if (spline.NurbPointer == null)
                     spline.MakeNurb();
                 m_splineData = new BSplineSurfaceData(spline);
@@ -204,6 +206,88 @@ namespace Teltazo.SolidsSharp.Surface
             int degree = uDir ? m_splineData.DegreeU : m_splineData.DegreeV;
             if (param > knots[0] && param < knots[knots.Count - 1] && IwNurbsBasis.FindKnotMult(knots, param) < degree)
                 m_splineData.SplitAt(dir, param);
+        }
+
+        /// <summary>How far the approximating spline of a surface with no spline form strays from it (boxes grow by it).</summary>
+        private double m_dApproximationDeviation;
+
+        /// <summary>
+        /// For a surface with no spline form (an offset surface): the piecewise bicubic Hermite
+        /// spline through its points, partials and twists on a grid over the cache domain (the
+        /// surface's knots, each span cut in four), C1 across the grid lines; the largest deviation
+        /// found at the cells' centres and side midpoints comes back with it.
+        /// </summary>
+        private IwBSplineSurface my_hermite_approximation(out double deviation)
+        {
+            var splits = new List<double>[2];
+            for (int dir = 0; dir < 2; dir++)
+            {
+                var knots = new List<double>();
+                m_crSurface.GetKnots(dir == 0 ? IwSrfParamType.UDirection : IwSrfParamType.VDirection, knots, null);
+                IwExtent1d range = dir == 0 ? m_sUVDomain.GetXInterval() : m_sUVDomain.GetYInterval();
+                my_clip_splits(knots, range.Min, range.Max);
+                splits[dir] = new List<double>();
+                for (int k = 0; k + 1 < knots.Count; k++)
+                    for (int q = 0; q < 4; q++)
+                        splits[dir].Add(knots[k] + (knots[k + 1] - knots[k]) * q / 4.0);
+                splits[dir].Add(knots[knots.Count - 1]);
+            }
+            int nu = splits[0].Count, nv = splits[1].Count;
+            var p = new IwVector3d[nu, nv];
+            var su = new IwVector3d[nu, nv];
+            var sv = new IwVector3d[nu, nv];
+            var suv = new IwVector3d[nu, nv];
+            Span<IwVector3d> data = stackalloc IwVector3d[4];
+            for (int i = 0; i < nu; i++)
+                for (int j = 0; j < nv; j++)
+                {
+                    var d = new Obtevia.Utils.Span2d<IwVector3d>(data, 2, 2);
+                    m_crSurface.Evaluate(new IwVector2d(splits[0][i], splits[1][j]), 1, 1, i > 0, j > 0, false, d);
+                    p[i, j] = d[0, 0];
+                    su[i, j] = d[1, 0];
+                    sv[i, j] = d[0, 1];
+                    suv[i, j] = d[1, 1];
+                }
+            var net = new IwVector3d[3 * (nu - 1) + 1, 3 * (nv - 1) + 1];
+            var corners = new IwVector3d[2, 2];
+            var du = new IwVector3d[2, 2];
+            var dv = new IwVector3d[2, 2];
+            var twist = new IwVector3d[2, 2];
+            for (int a = 0; a + 1 < nu; a++)
+                for (int b = 0; b + 1 < nv; b++)
+                {
+                    double hu = splits[0][a + 1] - splits[0][a], hv = splits[1][b + 1] - splits[1][b];
+                    for (int i = 0; i < 2; i++)
+                        for (int j = 0; j < 2; j++)
+                        {
+                            corners[i, j] = p[a + i, b + j];
+                            du[i, j] = su[a + i, b + j] * hu;
+                            dv[i, j] = sv[a + i, b + j] * hv;
+                            twist[i, j] = suv[a + i, b + j] * (hu * hv);
+                        }
+                    IwVector3d[,] cell = IwHermiteSurface.HermiteToBezier(corners, du, dv, twist);
+                    for (int iu = 0; iu < 4; iu++)
+                        for (int iv = 0; iv < 4; iv++)
+                            net[3 * a + iu, 3 * b + iv] = cell[iu, iv];
+                }
+            var uMults = new List<int>();
+            var vMults = new List<int>();
+            for (int i = 0; i < nu; i++)
+                uMults.Add(i == 0 || i == nu - 1 ? 4 : 3);
+            for (int j = 0; j < nv; j++)
+                vMults.Add(j == 0 || j == nv - 1 ? 4 : 3);
+            IwBSplineSurface.CreateCanonical(3, 3, net, uMults, vMults, splits[0], splits[1], IwKnotType.PiecewiseBezierKnots, null, null,
+                out IwBSplineSurface spline, false);
+
+            deviation = 0.0;
+            for (int a = 0; a + 1 < nu; a++)
+                for (int b = 0; b + 1 < nv; b++)
+                    foreach ((double fu, double fv) in new[] { (0.5, 0.5), (0.5, 0.0), (0.0, 0.5) })
+                    {
+                        var uv = new IwVector2d(splits[0][a] + fu * (splits[0][a + 1] - splits[0][a]), splits[1][b] + fv * (splits[1][b + 1] - splits[1][b]));
+                        deviation = Math.Max(deviation, spline.EvaluatePoint(uv).DistanceBetween(m_crSurface.EvaluatePoint(uv)));
+                    }
+            return spline;
         }
 
         private static void my_clip_splits(List<double> splits, double min, double max)
@@ -288,7 +372,7 @@ namespace Teltazo.SolidsSharp.Surface
                 ? m_splineData.CalculateBoundingBox(in domain)
                 : m_crSurface.CalculateBoundingBox(in domain, false);
             if (box.HasValue)
-                m_pTree.SetNodeBBox(node, box.Value);
+                m_pTree.SetNodeBBox(node, m_dApproximationDeviation > 0.0 ? box.Value.GetAbsoluteExpanded(m_dApproximationDeviation) : box.Value);
         }
 
         private void my_union_child_boxes(int node)
