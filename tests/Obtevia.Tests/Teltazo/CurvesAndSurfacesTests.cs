@@ -182,4 +182,24 @@ public class CurvesAndSurfacesTests
         Assert.Equal(45.0, uv.x, 6);
         Assert.Equal(1.0, uv.y, 6);
     }
+
+    [Fact]
+    public void OnlyACurveThatCrossesItselfHasSelfIntersections()
+    {
+        var segment = IwCurve.CreateLineSegment(3, true, new IwVector3d(0, 0, 0), new IwVector3d(2, 0, 0));
+        var hits = new List<IwSolution>();
+        segment.GlobalCurveSelfIntersect(segment.NaturalInterval, 1e-6, hits);
+        Assert.Empty(hits);
+
+        var points = new List<IwVector3d> { new(0, 0, 0), new(4, 4, 0), new(4, 0, 0), new(0, 4, 0) };
+        IwBSplineCurve.InterpolatePoints(points, new List<double> { 0, 1, 2, 3 }, 3, null, null, false, IwCurveParameterizationType.ChordLength,
+            out IwBSplineCurve loop);
+        loop.GlobalCurveSelfIntersect(loop.NaturalInterval, 1e-6, hits);
+        Assert.NotEmpty(hits);
+        foreach (IwSolution hit in hits)
+        {
+            Assert.True(Math.Abs(hit.m_vStart[0] - hit.m_vStart[1]) > 1.0);
+            Assert.True(loop.EvaluatePoint(hit.m_vStart[0]).DistanceBetween(loop.EvaluatePoint(hit.m_vStart[1])) < 1e-6);
+        }
+    }
 }

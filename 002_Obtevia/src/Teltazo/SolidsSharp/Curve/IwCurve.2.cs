@@ -220,6 +220,19 @@ public abstract partial class IwCurve
     {
         GlobalCurveSolve(crInterval, crOtherCurve, crOtherInterval, IwSolverOperationType.Intersect, dDistanceTolerance,
             null, null, IwSolutionRequestedType.All, rSolutions);
+        if (ReferenceEquals(crOtherCurve, this))
+        {
+            // Against itself (GlobalCurveSelfIntersect): the diagonal, where a parameter meets
+            // itself, and a closed curve's two ends are no answers.
+            double span = Math.Max(crInterval.Length, 1e-300);
+            rSolutions.RemoveAll(s =>
+            {
+                double a = Math.Min(s.m_vStart[0], s.m_vStart[1]), b = Math.Max(s.m_vStart[0], s.m_vStart[1]);
+                bool ends = b - a >= span * (1.0 - 1e-9);
+                return ends || ApproximateLength(new IwExtent1d(a, Math.Max(b, a)), 5) <= 10.0 * dDistanceTolerance;
+            });
+            return;
+        }
         IwCurveIntersections.AddOverlaps(this, crInterval, crOtherCurve, crOtherInterval, dDistanceTolerance, rSolutions);
     }
 
