@@ -7,6 +7,7 @@ using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Construction;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Polygon;
 
 namespace Obtevia.Tests.Teltazo;
 
@@ -107,6 +108,23 @@ public class BrepBooleanAndReadWriteTests
         var (area, volume) = AreaAndVolume(result);
         Assert.Equal(2000.0 - 125.0, volume, 5);
         Assert.Equal(1200.0 - 150.0, area, 5);
+    }
+
+    [Fact]
+    public void APolyBoxMinusAPolyBoxOverItsCornerHasTheExpectedVolume()
+    {
+        // 2 x 2 x 2 poly boxes centred at the origin and at (1, 1, 1): the cut ends
+        // inside faces, so the intersection runs from a face's interior to its boundary.
+        IwPolyBrep target = PrimitiveCreation.CreatePolyBox(2, 2, 2);
+        IwPolyBrep tool = PrimitiveCreation.CreatePolyBox(2, 2, 2);
+        tool.Transform(new IwAxis2Placement(new IwVector3d(1, 1, 1), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0)), new IwVector3d(1, 1, 1));
+
+        new IwPolyMerge(target, tool, 1e-6).ManifoldBoolean(IwPolyBooleanOperationType.Difference, out IwPolyBrep result);
+
+        result.ComputeProperties(IwVector3d.Zero, out double area, out double volume, out _, new List<IwVector3d>(), 0.0);
+        Assert.Equal(7.0, volume, 6);
+        Assert.Equal(24.0, area, 6);
+        Assert.Equal(9, result.GetPolyFaces().Count);
     }
 
     [Fact]

@@ -218,7 +218,7 @@ namespace Teltazo.SolidsSharp.Polygon
     /// <summary>
     /// Intersects, inserts and relates one pair of overlapping faces: coplanar faces have
     /// their boundaries merged into each other; otherwise the segment where their planes meet
-    /// inside the overlap box is classified on both faces and built into them.
+    /// inside the faces' common box is classified on both faces and built into them.
     /// </summary>
     private void IIRFaces(IwPolyFace pFace, IwPolyFace pFaceOther, IwExtent3d crOverlap)
     {
@@ -229,7 +229,20 @@ namespace Teltazo.SolidsSharp.Polygon
         MergeCoincidentFaces(pFace, pFaceOther, dTolerance);
         return;
       }
-      if (!pFace.FindIntersectionLine(pFaceOther, crOverlap.GetAbsoluteExpanded(dTolerance), out IwVector3d vStart, out IwVector3d vVector))
+      // The segment is clipped to the common box of the faces themselves (not grown by their
+      // tolerances), so its ends lie on the faces' boundaries, not a tolerance beyond them where
+      // they would become vertices of their own.
+      IwExtent3d sClip = crOverlap;
+      IwExtent3d? sBox = pFace.CalculateBoundingBox(false);
+      IwExtent3d? sOtherBox = pFaceOther.CalculateBoundingBox(false);
+      if (sBox.HasValue && sOtherBox.HasValue)
+      {
+        double dEpsilon = 1e-9 * (1.0 + crOverlap.DiagonalVector.Length());
+        IwExtent3d? sCommon = sBox.Value.GetAbsoluteExpanded(dEpsilon).Intersect(sOtherBox.Value.GetAbsoluteExpanded(dEpsilon));
+        if (sCommon.HasValue)
+          sClip = sCommon.Value;
+      }
+      if (!pFace.FindIntersectionLine(pFaceOther, sClip, out IwVector3d vStart, out IwVector3d vVector))
         return;
       if (vVector.Length() <= dTolerance)
         return;

@@ -809,8 +809,12 @@ namespace Teltazo.SolidsSharp.Polygon
         pC1Loop.EdgeList.Remove(pEndVertexEdge);
         pEndVertexEdge.Dispose();
 
-        pNewEdge1.NextListNode = pNewEdge0;
-        pNewEdge0.PreviousListNode = pNewEdge1;
+        // The new edges run there and back: v0 -> v1 -> v0, then on along the start's loop
+        // (the removal above relinked the second new edge onto itself).
+        pNewEdge0.NextListNode = pNewEdge1;
+        pNewEdge1.PreviousListNode = pNewEdge0;
+        pNewEdge1.NextListNode = pStartVertexEdge;
+        pStartVertexEdge.PreviousListNode = pNewEdge1;
       }
       else
       {
