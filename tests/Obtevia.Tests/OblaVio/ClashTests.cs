@@ -4,7 +4,7 @@ namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
 /// Job 27: in regular mode two overlapping boxes interpenetrate and share volume; two boxes apart
-/// do not clash. In binary mode the overlap is only reported as a clash.
+/// do not clash (no clash, nothing in common). In binary mode the overlap is only reported as a clash.
 /// </summary>
 public class ClashTests
 {
@@ -19,7 +19,8 @@ public class ClashTests
 
         Assert.Equal(BrepClashType.Interpenetration, overlapping.Type);
         Assert.True(overlapping.HaveCommonVolume());
-        Assert.Equal(BrepClashType.NoClash, apart.Type);
+        Assert.True(apart.NoClash());
+        Assert.False(apart.HaveCommonPoints());
         Assert.Equal(BrepClashType.Unclassified, binary.Type);
     }
 }

@@ -8,13 +8,14 @@ namespace OblaVio.ClashDetection
         None,
         Unknown,
         Unclassified,
-        NoClash,
         NoClashWithDistance,
         Distance,
         Touch,
         TouchInside,
         Coincident,
         Interpenetration,
-        Inside
+        Inside,
+        // The detector's name for None: the solids are apart, as NoClash() and the categories read it.
+        NoClash = None
     }
 }
