@@ -53,6 +53,18 @@ public class RevitToKernelTests
     }
 
     [Fact]
+    public void RationalNurbsFaceAndEdgesKeepTheirShape()
+    {
+        var (breps, error) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.RationalQuarterCylinder());
+
+        Assert.Null(error);
+        Brep brep = Assert.Single(breps);
+        Assert.IsType<IwBrep>(brep.Get());
+        Assert.True(brep.IsClosed());
+        Assert.Equal(Math.PI / 4, brep.CalculateVolume(), 5);
+    }
+
+    [Fact]
     public void ClosedMeshBecomesClosedPolyBrep()
     {
         var corners = new[] { new XYZ(0, 0, 0), new XYZ(1, 0, 0), new XYZ(0, 1, 0), new XYZ(0, 0, 1) };
