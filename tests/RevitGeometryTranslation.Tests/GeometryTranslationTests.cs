@@ -42,6 +42,17 @@ public class RevitToKernelTests
     }
 
     [Fact]
+    public void FaceWithAHoleKeepsItsInnerLoop()
+    {
+        var (breps, error) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.PlateWithRoundHole());
+
+        Assert.Null(error);
+        var iwBrep = Assert.IsType<IwBrep>(Assert.Single(breps).Get());
+        Assert.Equal(2, iwBrep.EnumerateFaces().Count(f => f.EnumerateUpwardLoopuses().Count() == 2));
+        Assert.Equal(9 - Math.PI / 4, new Brep(iwBrep).CalculateVolume(), 5);
+    }
+
+    [Fact]
     public void NurbsEdgedFacesTranslateWithoutRecursion()
     {
         var (breps, error) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.NurbsPrism(1));
@@ -106,15 +117,16 @@ public class KernelToRevitTests
     }
 
     [Fact]
-    public void CurvedBrepBuildsCylindricalAndPlanarFaces()
+    public void CurvedBrepWithAHoleBuildsCylindricalFacesAndInnerLoops()
     {
-        var (breps, _) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.HalfCylinder(1, 2));
+        var (breps, _) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.PlateWithRoundHole());
 
         Solid solid = Assert.Single(breps).TranslateToRevit();
 
-        Assert.Equal(4, solid.Faces.Size);
-        Assert.Single(solid.Faces.Cast<Face>().OfType<CylindricalFace>());
-        Assert.Equal(3 * Math.PI + 4, solid.Faces.Cast<Face>().Sum(f => f.Area), 6);
+        Assert.Equal(8, solid.Faces.Size);
+        Assert.Equal(2, solid.Faces.Cast<Face>().OfType<CylindricalFace>().Count());
+        Assert.Equal(2, solid.Faces.Cast<Face>().Count(f => f.EdgeLoops.Size == 2));
+        Assert.Equal(2 * (9 - Math.PI / 4) + 12 + Math.PI, solid.Faces.Cast<Face>().Sum(f => f.Area), 6);
     }
 
     [Fact]

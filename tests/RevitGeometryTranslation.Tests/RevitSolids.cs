@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace RevitGeometryTranslation.Tests;
@@ -8,10 +9,14 @@ namespace RevitGeometryTranslation.Tests;
 static class RevitSolids
 {
     /// <summary>
-    /// A face: its Surface (or BRepBuilderSurfaceGeometry) and one loop of (edge index, co-edge flipped),
-    /// counter-clockwise about its normal.
+    /// A face: its Surface (or BRepBuilderSurfaceGeometry) and its outer loop of (edge index, co-edge flipped),
+    /// counter-clockwise about its normal; a Hole loop runs clockwise. Flipped turns the face against its surface.
     /// </summary>
-    public record FaceSpec(object Surface, params (int edge, bool flipped)[] Loop);
+    public record FaceSpec(object Surface, params (int edge, bool flipped)[] Loop)
+    {
+        public (int edge, bool flipped)[] Hole { get; init; }
+        public bool Flipped { get; init; }
+    }
 
     public static Solid Build(IList<Curve> edges, params FaceSpec[] faces)
     {
@@ -24,13 +29,16 @@ static class RevitSolids
         foreach (FaceSpec face in faces)
         {
             var faceId = builder.AddFace(face.Surface as BRepBuilderSurfaceGeometry
-                ?? BRepBuilderSurfaceGeometry.Create((Surface)face.Surface, null), false);
-            var loopId = builder.AddLoop(faceId);
-            foreach (var (edge, flipped) in face.Loop)
+                ?? BRepBuilderSurfaceGeometry.Create((Surface)face.Surface, null), face.Flipped);
+            foreach (var loop in face.Hole == null ? new[] { face.Loop } : new[] { face.Loop, face.Hole })
             {
-                builder.AddCoEdge(loopId, edgeIds[edge], flipped);
+                var loopId = builder.AddLoop(faceId);
+                foreach (var (edge, flipped) in loop)
+                {
+                    builder.AddCoEdge(loopId, edgeIds[edge], flipped);
+                }
+                builder.FinishLoop(loopId);
             }
-            builder.FinishLoop(loopId);
             builder.FinishFace(faceId);
         }
         builder.Finish();
@@ -120,5 +128,46 @@ static class RevitSolids
             new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 0, 1), o1), (6, false), (1, false), (7, false)),
             new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, -1, 0), o0), (4, false), (2, false), (6, true), (8, true)),
             new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(-1, 0, 0), o0), (5, false), (8, false), (7, true), (3, true)));
+    }
+
+    /// <summary>The plate [0, 3] x [0, 3] x [0, 1] with a round hole of radius 0.5 about (1.5, 1.5) through it.</summary>
+    public static Solid PlateWithRoundHole()
+    {
+        XYZ up = new XYZ(0, 0, 1), c = new XYZ(1.5, 1.5, 0);
+        XYZ[] corners = { new XYZ(0, 0, 0), new XYZ(3, 0, 0), new XYZ(3, 3, 0), new XYZ(0, 3, 0) };
+        XYZ h0 = new XYZ(2, 1.5, 0), h1 = new XYZ(1, 1.5, 0), m0 = new XYZ(1.5, 1, 0), m1 = new XYZ(1.5, 2, 0);
+        // Edges 0-3 bottom square, 4-7 top square, 8-11 its verticals; 12-13 bottom hole arcs (clockwise from
+        // above), 14-15 top hole arcs, 16-17 the hole's verticals.
+        var edges = new List<Curve>();
+        for (int z = 0; z < 2; z++)
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                edges.Add(Line.CreateBound(corners[i] + up * z, corners[(i + 1) % 4] + up * z));
+            }
+        }
+        edges.AddRange(corners.Select(p => Line.CreateBound(p, p + up)));
+        for (int z = 0; z < 2; z++)
+        {
+            edges.Add(Arc.Create(h0 + up * z, h1 + up * z, m0 + up * z));
+            edges.Add(Arc.Create(h1 + up * z, h0 + up * z, m1 + up * z));
+        }
+        edges.Add(Line.CreateBound(h0, h0 + up));
+        edges.Add(Line.CreateBound(h1, h1 + up));
+        var hole = CylindricalSurface.Create(new Frame(c, new XYZ(1, 0, 0), new XYZ(0, 1, 0), up), 0.5);
+        var faces = new List<FaceSpec>
+        {
+            new FaceSpec(Plane.CreateByNormalAndOrigin(-up, c), (3, true), (2, true), (1, true), (0, true)) { Hole = new[] { (13, true), (12, true) } },
+            new FaceSpec(Plane.CreateByNormalAndOrigin(up, c + up), (4, false), (5, false), (6, false), (7, false)) { Hole = new[] { (14, false), (15, false) } },
+            new FaceSpec(hole, (12, false), (17, false), (14, true), (16, true)) { Flipped = true },
+            new FaceSpec(hole, (13, false), (16, false), (15, true), (17, true)) { Flipped = true },
+        };
+        for (int i = 0; i < 4; i++)
+        {
+            XYZ d = corners[(i + 1) % 4] - corners[i];
+            faces.Add(new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(d.Y, -d.X, 0), corners[i]),
+                (i, false), (8 + (i + 1) % 4, false), (4 + i, true), (8 + i, true)));
+        }
+        return Build(edges, faces.ToArray());
     }
 }
