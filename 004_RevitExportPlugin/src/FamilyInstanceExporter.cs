@@ -97,6 +97,7 @@ namespace RevitExportPlugin
                 case IfcObjectDefinitionEnum.IfcBuildingElementProxy:
                 case IfcObjectDefinitionEnum.IfcMechanicalFastener:
                 case IfcObjectDefinitionEnum.IfcOpeningElement:
+                case IfcObjectDefinitionEnum.IfcProjectionElement:
                 case IfcObjectDefinitionEnum.IfcReinforcingBar:
                 case IfcObjectDefinitionEnum.IfcElement:
                 case IfcObjectDefinitionEnum.IfcRoof:

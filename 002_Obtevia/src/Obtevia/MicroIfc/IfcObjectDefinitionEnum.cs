@@ -606,5 +606,6 @@ namespace Obtevia.MicroIfc
         StandardCase = 684,
         Type = 685,
         IfcVoidingFeature = 686,
+        IfcProjectionElement = 687,
     }
 }
