@@ -212,7 +212,7 @@ namespace Teltazo.SolidsSharp.Surface
                 my_fix_singular_samples(uvs, uvDomain, uPeriod, vPeriod, tol3d);
 
                 IwBSplineCurve uvCurve = null;
-                double worst = 0.0;
+                double worst = 0.0, previousWorst = double.MaxValue;
                 for (int round = 0; round < 6; round++)
                 {
                     uvCurve = my_interpolate_uv(uvs, parameters);
@@ -230,8 +230,10 @@ namespace Teltazo.SolidsSharp.Surface
                         if (deviation > tol3d)
                             inserts.Add(i);
                     }
-                    if (inserts.Count == 0)
+                    // A curve off the surface keeps a deviation that samples can't take away.
+                    if (inserts.Count == 0 || (round > 0 && worst >= 0.9 * previousWorst))
                         break;
+                    previousWorst = worst;
                     for (int n = inserts.Count - 1; n >= 0; n--)
                     {
                         int i = inserts[n];
