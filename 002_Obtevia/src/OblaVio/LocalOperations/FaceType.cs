@@ -10,12 +10,14 @@ namespace OblaVio.LocalOperations
         Extended,
         Original,
         Vent,
-        MixedVent,
-        SimpleVent,
         HelperVent,
         HelperExtension,
         HelperStart,
         HelperStartEnd,
-        Unknown
+        Unknown,
+        // The names a vent part is made under (between mixed or like faces); the parts are read
+        // as Vent.
+        MixedVent = Vent,
+        SimpleVent = Vent
     }
 }
