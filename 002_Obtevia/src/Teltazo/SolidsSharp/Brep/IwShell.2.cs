@@ -49,20 +49,21 @@ namespace Teltazo.SolidsSharp.Brep
         /// Sets the orientation of each face shell of a connected set: SameOrientation when its
         /// faceuse normals point out of the volume the faces enclose, OppositeOrientation when
         /// they point into it (the shell bounds the inside). A ray from a point of one of the
-        /// shell's faces, fired along that faceuse's normal, crosses the shape's faces an odd
-        /// number of times exactly when the normal points inside; ambiguous rays are fired again
+        /// shell's faces, fired along that faceuse's normal, crosses the shell's own faces an odd
+        /// number of times exactly when the normal points inside (the faces of other shells, which
+        /// bound other regions of a many-region brep, don't count); ambiguous rays are fired again
         /// tilted, and a shell whose rays all stay ambiguous keeps an unknown orientation.
         /// </summary>
         public static void CalculateOrientation(IwShape shape, List<IwShell> shells, double dTolerance)
         {
-            var aFaces = shape.EnumerateFaces()
-                .Where(face => face.UpwardFaceuse?.Shell != face.UpwardFaceuse?.OtherFaceuse?.Shell)
-                .ToList();
             foreach (var pShell in shells)
             {
                 pShell._orientation = IwOrientationType.UnknownOrientation;
                 if (!pShell.IsFaceuseShell() || pShell.FaceuseList == null)
                     continue;
+                var aFaces = pShell.EnumerateFaceuses().Select(fu => fu.Face)
+                    .Where(face => face.UpwardFaceuse?.Shell != face.UpwardFaceuse?.OtherFaceuse?.Shell)
+                    .ToList();
                 int lTriedFaces = 0;
                 foreach (var pFaceuse in pShell.EnumerateFaceuses())
                 {
