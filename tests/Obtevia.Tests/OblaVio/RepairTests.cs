@@ -6,7 +6,8 @@ namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
 /// Job 25: a box validates clean; with its solid marked void, validation reports it and repair
-/// rebuilds the regions so it validates clean again.
+/// rebuilds the regions so it validates clean again; with a face deleted, the four edges
+/// around the hole are reported lamina.
 /// </summary>
 public class RepairTests
 {
@@ -21,5 +22,15 @@ public class RepairTests
 
         Assert.True(box.Repair());
         Assert.Empty(box.ValidateWithMediumLevel());
+    }
+
+    [Fact]
+    public void BoxWithAMissingFaceHasLaminaEdgesAroundTheHole()
+    {
+        var box = Boxes.At(0, 0, 0);
+        var brep = box.Get<IwBrep>();
+        brep.DeleteFace(brep.GetFaces().First());
+
+        Assert.Equal(4, box.ValidateWithMediumLevel().Count(d => d.Type == DefectType.EdgeIsLamina));
     }
 }
