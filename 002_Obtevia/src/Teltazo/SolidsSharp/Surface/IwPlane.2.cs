@@ -155,5 +155,55 @@ namespace Teltazo.SolidsSharp.Surface
             }
             return maxDistance <= distTol;
         }
+
+        /// <summary>
+        /// Lines and B-spline curves off the plane drop by orthogonal projection into the plane's
+        /// parameters (exact and with the curve's own parameter: a line's two points, a spline's
+        /// control points with their weights kept), reporting the largest distance from the plane.
+        /// Curves on the plane, and other curves, drop as on any surface.
+        /// </summary>
+        public override int DropCurve(IwExtent2d uvDomain, IwCurve curve, IwExtent1d interval, double tol3d,
+            out double maxDistToSurf, out double theoreticalDeviation, System.Collections.Generic.List<IwCurve> uvCurves)
+        {
+            double offPlane = 0.0;
+            for (int k = 0; k <= 16; k++)
+                offPlane = Math.Max(offPlane, Math.Abs((curve.EvaluatePoint(interval.Evaluate(k / 16.0)) - m_vPosition.Origin).Dot(Normal)));
+            if ((curve is not IwLine && curve is not IwBSplineCurve) || offPlane <= tol3d)
+                return base.DropCurve(uvDomain, curve, interval, tol3d, out maxDistToSurf, out theoreticalDeviation, uvCurves);
+            uvCurves.Clear();
+            theoreticalDeviation = 0.0;
+            maxDistToSurf = offPlane;
+            IwVector3d ToUV(IwVector3d point)
+            {
+                ProjectPointToUVDomain(point, out IwVector2d uv);
+                return new IwVector3d(uv.x, uv.y, 0.0);
+            }
+            IwCurve uvCurve;
+            if (curve is IwLine)
+            {
+                IwExtent1d natural = curve.NaturalInterval;
+                double t0 = interval.Min, t1 = interval.Max > interval.Min ? interval.Max : interval.Min + 1.0;
+                IwVector3d a = ToUV(curve.EvaluatePoint(t0)), b = ToUV(curve.EvaluatePoint(t1));
+                IwVector3d speed = (b - a) / (t1 - t0);
+                uvCurve = new IwLine(a - speed * t0, speed, natural, 1.0, 2);
+            }
+            else
+            {
+                var spline = (IwBSplineCurve)curve;
+                var points = new System.Collections.Generic.List<IwVector3d>();
+                var weights = new System.Collections.Generic.List<double>();
+                var knots = new System.Collections.Generic.List<double>();
+                var mults = new System.Collections.Generic.List<int>();
+                spline.GetControlPolygon(points, weights);
+                spline.GetKnots(knots, mults);
+                for (int k = 0; k < points.Count; k++)
+                    points[k] = ToUV(points[k]) * (weights.Count > 0 ? weights[k] : 1.0);
+                IwBSplineCurve.CreateCanonical(2, spline.Degree, points, IwBSplineCurveForm.Unspecified, mults, knots,
+                    IwKnotType.UnspecifiedKnots, weights.Count > 0 ? weights : null, spline.NaturalInterval, out IwBSplineCurve projected, false);
+                uvCurve = projected;
+            }
+            uvCurves.Add(uvCurve);
+            return 0;
+        }
     }
 }
