@@ -202,4 +202,16 @@ public class CurvesAndSurfacesTests
             Assert.True(loop.EvaluatePoint(hit.m_vStart[0]).DistanceBetween(loop.EvaluatePoint(hit.m_vStart[1])) < 1e-6);
         }
     }
+
+    [Fact]
+    public void PointDropsOntoAnUnboundedLineWithoutADistanceLimit()
+    {
+        var line = IwLine.CreateCanonical(new IwVector3d(2, 2, 0), new IwVector3d(0, 0, 1), 3);
+
+        line.DropPoint(new IwVector3d(2, 2, 2), IwMath.DoubleMax, out bool found, out double t, out double distance);
+
+        Assert.True(found);
+        Assert.Equal(2.0, t, 9);
+        Assert.Equal(0.0, distance, 9);
+    }
 }

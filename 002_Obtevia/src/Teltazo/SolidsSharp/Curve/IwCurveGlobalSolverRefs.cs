@@ -179,9 +179,12 @@ namespace Teltazo.SolidsSharp.Curve
 
             var candidates = new List<IwSolution>(3);
             IwSolution solution = default;
+            // Only an intersection accepts by the tolerance; the extremal solves converge on their own
+            // (a caller's 'any distance' tolerance, DoubleMax, would stop them at the guess).
+            double localTol = op == IwSolverOperationType.Intersect ? Math.Max(m_d3dTolerance, 1e-12) : Math.Max(Math.Min(m_d3dTolerance, 1e-6), 1e-12);
             foreach (double guess in new[] { ivl.Evaluate(0.5), ivl.Evaluate(0.1), ivl.Evaluate(0.9) })
             {
-                curve.LocalPointSolve(ivl, op, m_vSolverPoint, Math.Max(m_d3dTolerance, 1e-12), m_dAtDistance, m_cpOptVectors,
+                curve.LocalPointSolve(ivl, op, m_vSolverPoint, localTol, m_dAtDistance, m_cpOptVectors,
                     guess, out bool found, ref solution);
                 if (found)
                     candidates.Add(solution);
