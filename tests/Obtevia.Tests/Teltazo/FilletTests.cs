@@ -15,7 +15,7 @@ namespace Obtevia.Tests.Teltazo;
 public class FilletTests
 {
     /// <summary>A 10 x 10 x 10 box at the origin and the index of its edge along z at x = y = 10.</summary>
-    private static (IwBrep Box, int EdgeIndex) BoxAndVerticalEdge()
+    internal static (IwBrep Box, int EdgeIndex) BoxAndVerticalEdge()
     {
         var box = new IwBrep();
         new IwPrimitiveCreation(box.InfiniteRegion).CreateBox(10, 10, 10,
