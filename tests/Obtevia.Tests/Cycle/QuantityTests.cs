@@ -48,4 +48,23 @@ public class QuantityTests
         Assert.True(new ObjectId(IfcObjectDefinitionEnum.IfcWall).IsConstructionElement());
         Assert.False(new ObjectId(IfcObjectDefinitionEnum.IfcDoor).IsConstructionElement());
     }
+
+    /// <summary>
+    /// A 1 x 1.5 m window set into a wall opens 1.5 m2 of it.
+    /// </summary>
+    [Fact]
+    public async Task WindowInAWallOpensItsArea()
+    {
+        var builder = new BoxModelBuilder();
+        await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        var window = await builder.AddBox(IfcObjectDefinitionEnum.IfcWindow, "Window", 1, 0.2, 1.5, new IwVector3d(2, 0.1, 1.2));
+        var model = builder.Build();
+
+        var calculator = Calculators.CreateDefaultParameters(CalculatorType.OpeningArea).InstantiateCalculator();
+        var errors = new ErrorCollection("OpeningArea");
+        var result = await calculator.Calculate(new[] { window }, model, new ScopeFilter(), errors, () => Task.FromResult(false));
+
+        Assert.True(errors.IsEmpty(), string.Join("; ", errors.Errors));
+        Assert.Equal(1.5, result.TotalQuantity.Value.ToDouble(), 3);
+    }
 }
