@@ -183,7 +183,11 @@ namespace Teltazo.SolidsSharp.Brep
                 }
                 if (pLoop.m_aPieces.Count == 0)
                     continue;
-                if (bSeamShifted && (vPrevEnd - vStart).Length() > dJoinTolerance)
+                // A loop that ends apart from its start, not a period on, closes along a pole.
+                IwVector2d vGapToStart = vPrevEnd - vStart;
+                bool bAroundPeriod = (dUPeriod > 0.0 && Math.Abs(vGapToStart.x) > 0.5 * dUPeriod) ||
+                    (dVPeriod > 0.0 && Math.Abs(vGapToStart.y) > 0.5 * dVPeriod);
+                if ((bSeamShifted || !bAroundPeriod) && vGapToStart.Length() > dJoinTolerance)
                 {
                     pLoop.m_aPieces.Add(my_join_piece(vPrevEnd, vStart));
                     vPrevEnd = vStart;
