@@ -2569,7 +2569,12 @@ public partial class IwFilletGeom {
                     }
                     }
                 }
-                if(x1 > x2) Swap(ref x1, ref x2);
+                if(x1 > x2) {
+                    Swap(ref x1, ref x2);
+                    // The rail runs from the mate's vertex to the primary's, so the primary use is the reversed one.
+                    pFilEU.SetOrientation(IwOrientationType.OppositeOrientation);
+                    pFilMU.SetOrientation(IwOrientationType.SameOrientation);
+                }
 
                 origDomain = new IwExtent1d(x1,x2, false);
 
