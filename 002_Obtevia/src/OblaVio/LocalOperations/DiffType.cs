@@ -7,8 +7,6 @@ namespace OblaVio.LocalOperations
     public enum DiffType
     {
         Add,
-        Subtract,
-        // SetSurface's name for Add: an outward move agrees with a diff that is united with the brep.
-        Union = Add
+        Subtract
     }
 }

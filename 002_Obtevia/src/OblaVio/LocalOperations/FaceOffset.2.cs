@@ -276,7 +276,7 @@ namespace OblaVio.LocalOperations
             {
                 _extendedAtStart = atStart;
                 double end = atStart ? curveInterval.Min : curveInterval.Max;
-                edgeCurve.Evaluate1st(end, true, out IwVector3d _, out IwVector3d tangent);
+                edgeCurve.Evaluate1st(end, true, out IwVector3d endPoint, out IwVector3d tangent);
                 double speed = tangent.Length();
                 double step = Math.Abs(offset) / (speed > 1e-14 ? speed : 1.0);
                 double newEnd = atStart ? end - step : end + step;
@@ -284,7 +284,14 @@ namespace OblaVio.LocalOperations
                 {
                     var unbound = edgeCurve.UnboundCopy();
                     if (unbound != null)
+                    {
+                        // The copy has its own parameters: carry the interval and the target point over.
+                        var target = endPoint + (atStart ? -step : step) * tangent;
+                        unbound.DropPoint(edgeCurve.EvaluatePoint(atStart ? curveInterval.Max : curveInterval.Min), IwMath.DoubleMax, out _, out double kept, out _);
+                        unbound.DropPoint(target, IwMath.DoubleMax, out _, out newEnd, out _);
+                        curveInterval = new IwExtent1d(kept, kept);
                         edgeCurve = unbound;
+                    }
                     var natural = edgeCurve.NaturalInterval;
                     newEnd = Math.Min(Math.Max(newEnd, natural.Min), natural.Max);
                 }

@@ -162,7 +162,7 @@ namespace OblaVio.LocalOperations
 
             // Outward moves add material and match a union; inward moves remove it and match a
             // subtract. Unknown never matches.
-            return type == MoveType.Outward && diffType == DiffType.Union ||
+            return type == MoveType.Outward && diffType == DiffType.Add ||
                    type == MoveType.Inward && diffType == DiffType.Subtract;
         }
 
