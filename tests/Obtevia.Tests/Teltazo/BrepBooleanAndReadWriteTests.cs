@@ -111,6 +111,18 @@ public class BrepBooleanAndReadWriteTests
     }
 
     [Fact]
+    public void ABoxOffsetOutwardsIsRoundedAtItsEdgesAndCorners()
+    {
+        IwOffsetExecutive.OffsetBrep(MakeBox(IwVector3d.Zero, 10, 10, 10), 1.0, false, false, 1e-4, out IwBrep result);
+
+        // 6 moved faces, 12 quarter cylinders and 8 sphere octants (the corners, not their complements).
+        Assert.True(result.IsManifoldSolid());
+        var (area, volume) = AreaAndVolume(result);
+        Assert.Equal(1600.0 + 30.0 * Math.PI + 4.0 / 3.0 * Math.PI, volume, 0.05);
+        Assert.Equal(600.0 + 60.0 * Math.PI + 4.0 * Math.PI, area, 0.05);
+    }
+
+    [Fact]
     public void APolyBoxMinusAPolyBoxOverItsCornerHasTheExpectedVolume()
     {
         // 2 x 2 x 2 poly boxes centred at the origin and at (1, 1, 1): the cut ends

@@ -135,10 +135,11 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 rOrientations.Add(bForward ? IwOrientationType.SameOrientation : IwOrientationType.OppositeOrientation);
             }
 
-            // The sphere's poles lie along the loop's axis, away from the patch.
-            IwVector3d vZ = vAxis.IsZeroVector() ? new IwVector3d(0.0, 0.0, 1.0) : vAxis.Unit();
-            IwVector3d vX = Math.Abs(vZ.x) < 0.9 ? new IwVector3d(1.0, 0.0, 0.0) : new IwVector3d(0.0, 1.0, 0.0);
-            vX = (vX - vZ * vX.Dot(vZ)).Unit();
+            // The sphere's poles and seam lie away from the patch: the seam half-meridian (u = 0)
+            // points against the loop's axis and the poles lie across it.
+            IwVector3d vX = (vAxis.IsZeroVector() ? new IwVector3d(0.0, 0.0, 1.0) : vAxis.Unit()) * -1.0;
+            IwVector3d vZ = Math.Abs(vX.z) < 0.9 ? new IwVector3d(0.0, 0.0, 1.0) : new IwVector3d(1.0, 0.0, 0.0);
+            vZ = (vZ - vX * vZ.Dot(vX)).Unit();
             IwVector3d vY = vZ.CrossProduct(vX);
             var domain = new IwPeriodicUVDomain(new IwVector2d(0.0, -90.0), new IwVector2d(360.0, 90.0));
             // The patch faces the way the offset moved the faces: outwards for a positive offset.
