@@ -487,8 +487,8 @@ namespace Teltazo.SolidsSharp.Brep
 
     public void GetBBox(out IwExtent3d crBBox)
     {
-      // Requires a successful build: if the trees are null this throws.
-      List<IwBoxedNode<IwAObject>> pVertexBBoxes = m_pVertexTree.EnumerateBoxedObjects().ToList();
+      // An empty brep builds no trees (it has no extent) and counts as an empty vertex tree.
+      List<IwBoxedNode<IwAObject>> pVertexBBoxes = m_pVertexTree?.EnumerateBoxedObjects().ToList() ?? new List<IwBoxedNode<IwAObject>>();
 
       // An empty vertex tree yields the unit box from the origin to (1,1,1), even if the edge or
       // face trees hold elements.
