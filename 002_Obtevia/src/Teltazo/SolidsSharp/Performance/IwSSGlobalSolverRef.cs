@@ -345,7 +345,7 @@ namespace Teltazo.SolidsSharp.Performance
                                         onSolns[k] = solt;
                                         // Solutions already gathered from another boundary curve
                                         // are not added twice.
-                                        if (!solutions.Contains(solt))
+                                        if (!my_contains(solutions, solt))
                                             solutions.Add(solt);
                                     }
                                 }
@@ -416,7 +416,7 @@ namespace Teltazo.SolidsSharp.Performance
                                             var solt = onSolns[k];
                                             solt.m_apObjects[0] = curve;
                                             onSolns[k] = solt;
-                                            if (!solutions.Contains(solt))
+                                            if (!my_contains(solutions, solt))
                                                 solutions.Add(solt);
                                         }
                                     }
@@ -506,6 +506,15 @@ namespace Teltazo.SolidsSharp.Performance
             }
         }
         /// <summary>
+        /// Whether the list holds a solution equal to this one (type, objects and variables);
+        /// IwSolution's inline arrays have no built-in Equals, so List.Contains throws on it.
+        /// </summary>
+        private static bool my_contains(System.Collections.Generic.List<IwSolution> solutions, IwSolution solution) =>
+            solutions.Exists(s => s.m_eSolutionType == solution.m_eSolutionType && s.m_lNumVariables == solution.m_lNumVariables &&
+                s.m_apObjects[0] == solution.m_apObjects[0] && s.m_apObjects[1] == solution.m_apObjects[1] &&
+                Enumerable.Range(0, solution.m_lNumVariables).All(i => s.m_vStart[i] == solution.m_vStart[i] && s.m_vEnd[i] == solution.m_vEnd[i]));
+
+        /// <summary>
         /// Adds a solution only when its UVs lie inside both trimmed faces. Returns true when the
         /// solution was added, or when the stored first solution already beats it. Returns false
         /// when it is rejected or already stored.
@@ -538,7 +547,7 @@ namespace Teltazo.SolidsSharp.Performance
                 AddSortedSolution(solution, keyType);
                 return true;
             }
-            if (m_pSolutions.Contains(solution))
+            if (my_contains(m_pSolutions, solution))
                 return false;
             bool surf1AnsValid = true;
             if (surfTree1 != null)
