@@ -30,6 +30,25 @@ namespace Teltazo.SolidsSharp.Performance
         {
             ArrayListUtils.SetSize(rF, n);
         }
+
+        /// <summary>
+        /// F = C - S (given as w) with its Jacobian columns C', -Su, -Sv, for x = (t, u, v).
+        /// </summary>
+        internal static void CurveSurfaceCoincidence(IwVector3d w, IwVector3d ct, IwVector3d su, IwVector3d sv,
+            List<double> rF, RefMatrix pOptJacobian)
+        {
+            rF[0] = w.x;
+            rF[1] = w.y;
+            rF[2] = w.z;
+            if (pOptJacobian.IsEmpty)
+                return;
+            for (int i = 0; i < 3; i++)
+            {
+                pOptJacobian[i, 0] = ct[i];
+                pOptJacobian[i, 1] = -su[i];
+                pOptJacobian[i, 2] = -sv[i];
+            }
+        }
     }
 
     public partial class IwCSIntersectENFO
@@ -54,18 +73,7 @@ namespace Teltazo.SolidsSharp.Performance
                 rF[2] = -w.Dot(sv);
                 return !pOptJacobian.IsEmpty && ComputeJacobian(crX, rF, pOptJacobian);
             }
-            rF[0] = w.x;
-            rF[1] = w.y;
-            rF[2] = w.z;
-            if (!pOptJacobian.IsEmpty)
-            {
-                for (int i = 0; i < 3; i++)
-                {
-                    pOptJacobian[i, 0] = ct[i];
-                    pOptJacobian[i, 1] = -su[i];
-                    pOptJacobian[i, 2] = -sv[i];
-                }
-            }
+            IwEvalFunctionHelpers.CurveSurfaceCoincidence(w, ct, su, sv, rF, pOptJacobian);
             return false;
         }
     }
@@ -151,18 +159,7 @@ namespace Teltazo.SolidsSharp.Performance
             rbFoundAnswer = w.LengthSquared() <= m_dSquaredTolerance;
             if (m_eSolverOperation == IwSolverOperationType.Intersect)
             {
-                rF[0] = w.x;
-                rF[1] = w.y;
-                rF[2] = w.z;
-                if (!pOptJacobian.IsEmpty)
-                {
-                    for (int i = 0; i < 3; i++)
-                    {
-                        pOptJacobian[i, 0] = ct[i];
-                        pOptJacobian[i, 1] = -su[i];
-                        pOptJacobian[i, 2] = -sv[i];
-                    }
-                }
+                IwEvalFunctionHelpers.CurveSurfaceCoincidence(w, ct, su, sv, rF, pOptJacobian);
                 return false;
             }
             rF[0] = w.Dot(ct);
@@ -187,18 +184,7 @@ namespace Teltazo.SolidsSharp.Performance
             rbFoundAnswer = false;
             if (m_solverOperation == IwSolverOperationType.Intersect)
             {
-                rF[0] = w.x;
-                rF[1] = w.y;
-                rF[2] = w.z;
-                if (!pOptJacobian.IsEmpty)
-                {
-                    for (int i = 0; i < 3; i++)
-                    {
-                        pOptJacobian[i, 0] = ct[i];
-                        pOptJacobian[i, 1] = -su[i];
-                        pOptJacobian[i, 2] = -sv[i];
-                    }
-                }
+                IwEvalFunctionHelpers.CurveSurfaceCoincidence(w, ct, su, sv, rF, pOptJacobian);
                 return false;
             }
             rF[0] = w.Dot(ct);
