@@ -1,4 +1,6 @@
 using OblaVio.ClashDetection;
+using OblaVio.Creation;
+using Teltazo.SolidsSharp.Core;
 
 namespace Obtevia.Tests.OblaVio;
 
@@ -22,5 +24,16 @@ public class ClashTests
         Assert.True(apart.NoClash());
         Assert.False(apart.HaveCommonPoints());
         Assert.Equal(BrepClashType.Unclassified, binary.Type);
+    }
+
+    [Fact]
+    public void ASphereOverlappingABoxSideInterpenetratesIt()
+    {
+        // Radius 1 about (2.5, 1, 1): it cuts the face x = 2 of the box [0,2]^3 in a circle away
+        // from the sphere's seam, so only the faces' interiors meet.
+        var sphere = PrimitiveCreation.CreateSphere(1);
+        sphere.Transform(new IwAxis2Placement(new IwVector3d(2.5, 1, 1), IwVector3d.UnitX, IwVector3d.UnitY));
+
+        Assert.Equal(BrepClashType.Interpenetration, Boxes.At(0, 0, 0).Clash(sphere, new ClashOptions(ClashMode.Regular)).Type);
     }
 }

@@ -223,6 +223,12 @@ namespace Teltazo.SolidsSharp.Brep
             // A face without trim curves covers its whole domain.
             if (!bHasCurves)
                 return UVDomain.ContainsPoint2d(crUV, 1e-9 * (1.0 + UVDomain.DiagonalVector.Length()));
+            // On a surface closed around its period, a far side of the face's domain that shrinks
+            // to a point (a sphere's pole, a cone's apex) bounds the face like a loop running once
+            // around, with no trim curve of its own: the ray ending there crosses it.
+            var vRayEnd = bPeriodicInU ? new IwVector2d(crUV.x, UVDomain.Max.y) : new IwVector2d(UVDomain.Max.x, crUV.y);
+            if ((bPeriodicInU || Surface.PeriodicUVDomain.IsPeriodicV) && Surface.IsSingularity(vRayEnd, Tolerance, out _))
+                lCrossings++;
             return (lCrossings & 1) == 1;
         }
     }
