@@ -2334,8 +2334,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 			IwFace owningFace = pBSurface.OwningFace;
 			IwFace owningFace2 = pOSurface.OwningFace;
-			IwExtent3d? iwExtent3d = owningFace.CalculateBoundingBox(true, false, true);
-			IwExtent3d? iwExtent3d2 = owningFace2.CalculateBoundingBox(true, false, true);
+			IwExtent3d? iwExtent3d = owningFace.CalculateBoundingBox(true, true, true);
+			IwExtent3d? iwExtent3d2 = owningFace2.CalculateBoundingBox(true, true, true);
 
 			if (!iwExtent3d.HasValue || !iwExtent3d2.HasValue)
 			{

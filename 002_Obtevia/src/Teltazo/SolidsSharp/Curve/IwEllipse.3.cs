@@ -137,9 +137,11 @@ namespace Teltazo.SolidsSharp.Curve
 
         /// <summary>
         /// The axes and radii of a joined circle: this circle's, turned about its normal when a
-        /// new start point is given so that the interval starts there.
+        /// new start point is given so that angle 0 falls there. The interval turns back by the
+        /// same angle, so the joined arc keeps its points: it runs from 0 when the point is the
+        /// arc's start, and ends at 360 when it is the arc's end.
         /// </summary>
-        private bool CalculateNewParamsForCircleJoining(IwPeriodicExtent1d newInterval, ref IwVector3d newXAxis, ref IwVector3d newYAxis,
+        private bool CalculateNewParamsForCircleJoining(ref IwPeriodicExtent1d newInterval, ref IwVector3d newXAxis, ref IwVector3d newYAxis,
             ref double newXRadius, ref double newYRadius, IwVector3d? newStartPt)
         {
             newXAxis = m_vPosition.XAxis;
@@ -148,7 +150,11 @@ namespace Teltazo.SolidsSharp.Curve
             newYRadius = m_dRadiusAtYAxis;
             if (!newStartPt.HasValue)
                 return true;
-            double turn = IwMath.DegreesToRadians(my_angle_of(newStartPt.Value) - newInterval.Min);
+            double turnDeg = my_angle_of(newStartPt.Value);
+            double min = newInterval.Min - turnDeg;
+            min -= 360.0 * Math.Floor((min + 1e-9) / 360.0);
+            newInterval = new IwPeriodicExtent1d(min, min + newInterval.Max - newInterval.Min, 360.0);
+            double turn = IwMath.DegreesToRadians(turnDeg);
             double c = Math.Cos(turn), s = Math.Sin(turn);
             newXAxis = m_vPosition.XAxis * c + m_vPosition.YAxis * s;
             newYAxis = m_vPosition.YAxis * c - m_vPosition.XAxis * s;

@@ -703,7 +703,7 @@ namespace Teltazo.SolidsSharp.Curve
             newPeriodicInterval = nullablePeriodicInterval.Value;
 
             if (IsCircle(tol3d) && otherEllipse.IsCircle(tol3d))
-                return CalculateNewParamsForCircleJoining(newPeriodicInterval, ref newXAxis, ref newYAxis, ref newXRadius, ref newYRadius, newStartPt);
+                return CalculateNewParamsForCircleJoining(ref newPeriodicInterval, ref newXAxis, ref newYAxis, ref newXRadius, ref newYRadius, newStartPt);
             else
                 return CalculateNewParamsForEllipseJoining(newPeriodicInterval, ref newXAxis, ref newYAxis, ref newXRadius, ref newYRadius, newStartPt);
         }

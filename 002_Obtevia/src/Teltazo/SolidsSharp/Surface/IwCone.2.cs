@@ -21,6 +21,79 @@ namespace Teltazo.SolidsSharp.Surface
 
         private double RadiusAt(double height) => m_dBotRadius + height * TanSemiAngle;
 
+        /// <summary>
+        /// Another cone (or cylinder) is the same surface when its axis lies on this one's axis
+        /// and the radii agree along it, whatever the two parameterisations: a coaxial cylinder
+        /// shifted along the axis is the same surface. The axis and the radii are compared at the
+        /// ends of both height ranges; maxDistanceBetween is the largest radius difference.
+        /// </summary>
+        public override bool SameGeometryWith(IwSurface otherSurface, double distTol, out double maxDistanceBetween, out bool oppositeOrientation)
+        {
+            if (otherSurface is not IwCone other || ReferenceEquals(this, other))
+                return base.SameGeometryWith(otherSurface, distTol, out maxDistanceBetween, out oppositeOrientation);
+            maxDistanceBetween = 0.0;
+            // As for the sphere: each of the swap and inside-out flags reverses the normal once.
+            oppositeOrientation = SwapUVFlag ^ m_insideOut ^ other.SwapUVFlag ^ other.m_insideOut;
+            IwAxis2Placement frame = RefPosition, otherFrame = other.RefPosition;
+            IwExtent1d heights = GetLinearParamExtent(out _), otherHeights = other.GetLinearParamExtent(out _);
+            foreach (double h in new[] { otherHeights.Min, otherHeights.Max })
+            {
+                IwGeometryUtilities.LinePointDistance(frame.Origin, frame.ZAxis, otherFrame.Origin + otherFrame.ZAxis * h, out double offAxis);
+                if (offAxis > distTol)
+                    return false;
+            }
+            // The other's height h lies at shift + sign * h on this axis.
+            double sign = frame.ZAxis.Dot(otherFrame.ZAxis) < 0.0 ? -1.0 : 1.0;
+            double shift = (otherFrame.Origin - frame.Origin).Dot(frame.ZAxis);
+            foreach (double h in new[] { heights.Min, heights.Max, shift + sign * otherHeights.Min, shift + sign * otherHeights.Max })
+                maxDistanceBetween = Math.Max(maxDistanceBetween, Math.Abs(Math.Abs(RadiusAt(h)) - Math.Abs(other.RadiusAt(sign * (h - shift)))));
+            return maxDistanceBetween <= distTol;
+        }
+
+        /// <summary>
+        /// Widens both domains, each in its own parameters, to cover the region of both once
+        /// SameGeometryWith has found the two cones to be one surface: the other's domain, sampled
+        /// on a grid, is inverted onto this cone. (Equal domains are not enough, as in the base
+        /// form: a coaxial cylinder shifted along the axis covers other heights with the same
+        /// (u, v) range.)
+        /// </summary>
+        public override bool UnionCoincidenceDomains(IwSurface surface)
+        {
+            if (surface is not IwCone other)
+                return base.UnionCoincidenceDomains(surface);
+            // Both domains are computed before either is set, so the second still sees the first
+            // cone unchanged.
+            IwPeriodicUVDomain domain = my_union_domain(other), otherDomain = other.my_union_domain(this);
+            using var edits1 = new EditScoper(this, false);
+            using var edits2 = new EditScoper(other, false);
+            m_vAnalUVDomain = domain;
+            other.m_vAnalUVDomain = otherDomain;
+            return true;
+        }
+
+        private IwPeriodicUVDomain my_union_domain(IwCone other)
+        {
+            IwExtent2d own = SwapUVFlag ? NaturalUVDomain.GetSwapped() : NaturalUVDomain;
+            double angleMin = own.Min.x, angleMax = own.Max.x, heightMin = own.Min.y, heightMax = own.Max.y;
+            const int samples = 8;
+            for (int i = 0; i <= samples; i++)
+                for (int j = 0; j <= samples; j++)
+                {
+                    other.EvaluatePoint(other.NaturalUVDomain.Evaluate((double)i / samples, (double)j / samples), out IwVector3d point);
+                    STEPInversion(m_vAnalUVDomain, point, 1e-10, out IwVector2d uv, out _);
+                    // (angle, height); the angle is taken on the turn nearest the current interval.
+                    IwVector2d ah = SwapUVFlag ? new IwVector2d(uv.y, uv.x) : uv;
+                    double angle = ah.x + 360.0 * Math.Round((0.5 * (angleMin + angleMax) - ah.x) / 360.0);
+                    angleMin = Math.Min(angleMin, angle);
+                    angleMax = Math.Max(angleMax, angle);
+                    heightMin = Math.Min(heightMin, ah.y);
+                    heightMax = Math.Max(heightMax, ah.y);
+                }
+            angleMax = Math.Min(angleMax, angleMin + 360.0);
+            var domain = new IwPeriodicUVDomain(new IwVector2d(angleMin, heightMin), new IwVector2d(angleMax, heightMax), 360.0, null);
+            return SwapUVFlag ? domain.GetWithSwappedUV() : domain;
+        }
+
         /// <summary>The apex, or null for a cylinder.</summary>
         public IwVector3d? Vertex()
         {
