@@ -214,4 +214,68 @@ public class CurvesAndSurfacesTests
         Assert.Equal(2.0, t, 9);
         Assert.Equal(0.0, distance, 9);
     }
+
+    [Fact]
+    public void CurvesLyingOnASurfaceDropAndTrimToTheirUVCurves()
+    {
+        // Issue 14: the drop tracer (IwSurfaceDropCurve) traced nothing, so both gave 0 curves.
+        var plane = new IwPlane(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), new IwVector2d(1, 1),
+            new IwExtent2d(new IwVector2d(-10, -10), new IwVector2d(10, 10)));
+        var points = new List<IwVector3d> { new(-3, -2, 0), new(-1, 2, 0), new(1, -1, 0), new(4, 3, 0) };
+        IwBSplineCurve.InterpolatePoints(points, new List<double> { 0, 1.0 / 3, 2.0 / 3, 1 }, 3, null, null, false,
+            IwCurveParameterizationType.ChordLength, out IwBSplineCurve cubic);
+        var uvCurves = new List<IwCurve>();
+        plane.DropAndTrimCurve(plane.NaturalUVDomain, cubic, cubic.NaturalInterval, 1e-6, out _, out _, uvCurves);
+        IwCurve uv = Assert.Single(uvCurves);
+        for (double t = 0.0; t <= 1.0; t += 0.125)
+            Assert.True(uv.EvaluatePoint(t).DistanceBetween(cubic.EvaluatePoint(t)) < 1e-9);
+
+        var cylinder = new IwCylinder(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 2.0, 0.0, 360.0, 5.0);
+        var arc = new IwCircle(new IwVector3d(0, 0, 1.5), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 30.0, 120.0, 2.0);
+        cylinder.DropAndTrimCurve(cylinder.NaturalUVDomain, arc, arc.NaturalInterval, 1e-6, out _, out _, uvCurves);
+        uv = Assert.Single(uvCurves);
+        for (double t = 30.0; t <= 120.0; t += 7.5)
+            Assert.True(uv.EvaluatePoint(t).DistanceBetween(new IwVector3d(t, 1.5, 0.0)) < 1e-6);
+    }
+
+    [Fact]
+    public void ArcOnACylinderAcrossItsSeamIntersectsItInTwoRanges()
+    {
+        var cylinder = new IwCylinder(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 2.0, 0.0, 360.0, 5.0);
+        var arc = new IwCircle(new IwVector3d(0, 0, 1.5), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 300.0, 420.0, 2.0);
+
+        var hits = new List<IwSolution>();
+        cylinder.GlobalCurveIntersect(cylinder.NaturalUVDomain, arc, arc.NaturalInterval, 1e-6, hits);
+
+        // Arc 300..360 at u 300..360 and 360..420 at u 0..60 (was: no solution).
+        Assert.Equal(2, hits.Count);
+        Assert.All(hits, h => Assert.Equal(IwSolutionType.RangeOfValues, h.m_eSolutionType));
+        Assert.Contains(hits, h => Math.Abs(h.m_vStart[0] - 300) < 1e-6 && Math.Abs(h.m_vEnd[0] - 360) < 1e-6 && Math.Abs(h.m_vEnd[1] - 360) < 1e-6);
+        Assert.Contains(hits, h => Math.Abs(h.m_vStart[0] - 360) < 1e-6 && Math.Abs(h.m_vStart[1]) < 1e-6 && Math.Abs(h.m_vEnd[1] - 60) < 1e-6);
+    }
+
+    [Fact]
+    public void SphereSeenAcrossItsAxisHasTheMeridiansThroughThePolesAsSilhouette()
+    {
+        var domain = new IwPeriodicUVDomain(new IwVector2d(0.0, -90.0), new IwVector2d(360.0, 90.0), 360.0, null);
+        var sphere = new IwSphere(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), domain, 2.0);
+
+        var curves3D = new List<IwCurve>();
+        var uvCurves = new List<IwCurve>();
+        sphere.CreateSilhouetteCurves(sphere.NaturalUVDomain, new IwVector3d(1, 0, 0), false, null, null, curves3D, uvCurves);
+
+        // The great circle x = 0 runs up u = 90, over the pole, down u = 270 and up u = 90 again.
+        Assert.Equal(3, uvCurves.Count);
+        Assert.Equal(3, curves3D.Count);
+        double length = 0.0;
+        foreach (IwCurve uv in uvCurves)
+        {
+            IwExtent1d interval = uv.NaturalInterval;
+            double u = uv.EvaluatePoint(interval.Min).x;
+            Assert.True(Math.Abs(u - 90.0) < 1e-6 || Math.Abs(u - 270.0) < 1e-6);
+            Assert.True(Math.Abs(uv.EvaluatePoint(interval.Mid).x - u) < 1e-6);
+            length += Math.Abs(uv.EvaluatePoint(interval.Max).y - uv.EvaluatePoint(interval.Min).y);
+        }
+        Assert.Equal(360.0, length, 4);
+    }
 }

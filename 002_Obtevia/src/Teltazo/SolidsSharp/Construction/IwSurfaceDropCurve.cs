@@ -22,14 +22,100 @@ namespace Teltazo.SolidsSharp.Construction {
             m_bCurveIsOnSurface = false;
         }
 
+        // The surface point at the UV point lies within the 3D tolerance of the curve over the
+        // interval. The nearest curve point comes from a global drop, so there is nothing left
+        // to refine.
         public override bool DoesPointLieOnCurve(IwVector2d rUV, bool bRefinePoint)
         {
-            return false;
+            m_crCurveToDrop.DropPoint(m_vInterval, m_cpSurface.EvaluatePoint(rUV), null, m_d3DApproximationTol, null, out bool bFound, out _, out _);
+            return bFound;
         }
 
+        // Where the curve meets the boundary curve: the boundary parameter in slot 0, the curve's
+        // in slot 1. The curve parameters become breaks, so each traced piece lies on one side
+        // of the domain boundary.
         public override void FindSolutionsOnBoundaryCurve(IwCurve crBoundaryCurve, IwExtent1d crInterval, int lSide, IwSrfParamType eSurfParam,
           List<IwSolution> crSolutions)
         {
+            crSolutions.Clear();
+            crBoundaryCurve.GlobalCurveIntersect(crInterval, m_crCurveToDrop, m_vInterval, m_d3DApproximationTol, crSolutions);
+            foreach (IwSolution sSolution in crSolutions)
+            {
+                my_add_break(m_pCurveBreaks, sSolution.m_vStart[1]);
+                if (sSolution.m_eSolutionType == IwSolutionType.RangeOfValues)
+                    my_add_break(m_pCurveBreaks, sSolution.m_vEnd[1]);
+            }
+        }
+
+        // The start points of the pieces: at each break but the last, the curve point on the
+        // surface, solved from the UV points the boundary search queued for it or else from
+        // those the surface's point solve gives, with the point values at the break's curve
+        // parameter. At a singular point (a sphere's pole) the free parameter and the UV tangent
+        // are those ten tolerances further along the curve. A point whose UV tangent leaves the
+        // domain across a direction that is not closed starts no piece (traces run forward only).
+        private void my_make_start_points()
+        {
+            List<IwTracePnt> boundaryPnts = new List<IwTracePnt>(8);
+            m_vStartPoints.GetAllNodes(boundaryPnts);
+            m_vStartPoints.Init();
+            m_vWorkingUVDomain = m_vUVDomain;
+            bool bClosedU = m_cpSurface.IsClosed(m_vUVDomain, IwSrfParamType.UDirection);
+            bool bClosedV = m_cpSurface.IsClosed(m_vUVDomain, IwSrfParamType.VDirection);
+            List<IwVector2d> uvs = new List<IwVector2d>(4);
+            List<IwSolution> solutions = new List<IwSolution>(4);
+            Span<IwVector3d> aDerivs = stackalloc IwVector3d[2];
+            for (int i = 0; i + 1 < m_pCurveBreaks.Count; i++)
+            {
+                double dBreak = m_pCurveBreaks[i];
+                IwVector3d vPoint = m_crCurveToDrop.EvaluatePoint(dBreak);
+                uvs.Clear();
+                foreach (IwTracePnt pnt in boundaryPnts)
+                {
+                    if (m_cpSurface.EvaluatePoint(pnt.m_vUVCurvePV[0]).DistanceBetween(vPoint) <= m_d3DApproximationTol)
+                        uvs.Add(pnt.m_vUVCurvePV[0]);
+                }
+                if (uvs.Count == 0)
+                {
+                    m_cpSurface.GlobalPointSolve(m_vUVDomain, IwSolverOperationType.Minimize, vPoint, m_d3DApproximationTol, null, IwSolutionRequestedType.All, solutions);
+                    foreach (IwSolution sSolution in solutions)
+                        uvs.Add(m_vUVDomain.ClampPoint2d(new IwVector2d(sSolution.m_vStart[0], sSolution.m_vStart[1])));
+                }
+                foreach (IwVector2d vGuess in uvs)
+                {
+                    IwTracePnt pStart = new IwTracePnt();
+                    pStart.m_ePointType = IwTracePointType.IW_TP_NORMAL;
+                    pStart.m_dCurveParameter = dBreak;
+                    IwVector2d vUV = default;
+                    LocalPointSolve(pStart, vGuess, pStart, out bool bOk, ref vUV);
+                    if (!bOk)
+                        continue;
+                    if (m_cpSurface.IsSingularity(vUV, m_d3DApproximationTol, out IwSrfParamType eFree))
+                    {
+                        IwTracePnt pNear = new IwTracePnt();
+                        m_crCurveToDrop.Evaluate(dBreak, 1, aDerivs);
+                        pNear.m_dCurveParameter = dBreak + Math.Min(10.0 * m_d3DApproximationTol / aDerivs[1].Length(), 0.5 * (m_pCurveBreaks[i + 1] - dBreak));
+                        IwVector3d vNear = m_crCurveToDrop.EvaluatePoint(pNear.m_dCurveParameter);
+                        m_cpSurface.GlobalPointSolve(m_vUVDomain, IwSolverOperationType.Minimize, vNear, m_d3DApproximationTol, null, IwSolutionRequestedType.All, solutions);
+                        if (solutions.Count == 0)
+                            continue;
+                        IwSolution sNear = solutions[0];
+                        m_cpSurface.LocalPointSolve(m_vUVDomain, IwSolverOperationType.Normalize, vNear, new IwVector2d(sNear.m_vStart[0], sNear.m_vStart[1]), out _, ref sNear);
+                        ComputePointValues(new IwVector2d(sNear.m_vStart[0], sNear.m_vStart[1]), pNear, null, null);
+                        int k = eFree == IwSrfParamType.UDirection ? 0 : 1;
+                        vUV[k] = sNear.m_vStart[k];
+                        ComputePointValues(vUV, pStart, null, null);
+                        pStart.m_vUVCurvePV[1] = pNear.m_vUVCurvePV[1];
+                        pStart.m_v3DCurvePV[1] = pNear.m_v3DCurvePV[1];
+                    }
+                    else
+                        ComputePointValues(vUV, pStart, null, null);
+                    IwVector2d vProbe = vUV + 1E-05 * pStart.m_vUVCurvePV[1];
+                    if ((!bClosedU && (vProbe.x < m_vUVDomain.Min.x || vProbe.x > m_vUVDomain.Max.x)) ||
+                      (!bClosedV && (vProbe.y < m_vUVDomain.Min.y || vProbe.y > m_vUVDomain.Max.y)))
+                        continue;
+                    AddStartPoint(pStart);
+                }
+            }
         }
 
         public void SetCurveIsOnSurface(bool bBool)
@@ -49,7 +135,26 @@ namespace Teltazo.SolidsSharp.Construction {
             using IDisposable checkout3 = ObjectPool.CheckoutList(32, out List<double> output3);
             using IDisposable checkout4 = ObjectPool.CheckoutList(64, out m_pCurveKnotVector);
             using IDisposable checkout5 = ObjectPool.CheckoutList(64, out m_pCurveBreaks);
+            // Steps stop at the curve's knots; pieces end at the interval's ends, at knots where
+            // the curve is not tangent continuous and (added by FindSolutionsOnBoundaryCurve)
+            // where it crosses the domain boundary.
+            using IDisposable checkout6 = ObjectPool.CheckoutList(64, out List<double> knots);
+            m_crCurveToDrop.GetKnots(knots);
+            knots.Add(m_vInterval.Min);
+            knots.Add(m_vInterval.Max);
+            my_add_break(m_pCurveBreaks, m_vInterval.Min);
+            my_add_break(m_pCurveBreaks, m_vInterval.Max);
+            foreach (double dKnot in knots)
+            {
+                if (dKnot < m_vInterval.Min || dKnot > m_vInterval.Max)
+                    continue;
+                my_add_break(m_pCurveKnotVector, dKnot);
+                m_crCurveToDrop.ContinuityAtParameter(dKnot, out IwContinuityType eContinuity);
+                if (eContinuity < IwContinuityType.GeometricContinuity1)
+                    my_add_break(m_pCurveBreaks, dKnot);
+            }
             FindBoundaryStartPoints(output, output2, output3);
+            my_make_start_points();
             List<IwTracePnt> cr = new List<IwTracePnt>(32);
             m_vStartPoints.GetAllNodes(cr);
             for (int i = 0; i < cr.Count; i++)

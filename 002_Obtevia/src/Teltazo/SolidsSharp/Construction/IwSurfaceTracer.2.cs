@@ -144,11 +144,10 @@ namespace Teltazo.SolidsSharp.Construction
 			var poly3D = new List<IwVector3d>(3 * kept.Count);
 			var polyUV = new List<IwVector3d>(3 * kept.Count);
 			double dDeviation = 0.0;
-			double dBase = kept[0].m_dCurveParameter;
 			for (int k = 0; k < kept.Count; k++)
 			{
 				IwTracePnt p = kept[k];
-				knots.Add(p.m_dCurveParameter - dBase);
+				knots.Add(p.m_dCurveParameter);
 				dDeviation = Math.Max(dDeviation, p.m_dDeviation);
 				if (k > 0)
 				{
