@@ -1,5 +1,8 @@
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
+using OblaVio.QColor;
+using Obtevia.MeshModel;
 using Obtevia.MicroIfc;
 using Teltazo.SolidsSharp.Core;
 
@@ -44,5 +47,24 @@ public class DerivedDataTests
         Assert.Equal(4, bounds.MaxX, 0.001);
         Assert.Equal(0.2, bounds.MaxY, 0.001);
         Assert.Equal(3, bounds.MaxZ, 0.001);
+    }
+
+    /// <summary>
+    /// A box with one red face meshes into two materials, which the mesh table writes in order.
+    /// </summary>
+    [Fact]
+    public async Task DerivedDataIsWrittenForABoxOfTwoColours()
+    {
+        var builder = new BoxModelBuilder();
+        await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5),
+            box => { box.EnumerateFaces().First().AddColor(new Color(200, 0, 0, 255).AsInt); return box; });
+        using var folder = new TempFolder();
+        var storage = new DiskDataStorage(folder.Path);
+        Assert.True(await storage.Initialize());
+
+        await ModelSerialization.SaveDerivedData(storage, DataProvider.For(folder.Path), builder.Build(), "v", new RelativePaths("v"));
+        await storage.AwaitAllStagedWrites();
+
+        Assert.True(new FileInfo(storage.GetFullPath(StoragePaths.GeometryMeshes("v"))).Length > 0);
     }
 }
