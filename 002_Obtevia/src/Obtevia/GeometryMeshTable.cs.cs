@@ -297,9 +297,10 @@ public class GeometryMeshTable : DerivedDataSegment
                 ? null
                 : await GetMesh(geometry, AccuracyFor(geometryTable));
 
-            // A part without a mesh gets zero-size bounds at the origin, and that result is cached
-            // like any other.
-            _bounds[geometryCollectionGuid] = mesh?.Bounds ?? new Vector3Bounds(Vector3Double.Zero, Vector3Double.Zero);
+            // The bounds are those of the mesh in global metres, as GetMesh gives it. A part
+            // without a mesh gets zero-size bounds at the origin, and that result is cached like
+            // any other.
+            _bounds[geometryCollectionGuid] = MaterialMesh.Transform(mesh, await _toMeterGlobal.Get())?.Bounds ?? new Vector3Bounds(Vector3Double.Zero, Vector3Double.Zero);
         }
 
         return _bounds[geometryCollectionGuid];

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Obtevia.MicroIfc;
 using SkiaSharp;
@@ -37,5 +38,30 @@ public class ThumbnailTests
                     covered++;
         Assert.True(covered > bitmap.Width * bitmap.Height / 20, $"only {covered} pixels differ from the background");
         Assert.NotEqual(background, bitmap.GetPixel(bitmap.Width / 2, bitmap.Height / 2));
+    }
+
+    /// <summary>
+    /// The same wall in a model in feet and in one in millimetres covers as many pixels as in
+    /// metres (the meshes are in global metres, their bounds must be too).
+    /// </summary>
+    [Fact]
+    public async Task ModelsInFeetAndMillimetresFrameLikeMetres()
+    {
+        async Task<int> Covered(double oneMeter)
+        {
+            var builder = new BoxModelBuilder(oneMeter);
+            await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+            using var folder = new TempFolder();
+            var storage = new DiskDataStorage(folder.Path);
+            await CPURendering.GenerateThumbnails(storage, builder.Build(), "v");
+            await storage.AwaitAllStagedWrites();
+            using var bitmap = SKBitmap.Decode(storage.GetFullPath(StoragePaths.Thumbnail("v", 0)));
+            var background = bitmap.GetPixel(0, 0);
+            return Enumerable.Range(0, bitmap.Width * bitmap.Height).Count(i => bitmap.GetPixel(i % bitmap.Width, i / bitmap.Width) != background);
+        }
+
+        var metres = await Covered(1);
+        Assert.Equal(metres, await Covered(1 / 0.3048), metres / 100.0);
+        Assert.Equal(metres, await Covered(1000), metres / 100.0);
     }
 }
