@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using OblaVio.BrepAnalysis;
+using OblaVio.BrepTranslation;
+using Obtevia.Library;
+using Obtevia.MeshModel;
 using Obtevia.MicroIfc;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Surface;
@@ -107,6 +110,43 @@ public class BooleanProcedureTests
                 volumes.Add((await geometry.GetGeometry(product).GetInstancedBreps()).Sum(brep => brep.CalculateVolume()));
             Assert.Contains(wall, products);
             Assert.Equal(new[] { 0.6, 1.8 }, volumes.Select(v => Math.Round(v, 4)).OrderBy(v => v));
+        }
+        finally
+        {
+            Session.Clear();
+        }
+    }
+
+    /// <summary>
+    /// Splitting a 0.3 m wall by its layer set of 0.2 brick, 0.08 wool and 0.02 plaster gives three
+    /// plies in the set's order, as a brep and as a polygon brep.
+    /// </summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task SplitInLayersCutsThePliesOfTheLayerSet(bool polyBrep)
+    {
+        var builder = new BoxModelBuilder();
+        var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.3, 3, new IwVector3d(2, 6.15, 1.5),
+            box => polyBrep ? box.TranslateToPolyBrep() : box);
+        MaterialTable.MaterialLayer Layer(string name, double thickness) => new(builder.Materials.GetOrCreateMaterial(
+            new LibraryDataId(Source.User, Guid.NewGuid(), default), name, null, null, Color.White, null), thickness);
+        builder.Materials.AssignMaterialLayerSet(builder.Materials.GetOrCreateMaterialLayerSet(new LibraryDataId(Source.User, Guid.NewGuid(), default),
+            "Set", null, default, new() { Layer("Brick", 0.2), Layer("Wool", 0.08), Layer("Plaster", 0.02) }), wall);
+        using var folder = new TempFolder();
+        Session.SetLocalTestUser();
+        try
+        {
+            var model = await OpenLocal(builder, folder, ModelAccess.Full);
+
+            await Procs.SplitInLayers().TryExecute(new Procs.SplitInLayersInput { Parts = Parts.Create(model, new[] { wall }) },
+                new ScopeFilters(), () => Task.FromResult(false));
+
+            var geometry = await model.GetGeometry();
+            var volumes = new List<double>();
+            foreach (var ply in (await model.GetRelationTable()).GetChildren(wall, new ScopeFilter()))
+                volumes.Add((await geometry.GetGeometry(ply).GetInstancedBreps()).Sum(brep => brep.CalculateVolume()));
+            Assert.Equal(new[] { 2.4, 0.96, 0.24 }, volumes.Select(v => Math.Round(v, 4)));
         }
         finally
         {

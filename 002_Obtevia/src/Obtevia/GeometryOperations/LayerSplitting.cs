@@ -74,10 +74,10 @@ namespace Obtevia.GeometryOperations
                 if (offsetSurfaces.Count() != 1)
                     throw new InvalidOperationException("Failed to construct single offset surface in SplitInLayers");
 
-                // Picks which side of this cut is the finished layer: with the reference normal
-                // outward the offset moves inward, so the kept side follows the normal flip and
-                // the reference direction together.
-                var sideTarget = offsetSurfaces[0].NormalFlipped ? refNormalOutward ? SurfaceSide.PositiveNormal : SurfaceSide.NegativeNormal : refNormalOutward ? SurfaceSide.NegativeNormal : SurfaceSide.PositiveNormal;
+                // Picks which side of this cut is the finished layer, the side of the reference
+                // surface: with the reference normal outward the offset moves inward, so the layer
+                // lies on the offset's positive normal side unless the offset's normal is flipped.
+                var sideTarget = offsetSurfaces[0].NormalFlipped ? refNormalOutward ? SurfaceSide.NegativeNormal : SurfaceSide.PositiveNormal : refNormalOutward ? SurfaceSide.PositiveNormal : SurfaceSide.NegativeNormal;
 
                 // The slicing tolerance is capped at a tenth of the layer, so thin layers are not
                 // swallowed by the brep's own tolerance.
@@ -136,10 +136,10 @@ namespace Obtevia.GeometryOperations
                 {
                     if (side == SurfaceSide.Unknown)
                         continue;
-                    // Unlike the surface path, the side kept as the layer is always the negative
-                    // (inner) side,
-                    // relative to the reference normal.
-                    if (side == SurfaceSide.NegativeNormal)
+                    // Unlike the surface path, the side kept as the layer is always the positive
+                    // normal side of the cut plane (the reference face's side when its normal
+                    // points outward).
+                    if (side == SurfaceSide.PositiveNormal)
                     {
                         result.Add((b, i));
                     }
