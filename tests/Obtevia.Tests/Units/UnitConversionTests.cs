@@ -23,6 +23,13 @@ public class UnitConversionTests
     }
 
     [Fact]
+    public void KilogramsConvertToPoundMass()
+    {
+        Assert.True(1.0.TryConvert(new Unit(UnitName.Kilogram), new Unit(UnitName.PoundMass), out var pounds));
+        Assert.Equal(2.20462, pounds, 5);
+    }
+
+    [Fact]
     public void TemperaturesConvertWithTheirOffsets()
     {
         Assert.True(100.0.TryConvert(new Unit(UnitName.DegreeCelsius), new Unit(UnitName.DegreeFahrenheit), out var fahrenheit));

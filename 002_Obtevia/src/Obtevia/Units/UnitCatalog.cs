@@ -72,7 +72,7 @@ namespace Obtevia.Units
             ["Yard"] = new("yd", L, 0.9144, 0, false), ["Mile"] = new("mi", L, 1609.344, 0, false), ["NauticalMile"] = new("NM", L, 1852, 0, false),
             ["Mil"] = new("mil", L, 2.54e-5, 0, false), ["Fathom"] = new("ftm", L, 1.8288, 0, false), ["Chain"] = new("ch", L, 20.1168, 0, false),
             ["Furlong"] = new("fur", L, 201.168, 0, false), ["Acre"] = new("ac", L.Pow(2), 4046.8564224, 0, false),
-            ["Pound"] = new("lb", M, 0.45359237, 0, false), ["Ounce"] = new("oz", M, 0.028349523125, 0, false), ["Grain"] = new("gr", M, 6.479891e-5, 0, false),
+            ["Pound"] = new("lb", M, 0.45359237, 0, false), ["PoundMass"] = new("lb", M, 0.45359237, 0, false), ["Ounce"] = new("oz", M, 0.028349523125, 0, false), ["Grain"] = new("gr", M, 6.479891e-5, 0, false),
             ["Slug"] = new("slug", M, 14.593902937, 0, false), ["Carat"] = new("ct", M, 2e-4, 0, false), ["Dalton"] = new("Da", M, 1.66053906660e-27, 0, true),
             ["PoundForce"] = new("lbf", Force, 4.4482216152605, 0, false), ["KilogramForce"] = new("kgf", Force, 9.80665, 0, true),
             ["Kip"] = new("kip", Force, 4448.2216152605, 0, false), ["Poundal"] = new("pdl", Force, 0.138254954376, 0, false),
