@@ -67,4 +67,27 @@ public class QuantityTests
         Assert.True(errors.IsEmpty(), string.Join("; ", errors.Errors));
         Assert.Equal(1.5, result.TotalQuantity.Value.ToDouble(), 3);
     }
+
+    /// <summary>
+    /// The floor area is the slab's top face within the outer faces of the walls standing on it:
+    /// 6 x 4 here on an 8 x 6 slab, whichever walls run through at the corners.
+    /// </summary>
+    [Fact]
+    public async Task FloorAreaIsBoundedByTheWalls()
+    {
+        var builder = new BoxModelBuilder();
+        var slab = await builder.AddBox(IfcObjectDefinitionEnum.IfcSlab, "Slab", 8, 6, 0.2, new IwVector3d(3, 2, -0.1));
+        var walls = new[]
+        {
+            await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "South", 6, 0.2, 3, new IwVector3d(3, 0.1, 1.5)),
+            await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "North", 6, 0.2, 3, new IwVector3d(3, 3.9, 1.5)),
+            await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "West", 0.2, 3.6, 3, new IwVector3d(0.1, 2, 1.5)),
+            await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "East", 0.2, 3.6, 3, new IwVector3d(5.9, 2, 1.5)),
+        };
+        var errors = new ErrorCollection("FloorArea");
+
+        var result = await new FloorAreaCalculator().Calculate(builder.Build(), new ScopeFilter(), new[] { slab }, walls, errors, () => Task.FromResult(false));
+
+        Assert.Equal(24, result.TotalQuantity.Value.ToDouble(), 3);
+    }
 }

@@ -22,8 +22,11 @@ namespace Obtevia.Quantities
         /// </summary>
         private static IwSurface AdjustedSurface(IwSurface surface, IEnumerable<(LabeledBrep lb, IList<Face> faces)> leadFaces)
         {
-            if (surface is not IwPlane)
+            if (surface is not IwPlane plane)
                 return surface;
+            // The lead plane comes bounded to its faces and a trim can't widen a domain, so an
+            // unbounded plane through it (uv in model units) is the one trimmed.
+            var adjusted = new IwPlane(plane.Point, plane.Normal);
 
             var points = leadFaces
                 .SelectMany(item => item.faces.SelectMany(face => face.EnumerateVertices()
@@ -37,7 +40,7 @@ namespace Obtevia.Quantities
             foreach (var point in points)
             {
                 worldBox.AddPoint(point);
-                var uv = surface.DropPoint(point);
+                var uv = adjusted.DropPoint(point);
                 if (uv.HasValue)
                     uvBox.AddPoint(uv.Value);
             }
@@ -49,7 +52,6 @@ namespace Obtevia.Quantities
             double margin = LeadPlaneMargin * box.Value.DiagonalVector.Length();
             var widened = new IwExtent2d(domain.Value.Min - new IwVector2d(margin, margin), domain.Value.Max + new IwVector2d(margin, margin));
 
-            var adjusted = surface.GetTransformed(TransformSRT.Identity());
             adjusted.TrimWithDomain(widened);
             return adjusted;
         }
