@@ -1,12 +1,15 @@
 using System;
+using System.Linq;
 using OblaVio.BrepAnalysis;
+using OblaVio.BrepValidation;
 using OblaVio.BrepVariants;
 using OblaVio.Creation;
 
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 30: each primitive has its expected volume.
+/// Job 30: each primitive has its expected volume; the seamed ones (a full circle closes on
+/// itself) also validate, analytic and spline.
 /// </summary>
 public class PrimitiveTests
 {
@@ -20,5 +23,22 @@ public class PrimitiveTests
         Assert.Equal(Math.PI * 3 * (4 + 2 + 1) / 3, new Brep(PrimitiveCreation.CreateCone(3, 2, 1)).CalculateVolume(), 3);
         // A torus: 2 pi^2 R r^2.
         Assert.Equal(2 * Math.PI * Math.PI * 3 * 1, new Brep(PrimitiveCreation.CreateTorus(3, 1)).CalculateVolume(), 3);
+    }
+
+    [Theory]
+    [InlineData(GeometryType.PureAnalytic)]
+    [InlineData(GeometryType.PureSpline)]
+    public void SeamedPrimitivesValidateWithTheirVolumes(GeometryType kind)
+    {
+        foreach (var (brep, volume) in new[]
+        {
+            (PrimitiveCreation.CreateCylinder(6, 2, null, kind), Math.PI * 4 * 6),
+            (PrimitiveCreation.CreateCone(3, 2, 1, null, kind), Math.PI * 3 * (4 + 2 + 1) / 3),
+            (PrimitiveCreation.CreateTorus(3, 1, null, kind), 2 * Math.PI * Math.PI * 3 * 1),
+        })
+        {
+            Assert.Empty(new Brep(brep).ValidateWithMediumLevel());
+            Assert.Equal(volume, new Brep(brep).CalculateVolume(), 3);
+        }
     }
 }

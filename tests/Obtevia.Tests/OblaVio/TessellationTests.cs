@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using OblaVio.BrepTranslation;
 using OblaVio.BrepVariants;
+using OblaVio.Creation;
 using OblaVio.Tessellation;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
@@ -9,8 +10,8 @@ using Teltazo.SolidsSharp.Core;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 26: a box, as a brep and as a polygonal brep, tessellates into a closed triangle mesh with
-/// the box's area.
+/// Job 26: a box, as a brep and as a polygonal brep, and a cylinder (its side closing on the
+/// seam), tessellate into closed triangle meshes with their areas.
 /// </summary>
 public class TessellationTests
 {
@@ -20,7 +21,23 @@ public class TessellationTests
     public void BoxGivesAClosedMeshWithTheBoxArea(bool polygonal)
     {
         var box = polygonal ? new Brep(Boxes.At(0, 0, 0).Get<IwBrep>().TranslateToPolyBrep()) : Boxes.At(0, 0, 0);
-        var meshes = new Tessellator(box, 0.01).TrianglesPerMaterial().Select(m => m.meshOut).ToList();
+        Assert.Equal(24.0, ClosedMeshArea(box), 6);
+    }
+
+    // r 2, h 6: area 32 pi less at most the chord's worth (0.28 at chord 0.01), by revolution
+    // (a cylinder surface) and by extrusion (a circle swept along z).
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void CylinderGivesAClosedMeshWithItsArea(bool byExtrusion)
+    {
+        var cylinder = byExtrusion ? PrimitiveCreation.CreateCylinderByExtrusion(6, 2) : PrimitiveCreation.CreateCylinder(6, 2);
+        Assert.InRange(ClosedMeshArea(new Brep(cylinder)), 32 * System.Math.PI - 0.5, 32 * System.Math.PI);
+    }
+
+    private static double ClosedMeshArea(Brep brep)
+    {
+        var meshes = new Tessellator(brep, 0.01).TrianglesPerMaterial().Select(m => m.meshOut).ToList();
 
         double area = 0;
         // Each side of a closed, consistently oriented mesh is met once in each direction.
@@ -39,7 +56,7 @@ public class TessellationTests
             }
         }
 
-        Assert.Equal(24.0, area, 6);
         Assert.All(sides, side => Assert.Equal(side.Value, sides.GetValueOrDefault((side.Key.Item2, side.Key.Item1))));
+        return area;
     }
 }

@@ -2,13 +2,15 @@ using System;
 using System.Collections.Generic;
 using OblaVio.Creation;
 using OblaVio.Tessellation;
+using Teltazo.SolidsSharp.Brep;
+using Teltazo.SolidsSharp.Construction;
 using Teltazo.SolidsSharp.Core;
 
 namespace Obtevia.Tests.Teltazo;
 
 /// <summary>
 /// Job 35 (tessellation, IwTriangulator through OblaVio's BrepTessellator): a brep tessellates
-/// into a closed mesh.
+/// into a closed mesh; a sewn torus's seam edges give boundary points where their UV points are.
 /// </summary>
 public class TessellationTests
 {
@@ -55,5 +57,18 @@ public class TessellationTests
         }
         Assert.Equal(52.0, area, 6);
         Assert.Equal(24.0, Math.Abs(volume), 6);
+    }
+
+    [Fact]
+    public void SewnTorusTessellatesToItsArea()
+    {
+        var torus = new IwBrep();
+        new IwPrimitiveCreation(torus.InfiniteRegion).CreateTorus(3, 1, 0, 360, new IwAxis2Placement(IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY));
+        double area = 0.0;
+        foreach (var (mesh, _, _) in new BrepTessellator(torus, 0.01, 15.0, null, false).TrianglesPerMaterial(false))
+            foreach (var t in mesh.EnumerateTriangles())
+                area += 0.5 * (t.B - t.A).CrossProduct(t.C - t.A).Length();
+        // 4 pi^2 R r, less the chord's worth (0.41 at chord 0.01).
+        Assert.InRange(area, 12 * Math.PI * Math.PI - 1.0, 12 * Math.PI * Math.PI);
     }
 }

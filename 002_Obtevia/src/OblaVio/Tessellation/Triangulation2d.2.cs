@@ -181,7 +181,9 @@ namespace OblaVio.Tessellation
                         else
                         {
                             edgeParameter = splits![sameOrientation ? i : count - 1 - i];
-                            point3d = edge.EvaluatePoint(edgeParameter);
+                            // On the edge's own interval, as the splits and the edgeuse's UV
+                            // point (IwEdge.EvaluatePoint follows the primary edgeuse instead).
+                            point3d = edge.Curve.EvaluatePoint(edge.Interval.Evaluate(edgeParameter));
                         }
                         double edgeuseParameter = sameOrientation ? edgeParameter : 1.0 - edgeParameter;
                         edgeuse.NormalizedEvaluate(edgeuseParameter, true, out IwVector3d uv);

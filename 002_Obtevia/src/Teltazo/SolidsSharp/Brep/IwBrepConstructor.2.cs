@@ -22,6 +22,15 @@ namespace Teltazo.SolidsSharp.Brep
             IwExtent1d sNatural = pCurve.NaturalInterval;
             double dStart = my_node_parameter(crStart, sNatural.Min);
             double dEnd = my_node_parameter(crEnd, sNatural.Max);
+            // On a closed curve the closing point drops to either end of the interval; a start
+            // there is its beginning and an end its end (a full loop is the natural interval).
+            if (pCurve.IsClosed(sNatural, m_pEdge.Tolerance))
+            {
+                if (IwMath.AreSame(dStart, sNatural.Max))
+                    dStart = sNatural.Min;
+                if (IwMath.AreSame(dEnd, sNatural.Min))
+                    dEnd = sNatural.Max;
+            }
             if (dEnd < dStart)
             {
                 if (pCurve.IsClosed(sNatural, m_pEdge.Tolerance))

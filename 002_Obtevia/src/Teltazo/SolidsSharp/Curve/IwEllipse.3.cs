@@ -23,7 +23,8 @@ namespace Teltazo.SolidsSharp.Curve
 
         /// <summary>
         /// Inverts a point lying (within distTol) on the ellipse: its angle is the solution when
-        /// it falls in the interval. Returns false only when the method cannot decide.
+        /// it falls in the interval, both ends at the closing point of a full period. Returns
+        /// false only when the method cannot decide.
         /// </summary>
         private bool PointIntersect(IwExtent1d interval, IwSolverOperationType solverOperation, IwVector3d testPoint, double distTol,
             IwSolutionRequestedType solutionRequested, List<IwSolution> solutions)
@@ -43,6 +44,13 @@ namespace Teltazo.SolidsSharp.Curve
             solution.m_vStart[0] = param;
             solution.m_vStart.m_dSolutionValue = distance;
             solutions.Add(solution);
+            // On a full period the closing point is both ends of the interval (a seam).
+            if (interval.Length >= 360.0 - IwMath.ZERO_TOLERANCE &&
+                (IwMath.AreSame(param, interval.Min) || IwMath.AreSame(param, interval.Max)))
+            {
+                solution.m_vStart[0] = IwMath.AreSame(param, interval.Min) ? interval.Max : interval.Min;
+                solutions.Add(solution);
+            }
             return true;
         }
 

@@ -850,14 +850,15 @@ namespace Teltazo.SolidsSharp.Surface
         /// <summary>
         /// Adds to the point solver's solutions the corners of the UV domain that lie within
         /// tolerance of the point (for intersection and minimization these are answers the tree
-        /// search would reach only unstably along the boundary).
+        /// search would reach only unstably along the boundary). Corners at one 3D point (the two
+        /// ends of a seam, a pole) are distinct answers; only a repeated UV corner is skipped.
         /// </summary>
         public void SolveCorners(IwSPGlobalSolverRef solver, IwExtent2d uvDomain, IwSolverOperationType operation,
             IwVector3d testPoint, double tolerance)
         {
             if (operation != IwSolverOperationType.Intersect && operation != IwSolverOperationType.Minimize)
                 return;
-            var found = new List<IwVector3d>(4);
+            var found = new List<IwVector2d>(4);
             foreach (IwVector2d corner in uvDomain.EnumerateCorners())
             {
                 m_crSurface.EvaluatePoint(corner, out IwVector3d p);
@@ -865,9 +866,9 @@ namespace Teltazo.SolidsSharp.Surface
                 if (d > tolerance)
                     continue;
                 PointTest(corner, out bool ok);
-                if (!ok || found.Exists(q => q.DistanceBetween(p) <= tolerance))
+                if (!ok || found.Contains(corner))
                     continue;
-                found.Add(p);
+                found.Add(corner);
                 var solution = new IwSolution();
                 solution.m_vStart[0] = corner.x;
                 solution.m_vStart[1] = corner.y;
