@@ -213,12 +213,14 @@ namespace RevitExportPlugin
       // When the parameter's unit does not map to a known unit, the value is labelled in metres.
       if (unit.IsNull)
         unit = new Unit(UnitName.Meter);
+      else
+        value = UnitUtils.ConvertFromInternalUnits(value, parameter.GetUnitTypeId());
       FullPropertyPathId fpId = GetFullPropertyPathIdSingleValue(psetName, propName, definedType);
       var bucket = fpId.Info.Bucket();
       if (bucket != BucketEnum.Double)
         throw new Exception("Expected BucketEnum.Double");
-      // The value is passed as AsDouble returned it, in Revit's internal units, together with the
-      // unit taken from the parameter.
+      // AsDouble returns Revit's internal units; a known unit got the value converted into it above,
+      // so the value is passed in the unit it is labelled with.
       exporter.Properties.DoubleDiffs.Import(guid, fpId, new DoubleProperty(definedType, value, unit));
     }
   }

@@ -60,6 +60,31 @@ public class ExportRevitDBTests
     }
 
     [Fact]
+    public void NumberParametersAreStoredInTheirDisplayUnit()
+    {
+        var doc = new Document();
+        var wall = new Wall(doc, new WallType(doc, WallKind.Basic));
+        var values = new (string name, ForgeTypeId spec, DefinedTypeEnum type, double feet, double expected)[]
+        {
+            ("Height", SpecTypeId.Length, DefinedTypeEnum.IfcLengthMeasure, 12, 3657.6),
+            ("Area", SpecTypeId.Area, DefinedTypeEnum.IfcAreaMeasure, 480, 44.5935),
+            ("Volume", SpecTypeId.Volume, DefinedTypeEnum.IfcVolumeMeasure, 393.6, 11.1455),
+        };
+        foreach (var v in values)
+            TestDocuments.AddParameter(wall, v.name, BuiltInParameter.INVALID, BuiltInParameterGroup.PG_GEOMETRY, v.spec, StorageType.Double).Set(v.feet);
+        var exporter = new IxnoMex(doc);
+        QGuid guid = QGuid.NewQGuid();
+
+        PropertyUtil.CreateInternalRevitPropertySets(wall, guid, exporter);
+
+        foreach (var v in values)
+        {
+            Assert.True(exporter.Properties.DoubleDiffs.TryGetValue(guid, PropertyUtil.GetFullPropertyPathIdSingleValue("Dimensions", v.name, v.type), out _, out var p));
+            Assert.Equal(v.expected, p.Value, 4);
+        }
+    }
+
+    [Fact]
     public void CancelReturnsFalseWithNothingCommitted()
     {
         Document doc = TestDocuments.Building();
