@@ -70,9 +70,8 @@ public class CloudTests
         importer.ImportRevitDB();
 
         var shapes = new FilteredElementCollector(doc).WherePasses(new ElementIsElementTypeFilter(true)).OfType<DirectShape>().ToList();
-        // The brick wall, the floor, the roof and the crate: the cavity wall's geometry is in its parts, which the
-        // library's product list leaves out.
-        Assert.Equal(4, shapes.Count);
+        // The brick wall, the cavity wall's two parts (which carry its geometry), the floor, the roof and the crate.
+        Assert.Equal(6, shapes.Count);
         Assert.All(shapes, s => Assert.NotNull(s.get_Geometry(new Options())));
     }
 

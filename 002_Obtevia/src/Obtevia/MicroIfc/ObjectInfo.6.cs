@@ -338,7 +338,11 @@ namespace Obtevia.MicroIfc
                 new ObjectId(IfcObjectDefinitionEnum.IfcTrafficRoute), // 425
                 new ObjectId(IfcObjectDefinitionEnum.IfcDamagePropertiesCondition), // 170
                 new ObjectId(IfcObjectDefinitionEnum.IfcDistributionLoadPropertiesCondition), // 173
-                new ObjectId(IfcObjectDefinitionEnum.IfcPropertyDependenceRelationship) // 336
+                new ObjectId(IfcObjectDefinitionEnum.IfcPropertyDependenceRelationship), // 336
+                new ObjectId(IfcObjectDefinitionEnum.IfcBuildingElementPart), // 16
+                new ObjectId(IfcObjectDefinitionEnum.IfcMechanicalFastener), // 125
+                new ObjectId(IfcObjectDefinitionEnum.IfcProjectionElement), // 687
+                new ObjectId(IfcObjectDefinitionEnum.IfcReinforcingBar) // 160
             };
 
             /// <summary>
