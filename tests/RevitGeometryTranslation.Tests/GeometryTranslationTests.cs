@@ -130,6 +130,17 @@ public class KernelToRevitTests
     }
 
     [Fact]
+    public void SphereBuildsTwoHalvesThatTranslateBack()
+    {
+        Solid solid = new Brep(PrimitiveCreation.CreateSphere(1.2)).TranslateToRevit();
+
+        Assert.Equal(4 * Math.PI * 1.44, solid.Faces.Cast<Face>().Sum(f => f.Area), 3);
+        var (breps, error) = GeometryDispatcher.Translate((GeometryObject)solid);
+        Assert.Null(error);
+        Assert.Equal(4 * Math.PI * 1.728 / 3, Assert.Single(breps).CalculateVolume(), 6);
+    }
+
+    [Fact]
     public void PolyBrepBuildsASolidOfItsPolygons()
     {
         var (breps, _) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.Box(2, 3, 4));

@@ -219,7 +219,11 @@ namespace Autodesk.Revit.DB
             return new UV(u, uv.V);
         }
 
-        /// <summary>The mean direction of the angles of the points along the face's loops.</summary>
+        /// <summary>
+        /// The mean direction of the angles of the points along the face's loops, or the opposite one where the loops
+        /// run counter-clockwise about the face's normal only in the period centred there (for two opposite meridians
+        /// of a sphere both halves have the same mean).
+        /// </summary>
         private double AngleCenter()
         {
             double sx = 0, sy = 0;
@@ -232,7 +236,26 @@ namespace Autodesk.Revit.DB
                     sy += Math.Sin(u);
                 }
             }
-            return Math.Atan2(sy, sx);
+            double c = Math.Atan2(sy, sx), sign = m_flipped ? -1 : 1;
+            return sign * LoopArea(c) >= sign * LoopArea(c + Math.PI) ? c : c + Math.PI;
+        }
+
+        /// <summary>The signed area the loops enclose in (u, v), u taken in the period centred on c.</summary>
+        private double LoopArea(double c)
+        {
+            double area = 0;
+            foreach (EdgeArray loop in EdgeLoops)
+            {
+                var uvs = loop.Cast<Edge>().SelectMany(e => (e.IsFlippedOnFace(this) ? SampleParameters(e).Reverse() : SampleParameters(e))
+                    .Select(t => m_surface.Project(e.Evaluate(t)))).ToList();
+                double U(UV uv) => uv.U - 2 * Math.PI * Math.Floor((uv.U - c + Math.PI) / (2 * Math.PI));
+                for (int i = 0; i < uvs.Count; i++)
+                {
+                    UV a = uvs[i], b = uvs[(i + 1) % uvs.Count];
+                    area += 0.5 * (U(a) * b.V - U(b) * a.V);
+                }
+            }
+            return area;
         }
 
         private static IEnumerable<double> SampleParameters(Edge e)
