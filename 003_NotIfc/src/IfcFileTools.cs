@@ -1279,7 +1279,7 @@ namespace NotIfc
 
         private static string Wrapped(string input)
         {
-            return "'" + input + "'";
+            return "'" + ItfString.Encoder.Convert(input) + "'";
         }
 
         private static string Wrapped(string[] input)
@@ -1324,7 +1324,7 @@ namespace NotIfc
                 case DataEntry.Null:
                     return "$";
                 case DataEntry.Value:
-                    return '\'' + data.Value + '\'';
+                    return '\'' + ItfString.Encoder.Convert(data.Value) + '\'';
                 default:
                     // A field left Invalid is written as the bare token ERROR, so a check against
                     // a source line that held a valid field will not match.
@@ -1343,7 +1343,7 @@ namespace NotIfc
                         var result = "(";
                         for (int i = 0; i < data.Value.Count; i++)
                         {
-                            result += '\'' + data.Value[i] + '\'';
+                            result += '\'' + ItfString.Encoder.Convert(data.Value[i]) + '\'';
                             result += (i + 1 < data.Value.Count) ? "," : "";
                         }
                         result += ")";

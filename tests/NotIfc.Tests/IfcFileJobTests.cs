@@ -55,6 +55,24 @@ namespace NotIfc.Tests
         }
 
         [Fact]
+        public void HeaderStringsAreWrittenEncodedAndReadBack()
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(DataFile("wall-ifc4.ifc")).Replace("('Tester'),('Obtevia')", @"('O''Brien'),('B\X2\00FC\X0\ro')"));
+                IfcFileTools.WriteFile(path, Read(path));
+                var header = Read(path).FileName;
+                Assert.Equal("O'Brien", header.Authors.Value.Single());
+                Assert.Equal("B\u00fcro", header.Organizations.Value.Single());
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void ConvertsIfc2x3ToIfc4KeepingTheWall()
         {
             var file = IfcFileTools.ConvertToIfc4(Read(DataFile("wall-ifc2x3.ifc")), true, BucketVersion.FileRead);
