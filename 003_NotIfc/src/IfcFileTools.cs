@@ -72,6 +72,9 @@ namespace NotIfc
                 regen = ((Ifc4.IfcBase)result).ToIfcString();
             else
                 regen = ((Ifc4x3Add2.IfcBase)result).ToIfcString();
+            // The line's strings were decoded when they were extracted (ImportIO.TryExtractStrings),
+            // while ToIfcString encodes them: the regenerated text's strings are decoded the same way.
+            ImportIO.TryExtractStrings(ref regen, out _);
             
             // Fast path: the line and the regenerated text match once spaces are ignored. Only
             // when they differ does the token-by-token comparison below run.

@@ -73,6 +73,21 @@ namespace NotIfc.Tests
         }
 
         [Fact]
+        public void CheckAcceptsLinesWithEscapedStrings()
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(DataFile("wall-ifc4.ifc")).Replace("'Doe'", "'O''Brien'").Replace("'Wall A'", @"'Wall \X2\00C4\X0\ \X\E4'"));
+                Read(path, check: true);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void ConvertsIfc2x3ToIfc4KeepingTheWall()
         {
             var file = IfcFileTools.ConvertToIfc4(Read(DataFile("wall-ifc2x3.ifc")), true, BucketVersion.FileRead);
