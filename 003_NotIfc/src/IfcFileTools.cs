@@ -72,6 +72,9 @@ namespace NotIfc
                 regen = ((Ifc4.IfcBase)result).ToIfcString();
             else
                 regen = ((Ifc4x3Add2.IfcBase)result).ToIfcString();
+            // The line's strings were decoded when they were extracted (ImportIO.TryExtractStrings),
+            // while ToIfcString encodes them: the regenerated text's strings are decoded the same way.
+            ImportIO.TryExtractStrings(ref regen, out _);
             
             // Fast path: the line and the regenerated text match once spaces are ignored. Only
             // when they differ does the token-by-token comparison below run.
@@ -1279,7 +1282,7 @@ namespace NotIfc
 
         private static string Wrapped(string input)
         {
-            return "'" + input + "'";
+            return "'" + ItfString.Encoder.Convert(input) + "'";
         }
 
         private static string Wrapped(string[] input)
@@ -1324,7 +1327,7 @@ namespace NotIfc
                 case DataEntry.Null:
                     return "$";
                 case DataEntry.Value:
-                    return '\'' + data.Value + '\'';
+                    return '\'' + ItfString.Encoder.Convert(data.Value) + '\'';
                 default:
                     // A field left Invalid is written as the bare token ERROR, so a check against
                     // a source line that held a valid field will not match.
@@ -1343,7 +1346,7 @@ namespace NotIfc
                         var result = "(";
                         for (int i = 0; i < data.Value.Count; i++)
                         {
-                            result += '\'' + data.Value[i] + '\'';
+                            result += '\'' + ItfString.Encoder.Convert(data.Value[i]) + '\'';
                             result += (i + 1 < data.Value.Count) ? "," : "";
                         }
                         result += ")";
