@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using OblaVio.BrepAnalysis;
 using Obtevia.MicroIfc;
+using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Surface;
 
@@ -107,6 +108,42 @@ public class BooleanProcedureTests
                 volumes.Add((await geometry.GetGeometry(product).GetInstancedBreps()).Sum(brep => brep.CalculateVolume()));
             Assert.Contains(wall, products);
             Assert.Equal(new[] { 0.6, 1.8 }, volumes.Select(v => Math.Round(v, 4)).OrderBy(v => v));
+        }
+        finally
+        {
+            Session.Clear();
+        }
+    }
+
+    /// <summary>
+    /// Pushing the top face of a 0.4 x 0.4 x 3 column up by 0.5 unites the column with the added
+    /// 0.4 x 0.4 x 0.5 piece standing on that face (the native merge once gave volume 0, so the
+    /// column stayed as it was).
+    /// </summary>
+    [Fact]
+    public async Task PushPullOfAColumnsTopFaceRaisesIt()
+    {
+        var builder = new BoxModelBuilder();
+        var column = await builder.AddBox(IfcObjectDefinitionEnum.IfcColumn, "Column", 0.4, 0.4, 3, new IwVector3d(0.2, 0.2, 1.5));
+        using var folder = new TempFolder();
+        Session.SetLocalTestUser();
+        try
+        {
+            var model = await OpenLocal(builder, folder, ModelAccess.Full);
+            var geometry = await model.GetGeometry();
+            var path = (await geometry.CollectInstancePaths(column)).Single();
+            var faces = (await path.GetBrep()).Brep.Get<IwBrep>().GetFaces();
+            int top = faces.FindIndex(f => f.CalculateBoundingBox(false).Value.Min.z > 2.9);
+            var input = new Procs.PushPullInput
+            {
+                FacePath = new GeometryTable.FullSubentPath(path, new GeometryTable.SubentId(top, GeometryTable.SubentId.EType.Face)),
+                SignedOffset = 0.5,
+            };
+
+            await Procs.PushPullFace().TryExecute(input, new ScopeFilters(), () => Task.FromResult(false));
+
+            var volume = (await (await model.GetGeometry()).GetGeometry(column).GetInstancedBreps()).Sum(brep => brep.CalculateVolume());
+            Assert.Equal(0.56, volume, 4);
         }
         finally
         {

@@ -172,10 +172,15 @@ namespace Teltazo.SolidsSharp.Brep
         /// along +v when the surface is periodic in u (loops that run once around the period then
         /// bound the face without closing in UV), else along +u. Each trim curve is sampled over
         /// its edge interval (a line by its ends); the crossing rule is half open, so a ray
-        /// through a sample point counts it once.
+        /// through a sample point counts it once. The ray runs a hair beside the point: the two
+        /// trim curves at a loop vertex end a rounding apart (4 against 4.000000000000001), so a
+        /// ray exactly through the vertex, as from a point on the line of a face edge, could
+        /// count one of them only.
         /// </summary>
         private bool my_uv_point_inside_loops(IwVector2d crUV, bool bPeriodicInU)
         {
+            double dShift = 1e-9 * (1.0 + UVDomain.DiagonalVector.Length());
+            IwVector2d vRay = bPeriodicInU ? new IwVector2d(crUV.x + dShift, crUV.y) : new IwVector2d(crUV.x, crUV.y + dShift);
             int lCrossings = 0;
             bool bHasCurves = false;
             using var pointsCheckout = ObjectPool.CheckoutList<IwVector2d>(64, out var aPoints);
@@ -203,18 +208,18 @@ namespace Teltazo.SolidsSharp.Brep
                         IwVector2d a = aPoints[i], b = aPoints[i + 1];
                         if (bPeriodicInU)
                         {
-                            if ((a.x > crUV.x) == (b.x > crUV.x))
+                            if ((a.x > vRay.x) == (b.x > vRay.x))
                                 continue;
-                            double dV = a.y + (crUV.x - a.x) * (b.y - a.y) / (b.x - a.x);
-                            if (dV > crUV.y)
+                            double dV = a.y + (vRay.x - a.x) * (b.y - a.y) / (b.x - a.x);
+                            if (dV > vRay.y)
                                 lCrossings++;
                         }
                         else
                         {
-                            if ((a.y > crUV.y) == (b.y > crUV.y))
+                            if ((a.y > vRay.y) == (b.y > vRay.y))
                                 continue;
-                            double dU = a.x + (crUV.y - a.y) * (b.x - a.x) / (b.y - a.y);
-                            if (dU > crUV.x)
+                            double dU = a.x + (vRay.y - a.y) * (b.x - a.x) / (b.y - a.y);
+                            if (dU > vRay.x)
                                 lCrossings++;
                         }
                     }
