@@ -2,7 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using OblaVio.BrepAnalysis;
+using OblaVio.BrepVariants;
+using OblaVio.Creation;
 using OblaVio.LocalOperations;
+using Teltazo.SolidsSharp.Core;
 
 namespace Obtevia.Tests.OblaVio;
 
@@ -30,4 +33,24 @@ public class LocalOperationTests
 
         Assert.Equal(8.0 + 4.0 * 0.5, moved.CalculateVolume(), 6);
     }
+
+    /// <summary>
+    /// Offsets of single faces of a 4 x 3 x 2 box (face 0 is z = 2, 2 is x = 4, 4 is y = 3, 5 is
+    /// y = 0): the native merge of the box with the diff piece sharing its faces came back empty.
+    /// </summary>
+    [Theory]
+    [InlineData(2, 0.5, 27.0)]
+    [InlineData(4, 0.5, 28.0)]
+    [InlineData(0, 0.5, 30.0)]
+    [InlineData(2, -0.5, 21.0)]
+    [InlineData(5, -0.5, 20.0)]
+    public async Task OffsetOneFaceOfAnOblongBox(int face, double distance, double volume)
+    {
+        var moved = await OblongBox().OffsetFaces(new List<int> { face }, distance, () => Task.FromResult(false));
+
+        Assert.Equal(volume, moved.CalculateVolume(), 6);
+    }
+
+    private static Brep OblongBox() =>
+        PrimitiveCreation.CreateShearedBox(4, 3, 2, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
 }

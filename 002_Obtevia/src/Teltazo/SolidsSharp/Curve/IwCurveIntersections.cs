@@ -184,11 +184,44 @@ namespace Teltazo.SolidsSharp.Curve
             runs.RemoveAll(run => run.m_eSolutionType != IwSolutionType.RangeOfValues || !IsEndPoint(run.m_vStart[0]) || !IsEndPoint(run.m_vEnd[0]) || !IsLong(run));
             if (runs.Count == 0)
                 return;
+            // A bisected run end lies where the curves part by the tolerance, that far beyond the
+            // end point of the curve that stops there (3.4999 for an edge ending at 3.5 under 1e-4),
+            // and so misses the vertex there: it is cut back to that end point.
+            for (int i = 0; i < runs.Count; i++)
+            {
+                IwSolution run = runs[i];
+                my_snap_to_other_end(curve, interval, other, otherInterval, tolerance, ref run.m_vStart);
+                my_snap_to_other_end(curve, interval, other, otherInterval, tolerance, ref run.m_vEnd);
+                runs[i] = run;
+            }
             double slack = 1e-9 * (1.0 + Math.Abs(interval.Min) + Math.Abs(interval.Max));
             solutions.RemoveAll(s => s.m_eSolutionType == IwSolutionType.SingleValue &&
                 runs.Exists(run => s.m_vStart[0] >= run.m_vStart[0] - slack && s.m_vStart[0] <= run.m_vEnd[0] + slack));
             solutions.AddRange(runs);
             solutions.Sort((a, b) => a.m_vStart[0].CompareTo(b.m_vStart[0]));
+        }
+
+        /// <summary>
+        /// Moves a run end (slot 0 on the curve, 1 on the other) onto the end point of the other
+        /// curve within four tolerances of it, where that end point lies on the curve.
+        /// </summary>
+        private static void my_snap_to_other_end(IwCurve curve, in IwExtent1d interval, IwCurve other, in IwExtent1d otherInterval,
+            double tolerance, ref IwSolutionEnd end)
+        {
+            IwVector3d point = curve.EvaluatePoint(end[0]);
+            foreach (double otherEnd in new[] { otherInterval.Min, otherInterval.Max })
+            {
+                IwVector3d otherPoint = other.EvaluatePoint(otherEnd);
+                if (point.DistanceBetween(otherPoint) > 4.0 * tolerance)
+                    continue;
+                curve.DropPoint(interval, otherPoint, null, tolerance, null, out bool success, out double parameter, out double distance);
+                if (success && distance <= tolerance)
+                {
+                    end[0] = parameter;
+                    end[1] = otherEnd;
+                }
+                return;
+            }
         }
 
         private static bool my_on_other(IwCurve curve, double t, IwCurve other, in IwExtent1d otherInterval, double tolerance, out double otherParameter)
