@@ -51,6 +51,18 @@ public class LocalOperationTests
         Assert.Equal(volume, moved.CalculateVolume(), 6);
     }
 
+    /// <summary>
+    /// x = 4 out by 0.5 and z = 2 in by 0.5 at once: 4.5 x 3 x 1.5 (the intersection graph of the
+    /// two diffs once threw).
+    /// </summary>
+    [Fact]
+    public async Task OffsetTwoFacesOfAnOblongBoxByDifferentDistances()
+    {
+        var moved = await OblongBox().OffsetFaces(new Dictionary<int, double> { [2] = 0.5, [0] = -0.5 }, () => Task.FromResult(false));
+
+        Assert.Equal(20.25, moved.CalculateVolume(), 6);
+    }
+
     private static Brep OblongBox() =>
         PrimitiveCreation.CreateShearedBox(4, 3, 2, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
 }

@@ -26,14 +26,15 @@ namespace OblaVio.Booleans.IntersectionGraph
         {
             /// <summary>
             /// The point of an existing vertex of one of the places' edges that lies inside its
-            /// place; null when there is none.
+            /// place; null when there is none. An edge without uses has no vertices (its EndVertex
+            /// would throw) and is passed over.
             /// </summary>
             IwVector3d? TryGetSnapPointFromExistingVertices()
             {
                 foreach (var place in _places)
                 {
                     var edge = place.Curve.OwningEdge;
-                    if (edge == null)
+                    if (edge?.PrimaryEdgeuse == null)
                         continue;
                     foreach (var (vertex, param) in new[] { (edge.StartVertex, edge.Interval.Min), (edge.EndVertex, edge.Interval.Max) })
                     {
