@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
-using Obtevia;
 using Obtevia.Utils;
 using Teltazo.SolidsSharp.Core;
-using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Surface;
 
 namespace Teltazo.SolidsSharp.Construction
@@ -43,61 +40,6 @@ namespace Teltazo.SolidsSharp.Construction
                 rCurrPnt.m_ePointType = IwTracePointType.IW_TP_SINGULARITY;
             }
             return 0;
-        }
-
-        /// <summary>
-        /// The spans and start points of the drop: the curve's knots inside the interval, with
-        /// its ends, are the step spans (m_pCurveKnotVector) and the ends of the traces
-        /// (m_pCurveBreaks). Each span is traced from its first point that drops onto the surface
-        /// within the tolerance inside the UV domain: its start, or, when the span begins off the
-        /// surface or outside the domain, the point where it first comes onto it (16 samples,
-        /// then bisection).
-        /// </summary>
-        public override void FindBoundaryStartPoints(List<IwCurve> r3DCurves, List<IwCurve> rSurfaceUVCurves, List<double> rDeviations)
-        {
-            var knots = new List<double>();
-            m_crCurveToDrop.GetKnots(knots, null);
-            my_add_break(m_pCurveKnotVector, m_vInterval.Min);
-            my_add_break(m_pCurveKnotVector, m_vInterval.Max);
-            foreach (double knot in knots)
-                if (knot > m_vInterval.Min && knot < m_vInterval.Max)
-                    my_add_break(m_pCurveKnotVector, knot);
-            m_pCurveBreaks.AddRange(m_pCurveKnotVector);
-            const int samples = 16;
-            for (int i = 0; i + 1 < m_pCurveBreaks.Count; i++)
-            {
-                double t0 = m_pCurveBreaks[i], dStep = (m_pCurveBreaks[i + 1] - t0) / samples;
-                for (int k = 0; k <= samples; k++)
-                {
-                    double t = t0 + k * dStep;
-                    if (!my_drop_point(t, out IwVector2d vUV))
-                        continue;
-                    double dOff = t - dStep;
-                    for (int j = 0; k > 0 && j < 50; j++)
-                    {
-                        double dMid = 0.5 * (dOff + t);
-                        if (my_drop_point(dMid, out IwVector2d vMidUV))
-                            (t, vUV) = (dMid, vMidUV);
-                        else
-                            dOff = dMid;
-                    }
-                    var pStart = new IwTracePnt { m_ePointType = IwTracePointType.IW_TP_NORMAL, m_dCurveParameter = t };
-                    ComputePointValues(vUV, pStart, null, null);
-                    AddStartPoint(pStart);
-                    break;
-                }
-            }
-        }
-
-        /// <summary>Whether the curve point at t drops onto the surface within the tolerance
-        /// inside the UV domain, and where.</summary>
-        private bool my_drop_point(double t, out IwVector2d rUV)
-        {
-            m_crCurveToDrop.EvaluatePoint(t, out IwVector3d vPoint);
-            using var checkout = ObjectPool.CheckoutList(4, out List<IwSolution> solutions);
-            m_cpSurface.GlobalPointSolve(m_vUVDomain, IwSolverOperationType.Minimize, vPoint, m_d3DApproximationTol, null, IwSolutionRequestedType.Single, solutions);
-            rUV = solutions.Count > 0 ? new IwVector2d(solutions[0].m_vStart[0], solutions[0].m_vStart[1]) : default;
-            return solutions.Count > 0 && solutions[0].m_vStart.m_dSolutionValue <= m_d3DApproximationTol;
         }
 
         /// <summary>
