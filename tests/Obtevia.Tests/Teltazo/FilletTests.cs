@@ -53,6 +53,31 @@ public class FilletTests
     }
 
     [Fact]
+    public void AFilletThatIsNotPurelyAnalyticHasTheAnalyticVolumeAndArea()
+    {
+        var box = new IwBrep();
+        new IwPrimitiveCreation(box.InfiniteRegion).CreateBox(4, 3, 2.5,
+            new IwAxis2Placement(IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0)));
+        IwEdge edge = box.GetEdges().First(e =>
+        {
+            var vertices = new List<IwVertex>();
+            e.GetVertices(vertices);
+            return vertices.All(v => v.Point.y == 3 && v.Point.z == 2.5);
+        });
+
+        // The traced fillet surface is a B-spline: it must run past the end faces to be cut by them.
+        box.CreateFillets(new List<IwEdge> { edge }, 0.75, false);
+
+        Assert.True(box.IsManifoldSolid());
+        var behavior = new IwMassPropertyBehavior(1.0, 0.0, 0.0, 0.0, IwMassPropertyBehavior.EFaceAreaBehaviour.eSolidRegion);
+        box.ComputePreciseProperties(1e-6, IwVector3d.Zero, behavior, false, out double area, out double volume,
+            out _, out _, new List<IwVector3d>());
+        double corner = 0.75 * 0.75 * (1.0 - Math.PI / 4.0);
+        Assert.Equal(30.0 - 4.0 * corner, volume, 1e-3);
+        Assert.Equal(59.0 - 2.0 * 0.75 * 4.0 + 4.0 * Math.PI * 0.75 / 2.0 - 2.0 * corner, area, 1e-3);
+    }
+
+    [Fact]
     public void AZeroRadiusLeavesTheBrepAsItIs()
     {
         var (box, index) = BoxAndVerticalEdge();

@@ -21,11 +21,17 @@ namespace Teltazo.SolidsSharp.Fillet
         /// the rail vertices: blend geoms are blended between their rails and cross sections, the
         /// others traced through their rail vertices (ReCalcFilletGeom; analytic fillets are tried
         /// first when the executive asks for pure analytics), marching along the filleted edge.
+        /// A traced fillet is marched on past the ends the solver extends (SetExtensionFlags), so
+        /// that the side faces there cut it inside its domain.
         /// Throws when a geom ends up without a surface.
         /// </summary>
         public virtual void CalcFilletGeom()
         {
             bool bAnalytic = CanMakeAnalyticFlag && m_pExecutive != null && m_pExecutive.UsePureAnalytics;
+            if (!bAnalytic)
+            {
+                SetExtensionFlags();
+            }
             var geoms = new List<IwFilletGeom>(m_vFilletGeoms);
             foreach (IwFilletGeom pFilletGeom in geoms)
             {
