@@ -123,6 +123,32 @@ public class BrepBooleanAndReadWriteTests
     }
 
     [Fact]
+    public void ABoxOffsetWithExtendedEdgesIsTheBiggerBox()
+    {
+        IwOffsetExecutive.OffsetBrep(MakeBox(IwVector3d.Zero, 6, 4, 3), 1.0, true, false, 1e-4, out IwBrep result);
+
+        // The moved faces meet along the intersections of their extended planes: an 8 x 6 x 5 box.
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal((6, 12, 8), Topology(result));
+        var (area, volume) = AreaAndVolume(result);
+        Assert.Equal(240.0, volume, 6);
+        Assert.Equal(236.0, area, 6);
+    }
+
+    [Fact]
+    public void ABoxOffsetInwardsIsTheSmallerBox()
+    {
+        IwOffsetExecutive.OffsetBrep(MakeBox(IwVector3d.Zero, 6, 4, 3), -1.0, false, false, 1e-4, out IwBrep result);
+
+        // Every edge is concave towards the inset, so the moved faces are trimmed where they meet.
+        Assert.True(result.IsManifoldSolid());
+        var (area, volume) = AreaAndVolume(result);
+        Assert.Equal(8.0, volume, 6);
+        Assert.Equal(28.0, area, 6);
+        Assert.Contains(SortedVertexPoints(result), p => p.DistanceBetween(new IwVector3d(1, 1, 1)) < 1e-6);
+    }
+
+    [Fact]
     public void APolyBoxMinusAPolyBoxOverItsCornerHasTheExpectedVolume()
     {
         // 2 x 2 x 2 poly boxes centred at the origin and at (1, 1, 1): the cut ends

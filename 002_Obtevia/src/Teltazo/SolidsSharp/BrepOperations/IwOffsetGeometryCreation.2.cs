@@ -52,9 +52,26 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 return;
             }
             IwVector3d vDisplacement = vOffsetPoint - vEdgePoint;
-            if (vDisplacement.Dot(vOtherBinormal) >= 0.0)
+            if (vDisplacement.Dot(vOtherBinormal) >= 0.0 || cpOffsetExecutive.ExtendConvexEdgesFlag)
             {
-                // Concave towards the offset: the offset faces intersect.
+                // Concave towards the offset, or an extended offset: the offset faces meet along
+                // the intersection of their extended surfaces (MateEdges; where that gives no
+                // curve near the edge, the original trim extended onto them, ExtendTrimEdges),
+                // and each face takes the domain of its new trims.
+                try
+                {
+                    MateEdges(cpOffsetExecutive, pEdgeuse, pOtherEdgeuse, pOffsetEdgeuse, pOtherOffsetEdgeuse);
+                }
+                catch (NullReferenceException)
+                {
+                    ExtendTrimEdges(cpOffsetExecutive, pEdgeuse, pOtherEdgeuse, pOffsetEdgeuse, pOtherOffsetEdgeuse);
+                }
+                foreach (IwEdgeuse pUse in new[] { pOffsetEdgeuse, pOtherOffsetEdgeuse })
+                {
+                    IwExtent2d vDomain = new IwExtent2d();
+                    cpOffsetExecutive.GetCreateExtendedSurface(pUse.Face.Surface, ref vDomain, out IwSurface pExtended);
+                    UpdateFaceSurfaceDomain(pUse.Face, pExtended);
+                }
                 return;
             }
 
@@ -71,10 +88,13 @@ namespace Teltazo.SolidsSharp.BrepOperations
         /// <summary>
         /// The part of an intersection curve of the extended offset surfaces that replaces the
         /// offset edge: the curve is valid when both ends of the offset edge lie near it (within
-        /// a quarter of the edge's length, at least a hundred tolerances; a curve elsewhere, such
-        /// as one along a seam of the extended surfaces, is not), and the trim interval is
-        /// between the curve parameters closest to those ends. The UV curves share the 3D curve's
-        /// parameterization, so the same interval trims them.
+        /// a quarter of the edge's length, at least a hundred tolerances and five offset
+        /// distances, as far as the surfaces are extended; a curve elsewhere, such as one along a
+        /// seam of the extended surfaces, is not). Each end of the trim interval is the corner
+        /// there, where the curve meets the extended surface of the third offset face at the
+        /// original vertex (CornerParameter), else the curve parameter closest to the offset
+        /// edge's end. The UV curves share the 3D curve's parameterization, so the same interval
+        /// trims them.
         /// </summary>
         public void TrimExtendedEdge(IwOffsetExecutive cpOffsetExecutive, IwEdgeuse pEdgeuse, IwEdgeuse pOtherEdgeuse,
             IwEdgeuse pOffsetEdgeuse, IwEdgeuse pOtherOffsetEdgeuse, IwCurve p3DCurve, IwCurve pUVCurve1, IwCurve pUVCurve2,
@@ -90,7 +110,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
             IwVector3d vStart = pOffsetEdge.StartVertex.Point;
             IwVector3d vEnd = pOffsetEdge.EndVertex.Point;
             double dTol = Math.Max(m_dApproximationTol, pEdgeuse?.Edge.Brep?.Tolerance ?? 0.0);
-            double dReach = Math.Max(100.0 * dTol, 0.25 * vStart.DistanceBetween(vEnd));
+            double dReach = Math.Max(Math.Max(100.0 * dTol, 0.25 * vStart.DistanceBetween(vEnd)), 5.0 * Math.Abs(m_dOffsetDistance));
             IwExtent1d sInterval = p3DCurve.NaturalInterval;
             using var lease = ObjectPool.CheckoutList<IwSolution>(4, out var solutions);
             double? t0 = ClosestParameter(p3DCurve, sInterval, vStart, dReach, solutions);
@@ -98,6 +118,11 @@ namespace Teltazo.SolidsSharp.BrepOperations
             if (!t0.HasValue || !t1.HasValue)
             {
                 return;
+            }
+            if (pEdgeuse != null)
+            {
+                t0 = CornerParameter(cpOffsetExecutive, pEdgeuse, pOffsetEdgeuse, pOtherOffsetEdgeuse, p3DCurve, vStart, dReach, dTol, solutions) ?? t0;
+                t1 = CornerParameter(cpOffsetExecutive, pEdgeuse, pOffsetEdgeuse, pOtherOffsetEdgeuse, p3DCurve, vEnd, dReach, dTol, solutions) ?? t1;
             }
             double dMin = Math.Min(t0.Value, t1.Value);
             double dMax = Math.Max(t0.Value, t1.Value);
@@ -115,6 +140,57 @@ namespace Teltazo.SolidsSharp.BrepOperations
             }
             rvNewTrimExtent = new IwExtent1d(dMin, dMax);
             rbValidCurve = true;
+        }
+
+        /// <summary>
+        /// The parameter of the corner on the curve at the offset edge's end near vEnd: where the
+        /// curve meets the extended surface of the one other offset face at the original vertex
+        /// there (the vertex of pEdgeuse's edge nearer vEnd; the offset faces are found through
+        /// the offsets of the edgeuses at the vertex). Null where the vertex has no or several
+        /// other offset faces, or the curve does not meet the surface within dReach of vEnd.
+        /// </summary>
+        private static double? CornerParameter(IwOffsetExecutive cpOffsetExecutive, IwEdgeuse pEdgeuse, IwEdgeuse pOffsetEdgeuse,
+            IwEdgeuse pOtherOffsetEdgeuse, IwCurve p3DCurve, IwVector3d vEnd, double dReach, double dTol, List<IwSolution> solutions)
+        {
+            IwVertex pVertex = pEdgeuse.Edge.StartVertex;
+            if (pEdgeuse.Edge.EndVertex.Point.DistanceBetween(vEnd) < pVertex.Point.DistanceBetween(vEnd))
+            {
+                pVertex = pEdgeuse.Edge.EndVertex;
+            }
+            var surfaces = new List<IwSurface>();
+            var edges = new List<IwEdge>();
+            var edgeuses = new List<IwEdgeuse>();
+            pVertex.GetEdges(edges);
+            foreach (IwEdge pEdge in edges)
+            {
+                pEdge.GetEdgeuses(edgeuses);
+                foreach (IwEdgeuse pUse in edgeuses)
+                {
+                    IwFace pFace = cpOffsetExecutive.GetOffsetEdgeuse(pUse)?.Face;
+                    if (pFace != null && pFace != pOffsetEdgeuse.Face && pFace != pOtherOffsetEdgeuse?.Face && !surfaces.Contains(pFace.Surface))
+                    {
+                        surfaces.Add(pFace.Surface);
+                    }
+                }
+            }
+            if (surfaces.Count != 1)
+            {
+                return null;
+            }
+            IwExtent2d vDomain = new IwExtent2d();
+            cpOffsetExecutive.GetCreateExtendedSurface(surfaces[0], ref vDomain, out IwSurface pExtended);
+            IwExtent1d sInterval = p3DCurve.NaturalInterval;
+            pExtended.GlobalCurveIntersect(vDomain, p3DCurve, sInterval, dTol, solutions);
+            IwVector3d? vCorner = null;
+            foreach (IwSolution solution in solutions)
+            {
+                IwVector3d vPoint = pExtended.EvaluatePoint(new IwVector2d(solution.m_vStart[1], solution.m_vStart[2]));
+                if (vPoint.DistanceBetween(vEnd) <= dReach && (!vCorner.HasValue || vPoint.DistanceBetween(vEnd) < vCorner.Value.DistanceBetween(vEnd)))
+                {
+                    vCorner = vPoint;
+                }
+            }
+            return vCorner.HasValue ? ClosestParameter(p3DCurve, sInterval, vCorner.Value, dReach, solutions) : null;
         }
 
         private static double? ClosestParameter(IwCurve pCurve, IwExtent1d sInterval, IwVector3d vPoint, double dReach, List<IwSolution> solutions)

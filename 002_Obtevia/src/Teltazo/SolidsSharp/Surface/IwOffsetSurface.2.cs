@@ -14,15 +14,30 @@ namespace Teltazo.SolidsSharp.Surface
         /// <summary>
         /// The surface to evaluate the base at, and the parameter to use there: the base inside
         /// its domain (analytic bases everywhere); outside it the extended base, built on demand
-        /// (when extension is allowed) from the base's spline form; otherwise the parameter is
-        /// brought back by whole periods in periodic directions and clamped to the domain.
+        /// (when extension is allowed) from the base's spline form, or over an analytic base the
+        /// offset's domain widened to the point; otherwise the parameter is brought back by whole
+        /// periods in periodic directions and clamped to the domain.
         /// </summary>
         private IwSurface my_evaluation_surface(ref IwVector2d uv)
         {
             IwExtent2d domain = m_crSurface.NaturalUVDomain;
             const double tol = 1e-10;
-            if (domain.ContainsPoint2d(uv, tol) || m_crSurface is IwAnalyticSurface)
+            bool bInside = domain.ContainsPoint2d(uv, tol);
+            if (bInside || m_crSurface is IwAnalyticSurface)
+            {
+                // An analytic base reaches past its domain: with extension allowed, the offset's
+                // domain grows to take the point in (in the directions that are not periodic).
+                IwExtent2d current = !bInside && m_bAllowExtension ? NaturalUVDomain : domain;
+                if (!bInside && m_bAllowExtension && !current.ContainsPoint2d(uv, tol))
+                {
+                    var min = new IwVector2d(m_bIsPeriodicOnU ? current.Min.x : Math.Min(current.Min.x, uv.x),
+                        m_bIsPeriodicOnV ? current.Min.y : Math.Min(current.Min.y, uv.y));
+                    var max = new IwVector2d(m_bIsPeriodicOnU ? current.Max.x : Math.Max(current.Max.x, uv.x),
+                        m_bIsPeriodicOnV ? current.Max.y : Math.Max(current.Max.y, uv.y));
+                    _optExtendedAnalyticUVDomain = new IwPeriodicUVDomain(new IwExtent2d(min, max, false));
+                }
                 return m_crSurface;
+            }
             if (m_pExtendedSurface != null && m_pExtendedSurface.NaturalUVDomain.ContainsPoint2d(uv, tol))
                 return m_pExtendedSurface;
             if (m_bAllowExtension)

@@ -124,6 +124,7 @@ namespace Teltazo.SolidsSharp.Surface
             }
             
             pRetSurf.m_bAllowExtension = m_bAllowExtension;
+            pRetSurf._optExtendedAnalyticUVDomain = _optExtendedAnalyticUVDomain;
             if (m_pExtendedSurface != null)
             {
                 IwSurface pExtendedSurf;
