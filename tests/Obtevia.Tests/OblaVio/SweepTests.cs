@@ -10,6 +10,8 @@ namespace Obtevia.Tests.OblaVio;
 /// <summary>
 /// Job 28: a 2 x 1 rectangle swept 3 along a line gives a 6 volume prism; a unit square two away
 /// from the axis revolved by a quarter turn gives pi (2 pi times its centre's distance, over 4).
+/// Along an arc the volume is the profile area times the arc length (Pappus); along a slanted
+/// line it is the area times the height.
 /// </summary>
 public class SweepTests
 {
@@ -30,5 +32,25 @@ public class SweepTests
         var ring = ProfileCreation.CreateRectangle(1, 1).Revolve(new IwVector2d(-2, 0), new IwVector2d(0, 1), 90, 1e-6);
 
         Assert.Equal(System.Math.PI, ((Brep)ring).CalculateVolume(), 4);
+    }
+
+    [Fact]
+    public void RectangleSweptAlongAnArcOfMoreThanAHalfTurn()
+    {
+        var arc = new IwCircle(IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, 0.0, 240.0, 5.0);
+
+        var ring = ProfileCreation.CreateRectangle(1, 0.5).SweepAlong3DCurve(arc, IwVector3d.UnitZ, true, 1e-6);
+
+        Assert.Equal(0.5 * 5 * 4 * System.Math.PI / 3, ((Brep)ring!).CalculateVolume(), 3);
+    }
+
+    [Fact]
+    public void RectangleSweptAlongASlantedLine()
+    {
+        var line = (IwLine)IwCurve.CreateLineSegment(3, true, IwVector3d.Zero, new IwVector3d(1, 0, 4));
+
+        var prism = ProfileCreation.CreateRectangle(3, 2).SweepAlongLine(line, 1e-6);
+
+        Assert.Equal(24.0, ((Brep)prism!).CalculateVolume(), 6);
     }
 }

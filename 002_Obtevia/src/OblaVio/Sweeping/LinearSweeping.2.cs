@@ -28,17 +28,14 @@ public static partial class LinearSweeping
         public bool HasAnalyticSweep(IwCurve curve) => curve is IwAnalyticCurve;
 
         /// <summary>
-        /// A line sweeps into a plane, any other analytic curve into the extrusion of its copy
-        /// placed at the line start; the sweep runs along V.
+        /// An analytic curve sweeps into the extrusion of its copy placed at the line start; the
+        /// sweep runs along V, so its iso-curves give the swept edges. A line's extrusion is
+        /// replaced by its plane (SweepToPlane) once those edges are taken.
         /// </summary>
         public (IwSurface? surface, IwSrfParamType direction) SweepAnalytic(IwCurve curve)
         {
             if (!HasAnalyticSweep(curve))
                 return (null, IwSrfParamType.UDirection);
-            var plane = SweepToPlane(curve);
-            if (plane != null)
-                return (plane, IwSrfParamType.VDirection);
-
             var placed = curve.GetTransformed(TransformCreator.Translation(_lineStart));
             var extrusion = new IwSurfOfExtrusion(placed, _sweepDir,
                 new IwPeriodicUVDomain(new IwVector2d(placed.STEPInterval.Min, 0), new IwVector2d(placed.STEPInterval.Max, _sweepVec.Length())),
@@ -48,7 +45,8 @@ public static partial class LinearSweeping
 
         /// <summary>
         /// A straight profile curve sweeps into the plane through it and the sweep direction, its
-        /// U running along the curve from its start and its V along the sweep.
+        /// U running along the curve from its start and its V across it towards the sweep; the
+        /// domain covers the swept parallelogram.
         /// </summary>
         public IwPlane? SweepToPlane(IwCurve curve)
         {
@@ -61,9 +59,11 @@ public static partial class LinearSweeping
                 return null;
             var xAxis = along / length;
             var yAxis = (_sweepDir - _sweepDir.Dot(xAxis) * xAxis).Normalize();
-            // The sweep vector's component across the curve gives the plane's extent that way.
+            // The sweep vector's components across and along the curve give the plane's extent.
             var height = _sweepVec.Dot(yAxis);
-            var domain = new IwExtent2d(new IwVector2d(0, System.Math.Min(0, height)), new IwVector2d(length, System.Math.Max(0, height)));
+            var shift = _sweepVec.Dot(xAxis);
+            var domain = new IwExtent2d(new IwVector2d(System.Math.Min(0, shift), System.Math.Min(0, height)),
+                new IwVector2d(System.Math.Max(length, length + shift), System.Math.Max(0, height)));
             return new IwPlane(start, xAxis, yAxis, new IwVector2d(1, 1), domain);
         }
     }

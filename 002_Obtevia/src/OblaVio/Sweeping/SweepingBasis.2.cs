@@ -57,8 +57,10 @@ namespace OblaVio.Sweeping
             bool closedSweep = endProfile == null;
 
             // The start cap faces against the sweep, so it is reversed when the sweep runs along
-            // the profile normal.
-            var sweepDirection = sweptCurves.OuterLoopSweptCurves[0].EndPoint - sweptCurves.OuterLoopSweptCurves[0].StartPoint;
+            // the profile normal. The sweep direction is the first swept edge's tangent at its
+            // start (the path's); its chord turns away from it on arcs of half a turn or more.
+            var firstSwept = sweptCurves.OuterLoopSweptCurves[0];
+            firstSwept.Evaluate1st(firstSwept.NaturalInterval.Min, false, out _, out var sweepDirection);
             bool reverseStartProfile = sweepDirection.Dot(startProfile.Normal) > 0;
 
             var startLoops = new List<List<IwCurve>> { startProfile.OuterLoop };
