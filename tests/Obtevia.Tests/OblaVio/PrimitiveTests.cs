@@ -21,4 +21,21 @@ public class PrimitiveTests
         // A torus: 2 pi^2 R r^2.
         Assert.Equal(2 * Math.PI * Math.PI * 3 * 1, new Brep(PrimitiveCreation.CreateTorus(3, 1)).CalculateVolume(), 3);
     }
+
+    [Fact]
+    public void ConeWithATopRadiusOfZeroEndsInAnApex()
+    {
+        var cone = new Brep(PrimitiveCreation.CreateCone(3, 1, 0));
+
+        Assert.Equal(Math.PI, cone.CalculateVolume(), 3);
+        Assert.Equal(Math.PI * Math.Sqrt(10) + Math.PI, cone.CalculateArea(1e-5), 3);
+    }
+
+    [Fact]
+    public void SplineSphereFacesOutwards()
+    {
+        var sphere = new Brep(PrimitiveCreation.CreateSphere(1.5, null, GeometryType.PureSpline));
+
+        Assert.Equal(4.0 / 3.0 * Math.PI * 1.5 * 1.5 * 1.5, sphere.CalculateVolume(), 3);
+    }
 }

@@ -151,14 +151,17 @@ namespace OblaVio.Creation
                 CreateLine(bottomSeam, seamVector.Normalize(), new IwExtent1d(0, 1), seamVector.Length(), geomType), bottomSeam, topSeam);
 
             // Around the side surface's parameter rectangle: along the bottom, up the seam, back
-            // along the top and down the seam, so that its normal points away from the axis.
+            // along the top and down the seam, so that its normal points away from the axis. The
+            // brep lists a loop from its last edge use, so the bottom is added last: the loop then
+            // starts at the bottom corner, not at a top apex, where the mass properties would take
+            // the pole that closes it for a whole period.
             var sideLoop = new List<EdgeUseInfo>();
-            if (bottom != null)
-                sideLoop.Add(new EdgeUseInfo(IwOrientationType.SameOrientation, bottom));
             sideLoop.Add(new EdgeUseInfo(IwOrientationType.SameOrientation, seam));
             if (top != null)
                 sideLoop.Add(new EdgeUseInfo(IwOrientationType.OppositeOrientation, top));
             sideLoop.Add(new EdgeUseInfo(IwOrientationType.OppositeOrientation, seam));
+            if (bottom != null)
+                sideLoop.Add(new EdgeUseInfo(IwOrientationType.SameOrientation, bottom));
 
             var faces = new List<FaceInfo>
             {

@@ -464,7 +464,9 @@ namespace OblaVio.Creation
             IwSurface surface = CreateSphere(sphCenter, uRef, vRef, radiusSph, uvRange, geomType);
             List<FaceInfo> faceInfoList = new();
 
-            faceInfoList.Add(new FaceInfo(IwOrientationType.SameOrientation,
+            // The spline sphere is revolved about the negated normal, so its surface normal points
+            // inwards; its face takes the surface reversed.
+            faceInfoList.Add(new FaceInfo(geomType == GeometryType.PureSpline ? IwOrientationType.OppositeOrientation : IwOrientationType.SameOrientation,
                 surface, new LoopInfo(allEdgeUses, false), null));
 
             // And then we're ready to generate the shell!
