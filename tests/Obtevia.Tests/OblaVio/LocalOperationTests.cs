@@ -2,13 +2,19 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using OblaVio.BrepAnalysis;
+using OblaVio.Booleans.IntersectionGraph;
+using OblaVio.BrepVariants;
+using OblaVio.Creation;
 using OblaVio.LocalOperations;
+using Teltazo.SolidsSharp.Core;
 
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
 /// Job 33: offsetting every face of a 2 x 2 x 2 box outwards by 0.5 keeps its topology and gives a
-/// 3 x 3 x 3 box; offsetting one face (area 4) by 0.5 adds 4 x 0.5 to its volume.
+/// 3 x 3 x 3 box; offsetting one face (area 4) by 0.5 adds 4 x 0.5 to its volume. On a 4 x 3 x 2 box
+/// the direct offset of the face x = 4 (area 6) by 0.5 adds 3, and removing the three faces of a
+/// unit notch at a corner fills it back to the box.
 /// </summary>
 public class LocalOperationTests
 {
@@ -29,5 +35,27 @@ public class LocalOperationTests
         var moved = await Boxes.At(0, 0, 0).OffsetFaces(new List<int> { 0 }, 0.5, () => Task.FromResult(false));
 
         Assert.Equal(8.0 + 4.0 * 0.5, moved.CalculateVolume(), 6);
+    }
+
+    [Fact]
+    public void DirectOffsetOfAPlanarFace()
+    {
+        Brep box = PrimitiveCreation.CreateShearedBox(4, 3, 2, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
+
+        var moved = box.DirectFaceOffset(new List<int> { 2 }, 0.5, out _); // face 2: x = 4
+
+        Assert.Equal(27.0, moved.CalculateVolume(), 6);
+    }
+
+    [Fact]
+    public void DirectRemovalOfACornerNotch()
+    {
+        Brep box = PrimitiveCreation.CreateShearedBox(4, 3, 2, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
+        var notched = box.Subtract(PrimitiveCreation.CreateShearedBox(1, 1, 1, new IwVector3d(3, 2, 1), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ))!.Value;
+
+        var filled = notched.DirectRemoveFaces(new List<int> { 6, 7, 8 }, FaceRemovalType.All); // the notch's faces
+
+        Assert.Equal(24.0, filled.CalculateVolume(), 6);
+        Assert.Equal(6, filled.FacesCount());
     }
 }

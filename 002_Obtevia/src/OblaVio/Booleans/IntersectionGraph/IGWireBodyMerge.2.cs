@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 
@@ -25,16 +26,18 @@ namespace OblaVio.Booleans.IntersectionGraph
         partial class VertexDecision
         {
             /// <summary>
-            /// The point of an existing vertex of one of the places' edges that lies inside its
-            /// place; null when there is none.
+            /// The point of an existing vertex of one of the places' edges (for a c-edge, of its
+            /// member edges, the c-edge itself being in no loop) that lies inside its place; null
+            /// when there is none.
             /// </summary>
             IwVector3d? TryGetSnapPointFromExistingVertices()
             {
                 foreach (var place in _places)
                 {
-                    var edge = place.Curve.OwningEdge;
-                    if (edge == null)
+                    var owningEdge = place.Curve.OwningEdge;
+                    if (owningEdge == null)
                         continue;
+                    foreach (var edge in owningEdge is IwCEdge cedge ? cedge.EnumerateEdges() : new[] { owningEdge })
                     foreach (var (vertex, param) in new[] { (edge.StartVertex, edge.Interval.Min), (edge.EndVertex, edge.Interval.Max) })
                     {
                         if (vertex == null)

@@ -14,6 +14,18 @@ namespace Teltazo.SolidsSharp.Surface
         /// <summary>The unit normal (the placement's z axis).</summary>
         public IwVector3d Normal => m_vPosition.ZAxis;
 
+        /// <summary>
+        /// The offset of a plane is the plane moved by the signed distance along its normal, with
+        /// the same axes, UV scale and domain, so it is evaluated at the same (u, v).
+        /// </summary>
+        public override void CreateOffsetSurface(double dSignedOffsetDistance, double dApproximationTolerance,
+            System.Collections.Generic.List<IwSurface> rOffsetSurfaces)
+        {
+            rOffsetSurfaces.Clear();
+            rOffsetSurfaces.Add(new IwPlane(m_vPosition.Origin + m_vPosition.ZAxis * dSignedOffsetDistance, m_vPosition.XAxis,
+                m_vPosition.YAxis, UVScale, m_vAnalUVDomain));
+        }
+
         /// <summary>The parameters of the point projected onto the plane.</summary>
         public void ProjectPointToUVDomain(in IwVector3d crPoint, out IwVector2d rUV)
         {
