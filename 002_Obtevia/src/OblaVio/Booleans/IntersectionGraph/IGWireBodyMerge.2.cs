@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 
@@ -25,17 +26,19 @@ namespace OblaVio.Booleans.IntersectionGraph
         partial class VertexDecision
         {
             /// <summary>
-            /// The point of an existing vertex of one of the places' edges that lies inside its
-            /// place; null when there is none. An edge without uses has no vertices (its EndVertex
-            /// would throw) and is passed over.
+            /// The point of an existing vertex of one of the places' edges (for a c-edge, of its
+            /// member edges, the c-edge itself being in no loop) that lies inside its place; null
+            /// when there is none. An edge without uses has no vertices (its EndVertex would
+            /// throw) and is passed over.
             /// </summary>
             IwVector3d? TryGetSnapPointFromExistingVertices()
             {
                 foreach (var place in _places)
                 {
-                    var edge = place.Curve.OwningEdge;
-                    if (edge?.PrimaryEdgeuse == null)
+                    var owningEdge = place.Curve.OwningEdge;
+                    if (owningEdge == null)
                         continue;
+                    foreach (var edge in (owningEdge is IwCEdge cedge ? cedge.EnumerateEdges() : new[] { owningEdge }).Where(e => e.PrimaryEdgeuse != null))
                     foreach (var (vertex, param) in new[] { (edge.StartVertex, edge.Interval.Min), (edge.EndVertex, edge.Interval.Max) })
                     {
                         if (vertex == null)
