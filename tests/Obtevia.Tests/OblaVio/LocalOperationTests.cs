@@ -82,12 +82,22 @@ public class LocalOperationTests
     [Fact]
     public void DirectRemovalOfACornerNotch()
     {
-        Brep box = PrimitiveCreation.CreateShearedBox(4, 3, 2, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
-        var notched = box.Subtract(PrimitiveCreation.CreateShearedBox(1, 1, 1, new IwVector3d(3, 2, 1), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ))!.Value;
-
-        var filled = notched.DirectRemoveFaces(new List<int> { 6, 7, 8 }, FaceRemovalType.All); // the notch's faces
+        var filled = NotchedBox().DirectRemoveFaces(new List<int> { 6, 7, 8 }, FaceRemovalType.All); // the notch's faces
 
         Assert.Equal(24.0, filled.CalculateVolume(), 6);
         Assert.Equal(6, filled.FacesCount());
     }
+
+    /// <summary>The fill is united with the notched box by the native merge (once 12.96, 8 faces).</summary>
+    [Fact]
+    public void RemovalOfACornerNotch()
+    {
+        var filled = NotchedBox().RemoveFaces(new List<int> { 6, 7, 8 }, FaceRemovalType.All);
+
+        Assert.Equal(24.0, filled.CalculateVolume(), 6);
+        Assert.Equal(6, filled.FacesCount());
+    }
+
+    private static Brep NotchedBox() =>
+        OblongBox().Subtract(PrimitiveCreation.CreateShearedBox(1, 1, 1, new IwVector3d(3, 2, 1), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ))!.Value;
 }
