@@ -1,4 +1,5 @@
 using OblaVio.BrepAnalysis;
+using OblaVio.BrepValidation;
 using OblaVio.BrepVariants;
 using OblaVio.Profiles;
 using OblaVio.Sweeping;
@@ -11,7 +12,7 @@ namespace Obtevia.Tests.OblaVio;
 /// Job 28: a 2 x 1 rectangle swept 3 along a line gives a 6 volume prism; a unit square two away
 /// from the axis revolved by a quarter turn gives pi (2 pi times its centre's distance, over 4).
 /// Along an arc the volume is the profile area times the arc length (Pappus); along a slanted
-/// line it is the area times the height.
+/// line it is the area times the height. A prism validates without defects.
 /// </summary>
 public class SweepTests
 {
@@ -24,6 +25,8 @@ public class SweepTests
 
         Assert.NotNull(prism);
         Assert.Equal(6.0, ((Brep)prism).CalculateVolume(), 6);
+        // The side faces' loops run with their outward surfaces, the caps' likewise.
+        Assert.Empty(((Brep)prism).ValidateWithMediumLevel());
     }
 
     [Fact]

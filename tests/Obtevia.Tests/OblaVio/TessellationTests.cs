@@ -3,9 +3,12 @@ using System.Linq;
 using OblaVio.BrepTranslation;
 using OblaVio.BrepVariants;
 using OblaVio.Creation;
+using OblaVio.Profiles;
+using OblaVio.Sweeping;
 using OblaVio.Tessellation;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Curve;
 
 namespace Obtevia.Tests.OblaVio;
 
@@ -25,13 +28,20 @@ public class TessellationTests
     }
 
     // r 2, h 6: area 32 pi less at most the chord's worth (0.28 at chord 0.01), by revolution
-    // (a cylinder surface) and by extrusion (a circle swept along z).
+    // (a cylinder surface), by extrusion (a circle swept along z) and by sweeping a profile circle
+    // (its side face's loop must run with its surface, or it gets no triangles).
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void CylinderGivesAClosedMeshWithItsArea(bool byExtrusion)
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void CylinderGivesAClosedMeshWithItsArea(int way)
     {
-        var cylinder = byExtrusion ? PrimitiveCreation.CreateCylinderByExtrusion(6, 2) : PrimitiveCreation.CreateCylinder(6, 2);
+        var cylinder = way switch
+        {
+            0 => PrimitiveCreation.CreateCylinder(6, 2),
+            1 => PrimitiveCreation.CreateCylinderByExtrusion(6, 2),
+            _ => ProfileCreation.CreateCircle(2).SweepAlongLine((IwLine)IwCurve.CreateLineSegment(3, true, IwVector3d.Zero, new IwVector3d(0, 0, 6)), 1e-6)!,
+        };
         Assert.InRange(ClosedMeshArea(new Brep(cylinder)), 32 * System.Math.PI - 0.5, 32 * System.Math.PI);
     }
 

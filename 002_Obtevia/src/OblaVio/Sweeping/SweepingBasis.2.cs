@@ -56,12 +56,14 @@ namespace OblaVio.Sweeping
             bool mitreInShell = follows && !options.MultiShells;
             bool closedSweep = endProfile == null;
 
-            // The start cap faces against the sweep, so it is reversed when the sweep runs along
-            // the profile normal. The sweep direction is the first swept edge's tangent at its
-            // start (the path's); its chord turns away from it on arcs of half a turn or more.
+            // The start profile runs reversed in the side faces' loops (GetSweptFace) when the
+            // sweep runs against the profile normal; then the start cap keeps the profile's
+            // orientation and the end cap is reversed. The sweep direction is the first swept
+            // edge's tangent at its start (the path's); its chord turns away from it on arcs of
+            // half a turn or more.
             var firstSwept = sweptCurves.OuterLoopSweptCurves[0];
             firstSwept.Evaluate1st(firstSwept.NaturalInterval.Min, false, out _, out var sweepDirection);
-            bool reverseStartProfile = sweepDirection.Dot(startProfile.Normal) > 0;
+            bool reverseStartProfile = sweepDirection.Dot(startProfile.Normal) < 0;
 
             var startLoops = new List<List<IwCurve>> { startProfile.OuterLoop };
             startLoops.AddRange(startProfile.InnerLoops);
@@ -77,7 +79,7 @@ namespace OblaVio.Sweeping
 
             if (!follows && !closedSweep)
             {
-                var startCap = GetCapFace(startProfile, reverseStartProfile, next.EdgeCache, tol);
+                var startCap = GetCapFace(startProfile, !reverseStartProfile, next.EdgeCache, tol);
                 if (startCap == null)
                     return false;
                 next.Shell.Faces.Add(startCap.Value);
@@ -112,7 +114,7 @@ namespace OblaVio.Sweeping
 
             if (!closedSweep && options.EndMiterPlane == null)
             {
-                var endCap = GetCapFace(endProfile!, !reverseStartProfile, next.EdgeCache, tol);
+                var endCap = GetCapFace(endProfile!, reverseStartProfile, next.EdgeCache, tol);
                 if (endCap == null)
                     return false;
                 next.Shell.Faces.Add(endCap.Value);
