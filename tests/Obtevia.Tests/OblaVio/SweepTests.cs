@@ -12,7 +12,7 @@ namespace Obtevia.Tests.OblaVio;
 /// Job 28: a 2 x 1 rectangle swept 3 along a line gives a 6 volume prism; a unit square two away
 /// from the axis revolved by a quarter turn gives pi (2 pi times its centre's distance, over 4).
 /// Along an arc the volume is the profile area times the arc length (Pappus); along a slanted
-/// line it is the area times the height. A prism validates without defects.
+/// line it is the area times the height. A prism, the ring and the arc sweep validate without defects.
 /// </summary>
 public class SweepTests
 {
@@ -35,6 +35,7 @@ public class SweepTests
         var ring = ProfileCreation.CreateRectangle(1, 1).Revolve(new IwVector2d(-2, 0), new IwVector2d(0, 1), 90, 1e-6);
 
         Assert.Equal(System.Math.PI, ((Brep)ring).CalculateVolume(), 4);
+        Assert.Empty(((Brep)ring).ValidateWithMediumLevel());
     }
 
     [Fact]
@@ -45,6 +46,7 @@ public class SweepTests
         var ring = ProfileCreation.CreateRectangle(1, 0.5).SweepAlong3DCurve(arc, IwVector3d.UnitZ, true, 1e-6);
 
         Assert.Equal(0.5 * 5 * 4 * System.Math.PI / 3, ((Brep)ring!).CalculateVolume(), 3);
+        Assert.Empty(((Brep)ring!).ValidateWithMediumLevel());
     }
 
     [Fact]

@@ -833,14 +833,28 @@ namespace Teltazo.SolidsSharp.Surface
                 side.Curve.GlobalPointSolve(side.Interval, curveOperation, point, 1e-10, null, null, IwSolutionRequestedType.All, solutions);
                 foreach (IwSolution s in solutions)
                 {
-                    double d = s.m_vStart.m_dSolutionValue;
-                    if (maximize ? d <= dist : d >= dist)
-                        continue;
                     double t = s.m_vStart[0];
-                    dist = d;
-                    res = side.Direction == IwSrfParamType.UDirection
+                    IwVector2d uv = side.Direction == IwSrfParamType.UDirection
                         ? new IwVector2d(side.IsoParameter, t)
                         : new IwVector2d(t, side.IsoParameter);
+                    // The side curve only approximates the iso line (to a thousandth of the chord
+                    // height), so a minimum is refined on the surface's own iso line (Gauss-Newton
+                    // along it) and measured there.
+                    for (int i = 0; i < 10 && !maximize; i++)
+                    {
+                        m_crSurface.Evaluate1stDerivatives(uv, true, true, out IwVector3d p, out IwVector3d su, out IwVector3d sv);
+                        IwVector3d st = side.Direction == IwSrfParamType.UDirection ? sv : su;
+                        double step = st.LengthSquared() > 0.0 ? (point - p).Dot(st) / st.LengthSquared() : 0.0;
+                        t = side.Interval.ClampValue(t + step);
+                        uv = side.Direction == IwSrfParamType.UDirection ? new IwVector2d(side.IsoParameter, t) : new IwVector2d(t, side.IsoParameter);
+                        if (Math.Abs(step) <= 1e-14 * (1.0 + Math.Abs(t)))
+                            break;
+                    }
+                    double d = maximize ? s.m_vStart.m_dSolutionValue : m_crSurface.EvaluatePoint(uv).DistanceBetween(point);
+                    if (maximize ? d <= dist : d >= dist)
+                        continue;
+                    dist = d;
+                    res = uv;
                     found = true;
                 }
             }
