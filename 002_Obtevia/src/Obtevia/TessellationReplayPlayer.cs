@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using OblaVio.BrepVariants;
 using OblaVio.Tessellation;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Obtevia
@@ -33,9 +34,9 @@ namespace Obtevia
             // Meshing is done for the whole blank body at the given tolerance.
             Tessellator tessellator = new Tessellator(BlankBrep.Value, Tolerance);
 
-            _result = tessellator.TrianglesPerMaterial();
+            _result = tessellator.TrianglesPerMaterial().ToList();
 
-            return false;
+            return _result != null;
         }
 
         public override bool ValidateResult()
@@ -45,22 +46,23 @@ namespace Obtevia
                 return false;
             }
 
-            // References are matched by face index only, and a null index matches another null.
+            // Each mesh needs a reference mesh of the same face and material index that is similar
+            // to it; a whole-body tessellation gives one mesh per face, all with a null face index.
+            if (_result == null || _result.Count() != RefOutput.Count)
+            {
+                return false;
+            }
+
             foreach (var tess in _result)
             {
-                (TriangleMeshOutput, int?, int)? refTess = RefOutput.Find(elem => elem.Item2 == tess.Item2);
-
-                if (refTess == null)
+                if (!RefOutput.Any(elem => elem.Item2 == tess.Item2 && elem.Item3 == tess.Item3 &&
+                    TriangleMeshOutputValidator.AreMeshesSimilar(tess.Item1, elem.Item1, BlankBrep.Value.GetTolerance())))
                 {
                     return false;
                 }
-
-                TriangleMeshOutputValidator.AreMeshesSimilar(tess.Item1,
-                    refTess.Value.Item1,
-                    BlankBrep.Value.GetTolerance());
             }
 
-            return false;
+            return true;
         }
     }
 }

@@ -42,9 +42,10 @@ namespace Obtevia
                 {
                     (TriangleMeshOutput, int?, int) materializedTess;
 
-                    // The face index is optional, and an absent key becomes a null index.
+                    // The face index is optional: an absent key, or the empty string the replay writes
+                    // for a null index, becomes a null index.
                     var faceIdx = refTess[ReplayUtils.TriangleMeshOutputAttr]![ReplayUtils.FaceIndexAttr];
-                    materializedTess.Item2 = (faceIdx is null) ? null : faceIdx.Value<int>();
+                    materializedTess.Item2 = string.IsNullOrEmpty(faceIdx?.ToString()) ? null : faceIdx.Value<int>();
 
                     materializedTess.Item3 = refTess[ReplayUtils.TriangleMeshOutputAttr]![ReplayUtils.MaterialIndexAttr]!.Value<int>();
 

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using OblaVio.Booleans;
 using OblaVio.BrepAnalysis;
 using OblaVio.Creation;
+using OblaVio.Tessellation;
 using OblaVio.Transformations;
 using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Core;
@@ -37,6 +38,30 @@ public class ReplayTests
         // Nested operations log first, so the boolean called here is the last replay.
         var reader = ReplayFactory.MakeReplayReader(service.Replays.Last());
         Assert.IsType<BooleanReplayReader>(reader);
+        Assert.True(reader.Parse());
+        var player = reader.GetReplayPlayer(false);
+        Assert.True(await player.RunReplay());
+        Assert.True(player.ValidateResult());
+    }
+
+    /// <summary>
+    /// A box's tessellation (six meshes, all without a face index) plays back to the same meshes.
+    /// </summary>
+    [Fact]
+    public async Task RecordedTessellationPlaysBackToTheSameMeshes()
+    {
+        var service = new ReplayTestingLogService(QLogLevel.Debug, QLogArea.SolidsKernel);
+        QLog.AddService(service);
+        try
+        {
+            Assert.Equal(6, new Tessellator(OblaVio.Boxes.At(0, 0, 0), 0.01).TrianglesPerMaterial().Count());
+        }
+        finally
+        {
+            QLog.RemoveService(service);
+        }
+
+        var reader = Assert.IsType<TessellationReplayReader>(ReplayFactory.MakeReplayReader(service.Replays.Single()));
         Assert.True(reader.Parse());
         var player = reader.GetReplayPlayer(false);
         Assert.True(await player.RunReplay());

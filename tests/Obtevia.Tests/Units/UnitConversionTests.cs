@@ -38,6 +38,18 @@ public class UnitConversionTests
         Assert.Equal(273.15, kelvin, 9);
     }
 
+    /// <summary>
+    /// A temperature within a compound or reciprocal unit is a difference: no offset.
+    /// </summary>
+    [Fact]
+    public void CompoundTemperatureUnitsConvertWithoutOffset()
+    {
+        Assert.True(1.0.TryConvert(new Unit(UnitName.ReciprocalDegreeCelsius), new Unit(UnitName.ReciprocalKelvin), out var perKelvin));
+        Assert.Equal(1.0, perKelvin, 9);
+        Assert.True(1.0.TryConvert(new Unit(UnitName.BritishThermalUnitPerHourSquareFootDegreeFahrenheit), new Unit(UnitName.WattPerSquareMeterKelvin), out var u));
+        Assert.Equal(5.678263, u, 6);
+    }
+
     [Fact]
     public void UnitsOfDifferentDimensionsDoNotConvert()
     {

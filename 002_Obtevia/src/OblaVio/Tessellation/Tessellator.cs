@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
@@ -74,16 +75,15 @@ namespace OblaVio.Tessellation
         {
             try
             {
-                if (_brepTess != null)
+                var meshes = _brepTess != null ? _brepTess.TrianglesPerMaterial(_bPerFace) : _polyBrepTess!.TrianglesPerMaterial(_bPerFace);
+                // The meshes can be enumerated once only (a second pass over a brep gives none), so
+                // with a replay active they are listed and the replay records that same list.
+                if (_replay != null)
                 {
-                    // The replay records a separate call's result, so triangles are computed twice
-                    // when a replay is active.
-                    _replay?.SetResult(_brepTess.TrianglesPerMaterial(_bPerFace));
-                    return _brepTess.TrianglesPerMaterial(_bPerFace);
+                    meshes = meshes.ToList();
+                    _replay.SetResult(meshes);
                 }
-
-                _replay?.SetResult(_polyBrepTess!.TrianglesPerMaterial(_bPerFace));
-                return _polyBrepTess!.TrianglesPerMaterial(_bPerFace);
+                return meshes;
             }
             finally
             {

@@ -159,11 +159,10 @@ namespace Obtevia.Units
                         var atomUnit = named ? new Unit(wordName) : Unit.CreateBase(phrase, prefixSymbol + atom.Symbol, atom.Dimensions,
                             (atom.Metric ? UnitTraits.Metric : UnitTraits.None) | (prefixEssence ? UnitTraits.Essence : UnitTraits.None));
                         prefactor *= Math.Pow((named ? 1 : atom.Factor) * prefixFactor, exponent);
-                        if (atom.Offset != 0)
-                        {
-                            if (elements.Count > 0 || words.Count > i + len) return false;
+                        // Only a temperature standing alone keeps its offset; within a compound or
+                        // reciprocal unit (K/m, 1/°C, BTU/(h·ft²·°F)) it is a temperature difference.
+                        if (atom.Offset != 0 && elements.Count == 0 && words.Count == i + len && exponent == 1)
                             offset = atom.Offset;
-                        }
                         elements.Add((atomUnit, exponent, prefixSymbol + atom.Symbol));
                         metric &= atom.Metric;
                         essence &= prefixEssence;
