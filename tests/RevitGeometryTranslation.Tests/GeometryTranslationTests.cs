@@ -141,6 +141,14 @@ public class KernelToRevitTests
     }
 
     [Fact]
+    public void TorusOfClosedProfileTranslatesBack()
+    {
+        var (breps, _) = GeometryDispatcher.Translate((GeometryObject)new Brep(PrimitiveCreation.CreateTorus(2, 0.5)).TranslateToRevit());
+
+        Assert.Equal(Math.PI * Math.PI, Assert.Single(breps).CalculateVolume(), 6);
+    }
+
+    [Fact]
     public void PolyBrepBuildsASolidOfItsPolygons()
     {
         var (breps, _) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.Box(2, 3, 4));

@@ -97,6 +97,7 @@ namespace Autodesk.Revit.DB
         private readonly Surface m_surface;
         private readonly bool m_flipped;
         private double? m_uCenter;
+        private double? m_vCenter;
         private BoundingBoxUV m_box;
         private double? m_area;
 
@@ -196,8 +197,8 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// The parameters of a point of the face. On a periodic surface u is taken in the period centred on the
-        /// face, so that it runs continuously over the face.
+        /// The parameters of a point of the face. On a periodic surface u (and v where v is periodic too) is taken in
+        /// the period centred on the face, so that it runs continuously over the face.
         /// </summary>
         internal UV Project(XYZ p)
         {
@@ -216,7 +217,28 @@ namespace Autodesk.Revit.DB
             {
                 u -= 2 * Math.PI;
             }
-            return new UV(u, uv.V);
+            return new UV(u, V(uv.V));
+        }
+
+        /// <summary>v in the period centred on the mean direction of the v of the points along the face's loops.</summary>
+        private double V(double v)
+        {
+            double period = m_surface.PeriodV, sx = 0, sy = 0;
+            if (period == 0)
+            {
+                return v;
+            }
+            foreach (Edge e in m_vCenter.HasValue ? Enumerable.Empty<Edge>() : EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.Cast<Edge>()))
+            {
+                foreach (double t in SampleParameters(e))
+                {
+                    double a = 2 * Math.PI * m_surface.Project(e.Evaluate(t)).V / period;
+                    sx += Math.Cos(a);
+                    sy += Math.Sin(a);
+                }
+            }
+            m_vCenter ??= Math.Atan2(sy, sx) * period / (2 * Math.PI);
+            return v - period * Math.Floor((v - m_vCenter.Value) / period + 0.5);
         }
 
         /// <summary>
@@ -247,7 +269,7 @@ namespace Autodesk.Revit.DB
             foreach (EdgeArray loop in EdgeLoops)
             {
                 var uvs = loop.Cast<Edge>().SelectMany(e => (e.IsFlippedOnFace(this) ? SampleParameters(e).Reverse() : SampleParameters(e))
-                    .Select(t => m_surface.Project(e.Evaluate(t)))).ToList();
+                    .Select(t => m_surface.Project(e.Evaluate(t))).Select(uv => new UV(uv.U, V(uv.V)))).ToList();
                 double U(UV uv) => uv.U - 2 * Math.PI * Math.Floor((uv.U - c + Math.PI) / (2 * Math.PI));
                 for (int i = 0; i < uvs.Count; i++)
                 {

@@ -28,6 +28,9 @@ namespace Autodesk.Revit.DB
 
         internal virtual bool IsPeriodicU => false;
 
+        /// <summary>The period of v where v is periodic too (a profile closed on itself turned about an axis), else 0.</summary>
+        internal virtual double PeriodV => 0;
+
         internal abstract Surface Transformed(Transform transform);
 
         /// <summary>Newton steps on |S(u, v) - p|^2 from the best point of a grid over the given box.</summary>
@@ -268,6 +271,9 @@ namespace Autodesk.Revit.DB
         public Curve GetProfileCurve() => m_profile;
 
         internal override bool IsPeriodicU => true;
+
+        internal override double PeriodV => m_profile.GetEndPoint(0).DistanceTo(m_profile.GetEndPoint(1)) < 1e-9
+            ? m_profile.GetEndParameter(1) - m_profile.GetEndParameter(0) : 0;
 
         private XYZ Rotate(XYZ w, double u) =>
             w * Math.Cos(u) + Axis.Cross(w) * Math.Sin(u) + Axis * (Axis.DotProduct(w) * (1 - Math.Cos(u)));
