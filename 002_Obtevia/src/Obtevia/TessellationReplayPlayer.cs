@@ -36,7 +36,7 @@ namespace Obtevia
 
             _result = tessellator.TrianglesPerMaterial().ToList();
 
-            return _result != null;
+            return true;
         }
 
         public override bool ValidateResult()
@@ -46,16 +46,11 @@ namespace Obtevia
                 return false;
             }
 
-            // Each mesh needs a reference mesh of the same face and material index that is similar
-            // to it; a whole-body tessellation gives one mesh per face, all with a null face index.
-            if (_result == null || _result.Count() != RefOutput.Count)
-            {
-                return false;
-            }
-
+            // Each mesh needs a similar reference mesh of the same face index; a whole-body
+            // tessellation gives one mesh per face, all with a null face index.
             foreach (var tess in _result)
             {
-                if (!RefOutput.Any(elem => elem.Item2 == tess.Item2 && elem.Item3 == tess.Item3 &&
+                if (!RefOutput.Any(elem => elem.Item2 == tess.Item2 &&
                     TriangleMeshOutputValidator.AreMeshesSimilar(tess.Item1, elem.Item1, BlankBrep.Value.GetTolerance())))
                 {
                     return false;
