@@ -136,6 +136,26 @@ public class BrepBooleanAndReadWriteTests
     }
 
     [Fact]
+    public void ANotchedBoxOffsetWithExtendedEdgesAndMergingKeepsItsNotch()
+    {
+        // The box [0,4]x[0,3]x[0,2] minus the unit cube [3,4]x[2,3]x[1,2].
+        IwBrep box = MakeBox(IwVector3d.Zero, 4, 3, 2), notched;
+        using (var merge = new IwMerge(box, MakeBox(new IwVector3d(3, 2, 1), 1, 1, 1), box.Tolerance, IwMath.DegreesToRadians(20.0)))
+        {
+            merge.ManifoldBoolean(IwBooleanOperationType.Difference, out notched);
+            merge.BooleanPostProcess(true);
+        }
+        IwOffsetExecutive.OffsetBrep(notched, 1.0, true, true, 1e-4, out IwBrep result);
+
+        // [-1,5]x[-1,4]x[-1,3] minus the unit cube [4,5]x[3,4]x[2,3].
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal((9, 21, 14), Topology(result));
+        var (area, volume) = AreaAndVolume(result);
+        Assert.Equal(119.0, volume, 6);
+        Assert.Equal(148.0, area, 6);
+    }
+
+    [Fact]
     public void ABoxOffsetInwardsIsTheSmallerBox()
     {
         IwOffsetExecutive.OffsetBrep(MakeBox(IwVector3d.Zero, 6, 4, 3), -1.0, false, false, 1e-4, out IwBrep result);

@@ -3644,12 +3644,20 @@ namespace Teltazo.SolidsSharp.Brep
             {
                 // No tree is built during a Boolean operation.
                 if (GlobalCache.DoingBoolean || cache is null) return;
-                cache.BuildTree();
+                m_bBuilding = true;
+                try { cache.BuildTree(); }
+                finally { m_bBuilding = false; }
             }
+
+            private bool m_bBuilding;
 
             public bool IsCacheValid(IwTrimSrfCacheRef cache)
             {
-                return _cacheOwner is not null;
+                // A cache left unbuilt (made during a boolean or while the brep was edited, when
+                // no tree is built and every point passes its trim test) is rebuilt once it can be;
+                // not while it is being built, as building the trims queries the cache.
+                return _cacheOwner is not null && (cache.FullyCalculated || m_bBuilding || GlobalCache.DoingBoolean
+                    || _cacheOwner.UpwardFaceuse?.Shell?.Brep?.EditingEnabled != false);
             }
         }
 

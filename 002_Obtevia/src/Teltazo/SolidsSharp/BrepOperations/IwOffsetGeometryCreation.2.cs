@@ -121,8 +121,12 @@ namespace Teltazo.SolidsSharp.BrepOperations
             }
             if (pEdgeuse != null)
             {
-                t0 = CornerParameter(cpOffsetExecutive, pEdgeuse, pOffsetEdgeuse, pOtherOffsetEdgeuse, p3DCurve, vStart, dReach, dTol, solutions) ?? t0;
-                t1 = CornerParameter(cpOffsetExecutive, pEdgeuse, pOffsetEdgeuse, pOtherOffsetEdgeuse, p3DCurve, vEnd, dReach, dTol, solutions) ?? t1;
+                // The offset edge runs along the original edge, so its start is the offset of
+                // the original end it runs away from (the nearer vertex need not be: a notch's
+                // corners move diagonally by more than its edges are long).
+                bool bAlong = (vEnd - vStart).Dot(pEdgeuse.Edge.EndVertex.Point - pEdgeuse.Edge.StartVertex.Point) >= 0.0;
+                t0 = CornerParameter(cpOffsetExecutive, bAlong ? pEdgeuse.Edge.StartVertex : pEdgeuse.Edge.EndVertex, pOffsetEdgeuse, pOtherOffsetEdgeuse, p3DCurve, vStart, dReach, dTol, solutions) ?? t0;
+                t1 = CornerParameter(cpOffsetExecutive, bAlong ? pEdgeuse.Edge.EndVertex : pEdgeuse.Edge.StartVertex, pOffsetEdgeuse, pOtherOffsetEdgeuse, p3DCurve, vEnd, dReach, dTol, solutions) ?? t1;
             }
             double dMin = Math.Min(t0.Value, t1.Value);
             double dMax = Math.Max(t0.Value, t1.Value);
@@ -143,20 +147,15 @@ namespace Teltazo.SolidsSharp.BrepOperations
         }
 
         /// <summary>
-        /// The parameter of the corner on the curve at the offset edge's end near vEnd: where the
+        /// The parameter of the corner on the curve at the offset edge's end vEnd: where the
         /// curve meets the extended surface of the one other offset face at the original vertex
-        /// there (the vertex of pEdgeuse's edge nearer vEnd; the offset faces are found through
-        /// the offsets of the edgeuses at the vertex). Null where the vertex has no or several
-        /// other offset faces, or the curve does not meet the surface within dReach of vEnd.
+        /// there (pVertex, the offset faces are found through the offsets of the edgeuses at the
+        /// vertex). Null where the vertex has no or several other offset faces, or the curve does
+        /// not meet the surface within dReach of vEnd.
         /// </summary>
-        private static double? CornerParameter(IwOffsetExecutive cpOffsetExecutive, IwEdgeuse pEdgeuse, IwEdgeuse pOffsetEdgeuse,
+        private static double? CornerParameter(IwOffsetExecutive cpOffsetExecutive, IwVertex pVertex, IwEdgeuse pOffsetEdgeuse,
             IwEdgeuse pOtherOffsetEdgeuse, IwCurve p3DCurve, IwVector3d vEnd, double dReach, double dTol, List<IwSolution> solutions)
         {
-            IwVertex pVertex = pEdgeuse.Edge.StartVertex;
-            if (pEdgeuse.Edge.EndVertex.Point.DistanceBetween(vEnd) < pVertex.Point.DistanceBetween(vEnd))
-            {
-                pVertex = pEdgeuse.Edge.EndVertex;
-            }
             var surfaces = new List<IwSurface>();
             var edges = new List<IwEdge>();
             var edgeuses = new List<IwEdgeuse>();
