@@ -76,6 +76,14 @@ public class RevitToKernelTests
     }
 
     [Fact]
+    public void ConeFaceOfMoreThanAHalfTurnClosesAtItsApex()
+    {
+        var (breps, _) = GeometryDispatcher.Translate((GeometryObject)RevitSolids.ConeOfTwoSectors());
+
+        Assert.Equal(Math.PI / 3, Assert.Single(breps).CalculateVolume(), 5);
+    }
+
+    [Fact]
     public void ClosedMeshBecomesClosedPolyBrep()
     {
         var corners = new[] { new XYZ(0, 0, 0), new XYZ(1, 0, 0), new XYZ(0, 1, 0), new XYZ(0, 0, 1) };
@@ -146,6 +154,14 @@ public class KernelToRevitTests
         var (breps, _) = GeometryDispatcher.Translate((GeometryObject)new Brep(PrimitiveCreation.CreateTorus(2, 0.5)).TranslateToRevit());
 
         Assert.Equal(Math.PI * Math.PI, Assert.Single(breps).CalculateVolume(), 6);
+    }
+
+    [Fact]
+    public void ConeToAnApexTranslatesBack()
+    {
+        var (breps, _) = GeometryDispatcher.Translate((GeometryObject)new Brep(PrimitiveCreation.CreateCone(1, 1, 0)).TranslateToRevit());
+
+        Assert.Equal(Math.PI / 3, Assert.Single(breps).CalculateVolume(), 6);
     }
 
     [Fact]

@@ -83,6 +83,22 @@ static class RevitSolids
             new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, -1, 0), a0), (4, false), (2, false), (5, false), (3, true)));
     }
 
+    /// <summary>The cone of radius 1 and height 1 below its apex (0, 0, 1): a 270 and a 90 degree conical face, a base disc.</summary>
+    public static Solid ConeOfTwoSectors()
+    {
+        XYZ apex = new XYZ(0, 0, 1), a = new XYZ(1, 0, 0), b = new XYZ(0, -1, 0);
+        double s = Math.Sqrt(0.5);
+        var edges = new List<Curve>
+        {
+            Arc.Create(a, b, new XYZ(-s, s, 0)), Arc.Create(b, a, new XYZ(s, -s, 0)), Line.CreateBound(apex, a), Line.CreateBound(apex, b),
+        };
+        var cone = ConicalSurface.Create(new Frame(apex, new XYZ(1, 0, 0), new XYZ(0, -1, 0), new XYZ(0, 0, -1)), Math.PI / 4);
+        return Build(edges,
+            new FaceSpec(cone, (0, false), (3, true), (2, false)),
+            new FaceSpec(cone, (1, false), (2, true), (3, false)),
+            new FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 0, -1), a), (1, true), (0, true)));
+    }
+
     /// <summary>
     /// A prism of height h over the region between the x axis (0..2) and a cubic NURBS curve below it: two planar
     /// faces bounded by a NURBS edge and a line, a flat side and a ruled side between the two NURBS edges.

@@ -153,11 +153,12 @@ namespace Teltazo.SolidsSharp.Brep
                         vStart = vPieceStart;
                     else
                     {
-                        // Continue the previous piece in the unwrapped plane.
+                        // Continue the previous piece in the unwrapped plane across a seam (a gap
+                        // of whole periods); any other gap is joined along a pole as it is.
                         IwVector2d vGap = vPieceStart + vShift - vPrevEnd;
-                        if (dUPeriod > 0.0)
+                        if (my_is_whole_periods(vGap.x, dUPeriod))
                             vShift.x -= Math.Round(vGap.x / dUPeriod) * dUPeriod;
-                        if (dVPeriod > 0.0)
+                        if (my_is_whole_periods(vGap.y, dVPeriod))
                             vShift.y -= Math.Round(vGap.y / dVPeriod) * dVPeriod;
                     }
                     IwVector2d vMid = (vPieceStart + vPieceEnd) * 0.5 + vShift;
@@ -185,8 +186,8 @@ namespace Teltazo.SolidsSharp.Brep
                     continue;
                 // A loop that ends apart from its start, not a period on, closes along a pole.
                 IwVector2d vGapToStart = vPrevEnd - vStart;
-                bool bAroundPeriod = (dUPeriod > 0.0 && Math.Abs(vGapToStart.x) > 0.5 * dUPeriod) ||
-                    (dVPeriod > 0.0 && Math.Abs(vGapToStart.y) > 0.5 * dVPeriod);
+                bool bAroundPeriod = (my_is_whole_periods(vGapToStart.x, dUPeriod) && Math.Abs(vGapToStart.x) > 0.5 * dUPeriod) ||
+                    (my_is_whole_periods(vGapToStart.y, dVPeriod) && Math.Abs(vGapToStart.y) > 0.5 * dVPeriod);
                 if ((bSeamShifted || !bAroundPeriod) && vGapToStart.Length() > dJoinTolerance)
                 {
                     pLoop.m_aPieces.Add(my_join_piece(vPrevEnd, vStart));
@@ -197,6 +198,10 @@ namespace Teltazo.SolidsSharp.Brep
             }
             return aLoops;
         }
+
+        /// <summary>Whether a UV gap is (within a hundredth of one) whole periods of a periodic direction.</summary>
+        private static bool my_is_whole_periods(double dGap, double dPeriod) =>
+            dPeriod > 0.0 && Math.Abs(Math.IEEERemainder(dGap, dPeriod)) < 0.01 * dPeriod;
 
         private IwVector2d my_wrap_to_surface(IwVector2d vUV)
         {

@@ -38,8 +38,9 @@ namespace Teltazo.SolidsSharp.Surface
         /// <summary>
         /// The parameter point nearest to the 3D point starting from the guess: repeated
         /// projections onto the tangent plane (Gauss-Newton), periodic directions left unwrapped
-        /// (evaluated at their equivalent inside the domain), the others kept inside the domain.
-        /// Returns the distance from the surface point found to the point.
+        /// (evaluated at their equivalent inside the domain) and ending within half a period of the
+        /// guess, the others kept inside the domain. Returns the distance from the surface point
+        /// found to the point.
         /// </summary>
         private double my_track_point(in IwExtent2d uvDomain, IwVector3d point, IwVector2d guess, out IwVector2d uv)
         {
@@ -67,6 +68,11 @@ namespace Teltazo.SolidsSharp.Surface
                     break;
                 previousDistance = distance;
             }
+            // Near a singular point (a cone's apex) the steps can overshoot by whole periods.
+            if (uPeriod is double pu && pu > 0.0)
+                uv.x -= Math.Round((uv.x - guess.x) / pu) * pu;
+            if (vPeriod is double pv && pv > 0.0)
+                uv.y -= Math.Round((uv.y - guess.y) / pv) * pv;
             return (EvaluatePoint(my_wrap(uv, uvDomain, uPeriod, vPeriod)) - point).Length();
         }
 
