@@ -139,15 +139,15 @@ namespace NotIfc
         }
 
         /// <summary>
-        /// Writes a round-trip string with an invariant decimal point. STEP reals need a period, so
-        /// an integral value gets one appended, e.g. 3 becomes "3.", while 2.5 stays "2.5" and
-        /// "1E+20" has none added.
+        /// Writes a round-trip string with an invariant decimal point. STEP reals need a period
+        /// before any exponent, so 3 becomes "3.", 1E-05 becomes "1.E-05" and 1E+20 "1.E+20",
+        /// while 2.5 stays "2.5".
         /// </summary>
         public static string ToIfcString (this double data)
         {
             var result = data.ToString("R", CultureInfo.InvariantCulture);
-            if (Math.Round(data) == data && !result.Contains('.'))
-                return result + '.';
+            if (double.IsFinite(data) && !result.Contains('.'))
+                return result.Contains('E') ? result.Insert(result.IndexOf('E'), ".") : result + '.';
             else
                 return result;
         }

@@ -135,7 +135,7 @@ namespace NotIfc
 			public static FullPropertyPathId? TryPatchSingleToBounded(PsetPropertyPathEnum path, string propName, IValue value, ref IProperty property)
 			{
 				var dPath = PsetPropertyPathEnumInfo.Info(path);
-				if (dPath is null || dPath.PropertyType != PropertyType.Table)
+				if (dPath is null || dPath.PropertyType != PropertyType.Bounded)
 				{ 
 					return null; 
 				}

@@ -93,12 +93,12 @@ namespace NotIfc
 		}
 
 		/// <summary>
-		/// Table (bounded) and list properties share this path, and both are stored as lists.
+		/// Bounded and list properties share this path, and both are stored as lists.
 		/// </summary>
 		private static void ImportList(PropertyTableModifications diff, IList<QGuid> guids, FullPropertyPathId fppId, IList<IValue> values, UnitTable unitTable, Unit? unitId)
 		{
 			PropertyInfo info = fppId.Info;
-			if (info.PropertyType != PropertyType.List && info.PropertyType != PropertyType.Table)
+			if (info.PropertyType != PropertyType.List && info.PropertyType != PropertyType.Bounded)
 			{
 				throw new NotImplementedException("ImportList : " + info.PropertyType.ToString());
 			}

@@ -42,7 +42,7 @@ namespace NotIfc
 					? FindConsensus(from v in boundedValue.GetData
 									where v != null
 									select v.DefinedType) : DefinedTypeEnum.Null);
-				type = PropertyType.Table;
+				type = PropertyType.Bounded;
 				if (ifcProps != null)
 				{
 					var fppId = GetIfcPropertyDefinition(ifcProps, type, definedType, psetName, propName);
@@ -89,12 +89,12 @@ namespace NotIfc
 		}
 
 		/// <summary>
-		/// Custom definitions exist only for simple, table and list properties; enumerated values
+		/// Custom definitions exist only for simple, bounded and list properties; enumerated values
 		/// get none.
 		/// </summary>
 		private static FullPropertyPathId? GetCustomPropertyDefinition(PropertyType propType, DefinedTypeEnum definedType, string psetName, string propName)
 		{
-			if (propType != PropertyType.Single && propType != PropertyType.Table && propType != PropertyType.List)
+			if (propType != PropertyType.Single && propType != PropertyType.Bounded && propType != PropertyType.List)
 			{
 				return null;
 			}

@@ -88,6 +88,23 @@ namespace NotIfc.Tests
         }
 
         [Fact]
+        public void RealsWithAnExponentAreWrittenWithADecimalPoint()
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(DataFile("wall-ifc4.ifc")).Replace("#10,3000.)", "#10,1.E+20)"));
+                var written = WrittenData(Read(path), path);
+                Assert.Contains(written, l => l.Contains(",3,1.E-05,#12,"));
+                Assert.Contains(written, l => l.Contains(",#10,1.E+20);"));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void ConvertsIfc2x3ToIfc4KeepingTheWall()
         {
             var file = IfcFileTools.ConvertToIfc4(Read(DataFile("wall-ifc2x3.ifc")), true, BucketVersion.FileRead);

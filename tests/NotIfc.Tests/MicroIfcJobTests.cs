@@ -44,6 +44,47 @@ namespace NotIfc.Tests
             AssertTablesHoldTheWall(declarations, relations, properties, units);
         }
 
+        // The wall file with lines added before ENDSEC, imported.
+        private static PropertyTable.PropertyTableState ImportWith(string lines)
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "wall-ifc4.ifc")).Replace("ENDSEC;\nEND-ISO", lines + "\nENDSEC;\nEND-ISO"));
+                Assert.True(IfcFileTools.ReadFile(path, out var file, false, BucketVersion.FileRead));
+                return Import.ExtractMicroIfcTables(file).propertyTableState;
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ImportsBoundedValuesAndASingleValueOfABoundedProperty()
+        {
+            var lists = ImportWith("#31=IFCPROPERTYBOUNDEDVALUE('PressureRange',$,IFCPRESSUREMEASURE(10.),IFCPRESSUREMEASURE(1.),$,$);\n" +
+                "#32=IFCPROPERTYSINGLEVALUE('TemperatureRange',$,IFCTHERMODYNAMICTEMPERATUREMEASURE(20.),$);\n" +
+                "#33=IFCPROPERTYBOUNDEDVALUE('Range',$,IFCREAL(5.),$,$,$);\n" +
+                "#34=IFCPROPERTYSET('2TT1_NXa0IrleG6woopoDz',#5,'Pset_PipeFittingTypeCommon',$,(#31,#32));\n" +
+                "#35=IFCPROPERTYSET('3TT1_NXa0IrleG6woopoDz',#5,'Custom',$,(#33));\n" +
+                "#36=IFCRELDEFINESBYPROPERTIES('0TT1_NXa0IrleG6woopoDz',#5,$,$,(#26),#34);\n" +
+                "#37=IFCRELDEFINESBYPROPERTIES('0UT1_NXa0IrleG6woopoDz',#5,$,$,(#26),#35);")
+                .DoubleListProperties.GetAllProperties(Wall).ToDictionary(p => p.fppId.Name(), p => p.data.Values);
+            Assert.Equal(new[] { 10.0, 1.0 }, lists["Pset_PipeFittingTypeCommon.PressureRange"].Take(2).Select(v => v.Value));
+            Assert.Equal(20.0, lists["Pset_PipeFittingTypeCommon.TemperatureRange"][2].Value);
+            Assert.Equal(5.0, lists["Custom.Range"][0].Value);
+        }
+
+        [Fact]
+        public void DoorLiningOffsetsAreLengths()
+        {
+            var properties = ImportWith("#31=IFCDOORLININGPROPERTIES('2TT1_NXa0IrleG6woopoDz',#5,'Lining',$,100.,50.,$,$,$,2000.,$,$,$,$,$,$,$);\n" +
+                "#32=IFCRELDEFINESBYPROPERTIES('3TT1_NXa0IrleG6woopoDz',#5,$,$,(#26),#31);");
+            Assert.True(properties.DoubleProperties.TryGetValue(Wall, new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_TransomOffset), out var offset));
+            Assert.Equal((DefinedTypeEnum.IfcLengthMeasure, 2000.0, UnitName.Millimeter), (offset.DefinedType, offset.Value, offset.Unit.AsUnitName));
+        }
+
         [Fact]
         public void AnOccurrenceTakesThePredefinedTypeOfItsType()
         {

@@ -420,8 +420,8 @@ namespace NotIfc.Ifc4
                     ctx.ObjectPlacement(guid),
                     ctx.Representation(guid),
                     ctx.CompactStringPropertyToObteviaString(guid, new FullPropertyPathId(EntityPropertyPathEnum.Tag)),
-                    ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.OverallWidth)),
                     ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.OverallHeight)),
+                    ctx.DoublePropertyToDefaultUnits(guid, new FullPropertyPathId(EntityPropertyPathEnum.OverallWidth)),
                     new Entry<IfcWindowTypeEnum>(
                             predefinedType == IfcWindowTypeEnum.NULL
                                     ? DataEntry.Null

@@ -204,32 +204,30 @@ namespace NotIfc.Ifc4
                                         : DoubleProperty.NoValue);
 
             var transomOffset = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_TransomOffset);
-            // Offsets are stored as normalised ratios rather than lengths, so they take the ratio
-            // default unit.
             diff.DoubleDiffs.Import(guids,
                                     transomOffset,
                                     source.TransomOffset.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure,
                                                              source.TransomOffset.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure))
                                         : DoubleProperty.NoValue);
 
             var liningOffset = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningOffset);
             diff.DoubleDiffs.Import(guids,
                                     liningOffset,
                                     source.LiningOffset.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure,
                                                              source.LiningOffset.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure))
                                         : DoubleProperty.NoValue);
 
             var thresholdOffset = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_ThresholdOffset);
             diff.DoubleDiffs.Import(guids,
                                     thresholdOffset,
                                     source.ThresholdOffset.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure,
                                                              source.ThresholdOffset.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure))
                                         : DoubleProperty.NoValue);
 
             var casingThickness = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_CasingThickness);
@@ -254,18 +252,18 @@ namespace NotIfc.Ifc4
             diff.DoubleDiffs.Import(guids,
                                     liningToPanelOffsetX,
                                     source.LiningToPanelOffsetX.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure,
                                                              source.LiningToPanelOffsetX.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure))
                                         : DoubleProperty.NoValue);
 
             var liningToPanelOffsetY = new FullPropertyPathId(PsetPropertyPathEnum.Pset_DoorLiningProperties_LiningToPanelOffsetY);
             diff.DoubleDiffs.Import(guids,
                                     liningToPanelOffsetY,
                                     source.LiningToPanelOffsetY.HasValue
-                                        ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure,
+                                        ? new DoubleProperty(DefinedTypeEnum.IfcLengthMeasure,
                                                              source.LiningToPanelOffsetY.Value,
-                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure))
+                                                             unitTable.DefaultUnit(DefinedTypeEnum.IfcLengthMeasure))
                                         : DoubleProperty.NoValue);
 
         }
