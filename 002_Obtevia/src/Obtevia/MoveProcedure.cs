@@ -171,6 +171,8 @@ namespace Obtevia
                         // is skipped.
                         var completeTopLevelProducts = CalculationUtilities.GetCompleteTopLevelProducts(connectedGuids, declarations, relations, scopeFilter).ToArray();
 
+                        // The moves change leaves, so selected parents are compared through theirs.
+                        var leavesForModel = CalculationUtilities.GetLeafProducts(guidsForModel, relations, scopeFilter).ToHashSet();
                         // The listener records which parts the following moves have already
                         // touched, so GetStillToBeMoved can leave them out and no part moves
                         // twice.
@@ -194,7 +196,7 @@ namespace Obtevia
                             }
 
                             // Get parts that did not move via connection
-                            var stillToBeMoved = GetStillToBeMoved(guidsForModel, listener);
+                            var stillToBeMoved = GetStillToBeMoved(leavesForModel, listener);
                             
                             if (await isCanceledWithYield())
                             {
@@ -226,7 +228,7 @@ namespace Obtevia
                                         // The leftover set is recomputed because the mover may
                                         // have moved more parts than the doors and windows
                                         // themselves.
-                                        stillToBeMoved = GetStillToBeMoved(guidsForModel, listener);
+                                        stillToBeMoved = GetStillToBeMoved(leavesForModel, listener);
                                     }
                                 }
                             }

@@ -47,7 +47,7 @@ namespace Obtevia
                         // All part changes gather in one diff, so each model receives a single
                         // ApplyModification.
                         var geomDiff = GeometryTableModifications.StartFrom(geometryTable);
-                        foreach (var part in guidsForModel)
+                        foreach (var part in CalculationUtilities.GetLeafProducts(guidsForModel, await model.GetRelationTable(), scopeFilters.GetScopeFilter(model)))
                         {
                             var geom =
                                 await geomDiff.TransformGeometry(geometryTable.GetGeometry(part), transformation);

@@ -156,6 +156,39 @@ public class BooleanProcedureTests
     }
 
     /// <summary>
+    /// A wall split into one ply is moved 3 m up with its environment adjusted, or lifted 3 m: its
+    /// ply rises 3 m (the move once moved it twice, the lift threw on the wall's missing geometry).
+    /// </summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task MovingOrLiftingASplitWallRaisesItsPlyOnce(bool lift)
+    {
+        var builder = new BoxModelBuilder();
+        var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        builder.Materials.AssignMaterialLayerSet(builder.Materials.GetOrCreateMaterialLayerSet(new LibraryDataId(Source.User, Guid.NewGuid(), default), "Set", null, default,
+            new() { new(builder.Materials.GetOrCreateMaterial(new LibraryDataId(Source.User, Guid.NewGuid(), default), "Brick", null, null, Color.White, null), 0.2) }), wall);
+        using var folder = new TempFolder();
+        Session.SetLocalTestUser();
+        try
+        {
+            var model = await OpenLocal(builder, folder, ModelAccess.Full);
+            var parts = Parts.Create(model, new[] { wall });
+            await Procs.SplitInLayers().TryExecute(new Procs.SplitInLayersInput { Parts = parts }, new ScopeFilters(), () => Task.FromResult(false));
+
+            await (lift ? Procs.LiftParts() : Procs.Move()).TryExecute(lift ? new Procs.LiftPartsInput { Parts = parts, Meter = 3 } : new Procs.MoveInput { Parts = parts,
+                Transformation = new(new IwVector3d(0, 0, 3), IwVector3d.UnitX, IwVector3d.UnitY), AdjustEnvironment = new Procs.ToggleInput(true, "") }, new ScopeFilters(), () => Task.FromResult(false));
+
+            var ply = (await model.GetRelationTable()).GetChildren(wall, new ScopeFilter()).Single();
+            Assert.Equal(3, (await (await model.GetGeometry()).GetExtents(ply)).Value.Min.z, 4);
+        }
+        finally
+        {
+            Session.Clear();
+        }
+    }
+
+    /// <summary>
     /// Pushing the top face of a 0.4 x 0.4 x 3 column up by 0.5 unites the column with the added
     /// 0.4 x 0.4 x 0.5 piece standing on that face (the native merge once gave volume 0, so the
     /// column stayed as it was).
