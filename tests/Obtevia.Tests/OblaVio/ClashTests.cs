@@ -36,4 +36,14 @@ public class ClashTests
 
         Assert.Equal(BrepClashType.Interpenetration, Boxes.At(0, 0, 0).Clash(sphere, new ClashOptions(ClashMode.Regular)).Type);
     }
+
+    /// <summary>Boxes 0.005 apart are within a soft clash distance of 0.01 (once Interpenetration:
+    /// the squared face distance was held against the linear tolerance).</summary>
+    [Fact]
+    public void BoxesAGapApartWithinTheSoftClashDistanceAreADistanceClash()
+    {
+        var gap = Boxes.At(0, 0, 0).Clash(Boxes.At(2.005, 0, 0), new ClashOptions(ClashMode.Regular, 0.01));
+
+        Assert.Equal(BrepClashType.Distance, gap.Type);
+    }
 }

@@ -390,7 +390,7 @@ public static partial class TopologyAnalysis
 
             // The search stops at the first solution within tolerance of zero. intersecting is
             // then true, and the points may not be the global minimum.
-            if (DoubleCompare.Zero(dist, tol))
+            if (DoubleCompare.Zero(dist, tol * tol))
             {
                 intersecting = true;
                 return true;
@@ -442,7 +442,7 @@ public static partial class TopologyAnalysis
                 point = pt0;
                 otherPoint = pt1;
 
-                if (!DoubleCompare.Zero(dist, tol))
+                if (!DoubleCompare.Zero(dist, tol * tol))
                     continue;
 
                 intersecting = true;
@@ -484,7 +484,7 @@ public static partial class TopologyAnalysis
                 point = pt0;
                 otherPoint = pt1;
             
-                if (!DoubleCompare.Zero(dist, tol))
+                if (!DoubleCompare.Zero(dist, tol * tol))
                     continue;
             
                 intersecting = true;
