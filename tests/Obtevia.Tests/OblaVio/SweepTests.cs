@@ -39,6 +39,23 @@ public class SweepTests
     }
 
     [Fact]
+    public void TriangleWithAnEdgeOnTheAxisRevolvesIntoACone()
+    {
+        IwVector3d a = new(0, 0, 0), b = new(1, 0, 0), c = new(0, 1, 0);
+        var triangle = new Profile2D([IwCurve.CreateLineSegment(3, true, a, b), IwCurve.CreateLineSegment(3, true, b, c),
+            IwCurve.CreateLineSegment(3, true, c, a)], true);
+
+        // The edge on the axis sweeps no face: the caps (none for a full turn), the disc and the cone.
+        foreach (var (angle, faces) in new[] { (90.0, 4), (360.0, 2) })
+        {
+            var cone = triangle.Revolve(new IwVector2d(0, 0), new IwVector2d(0, 1), angle, 1e-6);
+            Assert.Equal(faces, cone.GetFaces().Count);
+            Assert.Equal(System.Math.PI / 3 * angle / 360, ((Brep)cone).CalculateVolume(), 4);
+            Assert.Empty(((Brep)cone).ValidateWithMediumLevel());
+        }
+    }
+
+    [Fact]
     public void RectangleSweptAlongAnArcOfMoreThanAHalfTurn()
     {
         var arc = new IwCircle(IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, 0.0, 240.0, 5.0);

@@ -59,9 +59,10 @@ namespace OblaVio.Sweeping
             // The start profile runs reversed in the side faces' loops (GetSweptFace) when the
             // sweep runs against the profile normal; then the start cap keeps the profile's
             // orientation and the end cap is reversed. The sweep direction is the first swept
-            // edge's tangent at its start (the path's); its chord turns away from it on arcs of
-            // half a turn or more.
-            var firstSwept = sweptCurves.OuterLoopSweptCurves[0];
+            // edge's tangent at its start (the path's), skipping edges that collapse to a point on
+            // a revolution axis; its chord turns away from it on arcs of half a turn or more.
+            var firstSwept = sweptCurves.OuterLoopSweptCurves.FirstOrDefault(c => c.ApproximateLength(3) >= tol)
+                ?? sweptCurves.OuterLoopSweptCurves[0];
             firstSwept.Evaluate1st(firstSwept.NaturalInterval.Min, false, out _, out var sweepDirection);
             bool reverseStartProfile = sweepDirection.Dot(startProfile.Normal) < 0;
 

@@ -482,6 +482,14 @@ namespace OblaVio.Sweeping
                         additionalProfileCurve = startLoop[++i0];
                 }
                 
+                // A straight profile curve whose two ends stay in place (both swept edges collapse
+                // to points) lies on a revolution axis: it sweeps no area and bounds no face.
+                if (profileCurve is IwLine && sweptCurves[i].ApproximateLength(3) < tol && sweptCurve1.ApproximateLength(3) < tol)
+                {
+                    i++;
+                    i0++;
+                    continue;
+                }
                 var newFace = GetSweptFace(sweptCurves[i], sweptCurve1, profileCurve, additionalProfileCurve, endLoop[i], reverseStartProfile,
                 !reverseStartProfile, loopSurfaces[i], loopSurfaceOrientations[i], nextData.EdgeCache, tol);
                 if (newFace == null)
@@ -586,6 +594,9 @@ namespace OblaVio.Sweeping
                 }
             }
 
+            // A swept edge from a profile point on a revolution axis collapses to that point (an
+            // apex): the loop runs through the point without it, as the cone primitive's does.
+            edgeUses.RemoveAll(use => use.Edge.Curve.ApproximateLength(3) < tol);
             LoopInfo outerLoop = new(edgeUses, false);
             return new FaceInfo(surfaceOrientation, surface, outerLoop, []);
         }
