@@ -171,6 +171,20 @@ public class CurvesAndSurfacesTests
     }
 
     [Fact]
+    public void LineThroughACircleMeetsItTwice()
+    {
+        // Newton from the spans' middles ran off the circle's span (indefinite Hessian): 0 hits.
+        var circle = new IwCircle(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 0.0, 360.0, 5.0);
+        var line = IwCurve.CreateLineSegment(3, true, new IwVector3d(-10, 3, 0), new IwVector3d(10, 3, 0));
+        var hits = new List<IwSolution>();
+        line.GlobalCurveIntersect(line.NaturalInterval, circle, circle.NaturalInterval, 1e-7, hits);
+
+        Assert.Equal(2, hits.Count);
+        Assert.Contains(hits, h => Math.Abs(h.m_vStart[0] - 0.7) < 1e-9 && Math.Abs(h.m_vStart[1] - Math.Atan2(3, 4) * 180 / Math.PI) < 1e-7);
+        Assert.Contains(hits, h => Math.Abs(h.m_vStart[0] - 0.3) < 1e-9);
+    }
+
+    [Fact]
     public void PointDropsOntoTheOffsetOfACylinder()
     {
         // An offset surface has no spline form: the solver's cache approximates it.

@@ -157,6 +157,14 @@ public abstract partial class IwCurve
             double h12 = -a[1].Dot(b[1]);
             double h22 = b[1].LengthSquared() - r.Dot(b[2]);
             double det = h11 * h22 - h12 * h12;
+            if (my_is_minimizing(eSolverOperation) && !(h11 > 0.0 && det > 0.0))
+            {
+                // Away from a minimum the curvature terms can make the Hessian indefinite, and
+                // its step runs off to a saddle: the Gauss-Newton matrix keeps it descending.
+                h11 = a[1].LengthSquared();
+                h22 = b[1].LengthSquared();
+                det = h11 * h22 - h12 * h12;
+            }
             if (Math.Abs(g1) <= 1e-14 * (1.0 + a[1].Length()) && Math.Abs(g2) <= 1e-14 * (1.0 + b[1].Length()))
             {
                 converged = true;
