@@ -185,6 +185,26 @@ public class CurvesAndSurfacesTests
     }
 
     [Fact]
+    public void PlaneAcrossASplineCylinderGivesUVCurvesOnTheEllipse()
+    {
+        // Only the 3D cubics were checked: the UV curve stood 5.5e-5 off by the knot at u = 180.
+        IwSurface cylinder = new IwCylinder(new IwVector3d(0, 0, -10), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 2.0, 0.0, 360.0, 20.0).GetSplineRepresentation();
+        var plane = new IwPlane(IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, Math.Cos(Math.PI / 6), Math.Sin(Math.PI / 6)), new IwVector2d(1, 1),
+            new IwExtent2d(new IwVector2d(-20, -20), new IwVector2d(20, 20)));
+        var curves = new List<IwCurve>();
+        var uvCurves = new List<IwCurve>();
+        plane.GlobalSurfaceIntersect(plane.NaturalUVDomain, cylinder, cylinder.NaturalUVDomain, new[] { true, true }, 1e-6, null, curves, new List<IwCurve>(), uvCurves);
+
+        IwCurve curve = Assert.Single(curves), uv = Assert.Single(uvCurves);
+        for (double s = 0.0; s <= 1.0; s += 0.005)
+        {
+            uv.EvaluatePoint(uv.NaturalInterval.Evaluate(s), out IwVector2d p);
+            curve.DropPoint(cylinder.EvaluatePoint(p), IwMath.DoubleMax, out _, out _, out double d);
+            Assert.True(d < 2e-6, $"{d} at {p}");
+        }
+    }
+
+    [Fact]
     public void PointDropsOntoTheOffsetOfACylinder()
     {
         // An offset surface has no spline form: the solver's cache approximates it.

@@ -570,7 +570,17 @@ namespace Teltazo.SolidsSharp.BrepOperations
 				return double.MaxValue;
 			}
 			IwVector3d vTrue = m_cpSurface[0].EvaluatePoint(new IwVector2d(sSolution.m_vStart[0], sSolution.m_vStart[1]));
-			return vTrue.DistanceBetween(vMid);
+			double dDeviation = vTrue.DistanceBetween(vMid);
+			// The UV cubics (FlushPiece) must meet the curve as well, on each surface the span
+			// does not cross a seam of.
+			int lJump = SeamJumpSurface(rFrom, rTo);
+			for (int i = 0; i < 2; i++)
+			{
+				IwVector2d vUVMid = (rFrom.m_vUVCurvePV[i, 0] + rTo.m_vUVCurvePV[i, 0]) * 0.5 + (rFrom.m_vUVCurvePV[i, 1] - rTo.m_vUVCurvePV[i, 1]) * (dLength / 8.0);
+				if (i != lJump)
+					dDeviation = Math.Max(dDeviation, m_cpSurface[i].EvaluatePoint(vUVMid).DistanceBetween(vTrue));
+			}
+			return dDeviation;
 		}
 
 		/// <summary>
