@@ -1,6 +1,9 @@
 using System;
 using OblaVio.BrepAnalysis;
+using OblaVio.BrepVariants;
+using OblaVio.Creation;
 using OblaVio.Filleting;
+using Teltazo.SolidsSharp.Core;
 
 namespace Obtevia.Tests.OblaVio;
 
@@ -16,5 +19,17 @@ public class FilletTests
         var filleted = Boxes.At(0, 0, 0).FilletEdges([0], 0.5);
 
         Assert.Equal(8 - 0.25 * (1 - Math.PI / 4) * 2, filleted.CalculateVolume(), 4);
+    }
+
+    /// <summary>
+    /// Edge 1 (y = 3, z = 2) of a 4 x 3 x 2 box: at the end face x = 4 the rounded face's boundary
+    /// arc overlaps the plane/cylinder circle up to the circle's seam (270..360).
+    /// </summary>
+    [Fact]
+    public void FilletOfAnEdgeWhoseEndArcReachesTheCircleSeam()
+    {
+        Brep box = PrimitiveCreation.CreateShearedBox(4, 3, 2, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
+
+        Assert.Equal(24 - 0.25 * (1 - Math.PI / 4) * 4, box.FilletEdges([1], 0.5).CalculateVolume(), 4);
     }
 }

@@ -203,7 +203,8 @@ namespace Teltazo.SolidsSharp.Curve
 
         /// <summary>
         /// Moves a run end (slot 0 on the curve, 1 on the other) onto the end point of the other
-        /// curve within four tolerances of it, where that end point lies on the curve.
+        /// curve within four tolerances of it, where that end point lies on the curve (on the run's
+        /// side of a closed curve's seam).
         /// </summary>
         private static void my_snap_to_other_end(IwCurve curve, in IwExtent1d interval, IwCurve other, in IwExtent1d otherInterval,
             double tolerance, ref IwSolutionEnd end)
@@ -217,6 +218,9 @@ namespace Teltazo.SolidsSharp.Curve
                 curve.DropPoint(interval, otherPoint, null, tolerance, null, out bool success, out double parameter, out double distance);
                 if (success && distance <= tolerance)
                 {
+                    // On a curve closed over the interval the drop may land on the seam's far side.
+                    if (curve.IsClosed(interval) && Math.Abs(parameter - end[0]) > 0.5 * interval.Length)
+                        parameter += parameter < end[0] ? interval.Length : -interval.Length;
                     end[0] = parameter;
                     end[1] = otherEnd;
                 }
