@@ -10,7 +10,7 @@ namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
 /// Job 28: a 2 x 1 rectangle swept 3 along a line gives a 6 volume prism; a unit square two away
-/// from the axis revolved by a quarter turn gives pi (2 pi times its centre's distance, over 4).
+/// from the axis (on either side) revolved by a quarter turn gives pi (2 pi times its centre's distance, over 4).
 /// Along an arc the volume is the profile area times the arc length (Pappus); along a slanted
 /// line it is the area times the height. A prism, the ring and the arc sweep validate without defects.
 /// </summary>
@@ -32,10 +32,14 @@ public class SweepTests
     [Fact]
     public void SquareRevolvedAQuarterTurnAboutAnAxis()
     {
-        var ring = ProfileCreation.CreateRectangle(1, 1).Revolve(new IwVector2d(-2, 0), new IwVector2d(0, 1), 90, 1e-6);
+        // The axis on either side: the side faces' normals turn with the side of the generator.
+        foreach (var axisX in new[] { -2.0, 2.0 })
+        {
+            var ring = ProfileCreation.CreateRectangle(1, 1).Revolve(new IwVector2d(axisX, 0), new IwVector2d(0, 1), 90, 1e-6);
 
-        Assert.Equal(System.Math.PI, ((Brep)ring).CalculateVolume(), 4);
-        Assert.Empty(((Brep)ring).ValidateWithMediumLevel());
+            Assert.Equal(System.Math.PI, ((Brep)ring).CalculateVolume(), 4);
+            Assert.Empty(((Brep)ring).ValidateWithMediumLevel());
+        }
     }
 
     [Fact]

@@ -473,6 +473,13 @@ namespace Teltazo.SolidsSharp.Surface
             // Tangent of the generator at parameter v; vFromLeft picks the side at a knot or
             // boundary.
             m_pGenCurve.Evaluate1st(uv.y, vFromLeft, out IwVector3d tangVec2Pt, out IwVector3d tangVec2);
+            // The angle tangent is Z x (the point's offset from the axis): it turns round for a
+            // generator on the negative X side. A point on the axis takes its generator's side.
+            double side = (tangVec2Pt - m_vPosition.Origin).Dot(m_vPosition.XAxis);
+            if (DoubleCompare.Zero(side, 1e-10)) {
+                side = (m_pGenCurve.EvaluatePoint3d((GetGeneratorStartParam() + GetGeneratorEndParam()) / 2) - m_vPosition.Origin).Dot(m_vPosition.XAxis);
+            }
+            if (side < 0) { tangVec1 = -tangVec1; }
             // Rotates the generator tangent to the same angle as the point.
             tangVec2 = IwAxis2Placement.Rotation(uv.x, m_vPosition.ZAxis).TransformVector(tangVec2);
 
