@@ -1,6 +1,7 @@
 using System;
 using OblaVio.BrepAnalysis;
 using OblaVio.Booleans;
+using OblaVio.BrepVariants;
 using OblaVio.Creation;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.BrepOperations;
@@ -40,5 +41,21 @@ public class BooleanTests
 
         Assert.True(result.IsManifoldSolid());
         Assert.Equal(volumeOverPi * Math.PI, result.CalculateVolume(1e-6), 3);
+    }
+
+    /// <summary>A unit sphere about (3.5, 2, 2) pokes through the face x = 4 of the box [0,4]^3, its seam
+    /// across that face: a cap of height 0.5, pi h^2 (3 - h) / 3 = 0.654498, lies outside.</summary>
+    [Theory]
+    [InlineData(IwBooleanOperationType.Union, 64.654498)]
+    [InlineData(IwBooleanOperationType.Intersection, 3.534292)]
+    [InlineData(IwBooleanOperationType.Difference, 60.465708)]
+    public void ASpherePokingThroughABoxFaceAcrossItsSeam(IwBooleanOperationType operation, double volume)
+    {
+        IwBrep sphere = PrimitiveCreation.CreateSphere(1);
+        sphere.Transform(new IwAxis2Placement(new IwVector3d(3.5, 2, 2), IwVector3d.UnitX, IwVector3d.UnitY));
+
+        IwBrep result = BooleanOperations.DoBoolean(Boxes.At(0, 0, 0, 4).GetRegularBrep(false), sphere, operation);
+
+        Assert.Equal(volume, result.CalculateVolume(1e-6), 4);
     }
 }

@@ -184,10 +184,14 @@ namespace Teltazo.SolidsSharp.Brep
             int lCrossings = 0;
             bool bHasCurves = false;
             using var pointsCheckout = ObjectPool.CheckoutList<IwVector2d>(64, out var aPoints);
+            bool bPoleVertex = false, bAroundPeriod = false;
+            double dPeriod = (bPeriodicInU ? Surface.PeriodicUVDomain.UPeriod : Surface.PeriodicUVDomain.VPeriod) ?? 0.0;
             foreach (var pLoopuse in EnumerateUpwardLoopuses())
             {
                 if (pLoopuse.IsVertexLoopuse())
                     continue;
+                IwVector2d? vFirst = null, vLast = null;
+                double dTravel = 0.0;
                 foreach (var pEdgeuse in pLoopuse.EnumerateEdgeuses())
                 {
                     IwCurve pUVCurve = pEdgeuse.UVTrimCurve;
@@ -204,37 +208,55 @@ namespace Teltazo.SolidsSharp.Brep
                         aPoints.Add(vPt);
                     }
                     for (int i = 0; i < lSegments; i++)
-                    {
-                        IwVector2d a = aPoints[i], b = aPoints[i + 1];
-                        if (bPeriodicInU)
-                        {
-                            if ((a.x > vRay.x) == (b.x > vRay.x))
-                                continue;
-                            double dV = a.y + (vRay.x - a.x) * (b.y - a.y) / (b.x - a.x);
-                            if (dV > vRay.y)
-                                lCrossings++;
-                        }
-                        else
-                        {
-                            if ((a.y > vRay.y) == (b.y > vRay.y))
-                                continue;
-                            double dU = a.x + (vRay.y - a.y) * (b.x - a.x) / (b.y - a.y);
-                            if (dU > vRay.x)
-                                lCrossings++;
-                        }
-                    }
+                        my_count_crossing(aPoints[i], aPoints[i + 1], vRay, bPeriodicInU, ref lCrossings);
+                    bool bSame = pEdgeuse.Orientation != IwOrientationType.OppositeOrientation;
+                    my_count_pole_gap(vLast, bSame ? aPoints[0] : aPoints[lSegments], vRay, bPeriodicInU, ref lCrossings, ref bPoleVertex);
+                    vFirst ??= bSame ? aPoints[0] : aPoints[lSegments];
+                    vLast = bSame ? aPoints[lSegments] : aPoints[0];
+                    IwVector2d vStep = (aPoints[lSegments] - aPoints[0]) * (bSame ? 1.0 : -1.0);
+                    dTravel += bPeriodicInU ? vStep.x : vStep.y;
                 }
+                my_count_pole_gap(vLast, vFirst, vRay, bPeriodicInU, ref lCrossings, ref bPoleVertex);
+                bAroundPeriod |= dPeriod > 0.0 && Math.Abs(dTravel) > 0.5 * dPeriod;
             }
             // A face without trim curves covers its whole domain.
             if (!bHasCurves)
                 return UVDomain.ContainsPoint2d(crUV, 1e-9 * (1.0 + UVDomain.DiagonalVector.Length()));
             // On a surface closed around its period, a far side of the face's domain that shrinks
             // to a point (a sphere's pole, a cone's apex) bounds the face like a loop running once
-            // around, with no trim curve of its own: the ray ending there crosses it.
+            // around, with no trim curve of its own, when the face has a loop around the period:
+            // the ray ending there crosses it. Where the loops reach that point, its stretches
+            // between their trim curves were counted above.
             var vRayEnd = bPeriodicInU ? new IwVector2d(crUV.x, UVDomain.Max.y) : new IwVector2d(UVDomain.Max.x, crUV.y);
-            if ((bPeriodicInU || Surface.PeriodicUVDomain.IsPeriodicV) && Surface.IsSingularity(vRayEnd, Tolerance, out _))
+            if (!bPoleVertex && bAroundPeriod && Surface.IsSingularity(vRayEnd, Tolerance, out _))
                 lCrossings++;
             return (lCrossings & 1) == 1;
+        }
+
+        private static void my_count_crossing(IwVector2d a, IwVector2d b, IwVector2d vRay, bool bPeriodicInU, ref int rlCrossings)
+        {
+            if (bPeriodicInU)
+            {
+                if ((a.x > vRay.x) != (b.x > vRay.x) && a.y + (vRay.x - a.x) * (b.y - a.y) / (b.x - a.x) > vRay.y)
+                    rlCrossings++;
+            }
+            else if ((a.y > vRay.y) != (b.y > vRay.y) && a.x + (vRay.y - a.y) * (b.x - a.x) / (b.y - a.y) > vRay.x)
+                rlCrossings++;
+        }
+
+        /// <summary>
+        /// A loop passing through a singular point (a pole) runs in UV along the singular side of
+        /// the domain between its trim curves ending there: that stretch is counted as a boundary.
+        /// </summary>
+        private void my_count_pole_gap(IwVector2d? vFrom, IwVector2d? vTo, IwVector2d vRay, bool bPeriodicInU,
+            ref int rlCrossings, ref bool rbPoleVertex)
+        {
+            if (vFrom is not IwVector2d a || vTo is not IwVector2d b || a.DistanceBetween(b) <= 1e-9 * (1.0 + UVDomain.DiagonalVector.Length()) ||
+                !Surface.IsSingularity(a, Tolerance, out _) || !Surface.IsSingularity(b, Tolerance, out _))
+                return;
+            double dTol = 1e-9 * (1.0 + UVDomain.DiagonalVector.Length());
+            rbPoleVertex |= (bPeriodicInU ? UVDomain.Max.y - a.y : UVDomain.Max.x - a.x) <= dTol;
+            my_count_crossing(a, b, vRay, bPeriodicInU, ref rlCrossings);
         }
     }
 }

@@ -166,10 +166,12 @@ namespace Teltazo.SolidsSharp.Brep
                     {
                         if (vMid.DistanceBetween(vOtherSide) <= dJoinTolerance)
                         {
+                            // Back toward its own trim curve when the unwrapping moved it onto the first side.
+                            IwVector2d vOwnMid = (vPieceStart + vPieceEnd) * 0.5;
                             if (dUPeriod > 0.0 && Math.Abs(vPieceEnd.x - vPieceStart.x) <= dJoinTolerance)
-                                vShift.x += dUPeriod;
+                                vShift.x += vOwnMid.x < vMid.x - dJoinTolerance ? -dUPeriod : dUPeriod;
                             else if (dVPeriod > 0.0)
-                                vShift.y += dVPeriod;
+                                vShift.y += vOwnMid.y < vMid.y - dJoinTolerance ? -dVPeriod : dVPeriod;
                             bSeamShifted = true;
                         }
                     }
