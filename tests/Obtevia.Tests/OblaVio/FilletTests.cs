@@ -3,6 +3,7 @@ using OblaVio.BrepAnalysis;
 using OblaVio.BrepVariants;
 using OblaVio.Creation;
 using OblaVio.Filleting;
+using OblaVio.Transformations;
 using Teltazo.SolidsSharp.Core;
 
 namespace Obtevia.Tests.OblaVio;
@@ -31,5 +32,18 @@ public class FilletTests
         Brep box = PrimitiveCreation.CreateShearedBox(4, 3, 2, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
 
         Assert.Equal(24 - 0.25 * (1 - Math.PI / 4) * 4, box.FilletEdges([1], 0.5).CalculateVolume(), 4);
+    }
+
+    /// <summary>
+    /// Edge 9 of the box rotated 30 degrees about z: the rounded face's end arc overlaps the circle
+    /// across its seam (330..360 and 0..60), one overlap that must not be split at the seam.
+    /// </summary>
+    [Fact]
+    public void FilletOfAnEdgeWhoseEndArcRunsAcrossTheCircleSeam()
+    {
+        double c = Math.Cos(Math.PI / 6), s = Math.Sin(Math.PI / 6);
+        var box = Boxes.At(0, 0, 0).GetTransformedClone(new TransformSRT(IwVector3d.Zero, new IwVector3d(c, s, 0), new IwVector3d(-s, c, 0)));
+
+        Assert.Equal(8 - 0.25 * (1 - Math.PI / 4) * 2, box.FilletEdges([9], 0.5).CalculateVolume(), 4);
     }
 }

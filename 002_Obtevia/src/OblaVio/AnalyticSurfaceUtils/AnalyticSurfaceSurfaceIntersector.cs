@@ -281,6 +281,11 @@ namespace OblaVio.AnalyticSurfaceUtils
             using (ObjectPool.CheckoutList(4, out List<IwSolution> solutions))
             {
                 testCurve.GlobalCurveIntersect(testCurve.NaturalInterval, isoCurve, isoCurve.NaturalInterval, tol, solutions);
+                // On a closed curve, one overlap starting at the seam and another ending there are
+                // one overlap across the seam: its seam ends are no split points.
+                IwExtent1d ivl = testCurve.NaturalInterval;
+                bool acrossSeam = testCurve.IsClosed() && solutions.Exists(s => s.m_eSolutionType == IwSolutionType.RangeOfValues && s.m_vStart[0].Equal(ivl.Min, 1e-10)) &&
+                    solutions.Exists(s => s.m_eSolutionType == IwSolutionType.RangeOfValues && s.m_vEnd[0].Equal(ivl.Max, 1e-10));
                 foreach (IwSolution solution in solutions)
                 {
                     if (solution.m_eSolutionType == IwSolutionType.SingleValue)
@@ -289,8 +294,8 @@ namespace OblaVio.AnalyticSurfaceUtils
                     }
                     else if (solution.m_eSolutionType == IwSolutionType.RangeOfValues)
                     {
-                        splitPrms.Add(solution.m_vStart[0]);
-                        splitPrms.Add(solution.m_vEnd[0]);
+                        if (!acrossSeam || !solution.m_vStart[0].Equal(ivl.Min, 1e-10)) splitPrms.Add(solution.m_vStart[0]);
+                        if (!acrossSeam || !solution.m_vEnd[0].Equal(ivl.Max, 1e-10)) splitPrms.Add(solution.m_vEnd[0]);
                     }
                 }
             }
