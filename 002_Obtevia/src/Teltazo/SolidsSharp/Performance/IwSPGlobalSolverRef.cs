@@ -54,6 +54,15 @@ namespace Teltazo.SolidsSharp.Performance
         if (!my_is_inside_trim(nodeRef, s.m_vStart[0], s.m_vStart[1]))
           continue;
         IwSolution solution = s;
+        // Newton does not clamp a periodic parameter, so an answer that ran past the domain is
+        // wrapped back by the period (e.g. u = -360 or 720 on a sphere is u = 0).
+        var uv = new IwVector2d(s.m_vStart[0], s.m_vStart[1]);
+        if (!m_crUVDomain.ContainsPoint2d(uv))
+        {
+          uv = cache.Surface.PeriodicUVDomain.NormalizePoint(uv);
+          solution.m_vStart[0] = uv.x;
+          solution.m_vStart[1] = uv.y;
+        }
         solution.m_eSolutionType = IwSolutionType.SingleValue;
         solution.m_lNumVariables = 2;
         solution.m_lNumObjects = 1;
