@@ -80,7 +80,8 @@ namespace Obtevia
             {
                 int maxVertexPerMergedNode = numVertex / MergeAtPureLodNodeChildCount;
                 var newRootNode = LodNode.Create(maxVertexPerMergedNode, new[] { rootNode }, true);
-                if (newRootNode == null)
+                // A mesh that halving cannot bring down (it vanishes at once) ends the loop.
+                if (newRootNode == null || await newRootNode.MeshData.GetComplexity() >= numVertex)
                     break;
                 rootNode = newRootNode;
                 numVertex = await rootNode.MeshData.GetComplexity();

@@ -67,4 +67,24 @@ public class DerivedDataTests
 
         Assert.True(new FileInfo(storage.GetFullPath(StoragePaths.GeometryMeshes("v"))).Length > 0);
     }
+
+    /// <summary>
+    /// The LOD root of 120 columns (1440 triangles) cannot be halved below 1024 (the boxes vanish
+    /// at once); the root reduction stops instead of wrapping the root again forever.
+    /// </summary>
+    [Fact]
+    public async Task DerivedDataIsWrittenForAGridOf120Columns()
+    {
+        var builder = new BoxModelBuilder();
+        for (var i = 0; i < 120; i++)
+            await builder.AddBox(IfcObjectDefinitionEnum.IfcColumn, "Column", 0.3, 0.3, 3, new IwVector3d(i % 20 * 2.0, i / 20 * 2.0, 1.5));
+        using var folder = new TempFolder();
+        var storage = new DiskDataStorage(folder.Path);
+        Assert.True(await storage.Initialize());
+
+        var save = Task.Run(() => ModelSerialization.SaveDerivedData(storage, DataProvider.For(folder.Path), builder.Build(), "v", new RelativePaths("v")));
+        Assert.Same(save, await Task.WhenAny(save, Task.Delay(60000)));
+        await storage.AwaitAllStagedWrites();
+        Assert.True(new FileInfo(storage.GetFullPath(StoragePaths.LodTree("v"))).Length > 0);
+    }
 }
