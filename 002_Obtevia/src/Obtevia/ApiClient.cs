@@ -478,11 +478,12 @@ namespace Obtevia
         }
 
         /// <summary>
-        /// Restores the padding that base64url drops: length 6 gets "==" and length 7 gets "=". A
-        /// length of 1 modulo 4 is left as is and makes FromBase64String throw.
+        /// Turns base64url into base64 and restores the padding it drops: length 6 gets "==" and
+        /// length 7 gets "=". A length of 1 modulo 4 is left as is and makes FromBase64String throw.
         /// </summary>
         private static byte[] ParseBase64WithoutPadding(string base64)
         {
+            base64 = base64.Replace('-', '+').Replace('_', '/');
             switch (base64.Length % 4)
             {
                 case 2: base64 += "=="; break;

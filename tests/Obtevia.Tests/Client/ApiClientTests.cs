@@ -77,5 +77,31 @@ namespace Obtevia.Tests.Client
             var orphan = new VersionInfo("orphan", "Edit", VersionVisibility.ePersonal, VersionState.OnlyModifications, "unknown", null, "local-user", DateTime.UtcNow);
             Assert.Equal(ApiError.InvalidVersion, (await Assert.ThrowsAsync<ApiException>(() => ApiClient.Save(dbInfo, orphan, new ModelModifications()))).Error);
         }
+
+        /// <summary>
+        /// A JWT payload is base64url: a name like "Jürgen Groß" encodes with '_'.
+        /// </summary>
+        [Fact]
+        public void EmailIsReadFromABase64UrlPayload()
+        {
+            var payload = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"name\":\"Jürgen Groß\",\"email\":\"x@localhost\"}")).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            Assert.Equal("x@localhost", ApiClient.GetEmailFromJwt("e30." + payload + ".c2ln"));
+        }
+
+        /// <summary>
+        /// A cancelled upload ends AwaitAllStagedWrites quietly (the add-in's cancel) and stores nothing.
+        /// </summary>
+        [Fact]
+        public async Task CancelledStagedUploadEndsQuietly()
+        {
+            await SignIn(AuthMode.Mandatory);
+            var project = (await ApiClient.ListProjects()).First(p => p.CanCreateModels());
+            var model = await ApiClient.CreateModel(project.Id, new CreateModelProperties { Name = "Cancelled" });
+            var storage = new S3Storage(new StorageUri(model.StorageUrl));
+            storage.StageDataForWrite("Versions/v1/a.bin", new byte[] { 1 });
+            storage.Cancel();
+            await storage.AwaitAllStagedWrites();
+            await Assert.ThrowsAsync<ArgumentException>(() => new HttpClientDataProvider(model.StorageUrl).GetDataByteArray("Versions/v1/a.bin"));
+        }
     }
 }
