@@ -136,7 +136,7 @@ namespace Obtevia
                 await UploadInBatches();
                 Console.WriteLine($"Uploaded {_finishedWrites} files. ");
             }
-            catch (TaskCanceledException)
+            catch (OperationCanceledException)
             {
                 Console.WriteLine("Upload was cancelled. ");
             }
