@@ -1,3 +1,4 @@
+using OblaVio.BrepVariants;
 using OblaVio.ClashDetection;
 using OblaVio.Creation;
 using Teltazo.SolidsSharp.Core;
@@ -45,5 +46,30 @@ public class ClashTests
         var gap = Boxes.At(0, 0, 0).Clash(Boxes.At(2.005, 0, 0), new ClashOptions(ClashMode.Regular, 0.01));
 
         Assert.Equal(BrepClashType.Distance, gap.Type);
+    }
+
+    /// <summary>Polygon boxes meeting at a face, part of a face, an edge or a vertex touch (once
+    /// Interpenetration: a direction along a face of the other box counted as going into it).</summary>
+    [Fact]
+    public void PolyBoxesMeetingAtAFaceEdgeOrVertexTouch()
+    {
+        static Brep PolyBox(double x, double y, double z)
+        {
+            var box = PrimitiveCreation.CreatePolyBox(2, 2, 2);
+            box.Transform(new IwAxis2Placement(new IwVector3d(x + 1, y + 1, z + 1), IwVector3d.UnitX, IwVector3d.UnitY), new IwVector3d(1, 1, 1));
+            return box;
+        }
+
+        foreach (var (x, y, z) in new[] { (2.0, 0.0, 0.0), (2.0, 1.0, 1.0), (2.0, 2.0, 0.0), (2.0, 2.0, 2.0) })
+            Assert.Equal(BrepClashType.Touch, PolyBox(0, 0, 0).Clash(PolyBox(x, y, z), new ClashOptions(ClashMode.Regular)).Type);
+    }
+
+    /// <summary>Exact boxes meeting at a face, an edge or a vertex touch (once Interpenetration:
+    /// exact faces at distance zero always intersected).</summary>
+    [Fact]
+    public void ExactBoxesMeetingAtAFaceEdgeOrVertexTouch()
+    {
+        foreach (var (x, y, z) in new[] { (2.0, 0.0, 0.0), (2.0, 2.0, 0.0), (2.0, 2.0, 2.0) })
+            Assert.Equal(BrepClashType.Touch, Boxes.At(0, 0, 0).Clash(Boxes.At(x, y, z), new ClashOptions(ClashMode.Regular)).Type);
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Polygon;
-using OblaVio.PointHits;
+using OblaVio.BrepAnalysis;
 
 namespace OblaVio.ClashDetection
 {
@@ -10,8 +10,8 @@ namespace OblaVio.ClashDetection
     {
         /// <summary>
         /// True when the direction, taken from the vertex, points into the material of the vertex's
-        /// polygon brep: a point a short step along it from the vertex lies inside the solid (a
-        /// ray from it crosses the brep's faces an odd number of times).
+        /// polygon brep: a point a short step along it from the vertex lies inside the solid, not
+        /// on its boundary.
         /// </summary>
         private static bool IsVectorInsideVertex(IwPolyVertex vertex, IwVector3d direction)
         {
@@ -21,11 +21,8 @@ namespace OblaVio.ClashDetection
                 .DefaultIfEmpty(1.0).Min();
             var step = 1e-3 * shortestEdge;
             var probe = vertex.Point + step * direction.Normalize();
-            // A ray off the coordinate axes keeps clear of the edges of axis-aligned models.
-            var rayDirection = new IwVector3d(0.5773, 0.5771, 0.5779).Normalize();
-            var brep = vertex.PolyBrep;
-            var crossings = brep.EnumerateFaces().CountRayPenetrations(probe, rayDirection, 0, brep.Tolerance);
-            return crossings % 2 != 0;
+            // A probe on the boundary (the direction runs along a face of the solid) is not inside.
+            return vertex.PolyBrep.IsPointInsideBrep(probe, 0, false, out _);
         }
 
         /// <summary>
@@ -64,7 +61,9 @@ namespace OblaVio.ClashDetection
             // inward direction, and the other arc otherwise.
             bool counterclockwise = Angle(b1, inward) <= toB2;
             var toV = Angle(b1, v);
-            return counterclockwise ? toV <= toB2 : toV >= toB2 || toV == 0;
+            // A direction along either face (within 0.01 degrees, as in the face tests) is not inside.
+            const double tol = 0.01 * Math.PI / 180;
+            return counterclockwise ? toV > tol && toV < toB2 - tol : toV > toB2 + tol && toV < 2 * Math.PI - tol;
         }
 
         /// <summary>

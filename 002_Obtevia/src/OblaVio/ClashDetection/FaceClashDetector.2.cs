@@ -1,5 +1,9 @@
+using System.Linq;
+using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Curve;
+using OblaVio.Booleans;
 
 namespace OblaVio.ClashDetection;
 
@@ -28,6 +32,25 @@ public partial class FaceClashDetector
         if (!IsOnFace(classOnA.PointClass) || !IsOnFace(classOnB.PointClass))
             return false;
         return FillSolution(param, classOnA, classOnB, ref solution, ref segment);
+    }
+
+    /// <summary>
+    /// Two exact faces cross when a curve of their intersection runs through the interior of
+    /// both (its midpoint is inside each face, off its edges and vertices).
+    /// </summary>
+    private static bool FacesCross(IwFace faceA, IwFace faceB, double tol)
+    {
+        var curves = BooleanOperations.IntersectFaces(faceA, faceB, tol, 15.0);
+        return curves == null || curves.Any(c => IsInsideFace(faceA, c.Item1) && IsInsideFace(faceB, c.Item1));
+
+        static bool IsInsideFace(IwFace face, IwCurve curve)
+        {
+            var uv = face.Surface.DropPoint(curve.EvaluatePoint(curve.NaturalInterval.Mid), face.Tolerance);
+            var pointClass = new IwPointClass();
+            if (uv.HasValue)
+                face.PointClassify(uv.Value, true, true, ref pointClass);
+            return pointClass.PointClass == IwPointClassType.Face;
+        }
     }
 
     private static bool IsOnFaceOrEdge(IwPolyPointClassType type) =>
