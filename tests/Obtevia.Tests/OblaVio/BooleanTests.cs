@@ -44,15 +44,18 @@ public class BooleanTests
     }
 
     /// <summary>A unit sphere about (3.5, 2, 2) pokes through the face x = 4 of the box [0,4]^3, its seam
-    /// across that face: a cap of height 0.5, pi h^2 (3 - h) / 3 = 0.654498, lies outside.</summary>
+    /// across that face: a cap of height 0.5, pi h^2 (3 - h) / 3 = 0.654498, lies outside. About (4, 2, 2)
+    /// the face cuts it through both poles into hemispheres of 2 pi / 3.</summary>
     [Theory]
-    [InlineData(IwBooleanOperationType.Union, 64.654498)]
-    [InlineData(IwBooleanOperationType.Intersection, 3.534292)]
-    [InlineData(IwBooleanOperationType.Difference, 60.465708)]
-    public void ASpherePokingThroughABoxFaceAcrossItsSeam(IwBooleanOperationType operation, double volume)
+    [InlineData(IwBooleanOperationType.Union, 3.5, 64.654498)]
+    [InlineData(IwBooleanOperationType.Intersection, 3.5, 3.534292)]
+    [InlineData(IwBooleanOperationType.Difference, 3.5, 60.465708)]
+    [InlineData(IwBooleanOperationType.Intersection, 4, 2.094395)]
+    [InlineData(IwBooleanOperationType.Difference, 4, 61.905605)]
+    public void ASpherePokingThroughABoxFaceAcrossItsSeam(IwBooleanOperationType operation, double x, double volume)
     {
         IwBrep sphere = PrimitiveCreation.CreateSphere(1);
-        sphere.Transform(new IwAxis2Placement(new IwVector3d(3.5, 2, 2), IwVector3d.UnitX, IwVector3d.UnitY));
+        sphere.Transform(new IwAxis2Placement(new IwVector3d(x, 2, 2), IwVector3d.UnitX, IwVector3d.UnitY));
 
         IwBrep result = BooleanOperations.DoBoolean(Boxes.At(0, 0, 0, 4).GetRegularBrep(false), sphere, operation);
 

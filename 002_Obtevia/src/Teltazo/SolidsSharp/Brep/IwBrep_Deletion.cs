@@ -5,6 +5,7 @@ using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Performance;
 using Teltazo.SolidsSharp.Surface;
+using OblaVio.BrepAnalysis;
 
 namespace Teltazo.SolidsSharp.Brep
 {
@@ -769,8 +770,9 @@ namespace Teltazo.SolidsSharp.Brep
 				}
 
 				// Four uses at a vertex with two distinct manifold edges means each of the two
-				// faces contributes one pair of uses.
-				if (pVertex.VertexuseList.Count == 4 && edge1.IsManifold() && edge2.IsManifold() && edge1 != edge2)
+				// faces contributes one pair of uses. A pole of a face's surface stays (as in
+				// RemoveTopologicalEdgesAndVertices): no one UV curve runs through it.
+				if (pVertex.VertexuseList.Count == 4 && edge1.IsManifold() && edge2.IsManifold() && edge1 != edge2 && !pVertex.IsSingularVertex())
 				{
 					var len1 = edge1.Curve.ApproximateLength(edge1.Interval, 5);
 					var len2 = edge2.Curve.ApproximateLength(edge2.Interval, 5);
