@@ -69,6 +69,18 @@ public class LocalOperationTests
     private static Brep OblongBox() =>
         PrimitiveCreation.CreateShearedBox(4, 3, 2, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
 
+    /// <summary>
+    /// The bottom disc (face 1) of a cylinder r 1, h 2 out by 0.5: its edge's vent across the
+    /// cylinder's seam has no other face, which threw in VentSurfaceCreation.GeneralVentSurface.
+    /// </summary>
+    [Fact]
+    public async Task OffsetTheCapOfACylinder()
+    {
+        var moved = await new Brep(PrimitiveCreation.CreateCylinder(2, 1)).OffsetFaces(new List<int> { 1 }, 0.5, () => Task.FromResult(false));
+
+        Assert.Equal(System.Math.PI * 2.5, moved.CalculateVolume(), 4);
+    }
+
     [Fact]
     public void DirectOffsetOfAPlanarFace()
     {

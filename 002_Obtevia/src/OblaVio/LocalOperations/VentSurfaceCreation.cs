@@ -92,7 +92,8 @@ namespace OblaVio.LocalOperations
                                       {
                                           var fNew = face.Tolerance;
                                           var p2 = face.Surface.ClosestPoint(x, out var uv, ref fNew);
-                                          var d = edge.GetOtherFace(face).Surface
+                                          // A lamina or seam edge has the face itself on its other side.
+                                          var d = (edge.GetOtherFace(face) ?? face).Surface
                                                       .ClosestPoint(x, out var uv2, ref fNew);
 
                                           var normal = x.NormalToSurface(edge, face);
