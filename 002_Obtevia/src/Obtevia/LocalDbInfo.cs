@@ -140,12 +140,12 @@ namespace Obtevia
 
         private async Task Unpack(VersionInfo userVersion)
         {
-            // The unpacked copy is a new personal version whose personal parent is the packed one.
-            var unpackedVersion = CreateNewVersion(VersionVisibility.ePersonal, "Unpacking " + userVersion.Id, userVersion.PublicParentId, userVersion.Id);
+            // The full model is written under the packed version's own id (beside its
+            // Modifications.bin), which then leaves OnlyModifications.
             var (model, version) = await LoadModelAndLastFullVersion(userVersion);
             // Saved relative to the last full version the model was rebuilt from.
-            await ModelSerialization.Save(model, _storage, _dataProvider, unpackedVersion.Id, version.Id);
-            await AddToVersionDb(unpackedVersion, newState: VersionState.Full);
+            await ModelSerialization.Save(model, _storage, _dataProvider, userVersion.Id, version.Id);
+            await ChangeVersionStateInDb(userVersion.Id, VersionState.Full);
         }
 
         public override async Task<VersionInfo> Publish(string message)
