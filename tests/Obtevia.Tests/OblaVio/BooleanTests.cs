@@ -61,4 +61,20 @@ public class BooleanTests
 
         Assert.Equal(volume, result.CalculateVolume(1e-6), 4);
     }
+
+    /// <summary>The cylinder r 1.5, z 0..2 has its seam on (1.5, 0, z), in the face y = 0 of the box
+    /// [0,2] x [y, y+2] x [0.5,1.5]: a quarter cylinder of 2.25 pi / 4 = 1.767146 lies in the box.</summary>
+    [Theory]
+    [InlineData(IwBooleanOperationType.Intersection, 0, 1.767146)]
+    [InlineData(IwBooleanOperationType.Difference, 0, 2.232854)]
+    [InlineData(IwBooleanOperationType.Union, -2, 16.370021)]
+    [InlineData(IwBooleanOperationType.Intersection, -2, 1.767146)]
+    public void ACylinderWhoseSeamLiesInABoxFace(IwBooleanOperationType operation, double y, double volume)
+    {
+        IwBrep box = PrimitiveCreation.CreateShearedBox(2, 2, 1, new IwVector3d(0, y, 0.5), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
+
+        IwBrep result = BooleanOperations.DoBoolean(box, PrimitiveCreation.CreateCylinder(2, 1.5), operation);
+
+        Assert.Equal(volume, result.CalculateVolume(1e-6), 4);
+    }
 }

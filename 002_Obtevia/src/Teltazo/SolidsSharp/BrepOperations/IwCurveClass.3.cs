@@ -16,9 +16,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
         /// when both closest points project onto the same point of crSurface (within the same
         /// tolerance, at most 1000 times the edge tolerance apart in space), as IntersectVertices
         /// does for vertices; the projection uses pTempSurface, or a copy of crSurface made once.
-        /// Overlaps with a seam edge of crSurface are classified only with bClassifySeamCurve
-        /// (a curve running along the seam is then split at it); otherwise only crossings of a
-        /// seam edge are kept.
+        /// An overlap with a seam edge of crSurface is kept like any other (whatever
+        /// bClassifySeamCurve): a curve running along the seam lies on that edge, not inside the face.
         /// </summary>
         public virtual void IntersectEdges(List<IwEdge> crEdges, IwSurface crSurface, bool bUseProjection = false,
             IwSurface pTempSurface = null, bool bClassifySeamCurve = false)
@@ -73,16 +72,6 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         continue;
                     }
 
-                    if (!bClassifySeamCurve && crSurface != null && pEdge.IsSeam(crSurface))
-                    {
-                        for (int j = rSolutions.Count - 1; j >= 0; j--)
-                        {
-                            if (rSolutions[j].m_eSolutionType != IwSolutionType.SingleValue)
-                            {
-                                rSolutions.RemoveAt(j);
-                            }
-                        }
-                    }
                     InsertCurveClassSolutions(this, rSolutions, pEdge);
                 }
             }
