@@ -6,7 +6,10 @@ using OblaVio.Booleans.IntersectionGraph;
 using OblaVio.BrepVariants;
 using OblaVio.Creation;
 using OblaVio.LocalOperations;
+using OblaVio.Profiles;
+using OblaVio.Sweeping;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Curve;
 
 namespace Obtevia.Tests.OblaVio;
 
@@ -112,4 +115,24 @@ public class LocalOperationTests
 
     private static Brep NotchedBox() =>
         OblongBox().Subtract(PrimitiveCreation.CreateShearedBox(1, 1, 1, new IwVector3d(3, 2, 1), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ))!.Value;
+
+    /// <summary>
+    /// The curved face (2) of a quarter-disc r 1.5 swept 2 up, thickened by +-0.5 into the shell
+    /// (pi / 4) (r1^2 - r0^2) 2: the arc vents' known intersections were the straight boundaries of
+    /// their recognised planes, so the graph had no face on the moved surface and the result was
+    /// empty. The offset B-spline is fitted to a thousandth of its box diagonal, hence 2e-3.
+    /// </summary>
+    [Theory]
+    [InlineData(0.5, 2.748894)]
+    [InlineData(-0.5, 1.963495)]
+    public async Task ThickenTheCurvedFaceOfAQuarterCylinder(double thickness, double volume)
+    {
+        IwVector3d o = IwVector3d.Zero, a = new(1.5, 0, 0), b = new(0, 1.5, 0);
+        var quarter = (Brep)new Profile2D([IwCurve.CreateLineSegment(3, true, o, a), new IwCircle(o, IwVector3d.UnitX, IwVector3d.UnitY, 0.0, 90.0, 1.5),
+            IwCurve.CreateLineSegment(3, true, b, o)], true).SweepAlongLine((IwLine)IwCurve.CreateLineSegment(3, true, o, new IwVector3d(0, 0, 2)), 1e-6)!;
+
+        var shell = await quarter.GetFace(2).ThickenFace(thickness, 1e-6, () => Task.FromResult(false));
+
+        Assert.Equal(volume, shell.CalculateVolume(), 2e-3);
+    }
 }

@@ -14,7 +14,9 @@ namespace OblaVio.LocalOperations
         /// intersections. A vent is swept from its edge along a face normal, so it meets each
         /// face's part along one of its two boundary curves running with the edge: the one lying
         /// at the distance the face moves for the vent from the face's original surface (0 for a
-        /// face that is not moved).
+        /// face that is not moved). When neither lies there all along (a vent recognised as an
+        /// analytic surface, e.g. a plane, has other boundaries), nothing is recorded and the
+        /// intersection graph intersects the surfaces itself.
         /// </summary>
         private static void AddVentIntersections(IwBrep brep, IDiffPartBuilder builder,
             Dictionary<IwEdge, (DiffPartInfo ventPartInfo, IwFace face1, IwFace face2)> ventPartInfos,
@@ -40,17 +42,20 @@ namespace OblaVio.LocalOperations
                     double bestMismatch = double.MaxValue;
                     foreach (var curve in alongEdge)
                     {
-                        var mid = curve.EvaluatePoint(curve.NaturalInterval.Evaluate(0.5));
-                        if (!face.Surface.DropPoint(mid, out IwVector2d _, out double distance))
-                            continue;
-                        double mismatch = Math.Abs(distance - expected);
+                        double mismatch = 0.0;
+                        foreach (var t in new[] { 0.0, 0.5, 1.0 })
+                        {
+                            var point = curve.EvaluatePoint(curve.NaturalInterval.Evaluate(t));
+                            mismatch = face.Surface.DropPoint(point, out IwVector2d _, out double distance)
+                                ? Math.Max(mismatch, Math.Abs(distance - expected)) : double.MaxValue;
+                        }
                         if (mismatch < bestMismatch)
                         {
                             bestMismatch = mismatch;
                             chosen = curve;
                         }
                     }
-                    if (chosen is not null)
+                    if (chosen is not null && bestMismatch <= brep.Tolerance + 0.01 * expected)
                         cache.AddKnownIntersection(ventPart.FaceId, face.LocalOpIdFromAttribute(), chosen);
                 }
             }
