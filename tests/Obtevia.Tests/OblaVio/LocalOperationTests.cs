@@ -70,15 +70,23 @@ public class LocalOperationTests
         PrimitiveCreation.CreateShearedBox(4, 3, 2, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
 
     /// <summary>
-    /// The bottom disc (face 1) of a cylinder r 1, h 2 out by 0.5: its edge's vent across the
-    /// cylinder's seam has no other face, which threw in VentSurfaceCreation.GeneralVentSurface.
+    /// One face of a cylinder r 1, h 2 (0 side, 1 bottom, 2 top) moved by 0.5. Bottom out: the
+    /// vent across the seam once threw in VentSurfaceCreation.GeneralVentSurface. Side in and
+    /// top: a circle's closest point to its own seam point was the opposite one (ExtendCurve
+    /// threw, the top merge joined opposite points). Caps in: the merge took a split line's
+    /// vertex from a foreign edge of its c-edge (CombineCoincidentVertices threw).
     /// </summary>
-    [Fact]
-    public async Task OffsetTheCapOfACylinder()
+    [Theory]
+    [InlineData(1, 0.5, 1.0, 2.5)]
+    [InlineData(0, -0.5, 0.25, 2.0)]
+    [InlineData(1, -0.5, 1.0, 1.5)]
+    [InlineData(2, 0.5, 1.0, 2.5)]
+    [InlineData(2, -0.5, 1.0, 1.5)]
+    public async Task OffsetOneFaceOfACylinder(int face, double distance, double radiusSquared, double height)
     {
-        var moved = await new Brep(PrimitiveCreation.CreateCylinder(2, 1)).OffsetFaces(new List<int> { 1 }, 0.5, () => Task.FromResult(false));
+        var moved = await new Brep(PrimitiveCreation.CreateCylinder(2, 1)).OffsetFaces(new List<int> { face }, distance, () => Task.FromResult(false));
 
-        Assert.Equal(System.Math.PI * 2.5, moved.CalculateVolume(), 4);
+        Assert.Equal(System.Math.PI * radiusSquared * height, moved.CalculateVolume(), 4);
     }
 
     [Fact]

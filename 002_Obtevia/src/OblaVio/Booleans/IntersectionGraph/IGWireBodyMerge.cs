@@ -919,7 +919,7 @@ namespace OblaVio.Booleans.IntersectionGraph
             if (edge is IwCEdge cedge) {
                 edge = null;
                 foreach (var cedgeEdge in cedge.EnumerateEdges()) {
-                    if (cedgeEdge.Interval.ContainsValue(param, ratioTolerance)) {
+                    if (cedgeEdge.Brep == body && cedgeEdge.Interval.ContainsValue(param, ratioTolerance)) {
                         edge = cedgeEdge;
                         break;
                     }

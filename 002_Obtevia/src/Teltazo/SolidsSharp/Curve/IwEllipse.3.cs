@@ -75,7 +75,8 @@ namespace Teltazo.SolidsSharp.Curve
             {
                 double t1 = 2.0 * Math.PI * i / samples;
                 double t0 = 2.0 * Math.PI * (i - 1) / samples;
-                double current = G(t1);
+                // The last sample closes the period at G(0), so a root at the seam is bracketed.
+                double current = i == samples ? G(0.0) : G(t1);
                 if (previous == 0.0)
                     my_add_root(roots, t0);
                 else if (previous * current < 0.0)
