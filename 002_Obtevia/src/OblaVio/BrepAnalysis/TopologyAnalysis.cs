@@ -287,7 +287,7 @@ public static partial class TopologyAnalysis
         IwPointClass pClass = default;
         
         //this method worked about half the time, needed to add a pointRadius
-        brep.Point3DClassify(point, pointRadius, allowBoundary, ref pClass);
+        brep.Point3DClassify(point, pointRadius, true, ref pClass);
 
         // topo is set on every path, including outside. It is null when the classifier used no
         // topology object.
