@@ -66,11 +66,13 @@ public class ClashTests
 
     /// <summary>Exact boxes meeting at a face, part of a face, an edge or a vertex touch (once
     /// Interpenetration: exact faces at distance zero always intersected; at (2,1,1) TouchInside: the
-    /// sample point (2,2,2), a corner of the first box, was classified inside it).</summary>
+    /// sample point (2,2,2), a corner of the first box, was classified inside it). [0,1]^3 touching
+    /// [0,2]^3 from inside is TouchInside (once Touch: both sample points lay on the contact).</summary>
     [Fact]
     public void ExactBoxesMeetingAtAFaceEdgeOrVertexTouch()
     {
         foreach (var (x, y, z) in new[] { (2.0, 0.0, 0.0), (2.0, 1.0, 1.0), (2.0, 2.0, 0.0), (2.0, 2.0, 2.0) })
             Assert.Equal(BrepClashType.Touch, Boxes.At(0, 0, 0).Clash(Boxes.At(x, y, z), new ClashOptions(ClashMode.Regular)).Type);
+        Assert.Equal(BrepClashType.TouchInside, Boxes.At(0, 0, 0).Clash(Boxes.At(0, 0, 0, 1), new ClashOptions(ClashMode.Regular)).Type);
     }
 }

@@ -448,29 +448,43 @@ namespace OblaVio.ClashDetection
         }
 
         /// <summary>
-        /// Tests a sample point of each model, from the given face when one is found, else the
-        /// model's first vertex, against the other model. An empty model here would make First
-        /// throw.
+        /// Tests a sample point of each model, from the given face when one is found, against the
+        /// other model.
         /// </summary>
         private Brep GetBrepInside(Brep brep, Brep otherBrep, Face face, Face otherFace)
         {
             IwVector3d? pointInFace = null;
             if (!face.IsNull())
                 pointInFace = TopologyAnalysis.GetPointInFace(face);
-            if (pointInFace == null)
-                pointInFace = brep.EnumerateVertices().First().GetPoint();
             IwVector3d? pointInSmallerFace = null;
             if (!otherFace.IsNull())
                 pointInSmallerFace = TopologyAnalysis.GetPointInFace(otherFace);
-            if (pointInSmallerFace == null)
-                pointInSmallerFace = otherBrep.EnumerateVertices().First().GetPoint();
             // The first model is checked first, so if both sample points test inside, the first
             // model is returned.
-            if (otherBrep.IsPointInsideBrep(pointInFace.Value, otherBrep.GetTolerance(), false, out _))
+            if (IsSampleInside(brep, otherBrep, pointInFace))
                 return brep;
-            if (brep.IsPointInsideBrep(pointInSmallerFace.Value, brep.GetTolerance(), false, out _))
+            if (IsSampleInside(otherBrep, brep, pointInSmallerFace))
                 return otherBrep;
             return Brep.Empty();
+        }
+
+        /// <summary>
+        /// A sample on the other model's boundary (a touching face pair's point can lie on the
+        /// contact) decides nothing, so the model's face points and vertices follow until one lies
+        /// off that boundary; the solids do not cross here, so that one decides.
+        /// </summary>
+        private static bool IsSampleInside(Brep brep, Brep otherBrep, IwVector3d? sample)
+        {
+            var samples = brep.EnumerateFaces().Select(f => TopologyAnalysis.GetPointInFace(f))
+                .Concat(brep.EnumerateVertices().Select(v => (IwVector3d?)v.GetPoint())).Prepend(sample);
+            foreach (var point in samples.Where(p => p != null))
+            {
+                if (!otherBrep.IsPointInsideBrep(point!.Value, otherBrep.GetTolerance(), true, out _))
+                    return false;
+                if (otherBrep.IsPointInsideBrep(point.Value, otherBrep.GetTolerance(), false, out _))
+                    return true;
+            }
+            return false;
         }
 
         private void SolveTrees(
