@@ -121,17 +121,19 @@ public class LocalOperationTests
     /// (pi / 4) (r1^2 - r0^2) 2: the arc vents' known intersections were the straight boundaries of
     /// their recognised planes, so the graph had no face on the moved surface and the result was
     /// empty. The offset B-spline is fitted to a thousandth of its box diagonal, hence 2e-3.
+    /// The top quarter disc (face 4) by 0.5 gives (pi / 4) r^2 0.5: its arc vent was taken for a sphere (empty).
     /// </summary>
     [Theory]
-    [InlineData(0.5, 2.748894)]
-    [InlineData(-0.5, 1.963495)]
-    public async Task ThickenTheCurvedFaceOfAQuarterCylinder(double thickness, double volume)
+    [InlineData(2, 0.5, 2.748894)]
+    [InlineData(2, -0.5, 1.963495)]
+    [InlineData(4, 0.5, 0.883573)]
+    public async Task ThickenTheCurvedFaceOfAQuarterCylinder(int face, double thickness, double volume)
     {
         IwVector3d o = IwVector3d.Zero, a = new(1.5, 0, 0), b = new(0, 1.5, 0);
         var quarter = (Brep)new Profile2D([IwCurve.CreateLineSegment(3, true, o, a), new IwCircle(o, IwVector3d.UnitX, IwVector3d.UnitY, 0.0, 90.0, 1.5),
             IwCurve.CreateLineSegment(3, true, b, o)], true).SweepAlongLine((IwLine)IwCurve.CreateLineSegment(3, true, o, new IwVector3d(0, 0, 2)), 1e-6)!;
 
-        var shell = await quarter.GetFace(2).ThickenFace(thickness, 1e-6, () => Task.FromResult(false));
+        var shell = await quarter.GetFace(face).ThickenFace(thickness, 1e-6, () => Task.FromResult(false));
 
         Assert.Equal(volume, shell.CalculateVolume(), 2e-3);
     }

@@ -131,6 +131,7 @@ public static partial class SurfaceIdentification
     private static bool IsNurbSurfaceCylinder(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol)
     {
         newSurface = null;
+        tol *= BrepCompare.Tolerance.DefaultLinear; // tol is a factor of the standard linear tolerance (callers pass stdTol = 1.0)
         if (!TryGetAxisFromIsoCircles(splineSurface, tol, false, out var axis, out var radius))
             return false;
         var samples = RadiiAndHeights(SampleGrid(splineSurface), axis);
@@ -156,6 +157,7 @@ public static partial class SurfaceIdentification
     public static bool IsNurbSurfaceCone(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol)
     {
         newSurface = null;
+        tol *= BrepCompare.Tolerance.DefaultLinear; // tol is a factor of the standard linear tolerance (callers pass stdTol = 1.0)
         if (!TryGetAxisFromIsoCircles(splineSurface, tol, false, out var axis, out _))
             return false;
         var samples = RadiiAndHeights(SampleGrid(splineSurface), axis);
@@ -189,6 +191,7 @@ public static partial class SurfaceIdentification
     private static bool IsNurbSurfaceSphere(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol)
     {
         newSurface = null;
+        tol *= BrepCompare.Tolerance.DefaultLinear; // tol is a factor of the standard linear tolerance (callers pass stdTol = 1.0)
         IwVector3d center;
         IwAxis2Placement frame;
         if (TryGetAxisFromIsoCircles(splineSurface, tol, true, out frame, out var radius))
@@ -230,6 +233,7 @@ public static partial class SurfaceIdentification
     public static bool IsNurbSurfaceSurfOfRevolution(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol)
     {
         newSurface = null;
+        tol *= BrepCompare.Tolerance.DefaultLinear; // tol is a factor of the standard linear tolerance (callers pass stdTol = 1.0)
         foreach (var circleDirection in new[] { IwSrfParamType.UDirection, IwSrfParamType.VDirection })
         {
             var angles = new IwExtent1d(0.0);
@@ -285,6 +289,7 @@ public static partial class SurfaceIdentification
     public static bool IsNurbSurfaceSurfOfExtrusion(IwBSplineSurface splineSurface, out IwSurface? newSurface, double tol = 1.0)
     {
         newSurface = null;
+        tol *= BrepCompare.Tolerance.DefaultLinear; // tol is a factor of the standard linear tolerance (callers pass stdTol = 1.0)
         if (!IsCandidateForSurfOfExtrusion(splineSurface))
             return false;
 
