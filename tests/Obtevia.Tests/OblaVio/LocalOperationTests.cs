@@ -130,11 +130,13 @@ public class LocalOperationTests
     /// their recognised planes, so the graph had no face on the moved surface and the result was
     /// empty. The offset B-spline is fitted to a thousandth of its box diagonal, hence 2e-3.
     /// The top quarter disc (face 4) by 0.5 gives (pi / 4) r^2 0.5: its arc vent was taken for a sphere (empty).
+    /// The bottom one (face 0) too: its vents went up along the lone copy's surface normal, not its tagged side (empty).
     /// </summary>
     [Theory]
     [InlineData(2, 0.5, 2.748894)]
     [InlineData(2, -0.5, 1.963495)]
     [InlineData(4, 0.5, 0.883573)]
+    [InlineData(0, 0.5, 0.883573)]
     public async Task ThickenTheCurvedFaceOfAQuarterCylinder(int face, double thickness, double volume)
     {
         IwVector3d o = IwVector3d.Zero, a = new(1.5, 0, 0), b = new(0, 1.5, 0);

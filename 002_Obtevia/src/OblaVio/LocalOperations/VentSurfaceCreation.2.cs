@@ -19,7 +19,7 @@ namespace OblaVio.LocalOperations
             if (face.Surface is IwPlane plane && edge.Curve is IwLine)
             {
                 // As in the general vent: offsets are measured along the brep-side normal.
-                bool reversed = face.OrientationFromBrep() == FaceOrientation.SurfaceToNonVoid;
+                bool reversed = (face.LocalOpInfoFromAttribute()?.Orientation ?? face.OrientationFromBrep()) == FaceOrientation.SurfaceToNonVoid;
                 double start = reversed ? -distStart : distStart;
                 double end = reversed ? -distEnd : distEnd;
                 if (end < start)

@@ -73,8 +73,8 @@ namespace OblaVio.LocalOperations
             double distStartRelToSurf;
             double distEndRelToSurf;
             // Offsets are negated for a reversed face so the distances are measured along the
-            // brep-side normal rather than the raw surface normal.
-            if (face.OrientationFromBrep() == FaceOrientation.SurfaceToNonVoid)
+            // brep-side normal (the side tagged for the local op, e.g. a thickened lone copy) rather than the raw surface normal.
+            if ((face.LocalOpInfoFromAttribute()?.Orientation ?? face.OrientationFromBrep()) == FaceOrientation.SurfaceToNonVoid)
             {
                 distStartRelToSurf = -distanceStart;
                 distEndRelToSurf = -distanceEnd;
