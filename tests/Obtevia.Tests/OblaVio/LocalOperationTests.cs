@@ -77,10 +77,12 @@ public class LocalOperationTests
     /// vent across the seam once threw in VentSurfaceCreation.GeneralVentSurface. Side in and
     /// top: a circle's closest point to its own seam point was the opposite one (ExtendCurve
     /// threw, the top merge joined opposite points). Caps in: the merge took a split line's
-    /// vertex from a foreign edge of its c-edge (CombineCoincidentVertices threw).
+    /// vertex from a foreign edge of its c-edge (CombineCoincidentVertices threw). Side out: the
+    /// caps' planes were not extended to r 1.5 (empty). The kernel's volumes are good to ~1e-6.
     /// </summary>
     [Theory]
     [InlineData(1, 0.5, 1.0, 2.5)]
+    [InlineData(0, 0.5, 2.25, 2.0)]
     [InlineData(0, -0.5, 0.25, 2.0)]
     [InlineData(1, -0.5, 1.0, 1.5)]
     [InlineData(2, 0.5, 1.0, 2.5)]
@@ -89,7 +91,7 @@ public class LocalOperationTests
     {
         var moved = await new Brep(PrimitiveCreation.CreateCylinder(2, 1)).OffsetFaces(new List<int> { face }, distance, () => Task.FromResult(false));
 
-        Assert.Equal(System.Math.PI * radiusSquared * height, moved.CalculateVolume(), 4);
+        Assert.Equal(System.Math.PI * radiusSquared * height, moved.CalculateVolume(), 1e-4);
     }
 
     [Fact]

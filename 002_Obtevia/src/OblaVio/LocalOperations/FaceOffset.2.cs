@@ -267,6 +267,18 @@ namespace OblaVio.LocalOperations
             private bool _extendedAtStart;
 
             /// <summary>
+            /// The extension reaches where the line from the point along the direction meets the
+            /// moved face: the face's offset over the direction's share of its normal there.
+            /// </summary>
+            public PointExtension? GetExtensionAlongDir(IwVector3d point, IwVector3d direction, Face adjustedFace)
+            {
+                double along = adjustedFace.FaceNormalUsingAttributes(point)?.Dot(direction) ?? 0.0;
+                if (Math.Abs(along) < 1e-10)
+                    return null;
+                return new PointExtension(point + _facesOffsetsStorage.GetOffset(adjustedFace) / along * direction, direction);
+            }
+
+            /// <summary>
             /// Grows the interval on the vertex side (the start when <paramref name="atStart"/>)
             /// by the parameter length covering the offset distance; past the curve's own interval
             /// the curve is replaced by its unbounded copy, and where even that ends the interval

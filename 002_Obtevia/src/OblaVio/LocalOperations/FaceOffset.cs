@@ -1361,6 +1361,9 @@ namespace OblaVio.LocalOperations
                     // extend interval of curve
                     ExtendCurve(edge.StartVertex == vertex, ref curveInterval, ref edgeCurve, offset);
                     var pointExtension = GetPointExtension(curveInterval, edgeCurve, out var foundCurve);
+                    // An extension that turns back from the moved face (the cap's circle round its seam) is none.
+                    if (pointExtension != null && (pointExtension.Value.StartPoint - vertex.Point).Dot(normal.Value) <= 0.0)
+                        return null;
                     if (pointExtension != null || foundCurve)
                     {
                         return pointExtension;
