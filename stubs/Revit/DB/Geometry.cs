@@ -223,21 +223,12 @@ namespace Autodesk.Revit.DB
         /// <summary>v in the period centred on the mean direction of the v of the points along the face's loops.</summary>
         private double V(double v)
         {
-            double period = m_surface.PeriodV, sx = 0, sy = 0;
+            double period = m_surface.PeriodV;
             if (period == 0)
             {
                 return v;
             }
-            foreach (Edge e in m_vCenter.HasValue ? Enumerable.Empty<Edge>() : EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.Cast<Edge>()))
-            {
-                foreach (double t in SampleParameters(e))
-                {
-                    double a = 2 * Math.PI * m_surface.Project(e.Evaluate(t)).V / period;
-                    sx += Math.Cos(a);
-                    sy += Math.Sin(a);
-                }
-            }
-            m_vCenter ??= Math.Atan2(sy, sx) * period / (2 * Math.PI);
+            m_vCenter ??= MeanAngle(uv => 2 * Math.PI * uv.V / period) * period / (2 * Math.PI);
             return v - period * Math.Floor((v - m_vCenter.Value) / period + 0.5);
         }
 
@@ -248,18 +239,24 @@ namespace Autodesk.Revit.DB
         /// </summary>
         private double AngleCenter()
         {
+            double c = MeanAngle(uv => uv.U), sign = m_flipped ? -1 : 1;
+            return sign * LoopArea(c) >= sign * LoopArea(c + Math.PI) ? c : c + Math.PI;
+        }
+
+        /// <summary>The mean direction of an angle taken at the points along the face's loops.</summary>
+        private double MeanAngle(Func<UV, double> angle)
+        {
             double sx = 0, sy = 0;
             foreach (Edge e in EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.Cast<Edge>()))
             {
                 foreach (double t in SampleParameters(e))
                 {
-                    double u = m_surface.Project(e.Evaluate(t)).U;
-                    sx += Math.Cos(u);
-                    sy += Math.Sin(u);
+                    double a = angle(m_surface.Project(e.Evaluate(t)));
+                    sx += Math.Cos(a);
+                    sy += Math.Sin(a);
                 }
             }
-            double c = Math.Atan2(sy, sx), sign = m_flipped ? -1 : 1;
-            return sign * LoopArea(c) >= sign * LoopArea(c + Math.PI) ? c : c + Math.PI;
+            return Math.Atan2(sy, sx);
         }
 
         /// <summary>The signed area the loops enclose in (u, v), u taken in the period centred on c.</summary>

@@ -251,10 +251,10 @@ namespace Teltazo.SolidsSharp.Brep
         private void my_count_pole_gap(IwVector2d? vFrom, IwVector2d? vTo, IwVector2d vRay, bool bPeriodicInU,
             ref int rlCrossings, ref bool rbPoleVertex)
         {
-            if (vFrom is not IwVector2d a || vTo is not IwVector2d b || a.DistanceBetween(b) <= 1e-9 * (1.0 + UVDomain.DiagonalVector.Length()) ||
+            double dTol = 1e-9 * (1.0 + UVDomain.DiagonalVector.Length());
+            if (vFrom is not IwVector2d a || vTo is not IwVector2d b || a.DistanceBetween(b) <= dTol ||
                 !Surface.IsSingularity(a, Tolerance, out _) || !Surface.IsSingularity(b, Tolerance, out _))
                 return;
-            double dTol = 1e-9 * (1.0 + UVDomain.DiagonalVector.Length());
             rbPoleVertex |= (bPeriodicInU ? UVDomain.Max.y - a.y : UVDomain.Max.x - a.x) <= dTol;
             my_count_crossing(a, b, vRay, bPeriodicInU, ref rlCrossings);
         }
