@@ -43,6 +43,13 @@ public class PrimitiveTests
     }
 
     [Fact]
+    public void CylinderValidatesAtHighLevel()
+    {
+        // Each cap circle met itself beside its seam (0.00096 deg against 360): EdgeIsSelfIntersecting.
+        Assert.Empty(new Brep(PrimitiveCreation.CreateCylinder(2, 1)).ValidateWithHighLevel());
+    }
+
+    [Fact]
     public void ConeWithATopRadiusOfZeroEndsInAnApex()
     {
         var cone = new Brep(PrimitiveCreation.CreateCone(3, 1, 0));

@@ -231,13 +231,18 @@ public abstract partial class IwCurve
         if (ReferenceEquals(crOtherCurve, this))
         {
             // Against itself (GlobalCurveSelfIntersect): the diagonal, where a parameter meets
-            // itself, and a closed curve's two ends are no answers.
+            // itself, and a closed curve's two ends are no answers; on a closed curve the arc
+            // between the two parameters may also run round the seam.
             double span = Math.Max(crInterval.Length, 1e-300);
+            bool closed = IsClosed(crInterval);
             rSolutions.RemoveAll(s =>
             {
                 double a = Math.Min(s.m_vStart[0], s.m_vStart[1]), b = Math.Max(s.m_vStart[0], s.m_vStart[1]);
                 bool ends = b - a >= span * (1.0 - 1e-9);
-                return ends || ApproximateLength(new IwExtent1d(a, Math.Max(b, a)), 5) <= 10.0 * dDistanceTolerance;
+                double arc = ApproximateLength(new IwExtent1d(a, Math.Max(b, a)), 5);
+                if (closed)
+                    arc = Math.Min(arc, ApproximateLength(new IwExtent1d(b, crInterval.Max, true), 5) + ApproximateLength(new IwExtent1d(crInterval.Min, a, true), 5));
+                return ends || arc <= 10.0 * dDistanceTolerance;
             });
             return;
         }
