@@ -7,6 +7,7 @@ using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Construction;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Polygon;
 
 namespace Obtevia.Tests.Teltazo;
@@ -212,6 +213,32 @@ public class BrepBooleanAndReadWriteTests
         box.RayFire(new IwVector3d(-20, 4, 5), new IwVector3d(1, 0.1, 0.05), 1e-6, out IwRegion outside, ref hit);
         Assert.Same(box.InfiniteRegion, outside);
         Assert.True(((IwFace)hit.ObjectUsed).Surface.EvaluatePoint(hit.SurfUVParameter).DistanceBetween(new IwVector3d(0, 6, 6)) < 1e-6);
+    }
+
+    [Fact]
+    public void ACubicAboveABoxsTopFaceProjectsNormallyOntoIt()
+    {
+        // Issue 23: a curve off the face gave no curve (the drop refused foot points off the surface).
+        IwBrep box = MakeBox(new IwVector3d(-8, -8, -1), 16, 16, 1);
+        var faces = new List<IwFace>();
+        box.GetFaces(faces);
+        IwFace top = faces.Single(f => Math.Abs(f.Surface.EvaluatePoint(f.UVDomain.Mid).z) < 1e-9);
+        var points = new List<IwVector3d> { new(-5, -2, 2), new(-2, 2, 2), new(2, -1, 2), new(6, 1, 2) };
+        IwBSplineCurve.InterpolatePoints(points, new List<double> { 0, 1.0 / 3, 2.0 / 3, 1 }, 3, null, null, false,
+            IwCurveParameterizationType.ChordLength, out IwBSplineCurve cubic);
+
+        var curves = new List<IwCurve>();
+        var uvCurves = new List<IwCurve>();
+        var curveFaces = new List<IwFace>();
+        box.CreateNormalProjectionCurves(cubic, new List<IwFace> { top }, 1e-6, curves, uvCurves, curveFaces);
+
+        IwCurve curve = Assert.Single(curves);
+        Assert.Single(uvCurves);
+        Assert.Same(top, Assert.Single(curveFaces));
+        IwExtent1d range = curve.NaturalInterval;
+        List<IwVector3d> ends = new[] { curve.EvaluatePoint(range.Min), curve.EvaluatePoint(range.Max) }.OrderBy(p => p.x).ToList();
+        Assert.True(ends[0].DistanceBetween(new IwVector3d(-5, -2, 0)) < 1e-6);
+        Assert.True(ends[1].DistanceBetween(new IwVector3d(6, 1, 0)) < 1e-6);
     }
 
     [Fact]

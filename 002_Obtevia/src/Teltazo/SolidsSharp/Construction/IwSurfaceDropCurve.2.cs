@@ -43,14 +43,17 @@ namespace Teltazo.SolidsSharp.Construction
         }
 
         /// <summary>
-        /// Whether the surface point at the UV point (inside the domain) lies within the
-        /// tolerance of the curve point; the distance is the deviation.
+        /// Whether the surface point at the UV point (inside the domain) is the curve point's
+        /// foot: the offset to the curve point leaves the surface normal by no more than the
+        /// tolerance (a curve off the surface drops normally). The distance is the deviation.
         /// </summary>
         private static void my_test_point(IwSurface pSurface, IwExtent2d sDomain, IwVector2d vUV, IwVector3d vCurvePoint, double dTolerance,
             out bool rbOk, out double rdDeviation)
         {
-            rdDeviation = pSurface.EvaluatePoint(vUV).DistanceBetween(vCurvePoint);
-            rbOk = sDomain.ContainsPoint2d(in vUV, 1.0e-10 * (1.0 + sDomain.DiagonalVector.Length())) && rdDeviation <= dTolerance;
+            pSurface.EvaluateNormal(vUV, true, true, out IwVector3d vSurfacePoint, out IwVector3d vNormal);
+            IwVector3d vOffset = vCurvePoint - vSurfacePoint;
+            rdDeviation = vOffset.Length();
+            rbOk = sDomain.ContainsPoint2d(in vUV, 1.0e-10 * (1.0 + sDomain.DiagonalVector.Length())) && (vOffset - vOffset.Dot(vNormal) * vNormal).Length() <= dTolerance;
         }
     }
 }

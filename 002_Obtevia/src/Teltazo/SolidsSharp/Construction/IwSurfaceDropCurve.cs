@@ -47,8 +47,8 @@ namespace Teltazo.SolidsSharp.Construction {
             }
         }
 
-        // The start points of the pieces: at each break but the last, the curve point on the
-        // surface, solved from the UV points the boundary search queued for it or else from
+        // The start points of the pieces: at each break but the last, the curve point's foot on
+        // the surface, solved from the UV points the boundary search queued for it or else from
         // those the surface's point solve gives, with the point values at the break's curve
         // parameter. At a singular point (a sphere's pole) the free parameter and the UV tangent
         // are those ten tolerances further along the curve. A point whose UV tangent leaves the
@@ -240,9 +240,9 @@ namespace Teltazo.SolidsSharp.Construction {
                 return;
             }
 
-            // The final gate is the 3D distance between the dropped curve point and the surface at
-            // the solved UV, measured against the approximation tolerance. The measured value is
-            // stored as the point's deviation.
+            // The final gate: the solved UV must be the dropped curve point's foot, its offset
+            // from the surface leaving the normal by no more than the approximation tolerance.
+            // The distance is stored as the point's deviation.
             my_test_point(m_cpSurface, m_vWorkingUVDomain, vector, curvePoint, m_d3DApproximationTol, out var flag, out rNextPnt.m_dDeviation);
             if (!flag)
             {
