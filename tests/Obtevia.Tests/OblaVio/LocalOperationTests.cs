@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using OblaVio.BrepAnalysis;
+using OblaVio.Booleans;
 using OblaVio.Booleans.IntersectionGraph;
 using OblaVio.BrepVariants;
 using OblaVio.Creation;
@@ -111,6 +112,21 @@ public class LocalOperationTests
 
         Assert.Equal(24.0, filled.CalculateVolume(), 6);
         Assert.Equal(6, filled.FacesCount());
+    }
+
+    /// <summary>
+    /// The chamfer's neighbours (z = 2 and y = 0) shared no edge, so nothing made them meet: the
+    /// proto brep was null and the removal threw.
+    /// </summary>
+    [Fact]
+    public void DirectRemovalOfAChamfer()
+    {
+        var chamfered = OblongBox().CutByPlane(new IwVector3d(0, 0, 1.5), new IwVector3d(0, -1, 1) / System.Math.Sqrt(2))!.Value;
+
+        var filled = chamfered.DirectRemoveFaces(new List<int> { 1 }, FaceRemovalType.All); // the slanted face
+
+        Assert.Equal(24.0, filled.CalculateVolume(), 6);
+        Assert.Equal((6, 12, 8), (filled.FacesCount(), filled.EdgesCount(), filled.VerticesCount()));
     }
 
     /// <summary>The fill is united with the notched box by the native merge (once 12.96, 8 faces).</summary>
