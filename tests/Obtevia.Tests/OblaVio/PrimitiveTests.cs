@@ -58,4 +58,10 @@ public class PrimitiveTests
 
         Assert.Equal(4.0 / 3.0 * Math.PI * 1.5 * 1.5 * 1.5, sphere.CalculateVolume(), 3);
     }
+
+    [Fact]
+    public void SplineSphereValidates()
+    {
+        Assert.Empty(new Brep(PrimitiveCreation.CreateSphere(1.5, null, GeometryType.PureSpline)).ValidateWithMediumLevel());
+    }
 }

@@ -65,9 +65,6 @@ namespace Teltazo.SolidsSharp.Brep
                     my_test_vertex(pEdge.StartVertex, vPoint, dFaceTol, ref pBestVertex, ref dBestVertexDist);
                     my_test_vertex(pEdge.EndVertex, vPoint, dFaceTol, ref pBestVertex, ref dBestVertexDist);
                     double dEdgeTol = Math.Max(pEdge.Tolerance, dFaceTol);
-                    var sEdgeBox = pEdge.CalculateBoundingBox(false, true);
-                    if (sEdgeBox.HasValue && !sEdgeBox.Value.GetAbsoluteExpanded(dEdgeTol).ContainsPoint3d(vPoint))
-                        continue;
                     pEdge.Curve.DropPoint(pEdge.Interval, vPoint, null, dEdgeTol, null, out bool bFound,
                         out double dParam, out double dDist);
                     if (bFound && dDist <= dEdgeTol && dDist < dBestEdgeDist)
