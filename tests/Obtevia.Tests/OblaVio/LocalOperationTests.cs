@@ -129,6 +129,21 @@ public class LocalOperationTests
         Assert.Equal((6, 12, 8), (filled.FacesCount(), filled.EdgesCount(), filled.VerticesCount()));
     }
 
+    /// <summary>
+    /// The union with the fill left the edge x = 0, z = 2 split at (0, 0.5, 2): its two pieces' lines
+    /// both start there, so the merge took them for a corner (13 edges, 9 vertices).
+    /// </summary>
+    [Fact]
+    public void RemovalOfAChamfer()
+    {
+        var chamfered = OblongBox().CutByPlane(new IwVector3d(0, 0, 1.5), new IwVector3d(0, -1, 1) / System.Math.Sqrt(2))!.Value;
+
+        var filled = chamfered.RemoveFaces(new List<int> { 1 }, FaceRemovalType.All); // the slanted face
+
+        Assert.Equal(24.0, filled.CalculateVolume(), 6);
+        Assert.Equal((6, 12, 8), (filled.FacesCount(), filled.EdgesCount(), filled.VerticesCount()));
+    }
+
     /// <summary>The fill is united with the notched box by the native merge (once 12.96, 8 faces).</summary>
     [Fact]
     public void RemovalOfACornerNotch()

@@ -730,7 +730,8 @@ namespace Teltazo.SolidsSharp.Brep
 
 		/// <summary>
 		/// Deletes an isolated vertex, or merges the two edges at a vertex. Straight edges merge
-		/// only when their directions differ by at most one degree (0.01745 radians); curved edges
+		/// only when their directions through the vertex (one edge's curve reversed when the vertex
+		/// starts or ends both) differ by at most one degree (0.01745 radians); curved edges
 		/// merge only when the vertex is topological.
 		/// </summary>
 		public void DeleteVertexIfTopological(IwVertex pVertex, out bool rbVertexIsDeleted)
@@ -756,7 +757,7 @@ namespace Teltazo.SolidsSharp.Brep
 				if (curve1.IsApproxLine(5, edge1.Tolerance / 1000.0, out var _, out var vDir1) &&
 					curve2.IsApproxLine(5, edge2.Tolerance / 1000.0, out var _, out var vDir2))
 				{
-					vDir1.AngleBetweenInRadians(vDir2, out var angleRad);
+					vDir1.AngleBetweenInRadians((edge1.StartVertex == pVertex) == (edge2.StartVertex == pVertex) ? -vDir2 : vDir2, out var angleRad);
 					if (Math.Abs(angleRad) > 0.017453292519943295)
 					{
 						//edges have different curve directions: do not delete this vertex
