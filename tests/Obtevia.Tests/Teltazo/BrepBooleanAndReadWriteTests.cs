@@ -156,6 +156,26 @@ public class BrepBooleanAndReadWriteTests
     }
 
     [Fact]
+    public void AnLShapedBoxOffsetOutwardsIsRoundedAndMeetsAtItsConcaveEdge()
+    {
+        // The box [0,6]x[0,4]x[0,3] minus [4,7]x[-1,5]x[2,4]: an L prism with one concave edge.
+        IwBrep box = MakeBox(IwVector3d.Zero, 6, 4, 3), lShaped;
+        using (var merge = new IwMerge(box, MakeBox(new IwVector3d(4, -1, 2), 3, 6, 2), box.Tolerance, IwMath.DegreesToRadians(20.0)))
+        {
+            merge.ManifoldBoolean(IwBooleanOperationType.Difference, out lShaped);
+            merge.BooleanPostProcess(true);
+        }
+        IwOffsetExecutive.OffsetBrep(lShaped, 0.5, false, true, 1e-4, out IwBrep result);
+
+        // Quarter cylinders at the convex edges, sphere parts at the convex corners; the faces at
+        // the concave edge meet, and its two end blends cut each other.
+        Assert.True(result.IsManifoldSolid());
+        var (area, volume) = AreaAndVolume(result);
+        Assert.Equal(126.483, volume, 0.01);
+        Assert.Equal(146.909, area, 0.01);
+    }
+
+    [Fact]
     public void ABoxOffsetInwardsIsTheSmallerBox()
     {
         IwOffsetExecutive.OffsetBrep(MakeBox(IwVector3d.Zero, 6, 4, 3), -1.0, false, false, 1e-4, out IwBrep result);

@@ -92,9 +92,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
         /// distances, as far as the surfaces are extended; a curve elsewhere, such as one along a
         /// seam of the extended surfaces, is not). Each end of the trim interval is the corner
         /// there, where the curve meets the extended surface of the third offset face at the
-        /// original vertex (CornerParameter), else the curve parameter closest to the offset
-        /// edge's end. The UV curves share the 3D curve's parameterization, so the same interval
-        /// trims them.
+        /// original vertex (CornerParameter; in a rounded offset only where that shortens the
+        /// edge), else the curve parameter closest to the offset edge's end. The UV curves share
+        /// the 3D curve's parameterization, so the same interval trims them.
         /// </summary>
         public void TrimExtendedEdge(IwOffsetExecutive cpOffsetExecutive, IwEdgeuse pEdgeuse, IwEdgeuse pOtherEdgeuse,
             IwEdgeuse pOffsetEdgeuse, IwEdgeuse pOtherOffsetEdgeuse, IwCurve p3DCurve, IwCurve pUVCurve1, IwCurve pUVCurve2,
@@ -125,8 +125,14 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 // the original end it runs away from (the nearer vertex need not be: a notch's
                 // corners move diagonally by more than its edges are long).
                 bool bAlong = (vEnd - vStart).Dot(pEdgeuse.Edge.EndVertex.Point - pEdgeuse.Edge.StartVertex.Point) >= 0.0;
-                t0 = CornerParameter(cpOffsetExecutive, bAlong ? pEdgeuse.Edge.StartVertex : pEdgeuse.Edge.EndVertex, pOffsetEdgeuse, pOtherOffsetEdgeuse, p3DCurve, vStart, dReach, dTol, solutions) ?? t0;
-                t1 = CornerParameter(cpOffsetExecutive, bAlong ? pEdgeuse.Edge.EndVertex : pEdgeuse.Edge.StartVertex, pOffsetEdgeuse, pOtherOffsetEdgeuse, p3DCurve, vEnd, dReach, dTol, solutions) ?? t1;
+                // In a rounded offset a corner beyond the edge's end lies where the third face
+                // moved away from the edge; the blends joining it to the two faces close that
+                // end, so the edge keeps its own end there.
+                double? c0 = CornerParameter(cpOffsetExecutive, bAlong ? pEdgeuse.Edge.StartVertex : pEdgeuse.Edge.EndVertex, pOffsetEdgeuse, pOtherOffsetEdgeuse, p3DCurve, vStart, dReach, dTol, solutions);
+                double? c1 = CornerParameter(cpOffsetExecutive, bAlong ? pEdgeuse.Edge.EndVertex : pEdgeuse.Edge.StartVertex, pOffsetEdgeuse, pOtherOffsetEdgeuse, p3DCurve, vEnd, dReach, dTol, solutions);
+                double s0 = t0.Value, s1 = t1.Value;
+                if (c0.HasValue && (cpOffsetExecutive.ExtendConvexEdgesFlag || (c0.Value - s0) * (s1 - s0) >= 0.0)) t0 = c0;
+                if (c1.HasValue && (cpOffsetExecutive.ExtendConvexEdgesFlag || (c1.Value - s1) * (s0 - s1) >= 0.0)) t1 = c1;
             }
             double dMin = Math.Min(t0.Value, t1.Value);
             double dMax = Math.Max(t0.Value, t1.Value);

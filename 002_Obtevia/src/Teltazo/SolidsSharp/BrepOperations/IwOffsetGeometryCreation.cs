@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Surface;
@@ -197,6 +198,18 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 pVertex = pEdgeuse.Mate.Vertexuse.Vertex;
                 pEdgeuse.NormalizedEvaluate(1.0, false, out vNewEdgePoint);
                 pVertex.Point = vNewEdgePoint;
+                // A moved vertex that still lies on all its edges (one of them a blended edge of
+                // the same face, along which the vertex moved) cuts those edges back to it; the
+                // vertex keeps its tolerance.
+                foreach (IwVertex pMoved in new[] { pEdgeuse.Vertexuse.Vertex, pVertex })
+                {
+                    if (pMoved.EnumerateEdges().All(e => { e.ClosestPoint(pMoved.Point, out bool bOn, out _, out double dGap); return bOn && dGap <= e.Tolerance; }))
+                    {
+                        double dVertexTol = pMoved.Tolerance;
+                        pEdge.Brep.UpdateVertexEdgeIntervals(pMoved);
+                        pMoved.Tolerance = dVertexTol;
+                    }
+                }
             }
             return;
         }
