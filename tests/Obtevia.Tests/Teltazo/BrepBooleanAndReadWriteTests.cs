@@ -156,7 +156,7 @@ public class BrepBooleanAndReadWriteTests
     }
 
     [Fact]
-    public void AnLShapedBoxOffsetOutwardsIsRoundedAndMeetsAtItsConcaveEdge()
+    public void AnLShapedBoxOffsetIsRoundedOutwardsAndInwards()
     {
         // The box [0,6]x[0,4]x[0,3] minus [4,7]x[-1,5]x[2,4]: an L prism with one concave edge.
         IwBrep box = MakeBox(IwVector3d.Zero, 6, 4, 3), lShaped;
@@ -173,6 +173,14 @@ public class BrepBooleanAndReadWriteTests
         var (area, volume) = AreaAndVolume(result);
         Assert.Equal(126.483, volume, 0.01);
         Assert.Equal(146.909, area, 0.01);
+
+        // Inwards the concave edge is rounded (a quarter cylinder of radius 0.5 carved in), and
+        // the faces there meet it along arcs; the other edges meet.
+        IwOffsetExecutive.OffsetBrep(lShaped, -0.5, false, true, 1e-4, out IwBrep inset);
+        Assert.True(inset.IsManifoldSolid());
+        (area, volume) = AreaAndVolume(inset);
+        Assert.Equal(24.161, volume, 0.01);
+        Assert.Equal(57.464, area, 0.01);
     }
 
     [Fact]

@@ -164,6 +164,25 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     IwExtent1d vInterval2 = pUVCurve.NaturalInterval;
                     pUVCurve.ReverseParameterization(vInterval2, ref vTmp);
                 }
+                // An end vertex that the mate of the face's other edge there has already moved
+                // (it lies at neither the old nor the new end: the two mates end apart, as on the
+                // third face at the end of a blended edge) stays where it is, and the new curves
+                // get a straight piece from it; the merge trims the face back to the blend.
+                foreach (bool bStart in new[] { true, false })
+                {
+                    IwVertex pEndVertex = bStart ? pEdge.StartVertex : pEdge.EndVertex;
+                    double dEnd = bStart ? p3DCurve.NaturalInterval.Min : p3DCurve.NaturalInterval.Max;
+                    p3DCurve.EvaluatePoint(dEnd, out IwVector3d vEnd);
+                    pUVCurve.EvaluatePoint(dEnd, out IwVector3d vUVEnd);
+                    if (pEndVertex.Point.DistanceBetween(bStart ? vOldPoint : vOldEndPoint) > pEdge.Tolerance && pEndVertex.Point.DistanceBetween(vEnd) > pEdge.Tolerance)
+                    {
+                        IwVector2d vUV = pEdgeuse.Face.Surface.DropPoint(pEndVertex.Point).Value;
+                        var pPiece = (IwBSplineCurve)IwCurve.CreateLineSegment(3, false, bStart ? pEndVertex.Point : vEnd, bStart ? vEnd : pEndVertex.Point);
+                        var pUVPiece = (IwBSplineCurve)IwCurve.CreateLineSegment(2, false, bStart ? new IwVector3d(vUV.x, vUV.y, 0.0) : vUVEnd, bStart ? vUVEnd : new IwVector3d(vUV.x, vUV.y, 0.0));
+                        p3DCurve = IwBSplineCurve.CreateByJoining(bStart ? new List<IwBSplineCurve> { pPiece, (IwBSplineCurve)p3DCurve } : new List<IwBSplineCurve> { (IwBSplineCurve)p3DCurve, pPiece });
+                        pUVCurve = IwBSplineCurve.CreateByJoining(bStart ? new List<IwBSplineCurve> { pUVPiece, (IwBSplineCurve)pUVCurve } : new List<IwBSplineCurve> { (IwBSplineCurve)pUVCurve, pUVPiece });
+                    }
+                }
 
                 // The old curve is unlinked only when this edge owns it; if another edge owns it,
                 // that edge must be an IwCEdge and this edge is removed from it.
