@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Surface;
@@ -163,6 +164,25 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     IwExtent1d vInterval2 = pUVCurve.NaturalInterval;
                     pUVCurve.ReverseParameterization(vInterval2, ref vTmp);
                 }
+                // An end vertex that the mate of the face's other edge there has already moved
+                // (it lies at neither the old nor the new end: the two mates end apart, as on the
+                // third face at the end of a blended edge) stays where it is, and the new curves
+                // get a straight piece from it; the merge trims the face back to the blend.
+                foreach (bool bStart in new[] { true, false })
+                {
+                    IwVertex pEndVertex = bStart ? pEdge.StartVertex : pEdge.EndVertex;
+                    double dEnd = bStart ? p3DCurve.NaturalInterval.Min : p3DCurve.NaturalInterval.Max;
+                    p3DCurve.EvaluatePoint(dEnd, out IwVector3d vEnd);
+                    pUVCurve.EvaluatePoint(dEnd, out IwVector3d vUVEnd);
+                    if (pEndVertex.Point.DistanceBetween(bStart ? vOldPoint : vOldEndPoint) > pEdge.Tolerance && pEndVertex.Point.DistanceBetween(vEnd) > pEdge.Tolerance)
+                    {
+                        IwVector2d vUV = pEdgeuse.Face.Surface.DropPoint(pEndVertex.Point).Value;
+                        var pPiece = (IwBSplineCurve)IwCurve.CreateLineSegment(3, false, bStart ? pEndVertex.Point : vEnd, bStart ? vEnd : pEndVertex.Point);
+                        var pUVPiece = (IwBSplineCurve)IwCurve.CreateLineSegment(2, false, bStart ? new IwVector3d(vUV.x, vUV.y, 0.0) : vUVEnd, bStart ? vUVEnd : new IwVector3d(vUV.x, vUV.y, 0.0));
+                        p3DCurve = IwBSplineCurve.CreateByJoining(bStart ? new List<IwBSplineCurve> { pPiece, (IwBSplineCurve)p3DCurve } : new List<IwBSplineCurve> { (IwBSplineCurve)p3DCurve, pPiece });
+                        pUVCurve = IwBSplineCurve.CreateByJoining(bStart ? new List<IwBSplineCurve> { pUVPiece, (IwBSplineCurve)pUVCurve } : new List<IwBSplineCurve> { (IwBSplineCurve)pUVCurve, pUVPiece });
+                    }
+                }
 
                 // The old curve is unlinked only when this edge owns it; if another edge owns it,
                 // that edge must be an IwCEdge and this edge is removed from it.
@@ -197,6 +217,18 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 pVertex = pEdgeuse.Mate.Vertexuse.Vertex;
                 pEdgeuse.NormalizedEvaluate(1.0, false, out vNewEdgePoint);
                 pVertex.Point = vNewEdgePoint;
+                // A moved vertex that still lies on all its edges (one of them a blended edge of
+                // the same face, along which the vertex moved) cuts those edges back to it; the
+                // vertex keeps its tolerance.
+                foreach (IwVertex pMoved in new[] { pEdgeuse.Vertexuse.Vertex, pVertex })
+                {
+                    if (pMoved.EnumerateEdges().All(e => { e.ClosestPoint(pMoved.Point, out bool bOn, out _, out double dGap); return bOn && dGap <= e.Tolerance; }))
+                    {
+                        double dVertexTol = pMoved.Tolerance;
+                        pEdge.Brep.UpdateVertexEdgeIntervals(pMoved);
+                        pMoved.Tolerance = dVertexTol;
+                    }
+                }
             }
             return;
         }
