@@ -177,10 +177,10 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     if (pEndVertex.Point.DistanceBetween(bStart ? vOldPoint : vOldEndPoint) > pEdge.Tolerance && pEndVertex.Point.DistanceBetween(vEnd) > pEdge.Tolerance)
                     {
                         IwVector2d vUV = pEdgeuse.Face.Surface.DropPoint(pEndVertex.Point).Value;
-                        var pPiece = (IwBSplineCurve)IwCurve.CreateLineSegment(3, false, bStart ? pEndVertex.Point : vEnd, bStart ? vEnd : pEndVertex.Point);
-                        var pUVPiece = (IwBSplineCurve)IwCurve.CreateLineSegment(2, false, bStart ? new IwVector3d(vUV.x, vUV.y, 0.0) : vUVEnd, bStart ? vUVEnd : new IwVector3d(vUV.x, vUV.y, 0.0));
-                        p3DCurve = IwBSplineCurve.CreateByJoining(bStart ? new List<IwBSplineCurve> { pPiece, (IwBSplineCurve)p3DCurve } : new List<IwBSplineCurve> { (IwBSplineCurve)p3DCurve, pPiece });
-                        pUVCurve = IwBSplineCurve.CreateByJoining(bStart ? new List<IwBSplineCurve> { pUVPiece, (IwBSplineCurve)pUVCurve } : new List<IwBSplineCurve> { (IwBSplineCurve)pUVCurve, pUVPiece });
+                        var pPiece = IwBSplineCurve.CreateLineSegment(3, bStart ? pEndVertex.Point : vEnd, bStart ? vEnd : pEndVertex.Point);
+                        var pUVPiece = IwBSplineCurve.CreateLineSegment(2, bStart ? new IwVector3d(vUV.x, vUV.y, 0.0) : vUVEnd, bStart ? vUVEnd : new IwVector3d(vUV.x, vUV.y, 0.0));
+                        p3DCurve = IwBSplineCurve.CreateByJoining(bStart ? new List<IwBSplineCurve> { pPiece, p3DCurve.GetNURBS(false) } : new List<IwBSplineCurve> { p3DCurve.GetNURBS(false), pPiece });
+                        pUVCurve = IwBSplineCurve.CreateByJoining(bStart ? new List<IwBSplineCurve> { pUVPiece, pUVCurve.GetNURBS(false) } : new List<IwBSplineCurve> { pUVCurve.GetNURBS(false), pUVPiece });
                     }
                 }
 
