@@ -208,4 +208,18 @@ public class TransformTranslationTests
 
         Assert.True((moved - new IwVector3d(4, 2, 3)).Length() < 1e-12, moved.ToString());
     }
+
+    [Fact]
+    public void MirroringTransformPlacesABrepAsRevitDoes()
+    {
+        var mirror = Transform.CreateTranslation(new XYZ(5, 0, 0));
+        mirror.BasisX = new XYZ(-1, 0, 0);
+        Brep box = Assert.Single(GeometryDispatcher.Translate((GeometryObject)RevitSolids.Box(1, 2, 3)).brepList);
+
+        mirror.ToTransform().TransformBrep(box);
+
+        var points = ((IwPolyBrep)box.Get()).EnumerateVertices().Select(v => v.Point).ToList();
+        var extent = new[] { points.Min(p => p.x), points.Min(p => p.y), points.Min(p => p.z), points.Max(p => p.x), points.Max(p => p.y), points.Max(p => p.z) };
+        Assert.True(extent.Zip(new double[] { 4, 0, 0, 5, 2, 3 }).All(e => Math.Abs(e.First - e.Second) < 1e-9), string.Join(", ", extent));
+    }
 }

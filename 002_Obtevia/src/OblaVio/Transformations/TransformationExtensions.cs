@@ -338,7 +338,7 @@ namespace OblaVio.Transformations
         #region non-public methods
 
         /// <summary>
-        /// Get an <see cref="IwAxis2Placement"/> that represents a specific mirror transform (X,Y and/or Z can be mirrored independently).
+        /// Get an <see cref="IwAxis2Placement"/> that represents a specific mirror transform (its XY plane is the mirror plane of the one axis given).
         /// </summary>
         /// <param name="mirrorX">Mirror along X-axis</param>
         /// <param name="mirrorY">Mirror along Y-axis</param>
@@ -346,12 +346,9 @@ namespace OblaVio.Transformations
         /// <returns></returns>
         private static IwAxis2Placement GetMirrorSystem(bool mirrorX, bool mirrorY, bool mirrorZ)
         {
-            // The identity placement keeps the origin and axes fixed, so only the sign of each
-            // scale component does the mirroring. For example, (-1, 1, 1) reflects across the YZ
-            // plane.
-            IwAxis2Placement mirrorSystem = IwAxis2Placement.Identity;
-            mirrorSystem.Scale = new IwVector3d((mirrorX ? -1 : 1), (mirrorY ? -1 : 1), (mirrorZ ? -1 : 1));
-            return mirrorSystem;
+            // The mirror plane is the placement's XY plane, so its Z axis is the mirrored axis. For
+            // example, mirrorX gives the Z axis (1, 0, 0), which reflects across the YZ plane.
+            return new IwAxis2Placement(IwVector3d.Zero, new IwVector3d(mirrorX ? 1 : 0, mirrorY ? 1 : 0, mirrorZ ? 1 : 0));
         }
 
         #endregion non-public methods
