@@ -39,6 +39,16 @@ public class UnitConversionTests
     }
 
     /// <summary>
+    /// A prefixed temperature keeps its zero: its offset is in its own, prefixed, unit.
+    /// </summary>
+    [Fact]
+    public void MillidegreesCelsiusConvertToDegreesCelsius()
+    {
+        Assert.True(1000.0.TryConvert(new Unit(UnitName.MillidegreeCelsius), new Unit(UnitName.DegreeCelsius), out var celsius));
+        Assert.Equal(1.0, celsius, 9);
+    }
+
+    /// <summary>
     /// A temperature within a compound or reciprocal unit is a difference: no offset.
     /// </summary>
     [Fact]

@@ -162,7 +162,7 @@ namespace Obtevia.Units
                         // Only a temperature standing alone keeps its offset; within a compound or
                         // reciprocal unit (K/m, 1/°C, BTU/(h·ft²·°F)) it is a temperature difference.
                         if (atom.Offset != 0 && elements.Count == 0 && words.Count == i + len && exponent == 1)
-                            offset = atom.Offset;
+                            offset = atom.Offset / prefixFactor;
                         elements.Add((atomUnit, exponent, prefixSymbol + atom.Symbol));
                         metric &= atom.Metric;
                         essence &= prefixEssence;
