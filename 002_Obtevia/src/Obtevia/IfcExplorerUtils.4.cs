@@ -200,7 +200,7 @@ namespace Obtevia
             if (filterType == "QCategory")
             {
                 var productTypes = Enum.GetValues(typeof(IfcObjectDefinitionEnum)).Cast<IfcObjectDefinitionEnum>()
-                    .ToDictionary(item => CleanUpCategoryName(item.ToString()), item => item)
+                    .Select(item => (Key: CleanUpCategoryName(item.ToString()), Value: item))
                     .Where(duo => duo.Key.Contains(searchVal));
 
                 foreach (var objDef in productTypes)
@@ -209,6 +209,7 @@ namespace Obtevia
                     {
                         FilterType = filterType,
                         FilterValue = objDef.Key,
+                        ProductRefs = new List<ModelProductReference>(),
                     };
                     foreach (var model in models)
                     {

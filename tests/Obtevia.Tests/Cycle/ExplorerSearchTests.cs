@@ -52,4 +52,20 @@ public class ExplorerSearchTests
         var category = Assert.Single(categories);
         Assert.Equal(new[] { slab }, category.ProductRefs.Select(p => p.ProductId));
     }
+
+    /// <summary>
+    /// The fixed category filter lists the walls under "Wall" (IfcWall and IfcWallStandardCase
+    /// both read "Wall", which once threw on a duplicate dictionary key).
+    /// </summary>
+    [Fact]
+    public async Task FixedCategoryFilterFindsTheWalls()
+    {
+        var builder = new BoxModelBuilder();
+        var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        var model = builder.Build();
+
+        var categories = await SearchWithFixedFilterType("QCategory", "Wall", new[] { model }, new ScopeFilters());
+
+        Assert.Equal(new[] { wall }, categories.Where(c => c.FilterValue == "Wall").SelectMany(c => c.ProductRefs).Select(p => p.ProductId));
+    }
 }

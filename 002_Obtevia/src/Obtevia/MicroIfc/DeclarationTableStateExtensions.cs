@@ -20,8 +20,9 @@ namespace Obtevia.MicroIfc
 
         public static IEnumerable<QGuid> GetAllEntitiesOfType(this DeclarationTable.DeclarationTableState table, IfcObjectDefinitionEnum type, ScopeFilter scopeFilter)
         {
-            // Collects matches for every descendant of the type, each filtered by scope.
-            return ObjectInfo.GetObjectDefInfo(type).AllDescendants
+            // Collects matches for every descendant of the type, each filtered by scope. Kinds
+            // without stored metadata (IfcWallStandardCase) have none.
+            return (ObjectInfo.GetObjectDefInfo(type)?.AllDescendants ?? Enumerable.Empty<ObjectId>())
                 .SelectMany(subType => { return table.Get(subType, scopeFilter); });
         }
 
