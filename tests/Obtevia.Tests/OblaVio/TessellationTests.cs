@@ -45,6 +45,18 @@ public class TessellationTests
         Assert.InRange(ClosedMeshArea(new Brep(cylinder)), 32 * System.Math.PI - 0.5, 32 * System.Math.PI);
     }
 
+    // At the spline sphere's south pole one first derivative vanishes but for rounding noise, and
+    // the noise gave the pole corners a sideways normal.
+    [Fact]
+    public void SplineSphereNormalsPointOutAtItsPoles()
+    {
+        var sphere = new Brep(PrimitiveCreation.CreateSphere(1.5, null, GeometryType.PureSpline));
+
+        foreach (var (mesh, _, _) in new Tessellator(sphere, 0.01).TrianglesPerMaterial())
+            for (int corner = 0; corner < mesh.VertexIndices.Count; corner++)
+                Assert.True(mesh.Normals[corner].Dot(mesh.Points[mesh.VertexIndices[corner]]) > 0.5, $"normal {mesh.Normals[corner]} at {mesh.Points[mesh.VertexIndices[corner]]}");
+    }
+
     private static double ClosedMeshArea(Brep brep)
     {
         var meshes = new Tessellator(brep, 0.01).TrianglesPerMaterial().Select(m => m.meshOut).ToList();

@@ -23,7 +23,10 @@ namespace Teltazo.SolidsSharp.Surface
             Evaluate(uv, 1, 1, bUFromLeft, bVFromLeft, false, grid);
             rSurfacePoint = grid[0, 0];
             rSurfaceNormal = grid[1, 0].CrossProduct(grid[0, 1]);
-            if (rSurfaceNormal.Unitize() == IwStatus.Success)
+            // A derivative that vanishes at a pole keeps rounding noise, so the cross product is
+            // measured against the derivatives' size rather than against zero.
+            double size = Math.Max(grid[1, 0].Length(), grid[0, 1].Length());
+            if (rSurfaceNormal.Length() > 1.0e-12 * size * size && rSurfaceNormal.Unitize() == IwStatus.Success)
                 return;
 
             var domain = NaturalUVDomain;
