@@ -26,6 +26,13 @@ namespace NotIfc.Tests
             Assert.Equal("\u0105", Decoder.Convert("\\PB\\\\S\\1"));
         }
 
+        [Fact]
+        public void DecodesAPageEscapeOfTheDoubledApostrophe()
+        {
+            // 0x27 + 128 is the section sign; the apostrophe after \S\ is written doubled.
+            Assert.Equal("\u00a7 x", Decoder.Convert("\\S\\'' x"));
+        }
+
         [Theory]
         [InlineData("it's")]
         [InlineData("end\\")]

@@ -90,7 +90,8 @@ namespace NotIfc.ItfString
 				byte[] buffer = new byte[] { (byte)(k + 128) };
 				sb.Append(encoding.GetString(buffer));
 			}
-			return 3;
+			// An apostrophe is written doubled in a string, after \S\ too, so \S\'' uses both.
+			return k == '\'' && i + 4 <= end && str[i + 4] == '\'' ? 4 : 3;
 		}
 
 		/// <summary>
