@@ -77,6 +77,25 @@ namespace NotIfc.Tests
         }
 
         [Fact]
+        public void AnSIPrefixOfAnAreaOrVolumeUnitScalesTheMetre()
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "wall-ifc4.ifc")).Replace("((#6,#7))", "((#6,#7,#31,#32))")
+                    .Replace("ENDSEC;\nEND-ISO", "#31=IFCSIUNIT(*,.AREAUNIT.,.MILLI.,.SQUARE_METRE.);\n#32=IFCSIUNIT(*,.VOLUMEUNIT.,.CENTI.,.CUBIC_METRE.);\nENDSEC;\nEND-ISO"));
+                Assert.True(IfcFileTools.ReadFile(path, out var file, false, BucketVersion.FileRead));
+                var (_, _, _, units) = Import.ExtractMicroIfcTables(file);
+                Assert.Equal(1e-6, units.DefaultUnit(MeasureType.Area).Conversion, 12);
+                Assert.Equal(1e-6, units.DefaultUnit(MeasureType.Volume).Conversion, 12);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void DoorLiningOffsetsAreLengths()
         {
             var properties = ImportWith("#31=IFCDOORLININGPROPERTIES('2TT1_NXa0IrleG6woopoDz',#5,'Lining',$,100.,50.,$,$,$,2000.,$,$,$,$,$,$,$);\n" +

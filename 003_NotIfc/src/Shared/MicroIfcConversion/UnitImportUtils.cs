@@ -278,7 +278,8 @@ namespace Shared.MicroIfcConversion
                                     measureType: siUnit.MeasureType(), 
                                     name: name, 
                                     symbol: symbol, 
-                                    prefactor: siUnit.SIPrefix.Value(),
+                                    // The prefix scales the metre, so MILLI SQUARE_METRE is a square millimetre.
+                                    prefactor: Math.Pow(siUnit.SIPrefix.Value(), siUnit.SIName == Obtevia.Units.IfcSIUnitName.SQUARE_METRE ? 2 : siUnit.SIName == Obtevia.Units.IfcSIUnitName.CUBIC_METRE ? 3 : 1),
                                     elements: new[] { (defaultUnit, 1) },
                                     conversionTol: 1E-10
                                     );
