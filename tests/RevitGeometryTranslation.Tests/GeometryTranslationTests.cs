@@ -222,4 +222,20 @@ public class TransformTranslationTests
         var extent = new[] { points.Min(p => p.x), points.Min(p => p.y), points.Min(p => p.z), points.Max(p => p.x), points.Max(p => p.y), points.Max(p => p.z) };
         Assert.True(extent.Zip(new double[] { 4, 0, 0, 5, 2, 3 }).All(e => Math.Abs(e.First - e.Second) < 1e-9), string.Join(", ", extent));
     }
+
+    [Fact]
+    public void MirroringTransformPlacesACurvedBrepAsRevitDoes()
+    {
+        var mirror = Transform.CreateTranslation(new XYZ(5, 0, 0));
+        mirror.BasisX = new XYZ(-1, 0, 0);
+        Brep halfCylinder = Assert.Single(GeometryDispatcher.Translate((GeometryObject)RevitSolids.HalfCylinder(1, 2)).brepList);
+
+        mirror.ToTransform().TransformBrep(halfCylinder);
+
+        IwExtent3d extent = ((IwBrep)halfCylinder.Get()).CalculateBoundingBox().Value;
+        Assert.True((extent.Min - new IwVector3d(4, 0, 0)).Length() < 1e-9 && (extent.Max - new IwVector3d(6, 1, 2)).Length() < 1e-9, extent.ToString());
+        // The caps' rebuilt UV trim curves cost about 1e-4 of the volume.
+        Assert.Equal(Math.PI, halfCylinder.CalculateVolume(), 1e-3);
+        Assert.NotNull(halfCylinder.TranslateToRevit());
+    }
 }

@@ -86,6 +86,31 @@ public class CurvesAndSurfacesTests
     }
 
     [Fact]
+    public void SwappedSphereConeAndTorusMirrorOntoTheirMirrorImages()
+    {
+        var mirror = new IwAxis2Placement(IwVector3d.Zero, new IwVector3d(1, 0, 0));
+        IwVector3d o = new(1, 2, 3), x = new(1, 0, 0), y = new(0, 1, 0);
+        var angle = new IwPeriodicExtent1d(10, 120, 360);
+        foreach (IwSurface surface in new IwSurface[]
+        {
+            new IwSphere(o, x, y, new IwPeriodicUVDomain(angle, new IwPeriodicExtent1d(10, 60)), 2, true),
+            new IwCone(o, x, y, 1, 2, new IwPeriodicUVDomain(angle, new IwPeriodicExtent1d(0, 3)), true),
+            new IwTorus(o, x, y, new IwPeriodicUVDomain(angle, new IwPeriodicExtent1d(20, 100, 360)), 3, 1, true),
+        })
+        {
+            IwSurface mirrored = surface.CreateMirrorSurface(mirror);
+
+            // The corners of the mirrored patch are the mirrored corners of the patch.
+            foreach (var (u, v) in new[] { (0.0, 0.0), (0.0, 1.0), (1.0, 0.0), (1.0, 1.0) })
+            {
+                IwVector3d corner = mirror.MirrorPoint(mirrored.EvaluatePoint(mirrored.NaturalUVDomain.Evaluate(u, v)));
+                Assert.Contains(new[] { (0.0, 0.0), (0.0, 1.0), (1.0, 0.0), (1.0, 1.0) },
+                    c => (surface.EvaluatePoint(surface.NaturalUVDomain.Evaluate(c.Item1, c.Item2)) - corner).Length() < 1e-9);
+            }
+        }
+    }
+
+    [Fact]
     public void SphereNormalPointsAwayFromItsCentre()
     {
         var domain = new IwPeriodicUVDomain(new IwVector2d(0.0, -90.0), new IwVector2d(360.0, 90.0), 360.0, null);

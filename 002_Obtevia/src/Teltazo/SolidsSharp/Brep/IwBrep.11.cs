@@ -398,17 +398,15 @@ public partial class IwBrep : IwAObject
             }
         }
 
-        var pzCopyUse = new List<IwEdgeuse>();
         foreach (IwCurve pCurve in this.EnumerateCurves())
         {
             IwAssert.NotNull(pCurve);
             IwEdge? pEdge = pCurve.OwningEdge;
             using (new EditScoper(pEdge, false))
             {
+                // The mirrored curve keeps its direction from the start vertex to the end vertex;
+                // the loops are turned by the face flip below.
                 IwCurve pNewCurve = pCurve.CreateMirrorCurve(crMirrorPlane);
-                // Mirroring reverses handedness. Reversing the parameterization keeps the curve
-                // running from its original start vertex to its original end vertex.
-                pNewCurve.ReverseParameterization();
                 pNewCurve.OwningEdge = pEdge;
                 pEdge.Curve = pNewCurve;
                 // Derived edges share the compound edge's curve, so they must point to the new
@@ -421,27 +419,6 @@ public partial class IwBrep : IwAObject
                     }
                 }
                 pCurve.Unlink();
-            }
-        }
-
-        foreach (IwEdge pEdge in this.EnumerateEdges())
-        {
-            pEdge.GetEdgeuses(pzCopyUse);
-            for (int i = 0; i < pzCopyUse.Count; i++)
-            {
-                var pUse = pzCopyUse[i];
-                pEdge.EdgeuseList.Remove(pUse);
-            }
-            // The edgeuses are taken in pairs and put back with each pair's order swapped, which
-            // matches the reversed curves. This relies on each edge holding an even number of
-            // edgeuses. For example, uses A, B, C, D return as B, A, D, C.
-            for (int i = 0; i < pzCopyUse.Count; i++)
-            {
-                var pUse0 = pzCopyUse[i];
-                i++;
-                var pUse1 = pzCopyUse[i];
-                pEdge.EdgeuseList.PostInsert(pUse1);
-                pEdge.EdgeuseList.PostInsert(pUse0);
             }
         }
 

@@ -493,10 +493,12 @@ namespace Teltazo.SolidsSharp.Surface
             // frame stays right-handed.
             var yaxis = zaxis.CrossProduct(xaxis);
 
-            // Mirroring reverses the sense of the angle, so the angular interval is inverted.
+            // Mirroring reverses the sense of the angle, so the angular interval (the stored V when
+            // swapped) is inverted. The domain is passed in unswapped order, as the constructor
+            // swaps it.
             IwPeriodicExtent1d newUInterval = PeriodicUVDomain.UInterval.GetInvertedInterval();
             var domain = SwapUVFlag
-                    ? new IwPeriodicUVDomain(newUInterval, PeriodicUVDomain.VInterval)
+                    ? new IwPeriodicUVDomain(PeriodicUVDomain.VInterval.GetInvertedInterval(), PeriodicUVDomain.UInterval)
                     : new IwPeriodicUVDomain(newUInterval, PeriodicUVDomain.VInterval);
 
             // The radii are passed rather than SemiAngle, so the new cone recomputes its angle

@@ -193,10 +193,12 @@ namespace Teltazo.SolidsSharp.Surface
         {
             var newOrigin = mirrorPlane.MirrorPoint(m_vPosition.Origin);
             var newXDir = mirrorPlane.MirrorVector(m_vPosition.XAxis);
-            var newYDir = mirrorPlane.MirrorVector(m_vPosition.YAxis);
+            var newYDir = mirrorPlane.MirrorVector(-m_vPosition.YAxis);
 
-            // Mirroring reverses orientation, so the angular interval is negated and reversed, for
-            // example [0,90] becomes [-90,0]. Which interval is angular depends on SwapUVFlag.
+            // Y is negated before mirroring, as for IwPlane, so the frame stays right-handed with
+            // the mirrored axis as Z. The angle then runs the other way, so the angular interval is
+            // negated and reversed, for example [0,90] becomes [-90,0]. Which interval is angular
+            // depends on SwapUVFlag.
             IwPeriodicUVDomain periodicUVDomain = SwapUVFlag
             ? new IwPeriodicUVDomain(new IwPeriodicExtent1d(-PeriodicUVDomain.VInterval.Max, -PeriodicUVDomain.VInterval.Min), PeriodicUVDomain.UInterval)
             : new IwPeriodicUVDomain(new IwPeriodicExtent1d(-PeriodicUVDomain.UInterval.Max, -PeriodicUVDomain.UInterval.Min), PeriodicUVDomain.VInterval);

@@ -265,12 +265,12 @@ namespace Teltazo.SolidsSharp.Surface
             var mirroredYAxis = mirrorPlane.MirrorVector(m_vPosition.YAxis);
             
 
-            //Negate the latitude interval of the mirrored surface
+            //Negate the latitude interval of the mirrored surface, passed in unswapped order
             IwPeriodicUVDomain mirroredUV = !SwapUVFlag
                 ? new IwPeriodicUVDomain(PeriodicUVDomain.UInterval,
                     new IwPeriodicExtent1d(-PeriodicUVDomain.VInterval.Max, -PeriodicUVDomain.VInterval.Min))
-                : new IwPeriodicUVDomain(new IwPeriodicExtent1d(-PeriodicUVDomain.UInterval.Max, -PeriodicUVDomain.UInterval.Min),
-                    PeriodicUVDomain.VInterval);
+                : new IwPeriodicUVDomain(PeriodicUVDomain.VInterval,
+                    new IwPeriodicExtent1d(-PeriodicUVDomain.UInterval.Max, -PeriodicUVDomain.UInterval.Min));
 
             return new IwSphere(mirroredPos, mirroredXAxis, mirroredYAxis, mirroredUV, Radius, SwapUVFlag, InsideOutFlag);
         }

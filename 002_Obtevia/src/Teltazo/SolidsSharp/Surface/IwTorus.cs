@@ -270,12 +270,13 @@ namespace Teltazo.SolidsSharp.Surface
 
       (var periodicU, var periodicV) = (PeriodicUVDomain.UInterval, PeriodicUVDomain.VInterval);
       // Mirroring flips the handedness of one parameter direction, so the interval of the stored V
-      // (or U when swapped) is inverted to keep points matching.
+      // (or U when swapped) is inverted to keep points matching. The domain is passed in unswapped
+      // order, as the constructor swaps it.
       if (SwapUVFlag)
         periodicU = periodicU.GetInvertedInterval();
       else
         periodicV = periodicV.GetInvertedInterval();
-      var analUVDomain = new IwPeriodicUVDomain(periodicU, periodicV);
+      var analUVDomain = SwapUVFlag ? new IwPeriodicUVDomain(periodicV, periodicU) : new IwPeriodicUVDomain(periodicU, periodicV);
 
       return new IwTorus(origin, xAxis, yAxis, analUVDomain, MajorRadius, MinorRadius, SwapUVFlag, InsideOutFlag);
     }
