@@ -84,13 +84,14 @@ namespace Obtevia
         /// those with the most products, at most MaxFiltersPerWordInCombination per word),
         /// filters of different types only, and at least one product of the given models that
         /// all of them select. A filter whose type has a known list of values (valsPerFilterType)
-        /// must carry one of those values.
+        /// must carry one of those values; the category list names element types, so a category
+        /// ("Wall") is looked up by its type ("IfcWallType").
         /// </summary>
         private static Task<IEnumerable<FilterInfo[]>> Combinations(List<List<FilterInfo>> resultsPerWord, Dictionary<string, List<string>> valsPerFilterType,
             List<string> words, IEnumerable<Model> models)
         {
             var modelSet = models.ToHashSet();
-            bool Known(FilterInfo filter) => !valsPerFilterType.TryGetValue(filter.FilterType, out var values) || values.Contains(filter.FilterValue);
+            bool Known(FilterInfo filter) => !valsPerFilterType.TryGetValue(filter.FilterType, out var values) || values.Contains(filter.FilterType == "QCategory" ? $"Ifc{filter.FilterValue}Type" : filter.FilterValue);
             HashSet<(Model, QGuid)> Products(FilterInfo filter) => (filter.ProductRefs ?? new List<ModelProductReference>())
                 .Where(reference => modelSet.Contains(reference.Model))
                 .Select(reference => (reference.Model, reference.ProductId)).ToHashSet();

@@ -68,4 +68,28 @@ public class ExplorerSearchTests
 
         Assert.Equal(new[] { wall }, categories.Where(c => c.FilterValue == "Wall").SelectMany(c => c.ProductRefs).Select(p => p.ProductId));
     }
+
+    /// <summary>
+    /// A search of several words in another order than the name ("wall kitchen" for the wall
+    /// named "Kitchen wall") combines the category "Wall" with the name.
+    /// </summary>
+    [Fact]
+    public async Task WordsInAnotherOrderCombineCategoryAndName()
+    {
+        var builder = new BoxModelBuilder();
+        await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Kitchen wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        await builder.AddBox(IfcObjectDefinitionEnum.IfcSlab, "Kitchen floor", 4, 4, 0.2, new IwVector3d(2, 2, -0.1));
+        var model = builder.Build();
+        var scopeFilters = new ScopeFilters();
+        var propData = new Dictionary<Model, SearchPropData>
+        {
+            [model] = new SearchPropData(await model.GetPropertyTable(), scopeFilters.GetScopeFilter(model)),
+        };
+
+        var results = await OrderedSearchV2("wall kitchen", new[] { model }, scopeFilters, new List<FixedSearchItem>(),
+            new Dictionary<string, HashSet<ModelProductReference>>(), propData);
+
+        Assert.Contains(results, combo => combo.Any(f => f.FilterType == "QCategory" && f.FilterValue == "Wall")
+            && combo.Any(f => f.FilterValue == "Kitchen wall"));
+    }
 }
