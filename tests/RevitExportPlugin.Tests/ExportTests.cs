@@ -85,6 +85,27 @@ public class ExportRevitDBTests
     }
 
     [Fact]
+    public void PowerAndForceParametersAreStoredInTheirDisplayUnit()
+    {
+        var doc = new Document();
+        var wall = new Wall(doc, new WallType(doc, WallKind.Basic));
+        // Revit's internal units are SI with feet for metres: 1 W is 1/0.3048² kg·ft²/s³, 1 kN is 1000/0.3048 kg·ft/s².
+        TestDocuments.AddParameter(wall, "Power", BuiltInParameter.INVALID, BuiltInParameterGroup.PG_GEOMETRY, SpecTypeId.ElectricalPower, StorageType.Double).Set(100 / 0.09290304);
+        TestDocuments.AddParameter(wall, "Force", BuiltInParameter.INVALID, BuiltInParameterGroup.PG_GEOMETRY, SpecTypeId.Force, StorageType.Double).Set(2000 / 0.3048);
+        var exporter = new IxnoMex(doc);
+        QGuid guid = QGuid.NewQGuid();
+
+        PropertyUtil.CreateInternalRevitPropertySets(wall, guid, exporter);
+
+        Assert.True(exporter.Properties.DoubleDiffs.TryGetValue(guid, PropertyUtil.GetFullPropertyPathIdSingleValue("Dimensions", "Power", DefinedTypeEnum.IfcPowerMeasure), out _, out var power));
+        Assert.Equal(100.0, power.Value, 9);
+        Assert.Equal(UnitName.Watt, power.Unit.AsUnitName);
+        Assert.True(exporter.Properties.DoubleDiffs.TryGetValue(guid, PropertyUtil.GetFullPropertyPathIdSingleValue("Dimensions", "Force", DefinedTypeEnum.IfcForceMeasure), out _, out var force));
+        Assert.Equal(2.0, force.Value, 9);
+        Assert.Equal(UnitName.Kilonewton, force.Unit.AsUnitName);
+    }
+
+    [Fact]
     public void CancelReturnsFalseWithNothingCommitted()
     {
         Document doc = TestDocuments.Building();

@@ -1,7 +1,8 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): unit and spec identifiers, a document's display units and
 // conversion from Revit's internal units (feet, square and cubic feet, radians, seconds, kilograms, kelvin).
 // Only the members that the add-in calls. Each spec and unit has its own TypeId; conversion factors are given for
-// the length, area, volume, angle, time, mass, temperature, ratio, frequency and currency units.
+// the length, area, volume, angle, time, mass, temperature, ratio, frequency and currency units, and for the unit each
+// spec is shown in by default (internal units are SI with feet for metres: 1 W is 1/0.3048² internal units).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -195,7 +196,7 @@ namespace Autodesk.Revit.DB
         internal static ForgeTypeId General { get; } = Unit("General", 1, 0, "");
 
         public static ForgeTypeId Acres { get; } = Unit("Acres", 2.295684113865932e-05, 0, "ac");
-        public static ForgeTypeId Amperes { get; } = Unit("Amperes");
+        public static ForgeTypeId Amperes { get; } = Unit("Amperes", 1, 0, "A");
         public static ForgeTypeId Atmospheres { get; } = Unit("Atmospheres");
         public static ForgeTypeId Bars { get; } = Unit("Bars");
         public static ForgeTypeId BritishThermalUnits { get; } = Unit("BritishThermalUnits");
@@ -211,14 +212,14 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId BritishThermalUnitsPerSquareFootDegreeFahrenheit { get; } = Unit("BritishThermalUnitsPerSquareFootDegreeFahrenheit");
         public static ForgeTypeId Calories { get; } = Unit("Calories");
         public static ForgeTypeId CaloriesPerSecond { get; } = Unit("CaloriesPerSecond");
-        public static ForgeTypeId Candelas { get; } = Unit("Candelas");
+        public static ForgeTypeId Candelas { get; } = Unit("Candelas", 1, 0, "cd");
         public static ForgeTypeId CandelasPerSquareFoot { get; } = Unit("CandelasPerSquareFoot");
         public static ForgeTypeId CandelasPerSquareMeter { get; } = Unit("CandelasPerSquareMeter");
         public static ForgeTypeId Celsius { get; } = Unit("Celsius", 1, -273.15, "°C");
         public static ForgeTypeId Centimeters { get; } = Unit("Centimeters", 30.48, 0, "cm");
         public static ForgeTypeId CentimetersPerMinute { get; } = Unit("CentimetersPerMinute");
-        public static ForgeTypeId CentimetersToTheFourthPower { get; } = Unit("CentimetersToTheFourthPower");
-        public static ForgeTypeId CentimetersToTheSixthPower { get; } = Unit("CentimetersToTheSixthPower");
+        public static ForgeTypeId CentimetersToTheFourthPower { get; } = Unit("CentimetersToTheFourthPower", 863097.48412416, 0, "cm⁴");
+        public static ForgeTypeId CentimetersToTheSixthPower { get; } = Unit("CentimetersToTheSixthPower", 801843800.914862, 0, "cm⁶");
         public static ForgeTypeId Centipoises { get; } = Unit("Centipoises");
         public static ForgeTypeId CubicCentimeters { get; } = Unit("CubicCentimeters", 28316.846592000005, 0, "cm³");
         public static ForgeTypeId CubicFeet { get; } = Unit("CubicFeet", 1, 0, "ft³");
@@ -235,7 +236,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId CubicMetersPerHour { get; } = Unit("CubicMetersPerHour");
         public static ForgeTypeId CubicMetersPerHourCubicMeter { get; } = Unit("CubicMetersPerHourCubicMeter");
         public static ForgeTypeId CubicMetersPerHourSquareMeter { get; } = Unit("CubicMetersPerHourSquareMeter");
-        public static ForgeTypeId CubicMetersPerKilogram { get; } = Unit("CubicMetersPerKilogram");
+        public static ForgeTypeId CubicMetersPerKilogram { get; } = Unit("CubicMetersPerKilogram", 0.028316846592000004, 0, "m³/kg");
         public static ForgeTypeId CubicMetersPerKilonewton { get; } = Unit("CubicMetersPerKilonewton");
         public static ForgeTypeId CubicMetersPerSecond { get; } = Unit("CubicMetersPerSecond");
         public static ForgeTypeId CubicMetersPerWattSecond { get; } = Unit("CubicMetersPerWattSecond");
@@ -281,15 +282,15 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId InchesPerSecondSquared { get; } = Unit("InchesPerSecondSquared");
         public static ForgeTypeId InchesToTheFourthPower { get; } = Unit("InchesToTheFourthPower");
         public static ForgeTypeId InchesToTheSixthPower { get; } = Unit("InchesToTheSixthPower");
-        public static ForgeTypeId InverseDegreesCelsius { get; } = Unit("InverseDegreesCelsius");
+        public static ForgeTypeId InverseDegreesCelsius { get; } = Unit("InverseDegreesCelsius", 1, 0, "1/°C");
         public static ForgeTypeId InverseDegreesFahrenheit { get; } = Unit("InverseDegreesFahrenheit");
         public static ForgeTypeId InverseKilonewtons { get; } = Unit("InverseKilonewtons");
         public static ForgeTypeId InverseKips { get; } = Unit("InverseKips");
-        public static ForgeTypeId Joules { get; } = Unit("Joules");
-        public static ForgeTypeId JoulesPerGram { get; } = Unit("JoulesPerGram");
+        public static ForgeTypeId Joules { get; } = Unit("Joules", 0.09290304, 0, "J");
+        public static ForgeTypeId JoulesPerGram { get; } = Unit("JoulesPerGram", 9.290304e-05, 0, "J/g");
         public static ForgeTypeId JoulesPerGramDegreeCelsius { get; } = Unit("JoulesPerGramDegreeCelsius");
         public static ForgeTypeId JoulesPerKelvin { get; } = Unit("JoulesPerKelvin");
-        public static ForgeTypeId JoulesPerKilogramDegreeCelsius { get; } = Unit("JoulesPerKilogramDegreeCelsius");
+        public static ForgeTypeId JoulesPerKilogramDegreeCelsius { get; } = Unit("JoulesPerKilogramDegreeCelsius", 0.09290304, 0, "J/(kg·°C)");
         public static ForgeTypeId JoulesPerSquareMeterKelvin { get; } = Unit("JoulesPerSquareMeterKelvin");
         public static ForgeTypeId Kelvin { get; } = Unit("Kelvin", 1, 0, "K");
         public static ForgeTypeId Kiloamperes { get; } = Unit("Kiloamperes");
@@ -301,29 +302,29 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId KilogramsForce { get; } = Unit("KilogramsForce");
         public static ForgeTypeId KilogramsForcePerMeter { get; } = Unit("KilogramsForcePerMeter");
         public static ForgeTypeId KilogramsForcePerSquareMeter { get; } = Unit("KilogramsForcePerSquareMeter");
-        public static ForgeTypeId KilogramsPerCubicMeter { get; } = Unit("KilogramsPerCubicMeter");
+        public static ForgeTypeId KilogramsPerCubicMeter { get; } = Unit("KilogramsPerCubicMeter", 35.314666721488585, 0, "kg/m³");
         public static ForgeTypeId KilogramsPerHour { get; } = Unit("KilogramsPerHour");
         public static ForgeTypeId KilogramsPerKilogramKelvin { get; } = Unit("KilogramsPerKilogramKelvin");
-        public static ForgeTypeId KilogramsPerMeter { get; } = Unit("KilogramsPerMeter");
+        public static ForgeTypeId KilogramsPerMeter { get; } = Unit("KilogramsPerMeter", 3.280839895013123, 0, "kg/m");
         public static ForgeTypeId KilogramsPerMeterHour { get; } = Unit("KilogramsPerMeterHour");
         public static ForgeTypeId KilogramsPerMeterSecond { get; } = Unit("KilogramsPerMeterSecond");
         public static ForgeTypeId KilogramsPerMinute { get; } = Unit("KilogramsPerMinute");
         public static ForgeTypeId KilogramsPerSecond { get; } = Unit("KilogramsPerSecond");
-        public static ForgeTypeId KilogramsPerSquareMeter { get; } = Unit("KilogramsPerSquareMeter");
+        public static ForgeTypeId KilogramsPerSquareMeter { get; } = Unit("KilogramsPerSquareMeter", 10.763910416709722, 0, "kg/m²");
         public static ForgeTypeId Kilojoules { get; } = Unit("Kilojoules");
         public static ForgeTypeId KilojoulesPerKelvin { get; } = Unit("KilojoulesPerKelvin");
         public static ForgeTypeId KilojoulesPerSquareMeterKelvin { get; } = Unit("KilojoulesPerSquareMeterKelvin");
-        public static ForgeTypeId KilometersPerHour { get; } = Unit("KilometersPerHour");
+        public static ForgeTypeId KilometersPerHour { get; } = Unit("KilometersPerHour", 1.09728, 0, "km/h");
         public static ForgeTypeId KilometersPerSecondSquared { get; } = Unit("KilometersPerSecondSquared");
-        public static ForgeTypeId KilonewtonMeters { get; } = Unit("KilonewtonMeters");
+        public static ForgeTypeId KilonewtonMeters { get; } = Unit("KilonewtonMeters", 9.290304e-05, 0, "kN·m");
         public static ForgeTypeId KilonewtonMetersPerDegree { get; } = Unit("KilonewtonMetersPerDegree");
         public static ForgeTypeId KilonewtonMetersPerDegreePerMeter { get; } = Unit("KilonewtonMetersPerDegreePerMeter");
-        public static ForgeTypeId KilonewtonMetersPerMeter { get; } = Unit("KilonewtonMetersPerMeter");
-        public static ForgeTypeId Kilonewtons { get; } = Unit("Kilonewtons");
-        public static ForgeTypeId KilonewtonsPerCubicMeter { get; } = Unit("KilonewtonsPerCubicMeter");
-        public static ForgeTypeId KilonewtonsPerMeter { get; } = Unit("KilonewtonsPerMeter");
+        public static ForgeTypeId KilonewtonMetersPerMeter { get; } = Unit("KilonewtonMetersPerMeter", 0.00030480000000000004, 0, "kN·m/m");
+        public static ForgeTypeId Kilonewtons { get; } = Unit("Kilonewtons", 0.00030480000000000004, 0, "kN");
+        public static ForgeTypeId KilonewtonsPerCubicMeter { get; } = Unit("KilonewtonsPerCubicMeter", 0.010763910416709722, 0, "kN/m³");
+        public static ForgeTypeId KilonewtonsPerMeter { get; } = Unit("KilonewtonsPerMeter", 0.001, 0, "kN/m");
         public static ForgeTypeId KilonewtonsPerSquareCentimeter { get; } = Unit("KilonewtonsPerSquareCentimeter");
-        public static ForgeTypeId KilonewtonsPerSquareMeter { get; } = Unit("KilonewtonsPerSquareMeter");
+        public static ForgeTypeId KilonewtonsPerSquareMeter { get; } = Unit("KilonewtonsPerSquareMeter", 0.003280839895013123, 0, "kN/m²");
         public static ForgeTypeId KilonewtonsPerSquareMillimeter { get; } = Unit("KilonewtonsPerSquareMillimeter");
         public static ForgeTypeId Kilopascals { get; } = Unit("Kilopascals");
         public static ForgeTypeId KilovoltAmperes { get; } = Unit("KilovoltAmperes");
@@ -344,26 +345,26 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Liters { get; } = Unit("Liters", 28.316846592000005, 0, "L");
         public static ForgeTypeId LitersPerHour { get; } = Unit("LitersPerHour");
         public static ForgeTypeId LitersPerMinute { get; } = Unit("LitersPerMinute");
-        public static ForgeTypeId LitersPerSecond { get; } = Unit("LitersPerSecond");
+        public static ForgeTypeId LitersPerSecond { get; } = Unit("LitersPerSecond", 28.316846592000005, 0, "L/s");
         public static ForgeTypeId LitersPerSecondCubicMeter { get; } = Unit("LitersPerSecondCubicMeter");
         public static ForgeTypeId LitersPerSecondKilowatt { get; } = Unit("LitersPerSecondKilowatt");
         public static ForgeTypeId LitersPerSecondSquareMeter { get; } = Unit("LitersPerSecondSquareMeter");
-        public static ForgeTypeId Lumens { get; } = Unit("Lumens");
-        public static ForgeTypeId LumensPerWatt { get; } = Unit("LumensPerWatt");
-        public static ForgeTypeId Lux { get; } = Unit("Lux");
+        public static ForgeTypeId Lumens { get; } = Unit("Lumens", 1, 0, "lm");
+        public static ForgeTypeId LumensPerWatt { get; } = Unit("LumensPerWatt", 10.763910416709722, 0, "lm/W");
+        public static ForgeTypeId Lux { get; } = Unit("Lux", 10.763910416709722, 0, "lx");
         public static ForgeTypeId MeganewtonMeters { get; } = Unit("MeganewtonMeters");
         public static ForgeTypeId MeganewtonMetersPerMeter { get; } = Unit("MeganewtonMetersPerMeter");
         public static ForgeTypeId Meganewtons { get; } = Unit("Meganewtons");
         public static ForgeTypeId MeganewtonsPerMeter { get; } = Unit("MeganewtonsPerMeter");
         public static ForgeTypeId MeganewtonsPerSquareMeter { get; } = Unit("MeganewtonsPerSquareMeter");
-        public static ForgeTypeId Megapascals { get; } = Unit("Megapascals");
+        public static ForgeTypeId Megapascals { get; } = Unit("Megapascals", 3.280839895013123e-06, 0, "MPa");
         public static ForgeTypeId Meters { get; } = Unit("Meters", 0.3048, 0, "m");
         public static ForgeTypeId MetersCentimeters { get; } = Unit("MetersCentimeters", 0.3048, 0, "m");
         public static ForgeTypeId MetersOfWaterColumn { get; } = Unit("MetersOfWaterColumn");
         public static ForgeTypeId MetersOfWaterColumnPerMeter { get; } = Unit("MetersOfWaterColumnPerMeter");
         public static ForgeTypeId MetersPerKilonewton { get; } = Unit("MetersPerKilonewton");
-        public static ForgeTypeId MetersPerSecond { get; } = Unit("MetersPerSecond");
-        public static ForgeTypeId MetersPerSecondSquared { get; } = Unit("MetersPerSecondSquared");
+        public static ForgeTypeId MetersPerSecond { get; } = Unit("MetersPerSecond", 0.3048, 0, "m/s");
+        public static ForgeTypeId MetersPerSecondSquared { get; } = Unit("MetersPerSecondSquared", 0.3048, 0, "m/s²");
         public static ForgeTypeId MetersToTheFourthPower { get; } = Unit("MetersToTheFourthPower");
         public static ForgeTypeId MetersToTheSixthPower { get; } = Unit("MetersToTheSixthPower");
         public static ForgeTypeId MicroinchesPerInchDegreeFahrenheit { get; } = Unit("MicroinchesPerInchDegreeFahrenheit");
@@ -389,9 +390,9 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId NewtonsPerSquareMeter { get; } = Unit("NewtonsPerSquareMeter");
         public static ForgeTypeId NewtonsPerSquareMillimeter { get; } = Unit("NewtonsPerSquareMillimeter");
         public static ForgeTypeId OhmMeters { get; } = Unit("OhmMeters");
-        public static ForgeTypeId PascalSeconds { get; } = Unit("PascalSeconds");
-        public static ForgeTypeId Pascals { get; } = Unit("Pascals");
-        public static ForgeTypeId PascalsPerMeter { get; } = Unit("PascalsPerMeter");
+        public static ForgeTypeId PascalSeconds { get; } = Unit("PascalSeconds", 3.280839895013123, 0, "Pa·s");
+        public static ForgeTypeId Pascals { get; } = Unit("Pascals", 3.280839895013123, 0, "Pa");
+        public static ForgeTypeId PascalsPerMeter { get; } = Unit("PascalsPerMeter", 10.763910416709722, 0, "Pa/m");
         public static ForgeTypeId PerMille { get; } = Unit("PerMille", 1000, 0, "‰");
         public static ForgeTypeId Percentage { get; } = Unit("Percentage", 100, 0, "%");
         public static ForgeTypeId Pi { get; } = Unit("Pi", 0.3183098861837907, 0, "π");
@@ -417,7 +418,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Radians { get; } = Unit("Radians", 1, 0, "rad");
         public static ForgeTypeId RadiansPerSecond { get; } = Unit("RadiansPerSecond");
         public static ForgeTypeId Rankine { get; } = Unit("Rankine", 1.8, 0, "°R");
-        public static ForgeTypeId RevolutionsPerMinute { get; } = Unit("RevolutionsPerMinute");
+        public static ForgeTypeId RevolutionsPerMinute { get; } = Unit("RevolutionsPerMinute", 9.549296585513721, 0, "RPM");
         public static ForgeTypeId RevolutionsPerSecond { get; } = Unit("RevolutionsPerSecond");
         public static ForgeTypeId Seconds { get; } = Unit("Seconds", 1, 0, "s");
         public static ForgeTypeId SlopeDegrees { get; } = Unit("SlopeDegrees");
@@ -431,7 +432,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId SquareFeetPerTonOfRefrigeration { get; } = Unit("SquareFeetPerTonOfRefrigeration");
         public static ForgeTypeId SquareInches { get; } = Unit("SquareInches", 144, 0, "in²");
         public static ForgeTypeId SquareInchesPerFoot { get; } = Unit("SquareInchesPerFoot");
-        public static ForgeTypeId SquareMeterKelvinsPerWatt { get; } = Unit("SquareMeterKelvinsPerWatt");
+        public static ForgeTypeId SquareMeterKelvinsPerWatt { get; } = Unit("SquareMeterKelvinsPerWatt", 1, 0, "(m²·K)/W");
         public static ForgeTypeId SquareMeters { get; } = Unit("SquareMeters", 0.09290304, 0, "m²");
         public static ForgeTypeId SquareMetersPerKilonewton { get; } = Unit("SquareMetersPerKilonewton");
         public static ForgeTypeId SquareMetersPerKilowatt { get; } = Unit("SquareMetersPerKilowatt");
@@ -457,21 +458,21 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId UsSurveyFeet { get; } = Unit("UsSurveyFeet", 0.9999980000000002, 0, "USft");
         public static ForgeTypeId UsTonnesForce { get; } = Unit("UsTonnesForce");
         public static ForgeTypeId UsTonnesMass { get; } = Unit("UsTonnesMass", 0.001102311310924388, 0, "Tons");
-        public static ForgeTypeId VoltAmperes { get; } = Unit("VoltAmperes");
+        public static ForgeTypeId VoltAmperes { get; } = Unit("VoltAmperes", 0.09290304, 0, "VA");
         public static ForgeTypeId VoltAmperesPerSquareFoot { get; } = Unit("VoltAmperesPerSquareFoot");
         public static ForgeTypeId VoltAmperesPerSquareMeter { get; } = Unit("VoltAmperesPerSquareMeter");
-        public static ForgeTypeId Volts { get; } = Unit("Volts");
-        public static ForgeTypeId Watts { get; } = Unit("Watts");
+        public static ForgeTypeId Volts { get; } = Unit("Volts", 0.09290304, 0, "V");
+        public static ForgeTypeId Watts { get; } = Unit("Watts", 0.09290304, 0, "W");
         public static ForgeTypeId WattsPerCubicFoot { get; } = Unit("WattsPerCubicFoot");
         public static ForgeTypeId WattsPerCubicFootPerMinute { get; } = Unit("WattsPerCubicFootPerMinute");
         public static ForgeTypeId WattsPerCubicMeter { get; } = Unit("WattsPerCubicMeter");
         public static ForgeTypeId WattsPerCubicMeterPerSecond { get; } = Unit("WattsPerCubicMeterPerSecond");
         public static ForgeTypeId WattsPerFoot { get; } = Unit("WattsPerFoot");
         public static ForgeTypeId WattsPerMeter { get; } = Unit("WattsPerMeter");
-        public static ForgeTypeId WattsPerMeterKelvin { get; } = Unit("WattsPerMeterKelvin");
+        public static ForgeTypeId WattsPerMeterKelvin { get; } = Unit("WattsPerMeterKelvin", 0.3048, 0, "W/(m·K)");
         public static ForgeTypeId WattsPerSquareFoot { get; } = Unit("WattsPerSquareFoot");
-        public static ForgeTypeId WattsPerSquareMeter { get; } = Unit("WattsPerSquareMeter");
-        public static ForgeTypeId WattsPerSquareMeterKelvin { get; } = Unit("WattsPerSquareMeterKelvin");
+        public static ForgeTypeId WattsPerSquareMeter { get; } = Unit("WattsPerSquareMeter", 1, 0, "W/m²");
+        public static ForgeTypeId WattsPerSquareMeterKelvin { get; } = Unit("WattsPerSquareMeterKelvin", 1, 0, "W/(m²·K)");
     }
 
     public static class UnitUtils
