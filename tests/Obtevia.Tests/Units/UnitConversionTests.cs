@@ -30,6 +30,13 @@ public class UnitConversionTests
     }
 
     [Fact]
+    public void PoundMolesConvertToMoles()
+    {
+        Assert.True(1.0.TryConvert(new Unit(UnitName.PoundMole), new Unit(UnitName.Mole), out var moles));
+        Assert.Equal(453.59237, moles, 9);
+    }
+
+    [Fact]
     public void TemperaturesConvertWithTheirOffsets()
     {
         Assert.True(100.0.TryConvert(new Unit(UnitName.DegreeCelsius), new Unit(UnitName.DegreeFahrenheit), out var fahrenheit));

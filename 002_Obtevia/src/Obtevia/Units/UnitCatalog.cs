@@ -46,7 +46,7 @@ namespace Obtevia.Units
             ["Meter"] = new("m", L, 1, 0, true), ["Metre"] = new("m", L, 1, 0, true),
             ["Gram"] = new("g", M, 1e-3, 0, true), ["Second"] = new("s", T, 1, 0, true),
             ["Ampere"] = new("A", I, 1, 0, true), ["Kelvin"] = new("K", K, 1, 0, true),
-            ["Mole"] = new("mol", N, 1, 0, true), ["Mol"] = new("mol", N, 1, 0, true), ["Candela"] = new("cd", J, 1, 0, true),
+            ["Mole"] = new("mol", N, 1, 0, true), ["Mol"] = new("mol", N, 1, 0, true), ["PoundMole"] = new("lbmol", N, 453.59237, 0, false), ["Candela"] = new("cd", J, 1, 0, true),
             ["Radian"] = new("rad", A, 1, 0, true), ["Steradian"] = new("sr", SA, 1, 0, true),
             ["Newton"] = new("N", Force, 1, 0, true), ["Joule"] = new("J", Energy, 1, 0, true), ["Watt"] = new("W", Power, 1, 0, true),
             ["Pascal"] = new("Pa", Pressure, 1, 0, true), ["Hertz"] = new("Hz", Dim((D.Time, -1)), 1, 0, true),
