@@ -75,4 +75,18 @@ public class ClashTests
             Assert.Equal(BrepClashType.Touch, Boxes.At(0, 0, 0).Clash(Boxes.At(x, y, z), new ClashOptions(ClashMode.Regular)).Type);
         Assert.Equal(BrepClashType.TouchInside, Boxes.At(0, 0, 0).Clash(Boxes.At(0, 0, 0, 1), new ClashOptions(ClashMode.Regular)).Type);
     }
+
+    /// <summary>An exact box and a polygon box meeting at a face or an edge touch, as two exact or two
+    /// polygon boxes do (once Interpenetration: an exact and a polygon face at distance zero always
+    /// intersected).</summary>
+    [Fact]
+    public void ExactAndPolyBoxesMeetingAtAFaceOrEdgeTouch()
+    {
+        foreach (var (x, y) in new[] { (2.0, 0.0), (2.0, 2.0) })
+        {
+            var poly = PrimitiveCreation.CreatePolyBox(2, 2, 2);
+            poly.Transform(new IwAxis2Placement(new IwVector3d(x + 1, y + 1, 1), IwVector3d.UnitX, IwVector3d.UnitY), new IwVector3d(1, 1, 1));
+            Assert.Equal(BrepClashType.Touch, Boxes.At(0, 0, 0).Clash(poly, new ClashOptions(ClashMode.Regular)).Type);
+        }
+    }
 }

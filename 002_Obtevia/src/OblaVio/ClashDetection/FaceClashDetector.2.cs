@@ -4,6 +4,8 @@ using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using OblaVio.Booleans;
+using OblaVio.BrepVariants;
+using Teltazo.SolidsSharp.Polygon;
 
 namespace OblaVio.ClashDetection;
 
@@ -35,17 +37,24 @@ public partial class FaceClashDetector
     }
 
     /// <summary>
-    /// Two exact faces cross when a curve of their intersection runs through the interior of
-    /// both (its midpoint is inside each face, off its edges and vertices).
+    /// Two faces, exact or one exact and one polygonal, cross when a curve of their intersection
+    /// runs through the interior of both (its midpoint is inside each face, off its edges and vertices).
     /// </summary>
-    private static bool FacesCross(IwFace faceA, IwFace faceB, double tol)
+    private static bool FacesCross(Face faceA, Face faceB, double tol)
     {
         var curves = BooleanOperations.IntersectFaces(faceA, faceB, tol, 15.0);
         return curves == null || curves.Any(c => IsInsideFace(faceA, c.Item1) && IsInsideFace(faceB, c.Item1));
 
-        static bool IsInsideFace(IwFace face, IwCurve curve)
+        static bool IsInsideFace(Face f, IwCurve curve)
         {
-            var uv = face.Surface.DropPoint(curve.EvaluatePoint(curve.NaturalInterval.Mid), face.Tolerance);
+            var point = curve.EvaluatePoint(curve.NaturalInterval.Mid);
+            if (f.Get() is IwPolyFace polyFace)
+            {
+                polyFace.PointInPolygon(point, out bool inside, out var onEdge, out var onVertex);
+                return inside && onEdge == null && onVertex == null;
+            }
+            var face = f.Get<IwFace>();
+            var uv = face.Surface.DropPoint(point, face.Tolerance);
             var pointClass = new IwPointClass();
             if (uv.HasValue)
                 face.PointClassify(uv.Value, true, true, ref pointClass);

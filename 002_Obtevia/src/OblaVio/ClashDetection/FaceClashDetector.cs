@@ -97,10 +97,10 @@ public partial class FaceClashDetector
                 solution.m_lNumVariables = varNum;
 
                 // An intersection is reported before any distance test, so the tolerance and
-                // soft-clash checks apply only to faces that do not intersect. Two exact faces at
-                // distance zero intersect only when they cross; meeting at their boundaries or lying
-                // on one another, they touch.
-                if (intersection && (face.Get() is not IwFace exactA || otherFace.Get() is not IwFace exactB || FacesCross(exactA, exactB, maxTolerance)))
+                // soft-clash checks apply only to faces that do not intersect. Two faces at distance
+                // zero (exact, or one exact and one polygonal) intersect only when they cross;
+                // meeting at their boundaries or lying on one another, they touch.
+                if (intersection && FacesCross(face, otherFace, maxTolerance))
                 {
                     return new FaceClashResult(face, otherFace, FaceClashType.Intersection, solution);
                 }
