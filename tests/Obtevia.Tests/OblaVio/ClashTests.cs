@@ -17,10 +17,13 @@ public class ClashTests
         var regular = new ClashOptions(ClashMode.Regular);
 
         var overlapping = Boxes.At(0, 0, 0).Clash(Boxes.At(1, 1, 1), regular);
+        // Faces in common planes, meeting only at boundaries (once TouchInside).
+        var sharingPlanes = Boxes.At(0, 0, 0).Clash(Boxes.At(1, 0, 0), regular);
         var apart = Boxes.At(0, 0, 0).Clash(Boxes.At(3, 0, 0), regular);
         var binary = Boxes.At(0, 0, 0).Clash(Boxes.At(1, 1, 1), new ClashOptions(ClashMode.Binary));
 
         Assert.Equal(BrepClashType.Interpenetration, overlapping.Type);
+        Assert.Equal(BrepClashType.Interpenetration, sharingPlanes.Type);
         Assert.True(overlapping.HaveCommonVolume());
         Assert.True(apart.NoClash());
         Assert.False(apart.HaveCommonPoints());

@@ -103,7 +103,7 @@ namespace OblaVio.ClashDetection
             {
                 // With no face clashes the solids either are apart or one encloses the other, and
                 // only a point-in-solid test tells these apart.
-                brepInside = this.GetBrepInside(brep, other, Face.Empty(), Face.Empty());
+                brepInside = this.GetBrepInside(brep, other, Face.Empty(), Face.Empty(), out _);
                 type = brepInside.IsEmpty() ? BrepClashType.NoClash :
                     (Options.Mode == ClashMode.Binary ? BrepClashType.Unclassified : BrepClashType.NoClashWithDistance);
             }
@@ -119,7 +119,7 @@ namespace OblaVio.ClashDetection
                 type = BrepClashType.Coincident;
             else if (this._faceClashInfos.All(info => info.ClashType == FaceClashType.Distance))
             {
-                brepInside = this.GetBrepInside(brep, other, Face.Empty(), Face.Empty());
+                brepInside = this.GetBrepInside(brep, other, Face.Empty(), Face.Empty(), out _);
                 type = brepInside.IsEmpty() ? BrepClashType.Distance : BrepClashType.NoClashWithDistance;
             }
             else
@@ -128,8 +128,8 @@ namespace OblaVio.ClashDetection
                 // vertex/edge/face analysis below works on polygon models.
                 if (brep.Is<IwBrep>() || other.Is<IwBrep>())
                 {
-                    brepInside = this.GetBrepInside(brep, other, this._faceClashInfos[0].FaceA, this._faceClashInfos[0].FaceB);
-                    type = brepInside.IsEmpty() ? BrepClashType.Touch : BrepClashType.TouchInside;
+                    brepInside = this.GetBrepInside(brep, other, this._faceClashInfos[0].FaceA, this._faceClashInfos[0].FaceB, out bool cross);
+                    type = cross ? BrepClashType.Interpenetration : brepInside.IsEmpty() ? BrepClashType.Touch : BrepClashType.TouchInside;
                 }
                 else
                 {
@@ -449,9 +449,9 @@ namespace OblaVio.ClashDetection
 
         /// <summary>
         /// Tests a sample point of each model, from the given face when one is found, against the
-        /// other model.
+        /// other model; the solids cross when a model has samples both inside and outside the other.
         /// </summary>
-        private Brep GetBrepInside(Brep brep, Brep otherBrep, Face face, Face otherFace)
+        private Brep GetBrepInside(Brep brep, Brep otherBrep, Face face, Face otherFace, out bool cross)
         {
             IwVector3d? pointInFace = null;
             if (!face.IsNull())
@@ -461,30 +461,35 @@ namespace OblaVio.ClashDetection
                 pointInSmallerFace = TopologyAnalysis.GetPointInFace(otherFace);
             // The first model is checked first, so if both sample points test inside, the first
             // model is returned.
-            if (IsSampleInside(brep, otherBrep, pointInFace))
+            cross = false;
+            if (IsSampleInside(brep, otherBrep, pointInFace, ref cross))
                 return brep;
-            if (IsSampleInside(otherBrep, brep, pointInSmallerFace))
+            if (IsSampleInside(otherBrep, brep, pointInSmallerFace, ref cross))
                 return otherBrep;
             return Brep.Empty();
         }
 
         /// <summary>
         /// A sample on the other model's boundary (a touching face pair's point can lie on the
-        /// contact) decides nothing, so the model's face points and vertices follow until one lies
-        /// off that boundary; the solids do not cross here, so that one decides.
+        /// contact) decides nothing, so the model's face points and vertices are all tested: the
+        /// model is inside when those off that boundary all lie inside, and the solids cross when
+        /// some lie inside and some outside (faces meeting only at boundaries, as boxes overlapping
+        /// with faces in common planes).
         /// </summary>
-        private static bool IsSampleInside(Brep brep, Brep otherBrep, IwVector3d? sample)
+        private static bool IsSampleInside(Brep brep, Brep otherBrep, IwVector3d? sample, ref bool cross)
         {
             var samples = brep.EnumerateFaces().Select(f => TopologyAnalysis.GetPointInFace(f))
                 .Concat(brep.EnumerateVertices().Select(v => (IwVector3d?)v.GetPoint())).Prepend(sample);
+            bool inside = false, outside = false;
             foreach (var point in samples.Where(p => p != null))
             {
                 if (!otherBrep.IsPointInsideBrep(point!.Value, otherBrep.GetTolerance(), true, out _))
-                    return false;
-                if (otherBrep.IsPointInsideBrep(point.Value, otherBrep.GetTolerance(), false, out _))
-                    return true;
+                    outside = true;
+                else if (otherBrep.IsPointInsideBrep(point.Value, otherBrep.GetTolerance(), false, out _))
+                    inside = true;
             }
-            return false;
+            cross |= inside && outside;
+            return inside && !outside;
         }
 
         private void SolveTrees(
