@@ -144,7 +144,7 @@ namespace Obtevia.Units
                 if (_powers.TryGetValue(w, out var p)) { power = p; i++; continue; }
                 // The longest run of words that names a unit, with an optional fused prefix.
                 bool found = false;
-                for (int len = Math.Min(3, words.Count - i); len >= 1 && !found; len--)
+                for (int len = Math.Min(4, words.Count - i); len >= 1 && !found; len--)
                 {
                     var phrase = string.Concat(words.Skip(i).Take(len));
                     if (TryAtom(phrase, out var atom, out var word, out var prefixFactor, out var prefixSymbol, out var prefixEssence))
