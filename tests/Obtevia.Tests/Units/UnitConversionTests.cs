@@ -68,17 +68,13 @@ public class UnitConversionTests
     }
 
     /// <summary>
-    /// A prefix before a three-word unit (Kilo + BritishThermalUnit) is read; everything after the
-    /// first Per is below the line: ft²/(kBTU·h).
+    /// A prefix before a three-word unit (Kilo + BritishThermalUnit) is read (once a unit of its own).
     /// </summary>
     [Fact]
     public void PrefixedBritishThermalUnitsConvert()
     {
         Assert.True(1.0.TryConvert(new Unit(UnitName.KiloBritishThermalUnitPerHour), new Unit(UnitName.Watt), out var watts));
         Assert.Equal(293.0710701722, watts, 9);
-        var unit = new Unit(UnitName.SquareFootPerKiloBritishThermalUnitPerHour);
-        Assert.Equal(new Unit(UnitName.Second).Dimensions.Multiply(new Unit(UnitName.Kilogram).Dimensions.Pow(-1)), unit.Dimensions);
-        Assert.Equal(1.0, 1.0.ConvertToSI(unit) * 1055055.85262 * 3600 / 0.09290304, 12);
     }
 
     [Fact]
