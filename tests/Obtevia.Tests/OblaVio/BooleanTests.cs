@@ -77,4 +77,20 @@ public class BooleanTests
 
         Assert.Equal(volume, result.CalculateVolume(1e-6), 4);
     }
+
+    /// <summary>The cylinder r 1, z -1..3 about x = 1, y = 1.5 touches the face x = 0 of the box
+    /// [0,3] x [0,3] x [0,2] from inside along a line: 2 pi of it lies in the box.</summary>
+    [Theory]
+    [InlineData(IwBooleanOperationType.Intersection, 6.283185)]
+    [InlineData(IwBooleanOperationType.Difference, 11.716815)]
+    [InlineData(IwBooleanOperationType.Union, 24.283185)]
+    public void ACylinderTouchingABoxFaceFromInside(IwBooleanOperationType operation, double volume)
+    {
+        IwBrep cylinder = PrimitiveCreation.CreateCylinder(4, 1);
+        cylinder.Transform(new IwAxis2Placement(new IwVector3d(1, 1.5, -1), IwVector3d.UnitX, IwVector3d.UnitY));
+
+        IwBrep result = BooleanOperations.DoBoolean(PrimitiveCreation.CreateShearedBox(3, 3, 2, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ), cylinder, operation);
+
+        Assert.Equal(volume, result.CalculateVolume(1e-6), 4);
+    }
 }

@@ -16,7 +16,8 @@ namespace Teltazo.SolidsSharp.Brep
         /// pEdgeuse's face, on its faceuse normal's side, to the radial edgeuse's face; 2 or 3
         /// when it lies along pEdgeuse's face (2 with the normals agreeing, 3 opposed: the mate's
         /// faceuse); 4 or 5 likewise along the radial's face; 0 outside the sector. An optional
-        /// callback confirms that tangent faces really coincide.
+        /// callback confirms that tangent faces really coincide; tangent faces that do not are
+        /// told apart by which bends away first.
         /// </summary>
         private void RadialSectorClassify(double dNormalizedParameter, IwEdgeuse pEdgeuse, IwEdgeuse pToClassify,
             out int rlClass, Func<IwSurface, IwSurface, bool> optCoincidenceCallback)
@@ -41,26 +42,49 @@ namespace Teltazo.SolidsSharp.Brep
             {
                 pRadial.EvaluateBinormal(dParameter, true, out _, out IwVector3d vRadialBinormal, out _, out vRadialNormal, out _);
                 dRadialAngle = my_sector_angle(vRadialBinormal, vTangent, e1, e2);
+                // A radial face tangent to pEdgeuse's face without coinciding closes a cusp when
+                // it bends away into the wedge, and the wedge is a full turn otherwise.
                 if (dRadialAngle < SectorAngleTolerance)
-                    dRadialAngle = 2.0 * Math.PI;
+                    dRadialAngle = optCoincidenceCallback != null && !optCoincidenceCallback(pEdgeuse.Face.Surface, pRadial.Face.Surface)
+                        && my_tangent_turn(dParameter, pEdgeuse, dParameter, pRadial, vPoint, vTangent, e1, e2) > 0.0 ? SectorAngleTolerance : 2.0 * Math.PI;
             }
             double dAngle = my_sector_angle(vClassify, vTangent, e1, e2);
             if (dAngle < SectorAngleTolerance || dAngle > 2.0 * Math.PI - SectorAngleTolerance)
             {
                 if (optCoincidenceCallback != null && !optCoincidenceCallback(pEdgeuse.Face.Surface, pToClassify.Face.Surface))
+                {
+                    rlClass = my_tangent_turn(dParameter, pEdgeuse, dOtherParameter, pToClassify, vPoint, vTangent, e1, e2) > 0.0 ? 1 : 0;
                     return;
+                }
                 rlClass = vClassifyNormal.Dot(e2) >= 0.0 ? 2 : 3;
                 return;
             }
             if (dRadialAngle < 2.0 * Math.PI && Math.Abs(dAngle - dRadialAngle) < SectorAngleTolerance)
             {
                 if (optCoincidenceCallback != null && !optCoincidenceCallback(pRadial.Face.Surface, pToClassify.Face.Surface))
+                {
+                    rlClass = my_tangent_turn(dParameter, pRadial, dOtherParameter, pToClassify, vPoint, vTangent, e1, e2) < 0.0 ? 1 : 0;
                     return;
+                }
                 rlClass = vClassifyNormal.Dot(vRadialNormal) >= 0.0 ? 4 : 5;
                 return;
             }
             if (dAngle < dRadialAngle)
                 rlClass = 1;
+        }
+
+        /// <summary>
+        /// How far (radians, toward e2 positive) the face of pToClassify, tangent at the edge to the
+        /// face of pAlong without coinciding with it, has turned about the edge beyond it ten
+        /// tolerances into the faces: the one that bends away first.
+        /// </summary>
+        private double my_tangent_turn(double dParameter, IwEdgeuse pAlong, double dOtherParameter, IwEdgeuse pToClassify,
+            IwVector3d vPoint, IwVector3d vTangent, IwVector3d e1, IwVector3d e2)
+        {
+            double dStep = 10.0 * Math.Max(Tolerance, 1e-9);
+            pAlong.EvaluateBinormalStepOff(dParameter, dStep, out IwVector3d vAlong, out _, out _, out _);
+            pToClassify.EvaluateBinormalStepOff(dOtherParameter, dStep, out IwVector3d vClassify, out _, out _, out _);
+            return Math.IEEERemainder(my_sector_angle(vClassify - vPoint, vTangent, e1, e2) - my_sector_angle(vAlong - vPoint, vTangent, e1, e2), 2.0 * Math.PI);
         }
 
         /// <summary>

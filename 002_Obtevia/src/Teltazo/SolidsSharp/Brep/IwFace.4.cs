@@ -98,14 +98,18 @@ namespace Teltazo.SolidsSharp.Brep
         /// boundary leaving the point backward along pEdgeuse1 (side "before", dParam1) and
         /// forward along pEdgeuse2 (side "after", dParam2) - one edgeuse twice for a point inside
         /// an edge. Directions are compared in the tangent plane around the faceuse normal;
-        /// directions within the tolerances of a side count as on the boundary (not inside) and
-        /// flag a possible problem. At a singular point (bLoop) the sides are degenerate and the
-        /// decision falls to classifying a point a little along the curve from crActualUV.
+        /// directions within the tolerances of a side flag a possible problem. The vertex callers
+        /// pass the edgeuse starting at the point first and the one ending there second, so at a
+        /// corner whose sides are not tangent such a curve is classified again with the two
+        /// swapped (bSidesSwapped). A curve along a side there, or along one edgeuse passed
+        /// twice, is inside when it bends off the side into the face. At a singular point (bLoop)
+        /// the sides are degenerate and the decision falls to classifying a point a little along
+        /// the curve from crActualUV.
         /// </summary>
         private void SectorClassifyCurveOn(IwEdgeuse pEdgeuse1, double dParam1, double dIgnoreTol1, IwOrientationType eSide1,
             IwEdgeuse pEdgeuse2, double dParam2, double dIgnoreTol2, IwOrientationType eSide2,
             IwCurve crCurve, IwExtent1d crCurveInterval, IwOrientationType eCurveOrientation, double d3DTolerance,
-            bool bLoop, IwVector2d crActualUV, out bool rbIsInside, out bool rbPossibleProblem)
+            bool bLoop, IwVector2d crActualUV, out bool rbIsInside, out bool rbPossibleProblem, bool bSidesSwapped = false)
         {
             rbIsInside = false;
             rbPossibleProblem = false;
@@ -153,9 +157,35 @@ namespace Teltazo.SolidsSharp.Brep
             if (dCurveAngle < dTol2 || dCurveAngle > 2.0 * Math.PI - dTol2 || Math.Abs(dCurveAngle - dSideAngle) < dTol1)
             {
                 rbPossibleProblem = true;
+                if (pEdgeuse1 != pEdgeuse2 && !bSidesSwapped)
+                {
+                    if (dSideAngle < 2.0 * Math.PI - SectorAngleToleranceOnFace)
+                        SectorClassifyCurveOn(pEdgeuse2, dParam2, dIgnoreTol2, eSide1, pEdgeuse1, dParam1, dIgnoreTol1, eSide2, crCurve,
+                            crCurveInterval, eCurveOrientation, d3DTolerance, bLoop, crActualUV, out rbIsInside, out _, true);
+                    return;
+                }
+                IwVector3d vBend = my_curvature_vector(crCurve, bAtStart ? crCurveInterval.Min : crCurveInterval.Max);
+                rbIsInside = Math.Abs(dCurveAngle - dSideAngle) < dTol1
+                    ? my_bends_toward(my_curvature_vector(pEdgeuse1.Edge.Curve, dParam1), vBend, vNormal.CrossProduct(w1))
+                    : my_bends_toward(vBend, my_curvature_vector(pEdgeuse2.Edge.Curve, dParam2), vPerp);
                 return;
             }
             rbIsInside = dCurveAngle < dSideAngle;
+        }
+
+        /// <summary>The curvature vector of the curve at the parameter.</summary>
+        private static IwVector3d my_curvature_vector(IwCurve crCurve, double dParam)
+        {
+            Span<IwVector3d> aDerivs = stackalloc IwVector3d[3];
+            crCurve.Evaluate(dParam, 2, aDerivs);
+            double dSpeedSq = Math.Max(aDerivs[1].LengthSquared(), 1e-300);
+            return (aDerivs[2] - aDerivs[1] * (aDerivs[2].Dot(aDerivs[1]) / dSpeedSq)) * (1.0 / dSpeedSq);
+        }
+
+        /// <summary>Whether curvature vector a bends further along vDirection than b, beyond rounding.</summary>
+        private static bool my_bends_toward(IwVector3d a, IwVector3d b, IwVector3d vDirection)
+        {
+            return (a - b).Dot(vDirection) > 1e-9 * (a.Length() + b.Length()) * vDirection.Length();
         }
 
         /// <summary>Angles below this (radians) count as along a boundary side.</summary>

@@ -165,7 +165,7 @@ public abstract partial class IwCurve
                 h22 = b[1].LengthSquared();
                 det = h11 * h22 - h12 * h12;
             }
-            if (Math.Abs(g1) <= 1e-14 * (1.0 + a[1].Length()) && Math.Abs(g2) <= 1e-14 * (1.0 + b[1].Length()))
+            if (Math.Abs(g1) <= 1e-14 * r.Length() * a[1].Length() && Math.Abs(g2) <= 1e-14 * r.Length() * b[1].Length())
             {
                 converged = true;
                 break;
