@@ -177,8 +177,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     if (pEndVertex.Point.DistanceBetween(bStart ? vOldPoint : vOldEndPoint) > pEdge.Tolerance && pEndVertex.Point.DistanceBetween(vEnd) > pEdge.Tolerance)
                     {
                         IwVector2d vUV = pEdgeuse.Face.Surface.DropPoint(pEndVertex.Point).Value;
+                        IwVector3d vUVVertex = new IwVector3d(vUV.x, vUV.y, 0.0);
                         var pPiece = IwBSplineCurve.CreateLineSegment(3, bStart ? pEndVertex.Point : vEnd, bStart ? vEnd : pEndVertex.Point);
-                        var pUVPiece = IwBSplineCurve.CreateLineSegment(2, bStart ? new IwVector3d(vUV.x, vUV.y, 0.0) : vUVEnd, bStart ? vUVEnd : new IwVector3d(vUV.x, vUV.y, 0.0));
+                        var pUVPiece = IwBSplineCurve.CreateLineSegment(2, bStart ? vUVVertex : vUVEnd, bStart ? vUVEnd : vUVVertex);
                         p3DCurve = IwBSplineCurve.CreateByJoining(bStart ? new List<IwBSplineCurve> { pPiece, p3DCurve.GetNURBS(false) } : new List<IwBSplineCurve> { p3DCurve.GetNURBS(false), pPiece });
                         pUVCurve = IwBSplineCurve.CreateByJoining(bStart ? new List<IwBSplineCurve> { pUVPiece, pUVCurve.GetNURBS(false) } : new List<IwBSplineCurve> { pUVCurve.GetNURBS(false), pUVPiece });
                     }
