@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using OblaVio.Booleans;
 using OblaVio.Creation;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.BrepOperations;
@@ -182,6 +183,21 @@ public class BrepBooleanAndReadWriteTests
         (area, volume) = AreaAndVolume(inset);
         Assert.Equal(24.161, volume, 0.01);
         Assert.Equal(57.464, area, 0.01);
+    }
+
+    [Fact]
+    public void AnLShapedBoxOffsetByAQuarterLeavesTheBlendsMeetingAlongASmoothSeamUncut()
+    {
+        // The L prism above, built by the OblaVio boolean; at 0.25 the corner sphere at (6,4,0)
+        // meets its blends tangentially, and the merge must leave such neighbours unintersected.
+        IwBrep lShaped = BooleanOperations.DoBoolean(
+            PrimitiveCreation.CreateShearedBox(6, 4, 3, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
+            PrimitiveCreation.CreateShearedBox(3, 6, 2, new IwVector3d(4, -1, 2), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
+            IwBooleanOperationType.Difference);
+        IwOffsetExecutive.OffsetBrep(lShaped, 0.25, false, true, 1e-4, out IwBrep result);
+
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal(92.55987, AreaAndVolume(result).Volume, 92.55987 * 2e-5);
     }
 
     [Fact]

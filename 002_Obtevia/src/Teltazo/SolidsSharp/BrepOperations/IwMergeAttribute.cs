@@ -7,15 +7,15 @@ using System.Collections.Generic;
 namespace Teltazo.SolidsSharp.BrepOperations
 {
   /// <summary>
-  /// Marks surfaces of one merge group and tracks owning breps weakly.
+  /// Marks surfaces of one merge group and tracks the surfaces that carry it weakly.
   /// </summary>
   public class IwMergeAttribute : IwTaggedPointerAttribute
   {
-    // Weak reference to avoid attribute copies keeping the brep object alive in the case of a b-rep copy.
-    readonly private List<System.WeakReference<IwBrep>> _ownerBreps = new List<System.WeakReference<IwBrep>>();
+    // Weak reference to avoid attribute copies keeping the surfaces (and the breps owning them) alive.
+    readonly private List<System.WeakReference<IwSurface>> _surfaceUsers = new List<System.WeakReference<IwSurface>>();
 
     /// <summary>
-    /// Starts with no owners; they are gathered as edges receive the attribute.
+    /// Starts with no users; they are gathered as surfaces receive the attribute.
     /// </summary>
     public IwMergeAttribute(IwObject data, string tag) : base(data, tag)
     {
@@ -29,38 +29,32 @@ namespace Teltazo.SolidsSharp.BrepOperations
     {
       List<IwSurface> coll = new List<IwSurface>();
 
-      foreach (System.WeakReference<IwBrep> ownerBrep in _ownerBreps)
+      foreach (System.WeakReference<IwSurface> surfaceUser in _surfaceUsers)
       {
-        // Owners already collected are skipped here; entries are never removed, so the list can
+        // Users already collected are skipped here; entries are never removed, so the list can
         // hold dead references.
-        if (!ownerBrep.TryGetTarget(out IwBrep brep))
+        if (!surfaceUser.TryGetTarget(out IwSurface surface))
           continue;
 
-        foreach (IwFace face in brep.EnumerateFaces())
+        // A surface counts once a face owns it (a copy gets the mark before its face is made),
+        // and only while it still carries this mark.
+        if (surface.OwningFace != null && surface.ContainsAttribute(this))
         {
-          // A brep may hold faces whose surfaces lack this mark, so each surface is checked before
-          // it is collected.
-          if (face.Surface.ContainsAttribute(this))
-          {
-            coll.Add(face.Surface);
-          }
+          coll.Add(surface);
         }
       }
 
       return coll;
     }
 
-    // Update needed on edge add so we don't have to greedily collect during a face move (a toss up for a common operation though).
-    // Alternatively could do greedy update here: Sign up to edge ownership notifier event: If the new owner for the edge is different
-    // from before we need to update the user breps list.
+    // The attribute goes on surfaces, and a surface copy gets it before any face or brep owns the copy,
+    // so the surface itself is recorded and its owner is looked at when the users are collected.
     internal override void OnAdd(IwAObject obj)
     {
-      // If the edge has an owner brep, add the weakref.
-      if (obj is IwEdge edge && edge.Brep is IwBrep ownerBrep)
+      // If a surface receives the attribute, add the weakref.
+      if (obj is IwSurface surface)
       {
-        // Every edge added with an owner appends an entry, so the same brep can appear more than
-        // once and its surfaces be collected repeatedly.
-        _ownerBreps.Add(new System.WeakReference<IwBrep>(ownerBrep));
+        _surfaceUsers.Add(new System.WeakReference<IwSurface>(surface));
       }
     }
 

@@ -855,9 +855,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
 					}
 				}
 
-				// The first pass fills the intersection cache for every candidate pair. IIRSurfs
-				// then reads those results through CheckIfHaveExistingSSI instead of intersecting
-				// again.
+				// The first pass fills the intersection cache for every candidate pair not in it yet.
+				// IIRSurfs then reads those results through CheckIfHaveExistingSSI instead of
+				// intersecting again.
 				Span<bool> solverFlags = stackalloc bool[] { true, true };
 				int num5 = list5.Count;
 				for (int num7 = 0; num7 < num5; num7++)
@@ -868,6 +868,13 @@ namespace Teltazo.SolidsSharp.BrepOperations
 					IwSurface surface2 = oFaceRef.Surface;
 
 					if (m_surfaceIntersectionFilter != null && !m_surfaceIntersectionFilter(surface, surface2))
+					{
+						continue;
+					}
+
+					// A pair that already has an entry (registered beforehand, as PiecewiseMerge does
+					// for neighbours meeting along a smooth seam) keeps it, as in IIRSurfs.
+					if (m_newIntersectionTable != null && m_newIntersectionTable.ContainsKey(new Tuple<IwSurface, IwSurface>(surface, surface2)))
 					{
 						continue;
 					}
