@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using OblaVio.BrepTranslation;
 using OblaVio.Creation;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.BrepOperations;
@@ -9,6 +10,8 @@ using Teltazo.SolidsSharp.Construction;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Polygon;
+using Teltazo.SolidsSharp.Surface;
+using static OblaVio.BrepTranslation.ExternalToBrepTranslation;
 
 namespace Obtevia.Tests.Teltazo;
 
@@ -182,6 +185,35 @@ public class BrepBooleanAndReadWriteTests
         (area, volume) = AreaAndVolume(inset);
         Assert.Equal(24.161, volume, 0.01);
         Assert.Equal(57.464, area, 0.01);
+    }
+
+    [Fact]
+    public void AnLShapedPrismBuiltFromItsFacesIsOffsetInwardsLikeTheBooleanOne()
+    {
+        // The L above, section (0,0),(6,0),(6,2),(4,2),(4,3),(0,3) in xz along y 0..4, built from its
+        // 8 planes, the side ones facing into the solid: its edges run other ways than the boolean's.
+        (double x, double z)[] section = { (0, 0), (6, 0), (6, 2), (4, 2), (4, 3), (0, 3) };
+        int n = section.Length;
+        var b = section.Select(p => new IwVector3d(p.x, 0, p.z)).ToArray();
+        var t = section.Select(p => new IwVector3d(p.x, 4, p.z)).ToArray();
+        var bottom = Enumerable.Range(0, n).Select(i => StraightEdgeInfo(b[i], b[(i + 1) % n])).ToArray();
+        var top = Enumerable.Range(0, n).Select(i => StraightEdgeInfo(t[i], t[(i + 1) % n])).ToArray();
+        var side = Enumerable.Range(0, n).Select(i => StraightEdgeInfo(b[i], t[i])).ToArray();
+        const IwOrientationType same = IwOrientationType.SameOrientation, opp = IwOrientationType.OppositeOrientation;
+        FaceInfo Face(IwVector3d o, IwVector3d u, IwVector3d v, IwOrientationType orientation, IEnumerable<(IwOrientationType, EdgeInfo)> uses) =>
+            new FaceInfo(orientation, new IwPlane(o, u, v, new IwVector2d(1, 1), new IwExtent2d(new IwVector2d(-50, -50), new IwVector2d(50, 50))),
+                new LoopInfo(uses.Select(e => new EdgeUseInfo(e.Item1, e.Item2)).ToList()), new List<LoopInfo>());
+        var faces = new List<FaceInfo>
+        {
+            Face(b[0], IwVector3d.UnitX, IwVector3d.UnitZ, same, bottom.Select(e => (same, e))),
+            Face(t[0], IwVector3d.UnitZ, IwVector3d.UnitX, same, top.Reverse().Select(e => (opp, e))),
+        };
+        faces.AddRange(Enumerable.Range(0, n).Select(i => Face(b[i], (b[(i + 1) % n] - b[i]).Unit(), IwVector3d.UnitY, opp,
+            new[] { (same, bottom[i]), (same, side[(i + 1) % n]), (opp, top[i]), (opp, side[i]) })));
+        IwOffsetExecutive.OffsetBrep(new ShellInfo(faces, isClosed: true).Translate(), -0.5, false, true, 1e-4, out IwBrep inset);
+
+        Assert.True(inset.IsManifoldSolid());
+        Assert.Equal(24.16095, AreaAndVolume(inset).Volume, 24.16095 * 2e-5);
     }
 
     [Fact]

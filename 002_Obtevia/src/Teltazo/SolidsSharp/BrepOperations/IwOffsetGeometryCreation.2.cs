@@ -107,8 +107,10 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 return;
             }
             IwEdge pOffsetEdge = pOffsetEdgeuse.Edge;
-            IwVector3d vStart = pOffsetEdge.StartVertex.Point;
-            IwVector3d vEnd = pOffsetEdge.EndVertex.Point;
+            // The ends of the offset edge's own curve: a vertex the mate of the face's other edge
+            // there has already moved lies at that mate's end, not at this edge's.
+            pOffsetEdge.Curve.EvaluatePoint(pOffsetEdge.Interval.Min, out IwVector3d vStart);
+            pOffsetEdge.Curve.EvaluatePoint(pOffsetEdge.Interval.Max, out IwVector3d vEnd);
             double dTol = Math.Max(m_dApproximationTol, pEdgeuse?.Edge.Brep?.Tolerance ?? 0.0);
             double dReach = Math.Max(Math.Max(100.0 * dTol, 0.25 * vStart.DistanceBetween(vEnd)), 5.0 * Math.Abs(m_dOffsetDistance));
             IwExtent1d sInterval = p3DCurve.NaturalInterval;
