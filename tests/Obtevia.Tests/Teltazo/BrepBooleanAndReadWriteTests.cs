@@ -185,6 +185,25 @@ public class BrepBooleanAndReadWriteTests
     }
 
     [Fact]
+    public void AnLShapedBoxInsetWithExtendedEdgesIsTheSmallerL()
+    {
+        // The box [0,6]x[0,4]x[0,3] minus [4,7]x[-1,5]x[2,4]. The moved notch faces lie on
+        // extended spline surfaces, and their neighbours meet them along the splines' domain
+        // boundaries.
+        IwBrep box = MakeBox(IwVector3d.Zero, 6, 4, 3), lShaped;
+        using (var merge = new IwMerge(box, MakeBox(new IwVector3d(4, -1, 2), 3, 6, 2), box.Tolerance, IwMath.DegreesToRadians(20.0)))
+        {
+            merge.ManifoldBoolean(IwBooleanOperationType.Difference, out lShaped);
+            merge.BooleanPostProcess(true);
+        }
+        IwOffsetExecutive.OffsetBrep(lShaped, -0.5, true, true, 1e-4, out IwBrep result);
+
+        // The section (0.5,0.5) (5.5,0.5) (5.5,1.5) (3.5,1.5) (3.5,2.5) (0.5,2.5) of area 8, 3 long.
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal(24.0, AreaAndVolume(result).Volume, 6);
+    }
+
+    [Fact]
     public void ABoxOffsetInwardsIsTheSmallerBox()
     {
         IwOffsetExecutive.OffsetBrep(MakeBox(IwVector3d.Zero, 6, 4, 3), -1.0, false, false, 1e-4, out IwBrep result);

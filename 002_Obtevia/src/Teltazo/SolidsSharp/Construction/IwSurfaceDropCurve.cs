@@ -118,6 +118,14 @@ namespace Teltazo.SolidsSharp.Construction {
             }
         }
 
+        // A curve running along a domain boundary is traced from its breaks like any other; the
+        // boundary curve itself, parameterized by the surface, would add a second UV curve
+        // without the dropped curve's parameters.
+        public override void TestIsoCurve(IwSrfParamType eSurfParam, double dParam, out bool rbBoundaryIsSolution)
+        {
+            rbBoundaryIsSolution = false;
+        }
+
         public void SetCurveIsOnSurface(bool bBool)
         {
             m_bCurveIsOnSurface = bBool;
