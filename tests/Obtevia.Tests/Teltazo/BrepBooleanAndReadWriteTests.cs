@@ -252,6 +252,22 @@ public class BrepBooleanAndReadWriteTests
     }
 
     [Fact]
+    public void APitInsetWithExtendedEdgesMatchesNoPointsFarApart()
+    {
+        // Box [0,6]x[0,4]x[0,3] minus the pocket [2,4]x[1,3]x[2,3]: at -0.5 the grown pocket's y walls
+        // lie on the outer ones, so an edge of the merge overlaps two edges (the top face's outer and
+        // hole edges) at once. Their overlaps were combined into one, the outer edge's parameters on
+        // the hole edge: a point was matched 3 away, its vertex got a tolerance of 6 and the merge threw.
+        IwBrep pit = BooleanOperations.DoBoolean(
+            PrimitiveCreation.CreateShearedBox(6, 4, 3, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
+            PrimitiveCreation.CreateShearedBox(2, 2, 2, new IwVector3d(2, 1, 2), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
+            IwBooleanOperationType.Difference);
+        IwOffsetExecutive.OffsetBrep(pit, -0.5, true, true, 1e-4, out IwBrep result);
+
+        Assert.All(result.GetVertices(), v => Assert.True(v.Tolerance < 1e-3));
+    }
+
+    [Fact]
     public void ABoxOffsetInwardsIsTheSmallerBox()
     {
         IwOffsetExecutive.OffsetBrep(MakeBox(IwVector3d.Zero, 6, 4, 3), -1.0, false, false, 1e-4, out IwBrep result);

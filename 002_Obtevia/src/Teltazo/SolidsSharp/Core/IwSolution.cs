@@ -74,9 +74,12 @@ namespace Teltazo.SolidsSharp.Core {
         /// Places one end of <paramref name="other"/> (its start, or its end when
         /// <paramref name="classifyStart"/> is false) against this solution's range in the first
         /// variable: 0 when it equals the matching end of this range, 1 (start) or -1 (end) when
-        /// it lies inside the range, -2 below the range and 2 above it.
+        /// it lies inside the range, -2 below the range and 2 above it. A solution on other objects
+        /// is apart (2): its parameters belong to other curves or surfaces.
         /// </summary>
         public readonly int ClassifySolutionEnd(in IwSolution other, bool classifyStart = true) {
+            if (m_apObjects[0] != other.m_apObjects[0] || m_apObjects[1] != other.m_apObjects[1])
+                return 2;
             double value = classifyStart ? other.m_vStart[0] : other.m_vEnd[0];
             double min = m_vStart[0];
             double max = m_eSolutionType == IwSolutionType.RangeOfValues ? m_vEnd[0] : m_vStart[0];
