@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using OblaVio.Booleans;
 using OblaVio.Creation;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.BrepOperations;
@@ -182,6 +183,23 @@ public class BrepBooleanAndReadWriteTests
         (area, volume) = AreaAndVolume(inset);
         Assert.Equal(24.161, volume, 0.01);
         Assert.Equal(57.464, area, 0.01);
+    }
+
+    [Fact]
+    public void ATeeOffsetOutwardsIsRoundedAlongTheFullLengthOfEveryConvexEdge()
+    {
+        // The box [0,6]x[0,4]x[0,1] united with [2,4]x[0,4]x[1,4]: a T prism with two concave
+        // edges, each with a convex edge running up from both of its ends.
+        IwBrep tee = BooleanOperations.DoBoolean(
+            PrimitiveCreation.CreateShearedBox(6, 4, 1, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
+            PrimitiveCreation.CreateShearedBox(2, 4, 3, new IwVector3d(2, 0, 1), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
+            IwBooleanOperationType.Union);
+        IwOffsetExecutive.OffsetBrep(tee, 0.25, false, true, 1e-4, out IwBrep result);
+
+        // The blends of those convex edges reach down to the slab, where they cut the blends of
+        // its edges; the faces at the concave edges meet.
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal(76.69810, AreaAndVolume(result).Volume, 76.69810 * 2e-5);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
@@ -343,6 +344,13 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         rFeatureEUs.Add(pEdgeuse);
                 }
             }
+
+            // The concave edges come last. Outwards their offset faces are mated, which moves the
+            // vertices at their ends along the convex edges there and cuts those offset edges back,
+            // but the blends of the convex edges run their full length (they cut each other at the
+            // concave corner). Inwards the concave edges are blended, and their blends end where the
+            // faces mated at the convex edges cut them back.
+            rFeatureEUs = rFeatureEUs.OrderBy(e => e.IsConvexRadialSector(3, false) == m_bInset).ToList();
 
             // A fresh mark makes sure that each radial pair of edgeuses gets only one blend.
             IwTopology.NewMark();
