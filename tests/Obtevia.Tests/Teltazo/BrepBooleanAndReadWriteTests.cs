@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using OblaVio.Booleans;
 using OblaVio.Creation;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.BrepOperations;
@@ -182,6 +183,22 @@ public class BrepBooleanAndReadWriteTests
         (area, volume) = AreaAndVolume(inset);
         Assert.Equal(24.161, volume, 0.01);
         Assert.Equal(57.464, area, 0.01);
+    }
+
+    [Fact]
+    public void ASlottedBoxOffsetInwardsIsRoundedAtBothConcaveEdges()
+    {
+        // The box [0,6]x[0,4]x[0,3] minus the slot [2,4]x[-1,5]x[1.5,3.5].
+        IwBrep Box(double x, double y, double z, double l, double w, double h) =>
+            PrimitiveCreation.CreateShearedBox(l, w, h, new IwVector3d(x, y, z), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
+        IwBrep slotted = BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 3), Box(2, -1, 1.5, 2, 6, 2), IwBooleanOperationType.Difference);
+        IwOffsetExecutive.OffsetBrep(slotted, -0.25, false, true, 1e-4, out IwBrep inset);
+
+        // The end faces meet the blends along their boundary arcs, which the merge splits into
+        // pieces as short as 0.0025; each piece must be found on the blend's edge.
+        // (4 - 0.5)(15 - 21 r + 6 r^2 - 2 pi r^2 / 4) for r = 0.25.
+        Assert.True(inset.IsManifoldSolid());
+        Assert.Equal(35.09389, AreaAndVolume(inset).Volume, 35.09389 * 2e-5);
     }
 
     [Fact]

@@ -174,12 +174,14 @@ namespace Teltazo.SolidsSharp.Curve
             }
             var runs = new List<IwSolution>();
             GlobalCoincidence(curve, interval, other, otherInterval, tolerance, out _, runs);
-            // A run that is only the tolerance zone about a shared end point is no overlap.
+            // A run that is only the tolerance zone about a shared end point is no overlap: both its
+            // ends lie within four tolerances of that point (IsEndPoint), so its middle lies within
+            // four tolerances of each end.
             bool IsLong(IwSolution run)
             {
                 IwVector3d mid = curve.EvaluatePoint(0.5 * (run.m_vStart[0] + run.m_vEnd[0]));
-                return mid.DistanceBetween(curve.EvaluatePoint(run.m_vStart[0])) > 8.0 * tolerance &&
-                       mid.DistanceBetween(curve.EvaluatePoint(run.m_vEnd[0])) > 8.0 * tolerance;
+                return mid.DistanceBetween(curve.EvaluatePoint(run.m_vStart[0])) > 4.0 * tolerance &&
+                       mid.DistanceBetween(curve.EvaluatePoint(run.m_vEnd[0])) > 4.0 * tolerance;
             }
             runs.RemoveAll(run => run.m_eSolutionType != IwSolutionType.RangeOfValues || !IsEndPoint(run.m_vStart[0]) || !IsEndPoint(run.m_vEnd[0]) || !IsLong(run));
             if (runs.Count == 0)
