@@ -189,6 +189,22 @@ public class BrepBooleanAndReadWriteTests
     }
 
     [Fact]
+    public void ASlottedBoxOffsetInwardsIsRoundedAtBothConcaveEdges()
+    {
+        // The box [0,6]x[0,4]x[0,3] minus the slot [2,4]x[-1,5]x[1.5,3.5].
+        IwBrep Box(double x, double y, double z, double l, double w, double h) =>
+            PrimitiveCreation.CreateShearedBox(l, w, h, new IwVector3d(x, y, z), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
+        IwBrep slotted = BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 3), Box(2, -1, 1.5, 2, 6, 2), IwBooleanOperationType.Difference);
+        IwOffsetExecutive.OffsetBrep(slotted, -0.25, false, true, 1e-4, out IwBrep inset);
+
+        // The end faces meet the blends along their boundary arcs, which the merge splits into
+        // pieces as short as 0.0025; each piece must be found on the blend's edge.
+        // (4 - 0.5)(15 - 21 r + 6 r^2 - 2 pi r^2 / 4) for r = 0.25.
+        Assert.True(inset.IsManifoldSolid());
+        Assert.Equal(35.09389, AreaAndVolume(inset).Volume, 35.09389 * 2e-5);
+    }
+
+    [Fact]
     public void AnLShapedBoxInsetWithExtendedEdgesIsTheSmallerL()
     {
         // The box [0,6]x[0,4]x[0,3] minus [4,7]x[-1,5]x[2,4]. The moved notch faces lie on
@@ -205,6 +221,23 @@ public class BrepBooleanAndReadWriteTests
         // The section (0.5,0.5) (5.5,0.5) (5.5,1.5) (3.5,1.5) (3.5,2.5) (0.5,2.5) of area 8, 3 long.
         Assert.True(result.IsManifoldSolid());
         Assert.Equal(24.0, AreaAndVolume(result).Volume, 6);
+    }
+
+    [Fact]
+    public void ATeeOffsetOutwardsIsRoundedAlongTheFullLengthOfEveryConvexEdge()
+    {
+        // The box [0,6]x[0,4]x[0,1] united with [2,4]x[0,4]x[1,4]: a T prism with two concave
+        // edges, each with a convex edge running up from both of its ends.
+        IwBrep tee = BooleanOperations.DoBoolean(
+            PrimitiveCreation.CreateShearedBox(6, 4, 1, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
+            PrimitiveCreation.CreateShearedBox(2, 4, 3, new IwVector3d(2, 0, 1), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
+            IwBooleanOperationType.Union);
+        IwOffsetExecutive.OffsetBrep(tee, 0.25, false, true, 1e-4, out IwBrep result);
+
+        // The blends of those convex edges reach down to the slab, where they cut the blends of
+        // its edges; the faces at the concave edges meet.
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal(76.69810, AreaAndVolume(result).Volume, 76.69810 * 2e-5);
     }
 
     [Fact]
