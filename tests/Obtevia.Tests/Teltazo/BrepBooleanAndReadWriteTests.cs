@@ -226,7 +226,7 @@ public class BrepBooleanAndReadWriteTests
     public void AnLShapedPrismBuiltFromItsFacesIsOffsetInwardsLikeTheBooleanOne()
     {
         // The L above, section (0,0),(6,0),(6,2),(4,2),(4,3),(0,3) in xz along y 0..4, built from its
-        // 8 planes, the side ones facing into the solid: its edges run other ways than the boolean's.
+        // 8 planes, each facing out of the solid: its edges run other ways than the boolean's.
         (double x, double z)[] section = { (0, 0), (6, 0), (6, 2), (4, 2), (4, 3), (0, 3) };
         int n = section.Length;
         var b = section.Select(p => new IwVector3d(p.x, 0, p.z)).ToArray();
@@ -235,16 +235,16 @@ public class BrepBooleanAndReadWriteTests
         var top = Enumerable.Range(0, n).Select(i => StraightEdgeInfo(t[i], t[(i + 1) % n])).ToArray();
         var side = Enumerable.Range(0, n).Select(i => StraightEdgeInfo(b[i], t[i])).ToArray();
         const IwOrientationType same = IwOrientationType.SameOrientation, opp = IwOrientationType.OppositeOrientation;
-        FaceInfo Face(IwVector3d o, IwVector3d u, IwVector3d v, IwOrientationType orientation, IEnumerable<(IwOrientationType, EdgeInfo)> uses) =>
-            new FaceInfo(orientation, new IwPlane(o, u, v, new IwVector2d(1, 1), new IwExtent2d(new IwVector2d(-50, -50), new IwVector2d(50, 50))),
+        FaceInfo Face(IwVector3d o, IwVector3d u, IwVector3d v, IEnumerable<(IwOrientationType, EdgeInfo)> uses) =>
+            new FaceInfo(same, new IwPlane(o, u, v, new IwVector2d(1, 1), new IwExtent2d(new IwVector2d(-50, -50), new IwVector2d(50, 50))),
                 new LoopInfo(uses.Select(e => new EdgeUseInfo(e.Item1, e.Item2)).ToList()), new List<LoopInfo>());
         var faces = new List<FaceInfo>
         {
-            Face(b[0], IwVector3d.UnitX, IwVector3d.UnitZ, same, bottom.Select(e => (same, e))),
-            Face(t[0], IwVector3d.UnitZ, IwVector3d.UnitX, same, top.Reverse().Select(e => (opp, e))),
+            Face(b[0], IwVector3d.UnitX, IwVector3d.UnitZ, bottom.Select(e => (same, e))),
+            Face(t[0], IwVector3d.UnitZ, IwVector3d.UnitX, top.Reverse().Select(e => (opp, e))),
         };
-        faces.AddRange(Enumerable.Range(0, n).Select(i => Face(b[i], (b[(i + 1) % n] - b[i]).Unit(), IwVector3d.UnitY, opp,
-            new[] { (same, bottom[i]), (same, side[(i + 1) % n]), (opp, top[i]), (opp, side[i]) })));
+        faces.AddRange(Enumerable.Range(0, n).Select(i => Face(b[i], IwVector3d.UnitY, (b[(i + 1) % n] - b[i]).Unit(),
+            new[] { (same, side[i]), (same, top[i]), (opp, side[(i + 1) % n]), (opp, bottom[i]) })));
         IwOffsetExecutive.OffsetBrep(new ShellInfo(faces, isClosed: true).Translate(), -0.5, false, true, 1e-4, out IwBrep inset);
 
         Assert.True(inset.IsManifoldSolid());

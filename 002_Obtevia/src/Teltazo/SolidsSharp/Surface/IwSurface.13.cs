@@ -15,15 +15,17 @@ namespace Teltazo.SolidsSharp.Surface
     {
         /// <summary>
         /// The parameters at which a curve is followed: the ends, the knots inside the interval
-        /// and sixteen evenly spaced values per knot span (at least 32 in all).
+        /// and sixteen evenly spaced values per knot span (at least 32 in all). A knot within
+        /// rounding of an end or of the knot before it makes no span.
         /// </summary>
         private static List<double> my_trace_parameters(IwCurve curve, in IwExtent1d interval)
         {
             var knots = new List<double>();
             curve.GetKnots(knots);
             var breaks = new List<double> { interval.Min };
+            double eps = 1e-9 * (1.0 + Math.Abs(interval.Length));
             foreach (double knot in knots)
-                if (knot > interval.Min && knot < interval.Max && knot > breaks[^1])
+                if (knot > breaks[^1] + eps && knot < interval.Max - eps)
                     breaks.Add(knot);
             breaks.Add(interval.Max);
             int perSpan = Math.Max(16, (32 + breaks.Count - 2) / (breaks.Count - 1));
