@@ -300,6 +300,35 @@ public class BrepBooleanAndReadWriteTests
         Assert.All(result.GetVertices(), v => Assert.True(v.Tolerance < 1e-3));
     }
 
+    /// <summary>The box [0,6]x[0,4]x[0,4] with the closed cavity [2,4]x[1,3]x[1.5,2.5].</summary>
+    private static IwBrep BoxWithCavity() => BooleanOperations.DoBoolean(
+        PrimitiveCreation.CreateShearedBox(6, 4, 4, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
+        PrimitiveCreation.CreateShearedBox(2, 2, 1, new IwVector3d(2, 1, 1.5), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
+        IwBooleanOperationType.Difference);
+
+    [Fact]
+    public void ABoxWithACavityOffsetWithExtendedEdgesKeepsTheGrownCavityVoid()
+    {
+        // At -0.4 the cavity grows to 2.8 x 2.8 x 1.8. Its offset faces closed off inside the material,
+        // and the side they face out of became the new region, so the cavity counted as material.
+        IwOffsetExecutive.OffsetBrep(BoxWithCavity(), -0.4, true, true, 1e-4, out IwBrep result);
+
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal(5.2 * 3.2 * 3.2 - 2.8 * 2.8 * 1.8, AreaAndVolume(result).Volume, 6);
+    }
+
+    [Fact]
+    public void ABoxWithACavityOffsetRoundedKeepsTheCavity()
+    {
+        // At -0.4 the cavity 2 x 2 x 1 grows by 0.4 with rounded edges and corners. Only the infinite
+        // region was kept void, so the cavity's faces were deleted as interior faces.
+        IwOffsetExecutive.OffsetBrep(BoxWithCavity(), -0.4, false, true, 1e-4, out IwBrep result);
+
+        double r = 0.4, grown = 4 + 2 * r * 8 + Math.PI * r * r * 5 + 4 * Math.PI * r * r * r / 3;
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal(5.2 * 3.2 * 3.2 - grown, AreaAndVolume(result).Volume, 40.06664 * 2e-5);
+    }
+
     [Fact]
     public void ABoxOffsetInwardsIsTheSmallerBox()
     {

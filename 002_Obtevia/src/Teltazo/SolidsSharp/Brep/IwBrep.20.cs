@@ -19,7 +19,9 @@ namespace Teltazo.SolidsSharp.Brep
         /// bDoInfiniteRegionCheck is set (the caller then runs FindAndSetInfiniteRegion on the new
         /// shell to sort out which side is unbounded) or while the infinite region is unset (the
         /// merge does that when it builds a solid's outside faceuse into the infinite region, so
-        /// the volume closed off is that solid's material).
+        /// the volume closed off is that solid's material). While the infinite region is set and the
+        /// region holds other shells, the new region is the side the faces enclose, and takes the
+        /// other shells that lie inside it.
         /// </summary>
         public void TestClosureSplitRegion(bool bDoInfiniteRegionCheck, IwFaceuse pFaceuse, out IwShell rpNewShell,
             out IwRegion rpNewRegion)
@@ -47,6 +49,32 @@ namespace Teltazo.SolidsSharp.Brep
                     continue;
                 pShell.Remove(pMoved);
                 rpNewShell.PostInsert(pMoved);
+            }
+            // Which side the other shells of the region belong to is a matter of geometry: when the
+            // moved faceuses face out of the volume the faces enclose, the two sides change regions,
+            // and the other shells that lie inside that volume move to the new region.
+            if (InfiniteRegion == null || pOldRegion == null)
+                return;
+            var aOthers = pOldRegion.GetShells().Where(s => s != pShell && s.GetFirstFaceuse() != null).ToList();
+            if (aOthers.Count == 0)
+                return;
+            if (rpNewShell.Orientation == IwOrientationType.SameOrientation)
+            {
+                pOldRegion.ShellList.Remove(pShell);
+                rpNewRegion.ShellList.Remove(rpNewShell);
+                pOldRegion.ShellList.PostInsert(rpNewShell);
+                rpNewRegion.ShellList.PostInsert(pShell);
+                rpNewShell = pShell;
+            }
+            var aFaces = rpNewShell.GetFaces();
+            foreach (var pOther in aOthers)
+            {
+                if (my_find_interior_point(pOther.GetFirstFaceuse().Face, out var vPoint, out var vNormal) &&
+                    IwShape.CountRayCrossings(aFaces, vPoint, vNormal, Tolerance, 0.0) % 2 == 1)
+                {
+                    pOldRegion.ShellList.Remove(pOther);
+                    rpNewRegion.ShellList.PostInsert(pOther);
+                }
             }
         }
 

@@ -445,12 +445,13 @@ namespace Teltazo.SolidsSharp.BrepOperations
             {
                 try
                 {
-                    pEvenOffsetBrep.MakeManifold(null, false);
+                    List<IwRegion> rSolids = pEvenOffsetBrep.GetRegions().Where(r => !r.IsVoidRegion && r != pEvenOffsetBrep.InfiniteRegion).ToList();
+                    pEvenOffsetBrep.MakeManifold(rSolids, false);
                     foreach (IwRegion pReg in pEvenOffsetBrep.GetRegions())
                     {
-                        // Only the infinite region stays void. Every other region is marked as
-                        // material.
-                        pReg.IsVoidRegion = pReg == pEvenOffsetBrep.InfiniteRegion;
+                        // The regions kept as solids are material. Every other region, the
+                        // infinite one and any cavity, is void.
+                        pReg.IsVoidRegion = !rSolids.Contains(pReg);
                     }
                 }
                 catch
