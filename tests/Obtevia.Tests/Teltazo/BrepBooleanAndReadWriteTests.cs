@@ -31,6 +31,10 @@ public class BrepBooleanAndReadWriteTests
         return brep;
     }
 
+    /// <summary>The box [x,x+l]x[y,y+w]x[z,z+h], as PrimitiveCreation makes it for the OblaVio boolean.</summary>
+    private static IwBrep Box(double x, double y, double z, double l, double w, double h) =>
+        PrimitiveCreation.CreateShearedBox(l, w, h, new IwVector3d(x, y, z), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
+
     private static (int Faces, int Edges, int Vertices) Topology(IwBrep brep)
     {
         var faces = new List<IwFace>();
@@ -192,8 +196,6 @@ public class BrepBooleanAndReadWriteTests
     public void ASlottedBoxOffsetInwardsIsRoundedAtBothConcaveEdges()
     {
         // The box [0,6]x[0,4]x[0,3] minus the slot [2,4]x[-1,5]x[1.5,3.5].
-        IwBrep Box(double x, double y, double z, double l, double w, double h) =>
-            PrimitiveCreation.CreateShearedBox(l, w, h, new IwVector3d(x, y, z), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ);
         IwBrep slotted = BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 3), Box(2, -1, 1.5, 2, 6, 2), IwBooleanOperationType.Difference);
         IwOffsetExecutive.OffsetBrep(slotted, -0.25, false, true, 1e-4, out IwBrep inset);
 
@@ -228,10 +230,7 @@ public class BrepBooleanAndReadWriteTests
     {
         // The box [0,6]x[0,4]x[0,1] united with [2,4]x[0,4]x[1,4]: a T prism with two concave
         // edges, each with a convex edge running up from both of its ends.
-        IwBrep tee = BooleanOperations.DoBoolean(
-            PrimitiveCreation.CreateShearedBox(6, 4, 1, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
-            PrimitiveCreation.CreateShearedBox(2, 4, 3, new IwVector3d(2, 0, 1), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
-            IwBooleanOperationType.Union);
+        IwBrep tee = BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 1), Box(2, 0, 1, 2, 4, 3), IwBooleanOperationType.Union);
         IwOffsetExecutive.OffsetBrep(tee, 0.25, false, true, 1e-4, out IwBrep result);
 
         // The blends of those convex edges reach down to the slab, where they cut the blends of
@@ -245,10 +244,7 @@ public class BrepBooleanAndReadWriteTests
     {
         // The L prism above, built by the OblaVio boolean; at 0.25 the corner sphere at (6,4,0)
         // meets its blends tangentially, and the merge must leave such neighbours unintersected.
-        IwBrep lShaped = BooleanOperations.DoBoolean(
-            PrimitiveCreation.CreateShearedBox(6, 4, 3, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
-            PrimitiveCreation.CreateShearedBox(3, 6, 2, new IwVector3d(4, -1, 2), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
-            IwBooleanOperationType.Difference);
+        IwBrep lShaped = BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 3), Box(4, -1, 2, 3, 6, 2), IwBooleanOperationType.Difference);
         IwOffsetExecutive.OffsetBrep(lShaped, 0.25, false, true, 1e-4, out IwBrep result);
 
         Assert.True(result.IsManifoldSolid());
@@ -291,20 +287,15 @@ public class BrepBooleanAndReadWriteTests
         // lie on the outer ones, so an edge of the merge overlaps two edges (the top face's outer and
         // hole edges) at once. Their overlaps were combined into one, the outer edge's parameters on
         // the hole edge: a point was matched 3 away, its vertex got a tolerance of 6 and the merge threw.
-        IwBrep pit = BooleanOperations.DoBoolean(
-            PrimitiveCreation.CreateShearedBox(6, 4, 3, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
-            PrimitiveCreation.CreateShearedBox(2, 2, 2, new IwVector3d(2, 1, 2), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
-            IwBooleanOperationType.Difference);
+        IwBrep pit = BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 3), Box(2, 1, 2, 2, 2, 2), IwBooleanOperationType.Difference);
         IwOffsetExecutive.OffsetBrep(pit, -0.5, true, true, 1e-4, out IwBrep result);
 
         Assert.All(result.GetVertices(), v => Assert.True(v.Tolerance < 1e-3));
     }
 
     /// <summary>The box [0,6]x[0,4]x[0,4] with the closed cavity [2,4]x[1,3]x[1.5,2.5].</summary>
-    private static IwBrep BoxWithCavity() => BooleanOperations.DoBoolean(
-        PrimitiveCreation.CreateShearedBox(6, 4, 4, IwVector3d.Zero, IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
-        PrimitiveCreation.CreateShearedBox(2, 2, 1, new IwVector3d(2, 1, 1.5), IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ),
-        IwBooleanOperationType.Difference);
+    private static IwBrep BoxWithCavity() =>
+        BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 4), Box(2, 1, 1.5, 2, 2, 1), IwBooleanOperationType.Difference);
 
     [Fact]
     public void ABoxWithACavityOffsetWithExtendedEdgesKeepsTheGrownCavityVoid()

@@ -31,8 +31,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
       foreach (System.WeakReference<IwSurface> surfaceUser in _surfaceUsers)
       {
-        // Users already collected are skipped here; entries are never removed, so the list can
-        // hold dead references.
+        // Surfaces already garbage collected are skipped here; entries are never removed, so the
+        // list can hold dead references.
         if (!surfaceUser.TryGetTarget(out IwSurface surface))
           continue;
 
