@@ -905,6 +905,10 @@ public partial class IwBrep : IwAObject
         AddToVertexListHead(pNewVertex);
 
         OnAddObject(pNewVertex);
+        // The new edge is not in the cached edge tree (an edge sharing its curve with a composite is
+        // never added to it) and the split edge's entry still covers the whole curve, so the trees
+        // are dropped and rebuilt on the next query.
+        ClearCache();
         pEdgeToSplit.SplitNotification(pEdgeToSplit, pNewEdge);
 
         rpNewVertex = pNewVertex;

@@ -157,7 +157,21 @@ namespace Teltazo.SolidsSharp.Performance
 			IwContinuityPair curveConts = IwCurveSolverUtils.SpanContinuities(m_apTrees[0], curveNode, clipped.Value);
 			var found = new List<IwSolution>(4);
 			if (m_eSolverOperation == IwSolverOperationType.Intersect)
+			{
+				// A span lying on the surface meets it all along: one range, not scattered points.
+				IwSolution range = default;
+				cache.Surface.SimpleCoincidenceChecker(domain, curve, clipped.Value, m_d3dTolerance, out bool bOnSurface, ref range);
+				if (bOnSurface)
+				{
+					range.m_lNumVariables = 3;
+					range.m_lNumObjects = 2;
+					range.m_apObjects[0] = curve;
+					range.m_apObjects[1] = cache.Surface;
+					AddSortedSolution(range, eSortKey);
+					return;
+				}
 				my_curve_surface_intersections(cache.Surface, domain, curve, clipped.Value, found);
+			}
 			else
 				IwSurface.SurfaceCurveLocalSolveRef(nodeRef, patch, domain, uConts, vConts, null, curve, clipped.Value, curveConts,
 					m_d3dTolerance, m_cpOptVectors, m_eSolverOperation, false, cache.ProcessBoundaryLimitsFlag, m_dBestAnswerSoFarSq, found);
