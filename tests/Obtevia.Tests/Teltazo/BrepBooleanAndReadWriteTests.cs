@@ -281,16 +281,19 @@ public class BrepBooleanAndReadWriteTests
     }
 
     [Fact]
-    public void APitInsetWithExtendedEdgesMatchesNoPointsFarApart()
+    public void APitInsetWithExtendedEdgesIsTheClosedU()
     {
         // Box [0,6]x[0,4]x[0,3] minus the pocket [2,4]x[1,3]x[2,3]: at -0.5 the grown pocket's y walls
         // lie on the outer ones, so an edge of the merge overlaps two edges (the top face's outer and
-        // hole edges) at once. Their overlaps were combined into one, the outer edge's parameters on
-        // the hole edge: a point was matched 3 away, its vertex got a tolerance of 6 and the merge threw.
+        // hole edges) at once. Their overlaps were combined into one (a vertex got a tolerance of 6);
+        // an edge lying on the top face met it in scattered points, which chopped it; and the walls
+        // left coincident, with material on neither side, were kept.
         IwBrep pit = BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 3), Box(2, 1, 2, 2, 2, 2), IwBooleanOperationType.Difference);
         IwOffsetExecutive.OffsetBrep(pit, -0.5, true, true, 1e-4, out IwBrep result);
 
         Assert.All(result.GetVertices(), v => Assert.True(v.Tolerance < 1e-3));
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal(5 * 3 * 2 - 3 * 3 * 1, AreaAndVolume(result).Volume, 6);
     }
 
     /// <summary>The box [0,6]x[0,4]x[0,4] with the closed cavity [2,4]x[1,3]x[1.5,2.5].</summary>

@@ -439,8 +439,15 @@ namespace Teltazo.SolidsSharp.BrepOperations
             double dMaxDeviation, dMaxEdgeLength;
             IwSew.SewIntoSolid(pEvenOffsetBrep, rParallelOptions, out bSuccess, out nInvalidFaceCount, out dMaxDeviation, out dMaxEdgeLength);
 
-            // MakeManifold is only tried when the input was a manifold solid. Failures are
-            // swallowed, so the sewn result is returned anyway.
+            MakeMaterialManifold(pEvenOffsetBrep);
+
+            rpResult = pEvenOffsetBrep;
+        }
+
+        // Keeps only the faces between material and void. MakeManifold is only tried when the
+        // input was a manifold solid. Failures are swallowed, so the result is returned anyway.
+        void MakeMaterialManifold(IwBrep pEvenOffsetBrep)
+        {
             if (m_pOriginalBrep.IsManifoldSolid())
             {
                 try
@@ -458,8 +465,6 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 {
                 }
             }
-
-            rpResult = pEvenOffsetBrep;
         }
 
         // Do an extended offset. Call this instead of DoSolidOffset, if you already know.
@@ -747,6 +752,10 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
             // RemoveExcessFaces only does something when merging and with no shell faces.
             RemoveExcessFaces(pEvenOffsetBrep);
+            // The merge keeps faces with material on neither side, such as offset walls that
+            // came out coincident. They are removed as after the rounded offset's merge.
+            if (m_bMergeResults)
+                MakeMaterialManifold(pEvenOffsetBrep);
             rpResult = pEvenOffsetBrep;
         }
 
