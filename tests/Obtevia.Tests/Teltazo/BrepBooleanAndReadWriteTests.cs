@@ -296,6 +296,34 @@ public class BrepBooleanAndReadWriteTests
         Assert.Equal(5 * 3 * 2 - 3 * 3 * 1, AreaAndVolume(result).Volume, 6);
     }
 
+    /// <summary>The slab [0,6]x[0,4]x[0,1] with the bar [2,4]x[-1,5]x[1,3] across it, overhanging both y walls.</summary>
+    private static IwBrep Cross() =>
+        BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 1), Box(2, -1, 1, 2, 6, 2), IwBooleanOperationType.Union);
+
+    [Fact]
+    public void ACrossOffsetWithExtendedEdgesEndsEachEdgeAtAVertexOfFourFaces()
+    {
+        // At (2,0,1) four faces meet: the slab's wall y = 0 and top, and the bar's wall x = 2 and
+        // underside. The moved edges there found no corner among two other faces and kept their
+        // ends, short of the moved wall, so the sheets did not close (no merge).
+        IwOffsetExecutive.OffsetBrep(Cross(), 0.25, true, false, 1e-4, out IwBrep result);
+
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal(43.875 + 40.625 - 5.625, AreaAndVolume(result).Volume, 6);
+    }
+
+    [Fact]
+    public void ACrossInsetWithExtendedEdgesAndMergingIsClosed()
+    {
+        // The wall y = 3.75 and the bar's wall x = 2.25 each close the step between their moved
+        // edges with a straight piece joined to one of them. The merge took the two edges meeting
+        // along the pieces and parting at their corners for a graze and chopped them.
+        IwOffsetExecutive.OffsetBrep(Cross(), -0.25, true, true, 1e-4, out IwBrep result);
+
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal(5.5 * 3.5 * 0.5 + 1.5 * 5.5 * 1.5 + 1.5 * 3.5 * 0.5, AreaAndVolume(result).Volume, 6);
+    }
+
     /// <summary>The box [0,6]x[0,4]x[0,4] with the closed cavity [2,4]x[1,3]x[1.5,2.5].</summary>
     private static IwBrep BoxWithCavity() =>
         BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 4), Box(2, 1, 1.5, 2, 2, 1), IwBooleanOperationType.Difference);

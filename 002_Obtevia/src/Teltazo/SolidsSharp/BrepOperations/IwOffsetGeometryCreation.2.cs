@@ -156,10 +156,11 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
         /// <summary>
         /// The parameter of the corner on the curve at the offset edge's end vEnd: where the
-        /// curve meets the extended surface of the one other offset face at the original vertex
-        /// there (pVertex, the offset faces are found through the offsets of the edgeuses at the
-        /// vertex). Null where the vertex has no or several other offset faces, or the curve does
-        /// not meet the surface within dReach of vEnd.
+        /// curve meets the extended surface of another offset face at the original vertex there
+        /// (pVertex, the offset faces are found through the offsets of the edgeuses at the
+        /// vertex), nearest to vEnd; at a vertex of four faces the curve may run parallel to one
+        /// of the two others. Null where the vertex has no other offset face, or the curve does
+        /// not meet one within dReach of vEnd.
         /// </summary>
         private static double? CornerParameter(IwOffsetExecutive cpOffsetExecutive, IwVertex pVertex, IwEdgeuse pOffsetEdgeuse,
             IwEdgeuse pOtherOffsetEdgeuse, IwCurve p3DCurve, IwVector3d vEnd, double dReach, double dTol, List<IwSolution> solutions)
@@ -180,21 +181,20 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     }
                 }
             }
-            if (surfaces.Count != 1)
-            {
-                return null;
-            }
-            IwExtent2d vDomain = new IwExtent2d();
-            cpOffsetExecutive.GetCreateExtendedSurface(surfaces[0], ref vDomain, out IwSurface pExtended);
             IwExtent1d sInterval = p3DCurve.NaturalInterval;
-            pExtended.GlobalCurveIntersect(vDomain, p3DCurve, sInterval, dTol, solutions);
             IwVector3d? vCorner = null;
-            foreach (IwSolution solution in solutions)
+            foreach (IwSurface pSurface in surfaces)
             {
-                IwVector3d vPoint = pExtended.EvaluatePoint(new IwVector2d(solution.m_vStart[1], solution.m_vStart[2]));
-                if (vPoint.DistanceBetween(vEnd) <= dReach && (!vCorner.HasValue || vPoint.DistanceBetween(vEnd) < vCorner.Value.DistanceBetween(vEnd)))
+                IwExtent2d vDomain = new IwExtent2d();
+                cpOffsetExecutive.GetCreateExtendedSurface(pSurface, ref vDomain, out IwSurface pExtended);
+                pExtended.GlobalCurveIntersect(vDomain, p3DCurve, sInterval, dTol, solutions);
+                foreach (IwSolution solution in solutions)
                 {
-                    vCorner = vPoint;
+                    IwVector3d vPoint = pExtended.EvaluatePoint(new IwVector2d(solution.m_vStart[1], solution.m_vStart[2]));
+                    if (vPoint.DistanceBetween(vEnd) <= dReach && (!vCorner.HasValue || vPoint.DistanceBetween(vEnd) < vCorner.Value.DistanceBetween(vEnd)))
+                    {
+                        vCorner = vPoint;
+                    }
                 }
             }
             return vCorner.HasValue ? ClosestParameter(p3DCurve, sInterval, vCorner.Value, dReach, solutions) : null;

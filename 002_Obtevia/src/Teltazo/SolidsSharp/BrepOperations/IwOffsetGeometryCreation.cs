@@ -68,6 +68,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
     )
         {
             IwEdge pEdge = pEdgeuse.Edge;
+            var vJoints = new List<double>();
             if (p3DCurve != null)
             {
                 IwCurve pOldCurve = pEdgeuse.Edge.Curve;
@@ -167,7 +168,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 // An end vertex that the mate of the face's other edge there has already moved
                 // (it lies at neither the old nor the new end: the two mates end apart, as on the
                 // third face at the end of a blended edge) stays where it is, and the new curves
-                // get a straight piece from it; the merge trims the face back to the blend.
+                // get a straight piece from it; the merge trims the face back to the blend. The
+                // edge is split where the piece joins (below), so that no edge has a corner.
                 foreach (bool bStart in new[] { true, false })
                 {
                     IwVertex pEndVertex = bStart ? pEdge.StartVertex : pEdge.EndVertex;
@@ -180,6 +182,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         IwVector3d vUVVertex = new IwVector3d(vUV.x, vUV.y, 0.0);
                         var pPiece = IwBSplineCurve.CreateLineSegment(3, bStart ? pEndVertex.Point : vEnd, bStart ? vEnd : pEndVertex.Point);
                         var pUVPiece = IwBSplineCurve.CreateLineSegment(2, bStart ? vUVVertex : vUVEnd, bStart ? vUVEnd : vUVVertex);
+                        vJoints.Add(bStart ? pPiece.NaturalInterval.Max : p3DCurve.NaturalInterval.Max);
                         p3DCurve = IwBSplineCurve.CreateByJoining(bStart ? new List<IwBSplineCurve> { pPiece, p3DCurve.GetNURBS(false) } : new List<IwBSplineCurve> { p3DCurve.GetNURBS(false), pPiece });
                         pUVCurve = IwBSplineCurve.CreateByJoining(bStart ? new List<IwBSplineCurve> { pUVPiece, pUVCurve.GetNURBS(false) } : new List<IwBSplineCurve> { pUVCurve.GetNURBS(false), pUVPiece });
                     }
@@ -229,6 +232,13 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         pEdge.Brep.UpdateVertexEdgeIntervals(pMoved);
                         pMoved.Tolerance = dVertexTol;
                     }
+                }
+                var vParts = new List<IwEdge> { pEdge };
+                foreach (double dJoint in vJoints)
+                {
+                    pEdge.Brep.MakeVertexSplitEdge(vParts.Find(e => e != null && e.Interval.ContainsValue(dJoint)), dJoint, out IwEdge pPart1, out IwEdge pPart2, out _);
+                    vParts.Add(pPart1);
+                    vParts.Add(pPart2);
                 }
             }
             return;
