@@ -296,6 +296,20 @@ public class BrepBooleanAndReadWriteTests
         Assert.Equal(5 * 3 * 2 - 3 * 3 * 1, AreaAndVolume(result).Volume, 6);
     }
 
+    [Fact]
+    public void ASlabWithASquareHoleOffsetOutwardsIsRoundedAroundTheHole()
+    {
+        // The slab [0,6]x[0,4]x[0,2] minus the hole [2,4]x[1,3]. A rim blend split by the merge is
+        // two faces on one surface, whose trim cache classifies against the compound face; that threw
+        // at its missing faceuse, so the pass cutting the rim blends at x = 4 was dropped (empty).
+        IwBrep holed = BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 2), Box(2, 1, -1, 2, 2, 4), IwBooleanOperationType.Difference);
+        IwOffsetExecutive.OffsetBrep(holed, 0.25, false, true, 1e-4, out IwBrep result);
+
+        // The rounded box 72.42164, less 10 over the hole, plus 3.5 along its walls and 2 (2 pi r^2 - 8 r^3 / 3).
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal(66.62371, AreaAndVolume(result).Volume, 66.62371 * 2e-5);
+    }
+
     /// <summary>The slab [0,6]x[0,4]x[0,1] with the bar [2,4]x[-1,5]x[1,3] across it, overhanging both y walls.</summary>
     private static IwBrep Cross() =>
         BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 1), Box(2, -1, 1, 2, 6, 2), IwBooleanOperationType.Union);

@@ -24,7 +24,8 @@ namespace Teltazo.SolidsSharp.Brep
             rPointClassification.ObjectUsed = null;
             rPointClassification.Deviation = 0.0;
             var pSurface = Surface;
-            if (pSurface == null || UpwardFaceuse == null)
+            // A compound face has no faceuse of its own; its loops are those of its member faces.
+            if (pSurface == null || (this is not IwCFace && UpwardFaceuse == null))
                 return;
 
             IwExtent2d sDomain = UVDomain;
