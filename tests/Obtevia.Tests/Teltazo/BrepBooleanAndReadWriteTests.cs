@@ -338,6 +338,19 @@ public class BrepBooleanAndReadWriteTests
         Assert.Equal(5.5 * 3.5 * 0.5 + 1.5 * 5.5 * 1.5 + 1.5 * 3.5 * 0.5, AreaAndVolume(result).Volume, 6);
     }
 
+    [Fact]
+    public void ASlabWithABarOverhangingItsWallOffsetOutwardsIsRounded()
+    {
+        // The bar [2,4]x[-1,3]x[1,3] overhangs the slab's wall y = 0. Mating the concave edge under
+        // the bar moved the wall's vertices at x = 2 and 4 down, off the blended top edges running on
+        // in line; the merge bridged the gaps with vertices of tolerance 1.2 and kept too much (66.77).
+        IwBrep overhang = BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 1), Box(2, -1, 1, 2, 4, 2), IwBooleanOperationType.Union);
+        IwOffsetExecutive.OffsetBrep(overhang, 0.25, false, true, 1e-4, out IwBrep result);
+
+        Assert.True(result.IsManifoldSolid());
+        Assert.Equal(66.65567, AreaAndVolume(result).Volume, 66.65567 * 2e-5);
+    }
+
     /// <summary>The box [0,6]x[0,4]x[0,4] with the closed cavity [2,4]x[1,3]x[1.5,2.5].</summary>
     private static IwBrep BoxWithCavity() =>
         BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 4), Box(2, 1, 1.5, 2, 2, 1), IwBooleanOperationType.Difference);

@@ -59,12 +59,35 @@ namespace Teltazo.SolidsSharp.BrepOperations
             m_dOffsetDistance = dOffsetDistance;
         }
 
+        /// <summary>
+        /// Whether the face's other edge at the end vertex of pEdge (bStart: its start) runs on
+        /// in line with the edge's old curve there and does not pass through vNewEnd.
+        /// </summary>
+        private static bool RunsOnInLine(IwEdge pEdge, IwCurve pOldCurve, bool bStart, IwVector3d vNewEnd)
+        {
+            IwVertex pVertex = bStart ? pEdge.StartVertex : pEdge.EndVertex;
+            Span<IwVector3d> vOld = stackalloc IwVector3d[2];
+            Span<IwVector3d> vNext = stackalloc IwVector3d[2];
+            pOldCurve.Evaluate(bStart ? pEdge.Interval.Min : pEdge.Interval.Max, 1, true, vOld);
+            foreach (IwEdge pNext in pVertex.EnumerateEdges())
+            {
+                if (pNext == pEdge)
+                    continue;
+                pNext.Curve.Evaluate(pNext.StartVertex == pVertex ? pNext.Interval.Min : pNext.Interval.Max, 1, true, vNext);
+                pNext.ClosestPoint(vNewEnd, out bool bOn, out _, out double dGap);
+                if (vOld[1].CrossProduct(vNext[1]).Length() <= 1.0e-6 * vOld[1].Length() * vNext[1].Length() && !(bOn && dGap <= pNext.Tolerance))
+                    return true;
+            }
+            return false;
+        }
+
         public void ReplaceEdgeCurves
     (
     IwEdgeuse pEdgeuse,
     IwCurve p3DCurve,
     IwCurve pUVCurve,
-    IwEdgeuse cpOptOrigEdgeuse
+    IwEdgeuse cpOptOrigEdgeuse,
+    bool bKeepInLineVertices = false
     )
         {
             IwEdge pEdge = pEdgeuse.Edge;
@@ -168,15 +191,18 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 // An end vertex that the mate of the face's other edge there has already moved
                 // (it lies at neither the old nor the new end: the two mates end apart, as on the
                 // third face at the end of a blended edge) stays where it is, and the new curves
-                // get a straight piece from it; the merge trims the face back to the blend. The
-                // edge is split where the piece joins (below), so that no edge has a corner.
+                // get a straight piece from it; the merge trims the face back to the blend. So does,
+                // in a rounded offset, a vertex at the old end whose other edge runs on in line (a
+                // blended edge continuing this one along a straight boundary): moved, it would leave
+                // that edge. The edge is split where the piece joins (below), so that no edge has a
+                // corner.
                 foreach (bool bStart in new[] { true, false })
                 {
                     IwVertex pEndVertex = bStart ? pEdge.StartVertex : pEdge.EndVertex;
                     double dEnd = bStart ? p3DCurve.NaturalInterval.Min : p3DCurve.NaturalInterval.Max;
                     p3DCurve.EvaluatePoint(dEnd, out IwVector3d vEnd);
                     pUVCurve.EvaluatePoint(dEnd, out IwVector3d vUVEnd);
-                    if (pEndVertex.Point.DistanceBetween(bStart ? vOldPoint : vOldEndPoint) > pEdge.Tolerance && pEndVertex.Point.DistanceBetween(vEnd) > pEdge.Tolerance)
+                    if (pEndVertex.Point.DistanceBetween(vEnd) > pEdge.Tolerance && (pEndVertex.Point.DistanceBetween(bStart ? vOldPoint : vOldEndPoint) > pEdge.Tolerance || (bKeepInLineVertices && RunsOnInLine(pEdge, pOldCurve, bStart, vEnd))))
                     {
                         IwVector2d vUV = pEdgeuse.Face.Surface.DropPoint(pEndVertex.Point).Value;
                         IwVector3d vUVVertex = new IwVector3d(vUV.x, vUV.y, 0.0);
@@ -372,12 +398,12 @@ namespace Teltazo.SolidsSharp.BrepOperations
             pOffsetEdgeuse,
             pNew3DCurve,
             pNewUVCurve1,
-            pEdgeuse);
+            pEdgeuse, !cpOffsetExecutive.ExtendConvexEdgesFlag);
             ReplaceEdgeCurves(
             pOtherOffsetEdgeuse,
             pNew3DCurveCopy,
             pNewUVCurve2,
-            pOtherEdgeuse);
+            pOtherEdgeuse, !cpOffsetExecutive.ExtendConvexEdgesFlag);
         }
 
         public void SetMakeAnalytics
