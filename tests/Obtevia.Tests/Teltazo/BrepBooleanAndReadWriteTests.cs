@@ -351,6 +351,19 @@ public class BrepBooleanAndReadWriteTests
         Assert.Equal(66.65567, AreaAndVolume(result).Volume, 66.65567 * 2e-5);
     }
 
+    [Fact]
+    public void ABossInsetRoundedRunsTheBlendsAtItsFootIntoEachOther()
+    {
+        // Box [0,6]x[0,4]x[0,2] with the block [2,4]x[1,3]x[2,3] on top. Inwards the block's edges
+        // were mated before its foot was blended, cutting the block faces' offset edges back, so
+        // the foot blends fell short of the corners and the inset came back empty.
+        IwBrep boss = BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 2), Box(2, 1, 2, 2, 2, 1), IwBooleanOperationType.Union);
+        IwOffsetExecutive.OffsetBrep(boss, -0.25, false, true, 1e-4, out IwBrep inset);
+
+        Assert.True(inset.IsManifoldSolid());
+        Assert.Equal(31.21147, AreaAndVolume(inset).Volume, 31.21147 * 2e-5);
+    }
+
     /// <summary>The box [0,6]x[0,4]x[0,4] with the closed cavity [2,4]x[1,3]x[1.5,2.5].</summary>
     private static IwBrep BoxWithCavity() =>
         BooleanOperations.DoBoolean(Box(0, 0, 0, 6, 4, 4), Box(2, 1, 1.5, 2, 2, 1), IwBooleanOperationType.Difference);

@@ -37,7 +37,9 @@ namespace Teltazo.SolidsSharp.Brep
 		{
 			var pEdge = Edge;
 			Span<IwVector3d> aDerivs = stackalloc IwVector3d[2];
-			pEdge.Curve.Evaluate(dParameter, 1, aDerivs);
+			// From the side of the edge: a curve shared with the piece before the edge's start may
+			// have a corner there.
+			pEdge.Curve.Evaluate(dParameter, 1, dParameter > pEdge.Interval.Min, aDerivs);
 			IwVector3d vTangent = aDerivs[1];
 			if (Orientation == IwOrientationType.OppositeOrientation)
 				vTangent = -vTangent;

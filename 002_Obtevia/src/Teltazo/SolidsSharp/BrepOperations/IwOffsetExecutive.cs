@@ -345,12 +345,12 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 }
             }
 
-            // The concave edges come last. Outwards their offset faces are mated, which moves the
-            // vertices at their ends along the convex edges there and cuts those offset edges back,
-            // but the blends of the convex edges run their full length (they cut each other at the
-            // concave corner). Inwards the concave edges are blended, and their blends end where the
-            // faces mated at the convex edges cut them back.
-            rFeatureEUs = rFeatureEUs.OrderBy(e => e.IsConvexRadialSector(3, false) == m_bInset).ToList();
+            // The blended edges come first and the mated ones last: the edgeuses offset are convex
+            // at the blended edges (the convex edges outwards, the concave ones inwards). Mating
+            // moves the vertices at the ends of a mated edge along the blended edges there and cuts
+            // those offset edges back, but the blends run their full length (they cut each other,
+            // or the faces mated at the corner, in the merge).
+            rFeatureEUs = rFeatureEUs.OrderBy(e => !e.IsConvexRadialSector(3, false)).ToList();
 
             // A fresh mark makes sure that each radial pair of edgeuses gets only one blend.
             IwTopology.NewMark();
