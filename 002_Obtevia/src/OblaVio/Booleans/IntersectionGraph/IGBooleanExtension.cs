@@ -368,15 +368,21 @@ namespace OblaVio.Booleans.IntersectionGraph
                 }
             }
 
-            // With a null blank, union promotes the first tool to blank and keeps the rest in
-            // order as tools. Null entries among the rest are filtered below.
+            // With a null blank, union promotes the first non-null tool to blank and keeps the
+            // rest in order as tools. Null entries among the rest are filtered below.
             if (blank.IsNull())
             {
                 if (type is IGBooleanType.Union)
                 {
-                    blank = tools[0];
+                    int first = 0;
+                    while (tools[first].IsNull())
+                    {
+                        first++;
+                    }
+
+                    blank = tools[first];
                     var remainingTools = new List<Face>(tools.Count - 1);
-                    for (int i = 1; i < tools.Count; i++)
+                    for (int i = first + 1; i < tools.Count; i++)
                     {
                         remainingTools.Add(tools[i]);
                     }
@@ -614,6 +620,7 @@ namespace OblaVio.Booleans.IntersectionGraph
 
             // With no explicit tolerance, the tightest of the blank and all tool tolerances is
             // used, e.g. blank 1e-4 and tools 1e-5, 3e-3 give 1e-5.
+            tools = tools.Where(t => t is not null).ToList();
             var tol = tolerance ?? Math.Min(blank.Tolerance, tools.Min(t => t.Tolerance));
             // Union keeps every tool, because a disjoint tool still adds its volume; the other
             // operations drop tools whose boxes cannot touch the blank.
