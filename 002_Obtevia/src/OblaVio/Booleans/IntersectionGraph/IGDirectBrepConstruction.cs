@@ -1192,9 +1192,8 @@ namespace OblaVio.Booleans.IntersectionGraph
                              isCurrentLine && isPrevEdgeLine) &&
                             (!DoubleCompare.Equal(a1, a2, 5e-1) || isLongestEdgeLine && isPrevEdgeLine))
                         {
-                            // The candidate with the smaller unsigned angle from the current
-                            // tangent about the surface normal is the one kept, which picks the
-                            // tightest turn at the vertex.
+                            // The candidate with the larger unsigned angle from the current
+                            // tangent about the surface normal is the one kept.
                             if (a1 < a2)
                                 longestProj = prevEdgeProj;
                             break;
