@@ -175,9 +175,8 @@ namespace OblaVio.Booleans.IntersectionGraph
             }
 
             // The whole region of each shell is moved, not only the shell.
-            foreach (IwShell shell in shells)
+            foreach (IwRegion region in shells.Select(s => s.Region).Distinct())
             {
-                IwRegion region = shell.Region;
                 moveFrom.RegionList.Remove(region);
                 moveTo.RegionList.PostInsert(region);
             }
