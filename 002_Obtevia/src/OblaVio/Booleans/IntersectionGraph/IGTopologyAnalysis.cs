@@ -715,11 +715,11 @@ namespace OblaVio.Booleans.IntersectionGraph {
       // for a range end.
       if (flag1 & flag2)
       {
-        paramClassType3 = IGTopologyAnalysis.ClassifyParamStepOff(curve, curve.NaturalInterval.Max, !isStart, boundaryCurve, boundaryParam, surfaceNormal2, tol3d);
+        paramClassType3 = IGTopologyAnalysis.ClassifyParamStepOff(curve, isStart ? curve.NaturalInterval.Max : curve.NaturalInterval.Min, !isStart, boundaryCurve, boundaryParam, surfaceNormal2, tol3d);
       }
       else
       {
-        paramClassType3 = !flag1 ? IGTopologyAnalysis.ClassifyParamStepOff(curve, param, !isStart, boundaryCurve, boundaryParam, surfaceNormal2, tol3d) : IGTopologyAnalysis.ParamClassType.OnBoundary;
+        paramClassType3 = !(isStart ? flag1 : flag2) ? IGTopologyAnalysis.ClassifyParamStepOff(curve, param, !isStart, boundaryCurve, boundaryParam, surfaceNormal2, tol3d) : IGTopologyAnalysis.ParamClassType.OnBoundary;
       }
       if (isStart)
         paramClassType1 = paramClassType3;
