@@ -76,8 +76,8 @@ namespace OblaVio.Booleans.IntersectionGraph
         /// </summary>
         private void IntersectCurves(List<IwBrep> wireBodies, List<CurvesIntersection> intersections, ICurvesIntersectionOverride intersectionOverride = null, double? tol3d = null)
         {
-            // If any body has no extent, the method returns early. The list is then left partial,
-            // holding only results from pairs before that point.
+            // A body with no extent is left out of the search, so it takes part in no
+            // intersection.
             intersections.Clear();
 
             var spatialTree = new IwTree<IwBrep>();
@@ -94,7 +94,7 @@ namespace OblaVio.Booleans.IntersectionGraph
                     }
                     var wireExtent = builder.ToExtent();
                     if (!wireExtent.HasValue)
-                        return; // this will break the merging process - skip merging if problematic geometry in inputs
+                        continue; // a body with no extent is skipped and is not intersected
                     // The box is padded by the larger of the body tolerance and tol3d, so
                     // near-miss touches still count as overlapping.
                     var tol = tol3d.HasValue ? Math.Max(wireBody.Tolerance, tol3d.Value) : wireBody.Tolerance;
@@ -110,7 +110,8 @@ namespace OblaVio.Booleans.IntersectionGraph
                 // The body is marked before querying the tree. This skips its own hit and every
                 // earlier body, so each pair is intersected in one order only.
                 checkedBodies.Add(wireBody);
-                var extent = bodyExtents[wireBody];
+                if (!bodyExtents.TryGetValue(wireBody, out var extent))
+                    continue;
                 var otherBodies = spatialTree.EnumerateObjectsInBox(extent);
                 foreach (var otherBody in otherBodies)
                     if (!checkedBodies.Contains(otherBody))
@@ -661,8 +662,8 @@ namespace OblaVio.Booleans.IntersectionGraph
             var curveExtents = new Dictionary<CurvesIntersection, IwExtent3d>();
             foreach (var intersection in intersections) {
                 if (!curveExtents.TryGetValue(intersection, out var extent)) {
-                    // Intersections with no bounding box are not added to the tree. The lookup of
-                    // curveExtents[intersection] below expects every intersection to have one.
+                    // Intersections with no bounding box are not added to the tree. Below, such an
+                    // intersection finds no neighbours in the tree.
                     var extentOpt = intersection.CalculateBoundingBox(1E-5);
                     if (extentOpt == null)
                         continue;
@@ -678,10 +679,11 @@ namespace OblaVio.Booleans.IntersectionGraph
                 var curveGroup = 0;
                 foreach (var intersection in intersections) {
                     conflictingGroups.Clear();
-                    foreach (var otherIntersection in spatialTree.EnumerateObjectsInBox(curveExtents[intersection]))
-                        if (otherIntersection.AreOverlapping(intersection)
-                            && curveToGroup.TryGetValue(otherIntersection, out var group))
-                            conflictingGroups.Add(group);
+                    if (curveExtents.TryGetValue(intersection, out var intersectionExtent))
+                        foreach (var otherIntersection in spatialTree.EnumerateObjectsInBox(intersectionExtent))
+                            if (otherIntersection.AreOverlapping(intersection)
+                                && curveToGroup.TryGetValue(otherIntersection, out var group))
+                                conflictingGroups.Add(group);
 
                     // An intersection already placed by an earlier merge keeps its group in the
                     // set of groups to join.
