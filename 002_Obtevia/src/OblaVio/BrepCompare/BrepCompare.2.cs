@@ -322,10 +322,9 @@ namespace OblaVio.BrepCompare
                     if (!matched.Contains(i))
                     {
                         var referenceBrep = referenceBreps[i];
-                        // Each candidate pair gets a fresh tolerant comparison. The match level,
-                        // tolerance and output parameters of this method are not passed to it.
-                        var compare = new BrepTolerantCompare(brep, referenceBrep);
-                        if (compare.Compare())
+                        // Each candidate pair gets a fresh comparison. The match level,
+                        // tolerance and output parameters of this method are passed to it.
+                        if (brep.Equal(referenceBrep, matchLevel, tolerance, output))
                         {
                             return i;
                         }
