@@ -81,6 +81,7 @@ namespace OblaVio.BrepCompare
 
             if (_hasLamina)
             {
+                _verticesMapping.Clear();
                 return CompareWithEdges(useCoEdges: false);
             }
 
@@ -89,7 +90,7 @@ namespace OblaVio.BrepCompare
 
         /// <summary>
         /// Walks both models breadth-first from one matched vertex pair, matching each vertex's
-        /// neighbours in order; results are cached per pair across both passes.
+        /// neighbours in order; edge and face results are cached per pair across both passes.
         /// </summary>
         private bool CompareWithEdges(bool useCoEdges = true)
         {
@@ -305,8 +306,8 @@ namespace OblaVio.BrepCompare
         }
 
         /// <summary>
-        /// Cached per pair, so the useCoEdges flag of the first call decides the cached result for
-        /// later calls with the other flag.
+        /// Cached per pair; the cache holds results for one useCoEdges flag and is cleared before
+        /// the plain-edge pass.
         /// </summary>
         private bool AreVerticesEqual(Vertex vertex, Vertex vertexRef, bool useCoEdges = true)
         {
