@@ -430,17 +430,16 @@ namespace OblaVio.BrepCompare
                 return false;
             }
 
-            // Both comparers here are freshly constructed, so they do not take this instance's
-            // Reporter or tolerance settings. Their failure detail is not reported, and they use
-            // whatever defaults the parameterless constructors give.
-            SurfaceCompare surfComp = new SurfaceCompare();
+            // Both comparers here are built from this instance, so they share this instance's
+            // Reporter and tolerance settings.
+            SurfaceCompare surfComp = new SurfaceCompare(this);
             if (!surfComp.Compare(curve.BaseSurface, otherCurve.BaseSurface))
             {
                 Reporter?.Report("IwCrvOnSurf: BaseSurfaces are different");
                 return false;
             }
 
-            CurveCompare curveComp = new CurveCompare();
+            CurveCompare curveComp = new CurveCompare(this);
             if (!curveComp.Compare(curve.UVCurve, otherCurve.UVCurve))
             {
                 Reporter?.Report("IwCrvOnSurf: UVCurves are different");
@@ -702,7 +701,7 @@ namespace OblaVio.BrepCompare
                                $" expected={otherCurve.NaturalInterval}, tolerance={Tolerance}");
                 return false;
             }
-            // Unlike the comparers in CompareCrvOnSurf, this SurfaceCompare is built from this
+            // Like the comparers in CompareCrvOnSurf, this SurfaceCompare is built from this
             // instance, so it shares this instance's settings.
             SurfaceCompare sc = new SurfaceCompare(this);
             if (!sc.Compare(curve.Surface, otherCurve.Surface))
