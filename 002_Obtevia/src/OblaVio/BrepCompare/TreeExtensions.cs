@@ -30,13 +30,13 @@ namespace OblaVio.BrepCompare
 
             var overallExtent = extent.Value;
             // The overall bounds are grown by a fixed 1e-5 whatever expansion is passed.
-            overallExtent.GetAbsoluteExpanded(0.00001);
+            overallExtent = overallExtent.GetAbsoluteExpanded(0.00001);
 
             var tree = new IwTree<T>(overallExtent);
             foreach (var (value, vertex) in boundingBoxPoints)
             {
                 IwExtent3d bb = new(vertex);
-                bb.GetAbsoluteExpanded(expansion);
+                bb = bb.GetAbsoluteExpanded(expansion);
 
                 // Add value to tree
                 tree.AddToSpatialTree(bb, value);
@@ -52,7 +52,7 @@ namespace OblaVio.BrepCompare
         public static IEnumerable<T> EnumerateObjectsInBox<T>(IwTree<T> tree, IwVector3d location, double boxSize)
         {
             IwExtent3d roi = new IwExtent3d(location);
-            roi.GetAbsoluteExpanded(boxSize);
+            roi = roi.GetAbsoluteExpanded(boxSize);
 
             return tree.EnumerateObjectsInBox(roi);
         }
