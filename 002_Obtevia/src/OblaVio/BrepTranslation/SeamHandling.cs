@@ -384,11 +384,11 @@ namespace OblaVio.BrepTranslation
 				if (solution.m_eSolutionType == IwSolutionType.SingleValue) { return false; } //We can skip this case...
 
 				// The overlap counts only if it covers the whole domain of one of the curves.
-				if (IsCurveValueOneOnBoundary(otherDomain, 0))
+				if (IsCurveValueOneOnBoundary(thisDomain, 0))
 				{
 					return true;
 				}
-				if (IsCurveValueOneOnBoundary(thisDomain, 1))
+				if (IsCurveValueOneOnBoundary(otherDomain, 1))
 				{
 					return true;
 				}
