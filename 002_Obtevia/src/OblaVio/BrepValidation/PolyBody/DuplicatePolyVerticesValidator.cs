@@ -33,9 +33,9 @@ namespace OblaVio.BrepValidation.PolyBody
                 var v2 = overlappingVertices.MoveNext() ? overlappingVertices.Current : null;
 
                 // Reported only when at least one of the pair was not marked before, so each
-                // coincident pair is reported once. The || short-circuits, so v2 is marked only
-                // when v1 already was.
-                if (v1 != null && v2 != null && (marker.TryMark((IwPolyVertex)(object)v1) || marker.TryMark((IwPolyVertex)(object)v2)))
+                // coincident pair is reported once. The | does not short-circuit, so both vertices
+                // are always marked.
+                if (v1 != null && v2 != null && (marker.TryMark((IwPolyVertex)(object)v1) | marker.TryMark((IwPolyVertex)(object)v2)))
                 {
                     yield return new Defect(DefectType.DuplicateVertices, v1, v2);
                 }
