@@ -278,12 +278,9 @@ namespace OblaVio.BrepVariants
       if(obj == null || !(obj is CoEdge))
         return false;
       var other = (CoEdge)obj;
-      return Get().Equals(other.Get());
+      return object.Equals(Get(), other.Get());
     }
-    /// <summary>
-    /// Throws NullReferenceException on an empty coedge.
-    /// </summary>
-    public override int GetHashCode() => Get().GetHashCode();
+    public override int GetHashCode() => Get()?.GetHashCode() ?? 0;
     public override string ToString()
     {
       if(IsNull()) return "CoEdge Null";
