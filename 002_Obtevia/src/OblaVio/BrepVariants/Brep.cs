@@ -148,10 +148,9 @@ namespace OblaVio.BrepVariants
     }
     public override bool Equals(object? obj) => obj is Brep brep && Equals(brep);
     /// <summary>
-    /// Throws NullReferenceException on a Brep holding null, and empty-but-equal Breps can hash
-    /// differently.
+    /// Empty-but-equal Breps can hash differently.
     /// </summary>
-    public override int GetHashCode() => Get().GetHashCode();
+    public override int GetHashCode() => Get()?.GetHashCode() ?? 0;
     #endregion
 
 

@@ -391,7 +391,7 @@ namespace OblaVio.BrepVariants
         }
         public bool Equals(Edge other)
         {
-            if (_variant.Get().Equals(other._variant.Get()))
+            if (object.Equals(_variant.Get(), other._variant.Get()))
                 return true;
 
             // A boundary-model edge equals only the identical object; the vertex-pair rule applies
@@ -421,7 +421,7 @@ namespace OblaVio.BrepVariants
         public override int GetHashCode()
         {
             if (Is<IwEdge>())
-                return _variant.Get().GetHashCode();
+                return _variant.Get()?.GetHashCode() ?? 0;
 
 
             var polyEdge = _variant.Get() as IwPolyEdge;

@@ -124,7 +124,7 @@ public readonly struct Vertex : IEquatable<Vertex>
 
     /// <inheritdoc />
     public bool Equals(Vertex other)
-        => Get().Equals(other.Get());
+        => object.Equals(Get(), other.Get());
 
     /// <inheritdoc />
     public override bool Equals(object? obj)
@@ -137,7 +137,7 @@ public readonly struct Vertex : IEquatable<Vertex>
 
     /// <inheritdoc />
     public override int GetHashCode()
-        => Get().GetHashCode();
+        => Get()?.GetHashCode() ?? 0;
 
     /// <inheritdoc />
     public override string ToString()
