@@ -1,7 +1,9 @@
 using OblaVio.BrepVariants;
 using OblaVio.ClashDetection;
 using OblaVio.Creation;
+using System.Linq;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Polygon;
 
 namespace Obtevia.Tests.OblaVio;
 
@@ -49,6 +51,21 @@ public class ClashTests
         var gap = Boxes.At(0, 0, 0).Clash(Boxes.At(2.005, 0, 0), new ClashOptions(ClashMode.Regular, 0.01));
 
         Assert.Equal(BrepClashType.Distance, gap.Type);
+    }
+
+    /// <summary>The coplanar bottom faces of polygon boxes 0.005 apart are within a soft clash distance
+    /// of 0.01 (once None: the search stopped after the first vertex-to-edge check).</summary>
+    [Fact]
+    public void CoplanarPolyFacesAGapApartWithinTheSoftClashDistanceAreADistanceClash()
+    {
+        static Face Bottom(double x)
+        {
+            var box = PrimitiveCreation.CreatePolyBox(2, 2, 2);
+            box.Transform(new IwAxis2Placement(new IwVector3d(x + 1, 1, 1), IwVector3d.UnitX, IwVector3d.UnitY), new IwVector3d(1, 1, 1));
+            return ((Brep)box).EnumerateFaces().Single(f => f.Get<IwPolyFace>().GetNormal().z < -0.5);
+        }
+
+        Assert.Equal(FaceClashType.Distance, Bottom(0).Clash(Bottom(2.005), new ClashOptions(ClashMode.Regular, 0.01)).ClashType);
     }
 
     /// <summary>Polygon boxes meeting at a face, part of a face, an edge or a vertex touch (once

@@ -395,16 +395,16 @@ public partial class FaceClashDetector
             {
                 // vertex A to edge B
                 CheckVertexToEdge(edgeA.StartVertex, edgeB, false);
-                if (DoubleCompare.GreaterOrEqual(minDist, Options.SoftClashDistance.Value, tolerance))
+                if (!DoubleCompare.GreaterOrEqual(minDist, Options.SoftClashDistance.Value, tolerance))
                     break;
 
                 // vertex B to edge A
                 CheckVertexToEdge(edgeB.StartVertex, edgeA, true);
-                if (DoubleCompare.GreaterOrEqual(minDist, Options.SoftClashDistance.Value, tolerance))
+                if (!DoubleCompare.GreaterOrEqual(minDist, Options.SoftClashDistance.Value, tolerance))
                     break;
             }
 
-            if (DoubleCompare.GreaterOrEqual(minDist, Options.SoftClashDistance.Value, tolerance))
+            if (!DoubleCompare.GreaterOrEqual(minDist, Options.SoftClashDistance.Value, tolerance))
                 break;
         }
 
