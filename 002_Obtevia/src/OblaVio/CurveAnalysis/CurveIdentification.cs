@@ -377,6 +377,13 @@ namespace OblaVio.CurveAnalysis
             }
 
             IwBSplineCurve bSplineCurve = (curve as IwBSplineCurve);
+            // The spline is trimmed to the interval below, so a copy is trimmed and the caller's
+            // curve is kept.
+            if (interval.HasValue)
+            {
+                bSplineCurve.Copy(out IwCurve trimmedCopy);
+                bSplineCurve = (IwBSplineCurve)trimmedCopy;
+            }
 
             // spline subtypes that carry their own analytic description are converted directly
             if (bSplineCurve.GetType() != typeof(IwBSplineCurve))
