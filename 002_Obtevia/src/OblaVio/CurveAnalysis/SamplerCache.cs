@@ -42,10 +42,12 @@ namespace OblaVio.CurveAnalysis
         public PointCloud GetSamplePoints(IwCurve planarCurve)
         {
             var weakRef = new System.WeakReference(planarCurve);
-            var pointCloud = _objectToCloud.GetValueOrDefault(weakRef);
-            if (pointCloud != null)
+            foreach (var entry in _objectToCloud)
             {
-                return pointCloud;
+                if (ReferenceEquals(entry.Key.Target, planarCurve))
+                {
+                    return entry.Value;
+                }
             }
 
             var points = new List<IwVector3d>();
@@ -77,6 +79,7 @@ namespace OblaVio.CurveAnalysis
             {
                 if (!edgeIterator.SwitchToLoop(i))
                 {
+                    _curveSamplePointsCache = null;
                     return null;
                 }
                 foreach (var coEdge in edgeIterator.EnumerateLoopCoEdges())
