@@ -162,6 +162,7 @@ namespace OblaVio.Geometry
                 // A+B, then (A+B)+C.
                 for (int otherIntersectionIdx = intersectionIdx + 1; otherIntersectionIdx < intersections.Count; otherIntersectionIdx++)
                 {
+                    if (processedIntersections.Contains(otherIntersectionIdx)) continue;
                     var newIntersection = UniteIntersections(intersection, intersections[otherIntersectionIdx]);
                     if (newIntersection == null) continue;
 
