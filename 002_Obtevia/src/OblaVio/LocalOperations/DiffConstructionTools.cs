@@ -169,8 +169,8 @@ namespace OblaVio.LocalOperations
                                     var point2 = curve2.EvaluatePoint(solution.m_vStart[1]);
                                     // The pair is kept only if the two evaluated points coincide.
                                     // The squared distance is what gets compared against the
-                                    // tolerance.
-                                    if (DoubleCompare.Zero(point1.DistanceBetweenSquared(point2), tolerance))
+                                    // squared tolerance.
+                                    if (DoubleCompare.Zero(point1.DistanceBetweenSquared(point2), tolerance * tolerance))
                                     {
                                         solutions.Add(solution);
                                     }
@@ -211,7 +211,7 @@ namespace OblaVio.LocalOperations
                             solution.m_vStart[1] = solution2.m_vStart[0];
                             var point1 = curve1.EvaluatePoint(solution.m_vStart[0]);
                             var point2 = curve2.EvaluatePoint(solution.m_vStart[1]);
-                            if (DoubleCompare.Zero(point1.DistanceBetweenSquared(point2), tolerance))
+                            if (DoubleCompare.Zero(point1.DistanceBetweenSquared(point2), tolerance * tolerance))
                             {
                                 solutions.Add(solution);
                             }
