@@ -176,6 +176,11 @@ namespace OblaVio.LocalOperations
                         }
                     }
 
+                    if (subjectDiffInfo is null)
+                    {
+                        continue;
+                    }
+
                     foreach (var pair in originalVertexOption.EnumerateFaces().ToArray().GetAllPairs())
                     {
                         var faceA = pair.Item1;
@@ -184,8 +189,8 @@ namespace OblaVio.LocalOperations
                         var faceBid = faceB.LocalOpIdFromAttribute();
                         if (dict.TryGetValue(faceAId, out var listA) && dict.TryGetValue(faceBid, out var listB))
                         {
-                            // This assumes some face at the vertex gave a single moved part,
-                            // otherwise subjectDiffInfo is null here.
+                            // Some face at the vertex gave a single moved part, so
+                            // subjectDiffInfo is set here.
                             AddIntersectionIfPossible(listA, listB, subjectDiffInfo!.OriginalFace!, originalVertexOption);
                         }
                     }
