@@ -276,15 +276,14 @@ public static partial class DirectLocalOperations
 
             // Pairs are looked up in both orders, so a pair is intersected once however the caller
             // orders the surfaces.
-            if (ContainIntersection(surface1, surface2, out curves3D))
+            if (ContainIntersection(surface1, surface2, out _))
             {
                 return false;
             }
 
+            // The stored curves are not handed over: false makes the caller intersect the pair
+            // into curves3D itself.
             AddIntersections(surface1, surface2, opt3DApproximationTol);
-            // The out parameter is reassigned here, so the caller receives the curves just stored
-            // for this ordered pair.
-            curves3D = _intersections[(surface1, surface2)];
 
             return false;
         }
