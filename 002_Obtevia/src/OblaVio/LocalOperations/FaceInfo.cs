@@ -89,8 +89,10 @@ namespace OblaVio.LocalOperations
 
         protected override IwObject CloneImpl(CloneOpts? opts = null)
         {
-            // The clone shares the struct's BoundedBy and CausingIds lists with this attribute.
-            return new FaceAttribute(Data);
+            // The clone gets its own BoundedBy and CausingIds lists, holding the same elements.
+            return new FaceAttribute(new LocalOpFaceInfo(Data,
+                boundedBy: Data.BoundedBy is null ? null : new List<FaceBoundById>(Data.BoundedBy),
+                causingIds: Data.CausingIds is null ? null : new List<int>(Data.CausingIds)));
         }
     }
 }
