@@ -106,9 +106,9 @@ namespace OblaVio.LocalOperations
             var partBuilder = new OffsetPartBuilder(offsetStorage, options.AllowOpenEdges);
             var partConstructor = new OffsetPartsConstructor(offsetStorage);
             var faceInfoUpdater = new OffsetFaceInfoUpdater(faceIdToOffset);
-            // Blocking on Result instead of awaiting can deadlock callers that run on a
-            // single-threaded synchronization context.
-            return LocalOperationsBasis.UpdateBrepViaDiffParts(brepCopy, partBuilder, partConstructor, faceInfoUpdater, originalBrep, isCanceledWithYield).Result;
+            // The diff update is awaited so that callers on a single-threaded synchronization
+            // context are not blocked.
+            return await LocalOperationsBasis.UpdateBrepViaDiffParts(brepCopy, partBuilder, partConstructor, faceInfoUpdater, originalBrep, isCanceledWithYield);
         }
 
         /// <summary>
