@@ -114,6 +114,15 @@ public class LocalOperationTests
         Assert.Equal(6, filled.FacesCount());
     }
 
+    /// <summary>Removing every face of a box leaves nothing (the fast path once threw).</summary>
+    [Fact]
+    public void DirectRemovalOfEveryFaceLeavesNothing()
+    {
+        var removed = OblongBox().DirectRemoveFaces(Enumerable.Range(0, 6).ToList(), FaceRemovalType.All);
+
+        Assert.True(removed.IsEmpty());
+    }
+
     /// <summary>
     /// The chamfer's neighbours (z = 2 and y = 0) shared no edge, so nothing made them meet: the
     /// proto brep was null and the removal threw.

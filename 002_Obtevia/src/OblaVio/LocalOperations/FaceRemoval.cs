@@ -713,6 +713,12 @@ namespace OblaVio.LocalOperations
 
             // A deep copy is taken because the fast path edits topology in place.
             var result = brep.DeepCopy();
+            // Removing every face leaves nothing, as in RemoveFaces.
+            if (faceIndices.Count == result.FacesCount())
+            {
+                result = Brep.Empty();
+                faceIndices = new List<int>();
+            }
             faceIndices = RemoveFeaturesFast(result, faceIndices);
             if (faceIndices.IsNullOrEmpty())
             {
