@@ -22,8 +22,8 @@ namespace OblaVio.LocalOperations
 
         protected override IwObject CloneImpl(CloneOpts? opts = null)
         {
-            // The clone reuses this attribute's Data list instance, so a change to the list
-            // through one attribute shows in the other.
+            // The base constructor copies the values, so the clone's list is separate from this
+            // one.
             return new IwTaggedIntListTypedAttribute(this.Data, this.Type, this.Tag);
         }
 
