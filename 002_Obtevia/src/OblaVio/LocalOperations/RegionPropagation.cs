@@ -590,13 +590,13 @@ namespace OblaVio.LocalOperations
 
                     // Add wins only when there is both an Add indication and a Subtract
                     // indication, and the Add id is not among the subtract causers. In every other
-                    // case, including no indications at all, the Subtract material is removed.
+                    // case, including no indications at all, the Add material is removed.
                     if (indicatedAdd >= 0 && !indicatedSubtract.IsNullOrEmpty() && !indicatedSubtract.Contains(indicatedAdd))
                     {
                         decided = DiffType.Add;
                     }
 
-                    region.RemoveMaterialAttr(decided);
+                    region.RemoveMaterialAttr(decided == DiffType.Add ? DiffType.Subtract : DiffType.Add);
                 }
             }
 
