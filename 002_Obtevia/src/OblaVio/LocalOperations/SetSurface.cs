@@ -337,6 +337,8 @@ namespace OblaVio.LocalOperations
             for (int i = 0; i < maxIterations; i++)
             {
                 (currSurf, intersectParam) = currSurf.ExtendAndIntersect(in point, in dir, tol);
+                if (currSurf is null)
+                    return null;
                 if (intersectParam != null)
                     return (currSurf, intersectParam.Value);
             }
