@@ -53,9 +53,18 @@ namespace OblaVio.MathUtilities
         /// </summary>
         public bool IsContainedIn(AngleInterval intvOther)
         {
-            // The mid angle is checked as well, because the two end points alone cannot tell a
-            // short arc from its long complement.
-            return intvOther.Contains(StartAngle) && intvOther.Contains(EndAngle) && intvOther.Contains(MidAngle);
+            // The start must lie inside intvOther, and the rest of this interval must end before
+            // intvOther ends, measured from the start of intvOther.
+            if (intvOther.IsFull())
+            {
+                return true;
+            }
+            var offset = AngleUtilities.AngleDiff(intvOther.StartAngle, StartAngle, AngleTol);
+            if (DoubleCompare.Equal(offset, 360, AngleTol))
+            {
+                offset = 0;
+            }
+            return DoubleCompare.LessOrEqual(offset + Length, intvOther.Length, AngleTol);
         }
 
         public bool IsFull()
