@@ -52,7 +52,7 @@ namespace OblaVio.MathUtilities
             var angle = vec.GetSignedAngleRadiansTo(other: other, direction);
             // Negative angles are wrapped into the positive range, for example -PI/2 becomes
             // 3*PI/2.
-            return angle > 0 ? angle : 2 * Math.PI + angle;
+            return angle >= 0 ? angle : 2 * Math.PI + angle;
         }
 
         public static double GetUnsignedAngleDegreesTo(this IwVector3d vec, IwVector3d other, IwVector3d direction)
