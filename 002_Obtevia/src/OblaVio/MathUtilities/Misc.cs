@@ -69,7 +69,7 @@ namespace OblaVio.MathUtilities {
 					tree.AddToSpatialTree(new IwExtent3d(points[0]), null);
 
 					foreach (var point in points.Skip(1)) {
-						var extent = new IwExtent3d(point, minDistSquared + coincidenceTol);
+						var extent = new IwExtent3d(point, Math.Sqrt(minDistSquared) + coincidenceTol);
 						var overlappingNodes = tree.EnumerateOverlappingBoxedNodes(extent);
 
 						var break1 = false;
