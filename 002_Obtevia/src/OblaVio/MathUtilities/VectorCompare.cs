@@ -111,7 +111,8 @@ namespace OblaVio.MathUtilities {
 		}
 
 		public int GetHashCode(IwVector3d v) {
-			return v.GetHashCode();
+			// Equality within Tol is not transitive, so only a constant hash agrees with Equals.
+			return 0;
 		}
 	}
 }
