@@ -181,6 +181,7 @@ namespace OblaVio.PointHits
             // Remove duplicates, count penetrations                
 
             double previousParameter = 0;
+            bool anyHitSeen = false;
             HitType previousHitType = HitType.Entering;
 
             int result = 0;
@@ -188,8 +189,9 @@ namespace OblaVio.PointHits
             foreach (var (parameter, hitType) in collectedHits)
             {
                 // A hit at a new distance counts as a crossing; the first hit always counts.
-                if (result == 0 || !DoubleCompare.Equal(parameter, previousParameter, tol))
+                if (!anyHitSeen || !DoubleCompare.Equal(parameter, previousParameter, tol))
                 {
+                    anyHitSeen = true;
                     result++;
                     previousParameter = parameter;
                     previousHitType = hitType;
