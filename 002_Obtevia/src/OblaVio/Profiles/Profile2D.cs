@@ -262,6 +262,11 @@ namespace OblaVio.Profiles
                 return false;
             }
 
+            if (InnerLoops.Count != other.InnerLoops.Count)
+            {
+                return false;
+            }
+
             // The found flag keeps one of the other profile's holes from satisfying two holes of
             // this one.
             IList<(List<IwCurve> loop, bool found)> loopsWithFlags = other.InnerLoops.Select(loop => (loop, false)).ToList();
