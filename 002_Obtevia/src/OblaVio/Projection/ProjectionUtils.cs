@@ -45,7 +45,7 @@ namespace OblaVio.Projection
                 // The largest tolerance of the approximated breps is the tolerance used for the
                 // final 2D union and for lifting the result back onto the surface.
                 maxTol = Math.Max(maxTol, approximated.GetTolerance());
-                Brep projected = ProjectOntoSurfaceImpl(brep, surface, onlyOuter, info);
+                Brep projected = ProjectOntoSurfaceImpl(approximated, surface, onlyOuter, info);
                 if (!projected.IsEmpty())
                     projectedFaces.Add(projected);
             }
@@ -193,7 +193,7 @@ namespace OblaVio.Projection
         private static Brep? SideProject(Brep brep, IwSurface surface, bool onlyOuter)
         {
             if (!(surface is IwPlane) && brep.Is<IwPolyBrep>())
-                brep = ObjectsToBrepConvert.ConvertToBrep(brep.Get<IwBrep>());
+                brep = brep.GetRegularBrep();
             HashSet<Face> facesToGo = new HashSet<Face>();
             foreach (var face in brep.EnumerateFaces())
             {
@@ -230,11 +230,11 @@ namespace OblaVio.Projection
                 breps.Add(projected);
             }
             
-            // An empty union here returns an empty brep rather than null, so the general fallback
-            // is not tried.
+            // An empty union here returns null, so the caller falls back to the general
+            // projection.
             var resultBrep = Union2d(breps, brep.GetTolerance());
             if (resultBrep == null)
-                return Brep.Empty();
+                return null;
                         
             Brep result = resultBrep.Value;
             if (onlyOuter)
@@ -578,6 +578,8 @@ namespace OblaVio.Projection
             foreach (var curve in loopCurves)
             {
                 surface.LiftCurve(curve, tol, out _, out IwCurve? projected);
+                if (projected == null)
+                    continue;
                 projected = CurveIdentification.ConvertToAnalyticCurve(projected, tol) ?? projected;
                 var edgeInfo = new EdgeInfo(IwOrientationType.SameOrientation, projected, projected.StartPoint, projected.EndPoint);
                 proCurves.Add(new EdgeUseInfo(IwOrientationType.SameOrientation, edgeInfo));
