@@ -201,10 +201,10 @@ namespace OblaVio.SurfOfExtrusionUnifier
                     var dist2 = points[j].DistanceBetween(baseCurveEnd);
 
                     var distance = Math.Min(dist1, dist2);
-                    // This keeps the index only when the distance exceeds the current smallest.
-                    // Since smallestDistance starts at +infinity and is raised, the result is the
-                    // farthest candidate, not the nearest.
-                    if (!(distance > smallestDistance)) {
+                    // This keeps the index only when the distance is below the current smallest.
+                    // Since smallestDistance starts at +infinity and is lowered, the result is the
+                    // nearest candidate.
+                    if (!(distance < smallestDistance)) {
                         continue;
                     }
 
