@@ -158,7 +158,7 @@ public static partial class SurfaceAnalysis
                     return (null, false);
                 // Each pair is classified by the sign of the dot product; a change of sign between
                 // samples rejects the comparison.
-                var newAllSameDir = normal.Dot(in otherNormal).Negative();
+                var newAllSameDir = !normal.Dot(in otherNormal).Negative();
                 if (allSameDir == null)
                     allSameDir = newAllSameDir;
                 else if (allSameDir.Value != newAllSameDir)
