@@ -285,8 +285,8 @@ namespace OblaVio.SurfaceExtensions
         /// <returns></returns>
         private static IEnumerable<PointExtension> SampleUVLine(this IwSurface surface, IwVector2d uvStart, IwVector2d uvEnd, int nSteps)
         {
-            // The step length is the UV distance, but the position uses the unnormalised uvVec.
-            // Each step therefore moves stepU times the full vector.
+            // The step length is the UV distance, and the position scales uvVec by stepU / totalU.
+            // Each step therefore moves an equal fraction of the full vector.
             double totalU = uvStart.Dist(uvEnd);
             IwVector2d uvVec = uvEnd - uvStart;
             
@@ -294,7 +294,7 @@ namespace OblaVio.SurfaceExtensions
             // step is zero and the loop never advances.
             for(double stepU = 0; DoubleCompare.LessOrEqual(stepU, totalU); stepU += totalU / nSteps)
             {
-                IwVector2d uv = uvStart + stepU * uvVec;
+                IwVector2d uv = uvStart + (stepU / totalU) * uvVec;
 
                 // only consider valid points
                 if (new[] { uv.x, uv.y }.Any(p => !DoubleCompare.Zero(p)))
