@@ -110,8 +110,12 @@ public static partial class Curve3DSweeping
             }
 
             // If CalculateTransforms could not build a frame, _profileTransforms stays null and
-            // this dereference throws.
-            return new List<IwBSplineCurve>(_profileTransforms!.Select(t => profileCurve.GetTransformed(t) as IwBSplineCurve).Where(c => c != null));
+            // null is returned, so the caller gives up lofting.
+            if (_profileTransforms == null)
+            {
+                return null!;
+            }
+            return new List<IwBSplineCurve>(_profileTransforms.Select(t => profileCurve.GetTransformed(t) as IwBSplineCurve).Where(c => c != null));
         }
 
         public TransformSRT? GetFirstTransform()
