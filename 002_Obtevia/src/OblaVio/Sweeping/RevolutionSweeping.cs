@@ -205,9 +205,9 @@ namespace OblaVio.Sweeping
             /// </summary>
             public IwVector3d GetEndPoint(SweepEnd end)
             {
-                // The axis system's origin is used as the reference point; the end point is that
+                // The sweep's start point is used as the reference point; the end point is that
                 // point rotated by the last transform.
-                return end == SweepEnd.Start ? IwVector3d.Zero : GetLastTransform().TransformPoint(IwVector3d.Zero);
+                return end == SweepEnd.Start ? _startPoint : GetLastTransform().TransformPoint(_startPoint);
             }
 
             /// <summary>
