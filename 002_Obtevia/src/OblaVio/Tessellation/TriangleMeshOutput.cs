@@ -210,7 +210,7 @@ namespace OblaVio.Tessellation
             using var writer = File.CreateText(filePath);
             foreach (var v in Points)
             {
-                writer.WriteLine($"v {v.x} {v.y} {v.z}");
+                writer.WriteLine(FormattableString.Invariant($"v {v.x} {v.y} {v.z}"));
             }
 
             var faces = VertexIndices;
