@@ -13,9 +13,9 @@ namespace Obtevia.AI
 
         public IndexedStrings(IEnumerable<string> strings)
         {
-            // A repeated string overwrites its earlier entry, leaving a gap in the indices, while
-            // Length counts only unique keys.
-            var uniqueKeys = strings.OrderBy((str) => str);
+            // Repeated strings are dropped first, so indices run from 0 to Length-1 without
+            // gaps.
+            var uniqueKeys = strings.Distinct().OrderBy((str) => str);
             var i = 0; 
             foreach (var key in uniqueKeys)
             {
