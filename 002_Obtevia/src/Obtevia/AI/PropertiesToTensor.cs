@@ -146,9 +146,9 @@ namespace Obtevia.AI
                 if (declarations.TryGet(currentGuid, out var objectId) == true)
                 {
                     var i = (ushort)objectId.AsIfcObjectDefinitionEnum;
-                    // Unlike the other type generators, there is no upper bound check here, so a
-                    // type value above 499 would write outside this block.
-                    if (i >= 0) writeTo[startIndex + i] += weight;
+                    // As in the other type generators, types whose enum value is above 499 are
+                    // skipped, since the block is only 500 slots wide.
+                    if (i >= 0 && i <= 499) writeTo[startIndex + i] += weight;
                     // The weight halves only for declared ancestors; undeclared parents do not use
                     // up a step.
                     weight /= 2;
