@@ -272,6 +272,8 @@ public class AsyncValues
             if (Container == null && generator != null)
             {
                 var value = await generator();
+                if (Container != null)
+                    return Container.Value;
                 OnValueCalculated(in value);
                 Container = new ValueContainer(in value);
             }
