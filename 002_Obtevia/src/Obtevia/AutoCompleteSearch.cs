@@ -400,9 +400,9 @@ namespace Obtevia
             // characters never match here. The score is EditDistance plus half the Levenshtein
             // distance, rounded down; "colum" against "column" scores 0 + 1/2 = 0.
             var rest = values.Where(
-                    val => LongestCommonSubsequence(val.ToLower(), word) > 3 && EditDistance(word, val.ToLower()) < 5)
+                    val => LongestCommonSubsequence(val.ToLower(), word.ToLower()) > 3 && EditDistance(word.ToLower(), val.ToLower()) < 5)
                 .Select(
-                    val => new { val, score = EditDistance(word, val.ToLower()) + LevenshteinDistance(word, val.ToLower()) / 2 })
+                    val => new { val, score = EditDistance(word.ToLower(), val.ToLower()) + LevenshteinDistance(word.ToLower(), val.ToLower()) / 2 })
                 .OrderBy(val => val.score)
                 .Select(val => val.val)
                 .Take(10)
