@@ -60,14 +60,14 @@ namespace Obtevia
                     _ = Task.Run(() =>
                     {
                         File.WriteAllBytes(cacheFile, data);
-                        _filesInCache.Add(cacheFile);
+                        lock (_filesInCache) { _filesInCache.Add(cacheFile); }
                     });
                     
                     return data;
                 }
                 catch (Exception)
                 {
-                    if (_filesInCache.Contains(cacheFile))
+                    if (IsInCache(cacheFile))
                     {
                         return File.ReadAllBytes(cacheFile);
                     }
@@ -77,7 +77,7 @@ namespace Obtevia
             }
 
             // Immutable files are served from cache once cached and never refetched.
-            if (_filesInCache.Contains(cacheFile))
+            if (IsInCache(cacheFile))
             {
                 return File.ReadAllBytes(cacheFile);
             }
@@ -87,10 +87,18 @@ namespace Obtevia
                 _ = Task.Run(() =>
                 {
                     File.WriteAllBytes(cacheFile, data);
-                    _filesInCache.Add(cacheFile);
+                    lock (_filesInCache) { _filesInCache.Add(cacheFile); }
                 });
                 
                 return data;
+            }
+        }
+
+        private bool IsInCache(string cacheFile)
+        {
+            lock (_filesInCache)
+            {
+                return _filesInCache.Contains(cacheFile);
             }
         }
 
