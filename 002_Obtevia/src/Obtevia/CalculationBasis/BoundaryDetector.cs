@@ -256,7 +256,7 @@ namespace Obtevia.CalculationBasis
             if (VectorCompare.Equal(firstCurve.StartPoint, firstCurve.EndPoint, 1e-10))
             {
                 firstCurve.Evaluate1st(firstCurve.NaturalInterval.Min, true, out _, out var firstCurveTan);
-                secondCurve.Evaluate1st(firstCurve.NaturalInterval.Min, true, out _, out var secondCurveTan);
+                secondCurve.Evaluate1st(secondCurve.NaturalInterval.Min, true, out _, out var secondCurveTan);
                 var angleBetween = firstCurveTan.AngleBetweenInDegrees(secondCurveTan);
                 var oppositeSCTan = -secondCurveTan;
                 var angleBetweenRev = firstCurveTan.AngleBetweenInDegrees(oppositeSCTan);
