@@ -57,10 +57,10 @@ namespace Obtevia.CalculationBasis
                         {
                             bool surfaceSwitchOrientation = false;
                             (ventSurface, surfaceSwitchOrientation) = await GeometryTable.FSPUtils.GetFaceSurface(pair.Fsp); // Switches are include in surface FSP
-                            // The vent points outward only when the stored outward flag matches
-                            // the surface's orientation switch; a switched surface inverts the
+                            // The vent points outward when the stored outward flag is set and the
+                            // surface is not switched; a switched surface inverts the
                             // sense.
-                            ventOutward = pair.Outward == surfaceSwitchOrientation;
+                            ventOutward = pair.Outward != surfaceSwitchOrientation;
                         }
                         else
                         {
