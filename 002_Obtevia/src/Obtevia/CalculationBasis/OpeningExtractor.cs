@@ -376,7 +376,12 @@ namespace Obtevia.CalculationBasis
                 if (subtractor == null)
                     subtractor = transformedBrep;
                 else
-                    subtractor = subtractor.Value.UniteWith(transformedBrep, IGBooleanMode.Region);
+                {
+                    Brep? newSubtractor = subtractor.Value.UniteWith(transformedBrep, IGBooleanMode.Region);
+                    if (newSubtractor == null)
+                        return null;
+                    subtractor = newSubtractor;
+                }
             }
             return subtractor;
         }

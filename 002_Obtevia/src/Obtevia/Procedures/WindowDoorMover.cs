@@ -373,7 +373,11 @@ namespace Obtevia.Procedures
 					if (subtractor is null)
 						subtractor = surface.Brep.Clone();
 					else
+					{
 						subtractor = subtractor.Value.UniteWith(surface.Brep, mode: IGBooleanMode.Region);
+						if (subtractor is null)
+							break;
+					}
 				}
 
 				if (subtractor != null)
