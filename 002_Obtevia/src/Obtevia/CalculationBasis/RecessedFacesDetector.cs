@@ -882,12 +882,12 @@ namespace Obtevia.CalculationBasis
                     continue; // all these faces were moved to another set
 
                 // A strip of chamfers running round the outside is not a recess. Its faces are
-                // forbidden and removed from the result, but the loop goes on: a single-group
-                // stack still copies it into finalOpenings next.
+                // forbidden and removed from the result, and the group is skipped.
                 if (IsStripOfChamfers(finder, recess))
                 {
                     forbiddenFaces.UnionWith(recess);
                     accumulatedFromStack.ExceptWith(recess);
+                    continue;
                 }
 
                 // With only one group there is nothing to classify against, so it is always taken
