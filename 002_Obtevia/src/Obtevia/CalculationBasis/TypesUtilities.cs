@@ -96,7 +96,8 @@ namespace Obtevia.CalculationBasis
         {
             // Curtain walls are grouped with doors as window-like openings in the envelope.
             return !objId.IsNull
-                && (objId.IsOfType(IfcObjectDefinitionEnum.IfcDoor)
+                && (objId.IsOfType(IfcObjectDefinitionEnum.IfcWindow)
+                    || objId.IsOfType(IfcObjectDefinitionEnum.IfcDoor)
                     || objId.IsOfType(IfcObjectDefinitionEnum.IfcCurtainWall));
         }
 
