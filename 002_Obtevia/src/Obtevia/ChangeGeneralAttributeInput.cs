@@ -14,12 +14,12 @@ public static partial class Procs
     {
 
         /// <summary>
-        /// Stored under the key "ProductRefs", while ParameterTypes lists "ProductReferences".
+        /// Stored under the key "ProductReferences", as listed in ParameterTypes.
         /// </summary>
         public List<ProductPredicates.ModelProductReference>? ProductReferences
         {
-            get => GetObject<List<ProductPredicates.ModelProductReference>>("ProductRefs");
-            set => Set("ProductRefs", value);
+            get => GetObject<List<ProductPredicates.ModelProductReference>>("ProductReferences");
+            set => Set("ProductReferences", value);
         }
 
         public string? NewVal
