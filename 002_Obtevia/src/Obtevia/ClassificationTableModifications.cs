@@ -36,7 +36,7 @@ namespace Obtevia
 			if (classificationTable.GetClassifications(guid).Any(i => i.Equals(classification))
 				&& !ClassificationModifications.Removed.Contains(guid)
 				&& !(ClassificationModifications.Changed.Contains(guid) &&
-				    ModificationData.GetClassifications(guid).Any(i => i.Equals(classification))))
+				    !ModificationData.GetClassifications(guid).Any(i => i.Equals(classification))))
 			{
 				return;
 			}
@@ -58,6 +58,10 @@ namespace Obtevia
 
 		public void DetachAllClassifications(QGuid guid, ClassificationTable classificationTable)
 		{
+			if (ModificationData == null)
+			{
+				return;
+			}
 			// Checked before the detach, because afterwards the modification table no longer holds
 			// anything for this guid.
 			var wasFilled = !classificationTable.GetClassifications(guid).IsNullOrEmpty() ||
