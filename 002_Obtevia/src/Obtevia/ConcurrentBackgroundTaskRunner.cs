@@ -109,12 +109,18 @@ public class ConcurrentBackgroundTaskRunner
             {
                 // This check is outside the lock; a subtask that is already queued skips its work
                 // after Cancel but is still counted as finished.
-                if (!_isCancellationRequested)
-                    await currentTaskGenerator();
-                lock (_lock)
+                try
                 {
-                    NumberOfFinishedTasks++;
-                    ScheduleNextTask();
+                    if (!_isCancellationRequested)
+                        await currentTaskGenerator();
+                }
+                finally
+                {
+                    lock (_lock)
+                    {
+                        NumberOfFinishedTasks++;
+                        ScheduleNextTask();
+                    }
                 }
             });
             _isContinuationScheduled = true;
