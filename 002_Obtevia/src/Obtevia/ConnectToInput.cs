@@ -136,6 +136,7 @@ namespace Obtevia
                 if (input.ReversedSide == null)
                 {
                     parameterValidations["OppositeSide"] = new ParameterValidation(false, Localization.ProceduresConnectToNoSide);
+                    return new ProcedureValidation(input, false, "", parameterValidations);
                 }
 
                 return new ProcedureValidation(input, true, "", null);

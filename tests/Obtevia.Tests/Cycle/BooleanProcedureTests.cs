@@ -225,6 +225,33 @@ public class BooleanProcedureTests
     }
 
     /// <summary>
+    /// Connecting a slab to another with no side chosen is refused, rather than run with no side.
+    /// </summary>
+    [Fact]
+    public async Task ConnectToWithoutASideIsRefused()
+    {
+        var builder = new BoxModelBuilder();
+        var floor = await builder.AddBox(IfcObjectDefinitionEnum.IfcSlab, "Floor", 4, 4, 0.2, new IwVector3d(2, 2, 0.1));
+        var landing = await builder.AddBox(IfcObjectDefinitionEnum.IfcSlab, "Landing", 2, 2, 0.2, new IwVector3d(5, 2, 0.1));
+        using var folder = new TempFolder();
+        Session.SetLocalTestUser();
+        try
+        {
+            var model = await OpenLocal(builder, folder, ModelAccess.Full);
+            var input = new Procs.ConnectToInput { Sources = Parts.Create(model, new[] { landing }), Target = Parts.Create(model, new[] { floor }) };
+
+            var validation = await Procs.ConnectTo().Validate(input, new ScopeFilters(), () => Task.FromResult(false));
+            await Procs.ConnectTo().TryExecute(input, new ScopeFilters(), () => Task.FromResult(false));
+
+            Assert.False(validation.Valid);
+        }
+        finally
+        {
+            Session.Clear();
+        }
+    }
+
+    /// <summary>
     /// Stores the model as a local database with one public version and opens its last version,
     /// as the client opens a model.
     /// </summary>
