@@ -24,6 +24,8 @@ namespace Obtevia
 					return Procs.ProcedurePreview.CreateEmpty();
 				if (await isCanceledWithYield())
 					return Procs.ProcedurePreview.CreateEmpty();
+				if (input.Parts == null)
+					return Procs.ProcedurePreview.CreateEmpty();
 				// Context is always included for copy previews, so the cached state must have been
 				// built with includeContext true to be reused.
 				if (!_previewState.IsCompatibleWith(input.Parts, true, requestedMapping))

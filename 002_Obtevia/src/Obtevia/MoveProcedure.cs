@@ -95,6 +95,9 @@ namespace Obtevia
                 if (await isCanceledWithYield())
                     return ProcedurePreview.CreateEmpty(false);
 
+                if (input.Parts == null)
+                    return ProcedurePreview.CreateEmpty(false);
+
                 // A null toggle counts as off in preview, matching execute.
                 var keepConnections = input.AdjustEnvironment != null && input.AdjustEnvironment.Value.Value;
 

@@ -189,6 +189,25 @@ public class BooleanProcedureTests
     }
 
     /// <summary>
+    /// A copy or a move previewed before any part is picked shows nothing (the preview threw on
+    /// the missing parts).
+    /// </summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task CopyOrMovePreviewBeforeAnyPartIsPickedIsEmpty(bool move)
+    {
+        Procs.ProcedureInput input = move
+            ? new Procs.MoveInput { Transformation = new(new IwVector3d(0, 0, 3), IwVector3d.UnitX, IwVector3d.UnitY) }
+            : new Procs.CopyInput { Transformation = new(new IwVector3d(0, 0, 3), IwVector3d.UnitX, IwVector3d.UnitY) };
+
+        var preview = await (move ? Procs.Move() : Procs.Copy()).GeneratePreview(input, () => Task.FromResult(false), new ScopeFilters());
+
+        Assert.False(preview.IsCanceled);
+        Assert.Empty(preview.NewBreps);
+    }
+
+    /// <summary>
     /// Pushing the top face of a 0.4 x 0.4 x 3 column up by 0.5 unites the column with the added
     /// 0.4 x 0.4 x 0.5 piece standing on that face (the native merge once gave volume 0, so the
     /// column stayed as it was).
