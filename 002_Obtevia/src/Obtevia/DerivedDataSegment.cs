@@ -45,9 +45,10 @@ namespace Obtevia
             var dds = await _derivedDataSegment.Get();
             if (_bidirectionalModification != null)
             {
-                await dds.Update(_model, _bidirectionalModification);
-                // Cleared after applying so the same changes are not applied again.
+                var pending = _bidirectionalModification;
+                // Cleared before applying so the same changes are not applied again.
                 _bidirectionalModification = null;
+                await dds.Update(_model, pending);
             }
             return dds;
         }
