@@ -35,6 +35,7 @@ public class GeometryCache : DerivedDataSegment
 		var forward = bidirectionalModification.Forward;
 		
 		return forward.GeometryTableModifications.GeometryModifications.RemovedOrChanged.Any() ||
+		       forward.GeometryTableModifications.GeometryModifications.AddedOrChanged.Any() ||
 		       forward.GeometryMetaDataModifications.Any || forward.DeclarationTableModifications.Any ||
 		       forward.RelationTableModifications.Any;
 	}
