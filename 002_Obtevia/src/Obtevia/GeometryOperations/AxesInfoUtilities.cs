@@ -124,7 +124,7 @@ namespace Obtevia.GeometryOperations
             // Ascending sort by cached guide length, so Last() is the longest curve and becomes
             // the guide; ties keep no particular order.
             SortedByLength(combineAxesCurves);
-            GluedCurve guideGluedCurve = combineAxesCurves.Last();
+            GluedCurve guideGluedCurve = combineAxesCurves.LastOrDefault();
 
             // Any other axis at least 30% of the guide's length blocks the result. Example: guide
             // length 10 makes 3 the limit, so an axis of 2.9 is neglected and one of 3 returns
@@ -269,9 +269,9 @@ namespace Obtevia.GeometryOperations
         private static IwCurve PrepareSingleCase(AxesInfos axesInfos)
         {
             IList<(uint, TransformSRT, AxisInfo)> axesInfosList = axesInfos.GetAxesInfosList();
-            // Only called when exactly one axis entry exists; FirstOrDefault().Item3 would be null
-            // for an entry with no AxisInfo.
-            return axesInfosList.FirstOrDefault().Item3.Axis;
+            // Only called when exactly one axis entry exists; an entry with no AxisInfo gives no
+            // common axis.
+            return axesInfosList.FirstOrDefault().Item3?.Axis;
         }
 
         private static bool IsMutualPositionCorrectlyByMode(IwCurve axisCurve, IwCurve otherAxisCurve, СombineMode gluedMode, double tol)
