@@ -74,7 +74,7 @@ namespace Obtevia.GeometryOperations
                 AxisDetection.CalculateAxisInfo(labeledBrep.Brep, cutAxis, tol) :
                 AxisDetection.CalculateAxisInfo(labeledBrep.Brep, transformedGuideCurve, cutAxis, tol);
 
-            if (axisOrientedBoundingBox != null)
+            if (axisOrientedBoundingBox != null && guideCurve == null)
             {
                 // A copy is cached before the placement transform is applied, so the cached entry
                 // stays in local coordinates and is shared by every placement of the same Id.
