@@ -194,8 +194,8 @@ namespace Obtevia.GeometryOperations
             // Step is the range divided by samplesCount - 1, so samplesCount must be above 1. A
             // range of 0 to 4 with 3 samples gives step 2.
             var step = interval.Value.Length / (samplesCount - 1);
-            // Evaluates samplesCount + 2 parameters starting at the range minimum.
-            return Enumerable.Range(0, samplesCount+2)
+            // Evaluates samplesCount parameters starting at the range minimum.
+            return Enumerable.Range(0, samplesCount)
                 .Select(i => curve.EvaluatePoint(interval.Value.Min+i*step));
         }
 
@@ -206,7 +206,7 @@ namespace Obtevia.GeometryOperations
             using var pool = ObjectPool.CheckoutList<IwVector3d>(samplesCount, out var points);
             points.AddRange(edge.PrimaryEdgeuse.SampleEdgeUse(true, true, samplesCount));
             if (!points.Any())
-                return null;
+                return Enumerable.Empty<(IwVector3d point, double weight)>();
             var length = 0.0;
             for (var i = 0; i < points.Count-1; i++)
                 length += points[i].DistanceBetween(points[i + 1]);
