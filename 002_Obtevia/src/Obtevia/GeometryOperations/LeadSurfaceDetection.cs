@@ -295,7 +295,7 @@ namespace Obtevia.GeometryOperations
 				if (BetterGuideSurface(refCost, fitCost))
 				{
 					finalRefCost = refCost;
-					finalFitCost = fitCost;
+					finalFitCost = fitCost >= finalFitCost ? GetFitCost(surface, edgeSamples) : fitCost;
 					resultSurface = surface;
 					faceToIgnore = face;
 				}
