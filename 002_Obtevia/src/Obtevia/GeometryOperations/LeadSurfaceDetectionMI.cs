@@ -503,9 +503,9 @@ namespace Obtevia.GeometryOperations
                 }
 
                 // Pairs are removed and their flipped copies appended, so the list order changes.
-                // A pair found more than once is still added more than once.
+                // A pair found more than once is added only once.
                 compositeLeadSurfaces.RemoveAll((ls) => leadSurfacesToFlip.Contains(ls));
-                compositeLeadSurfaces.AddRange(leadSurfacesToFlip.Select(ls => ls.Flip()));
+                compositeLeadSurfaces.AddRange(leadSurfacesToFlip.Distinct().Select(ls => ls.Flip()));
             }
         }
 
