@@ -414,7 +414,7 @@ namespace Obtevia.GeometryOperations
 			{
 				double firstEnd = 1.0;
 				double secondStart = 0.0;
-				return new SolutionPlanarCurve(CurveCreation.CreateLineSegment(firstCurve.EvaluatePlanar(firstEnd), secondCurve.EvaluatePlanar(secondStart)),
+				return new SolutionPlanarCurve(CurveCreation.CreateLineSegment(secondCurve.EvaluatePlanar(secondStart), firstCurve.EvaluatePlanar(firstEnd)),
 					vertexTo, vertexFrom);
 			}
 
