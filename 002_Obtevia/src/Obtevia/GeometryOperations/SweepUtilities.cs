@@ -172,28 +172,28 @@ namespace Obtevia.GeometryOperations
             if (VectorCompare.Equal(curve.StartPoint, end, tolerance))
             {
                 connectedCurves.Add(curve);
-                senses.Add(senses.Last());
+                senses.Add(true);
 
                 end = curve.EndPoint;
             }
             else if (VectorCompare.Equal(curve.EndPoint, start, tolerance))
             {
                 connectedCurves.Insert(0, curve);
-                senses.Insert(0, senses.First());
+                senses.Insert(0, true);
 
                 start = curve.StartPoint;
             }
             else if (VectorCompare.Equal(curve.StartPoint, start, tolerance))
             {
                 connectedCurves.Insert(0, curve);
-                senses.Insert(0, !senses.First());
+                senses.Insert(0, false);
 
                 start = curve.EndPoint;
             }
             else if (VectorCompare.Equal(curve.EndPoint, end, tolerance))
             {
                 connectedCurves.Add(curve);
-                senses.Add(!senses.Last());
+                senses.Add(false);
 
                 end = curve.StartPoint;
             }
