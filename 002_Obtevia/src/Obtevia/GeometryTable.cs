@@ -2482,9 +2482,9 @@ namespace Obtevia
 			{
 				if (IsEmpty())
 				{
-					// With a null InstancePath this line throws, since it reads the path's product
-					// guid.
-					return InstancePath.ProductGuid.ToString();
+					// With a null InstancePath the empty guid is formatted instead of the path's
+					// product guid.
+					return InstancePath?.ProductGuid.ToString() ?? QGuid.Empty.ToString();
 				}
 				return InstancePath.Format(new[] { InstancePath.ToString(), SubentId.ToString() });
 			}
