@@ -294,7 +294,7 @@ namespace Obtevia
 			}
 			var fspCorrectedPath = _trackerToDiff == null ? originalPath : _trackerToDiff.MapInstancePath(originalPath);
 			pathInModification = _remapper == null ? fspCorrectedPath : _remapper.RemapPath(fspCorrectedPath);
-			if (pathInModification.IsValid())
+			if (pathInModification != null && pathInModification.IsValid())
 				return true;
 			// A path that no longer resolves returns false with a null output.
 			pathInModification = null;
@@ -341,9 +341,9 @@ namespace Obtevia
 
 		public static async Task<GeometryTableModifications> PrioritiseAlreadyDone(GeometryTableModifications alreadyDone, GeometryTableModifications toBeDone)
 		{
-			// With nothing already done, toBeDone is returned as the same instance rather than a
-			// copy.
-			if (!alreadyDone.Any)
+			// With nothing already done, or nothing to be done, toBeDone is returned as the same
+			// instance rather than a copy.
+			if (!alreadyDone.Any || !toBeDone.Any)
 				return toBeDone;
 			var geomAddRemoveChange = AddRemoveChange<QGuid>.PrioritiseAlreadyDone(alreadyDone.GeometryModifications, toBeDone.GeometryModifications);
 			var result = await Filter(geomAddRemoveChange, toBeDone);
@@ -557,8 +557,8 @@ namespace Obtevia
 			}
 
 			/// <summary>
-			/// Several transforms on one product stack up, and all their ids are prepended in the
-			/// order they were registered.
+			/// Each transform on a product is built from the original geometry, so a later
+			/// registration replaces the id registered before it.
 			/// </summary>
 			public void RegisterInsertedInFront(QGuid guid, uint inserted)
 			{
@@ -569,6 +569,7 @@ namespace Obtevia
 				}
 				else
 				{
+					insertedIds.Clear();
 					insertedIds.Add(inserted);
 				}
 			}
