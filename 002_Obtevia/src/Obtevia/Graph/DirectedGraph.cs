@@ -108,9 +108,17 @@ namespace Obtevia.Graph
         {
             _verticesList.Remove(vertex);
 
-            // ToList takes a copy because DeleteEdge removes entries from vertex.Edges during the
-            // loop. The loop stops at the first edge that fails to delete.
+            // ToList takes a copy because DeleteEdge removes entries from vertex.Edges and _edgesList during the
+            // loops. Each loop stops at the first edge that fails to delete.
             foreach(Edge edge in vertex.Edges.ToList())
+            {
+                if (! DeleteEdge(edge))
+                {
+                    return false;
+                }
+            }
+
+            foreach(Edge edge in _edgesList.Where(e => e.End == vertex).ToList())
             {
                 if (! DeleteEdge(edge))
                 {
