@@ -34,8 +34,10 @@ namespace Obtevia {
             public bool Equals(List<T> x, List<T> y) {
                 if (ReferenceEquals(x, y)) return true;
                 if (x == null || y == null) return false;
-                // Except compares sets, so with equal counts [1,1,2] and [1,2,2] count as equal.
-                return x.Count == y.Count && !x.Except(y, _itemEqualityComparer).Any();
+                // Each item must occur equally often in both lists, so [1,1,2] and [1,2,2] differ.
+                return x.Count == y.Count && x.All(item =>
+                    x.Count(i => _itemEqualityComparer.Equals(i, item)) ==
+                    y.Count(i => _itemEqualityComparer.Equals(i, item)));
             }
             public int GetHashCode(List<T> list) {
                 int hash = 17;
