@@ -126,7 +126,7 @@ namespace Obtevia
                 this.Min = min;
                 this.Max = max;
                 this.RangeProp = true;
-                this.Set = "";
+                this.Set = set;
             }
 
             /// <summary>
