@@ -201,7 +201,7 @@ namespace Obtevia
             {
                 var productTypes = Enum.GetValues(typeof(IfcObjectDefinitionEnum)).Cast<IfcObjectDefinitionEnum>()
                     .Select(item => (Key: CleanUpCategoryName(item.ToString()), Value: item))
-                    .Where(duo => duo.Key.Contains(searchVal));
+                    .Where(duo => duo.Key.Contains(searchVal, StringComparison.OrdinalIgnoreCase));
 
                 foreach (var objDef in productTypes)
                 {

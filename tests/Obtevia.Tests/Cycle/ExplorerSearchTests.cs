@@ -70,6 +70,21 @@ public class ExplorerSearchTests
     }
 
     /// <summary>
+    /// The fixed category filter ignores case, as the other searches do: "wall" finds the walls.
+    /// </summary>
+    [Fact]
+    public async Task FixedCategoryFilterIgnoresCase()
+    {
+        var builder = new BoxModelBuilder();
+        var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        var model = builder.Build();
+
+        var categories = await SearchWithFixedFilterType("QCategory", "wall", new[] { model }, new ScopeFilters());
+
+        Assert.Equal(new[] { wall }, categories.Where(c => c.FilterValue == "Wall").SelectMany(c => c.ProductRefs).Select(p => p.ProductId));
+    }
+
+    /// <summary>
     /// A search of several words in another order than the name ("wall kitchen" for the wall
     /// named "Kitchen wall") combines the category "Wall" with the name.
     /// </summary>
