@@ -151,12 +151,12 @@ namespace Obtevia
         }
 
         /// <summary>
-        /// Accepts only a whole-string match of optional digits, one of '-', ',', '&lt;', '&gt;',
+        /// Accepts only a whole-string match of optional digits, one of '-', '&lt;', '&gt;',
         /// then digits, such as "2-8", "&lt;5" or "&gt;3"; decimals and spaces are rejected.
         /// </summary>
         static bool IsValidForRangeSearch(string val)
         {
-            var match = Regex.Match(val, @"\d*[-,<,>]\d+");
+            var match = Regex.Match(val, @"\d*[-<>]\d+");
             return match.ToString() == val && match.Success;
         }
 
