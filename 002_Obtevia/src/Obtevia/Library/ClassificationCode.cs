@@ -124,9 +124,9 @@ namespace Obtevia.Library
 
         public override int GetHashCode()
         {
-            // MeasureDefinitions is hashed by list reference, while Equals compares contents, and
-            // Equals ignores Id. Two equal codes can therefore hash differently.
-            return HashCode.Combine(Id, Name, Location, Identification, Description, ParentId, MeasureDefinitions, LibraryId);
+            // Hashes the fields Equals compares; MeasureDefinitions contributes only its count, and
+            // Id is left out as Equals ignores it. Two equal codes therefore hash alike.
+            return HashCode.Combine(Name, Location, Identification, Description, ParentId, MeasureDefinitions.Count, LibraryId);
         }
 
         public bool Equals(ClassificationCode other)
