@@ -165,7 +165,12 @@ namespace Obtevia.Library
         {
             var classification = new ClassificationCode(this, id, name, location, identification, description, parentId, measurementCodes, libraryId);
             // An existing entry with the same Guid is overwritten; its old parent index entry is
-            // only replaced if the parent is unchanged.
+            // removed first.
+            var existing = GetClassificationCode(id.Guid);
+            if (existing != null)
+            {
+                RemoveFromParentToChildMapping(existing);
+            }
             _classifications[id.Guid] = classification;
 
             AddToParentToChildMapping(classification);
