@@ -100,8 +100,17 @@ namespace Obtevia.Library
         /// <returns>always true</returns>
         public bool RegisterExternalReference(LibraryDataId item, QGuid externalReferenceId)
         {
-            // Re-registering an external id to another item leaves it in the old item's reverse
-            // set as well.
+            // Re-registering an external id to another item removes it from the old item's reverse
+            // set.
+            if (_mapping.TryGetValue(externalReferenceId, out var oldItem) && !oldItem.Equals(item)
+                && _reverseMapping.TryGetValue(oldItem, out var oldEntry))
+            {
+                oldEntry.Remove(externalReferenceId);
+                if (oldEntry.Count == 0)
+                {
+                    _reverseMapping.Remove(oldItem);
+                }
+            }
             if(_reverseMapping.TryGetValue(item, out var entry))
             {
                 entry.Add(externalReferenceId);
