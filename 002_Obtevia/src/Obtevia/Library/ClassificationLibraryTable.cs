@@ -86,9 +86,7 @@ namespace Obtevia.Library
 
         public ClassificationLibrary AddCopy(ClassificationLibrary library)
         {
-            // The table stores the source's Description in the source slot, so the copy's source
-            // equals its description.
-            var copy = CreateLibrary(library.Id, library.Name, library.Description, library.Edition, library.EditionDate, library.Description, library.Location);
+            var copy = CreateLibrary(library.Id, library.Name, library.Source, library.Edition, library.EditionDate, library.Description, library.Location);
             return copy;
         }
 

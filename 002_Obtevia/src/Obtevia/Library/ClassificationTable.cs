@@ -185,7 +185,7 @@ namespace Obtevia.Library
         }
         public ClassificationLibrary AddCopy(ClassificationLibrary library)
         {
-            return CreateLibrary(library.Id, library.Name, library.Description, library.Edition, library.EditionDate,
+            return CreateLibrary(library.Id, library.Name, library.Source, library.Edition, library.EditionDate,
                 library.Description, library.Location);
         }
 

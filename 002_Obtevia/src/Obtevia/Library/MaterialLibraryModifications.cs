@@ -135,7 +135,7 @@ namespace Obtevia.Library
 
         MaterialTable.MaterialLibrary AddCopy(MaterialTable.MaterialLibrary library)
         {
-            return CreateMaterialLibrary(library.Id, library.Name, library.Description, library.Edition,
+            return CreateMaterialLibrary(library.Id, library.Name, library.Source, library.Edition,
                 library.EditionDate, library.Description, library.Location);
         }
 
