@@ -46,13 +46,12 @@ namespace Obtevia.Library
         public MaterialTable.MaterialLayerSet GetOrCreateMaterialLayerSet(LibraryDataId id, string name, string description, LibraryDataId classificationId, System.Collections.Generic.List<MaterialTable.MaterialLayer> materialLayers, MaterialLayerSet replaced = null)
         {
             // Layers are compared in order with SequenceEqual, so the same layers in another order
-            // make a new set. The replaced argument is never passed on; null is always given to
-            // AddMaterialLayerSet.
+            // make a new set. The replaced argument is passed on to AddMaterialLayerSet.
             return MaterialLayerSets.FirstOrDefault(m => m.Name == (name ?? string.Empty)
                                                              && m.Description == (description ?? string.Empty)
                                                              && m.ClassificationId.Equals(classificationId)
                                                              && m.MaterialLayers.SequenceEqual(materialLayers))
-                   ?? AddMaterialLayerSet(id, name, description, classificationId, materialLayers, null);
+                   ?? AddMaterialLayerSet(id, name, description, classificationId, materialLayers, replaced);
         }
 
         /// <summary>
