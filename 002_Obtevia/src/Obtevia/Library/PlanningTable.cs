@@ -117,8 +117,8 @@ namespace Obtevia.Library
 
         public List<ProjectTask> GetTasks(QGuid guid)
         {
-            // A mapped id without a task yields a null entry in the list instead of being skipped.
-            return _taskAssignment.GetItems(guid).Select(GetTask).ToList();
+            // A mapped id without a task is skipped.
+            return _taskAssignment.GetItems(guid).Select(GetTask).Where(task => task != null).ToList();
         }
 
         /// <summary>
