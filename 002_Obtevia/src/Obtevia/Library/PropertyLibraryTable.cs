@@ -80,7 +80,7 @@ namespace Obtevia.Library
 
             // Add/update modifications to property sets
             foreach (var (id, set) in modifications.PropertyLibraryTable._propertySets)
-                _propertySets[id] = set;
+                _propertySets[id] = new PropertySet(set.Id, set.Name, set.EntityTypes, this);
 
             // Remove deleted properties
             foreach (var deletedId in modifications.DeletedProperties)
