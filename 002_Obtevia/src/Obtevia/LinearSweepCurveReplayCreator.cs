@@ -36,6 +36,6 @@ namespace Obtevia
         
         public override Replay MakeReplay(QLogLevel level, QLogArea area) => new LinearSweepCurveReplay(level, area) { ReplayName = LinearSweepCurveReplay.Name };
         
-        public override ReplayReader MakeReplayReader(JObject data) => new LinearSweepProfileReplayReader(data);
+        public override ReplayReader MakeReplayReader(JObject data) => new LinearSweepCurveReplayReader(data);
     }
 }

@@ -3,10 +3,12 @@ using System.Threading.Tasks;
 using OblaVio.Booleans;
 using OblaVio.BrepAnalysis;
 using OblaVio.Creation;
+using OblaVio.Sweeping;
 using OblaVio.Tessellation;
 using OblaVio.Transformations;
 using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Curve;
 
 namespace Obtevia.Tests.Cycle;
 
@@ -38,6 +40,33 @@ public class ReplayTests
         // Nested operations log first, so the boolean called here is the last replay.
         var reader = ReplayFactory.MakeReplayReader(service.Replays.Last());
         Assert.IsType<BooleanReplayReader>(reader);
+        Assert.True(reader.Parse());
+        var player = reader.GetReplayPlayer(false);
+        Assert.True(await player.RunReplay());
+        Assert.True(player.ValidateResult());
+    }
+
+    /// <summary>
+    /// A line swept 3 up along a vertical line (a 2 x 3 strip) plays back to the same surface.
+    /// </summary>
+    [Fact]
+    public async Task RecordedCurveSweepPlaysBackToTheSameSurface()
+    {
+        var curve = IwCurve.CreateLineSegment(3, true, new IwVector3d(0, 0, 0), new IwVector3d(2, 0, 0));
+        var path = (IwLine)IwCurve.CreateLineSegment(3, true, new IwVector3d(0, 0, 0), new IwVector3d(0, 0, 3));
+
+        var service = new ReplayTestingLogService(QLogLevel.Debug, QLogArea.SolidsExtensions);
+        QLog.AddService(service);
+        try
+        {
+            Assert.NotNull(curve.SweepAlongLine(path, 1e-6));
+        }
+        finally
+        {
+            QLog.RemoveService(service);
+        }
+
+        var reader = Assert.IsType<LinearSweepCurveReplayReader>(ReplayFactory.MakeReplayReader(service.Replays.Last()));
         Assert.True(reader.Parse());
         var player = reader.GetReplayPlayer(false);
         Assert.True(await player.RunReplay());
