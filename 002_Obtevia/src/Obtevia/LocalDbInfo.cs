@@ -378,8 +378,8 @@ namespace Obtevia
                         { "UserVersions", JsonConvert.SerializeObject(_userVersions) }
                     }}
             };
-            // Writes to the instance storage, not the storage argument.
-            _storage.StageDataForWrite(StoragePaths.DbInfo(), dbinfoJson.ToString());
+            // Writes to the storage argument.
+            storage.StageDataForWrite(StoragePaths.DbInfo(), dbinfoJson.ToString());
         }
 
         private async Task Save()
