@@ -224,7 +224,7 @@ namespace Obtevia
         public static string NavigatorCreateSection => CurrentLanguage == Language.Dutch ? @"Maak sectie" : @"Create section";
         public static string NavigatorConfirmSection => CurrentLanguage == Language.Dutch ? @"Bevestig sectie" : @"Confirm section";
         public static string NavigatorEditSection => CurrentLanguage == Language.Dutch ? @"Editeer sectie" : @"Edit section";
-        public static string NavigatorClearSection => CurrentLanguage == Language.Dutch ? @"Editeer sectie" : @"Clear section";
+        public static string NavigatorClearSection => CurrentLanguage == Language.Dutch ? @"Wis sectie" : @"Clear section";
         public static string NavigatorPov => CurrentLanguage == Language.Dutch ? @"Wissel naar orbit" : @"Toggle first person or orbit";
         public static string NavigatorSection => CurrentLanguage == Language.Dutch ? @"Sectie" : @"Section";
 
