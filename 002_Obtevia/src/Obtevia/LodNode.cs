@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Numerics;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
 namespace Obtevia
@@ -386,10 +387,10 @@ namespace Obtevia
     public static class LodNodePrefetcher
     {
         /// <summary>
-        /// Keyed by node identity; adding the same node twice throws because Dictionary.Add rejects
-        /// duplicate keys.
+        /// Keyed by node identity and held weakly, so an entry goes away with its node; adding the
+        /// same node twice throws because ConditionalWeakTable.Add rejects duplicate keys.
         /// </summary>
-        static Dictionary<LodNode, Func<Func<bool>>> _prefetches = new Dictionary<LodNode, Func<Func<bool>>>();
+        static ConditionalWeakTable<LodNode, Func<Func<bool>>> _prefetches = new ConditionalWeakTable<LodNode, Func<Func<bool>>>();
 
         public static void AddPrefetch(LodNode node, ObjectProvider<MaterialMeshValue> meshProvider, string relativePath)
         {
