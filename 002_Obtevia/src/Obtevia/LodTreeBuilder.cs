@@ -304,7 +304,7 @@ namespace Obtevia {
                     while (p.Old.Parent is LodNode node && node.ChildCount == 1) {
                         var newParent = node is ModelGeometryReferenceThumbnailLodNode oldThumb 
                             ? ModelGeometryReferenceThumbnailLodNode.Clone(cloneLeaf, oldThumb) 
-                            : LodNode.Clone([cloneLeaf], node);
+                            : LodNode.Clone([p.New], node);
                         old2new.Add(node, newParent);
                         p = new LodNodeMapPair { Old = node, New = newParent };
                         // A thumbnail node wraps exactly one leaf and stands for it, so the climb
