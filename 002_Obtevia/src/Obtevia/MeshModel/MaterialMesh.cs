@@ -225,7 +225,8 @@ namespace Obtevia.MeshModel
                 occlusionRotations.ToArray() : null;
 
             // determine new transformation (transformation returned at the end)
-            Vector3Double introducedCenterDifference = new Vector3Double(transformationTranslationMinX, transformationTranslationMinY, transformationTranslationMinZ);
+            Vector3Double introducedCenterDifference = transformationTranslationMinX == double.MaxValue ? Vector3Double.Zero :
+                new Vector3Double(transformationTranslationMinX, transformationTranslationMinY, transformationTranslationMinZ);
             // The largest absolute scale among all sources sets the shared frame. Every mesh is
             // brought into that frame by the inverse before its triangles are combined.
             float maxInputScale = sourceMeshes.Max(m => Math.Abs(m.Scale));
