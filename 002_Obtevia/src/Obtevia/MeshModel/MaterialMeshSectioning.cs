@@ -194,7 +194,7 @@ namespace Obtevia.MeshModel
                 yield break;
             }
 
-            var triangles = _compute.Value[material];
+            var triangles = includeOccludedTriangles ? _compute.Value[material] : _compute.Value[material].Where(t => !t.IsOccluded).ToList();
             // Reversing the winding swaps P2 and P3. Each edge flag moves with the pair of
             // vertices it joins: the new V1V2 edge (P1–P3) takes the old V3V1 flag.
             if (inverseWindingOrder)
