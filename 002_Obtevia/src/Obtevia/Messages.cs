@@ -33,7 +33,7 @@ namespace Obtevia
           break;
         case Type.ERROR:
         default:
-          QLog.LogWarning()?.Message("Error: " + message);
+          QLog.LogError()?.Message("Error: " + message);
           break;
       }
     }
