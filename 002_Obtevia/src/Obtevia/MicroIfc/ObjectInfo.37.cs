@@ -64,13 +64,13 @@ namespace Obtevia.MicroIfc
 				new DeclarationTable.PropertyGroup(PsetInfo.PathsWarranty, ObjectInfo.ObjectDefConstraints.X4eebe940),
 			});
             /// <summary>
-            /// These are the kinds this table covers. The set holds the furnishing kind's listed
-            /// sub-kinds and does not include the furnishing kind's own id. Because it is a
+            /// These are the kinds this table covers. The set holds the furnishing kind's own id
+            /// and its listed sub-kinds. Because it is a
             /// HashSet, a duplicate entry collapses silently, so the count is not a reliable check
             /// on the listing.
             /// </summary>
             private static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{
-				new ObjectId(IfcObjectDefinitionEnum.IfcCivilElement), // IfcCivilElement
+				new ObjectId(IfcObjectDefinitionEnum.IfcFurnishingElement), // IfcFurnishingElement
 				new ObjectId(IfcObjectDefinitionEnum.IfcFurniture), // IfcFurniture
 				new ObjectId(IfcObjectDefinitionEnum.IfcSystemFurnitureElement), // IfcSystemFurnitureElement
 			};
