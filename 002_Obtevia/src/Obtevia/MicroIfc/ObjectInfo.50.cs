@@ -102,7 +102,7 @@ public static partial class ObjectInfo
         public static readonly DeclarationTable.ObjectDefInfo Info = new
         (
             _descendants,
-            new IfcVersionTag(IfcVersion.IFC2X3, IfcVersion.IFC4),
+            new IfcVersionTag(IfcVersion.IFC4),
             new IfcVersionTag(), //it's present to the present
             _groups
         );
@@ -188,8 +188,8 @@ public static partial class ObjectInfo
         };
 
         /// <summary>
-        /// The version list starts one release earlier than the burner table, which lists only
-        /// IFC2X3 and IFC4.
+        /// The version list starts earlier than the burner table, which lists only
+        /// IFC4.
         /// </summary>
         public static readonly DeclarationTable.ObjectDefInfo Info = new
         (
