@@ -43,7 +43,7 @@ namespace Obtevia.MicroIfc
                 new DeclarationTable.PropertyGroup(PsetInfo.PathsElectricalDeviceCommon, ObjectDefConstraints.X4eebe940),
                 new DeclarationTable.PropertyGroup(PsetInfo.PathsElectricFlowStorageDeviceTypeBattery, ObjectDefConstraints.Xbd0793e6),
                 new DeclarationTable.PropertyGroup(PsetInfo.PathsElectricFlowStorageDeviceTypeCapacitor, ObjectDefConstraints.X7aa367df),
-                new DeclarationTable.PropertyGroup(PsetInfo.PathsElectricFlowStorageDeviceTypeCommon, ObjectDefConstraints.Xb49a920b),
+                new DeclarationTable.PropertyGroup(PsetInfo.PathsElectricFlowStorageDeviceTypeCommon, ObjectDefConstraints.X4eebe940),
                 new DeclarationTable.PropertyGroup(PsetInfo.PathsElectricFlowStorageDeviceTypeInductor, ObjectDefConstraints.Xc345ea51),
                 new DeclarationTable.PropertyGroup(PsetInfo.PathsElectricFlowStorageDeviceTypeRecharger, ObjectDefConstraints.Xe3ad7369),
                 new DeclarationTable.PropertyGroup(PsetInfo.PathsElectricFlowStorageDeviceTypeUPS, ObjectDefConstraints.Xc96d7feb),
