@@ -157,12 +157,12 @@ namespace Obtevia.MicroIfc {
 
             /// <summary>
             /// This is the only set in the file with more than one member. It lists
-            /// IfcEarthworksCut, IfcEarthworksFill and IfcReinforcedSoil. Fill and reinforced soil
+            /// IfcEarthworksElement, IfcEarthworksFill and IfcReinforcedSoil. Fill and reinforced soil
             /// each also have their own entry below, whose sets name just that one type, so both
             /// types appear in two entries of this file.
             /// </summary>
             static readonly HashSet<ObjectId> _descendants = new HashSet<ObjectId>{
-                new ObjectId(IfcObjectDefinitionEnum.IfcEarthworksCut),
+                new ObjectId(IfcObjectDefinitionEnum.IfcEarthworksElement),
                 new ObjectId(IfcObjectDefinitionEnum.IfcEarthworksFill),
                 new ObjectId(IfcObjectDefinitionEnum.IfcReinforcedSoil)
             };
