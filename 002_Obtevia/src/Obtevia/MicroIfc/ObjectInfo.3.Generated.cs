@@ -291,11 +291,11 @@ namespace Obtevia.MicroIfc {
 			 	new ObjectId(IfcObjectDefinitionEnum.IfcChimneyType)
 			};
 			/// <summary>
-			/// The first tag lists IFC2X3 and IFC4 but not IFC2X2, so the chimney's version set
+			/// The first tag lists IFC4 only, not IFC2X2 or IFC2X3, so the chimney's version set
 			/// differs from the beam's and column's. Keep this field after the fields it reads.
 			/// </summary>
 			public static readonly DeclarationTable.ObjectDefInfo Info
-				 = new DeclarationTable.ObjectDefInfo(_descendants, new IfcVersionTag(IfcVersion.IFC2X3, IfcVersion.IFC4), default(IfcVersionTag), _groups);
+				 = new DeclarationTable.ObjectDefInfo(_descendants, new IfcVersionTag(IfcVersion.IFC4), default(IfcVersionTag), _groups);
 		}
 
 		/// <summary>

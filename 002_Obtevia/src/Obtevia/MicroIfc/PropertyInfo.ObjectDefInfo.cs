@@ -142,9 +142,9 @@ public static partial class ObjectInfo {
 			ID_EntityType_IfcChimney,
 		};
 		/// <summary>
-		/// Chimneys are tagged for IFC2X3 and IFC4 only, not IFC2X2.
+		/// Chimneys are tagged for IFC4 only, not IFC2X2 or IFC2X3.
 		/// </summary>
-		public static readonly ObjectDefInfo Info = new (_descendants, new IfcVersionTag(IfcVersion.IFC2X3, IfcVersion.IFC4), default, _groups);
+		public static readonly ObjectDefInfo Info = new (_descendants, new IfcVersionTag(IfcVersion.IFC4), default, _groups);
 	}
 	/// <summary>
 	/// Same layout as the proxy table, for columns. It adds a reinforcement bar pitch set and has
