@@ -498,7 +498,7 @@ namespace Obtevia.MicroIfc
             public static bool operator!=(SelectReference left, SelectReference right)
                 => !left.Equals(right);
             /// <summary>
-            /// Only the double and string variants hold keys into shared buckets; the other
+            /// Only the double, integer and string variants hold keys into shared buckets; the other
             /// variants carry their values inline.
             /// </summary>
             public void AddReferences(Deduplication.References refs)
@@ -506,6 +506,7 @@ namespace Obtevia.MicroIfc
                 switch (_bucket)
                 {
                     case BucketEnum.Double: ((DoubleReference)_data).AddReferences(refs); break;
+                    case BucketEnum.Integer: ((IntegerReference)_data).AddReferences(refs); break;
                     case BucketEnum.String: ((StringReference)_data).AddReferences(refs); break;
                 }
             }
@@ -545,14 +546,15 @@ namespace Obtevia.MicroIfc
                 return Create(unpacked, buckets);
             }
             /// <summary>
-            /// Every bucket other than Null must be listed; Null falls to the default branch and
-            /// throws, unlike Create, which accepts it.
+            /// Every bucket must be listed; an unlisted bucket falls to the default branch and
+            /// throws, while Null gives the empty reference, as in Create.
             /// </summary>
             public bool ImmutableTryPack(SelectProperty unpacked, Deduplication.Buckets buckets, out SelectReference tref)
             {
                 bool garanteedIn = false;
                 switch (unpacked.Bucket)
                 {
+                    case BucketEnum.Null:               garanteedIn = true; tref = new SelectReference(); break;
                     case BucketEnum.Boolean:            garanteedIn = Wrap<BooleanProperty>     .ImmutableTryPackImpl((BooleanProperty)         unpacked.Data, buckets, out Wrap<BooleanProperty>              prop1);      tref = new SelectReference(prop1);      break;
                     case BucketEnum.Double:             garanteedIn = DoubleReference           .ImmutableTryPackImpl((DoubleProperty)          unpacked.Data, buckets, out DoubleReference                    prop2);      tref = new SelectReference(prop2);      break;
                     case BucketEnum.Integer:            garanteedIn = IntegerReference          .ImmutableTryPackImpl((IntegerProperty)         unpacked.Data, buckets, out IntegerReference                   prop3);      tref = new SelectReference(prop3);      break;
