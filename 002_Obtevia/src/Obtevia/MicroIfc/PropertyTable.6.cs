@@ -277,7 +277,7 @@ namespace Obtevia.MicroIfc
 			/// 0 gives 10.5.
 			/// </summary>
 			public double ToDoubleDegrees => Degrees + (Minutes / 60.0) + (Seconds / 3600.0) + (MillionthSeconds / 3.6e9);
-			public override string ToString() => (Degrees + "° " + Math.Abs(Minutes) + "' " + Math.Abs(Seconds) + "\" " + Math.Abs(MillionthSeconds));
+			public override string ToString() => (((Degrees == 0) && ((Minutes < 0) || (Seconds < 0) || (MillionthSeconds < 0)) ? "-" : "") + Degrees + "° " + Math.Abs(Minutes) + "' " + Math.Abs(Seconds) + "\" " + Math.Abs(MillionthSeconds));
 
 			/// <summary>
 			/// The same five fields as Equals, including the value flag, so NoValue and a real zero
