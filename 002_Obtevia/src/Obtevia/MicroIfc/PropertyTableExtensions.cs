@@ -105,7 +105,7 @@ namespace Obtevia.MicroIfc
             // Only paths with at least two segments are returned. Here setFilter is a
             // case-sensitive substring match on the first segment. The same path is yielded once
             // per in-scope element and is not deduplicated.
-            return bucket.GetAllKeys().Where(x => scopeFilter.IsInScope(x.Item1)).Select(x => x.Item2)
+            return bucket.GetAllKeys().Where(x => scopeFilter == null || scopeFilter.IsInScope(x.Item1)).Select(x => x.Item2)
                 .Where(path => path.Info.Path.Count() >= 2).Where(path =>
                     setFilter == "" || path.Info.Path.First().Contains(setFilter));
         }
@@ -117,7 +117,7 @@ namespace Obtevia.MicroIfc
             // and the set filter against the first segment. Grouping by the last segment then
             // merges equal names from different sets: "SetA/Width" and "SetB/Width" both land
             // under "Width", with their (guid, value) pairs concatenated.
-            return bucket.GetFullPropertyPathGroupedEnumerator().Where(p => p.Item1.Info.Path.Count() >= 2 || setFilter.IsNullOrEmpty()).Where(p => p.Item1.Info.Path.Last().Contains(propFilter, StringComparison.OrdinalIgnoreCase)).Where(p => setFilter == "" || p.Item1.Info.Path.First().Contains(setFilter, StringComparison.OrdinalIgnoreCase)).GroupBy(p => p.Item1.Info.Path.Last()).Select(grp => (grp.Key, grp.SelectMany(it => it.Item2)));
+            return bucket.GetFullPropertyPathGroupedEnumerator().Where(p => p.Item1.Info.Path.Count() >= 2 || setFilter.IsNullOrEmpty()).Where(p => p.Item1.Info.Path.Last().Contains(propFilter, StringComparison.OrdinalIgnoreCase)).Where(p => setFilter.IsNullOrEmpty() || p.Item1.Info.Path.First().Contains(setFilter, StringComparison.OrdinalIgnoreCase)).GroupBy(p => p.Item1.Info.Path.Last()).Select(grp => (grp.Key, grp.SelectMany(it => it.Item2)));
         }
 
         /// <summary>
