@@ -591,12 +591,13 @@ namespace Obtevia.MicroIfc {
 					var modification = kvp.Item2;
 					switch (modification) {
 						case ModificationEnum.Removal:
-							// Removing a missing key only logs a warning, yet the revert still
-							// records an Addition for it.
+							// Removing a missing key only logs a warning, and the revert records
+							// an Addition only for keys that were actually removed.
 							if (!RemoveImplementation(key)) {
 								QLog.LogWarning()?.Message($"RelationTable : {modification} for {key} : key not present.");
+							} else {
+								revert?.IncludeAddition(key);
 							}
-							revert?.IncludeAddition(key);
 							break;
 
 						case ModificationEnum.Addition:
