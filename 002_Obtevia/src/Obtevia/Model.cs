@@ -197,8 +197,7 @@ namespace Obtevia {
         }
 
         /// <summary>
-        /// Planning is never assigned here, so GetPlanningTable on a model built this way
-        /// dereferences null.
+        /// Planning starts as a new empty table on this path.
         /// </summary>
         protected ModelMaster(DeclarationTableState declarations, RelationTableState relations, PropertyTableState properties, GeometryTable geometry, GeometryMetaDataTable geometryMetaData, ClassificationTable classificationSystem, MaterialTable materials, UnitTable units, string id = "")
         {
@@ -210,6 +209,7 @@ namespace Obtevia {
             ClassificationSystem = AsyncValues.CreateConstant(classificationSystem);
             Materials = AsyncValues.CreateConstant(materials);
             Units = AsyncValues.CreateConstant(units);
+            Planning = AsyncValues.CreateConstant(new PlanningTable());
             Id = id;
             // Name is set to id on this path.
             Name = id;
@@ -228,7 +228,7 @@ namespace Obtevia {
 
             // Wraps load so the loading-started and loading-ended events fire as a pair, even when
             // load throws. If load fails, the value is rebuilt by create. When there is no create,
-            // the value becomes default, so callers may receive null instead of an exception.
+            // the load exception is passed on to the caller.
             async Task<T> AggregateFunc() {
                 try {
                     LoadingModelDataStarted?.Invoke();
@@ -242,7 +242,7 @@ namespace Obtevia {
                         return await create();
                     }
 
-                    return default;
+                    throw;
                 }
             }
             return AsyncValues.CreateFromGenerator(AggregateFunc, resettable);
