@@ -48,7 +48,7 @@ namespace Obtevia
             if (ModificationData == null)
                 return;
             if(planningTable.GetTasks(guid).Any(i=> i.Equals(task)) && !TaskAssignmentModifications.Removed.Contains(guid)
-                &&(!TaskAssignmentModifications.Changed.Contains(guid) || !ModificationData.GetTasks(guid).Any(i=> i.Equals(task)))
+                &&(!TaskAssignmentModifications.Changed.Contains(guid) || ModificationData.GetTasks(guid).Any(i=> i.Equals(task)))
                 )
                 return;
             var taskList = planningTable.GetTasks(guid);
