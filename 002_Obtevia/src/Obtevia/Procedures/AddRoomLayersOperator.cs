@@ -81,7 +81,10 @@ namespace Obtevia.Procedures
 
             LayerAddingHelper elementPartReplacer = new LayerAddingHelper(_model, _twister);
 
-            List<GeometryTableQuery.HitWithPath> hits = new List<GeometryTableQuery.HitWithPath>();
+            // All instance paths are prefetched in one batch before the sequential layer
+            // additions.
+            GeometryTableQuery.Prefetch(geomTable, pointsToAddLayers.Select(h => h.Path.InstancePath));
+
             foreach (GeometryTableQuery.HitWithPath hitPoint in pointsToAddLayers)
             {
                 GeometryTableQuery.HitWithPath hit = hitPoint;
@@ -97,14 +100,6 @@ namespace Obtevia.Procedures
                     hit = new GeometryTableQuery.HitWithPath(hitPoint.HitPoint, path);
                 }
 
-                hits.Add(hit);
-            }
-            // All instance paths are prefetched in one batch before the sequential layer
-            // additions, after redirection so the prefetch covers the replacement paths.
-            GeometryTableQuery.Prefetch(geomTable, hits.Select(h => h.Path.InstancePath));
-
-            foreach (GeometryTableQuery.HitWithPath hit in hits)
-            {
                 // Each addition gets its own listener so its forward modifications can be read in
                 // isolation and mapped to the layers it created.
                 using (ApplyModificationListener listener = new ApplyModificationListener(_model))
