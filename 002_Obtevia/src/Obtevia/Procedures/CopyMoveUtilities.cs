@@ -75,10 +75,10 @@ namespace Obtevia.Procedures {
             bool containsSpace = false;
             foreach ( var product in products ) {
                 var productSpace = relations.GetParent( product, scopeFilter );
-                // A product that has a parent is judged by that parent, so an element inside a
+                // A product that has a parent is also judged by that parent, so an element inside a
                 // door or window still counts as one.
                 QGuid productWithRelations = productSpace.IsValid ? productSpace : product;
-                containsOpening |= declarations.IsWindowOrDoor( productWithRelations );
+                containsOpening |= declarations.IsWindowOrDoor( product ) || declarations.IsWindowOrDoor( productWithRelations );
                 containsSpace |= declarations.IsOfType( productWithRelations, IfcObjectDefinitionEnum.IfcSpace );
             }
             // Any selected space turns off window/door handling for the whole selection.
