@@ -150,6 +150,11 @@ namespace Obtevia.Procedures
                 return;
             }
 
+            if (!thickenedFaceInfoOpt.HasValue)
+            {
+                return;
+            }
+
             var thickenedFaceInfo = thickenedFaceInfoOpt!.Value;
             Brep resBrep = Brep.Empty();
             var (errLayerBrep, resBrepOpt) = await layerCreator.CreateLayerBrep(thickenedFaceInfo, product, refPoint, refCheckTol, isCanceledWithYield, scopeFilter);
@@ -209,6 +214,11 @@ namespace Obtevia.Procedures
             if (errPar.HasValue)
             {
                 return (errPar, null, null);
+            }
+
+            if (parallelProducts is null)
+            {
+                return (null, null, null);
             }
 
             var splitInformation = await splitAnalyzer.GetSplitInformation(parallelProducts!, scopeFilter);
@@ -1235,9 +1245,12 @@ namespace Obtevia.Procedures
                 for (int brepIndex = 0; brepIndex < breps.Count; brepIndex++)
                 {
                     var brep = breps[brepIndex];
-                    // The indexer requires every non-processed brep to have an adjacency entry.
                     // BuildAdjacencyMap only adds breps that have at least one smooth neighbour.
-                    var adjacentBreps = brepToAdjacentBreps[brep];
+                    // A brep without an entry is skipped in this pass.
+                    if (!brepToAdjacentBreps.TryGetValue(brep, out var adjacentBreps))
+                    {
+                        continue;
+                    }
                     var adjacentProducts = new List<QGuid>();
                     foreach (var (product, productBreps) in results)
                     {
@@ -1343,7 +1356,11 @@ namespace Obtevia.Procedures
                                 // Edge trees are built lazily for the second brep and cached in
                                 // edgesTrees. Each brep's tree is built at most once across all
                                 // pairs.
-                                pairToAdjacentEdges[(brep, otherBrep)] = GetAdjacentEdges(brep, otherBrep, edgesTrees);
+                                var adjacentEdges = GetAdjacentEdges(brep, otherBrep, edgesTrees);
+                                if (adjacentEdges.Item1.Count > 0)
+                                {
+                                    pairToAdjacentEdges[(brep, otherBrep)] = adjacentEdges;
+                                }
                             }
                         }
                     }
