@@ -63,7 +63,7 @@ public sealed partial class LayersConnectionHelper
 			return CreateNoMatchConnectionPairs(exactMatchConnectionPairs, _sourceLayersSorted, useSourceLayers: true, connectionInfoFromLeft, connectionInfoFromRight);
 		}
 
-		private (List<ConnectionPair> NoMatchTargetConnectionPairs, List<ConnectionPair> NoMatchSourceConnectionPairs) DefineConnectionPairsWithoutExactMatching()
+		private (List<ConnectionPair> NoMatchSourceConnectionPairs, List<ConnectionPair> NoMatchTargetConnectionPairs) DefineConnectionPairsWithoutExactMatching()
 		{
 			List<ConnectionPair> targetPairs = new List<ConnectionPair>();
 			// Target-side fallback pairs exist only when the target direction is known.
@@ -85,7 +85,7 @@ public sealed partial class LayersConnectionHelper
 				ConnectionPair sourcePair = new ConnectionPair(sourceProduct, _targetLayersSorted.First().Products[0], ConnectionPair.MatchType.NoMatchPositive);
 				sourcePairs.Add(sourcePair);
 			}
-			return (NoMatchTargetConnectionPairs: sourcePairs, NoMatchSourceConnectionPairs: targetPairs);
+			return (NoMatchSourceConnectionPairs: sourcePairs, NoMatchTargetConnectionPairs: targetPairs);
 		}
 
 		private static List<ConnectionPair> CreateNoMatchConnectionPairs(IReadOnlyList<ConnectionPair> exactMatchConnectionPairs, IReadOnlyList<ComplexLayer> sortedLayers, bool useSourceLayers, (QGuid Product, ConnectionPair.MatchType MatchType) connectionInfoFromLeft, (QGuid Product, ConnectionPair.MatchType MatchType) connectionInfoFromRight)
