@@ -58,10 +58,10 @@ namespace Obtevia.Procedures
             // Only faces whose normal points along the direction by more than the tolerance are
             // added; perpendicular or facing-away neighbours end the growth there.
             return DoubleCompare.Greater(face.GetFaceNormal().Dot(in localDir), 0, tolerance);
-          }).Select(f => faceToIndex[f]);
+          }).Select(f => faceToIndex[f]).ToList();
 
-          // newToAdd is a lazy query over toAdd, yet toAdd is cleared here before the loop runs
-          // it.
+          // newToAdd is built into a list before toAdd is cleared here, so the loop still sees
+          // this round's faces.
           toAdd.Clear();
           foreach (var index in newToAdd)
           {
