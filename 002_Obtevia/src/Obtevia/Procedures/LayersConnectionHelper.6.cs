@@ -102,7 +102,7 @@ namespace Obtevia.Procedures
 
             private static async Task<bool> SortEdges(IwSurface targetSurface, List<(Edge, TransformSRT)> edges)
             {
-                var edgeToDist = new Dictionary<Edge, double>();
+                var edgeToDist = new Dictionary<(Edge, TransformSRT), double>();
                 foreach (var (edge, transf) in edges)
                 {
                     // Only the vertex closest to the target surface counts for an edge; its
@@ -115,15 +115,15 @@ namespace Obtevia.Procedures
                     var point = vertex.GetPoint();
                     point = transf.TransformPoint(point);
                     var distance = SurfaceAnalysis.DistanceToPoint(targetSurface, point, true);
-                    // Add throws if the same edge object appears twice in the list, for example
-                    // when two breps share it.
-                    edgeToDist.Add(edge, distance);
+                    // Each edge is keyed together with its transform; the same edge appearing
+                    // twice with one transform gets the same distance again.
+                    edgeToDist[(edge, transf)] = distance;
                 }
 
                 // Sorts descending by each edge's nearest-vertex distance, so edges farthest from
-                // the target surface are tried first. The comparer never returns 0, so equal
-                // distances have no defined order.
-                edges.Sort((a, b) => edgeToDist[a.Item1] < edgeToDist[b.Item1] ? 1 : -1);
+                // the target surface are tried first. Equal distances compare as equal and
+                // have no defined order.
+                edges.Sort((a, b) => edgeToDist[b].CompareTo(edgeToDist[a]));
                 return true;
             }
 
