@@ -367,6 +367,8 @@ namespace Obtevia.Procedures
 
                 // Target layers are trimmed only for the L-connection type. Source layers are
                 // always trimmed against the last target layer.
+                var targetCriteriaProduct = GetCriteriaProduct(targetLayers);
+
                 if (IsTargetDirectionDefined(connectionType))
                 {
                     var criteriaProduct = GetCriteriaProduct(sourceLayers);
@@ -377,7 +379,7 @@ namespace Obtevia.Procedures
                         return errorTarget;
                 }
 
-                var errorSource = await RemoveOverlappedProducts(sourceLayers, GetCriteriaProduct(targetLayers), scopeFilter);
+                var errorSource = await RemoveOverlappedProducts(sourceLayers, targetCriteriaProduct, scopeFilter);
 
                 return errorSource;
             }
