@@ -354,14 +354,18 @@ namespace Obtevia.Procedures
                     return new CalculationError(QLogLevel.Error, "Can't get product for cut", null, targetSelectedProduct);
                 }
                 
-                // The error from the target-side cut is not checked here. Modifications are
-                // applied even when that cut reported an error.
-                await CutBlockingLayers(
+                // The error from the target-side cut is checked before modifications are
+                // applied, so a failed cut leaves them unapplied.
+                var targetError = await CutBlockingLayers(
                     sourceProducts.ToList(), 
                     targetProduct,
                     IsProductPartOfAggregate(targetProduct, relations, scopeFilter), 
                     scopeFilter,
                     cutOperator);
+                if (targetError != null)
+                {
+                    return targetError;
+                }
                 await cutOperator.ApplyModification();
                 return null;
             }
