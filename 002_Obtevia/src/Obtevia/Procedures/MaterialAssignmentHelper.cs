@@ -582,7 +582,7 @@ namespace Obtevia.Procedures
 
         // The surface is extended to cover the brep's bounding box, so the slice cuts through the
         // whole solid rather than only where the lead surface reaches.
-        var extensions = SurfaceExtensionTools.GetBBoxExtensions(extent.Value, surface);
+        var extensions = SurfaceExtensionTools.GetBBoxExtensions(extent.Value, inversion);
         inversion = SurfaceExtensionTools.GetExtendedSurface(inversion, null, extensions, 1, 1e-10);
 
         Brep internalBrep = Brep.Empty();
