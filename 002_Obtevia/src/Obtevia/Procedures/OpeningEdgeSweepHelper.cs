@@ -127,7 +127,11 @@ namespace Obtevia.Procedures
             DeclarationTableState declarations = await _model.GetDeclarationTable();
             RelationTableState state = await _model.GetRelationTable();
             var guid = CalculationUtilities.GetTopLevelGuid(productGuid, declarations, state, scopeFilter);
-            await FindContours(guid, 0, isCanceledWithYield, scopeFilter, fillCache: true);
+            var (_, contourError) = await FindContours(guid, 0, isCanceledWithYield, scopeFilter, fillCache: true);
+            if (contourError != null)
+            {
+                return 0;
+            }
             int validSides = 31;
             foreach (ESweepSide side in Std.Enumerate(ESweepSide.eTop, ESweepSide.eBottom, ESweepSide.eRight, ESweepSide.eLeft))
             {
@@ -256,13 +260,9 @@ namespace Obtevia.Procedures
                 openingSurface.SwapUV();
             }
             IwVector3d openingNormal = NormalInMidPoint(openingSurface);
-            // The non-short-circuit OR evaluates both operands. The side cache is rebuilt when it
-            // is empty or when a refill is requested; otherwise sides cached from an earlier
-            // product are reused for this opening.
-            if (_foundContours.Count == 0 | fillCache)
-            {
-                FillContoursInfo(openingBrep.Value, openingNormal);
-            }
+            // The side cache is rebuilt for every opening, so sides from an earlier product are
+            // never reused.
+            FillContoursInfo(openingBrep.Value, openingNormal);
             // Cache-filling mode only updates the side contours and returns no contour and no
             // error. Callers then read the sides from the cache.
             if (fillCache)
