@@ -368,7 +368,7 @@ namespace Obtevia.Procedures
                     }
 
                     // can not delete created objects, so wild plies might be part of the model
-                    if (await isCanceledWithYield()) break;
+                    if (await isCanceledWithYield()) return;
                 }
             }
 
