@@ -554,8 +554,9 @@ namespace Obtevia.Procedures.Resize
         private async Task FindNeighbors(List<GlassElementInformation> glassProducts, IwVector3d axisX, IwVector3d axisY)
         {
             // The list is sorted by height, largest first. The indices stored in RowNeighbors are
-            // positions in this height-sorted order. The width sort further down reorders the
-            // list, so ColNeighbors indices refer to a different order.
+            // positions in this height-sorted order. The column pass further down visits the
+            // panels in width order without reordering the list, so ColNeighbors indices refer to
+            // the same order.
             glassProducts.Sort((e1, e2) => e2.Height.CompareTo(e1.Height));
 
             // This code searches for rows
@@ -608,7 +609,7 @@ namespace Obtevia.Procedures.Resize
                 glassProducts[i] = element;
             }
 
-            glassProducts.Sort((e1, e2) => e2.Width.CompareTo(e1.Width));
+            var byWidth = Enumerable.Range(0, glassProducts.Count).OrderByDescending(k => glassProducts[k].Width).ToList();
 
             // This code searches for cols
             // It get all panels with the biggest width firstly,
@@ -616,7 +617,7 @@ namespace Obtevia.Procedures.Resize
             // the same width.
             for (var i = 0; i < glassProducts.Count; i++)
             {
-                var element = glassProducts[i];
+                var element = glassProducts[byWidth[i]];
 
                 if (isUsingPanel(element))
                 {
@@ -629,7 +630,7 @@ namespace Obtevia.Procedures.Resize
 
                 for (var j = i + 1; j < glassProducts.Count; j++)
                 {
-                    var neighborElement = glassProducts[j];
+                    var neighborElement = glassProducts[byWidth[j]];
 
                     if (isUsingPanel(neighborElement))
                     {
@@ -642,13 +643,13 @@ namespace Obtevia.Procedures.Resize
                         continue;
                     }
 
-                    horizontalNeighbors.Add(j);
+                    horizontalNeighbors.Add(byWidth[j]);
                     influentVolume += neighborElement.Thickness * neighborElement.Height;
                 }
 
                 element.ColNeighbors = horizontalNeighbors;
                 element.ColWeight = influentVolume / element.Thickness / element.Width;
-                glassProducts[i] = element;
+                glassProducts[byWidth[i]] = element;
             }
 
             bool isUsingPanel(GlassElementInformation e)
@@ -695,10 +696,10 @@ namespace Obtevia.Procedures.Resize
                 }
             }
 
-            // With no extents at all, null is returned rather than an empty list.
+            // With no extents at all, an empty list is returned.
             if (foundExtents.IsNullOrEmpty())
             {
-                return null;
+                return glassProducts;
             }
 
             // The thinnest extent over all found paths, frames included, is the reference
@@ -781,7 +782,7 @@ namespace Obtevia.Procedures.Resize
                         // The counts are per body, so they are reset before each body is counted.
                         counts.Clear();
 
-                        foreach (var face in labeledBrep.Brep.GetFaces())
+                        foreach (var face in labeledBrep.Brep.GetTransformedClone(labeledBrep.Transformation).GetFaces())
                         {
                             if (!face.IsPlanar())
                             {
