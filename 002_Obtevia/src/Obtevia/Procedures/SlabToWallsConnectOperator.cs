@@ -54,7 +54,12 @@ namespace Obtevia.Procedures
 				return;
 			}
 
-			await ReplaceSlab(instPaths[0], connectedSlabBrep);
+			var countBeforeReplace = errors.Count;
+			await ReplaceSlab(instPaths[0], connectedSlabBrep, errors);
+			if (errors.Count > countBeforeReplace)
+			{
+				return;
+			}
 			
 			// The slab is collected again after replacement: if the new geometry splits into more
 			// than one labeled part, wall layers are not cut.
@@ -142,9 +147,8 @@ namespace Obtevia.Procedures
 			return thickened;
 		}
 		
-		private async Task ReplaceSlab(GeometryTable.InstancePath instPath, Brep brep)
+		private async Task ReplaceSlab(GeometryTable.InstancePath instPath, Brep brep, ErrorCollection errors)
 		{
-			var errors = new ErrorCollection("");
 			await DirectGeometryChange.ExecuteBrepOperation(instPath.ToEnumerable(), async (originalBrep, toWorld, originalPath) =>
 			{
 				// The new brep is built in world coordinates, while the stored geometry is local
