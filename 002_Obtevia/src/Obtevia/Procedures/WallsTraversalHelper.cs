@@ -62,12 +62,13 @@ namespace Obtevia.Procedures
             _productData.Clear();
             _result.Clear();
             _wallChains.Clear();
+            _verticallyAdjacent.Clear();
         }
 
         public async Task Run(QGuid startProduct, bool useRef,
             ScopeFilter scopeFilter, Func<Task<bool>> isCanceledWithYield)
         {
-            // Clear keeps _refSideSuggestions and _verticallyAdjacent. Suggestions seeded through
+            // Clear keeps _refSideSuggestions. Suggestions seeded through
             // SetStartingProducts survive into the run.
             Clear();
             await CalculateIntervals(scopeFilter, isCanceledWithYield);
