@@ -46,6 +46,8 @@ namespace Obtevia.Procedures
 		{
 			_openingExtractor.Reset();
 			_productsToMove.Clear();
+			_patches = null;
+			_subtractors = null;
 		}
 
 		public HashSet<QGuid> ProductsToMove => _productsToMove;
