@@ -72,7 +72,7 @@ namespace Obtevia
 
                 var returnMessage = Localization.Lifted ?? "";
                 var types = await IfcQueryUtils.GetTypes(partsPerModel);
-                return new ProcedureExecutionResult(returnMessage, types, "", null, exceptions, isCanceled);
+                return new ProcedureExecutionResult(returnMessage, types, "", errors, exceptions, isCanceled);
             }
         }
 
