@@ -272,8 +272,7 @@ namespace Obtevia
 					ResetPreviews();
 
 				HashSet<Model> inputModels = new HashSet<Model>();
-				// Models no longer in the selection stay in the cache; inputModels is collected
-				// but not read.
+				// Models no longer in the selection are removed from the cache after the loop.
 				foreach (var (model, inputParts) in input.Parts.SplitPerModel())
 				{
 					inputModels.Add(model);
@@ -304,6 +303,9 @@ namespace Obtevia
 						await WallChainingPreviewUtils.ResetProductInfos(modelInfo, model, scopeFilter, isCanceledWithYield);
 					}
 				}
+
+				foreach (var staleModel in _modelInfos.Keys.Where(m => !inputModels.Contains(m)).ToList())
+					_modelInfos.Remove(staleModel);
 
 				_stateEvaluation = StateEvaluation.Ok;
 			}
