@@ -139,6 +139,18 @@ namespace Obtevia.Quantities
                     return false;
                 }
 
+                foreach (var param in ParameterTypes)
+                {
+                    if (IsSet(param.Name) != other.IsSet(param.Name))
+                    {
+                        return false;
+                    }
+                    if (IsSet(param.Name) && GetStruct<double>(param.Name) != other.GetStruct<double>(param.Name))
+                    {
+                        return false;
+                    }
+                }
+
                 return true;
             }
 
@@ -170,7 +182,7 @@ namespace Obtevia.Quantities
                     // Only parameters that hold a value contribute to the hash.
                     if (IsSet(param.Name))
                     {
-                        code= HashCode.Combine(GetStruct<double>(param.Name).Value);
+                        code= HashCode.Combine(code, GetStruct<double>(param.Name).Value);
                     }
                 }
                 return code;
