@@ -92,6 +92,9 @@ namespace Obtevia.Quantities
                 if (error != null)
                     errors.AddError(error.Value);
 
+                if (DoubleCompare.Less(length, MinimalLength, 1e-10))
+                    length = MinimalLength;
+
                 if (error == null || error.Value.Severity < QLogLevel.Error)
                 {
                     totLength += length;

@@ -107,6 +107,11 @@ namespace Obtevia.Quantities
 					}
 				}
 
+				if (DoubleCompare.Less(volume, MinimalVolume, 1e-10))
+				{
+					volume = MinimalVolume;
+				}
+
 				totVol += volume;
 				foreach (Brep b in breps) b.AddColor(color.AsInt);
 				brepsPerElement[product] = breps;
