@@ -197,7 +197,7 @@ namespace Obtevia.Quantities
 
 			if (await isCanceledWithYield())
 			{
-				return (volume, null);
+				return (volume, error);
 			}
 
 			foreach (VolumeContribution contribution in contributions)
@@ -205,7 +205,7 @@ namespace Obtevia.Quantities
 				volume += GetVolume(contribution);
 			}
 
-			return (volume, null);
+			return (volume, error);
 		}
 
 		private async Task<(IList<Brep> midSurfaceBreps, double volume, CalculationError? error)> GetAll(Model model, QGuid product, ScopeFilter scopeFilter, Func<Task<bool>> isCanceledWithYield)
