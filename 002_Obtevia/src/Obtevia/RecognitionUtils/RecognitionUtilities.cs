@@ -749,10 +749,12 @@ namespace Obtevia.RecognitionUtils
         /// </summary>
         public static IEnumerable<IwVector3d> GetSamplePoints(this Face face, int nbSamplePointsPerDimension = 15)
         {
-            // The pooled surface is released when this method returns, before the lazy sequence is
-            // enumerated.
+            // The pooled surface is held until the sequence has been enumerated or disposed.
             using var _ = face.GetPooledSurface(true, out var surface);
-            return GetSamplePoints(face, surface, nbSamplePointsPerDimension);
+            foreach (var point in GetSamplePoints(face, surface, nbSamplePointsPerDimension))
+            {
+                yield return point;
+            }
         }
 
         private static bool IsAngleCorrectForChamfer(double angle, double minimalChamferAngleDegrees = 30,
