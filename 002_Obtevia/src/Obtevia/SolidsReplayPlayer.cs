@@ -24,7 +24,7 @@ namespace Obtevia
             var refBodies = GetReferenceBreps();
 
             // number of bodies differ
-            if (ResultBreps.Count != refBodies.Count) return false;
+            if (refBodies == null || ResultBreps.Count != refBodies.Count) return false;
 
             // Bodies are paired by position, so result i is compared only with reference i. This
             // relies on both lists keeping insertion order.
@@ -51,12 +51,12 @@ namespace Obtevia
             res += System.Environment.NewLine + System.Environment.NewLine;
 
             // This throws when the reader is not a SolidsReplayReader. When GetInputBreps returns
-            // null, the loop throws instead of listing nothing.
+            // null, the loop lists nothing.
             var replayReader = Reader as SolidsReplayReader;
 
             res += "Input bodies:" + System.Environment.NewLine;
             res += "{" + System.Environment.NewLine;
-            foreach (var ib in replayReader!.GetInputBreps())
+            foreach (var ib in replayReader!.GetInputBreps() ?? new Dictionary<string, Brep>())
             {
                 res += "  " + ib.Key + System.Environment.NewLine;
             }
