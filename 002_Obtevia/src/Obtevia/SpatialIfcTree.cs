@@ -59,6 +59,7 @@ namespace Obtevia
         public static bool NeedsUpdate(in BidirectionalModification bidirectionalModification)
         {
             return bidirectionalModification.Forward.GeometryTableModifications.GeometryModifications.AddedOrChanged.Any()
+                || bidirectionalModification.Forward.GeometryTableModifications.GeometryModifications.RemovedOrChanged.Any()
                 || bidirectionalModification.Forward.GeometryMetaDataModifications.Any;
         }
 
@@ -76,26 +77,27 @@ namespace Obtevia
             try
             {
                 toAdd = bidirectionalModification.Forward.GeometryTableModifications.GeometryModifications.AddedOrChanged.ToList();
-                var toRemove = bidirectionalModification.Forward.GeometryTableModifications.GeometryModifications.RemovedOrChanged.ToList();
+                var toRemove = bidirectionalModification.Forward.GeometryTableModifications.GeometryModifications.RemovedOrChanged.ToHashSet();
                 // Changed geometry appears in both the removed and the added lists, so it is
-                // deleted using its extents and then inserted again.
-                foreach (var guid in toRemove)
+                // deleted and then inserted again. Entries are deleted under the extents they were
+                // stored with: the new geometry has none for a removed product and other ones for
+                // a moved product.
+                var stored = _data.Values.OfType<SpatialIfcTreeLeafNode>().SelectMany(n => n.Elements).Where(e => toRemove.Contains(e.Guid)).ToList();
+                foreach (var element in stored)
                 {
-                    var extents = await CalculationBasis.CalculationUtilities.GetExtents(guid, true, geometry, r, new ScopeFilter());
-                    // An entry whose extents cannot be computed cannot be located in the tree and
-                    // is skipped.
-                    if (extents == null)
-                        continue;
-
-                    SpatialTreeElement element = new SpatialTreeElement(guid, extents.Value);
                     this.Delete(in element);
                 }
                 await Add(toAdd, geometry, r);
             }
             catch (Exception)
             {
-                // Reset the data, something went wrong with the delta updates
+                // Reset the data and rebuild it, something went wrong with the delta updates
+                _rootId = 0;
+                _lastNodeId = 0;
                 _data = new Dictionary<int, SpatialIfcTreeNode>();
+                _data.Add(_rootId, new SpatialIfcTreeLeafNode());
+                var d = await model.GetDeclarationTable();
+                await Add(d.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcProduct, new ScopeFilter()), geometry, r);
             }
         }
 

@@ -271,6 +271,33 @@ public class BooleanProcedureTests
     }
 
     /// <summary>
+    /// Deleting one of two walls takes it out of the spatial tree: a box around both finds the
+    /// other wall only (the tree once kept products whose geometry was only removed).
+    /// </summary>
+    [Fact]
+    public async Task DeletedWallLeavesTheSpatialTree()
+    {
+        var builder = new BoxModelBuilder();
+        var kept = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Kept", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        var deleted = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Deleted", 4, 0.2, 3, new IwVector3d(2, 2.1, 1.5));
+        using var folder = new TempFolder();
+        Session.SetLocalTestUser();
+        try
+        {
+            var model = await OpenLocal(builder, folder, ModelAccess.Full);
+            await model.GetSpatialTree();
+
+            await Procs.DeleteParts().TryExecute(new Procs.DeletePartsInput { Parts = Parts.Create(model, new[] { deleted }) }, new ScopeFilters(), () => Task.FromResult(false));
+
+            Assert.Equal(new[] { kept }, (await model.GetSpatialTree()).QueryObjects(new IwExtent3d(new IwVector3d(-1, -1, -1), new IwVector3d(5, 3, 4)), new ScopeFilter()));
+        }
+        finally
+        {
+            Session.Clear();
+        }
+    }
+
+    /// <summary>
     /// Stores the model as a local database with one public version and opens its last version,
     /// as the client opens a model.
     /// </summary>
