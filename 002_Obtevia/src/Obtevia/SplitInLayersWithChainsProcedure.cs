@@ -265,8 +265,8 @@ namespace Obtevia
          }
 
          /// <summary>
-         /// Cached per-model infos are rebuilt only when a model's selected parts change. Models
-         /// that are no longer selected keep their entries until the selection becomes empty.
+         /// Cached per-model infos are rebuilt only when a model's selected parts change. Entries
+         /// of models that are no longer selected are removed.
          /// </summary>
          private async Task UpdateState(SplitInLayersWithChainsInput input,
                                         ScopeFilters scopeFilters,
@@ -278,6 +278,12 @@ namespace Obtevia
                _stateEvaluation = StateEvaluation.NoSelection;
                return;
             }
+
+            HashSet<Model> selectedModels = new();
+            foreach ((var selectedModel, _) in input.Parts.SplitPerModel())
+               selectedModels.Add(selectedModel);
+            foreach (var staleModel in _modelInfos.Keys.Where(m => !selectedModels.Contains(m)).ToList())
+               _modelInfos.Remove(staleModel);
 
             foreach ((var model, HashSet<QGuid> inputParts) in input.Parts.SplitPerModel())
             {
