@@ -183,7 +183,8 @@ namespace Obtevia
                             var declarations = await model.GetDeclarationTable();
                             var relations = await model.GetRelationTable();
 
-                            var partsToStripTo = await GetPartsToStripTo(CalculationUtilities.GetCompleteTopLevelProducts(guids, declarations, relations, scopeFilter), input.Material, model, scopeFilter);
+                            var materialToStrip = (await model.GetMaterials()).GetEquivalentMaterial(input.Material);
+                            var partsToStripTo = await GetPartsToStripTo(CalculationUtilities.GetCompleteTopLevelProducts(guids, declarations, relations, scopeFilter), materialToStrip, model, scopeFilter);
                             var helper = new StripToCoreHelper(model);
                             foreach (var parts in partsToStripTo)
                             {

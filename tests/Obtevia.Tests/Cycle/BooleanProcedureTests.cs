@@ -156,6 +156,43 @@ public class BooleanProcedureTests
     }
 
     /// <summary>
+    /// Stripping a wall split by its layer set to its brick, picked from the model as it was built
+    /// rather than as it was opened, leaves the brick ply alone (the other model's material matched
+    /// no ply, so nothing was stripped).
+    /// </summary>
+    [Fact]
+    public async Task StripToLayersKeepsThePlyOfAMaterialPickedFromAnotherModel()
+    {
+        var builder = new BoxModelBuilder();
+        var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.3, 3, new IwVector3d(2, 6.15, 1.5), box => box.TranslateToPolyBrep());
+        MaterialTable.Material Material(string name) => builder.Materials.GetOrCreateMaterial(
+            new LibraryDataId(Source.User, Guid.NewGuid(), default), name, null, null, Color.White, null);
+        var brick = Material("Brick");
+        builder.Materials.AssignMaterialLayerSet(builder.Materials.GetOrCreateMaterialLayerSet(new LibraryDataId(Source.User, Guid.NewGuid(), default),
+            "Set", null, default, new() { new(brick, 0.2), new(Material("Wool"), 0.08), new(Material("Plaster"), 0.02) }), wall);
+        using var folder = new TempFolder();
+        Session.SetLocalTestUser();
+        try
+        {
+            var model = await OpenLocal(builder, folder, ModelAccess.Full);
+            var parts = Parts.Create(model, new[] { wall });
+            await Procs.SplitInLayers().TryExecute(new Procs.SplitInLayersInput { Parts = parts }, new ScopeFilters(), () => Task.FromResult(false));
+
+            await Procs.StripToLayers().TryExecute(new Procs.StripToLayersInput { Parts = parts, Material = brick }, new ScopeFilters(), () => Task.FromResult(false));
+
+            var geometry = await model.GetGeometry();
+            var volumes = new List<double>();
+            foreach (var ply in (await model.GetRelationTable()).GetChildren(wall, new ScopeFilter()))
+                volumes.Add((await geometry.GetGeometry(ply).GetInstancedBreps()).Sum(brep => brep.CalculateVolume()));
+            Assert.Equal(new[] { 2.4 }, volumes.Select(v => Math.Round(v, 4)));
+        }
+        finally
+        {
+            Session.Clear();
+        }
+    }
+
+    /// <summary>
     /// A wall split into one ply is moved 3 m up with its environment adjusted, or lifted 3 m: its
     /// ply rises 3 m (the move once moved it twice, the lift threw on the wall's missing geometry).
     /// </summary>
