@@ -29,18 +29,19 @@ namespace Obtevia {
         }
 
         /// <summary>
-        /// Runs without the lock that checkouts and returns take.
+        /// Takes the same lock that checkouts and returns take.
         /// </summary>
         public void Clear() {
+            lock (this) {
+                for (var i = 0; i < _buckets.Length; i++) {
+                    _buckets[i]?.Clear();
+                }
 
-            for (var i = 0; i < _buckets.Length; i++) {
-                _buckets[i]?.Clear();
+                _nbAllocs = 0;
+                _nbCheckouts = 0;
+                _nbReturns = 0;
+                _nbIncreasedCapacity = 0;
             }
-
-            _nbAllocs = 0;
-            _nbCheckouts = 0;
-            _nbReturns = 0;
-            _nbIncreasedCapacity = 0;
         }
 
         public void PrintState(TextWriter output) {
