@@ -21,12 +21,14 @@ namespace Obtevia.Telemetry
 		public Dictionary<string, string> Properties;
 
 		/// <summary>
-		/// The telemetry's Id is not passed along, because the base data makes its own.
+		/// The telemetry's Id is passed along when set; otherwise the base data makes its own.
 		/// </summary>
 		public RequestData(RequestTelemetry requestTelemetry)
 		{
 			BaseType = RequestEnvelope.Type;
 			BaseData = new RequestBaseData(requestTelemetry.Name, requestTelemetry.BaseDataProperties, requestTelemetry.Measurements, requestTelemetry.Url, requestTelemetry.Duration, requestTelemetry.ResponseCode, requestTelemetry.Success);
+			if (requestTelemetry.Id != null)
+				BaseData.Id = requestTelemetry.Id;
 			Properties = requestTelemetry.DataProperties;
 		}
 	}
@@ -64,8 +66,8 @@ namespace Obtevia.Telemetry
 			Name = name;
 			Properties = properties;
 			Measurements = measurements;
-			// A new Guid is generated here, so the sent id differs from RequestTelemetry.Id and
-			// from StartTime-based matching.
+			// A new Guid is generated here as a default; RequestData replaces it with
+			// RequestTelemetry.Id when one is set.
 			Id = System.Guid.NewGuid().ToString();
 			Url = url;
 			Duration = duration;
