@@ -222,8 +222,12 @@ namespace Obtevia {
             }
             // then save bad ones again. Sorted from old to new. This also immediatly adds them to the currently confirmed list in LocalDb.
             foreach (var id in notReadyYetIds) {
-                // Each re-send can itself trigger another confirmation pass on success.
-                await SendModificationVersion(_toBeConfirmed[id]);
+                // Re-sends do not start another confirmation pass; the next save checks them again.
+                if (InLocalTestMode) {
+                    await (DbInfo as LocalDbInfo).SaveModificationOnly(_toBeConfirmed[id]);
+                } else {
+                    await DbInfo.Save(_toBeConfirmed[id]);
+                }
             }
         }
 
