@@ -167,8 +167,11 @@ namespace Obtevia
                         if (requestData.MustSendRequest(_counter))
                         {
                             // We keep the original request in case its status is New.
+                            var oldRequest = requestData.Request;
                             requestData.Request = (status == QWebRequest.Status.New)
                                 ? requestData.Request : client.CloneRequest(requestData.Request);
+                            if (!ReferenceEquals(oldRequest, requestData.Request))
+                                oldRequest?.Dispose();
                             newActiveRequestsQueue.Add(requestData);
                         }
                         else
