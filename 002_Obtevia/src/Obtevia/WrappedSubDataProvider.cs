@@ -53,9 +53,9 @@ namespace Obtevia
 
         public Task<IEnumerable<string>> ListFiles(string relativePath = "")
         {
-            // The listing path is passed on without the subfolder prefix, unlike the other
+            // The listing path is passed on with the subfolder prefix, like the other
             // members.
-            return _dataProvider.ListFiles(relativePath);
+            return _dataProvider.ListFiles(QPath.Combine(_relativePath, relativePath));
         }
 
         public IDataProvider SubDataProvider(string relativePath)
