@@ -232,12 +232,12 @@ namespace Teltazo.SolidsSharp.Brep
         }
 
         /// <summary>
-        /// Calls TurnToNURBS and ignores its result, so the casts below assume every curve is
-        /// already a plain B-spline.
+        /// Calls TurnToNURBS and returns early if it fails, so the casts below can assume every
+        /// curve is already a plain B-spline.
         /// </summary>
         public void TurnToNURBSAndSubdivide(int lDegree, double dKnotSpacing)
         {
-            TurnToNURBS();
+            if (!TurnToNURBS()) return;
             var pCurves = new List<IwCurve>(256);
             var pSurfaces = new List<IwSurface>(256);
             GetCurves(pCurves);
@@ -370,8 +370,9 @@ namespace Teltazo.SolidsSharp.Brep
                         var pTrimCurve = edgeuse.UVTrimCurve;
                         if (pTrimCurve != null)
                         {
-                            edgeuse.CreateUVTrimCurve(out dLargestDistance, out pTrimCurve);
-                            edgeuse.SetUVTrimCurve(pTrimCurve, dLargestDistance);
+                            edgeuse.CreateUVTrimCurve(out var dTrimError, out pTrimCurve);
+                            edgeuse.SetUVTrimCurve(pTrimCurve, dTrimError);
+                            dLargestDistance = System.Math.Max(dLargestDistance, dTrimError);
                         }
                     }
                 }
