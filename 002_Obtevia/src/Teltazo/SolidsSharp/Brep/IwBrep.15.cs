@@ -831,6 +831,10 @@ namespace Teltazo.SolidsSharp.Brep
             // measured only once even though the edge borders two faces.
             ConcurrentDictionary<IwEdgeuse, int> seenEdgeUses = new();
 
+            // Vertices and edges are reset to the new tolerance only on their first visit.
+            HashSet<IwVertex> resetVertices = new HashSet<IwVertex>();
+            HashSet<IwEdge> resetEdges = new HashSet<IwEdge>();
+
             double dFaceMax = 0;
             double dEdgeMax = 0;
             double dVertMax = 0;
@@ -885,7 +889,7 @@ namespace Teltazo.SolidsSharp.Brep
                     IwVertex? pVertex = pEdgeuse.Vertexuse.Vertex;
                     IwAssert.NotNull(pVertex);
 
-                    if (dOptNewBrepTolerance != null)
+                    if (dOptNewBrepTolerance != null && resetVertices.Add(pVertex))
                     {
                         pVertex.SetTolerance(dOptNewBrepTolerance.Value, false);
                     }
@@ -914,7 +918,7 @@ namespace Teltazo.SolidsSharp.Brep
 
                     IwVertex? pOtherVertex = pEdgeuse.Mate.Vertexuse.Vertex;
                     IwAssert.NotNull(pOtherVertex);
-                    if (dOptNewBrepTolerance != null)
+                    if (dOptNewBrepTolerance != null && resetVertices.Add(pOtherVertex))
                     {
                         pOtherVertex.SetTolerance(dOptNewBrepTolerance.Value, false);
                     }
@@ -942,7 +946,7 @@ namespace Teltazo.SolidsSharp.Brep
 
                     IwCurve uvCurve = pEdgeuse.UVTrimCurve;
 
-                    if (dOptNewBrepTolerance != null)
+                    if (dOptNewBrepTolerance != null && resetEdges.Add(pEdgeuse.Edge))
                     {
                         pEdgeuse.Edge.SetTolerance(dOptNewBrepTolerance.Value, false);
                     }
