@@ -20,6 +20,7 @@ namespace Teltazo.SolidsSharp.Brep
         {
             if (pOpt3DSectionCurves != null) { pOpt3DSectionCurves.Clear(); }
             if (pOptUVSectionCurves != null) { pOptUVSectionCurves.Clear(); }
+            if (pOptFaceOfUVCurves != null) { pOptFaceOfUVCurves.Clear(); }
             var uvSectionCurves = new List<IwCurve>();
             var replacedSectionCurves = new List<IwCurve>();
             var sectionCurves3d = new List<IwCurve>();
@@ -221,8 +222,8 @@ namespace Teltazo.SolidsSharp.Brep
             var edgeList = new List<IwEdge>();
             for (var i = 0; i < curveList.Count; i++)
             {
-                // The cast assumes every curve is a B-spline; any other kind becomes null here.
-                var curCurve = curveList[i] as IwBSplineCurve;
+                // Curves of every kind are deformed, as the deformed curve evaluates any curve.
+                var curCurve = curveList[i];
                 var curNaturalInterval = curCurve.NaturalInterval;
                 var deformedCurve = new IwDeformedCurve(
                     3,
