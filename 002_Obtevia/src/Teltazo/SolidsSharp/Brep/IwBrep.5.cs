@@ -424,8 +424,8 @@ namespace Teltazo.SolidsSharp.Brep {
             var surfs = new List<IwSurface>(256);
             GetCurves(curves);
             for (int i = 0; i < curves.Count; ++i) {
-                // Every curve is cast to a B-spline, so a curve of any other type fails here.
-                var curve = (IwBSplineCurve)curves[i];
+                // Curves other than B-splines are converted to their spline form, as surfaces are below.
+                var curve = curves[i] as IwBSplineCurve ?? curves[i].GetNURBS(false);
                 IwAssert.NotNull(curve);
                 for (int j = 0; j < curve.NumberControlPoints; ++j) {
                     IwVector3d c = default;
