@@ -515,6 +515,7 @@ namespace Teltazo.SolidsSharp.Brep
                         pVertexUse.Dispose();
                         pEdgeUse.Dispose();
                     }
+                    bSurvivingEdgeIsWire = false;
                 }
 
                 double dDeletedTol = pEdgeToDeleteArg.Tolerance;
