@@ -720,11 +720,11 @@ namespace Teltazo.SolidsSharp.Brep
                 if (m_pEdge.m_pCurve == null)
                 {
                     IwFace pOwningFace = pSurface.OwningFace;
-                    // The owning face is cleared only during LiftCurve and then set to pFace, not
-                    // back to the earlier owner.
+                    // The owning face is cleared only during LiftCurve and then restored to the
+                    // earlier owner.
                     pSurface.OwningFace = null;
                     pSurface.LiftCurve(pOwningFace.UVDomain, m_pEdgeuse.UVTrimCurvePointer, pCurve.NaturalInterval, m_pEdge.Tolerance, out double dBubbleDistanceSquared, out IwCurve m_pLiftedCurve, true);
-                    pSurface.OwningFace = pFace;
+                    pSurface.OwningFace = pOwningFace;
 
                     IwAssert.NotNull(m_pLiftedCurve);
 
