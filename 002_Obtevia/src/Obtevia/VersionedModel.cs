@@ -181,7 +181,7 @@ namespace Obtevia {
             }
         }
 
-        async Task<bool> SendModificationVersion(ModificationVersion modificationVersion) {
+        async Task<bool> SendModificationVersion(ModificationVersion modificationVersion, bool confirmPrevious = true) {
             VersionHistorySnapshot? versionHistory;
             if (InLocalTestMode) {
                 // to prevent rate limiting when doing a lot of saving in a short time on Cosmos or failing when other people are preparing derived data at the same time in 'production'
@@ -189,7 +189,7 @@ namespace Obtevia {
             } else {
                 versionHistory = await DbInfo.Save(modificationVersion);
             }
-            if (versionHistory != null) {
+            if (confirmPrevious && versionHistory != null) {
                 // Not awaited because the method is async void; re-sends run in the background and
                 // their exceptions are not seen by Save.
                 ConfirmPreviousVersions(versionHistory, modificationVersion.Info.Id);
@@ -223,11 +223,7 @@ namespace Obtevia {
             // then save bad ones again. Sorted from old to new. This also immediatly adds them to the currently confirmed list in LocalDb.
             foreach (var id in notReadyYetIds) {
                 // Re-sends do not start another confirmation pass; the next save checks them again.
-                if (InLocalTestMode) {
-                    await (DbInfo as LocalDbInfo).SaveModificationOnly(_toBeConfirmed[id]);
-                } else {
-                    await DbInfo.Save(_toBeConfirmed[id]);
-                }
+                await SendModificationVersion(_toBeConfirmed[id], confirmPrevious: false);
             }
         }
 
