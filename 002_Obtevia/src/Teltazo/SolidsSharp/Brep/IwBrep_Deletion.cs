@@ -486,7 +486,7 @@ namespace Teltazo.SolidsSharp.Brep
 										{
 											IwAssert.Fails();
 										}
-										IwEdgeuse newPtr = loopEdgeUses[0];
+										IwEdgeuse newPtr = otherEdges[0];
 										pNewShell.Edgeuse = newPtr;
 									}
 									else if (thisEdges.Count == 0 && loopEdgeUses.Count == 0)
@@ -785,8 +785,7 @@ namespace Teltazo.SolidsSharp.Brep
 						basedOnEdge = edge2;
 					}
 
-					DeleteTopologicalVertex(pVertex, basedOnEdge, false);
-					rbVertexIsDeleted = true;
+					rbVertexIsDeleted = DeleteTopologicalVertex(pVertex, basedOnEdge, false);
 				}
 			}
 		}
