@@ -478,6 +478,7 @@ namespace Teltazo.SolidsSharp.Brep;
                     IwOrientationType type;
                     IwExtent2d uvExtent = new IwExtent2d();
                     curFace.ComputeLoopOrientation(rhsLoop, out type, out var duck);
+                    curFace.CalculateUVDomainFromTrimCurves(out uvExtent);
                     // Each face is matched to the surface piece whose domain contains this UV
                     // point.
                     IwVector2d uvCentroid = uvExtent.Mid;
@@ -784,6 +785,7 @@ namespace Teltazo.SolidsSharp.Brep;
                     if (surface is IwBSplineSurface pSpline)
                     {
                         IwBSplineSurface copy = new IwBSplineSurface(pSpline);
+                        copy.Transform(crRotateNMove, cpOptScale);
                         this.ReplaceSurface(face, copy, false, null, false, true, true);
                     }
                     else
@@ -836,8 +838,8 @@ namespace Teltazo.SolidsSharp.Brep;
                 //now the reverse
                 var edges2 = new List<IwEdge>();
                 firstBrep.GetLaminaEdges(edges2);
-                // toRemove is reused here without being cleared, so faces already deleted from the
-                // first brep are still in the list.
+                // FindCoincidentFacesFromEdges clears toRemove first, so faces already deleted from
+                // the first brep are not passed to the second brep.
                 bodyToCheck.FindCoincidentFacesFromEdges(edges2, toRemove);
                 bodyToCheck.EditingEnabled= true;
                 if (toRemove.Count > 0)
