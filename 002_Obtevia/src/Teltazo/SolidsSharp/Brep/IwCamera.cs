@@ -33,6 +33,7 @@ namespace Teltazo.SolidsSharp.Brep
             IsPerspectiveProjection = source.IsPerspectiveProjection;
             ViewAngleDeg = source.ViewAngleDeg;
             AspectRatio = source.AspectRatio;
+            ViewSize = source.ViewSize;
         }
 
         public IwAxis2Placement CameraPlacement { get; set; }
