@@ -2095,10 +2095,10 @@ namespace Teltazo.SolidsSharp.Brep
 	                else
 	                {
 		                eParam = pCWEdgeuse.Edge.Interval;
-		                var dParamSplit = eParam.Evaluate(0.01);
+		                var dParamSplit = eParam.Evaluate(0.99);
 
 		                if (pCWEdgeuse.Orientation == IwOrientationType.OppositeOrientation)
-			                dParamSplit = eParam.Evaluate(0.99);
+			                dParamSplit = eParam.Evaluate(0.01);
 
 		                try
 		                {
@@ -2800,7 +2800,7 @@ namespace Teltazo.SolidsSharp.Brep
             // Ends are read in pairs starting after the first entry: the end of one interval and
             // the start of the next. A pair of old loop and nothing, in either order, settles the
             // swap from which end loop is the outer one.
-            for (var i = 1; i < tmpLoops1.Count; i += 2)
+            for (var i = 1; i + 1 < tmpLoops1.Count; i += 2)
             {
                 var tmpLoop1 = tmpLoops1[i];
                 var tmpLoop2 = tmpLoops1[i + 1];
