@@ -362,7 +362,7 @@ namespace Teltazo.SolidsSharp.Brep
                 foreach(IwVertexuse vu in vertUses)
                 {
                     IwEdge otherEdge = vu.Edgeuse.Edge;
-                    if(rSet.Add(otherEdge))
+                    if(otherEdge.IsWire() && rSet.Add(otherEdge))
                     {
                         // Pushes the far end of each newly found edge; the walk stays inside the
                         // wire graph reachable from the root edge.
