@@ -316,7 +316,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
             // The curvature signs are flipped when the evaluated normal faces away from the
             // reference, so "above" and "below" are consistent with the caller's side.
-            if ((crReferenceNormal.Dot(aSurfaceEval[2, 2]) < 0.0))
+            if ((crReferenceNormal.Dot(sNrm) < 0.0))
             {
                 rdPrinK1 = -rdPrinK1;
                 rdPrinK2 = -rdPrinK2;
