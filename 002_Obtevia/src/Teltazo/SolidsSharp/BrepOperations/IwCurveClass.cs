@@ -1669,9 +1669,13 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 IwPointClassType pointClass4 = iwPointClass2.PointClass;
                 if ((pointClass3 == IwPointClassType.Edge || pointClass3 == IwPointClassType.Face || pointClass3 == IwPointClassType.Region || pointClass3 == IwPointClassType.Vertex) && (pointClass4 == IwPointClassType.Edge || pointClass4 == IwPointClassType.Face || pointClass4 == IwPointClassType.Region || pointClass4 == IwPointClassType.Vertex))
                 {
+                    list3.Clear();
+                    list5.Clear();
                     MergePointClass(j, list3, list5);
                     pOptNewEdges?.AddRange(list3);
                     pOptNewVertices?.AddRange(list5);
+                    list4.Clear();
+                    list6.Clear();
                     rOther.MergePointClass(j, list4, list6);
                     pOptNewEdgesOther?.AddRange(list4);
                     pOptNewVerticesOther?.AddRange(list6);
@@ -1781,7 +1785,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         IwAssert.Warning("Problem With Curve Classification Attempting Fix");
                     }
 
-                    SetPointClassMate(lIntervalIndex, iwCurveInterval.EndPointClass);
+                    SetPointClass(lIntervalIndex + 1, iwCurveInterval.EndPointClass);
                 }
                 else if (iwCurveInterval.MidPointClass.PointClass == IwPointClassType.Region)
                 {
@@ -2614,6 +2618,10 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 }
 
                 fails = true;
+                if (lPointClassIndex == 0)
+                {
+                    return default(IwPointClass);
+                }
             }
 
             return Intervals[lPointClassIndex - 1].EndPointClass;
@@ -2684,8 +2692,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         if (startPointClass.PointClass == IwPointClassType.Unknown &&
                             startPointClass2.PointClass == IwPointClassType.Unknown)
                         {
-                            midPointClass.PointClass = IwPointClassType.Unknown;
-                            midPointClass2.PointClass = IwPointClassType.Unknown;
+                            iwCurveInterval.MidPointClass.PointClass = IwPointClassType.Unknown;
+                            iwCurveInterval2.MidPointClass.PointClass = IwPointClassType.Unknown;
                         }
                     }
                     else
@@ -2754,8 +2762,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         if (endPointClass.PointClass == IwPointClassType.Unknown &&
                             endPointClass2.PointClass == IwPointClassType.Unknown)
                         {
-                            midPointClass3.PointClass = IwPointClassType.Unknown;
-                            midPointClass4.PointClass = IwPointClassType.Unknown;
+                            iwCurveInterval3.MidPointClass.PointClass = IwPointClassType.Unknown;
+                            iwCurveInterval4.MidPointClass.PointClass = IwPointClassType.Unknown;
                         }
                     }
                     else
@@ -3116,9 +3124,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
                                 1.7976931348623158E+307, out rbInsertionMade);
                         }
 
-                        if (interval.IsValueOnBoundary(iwSolution.m_vStart[1], dTol))
+                        if (interval.IsValueOnBoundary(iwSolution.m_vEnd[0], dTol))
                         {
-                            pCurveClass.InsertPointClass(iwCurveInterval.EndPointClass, iwSolution.m_vStart[1],
+                            pCurveClass.InsertPointClass(iwCurveInterval.EndPointClass, iwSolution.m_vEnd[0],
                                 1.7976931348623158E+307, out rbInsertionMade);
                         }
                     }
