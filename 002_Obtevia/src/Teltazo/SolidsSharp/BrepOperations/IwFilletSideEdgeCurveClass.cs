@@ -95,9 +95,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 		}
 
 		/// <summary>
-		/// Inserts each new node before the first leaf whose total value is lower; the insert
-		/// happens at index j, so a node that beats no entry lands just before the last leaf rather
-		/// than after it.
+		/// Inserts each new node before the first leaf whose total value is lower; a node that
+		/// beats no entry is placed after the last leaf.
 		/// </summary>
 		public void MaxToMinSort (List<IwDecisionNode> nodesToInsert, int maxHeight, int numNodesToCheck)
 		{
@@ -128,7 +127,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 	
 						if (dValue > dSortedValue || j == m_sortedLeafNodes.Count - 1)
 						{
-							m_sortedLeafNodes.Insert (j, node);
+							m_sortedLeafNodes.Insert (dValue > dSortedValue ? j : j + 1, node);
 							break;
 						}
 	
@@ -432,6 +431,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			m_vPlacement = rPlacement;
 			m_dPushPullDistanceInside = 0;
 			m_bOneSidedSweep = bOneSidedProjection;
+			m_bFlipDirection = bFlipDirection;
 			m_dLeftSideOffset = dLeftSideOffset;
 			m_dRightSideOffset = dRightSideOffset;
 			m_dLeftStepBackDistance = dLeftStepBackDistance;
