@@ -937,7 +937,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                     }
 
                     double num2 =
-                        1E-10 * Math.Abs(iwCurveInterval.Interval.Min) + Math.Abs(iwCurveInterval.Interval.Max);
+                        1E-10 * (Math.Abs(iwCurveInterval.Interval.Min) + Math.Abs(iwCurveInterval.Interval.Max));
                     if (iwCurveInterval.StartPointClass.PointClass == IwPointClassType.Unknown &&
                         dCurveParameter > iwCurveInterval.Interval.Min + num2)
                     {
@@ -1014,7 +1014,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
                     double num3 = 1E-10 * Math.Abs(dCurveParameter);
                     if (iwCurveInterval.EndPointClass.PointClass == IwPointClassType.Unknown &&
-                        dCurveParameter < iwCurveInterval.Interval.Min - num3)
+                        dCurveParameter < iwCurveInterval.Interval.Max - num3)
                     {
                         flag = true;
                     }

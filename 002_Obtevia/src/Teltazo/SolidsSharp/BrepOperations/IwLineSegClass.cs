@@ -776,9 +776,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         bForceInsertion = true;
                     }
                 }
-                // Because of operator precedence this adds the full absolute Max, not a scaled
-                // one, to the relative part; with Min 0.2 and Max 0.4 the bound is 0.4 plus 2e-11.
-                double dStartTolerance = 0.0000000001 * Math.Abs(csiInterval.m_vInterval.Min) + Math.Abs(csiInterval.m_vInterval.Max);
+                // The start tolerance is 1e-10 times the summed sizes of Min and Max; with Min 0.2
+                // and Max 0.4 the bound is 6e-11.
+                double dStartTolerance = 0.0000000001 * (Math.Abs(csiInterval.m_vInterval.Min) + Math.Abs(csiInterval.m_vInterval.Max));
                 if (csiInterval.m_vStart.PointClass == IwPolyPointClassType.Unknown && dParameter > csiInterval.m_vInterval.Min + dStartTolerance)
                 {
                     bForceInsertion = true;
@@ -827,7 +827,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 }
                 // The end tolerance is relative to the parameter, 1e-10 times its size.
                 double dEndTolerance = 0.0000000001 * Math.Abs(dParameter);
-                if (csiInterval.m_vEnd.PointClass == IwPolyPointClassType.Unknown && dParameter < csiInterval.m_vInterval.Min - dEndTolerance)
+                if (csiInterval.m_vEnd.PointClass == IwPolyPointClassType.Unknown && dParameter < csiInterval.m_vInterval.Max - dEndTolerance)
                 {
                     bForceInsertion = true;
                 }
