@@ -120,6 +120,24 @@ public class BrepBooleanAndReadWriteTests
     }
 
     [Fact]
+    public void VolumeDecomposeKeepsTheLaterPiecesWhenAVolumeLiesInsideAnEarlierOne()
+    {
+        // The small box lies inside the first one, so it is used up at the first piece; the
+        // far box, the second piece, must still come out.
+        var volumes = new List<IwBrep>
+        {
+            MakeBox(new IwVector3d(0, 0, 0), 10, 10, 10),
+            MakeBox(new IwVector3d(20, 0, 0), 2, 2, 2),
+            MakeBox(new IwVector3d(4, 4, 4), 2, 2, 2),
+        };
+        var pieces = new List<IwBrep>();
+        IwMerge.VolumeDecompose(volumes, pieces);
+
+        Assert.Equal(3, pieces.Count);
+        Assert.Equal(1008.0, pieces.Sum(p => AreaAndVolume(p).Volume), 5);
+    }
+
+    [Fact]
     public void ABoxOffsetOutwardsIsRoundedAtItsEdgesAndCorners()
     {
         IwOffsetExecutive.OffsetBrep(MakeBox(IwVector3d.Zero, 10, 10, 10), 1.0, false, false, 1e-4, out IwBrep result);

@@ -498,10 +498,10 @@ namespace Teltazo.SolidsSharp.BrepOperations
 						pMerge.ManifoldBoolean(IwBooleanOperationType.Intersection, out pNewBreps);
 					}
 					pNewBreps.GetFaces(vAllFaces);
-					// An empty intersection stops the search for the rest of the stock breps for
-					// this cutter.
+					// An empty intersection skips this stock brep, and the search goes on with the
+					// rest of the stock breps for this cutter.
 					if (vAllFaces.Count <= 0)
-						break;
+						continue;
 					BreakVolumes(pNewBreps, rResultsStockInside);
 				}
 			}
@@ -2623,6 +2623,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 							if (vAllFaces.Count == 0)
 							{
 								pOrigVolume = null;
+								vWorkingBreps.AddRange(vCurrentBreps.GetRange(iw + 1, vCurrentBreps.Count - iw - 1));
 								break;
 							}
 						}
