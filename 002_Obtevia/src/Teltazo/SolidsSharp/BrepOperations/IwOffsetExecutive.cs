@@ -339,7 +339,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 for (int j = 0; j < rEdgeuses.Count; j++)
                 {
                     IwEdgeuse pEdgeuse = rEdgeuses[j];
-                    m_vEUToEU.GetAllSeconds(rOffsetEdgeuses);
+                    m_vEUToEU.GetSeconds(pEdgeuse, rOffsetEdgeuses);
                     if (rOffsetEdgeuses.Count > 0)
                         rFeatureEUs.Add(pEdgeuse);
                 }
@@ -1291,11 +1291,11 @@ namespace Teltazo.SolidsSharp.BrepOperations
                         rNewShitFaces[j].CreateCurvesFromFace(IwOrientationType.SameOrientation,
                                                               rCurveCounts, rCurves2, null, rOrientations, rStitches);
                         IwFace pShitFaceAsWell;
-                        for (int i1 = 0; i1 < rCurves.Count; i1++)
+                        for (int i1 = 0; i1 < rCurves2.Count; i1++)
                         {
-                            rCurves[i1].ConvertTo2D();
+                            rCurves2[i1].ConvertTo2D();
                         }
-                        m_pOffsetBrep.MakeFaceWithCurves(m_pOffsetBrep.InfiniteRegion, rCurveCounts, null, rCurves,
+                        m_pOffsetBrep.MakeFaceWithCurves(m_pOffsetBrep.InfiniteRegion, rCurveCounts, null, rCurves2,
                                                          rOrientations, rStitches, pSurface,
                                                          pSurface.NaturalUVDomain,
                                                          pFU.Orientation, out pOutRegion, out pOutShell,
