@@ -214,8 +214,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
 		/// </summary>
 		public IwVector3d GetViewDirection(IwVector3d crPointToLookAt)
 		{
-		  // The point argument is ignored, and in perspective mode this returns the eye point
-		  // instead of a direction.
+		  // In perspective mode the direction runs from the eye point toward the given point.
+		  if (m_bPerspective)
+			  return crPointToLookAt - m_vViewDirectionOrEye;
 		  return m_vViewDirectionOrEye;
 		}
 
