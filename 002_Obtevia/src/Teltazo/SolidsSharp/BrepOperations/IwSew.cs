@@ -232,6 +232,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 List<double> adEdgeLengths = new List<double>();
                 List<int> axOrderedEdges = new List<int>();
 
+                pBrepToSew.GetLaminaEdges(aEdges);
                 int lNumOrigLaminaEdges = aEdges.Count;
 
                 for (int iOuterTryCount = 1; iOuterTryCount < lNumberSteps + 1; iOuterTryCount++)
