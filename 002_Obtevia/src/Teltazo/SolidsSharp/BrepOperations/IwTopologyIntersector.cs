@@ -662,8 +662,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
 		/// <summary>
 		/// The main pass. First shell vertices are related, then lamina and wire edges, then
 		/// overlapping face pairs are intersected and merged. The work is limited to the overlap of
-		/// the two brep boxes, each grown by its tolerance. Disjoint boxes return at once with
-		/// nothing related.
+		/// the two brep boxes, each grown by its tolerance. Disjoint boxes, or an empty brep (no
+		/// trees in its cache), return at once with nothing related.
 		/// </summary>
 		public void IntersectInsertRelate()
 		{
@@ -679,7 +679,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 			
 			IwExtent3d? iwExtent3d = bbox.Intersect(bbox2);
 
-			if (iwExtent3d == null)
+			if (iwExtent3d == null || cache.VertexTree == null || cache2.VertexTree == null)
 			{
 				return;
 			}
@@ -966,7 +966,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 					}
 				}
 			}
-			catch
+			finally
 			{
 				m_brep.EditingEnabled = editingEnabled;
 				m_otherBrep.EditingEnabled = editingEnabled2;
@@ -1566,6 +1566,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 						if (rbModified)
 						{
+							flag = false;
 							break;
 						}
 
@@ -1573,6 +1574,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
 						if (rbModified)
 						{
+							flag = false;
 							break;
 						}
 
@@ -1971,7 +1973,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 					my_move_edge_point_class_to_near_vertex(lPointClassIndex, rCurveClassBrep, crPoint, out flag4);
 				}
 
-				if (flag3 && pointClass.PointClass == IwPointClassType.Edge)
+				if (flag3 && iwPointClass.PointClass == IwPointClassType.Edge)
 				{
 					my_move_edge_point_class_to_near_vertex(lPointClassIndex, rCurveClassOther, crPoint, out flag5);
 				}
@@ -2870,7 +2872,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 				pBrepFace.CurveOnClassify(true, iwCurveClass3);
 				IwCurveClass iwCurveClass4 = new IwCurveClass(rpOrphanedBit, rpOrphanedBit.NaturalInterval, value, null, dMinCorrectDistance);
 				pOtherFace.CurveOnClassify(true, iwCurveClass4);
-				MergeCurveClasses(iwCurveClass3, iwCurveClass4, bMergeSingularities: false, out rbDeletedTopology);
+				MergeCurveClasses(iwCurveClass3, iwCurveClass4, bMergeSingularities: false, out bool rbDeletedOrphanTopology);
 				IwCurveClass iwCurveClass5 = new IwCurveClass(p3DCurve, p3DCurve.NaturalInterval, bboxOf3DCurve, pUVCurve1, dCurveTolerance);
 
 				if (pBrepEdge != null)
@@ -2894,6 +2896,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 				}
 
 				MergeCurveClasses(iwCurveClass5, iwCurveClass6, bMergeSingularities: false, out rbDeletedTopology);
+				rbDeletedTopology |= rbDeletedOrphanTopology;
 			}
 			else
 			{
