@@ -88,9 +88,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
             _brep = brepOnTessellation;
             _brep.EditingEnabled = true;
             _brep.MakeComposites = true;
-            // Only face data is cleared here, while _edgeToSplits keeps its entries, so running
-            // Phase1 again with a shared edge makes the Add below throw.
+            // Face data and edge splits from any earlier run are cleared here.
             _faceTessData.Clear();
+            _edgeToSplits.Clear();
             var kTol = _brep.Tolerance;
             
             var facesOnTessellation = _brep.GetFaces();
@@ -121,6 +121,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 }
             }
 
+            var anyFaceFailed = false;
             Parallel.ForEach(facesOnTessellation, parallelOpt, (IwFace face) =>
             {
                 // Trim curves are built before the grid because the edge splits later evaluate
@@ -133,11 +134,13 @@ namespace Teltazo.SolidsSharp.BrepOperations
                 }
                 catch (Exception e)
                 {
-                    // A failed grid is only logged, so that face gets no cache entry, and the
-                    // indexer in GetEdgeSplits can then throw for its edgeuses.
+                    // A failed grid is logged and flagged, so that face gets no cache entry, and
+                    // GetEdgeSplits skips its edgeuses.
                     QTelemetry.TrackException(QLogLevel.Warning, e, null);
+                    anyFaceFailed = true;
                 }
             });
+            someFacesFailedToTessellate = anyFaceFailed;
 
             // for each edge of the surface mesh we need to calculate split points such that in UV space 
             // the tessellation split points are also on the adjacent faces of the surface mesh
@@ -181,8 +184,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
 
             foreach (var edgeuse in edge.EnumerateEdgeuses())
             {
-                if (facesOnTessellation.Contains(edgeuse.Face))
-                    edgeusesOnTessellation.Add((edgeuse, _faceTessData[edgeuse.Face].Grid!));
+                if (facesOnTessellation.Contains(edgeuse.Face) &&
+                    _faceTessData.TryGetValue(edgeuse.Face, out var faceData) && faceData.Grid != null)
+                    edgeusesOnTessellation.Add((edgeuse, faceData.Grid));
             }
 
             List<double>? uLineSplits = null;
