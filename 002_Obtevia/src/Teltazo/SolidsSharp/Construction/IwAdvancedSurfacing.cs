@@ -272,8 +272,9 @@ private static void my_get_control_column(List<IwVector3d> rControlPts, int lNum
 		
 		List<IwVector3d> rTanArray2 = new List<IwVector3d>(lCount);
 		int lMaxIters = 0;
-		// At most 7 inner rows are processed. A surface with fewer rows than that, which stays
-		// parallel, would run lIndex out of range.
+		// At most 7 inner rows are processed, stopping before the far edge row of a surface with
+		// fewer rows than that.
+		int lNumRows2 = (eSurfColumnType2 == IwSrfParamType.UDirection) ? lNumV2 : lNumU2;
 		for (int n = 0; (n < 7); n += 1) {
 			rTanArray2.Clear();
 			my_get_control_column(rControlPts2, lNumU2, lNumV2, eSurfColumnType2, lIndex, rTanArray2, null, null);
@@ -283,7 +284,7 @@ private static void my_get_control_column(List<IwVector3d> rControlPts, int lNum
 			lMaxIters = (lMaxIters + 1);
 			my_set_control_column(rControlPts2, lNumU2, lNumV2, eSurfColumnType2, lIndex, rArray2);
 			lIndex = (lIndex + lDelta);
-			if ((!bParallel)) {
+			if ((!bParallel) || (lIndex <= 0) || (lIndex >= (lNumRows2 - 1))) {
 				break;
 			}
 		}
@@ -536,9 +537,8 @@ public static void MatchContinuityBetweenTwoSurfaces(IwBSplineSurface cpSurface,
 		if ((bMatch == false)) {
 			IwAssert.Fails();
 		}
-		// rVDistinctKnots carries the weights of the surface being fixed, and it stays null when
-		// cpSurface is not rational.
-		pSurfaceToFix.SetCanonical(lUDegree2, lVDegree2, rControlPts2, rUMultiplicities2, rVMultiplicities2, rUDistinctKnots2, rVDistinctKnots2, rCanonicalType2, rVDistinctKnots);
+		// The weights of the surface being fixed are written back whenever it is rational.
+		pSurfaceToFix.SetCanonical(lUDegree2, lVDegree2, rControlPts2, rUMultiplicities2, rVMultiplicities2, rUDistinctKnots2, rVDistinctKnots2, rCanonicalType2, (pSurfaceToFix.IsRational() ? rCtrlPtWeights2 : null));
 	}
 }
 }
