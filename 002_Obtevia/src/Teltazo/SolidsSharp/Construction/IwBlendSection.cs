@@ -149,8 +149,8 @@ namespace Teltazo.SolidsSharp.Construction
         /// <param name="bOwnsGeometry">Whether this section owns the geometry or not</param>
         public IwBlendSection(IwCurve pUVCurve, IwSurface pSurface, IwBSplineCurve pOpt3DCurve, IwSrfParamType eSurfParam, IwCrossBoundaryType eCrossBoundaryType, bool bOwnsGeometry = false)
         {
-            // The 3D curve is optional here and may be null; IsFilletSection and Draw call it
-            // without a null check and need one.
+            // The 3D curve is optional here and may be null; Draw calls it
+            // without a null check and needs one.
             m_p3DCurve = pOpt3DCurve;
             m_pUVCurve = pUVCurve;
             m_pSurface = pSurface;
@@ -364,6 +364,9 @@ namespace Teltazo.SolidsSharp.Construction
 
             // The 3D curve is tested first; when it is a fillet cross section the surface is not
             // looked at.
+            rbIsCurveCrossSection = false;
+            rlCrossSection = -1;
+            if (m_p3DCurve != null)
             m_p3DCurve.TestForFilletCrossSection(dTestTol,
                     out rbIsCurveCrossSection,
                     out rlCrossSection,
