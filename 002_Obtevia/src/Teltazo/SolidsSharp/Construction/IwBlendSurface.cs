@@ -639,7 +639,7 @@ namespace Teltazo.SolidsSharp.Construction
                     Knots1.Add(nat.Max);
                     pSec1.ApproximateCurve(IwApproxAlgorithmType.Hermite, Knots1, m_d3DTolerance / 4, out var Threshold, out var ApproxCurve, false);
                     pSection1Curve = ApproxCurve;
-                    nat = pSec1.NaturalInterval;
+                    nat = pSec2.NaturalInterval;
                     Knots1.Clear();
                     Knots1.Add(nat.Min);
                     Knots1.Add(nat.Max);
@@ -1969,10 +1969,10 @@ namespace Teltazo.SolidsSharp.Construction
 
                     // Old interpolation method
                     int lPointPos = 0;
-                    for (int lRow = 0; lRow <= lNumVSteps; lRow++)
+                    for (int lRow = 0; lRow < vVLocations1.Count; lRow++)
                     {
                         vCurTangents.Clear();
-                        for (int lCol = 0; lCol <= lNumUSteps; lCol++)
+                        for (int lCol = 0; lCol < vULocations3.Count; lCol++)
                             vCurTangents.Add(vNewPoints[lPointPos++]);
 
                         IwBSplineCurve.InterpolatePoints(vCurTangents,
@@ -2590,14 +2590,15 @@ namespace Teltazo.SolidsSharp.Construction
                         pSurface.EvaluatePoint(vUV, out IwVector3d vKnotPoint);
                         using (ObjectPool.CheckoutList<IwSolution>(16, out var pKnotSolutions, null))
                         {
-                            pOtherSurf.GlobalPointSolve(vOtherDomain, IwSolverOperationType.Minimize, vKnotPoint, dTolerance, null, IwSolutionRequestedType.Single, pSolutions);
+                            pOtherSurf.GlobalPointSolve(vOtherDomain, IwSolverOperationType.Minimize, vKnotPoint, dTolerance, null, IwSolutionRequestedType.Single, pKnotSolutions);
                             if (pKnotSolutions.Count == 0)
                                 break;
 
-                            if (solution.m_vStart.m_dSolutionValue > dTolerance)
+                            var knotSolution = pKnotSolutions[0];
+                            if (knotSolution.m_vStart.m_dSolutionValue > dTolerance)
                                 break;
 
-                            var vKnotOtherUV = new IwVector2d(solution.m_vStart[0], solution.m_vStart[1]);
+                            var vKnotOtherUV = new IwVector2d(knotSolution.m_vStart[0], knotSolution.m_vStart[1]);
                             pSurface.EvaluateNormal(vUV, true, true, out IwVector3d vNormal);
                             pOtherSurf.EvaluateNormal(vKnotOtherUV, true, true, out IwVector3d vOtherNormal);
                             if (!vNormal.IsParallelTo(vOtherNormal, 2.0))
