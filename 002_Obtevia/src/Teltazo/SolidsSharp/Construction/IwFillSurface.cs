@@ -158,14 +158,17 @@ namespace Teltazo.SolidsSharp.Construction
 						}
 
 						pUVCurve = vDrop[0];
-						vTempArray.RemoveAt(0);
+						vDrop.RemoveAt(0);
 					}
 				}
 
 				// The UV curve must be a B-spline. A boundary built without a tangent field leaves
 				// pUVCurve null here.
 				var p3DNURBSCurve = pUVCurve as IwBSplineCurve;
-				IwAssert.NotNull(p3DNURBSCurve);
+				if (pUVCurve != null)
+				{
+					IwAssert.NotNull(p3DNURBSCurve);
+				}
 
 				IwBlendSection pBlendSection = new IwBlendSection(p3DNURBSCurve,
 					 pTangentField,
