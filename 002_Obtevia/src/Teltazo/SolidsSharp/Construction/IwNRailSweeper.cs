@@ -59,6 +59,10 @@ namespace Teltazo.SolidsSharp.Construction
             }
 
             var sDerivSurfs = new List<IwSurface>();
+            if (crRailDerivSurfs != null)
+            {
+                sDerivSurfs.AddRange(crRailDerivSurfs);
+            }
             var sorterList = new List<double>();
             var sorterTypes = new List<int>();
             var sorterPoints = new List<int>();
@@ -79,7 +83,7 @@ namespace Teltazo.SolidsSharp.Construction
             var rBackwardBias = new List<double>();
             var rForwardBias = new List<double>();
 
-            var status = SyncNRailSweepCurves(crRailDerivSurfs,
+            var status = SyncNRailSweepCurves(sDerivSurfs,
                                    crRails,
                                    crProfiles,
                                    crBackwardBias,
@@ -463,6 +467,9 @@ namespace Teltazo.SolidsSharp.Construction
                 IwBSplineCurve.SyncronizeByPurpendiculars(tempResultRails, m_lSyncronizeDivisions, rResultRails);
             }
 
+            crRailDerivSurfs.Clear();
+            crRailDerivSurfs.AddRange(aRailDerivSurfs);
+
             return IwStatus.Success;
         }
 
@@ -681,7 +688,7 @@ namespace Teltazo.SolidsSharp.Construction
             for (int i = 0; i < aProfPieces.Count; i++)
             {
                 var pInPiece = (IwBSplineCurve)aProfPieces[i];
-                var eContType = aProfileBreakContinuities[i];  //gives continuity value
+                var eContType = i < aProfileBreakContinuities.Count ? aProfileBreakContinuities[i] : IwContinuityType.Failed;  //gives continuity value
                 IwContinuityType eNextContType = IwContinuityType.Failed; //given default continuity value
                 // The last piece has no following break, so its next continuity stays Failed.
                 if (i + 1 < aProfileBreakContinuities.Count) // and if the code is in the region
@@ -701,13 +708,14 @@ namespace Teltazo.SolidsSharp.Construction
                 else
                 {   //if one of two rails cover sweeping profile curve
                     
+                    int iRail = IsProfStartInertValProf ? i - 1 : i;
                     // check whether last index of the rail vector is correct with index SweepRail
-                    if ((i + 1) >= m_vSweepRails.Count)
+                    if ((iRail + 1) >= m_vSweepRails.Count)
                     {
                         IwAssert.Fails();  // last index of PieceProf is greater then last index of Ref and normal rail curve
                     }
 
-                    SweepProfileCurve(pInPiece, m_vSweepRails[i], m_vSweepRails[i + 1], cpProfile.m_vMaxIvl, cpProfile.m_vMinIvl, crParameters, bForwardDirection, orientedStrip);
+                    SweepProfileCurve(pInPiece, m_vSweepRails[iRail], m_vSweepRails[iRail + 1], cpProfile.m_vMaxIvl, cpProfile.m_vMinIvl, crParameters, bForwardDirection, orientedStrip);
                 }
 
                 // Every strip must have as many curves as the first, or the strips cannot be
