@@ -291,7 +291,7 @@ namespace Teltazo.SolidsSharp.Construction
                                 var checkout = Obtevia.ObjectPool.CheckoutList<IwSolution>(4, out List<IwSolution> arrSolutions, null);
                                 try
                                 {
-                                    pXYCurve.GlobalPropertyAnalysis(pXZCurve.NaturalInterval, IwCurvePropertyType.PlaneIntersection,
+                                    pXYCurve.GlobalPropertyAnalysis(pXYCurve.NaturalInterval, IwCurvePropertyType.PlaneIntersection,
                                         dPlaneDistance, oPlaneNormal, dApproximationTolerance, arrSolutions);
                                     // With no crossing found, the XZ curve's start point is used
                                     // for the radius instead.
