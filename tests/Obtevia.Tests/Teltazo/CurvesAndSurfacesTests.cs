@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Teltazo.SolidsSharp.Construction;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
 using Teltazo.SolidsSharp.Surface;
@@ -336,5 +337,24 @@ public class CurvesAndSurfacesTests
             length += Math.Abs(uv.EvaluatePoint(interval.Max).y - uv.EvaluatePoint(interval.Min).y);
         }
         Assert.Equal(360.0, length, 4);
+    }
+
+    [Fact]
+    public void RuledSurfaceBetweenQuadraticsWithDifferentControlPointCountsContainsBoth()
+    {
+        IwBSplineCurve.InterpolatePoints(new List<IwVector3d> { new(0, 0, 0), new(5, 2, 0), new(10, 0, 0) },
+            null, 2, null, null, false, IwCurveParameterizationType.ChordLength, out IwBSplineCurve lower);
+        IwBSplineCurve.InterpolatePoints(new List<IwVector3d> { new(0, 0, 5), new(3, 1, 5), new(7, -1, 5), new(10, 0, 5) },
+            null, 2, null, null, false, IwCurveParameterizationType.ChordLength, out IwBSplineCurve upper);
+
+        IwSurface ruled = IwRuledSurfaceCreator.CreateRuledSurface(lower, upper, IwSrfParamType.VDirection);
+
+        foreach (IwBSplineCurve curve in new[] { lower, upper })
+            for (int i = 0; i <= 10; i++)
+            {
+                curve.EvaluatePoint(curve.NaturalInterval.Evaluate(i / 10.0), out IwVector3d p);
+                Assert.True(ruled.DropPoint(p, out IwVector2d _, out double distance, null));
+                Assert.True(distance < 1e-6, $"point {i} is {distance} off the surface");
+            }
     }
 }

@@ -52,7 +52,9 @@ namespace Teltazo.SolidsSharp.Construction
                 c1.DampenKnotSpacing(2.0);
             if (c2.Degree == 3)
                 c2.DampenKnotSpacing(2.0);
-            if ((c1.Degree > 2) || (c2.Degree > 2))
+            if ((c1.Degree > 2) || (c2.Degree > 2) || (c1.Degree != c2.Degree)
+                || (c1.NurbsCurve.NumberControlPoints != c2.NurbsCurve.NumberControlPoints)
+                || !c1.NurbsCurve.KnotVector.SequenceEqual(c2.NurbsCurve.KnotVector))
             {
                 IwBSplineCurve.MakeCurvesCompatible(new List<IwBSplineCurve> { c1, c2 }, distTol);
             }
