@@ -70,8 +70,7 @@ namespace Teltazo.SolidsSharp.Construction
       {
         var keepPoint = true;
 
-        // The UV curves and position curves are tested against this projected point, not the 3D
-        // point.
+        // The UV curves are tested against this projected point, not the 3D point.
         ProjectionSurface.DropPoint(points[i], out var uv);
         var pointInUVSpace = new IwVector3d(uv);
 
@@ -124,9 +123,9 @@ namespace Teltazo.SolidsSharp.Construction
           foreach (var curve in positionCurves)
           {
 
-            // Position curves are solved against the UV-space point with the 3D tolerance
+            // Position curves are solved against the 3D point with the 3D tolerance
             // pointTolPassed.
-            curve.GlobalPointSolve(curve.NaturalInterval, IwSolverOperationType.Minimize, pointInUVSpace, this.CurveTolerance, pointTolPassed, minParams, IwSolutionRequestedType.Single, results);
+            curve.GlobalPointSolve(curve.NaturalInterval, IwSolverOperationType.Minimize, pointOn3D, this.CurveTolerance, pointTolPassed, minParams, IwSolutionRequestedType.Single, results);
 
             if (results.Count > 0)
             {
