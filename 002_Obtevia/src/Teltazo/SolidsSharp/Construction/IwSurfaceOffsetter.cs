@@ -244,7 +244,7 @@ namespace Teltazo.SolidsSharp.Construction
 
                 // Only iso-parametric sections may differ in degree and knots; lines and arcs are
                 // built as matching degree 3 curves.
-                if (lFilletCrossSection > 2)
+                if (lFilletCrossSection < 0 || lFilletCrossSection > 2)
                     IwBSplineCurve.MakeCurvesCompatible(aCrossSectCrvs, dApproximationTolerance);
 
                 IwBSplineSurface surfSkin;
@@ -369,9 +369,9 @@ namespace Teltazo.SolidsSharp.Construction
                     }
                 }
 
-                // Only a pass that adds no sections returns; otherwise the skin is released and
-                // rebuilt from the larger set of sections.
-                if (aRefinedRailLocations.Count == 0)
+                // A pass that adds no sections, or that reaches lSubdivisionLevel, returns; otherwise
+                // the skin is released and rebuilt from the larger set of sections.
+                if (aRefinedRailLocations.Count == 0 || lRecurseLevel > lSubdivisionLevel)
                 {
                     rOffsetSurfaces.Add(surfSkin);
                     return;
