@@ -270,6 +270,7 @@ namespace Teltazo.SolidsSharp.Construction
                     // The new row goes at iUIndex+1, so the former neighbour row is now at
                     // iUIndex+2.
                     rPointData.Insert(topOfPair.iUIndex + 1, newRang);
+                    ShiftQueuedSegments(iPStack, true, topOfPair.iUIndex + 1);
                     for (int j = 0; j < rPointData[0].Count; j++)
                     {
                         IwVector2d sUVJ = rPointData[topOfPair.iUIndex][j].m_vUV;
@@ -299,6 +300,7 @@ namespace Teltazo.SolidsSharp.Construction
                 // this block does not run as well.
                 if (!bSegmentOK && topOfPair.eParType == IwSrfParamType.VDirection)
                 {
+                    ShiftQueuedSegments(iPStack, false, topOfPair.iVIndex + 1);
                     for (int i = 0; i < rPointData.Count; i++)
                     {
                         IwVector2d sUVI = rPointData[i][topOfPair.iVIndex].m_vUV;
@@ -325,6 +327,26 @@ namespace Teltazo.SolidsSharp.Construction
                     iPStack.Push(new IwSegmentOnStack(topOfPair.iUIndex, topOfPair.iVIndex, IwSrfParamType.VDirection));
                 }
             }//end of while.
+        }
+
+        private static void ShiftQueuedSegments(Stack<IwSegmentOnStack> iPStack, bool bUIndex, int iFromIndex)
+        {
+            IwSegmentOnStack[] aSegments = iPStack.ToArray();
+            iPStack.Clear();
+            for (int k = aSegments.Length - 1; k >= 0; k--)
+            {
+                IwSegmentOnStack s = aSegments[k];
+                int iU = s.iUIndex, iV = s.iVIndex;
+                if (bUIndex && iU >= iFromIndex)
+                {
+                    iU++;
+                }
+                if (!bUIndex && iV >= iFromIndex)
+                {
+                    iV++;
+                }
+                iPStack.Push(new IwSegmentOnStack(iU, iV, s.eParType));
+            }
         }
 
         /*! Generiert \a IwSurfacePointData aus den Eingabedaten.
