@@ -86,7 +86,7 @@ namespace Teltazo.SolidsSharp.Construction
 				IwAssert.NotNull(startPoint);
 				m_dCurveTraceDirection = 1.0;
 				m_vStartPoints.RemoveLast();
-				if (TraceCurve(startPoint, curves3D) != 0)
+				if (TraceCurve(startPoint, curves3D) == 0)
 				{
 					// A trace that had to be reversed is turned back so the stored curve keeps its
 					// forward orientation.
@@ -374,6 +374,8 @@ namespace Teltazo.SolidsSharp.Construction
 						{
 							rdNewStepSize *= 2.0;
 							previousPoint = nextPoint;
+							nextPoint = new IwTracePnt();
+							nextPoint.m_ePointType = IwTracePointType.IW_TP_NORMAL;
 							ComputeStepSize(lastPoint, rdNewStepSize, out rdNewStepSize);
 							if (ComputeNextPoint(lastPoint, rdNewStepSize, nextPoint, out rbFoundGoodPoint, out deviationFound, out rdAngleFoundRad, out rbClipped, out rbBoundaryHit) != 0)
 							{
