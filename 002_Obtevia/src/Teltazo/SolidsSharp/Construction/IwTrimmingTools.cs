@@ -1147,8 +1147,8 @@ namespace Teltazo.SolidsSharp.Construction
 					ccSplitter.IntersectEdges(edges, surface, false);
 
 					// Unlike SplitAtSeams, end pieces are trimmed here for any splitter shape.
-					// Removing both of two pieces leaves an empty list, which the index below does
-					// not guard.
+					// Removing both of two pieces leaves an empty list, and such a splitter is
+					// skipped.
 					if (ccSplitter.Intervals.Count >= 2)
 					{
 						bool bRemoved = false;
@@ -1168,6 +1168,8 @@ namespace Teltazo.SolidsSharp.Construction
 							ccSplitter.Intervals.RemoveAt(ccSplitter.Intervals.Count - 1);
 							bRemoved = true;
 						}
+						if (ccSplitter.Intervals.Count == 0)
+							continue;
 
 						if (bRemoved)
 						{
