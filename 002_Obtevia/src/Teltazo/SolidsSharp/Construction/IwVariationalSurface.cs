@@ -1073,12 +1073,11 @@ public partial class IwVariationalSurface
 
 		double spanHalfLengthU = 0.5 * (spanUupknot - spanUlowknot);
 		double spanHalfLengthV = 0.5 * (spanVupknot - spanVlowknot);
-		// Index i is decoded as U = i / numU and V = i % numV. This matches the encoding i*numV +
-		// j only when numU == numV, which is the equal-knot-count rule kept by
-		// AddKnotsToSolvingSurface.
-		int rowU = i / m_numPointsU;
+		// Index i is decoded as U = i / numV and V = i % numV, which matches the encoding i*numV +
+		// j.
+		int rowU = i / m_numPointsV;
 		int rowV = i % m_numPointsV;
-		int columnU = j / m_numPointsU;
+		int columnU = j / m_numPointsV;
 		int columnV = j % m_numPointsV;
 
 		double retval = 0.0;
@@ -1159,8 +1158,8 @@ public partial class IwVariationalSurface
 	{
 		double retval = 0.0;
 
-		int rowU = i / m_numPointsU;
-		int columnU = j / m_numPointsU;
+		int rowU = i / m_numPointsV;
+		int columnU = j / m_numPointsV;
 		int rowV = i % m_numPointsV;
 		int columnV = j % m_numPointsV;
 
@@ -1256,7 +1255,7 @@ public partial class IwVariationalSurface
 	{
 		rightHandSide = new IwVector3d(0.0, 0.0, 0.0);
 
-		int rowU = row / m_numPointsU;
+		int rowU = row / m_numPointsV;
 		int rowV = row % m_numPointsV;
 
 		double curvePenaltyValue = m_curvePenaltyValue;
@@ -1290,7 +1289,7 @@ public partial class IwVariationalSurface
 				{
 					for (int jj = 0; jj < this.m_numPointsTotal; ++jj)
 					{
-						int rowU2 = jj / m_numPointsU;
+						int rowU2 = jj / m_numPointsV;
 						int columnV2 = jj % m_numPointsV;
 
 						if (!(rowU2 >= uStart  && rowU2 <= uEnd))
@@ -1427,9 +1426,9 @@ public partial class IwVariationalSurface
 		double blendV0Col,
 		bool doVectorField)
 	{
-		int rowU = row / m_numPointsU;
+		int rowU = row / m_numPointsV;
 		int rowV = row % m_numPointsV;
-		int columnU = column / m_numPointsU;
+		int columnU = column / m_numPointsV;
 		int columnV = column % m_numPointsV;
 
 		double curvePenaltyValue = m_curvePenaltyValue;
