@@ -77,9 +77,10 @@ namespace Teltazo.SolidsSharp.Construction
                     // Evaluate the point on this edge's curve at the parameter index into the solution
                     IwVector3d pPoint = new IwVector3d();
                     // Uses the parameter slot after all curves seen so far; with no earlier curve
-                    // this is m_vStart[0]. Only rNormal is set here, so rPnt keeps the last vertex
-                    // or face point, or stays zero.
+                    // this is m_vStart[0]. The evaluated point is returned as rPnt and also used
+                    // for the normal lookup.
                     pCurve.EvaluatePoint(sol.m_vStart[lNumCurves], out pPoint);
+                    rPnt = pPoint;
                     // Retrieve a list of faces attached to the edge 
                     List<IwFace> pvFaces = new List<IwFace>();
                     ((IwEdge)sol.m_apObjects[i]).GetFaces(pvFaces);
