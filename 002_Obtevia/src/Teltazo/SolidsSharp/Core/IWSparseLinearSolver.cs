@@ -156,6 +156,7 @@ namespace Teltazo.SolidsSharp.Core
         List<double> z2;
         List<double> Temp;
         List<double> DiagTerms;
+        bool bSolveFailed;
 
         public int MinIterations { get; set; }
 
@@ -224,7 +225,7 @@ namespace Teltazo.SolidsSharp.Core
             BiCGradSolve();
             result.Clear();
             result.AddRange(x);
-            return 0;
+            return bSolveFailed ? 1 : 0;
         }
 
         public int SolveThree(List<double> first, List<double> second, List<double> third, List<double> firstResult, List<double> secondResult, List<double> thirdResult, bool bCheckAccuracy = false)
@@ -290,6 +291,7 @@ namespace Teltazo.SolidsSharp.Core
 
         public IwSparseLinearSolver(int size)
         {
+            MaxIterations = 10000;
             Init(size);
         }
 
@@ -441,6 +443,7 @@ namespace Teltazo.SolidsSharp.Core
             int i;
             int n = M.Rows.Count;
             double lastNum2 = 1.23456789e+8;
+            bSolveFailed = false;
             // Jacobi preconditioning: z = r / diag(M). Missing or zero diagonal entries become 1,
             // so the division below never divides by zero and such rows are left unscaled.
             LoadDiagTerms();
@@ -454,6 +457,7 @@ namespace Teltazo.SolidsSharp.Core
             if (BDot == 0.0)
             {
                 IwAssert.Message("b is zero?");
+                bSolveFailed = true;
                 return;
             }
             //Transpose M.
@@ -497,6 +501,7 @@ namespace Teltazo.SolidsSharp.Core
                 if (num == 0.0)
                 {
                     IwAssert.Message("Row Zero; Algorithm fails.");
+                    bSolveFailed = true;
                     return;
                 }
                 if (bFirstPass)
@@ -525,6 +530,7 @@ namespace Teltazo.SolidsSharp.Core
                 if (denominator == 0.0)
                 {
                     IwAssert.Message("Denominator zero.");
+                    bSolveFailed = true;
                     return;
                 }
                 L0 = num / denominator;
@@ -561,6 +567,7 @@ namespace Teltazo.SolidsSharp.Core
             if (count > MaxIterations)
             {
                 IwAssert.Message("Convergence not reached; algorithm halted.");
+                bSolveFailed = true;
                 return;
             }
             IwAssert.Message("Convergence, iterations.");
