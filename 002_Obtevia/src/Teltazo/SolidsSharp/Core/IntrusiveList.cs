@@ -524,10 +524,13 @@ namespace Teltazo.SolidsSharp.Core
             }
 
             NodeType node = ListHead;
+            var listTail = ListTail;
+            var count = Count;
             var idx = 0;
+            bool isLast;
             do
             {
-                if (idx == Count)
+                if (idx == count)
                 {
                     throw new InvalidOperationException("Corrupted structure of the linked list.");
                 }
@@ -535,10 +538,11 @@ namespace Teltazo.SolidsSharp.Core
                 // The next node is read before the action so the action may remove the current
                 // node.
                 var next = node.NextListNode;
+                isLast = ReferenceEquals(node, listTail);
                 action(node);
                 node = next;
                 idx++;
-            } while (!ReferenceEquals(node, ListHead));
+            } while (!isLast);
         }
 
         public void RemoveIf(Predicate<NodeType> predicate)
