@@ -161,10 +161,13 @@ namespace Teltazo.SolidsSharp.Core
 				return;
 			if (to._attributes == null)
 				to._attributes = new List<IwAttribute>();
-			// With no predicate every attribute moves. With one, those failing it are still
-			// removed from this object by the Clear below and are dropped, not kept.
+			// With no predicate every attribute moves. With one, those failing it stay on this
+			// object.
 			if (predicate == null)
+			{
 				to._attributes.AddRange(_attributes);
+				_attributes.Clear();
+			}
 			else 
 			{
 				//if there are any attributes to move, capacity will be enough to hold all of them
@@ -172,13 +175,14 @@ namespace Teltazo.SolidsSharp.Core
 				// Reserving room for the worst case means at most one resize while adding.
 				if (to._attributes.Capacity < capacity)
 					to._attributes.Capacity = capacity;
-				foreach (var attr in _attributes)
+				_attributes.RemoveAll(attr =>
 				{
-					if (predicate(attr))
-						to._attributes.Add(attr);
-				}
+					if (!predicate(attr))
+						return false;
+					to._attributes.Add(attr);
+					return true;
+				});
 			}
-			_attributes.Clear();
 		}
 		public void MoveAttributes<Type>(IwAObject to, Predicate<Type> predicate = null) where Type : IwAttribute
 		{
