@@ -465,9 +465,9 @@ namespace Teltazo.SolidsSharp.Core
                 yAxis.Unitize();
             }
 
-            // Only a positive dot product triggers correction; afterwards Y is replaced by a
-            // component perpendicular to X, and X is kept as given.
-            if (xAxis.Dot(yAxis) > 0.0000000001)
+            // A dot product of either sign beyond the tolerance triggers correction; afterwards Y
+            // is replaced by a component perpendicular to X, and X is kept as given.
+            if (Math.Abs(xAxis.Dot(yAxis)) > 0.0000000001)
             {
                 QLog.LogWarning()?.Message("IwAxis2Placement::SetCanonical - Vectors Not Orthogonal");
                 IwVector3d tempOutX, tempOutY, tempOutZ;
@@ -558,6 +558,7 @@ namespace Teltazo.SolidsSharp.Core
 
             IwAxis2Placement result = new IwAxis2Placement(false);
             result.Scale = scale;
+            origin = origin.Multiply(scale);
             this = TransformAxis2Placement(result);
 
             // Translate back to the original position
