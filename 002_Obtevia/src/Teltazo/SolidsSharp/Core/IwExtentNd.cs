@@ -31,7 +31,7 @@ public static class IwExtentNd
             // long. Periodic entries are skipped, and rClampedVector is left unchanged at those
             // indices.
             double parameter = crVectorToClamp[i];
-            IwExtent1d extent = i < 10 ? extents[i] : extents[i - 10];
+            IwExtent1d extent = extents[i];
 
             //if periodic, don't clamp!
             if (cpPeriodicityVector == null || !cpPeriodicityVector[i])
