@@ -136,13 +136,13 @@ namespace Teltazo.SolidsSharp.Core
                             // its left or right neighbour. For example, with knots 0, 1, 5 and
                             // factor 2, the ratio 4/1 inserts 3. That gives 0, 1, 3, 5, where the
                             // ratios 2/1 and 2/2 no longer exceed 2.
-                            if (deltaj2 / deltaj1 > dMaximumDeltaFactor)
+                            if (!(deltaj1 < 1e-10) && deltaj2 / deltaj1 > dMaximumDeltaFactor)
                                 inserted = true;
                         }
                         if (j < rKnotVector.Count - 2)
                         {
                             double deltaj3 = rKnotVector[j + 2] - rKnotVector[j + 1];
-                            if (deltaj2 / deltaj3 > dMaximumDeltaFactor)
+                            if (!(deltaj3 < 1e-10) && deltaj2 / deltaj3 > dMaximumDeltaFactor)
                                 inserted = true;
                         }
 
@@ -679,7 +679,7 @@ namespace Teltazo.SolidsSharp.Core
             sphereCenterZ = PlanePointDistance(circleCenter, circleNormal, sphereCenter);
 
             // the planes don't cut close enough to the spheres center, hence no intersection.
-            if (OblaVio.MathUtilities.DoubleCompare.Greater(sphereCenterZ, sphereRadius, distTol))
+            if (OblaVio.MathUtilities.DoubleCompare.Greater(Math.Abs(sphereCenterZ), sphereRadius, distTol))
                 return;
 
             // note: sphere center and radius describe a circle now
