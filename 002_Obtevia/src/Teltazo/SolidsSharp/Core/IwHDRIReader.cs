@@ -51,14 +51,14 @@ namespace Teltazo.SolidsSharp.Core
                     return false;
             } while (numBytesRead != totalBytesToRead);
 
-            // The bytes are planar: all first components come first, then all second components,
-            // and so on. With 3 pixels, bytes 0 to 2 fill x and bytes 3 to 5 fill y.
+            // The bytes are interleaved: each pixel's four components are stored together.
+            // With 3 pixels, bytes 0 to 3 fill pixel 0 and bytes 4 to 7 fill pixel 1.
             for (int i = 0; i < numberOfPixels; i++)
             {
-                rgbe[i + startIndex].x = Convert.ToInt32(bytesRead[i]);
-                rgbe[i + startIndex].y = Convert.ToInt32(bytesRead[i + numberOfPixels]);
-                rgbe[i + startIndex].z = Convert.ToInt32(bytesRead[i + 2 * numberOfPixels]);
-                rgbe[i + startIndex].w = Convert.ToInt32(bytesRead[i + 3 * numberOfPixels]);
+                rgbe[i + startIndex].x = Convert.ToInt32(bytesRead[4 * i]);
+                rgbe[i + startIndex].y = Convert.ToInt32(bytesRead[4 * i + 1]);
+                rgbe[i + startIndex].z = Convert.ToInt32(bytesRead[4 * i + 2]);
+                rgbe[i + startIndex].w = Convert.ToInt32(bytesRead[4 * i + 3]);
             }
 
             return true;
@@ -234,7 +234,7 @@ namespace Teltazo.SolidsSharp.Core
                         data[0].w = rgbe[3];
                         if (!ReadPixels(binaryStream, widthOfScanline * numScanlines - 1, data, 1))
                             return ReturnStatus.Failure;
-                        return ReturnStatus.Success;
+                        break;
 
                     }
                     // Bytes 2 and 3 are the width, high byte first; 2, 128 gives 640.
