@@ -307,10 +307,11 @@ namespace Teltazo.SolidsSharp.Core
         /// <returns><c>true</c> if the point is on the boundary; otherwise, <c>false</c>.</returns>
         public bool IsPoint2dOnBoundary(in IwVector2d point, double tol = 1e-10)
         {
-            // Both coordinates must sit on a boundary value, so this is true only near the four
-            // corners, not anywhere along an edge.
-            return m_vUInterval.IsValueOnBoundary(point.x, tol) &&
-                   m_vVInterval.IsValueOnBoundary(point.y, tol);
+            // The point must lie in the domain with at least one coordinate on a boundary value,
+            // so any point along an edge counts, corners included.
+            return ContainsPoint2d(point, tol) &&
+                   (m_vUInterval.IsValueOnBoundary(point.x, tol) ||
+                    m_vVInterval.IsValueOnBoundary(point.y, tol));
         }
 
         /// <summary>
