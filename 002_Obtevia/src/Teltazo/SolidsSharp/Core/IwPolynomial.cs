@@ -289,6 +289,8 @@ namespace Teltazo.SolidsSharp.Core
                 // advancing, so 0 is appended only when no cubic root is exactly 0.
                 for (int i = 0; i < cubic_numSolutions && !zero_is_ok; zero_is_ok = solutions[i] == 0, ++i) ;
 
+                numSolutions = cubic_numSolutions;
+
                 if (!zero_is_ok)
                 {
                     numSolutions = cubic_numSolutions + 1;
