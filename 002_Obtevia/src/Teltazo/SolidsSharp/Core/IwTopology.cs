@@ -46,6 +46,7 @@ namespace Teltazo.SolidsSharp.Core
         private const int _numberOfBits = 8;
 
         private static ulong _globalEpoch = 0;
+        private static readonly object _epochLock = new object();
         /// <summary>
         /// A marker bit on an object counts only while the object's epoch is at least that bit's
         /// epoch.
@@ -298,7 +299,10 @@ namespace Teltazo.SolidsSharp.Core
             {
                 // Each reset takes a new global epoch, which is higher than every existing stamp,
                 // so all earlier marks for this bit are invalidated.
-                _bitEpochs[_bitIndex] = ++_globalEpoch;
+                lock (_epochLock)
+                {
+                    _bitEpochs[_bitIndex] = ++_globalEpoch;
+                }
             }
         }
 
