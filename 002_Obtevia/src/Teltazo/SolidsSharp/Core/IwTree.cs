@@ -50,10 +50,10 @@ namespace Teltazo.SolidsSharp.Core
         }
 
         /// <summary>
-        /// This removes every entry whose object equals pObject, including duplicates. It calls
-        /// Equals on the stored object, so a stored null object throws here.
+        /// This removes every entry whose object equals pObject, including duplicates. It compares
+        /// with the default equality comparer, so a stored null object is handled.
         /// </summary>
-        public void Remove(TYPE pObject) => _objectsInNode?.RemoveAll(boxedNode => boxedNode.m_pObject.Equals(pObject));
+        public void Remove(TYPE pObject) => _objectsInNode?.RemoveAll(boxedNode => EqualityComparer<TYPE>.Default.Equals(boxedNode.m_pObject, pObject));
 
         public void ClearList()
         {
@@ -211,6 +211,10 @@ namespace Teltazo.SolidsSharp.Core
             // Children are pushed only when m_pChild1 is set, because both children are set
             // together.
             rNodes.Clear();
+            if (TopNode == null)
+            {
+                return;
+            }
             using var stack = new QStack<IwTreeNode<TYPE>>(32);
             stack.Push(TopNode);
 
@@ -316,7 +320,7 @@ namespace Teltazo.SolidsSharp.Core
             // When the new extent does not fit the root, every stored object is collected and the
             // root is replaced by a box around them all. Each object is then re-added before the
             // new object is placed.
-            if (!crObjectExtent.IsContainedBy(in pNode.m_sBBox))
+            if (pNode == null || !crObjectExtent.IsContainedBy(in pNode.m_sBBox))
             {
                 List<TYPE> rObjects = new List<TYPE>();
                 List<IwExtent3d> rBoxes = new List<IwExtent3d>();
@@ -340,6 +344,7 @@ namespace Teltazo.SolidsSharp.Core
 
                 var topOfTreeNode = new IwTreeNode<TYPE>();
                 TopNode = topOfTreeNode;
+                startTraversalNode = null;
                 topOfTreeNode.m_eAuxDataType = IwAuxDataType.ObjectList;
                 topOfTreeNode.m_sBBox = bbox;
 
@@ -435,6 +440,7 @@ namespace Teltazo.SolidsSharp.Core
             // The objects are copied out before TopNode is replaced, because enumeration reads
             // from TopNode.
             var boxedNodes = EnumerateBoxedObjects().ToList();
+            startTraversalNode = null;
 
             var topOfTreeNode = new IwTreeNode<TYPE>();
             TopNode = topOfTreeNode;
