@@ -134,8 +134,7 @@ namespace Teltazo.SolidsSharp.Core
                     objects.Add(read);
             }
 
-            ProcessReferences();
-            return true;
+            return ProcessReferences();
 
         }
 
