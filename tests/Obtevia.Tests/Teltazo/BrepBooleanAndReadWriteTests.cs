@@ -528,4 +528,13 @@ public class BrepBooleanAndReadWriteTests
             Assert.Equal(AreaAndVolume(box).Volume, AreaAndVolume(copy).Volume, 9);
         }
     }
+
+    [Fact]
+    public void ABrepStringReadAsCurvesReportsThatItsObjectsAreNoCurves()
+    {
+        Assert.True(MakeBox(new IwVector3d(0, 0, 0), 1, 2, 3).WriteToString(out string text));
+
+        Assert.True(ReadWriteUtils.ReadFromString<IwBrep>(text, out _));
+        Assert.False(ReadWriteUtils.ReadFromString<IwCurve>(text, out _));
+    }
 }

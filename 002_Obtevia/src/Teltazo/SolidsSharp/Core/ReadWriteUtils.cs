@@ -197,7 +197,8 @@ namespace Teltazo.SolidsSharp.Core
             if (!ObjectsSerializator.ReadFromString(str, out var objs))
                 return false;
 
-            return objs.ConvertTo(out iwObjects);
+            iwObjects = objs;
+            return objs.ConvertTo(out List<T> _);
         }
 
         public static int CurrentVersion()
