@@ -357,4 +357,22 @@ public class CurvesAndSurfacesTests
                 Assert.True(distance < 1e-6, $"point {i} is {distance} off the surface");
             }
     }
+
+    [Fact]
+    public void ParabolaMeetsACircleWhereBothEquationsHold()
+    {
+        // The quartic's coefficients were stored highest degree first: no hit was found.
+        var parabola = new IwConic(IwConicType.Parabola, 1.0, 0.0);
+        var circle = new IwConic(IwConicType.Ellipse, 2.0, 2.0);
+        var hits = new List<IwSolution>();
+        parabola.IntersectConic(parabola.NaturalInterval, circle, circle.NaturalInterval, 1e-6, hits);
+
+        // y^2 = 4x and x^2 + y^2 = 4 meet at x = 2 sqrt(2) - 2, y = +/- 2 sqrt(x).
+        Assert.Equal(2, hits.Count);
+        foreach (IwSolution hit in hits)
+        {
+            parabola.EvaluatePoint(hit.m_vStart[0], out IwVector3d p);
+            Assert.True(Math.Abs(p.x - (2.0 * Math.Sqrt(2.0) - 2.0)) < 1e-9 && Math.Abs(p.y * p.y - 4.0 * p.x) < 1e-9);
+        }
+    }
 }

@@ -267,11 +267,11 @@ namespace Teltazo.SolidsSharp.Curve
                 else
                 if (m_eConicType == IwConicType.Parabola)
                 {
-                    aadPolyCoeff[0] = dCoeffA * dYSquared;
-                    aadPolyCoeff[1] = 2.0 * (dCoeffB * dYSquared);
+                    aadPolyCoeff[4] = dCoeffA * dYSquared;
+                    aadPolyCoeff[3] = 2.0 * (dCoeffB * dYSquared);
                     aadPolyCoeff[2] = 4.0 * dCoeffC * dYSquared + dCoeffD * dY;
-                    aadPolyCoeff[3] = 2.0 * dCoeffE * dY;
-                    aadPolyCoeff[4] = dCoeffF;
+                    aadPolyCoeff[1] = 2.0 * dCoeffE * dY;
+                    aadPolyCoeff[0] = dCoeffF;
                 }
                 else
                 if (m_eConicType == IwConicType.Line)
