@@ -81,9 +81,9 @@ namespace Teltazo.SolidsSharp.Curve
             IwAssert.NotZeroVector(crOffsetPlaneNormal);
             List<IwContinuityType> dpC2ContinuityInteriors = new();
             CalculateContinuities(out IwContinuityType eSmallestContinuity, dpC2ContinuityInteriors);
-            // An offset needs the curve to be more than curvature continuous everywhere. A lower
+            // An offset needs the curve to be at least curvature continuous everywhere. A lower
             // smallest continuity is rejected.
-            if (eSmallestContinuity <= IwContinuityType.PositionTangentCurvature)
+            if (eSmallestContinuity < IwContinuityType.PositionTangentCurvature)
                 IwAssert.Fails();
             IwAxis2Placement rArc = new IwAxis2Placement(false);
             // The arc test uses one hundredth of the approximation tolerance so the exact circle
@@ -377,12 +377,15 @@ namespace Teltazo.SolidsSharp.Curve
             var oldCrv = new IwNurbsCurve(tempCrv);
 
             int lReducedAmount = 0;
-            // Reduction repeats while the summed 20-step deviation from the original stays within
-            // tolerance. The last accepted copy is kept, because tempCrv already holds the failed
-            // step when the loop exits.
+            // Reduction repeats while each step lowers the degree and the summed 20-step deviation
+            // from the original stays within tolerance. The last accepted copy is kept, because
+            // tempCrv already holds the failed step when the loop exits.
             while (true)
             {
+                int lPrevDegree = tempCrv.Degree;
                 tempCrv.DegreeReduce(dTolerance);
+                if (tempCrv.Degree >= lPrevDegree)
+                    break;
                 double dError = ErrorBetNurbsCurves(oriCrv, tempCrv, 20);
 
                 if (dError > dTolerance)
