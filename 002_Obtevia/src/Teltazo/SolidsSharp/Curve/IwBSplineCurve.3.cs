@@ -813,11 +813,12 @@ namespace Teltazo.SolidsSharp.Curve
                 {
                     bOnBoundary = true;
                 }
+                return;
             }
 
 
-            // An inside parameter does not return early. It still reaches the else branch, and if
-            // its point lies within dDistanceTolerance of the point at Max, it is snapped to Max.
+            // An inside parameter returns above. An outside parameter above Max is snapped to Max
+            // if its point lies within dDistanceTolerance of the point at Max.
             if (dCurveParameter < rInterval.Min)
             {
                 IwVector3d pt1 = new IwVector3d();
