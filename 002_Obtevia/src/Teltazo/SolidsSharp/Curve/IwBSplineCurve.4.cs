@@ -299,8 +299,11 @@ namespace Teltazo.SolidsSharp.Curve
 									// knot stays. The list then copies the start into that slot,
 									// so the next comparison measures from the start.
 									iwBSplineCurve.RemoveOneKnot(list[i], list2[i], 1.7976931348623158E+307, out int num);
-									list[i] = list[i - 1];
-									list2[i] = list2[i - 1];
+									if (j == rCurvesToSyncronize.Count - 1)
+									{
+										list[i] = list[i - 1];
+										list2[i] = list2[i - 1];
+									}
 								}
 								catch
 								{
@@ -541,7 +544,6 @@ namespace Teltazo.SolidsSharp.Curve
 								IwAssert.Fails();
 							}
 						}
-						IwGeometryUtilities.BubbleSortDoubleArray(list);
 						IwBSplineCurve iwBSplineCurve3 = new IwBSplineCurve(iwBSplineCurve);
 						IwExtent1d iwExtent2 = iwBSplineCurve3.NaturalInterval;
 						if (bClampEnds && list.Count > 1)
@@ -565,6 +567,7 @@ namespace Teltazo.SolidsSharp.Curve
 								}
 							}
 						}
+						IwGeometryUtilities.BubbleSortDoubleArray(list);
 						if (!flag2)
 						{
 							if (!bClampEnds)
