@@ -375,4 +375,24 @@ public class CurvesAndSurfacesTests
             Assert.True(Math.Abs(p.x - (2.0 * Math.Sqrt(2.0) - 2.0)) < 1e-9 && Math.Abs(p.y * p.y - 4.0 * p.x) < 1e-9);
         }
     }
+
+    [Fact]
+    public void ReinterpolatedSplineStaysOnTheOriginal()
+    {
+        // The fit took the knot values instead of the sampled parameters: it threw.
+        List<IwVector3d> points = HelixPoints();
+        var parameters = new List<double>();
+        for (int i = 0; i < points.Count; i++)
+            parameters.Add(i / 8.0);
+        IwBSplineCurve.InterpolatePoints(points, parameters, 3, null, null, false, IwCurveParameterizationType.ChordLength, out IwBSplineCurve curve);
+
+        IwBSplineCurve.ReInterpolateCurve(curve, 1e-3, out IwBSplineCurve refit, new List<double>(), false);
+
+        for (int i = 0; i <= 100; i++)
+        {
+            curve.EvaluatePoint(i / 100.0, out IwVector3d p);
+            refit.EvaluatePoint(i / 100.0, out IwVector3d q);
+            Assert.True(p.DistanceBetween(q) < 1e-3, $"sample {i} is {p.DistanceBetween(q)} away");
+        }
+    }
 }

@@ -174,6 +174,7 @@ namespace Teltazo.SolidsSharp.Curve
                                 numStartDupePoints -= Multiplicities[i];
                                 Multiplicities.RemoveAt(i);
                                 Knots.RemoveAt(i);
+                                --i;
                             } else {
                                 Multiplicities[i] -= numStartDupePoints;
                                 break;
@@ -403,9 +404,9 @@ namespace Teltazo.SolidsSharp.Curve
                 totalDist += d;
             }
             for (var i = 1; i < num - 1; ++i) {
-                // Each interior parameter adds its chord share of the total length to the previous
-                // one. Points 0,1,3 on a line with interval [0,1] give 0, 0.333, 1.
-                var p = rParams[i - 1] + dist[i - 1] / totalDist;
+                // Each interior parameter adds its chord share of the interval length to the
+                // previous one. Points 0,1,3 on a line with interval [0,1] give 0, 0.333, 1.
+                var p = rParams[i - 1] + (dMax - dMin) * dist[i - 1] / totalDist;
                 rParams[i] = p;
             }
         }
@@ -600,16 +601,16 @@ namespace Teltazo.SolidsSharp.Curve
                 List<Double> knots = null;
                 var new_num = num + degree + 1;
 
-                var cvs = ArrayListUtils.CreateListWithSize(knotValues.Count, 0.0);
-                for (var i = 0; i < knotValues.Count; ++i)
-                    cvs[i] = knotValues[i];
+                var cvs = ArrayListUtils.CreateListWithSize(testKnotValues.Count, 0.0);
+                for (var i = 0; i < testKnotValues.Count; ++i)
+                    cvs[i] = testKnotValues[i];
 
                 IwNurbsCurve pNurbsCurve = null;
 
                 if (!optbInterpolateDerivatives) {
                     knots = ArrayListUtils.CreateListWithSize(new_num, 0.0);
                     IwNurbsCurve.CalculateKnotVector(cvs, degree, false, false, knots);
-                    IwNurbsCurve.GlobalCurveInterp(Pnts, degree, knotValues, knots, out pNurbsCurve);
+                    IwNurbsCurve.GlobalCurveInterp(Pnts, degree, cvs, knots, out pNurbsCurve);
                 } else {
                     var nC = derPnts.Length - 1;
                     var newnum = 2 * nC + 6;
