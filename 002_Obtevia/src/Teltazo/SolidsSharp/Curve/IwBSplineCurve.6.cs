@@ -101,7 +101,7 @@ namespace Teltazo.SolidsSharp.Curve
 				//knot multiplicities
 
 			return PooledCreateCanonical(
-				lDimension: 3,
+				lDimension: (byte)lDimensionOfResult,
 				lDegree: 1,
 				crControlPointsList,
 				eBSplineCurveForm: IwBSplineCurveForm.Unspecified,

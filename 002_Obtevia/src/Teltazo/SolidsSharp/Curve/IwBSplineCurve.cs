@@ -421,7 +421,7 @@ namespace Teltazo.SolidsSharp.Curve
             multiplicities.Add(2);
             multiplicities.Add(2);
             
-            CreateCanonical((byte)IwGeometricDimensionType._3d, 1, controlPoints, IwBSplineCurveForm.Unspecified,
+            CreateCanonical((byte)lDimensionOfResult, 1, controlPoints, IwBSplineCurveForm.Unspecified,
                 multiplicities, knots, IwKnotType.UnspecifiedKnots, null, null, out rpNewBSplineCurve);
         }
 
