@@ -19,7 +19,6 @@ namespace Teltazo.SolidsSharp.Curve
             out IwBSplineCurve rpJoinedNurb)
         {
             rpJoinedNurb = null;
-            IwAssert.Fails();
             
             // The original bspline curves get used as inputs at many different
             // levels. Joining them modifies their control points, which can
