@@ -31,8 +31,8 @@ namespace Teltazo.SolidsSharp.Curve
             IwAssert.IsTrue(lNumDefPoints > 1);
             double dMinParam = crParameters[0];
             double dMaxParam = crParameters[lNumDefPoints - 1];
-            // Parameters are scaled by 1/(last − first) but not shifted. For example, [2, 4, 6]
-            // becomes [0.5, 1, 1.5], not [0, 0.5, 1].
+            // Parameters are shifted by the first and scaled by 1/(last − first). For example,
+            // [2, 4, 6] becomes [0, 0.5, 1].
             double dMaxMinRatio = 1.0 / (dMaxParam - dMinParam);
             for (int lIndex = 0; lIndex < lNumDefPoints; lIndex++)
             {
@@ -42,13 +42,14 @@ namespace Teltazo.SolidsSharp.Curve
                 if (lIndex > 0 && Math.Abs(value - crRadii[lIndex - 1]) < 1.0e-10)
                     value = value + 1.0e-5 * value;
 
-                // The x and y coordinates both carry the radius. The tangents have zero x and an
-                // equal y share, 1/(n−1).
-                points.Add(new IwVector3d(value, value));
+                double parameter = (crParameters[lIndex] - dMinParam) * dMaxMinRatio;
+
+                // The x coordinate carries the radius and the y coordinate the parameter. The
+                // tangents have zero x and an equal y share, 1/(n−1).
+                points.Add(new IwVector3d(value, parameter));
                 double deriv = 1.0 / (lNumDefPoints - 1);
                 derivs.Add(new IwVector3d(0.0, deriv));
 
-                double parameter = crParameters[lIndex] * dMaxMinRatio;
                 parameters.Add(parameter);
             }
 
