@@ -243,7 +243,7 @@ namespace Teltazo.SolidsSharp.Curve
             nSegments = (int)(Math.Ceiling(sInterval.Length / dAngularTolerance));
 
             // Calculate the length of a chord to represent the segment with the largest sagitta
-            aMaxChordLength = dAngularTolerance * Radius;
+            aMaxChordLength = dAngularTolerance * (Math.PI / 180.0) * Radius;
 
             // Calculate the maximum sagetta
             aMaxChordHeight = Radius * (1.0 - Math.Cos(dAngularTolerance * (Math.PI / 180.0)));
@@ -275,8 +275,8 @@ namespace Teltazo.SolidsSharp.Curve
                 }
                 if (aOptMaxChordHeights != null)
                 {
-                    // The stored chord height is the square of the computed sagitta.
-                    aOptMaxChordHeights[i] = aMaxChordHeight * aMaxChordHeight;
+                    // The stored chord height is the computed sagitta.
+                    aOptMaxChordHeights[i] = aMaxChordHeight;
                 }
                 if (aOptMaxLengths != null)
                 {

@@ -399,7 +399,7 @@ namespace Teltazo.SolidsSharp.Curve
                 {
                     pSpan.m_aeConts1 = IwContinuityType.Discontinuous;
                 }
-                pSpan.m_dMaxChordHeightSquared = aMaxChordHeights[i];
+                pSpan.m_dMaxChordHeightSquared = aMaxChordHeights[i] * aMaxChordHeights[i];
                 pSpan.m_dMaxLength = aMaxLengths[i];
                 pSpan.m_dMaxTurningAngleDeg = aMaxTurningAngles[i];
 
