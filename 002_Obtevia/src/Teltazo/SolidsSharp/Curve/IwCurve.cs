@@ -401,12 +401,14 @@ public abstract partial class IwCurve : IwAObject
                     exParams.Add(mid);
                     exDs.Add(D1);
                 }
-                exPts.Add(pts[i]);
-                exParams.Add(param[i]);
-                exDs.Add(first[i]);
+                if (i < param.Count - 1)
+                {
+                    exPts.Add(pts[i]);
+                    exParams.Add(param[i]);
+                    exDs.Add(first[i]);
+                }
             }
-            // The loop above already appended the last sample, so this adds it a second time. The
-            // next fit therefore sees the end point twice.
+            // The loop above stops short of the last sample, so it is appended here once.
             exPts.Add(pts[pts.Count - 1]); exParams.Add(param[param.Count - 1]); exDs.Add(first[first.Count - 1]);
             pts.Clear(); pts.AddRange(exPts);
             param.Clear(); param.AddRange(exParams);
@@ -4115,9 +4117,8 @@ public abstract partial class IwCurve : IwAObject
     public void TessellateByPureBisection(IwExtent1d crInterval, double dChordHeightTolerance, double dAngleToleranceDeg,
         double dMaximum3DDistance, double dMinimumParamDistance, List<double> pParameters, List<IwVector3d> pPoints)
     {
-        // Both output lists have to be null when this runs. Output is written only to non-null
-        // lists, so nothing comes back from this method.
-        IwAssert.IsTrue(pParameters == null && pPoints == null);
+        // At least one output list has to be given. Output is written only to non-null lists.
+        IwAssert.IsTrue(pParameters != null || pPoints != null);
 
         if (pParameters != null)
         {
@@ -4132,6 +4133,7 @@ public abstract partial class IwCurve : IwAObject
         Span<IwVector3d> auxPointDeriv = stackalloc IwVector3d[2];
 
         var dMaxDist2 = dMaximum3DDistance * dMaximum3DDistance;
+        var dChordHeightTolerance2 = dChordHeightTolerance * dChordHeightTolerance;
 
         List<double> testParams = new List<double>(64);
         List<double> knots = new List<double>(64);
@@ -4214,10 +4216,9 @@ public abstract partial class IwCurve : IwAObject
                 bool didAtExtreme = false;
                 bool didAccel = false;
 
-                // This path passes the plain, not the squared, chord tolerance, unlike
-                // TessellateByBisection.
+                // This path passes the squared chord tolerance, like TessellateByBisection.
                 eStepOp = TestStep(u, pvB[0], pvB[1], noNormal, pvA[0], pvA[1], noNormal,
-                    dChordHeightTolerance, dAngleToleranceDeg, dMaxDist2, ref didAtExtreme, ref didAccel);
+                    dChordHeightTolerance2, dAngleToleranceDeg, dMaxDist2, ref didAtExtreme, ref didAccel);
 
                 if (eStepOp == IwTessStepTestResultType.AcceptStep || eStepOp == IwTessStepTestResultType.IncreaseStep)
                 {
@@ -4231,7 +4232,7 @@ public abstract partial class IwCurve : IwAObject
                         if (!(pvTest[1].LengthSquared() < 1e-20))
                         {
                             IwTessStepTestResultType eTestOp = TestStep(uTest - u1, pvB[0], pvB[1], noNormal, pvTest[0], pvTest[1], noNormal,
-                                dChordHeightTolerance, dAngleToleranceDeg, dMaxDist2, ref didAtExtreme, ref didAccel);
+                                dChordHeightTolerance2, dAngleToleranceDeg, dMaxDist2, ref didAtExtreme, ref didAccel);
 
                             if (eTestOp == IwTessStepTestResultType.CutStep)
                             {
@@ -4366,10 +4367,10 @@ public abstract partial class IwCurve : IwAObject
     /// <param name="lNumDeriv">Number of derivatives to draw.</param>
     public virtual void DrawAt(double dParameter, int lNumDeriv)
     {
-        // Capped at 4 because the stack buffer has four slots: the point and three derivatives.
+        // Capped at 4 because the stack buffer has five slots: the point and four derivatives.
         if (lNumDeriv > 4) lNumDeriv = 4;
 
-        Span<IwVector3d> aPVV = stackalloc IwVector3d[4];
+        Span<IwVector3d> aPVV = stackalloc IwVector3d[5];
 
         Evaluate(dParameter, lNumDeriv, true, aPVV);
 
