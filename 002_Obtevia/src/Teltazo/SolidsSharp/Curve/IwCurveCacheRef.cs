@@ -389,13 +389,13 @@ namespace Teltazo.SolidsSharp.Curve
                 pSpan.m_aeConts1 = IwContinuityType.MathContinuityInfinity;
 
                 // Only a span touching the natural start or end of the curve gets a discontinuous
-                // side; inner joins keep infinite continuity. Because of the else, a single span
-                // covering the whole range marks only its left side.
+                // side; inner joins keep infinite continuity. A single span covering the whole
+                // range marks both its sides.
                 if (sIntervals[i].Min == m_crCurve.NaturalInterval.Min)
                 {
                     pSpan.m_aeConts0 = IwContinuityType.Discontinuous;
                 }
-                else if (sIntervals[i].Max == m_crCurve.NaturalInterval.Max)
+                if (sIntervals[i].Max == m_crCurve.NaturalInterval.Max)
                 {
                     pSpan.m_aeConts1 = IwContinuityType.Discontinuous;
                 }
