@@ -395,4 +395,16 @@ public class CurvesAndSurfacesTests
             Assert.True(p.DistanceBetween(q) < 1e-3, $"sample {i} is {p.DistanceBetween(q)} away");
         }
     }
+
+    [Fact]
+    public void EllipseArcHasTheSameLengthOneTurnLower()
+    {
+        // Below zero the quadrant offset was skipped and the sign came out wrong: -0.79.
+        var ellipse = new IwEllipse(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 0.0, 360.0, 2.0, 1.0, 3);
+        ellipse.Length(new IwExtent1d(225.0, 260.0), 1e-8, out double length);
+        ellipse.Length(new IwExtent1d(-135.0, -100.0), 1e-8, out double lengthBelowZero);
+
+        Assert.True(length > 1.0);
+        Assert.Equal(length, lengthBelowZero, 9);
+    }
 }

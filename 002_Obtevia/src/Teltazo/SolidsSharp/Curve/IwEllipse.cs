@@ -730,6 +730,11 @@ namespace Teltazo.SolidsSharp.Curve
 
         private double GetArcLength(double angle, double desiredAccuracy = Tol.Epsilon)
         {
+            // The arc length is odd in the angle, so a negative angle gives the negated length of
+            // its mirror.
+            if (angle < 0.0)
+                return -GetArcLength(-angle, desiredAccuracy);
+
             // elliptic integral of the second kind
             double major = Math.Max(XRadius, YRadius);
             double minor = Math.Min(XRadius, YRadius);
