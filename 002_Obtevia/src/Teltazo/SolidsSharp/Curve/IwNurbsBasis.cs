@@ -722,7 +722,7 @@ namespace Teltazo.SolidsSharp.Curve
 
             // At the clamped ends the first or last function is exactly 1, which the half-open
             // test below would otherwise turn into 0.
-            if ((index == 0 && param == this.KnotVector[0]) || (index == (this.KnotVector.Count - this.m_degree - 1) && param == this.KnotVector[this.KnotVector.Count - 1]))
+            if ((index == 0 && param == this.KnotVector[0]) || (index == (this.KnotVector.Count - this.m_degree - 2) && param == this.KnotVector[this.KnotVector.Count - 1]))
             {
                 return 1;
             }
