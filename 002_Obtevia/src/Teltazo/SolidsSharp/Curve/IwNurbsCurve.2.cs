@@ -642,6 +642,10 @@ namespace Teltazo.SolidsSharp.Curve
                 int order = p + 1;
                 int kIndex = m_basis.FindSpan(knot);
                 int currTimes = m_basis.FindKnotMult(knot);
+                if (numTimes > currTimes)
+                {
+                    numTimes = currTimes;
+                }
                 // fOff has the same role as firstK in RemoveOneKnot. It marks where the control
                 // points left of the removed ones end.
                 int fOff = (2 * kIndex - currTimes - p) / 2;
@@ -1125,6 +1129,11 @@ namespace Teltazo.SolidsSharp.Curve
                         moreLoopsNeeded += counter;
                     }
                 }
+            }
+
+            if (distinctKnots.Count < 3)
+            {
+                return;
             }
 
             // The last span has no right neighbour, so it is compared against its left neighbour
