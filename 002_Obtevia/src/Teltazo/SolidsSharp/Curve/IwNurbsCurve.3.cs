@@ -84,7 +84,7 @@ namespace Teltazo.SolidsSharp.Curve
           IwVector3d pt;
           EvaluatePoint(paramArrayIn[i], out pt);
 
-          if (curvePointArray.Count > 1)
+          if (curvePointArray.Count > 0)
           {
             var d = pt.DistanceBetween(curvePointArray[curvePointArray.Count - 1]);
             pDistances.Add(d);
@@ -119,7 +119,7 @@ namespace Teltazo.SolidsSharp.Curve
 
           //The amount to add to the equally space parameter
           //Closer points yield a larger value added.
-          var t_c = deltaParam + factor * deltaParam;
+          var t_c = t_a + 0.5 * deltaParam - factor * deltaParam;
 
           //tNew is the param at curvePointArray[i]
           var tNew = (t_b + t_c) / 2.0;
@@ -127,10 +127,8 @@ namespace Teltazo.SolidsSharp.Curve
         }
         paramArray.Add(paramArrayIn[paramArrayIn.Count - 1]); //Parameter at last control point.
 
-        // paramArrayIn is replaced before the balance check, so the parameters passed out are the
-        // relaxed ones while the points passed out are those evaluated before this relaxation.
-        paramArrayIn.Clear();
-        paramArrayIn.AddRange(paramArray);
+        // paramArrayIn is replaced after the balance check, so the parameters passed out are the
+        // ones at which the passed out points were evaluated.
         if (isBalanced)
         {
           if(pOptPoints!=null)
@@ -139,6 +137,8 @@ namespace Teltazo.SolidsSharp.Curve
             pOptParams.AddRange(paramArrayIn);   //Pass out params
           return;
         }
+        paramArrayIn.Clear();
+        paramArrayIn.AddRange(paramArray);
       }
     }
 
@@ -869,15 +869,15 @@ namespace Teltazo.SolidsSharp.Curve
 
           for (int idx = 0; idx < nKnotsSizeSegment2; idx++)
           {
-            // Knots after the seam are shifted up by kMax so the combined vector keeps increasing
-            // across the wrap. newMax is shifted the same way below.
-            knots[curveDegree + nKnotsSizeSegment1 + idx] = KnotVector[curveDegree + 1 + idx]+kMax;
+            // Knots after the seam are shifted up by the period (kMax-kMin) so the combined vector
+            // keeps increasing across the wrap. newMax is shifted the same way below.
+            knots[curveDegree + nKnotsSizeSegment1 + idx] = KnotVector[curveDegree + 1 + idx]+(kMax-kMin);
           }
 
           //End 1, [curveMin ... curveMax] for degree copies of curveMax
           for (int idx = 0; idx < curveDegree; idx++)          
           {
-            knots[nKnotsTotalSize - 1 - idx] = newMax+kMax;
+            knots[nKnotsTotalSize - 1 - idx] = newMax+(kMax-kMin);
           }
         }
 
@@ -913,6 +913,9 @@ namespace Teltazo.SolidsSharp.Curve
         KnotVector.Clear();
         KnotVector.AddRange(knots);
 
+        // The curve can no longer be periodic
+        IsPeriodic = false;
+
         return IwStatus.Success;
       }
     }
@@ -927,8 +930,6 @@ namespace Teltazo.SolidsSharp.Curve
 
       using (CollectionPool<IwVector4d, List<IwVector4d>>.Checkout hControlPoints = ObjectPool.CheckoutList<IwVector4d>(NumberControlPoints, out var hold, null))
       {
-        MakeCopyOfHControlPoints(hold);
-
         // Insert the parameter to split the curve.  Note that multiple insertions at 
         // this location may not be required, so we don't try to make this happen.  Note
         // that multiple insertions never hurt, since as required, there is a 
@@ -938,6 +939,8 @@ namespace Teltazo.SolidsSharp.Curve
 
         // Positioning is the same either side of a knot.          
         InsertKnot(param, numInserts);
+
+        MakeCopyOfHControlPoints(hold);
 
         // We simply need to know where that knot is sitting now to know how to split
         // the curve.  We can have two coincdent pieces.
