@@ -151,7 +151,7 @@ namespace Teltazo.SolidsSharp.Curve
         /// </summary>
         void ExtractLastBezSeg(out IwVector4d[] cPts) // points are converted to hom
         {
-            double splitParam = KnotVector[NumberKnots - Degree - 1];
+            double splitParam = KnotVector[NumberKnots - Degree - 2];
             int oldKnotMult = FindKnotMult(splitParam);
             InsertKnot(splitParam, Degree - oldKnotMult);
             cPts = new IwVector4d[Degree + 1];
@@ -241,15 +241,10 @@ namespace Teltazo.SolidsSharp.Curve
                 {
                     //Inserting Segment at the Beginning
                     double wt = localWts[0];
-                    // Extra weights are only added when the end weight differs from 1. The result
-                    // keeps its weights only in that case, so a rational curve whose end weight is
-                    // 1 comes out with no weights.
-                    if (!IwMath.AreSame(1.0, wt))
-                    {
-                        localWts.InsertRange(0, Enumerable.Repeat(wt, offset));
-                        changed = true;
-
-                    }
+                    // The end weight is repeated for each added point, so the result keeps its
+                    // weights.
+                    localWts.InsertRange(0, Enumerable.Repeat(wt, offset));
+                    changed = true;
                 }
             }
             else // back
@@ -260,12 +255,9 @@ namespace Teltazo.SolidsSharp.Curve
                 if (rational)
                 {
                     double wt = localWts[localWts.Count - 1];
-                    if (!IwMath.AreSame(1.0, wt))
-                    {
-                        for (int i = 0; i < offset; ++i)
-                            localWts.Add(wt);
-                        changed = true;
-                    }
+                    for (int i = 0; i < offset; ++i)
+                        localWts.Add(wt);
+                    changed = true;
                 }
             }
 
@@ -307,7 +299,7 @@ namespace Teltazo.SolidsSharp.Curve
             List<double> localKnotVector = localParams;
             double startParam = localKnotVector[0];
             double endParam = localKnotVector[localKnotVector.Count - 1];
-            localKnotVector.InsertRange(0, Enumerable.Repeat(startParam, 3));
+            localKnotVector.InsertRange(0, Enumerable.Repeat(startParam, deg));
             for (int i = 0; i < deg; ++i)
                 localKnotVector.Add(endParam);
             List<double> localWeights = changed ? localWts.ToList() : new List<double>();
