@@ -137,11 +137,11 @@ namespace Teltazo.SolidsSharp.Curve
         internal static IwStatus UnClampCurveData(bool bOnLeft, int lDegree, List<Point3d> ctlPnts, List<double> knotVecs, List<double> Weights, List<double> optUnClampKnots = null)
         {
             var isRational = false;
-            // isRational is false on both branches, so the weighted UnClampCrv call below is never
-            // taken.
+            // isRational is set when weights are supplied, so the weighted UnClampCrv call below is
+            // taken for rational curves.
             if (Weights != null && Weights.Count > 0)
             {
-                isRational = false;
+                isRational = true;
             }
 
             var lastCtlPntIdx = ctlPnts.Count - 1;
