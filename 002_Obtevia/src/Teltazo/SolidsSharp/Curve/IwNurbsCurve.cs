@@ -912,7 +912,7 @@ namespace Teltazo.SolidsSharp.Curve
             // Only intervals between knots[degree] and knots[numKnots - degree - 1] are counted,
             // and zero-length ones are skipped. For example, 0,0,0,0,0.5,1,1,1,1 at degree 3 gives
             // 2 spans.
-            for (int i = degree; i < numKnots - degree; i++)
+            for (int i = degree; i < numKnots - degree - 1; i++)
             {
                 if (!Core.IwMath.AreSame(knots[i], knots[i + 1]))
                 {
