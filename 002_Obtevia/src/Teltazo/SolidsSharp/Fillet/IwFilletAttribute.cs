@@ -42,6 +42,12 @@ public class IwFilletAttribute : IwTaggedIntAttribute
         if (brep == null)
             return;
 
+        foreach (var existing in _ownerBreps)
+        {
+            if (existing.TryGetTarget(out var owner) && ReferenceEquals(owner, brep))
+                return;
+        }
+
         _ownerBreps.Add(new WeakReference<IwBrep>(brep));
     }
 
