@@ -58,6 +58,10 @@ namespace Teltazo.SolidsSharp.Fillet
             // the ring closes without a special case.
             IwEdgeuse pLastEU = m_pAllEUs[sz - 1];
             IwFilletSolver pLastFilletSolver = FilletExecutive.GetFilletSolverOfEdgeuse(pLastEU);
+            if (pLastFilletSolver == null)
+            {
+                pLastFilletSolver = FilletExecutive.GetFilletSolverOfEdgeuse(pLastEU.Mate);
+            }
             IwAssert.NotNull(pLastFilletSolver);
             IwFilletSolver pPrevFilletSolver = pLastFilletSolver;
 
