@@ -2065,12 +2065,12 @@ namespace Teltazo.SolidsSharp.Fillet
                 T1 = -T1;
             }
 
-            N.Unitize();
+            d0.Unitize();
             d1.Unitize();
             T0.Unitize();
             T1.Unitize();
 
-            double l1 = N.Dot(T1);
+            double l1 = d0.Dot(T1);
             double l2 = d1.Dot(T0);
 
             // Concave only when both cross products are strictly negative beyond 1e-10.
