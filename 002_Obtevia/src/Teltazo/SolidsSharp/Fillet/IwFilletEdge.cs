@@ -481,7 +481,7 @@ namespace Teltazo.SolidsSharp.Fillet
             IwAssert.NotNull(p3DCurve);
 
             var pRailEu = (IwFilletEdgeuse)pRailEdge.PrimaryEdgeuse;
-            var pRailMateEu = (IwFilletEdgeuse)pFlpEu.Mate;
+            var pRailMateEu = (IwFilletEdgeuse)pRailEu.Mate;
             var pRailEU_UVCur = pRailEu.UVTrimCurvePointer;
             var pRailMateEU_UVCur = pRailMateEu.UVTrimCurvePointer;
 
@@ -1531,7 +1531,7 @@ namespace Teltazo.SolidsSharp.Fillet
                 }
                 else
                 {
-                    if (System.Math.Abs(rUV.x - tSurfMax.x) < dToleranceToUse)
+                    if (System.Math.Abs(rUV.y - tSurfMax.y) < dToleranceToUse)
                     {
                         rUV.y = tSurfMax.y; // must keep to closed parameter value.
                         tUDervative = -tUDervative; // Reverse the derivative.
