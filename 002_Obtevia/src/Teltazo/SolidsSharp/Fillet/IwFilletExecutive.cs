@@ -1224,6 +1224,7 @@ public partial class IwFilletExecutive : IwMerge
                 {
                     FilletExecErr(IwFilletErrorType.ExecErrorSewingToOriginalBrep);
                     IwAssert.Fails();
+                    Tol = Tol * 2.0;
                 }
             }
 
