@@ -402,7 +402,7 @@ public partial class IwFilletGeom {
             pUVPrimeJ!.Trim(ref rSegmentJ.Interval);
             if(pUVMateJ != null) pUVMateJ.Trim(ref rSegmentJ.Interval);
             pRailCurveJ.Trim(ref rSegmentJ.Interval);
-            pRailEdgeJ.Interval = rInterval;
+            pRailEdgeJ.Interval = rSegmentJ.Interval;
 			    }
 			    else {      //for other rail,  should set the uv interval first.
 			      //set original face
