@@ -91,7 +91,7 @@ public partial class IwFilletExecutive
     /// dBlendScale); then the corners (blended for IW_BT_BLEND, bevelled otherwise) and the
     /// fillets are made.
     /// </summary>
-    public void EdgeLoopFilleting(List<IwEdge> rEdges, double dValue, int lSolverType, IwBoundaryTrimmingType eTrimType,
+    public IwStatus EdgeLoopFilleting(List<IwEdge> rEdges, double dValue, int lSolverType, IwBoundaryTrimmingType eTrimType,
         int lCrossSectionType, double dTolerance, double dBlendScale)
     {
         IwFilletSurfaceGenerator pFSG;
@@ -132,7 +132,7 @@ public partial class IwFilletExecutive
             LoadFilletSolver(pSolver);
         }
         CreateFilletCorners(eTrimType != IwBoundaryTrimmingType.IW_BT_BLEND, null);
-        DoFilleting(null);
+        return DoFilleting(null);
     }
 }
 }

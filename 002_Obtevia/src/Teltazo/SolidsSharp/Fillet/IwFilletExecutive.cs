@@ -698,7 +698,7 @@ public partial class IwFilletExecutive : IwMerge
     }
 
     // Calls the M.S. specific methods to do the filleting
-    public void CreateFilletBrep(IwFilletErrorInfo pOptFilletErrorInfo)
+    public IwStatus CreateFilletBrep(IwFilletErrorInfo pOptFilletErrorInfo)
     {
         IwAssert.NotNull(m_pTargetBrep);
         IwStatus status = IwStatus.Success;
@@ -966,6 +966,7 @@ public partial class IwFilletExecutive : IwMerge
         }
 
         m_pFilletBrep.SetTolerance(dOriginalTol, false);
+        return status;
     }
 
     public void CreateFilletCorners(bool bMakeBevelCorner, IwFilletErrorInfo pOptFilletErrorInfo)
@@ -995,12 +996,13 @@ public partial class IwFilletExecutive : IwMerge
     }
 
     // Calls the generic method to do the filleting and then the MS specific method
-    public void DoFilleting(IwFilletErrorInfo pOptFilletErrorInfo)
+    public IwStatus DoFilleting(IwFilletErrorInfo pOptFilletErrorInfo)
     {
         if (pOptFilletErrorInfo != null) pOptFilletErrorInfo.m_eStage = IwFilletStageType.None;
+        IwStatus status = IwStatus.Error;
         try
         {
-            CreateFilletBrep(pOptFilletErrorInfo);
+            status = CreateFilletBrep(pOptFilletErrorInfo);
         }
         catch
         {
@@ -1021,7 +1023,7 @@ public partial class IwFilletExecutive : IwMerge
         if (m_bDoPiecewiseMerge)
         {
             DoPiecewiseMerge();
-            return;
+            return status;
         }
 
         // The edge map must be filled before topology insertion, since insertion works from the
@@ -1059,7 +1061,7 @@ public partial class IwFilletExecutive : IwMerge
         if (m_bMergeFilletsOnly)
         {
             m_pTargetBrep.MergeBrep(m_pFilletBrep, IwMergeOperationType.CombineOnly, 0, false);
-            return;
+            return status;
         }
 
         if (m_bDoGlobalMerge)
@@ -1193,7 +1195,7 @@ public partial class IwFilletExecutive : IwMerge
             IwExtent3d? pBBoxW = m_pTargetBrep.CalculateBoundingBox();
             // With no bounding box there is nothing to size the sewing limit from, so the method
             // returns here, before the fillet edge attributes are resolved.
-            if (pBBoxW == null) return;
+            if (pBBoxW == null) return status;
             // The upper sewing limit scales with model size: 0.0008 of the largest bounding-box
             // diagonal component, so a 500-unit part stops at 0.4.
             double dMaxTol = 0.0008 * pBBoxW.Value.DiagonalVector.MaxDimension;
@@ -1278,11 +1280,12 @@ public partial class IwFilletExecutive : IwMerge
                 if (!pEdge.IsManifold() && !pEdge.IsLamina() && !pEdge.IsWire())
                 {
                     FilletExecErr(IwFilletErrorType.ExecEdgesWithMoreThanTwoFaces);
-                    return;
+                    return IwStatus.Error;
                 }
             }
         }
 
+        return status;
     }
 
     public void DoPiecewiseMerge()

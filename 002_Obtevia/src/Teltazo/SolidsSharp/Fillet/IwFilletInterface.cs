@@ -544,12 +544,13 @@ namespace Teltazo.SolidsSharp.Fillet
                     }
                 }
 
-                // Errors go to a local info object, so pOptFilletErrorInfo is never filled. The
-                // method returns Success even when filleting fails.
-                var pFilletErrorInfo = new IwFilletErrorInfo();
+                // Errors go to pOptFilletErrorInfo when given, else to a local info object. The
+                // method returns Error when filleting fails.
+                var pFilletErrorInfo = pOptFilletErrorInfo ?? new IwFilletErrorInfo();
                 pFilletExec.CreateFilletCorners(bBevelCorners, pFilletErrorInfo);
 
-                pFilletExec.DoFilleting(pFilletErrorInfo);
+                if (pFilletExec.DoFilleting(pFilletErrorInfo) != IwStatus.Success)
+                    return IwStatus.Error;
             }
 
             return IwStatus.Success;
@@ -722,7 +723,7 @@ namespace Teltazo.SolidsSharp.Fillet
 	        var lStartSet   = 0;
 	        var lNumSet     = rFilletSet.Count;
 
-	        var pLocalErrorInfo = new IwFilletErrorInfo();
+	        var pLocalErrorInfo = pOptFilletErrorInfo ?? new IwFilletErrorInfo();
 	        var pTargetBrep = default(IwBrep);
 
 	        // Each try starts from a fresh copy of this backup, so a failed pass never changes the
@@ -735,9 +736,9 @@ namespace Teltazo.SolidsSharp.Fillet
 	        {
 	            iAttempt++;
 	            pTargetBrep = new IwBrep(pBackupBrep);
-	            // Only the first try runs the fillet. From the second try on, the loop breaks
-	            // straight away with the fresh copy of the backup.
-	            if (iAttempt > 1 || RoundBrepEdges(
+	            // Each try runs the fillet on the fresh copy of the backup with the sets that are
+	            // left after problem sets were extracted.
+	            if (RoundBrepEdges(
 		                pTargetBrep, 
 		                false, 
 		                false, 
@@ -828,8 +829,7 @@ namespace Teltazo.SolidsSharp.Fillet
 
 		        if (bError)
 		        {
-			        // This only changes the local parameter, so the caller's error info object is
-			        // left as it was.
+			        // The caller's error info object, when given, is the one filled above.
 			        if (pOptFilletErrorInfo!=null)
 				        pOptFilletErrorInfo = pLocalErrorInfo;
 			        return IwStatus.Error;
@@ -874,9 +874,10 @@ namespace Teltazo.SolidsSharp.Fillet
             {
                 case FilletShapeType.ConstantRadius:
                 case FilletShapeType.ConstantDistance:
-                    pFilletExec.EdgeLoopFilleting(aEdgeSelectionList, dValue, (int)pTangentFilletSet.m_lSolverType,
+                    if (pFilletExec.EdgeLoopFilleting(aEdgeSelectionList, dValue, (int)pTangentFilletSet.m_lSolverType,
                         IwBoundaryTrimmingType.IW_BT_BLEND, (int)cross_section_type, dTol,
-                        dBlendScale);
+                        dBlendScale) != IwStatus.Success)
+                        return IwStatus.Error;
                     break;
                 case FilletShapeType.VariableRadius:
                     break;
