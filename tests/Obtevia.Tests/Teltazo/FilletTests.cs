@@ -6,6 +6,7 @@ using OblaVio.Filleting;
 using Teltazo.SolidsSharp.Brep;
 using Teltazo.SolidsSharp.Construction;
 using Teltazo.SolidsSharp.Core;
+using Teltazo.SolidsSharp.Fillet;
 
 namespace Obtevia.Tests.Teltazo;
 
@@ -75,6 +76,28 @@ public class FilletTests
         double corner = 0.75 * 0.75 * (1.0 - Math.PI / 4.0);
         Assert.Equal(30.0 - 4.0 * corner, volume, 1e-3);
         Assert.Equal(59.0 - 2.0 * 0.75 * 4.0 + 4.0 * Math.PI * 0.75 / 2.0 - 2.0 * corner, area, 1e-3);
+    }
+
+    [Fact]
+    public void AFilletSetWrittenToAFileIsReadBackAsItWas()
+    {
+        var set = new CFilletSet { m_bActive = true, m_lCrossSectionType = FilletCrossSectionType.Chamfer, m_dBlendScale = 1.25 };
+        set.m_vRadii.Add(2.5);
+        set.m_vTargets.Add(new CFilletTarget { m_lObjectType = FilletObjectType.Edge, m_lEdgeID = 3, m_vSelectionPoint = new IwVector3d(1.5, 2, 0.25) });
+        string file = System.IO.Path.GetTempFileName();
+
+        CFilletSet.WriteToFile(file, new List<CFilletSet> { set }, 0, 1, false, false, 0, false);
+        var read = new List<CFilletSet>();
+        CFilletSet.ReadFromFile(file, read, out _, out _, out _, out _, out _, out _);
+        System.IO.File.Delete(file);
+
+        Assert.True(read[0].m_bActive);
+        Assert.Equal(FilletCrossSectionType.Chamfer, read[0].m_lCrossSectionType);
+        Assert.Equal(1.25, read[0].m_dBlendScale);
+        Assert.Equal(2.5, read[0].m_vRadii[0]);
+        Assert.Equal(FilletObjectType.Edge, read[0].m_vTargets[0].m_lObjectType);
+        Assert.Equal(3, read[0].m_vTargets[0].m_lEdgeID);
+        Assert.Equal(1.5, read[0].m_vTargets[0].m_vSelectionPoint.x);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using Teltazo.SolidsSharp.Brep;
@@ -343,32 +344,31 @@ namespace Teltazo.SolidsSharp.Fillet
             {
                 var pCurrentFilletSet = rFilletSet[i];
 
-                // Flags are written by bool.ToString as True or False, not as 0 or 1.
-                pStreamWriter.WriteLine("\n\nFD#={0} Num Targets={1}, Active={2}, EvaluateFilletsNow={3}", i, pCurrentFilletSet.m_vTargets.Count, pCurrentFilletSet.m_bActive, pCurrentFilletSet.m_bEvaluateFilletsNow);
-                // Enums are written by name here, while the reader converts each value to an
-                // integer.
-                pStreamWriter.WriteLine("        CrossSectionType={0}, BlendScale={1}, SolverType={2}, LawBlendingType={3}", pCurrentFilletSet.m_lCrossSectionType,
-                        pCurrentFilletSet.m_dBlendScale, pCurrentFilletSet.m_lSolverType, pCurrentFilletSet.m_lLawBlendingType);
+                // Flags are written as 1 or 0.
+                pStreamWriter.WriteLine("\n\nFD#={0} Num Targets={1}, Active={2}, EvaluateFilletsNow={3}", i, pCurrentFilletSet.m_vTargets.Count, pCurrentFilletSet.m_bActive ? 1 : 0, pCurrentFilletSet.m_bEvaluateFilletsNow ? 1 : 0);
+                // Enums are written as integers, matching the reader.
+                pStreamWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "        CrossSectionType={0}, BlendScale={1}, SolverType={2}, LawBlendingType={3}", (int)pCurrentFilletSet.m_lCrossSectionType,
+                        pCurrentFilletSet.m_dBlendScale, (int)pCurrentFilletSet.m_lSolverType, (int)pCurrentFilletSet.m_lLawBlendingType));
                 pStreamWriter.WriteLine("        Num Radii={0}  Num Parameters={1}", pCurrentFilletSet.m_vRadii.Count, pCurrentFilletSet.m_vParameters.Count);
 
                 for (int j = 0; j < pCurrentFilletSet.m_vRadii.Count; j++)
                 {
-                    pStreamWriter.WriteLine("        R={0}", pCurrentFilletSet.m_vRadii[j]);
+                    pStreamWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "        R={0}", pCurrentFilletSet.m_vRadii[j]));
                 }
 
                 for (int j = 0; j < pCurrentFilletSet.m_vParameters.Count; j++)
                 {
-                    pStreamWriter.WriteLine("        P={0}", pCurrentFilletSet.m_vParameters[j]);
+                    pStreamWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "        P={0}", pCurrentFilletSet.m_vParameters[j]));
                 }
 
                 for (int j = 0; j < pCurrentFilletSet.m_vTargets.Count; j++)
                 {
                     var pTarget = pCurrentFilletSet.m_vTargets[j];
                     // Edge orientation and the selected-edge flag are not written.
-                    pStreamWriter.WriteLine("       {0}) ObjectType={1}, EdgeIndex={2}, VertexIndex={3}", j, pTarget.m_lObjectType,
+                    pStreamWriter.WriteLine("       {0}) ObjectType={1}, EdgeIndex={2}, VertexIndex={3}", j, (int)pTarget.m_lObjectType,
                             pTarget.m_lEdgeID, pTarget.m_lVertexID);
-                    pStreamWriter.WriteLine("            SelectionPoint={0},{1},{2}, StartLaw={3}, EndLaw={4}", pTarget.m_vSelectionPoint.x, pTarget.m_vSelectionPoint.y,
-                            pTarget.m_vSelectionPoint.z, pTarget.m_dStartLaw, pTarget.m_dEndLaw);
+                    pStreamWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "            SelectionPoint={0},{1},{2}, StartLaw={3}, EndLaw={4}", pTarget.m_vSelectionPoint.x, pTarget.m_vSelectionPoint.y,
+                            pTarget.m_vSelectionPoint.z, pTarget.m_dStartLaw, pTarget.m_dEndLaw));
                 }
             }
 
@@ -462,7 +462,7 @@ namespace Teltazo.SolidsSharp.Fillet
                 point = Convert.ToInt32(ReadNextValue(pStreamReader, false));
                 pCurrentFilletSet.m_bEvaluateFilletsNow = point == 1;
                 pCurrentFilletSet.m_lCrossSectionType = (FilletCrossSectionType)Convert.ToInt32(ReadNextValue(pStreamReader, false));
-                pCurrentFilletSet.m_dBlendScale = Convert.ToDouble(ReadNextValue(pStreamReader, false));
+                pCurrentFilletSet.m_dBlendScale = Convert.ToDouble(ReadNextValue(pStreamReader, false), CultureInfo.InvariantCulture);
                 pCurrentFilletSet.m_lSolverType = (FilletShapeType)Convert.ToInt32(ReadNextValue(pStreamReader, false));
                 pCurrentFilletSet.m_lLawBlendingType = (FilletLawBlending)Convert.ToInt32(ReadNextValue(pStreamReader, false));
 
@@ -470,13 +470,13 @@ namespace Teltazo.SolidsSharp.Fillet
                 var numParams = Convert.ToInt32(ReadNextValue(pStreamReader, false));
                 for (var j = 0; j < numRadii; j++)
                 {
-                    var dValue = Convert.ToDouble(ReadNextValue(pStreamReader, false));
+                    var dValue = Convert.ToDouble(ReadNextValue(pStreamReader, false), CultureInfo.InvariantCulture);
                     pCurrentFilletSet.m_vRadii.Add(dValue);
                 }
 
                 for (var j = 0; j < numParams; j++)
                 {
-                    var dValue = Convert.ToDouble(ReadNextValue(pStreamReader, false));
+                    var dValue = Convert.ToDouble(ReadNextValue(pStreamReader, false), CultureInfo.InvariantCulture);
                     pCurrentFilletSet.m_vParameters.Add(dValue);
                 }
 
@@ -489,12 +489,12 @@ namespace Teltazo.SolidsSharp.Fillet
 
                     // The y and z coordinates follow x after a comma with no '=', so they are read
                     // immediately.
-                    pTarget.m_vSelectionPoint.x = Convert.ToDouble(ReadNextValue(pStreamReader, false));
-                    pTarget.m_vSelectionPoint.y = Convert.ToDouble(ReadNextValue(pStreamReader, true));
-                    pTarget.m_vSelectionPoint.z = Convert.ToDouble(ReadNextValue(pStreamReader, true));
+                    pTarget.m_vSelectionPoint.x = Convert.ToDouble(ReadNextValue(pStreamReader, false), CultureInfo.InvariantCulture);
+                    pTarget.m_vSelectionPoint.y = Convert.ToDouble(ReadNextValue(pStreamReader, true), CultureInfo.InvariantCulture);
+                    pTarget.m_vSelectionPoint.z = Convert.ToDouble(ReadNextValue(pStreamReader, true), CultureInfo.InvariantCulture);
 
-                    pTarget.m_dStartLaw = Convert.ToDouble(ReadNextValue(pStreamReader, false));
-                    pTarget.m_dEndLaw = Convert.ToDouble(ReadNextValue(pStreamReader, false));
+                    pTarget.m_dStartLaw = Convert.ToDouble(ReadNextValue(pStreamReader, false), CultureInfo.InvariantCulture);
+                    pTarget.m_dEndLaw = Convert.ToDouble(ReadNextValue(pStreamReader, false), CultureInfo.InvariantCulture);
                     pCurrentFilletSet.m_vTargets.Add(pTarget);
                 }
             }
