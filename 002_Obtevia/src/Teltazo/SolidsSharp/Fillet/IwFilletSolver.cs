@@ -750,7 +750,7 @@ namespace Teltazo.SolidsSharp.Fillet
                         if (rlCurveIndices[ri] == rlNIntervals[ri] - 1)
                             {
                             EdgesOfInterest[ri] = pRailEdge;
-                            bLastIteration = (rlCurveIndices[1] == rlNIntervals[1] - 1);
+                            bLastIteration = (rlCurveIndices[1 - ri] == rlNIntervals[1 - ri] - 1);
                             }
                         }
                     else if (rpCCs[ri].Intervals[rlCurveIndices[ri]].MidPointClass.PointClass == default(IwPointClassType))
@@ -1720,10 +1720,10 @@ namespace Teltazo.SolidsSharp.Fillet
                 IwPointClass pPC1 = default, pPC2 = default, pPC3 = default, pPC4 = default;
                 IwExtent1d ivl1 = crIvls1[gIndex];
                 IwExtent1d ivl2 = crIvls2[gIndex];
-                IwFilletVertex pVertex1 = pFilletGeom.GetRailVertex(0, 0);
-                IwFilletVertex pVertex2 = pFilletGeom.GetRailVertex(0, 1);
-                IwFilletVertex pVertex3 = pFilletGeom.GetRailVertex(1, 0);
-                IwFilletVertex pVertex4 = pFilletGeom.GetRailVertex(1, 1);
+                IwFilletVertex pVertex1 = pNewFilletGeom.GetRailVertex(0, 0);
+                IwFilletVertex pVertex2 = pNewFilletGeom.GetRailVertex(0, 1);
+                IwFilletVertex pVertex3 = pNewFilletGeom.GetRailVertex(1, 0);
+                IwFilletVertex pVertex4 = pNewFilletGeom.GetRailVertex(1, 1);
 
                 // Inner split ends are marked unprocessed so they are solved again.
                 if (gIndex > 0)
