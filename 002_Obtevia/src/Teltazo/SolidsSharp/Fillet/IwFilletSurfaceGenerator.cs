@@ -110,11 +110,11 @@ namespace Teltazo.SolidsSharp.Fillet
         private bool m_bComplement;
 
         /// <summary>
-        /// bApproximateArcs is not stored; m_bApproximateArcs is always false after construction.
+        /// bApproximateArcs is stored in m_bApproximateArcs.
         /// </summary>
         public IwCircularCrossSectionFSG(bool bApproximateArcs, double dTolPercentRadius, bool bMirror, bool bComplement) : base()
         {
-            m_bApproximateArcs = false;
+            m_bApproximateArcs = bApproximateArcs;
             m_dTolPercentRadius = dTolPercentRadius;
             m_bMirror = bMirror;
             m_bComplement = bComplement;
