@@ -1249,7 +1249,7 @@ public partial class IwFilletVertex : IwVertex
         // the minimum end was taken, and it orients the UV curves for the mates.
         bool bRev = true;
 
-        if (pSrfA.DistanceBetween(V1) > pSrfA.DistanceBetween(V2))
+        if (pSrfA.DistanceBetween(V1) < pSrfA.DistanceBetween(V2))
         {
             pMyV = V2;
             bRev = false;
