@@ -53,9 +53,9 @@ namespace Teltazo.SolidsSharp.Fillet
             m_OtherDomain = sUVDomains[1 - lSurfIndex];
             m_dTargetDistance = iwConstantDistanceFS.Distance;
             m_dApproximationTol = iwConstantDistanceFS.ApproximationTol;
-            // The first intersection guess along the iso curve starts from the x of this surface's
-            // UV, whichever parameter is held fixed.
-            m_dGuessT = sUV[lSurfIndex].x;
+            // The first intersection guess along the iso curve starts from the free parameter of
+            // this surface's UV, the one not held fixed.
+            m_dGuessT = (eSurfParam == IwSrfParamType.UDirection) ? sUV[lSurfIndex].y : sUV[lSurfIndex].x;
         }
 
         /// <summary>
