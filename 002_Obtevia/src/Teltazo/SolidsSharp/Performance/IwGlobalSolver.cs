@@ -98,7 +98,8 @@ namespace Teltazo.SolidsSharp.Performance
 			if (m_dBestAnswerSoFarSq == 1.7976931348623158e+307)
 			{
 				if (eSolverOperation == IwSolverOperationType.Maximize
-					|| eSolverOperation == IwSolverOperationType.DirectedMaximize)
+					|| eSolverOperation == IwSolverOperationType.DirectedMaximize
+					|| eSolverOperation == IwSolverOperationType.ProjectedMaximize)
 				{
 					m_dBestAnswerSoFarSq = 0.0;
 				}

@@ -165,10 +165,11 @@ namespace Teltazo.SolidsSharp.Performance
 			m_dBestAnswerSoFarSq = dBestAnswerSoFarSq;
 			m_cpOptVectors = cpOptVectors; // hey, you passed me an array of vectors; I'm not going to count them
 			// A caller passing this sentinel as "no best yet" would make every maximize candidate
-			// fail the greater-than test, so the start is reset to zero for Maximize and
-			// DirectedMaximize; ProjectedMaximize keeps the sentinel as passed.
+			// fail the greater-than test, so the start is reset to zero for Maximize,
+			// DirectedMaximize and ProjectedMaximize.
 			if ((m_dBestAnswerSoFarSq == 1.7976931348623158e+307) && 
-				((eSolverOperation == IwSolverOperationType.Maximize) || (eSolverOperation == IwSolverOperationType.DirectedMaximize)))
+				((eSolverOperation == IwSolverOperationType.Maximize) || (eSolverOperation == IwSolverOperationType.DirectedMaximize) ||
+				(eSolverOperation == IwSolverOperationType.ProjectedMaximize)))
 			{
 				m_dBestAnswerSoFarSq = 0;
 			}
