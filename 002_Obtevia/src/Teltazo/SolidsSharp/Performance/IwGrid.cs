@@ -207,16 +207,18 @@ namespace Teltazo.SolidsSharp.Performance {
 		// insert hierarchy element into a voxel of the grid - customized method to add a file element
 		public void AddHierarchyElement(IwHierarchyElement pHierarchyElement, IwExtent3d crElementBBox) {
 			IwGridElement element = pHierarchyElement.m_vGridElement;
-			// The stored box is expanded by the element tolerance, but voxels are found from the
-			// unexpanded box.
+			// The stored box is expanded by the element tolerance, and voxels are found from the
+			// expanded box.
 			element.m_sBBox = crElementBBox.GetAbsoluteExpanded(pHierarchyElement.m_dExpansionTolerance);
 			element.m_sBBox.ComputeSphereBound(out element.m_sSphereCenter, out element.m_dSphereRadius);
 			element.m_pElement = pHierarchyElement;
 
-			m_pHierarchyElements.Add(pHierarchyElement);
+			lock (m_pHierarchyElements) {
+				m_pHierarchyElements.Add(pHierarchyElement);
+			}
 
 			List<IwVoxel> voxels = new List<IwVoxel>(256);
-			FindVoxelsInBox(crElementBBox, voxels);
+			FindVoxelsInBox(element.m_sBBox, voxels);
 
 			for (int i = 0; i < voxels.Count; ++i) {
 				IwVoxel voxel = voxels[i];
