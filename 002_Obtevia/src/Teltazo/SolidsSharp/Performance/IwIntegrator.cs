@@ -97,7 +97,7 @@ namespace Teltazo.SolidsSharp.Performance
             rdY = 0.0;
             IwAssert.IsTrue(lN <= 0x3e8);
             int index = 1;
-            double num2 = Math.Abs(dX - dXA[0]);
+            double num2 = Math.Abs(dX - dXA[offset + 1]);
             // These are the C and D tableaus of Neville's scheme, indexed 1..lN. Index 0 is not
             // used.
             double[] destinationArray = new double[lN + 1];
@@ -105,7 +105,7 @@ namespace Teltazo.SolidsSharp.Performance
             for (int i = 1; i <= lN; i++)
             {
                 double num5;
-                if ((num5 = Math.Abs(dX - dXA[i])) < num2)
+                if ((num5 = Math.Abs(dX - dXA[offset + i])) < num2)
                 {
                     index = i;
                     num2 = num5;
