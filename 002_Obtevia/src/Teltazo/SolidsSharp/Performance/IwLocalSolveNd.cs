@@ -147,6 +147,7 @@ namespace Teltazo.SolidsSharp.Performance
 				{
 					double sumAbsFvecNew = 0.0;
 					bool bStepAccepted;
+					bool bEvalFailed = false;
 					double dStepFactor;
 					for (int index = 0; index < num; index++)
 					{
@@ -331,9 +332,10 @@ namespace Teltazo.SolidsSharp.Performance
 						if (this.m_rFunctionEvaluator.Evaluate(pOldSolution, pSolutionDeltas, pJacobianMatrix, out function_failed))
 						{
 							m_eTerminationReason = IwTerminationReasonType.UnableToConverge;
-							// Forces the "no improvement" tests below to see a worse residual
-							// after a failed evaluation.
+							// Marks the residual as worse than any real one after a failed
+							// evaluation.
 							sumAbsFvecNew = 1.7976931348623158e+307;
+							bEvalFailed = true;
 							break;
 						}
 
@@ -371,6 +373,11 @@ namespace Teltazo.SolidsSharp.Performance
 
 							bStepAccepted = false;
 						}
+					}
+
+					if (bEvalFailed)
+					{
+						break;
 					}
 
 					// Stops when the residual is already 100 times tighter than acceptable and
