@@ -26,9 +26,12 @@ namespace Teltazo.SolidsSharp.Performance
             foreach (var edge in borderEdges)
             {
                 IwPolyFace pf = edge.PolyFace;
-                pf.Mark();
-                polyFaces.Add(pf);
-                faceStack.Push(pf);
+                if (!polyFaces.Contains(pf))
+                {
+                    pf.Mark();
+                    polyFaces.Add(pf);
+                    faceStack.Push(pf);
+                }
                 // The face across each non-lamina border edge is marked but never added. The
                 // border then acts as a wall the flood fill does not cross.
                 if (!edge.IsLamina())
