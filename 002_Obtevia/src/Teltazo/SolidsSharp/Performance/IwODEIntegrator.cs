@@ -228,9 +228,9 @@ namespace Teltazo.SolidsSharp.Performance
         }
 
         /// <summary>
-        /// Integrates from x1 to x2, starting from ystart, which is 0-based. This method does not
-        /// read ystart: the 1-based state list3 always starts at zero, and ystart only receives the
-        /// final values. Returns immediately when x1 equals x2 or h1 equals 1e-10.
+        /// Integrates from x1 to x2, starting from ystart, which is 0-based. The 1-based state
+        /// list3 is loaded from ystart, and ystart receives the final values.
+        /// Returns immediately when x1 equals x2 or h1 equals 1e-10.
         /// </summary>
         public void RungeKuttaODEIntegrate(Span<double> ystart, double x1, double x2, double eps, double h1, double hmin, out int nok, out int nbad, List<double> pYScale)
         {
@@ -260,7 +260,7 @@ namespace Teltazo.SolidsSharp.Performance
                         nok = nbad = 0;
                         for (int i2 = 1; i2 <= lN; i2++)
                         {
-                            list3[i2] = 0.0;
+                            list3[i2] = ystart[i2 - 1];
                         }
                         for (int i = 1; i <= this.m_lMaxStep; i++)
                         {
