@@ -140,6 +140,8 @@ namespace Teltazo.SolidsSharp.Performance
                                             m_d3dTolerance, null,
                                             null, IwSolutionRequestedType.Single, solutions
                                         );
+                                        if (solutions.Count == 0)
+                                            continue;
                                         var solt = solutions[0];
                                         IwVector3d pnt0 = eb0.Curve.EvaluatePoint(solt.m_vStart[0]);
                                         // Curve points are mapped back to surface UV; a point that
