@@ -316,6 +316,16 @@ public partial class IwShape
         m_pEdgeTree = new IwTree<IwAObject>(oTemp);
         m_pVertexTree = new IwTree<IwAObject>(oTemp);
 
+        // Vertices already in the shape, standalone ones included, go back into the vertex tree first.
+        foreach (Brep.IwVertex vertex in m_vVertices)
+        {
+            if (oUsedVertices.Add(vertex))
+            {
+                IwExtent3d oExtent = new IwExtent3d(vertex.Point);
+                m_pVertexTree.AddToSpatialTree(in oExtent, vertex);
+            }
+        }
+
         foreach (Brep.IwEdge edge in m_vEdges)
         {
             var extent = edge.CalculateBoundingBox( false, true );
@@ -331,8 +341,7 @@ public partial class IwShape
                     if (!oUsedVertices.Contains(vertex))
                     {
                         oUsedVertices.Add(vertex);
-                        // m_vVertices is appended to without clearing, so a vertex already stored
-                        // before this call is stored again.
+                        // Only vertices not already stored in m_vVertices reach this point.
                         m_vVertices.Add(vertex);
 
                         IwExtent3d oExtent = new IwExtent3d(vertex.Point);
