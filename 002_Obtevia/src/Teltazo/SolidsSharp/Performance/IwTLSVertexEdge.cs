@@ -26,12 +26,12 @@ namespace Teltazo.SolidsSharp.Performance
                 // the base call sets up the edge.
                 if (!m_bSwapOrder) {
                     IwAssert.IsTrue(pObj1 is IwVertex);
-                    IwAssert.IsTrue(pObj2 is IwCurve);
+                    IwAssert.IsTrue(pObj2 is IwEdge);
                     m_pPointVertex = (IwVertex)pObj1;
                 }
                 else
                 {
-                    IwAssert.IsTrue(pObj1 is IwCurve);
+                    IwAssert.IsTrue(pObj1 is IwEdge);
                     IwAssert.IsTrue(pObj2 is IwVertex);
                     m_pPointVertex = (IwVertex)pObj2;
                 }
