@@ -397,6 +397,12 @@ public class IwTopologySolver : IwGlobalSolver<IwAObject> {
             IwAssert.Fails();
             return;
         }
+        // IntersectWireframe runs as Intersect against vertices and edges only.
+        bool bIntersectTopologyOnly = false;
+        if (solverOperation == IwSolverOperationType.IntersectWireframe) {
+            bIntersectTopologyOnly = true;
+            solverOperation = IwSolverOperationType.Intersect;
+        }
         // The scoper keeps the face trim cache for processBoundary in place until the using block
         // ends, and all the solving happens inside it.
         using (new IwFace.FaceTrimCacheScoper(face, processBoundary)) {
@@ -439,7 +445,9 @@ public class IwTopologySolver : IwGlobalSolver<IwAObject> {
             // The face pass runs last. It uses faceTree, the tree that the face was added to.
             Solvers.TLSFaceSurface pLocalSolver = new Solvers.TLSFaceSurface(pTS);
             pLocalSolver.SetSurface(surface, surfaceUVDomain);
-            pTS.SolveTrees(faceTree, surfaceTree, pLocalSolver);
+            if (!bIntersectTopologyOnly) {
+                pTS.SolveTrees(faceTree, surfaceTree, pLocalSolver);
+            }
         }
     }
 
@@ -457,6 +465,12 @@ public class IwTopologySolver : IwGlobalSolver<IwAObject> {
             solverOperation != IwSolverOperationType.IntersectWireframe && solverOperation != IwSolverOperationType.Normalize) {
             IwAssert.Fails();
             return;
+        }
+        // IntersectWireframe runs as Intersect against vertices and edges only.
+        bool bIntersectTopologyOnly = false;
+        if (solverOperation == IwSolverOperationType.IntersectWireframe) {
+            bIntersectTopologyOnly = true;
+            solverOperation = IwSolverOperationType.Intersect;
         }
         solutions.Clear();
 
@@ -497,7 +511,9 @@ public class IwTopologySolver : IwGlobalSolver<IwAObject> {
         IwTree<IwAObject> faceTree = brepCache.FaceTree;
         Solvers.TLSFaceSurface pLocalSolver = new Solvers.TLSFaceSurface(pTS);
         pLocalSolver.SetSurface(surface, surfaceUVDomain);
-        pTS.SolveTrees(faceTree, surfaceTree, pLocalSolver);
+        if (!bIntersectTopologyOnly) {
+            pTS.SolveTrees(faceTree, surfaceTree, pLocalSolver);
+        }
     }
 
 
