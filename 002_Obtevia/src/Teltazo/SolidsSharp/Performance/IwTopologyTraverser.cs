@@ -12,8 +12,8 @@ namespace Teltazo.SolidsSharp.Performance
     public class IwTopologyTraverser
     {
         /// <summary>
-        /// Set by ClosureTraversal and kept afterwards; once set, every later FaceuseTraversal on
-        /// this instance compares against it instead of against its own argument.
+        /// Set by ClosureTraversal and kept afterwards; FaceuseTraversal compares against its own
+        /// argument.
         /// </summary>
         private IwFaceuse m_pStartFaceuse;
 
@@ -213,9 +213,8 @@ namespace Teltazo.SolidsSharp.Performance
             Stack<IwFaceuse> myFaceuseToTraverse = new Stack<IwFaceuse>();
             HashSet<IwFaceuse> myTraversedFaceuses = new HashSet<IwFaceuse>();
 
-            // The stored start faceuse wins over the argument when both are present; the walk
-            // itself still begins at the argument.
-            IwFaceuse startFaceuse = m_pStartFaceuse ?? pFaceuseArg;
+            // The walk begins at the argument and compares against it.
+            IwFaceuse startFaceuse = pFaceuseArg;
 
             // Each faceuse enters the visited set before it is pushed, so none is pushed twice.
             myTraversedFaceuses.Add(pFaceuseArg);
