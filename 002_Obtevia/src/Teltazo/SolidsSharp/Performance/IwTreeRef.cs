@@ -184,6 +184,7 @@ namespace Teltazo.SolidsSharp.Performance
         {
             var t = m_pNodes[lNodeIndex];
             t.m_sBBox = sBBox;
+            t.m_dSphereRadius = 0;
             m_pNodes[lNodeIndex] = t;
         }
 
