@@ -122,9 +122,11 @@ namespace Teltazo.SolidsSharp.Performance
                 if (!nAuxData.m_sUVDomain.ContainsPoint2d(in crUVPoint, 1e-10))
                     continue;
                 double dEdgeDistance = pSolutionList[0].m_vStart.m_dSolutionValue;
-                // Only a distance smaller by more than 1e-10 replaces the current best, so the
-                // first of two near-equal edges is kept.
-                if (DoubleCompare.Greater(dist, dEdgeDistance, 1e-10))
+                // Only a distance better by more than 1e-10 (smaller, or larger when maximizing)
+                // replaces the current best, so the first of two near-equal edges is kept.
+                if (operationType == IwSolverOperationType.Maximize
+                        ? DoubleCompare.Greater(dEdgeDistance, dist, 1e-10)
+                        : DoubleCompare.Greater(dist, dEdgeDistance, 1e-10))
                 {
                     dist = dEdgeDistance;
                     res = crUVPoint;
