@@ -186,7 +186,7 @@ namespace Teltazo.SolidsSharp.Performance
             dMin = m_vInterval.Min;
             // dDelT starts just over half the interval length, so the first Newton step is at most
             // half the interval. Example: interval [0, 4] gives dDelT = 2.0000000001.
-            dDelT = (dMax - dMin) / 2.0 + 1e-10; // large so guarnteed to loop the first iteration
+            dDelT = m_bUseInterval ? (dMax - dMin) / 2.0 + 1e-10 : double.MaxValue; // large so guarnteed to loop the first iteration
 
             p = 1;
 
@@ -438,6 +438,7 @@ namespace Teltazo.SolidsSharp.Performance
                     if (m_vCurr.m_dFOfT != m_v1Prev.m_dFOfT && m_vCurr.m_dT != m_v1Prev.m_dT &&
                         m_bHaveLowerBracket && m_bHaveUpperBracket)
                     {
+                        bQuitNow = true;
                         break;
                     }
                     else
