@@ -118,7 +118,7 @@ namespace Teltazo.SolidsSharp.Polygon
                     var error = CreateTriPolyFromVertices(shell, botV1, topV1, botV2, out polyEdgeCreated, out polyEdgeT2B, out polyEdgeB2T);
                     if (error == null) { break; }
                     edgesCreatedAcrossLoop.Add(polyEdgeCreated);
-                    edgesCreatedAcrossLoop.Add(polyEdgeB2T);
+                    edgesCreatedAcrossLoop.Add(polyEdgeT2B);
                     verticesOnBottom.RemoveLast();
                     if (useNormals) { optNormalsOnBot.RemoveLast(); }
                 }
