@@ -372,6 +372,7 @@ namespace Teltazo.SolidsSharp.Polygon
             else
             {
                 tempVectorArray = vectorArray;
+                tempVertArray = new List<IwPolyVertex>(new IwPolyVertex[vectorArray.Count]);
             }
             
             IwPolyFace face = new IwPolyFace( Tolerance, this, null, null);
@@ -898,6 +899,8 @@ namespace Teltazo.SolidsSharp.Polygon
                     // When the loop being split was already a hole, both pieces stay holes of the
                     // same face.
                     pFirstPolyEdgeFace.LoopList.PostInsert(pClonedPolyLoop);
+                    pFirstPolyEdgeLoop.m_bClosed = true;
+                    pClonedPolyLoop.m_bClosed = true;
                 }
                 return true;
             }
