@@ -555,6 +555,7 @@ namespace Teltazo.SolidsSharp.Polygon
         {
             IwPolyBrep brep = this;
             bool not_done = true;
+            HashSet<IwPolyFace> snapped_faces = new();
             // Repeats until a pass finds no isolated diamond quad, because snapping faces changes
             // vertex positions and can expose new candidates.
             while (not_done)
@@ -569,7 +570,7 @@ namespace Teltazo.SolidsSharp.Polygon
                 for (int i = 0; i < num_faces; i++)
                 {
                     IwPolyFace face = face_list[i];
-                    if (face.GetNumberOfPolyEdges() == 4)
+                    if (face.GetNumberOfPolyEdges() == 4 && !snapped_faces.Contains(face))
                     {
                         bool is_diamond = IwPolyBrep.IsDiamondPolygon(face, out IwPolyVertex pDiamondVert1, out IwPolyVertex pDiamondVert2);
                         if (is_diamond)
@@ -611,6 +612,7 @@ namespace Teltazo.SolidsSharp.Polygon
                 }
 
                 brep.SnapDiamondFaces(face_filt_list, diamond_vert_1, diamond_vert_2);
+                snapped_faces.UnionWith(face_filt_list);
                 not_done = true;
             }   // while not done
 
@@ -981,12 +983,12 @@ namespace Teltazo.SolidsSharp.Polygon
                     double angleCWsE1 = pCWsE1.CalculatePositiveCCWAngleDeg();
                     double angleCWsRadial = pCWsRadial.CalculatePositiveCCWAngleDeg();
 
-                    // The same combined angle is used for both merged corners on this side, so
-                    // faceA3 equals faceA1 and the fourth check repeats the first combined corner.
+                    // Each merged corner combines one angle from each triangle: faceA1 at the
+                    // start of the edge and faceA3 at its end.
                     double faceA1CCWOfE1 = pEdge.CalculatePositiveCCWAngleDeg() + radialEdge.CCWPolyEdge.CalculatePositiveCCWAngleDeg();
                     double faceA2CCWOfR1 = radialEdge.CalculatePositiveCCWAngleDeg();
-                    double faceA3CCWOfR2 = faceA1CCWOfE1;
                     double faceA4CCWOfE2 = pEdge.CCWPolyEdge.CalculatePositiveCCWAngleDeg();
+                    double faceA3CCWOfR2 = faceA2CCWOfR1 + faceA4CCWOfE2;
 
                     double off90AngleCWE1 = Math.Abs(angleCWsE1 - 90);
                     double off90AngleCWRadial = Math.Abs(angleCWsRadial - 90);
@@ -1076,7 +1078,7 @@ namespace Teltazo.SolidsSharp.Polygon
                         }
                         // The next edge is kept only if its other side is also a triangle, so each
                         // merge always joins two triangles into one quad.
-                        if (removeableEdge != null && (removeableEdge.Radial == null || removeableEdge.Radial.PolyFace.GetNumberOfPolyEdges() != 3))
+                        if (removeableEdge != null && (removeableEdge.Radial == null || removeableEdge.Radial.PolyFace.GetNumberOfPolyEdges() != 3 || edgesNotToRemove.Contains(removeableEdge)))
                             removeableEdge = null;
 
 
