@@ -377,8 +377,8 @@ namespace Teltazo.SolidsSharp.Polygon
         {
             Dictionary<IwPolyVertex, double> distVertPair = new Dictionary<IwPolyVertex, double>();
 
-            // The search is depth-first, so a vertex keeps the distance of the first path that
-            // reaches it. That path is not always the shortest one.
+            // The search is depth-first, so a vertex first reached by a longer path is updated
+            // and expanded again when a shorter path reaches it.
             Stack<(IwPolyVertex, double)> stack = new Stack<(IwPolyVertex, double)>();
             stack.Push((vert, currentDist));
 
@@ -398,10 +398,11 @@ namespace Teltazo.SolidsSharp.Polygon
                     var newDistance = adjacentVertexLocation.DistanceBetween(in currentPoint) + distSoFar;
 
                     // Only vertices strictly closer than maxDistance are recorded. A vertex
-                    // already in the dictionary is never updated or expanded again.
-                    if (newDistance < maxDistance && !distVertPair.ContainsKey(adjacentVertex))
+                    // already in the dictionary is updated and expanded again only for a shorter path.
+                    if (newDistance < maxDistance &&
+                        (!distVertPair.TryGetValue(adjacentVertex, out double knownDistance) || newDistance < knownDistance))
                     {
-                        distVertPair.Add(adjacentVertex, newDistance);
+                        distVertPair[adjacentVertex] = newDistance;
                         stack.Push((adjacentVertex, newDistance));
                     }
 
@@ -418,15 +419,13 @@ namespace Teltazo.SolidsSharp.Polygon
                     {
                         adjacentVertex = nextCW.StartVertex;
 
-                        if (!distVertPair.ContainsKey(adjacentVertex))
+                        adjacentVertexLocation = adjacentVertex.Point;
+                        var dist = adjacentVertexLocation.DistanceBetween(in currentPoint) + distSoFar;
+                        if (dist < maxDistance &&
+                            (!distVertPair.TryGetValue(adjacentVertex, out double knownDist) || dist < knownDist))
                         {
-                            adjacentVertexLocation = adjacentVertex.Point;
-                            var dist = adjacentVertexLocation.DistanceBetween(in currentPoint) + distSoFar;
-                            if (dist < maxDistance)
-                            {
-                                distVertPair.Add(adjacentVertex, dist);
-                                stack.Push((adjacentVertex, dist));
-                            }
+                            distVertPair[adjacentVertex] = dist;
+                            stack.Push((adjacentVertex, dist));
                         }
                     }
                 }
@@ -679,11 +678,11 @@ namespace Teltazo.SolidsSharp.Polygon
                         }
 
                         double dAngle = normal1.AngleBetweenInDegrees(in normal2);
-                        if (dAngle < dSkipAngleDeg &&
-                            dAngle < 1e-10)
+                        if (dAngle < dSkipAngleDeg)
                         {
                             reranges.Add(pEdge.PolyFace);
                             reranges.Add(pNextEdge.PolyFace);
+                            continue;
                         }
                     }
 
