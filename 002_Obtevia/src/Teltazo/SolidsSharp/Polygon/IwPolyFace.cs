@@ -1455,6 +1455,12 @@ namespace Teltazo.SolidsSharp.Polygon
                 return IwStatus.Error;
               }
 
+              if (v0vccw == null && edgeScore.Score >= 100000)
+              {
+                face.FindInsideVertices(nextEdge, nextEdge.CCWPolyEdge, nextEdge.CWPolyEdge, vertexTree,
+                  new List<IwPolyEdge>(), out v0vccw);
+              }
+
               // With no vertex inside the ear, the ear is clipped from CW to CCW. Otherwise the
               // corner is joined to the vertex nearest its base, which splits the face in two.
               if (v0vccw == null)
