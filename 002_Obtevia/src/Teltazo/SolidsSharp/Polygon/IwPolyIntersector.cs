@@ -446,8 +446,8 @@ namespace Teltazo.SolidsSharp.Polygon
                                     //local
                                     bool CheckAndRelate(IwPolyVertex pV1, IwPolyVertex pV2)
                                     {
-                                        processV(rClass1, deletedToSurviving, pV1);
-                                        processV(rClass2, deletedToSurviving, pV2);
+                                        pV1 = processV(rClass1, deletedToSurviving, pV1);
+                                        pV2 = processV(rClass2, deletedToSurviving, pV2);
                                         double dTol = pV1.Point.DistanceBetween(pV2.Point);
                                         // The vertex tolerance grows to 1.3 times the actual gap
                                         // so the pair stays within tolerance after later rounding.
@@ -714,11 +714,11 @@ namespace Teltazo.SolidsSharp.Polygon
                 IwPolyEdge pOtherEdge = (IwPolyEdge)GetBrepOrOther(pDelEdge);
                 if (pOtherEdge != null)
                 {
-                    RemoveRelationship(pDelEdge, pOtherEdge);
+                    RemoveRelationship(useOtherBrep ? pOtherEdge : pDelEdge, useOtherBrep ? pDelEdge : pOtherEdge);
                     // The surviving edge takes over the relation only when neither it nor its
                     // radial is already related, so a key is never added twice.
                     if (pEdgeSurvive != null && GetBrepOrOther(pEdgeSurvive) == null && GetBrepOrOther(pEdgeSurvive.Radial) == null)
-                        Relate(pEdgeSurvive, pOtherEdge);
+                        Relate(useOtherBrep ? pOtherEdge : pEdgeSurvive, useOtherBrep ? pEdgeSurvive : pOtherEdge);
                 }
             }
             // The second vertex is merged into the first, so the first always survives; returned
@@ -730,7 +730,7 @@ namespace Teltazo.SolidsSharp.Polygon
                 {
                     rDeletedE.Add(pE);
                     IwPolyEdge pOtherE = (IwPolyEdge)GetBrepOrOther(pE);
-                    RemoveRelationship(pE, pOtherE);
+                    RemoveRelationship(useOtherBrep ? pOtherE : pE, useOtherBrep ? pE : pOtherE);
                 }
             }
             rpSurvivingV = pVertex;
