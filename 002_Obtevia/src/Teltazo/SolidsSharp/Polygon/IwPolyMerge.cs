@@ -200,8 +200,10 @@ public class IwPolyMerge
                 switch (eOperation)
                 {
                     case IwPolyBooleanOperationType.Union:
-                    case IwPolyBooleanOperationType.Difference:
                     case IwPolyBooleanOperationType.Intersection:
+                        sOFaces = isOnSameSide ? sUDFaces : sDIFaces;
+                        break;
+                    case IwPolyBooleanOperationType.Difference:
                         sOFaces = isOnSameSide ? sDIFaces : sUDFaces;
                         break;
                     case IwPolyBooleanOperationType.Merge:
@@ -282,7 +284,7 @@ public class IwPolyMerge
                         if (isFirstShell)
                         {
                             // Create new region for the new group.
-                            _ = new IwPolyRegion(m_vPI.m_pBrep);
+                            pNewRegion = new IwPolyRegion(m_vPI.m_pBrep);
                         }
 
                         // Create new shell for the unmarked polyfaces.
