@@ -90,6 +90,9 @@ namespace Teltazo.SolidsSharp.Polygon
 				break;
 			case IwSolverOperationType.DirectedMaximize:
 			case IwSolverOperationType.ProjectedMaximize:
+				m_bProjectedOperation = true;
+				m_eOperationCategory = IwOperationCategory.OperationMaximize;
+				break;
 			case IwSolverOperationType.SignedDirectedMinimize:
 			case IwSolverOperationType.SignedAngleMinimize:
 				m_bProjectedOperation = true;
