@@ -1335,7 +1335,7 @@ namespace Teltazo.SolidsSharp.Polygon
                 // The sine is floored at 1e-06 so parallel normals give a very large radius rather
                 // than dividing by zero.
                 double divisor = Math.Max(1e-06, Math.Sin(IwMath.DegreesToRadians(theta / 2.0)));
-                double distanceBetweenVertices = (pOtherVertex.Point).DistanceBetween(Point) / 2.0;
+                double distanceBetweenVertices = (pOtherVertex.Point).DistanceBetween(Point);
                 double tangentLength = distanceBetweenVertices / 2.0;
                 double radiusFromThisEdge = tangentLength / divisor;
                 totalRadius += radiusFromThisEdge;
