@@ -324,9 +324,9 @@ namespace Teltazo.SolidsSharp.Polygon
                 // any point in the box could be. For example, a centre 5 away with radius 2 gives
                 // 3.
                 dDistBetweenPlanes -= dSphereRadius;
-                // Any positive value is clamped to zero, so the test below can only prune when
-                // this value stays negative, and then only by its square.
-                if (dDistBetweenPlanes > 0.0)
+                // Any negative value is clamped to zero, so a box that reaches the plane is never
+                // pruned by the test below.
+                if (dDistBetweenPlanes < 0.0)
                     dDistBetweenPlanes = 0.0;
 
                 // Prune the branch only when both the squared distance exceeds the best squared
@@ -372,7 +372,7 @@ namespace Teltazo.SolidsSharp.Polygon
                 double dDistBetweenPlanes;
                 IwGeometryUtilities.PlanePointDistance(in m_vPlanePoint, in m_vPlaneNormal, in vCenter, out dDistBetweenPlanes);
                 dDistBetweenPlanes -= dSphereRadius;
-                if (dDistBetweenPlanes > 0.0)
+                if (dDistBetweenPlanes < 0.0)
                     dDistBetweenPlanes = 0.0;
 
                 // This is the same pruning rule as in BranchMayContainAnswers, applied to a single
@@ -448,8 +448,8 @@ namespace Teltazo.SolidsSharp.Polygon
             IwGeometryUtilities.PlanePointDistance(in m_vPlanePoint, in m_vPlaneNormal, in vPoint, out dDistBetweenPts);
             if (m_rPolySolver.m_eSolverOperation == IwSolverOperationType.Minimize)
             {
-                // The distance is a plain length, but it is compared with the best answer, which
-                // GetBestAnswerSoFar returns in its squared slot.
+                // The distance is a plain length, and so is the best answer: GetBestAnswerSoFar
+                // returns the square root of the best squared value in this slot.
                 if (dDistBetweenPts > dMaxAnswerSq)
                     return;
             }
