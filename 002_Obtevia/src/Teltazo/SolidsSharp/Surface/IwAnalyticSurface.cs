@@ -301,13 +301,13 @@ namespace Teltazo.SolidsSharp.Surface
 				{
 					if (eSingSurfParam == IwSrfParamType.UDirection)
 					{
-						// The slot is chosen by SwapUVFlag because the singular parameter is given
-						// in intrinsic order while the solution stores the swapped order.
-						solution.m_vStart[SwapUVFlag ? 1 : 0] = uvGuess.x;
+						// The singular direction is given in the same (swapped) order as the
+						// solution and the guess, so the matching slot takes the guess's value.
+						solution.m_vStart[0] = uvGuess.x;
 					}
 					else
 					{
-						solution.m_vStart[!SwapUVFlag ? 1 : 0] = uvGuess.y;
+						solution.m_vStart[1] = uvGuess.y;
 					}
 				}
 
