@@ -539,15 +539,16 @@ namespace Teltazo.SolidsSharp.Surface
 
         /// <summary>
         /// Extends U on both sides first, then extends that result in V. The V extension therefore
-        /// also covers the new U corners. The U-extended surface exists only as an argument to the
-        /// second call; it is never stored or released here.
+        /// also covers the new U corners. The U-extended surface is only an intermediate and is
+        /// released once the second call has built the result.
         /// </summary>
         public IwBSplineSurface CreateExtendedSurface(
           double dist,
           IwContinuityType extensionContinuity)
         {
-            IwBSplineSurface extendedSurface = CreateExtendedSurface(IwSrfParamType.UDirection, IwParameterSide.BothSides, dist, extensionContinuity).CreateExtendedSurface(IwSrfParamType.VDirection, IwParameterSide.BothSides, dist, extensionContinuity);
-            extendedSurface.Unlink();
+            IwBSplineSurface uExtendedSurface = CreateExtendedSurface(IwSrfParamType.UDirection, IwParameterSide.BothSides, dist, extensionContinuity);
+            IwBSplineSurface extendedSurface = uExtendedSurface.CreateExtendedSurface(IwSrfParamType.VDirection, IwParameterSide.BothSides, dist, extensionContinuity);
+            uExtendedSurface.Unlink();
             return extendedSurface;
         }
 
@@ -2052,8 +2053,8 @@ namespace Teltazo.SolidsSharp.Surface
                 crVKnots[num2++] = cadVKnots[index];
             if (eEndKnotForm == IwEndKnotFormType.UnClamppedKnots)
             {
-                crUKnots[lUNumKnots - 1] = cadUKnots[lUNumKnots - 1];
-                crVKnots[lVNumKnots - 1] = cadVKnots[lVNumKnots - 1];
+                crUKnots[num1] = cadUKnots[lUNumKnots - 1];
+                crVKnots[num2] = cadVKnots[lVNumKnots - 1];
             }
             for (int index1 = 0; index1 < lNumUCtrlPts; ++index1)
             {
