@@ -280,7 +280,7 @@ namespace Teltazo.SolidsSharp.Surface
 
 			for (int i = degree; i < knots.Count - degree; i++)
 			{
-				IwNurbsCurve iso = CreateIsoParametricCurve(surfParam, knots[i]);
+				IwNurbsCurve iso = CreateIsoParametricCurve(evalParam, knots[i]);
 				iso.CalculateContinuities(out IwContinuityType localCurveMinContinuity, out List<IwContinuityType> localContinuities);
 
 				if (localCurveMinContinuity < minContinuityInSurfaceKnot)
