@@ -407,4 +407,23 @@ public class CurvesAndSurfacesTests
         Assert.True(length > 1.0);
         Assert.Equal(length, lengthBelowZero, 9);
     }
+
+    [Fact]
+    public void CubicSurfaceWithAnInteriorKnotDecomposesIntoBezierPiecesOfTheSameShape()
+    {
+        var points = new IwVector3d[5, 4];
+        for (int i = 0; i < 5; i++)
+            for (int j = 0; j < 4; j++)
+                points[i, j] = new IwVector3d(i, j, Math.Sin(i) * Math.Cos(j));
+        IwBSplineSurface.CreateControlPointSurface(5, 4, points, out IwBSplineSurface surface);
+
+        var pieces = new List<IwBSplineSurface>();
+        surface.DecomposeSurface(pieces);
+
+        // The U knots are 0, 1, 2, so the pieces are the spans [0, 1] and [1, 2] on Bezier knots 0..1.
+        Assert.Equal(2, pieces.Count);
+        for (int k = 0; k < 2; k++)
+            foreach (double s in new[] { 0.0, 0.3, 0.8 })
+                Assert.True(pieces[k].EvaluatePoint(new IwVector2d(s, 0.6)).DistanceBetween(surface.EvaluatePoint(new IwVector2d(k + s, 0.6))) < 1e-9);
+    }
 }

@@ -452,7 +452,7 @@ namespace Teltazo.SolidsSharp.Surface
                         }
                     }
                     CollectKnots2(NumUKnots, degree, startIndex, endIndex, newTrimMin,
-                                 newTrimMax, maxKnot, KnotVectorU, newKnotVector);
+                                 newTrimMax, maxKnot - minKnot, KnotVectorU, newKnotVector);
                 }
                 else
                 {
@@ -493,7 +493,7 @@ namespace Teltazo.SolidsSharp.Surface
                         }
                     }
                     CollectKnots2(NumVKnots, degree, startIndex, endIndex,
-                                 newTrimMin, newTrimMax, maxKnot,
+                                 newTrimMin, newTrimMax, maxKnot - minKnot,
                                  KnotVectorV, newKnotVector);
                 }
             }
@@ -563,7 +563,7 @@ namespace Teltazo.SolidsSharp.Surface
             if (dir == IwSrfParamType.UDirection)
             {
                 numCols = NumVCtrlPts;
-                lastKnot = NumVKnots - 1;
+                lastKnot = NumUKnots - 1;
                 arcStart = DegreeU;
                 arcEnd = DegreeU + 1;
                 arcIndex = 0;
@@ -604,6 +604,7 @@ namespace Teltazo.SolidsSharp.Surface
                 while (arcEnd < lastKnot) // Get each group of u reference line(v changed) control points 
                 {   // for surface decompose
                     //(3) loop until found a new knot bigger than multiple of current
+                    int prevStart = arcStart;
                     arcStart = arcEnd;// start point of next bezier arc
                     // Counts every knot equal to the one at arcStart, which gives its
                     // multiplicity. The extra increment this leaves on arcEnd is undone just
@@ -622,14 +623,14 @@ namespace Teltazo.SolidsSharp.Surface
                     // only lower multiplicities need the blending steps.
                     if (multiplicity < DegreeU)
                     {  // Get alphas
-                        alpha = KnotVectorU[arcEnd] - KnotVectorU[arcStart];
+                        alpha = KnotVectorU[arcEnd] - KnotVectorU[prevStart];
                         for (int j = DegreeU; j > multiplicity; j--)
                         {
                             // alphas[j - multiplicity - 1] is the blend ratio for raising this
                             // knot's multiplicity. For example, degree 3 with a simple knot gives
                             // two ratios, for j = 3 and j = 2.
                             alphas[j - multiplicity - 1] =
-                                alpha / (KnotVectorU[arcStart + j] - KnotVectorU[arcStart]);
+                                alpha / (KnotVectorU[prevStart + j] - KnotVectorU[prevStart]);
                         }
                         int r = DegreeU - multiplicity;// insert r times
                         for (int j = 1; j <= r; ++j)
@@ -679,7 +680,7 @@ namespace Teltazo.SolidsSharp.Surface
                 // Same decomposition as the U branch with the roles of the indices swapped:
                 // Qw[piece][u row][v index].
                 int c4 = NumUCtrlPts;
-                int d4 = NumUKnots - 1;
+                int d4 = NumVKnots - 1;
                 int e3 = DegreeV;
                 int f3 = DegreeV + 1;
                 int g = 0;
@@ -722,6 +723,7 @@ namespace Teltazo.SolidsSharp.Surface
                 while (f3 < d4) // Get each group of u reference line(v changed) control points 
                 {   // for surface decompose
                     //(3) loop until found a new knot bigger than multiple of current
+                    int prevE3 = e3;
                     e3 = f3;// start point of next bezier arc
                     foreach (double val in KnotVectorV)
                     {
@@ -735,11 +737,11 @@ namespace Teltazo.SolidsSharp.Surface
                     int multiplicity = (f3 - e3) + 1;
                     if (multiplicity < DegreeV)
                     {  // Get alphas
-                        alpha3 = KnotVectorV[f3] - KnotVectorV[e3];
+                        alpha3 = KnotVectorV[f3] - KnotVectorV[prevE3];
                         for (int j = DegreeV; j > multiplicity; j--)
                         {
                             alphas3[j - multiplicity - 1] =
-                                alpha3 / (KnotVectorV[e3 + j] - KnotVectorV[e3]);
+                                alpha3 / (KnotVectorV[prevE3 + j] - KnotVectorV[prevE3]);
                         }
                         int r = DegreeV - multiplicity;// insert r times
                         for (int j = 1; j <= r; ++j)
@@ -986,7 +988,7 @@ namespace Teltazo.SolidsSharp.Surface
             else if (!isAtMin && !isOtherAtMin)
             {
                 // This reverses other in place, so the caller's surface comes back flipped.
-                other.ReverseParameterization(surfDir);
+                other.ReverseParameterization(otherSurfDir);
                 // A---> < ---
                 JoinWithNext(surfDir, other, otherSurfDir, tolerance);
             }
@@ -997,7 +999,7 @@ namespace Teltazo.SolidsSharp.Surface
                 IwNurbsSurface B1 = new IwNurbsSurface(other);
                 IwNurbsSurface A1 = new IwNurbsSurface(this);
 
-                B1.JoinWithNext(surfDir, A1,otherSurfDir, tolerance);
+                B1.JoinWithNext(otherSurfDir, A1, surfDir, tolerance);
                 IwVector4d[][] hControlPoints = B1.MakeCopyOfHControlPoints();
                 SetUsingHControlPoints(hControlPoints, true);
                 m_uBasis = new IwNurbsBasis(B1.m_uBasis);

@@ -668,7 +668,7 @@ namespace Teltazo.SolidsSharp.Surface
                 IwNurbsSurface otherCopy = new IwNurbsSurface(other);
                 IwNurbsSurface thisCopy = new IwNurbsSurface(this);
 
-                otherCopy.JoinWithNextTangent(tolerance, surfDir, otherSurfDir, continuity, ref thisCopy);
+                otherCopy.JoinWithNextTangent(tolerance, otherSurfDir, surfDir, continuity, ref thisCopy);
 
                 // these surfaces may have different numbers of knots, need to take this account so
                 // as not to get clamp errors with altering the system in mid loop
