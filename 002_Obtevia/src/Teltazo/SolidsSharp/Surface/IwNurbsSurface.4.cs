@@ -649,10 +649,9 @@ namespace Teltazo.SolidsSharp.Surface
                     d += sectionCurves[sectionCurveIndex].GetEuclidianCtrlPt(cPtIndex).DistanceBetween(sectionCurves[sectionCurveIndex - 1].GetEuclidianCtrlPt(cPtIndex)) / temp;
                 }
 
-                // The average is divided by curveCPts + 1 rather than curveCPts, so the last value
-                // lands below 1 even though v[numberOfCurves-1] was set to 1 above. This line
-                // overwrites that earlier value.
-                v[sectionCurveIndex] = v[sectionCurveIndex - 1] + (1.0 / (curveCPts + 1) * d);
+                // The average is divided by curveCPts, so the last value lands at 1, matching
+                // v[numberOfCurves-1] set above. This line overwrites that earlier value.
+                v[sectionCurveIndex] = v[sectionCurveIndex - 1] + (1.0 / curveCPts * d);
             }
         }
 
@@ -731,7 +730,7 @@ namespace Teltazo.SolidsSharp.Surface
             else if (rail1isNull && !rail2isNull)
             {
                 InterpolationCPtsForSkinning(sectionCurves, 0, cPts.Length - 1, vParameters, degV, vKnots, derivSurfs, startDeriv, endDeriv, crossSectionSurfaceDirection, ref cPts);
-                cPts[curveCPts + numberOfDerivatives - 1] = new IwVector4d[numberOfCurves];
+                cPts[curveCPts - 1] = new IwVector4d[numberOfCurves];
                 for (int i = 0; i < numberOfCurves; i++)
                 {
                     cPts[curveCPts - 1][i] = rail2.GetHomCtrlPt(i);
@@ -746,7 +745,7 @@ namespace Teltazo.SolidsSharp.Surface
                 }
 
                 InterpolationCPtsForSkinning(sectionCurves, 1, cPts.Length - 1, vParameters, degV, vKnots, derivSurfs, startDeriv, endDeriv, crossSectionSurfaceDirection, ref cPts);
-                cPts[curveCPts + numberOfDerivatives - 1] = new IwVector4d[numberOfCurves];
+                cPts[curveCPts - 1] = new IwVector4d[numberOfCurves];
                 for (int i = 0; i < numberOfCurves; i++)
                 {
                     cPts[curveCPts - 1][i] = rail2.GetHomCtrlPt(i);
