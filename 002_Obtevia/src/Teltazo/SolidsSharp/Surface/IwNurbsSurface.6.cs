@@ -277,7 +277,7 @@ namespace Teltazo.SolidsSharp.Surface
                 CreateExtendedSurface(IwSrfParamType.UDirection, uv.x,
                                       IwContinuityType.GeometricContinuity1, true, out IwNurbsSurface extendedSurface);
 
-                IwNurbsCurve isoCurve = extendedSurface.CreateIsoParametricCurve(IwSrfParamType.VDirection, uv.x);
+                IwNurbsCurve isoCurve = extendedSurface.CreateIsoParametricCurve(IwSrfParamType.UDirection, uv.x);
                 isoCurve.CreateExtendedCurve(uv.y, IwContinuityType.GeometricContinuity1, out isoCurve, false);
                 isoCurve.EvaluatePoint(uv.y, out pnt);
             }
@@ -656,7 +656,7 @@ namespace Teltazo.SolidsSharp.Surface
             {
                 // Both edges are at their maximum. The other surface is reversed so that its
                 // maximum edge becomes its start.
-                other.ReverseParameterization(surfDir);
+                other.ReverseParameterization(otherSurfDir);
 
                 JoinWithNextTangent(tolerance, surfDir, otherSurfDir, continuity, ref other);
             }
