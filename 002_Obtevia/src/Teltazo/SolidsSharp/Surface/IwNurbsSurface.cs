@@ -297,8 +297,7 @@ namespace Teltazo.SolidsSharp.Surface
           // multiplies all three coordinates so the stored point stays homogeneous.
           double weight = sectionWeight * trajWeight; //Calculate weight on a point as product of the weights in the u and v directions.
 
-          // The w value is dropped by the cast, so these are homogeneous x, y, z before any weight
-          // is divided out.
+          // The cast divides out the weight (HomMap), so these are Euclidean x, y, z.
           IwVector3d uCntrlPnt = (IwVector3d)sectionCurve.GetHomCtrlPt(uIndex);
           IwVector3d vCntrlPnt = (IwVector3d)trajectoryCurve.GetHomCtrlPt(vIndex);
 
@@ -652,26 +651,26 @@ namespace Teltazo.SolidsSharp.Surface
       for (int j = 0; j < numSecCntrlPts; j++)
       {
         double knotAccumulator = 0;
-        for (int i = 1; i < numberOfSections; i++)
+        for (int i = 1; i <= numberOfSections; i++)
         {
           // The first index selects the section and the second selects the control point. The loop
-          // runs i from 1 to numberOfSections-1, so it sums the distances between consecutive
-          // control points within section j.
-          knotAccumulator += IwNurbsMath.Distance4d(sectionCntrlPts[j][i - 1],
-              sectionCntrlPts[j][i]);
+          // runs i from 1 to numberOfSections, so it sums the distances between the j-th control
+          // points of consecutive sections.
+          knotAccumulator += IwNurbsMath.Distance4d(sectionCntrlPts[i - 1][j],
+              sectionCntrlPts[i][j]);
         }
         cumArcLengthAry[j] = knotAccumulator;
       }
 
-      // currKnots holds only one entry at this point, so this loop body never runs and the knot
-      // list ends up as {0, 1}.
-      for (int i = 1; i < currKnots.Count - 1; i++)
+      // One interior knot is added for each section from 1 to numberOfSections - 1, and the list
+      // ends with 1.
+      for (int i = 1; i < numberOfSections; i++)
       {
         double knotAccumulator = 0;
         for (int j = 0; j < numSecCntrlPts; j++)
         {
-          knotAccumulator += IwNurbsMath.Distance4d(sectionCntrlPts[j][i],
-              sectionCntrlPts[j][i - 1]) / cumArcLengthAry[j];
+          knotAccumulator += IwNurbsMath.Distance4d(sectionCntrlPts[i][j],
+              sectionCntrlPts[i - 1][j]) / cumArcLengthAry[j];
         }
         // Each interior knot is the previous knot plus the normalized chord steps averaged over
         // numSecCntrlPts + 1. For example, 3 points with steps of 0.5 each give 0.5*3/4 = 0.375.
