@@ -426,4 +426,16 @@ public class CurvesAndSurfacesTests
             foreach (double s in new[] { 0.0, 0.3, 0.8 })
                 Assert.True(pieces[k].EvaluatePoint(new IwVector2d(s, 0.6)).DistanceBetween(surface.EvaluatePoint(new IwVector2d(k + s, 0.6))) < 1e-9);
     }
+
+    [Fact]
+    public void ReversedOffsetOfACylinderStaysOnTheSameSide()
+    {
+        var cylinder = new IwCylinder(new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 2.0, 0.0, 90.0, 5.0);
+        var offset = new IwOffsetSurface(0.5, cylinder, true);
+
+        offset.Reverse(IwSrfParamType.UDirection);
+
+        IwVector3d p = offset.EvaluatePoint(offset.NaturalUVDomain.Evaluate(0.3, 0.6));
+        Assert.Equal(2.5, Math.Sqrt(p.x * p.x + p.y * p.y), 9);
+    }
 }

@@ -409,6 +409,7 @@ namespace Teltazo.SolidsSharp.Surface
             {
                 m_pExtendedSurface.Reverse(eSurfParam);
             }
+            m_dOffsetDistance = -m_dOffsetDistance;
         }
 
 
