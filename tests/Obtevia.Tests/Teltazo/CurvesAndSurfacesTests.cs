@@ -438,4 +438,27 @@ public class CurvesAndSurfacesTests
         IwVector3d p = offset.EvaluatePoint(offset.NaturalUVDomain.Evaluate(0.3, 0.6));
         Assert.Equal(2.5, Math.Sqrt(p.x * p.x + p.y * p.y), 9);
     }
+
+    [Fact]
+    public void OffsetOfASpherePatchAwayFromTheOriginIsTheBiggerSpherePatchAroundItsCentre()
+    {
+        var centre = new IwVector3d(1, 2, 3);
+        var domain = new IwPeriodicUVDomain(new IwVector2d(30.0, -90.0), new IwVector2d(120.0, 90.0), 360.0, null);
+        var sphere = new IwSphere(centre, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), domain, 2.0);
+
+        var offsets = new List<IwSurface>();
+        sphere.CreateOffsetSurface(0.5, 1e-6, offsets);
+
+        Assert.Single(offsets);
+        IwSurface offset = offsets[0];
+        foreach (double u in new[] { 0.0, 0.3, 1.0 })
+            foreach (double v in new[] { 0.2, 0.5, 0.9 })
+            {
+                IwVector3d p = offset.EvaluatePoint(offset.NaturalUVDomain.Evaluate(u, v)) - centre;
+                Assert.Equal(2.5, p.Length(), 6);
+                // The patch spans the sphere's longitudes 30..120 about its own axis.
+                if (u != 0.3)
+                    Assert.Equal(u == 0.0 ? 30.0 : 120.0, Math.Atan2(p.y, p.x) * 180.0 / Math.PI, 6);
+            }
+    }
 }

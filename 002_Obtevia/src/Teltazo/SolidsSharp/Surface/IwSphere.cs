@@ -296,6 +296,7 @@ namespace Teltazo.SolidsSharp.Surface
             {
                 paramType = IwSrfParamType.VDirection;
                 startParam = natUV.Min.y;
+                endParam = m_vAnalUVDomain.Max.y;
                 // Swapping u and v reverses the normal, so the signed offset is flipped to stay
                 // along the actual normal.
                 dSignedOffsetDistance *= -1;
@@ -311,7 +312,7 @@ namespace Teltazo.SolidsSharp.Surface
             // Z axis rebuilds the sphere.
             using var _ = PooledCreateIsoParametricCurve(paramType, startParam, dApproximationTolerance/1000, out lCurve);
             var profileCurve = (IwCircle)lCurve;
-            IwAxis2Placement arcPosition = new(false);
+            IwAxis2Placement arcPosition = profileCurve.Position;
             double arcRadius = profileCurve.Radius;
             double arcStartParam = profileCurve.NaturalInterval.Min;
             double arcEndParam = profileCurve.NaturalInterval.Max;
@@ -332,9 +333,9 @@ namespace Teltazo.SolidsSharp.Surface
             
             IwBSplineCurve profilePointer = IwBSplineCurve.CreateCircleSegment(3, arcPosition, arcRadius, arcStartParam, arcEndParam, IwNurbCircleParam.Quadric);
             IwVector3d axis = m_vPosition.ZAxis;
-            // The profile is revolved through the longitude end value, so the B-spline covers the
+            // The profile is revolved through the longitude span, so the B-spline covers the
             // same longitude range as the sphere.
-            IwBSplineSurface surfacePointer = IwBSplineSurface.CreateSurfOfRevolution(profilePointer, m_vPosition.Origin, axis, endParam);
+            IwBSplineSurface surfacePointer = IwBSplineSurface.CreateSurfOfRevolution(profilePointer, m_vPosition.Origin, axis, endParam - startParam);
 
             if (SwapUVFlag) {
                 surfacePointer.SwapUV();
@@ -1018,13 +1019,13 @@ namespace Teltazo.SolidsSharp.Surface
             var beginPt = this.EvaluatePoint(NaturalUVDomain.Min);
 
             var pt_nextDivision_justU = this.EvaluatePoint(SwapUVFlag ? 
-                new IwVector2d(NaturalUVDomain.Min.x, deltaDivisionInU):
-                new IwVector2d(deltaDivisionInU, NaturalUVDomain.Min.y));
+                new IwVector2d(NaturalUVDomain.Min.x, NaturalUVDomain.Min.y + deltaDivisionInU):
+                new IwVector2d(NaturalUVDomain.Min.x + deltaDivisionInU, NaturalUVDomain.Min.y));
 
 
             var pt_nextDivision_justV = this.EvaluatePoint(SwapUVFlag ?
-                new IwVector2d(deltaDivisionInV, NaturalUVDomain.Min.y) :
-                new IwVector2d(NaturalUVDomain.Min.x, deltaDivisionInV));
+                new IwVector2d(NaturalUVDomain.Min.x + deltaDivisionInV, NaturalUVDomain.Min.y) :
+                new IwVector2d(NaturalUVDomain.Min.x, NaturalUVDomain.Min.y + deltaDivisionInV));
 
             double length_nextDivision_justU = beginPt.DistanceBetween(pt_nextDivision_justU);
             double length_nextDivision_justV = beginPt.DistanceBetween(pt_nextDivision_justV);
