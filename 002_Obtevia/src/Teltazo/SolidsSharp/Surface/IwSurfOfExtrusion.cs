@@ -206,9 +206,9 @@ public partial class IwSurfOfExtrusion
          double.MaxValue :
          IwMath.RadiansToDegrees(tolerances.AngleInRadians);
 
-      // The subdivision always uses the domain's x interval, even when the parameters are swapped.
+      // The subdivision uses the generator's interval, which is the y interval when the parameters are swapped.
       using var checkOutIntervals = ObjectPool.CheckoutList<IwExtent1d>(32, out var vertParIntervals);
-      GenCurve.SubdivideToTolerances(NaturalUVDomain.GetXInterval(),
+      GenCurve.SubdivideToTolerances(SwapUVFlag ? NaturalUVDomain.GetYInterval() : NaturalUVDomain.GetXInterval(),
                                      maxAdjacentAngle,
                                      tolerances.ChordHeight,
                                      tolerances.MaximumSideLength3D,
@@ -370,16 +370,20 @@ public partial class IwSurfOfExtrusion
       IwCurve mirrorGenCurve = GenCurve.CreateMirrorCurve(mirrorPlane);
       var extrusionVec = mirrorPlane.MirrorVector(m_extrusionVec);
       // The mirrored generator may carry a new parameter interval, so the u range comes from it
-      // while the v range is kept; this layout assumes the unswapped parameters.
+      // while the linear range is kept; the domain is built unswapped and swapped afterwards.
       var mirrorUVDomain = new IwPeriodicUVDomain(
           new IwVector2d(
               x : mirrorGenCurve.NaturalInterval.Min,
-              y : m_uvDomain.Min.y),
+              y : SwapUVFlag ? m_uvDomain.Min.x : m_uvDomain.Min.y),
           new IwVector2d(
               x : mirrorGenCurve.NaturalInterval.Max,
-              y : m_uvDomain.Max.y),
+              y : SwapUVFlag ? m_uvDomain.Max.x : m_uvDomain.Max.y),
           null,
           null);
+      if (SwapUVFlag)
+      {
+         mirrorUVDomain = mirrorUVDomain.GetWithSwappedUV();
+      }
       return new IwSurfOfExtrusion(mirrorGenCurve,
                                    extrusionVec,
                                    mirrorUVDomain,
@@ -718,7 +722,7 @@ public partial class IwSurfOfExtrusion
             IwSrfParamTypeUtils.Swap(ref surfParam);
         }
 
-        // A split along the extrusion reuses the same generator; a split along the generator cuts
+        // A split along the extrusion copies the same generator; a split along the generator cuts
         // a copy of the curve and takes each half's interval as the new u range.
         if (surfParam == IwSrfParamType.VDirection)
         {
@@ -737,8 +741,8 @@ public partial class IwSurfOfExtrusion
                 leftSplitDomain = leftSplitDomain.GetWithSwappedUV();
                 rightSplitDomain = rightSplitDomain.GetWithSwappedUV();
             }
-            leftSurface = new IwSurfOfExtrusion(GenCurve, m_extrusionVec, leftSplitDomain, SwapUVFlag);
-            rightSurface = new IwSurfOfExtrusion(GenCurve, m_extrusionVec, rightSplitDomain, SwapUVFlag);
+            leftSurface = new IwSurfOfExtrusion(GenCurve.Copy(), m_extrusionVec, leftSplitDomain, SwapUVFlag);
+            rightSurface = new IwSurfOfExtrusion(GenCurve.Copy(), m_extrusionVec, rightSplitDomain, SwapUVFlag);
             return;
         }      
 
@@ -807,6 +811,10 @@ public partial class IwSurfOfExtrusion
 
         var surfNormal = EvaluateNormal(NaturalUVDomain.Min, true, true);
         oppositeOrientation = surfNormal.IsAntiparallel(otherPlane.Normal, angularTol: 1E-5);
+        if (!oppositeOrientation && !surfNormal.IsParallel(otherPlane.Normal, angularTol: 1E-5))
+        {
+            return false;
+        }
 
         return true;
     }
@@ -891,6 +899,7 @@ public partial class IwSurfOfExtrusion
          }
       using var otherEditScoper = new IwAObject.EditScoper(to);
       to.GenCurve = from.GenCurve.Copy();
+      to.InitDependantFields();
       to.m_uvDomain = uvDomain;
          if(to.SwapUVFlag)
          {
