@@ -229,9 +229,9 @@ void my_add_to_curve
 			// flush the current curve when the new span does not continue it
    if (rKnots.Count > 0)
 			{
-				// The unclamped start point is compared with the stored tail, which was clamped
-				// when it was added.
-				IwVector3d vCurrTail = new IwVector3d(vPnt1);
+				// The start point is clamped before it is compared with the stored tail, which was
+				// clamped when it was added.
+				IwVector3d vCurrTail = new IwVector3d(ConvertToPeriodic(crUVDomain, this).ClampPoint2d(vPnt1));
 
 				// A new span continues the current curve only when it begins at the last knot and
 				// at the last control point, both within 1e-10; otherwise the finished piece is
