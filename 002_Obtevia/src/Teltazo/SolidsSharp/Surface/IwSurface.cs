@@ -48,10 +48,10 @@ public abstract partial class IwSurface : IwAObject
       // An iso curve at fixed mid U runs along V, so its length goes into y. The other iso curve's
       // length goes into x. Each length is approximated with 8 samples.
       CreateIsoParametricCurve(IwSrfParamType.UDirection, MidUV.x, 0.0, out var MidVIso);
-      var Length = MidVIso.ApproximateLength(MidVIso.NaturalInterval, 8);
+      var Length = MidVIso.ApproximateLength(new IwExtent1d(domain.Min.y, domain.Max.y), 8);
       rUVSize.y += Length;
       CreateIsoParametricCurve(IwSrfParamType.VDirection, MidUV.y, 0.0, out MidVIso);
-      Length = MidVIso.ApproximateLength(MidVIso.NaturalInterval, 8);
+      Length = MidVIso.ApproximateLength(new IwExtent1d(domain.Min.x, domain.Max.x), 8);
       rUVSize.x += Length;
    }
 
