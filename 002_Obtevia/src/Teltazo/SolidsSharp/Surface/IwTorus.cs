@@ -387,8 +387,8 @@ namespace Teltazo.SolidsSharp.Surface
       EvaluatePoint(NaturalUVDomain.Min, out var p00);
       // These are samples one segment step from the minimum corner, used to measure the 3D length
       // of a single segment in U and in V.
-      EvaluatePoint(new IwVector2d(dU, NaturalUVDomain.Min.y), out var p10);
-      EvaluatePoint(new IwVector2d(NaturalUVDomain.Min.x, dV), out var p01);
+      EvaluatePoint(new IwVector2d(NaturalUVDomain.Min.x + dU, NaturalUVDomain.Min.y), out var p10);
+      EvaluatePoint(new IwVector2d(NaturalUVDomain.Min.x, NaturalUVDomain.Min.y + dV), out var p01);
 
       double du = p00.DistanceBetween(p10);
       double maxLengthInU = (pTolerances.MaximumSideLength3D == 0.0) ? du : pTolerances.MaximumSideLength3D;
