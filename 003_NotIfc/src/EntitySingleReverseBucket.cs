@@ -62,11 +62,20 @@ namespace NotIfc
                 if (_reverse.TryGetValue(cw, out var otherIfcId))
                 {
                     // Drop the content entry only when it names this id; if it names a lower id
-                    // that is still present, it stays. The entry is not recomputed, so after
-                    // removing the lowest id, later equal-content items are no longer found.
+                    // that is still present, it stays. When dropped, it passes to the lowest
+                    // remaining id with equal content, if any.
                     if (otherIfcId == ifcId)
                     {
                         _reverse.Remove(cw);
+                        var rest = _forward
+                            .Where(kvp => !kvp.Key.Equals(ifcId) && new ContentWrap(kvp.Value).Equals(cw))
+                            .Select(kvp => kvp.Key)
+                            .OrderBy(id => id.Id)
+                            .ToList();
+                        if (rest.Count > 0)
+                        {
+                            _reverse.Add(cw, rest[0]);
+                        }
                     }
                 }
 
