@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 
 namespace NotIfc
@@ -31,9 +32,9 @@ namespace NotIfc
             {
                 if (Data == DataEntry.Value)
                 {
-                    // Value may be null for reference types even when set; this would throw in
-                    // that case.
-                    return Value.Equals(other.Value);
+                    // Value may be null for reference types even when set; the default comparer
+                    // handles that case.
+                    return EqualityComparer<T>.Default.Equals(Value, other.Value);
                 }
                 return true;
             }
