@@ -86,7 +86,8 @@ namespace NotIfc.Geometry
             OneMillimeter = OneMeter / 1000;
             Unit millimeter = new Unit(UnitName.Millimeter);
             Unit foot = new Unit(UnitName.Foot);
-            OneMeter.TryConvert(millimeter, foot, out OneFoot);
+            1d.TryConvert(foot, millimeter, out OneFoot);
+            OneFoot *= OneMillimeter;
 
             // This is five millimetres in model units, for example 0.005 in a metre model or 5 in
             // a millimetre model.
