@@ -429,7 +429,7 @@ namespace NotIfc.Ifc2x3
 					}
 					else
 					{
-						objectType = new Entry<IfcId>(DataEntry.Value, db4.InsertString(db4.GetString(objectType.Value) + "; UserDefinedProcedureType = " + procedureType));
+						objectType = new Entry<IfcId>(DataEntry.Value, db4.InsertString(entity2x3.Database.GetString(objectType.Value) + "; UserDefinedProcedureType = " + procedureType));
 					}
 				}
 			}
