@@ -116,6 +116,24 @@ namespace NotIfc.Tests
             Assert.Equal("W-01", db.GetString(wall.Tag.Value));
         }
 
+        [Fact]
+        public void ConvertsAnIfc2x3LocalTimeToAnIfc4TimeWithItsOffset()
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(DataFile("wall-ifc2x3.ifc")).Replace("ENDSEC;\nEND", "#40=IFCCOORDINATEDUNIVERSALTIMEOFFSET(1,$,.AHEAD.);\n#41=IFCLOCALTIME(10,30,0.,#40,$);\n#42=IFCMETRIC('Start',$,.HARD.,$,$,$,$,.EQUALTO.,$,#41);\nENDSEC;\nEND"));
+                var file = IfcFileTools.ConvertToIfc4(Read(path), true, BucketVersion.FileRead);
+                var db = Assert.IsType<Ifc4.IfcDatabase>(file.DataStorage);
+                var metric = Assert.Single(db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcMetric).OfType<Ifc4.IfcMetric>());
+                Assert.Equal("10:30:00+01:00", Assert.IsType<Ifc4.IfcTime>(db.GetObject(metric.DataValue.Value)).String);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Theory]
         [InlineData("wall-ifc2x3.ifc")]
         [InlineData("wall-ifc4.ifc")]

@@ -32,7 +32,7 @@ namespace NotIfc.Ifc2x3
           // The date 1970-01-01 only anchors the conversion. Only the time and offset are written
           // out.
           var timeOffset = TimeImplementation.ConvertLocalTime(1970, 1, 1, (IfcLocalTime)db2x3.GetObject(original.Value));
-          dateString = timeOffset.ToString("HH:mm:ss zzz", CultureInfo.InvariantCulture);
+          dateString = timeOffset.ToString("HH:mm:sszzz", CultureInfo.InvariantCulture);
           return new Entry<IfcId>(DataEntry.Value, db4.InsertString(dateString));
 
         case IfcClassId.IfcDateAndTime:
