@@ -195,7 +195,7 @@ namespace NotIfc.Ifc2x3
         Database.AddObject( this );
       }
       else
-        new ArgumentException( "Object of type " + ClassId().ToString() + " should have a regular (positive) IfcId, but received " + ImportIO.ToIfcString( IfcId ) );
+        throw new ArgumentException( "Object of type " + ClassId().ToString() + " should have a regular (positive) IfcId, but received " + ImportIO.ToIfcString( IfcId ) );
     }
   }
 }
