@@ -279,7 +279,7 @@ namespace NotIfc.Ifc2x3
       if (TimeForTask.Data == DataEntry.Value && deprecations.Contains(TimeForTask.Value))
       {
         relatedObjectsChanged = true;
-        a_7 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+        a_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       if (!relatedObjectsChanged)
         return null;

@@ -216,13 +216,13 @@ namespace NotIfc.Ifc2x3
                 return IfcId.Null;
             }
 
-            // The role is optional, so a deprecated role is cleared to a null value instead of
+            // The role is optional, so a deprecated role is cleared to a null entry instead of
             // dropping the whole relationship.
             Entry<IfcId> actingRole = ActingRole;
             if (ActingRole.Data == DataEntry.Value && deprecations.Contains(ActingRole.Value))
             {
                 changed = true;
-                actingRole = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                actingRole = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             if (!changed)
                 return null;

@@ -278,13 +278,13 @@ namespace NotIfc.Ifc2x3
             if(ProfileSectionLocation.Data == DataEntry.Value && deprecations.Contains(ProfileSectionLocation.Value))
             {
                 adjusts = true;
-                newProfileSectionLocation = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                newProfileSectionLocation = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var newProfileOrientation = ProfileOrientation;
             if (ProfileOrientation.Data == DataEntry.Value && deprecations.Contains(ProfileOrientation.Value))
             {
                 adjusts = true;
-                newProfileOrientation = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                newProfileOrientation = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }            // Continue if no adjustment
             if (!adjusts)
             {

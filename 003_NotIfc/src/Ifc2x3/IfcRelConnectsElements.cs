@@ -204,7 +204,7 @@ public class IfcRelConnectsElements : IfcRelConnects
         if ( ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains( ConnectionGeometry.Value ) )
         {
             changes = true;
-            connectionGeometry = new Entry<IfcId>( DataEntry.Value, IfcId.Null );
+            connectionGeometry = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
         }
         // A connection without both elements has no meaning, so an unset, null or withdrawn
         // element on either side removes the relationship outright.

@@ -193,9 +193,8 @@ namespace NotIfc.Ifc2x3
             if (ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains(ConnectionGeometry.Value))
             {
                 modified = true;
-                // The entry stays marked as a value, holding a null id, so it differs from an
-                // entry that was absent in the source.
-                connectionGeometry = new Entry<IfcId>(DataEntry.Value, NotIfc.IfcId.Null);
+                // The entry becomes unset, as if it was absent in the source.
+                connectionGeometry = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
             // A relationship with a missing, null or removed end is deleted outright. The null id

@@ -168,11 +168,11 @@ public sealed class IfcRelConnectsPorts : IfcRelConnects
 			return IfcId.Null;
 		}
 		var realizingElement_7 = RealizingElement;
-		// A deprecated realizing element is not fatal. The entry is kept as a value whose id is
-		// null, and a new relationship is built in place of this one.
+		// A deprecated realizing element is not fatal. The entry is cleared to an unset one, and a
+		// new relationship is built in place of this one.
 		if(RealizingElement.Data == DataEntry.Value && deprecations.Contains(RealizingElement.Value)) {
 			changed = true;
-			realizingElement_7 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+			realizingElement_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		if(!changed) return null;
 		Database.RemoveObject(IfcId);

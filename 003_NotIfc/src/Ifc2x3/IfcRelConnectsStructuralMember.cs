@@ -216,19 +216,19 @@ namespace NotIfc.Ifc2x3
 					if (AppliedCondition.Data == DataEntry.Value && deprecations.Contains(AppliedCondition.Value))
 					{
 						respawn = true;
-						appliedCondition_7 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+						appliedCondition_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					var additionalConditions_8 = AdditionalConditions;
 					if (AdditionalConditions.Data == DataEntry.Value && deprecations.Contains(AdditionalConditions.Value))
 					{
 						respawn = true;
-						additionalConditions_8 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+						additionalConditions_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					var conditionCoordinateSystem_10 = ConditionCoordinateSystem;
 					if (ConditionCoordinateSystem.Data == DataEntry.Value && deprecations.Contains(ConditionCoordinateSystem.Value))
 					{
 						respawn = true;
-						conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+						conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 					}
 					if (!respawn) return null;
 					// The old object must be removed before the replacement is created, since the

@@ -231,30 +231,30 @@ namespace NotIfc.Ifc2x3
             // Remove optional properties
 
             Entry<IfcId> appliedCondition_7 = this.AppliedCondition;
-            // A retired optional reference is replaced by an entry that is marked as a value but
-            // holds a null id. The other optional fields keep their current entries.
+            // A retired optional reference is replaced by an unset entry. The other optional fields
+            // keep their current entries.
             if (this.AppliedCondition.Data == DataEntry.Value && deprecations.Contains(this.AppliedCondition.Value))
             {
                 changed = true;
-                appliedCondition_7 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                appliedCondition_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             Entry<IfcId> additionalConditions_8 = this.AdditionalConditions;
             if (this.AdditionalConditions.Data == DataEntry.Value && deprecations.Contains(this.AdditionalConditions.Value))
             {
                 changed = true;
-                additionalConditions_8 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                additionalConditions_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             Entry<IfcId> conditionCoordinateSystem_10 = this.ConditionCoordinateSystem;
             if (this.ConditionCoordinateSystem.Data == DataEntry.Value && deprecations.Contains(this.ConditionCoordinateSystem.Value))
             {
                 changed = true;
-                conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             Entry<IfcId> connectionConstraint_11 = this.ConnectionConstraint;
             if (this.ConnectionConstraint.Data == DataEntry.Value && deprecations.Contains(this.ConnectionConstraint.Value))
             {
                 changed = true;
-                connectionConstraint_11 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                connectionConstraint_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             // Unchanged records are left in place with their existing id.

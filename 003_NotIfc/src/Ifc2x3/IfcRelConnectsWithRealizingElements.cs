@@ -301,9 +301,8 @@ namespace NotIfc.Ifc2x3
 			if( ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains(ConnectionGeometry.Value))
 			{
 				changed = true;
-				// The attribute keeps its Value state but points at IfcId.Null rather than being
-				// turned into an unset entry.
-				connectionGeometry_5 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+				// The attribute is turned into an unset entry.
+				connectionGeometry_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			// A relation without a valid relating element is meaningless, so a missing, null or
@@ -336,7 +335,7 @@ namespace NotIfc.Ifc2x3
 			if (ConnectionType.Data == DataEntry.Value && deprecations.Contains(ConnectionType.Value))
 			{
 				changed = true;
-				connectionType_9 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+				connectionType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 
 			// Null tells the caller nothing referenced here was removed, which differs from

@@ -256,11 +256,11 @@ namespace NotIfc.Ifc4
       return IfcId.Null; // everyone wants to delete
     }
     var newActingRole_ = ActingRole;
-    // A deprecated role is cleared to a null id stored as a value, not removed as an entry,
-    // because the role is optional while the actor is not.
+    // A deprecated role is cleared to a Null entry, because the role is optional while the actor is
+    // not.
     if((ActingRole.Data == DataEntry.Value) && deprecations.Contains(ActingRole.Value)) {
       deprecated = true;
-      newActingRole_ = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+      newActingRole_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
     }
     if(!deprecated)
       return null; // nothing to do

@@ -238,7 +238,7 @@ namespace NotIfc.Ifc4
             if (Intent.Data == DataEntry.Value && deprecations.Contains(Intent.Value))
             {
                 deprWasUsed = true;
-                intentCopy = new Entry<IfcId>(DataEntry.Value, NotIfc.IfcId.Null);
+                intentCopy = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             // The relating constraint is required, so a missing, null or removed one drops the
             // whole relationship even when related objects survive.

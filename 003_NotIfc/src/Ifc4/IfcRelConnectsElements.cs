@@ -151,7 +151,7 @@ namespace NotIfc.Ifc4
          var connectionGeometry_5 = ConnectionGeometry;
          // A deprecated connection geometry is optional, so it is cleared to a null id and the
          // relationship is kept.
-         if (ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains(ConnectionGeometry.Value)) { diff = true; connectionGeometry_5 = new Entry<IfcId>(DataEntry.Value, IfcId.Null); }
+         if (ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains(ConnectionGeometry.Value)) { diff = true; connectionGeometry_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
          // Without a relating element the relationship means nothing, so it is removed outright
          // and IfcId.Null is returned instead of a replacement.
          if (RelatingElement.Data != DataEntry.Value || RelatingElement.Value.IsNull || deprecations.Contains(RelatingElement.Value)) { Database.RemoveObject(IfcId); return IfcId.Null; }

@@ -257,12 +257,12 @@ namespace NotIfc.Ifc4
 				return NotIfc.IfcId.Null;
 			}
 			Entry<IfcId> realizingElement_ = RealizingElement;
-			// A retired realizing element is optional, so only that reference is cleared (set as a
-			// value holding a null id) and the relationship survives with both ports intact.
+			// A retired realizing element is optional, so only that reference is cleared (set to a
+			// Null entry) and the relationship survives with both ports intact.
 			if (RealizingElement.Data == DataEntry.Value && deprecations.Contains(RealizingElement.Value))
 			{
 				flag = true;
-				realizingElement_ = new Entry<IfcId>(DataEntry.Value, NotIfc.IfcId.Null);
+				realizingElement_ = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 			// Null means nothing referenced here was retired, so the object is kept unchanged
 			// under its current id.

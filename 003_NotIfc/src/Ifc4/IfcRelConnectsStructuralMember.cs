@@ -216,17 +216,16 @@ namespace NotIfc.Ifc4
 			if (RelatingStructuralMember.Data != DataEntry.Value || RelatingStructuralMember.Value.IsNull || deprecations.Contains(RelatingStructuralMember.Value)) { Database.RemoveObject(IfcId); return IfcId.Null; }
 			if (RelatedStructuralConnection.Data != DataEntry.Value || RelatedStructuralConnection.Value.IsNull || deprecations.Contains(RelatedStructuralConnection.Value)) { Database.RemoveObject(IfcId); return IfcId.Null; }
 			var AppliedCondition_local = AppliedCondition;
-			// The optional references are not dropped when deprecated. They are kept as a set
-			// entry holding IfcId.Null, so the rebuilt record still writes the slot but points at
-			// nothing.
+			// The optional references are not dropped when deprecated. They are cleared to a Null
+			// entry, so the rebuilt record writes the slot as $.
 			if (AppliedCondition.Data == DataEntry.Value && deprecations.Contains(AppliedCondition.Value)) { anyDeprecated = true;
-				AppliedCondition_local = new Entry<IfcId>(DataEntry.Value, IfcId.Null); }
+				AppliedCondition_local = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			var AdditionalConditions_local = AdditionalConditions;
 			if (AdditionalConditions.Data == DataEntry.Value && deprecations.Contains(AdditionalConditions.Value)) { anyDeprecated = true;
-				AdditionalConditions_local = new Entry<IfcId>(DataEntry.Value, IfcId.Null); }
+				AdditionalConditions_local = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			var ConditionCoordinateSystem_local = ConditionCoordinateSystem;
 			if (ConditionCoordinateSystem.Data == DataEntry.Value && deprecations.Contains(ConditionCoordinateSystem.Value)) { anyDeprecated = true;
-				ConditionCoordinateSystem_local = new Entry<IfcId>(DataEntry.Value, IfcId.Null); }
+				ConditionCoordinateSystem_local = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// A null return means nothing referenced was deprecated and the record stays as it is.
 			// This differs from IfcId.Null, which means the record was deleted.
 			if (!anyDeprecated)

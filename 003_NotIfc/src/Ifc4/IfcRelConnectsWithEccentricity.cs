@@ -442,31 +442,30 @@ namespace NotIfc.Ifc4
                 return IfcId.Null;
             }
             var newAppliedCondition_7 = this.AppliedCondition;
-            // An optional reference to a deprecated item is cleared to a present-but-null value
-            // rather than dropping the whole relationship. The same holds for the three checks
-            // that follow.
+            // An optional reference to a deprecated item is cleared to a Null entry rather than
+            // dropping the whole relationship. The same holds for the three checks that follow.
             if (this.AppliedCondition.Data == DataEntry.Value && deprecations.Contains(this.AppliedCondition.Value))
             {
                 expunge = true;
-                newAppliedCondition_7 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                newAppliedCondition_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var newAdditionalConditions_8 = this.AdditionalConditions;
             if (this.AdditionalConditions.Data == DataEntry.Value && deprecations.Contains(this.AdditionalConditions.Value))
             {
                 expunge = true;
-                newAdditionalConditions_8 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                newAdditionalConditions_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var newConditionCoordinateSystem_10 = this.ConditionCoordinateSystem;
             if (this.ConditionCoordinateSystem.Data == DataEntry.Value && deprecations.Contains(this.ConditionCoordinateSystem.Value))
             {
                 expunge = true;
-                newConditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                newConditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             var newConnectionConstraint_11 = this.ConnectionConstraint;
             if (this.ConnectionConstraint.Data == DataEntry.Value && deprecations.Contains(this.ConnectionConstraint.Value))
             {
                 expunge = true;
-                newConnectionConstraint_11 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                newConnectionConstraint_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // default here is a null IfcId?, meaning nothing changed. This is different from
             // IfcId.Null above, which means the object was removed.

@@ -237,12 +237,11 @@ namespace NotIfc.Ifc4
 		{
 			bool dirty = false;
 			var connectionGeometry_5 = ConnectionGeometry;
-			// A retired optional reference is set to a Value entry holding a null id, not a Null
-			// entry.
+			// A retired optional reference is set to a Null entry.
 			if (ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains(ConnectionGeometry.Value))
 			{
 				dirty = true;
-				connectionGeometry_5 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+				connectionGeometry_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// A relationship without both its relating and related element is meaningless, so it
 			// is deleted rather than patched.
@@ -268,7 +267,7 @@ namespace NotIfc.Ifc4
 			if (ConnectionType.Data == DataEntry.Value && deprecations.Contains(ConnectionType.Value))
 			{
 				dirty = true;
-				connectionType_9 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+				connectionType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// Nothing changed, so the record is left in place with its id.
 			if (!dirty)

@@ -300,7 +300,7 @@ public sealed class IfcRelSequence : IfcRelConnects
             if (deprecations.Contains(TimeLag.Value))
             {
                 respawn = true;
-                timeLag_7 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                timeLag_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
         }
         Entry<IfcId> userDefinedSequenceType_9 = UserDefinedSequenceType;
@@ -309,7 +309,7 @@ public sealed class IfcRelSequence : IfcRelConnects
             if (deprecations.Contains(UserDefinedSequenceType.Value))
             {
                 respawn = true;
-                userDefinedSequenceType_9 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                userDefinedSequenceType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
         }
         if (!respawn)

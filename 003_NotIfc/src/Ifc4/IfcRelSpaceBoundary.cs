@@ -241,9 +241,8 @@ public class IfcRelSpaceBoundary : IfcRelConnects {
 		if(!(RelatedBuildingElement.Data == DataEntry.Value && !RelatedBuildingElement.Value.IsNull && !deprecations.Contains(RelatedBuildingElement.Value))) { Database.RemoveObject(IfcId); return IfcId.Null; }
 		var connectionGeometry_7 = ConnectionGeometry;
 		// A deprecated connection geometry does not delete the relationship; the reference is
-		// cleared to a null id while the entry stays marked as a value, and the object is rebuilt
-		// without it.
-		if(ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains(ConnectionGeometry.Value)) { changed = true; connectionGeometry_7 = new Entry<IfcId>(DataEntry.Value, IfcId.Null); }
+		// cleared to a Null entry, and the object is rebuilt without it.
+		if(ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains(ConnectionGeometry.Value)) { changed = true; connectionGeometry_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 		// Returning null means nothing referenced here was deprecated and the object is left as it
 		// is.
 		if(!changed) return null;

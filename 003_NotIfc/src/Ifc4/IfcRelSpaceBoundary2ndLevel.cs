@@ -328,24 +328,23 @@ public override IfcId? RespawnRelationship(System.Collections.Generic.HashSet<If
 	return IfcId.Null;
 	}
 	Entry<IfcId> connectionGeometry_7 = this.ConnectionGeometry;
-	// The optional references are only cleared, not removed. The field keeps the Value state but
-	// holds IfcId.Null.
+	// The optional references are only cleared to a Null entry, not removed.
 	if (this.ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains(ConnectionGeometry.Value))
 	{
 		changed = true;
-		connectionGeometry_7 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+		connectionGeometry_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 	}
 	Entry<IfcId> parentBoundary_10 = this.ParentBoundary;
 	if (this.ParentBoundary.Data == DataEntry.Value && deprecations.Contains(ParentBoundary.Value))
 	{
 		changed = true;
-		parentBoundary_10 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+		parentBoundary_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 	}
 	Entry<IfcId> correspondingBoundary_11 = this.CorrespondingBoundary;
 	if (this.CorrespondingBoundary.Data == DataEntry.Value && deprecations.Contains(CorrespondingBoundary.Value))
 	{
 		changed = true;
-		correspondingBoundary_11 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+		correspondingBoundary_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 	}
 	if (changed == false) return null;
 	// The old object is removed before its replacement is built, so both never sit in the database

@@ -217,12 +217,12 @@ namespace NotIfc.Ifc4x3Add2
          }
          Entry<IfcId> actingRole_8;
          actingRole_8 = ActingRole;
-         // The role is optional, so a removed role is cleared to a set-but-null id instead of
-         // deleting the item.
+         // The role is optional, so a removed role is cleared to a Null entry instead of deleting
+         // the item.
          if ((ActingRole.Data == DataEntry.Value) && (deprecations.Contains(ActingRole.Value)))
          {
             changed = true;
-            actingRole_8 = new Entry<IfcId>(DataEntry.Value, NotIfc.IfcId.Null);
+            actingRole_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
          }
          if (!changed)
          {

@@ -168,7 +168,7 @@ namespace NotIfc.Ifc4x3Add2
 			if (QuantityInProcess.Data == DataEntry.Value && deprecations.Contains(QuantityInProcess.Value))
 			{
 				changed = true;
-				quantityInProcessUpdate = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+				quantityInProcessUpdate = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			
 			if (!changed) return default;

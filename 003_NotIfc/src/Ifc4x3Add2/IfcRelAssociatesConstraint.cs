@@ -200,7 +200,7 @@ Entry<IfcId> m_75 = Intent;
 // relationship.
 if (Intent.Data == DataEntry.Value && deprecations.Contains(Intent.Value))
 {
-m_75 = new Entry<IfcId>(DataEntry.Value, NotIfc.IfcId.Null);
+m_75 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 changes = true;
 }
 // A missing or deprecated relating constraint deletes the relationship. This check comes after the

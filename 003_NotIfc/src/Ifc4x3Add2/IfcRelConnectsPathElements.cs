@@ -219,13 +219,13 @@ namespace NotIfc.Ifc4x3Add2
         {
             bool replaceSelf = false;
             // A deprecated connection geometry does not drop the relationship; it is replaced by a
-            // Value entry holding a null id, and the record is rebuilt.
+            // Null entry, and the record is rebuilt.
             var copy_ConnectionGeometry = ConnectionGeometry;
             if (ConnectionGeometry.Data == DataEntry.Value)
                 if (deprecations.Contains(ConnectionGeometry.Value))
                 {
                     replaceSelf = true;
-                    copy_ConnectionGeometry = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                    copy_ConnectionGeometry = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 }
             // Losing either end leaves nothing to connect, so the record is removed outright. This
             // check comes before the rebuild, so a record with both a deprecated geometry and a

@@ -231,7 +231,7 @@ namespace NotIfc.Ifc4x3Add2
             {
                 hasDeps = true;
 
-                new_realizingElement_7 = new Entry<IfcId>(DataEntry.Value,IfcId.Null);
+                new_realizingElement_7 = new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
             // Nothing retired was referenced, so the record stays as it is and the caller sees
             // null.

@@ -333,12 +333,11 @@ namespace NotIfc.Ifc4x3Add2
 
             // IfcRelConnectsStructuralMember.AppliedCondition : OPTIONAL IfcBoundaryCondition (type IfcId)
             Entry<IfcId> appliedCondition_7 = AppliedCondition;
-            // Optional references that point at a deprecated item are cleared instead of dropping
-            // the relationship; the cleared entry keeps DataEntry.Value with a null id, which
-            // ReferencedIfcIds then skips.
+            // Optional references that point at a deprecated item are cleared to DataEntry.Null
+            // instead of dropping the relationship.
             if (AppliedCondition.Data == DataEntry.Value && deprecations.Contains(AppliedCondition.Value))
             {
-                appliedCondition_7 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                appliedCondition_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 updated = true;
             }
 
@@ -346,7 +345,7 @@ namespace NotIfc.Ifc4x3Add2
             Entry<IfcId> additionalConditions_8 = AdditionalConditions;
             if (AdditionalConditions.Data == DataEntry.Value && deprecations.Contains(AdditionalConditions.Value))
             {
-                additionalConditions_8 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                additionalConditions_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 updated = true;
             }
 
@@ -354,7 +353,7 @@ namespace NotIfc.Ifc4x3Add2
             Entry<IfcId> conditionCoordinateSystem_10 = ConditionCoordinateSystem;
             if (ConditionCoordinateSystem.Data == DataEntry.Value && deprecations.Contains(ConditionCoordinateSystem.Value))
             {
-                conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                 updated = true;
             }
 

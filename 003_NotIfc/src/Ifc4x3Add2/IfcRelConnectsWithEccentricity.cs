@@ -298,28 +298,27 @@ namespace NotIfc.Ifc4x3Add2
 			if(AppliedCondition.Data == DataEntry.Value && deprecations.Contains(AppliedCondition.Value))
 			{
 				someOverlap = true;
-				// A removed optional reference is kept as a Value entry holding IfcId.Null rather
-				// than turned into a Null entry, so the rebuilt relation still differs from the
-				// old one only in the dropped reference.
-				appliedCondition_7 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+				// A removed optional reference is turned into a Null entry, so the rebuilt relation
+				// differs from the old one only in the dropped reference.
+				appliedCondition_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var additionalConditions_8 = AdditionalConditions;
 			if(AdditionalConditions.Data == DataEntry.Value && deprecations.Contains(AdditionalConditions.Value))
 			{
 				someOverlap = true;
-				additionalConditions_8 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+				additionalConditions_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var conditionCoordinateSystem_10 = ConditionCoordinateSystem;
 			if(ConditionCoordinateSystem.Data == DataEntry.Value && deprecations.Contains(ConditionCoordinateSystem.Value))
 			{
 				someOverlap = true;
-				conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+				conditionCoordinateSystem_10 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			var connectionConstraint_11 = ConnectionConstraint;
 			if(ConnectionConstraint.Data == DataEntry.Value && deprecations.Contains(ConnectionConstraint.Value))
 			{
 				someOverlap = true;
-				connectionConstraint_11 = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+				connectionConstraint_11 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 		
 			// If there are no overlaps with the dependencies we consider this spawning as redundant

@@ -209,9 +209,8 @@ public sealed class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 		if ( this.ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains( this.ConnectionGeometry.Value ) )
 		{
 			respawn = true;
-			// A deprecated single reference becomes a value holding IfcId.Null rather than
-			// DataEntry.Null, so the entry's kind stays the same.
-			connectionGeometry_5 = new Entry<IfcId>( DataEntry.Value, IfcId.Null );
+			// A deprecated single reference becomes DataEntry.Null.
+			connectionGeometry_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 		}
 		// Both connected elements must be present, non-null and not deprecated. Without either one
 		// the relationship is removed instead of rebuilt, and the connection geometry result above
@@ -233,7 +232,7 @@ public sealed class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 		if ( this.ConnectionType.Data == DataEntry.Value && deprecations.Contains( this.ConnectionType.Value ) )
 		{
 			respawn = true;
-			connectionType_9 = new Entry<IfcId>( DataEntry.Value, IfcId.Null );
+			connectionType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
 		}
 		if ( !respawn )
 		{

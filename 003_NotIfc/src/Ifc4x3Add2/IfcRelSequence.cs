@@ -162,14 +162,13 @@ namespace NotIfc.Ifc4x3Add2 {
       var newTimeLag_7 = TimeLag;
       if (TimeLag.Data == DataEntry.Value && deprecations.Contains(TimeLag.Value)) {
         changed = true;
-        // A deprecated optional reference becomes a set entry holding the null id, not an unset
-        // entry.
-        newTimeLag_7 = new Entry<IfcId>(DataEntry.Value, NotIfc.IfcId.Null);
+        // A deprecated optional reference becomes an unset entry.
+        newTimeLag_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       var newUserDefinedSequenceType_9 = UserDefinedSequenceType;
       if (UserDefinedSequenceType.Data == DataEntry.Value && deprecations.Contains(UserDefinedSequenceType.Value)) {
         changed = true;
-        newUserDefinedSequenceType_9 = new Entry<IfcId>(DataEntry.Value, NotIfc.IfcId.Null);
+        newUserDefinedSequenceType_9 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
       }
       if (changed == false) return null;
       // Records are immutable, so a change means removing this one and creating a replacement with

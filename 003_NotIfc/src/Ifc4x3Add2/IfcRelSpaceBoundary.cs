@@ -235,14 +235,13 @@ public class IfcRelSpaceBoundary : IfcRelConnects
 			Database.RemoveObject(IfcId);
 			return IfcId.Null;
 		}
-		// Only the optional geometry can be repaired. A deprecated geometry becomes a Value entry
-		// holding IfcId.Null rather than a Null entry, so the attribute's Data tag is kept.
+		// Only the optional geometry can be repaired. A deprecated geometry becomes a Null entry.
 		Entry<IfcId> connectionGeometry_3_ = ConnectionGeometry;
 		if (ConnectionGeometry.Data == DataEntry.Value
 			&& deprecations.Contains(ConnectionGeometry.Value))
 		{
 			deprecated = true;
-			connectionGeometry_3_ = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+			connectionGeometry_3_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 		}
 		if (!deprecated)
 		{

@@ -184,20 +184,19 @@ namespace NotIfc.Ifc4x3Add2
                 return NotIfc.IfcId.Null;
             }
             Entry<IfcId> connectionGeometry_7 = ConnectionGeometry;
-            // An optional reference to a deprecated object is kept as a Value entry holding a Null
-            // id, not turned into a Null entry.
+            // An optional reference to a deprecated object is turned into a Null entry.
             if (ConnectionGeometry.Data == DataEntry.Value)
                 if (deprecations.Contains(ConnectionGeometry.Value))
                 {
                     modified = true;
-                    connectionGeometry_7 = new Entry<IfcId>(DataEntry.Value, NotIfc.IfcId.Null);
+                    connectionGeometry_7 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             Entry<IfcId> parentBoundary_8 = ParentBoundary;
             if (ParentBoundary.Data == DataEntry.Value)
                 if (deprecations.Contains(ParentBoundary.Value))
                 {
                     modified = true;
-                    parentBoundary_8 = new Entry<IfcId>(DataEntry.Value, NotIfc.IfcId.Null);
+                    parentBoundary_8 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
                 }
             // Remove first and then construct, so the GlobalId is no longer held by the old entity
             // when the replacement registers. The replacement gets the next free id, not the old

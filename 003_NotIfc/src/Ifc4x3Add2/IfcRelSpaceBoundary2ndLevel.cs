@@ -147,14 +147,12 @@ namespace NotIfc.Ifc4x3Add2
 			// removes this relationship instead of rebuilding it.
 			if (RelatedBuildingElement.Data != DataEntry.Value || RelatedBuildingElement.Value.IsNull || deprecations.Contains(RelatedBuildingElement.Value)) { Database.RemoveObject(IfcId); return IfcId.Null; }
 			Entry<IfcId> conGeo = ConnectionGeometry;
-			// Optional links that point at a deprecated item are kept as a present value holding a
-			// null id, not turned into an absent entry, so the rebuilt object keeps its attribute
-			// shape.
-			if (ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains(ConnectionGeometry.Value)) { anythingNew = true; conGeo = new Entry<IfcId>(DataEntry.Value, IfcId.Null); }
+			// Optional links that point at a deprecated item are turned into an absent entry.
+			if (ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains(ConnectionGeometry.Value)) { anythingNew = true; conGeo = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			Entry<IfcId> par = ParentBoundary;
-			if (ParentBoundary.Data == DataEntry.Value && deprecations.Contains(ParentBoundary.Value)) { anythingNew = true; par = new Entry<IfcId>(DataEntry.Value, IfcId.Null); }
+			if (ParentBoundary.Data == DataEntry.Value && deprecations.Contains(ParentBoundary.Value)) { anythingNew = true; par = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			Entry<IfcId> corr = CorrespondingBoundary;
-			if (CorrespondingBoundary.Data == DataEntry.Value && deprecations.Contains(CorrespondingBoundary.Value)) { anythingNew = true; corr = new Entry<IfcId>(DataEntry.Value, IfcId.Null); }
+			if (CorrespondingBoundary.Data == DataEntry.Value && deprecations.Contains(CorrespondingBoundary.Value)) { anythingNew = true; corr = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
 			// Returning null means "nothing changed, keep this object", which differs from
 			// IfcId.Null ("removed") and from a new id ("replaced").
 			if (!anythingNew) { return null; }
