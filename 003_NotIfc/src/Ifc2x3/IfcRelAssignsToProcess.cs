@@ -269,12 +269,12 @@ namespace NotIfc.Ifc2x3
 				return NotIfc.IfcId.Null;
 			}
 			var quantityInProcess = QuantityInProcess;
-			// The quantity is optional, so a deprecated one is replaced by a null id and the
+			// The quantity is optional, so a deprecated one is replaced by an unset entry and the
 			// record is kept.
 			if (QuantityInProcess.Data == DataEntry.Value && deprecations.Contains(QuantityInProcess.Value))
 			{
 				changed = true;
-				quantityInProcess = new Entry<IfcId>(DataEntry.Value, NotIfc.IfcId.Null);
+				quantityInProcess = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
 			if (!changed)
