@@ -185,13 +185,12 @@ namespace NotIfc.Ifc2x3
                 setRelatedObjects_5 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, new ReadOnlyCollection<IfcId>(RelatedObjects.Value.Where(id => !deprecations.Contains(id)).ToArray()));
                 request = true;
             }
-            // A deprecated intent becomes a set entry holding IfcId.Null rather than a Null entry,
-            // and this forces a rebuild.
+            // A deprecated intent becomes a Null entry, and this forces a rebuild.
             Entry<IfcId> setIntent = Intent;
             if (Intent.Data == DataEntry.Value && deprecations.Contains(Intent.Value))
             {
                 request = true;
-                setIntent = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+                setIntent = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
             // The constraint check comes after intent and related objects are handled, and it
             // overrides them. An unset, null or deprecated constraint always removes the
