@@ -223,7 +223,7 @@ namespace NotIfc.Ifc2x3
 			var replacement_locationOfInteraction_7 = LocationOfInteraction;
             if ( LocationOfInteraction.Data == DataEntry.Value && deprecations.Contains( LocationOfInteraction.Value ) )
             {
-				replacement_locationOfInteraction_7 = new Entry<IfcId>( DataEntry.Value, NotIfc.IfcId.Null );
+				replacement_locationOfInteraction_7 = new Entry<IfcId>( DataEntry.Null, NotIfc.IfcId.Null );
 				anyReplacements = true;
 			}
 
