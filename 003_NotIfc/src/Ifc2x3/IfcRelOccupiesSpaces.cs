@@ -155,7 +155,7 @@ namespace NotIfc.Ifc2x3
         /// <summary>
         /// Removed with a null result when no related object survives or when the actor is unset,
         /// null or deprecated. A deprecated acting role does not remove the relationship; it is
-        /// kept as a set entry holding the null id. Any change removes this entity and rebuilds it
+        /// cleared to an unset entry. Any change removes this entity and rebuilds it
         /// under a new id, and no change returns default.
         /// </summary>
         public override IfcId? RespawnRelationship(HashSet<IfcId> deprecations)
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc2x3
             if (ActingRole.Data==DataEntry.Value&&deprecations.Contains(ActingRole.Value)) 
             {                
                 replaceIfc=true; 
-                newActingRole=new Entry<IfcId>(DataEntry.Value,IfcId.Null);
+                newActingRole=new Entry<IfcId>(DataEntry.Null,IfcId.Null);
             }
 
             if (!replaceIfc)
