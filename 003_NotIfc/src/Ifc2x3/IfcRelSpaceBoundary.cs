@@ -202,8 +202,8 @@ namespace NotIfc.Ifc2x3
 		}
 		/// <summary>
 		/// Returns null when nothing changed and IfcId.Null when the record was deleted. Otherwise
-		/// it returns the id of a rebuilt record. A missing or removed space or building element
-		/// deletes the record. A removed connection geometry only clears that link, and the record
+		/// it returns the id of a rebuilt record. A missing or removed space, or a removed building
+		/// element, deletes the record. A removed connection geometry only clears that link, and the record
 		/// is replaced under a new id that keeps the same guid.
 		/// </summary>
 		public override IfcId? RespawnRelationship(HashSet<IfcId> deprecations)
@@ -215,18 +215,17 @@ namespace NotIfc.Ifc2x3
 				Database.RemoveObject(this.IfcId);
 				return IfcId.Null;
 			}
-			if (RelatedBuildingElement.Data != DataEntry.Value || RelatedBuildingElement.Value.IsNull || deprecations.Contains(RelatedBuildingElement.Value))
+			if (RelatedBuildingElement.Data == DataEntry.Value && deprecations.Contains(RelatedBuildingElement.Value))
 			{
 				Database.RemoveObject(this.IfcId);
 				return IfcId.Null;
 			}
 			ConnectionGeometryChange = ConnectionGeometry;
-			// The entry keeps its Value flag but holds a null id, so it is written and hashed as a
-			// set reference to nothing rather than as "$".
+			// The entry is cleared to the unset state, so it is written and hashed as "$".
 			if (ConnectionGeometry.Data == DataEntry.Value && deprecations.Contains(ConnectionGeometry.Value))
 			{
 				TypeNameChange = true;
-				ConnectionGeometryChange = new Entry<IfcId>(DataEntry.Value, IfcId.Null);
+				ConnectionGeometryChange = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			// Nothing was deprecated, so the record stays as it is.
 			if (!TypeNameChange) return null;
