@@ -435,7 +435,7 @@ namespace NotIfc.Ifc2x3
             UnitTable unitTable)
         {
             // LiningDepth is typed IfcLengthValue. The thickness values use
-            // IfcPositiveLengthMeasure and the offsets use IfcNonNegativeLengthMeasure. Each takes
+            // IfcPositiveLengthMeasure and the offsets use IfcNormalisedRatioMeasure. Each takes
             // the default unit for its own type, so different defaults for those types give
             // different units on the same window.
             diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_LiningDepth), source.LiningDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.LiningDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
@@ -443,12 +443,12 @@ namespace NotIfc.Ifc2x3
             diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_TransomThickness), source.TransomThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.TransomThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
             diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_MullionThickness), source.MullionThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.MullionThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
             
-            // The offsets are stored as raw numbers in the default unit with no conversion. For
-            // example, 0.5 with a metre default stays 0.5 m.
-            diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_FirstTransomOffset), source.FirstTransomOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.FirstTransomOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-            diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_SecondTransomOffset), source.SecondTransomOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.SecondTransomOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-            diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_FirstMullionOffset), source.FirstMullionOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.FirstMullionOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
-            diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_SecondMullionOffset), source.SecondMullionOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNonNegativeLengthMeasure, source.SecondMullionOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNonNegativeLengthMeasure)) : DoubleProperty.NoValue);
+            // The offsets are stored as ratios with no conversion. For
+            // example, 0.5 stays 0.5.
+            diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_FirstTransomOffset), source.FirstTransomOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FirstTransomOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
+            diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_SecondTransomOffset), source.SecondTransomOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.SecondTransomOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
+            diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_FirstMullionOffset), source.FirstMullionOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FirstMullionOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
+            diff.DoubleDiffs.Import(guids, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_SecondMullionOffset), source.SecondMullionOffset.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.SecondMullionOffset.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
         }
     }
 }
