@@ -134,6 +134,25 @@ namespace NotIfc.Tests
             }
         }
 
+        [Fact]
+        public void MaterialListsSharingAMaterialGetAConstituentEach()
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(DataFile("wall-ifc2x3.ifc")).Replace("ENDSEC;\nEND", "#31=IFCMATERIAL('Brick');\n#32=IFCMATERIAL('Lime');\n#33=IFCMATERIALLIST((#31));\n#34=IFCMATERIALLIST((#31,#32));\n" +
+                    "#35=IFCRELASSOCIATESMATERIAL('0UT1_NXa0IrleG6woopoDz',#5,$,$,(#26),#33);\n#36=IFCRELASSOCIATESMATERIAL('0VT1_NXa0IrleG6woopoDz',#5,$,$,(#26),#34);\nENDSEC;\nEND"));
+                var db = Assert.IsType<Ifc4.IfcDatabase>(IfcFileTools.ConvertToIfc4(Read(path), true, BucketVersion.FileRead).DataStorage);
+                var sets = db.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcMaterialConstituentSet).OfType<Ifc4.IfcMaterialConstituentSet>().Select(c => c.MaterialConstituents.Value).ToList();
+                Assert.Equal(2, sets.Count);
+                Assert.Equal(3, sets.SelectMany(c => c).Distinct().Count());
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Theory]
         [InlineData("wall-ifc2x3.ifc")]
         [InlineData("wall-ifc4.ifc")]

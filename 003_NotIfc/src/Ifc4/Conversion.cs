@@ -488,6 +488,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         private static int ConvertMaterialList(IfcMaterialList x, Dictionary<IfcId, IfcId> materialMap, int nextIfcId)
         {
+            materialMap.Clear();
             Entry<ReadOnlyCollection<IfcId>> materialsEntry;
             if (x.Materials.Data == DataEntry.Value)
             {
@@ -499,8 +500,8 @@ namespace NotIfc.Ifc4
                     if (currentClass == IfcClassId.IfcMaterial)
                     {
                         IfcId materialConstituentIfcId;
-                        // materialMap is shared across all lists in a run, so a material used by
-                        // several lists gets a single constituent.
+                        // materialMap is cleared for each list, so a material repeated within one
+                        // list gets a single constituent.
                         if (!materialMap.TryGetValue(materialIfcId, out materialConstituentIfcId))
                         {
                             materialConstituentIfcId = new IfcId(nextIfcId++);
