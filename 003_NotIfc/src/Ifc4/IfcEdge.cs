@@ -37,8 +37,8 @@ namespace NotIfc.Ifc4
 
 		/// <summary>
 		/// Returns the lowest-id object with an equal content hash instead of creating one, so
-		/// Spawn with the same vertices twice yields one edge. Equal hashes alone decide, with no
-		/// field comparison.
+		/// Spawn with the same vertices twice yields one edge. ExistingIfcId compares the fields too,
+		/// not the hash alone.
 		/// </summary>
 		public static IfcEdge Spawn(IfcDatabase db, Entry<IfcId> edgeStart_1, Entry<IfcId> edgeEnd_2)
 		{
