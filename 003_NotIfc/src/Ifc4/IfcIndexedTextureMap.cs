@@ -183,6 +183,8 @@ namespace NotIfc.Ifc4
                 var mapsI3 = Maps.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
                 var mappedToI4 = MappedTo.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
                 var texCoordsI5 = TexCoords.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
+                if (map.ContainsKey(IfcId))
+                    return;
                 var hash = ComputeContentHash(mapsI3, mappedToI4, texCoordsI5, TexCoordIndex);
                 var possible = target.ExistingIfcId(new IfcIndexedTriangleTextureMap(null, IfcId.Null,
                     mapsI3, mappedToI4, texCoordsI5, TexCoordIndex, hash));
