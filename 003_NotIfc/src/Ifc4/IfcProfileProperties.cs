@@ -129,6 +129,7 @@ namespace NotIfc.Ifc4{
       var ss2 = Description.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
       var ss3 = Properties.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
       var ss4 = ProfileDefinition.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
+      if(map.ContainsKey(IfcId)) return;
       var h = ComputeContentHash(ss1, ss2, ss3, ss4);
       // A hash match is only a candidate. DeepEquals below decides, checking candidates in
       // ascending id order so the same source always maps to the same target.
