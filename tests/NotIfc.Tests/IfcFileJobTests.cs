@@ -193,6 +193,29 @@ namespace NotIfc.Tests
             Assert.True(back.SweptArea.IsNull);
         }
 
+        // An add-on (#44) deep-copied on its own: copying its owner first copies it too, through
+        // the add-on path, which must not end in a duplicate key.
+        [Theory]
+        [InlineData("IFCINDEXEDTRIANGLETEXTUREMAP((#42),#41,#43,((1,2,3)))")]
+        [InlineData("IFCPROFILEPROPERTIES('P',$,(#28),#24)")]
+        [InlineData("IFCPROPERTYDEPENDENCYRELATIONSHIP('D',$,#28,#40,$)")]
+        public void DeepCopiesAnAddOnBeforeItsOwner(string addOn)
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(DataFile("wall-ifc4.ifc")).Replace("ENDSEC;\nEND", "#40=IFCPROPERTYSINGLEVALUE('B',$,$,$);\n#41=IFCTRIANGULATEDFACESET(#45,$,$,((1,2,3)),$);\n#42=IFCIMAGETEXTURE(.T.,.T.,$,$,$,'a.png');\n#43=IFCTEXTUREVERTEXLIST(((0.,0.),(1.,0.),(0.,1.)));\n#44=" + addOn + ";\n#45=IFCCARTESIANPOINTLIST3D(((0.,0.,0.),(1.,0.,0.),(0.,1.,0.)));\nENDSEC;\nEND"));
+                var db = (Ifc4.IfcDatabase)Read(path).DataStorage;
+                var map = new System.Collections.Generic.Dictionary<IfcId, IfcId>();
+                db.GetObject(new IfcId(44)).SpawnDeepCopyTo(map, db.GetAddOns(), new Ifc4.IfcDatabase(BucketVersion.ServerCompressable), new());
+                Assert.True(map.ContainsKey(new IfcId(44)));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Fact]
         public void MalformedLineIsReportedAndTheRestIsRead()
         {

@@ -168,6 +168,10 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> entry = DependingProperty.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
 			Entry<IfcId> dependantProperty_ = DependantProperty.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
 			Entry<IfcId> expression_ = Expression.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
+			if (map.ContainsKey(IfcId))
+			{
+				return;
+			}
 			uint num = ComputeContentHash(name_, description_, entry, dependantProperty_, expression_);
 			IEnumerable<IfcId> enumerable = target.ExistingIfcId(new IfcPropertyDependencyRelationship(null, global::NotIfc.IfcId.Null, name_, description_, entry, dependantProperty_, expression_, num));
 			// Hash candidates are checked in ascending id order, and the first that is deep-equal,
