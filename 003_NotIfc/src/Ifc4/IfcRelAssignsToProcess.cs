@@ -281,7 +281,7 @@ namespace NotIfc.Ifc4
                 deprecations.Contains(QuantityInProcess.Value))
             {
                 anyChange = true;
-                quantityInProcess_8New = new Entry<NotIfc.IfcId>(DataEntry.Value, IfcId.Null);
+                quantityInProcess_8New = new Entry<NotIfc.IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             if (!anyChange) return null;
