@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4x3Add2 {
 				if (IfcId.IsReference) {
 					Database.AddObject(this);
 				} else {
-					new System.ArgumentException("Object of type " + ClassId() + " should have a regular (positive) IfcId, but received " + ImportIO.ToIfcString(IfcId));
+					throw new System.ArgumentException("Object of type " + ClassId() + " should have a regular (positive) IfcId, but received " + ImportIO.ToIfcString(IfcId));
 				}
 			}
 		}
