@@ -87,6 +87,23 @@ namespace NotIfc.Tests
             }
         }
 
+        [Theory]
+        [InlineData("wall-ifc4.ifc")]
+        [InlineData("wall-ifc4x3.ifc")]
+        public void EventOccurrenceTimeIsWrittenAsText(string name)
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(DataFile(name)).Replace("ENDSEC;\nEND", "#40=IFCEVENT('3Jo69Ck7R4Btr8UBs7FS7o',#5,'Start',$,$,$,$,.USERDEFINED.,.USERDEFINED.,'Go','2024-05-01T12:00:00');\nENDSEC;\nEND"));
+                Assert.Contains(WrittenData(Read(path), path), l => l.EndsWith(",'Go','2024-05-01T12:00:00');"));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Fact]
         public void RealsWithAnExponentAreWrittenWithADecimalPoint()
         {

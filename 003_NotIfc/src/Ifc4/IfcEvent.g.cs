@@ -73,7 +73,7 @@ public sealed class IfcEvent : IfcProcess {
 		if (!ImportIO.TryFromIfcString(eventOccurenceTimeStr, out Entry<IfcId> eventOccurenceTime_11)) { success = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.ERROR, $"IfcEvent {id.ToIfcString()} : Cannot parse Entry<IfcId> from {eventOccurenceTimeStr}"); eventOccurenceTime_11 = new Entry<IfcId>( DataEntry.Null, IfcId.Null);}
 		return (success, new IfcEvent(database, id, globalId_1, ownerHistory_2, name_3, description_4, objectType_5, identification_6, longDescription_7, predefinedType_8, eventTriggerType_9, userDefinedEventTriggerType_10, eventOccurenceTime_11));
 	}
-	public override string ToString() { return $"{IfcId.ToIfcString()}= IFCEVENT({(global::ImportIO.ToIfcString(GlobalId))},{OwnerHistory.ToIfcString()},{Name.SelectToIfcString(Database)},{Description.SelectToIfcString(Database)},{ObjectType.SelectToIfcString(Database)},{Identification.SelectToIfcString(Database)},{LongDescription.SelectToIfcString(Database)},{PredefinedType.ToIfcString()},{EventTriggerType.ToIfcString()},{UserDefinedEventTriggerType.SelectToIfcString(Database)},{EventOccurenceTime.ToIfcString()});"; }
+	public override string ToString() { return $"{IfcId.ToIfcString()}= IFCEVENT({(global::ImportIO.ToIfcString(GlobalId))},{OwnerHistory.ToIfcString()},{Name.SelectToIfcString(Database)},{Description.SelectToIfcString(Database)},{ObjectType.SelectToIfcString(Database)},{Identification.SelectToIfcString(Database)},{LongDescription.SelectToIfcString(Database)},{PredefinedType.ToIfcString()},{EventTriggerType.ToIfcString()},{UserDefinedEventTriggerType.SelectToIfcString(Database)},{EventOccurenceTime.SelectToIfcString(Database)});"; }
 
 	/* handling references */
 	public override IEnumerable<IfcId> ReferencedIfcIds() {

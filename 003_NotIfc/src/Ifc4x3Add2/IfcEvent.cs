@@ -158,11 +158,11 @@ namespace NotIfc.Ifc4x3Add2
 		/// <summary>
 		/// Writes the record in the exchange text format with attributes in schema order.
 		/// Select-typed attributes go through the database so the referenced value can be rendered;
-		/// owner history, enums and the occurrence time are written directly.
+		/// owner history and enums are written directly.
 		/// </summary>
 		public override string ToString()
 		{
-			return ImportIO.ToIfcString(IfcId) + "= IFCEVENT(" + GlobalId.ToIfcString() + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.SelectToIfcString(Identification, Database) + "," + ImportIO.SelectToIfcString(LongDescription, Database) + "," + ImportIO.ToIfcString(PredefinedType) + "," + ImportIO.ToIfcString(EventTriggerType) + "," + ImportIO.SelectToIfcString(UserDefinedEventTriggerType, Database) + "," + ImportIO.ToIfcString(EventOccurenceTime) + ");";
+			return ImportIO.ToIfcString(IfcId) + "= IFCEVENT(" + GlobalId.ToIfcString() + "," + ImportIO.ToIfcString(OwnerHistory) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.SelectToIfcString(ObjectType, Database) + "," + ImportIO.SelectToIfcString(Identification, Database) + "," + ImportIO.SelectToIfcString(LongDescription, Database) + "," + ImportIO.ToIfcString(PredefinedType) + "," + ImportIO.ToIfcString(EventTriggerType) + "," + ImportIO.SelectToIfcString(UserDefinedEventTriggerType, Database) + "," + ImportIO.SelectToIfcString(EventOccurenceTime, Database) + ");";
 		}
 
 		/// <summary>
