@@ -115,7 +115,7 @@ namespace NotIfc
 			{
 				if (objectId.IsOfType(IfcObjectDefinitionEnum.IfcFeatureElement))
 				{
-					if (objectId.AsIfcObjectDefinitionEnum == IfcObjectDefinitionEnum.IfcVoidingFeature)
+					if (objectId.AsIfcObjectDefinitionEnum == IfcObjectDefinitionEnum.IfcVoidingFeature || objectId.IsOfType(IfcObjectDefinitionEnum.IfcOpeningElement))
 					{
 						int num = FindFriends(guid, GuidRelationEnum.VoidsSubtractionToElement, relations, out var friend);
 						if (num > 1)
@@ -128,7 +128,7 @@ namespace NotIfc
 						}
 						return null;
 					}
-					// Among feature elements only voiding features are handled; any other feature
+					// Among feature elements only voiding features and openings are handled; any other feature
 					// element stops the import with an exception.
 					throw new NotImplementedException($"{objectId.AsIfcObjectDefinitionEnum} {guid.IfcGuid} is not supported.");
 				}
