@@ -123,6 +123,16 @@ namespace NotIfc.Tests
         }
 
         [Fact]
+        public void AConversionBasedUnitIsNotTakenForASmallerUnit()
+        {
+            // A rod (5.0292 m) is no table unit; the fathom (1.8288 m) is the nearest smaller one.
+            var width = ImportWith("#31=IFCDIMENSIONALEXPONENTS(1,0,0,0,0,0,0);\n#32=IFCSIUNIT(*,.LENGTHUNIT.,$,.METRE.);\n#33=IFCMEASUREWITHUNIT(IFCLENGTHMEASURE(5.0292),#32);\n#34=IFCCONVERSIONBASEDUNIT(#31,.LENGTHUNIT.,'rod',#33);\n" +
+                "#35=IFCPROPERTYSINGLEVALUE('Width',$,IFCLENGTHMEASURE(2.),#34);\n#36=IFCPROPERTYSET('2TT1_NXa0IrleG6woopoDz',#5,'Custom',$,(#35));\n#37=IFCRELDEFINESBYPROPERTIES('3TT1_NXa0IrleG6woopoDz',#5,$,$,(#26),#36);")
+                .DoubleProperties.GetAllProperties(Wall).Single(p => p.fppId.Name() == "Custom.Width").data;
+            Assert.Equal((2.0, 5.0292), (width.Value, width.Unit.Conversion));
+        }
+
+        [Fact]
         public void AnOccurrenceTakesThePredefinedTypeOfItsType()
         {
             // The wall's own predefined type is NOTDEFINED; its IfcWallType says SHEAR.

@@ -96,9 +96,9 @@ namespace Shared.MicroIfcConversion
             // Null when no unit with these dimensions exists yet, and then no like unit is found.
             var withSameDimensions = ctx.DimensionMap.GetValueOrDefault(newUnit.Dimensions);
 
-            //Like unit with smallest conversion or smallest offset.
-            var likeUnit = withSameDimensions?.Where(u => OblaVio.MathUtilities.DoubleCompare.LessOrEqual(u.Conversion, newUnit.Conversion, conversionTol) &&
-                                                          OblaVio.MathUtilities.DoubleCompare.LessOrEqual(u.Offset, newUnit.Offset, offsetTol))
+            //Like unit with matching conversion and offset.
+            var likeUnit = withSameDimensions?.Where(u => OblaVio.MathUtilities.DoubleCompare.Equal(u.Conversion, newUnit.Conversion, conversionTol) &&
+                                                          OblaVio.MathUtilities.DoubleCompare.Equal(u.Offset, newUnit.Offset, offsetTol))
                                               .OrderBy(u => Math.Abs(u.Conversion - newUnit.Conversion)).ThenBy(u => Math.Abs(u.NumeratorConversion - newUnit.NumeratorConversion)).ThenBy(u => !u.NumeratorDimensions.Equals(newUnit.NumeratorDimensions)).ThenBy(u => !u.Name.Equals(newUnit.Name, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault() ?? Obtevia.Units.Unit.Null;
 
             if (!likeUnit.IsNull)
