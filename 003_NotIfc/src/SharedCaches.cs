@@ -448,9 +448,10 @@ namespace NotIfc
             if (right == null) return false;
 
             // Each side is hashed and compared with its own storage and addOns, so ids from two
-            // different models can be compared.
-            var leftS = new HashSet<DeepWrap>(); foreach (var item in left) leftS.Add(DeepWrapCreate(item, dbLeft.GetObject(item), leftAddOns, callAsAddOn));
-            var rightS = new HashSet<DeepWrap>(); foreach (var item in right) rightS.Add(DeepWrapCreate(item, dbRight.GetObject(item), rightAddOns, callAsAddOn));
+            // different models can be compared. The cache is keyed by id alone, so two storages
+            // bypass it.
+            var leftS = new HashSet<DeepWrap>(); foreach (var item in left) leftS.Add(dbRight == dbLeft ? DeepWrapCreate(item, dbLeft.GetObject(item), leftAddOns, callAsAddOn) : new DeepWrap(dbLeft.GetObject(item), leftAddOns, callAsAddOn));
+            var rightS = new HashSet<DeepWrap>(); foreach (var item in right) rightS.Add(dbRight == dbLeft ? DeepWrapCreate(item, dbRight.GetObject(item), rightAddOns, callAsAddOn) : new DeepWrap(dbRight.GetObject(item), rightAddOns, callAsAddOn));
             return leftS.SetEquals(rightS);
         }
 
