@@ -143,8 +143,7 @@ namespace RevitExportPlugin
             {
                 return TransformSRT.Identity();
             }
-            // Cloned because the breps are transformed in place during import, which must not
-            // change the loaded model's geometry.
+            // Cloned so that nothing done during import changes the loaded model's geometry.
             Brep brep = (await brepGeometry.GetBrep()).Clone();
 
             List<Brep> breps = new List<Brep>();
@@ -195,8 +194,8 @@ namespace RevitExportPlugin
                         DirectShape ds = DirectShape.CreateElement(_doc, catId);
                         ds.Name = guid.ToString();
 
-                        // The transform is applied in place to breps that may be shared, so two
-                        // products on one geometry would get both transforms stacked.
+                        // The transform is applied to a copy of each brep, since the breps may be
+                        // shared by products on one geometry.
                         _productToTransformMap.TryGetValue(guid, out TransformSRT transform);
                         _uniqueGeometries.TryGetValue(geometry, out List<Brep> breps);
 
@@ -204,8 +203,9 @@ namespace RevitExportPlugin
 
                         foreach (Brep brep in breps)
                         {
-                            brep.Transform(transform);
-                            Solid solid = RevitGeometryTranslation.ObteviaToRevit.BrepToRevit.TranslateToRevit(brep);
+                            Brep placed = brep.Clone();
+                            placed.Transform(transform);
+                            Solid solid = RevitGeometryTranslation.ObteviaToRevit.BrepToRevit.TranslateToRevit(placed);
                             if (solid == null)
                             {
                                 throw new Exception("Could not convert Brep to Solid");

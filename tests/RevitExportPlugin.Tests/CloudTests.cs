@@ -8,6 +8,14 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Obtevia;
 using Obtevia.MicroIfc;
+using Obtevia.Units;
+using Obtevia.Library;
+using OblaVio.Creation;
+using OblaVio.Transformations;
+using Teltazo.SolidsSharp.Core;
+using static Obtevia.MicroIfc.DeclarationTable;
+using static Obtevia.MicroIfc.RelationTable;
+using static Obtevia.MicroIfc.PropertyTable;
 using Obtevia.Tests.Client;
 
 namespace RevitExportPlugin.Tests;
@@ -73,6 +81,39 @@ public class CloudTests
         // The brick wall, the cavity wall's two parts (which carry its geometry), the floor, the roof and the crate.
         Assert.Equal(6, shapes.Count);
         Assert.All(shapes, s => Assert.NotNull(s.get_Geometry(new Options())));
+    }
+
+    [Fact]
+    public async Task ImporterPlacesEachProductOfASharedGeometryOnce()
+    {
+        // Two walls on one geometry: a 1 x 2 x 1 box turned a quarter about z and moved 10 along x.
+        var geometry = new MutableGeometryTable(IwVector3d.Zero, 1);
+        var box = geometry.CreateGeometry(new OblaVio.BrepVariants.Brep(PrimitiveCreation.CreateBox(1, 2, 1)));
+        var placed = geometry.TransformGeometry(box, new TransformSRT(new IwVector3d(10, 0, 0), IwVector3d.UnitY, -IwVector3d.UnitX));
+        var declarations = DeclarationTableModifications.Empty();
+        foreach (var wall in new[] { QGuid.NewQGuid(), QGuid.NewQGuid() })
+        {
+            declarations.IncludeAddition(wall, new ObjectId(IfcObjectDefinitionEnum.IfcWall));
+            await geometry.RegisterExternalReference(placed, wall);
+        }
+        var state = new DeclarationTableState();
+        state.ApplyModifications(declarations);
+        string folder = Path.Combine(Path.GetTempPath(), "obtevia-" + Guid.NewGuid().ToString("N"));
+        var storage = new DiskDataStorage(folder);
+        Assert.True(await storage.Initialize());
+        await new Model(state, new RelationTableState(), new PropertyTableState(), geometry, new GeometryMetaDataTable(),
+            new ClassificationTable(), new MaterialTable(), new MutableUnitTable()).Save(storage, DataProvider.For(folder), "v", null);
+        var doc = new Document();
+        var importer = new ObteviaImporter(doc);
+
+        await importer.ReadFromDisk(folder, "v");
+        importer.ImportRevitDB();
+
+        // Each shape spans x 9..11 (its 2 long side along x), not turned twice nor moved twice.
+        var maxX = new FilteredElementCollector(doc).WherePasses(new ElementIsElementTypeFilter(true)).OfType<DirectShape>()
+            .Select(s => Math.Round(s.get_Geometry(new Options()).OfType<Solid>().Single().Edges.Cast<Edge>().Max(e => e.AsCurve().GetEndPoint(0).X), 6));
+        Assert.Equal(new[] { 11.0, 11.0 }, maxX);
+        Directory.Delete(folder, true);
     }
 
     [Fact]
