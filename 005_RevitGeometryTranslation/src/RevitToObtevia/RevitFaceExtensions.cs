@@ -250,10 +250,11 @@ namespace RevitGeometryTranslation.RevitToObtevia
             var end = edge.EvaluateOnFace(1, face).ToIwVector2d();
 
             var paramToPoint = new SortedDictionary<double, IwVector2d>();
-            // Only parameter 0 is seeded and 1 is never stored, so the edge's end point is left
-            // out and comes from the next edge in the loop; the flipped branch reverses the list
-            // so the traversal still runs in face order.
-            paramToPoint[0] = start;
+            // Only the face-order start is seeded (parameter 0, or 1 when flipped), so the edge's
+            // face-order end point is left out and comes from the next edge in the loop; the
+            // flipped branch reverses the list so the traversal still runs in face order.
+            bool flipped = edge.IsFlippedOnFace(face);
+            paramToPoint[flipped ? 1 : 0] = flipped ? end : start;
             var initialRange = new MyRange2D(0, 1, start, end);
             
             Func<MyRange2D, (MyRange2D child1, MyRange2D child2)?> split = (range) =>
@@ -390,9 +391,9 @@ namespace RevitGeometryTranslation.RevitToObtevia
             {
                 // midpoint
                 double midParam = 0.5 * (range.MinParam + range.MaxParam);
-                // The midpoint is always evaluated as (midParam, isoParam), matching the
-                // U-direction layout set above.
-                var midPoint = face.Evaluate(new UV(midParam, isoParam)).ToIwVector3d();
+                // The midpoint is evaluated in the same (u, v) layout as the start and end set above.
+                var midUV = direction == IwSrfParamType.VDirection ? new UV(isoParam, midParam) : new UV(midParam, isoParam);
+                var midPoint = face.Evaluate(midUV).ToIwVector3d();
 
                 var thisParam = 0.5 * (range.MinPoint + range.MaxPoint);
                 if (midPoint.DistanceBetween(thisParam) <= tol)// is this sufficient ?
