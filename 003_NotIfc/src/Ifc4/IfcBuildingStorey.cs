@@ -162,8 +162,8 @@ namespace NotIfc.Ifc4
 
         public override IfcProduct UpdateWithGeometry(IfcId representationId, IfcId objectPlacementId)
         {
-            // The replacement keeps the same id and is not added to the database; a Null placement
-            // or representation id is stored as a null entry rather than a value.
+            // The replacement keeps the same id, and the constructor stores it in place of this
+            // storey; a Null placement or representation id is stored as a null entry rather than a value.
             return new IfcBuildingStorey(this.Database, this.IfcId, GlobalId, OwnerHistory, Name, Description, ObjectType, new Entry<IfcId>(objectPlacementId.IsNull ? DataEntry.Null : DataEntry.Value, objectPlacementId), new Entry<IfcId>(representationId.IsNull ? DataEntry.Null : DataEntry.Value, representationId), LongName, CompositionType, Elevation);
         }
 
