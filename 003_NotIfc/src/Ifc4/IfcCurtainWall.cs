@@ -128,8 +128,8 @@ namespace NotIfc.Ifc4
         }
 
         /// <summary>
-        /// Returns a replacement with the new placement and representation; the element in the
-        /// database is not changed. A null id becomes a null entry rather than a value holding a
+        /// Returns a replacement with the new placement and representation, which the constructor
+        /// stores in place of this element under the same id. A null id becomes a null entry rather than a value holding a
         /// null id.
         /// </summary>
         public override IfcProduct UpdateWithGeometry(IfcId representationId, IfcId objectPlacementId)
