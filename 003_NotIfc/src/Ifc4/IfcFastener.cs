@@ -91,7 +91,7 @@ namespace NotIfc.Ifc4 {
 
 		/// <summary>
 		/// A null id yields an entry marked Null rather than Value, so ToString writes "$" for that
-		/// attribute. The new instance is not added to the database.
+		/// attribute. The constructor stores the new instance in place of this one, under the same id.
 		/// </summary>
 		public sealed override IfcProduct UpdateWithGeometry(IfcId representationId, IfcId objectPlacementId) =>
 			new IfcFastener(Database, IfcId, GlobalId, OwnerHistory, Name, Description, ObjectType, new Entry<IfcId>(objectPlacementId.IsNull ? DataEntry.Null : DataEntry.Value, objectPlacementId), new Entry<IfcId>(representationId.IsNull ? DataEntry.Null : DataEntry.Value, representationId), Tag, PredefinedType);
