@@ -98,7 +98,7 @@ namespace NotIfc.Ifc4
                 relatingFlowElement_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
 
-			// Unlike the public constructor, this record is not added to the database here.
+			// The public constructor adds the record to the database.
 			return new ValueTuple<bool,IfcBase>(success, new IfcRelFlowControlElements(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedControlElements_5, relatingFlowElement_6));
 		}
 
