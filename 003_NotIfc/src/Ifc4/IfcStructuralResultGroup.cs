@@ -84,9 +84,8 @@ namespace NotIfc.Ifc4
 
 
         /// <summary>The function Spawn creates a new instance,
-        /// which is not automatically added to the database.
-        /// The instance will be returned. It can either be appended 
-        /// to a database, or discarded.
+        /// which the constructor adds to the database.
+        /// The instance will be returned.
         /// </summary>
         public static IfcStructuralResultGroup Spawn(IfcDatabase db,
             Obtevia.QGuid globalId_1,
@@ -103,8 +102,7 @@ namespace NotIfc.Ifc4
             if (db.GetIfcIdForGuid(globalId_1).HasValue)
                 throw new Exception("IfcStructuralResultGroup.Spawn : " +
                     "database already contains guid " + globalId_1.IfcGuid);
-            // The id is one past the database maximum, yet the instance is not added; two Spawn
-            // calls before adding give the same id.
+            // The id is one past the database maximum.
             return new IfcStructuralResultGroup(db, new IfcId(db.MaxIfcId() + 1),
                   globalId_1,
                   ownerHistory_2,
