@@ -126,7 +126,7 @@ namespace NotIfc.Ifc4
         
         public override IfcProduct UpdateWithGeometry(IfcId representationId, IfcId objectPlacementId)
         {
-            // This returns a new instance with the same IfcId and does not add it to any database.
+            // This returns a new instance with the same IfcId, which the constructor stores in place of this one.
             // A null id is stored as a null entry so it writes out as "$".
             return new IfcStructuralSurfaceConnection(Database, IfcId, GlobalId, OwnerHistory, Name, Description, ObjectType, objectPlacementId.IsNull ? new Entry<IfcId>(DataEntry.Null, objectPlacementId) : new Entry<IfcId>(DataEntry.Value, objectPlacementId), representationId.IsNull ? new Entry<IfcId>(DataEntry.Null, representationId) : new Entry<IfcId>(DataEntry.Value, representationId), AppliedCondition);
         }
