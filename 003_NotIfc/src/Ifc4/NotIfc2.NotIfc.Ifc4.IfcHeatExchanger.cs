@@ -146,8 +146,8 @@ namespace NotIfc.Ifc4
     }
 
     /// <summary>
-    /// Returns a new unregistered element with the same id and guid and only placement and
-    /// representation replaced; a null id becomes a null entry, not a value.
+    /// Returns a new element with the same id and guid and only placement and representation
+    /// replaced, which the constructor stores in place of this one; a null id becomes a null entry, not a value.
     /// </summary>
     public override IfcProduct UpdateWithGeometry(IfcId representationId, IfcId objectPlacementId)
     {
