@@ -45,12 +45,12 @@ namespace NotIfc.Tests
         }
 
         // The wall file with lines added before ENDSEC, imported.
-        private static PropertyTable.PropertyTableState ImportWith(string lines)
+        private static PropertyTable.PropertyTableState ImportWith(string lines, string name = "wall-ifc4.ifc")
         {
             var path = Path.GetTempFileName();
             try
             {
-                File.WriteAllText(path, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "wall-ifc4.ifc")).Replace("ENDSEC;\nEND-ISO", lines + "\nENDSEC;\nEND-ISO"));
+                File.WriteAllText(path, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", name)).Replace("ENDSEC;\nEND-ISO", lines + "\nENDSEC;\nEND-ISO"));
                 Assert.True(IfcFileTools.ReadFile(path, out var file, false, BucketVersion.FileRead));
                 return Import.ExtractMicroIfcTables(file).propertyTableState;
             }
@@ -107,19 +107,10 @@ namespace NotIfc.Tests
         [Fact]
         public void Ifc2x3WindowLiningOffsetsAreRatios()
         {
-            var path = Path.GetTempFileName();
-            try
-            {
-                File.WriteAllText(path, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "wall-ifc2x3.ifc")).Replace("ENDSEC;\nEND-ISO",
-                    "#31=IFCWINDOWLININGPROPERTIES('2TT1_NXa0IrleG6woopoDz',#5,'Lining',$,100.,50.,$,$,0.5,$,$,$,$);\n#32=IFCRELDEFINESBYPROPERTIES('3TT1_NXa0IrleG6woopoDz',#5,$,$,(#26),#31);\nENDSEC;\nEND-ISO"));
-                Assert.True(IfcFileTools.ReadFile(path, out var file, false, BucketVersion.FileRead));
-                Assert.True(Import.ExtractMicroIfcTables(file).propertyTableState.DoubleProperties.TryGetValue(Wall, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_FirstTransomOffset), out var offset));
-                Assert.Equal((DefinedTypeEnum.IfcNormalisedRatioMeasure, 0.5, 1.0), (offset.DefinedType, offset.Value, offset.Unit.Conversion));
-            }
-            finally
-            {
-                File.Delete(path);
-            }
+            var lining = ImportWith("#31=IFCWINDOWLININGPROPERTIES('2TT1_NXa0IrleG6woopoDz',#5,'Lining',$,100.,50.,$,$,0.5,$,$,$,$);\n" +
+                "#32=IFCRELDEFINESBYPROPERTIES('3TT1_NXa0IrleG6woopoDz',#5,$,$,(#26),#31);", "wall-ifc2x3.ifc");
+            Assert.True(lining.DoubleProperties.TryGetValue(Wall, new FullPropertyPathId(PsetPropertyPathEnum.Pset_WindowLiningProperties_FirstTransomOffset), out var offset));
+            Assert.Equal((DefinedTypeEnum.IfcNormalisedRatioMeasure, 0.5, 1.0), (offset.DefinedType, offset.Value, offset.Unit.Conversion));
         }
 
         [Fact]
