@@ -1,5 +1,0 @@
-using Obtevia;
-
-namespace NotIfc
-{
-}
