@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using static NotIfc.SharedExtensions;
 using static NotIfc.ImportExtensions;
 using static ImportIO;
-using r=ImportIO;
 using static Obtevia.Messages;
 using static Obtevia.Localization;
 
