@@ -102,8 +102,7 @@ namespace NotIfc
 			// An unknown type becomes Select, so a custom property can hold any value type.
 			if (definedType == DefinedTypeEnum.Null) definedType = DefinedTypeEnum.Select;
 			var pathInfo = PropertyInfo.CreateRegular(path, propType, default, definedType, definedType.GetAtomicType(), SupportEnum.Supported, FullPropertyPathId.Null);
-			var customPath = FullPropertyPathId.OnImport(Source.Import, pathInfo);
-			return customPath;
+			return FullPropertyPathId.OnImport(Source.Import, pathInfo);
 		}
 
 		/// <summary>
