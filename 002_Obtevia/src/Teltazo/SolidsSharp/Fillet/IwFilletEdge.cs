@@ -1866,8 +1866,8 @@ namespace Teltazo.SolidsSharp.Fillet
 
             var geom = new IwBSplineSurface[2];
             var bstartend = new bool[2];
-            var tOopsiite = new IwOrientationType[2];
-            var dist32323 = new double[2];
+            var orientations = new IwOrientationType[2];
+            var gapDistances = new double[2];
 
             geom[0] = pFlpSurf;
             geom[1] = pSlpSurf;
@@ -1909,13 +1909,13 @@ namespace Teltazo.SolidsSharp.Fillet
                 {
                     td32UVPar1 = td32UVPar2;
                     tDist = tEndV.DistanceBetween(pp1);
-                    tOopsiite[i] = IwOrientationType.OppositeOrientation;
+                    orientations[i] = IwOrientationType.OppositeOrientation;
                 }
 
-                dist32323[i] = System.Math.Max(td32UVPar1, tDist);
+                gapDistances[i] = System.Math.Max(td32UVPar1, tDist);
                 // A gap above 500 times the tolerance is treated as unrelated geometry rather than
                 // a gap, and the repair throws.
-                if (dist32323[i] > 500.0 * dDistTol) // Distance lengths are too big !!
+                if (gapDistances[i] > 500.0 * dDistTol) // Distance lengths are too big !!
                 {
                     IwAssert.Throw(IwThrowExceptions.InvalidData);
                 }
@@ -1923,35 +1923,35 @@ namespace Teltazo.SolidsSharp.Fillet
 
             double TolMultiplier = dDistTol * 100.0;
 
-            if (dist32323[0] < dDistTol && dist32323[1] < dDistTol)
+            if (gapDistances[0] < dDistTol && gapDistances[1] < dDistTol)
             {
                 // When both gaps are already below tolerance, two distinct surfaces are left
                 // alone; the same surface on both sides returns only if both gaps are below 1e-10,
                 // otherwise it falls through to the equal-gap check and may still copy control
                 // points.
-                if (pFlpSurf != pSlpSurf || (dist32323[0] < 1e-10 && dist32323[1] < 1e-10))
+                if (pFlpSurf != pSlpSurf || (gapDistances[0] < 1e-10 && gapDistances[1] < 1e-10))
                     return; // we are done.
             }
             else
             {
                 // When both gaps exceed 100 times the tolerance, neither surface can serve as the
                 // fixed reference, so the repair throws.
-                if (dist32323[0] > TolMultiplier && dist32323[1] > TolMultiplier)
+                if (gapDistances[0] > TolMultiplier && gapDistances[1] > TolMultiplier)
                 {
                     // Cannot do much about the problem.
                     IwAssert.Throw(IwThrowExceptions.InvalidData);
                 }
             }
 
-            if (System.Math.Abs(dist32323[0] - dist32323[1]) < 1e-10 &&
-                dist32323[0] < dDistTol && dist32323[1] < dDistTol && pFlpSurf == pSlpSurf)
+            if (System.Math.Abs(gapDistances[0] - gapDistances[1]) < 1e-10 &&
+                gapDistances[0] < dDistTol && gapDistances[1] < dDistTol && pFlpSurf == pSlpSurf)
                 return; // same Fillet on both sides.
 
             // The geom with the larger gap moves onto the other; when the gaps are equal, geom 1
             // is the one that moves.
             var pMovingFilletGeom = pFilletGeom1;
 
-            if (dist32323[0] < dist32323[1])
+            if (gapDistances[0] < gapDistances[1])
             {
                 pMovingFilletGeom = pFilletGeom2;
             }
@@ -1983,7 +1983,7 @@ namespace Teltazo.SolidsSharp.Fillet
             IwNurbsSurface pNurbFixingFilEdge = null;
 
 
-            int utopfixiss = 0, uedgfixiss = 0, utopfloho = 0, uedgfloho = 0;
+            int fixingRow = 0, fixingLastV = 0, movingRow = 0, movingLastV = 0;
 
             for (int i = 0; i < 2; ++i)
             {
@@ -1992,57 +1992,57 @@ namespace Teltazo.SolidsSharp.Fillet
                 // Of the two surfaces, the one with the larger gap is the moving one and the other
                 // is fixed; this matches the choice of pMovingFilletGeom above. With equal gaps
                 // both passes take the fixing branch, so pNurbMovingFilEdge stays null.
-                if (dist32323[i] > dist32323[1 - i])
+                if (gapDistances[i] > gapDistances[1 - i])
                 {
                     pNurbMovingFilEdge = pNURBSSurf;
 
                     // Edge control points are at the end when the vertex is not at the start.
                     if (!bstartend[i])
-                        utopfloho = pNurbMovingFilEdge.NumUCtrlPts - 1;
+                        movingRow = pNurbMovingFilEdge.NumUCtrlPts - 1;
 
-                    uedgfloho
+                    movingLastV
                         = pNurbMovingFilEdge.NumVCtrlPts - 1;
                 }
                 else
                 {
                     pNurbFixingFilEdge = pNURBSSurf;
                     if (!bstartend[i])
-                        utopfixiss = pNurbFixingFilEdge.NumUCtrlPts - 1;
+                        fixingRow = pNurbFixingFilEdge.NumUCtrlPts - 1;
 
-                    uedgfixiss = pNurbFixingFilEdge.NumVCtrlPts - 1;
+                    fixingLastV = pNurbFixingFilEdge.NumVCtrlPts - 1;
                 }
             } // i
 
             var rational = pNurbMovingFilEdge.IsRational();
-            var leopard = pNurbFixingFilEdge.IsRational();
+            var fixingIsRational = pNurbFixingFilEdge.IsRational();
 
             // now make the moving edge copy control points of the fixed edge for the common
             // edge portion.
-            if (tOopsiite[0] == tOopsiite[1])
+            if (orientations[0] == orientations[1])
             {
                 // The same V count on both sides is required here; it was checked above, or knots
                 // were synchronized, before this loop.
-                for (int bbb = 0; bbb <= uedgfloho; ++bbb)
+                for (int bbb = 0; bbb <= movingLastV; ++bbb)
                 {
-                    pNurbMovingFilEdge.m_controlPoints[utopfloho, bbb] =
-                        pNurbFixingFilEdge.m_controlPoints[utopfixiss, bbb];
+                    pNurbMovingFilEdge.m_controlPoints[movingRow, bbb] =
+                        pNurbFixingFilEdge.m_controlPoints[fixingRow, bbb];
 
                     // Weights are copied only when both surfaces are rational; earlier the
                     // rational flags were required to match.
-                    if (rational && leopard)
-                        pNurbMovingFilEdge.m_weights[utopfloho, bbb] =
-                            pNurbFixingFilEdge.m_weights[utopfixiss, bbb];
+                    if (rational && fixingIsRational)
+                        pNurbMovingFilEdge.m_weights[movingRow, bbb] =
+                            pNurbFixingFilEdge.m_weights[fixingRow, bbb];
                 }
             }
             else
             {
-                for (int i = 0; i <= uedgfloho; ++i)
+                for (int i = 0; i <= movingLastV; ++i)
                 {
-                    pNurbMovingFilEdge.m_controlPoints[utopfloho, i] =
-                    pNurbFixingFilEdge.m_controlPoints[utopfixiss, uedgfloho - i];
-                    if (rational && leopard)
-                        pNurbMovingFilEdge.m_weights[utopfloho, i] =
-                            pNurbFixingFilEdge.m_weights[utopfixiss, uedgfloho - i];
+                    pNurbMovingFilEdge.m_controlPoints[movingRow, i] =
+                    pNurbFixingFilEdge.m_controlPoints[fixingRow, movingLastV - i];
+                    if (rational && fixingIsRational)
+                        pNurbMovingFilEdge.m_weights[movingRow, i] =
+                            pNurbFixingFilEdge.m_weights[fixingRow, movingLastV - i];
                 }
             }
 
