@@ -38,7 +38,7 @@ namespace Teltazo.SolidsSharp.Curve
         /// </summary>
         public override unsafe IwExtent3d? CalculateBoundingBox(in IwExtent1d interval, bool tightBBox = false)
         {
-            Span<IwVector3d> possibleMcEfax = stackalloc IwVector3d[3] { IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ };
+            Span<IwVector3d> worldAxes = stackalloc IwVector3d[3] { IwVector3d.UnitX, IwVector3d.UnitY, IwVector3d.UnitZ };
             // Sized for the most candidates one axis direction can yield; the helper reports how
             // many are actually filled.
             Span<IwVector3d> aExtremaCandidatePoints = stackalloc IwVector3d[3];
@@ -46,7 +46,7 @@ namespace Teltazo.SolidsSharp.Curve
 
             // The builder is reused across all three axes, so the result covers the union of every
             // axis's candidates.
-            foreach (var d in possibleMcEfax)
+            foreach (var d in worldAxes)
             {
                 IwGeometryUtilities.ExtremaCandidatePointsOfCircularArc(Position.Origin, Position.XAxis, Position.YAxis, Radius,
                      interval, d, out int nActualCandidates, aExtremaCandidatePoints);
