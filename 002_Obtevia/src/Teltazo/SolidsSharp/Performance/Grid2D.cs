@@ -28,7 +28,7 @@ namespace Teltazo.SolidsSharp.Performance {
 		public IwVector2d m_nextParameterDDA;
 		public IwVector2d m_deltaParameterDDA;
 		public IwVector2d m_deltaXVec;
-		public IwVector2d m_celtaYVec;
+		public IwVector2d m_deltaYVec;
 		public IwVector2d m_nextX;
 		public IwVector2d m_nextY;
 		public int m_stepX;
@@ -236,7 +236,7 @@ namespace Teltazo.SolidsSharp.Performance {
 			// Precomputed position increments, so each step advances the crossing point without
 			// recomputing it from the ray.
 			m_deltaXVec = m_rayVector * m_deltaParameterDDA.x;
-			m_celtaYVec = m_rayVector * m_deltaParameterDDA.y;
+			m_deltaYVec = m_rayVector * m_deltaParameterDDA.y;
 			// The crossing point is only defined when the axis is actually crossed.
 			if (m_nextParameterDDA.x < 1.7976931348623158e+307)
 				m_nextX = m_rayPoint + (m_nextParameterDDA.x) * m_rayVector;
@@ -280,7 +280,7 @@ namespace Teltazo.SolidsSharp.Performance {
 				m_nextParameterDDA.y += m_deltaParameterDDA.y;
 
 				m_currPossDDA = m_nextY;
-				m_nextY += m_celtaYVec;
+				m_nextY += m_deltaYVec;
 			}
 		}
 	}
