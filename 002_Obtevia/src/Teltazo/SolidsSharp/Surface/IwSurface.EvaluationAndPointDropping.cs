@@ -112,11 +112,11 @@ namespace Teltazo.SolidsSharp.Surface
             for (int i = 0; i < uv_curves.Count; i++)
             {
                 IwCurve uv_curve = uv_curves[i];
-                IwExtent1d  ext1111 = uv_curve.NaturalInterval;
+                IwExtent1d  uvInterval = uv_curve.NaturalInterval;
                 double dMaxError;
                 // The error is measured over each UV curve's own natural interval, with the UV
                 // curve lifted onto this surface for the comparison.
-                cr3dCurve.CurveMaxDistanceBetween(ext1111, new IwCrvOnSurf(uv_curve, this), ext1111.Min, ext1111.Max, 0, null, out dMaxError);
+                cr3dCurve.CurveMaxDistanceBetween(uvInterval, new IwCrvOnSurf(uv_curve, this), uvInterval.Min, uvInterval.Max, 0, null, out dMaxError);
                 // With the keep flag off every traced curve is kept; with it on, a curve is
                 // dropped only when its error exceeds ten times the tolerance, so with a zero
                 // tolerance any positive error rejects the curve.
