@@ -133,9 +133,9 @@ namespace Teltazo.SolidsSharp.Curve
                         lNumCpd - numStartDupePoints - numEndDupePoints);
 
                 var newCps = new List<IwVector3d>(
-                    (int)(lNumCpd - numStartDupePoints - numEndDupePoints));
+                    lNumCpd - numStartDupePoints - numEndDupePoints);
                 var newWts = new List<double>(
-                    (int)(lNumCpd - numStartDupePoints - numEndDupePoints));
+                    lNumCpd - numStartDupePoints - numEndDupePoints);
                 foreach (var index in remainingIndices) {
                     newCps.Add(ControlPoints[index]);
                 }

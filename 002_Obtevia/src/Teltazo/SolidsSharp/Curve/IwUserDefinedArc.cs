@@ -70,8 +70,8 @@ namespace Teltazo.SolidsSharp.Curve
             double angle = m_vIntervalInRadians.Evaluate(SourceParameter(dParameter));
 
             IwVector3d pointAtCircle = new IwVector3d(
-                  (double)(m_dRadius * Math.Cos(angle)),
-                   (double)(m_dRadius * Math.Sin(angle)),
+                  m_dRadius * Math.Cos(angle),
+                   m_dRadius * Math.Sin(angle),
                    0.0);
 
             m_vPlacement.TransformPoint(pointAtCircle, out IwVector3d placed);

@@ -126,7 +126,7 @@ namespace Teltazo.SolidsSharp.Performance
 				double dSumAbsFvec = 0.0;
 				for (int index = 0; index < num; index++)
 				{
-					dSumAbsFvec += Math.Abs((double) (pSolutionDeltas[index]));
+					dSumAbsFvec += Math.Abs(pSolutionDeltas[index]);
 				}
 
 				if (dSumAbsFvec < this.m_dDesiredAccuracy)

@@ -58,7 +58,7 @@ namespace Teltazo.SolidsSharp.Polygon
 
                 // A squared length below 1e-20 means the binormal has no usable direction, so no
                 // angle can be measured for this pair.
-                if (vNormal1.LengthSquared() < (double)1e-20)
+                if (vNormal1.LengthSquared() < 1e-20)
                 {
                     continue;
                 }
@@ -66,7 +66,7 @@ namespace Teltazo.SolidsSharp.Polygon
                 IwVector3d vNormal2 =
                     pRadialEdge.ComputeBinormal();
 
-                if (vNormal2.LengthSquared() < (double)1e-20)
+                if (vNormal2.LengthSquared() < 1e-20)
                 {
                     continue;
                 }
@@ -141,7 +141,7 @@ namespace Teltazo.SolidsSharp.Polygon
                         IwVector3d vNormalA =
                             pEdgeA.ComputeBinormal();
 
-                        if (vNormalA.LengthSquared() < (double)1e-20)
+                        if (vNormalA.LengthSquared() < 1e-20)
                         {
                             continue;
                         }
@@ -149,7 +149,7 @@ namespace Teltazo.SolidsSharp.Polygon
                         IwVector3d vNormalB =
                             pEdgeB.ComputeBinormal();
 
-                        if (vNormalB.LengthSquared() < (double)1e-20)
+                        if (vNormalB.LengthSquared() < 1e-20)
                         {
                             continue;
                         }
