@@ -764,8 +764,7 @@ namespace Teltazo.SolidsSharp.Polygon
             {
                 edge.EvaluatePoint(0.5, out IwVector3d pLineTPnt);
                 edgeOther.EvaluatePoint(0.5, out IwVector3d pLineOtherTPnt);
-                double d = pLineTPnt.DistanceBetween(pLineOtherTPnt);
-                return d;
+                return pLineTPnt.DistanceBetween(pLineOtherTPnt);
             };
 
 

@@ -1014,8 +1014,7 @@ namespace Teltazo.SolidsSharp.Surface
             }
 
             // The box is the union over all placed copies, with no padding.
-            var allBBoxPoss = overallBBox.ToExtent(0.0);
-            return allBBoxPoss;
+            return overallBBox.ToExtent(0.0);
         }
 
         public override IwPseudoBox? CalculatePseudoBox(in IwExtent2d domain, bool tightBBox,
@@ -1044,8 +1043,7 @@ namespace Teltazo.SolidsSharp.Surface
                 bBoxExt.AddAlignedBox(in edgepseudo);
             }
 
-            var allBBoxPoss = bBoxExt.ToPseudoBox(0.0);
-            return allBBoxPoss;
+            return bBoxExt.ToPseudoBox(0.0);
         }
 
         public override int GetDegree(IwSrfParamType surfParam) {

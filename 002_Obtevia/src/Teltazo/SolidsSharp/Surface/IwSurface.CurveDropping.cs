@@ -26,8 +26,7 @@ public abstract partial class IwSurface : IwAObject
 				return result.GetWithMinMax(domain.Min, domain.Max);
 			}
 
-			IwPeriodicUVDomain periodicResult = new IwPeriodicUVDomain(domain.Min, domain.Max);
-			return periodicResult;
+			return new IwPeriodicUVDomain(domain.Min, domain.Max);
 		}
 
 		/**
