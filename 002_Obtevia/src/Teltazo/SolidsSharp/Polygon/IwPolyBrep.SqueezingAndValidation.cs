@@ -126,8 +126,8 @@ namespace Teltazo.SolidsSharp.Polygon
             if (edge.IsLamina())
             {
                 IwPolyVertex squeezeVtx = edge.StartVertex;
-                if (squeezePt.DistanceBetween(edge.EndPoint) < 1e-10) squeezeVtx = edge.EndVertex;
-                else if (squeezePt.DistanceBetween(edge.StartPoint) < 1e-10) squeezeVtx = edge.StartVertex;
+                if (squeezePt.DistanceBetween(edge.EndPoint) < Constants.IW_RESABS) squeezeVtx = edge.EndVertex;
+                else if (squeezePt.DistanceBetween(edge.StartPoint) < Constants.IW_RESABS) squeezeVtx = edge.StartVertex;
                 squeezeVtx.Point = squeezePt;
                 IwPolyFace squeezeFace = edge.PolyFace;
                 SqueezeEdge(edge, squeezeVtx, false, isSubDMesh);
@@ -164,8 +164,8 @@ namespace Teltazo.SolidsSharp.Polygon
             // If the squeeze point matches an end within 1e-10 that vertex is reused; otherwise
             // the edge is split at the point and both halves are squeezed into the new vertex, so
             // the point ends up where the edge was.
-            if (squeezePt.DistanceBetween(edge.EndPoint) < 1e-10) squeezeV = edge.EndVertex;
-            else if (squeezePt.DistanceBetween(edge.StartPoint) < 1e-10) squeezeV = edge.StartVertex;
+            if (squeezePt.DistanceBetween(edge.EndPoint) < Constants.IW_RESABS) squeezeV = edge.EndVertex;
+            else if (squeezePt.DistanceBetween(edge.StartPoint) < Constants.IW_RESABS) squeezeV = edge.StartVertex;
             else f1.PolyBrep.MakeVertexSplitPolyEdge(edge, squeezePt, out newEdge_ptr, out squeezeV);
 
             // Both faces are checked for collapse only after every edge squeeze, because each
@@ -906,7 +906,7 @@ namespace Teltazo.SolidsSharp.Polygon
                             IwVector3d P2 = pEV.Point;
                             // An edge counts as zero length below 1e-10, unless it is a
                             // single-edge loop whose neighbour is itself.
-                            if ((P1.DistanceBetween(P2) < 1e-10) && (e.CCWPolyEdge != e))
+                            if ((P1.DistanceBetween(P2) < Constants.IW_RESABS) && (e.CCWPolyEdge != e))
                             {
                                 IwAssert.Fails();
                                 return false; // found a zero length edge
