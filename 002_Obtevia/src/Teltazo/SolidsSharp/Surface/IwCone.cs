@@ -1045,7 +1045,7 @@ namespace Teltazo.SolidsSharp.Surface
             double param0 = dParamLength0 / nNumSegments0;
             // This constant converts degrees to radians, because param0 and SemiAngle are both
             // held in degrees.
-            const double OGradeToRad = 0.01745329251994329576;
+            const double DegToRad = 0.01745329251994329576;
             //Conical area using direction of velocity convention.
             if (pTolerances.MinimumSideLength3D != 0)
             {
@@ -1054,11 +1054,11 @@ namespace Teltazo.SolidsSharp.Surface
                 {
                     // Arc length equals radius times the step in radians. The smaller of the two
                     // radii gives the shortest quad edge around the cone.
-                    sideLenMin = BottomRadius * (param0 * OGradeToRad);
+                    sideLenMin = BottomRadius * (param0 * DegToRad);
                 }
                 else
                 {
-                    sideLenMin = TopRadius * (param0 * OGradeToRad);
+                    sideLenMin = TopRadius * (param0 * DegToRad);
                 }
 
                 // Arcs on the smaller rim are shorter than minLen, so the step is widened by
@@ -1079,11 +1079,11 @@ namespace Teltazo.SolidsSharp.Surface
                 {
                     // The larger radius gives the longest arc around the cone, so it is the one
                     // compared against the maximum side length.
-                    sideLenMax = TopRadius * (param0 * OGradeToRad);
+                    sideLenMax = TopRadius * (param0 * DegToRad);
                 }
                 else
                 {
-                    sideLenMax = BottomRadius * (param0 * OGradeToRad);
+                    sideLenMax = BottomRadius * (param0 * DegToRad);
                 }
 
                 // The step is rescaled by max/sideLenMax. The segment count is recomputed, but
@@ -1099,11 +1099,11 @@ namespace Teltazo.SolidsSharp.Surface
             // This is the 3D length of a ruling across one v segment. The v parameter measures
             // height, and a ruling tilted by SemiAngle is longer by 1/cos. For example, 10 of
             // height at 60 degrees gives 20.
-            double mxSpinnerAtlhxLen = param1 / Math.Cos(SemiAngle * OGradeToRad);
+            double rulingLength = param1 / Math.Cos(SemiAngle * DegToRad);
             double maxSideLen;
             if (pTolerances.MaximumSideLength3D == 0)
             {
-                maxSideLen = mxSpinnerAtlhxLen;
+                maxSideLen = rulingLength;
             }
             else
             {
@@ -1112,13 +1112,13 @@ namespace Teltazo.SolidsSharp.Surface
 
             // The side length is clamped into [MinimumSideLength3D, min(max, ruling)]. The v
             // direction is split further only when this clamp changes the full ruling length.
-            double sideLen = Math.Max(pTolerances.MinimumSideLength3D, Math.Min(maxSideLen, mxSpinnerAtlhxLen));
-            if (sideLen != mxSpinnerAtlhxLen)
+            double sideLen = Math.Max(pTolerances.MinimumSideLength3D, Math.Min(maxSideLen, rulingLength));
+            if (sideLen != rulingLength)
             {
                 // This scales the v parameter span down to the chosen 3D side length. For example,
                 // a ruling of 20, a side of 5 and a height of 10 give a step of 2.5 and 4
                 // segments.
-                double param2 = dParamLength1 * sideLen / mxSpinnerAtlhxLen;
+                double param2 = dParamLength1 * sideLen / rulingLength;
                 nNumSegments1 = (int)Math.Ceiling(dParamLength1 / param2);
             }
 
