@@ -880,14 +880,14 @@ namespace Teltazo.SolidsSharp.Surface
 
             // derivatives are taken at a constant u-parameter, which is in
             // the cross section surface direction
-            IwSrfParamType bettySurfDir;
+            IwSrfParamType derivativeSurfDir;
             if (crossSectionSurfDir == IwSrfParamType.UDirection)
             {
-                bettySurfDir = IwSrfParamType.VDirection;
+                derivativeSurfDir = IwSrfParamType.VDirection;
             }
             else
             {
-                bettySurfDir = IwSrfParamType.UDirection;
+                derivativeSurfDir = IwSrfParamType.UDirection;
             }
 
             int numberOfControlPointsInU = sectionCurves[0].NumberControlPoints;
@@ -906,7 +906,7 @@ namespace Teltazo.SolidsSharp.Surface
                 // get coefficient for the starting derivative
                 if (startDeriv)
                 {
-                    IwSrfParamType derivativeDirection = bettySurfDir;
+                    IwSrfParamType derivativeDirection = derivativeSurfDir;
                     int parameterValue = cPtIndex;
                     IwNurbsCurve derivCurveA = derivSurfs[0].MakeCurve(derivativeDirection, parameterValue);
                     IwVector3d[] derivArrayA = new IwVector3d[2];
@@ -920,7 +920,7 @@ namespace Teltazo.SolidsSharp.Surface
                 // get coefficient for the ending derivative
                 if (endDeriv)
                 {
-                    IwSrfParamType derivativeDirection = bettySurfDir;
+                    IwSrfParamType derivativeDirection = derivativeSurfDir;
                     int parameterValue = cPtIndex;
                     IwNurbsCurve derivCurveB = derivSurfs[1].MakeCurve(derivativeDirection, parameterValue);
                     IwVector3d[] derivArrayB = new IwVector3d[2];
