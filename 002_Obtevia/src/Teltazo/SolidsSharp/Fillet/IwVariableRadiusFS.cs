@@ -24,7 +24,7 @@ namespace Teltazo.SolidsSharp.Fillet
             m_bExtendBefore = false;
             m_bExtendAfter = false;
 
-            IwFilletGeom rGarbo = m_vFilletGeoms[0];
+            IwFilletGeom rFilletGeom = m_vFilletGeoms[0];
             IwCurve pRefCurve = null;
             bool bBasisEdgeCurve = true;
 
@@ -58,7 +58,7 @@ namespace Teltazo.SolidsSharp.Fillet
 
                 // Get the rail edges
                 List<IwFilletEdge> aRailEdges = new List<IwFilletEdge>();
-                aRailEdges.Add(rGarbo.GetRail(iter));
+                aRailEdges.Add(rFilletGeom.GetRail(iter));
 
                 int numItems = aRailEdges.Count;
                 for (int ie = 0; ie < numItems; ie++)
@@ -174,7 +174,7 @@ namespace Teltazo.SolidsSharp.Fillet
 
             // start intersecting the surfaces with the variable radial solver
             IwFilletIntersection cIntersector = new IwFilletIntersection(pOffsetSurface1, surfDom1, pOffsetSurface2, surfDom2,
-                                                                          this, rGarbo);
+                                                                          this, rFilletGeom);
 
             // create the space curve from the nominal radius point and mate point
             IwBSplineCurve pSpaceCurve;
