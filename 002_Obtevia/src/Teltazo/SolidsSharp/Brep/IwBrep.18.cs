@@ -1,8 +1,0 @@
-using Teltazo.SolidsSharp.Core;
-
-namespace Teltazo.SolidsSharp.Brep
-{
-    public partial class IwBrep : IwAObject
-    {
-    }
-}
