@@ -80,8 +80,8 @@ namespace Teltazo.SolidsSharp.Brep
           for (int index = 0; index < num1.Count; ++index)
           {
             double rdValue = num1[index];
-            IwSurface rpFirstSurface = (IwSurface) null;
-            IwSurface rpSecondSurface = (IwSurface) null;
+            IwSurface rpFirstSurface = null;
+            IwSurface rpSecondSurface = null;
             IwExtent2d naturalUvDomain = pSurface2.NaturalUVDomain;
             IwExtent1d iwExtent1d = new IwExtent1d(naturalUvDomain.Min.x, naturalUvDomain.Max.x, false);
             // Knots within 1e-5 of the current piece's U range ends are skipped, since splitting
@@ -104,7 +104,7 @@ namespace Teltazo.SolidsSharp.Brep
         List<IwSurface> iwSurfaceList2 = new List<IwSurface>(16);
         if (num2.Count == 0)
         {
-          iwSurfaceList2.AddRange((IEnumerable<IwSurface>) iwSurfaceList1);
+          iwSurfaceList2.AddRange(iwSurfaceList1);
         }
         else
         {
@@ -114,8 +114,8 @@ namespace Teltazo.SolidsSharp.Brep
             for (int index2 = 0; index2 < num2.Count; ++index2)
             {
               double rdValue = num2[index2];
-              IwSurface rpFirstSurface = (IwSurface) null;
-              IwSurface rpSecondSurface = (IwSurface) null;
+              IwSurface rpFirstSurface = null;
+              IwSurface rpSecondSurface = null;
               IwExtent2d naturalUvDomain = pSurface2.NaturalUVDomain;
               IwExtent1d iwExtent1d = new IwExtent1d(naturalUvDomain.Min.y, naturalUvDomain.Max.y, false);
               if (!iwExtent1d.IsValueOnBoundary(rdValue, 1E-05))
@@ -259,7 +259,7 @@ namespace Teltazo.SolidsSharp.Brep
     /// </summary>
     public static void CreateFromPolyBrep(IwPolyBrep crPolyBrep, out IwBrep rpBrep)
     {
-      rpBrep = (IwBrep) null;
+      rpBrep = null;
       List<IwPolyFace> polyFaces = crPolyBrep.GetPolyFaces();
       IwBrep brep1 = new IwBrep();
       IwAssert.NotNull(brep1);
@@ -382,12 +382,12 @@ namespace Teltazo.SolidsSharp.Brep
           }
           if (pOpt3DProjectedCurves != null && crUVCurvesArg1.Count > 0)
           {
-            pOpt3DProjectedCurves.AddRange((IEnumerable<IwCurve>) curvesArg1);
+            pOpt3DProjectedCurves.AddRange(curvesArg1);
             curvesArg1.Clear();
           }
           if (pOptUVProjectedCurves != null && crUVCurvesArg1.Count > 0)
           {
-            pOptUVProjectedCurves.AddRange((IEnumerable<IwCurve>) crUVCurvesArg1);
+            pOptUVProjectedCurves.AddRange(crUVCurvesArg1);
             crUVCurvesArg1.Clear();
           }
         }
@@ -410,7 +410,7 @@ namespace Teltazo.SolidsSharp.Brep
       List<IwCurve> crUVCurvesArg1 = new List<IwCurve>();
       List<IwCurve> crCurvesArg1 = new List<IwCurve>();
       List<IwFace> iwFaceList = new List<IwFace>();
-      iwFaceList.AddRange((IEnumerable<IwFace>) crFacesToProjectTo);
+      iwFaceList.AddRange(crFacesToProjectTo);
       // Same per-face collection as the normal projection; face entries count UV curves, and
       // scratch lists clear only when their output list is given.
       for (int index = 0; index < iwFaceList.Count; ++index)
@@ -428,12 +428,12 @@ namespace Teltazo.SolidsSharp.Brep
         }
         if (pOpt3DProjectedCurves != null)
         {
-          pOpt3DProjectedCurves.AddRange((IEnumerable<IwCurve>) crCurvesArg1);
+          pOpt3DProjectedCurves.AddRange(crCurvesArg1);
           crCurvesArg1.Clear();
         }
         if (pOptUVProjectedCurves != null)
         {
-          pOptUVProjectedCurves.AddRange((IEnumerable<IwCurve>) crUVCurvesArg1);
+          pOptUVProjectedCurves.AddRange(crUVCurvesArg1);
           crUVCurvesArg1.Clear();
         }
       }
@@ -522,11 +522,11 @@ namespace Teltazo.SolidsSharp.Brep
       // Merging splits the face into pieces; those new faces are appended so later edge sweeps and
       // the result see every piece.
       brep.MergeCurvesOnSurface(rpNewFaceArg.Surface, brep.Tolerance, cpOpt3DCurvesArg, null, iwFaceList1, iwEdgeList1, false, false, false);
-      iwFaceList.AddRange((IEnumerable<IwFace>) iwFaceList1);
+      iwFaceList.AddRange(iwFaceList1);
       // Distinct is needed because an edge shared by two faces is enumerated once per face;
       // deleting it twice would act on a removed edge.
-      List<IwEdge> iwEdgeList2 = new List<IwEdge>((IEnumerable<IwEdge>) iwFaceList.SelectMany<IwFace, IwEdge>((Func<IwFace, IEnumerable<IwEdge>>) (f => f.EnumerateEdges())).Distinct<IwEdge>());
-      IwEdge pEdgeArg = (IwEdge) null;
+      List<IwEdge> iwEdgeList2 = new List<IwEdge>(iwFaceList.SelectMany<IwFace, IwEdge>((Func<IwFace, IEnumerable<IwEdge>>) (f => f.EnumerateEdges())).Distinct<IwEdge>());
+      IwEdge pEdgeArg = null;
       foreach (IwEdge iwEdge in iwEdgeList2)
       {
         if (iwEdge.IsManifold())
@@ -574,7 +574,7 @@ namespace Teltazo.SolidsSharp.Brep
             }
           }
         }
-        foreach (IwEdge iwEdge in new List<IwEdge>((IEnumerable<IwEdge>) iwFaceList.SelectMany<IwFace, IwEdge>((Func<IwFace, IEnumerable<IwEdge>>) (f => f.GetEdges())).Distinct<IwEdge>()))
+        foreach (IwEdge iwEdge in new List<IwEdge>(iwFaceList.SelectMany<IwFace, IwEdge>((Func<IwFace, IEnumerable<IwEdge>>) (f => f.GetEdges())).Distinct<IwEdge>()))
         {
           if (iwEdge.IsManifold())
           {
@@ -603,7 +603,7 @@ namespace Teltazo.SolidsSharp.Brep
       {
         IwFace iwFace = rFacesToDelete[index];
         --count;
-        iwFaceList[iwFaceList.IndexOf(iwFace)] = (IwFace) null;
+        iwFaceList[iwFaceList.IndexOf(iwFace)] = null;
       }
       for (int index = 0; index < iwFaceList.Count; ++index)
       {
@@ -623,11 +623,11 @@ namespace Teltazo.SolidsSharp.Brep
         rNewFaces.Clear();
         double tolerance = lBrepArg.Tolerance;
         List<IwCurve> rLoopUvCurves = new List<IwCurve>();
-        List<IwBSplineCurve> crUVCurvesArg = (List<IwBSplineCurve>) null;
+        List<IwBSplineCurve> crUVCurvesArg = null;
         List<int> crLoopCurveCounts = new List<int>();
         List<IwVector3d> crLoopPointsArg = new List<IwVector3d>();
         List<IwOrientationType> crCurveOrientations = new List<IwOrientationType>();
-        IwSurface rpSurface = (IwSurface) null;
+        IwSurface rpSurface = null;
         try
         {
           // A throw after the plane was produced is tolerated; only a missing plane is an error.
@@ -661,7 +661,7 @@ namespace Teltazo.SolidsSharp.Brep
     /// </summary>
     public IwStatus CreatePlanarFaceWith3DCurves(IwRegion pRegionArg, List<IwCurve> cr3DCurvesArg, double d3DToleranceArg, out IwFace rpNewFaceArg, bool flipSurface = false, bool removeTopologicalVertices = true)
     {
-      rpNewFaceArg = (IwFace) null;
+      rpNewFaceArg = null;
       List<IwFace> rNewFaces = new List<IwFace>(32);
       if (this.CreatePlanarFacesWith3DCurves(pRegionArg, cr3DCurvesArg, d3DToleranceArg, rNewFaces, flipSurface, removeTopologicalVertices) != IwStatus.Success)
         return IwStatus.Error;

@@ -457,7 +457,7 @@ namespace Teltazo.SolidsSharp.Brep
 							{
 								if (vert.IsMarked() || vert.IsShellVertex())
 								{
-									lFaceVertices[i] = (IwVertex)null!;
+									lFaceVertices[i] = null!;
 									cnt--;
 								}
 							}
