@@ -659,8 +659,7 @@ namespace Teltazo.SolidsSharp.Brep
         private static IwCompositeCurve createNewComp(List<IwCurve> apCurves, List<bool> sOrientList)
         {
             byte bDimension = 3;  
-            var pComposite = new IwCompositeCurve(bDimension, apCurves, true, sOrientList, (List<double>)null);
-            return pComposite;
+            return new IwCompositeCurve(bDimension, apCurves, true, sOrientList, (List<double>)null);
         }
 
         public void CreateCurvesByTrimming(double? cpdOpt3DCurveTolerance, List<IwCurve> cpOpt3DCurvesToTrim,

@@ -124,8 +124,7 @@ namespace Teltazo.SolidsSharp.Construction
             // circle is still created on UV plane, at the given point
             // using the provided UVec and VVec as its axes
             // radius is the length away from the point at which the circle will lie
-            IwCircle circle = new IwCircle(point, UVec, VVec, 0, 360, dRadius, 3);
-            return circle;
+            return new IwCircle(point, UVec, VVec, 0, 360, dRadius, 3);
         }
 
         /// <summary>
