@@ -70,14 +70,13 @@ namespace Teltazo.SolidsSharp.Brep
             {
                 pE2.GetEndTangent(false, out tang2);
             }
-            double dot;
-            tang1.AngleBetweenInRadians(tang2, out dot);
+            double angle;
+            tang1.AngleBetweenInRadians(tang2, out angle);
             // The angle comes back in radians and is converted so it can be compared with the
             // tolerance in degrees. The test is strict, so an angle exactly equal to
             // dAngleToleranceDeg is not tangent.
-            dot = dot * 180 / Math.PI;
-            bool bTangent = (dot < dAngleToleranceDeg);
-            return bTangent;
+            angle = angle * 180 / Math.PI;
+            return angle < dAngleToleranceDeg;
         }
         public void GetShellInRegion(IwRegion cpRegion, out IwShell rpShell)
         {
