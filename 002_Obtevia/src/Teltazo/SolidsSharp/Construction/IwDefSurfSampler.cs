@@ -39,8 +39,8 @@ namespace Teltazo.SolidsSharp.Construction
 
             // A 2 by 2 grid of derivative orders on the stack: [i, j] holds the i-th U and j-th V
             // derivative, so [1, 1] is the twist.
-            Span<IwVector3d> hack = stackalloc IwVector3d[4];
-            var spTemp = new Span2d<IwVector3d>(hack, 2, 2);
+            Span<IwVector3d> derivatives = stackalloc IwVector3d[4];
+            var spTemp = new Span2d<IwVector3d>(derivatives, 2, 2);
             m_rOrigSurface.Evaluate(sEvalUV, 1, 1, true, true, false, spTemp);
 
             sPointData.m_vP = spTemp[0, 0];
