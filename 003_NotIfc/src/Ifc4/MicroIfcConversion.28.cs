@@ -1,6 +1,0 @@
-namespace NotIfc.Ifc4
-{
-    public static partial class MicroIfcConversion
-    {
-    }
-}
