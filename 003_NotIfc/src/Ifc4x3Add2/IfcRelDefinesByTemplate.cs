@@ -53,9 +53,9 @@ namespace NotIfc.Ifc4x3Add2
 
 	public sealed partial class IfcRelDefinesByTemplate : IfcRelDefines
 	{
-		public static (bool hasErrors,IfcBase entity) TryRelDefinesByTemplateFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
+		public static (bool success,IfcBase entity) TryRelDefinesByTemplateFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
 		{
-			bool hasErrors = true;
+			bool success = true;
 			string dataStr;
 			// Slot 0 holds the GlobalId, which the caller has already parsed. Attributes are read
 			// from slots 1 to 5, and a missing slot reads as $, the unset token of the exchange
@@ -67,7 +67,7 @@ namespace NotIfc.Ifc4x3Add2
 			// record is still created and registered.
 			if (!ImportIO.TryFromIfcString(dataStr, out ownerHistory_2))
 			{
-				hasErrors = false;
+				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> name_3;
 			if (!ImportIO.TryFromIfcString(dataStr, out name_3))
 			{
-				hasErrors = false;
+				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> description_4;
 			if (!ImportIO.TryFromIfcString(dataStr, out description_4))
 			{
-				hasErrors = false;
+				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -94,7 +94,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedPropertySets_5;
 			if (!ImportIO.TryFromIfcString(dataStr, out relatedPropertySets_5))
 			{
-				hasErrors = false;
+				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+dataStr);
 				// An unparsable set falls back to an unset entry holding an empty collection
 				// rather than null.
@@ -105,12 +105,12 @@ namespace NotIfc.Ifc4x3Add2
 			dataStr = data.Count>5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(dataStr, out relatingTemplate_6))
 			{
-				hasErrors = false;
+				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByTemplate " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				relatingTemplate_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
-			return (hasErrors,new IfcRelDefinesByTemplate(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedPropertySets_5, relatingTemplate_6));
+			return (success,new IfcRelDefinesByTemplate(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedPropertySets_5, relatingTemplate_6));
 		}
 	}
 

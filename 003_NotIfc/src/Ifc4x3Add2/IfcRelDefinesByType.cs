@@ -52,9 +52,9 @@ namespace NotIfc.Ifc4x3Add2
 
 	public sealed partial class IfcRelDefinesByType : IfcRelDefines
 	{
-		public static (bool hasErrors,IfcBase entity) TryRelDefinesByTypeFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
+		public static (bool success,IfcBase entity) TryRelDefinesByTypeFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
 		{
-			bool hasErrors = true;
+			bool success = true;
 			string dataStr;
 			// Slot 0 is the GlobalId, already parsed by the caller. Slots 1 to 5 follow, and a
 			// missing slot reads as $, the unset token.
@@ -65,7 +65,7 @@ namespace NotIfc.Ifc4x3Add2
 			// record is still built.
 			if (!ImportIO.TryFromIfcString(dataStr, out ownerHistory_2))
 			{
-				hasErrors = false;
+				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -74,7 +74,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> name_3;
 			if (!ImportIO.TryFromIfcString(dataStr, out name_3))
 			{
-				hasErrors = false;
+				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -83,7 +83,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<IfcId> description_4;
 			if (!ImportIO.TryFromIfcString(dataStr, out description_4))
 			{
-				hasErrors = false;
+				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				description_4 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc4x3Add2
 			Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> relatedObjects_5;
 			if (!ImportIO.TryFromIfcString(dataStr, out relatedObjects_5))
 			{
-				hasErrors = false;
+				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from "+dataStr);
 				// An unparsable set falls back to an unset entry with an empty collection rather
 				// than null.
@@ -103,12 +103,12 @@ namespace NotIfc.Ifc4x3Add2
 			dataStr = data.Count>5 ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(dataStr, out relatingType_6))
 			{
-				hasErrors = false;
+				success = false;
 				Messages.Handle(Messages.Type.Error, "IfcRelDefinesByType " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from "+dataStr);
 				relatingType_6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
 			}
 
-			return (hasErrors,new IfcRelDefinesByType(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatingType_6));
+			return (success,new IfcRelDefinesByType(database, id, globalId_1, ownerHistory_2, name_3, description_4, relatedObjects_5, relatingType_6));
 		}
 	}
 
