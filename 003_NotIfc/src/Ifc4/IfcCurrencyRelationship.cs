@@ -72,12 +72,12 @@ namespace NotIfc.Ifc4
         /// </summary>
         public static (bool, IfcBase) TryCurrencyRelationshipFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid c, List<string> data)
         {
-            bool hasErrors = true;
+            bool success = true;
             //1
             string strEntry = data.Count > 0 ? data[0] : "$";
             if(!ImportIO.TryFromIfcString(strEntry, out Entry<IfcId> name_1))
             {
-                hasErrors = false;
+                success = false;
                 Messages.Handle(Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strEntry);
                 name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -86,7 +86,7 @@ namespace NotIfc.Ifc4
             strEntry = data.Count > 1 ? data[1] : "$";
             if(!ImportIO.TryFromIfcString(strEntry, out Entry<IfcId> description_2))
             {
-                hasErrors = false;
+                success = false;
                 Messages.Handle(Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strEntry);
                 description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -95,7 +95,7 @@ namespace NotIfc.Ifc4
             strEntry = data.Count > 2 ? data[2] : "$";
             if(!ImportIO.TryFromIfcString(strEntry, out Entry<IfcId> relatingMonetaryUnit_3))
             {
-                hasErrors = false;
+                success = false;
                 Messages.Handle(Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strEntry);
                 relatingMonetaryUnit_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -104,7 +104,7 @@ namespace NotIfc.Ifc4
             strEntry = data.Count > 3 ? data[3] : "$";
             if(!ImportIO.TryFromIfcString(strEntry, out Entry<IfcId> relatedMonetaryUnit_4))
             {
-                hasErrors = false;
+                success = false;
                 Messages.Handle(Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strEntry);
                 relatedMonetaryUnit_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -113,7 +113,7 @@ namespace NotIfc.Ifc4
             strEntry = data.Count > 4 ? data[4] : "$";
             if(!ImportIO.TryFromIfcString(strEntry, out Entry<double> exchangeRate_5))
             {
-                hasErrors = false;
+                success = false;
                 Messages.Handle(Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + strEntry);
                 // A number that cannot be parsed becomes a null entry holding 0.
                 exchangeRate_5 = new Entry<double>(DataEntry.Null, 0d);
@@ -123,7 +123,7 @@ namespace NotIfc.Ifc4
             strEntry = data.Count > 5 ? data[5] : "$";
             if(!ImportIO.TryFromIfcString(strEntry, out Entry<IfcId> rateDateTime_6))
             {
-                hasErrors = false;
+                success = false;
                 Messages.Handle(Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strEntry);
                 rateDateTime_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
@@ -132,14 +132,14 @@ namespace NotIfc.Ifc4
             strEntry = data.Count > 6 ? data[6] : "$";
             if(!ImportIO.TryFromIfcString(strEntry, out Entry<IfcId> rateSource_7))
             {
-                hasErrors = false;
+                success = false;
                 Messages.Handle(Messages.Type.ERROR, "IfcCurrencyRelationship " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + strEntry);
                 rateSource_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
             }
 
             // Uses the public constructor, so the parsed record is hashed and added to the
             // database under the id from the file.
-            return (hasErrors, new IfcCurrencyRelationship(database, id, name_1, description_2, relatingMonetaryUnit_3, relatedMonetaryUnit_4, exchangeRate_5, rateDateTime_6, rateSource_7));
+            return (success, new IfcCurrencyRelationship(database, id, name_1, description_2, relatingMonetaryUnit_3, relatedMonetaryUnit_4, exchangeRate_5, rateDateTime_6, rateSource_7));
         }
 
         /// <summary>
