@@ -56,7 +56,7 @@ namespace NotIfc.Ifc2x3
 		public static (bool, IfcBase) TrySpaceTypeFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
 		{
 			string step_param;
-            bool err = true;
+            bool success = true;
 			// A missing trailing attribute reads as "$", the unset marker, so short lines still
 			// parse.
 			step_param = 1 < data.Count ? data[1] : "$";
@@ -64,35 +64,35 @@ namespace NotIfc.Ifc2x3
 			{
 				// A bad attribute is reported and replaced by a null entry so the entity is still
 				// built; the false flag tells the caller.
-				err = false;
+				success = false;
 				Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step_param);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			step_param = 2 < data.Count ? data[2] : "$";
 			if (!ImportIO.TryFromIfcString(step_param, out Entry<IfcId> name_3))
 			{
-				err = false;
+				success = false;
 				Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step_param);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			step_param = 3 < data.Count ? data[3] : "$";
 			if (!ImportIO.TryFromIfcString(step_param, out Entry<IfcId> description_4))
 			{
-				err = false;
+				success = false;
 				Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step_param);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			step_param = 4 < data.Count ? data[4] : "$";
 			if (!ImportIO.TryFromIfcString(step_param, out Entry<IfcId> applicableOccurrence_5))
 			{
-				err = false;
+				success = false;
 				Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step_param);
 				applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			step_param = 5 < data.Count ? data[5] : "$";
 			if (!ImportIO.TryFromIfcString(step_param, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6))
 			{
-				err = false;
+				success = false;
 				Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + step_param);
 				// Null collections use the shared empty collection, so the value is never null.
 				hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
@@ -100,35 +100,35 @@ namespace NotIfc.Ifc2x3
 			step_param = 6 < data.Count ? data[6] : "$";
 			if (!ImportIO.TryFromIfcString(step_param, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7))
 			{
-				err = false;
+				success = false;
 				Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + step_param);
 				representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
 			}
 			step_param = 7 < data.Count ? data[7] : "$";
 			if (!ImportIO.TryFromIfcString(step_param, out Entry<IfcId> tag_8))
 			{
-				err = false;
+				success = false;
 				Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step_param);
 				tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			step_param = 8 < data.Count ? data[8] : "$";
 			if (!ImportIO.TryFromIfcString(step_param, out Entry<IfcId> elementType_9))
 			{
-				err = false;
+				success = false;
 				Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step_param);
 				elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			step_param = 9 < data.Count ? data[9] : "$";
 			if (!ImportIO.TryFromIfcString(step_param, out Entry<IfcSpaceTypeEnum> predefinedType_10))
 			{
-				err = false;
+				success = false;
 				Messages.Handle(Messages.Type.ERROR, "IfcSpaceType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc2x3.IfcSpaceTypeEnum> from " + step_param);
 				predefinedType_10 = new Entry<IfcSpaceTypeEnum>(DataEntry.Null, Ifc2x3.IfcSpaceTypeEnum.NULL);
 			}
 
 			// The entity is created and registered even when parsing failed; only the flag records
 			// the failure.
-			return (err, new IfcSpaceType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
+			return (success, new IfcSpaceType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
 		}
 
 		public override string ToString()

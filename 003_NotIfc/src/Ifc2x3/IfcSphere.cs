@@ -54,25 +54,25 @@ namespace NotIfc.Ifc2x3
 		public static (bool, IfcBase) TrySphereFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
 		{
 			string step_param;
-            bool err = true;
+            bool success = true;
 			step_param = 0 < data.Count ? data[0] : "$";
 			if (!ImportIO.TryFromIfcString(step_param, out Entry<IfcId> position_1))
 			{
-				err = false;
+				success = false;
 				Messages.Handle(Messages.Type.ERROR, "IfcSphere " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + step_param);
 				position_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 			step_param = 1 < data.Count ? data[1] : "$";
 			if (!ImportIO.TryFromIfcString(step_param, out Entry<double> radius_2))
 			{
-				err = false;
+				success = false;
 				Messages.Handle(Messages.Type.ERROR, "IfcSphere " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<double> from " + step_param);
 				// An unparsable radius becomes a null entry holding 0, and the false flag signals
 				// the failure.
 				radius_2 = new Entry<double>(DataEntry.Null, 0);
 			}
 
-			return (err, new IfcSphere(database, id, position_1, radius_2));
+			return (success, new IfcSphere(database, id, position_1, radius_2));
 		}
 
 		public override string ToString()

@@ -139,9 +139,9 @@ namespace NotIfc.Ifc2x3
         List<string> data
         )
         {
-            // The name inverts the meaning: true means every field parsed, and any failure below
+            // True means every field parsed, and any failure below
             // sets it to false. The tuple exposes it as parsedWithoutError.
-            bool error = true;			// no error when parsing
+            bool success = true;			// no error when parsing
 
             // IfcRoot
             // Entry<IfcId> ownerHistory_2,
@@ -151,7 +151,7 @@ namespace NotIfc.Ifc2x3
             // "$", the exchange-file unset marker.
             if( false == ImportIO.TryFromIfcString( ifcText_2, out Entry<IfcId> ownerHistory_2 ) )
             {
-                error = false;
+                success = false;
                 Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_2}" );
                 // On failure the field falls back to an unset entry so the object can still be
@@ -163,7 +163,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_3 = 2 < data.Count ? data[2] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_3, out Entry<IfcId> name_3 ) )
             {
-                error = false;
+                success = false;
                 Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_3}" );
                 name_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_4 = 3 < data.Count ? data[3] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_4, out Entry<IfcId> description_4 ) )
             {
-                error = false;
+                success = false;
                 Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_4}" );
                 description_4 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
@@ -181,7 +181,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_5 = 4 < data.Count ? data[4] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_5, out Entry<IfcId> applicableOccurrence_5 ) )
             {
-                error = false;
+                success = false;
                 Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_5}" );
                 applicableOccurrence_5 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
@@ -190,7 +190,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_6 = 5 < data.Count ? data[5] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_6, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6 ) )
             {
-                error = false;
+                success = false;
                 Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<ReadOnlyCollection<IfcId>> from {ifcText_6}" );
                 // Collection fields fall back to a shared empty id collection rather than null, so
@@ -201,7 +201,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_7 = 6 < data.Count ? data[6] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_7, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7 ) )
             {
-                error = false;
+                success = false;
                 Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<ReadOnlyCollection<IfcId>> from {ifcText_7}" );
                 representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>( DataEntry.Null, ImportIO.EmptyIfcIdCollection );
@@ -210,7 +210,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_8 = 7 < data.Count ? data[7] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_8, out Entry<IfcId> tag_8 ) )
             {
-                error = false;
+                success = false;
                 Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_8}" );
                 tag_8 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
@@ -221,7 +221,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_9 = 8 < data.Count ? data[8] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_9, out Entry<IfcId> elementType_9 ) )
             {
-                error = false;
+                success = false;
                 Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_9}" );
                 elementType_9 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
@@ -231,7 +231,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_10 = 9 < data.Count ? data[9] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_10, out Entry<IfcTransportElementTypeEnum> predefinedType_10 ) )
             {
-                error = false;
+                success = false;
                 Messages.Handle( Messages.Type.Error, $"IfcTransportElementType {ImportIO.ToIfcString( id )} : " +
                     $"Cannot parse Entry<Ifc2x3.IfcTransportElementTypeEnum> from {ifcText_10}" );
                 // Enum fields fall back to the NULL member marked as unset, which
@@ -241,7 +241,7 @@ namespace NotIfc.Ifc2x3
 
             // Return :
             return (
-                error,
+                success,
                 instance: new IfcTransportElementType
                 (
                     database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5,

@@ -127,16 +127,16 @@ namespace NotIfc.Ifc2x3
             List<String> data
         )
         {
-            // The name inverts the meaning: true means no parse error. A profile has no guid, so
+            // True means no parse error. A profile has no guid, so
             // the fields start at data[0].
-            bool error = true;			// no error when parsing
+            bool success = true;			// no error when parsing
 
             // IfcProfileDef
             // Enum profileType_1,
             string ifcText_1 = 0 < data.Count ? data[0] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_1, out Entry<IfcProfileTypeEnum> profileType_1 ) )
             {
-                error = false;
+                success = false;
                 Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<Ifc2x3.IfcProfileTypeEnum> from {ifcText_1}" );
                 profileType_1 = new Entry<IfcProfileTypeEnum>( DataEntry.Null, IfcProfileTypeEnum.NULL );
@@ -145,7 +145,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_2 = 1 < data.Count ? data[1] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_2, out Entry<IfcId> profileName_2 ) )
             {
-                error = false;
+                success = false;
                 Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_2}" );
                 profileName_2 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_3 = 2 < data.Count ? data[2] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_3, out Entry<IfcId> position_3 ) )
             {
-                error = false;
+                success = false;
                 Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<IfcId> from {ifcText_3}" );
                 position_3 = new Entry<IfcId>( DataEntry.Null, IfcId.Null );
@@ -167,7 +167,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_4 = 3 < data.Count ? data[3] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_4, out Entry<Double> bottomXDim_4 ) )
             {
-                error = false;
+                success = false;
                 Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<double> from {ifcText_4}" );
                 // A failed dimension becomes an unset entry holding 0.0. That value should not be
@@ -178,7 +178,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_5 = 4 < data.Count ? data[4] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_5, out Entry<Double> topXDim_5 ) )
             {
-                error = false;
+                success = false;
                 Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<double> from {ifcText_5}" );
                 topXDim_5 = new Entry<Double>( DataEntry.Null, 0.0 );
@@ -187,7 +187,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_6 = 5 < data.Count ? data[5] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_6, out Entry<Double> yDim_6 ) )
             {
-                error = false;
+                success = false;
                 Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<double> from {ifcText_6}" );
                 yDim_6 = new Entry<Double>( DataEntry.Null, 0.0 );
@@ -196,7 +196,7 @@ namespace NotIfc.Ifc2x3
             string ifcText_7 = 6 < data.Count ? data[6] : "$";
             if( false == ImportIO.TryFromIfcString( ifcText_7, out Entry<Double> topXOffset_7 ) )
             {
-                error = false;
+                success = false;
                 Obtevia.Messages.Handle( Obtevia.Messages.Type.Error, $"IfcTrapeziumProfileDef {ImportIO.ToIfcString (id)} : " +
                     $"Cannot parse Entry<double> from {ifcText_7}" );
                 topXOffset_7 = new Entry<Double>( DataEntry.Null, 0.0 );
@@ -204,7 +204,7 @@ namespace NotIfc.Ifc2x3
 
             // Return :
             return (
-                error,
+                success,
                 instance: new IfcTrapeziumProfileDef( database, id, profileType_1, profileName_2, position_3,
                                                       bottomXDim_4, topXDim_5, yDim_6, topXOffset_7 )
             );

@@ -48,12 +48,12 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		public static (bool,IfcBase) TryRelConnectsWithRealizingElementsFromIfcString(IfcDatabase database, IfcId id, Obtevia.QGuid globalId_1, List<string> data)
 		{
-			bool error = true;
+			bool success = true;
 			string s = (1 < data.Count) ? data[1] : "$";
 			Entry<IfcId> ownerHistory_2;
 			if (!ImportIO.TryFromIfcString(s, out ownerHistory_2))
 			{
-				error = false;
+				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -61,7 +61,7 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> name_3;
 			if (!ImportIO.TryFromIfcString(s, out name_3))
 			{
-				error = false;
+				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -69,7 +69,7 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> description_4;
 			if (!ImportIO.TryFromIfcString(s, out description_4))
 			{
-				error = false;
+				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -77,7 +77,7 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> connectionGeometry_5;
 			if (!ImportIO.TryFromIfcString(s, out connectionGeometry_5))
 			{
-				error = false;
+				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				connectionGeometry_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -85,7 +85,7 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> relatingElement_6;
 			if (!ImportIO.TryFromIfcString(s, out relatingElement_6))
 			{
-				error = false;
+				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				relatingElement_6 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -93,7 +93,7 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> relatedElement_7;
 			if (!ImportIO.TryFromIfcString(s, out relatedElement_7))
 			{
-				error = false;
+				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				relatedElement_7 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
@@ -101,7 +101,7 @@ namespace NotIfc.Ifc4
 			Entry<ReadOnlyCollection<IfcId>> realizingElements_8;
 			if (!ImportIO.TryFromIfcString(s, out realizingElements_8))
 			{
-				error = false;
+				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
 				// The fallback for the list is an empty collection rather than null, so later
 				// readers can enumerate it without a null check.
@@ -111,12 +111,12 @@ namespace NotIfc.Ifc4
 			Entry<IfcId> connectionType_9;
 			if (!ImportIO.TryFromIfcString(s, out connectionType_9))
 			{
-				error = false;
+				success = false;
 				Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelConnectsWithRealizingElements " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);
 				connectionType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
 			}
 		
-			return (error, new IfcRelConnectsWithRealizingElements(database, id, globalId_1, ownerHistory_2, name_3, description_4, connectionGeometry_5, relatingElement_6, relatedElement_7, realizingElements_8, connectionType_9));
+			return (success, new IfcRelConnectsWithRealizingElements(database, id, globalId_1, ownerHistory_2, name_3, description_4, connectionGeometry_5, relatingElement_6, relatedElement_7, realizingElements_8, connectionType_9));
 		}
 
 		public override string ToString()

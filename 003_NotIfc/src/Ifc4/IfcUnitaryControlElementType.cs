@@ -40,65 +40,65 @@ namespace NotIfc.Ifc4 {
     /// an object is still built and returned either way.
     /// </summary>
     public static (bool, IfcBase) TryUnitaryControlElementTypeFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data) {
-      bool error = true;
+      bool success = true;
       // A missing trailing field is read as "$", the exchange format's unset marker, so short
       // records fill the later fields as unset instead of failing. Index 0 holds the global id,
       // which is passed in separately, so reading starts at index 1.
       string current = (1 < data.Count) ? data[1] : "$";
       if (!ImportIO.TryFromIfcString(current, out Entry<IfcId> ownerHistory_2)) {
-        error = false;
+        success = false;
         Messages.Handle(Messages.Type.Error, "IfcUnitaryControlElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + current);
         ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       current = (2 < data.Count) ? data[2] : "$";
       if (!ImportIO.TryFromIfcString(current, out Entry<IfcId> name_3)) {
-        error = false;
+        success = false;
         Messages.Handle(Messages.Type.Error, "IfcUnitaryControlElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + current);
         name_3 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       current = (3 < data.Count) ? data[3] : "$";
       if (!ImportIO.TryFromIfcString(current, out Entry<IfcId> description_4)) {
-        error = false;
+        success = false;
         Messages.Handle(Messages.Type.Error, "IfcUnitaryControlElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + current);
         description_4 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       current = (4 < data.Count) ? data[4] : "$";
       if (!ImportIO.TryFromIfcString(current, out Entry<IfcId> applicableOccurrence_5)) {
-        error = false;
+        success = false;
         Messages.Handle(Messages.Type.Error, "IfcUnitaryControlElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + current);
         applicableOccurrence_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       current = (5 < data.Count) ? data[5] : "$";
       if (!ImportIO.TryFromIfcString(current, out Entry<ReadOnlyCollection<IfcId>> hasPropertySets_6)) {
-        error = false;
+        success = false;
         Messages.Handle(Messages.Type.Error, "IfcUnitaryControlElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + current);
         hasPropertySets_6 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       current = (6 < data.Count) ? data[6] : "$";
       if (!ImportIO.TryFromIfcString(current, out Entry<ReadOnlyCollection<IfcId>> representationMaps_7)) {
-        error = false;
+        success = false;
         Messages.Handle(Messages.Type.Error, "IfcUnitaryControlElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + current);
         representationMaps_7 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
       }
       current = (7 < data.Count) ? data[7] : "$";
       if (!ImportIO.TryFromIfcString(current, out Entry<IfcId> tag_8)) {
-        error = false;
+        success = false;
         Messages.Handle(Messages.Type.Error, "IfcUnitaryControlElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + current);
         tag_8 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       current = (8 < data.Count) ? data[8] : "$";
       if (!ImportIO.TryFromIfcString(current, out Entry<IfcId> elementType_9)) {
-        error = false;
+        success = false;
         Messages.Handle(Messages.Type.Error, "IfcUnitaryControlElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + current);
         elementType_9 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
       current = (9 < data.Count) ? data[9] : "$";
       if (!ImportIO.TryFromIfcString(current, out Entry<IfcUnitaryControlElementTypeEnum> predefinedType_10)) {
-        error = false;
+        success = false;
         Messages.Handle(Messages.Type.Error, "IfcUnitaryControlElementType " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<Ifc4.IfcUnitaryControlElementTypeEnum> from " + current);
         predefinedType_10 = new Entry<IfcUnitaryControlElementTypeEnum>(DataEntry.Null, IfcUnitaryControlElementTypeEnum.NULL);
       }
-      return (error, new IfcUnitaryControlElementType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
+      return (success, new IfcUnitaryControlElementType(database, id, globalId_1, ownerHistory_2, name_3, description_4, applicableOccurrence_5, hasPropertySets_6, representationMaps_7, tag_8, elementType_9, predefinedType_10));
     }
 
     public override string ToString() {
