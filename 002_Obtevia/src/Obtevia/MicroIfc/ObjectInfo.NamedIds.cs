@@ -2,7 +2,7 @@ namespace Obtevia.MicroIfc
 {
     public static partial class ObjectInfo
     {
-        // Named ids that the hand-written entries of PropertyInfo.ObjectDefInfo.cs use; each
+        // Named ids that the hand-written entries of ObjectInfo.ProxiesChimneysColumns.cs use; each
         // stands for the numbered attribute path or entity its line's comment gives.
 
         /// <summary>EntityPropertyPathEnum 79 (Name).</summary>
