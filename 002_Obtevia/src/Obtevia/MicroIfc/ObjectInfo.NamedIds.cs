@@ -6,15 +6,15 @@ namespace Obtevia.MicroIfc
         // stands for the numbered attribute path or entity its line's comment gives.
 
         /// <summary>EntityPropertyPathEnum 79 (Name).</summary>
-        private static FullPropertyPathId ID_PropertyPath_IfcObjectDefinition_IsTypedBy_RelatedObjects => new FullPropertyPathId(EntityPropertyPathEnum.Name);
+        private static FullPropertyPathId ID_PropertyPath_IfcRoot_Name => new FullPropertyPathId(EntityPropertyPathEnum.Name);
         /// <summary>EntityPropertyPathEnum 33 (Description).</summary>
-        private static FullPropertyPathId ID_PropertyPath_IfcObjectDefinition_IsDecomposedBy_Object => new FullPropertyPathId(EntityPropertyPathEnum.Description);
+        private static FullPropertyPathId ID_PropertyPath_IfcRoot_Description => new FullPropertyPathId(EntityPropertyPathEnum.Description);
         /// <summary>EntityPropertyPathEnum 85 (ObjectType).</summary>
-        private static FullPropertyPathId ID_PropertyPath_IfcObjectDefinition_DefinesOccurrence => new FullPropertyPathId(EntityPropertyPathEnum.ObjectType);
+        private static FullPropertyPathId ID_PropertyPath_IfcObject_ObjectType => new FullPropertyPathId(EntityPropertyPathEnum.ObjectType);
         /// <summary>EntityPropertyPathEnum 230 (Tag).</summary>
-        private static FullPropertyPathId ID_PropertyPath_IfcTypeObject_HasProperties => new FullPropertyPathId(EntityPropertyPathEnum.Tag);
+        private static FullPropertyPathId ID_PropertyPath_IfcElement_Tag => new FullPropertyPathId(EntityPropertyPathEnum.Tag);
         /// <summary>EntityPropertyPathEnum 104 (the building element proxy's predefined type).</summary>
-        private static FullPropertyPathId ID_PropertyPath_IfcSpatialElement_BoundedBy_RelatingSpace => new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_BuildingElementProxyType);
+        private static FullPropertyPathId ID_PropertyPath_IfcBuildingElementProxy_PredefinedType => new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_BuildingElementProxyType);
         /// <summary>EntityPropertyPathEnum 276.</summary>
         private static FullPropertyPathId ID_PropertyPath_IfcChimney_PredefinedType => new FullPropertyPathId(EntityPropertyPathEnum.PredefinedType_ChimneyType);
         /// <summary>EntityPropertyPathEnum 110.</summary>

@@ -8,22 +8,21 @@ using static ObjectInfo;
 using static PsetInfo;
 public static partial class ObjectInfo {
 	/// <summary>
-	/// Table describing which property sets and relation paths can apply to a building element
+	/// Table describing which property sets and attribute paths can apply to a building element
 	/// proxy. Its Info is built from the fields above it, so those fields must keep their
 	/// declaration order to be initialized before Info.
 	/// </summary>
 	private static class IfcBuildingElementProxyInfo {
 		/// <summary>
-		/// The four shared relation paths come first, then one path of this kind's own. Here that
-		/// last path is the space boundary path, since the proxy has no predefined type path in
-		/// this list.
+		/// The four shared attribute paths come first, then one path of this kind's own. Here that
+		/// last path is the proxy's predefined type path.
 		/// </summary>
 		private static readonly ReadOnlyCollection<FullPropertyPathId> _entityPaths = new(new FullPropertyPathId[] {
-			ID_PropertyPath_IfcObjectDefinition_IsTypedBy_RelatedObjects, // 79
-			ID_PropertyPath_IfcObjectDefinition_IsDecomposedBy_Object, // 33
-			ID_PropertyPath_IfcObjectDefinition_DefinesOccurrence, // 85
-			ID_PropertyPath_IfcTypeObject_HasProperties, // 230
-			ID_PropertyPath_IfcSpatialElement_BoundedBy_RelatingSpace, // 104
+			ID_PropertyPath_IfcRoot_Name, // 79
+			ID_PropertyPath_IfcRoot_Description, // 33
+			ID_PropertyPath_IfcObject_ObjectType, // 85
+			ID_PropertyPath_IfcElement_Tag, // 230
+			ID_PropertyPath_IfcBuildingElementProxy_PredefinedType, // 104
 		});
 		/// <summary>
 		/// The first group is always the entity's own paths with a null constraint, so it is never
@@ -88,14 +87,14 @@ public static partial class ObjectInfo {
 	/// </summary>
 	private static class IfcChimneyInfo {
 		/// <summary>
-		/// The last path is the chimney's predefined type, in place of the proxy's space boundary
+		/// The last path is the chimney's predefined type, in place of the proxy's predefined type
 		/// path.
 		/// </summary>
 		private static readonly ReadOnlyCollection<FullPropertyPathId> _entityPaths = new(new FullPropertyPathId[] {
-			ID_PropertyPath_IfcObjectDefinition_IsTypedBy_RelatedObjects, // 79
-			ID_PropertyPath_IfcObjectDefinition_IsDecomposedBy_Object, // 33
-			ID_PropertyPath_IfcObjectDefinition_DefinesOccurrence, // 85
-			ID_PropertyPath_IfcTypeObject_HasProperties, // 230
+			ID_PropertyPath_IfcRoot_Name, // 79
+			ID_PropertyPath_IfcRoot_Description, // 33
+			ID_PropertyPath_IfcObject_ObjectType, // 85
+			ID_PropertyPath_IfcElement_Tag, // 230
 			ID_PropertyPath_IfcChimney_PredefinedType, // 276
 		});
 		/// <summary>
@@ -155,10 +154,10 @@ public static partial class ObjectInfo {
 		/// The last path is the column's predefined type.
 		/// </summary>
 		private static readonly ReadOnlyCollection<FullPropertyPathId> _entityPaths = new(new FullPropertyPathId[] {
-			ID_PropertyPath_IfcObjectDefinition_IsTypedBy_RelatedObjects, // 79
-			ID_PropertyPath_IfcObjectDefinition_IsDecomposedBy_Object, // 33
-			ID_PropertyPath_IfcObjectDefinition_DefinesOccurrence, // 85
-			ID_PropertyPath_IfcTypeObject_HasProperties, // 230
+			ID_PropertyPath_IfcRoot_Name, // 79
+			ID_PropertyPath_IfcRoot_Description, // 33
+			ID_PropertyPath_IfcObject_ObjectType, // 85
+			ID_PropertyPath_IfcElement_Tag, // 230
 			ID_PropertyPath_IfcColumn_PredefinedType, // 110
 		});
 		/// <summary>
@@ -219,10 +218,10 @@ public static partial class ObjectInfo {
 		/// The last path is the course's predefined type.
 		/// </summary>
 		private static readonly ReadOnlyCollection<FullPropertyPathId> _entityPaths = new(new FullPropertyPathId[] {
-			ID_PropertyPath_IfcObjectDefinition_IsTypedBy_RelatedObjects, // 79
-			ID_PropertyPath_IfcObjectDefinition_IsDecomposedBy_Object, // 33
-			ID_PropertyPath_IfcObjectDefinition_DefinesOccurrence, // 85
-			ID_PropertyPath_IfcTypeObject_HasProperties, // 230
+			ID_PropertyPath_IfcRoot_Name, // 79
+			ID_PropertyPath_IfcRoot_Description, // 33
+			ID_PropertyPath_IfcObject_ObjectType, // 85
+			ID_PropertyPath_IfcElement_Tag, // 230
 			ID_PropertyPath_IfcCourse_PredefinedType, // 339
 		});
 		/// <summary>
