@@ -26,12 +26,12 @@ namespace Obtevia.MicroIfc
 
             // Shared across both loops, so a guid touched in both tables is checked only once, on
             // the declaration pass.
-            var keyHs = new HashSet<QGuid>();
+            var checkedGuids = new HashSet<QGuid>();
 
             // check modifications of declaration for modifications of any guid present in relations
             foreach (var (guid, mod, val) in declarationDiff.GetEnumerator())
             {
-                if(keyHs.Add(guid))
+                if(checkedGuids.Add(guid))
                 {
                     var relKey = FindRelDefinesByTypeAsUpdated(guid, relationState, relationDiff);
                     if (relKey is null)
@@ -60,7 +60,7 @@ namespace Obtevia.MicroIfc
             // check modifications of properties for modifications of any guid present in relations
             foreach (var (guid, _, _) in propertyDiff.GetModifications())
             {
-                if(keyHs.Add(guid))
+                if(checkedGuids.Add(guid))
                 {
                     var relKey = FindRelDefinesByTypeAsUpdated(guid, relationState, relationDiff);
 

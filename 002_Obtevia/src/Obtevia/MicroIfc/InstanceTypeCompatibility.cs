@@ -40,7 +40,7 @@ namespace Obtevia.MicroIfc
             if (result is null) return (null, false);
             var relDefByType = result.Value;
 
-            var test =  CheckRelDefinesByType(
+            var isCompatible =  CheckRelDefinesByType(
               relDefByType,
               declarationState,
               declarationDiff,
@@ -49,7 +49,7 @@ namespace Obtevia.MicroIfc
               propertyState,
               propertyDiff);
 
-            return (relDefByType, test);
+            return (relDefByType, isCompatible);
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace Obtevia.MicroIfc
         /// Only properties from these sources take part in the type-to-instance presence check.
         /// Others are skipped.
         /// </summary>
-        private static bool IsUtilityFunction(FullPropertyPathId fppId)
+        private static bool IsPresenceCheckedSource(FullPropertyPathId fppId)
         {
             switch (fppId.Source)
             {
@@ -259,7 +259,7 @@ namespace Obtevia.MicroIfc
 
             foreach (var typeFppId in typeProperties)
             {
-                if(!IsUtilityFunction(typeFppId))
+                if(!IsPresenceCheckedSource(typeFppId))
                 {
                     continue;
                 }
