@@ -12,7 +12,7 @@ namespace Obtevia.MicroIfc
         public const ushort Begin = 1;
         public const ushort End = 4;
 
-        private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _g1 = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(
+        private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _nameGroups = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(
             new DeclarationTable.PropertyGroup[]{new DeclarationTable.PropertyGroup(new ReadOnlyCollection<FullPropertyPathId>(
                 new FullPropertyPathId[]{
                     new FullPropertyPathId(ObteviaPropertyPathEnum.Name)}),
@@ -23,7 +23,7 @@ namespace Obtevia.MicroIfc
         /// The wall proxy also exposes QueryString, while the covering and door proxies share only
         /// Reference.
         /// </summary>
-        private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _g2 = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(
+        private static readonly ReadOnlyCollection<DeclarationTable.PropertyGroup> _nameAndQueryStringGroups = new ReadOnlyCollection<DeclarationTable.PropertyGroup>(
             new DeclarationTable.PropertyGroup[]{new DeclarationTable.PropertyGroup(new ReadOnlyCollection<FullPropertyPathId>(
                 new FullPropertyPathId[]{
                     new FullPropertyPathId(ObteviaPropertyPathEnum.Name),
@@ -39,13 +39,13 @@ namespace Obtevia.MicroIfc
             default(DeclarationTable.ObjectDefInfo),
             new DeclarationTable.ObjectDefInfo(new HashSet<ObjectId>(){
                 new ObjectId(ObteviaObjectDefinitionEnum.ObteviaSavedScope)
-            }, default, default, _g1),
+            }, default, default, _nameGroups),
             new DeclarationTable.ObjectDefInfo(new HashSet<ObjectId>(){
                 new ObjectId(ObteviaObjectDefinitionEnum.ObteviaSavedSelection)
-            }, default, default, _g1),
+            }, default, default, _nameGroups),
             new DeclarationTable.ObjectDefInfo(new HashSet<ObjectId>(){
                 new ObjectId(ObteviaObjectDefinitionEnum.ObteviaSavedQuery)
-            }, default, default, _g2)
+            }, default, default, _nameAndQueryStringGroups)
         };
 
         public static DeclarationTable.ObjectDefInfo Info(ObteviaObjectDefinitionEnum value)
