@@ -80,7 +80,7 @@ namespace Obtevia.MicroIfc {
             /// Versions234, while kerb and mooring device use Versions3. Copying a block between
             /// classes therefore also means checking this argument.
             /// </summary>
-            public static readonly ObjectDefInfo Info = new ObjectDefInfo(_descendants, Versions234, NoProfileVersions, _groups);
+            public static readonly ObjectDefInfo Info = new ObjectDefInfo(_descendants, Versions234, AbstractInNoVersion, _groups);
         }
         
         /// <summary>
@@ -147,7 +147,7 @@ namespace Obtevia.MicroIfc {
             /// Versions3 is passed here, where footing and member pass Versions234. This field must
             /// remain last in the class because of static initialization order.
             /// </summary>
-            public static readonly ObjectDefInfo Info = new ObjectDefInfo(_descendants, Versions3, NoProfileVersions, _groups);
+            public static readonly ObjectDefInfo Info = new ObjectDefInfo(_descendants, Versions3, AbstractInNoVersion, _groups);
         }
         
         /// <summary>
@@ -221,11 +221,11 @@ namespace Obtevia.MicroIfc {
                 new ObjectId(IfcObjectDefinitionEnum.IfcMember),
             });
             /// <summary>
-            /// This uses the same Versions234 and NoProfileVersions arguments as footing. It must
+            /// This uses the same Versions234 and AbstractInNoVersion arguments as footing. It must
             /// follow _descendants and _groups in the file so that both are non-null when this
             /// runs.
             /// </summary>
-            public static readonly ObjectDefInfo Info = new ObjectDefInfo(_descendants, Versions234, NoProfileVersions, _groups);
+            public static readonly ObjectDefInfo Info = new ObjectDefInfo(_descendants, Versions234, AbstractInNoVersion, _groups);
         }
         
         /// <summary>
@@ -287,7 +287,7 @@ namespace Obtevia.MicroIfc {
             /// This passes Versions3 like kerb. It must remain the last field so that the
             /// collections it receives are already initialized.
             /// </summary>
-            public static readonly ObjectDefInfo Info = new ObjectDefInfo(_descendants, Versions3, NoProfileVersions, _groups);
+            public static readonly ObjectDefInfo Info = new ObjectDefInfo(_descendants, Versions3, AbstractInNoVersion, _groups);
         }
         
     }

@@ -20,6 +20,6 @@ namespace Obtevia.MicroIfc
         /// <summary>
         /// The abstractness tag of a concrete entity: abstract in no schema.
         /// </summary>
-        private static IfcVersionTag NoProfileVersions => default;
+        private static IfcVersionTag AbstractInNoVersion => default;
     }
 }
