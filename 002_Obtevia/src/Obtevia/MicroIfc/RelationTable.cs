@@ -285,7 +285,7 @@ namespace Obtevia.MicroIfc {
 
 			
 			private static (RelationTableModifications, RelationTableModifications) CompareImplementation(RelationTableState original, RelationTableState novel, bool both = true) {
-				var hasChanges = new RelationTableModifications();
+				var forwardChanges = new RelationTableModifications();
 				// When both is false, the second item of the returned tuple is null.
 				var revertChanges = both ? new RelationTableModifications() : null;
 
@@ -293,7 +293,7 @@ namespace Obtevia.MicroIfc {
 				// additions. The revert set holds the opposite change for each.
 				foreach (var kept in original.GetEnumerator()) {
 					if (!novel.Contains(kept)) {
-						hasChanges.IncludeRemoval(kept);
+						forwardChanges.IncludeRemoval(kept);
 						if (revertChanges != null) {
 							revertChanges.IncludeAddition(kept);
 						}
@@ -301,13 +301,13 @@ namespace Obtevia.MicroIfc {
 				}
 				foreach (var added in novel.GetEnumerator()) {
 					if (!original.Contains(added)) {
-						hasChanges.IncludeAddition(added);
+						forwardChanges.IncludeAddition(added);
 						if (revertChanges != null) {
 							revertChanges.IncludeRemoval(added);
 						}
 					}
 				}
-				return (hasChanges, revertChanges);
+				return (forwardChanges, revertChanges);
 			}
 
 			private static RelationTableModifications ConcatImplementation(RelationTableModifications earlier, RelationTableModifications later) {
