@@ -567,16 +567,16 @@ namespace Obtevia.MicroIfc
                             break;
 
                         case ModificationEnum.Change:
-                            if (!_forward.TryGetValue(guid, out var nv))
+                            if (!_forward.TryGetValue(guid, out var oldId))
                                 throw new Exception($"DeclarationTable : {modification} for QGuid {guid} : not present.");
                             // A Change to the type already held is a no-op and is left out of the
                             // inverse.
-                            if (nv == id)
+                            if (oldId == id)
                                 continue;
-                            RemoveImplementation(guid, nv);
+                            RemoveImplementation(guid, oldId);
                             InsertImplementation(guid, id);
                             if (res != null)
-                                res.IncludeChange(guid, nv);
+                                res.IncludeChange(guid, oldId);
                             break;
 
                         default:
