@@ -556,8 +556,7 @@ namespace Obtevia.MicroIfc
                 foreach (var entry in GetEnumerator())
                 {
                     var (guid, fppId, thisModification, thisData) = entry;
-                    var test = that.TryGetValue(guid, fppId, out var thatModification, out var thatData);
-                    if (!test) { return false; }
+                    if (!that.TryGetValue(guid, fppId, out var thatModification, out var thatData)) { return false; }
                     if (thisModification != thatModification) { return false; }
                     if (!thisData.Equals(thatData)) { return false; }
                 }
