@@ -21,7 +21,7 @@ using Obtevia.Tests.Client;
 namespace RevitExportPlugin.Tests;
 
 /// <summary>
-/// Jobs 1 to 3 against stubs/CloudServer: the export handler run as Revit runs it, the import of what it stored,
+/// Against stubs/CloudServer: the export handler run as Revit runs it, the import of what it stored,
 /// and the dashboard page for the chosen project. One collection, since ExportCommand's settings are shared.
 /// </summary>
 [Collection("CloudServer")]

@@ -9,7 +9,7 @@ using static Obtevia.MicroIfc.RelationTable;
 
 namespace RevitExportPlugin.Tests;
 
-/// <summary>Job 1, reading the document: IxnoMex.ExportRevitDB and the exporters it dispatches to.</summary>
+/// <summary>Reading the document: IxnoMex.ExportRevitDB and the exporters it dispatches to.</summary>
 public class ExportRevitDBTests
 {
     static Dictionary<IfcObjectDefinitionEnum, List<QGuid>> ByClass(IxnoMex exporter) =>

@@ -2,7 +2,7 @@ using Autodesk.Revit.DB;
 
 namespace RevitExportPlugin.Tests;
 
-/// <summary>Job 4: the parameter dump.</summary>
+/// <summary>The parameter dump.</summary>
 public class ParameterDumpTests
 {
     [Fact]

@@ -13,7 +13,7 @@ using Brep = OblaVio.BrepVariants.Brep;
 
 namespace RevitGeometryTranslation.Tests;
 
-/// <summary>Job 5: Revit solids into kernel breps (GeometryDispatcher.Translate).</summary>
+/// <summary>Revit solids into kernel breps (GeometryDispatcher.Translate).</summary>
 public class RevitToKernelTests
 {
     [Fact]
@@ -108,7 +108,7 @@ public class RevitToKernelTests
     }
 }
 
-/// <summary>Job 6: kernel breps into Revit solids (BrepToRevit.TranslateToRevit through BRepBuilder).</summary>
+/// <summary>Kernel breps into Revit solids (BrepToRevit.TranslateToRevit through BRepBuilder).</summary>
 public class KernelToRevitTests
 {
     [Fact]
