@@ -15,11 +15,11 @@ namespace RevitGeometryTranslation.RevitToObtevia
         /// Collapses a flat knot list into distinct knots plus multiplicities, e.g. 0,0,0,1,2,2
         /// becomes knots 0,1,2 with counts 3,1,2.
         /// </summary>
-        public static (List<double> knotVector, List<int> weights)
+        public static (List<double> knotVector, List<int> multiplicities)
             GetKnots(IEnumerable<double> revitKnots)
         {
             var knots = new List<double>();
-            var weights = new List<int>();
+            var multiplicities = new List<int>();
 
             const double tol = 1e-10;
 
@@ -30,15 +30,15 @@ namespace RevitGeometryTranslation.RevitToObtevia
                 if (knots.Count == 0 || !DoubleCompare.Equal(knot, knots[knots.Count - 1], tol))
                 {
                     knots.Add(knot);
-                    weights.Add(1);
+                    multiplicities.Add(1);
                 }
                 else
                 {
-                    ++weights[weights.Count - 1];
+                    ++multiplicities[multiplicities.Count - 1];
                 }
             }
 
-            return (knots, weights);
+            return (knots, multiplicities);
         }
 
         public static OrientationType InvertOrientation(this OrientationType orientation)

@@ -64,11 +64,11 @@ namespace RevitGeometryTranslation.RevitToObtevia
             var (ctrlPts, weights) = nurbsData.GetControlPointsAndWeights();
             // Revit gives knots with repeats expanded; the kernel takes distinct knots with
             // multiplicities.
-            var (knotVectorU, weightsU) = SharedUtils.GetKnots(nurbsData.GetKnotsU());
-            var (knotVectorV, weightsV) = SharedUtils.GetKnots(nurbsData.GetKnotsV());
+            var (knotVectorU, multiplicitiesU) = SharedUtils.GetKnots(nurbsData.GetKnotsU());
+            var (knotVectorV, multiplicitiesV) = SharedUtils.GetKnots(nurbsData.GetKnotsV());
 
             IwBSplineSurface.CreateCanonical(
-                nurbsData.DegreeU, nurbsData.DegreeV, ctrlPts, weightsU, weightsV,
+                nurbsData.DegreeU, nurbsData.DegreeV, ctrlPts, multiplicitiesU, multiplicitiesV,
                 knotVectorU, knotVectorV, IwKnotType.UnspecifiedKnots,
                 weights, null, out var surface, true);
 
