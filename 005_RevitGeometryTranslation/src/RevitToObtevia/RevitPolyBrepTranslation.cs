@@ -133,8 +133,8 @@ namespace RevitGeometryTranslation.RevitToObtevia
 
                 // Each edge contributes one vertex, its start in traversal order: parameter 0 when
                 // the edge runs with the loop direction, 1 when it runs against it.
-                var isFlipped = edge.IsFlippedOnFace(revitFace) == reversedLoop;
-                var param = isFlipped ? 0 : 1;
+                var runsWithLoop = edge.IsFlippedOnFace(revitFace) == reversedLoop;
+                var param = runsWithLoop ? 0 : 1;
                 var p = edge.Evaluate(param);
 
                 var vertex = cache.GetVertexCreateIfNotExist(
