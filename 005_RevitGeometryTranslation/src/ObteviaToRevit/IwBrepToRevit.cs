@@ -363,7 +363,7 @@ namespace RevitGeometryTranslation.ObteviaToRevit
         {
             surfaceFlipped = false; // Assume the normal direction remains the same
             // The plane's Z axis is used as the normal, so the plane is never reported as flipped.
-            var transform = ((IwAnalyticSurface)plane).Position; // Get the plane's position in 3D space
+            var transform = plane.Position; // Get the plane's position in 3D space
             return Plane.CreateByNormalAndOrigin(transform.ZAxis.ToRevit(), transform.Origin.ToRevit()); // Create Revit Plane
         }
 
@@ -377,8 +377,8 @@ namespace RevitGeometryTranslation.ObteviaToRevit
         {
             // A cylinder with swapped U and V has its parameter directions exchanged, which
             // reverses the normal relative to Revit's cylinder.
-            surfaceFlipped = ((IwAnalyticSurface)cylinder).SwapUVFlag; // Check if U and V directions are swapped
-            return CylindricalSurface.Create(((IwAnalyticSurface)cylinder).Position.ToRevit(), cylinder.Radius); // Create Revit CylindricalSurface
+            surfaceFlipped = cylinder.SwapUVFlag; // Check if U and V directions are swapped
+            return CylindricalSurface.Create(cylinder.Position.ToRevit(), cylinder.Radius); // Create Revit CylindricalSurface
         }
 
         /// <summary>
@@ -390,9 +390,9 @@ namespace RevitGeometryTranslation.ObteviaToRevit
         /// <returns>A Revit Surface object.</returns>
         private static Surface ToRevitImpl(this IwCone cone, IwExtent2d uvDomain, out bool surfaceFlipped)
         {
-            surfaceFlipped = ((IwAnalyticSurface)cone).SwapUVFlag; // Check if U and V directions are swapped
+            surfaceFlipped = cone.SwapUVFlag; // Check if U and V directions are swapped
 
-            var position = ((IwAnalyticSurface)cone).Position; // Get the cone's position in 3D space
+            var position = cone.Position; // Get the cone's position in 3D space
             // A cone with no taper is a cylinder, and Revit's cylinder is used for it.
             if (cone.IsCylinder())
             {
@@ -402,13 +402,13 @@ namespace RevitGeometryTranslation.ObteviaToRevit
 
             // The angle parameter must be taken from the right direction, so the domain is swapped
             // the same way the surface swaps U and V.
-            if (((IwAnalyticSurface)cone).SwapUVFlag)
+            if (cone.SwapUVFlag)
             {
                 // Adjust the UV domain if U and V directions are swapped
                 uvDomain = uvDomain.GetSwapped();
             }
 
-            ((IwAnalyticSurface)cone).CreateGeneratorFromAngle(uvDomain.Min.x, out IwCurve generator); // Create generator curve
+            cone.CreateGeneratorFromAngle(uvDomain.Min.x, out IwCurve generator); // Create generator curve
             // The generator is taken at the smallest angle in the domain and revolved about the
             // cone axis to give the same surface.
             Line revitGenerator = Line.CreateBound(generator.StartPoint.ToRevit(), generator.EndPoint.ToRevit()); // Convert to Revit Line
@@ -423,9 +423,9 @@ namespace RevitGeometryTranslation.ObteviaToRevit
         /// <returns>A Revit Surface object.</returns>
         private static Surface ToRevitImpl(this IwSurfOfRevolution revolution, out bool surfaceFlipped)
         {
-            surfaceFlipped = ((IwAnalyticSurface)revolution).SwapUVFlag; // Check if U and V directions are swapped
+            surfaceFlipped = revolution.SwapUVFlag; // Check if U and V directions are swapped
 
-            var position = ((IwAnalyticSurface)revolution).Position; // Get the surface's position in 3D space
+            var position = revolution.Position; // Get the surface's position in 3D space
             IwCurve curve = revolution.GetGenCurve(); // Get the profile curve
             var profile = curve.ToRevit(curve.NaturalInterval); // Convert the curve to Revit geometry
             // The kernel turns the generator about the Z axis of the position, as for the cone.
@@ -565,7 +565,7 @@ namespace RevitGeometryTranslation.ObteviaToRevit
         /// <returns>A Revit Curve object (Ellipse).</returns>
         private static Curve ToRevitImpl(this IwEllipse ellipse, IwExtent1d interval)
         {
-            IwAxis2Placement position = ((IwPlanarCurve)ellipse).Position;
+            IwAxis2Placement position = ellipse.Position;
 
             // The interval bounds are converted from degrees to radians because the Revit ellipse
             // takes its start and end as angles in radians.

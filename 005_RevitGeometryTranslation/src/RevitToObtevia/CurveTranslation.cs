@@ -71,7 +71,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
 		{
 			// The spline goes through NURBS conversion, then is trimmed back to the Hermite's own
 			// parameter range, since the converted curve's range may differ.
-			var nurbs = Translate((NurbSpline)NurbSpline.Create(revitHermiteSpline));
+			var nurbs = Translate(NurbSpline.Create(revitHermiteSpline));
 			var extent = new IwExtent1d(revitHermiteSpline.GetEndParameter(0), revitHermiteSpline.GetEndParameter(1), false);
 			nurbs.Trim(ref extent);
 			return nurbs;

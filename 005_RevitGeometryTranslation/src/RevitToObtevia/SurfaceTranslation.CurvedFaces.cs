@@ -19,7 +19,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
         private static (IwSurface surface, IwOrientationType orientation) GetIwSurface(
             this CylindricalFace cylindricalFace)
         {
-            var cylinder = (CylindricalSurface)((Face)cylindricalFace).GetSurface();
+            var cylinder = (CylindricalSurface)cylindricalFace.GetSurface();
             var box = cylindricalFace.GetBoundingBox();
             var (x, y, minAngle, maxAngle) = RightHandedFrame(cylinder.XDir, cylinder.YDir, cylinder.Axis, box);
             IwVector3d zAxis = cylinder.Axis.ToIwVector3d();
@@ -35,7 +35,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
         private static (IwSurface surface, IwOrientationType orientation) GetIwSurface(
             this ConicalFace conicalFace)
         {
-            var cone = (ConicalSurface)((Face)conicalFace).GetSurface();
+            var cone = (ConicalSurface)conicalFace.GetSurface();
             var box = conicalFace.GetBoundingBox();
             XYZ axis = cone.Axis, yDir = cone.YDir;
             double minV = box.Min.V, maxV = box.Max.V;
@@ -63,7 +63,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
         private static (IwSurface surface, IwOrientationType orientation) GetIwSurface(
             this RevolvedFace revolvedFace)
         {
-            var revolved = (RevolvedSurface)((Face)revolvedFace).GetSurface();
+            var revolved = (RevolvedSurface)revolvedFace.GetSurface();
             var box = revolvedFace.GetBoundingBox();
             // The profile lies at angle 0 in the plane of XDir and the axis, where the kernel expects its generator.
             IwCurve generator = revolved.GetProfileCurve().Translate();
@@ -79,7 +79,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
         private static (IwSurface surface, IwOrientationType orientation) GetIwSurface(
             this RuledFace ruledFace)
         {
-            var ruled = (RuledSurface)((Face)ruledFace).GetSurface();
+            var ruled = (RuledSurface)ruledFace.GetSurface();
             IwBSplineCurve first = ruled.GetProfileCurve(0)?.Translate().GetNURBS(false);
             IwBSplineCurve second = ruled.GetProfileCurve(1)?.Translate().GetNURBS(false);
             // A profile that shrinks to a point (the apex of a cone-like face) becomes a curve shaped like the other

@@ -60,7 +60,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
         private static (IwSurface surface, IwOrientationType orientation) GetIwSurface(
             this HermiteFace hermiteFace)
         {
-            var nurbsData = ExportUtils.GetNurbsSurfaceDataForSurface(((Face)hermiteFace).GetSurface());
+            var nurbsData = ExportUtils.GetNurbsSurfaceDataForSurface(hermiteFace.GetSurface());
             var (ctrlPts, weights) = nurbsData.GetControlPointsAndWeights();
             // Revit gives knots with repeats expanded; the kernel takes distinct knots with
             // multiplicities.
