@@ -51,10 +51,9 @@ namespace RevitGeometryTranslation.RevitToObtevia
         {
             // The loop is sampled in parameter space, so the normal of the plane through
             // the sampled polygon gives us the orientation of the loop.
-            var testPlane = new List<IwVector3d>(face.SampleLoopOnFaceSimple(loop, 4).Select(v2 => new IwVector3d(v2))).PlaneFromPointLoop(1e-20);
+            var axis2Placement = new List<IwVector3d>(face.SampleLoopOnFaceSimple(loop, 4).Select(v2 => new IwVector3d(v2))).PlaneFromPointLoop(1e-20);
             // A null plane means the samples are collinear or too few, as on a degenerate loop,
             // and the winding cannot be found.
-            var axis2Placement = testPlane;
             if (!axis2Placement.HasValue)
                 throw new ArgumentException("Cannot determine loop orientation of Revit face " + face.Id);
 
