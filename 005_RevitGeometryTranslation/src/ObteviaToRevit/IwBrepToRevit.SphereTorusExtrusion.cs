@@ -1,4 +1,4 @@
-// IwBrepToRevit.2.cs
+// IwBrepToRevit.SphereTorusExtrusion.cs
 using System;
 using Autodesk.Revit.DB;
 using Teltazo.SolidsSharp.Core;
