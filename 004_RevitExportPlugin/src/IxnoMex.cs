@@ -350,7 +350,7 @@ namespace RevitExportPlugin
                     GenericExporter.ConvertGeneric(element, this);
                     break;
                 case Wall wall:
-                    WallExporter.ConvertWall(element as Wall, this);
+                    WallExporter.ConvertWall(wall, this);
                     break;
                 case WallSweep:
                     return;
