@@ -116,8 +116,8 @@ namespace RevitExportPlugin
                 return TransformSRT.Identity();
             }
 
-            List<Brep> emptyBreps = new List<Brep>(await compGeometry.GetInstancedBreps());
-            _uniqueGeometries.TryAdd(compGeometry, emptyBreps);
+            List<Brep> breps = new List<Brep>(await compGeometry.GetInstancedBreps());
+            _uniqueGeometries.TryAdd(compGeometry, breps);
 
             return TransformSRT.Identity();
         }
@@ -131,8 +131,8 @@ namespace RevitExportPlugin
                 return transfGeometry.Transformation;
             }
 
-            List<Brep> emptyBreps = new List<Brep>(await transfGeometry.Geometry.GetInstancedBreps());
-            _uniqueGeometries.TryAdd(transfGeometry, emptyBreps);
+            List<Brep> breps = new List<Brep>(await transfGeometry.Geometry.GetInstancedBreps());
+            _uniqueGeometries.TryAdd(transfGeometry, breps);
 
             return transfGeometry.Transformation;
         }
