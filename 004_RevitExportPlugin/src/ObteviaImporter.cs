@@ -67,10 +67,9 @@ namespace RevitExportPlugin
             Model model = await ModelSerialization.Load(storagePath, versionId);
             DeclarationTableState declarations = await model.GetDeclarationTable();
             PropertyTableState table = await model.GetPropertyTable();
-            GeometryTable gt = await model.GetGeometry();
             // Replaces the empty table built in the constructor, so the origin and scale given
             // there are not used for loaded models.
-            GeometryTable = gt;
+            GeometryTable = await model.GetGeometry();
             IEnumerable<QGuid> ids = declarations.GetAllEntitiesOfType(IfcObjectDefinitionEnum.IfcProduct, new ScopeFilter());
 
             foreach (QGuid id in ids)
