@@ -113,7 +113,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
             var paramToPoint = new Dictionary<EdgeArray, IwVector2d[]>();
             // Each outer loop starts with an empty hole list; holes are appended as they are
             // placed.
-            var ret2 = outerLoops.Select(ol => (ol, new List<EdgeArray>())).ToList();
+            var loopGroups = outerLoops.Select(ol => (ol, new List<EdgeArray>())).ToList();
 
             foreach (var il in innerLoops)
             {
@@ -121,7 +121,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
                 IwVector2d pointOnILoop = il.Cast<Autodesk.Revit.DB.Edge>().First().EvaluateOnFace(0, face).ToIwVector2d();
 
                 bool placed = false;
-                foreach (var (outerLoop, ilist) in ret2)
+                foreach (var (outerLoop, ilist) in loopGroups)
                 {
                     IwVector2d[] sample;
                     // Adaptive samples for an outer loop are cached, so each outer loop is sampled
@@ -153,7 +153,7 @@ namespace RevitGeometryTranslation.RevitToObtevia
                     return null;
             }
 
-            return ret2;
+            return loopGroups;
         }
 
         /// <summary>
