@@ -89,7 +89,7 @@ namespace RevitExportPlugin
         if (definition == null)
           continue;
         // Hidden built-in parameters are skipped, so only parameters a user can see are stored.
-        if (definition is InternalDefinition id && id.Visible == false)
+        if (definition is InternalDefinition internalDefinition && internalDefinition.Visible == false)
           continue;
         string paramName = definition.Name;
         if (string.IsNullOrWhiteSpace(paramName))
