@@ -82,8 +82,7 @@ namespace RevitExportPlugin
             if (!trsf.IsIdentity)
             {
                 Geometry geometry = exporter.GeometryTable.GetGeometry(geomId);
-                var localTransform = BasicTranslation.ToTransform(trsf);
-                geomId = exporter.GeometryTable.TransformGeometry(geometry, localTransform).Id;
+                geomId = exporter.GeometryTable.TransformGeometry(geometry, BasicTranslation.ToTransform(trsf)).Id;
             }
 
             string objName = NamingUtil.CreateIFCObjectName(familyInstance);

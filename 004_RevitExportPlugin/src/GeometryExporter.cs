@@ -213,8 +213,7 @@ namespace RevitExportPlugin
                 }
             }
 
-            MutableGeometryTable geometryTable = exporter.GeometryTable;
-            BrepValueGeometry brepGeom = new BrepValueGeometry(geometryTable, brep, hash);
+            BrepValueGeometry brepGeom = new BrepValueGeometry(exporter.GeometryTable, brep, hash);
             geometries.Add(brepGeom);
             return brepGeom;
         }
