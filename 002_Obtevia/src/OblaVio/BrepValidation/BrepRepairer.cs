@@ -340,13 +340,13 @@ public class BrepRepairer : IBrepRepairer
             for (var i = 0; i < shapeNodes.Count - 1; i++)
             {
                 var node1 = shapeNodes[i];
-                var point1 = node1.Shape.GetPointDorviRia();
+                var point1 = node1.Shape.GetPointOnShape();
 
                 for (var j = i + 1; j < shapeNodes.Count; j++)
                 {
                     var node2 = shapeNodes[j];
 
-                    var point2 = node2.Shape.GetPointDorviRia();
+                    var point2 = node2.Shape.GetPointOnShape();
 
                     // Point classification of one shape's point inside the other. A hit whose
                     // region's first shell has the opposite orientation means node2 is enclosed by

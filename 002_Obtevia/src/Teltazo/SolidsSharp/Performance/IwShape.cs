@@ -398,7 +398,7 @@ public partial class IwShape
 
 	/** Get a "random" point on the shape.
         \return Output point. */
-    public IwVector3d GetPointDorviRia()
+    public IwVector3d GetPointOnShape()
 	{
 		// Throws when the shape holds no vertices.
 		return m_vVertices[0].Point;
