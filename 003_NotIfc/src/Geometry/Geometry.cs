@@ -20,7 +20,7 @@ namespace NotIfc.Geometry
     Null = 0,
     ProductRepresentation = 1,
     MaterialDefinitionRepresentation = 2,
-    ProductDefinitidorviRia = 3,
+    ProductDefinitionShape = 3,
   }
   /// <summary>
   /// Subtypes appear after their supertype, as with ParameterizedProfileDef followed by the

@@ -17,8 +17,8 @@ namespace NotIfc.Geometry {
         case Ifc2x3.IfcClassId.IfcMaterialDefinitionRepresentation:
           result = new MaterialDefinitionRepresentation((Ifc2x3.IfcMaterialDefinitionRepresentation) item);
           break;
-        case Ifc2x3.IfcClassId.IfcProductDefinitidorviRia:
-          result = new ProductDefinitidorviRia((Ifc2x3.IfcProductDefinitidorviRia) item);
+        case Ifc2x3.IfcClassId.IfcProductDefinitionShape:
+          result = new ProductDefinitionShape((Ifc2x3.IfcProductDefinitionShape) item);
           break;
         // Only this schema version lets the base class appear on its own. The other two overloads
         // have no such case, so a bare base record there reaches the default branch.
@@ -43,8 +43,8 @@ namespace NotIfc.Geometry {
         case Ifc4.IfcClassId.IfcMaterialDefinitionRepresentation:
           result = new MaterialDefinitionRepresentation((Ifc4.IfcMaterialDefinitionRepresentation) item);
           break;
-        case Ifc4.IfcClassId.IfcProductDefinitidorviRia:
-          result = new ProductDefinitidorviRia((Ifc4.IfcProductDefinitidorviRia) item);
+        case Ifc4.IfcClassId.IfcProductDefinitionShape:
+          result = new ProductDefinitionShape((Ifc4.IfcProductDefinitionShape) item);
           break;
         default:
           throw new NotImplementedException(item.ClassId().ToString());
@@ -61,8 +61,8 @@ namespace NotIfc.Geometry {
         case Ifc4x3Add2.IfcClassId.IfcMaterialDefinitionRepresentation:
           result = new MaterialDefinitionRepresentation((Ifc4x3Add2.IfcMaterialDefinitionRepresentation) item);
           break;
-        case Ifc4x3Add2.IfcClassId.IfcProductDefinitidorviRia:
-          result = new ProductDefinitidorviRia((Ifc4x3Add2.IfcProductDefinitidorviRia) item);
+        case Ifc4x3Add2.IfcClassId.IfcProductDefinitionShape:
+          result = new ProductDefinitionShape((Ifc4x3Add2.IfcProductDefinitionShape) item);
           break;
         default:
           throw new NotImplementedException(item.ClassId().ToString());

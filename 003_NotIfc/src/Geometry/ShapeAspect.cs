@@ -12,7 +12,7 @@ namespace NotIfc.Geometry
     {
         #region Fields and Properties
 
-        /// <summary>Defines this specific occurrence of the representation shape as one having features. There must be at least one shape representation given. This allows the choice between multiple shape representations for the same shape that has been assigned to it with <see cref="PartOfProductDefinitidorviRia" />.</summary>
+        /// <summary>Defines this specific occurrence of the representation shape as one having features. There must be at least one shape representation given. This allows the choice between multiple shape representations for the same shape that has been assigned to it with <see cref="PartOfProductDefinitionShape" />.</summary>
         public readonly ReadOnlyCollection<IfcId> ShapeRepresentations;
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace NotIfc.Geometry
         public readonly LOGICAL ProductDefinitional;
 
         /// <summary>Assignment of a shape aspect to a particular that has been defined by the product definition shape. The shape aspect cannot exist without being assigned to a product definition shape.</summary>
-        public readonly IfcId PartOfProductDefinitidorviRia;
+        public readonly IfcId PartOfProductDefinitionShape;
 
         #endregion
 
@@ -42,33 +42,33 @@ namespace NotIfc.Geometry
         public ShapeAspect(NotIfc.Ifc2x3.IfcShapeAspect item) : this(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1,
             item.IfcId, item.ShapeRepresentations.HasValue ? item.ShapeRepresentations.Value : null, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null,
             item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.ProductDefinitional.HasValue ? item.ProductDefinitional.Value : LOGICAL.NULL,
-            item.PartOfProductDefinitidorviRia.HasValue ? item.PartOfProductDefinitidorviRia.Value : NotIfc.IfcId.Null)
+            item.PartOfProductDefinitionShape.HasValue ? item.PartOfProductDefinitionShape.Value : NotIfc.IfcId.Null)
         { }
 
         public ShapeAspect(NotIfc.Ifc4.IfcShapeAspect item) : this(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1,
             item.IfcId, item.ShapeRepresentations.HasValue ? item.ShapeRepresentations.Value : null, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null,
             item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.ProductDefinitional.HasValue ? item.ProductDefinitional.Value : LOGICAL.NULL,
-            item.PartOfProductDefinitidorviRia.HasValue ? item.PartOfProductDefinitidorviRia.Value : NotIfc.IfcId.Null)
+            item.PartOfProductDefinitionShape.HasValue ? item.PartOfProductDefinitionShape.Value : NotIfc.IfcId.Null)
         { }
 
         public ShapeAspect(NotIfc.Ifc4x3Add2.IfcShapeAspect item) : this(
             Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2,
             item.IfcId, item.ShapeRepresentations.HasValue ? item.ShapeRepresentations.Value : null, item.Name.HasValue ? item.Database.GetString(item.Name.Value) : null,
             item.Description.HasValue ? item.Database.GetString(item.Description.Value) : null, item.ProductDefinitional.HasValue ? item.ProductDefinitional.Value : LOGICAL.NULL,
-            item.PartOfProductDefinitidorviRia.HasValue ? item.PartOfProductDefinitidorviRia.Value : NotIfc.IfcId.Null)
+            item.PartOfProductDefinitionShape.HasValue ? item.PartOfProductDefinitionShape.Value : NotIfc.IfcId.Null)
         { }
 
         /// <summary>
         /// Keeps the collection reference as passed; it is not copied here.
         /// </summary>
         private ShapeAspect(Obtevia.MicroIfc.IfcVersion version, IfcId ifcId, ReadOnlyCollection<IfcId> shapeRepresentations, string name,
-            string description, LOGICAL productDefinitional, IfcId partOfProductDefinitidorviRia) : base(version, ifcId)
+            string description, LOGICAL productDefinitional, IfcId partOfProductDefinitionShape) : base(version, ifcId)
         {
             this.ShapeRepresentations = shapeRepresentations;
             this.Name = name;
             this.Description = description;
             this.ProductDefinitional = productDefinitional;
-            this.PartOfProductDefinitidorviRia = partOfProductDefinitidorviRia;
+            this.PartOfProductDefinitionShape = partOfProductDefinitionShape;
         }
 
         #endregion
@@ -79,7 +79,7 @@ namespace NotIfc.Geometry
         /// Creates a shape aspect in the database for db.Version; a null list, name or description,
         /// LOGICAL.NULL or IfcId.Null writes the matching attribute as unset.
         /// </summary>
-        public static ShapeAspect Spawn(Database db, ReadOnlyCollection<IfcId> shapeRepresentations, string name, string description, LOGICAL productDefinitional, IfcId partOfProductDefinitidorviRia)
+        public static ShapeAspect Spawn(Database db, ReadOnlyCollection<IfcId> shapeRepresentations, string name, string description, LOGICAL productDefinitional, IfcId partOfProductDefinitionShape)
         {
             // Versions outside the three handled cases throw NotImplementedException.
             switch (db.Version)
@@ -94,9 +94,9 @@ namespace NotIfc.Geometry
                         name == null ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, NotIfc.Ifc2x3.ObteviaString.Spawn(d2x3, name).IfcId),
                         description == null ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, NotIfc.Ifc2x3.ObteviaString.Spawn(d2x3, description).IfcId),
                         productDefinitional == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, productDefinitional),
-                        partOfProductDefinitidorviRia.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, partOfProductDefinitidorviRia));
+                        partOfProductDefinitionShape.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, partOfProductDefinitionShape));
                     // An empty but non-null list is written as a value, not as unset.
-                    return new ShapeAspect(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, i2x3.IfcId, shapeRepresentations, name, description, productDefinitional, partOfProductDefinitidorviRia);
+                    return new ShapeAspect(Obtevia.MicroIfc.IfcVersion.Ifc2x3Tc1, i2x3.IfcId, shapeRepresentations, name, description, productDefinitional, partOfProductDefinitionShape);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1:
                     NotIfc.Ifc4.IfcDatabase d4 = db.Database4;
                     var i4 = NotIfc.Ifc4.IfcShapeAspect.Spawn(d4,
@@ -104,8 +104,8 @@ namespace NotIfc.Geometry
                         name == null ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, NotIfc.Ifc4.ObteviaString.Spawn(d4, name).IfcId),
                         description == null ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, NotIfc.Ifc4.ObteviaString.Spawn(d4, description).IfcId),
                         productDefinitional == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, productDefinitional),
-                        partOfProductDefinitidorviRia.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, partOfProductDefinitidorviRia));
-                    return new ShapeAspect(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, i4.IfcId, shapeRepresentations, name, description, productDefinitional, partOfProductDefinitidorviRia);
+                        partOfProductDefinitionShape.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, partOfProductDefinitionShape));
+                    return new ShapeAspect(Obtevia.MicroIfc.IfcVersion.Ifc4Add2Tc1, i4.IfcId, shapeRepresentations, name, description, productDefinitional, partOfProductDefinitionShape);
                 case Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2:
                     NotIfc.Ifc4x3Add2.IfcDatabase d = db.Database4x3Add2;
                     var i = NotIfc.Ifc4x3Add2.IfcShapeAspect.Spawn(d,
@@ -113,9 +113,9 @@ namespace NotIfc.Geometry
                         name == null ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, NotIfc.Ifc4x3Add2.ObteviaString.Spawn(d, name).IfcId),
                         description == null ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, NotIfc.Ifc4x3Add2.ObteviaString.Spawn(d, description).IfcId),
                         productDefinitional == LOGICAL.NULL ? new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL) : new Entry<LOGICAL>(DataEntry.Value, productDefinitional),
-                        partOfProductDefinitidorviRia.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, partOfProductDefinitidorviRia)
+                        partOfProductDefinitionShape.IsNull ? new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null) : new Entry<IfcId>(DataEntry.Value, partOfProductDefinitionShape)
                     );
-                    return new ShapeAspect(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, i.IfcId, shapeRepresentations, name, description, productDefinitional, partOfProductDefinitidorviRia);
+                    return new ShapeAspect(Obtevia.MicroIfc.IfcVersion.Ifc4x3Add2, i.IfcId, shapeRepresentations, name, description, productDefinitional, partOfProductDefinitionShape);
                 default:
                     throw new NotImplementedException(db.Version.ToString());
             }

@@ -376,7 +376,7 @@ namespace NotIfc.Ifc2x3
             /* 129 */ (item, db4) => CustomConvertPresentationStyleAssignment(db4, (IfcPresentationStyleAssignment)item),
             /* 130 */ (item, db4) => CustomConvertProductRepresentation(db4, (IfcProductRepresentation)item),
             /* 131 */ (item, db4) => DefaultConvertMaterialDefinitionRepresentation(db4, (IfcMaterialDefinitionRepresentation)item),
-            /* 132 */ (item, db4) => DefaultConvertProductDefinitidorviRia(db4, (IfcProductDefinitidorviRia)item),
+            /* 132 */ (item, db4) => DefaultConvertProductDefinitionShape(db4, (IfcProductDefinitionShape)item),
             /* 133 */ null,
             /* 134 */ (item, db4) => DefaultConvertArbitraryClosedProfileDef(db4, (IfcArbitraryClosedProfileDef)item),
             /* 135 */ (item, db4) => DefaultConvertArbitraryProfileDefWithVoids(db4, (IfcArbitraryProfileDefWithVoids)item),

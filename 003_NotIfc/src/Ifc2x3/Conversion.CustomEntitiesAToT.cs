@@ -279,7 +279,7 @@ namespace NotIfc.Ifc2x3
         {
             // The product representation is abstract in the newer schema; a plain one becomes the
             // product definition shape, its subtype for the shape of a product.
-            new Ifc4.IfcProductDefinitidorviRia(db4, entity2x3.IfcId, entity2x3.Name, entity2x3.Description, entity2x3.Representations);
+            new Ifc4.IfcProductDefinitionShape(db4, entity2x3.IfcId, entity2x3.Name, entity2x3.Description, entity2x3.Representations);
         }
 
         static void CustomConvertPropertyDependencyRelationship(Ifc4.IfcDatabase db4, IfcPropertyDependencyRelationship entity2x3)

@@ -129,9 +129,9 @@ namespace NotIfc.Ifc2x3
 			var target = new In4.IfcPostalAddress(db4, entity2x3.IfcId, ConvertAddressTypeEnum(entity2x3.Purpose), entity2x3.Description, entity2x3.UserDefinedPurpose, entity2x3.InternalLocation, entity2x3.AddressLines, entity2x3.PostalBox, entity2x3.Town, entity2x3.Region, entity2x3.PostalCode, entity2x3.Country);
 		}
 
-		private static void DefaultConvertProductDefinitidorviRia(In4.IfcDatabase db4, In2.IfcProductDefinitidorviRia entity2x3)
+		private static void DefaultConvertProductDefinitionShape(In4.IfcDatabase db4, In2.IfcProductDefinitionShape entity2x3)
 		{
-			var target = new In4.IfcProductDefinitidorviRia(db4, entity2x3.IfcId, entity2x3.Name, entity2x3.Description, entity2x3.Representations);
+			var target = new In4.IfcProductDefinitionShape(db4, entity2x3.IfcId, entity2x3.Name, entity2x3.Description, entity2x3.Representations);
 		}
 
 		private static void DefaultConvertProject(In4.IfcDatabase db4, In2.IfcProject entity2x3)

@@ -265,7 +265,7 @@ namespace NotIfc.Ifc2x3{
         static void DefaultConvertShapeAspect(Ifc4.IfcDatabase db4, IfcShapeAspect entity2x3) {
             // ShapeRepresentations comes before Name and Description, and the owning product
             // definition shape is last.
-            var entity4 = new Ifc4.IfcShapeAspect(db4, entity2x3.IfcId, entity2x3.ShapeRepresentations, entity2x3.Name, entity2x3.Description, entity2x3.ProductDefinitional, entity2x3.PartOfProductDefinitidorviRia
+            var entity4 = new Ifc4.IfcShapeAspect(db4, entity2x3.IfcId, entity2x3.ShapeRepresentations, entity2x3.Name, entity2x3.Description, entity2x3.ProductDefinitional, entity2x3.PartOfProductDefinitionShape
             );
         }
 

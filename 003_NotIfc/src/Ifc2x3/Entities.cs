@@ -11,14 +11,14 @@ namespace NotIfc.Ifc2x3 {
   /// <param name="Name">Entry`1[#id]</param>
   /// <param name="Description">Entry`1[#id]</param>
   /// <param name="ProductDefinitional">Entry`1[LOGICAL]</param>
-  /// <param name="PartOfProductDefinitidorviRia">Entry`1[#id]</param>
+  /// <param name="PartOfProductDefinitionShape">Entry`1[#id]</param>
   public sealed class IfcShapeAspect : IfcBase {
 
     public readonly Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> ShapeRepresentations;
     public readonly Entry<IfcId> Name;
     public readonly Entry<IfcId> Description;
     public readonly Entry<LOGICAL> ProductDefinitional;
-    public readonly Entry<IfcId> PartOfProductDefinitidorviRia;
+    public readonly Entry<IfcId> PartOfProductDefinitionShape;
 
     /// <inheritdoc/>
     public override IfcClassId ClassId() { return IfcClassId.IfcShapeAspect; }
@@ -28,8 +28,8 @@ namespace NotIfc.Ifc2x3 {
     /// </summary>
     /// <param name="database">reference to IFC data container</param>
     /// <param name="id">id of data</param>
-    public IfcShapeAspect(IfcDatabase database, IfcId id, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitidorviRia_5)
-        : this(database, id, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5, ComputeContentHash(shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5))
+    public IfcShapeAspect(IfcDatabase database, IfcId id, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitionShape_5)
+        : this(database, id, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5, ComputeContentHash(shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5))
     {
       // The public constructor registers itself immediately, unlike the private one used by Spawn
       // for the lookup dummy, which must never enter a database.
@@ -47,16 +47,16 @@ namespace NotIfc.Ifc2x3 {
     /// <param name="name_2"></param>
     /// <param name="description_3"></param>
     /// <param name="productDefinitional_4"></param>
-    /// <param name="partOfProductDefinitidorviRia_5"></param>
+    /// <param name="partOfProductDefinitionShape_5"></param>
     /// <param name="contentHash"></param>
-    private IfcShapeAspect(IfcDatabase database, IfcId id, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitidorviRia_5, uint contentHash)
+    private IfcShapeAspect(IfcDatabase database, IfcId id, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitionShape_5, uint contentHash)
             : base(database, id, contentHash)
     {
       ShapeRepresentations = shapeRepresentations_1;
       Name = name_2;
       Description = description_3;
       ProductDefinitional = productDefinitional_4;
-      PartOfProductDefinitidorviRia = partOfProductDefinitidorviRia_5;
+      PartOfProductDefinitionShape = partOfProductDefinitionShape_5;
     }
 
     /// <summary>
@@ -70,14 +70,14 @@ namespace NotIfc.Ifc2x3 {
     /// <param name="name_2">see ifc schema for constructor arguments</param>
     /// <param name="description_3">see ifc schema for constructor arguments</param>
     /// <param name="productDefinitional_4">see ifc schema for constructor arguments</param>
-    /// <param name="partOfProductDefinitidorviRia_5">see ifc schema for constructor arguments</param>
+    /// <param name="partOfProductDefinitionShape_5">see ifc schema for constructor arguments</param>
     /// <returns>An existing object or a new object</returns>
-    public static IfcShapeAspect Spawn(IfcDatabase db, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitidorviRia_5)
+    public static IfcShapeAspect Spawn(IfcDatabase db, Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitionShape_5)
     {
       // compute the content hash
-      var hash = ComputeContentHash(shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5);
+      var hash = ComputeContentHash(shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5);
       // construct a dummy with that content hash
-      var dummy = new IfcShapeAspect(null, IfcId.Null, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5, hash);
+      var dummy = new IfcShapeAspect(null, IfcId.Null, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5, hash);
       // Get the IfcIds of objects in db which have the same content hash and are the same as the dummy object
       var maybe = db.ExistingIfcId(dummy);
       // ExistingIfcId returns null when no stored entity matches the dummy; when several match,
@@ -88,7 +88,7 @@ namespace NotIfc.Ifc2x3 {
 
       // New ids are one above the current maximum, so ids handed out by Spawn grow monotonically
       // and never reuse a gap left by removed entities.
-      var handle = new IfcShapeAspect(db, new IfcId(db.MaxIfcId() + 1), shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5, hash);
+      var handle = new IfcShapeAspect(db, new IfcId(db.MaxIfcId() + 1), shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5, hash);
       // The private constructor does not register the object, so AddToDatabase must follow here or
       // the handle would exist outside the database.
       handle.AddToDatabase();
@@ -140,16 +140,16 @@ namespace NotIfc.Ifc2x3 {
         productDefinitional_4 = new Entry<LOGICAL>(DataEntry.Null, LOGICAL.NULL);
       }
       ifcString = 4 < data.Count ? data[4] : "$";
-      if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> partOfProductDefinitidorviRia_5))
+      if (!ImportIO.TryFromIfcString(ifcString, out Entry<IfcId> partOfProductDefinitionShape_5))
       {
         success = false;
         Messages.Handle(Messages.Type.Warning, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<IfcId> from {ifcString}");
-        partOfProductDefinitidorviRia_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+        partOfProductDefinitionShape_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
 
       // The entity is created and registered even when parsing failed; the flag only reports that
       // some attribute fell back to unset.
-      return (success, new IfcShapeAspect(database, id, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5));
+      return (success, new IfcShapeAspect(database, id, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5));
     }
 
     /// <summary>
@@ -164,7 +164,7 @@ namespace NotIfc.Ifc2x3 {
                         + $"{ImportIO.SelectToIfcString(Name, Database)},"
                         + $"{ImportIO.SelectToIfcString(Description, Database)},"
                         + $"{ImportIO.ToIfcString(ProductDefinitional)},"
-                        + $"{ImportIO.ToIfcString(PartOfProductDefinitidorviRia)});";
+                        + $"{ImportIO.ToIfcString(PartOfProductDefinitionShape)});";
     }
 
     /// <inheritdoc/>
@@ -179,8 +179,8 @@ namespace NotIfc.Ifc2x3 {
         yield return (Name.Value);
       if (Description.Data == DataEntry.Value && !Description.Value.IsNull)
         yield return (Description.Value);
-      if (PartOfProductDefinitidorviRia.Data == DataEntry.Value && !PartOfProductDefinitidorviRia.Value.IsNull)
-        yield return (PartOfProductDefinitidorviRia.Value);
+      if (PartOfProductDefinitionShape.Data == DataEntry.Value && !PartOfProductDefinitionShape.Value.IsNull)
+        yield return (PartOfProductDefinitionShape.Value);
     }
 
     /// <summary>
@@ -193,10 +193,10 @@ namespace NotIfc.Ifc2x3 {
       var maybenameXmapped = ImportExtensions.IfcIdCopy(ShapeRepresentations, map);
       var maybename_2mapped = ImportExtensions.IfcIdCopy(Name, map);
       var maybedescription_3mapped = ImportExtensions.IfcIdCopy(Description, map);
-      var maybepartOfProductDefinitidorviRia_5mapped = ImportExtensions.IfcIdCopy(PartOfProductDefinitidorviRia, map);
+      var maybepartOfProductDefinitionShape_5mapped = ImportExtensions.IfcIdCopy(PartOfProductDefinitionShape, map);
                         // The public constructor adds the copy to the other database, so the
                         // result need not be kept.
-                        new IfcShapeAspect(other, idMapped, maybenameXmapped, maybename_2mapped, maybedescription_3mapped, ProductDefinitional, maybepartOfProductDefinitidorviRia_5mapped);
+                        new IfcShapeAspect(other, idMapped, maybenameXmapped, maybename_2mapped, maybedescription_3mapped, ProductDefinitional, maybepartOfProductDefinitionShape_5mapped);
     }
 
     override public bool SameData(IIfcBase item)
@@ -214,7 +214,7 @@ namespace NotIfc.Ifc2x3 {
                && Name == shapeAspect.Name
                && Description == shapeAspect.Description
                && ProductDefinitional == shapeAspect.ProductDefinitional
-               && PartOfProductDefinitidorviRia == shapeAspect.PartOfProductDefinitidorviRia;
+               && PartOfProductDefinitionShape == shapeAspect.PartOfProductDefinitionShape;
       }
       return false;
     }
@@ -225,9 +225,9 @@ namespace NotIfc.Ifc2x3 {
     /// <param name="name_2"></param>
     /// <param name="description_3"></param>
     /// <param name="productDefinitional_4"></param>
-    /// <param name="partOfProductDefinitidorviRia_5"></param>
+    /// <param name="partOfProductDefinitionShape_5"></param>
     /// <returns>the content hash</returns>
-    static uint ComputeContentHash(Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitidorviRia_5)
+    static uint ComputeContentHash(Entry<System.Collections.ObjectModel.ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitionShape_5)
     {
       var hashBuilder = new Crc32();
       // Attributes are fed to the hash in declaration order; changing this order changes every
@@ -236,7 +236,7 @@ namespace NotIfc.Ifc2x3 {
       ImportIO.Add(hashBuilder, name_2);
       ImportIO.Add(hashBuilder, description_3);
       ImportIO.Add(hashBuilder, productDefinitional_4);
-      ImportIO.Add(hashBuilder, partOfProductDefinitidorviRia_5);
+      ImportIO.Add(hashBuilder, partOfProductDefinitionShape_5);
       // Inverse yields the finished checksum, so two builders given the same input always agree.
       return hashBuilder.Inverse;
     }
@@ -252,7 +252,7 @@ namespace NotIfc.Ifc2x3 {
       // When this aspect is hashed as an add-on of its owning shape, the owner link is skipped;
       // hashing it would walk back to the owner that is already being hashed and recurse.
       if (!callAsAddOn)
-        ImportDeepComparison.AddDeepHash(crc32, Database, PartOfProductDefinitidorviRia, addOns);
+        ImportDeepComparison.AddDeepHash(crc32, Database, PartOfProductDefinitionShape, addOns);
       var addOnsListForThis = (addOns != null && addOns.TryGetValue(IfcId, out List<IfcId> _addOnsListForThis)) ? _addOnsListForThis : null;
       // Add-ons attached to this entity are hashed as a set, so two aspects with the same add-ons
       // in a different order give the same deep hash.
@@ -278,7 +278,7 @@ namespace NotIfc.Ifc2x3 {
         return false;
       // Skipped for the same reason as in DeepHash: as an add-on, the owner is the object being
       // compared, so following the link would loop back to it.
-      if (!callAsAddOn && !ImportDeepComparison.DeepEquals(Database, PartOfProductDefinitidorviRia, thisAddOns, other.Database, other.PartOfProductDefinitidorviRia, itemAddOns))
+      if (!callAsAddOn && !ImportDeepComparison.DeepEquals(Database, PartOfProductDefinitionShape, thisAddOns, other.Database, other.PartOfProductDefinitionShape, itemAddOns))
         return false;
       var addOnsListForThis = (thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var _addOnsListForThis)) ? _addOnsListForThis : null;
       var addOnsListForOther = (itemAddOns != null && itemAddOns.TryGetValue(other.IfcId, out var _addOnsListForOther)) ? _addOnsListForOther : null;
@@ -290,13 +290,13 @@ namespace NotIfc.Ifc2x3 {
     /// <inheritdoc/>
     public override IEnumerable<IfcId> AddOnTo()
     {
-      // Only PartOfProductDefinitidorviRia makes an aspect an add-on; an unset or null reference
+      // Only PartOfProductDefinitionShape makes an aspect an add-on; an unset or null reference
       // means the aspect stands on its own and yields nothing.
-      if (this.PartOfProductDefinitidorviRia.Data == DataEntry.Value)
+      if (this.PartOfProductDefinitionShape.Data == DataEntry.Value)
       {
-        var onto = this.PartOfProductDefinitidorviRia.Value;
+        var onto = this.PartOfProductDefinitionShape.Value;
         if (!onto.IsNull)
-          return new IfcId[] { this.PartOfProductDefinitidorviRia.Value };
+          return new IfcId[] { this.PartOfProductDefinitionShape.Value };
       }
       return Enumerable.Empty<IfcId>();
     }

@@ -151,7 +151,7 @@ namespace NotIfc.Ifc2x3 {
       , IfcPresentationStyleAssignment.TryPresentationStyleAssignmentFromIfcString
       , IfcProductRepresentation.TryProductRepresentationFromIfcString
       , IfcMaterialDefinitionRepresentation.TryMaterialDefinitionRepresentationFromIfcString
-      , IfcProductDefinitidorviRia.TryProductDefinitidorviRiaFromIfcString
+      , IfcProductDefinitionShape.TryProductDefinitionShapeFromIfcString
       , (_, _, _, _) => { Obtevia.Messages.Handle(Messages.Type.ERROR, "Ifc2x3.IfcProfileDef is ABSTRACT."); return (false, null); }
       , IfcArbitraryClosedProfileDef.TryArbitraryClosedProfileDefFromIfcString
       , IfcArbitraryProfileDefWithVoids.TryArbitraryProfileDefWithVoidsFromIfcString

@@ -425,7 +425,7 @@ namespace NotIfc.Ifc2x3
         IfcPresentationStyleAssignment,
         IfcProductRepresentation,
         IfcMaterialDefinitionRepresentation,
-        IfcProductDefinitidorviRia,
+        IfcProductDefinitionShape,
         IfcProfileDef,
         IfcArbitraryClosedProfileDef,
         IfcArbitraryProfileDefWithVoids,

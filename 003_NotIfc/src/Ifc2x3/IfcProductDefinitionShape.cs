@@ -9,15 +9,15 @@ namespace NotIfc.Ifc2x3
   /// <summary>
   /// Shape definition without a guid: it is deduplicated by content in place of an identity check.
   /// </summary>
-  public sealed class IfcProductDefinitidorviRia : IfcProductRepresentation
+  public sealed class IfcProductDefinitionShape : IfcProductRepresentation
   {
-    public override IfcClassId ClassId() { return IfcClassId.IfcProductDefinitidorviRia; }
+    public override IfcClassId ClassId() { return IfcClassId.IfcProductDefinitionShape; }
 
     /// <summary>
     /// The public constructor always registers the new instance, which is also how parsing and
     /// copying add it to the database.
     /// </summary>
-    public IfcProductDefinitidorviRia(IfcDatabase database, IfcId id, Entry<IfcId>
+    public IfcProductDefinitionShape(IfcDatabase database, IfcId id, Entry<IfcId>
       name_1, Entry<IfcId>
       description_2, Entry<ReadOnlyCollection<IfcId>>
       representations_3) : this(database, id, name_1, description_2, representations_3, ComputeContentHash(name_1, description_2, representations_3))
@@ -25,7 +25,7 @@ namespace NotIfc.Ifc2x3
       AddToDatabase();
     }
 
-    private IfcProductDefinitidorviRia(IfcDatabase database, IfcId id, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3, uint contentHash) : base(database, id, name_1, description_2, representations_3, contentHash)
+    private IfcProductDefinitionShape(IfcDatabase database, IfcId id, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3, uint contentHash) : base(database, id, name_1, description_2, representations_3, contentHash)
     {
     }
 
@@ -33,7 +33,7 @@ namespace NotIfc.Ifc2x3
     /// Returns an existing entity with identical content when there is one, so repeated calls with
     /// the same arguments give one shared entity.
     /// </summary>
-    public static IfcProductDefinitidorviRia Spawn(IfcDatabase db, Entry<IfcId>
+    public static IfcProductDefinitionShape Spawn(IfcDatabase db, Entry<IfcId>
       name_1, Entry<IfcId>
       description_2, Entry<ReadOnlyCollection<IfcId>>
       representations_3)
@@ -41,37 +41,37 @@ namespace NotIfc.Ifc2x3
       var contentHash = ComputeContentHash(name_1, description_2, representations_3);
       // The probe instance has no database and a null id and is never registered; it exists only
       // for the content lookup.
-      var existingEntry = db.ExistingIfcId(new IfcProductDefinitidorviRia(null, IfcId.Null, name_1, description_2, representations_3, contentHash));
+      var existingEntry = db.ExistingIfcId(new IfcProductDefinitionShape(null, IfcId.Null, name_1, description_2, representations_3, contentHash));
       if (existingEntry != null)
       {
         // When several entities share this content, the lowest id is chosen so the result does not
         // depend on lookup order.
-        return (IfcProductDefinitidorviRia)db.GetObject(new IfcId(existingEntry.Min(x => x.Id)));
+        return (IfcProductDefinitionShape)db.GetObject(new IfcId(existingEntry.Min(x => x.Id)));
       }
       // Uses the private constructor, so registration happens exactly once, through the explicit
       // AddToDatabase call below.
-      var newEntry = new IfcProductDefinitidorviRia(db, new IfcId(db.MaxIfcId() + 1), name_1, description_2, representations_3, contentHash);
+      var newEntry = new IfcProductDefinitionShape(db, new IfcId(db.MaxIfcId() + 1), name_1, description_2, representations_3, contentHash);
       newEntry.AddToDatabase();
       return newEntry;
     }
 
-    public static (bool, IfcBase) TryProductDefinitidorviRiaFromIfcString(IfcDatabase database, IfcId id, QGuid globalId, List<string> data)
+    public static (bool, IfcBase) TryProductDefinitionShapeFromIfcString(IfcDatabase database, IfcId id, QGuid globalId, List<string> data)
     {
       var successful = true;
       string s;
       // This entity has no guid, so attributes start at data[0], unlike rooted entities such as
       // procedures, which start at data[1].
-      s = 0 < data.Count ? data[0] : "$";	if (!s.TryFromIfcString(out Entry<IfcId> name_1)) { successful = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProductDefinitidorviRia " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);	name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);	}
-      s = 1 < data.Count ? data[1] : "$";	if (!s.TryFromIfcString(out Entry<IfcId> description_2)) { successful = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProductDefinitidorviRia " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);	description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);	}
+      s = 0 < data.Count ? data[0] : "$";	if (!s.TryFromIfcString(out Entry<IfcId> name_1)) { successful = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProductDefinitionShape " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);	name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);	}
+      s = 1 < data.Count ? data[1] : "$";	if (!s.TryFromIfcString(out Entry<IfcId> description_2)) { successful = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProductDefinitionShape " + id.ToIfcString() + " : Cannot parse Entry<IfcId> from " + s);	description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);	}
       // A failed list parse falls back to Null with the shared empty collection, never to a null
       // reference.
-      s = 2 < data.Count ? data[2] : "$";	if (!s.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representations_3)) { successful = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProductDefinitidorviRia " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);	representations_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);	}
-      return (successful, new IfcProductDefinitidorviRia(database, id, name_1, description_2, representations_3));
+      s = 2 < data.Count ? data[2] : "$";	if (!s.TryFromIfcString(out Entry<ReadOnlyCollection<IfcId>> representations_3)) { successful = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Warning, "IfcProductDefinitionShape " + id.ToIfcString() + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);	representations_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);	}
+      return (successful, new IfcProductDefinitionShape(database, id, name_1, description_2, representations_3));
     }
 
     public override string ToString()
     {
-      return IfcId.ToIfcString() + "= IFCPRODUCTDEFINITIDORVIRIA(" +
+      return IfcId.ToIfcString() + "= IFCPRODUCTDEFINITIONSHAPE(" +
         Name.SelectToIfcString(Database) + ","
         + Description.SelectToIfcString(Database) + ","
         + Representations.ToIfcString() + ");";
@@ -92,7 +92,7 @@ namespace NotIfc.Ifc2x3
       Entry<IfcId> newName = this.Name.IfcIdCopy(map);
       Entry<IfcId> newDescription = this.Description.IfcIdCopy(map);
       Entry<ReadOnlyCollection<IfcId>> newRepresentations = this.Representations.IfcIdCopy(map);
-      new IfcProductDefinitidorviRia(  other, newIfcId, newName, newDescription, newRepresentations);
+      new IfcProductDefinitionShape(  other, newIfcId, newName, newDescription, newRepresentations);
     }
 
     /// <summary>
@@ -103,7 +103,7 @@ namespace NotIfc.Ifc2x3
     }
     public override bool SameContent(IIfcBase item) {
       return item != null
-        && item is IfcProductDefinitidorviRia other
+        && item is IfcProductDefinitionShape other
         && this.Name == other.Name
         && this.Description == other.Description
         && this.Representations.ContentEquals(other.Representations);
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc2x3
     public override bool DeepEquals(Dictionary<IfcId, List<IfcId>> thisAddOns, IIfcBase item, Dictionary<IfcId, List<IfcId>> itemAddOns, bool callAsAddOn)
     {
       if (item == null) return false;
-      var other = item as IfcProductDefinitidorviRia;
+      var other = item as IfcProductDefinitionShape;
       if (other == null) return false;
       if (!ImportDeepComparison.DeepEquals(Database, Name, thisAddOns, other.Database, other.Name, itemAddOns)) return false;
       if (!ImportDeepComparison.DeepEquals(Database, Description, thisAddOns, other.Database, other.Description, itemAddOns)) return false;
@@ -150,6 +150,6 @@ namespace NotIfc.Ifc2x3
     /// GetAllEntitiesOfType.
     /// </summary>
     public IEnumerable<IfcProduct> ShapeOfProduct => Database.GetAllEntitiesOfType(IfcClassId.IfcProduct).Select(x => (IfcProduct)x).Where(x => x.Representation.Data == DataEntry.Value && x.Representation.Value == this.IfcId); // eReverse IfcProduct.Representation
-    public IEnumerable<IfcShapeAspect> HasShapeAspects => Database.GetAllEntitiesOfType(IfcClassId.IfcShapeAspect).Select(x => (IfcShapeAspect)x).Where(x => x.PartOfProductDefinitidorviRia.Data == DataEntry.Value && x.PartOfProductDefinitidorviRia.Value == this.IfcId); // eReverse IfcShapeAspect.PartOfProductDefinitidorviRia
+    public IEnumerable<IfcShapeAspect> HasShapeAspects => Database.GetAllEntitiesOfType(IfcClassId.IfcShapeAspect).Select(x => (IfcShapeAspect)x).Where(x => x.PartOfProductDefinitionShape.Data == DataEntry.Value && x.PartOfProductDefinitionShape.Value == this.IfcId); // eReverse IfcShapeAspect.PartOfProductDefinitionShape
   }
 }

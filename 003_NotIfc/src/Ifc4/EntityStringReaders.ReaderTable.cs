@@ -140,7 +140,7 @@ namespace NotIfc.Ifc4
             IfcPresentationStyleAssignment.TryPresentationStyleAssignmentFromIfcString,
             (db, id, guid, args) => { Messages.Handle(Messages.Type.Error, "Ifc4.IfcProductRepresentation is ABSTRACT."); return (false, null); },
             IfcMaterialDefinitionRepresentation.TryMaterialDefinitionRepresentationFromIfcString,
-            IfcProductDefinitidorviRia.TryProductDefinitidorviRiaFromIfcString,
+            IfcProductDefinitionShape.TryProductDefinitionShapeFromIfcString,
             IfcProfileDef.TryProfileDefFromIfcString,
             IfcArbitraryClosedProfileDef.TryArbitraryClosedProfileDefFromIfcString,
             IfcArbitraryProfileDefWithVoids.TryArbitraryProfileDefWithVoidsFromIfcString,

@@ -476,7 +476,7 @@ namespace NotIfc.Ifc4
         IfcPresentationStyleAssignment,
         IfcProductRepresentation,
         IfcMaterialDefinitionRepresentation,
-        IfcProductDefinitidorviRia,
+        IfcProductDefinitionShape,
         IfcProfileDef,
         IfcArbitraryClosedProfileDef,
         IfcArbitraryProfileDefWithVoids,

@@ -217,7 +217,7 @@ namespace NotIfc.Ifc4
             {
                 IfcClassId.IfcGeometricRepresentationSubContext, //508
                 IfcClassId.IfcGeometricRepresentationContext, //509
-                IfcClassId.IfcProductDefinitidorviRia, //510
+                IfcClassId.IfcProductDefinitionShape, //510
                 IfcClassId.IfcShapeRepresentation, //519
             };
             IEnumerable<int> numbers = Enumerable.Empty<int>();

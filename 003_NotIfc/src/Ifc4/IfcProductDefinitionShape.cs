@@ -12,57 +12,57 @@ namespace NotIfc.Ifc4
     /// Shape definition entity: its name, description and representation list are all held as
     /// entity ids and are both hashed and compared by id.
     /// </summary>
-    public sealed class IfcProductDefinitidorviRia:IfcProductRepresentation,IIfcProductRepresentationSelect
+    public sealed class IfcProductDefinitionShape:IfcProductRepresentation,IIfcProductRepresentationSelect
 	{ 
 		public override IfcClassId ClassId()
 		{ 
-			return IfcClassId.IfcProductDefinitidorviRia;
+			return IfcClassId.IfcProductDefinitionShape;
 		}
 
 		/// <summary>
 		/// Public constructor registers the new entity in the database; the private one below does
 		/// not, so Spawn and SpawnDeepCopyTo can build throwaway probes.
 		/// </summary>
-		public IfcProductDefinitidorviRia(IfcDatabase database, IfcId id, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3) : this(database, id, name_1, description_2, representations_3, ComputeContentHash(name_1, description_2, representations_3)) 
+		public IfcProductDefinitionShape(IfcDatabase database, IfcId id, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3) : this(database, id, name_1, description_2, representations_3, ComputeContentHash(name_1, description_2, representations_3)) 
 		{
 			AddToDatabase();
 		}
 		
-		private IfcProductDefinitidorviRia(IfcDatabase database, IfcId id, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3, uint contentHash) : base(database, id, name_1, description_2, representations_3, contentHash)
+		private IfcProductDefinitionShape(IfcDatabase database, IfcId id, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3, uint contentHash) : base(database, id, name_1, description_2, representations_3, contentHash)
 		{
 		}
 
-		public static IfcProductDefinitidorviRia Spawn(IfcDatabase db, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3) 
+		public static IfcProductDefinitionShape Spawn(IfcDatabase db, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3) 
 		{ 
 			var contentHash = ComputeContentHash(name_1, description_2, representations_3);
 			// Probe instance with a null database, used only as a lookup key for content-equal
 			// entities; it is never added anywhere.
-			var existing = db.ExistingIfcId(new IfcProductDefinitidorviRia(null,IfcId.Null,name_1, description_2, representations_3, contentHash));
+			var existing = db.ExistingIfcId(new IfcProductDefinitionShape(null,IfcId.Null,name_1, description_2, representations_3, contentHash));
 			// When several stored entities match, the lowest id is returned, so repeated Spawn
 			// calls with equal content yield the same entity.
-			if (existing != null) { return (IfcProductDefinitidorviRia)db.GetObject(new IfcId(existing.Select(x => x.Id).Min())); }
+			if (existing != null) { return (IfcProductDefinitionShape)db.GetObject(new IfcId(existing.Select(x => x.Id).Min())); }
 			// New ids are one past the current maximum, e.g. a max of 41 gives id 42.
-			var t = new IfcProductDefinitidorviRia(db, new IfcId(db.MaxIfcId() + 1), name_1, description_2, representations_3, contentHash);
+			var t = new IfcProductDefinitionShape(db, new IfcId(db.MaxIfcId() + 1), name_1, description_2, representations_3, contentHash);
 			t.AddToDatabase(); return t;
 		}
 
-		public static (bool,IfcBase) TryProductDefinitidorviRiaFromIfcString(IfcDatabase database, IfcId id, QGuid c, List<string> data) 
+		public static (bool,IfcBase) TryProductDefinitionShapeFromIfcString(IfcDatabase database, IfcId id, QGuid c, List<string> data) 
 		{ 
 			bool ok = true;
 			string s;
 			// Missing trailing fields read as "$", the unset marker; a parse failure logs an
 			// error, stores a null entry and clears ok, but the entity is still built and
 			// returned.
-			s = 0 < data.Count ? data[0] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-			s = 1 < data.Count ? data[1] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
-			s = 2 < data.Count ? data[2] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representations_3)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representations_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
-			return (ok,new IfcProductDefinitidorviRia(database, id, name_1, description_2, representations_3)); 
+			s = 0 < data.Count ? data[0] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> name_1)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcProductDefinitionShape " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); name_1 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			s = 1 < data.Count ? data[1] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> description_2)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcProductDefinitionShape " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); description_2 = new Entry<IfcId>(DataEntry.Null, IfcId.Null); }
+			s = 2 < data.Count ? data[2] : "$";	if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> representations_3)) { ok = false; Obtevia.Messages.Handle(Messages.Type.Error, "IfcProductDefinitionShape " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s); representations_3 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
+			return (ok,new IfcProductDefinitionShape(database, id, name_1, description_2, representations_3)); 
 		}
 
 
 		public override string ToString() 
 		{
-			return ImportIO.ToIfcString(this.IfcId) + "= IFCPRODUCTDEFINITIDORVIRIA(" + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(Representations) + ");";
+			return ImportIO.ToIfcString(this.IfcId) + "= IFCPRODUCTDEFINITIONSHAPE(" + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(Representations) + ");";
 		}
 			
 		public override IEnumerable<IfcId> ReferencedIfcIds() 
@@ -76,7 +76,7 @@ namespace NotIfc.Ifc4
 			var n = Name.IfcIdCopy(map);
 			var d = Description.IfcIdCopy(map);
 			var r = Representations.IfcIdCopy(map);
-			new IfcProductDefinitidorviRia(other, i, n, d, r);
+			new IfcProductDefinitionShape(other, i, n, d, r);
 		}
 
 		public override void SpawnDeepCopyTo(Dictionary<IfcId, IfcId> map, Dictionary<IfcId, List<IfcId>> thisAddOns, IfcDatabase target, Dictionary<IfcId, List<IfcId>> targetAddOns)
@@ -91,14 +91,14 @@ namespace NotIfc.Ifc4
 				var u = Description.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
 				var v = Representations.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
 				var contentHash = ComputeContentHash(t, u, v);
-				var existing = target.ExistingIfcId(new IfcProductDefinitidorviRia(null,IfcId.Null,t, u, v,contentHash));
+				var existing = target.ExistingIfcId(new IfcProductDefinitionShape(null,IfcId.Null,t, u, v,contentHash));
 				if (existing != null)
 				{ 
 					// A content hash match can be a collision, so each candidate is confirmed with
 					// DeepEquals in ascending id order; the first confirmed one is reused.
 					foreach (var x in existing.OrderBy(x => x.Id)) 
 					{ 
-						var ex = (IfcProductDefinitidorviRia)target.GetObject(x);
+						var ex = (IfcProductDefinitionShape)target.GetObject(x);
 						if (DeepEquals(thisAddOns, ex, targetAddOns, false))
 						{ 
 							map.Add(this.IfcId, x);
@@ -106,7 +106,7 @@ namespace NotIfc.Ifc4
 						}
 					}
 				}
-				var r = new IfcProductDefinitidorviRia(target, new IfcId(target.MaxIfcId() + 1), t , u , v , contentHash);
+				var r = new IfcProductDefinitionShape(target, new IfcId(target.MaxIfcId() + 1), t , u , v , contentHash);
 				r.AddToDatabase();
 				// The mapping is recorded before add-ons are spawned, so add-ons that reach back
 				// to this entity find it in the map.
@@ -137,7 +137,7 @@ namespace NotIfc.Ifc4
 		{ 
 			// Name and Description are compared as id entries, Representations element by element
 			// through ContentEquals.
-			if (item is IfcProductDefinitidorviRia i)
+			if (item is IfcProductDefinitionShape i)
 			{
 				if (this.Name == i.Name)
 				{
@@ -186,7 +186,7 @@ namespace NotIfc.Ifc4
 		{ 
 			if (item == null) { return false; }
 
-			var i = item as IfcProductDefinitidorviRia;
+			var i = item as IfcProductDefinitionShape;
 			if (i == null) { return false; } 
 
 			if (!ImportDeepComparison.DeepEquals(this.Database, this.Name, thisAddOns, i.Database, i.Name, itemAddOns)) { return false; }
@@ -206,6 +206,6 @@ namespace NotIfc.Ifc4
 		/// </summary>
 		public IEnumerable<IfcProduct> ShapeOfProduct => Database.GetAllEntitiesOfType(IfcClassId.IfcProduct).Select(x => (IfcProduct)x).Where(x => (x.Representation.Data == DataEntry.Value && x.Representation.Value == this.IfcId));
 
-		public IEnumerable<IfcShapeAspect> HasShapeAspects => Database.GetAllEntitiesOfType(IfcClassId.IfcShapeAspect).Select(x => (IfcShapeAspect)x).Where(x => (x.PartOfProductDefinitidorviRia.Data == DataEntry.Value && x.PartOfProductDefinitidorviRia.Value == this.IfcId));
+		public IEnumerable<IfcShapeAspect> HasShapeAspects => Database.GetAllEntitiesOfType(IfcClassId.IfcShapeAspect).Select(x => (IfcShapeAspect)x).Where(x => (x.PartOfProductDefinitionShape.Data == DataEntry.Value && x.PartOfProductDefinitionShape.Value == this.IfcId));
 	}
 }

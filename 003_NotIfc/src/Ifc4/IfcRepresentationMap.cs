@@ -272,7 +272,7 @@ namespace NotIfc.Ifc4
         /// </summary>
         public IEnumerable<IfcShapeAspect> HasShapeAspects =>
             Database.GetAllEntitiesOfType(IfcClassId.IfcShapeAspect).Select(x => (IfcShapeAspect)x)
-            .Where(x => x.PartOfProductDefinitidorviRia.Data == DataEntry.Value && x.PartOfProductDefinitidorviRia.Value == IfcId);
+            .Where(x => x.PartOfProductDefinitionShape.Data == DataEntry.Value && x.PartOfProductDefinitionShape.Value == IfcId);
 
         /// <summary>
         /// Inverse of IfcMappedItem

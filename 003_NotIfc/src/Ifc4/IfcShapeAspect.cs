@@ -23,30 +23,30 @@ namespace NotIfc.Ifc4 {
             /// </summary>
             public readonly Entry<IfcId> Description;
             /// <summary>
-            /// Exclusive OR choice of whether the shape aspect is the product definitional shape, or serves to form part of the product shape (if FALSE), in which case the PartOfProductDefinitidorviRia points to that shape.
+            /// Exclusive OR choice of whether the shape aspect is the product definitional shape, or serves to form part of the product shape (if FALSE), in which case the PartOfProductDefinitionShape points to that shape.
             /// </summary>
             public readonly Entry<LOGICAL> ProductDefinitional;
             /// <summary>
             /// The instance of the product definition shape to which the shape aspect belongs to. This attribute is required if the ProductDefinitional attribute is set to FALSE.
             /// </summary>
-            public readonly Entry<IfcId> PartOfProductDefinitidorviRia;
+            public readonly Entry<IfcId> PartOfProductDefinitionShape;
             /// <summary>
             /// The public constructor registers the entity in its database. The private one does
             /// not, which lets Spawn build probe instances and assign an id before registering.
             /// </summary>
-            public IfcShapeAspect(IfcDatabase database, IfcId id, Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitidorviRia_5) : this(database, id, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5, ComputeContentHash(shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5)) { AddToDatabase(); }
-            private IfcShapeAspect(IfcDatabase database, IfcId id, Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitidorviRia_5, uint contentHash) : base(database, id, contentHash) {
+            public IfcShapeAspect(IfcDatabase database, IfcId id, Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitionShape_5) : this(database, id, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5, ComputeContentHash(shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5)) { AddToDatabase(); }
+            private IfcShapeAspect(IfcDatabase database, IfcId id, Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitionShape_5, uint contentHash) : base(database, id, contentHash) {
                   ShapeRepresentations = shapeRepresentations_1;
                   Name = name_2;
                   Description = description_3;
                   ProductDefinitional = productDefinitional_4;
-                  PartOfProductDefinitidorviRia = partOfProductDefinitidorviRia_5;
+                  PartOfProductDefinitionShape = partOfProductDefinitionShape_5;
             }
-            public static IfcShapeAspect Spawn(IfcDatabase db, Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitidorviRia_5) {
+            public static IfcShapeAspect Spawn(IfcDatabase db, Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitionShape_5) {
                   // This instance has no database and a null id. It exists only to compute the
                   // hash and to probe the target for an existing equal entity, and it is never
                   // added.
-                  var dup = new IfcShapeAspect(null, IfcId.Null, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5, ComputeContentHash(shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5));
+                  var dup = new IfcShapeAspect(null, IfcId.Null, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5, ComputeContentHash(shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5));
                   var existingIds = db.ExistingIfcId(dup);
                   if (existingIds != null) {
                         // When several stored entities match, the lowest id is returned, so
@@ -55,7 +55,7 @@ namespace NotIfc.Ifc4 {
                   }
                   // A new entity takes the id one above the current maximum, so ids handed out
                   // here never clash with existing ones.
-                  var result = new IfcShapeAspect(db, new IfcId(db.MaxIfcId() + 1), shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5, dup.ContentHash);
+                  var result = new IfcShapeAspect(db, new IfcId(db.MaxIfcId() + 1), shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5, dup.ContentHash);
                   result.AddToDatabase();
                   return result;
             }
@@ -94,16 +94,16 @@ namespace NotIfc.Ifc4 {
                   s_ = 4 < data.Count ? data[4] : "$";
                   // The owner attribute is parsed as a select, which needs the database to resolve
                   // it, unlike the plain id fields above.
-                  if (!ImportIO.TrySelectFromIfcString(s_, database, out Entry<IfcId> partOfProductDefinitidorviRia_5)) {
+                  if (!ImportIO.TrySelectFromIfcString(s_, database, out Entry<IfcId> partOfProductDefinitionShape_5)) {
                         r_ = false;
                         Messages.Handle(Messages.Type.Error, $"IfcShapeAspect {ImportIO.ToIfcString(id)} : Cannot parse Entry<SELECT (IfcId)> from {s_}");
-                        partOfProductDefinitidorviRia_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+                        partOfProductDefinitionShape_5 = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
                   }
                   // The entity is constructed and added to the database even when r_ is false;
                   // callers must check the flag.
-                  return (r_, new IfcShapeAspect(database, id, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5));
+                  return (r_, new IfcShapeAspect(database, id, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5));
             }
-            public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCSHAPEASPECT(" + ImportIO.ToIfcString(ShapeRepresentations) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(ProductDefinitional) + "," + ImportIO.SelectToIfcString(PartOfProductDefinitidorviRia, Database) + ");"; }
+            public override string ToString() { return ImportIO.ToIfcString(IfcId) + "= IFCSHAPEASPECT(" + ImportIO.ToIfcString(ShapeRepresentations) + "," + ImportIO.SelectToIfcString(Name, Database) + "," + ImportIO.SelectToIfcString(Description, Database) + "," + ImportIO.ToIfcString(ProductDefinitional) + "," + ImportIO.SelectToIfcString(PartOfProductDefinitionShape, Database) + ");"; }
             public override IEnumerable<IfcId> ReferencedIfcIds() {
                   // A Value entry may still carry a null collection, so both conditions are
                   // checked before enumerating.
@@ -128,10 +128,10 @@ namespace NotIfc.Ifc4 {
                               yield return Description.Value;
                         }
                   }
-                  if (PartOfProductDefinitidorviRia.Data == DataEntry.Value) {
-                        var it_ = PartOfProductDefinitidorviRia.Value;
+                  if (PartOfProductDefinitionShape.Data == DataEntry.Value) {
+                        var it_ = PartOfProductDefinitionShape.Value;
                         if (!it_.IsNull) {
-                              yield return PartOfProductDefinitidorviRia.Value;
+                              yield return PartOfProductDefinitionShape.Value;
                         }
                   }
             }
@@ -142,9 +142,9 @@ namespace NotIfc.Ifc4 {
                   var shapeRepresentations_1 = ShapeRepresentations.IfcIdCopy(map);
                   var name_2 = Name.IfcIdCopy(map);
                   var description_3 = Description.IfcIdCopy(map);
-                  var partOfProductDefinitidorviRia_5 = PartOfProductDefinitidorviRia.IfcIdCopy(map);
+                  var partOfProductDefinitionShape_5 = PartOfProductDefinitionShape.IfcIdCopy(map);
                   // ProductDefinitional holds no id and is copied unchanged.
-                  _ = new IfcShapeAspect(other, ifcId_, shapeRepresentations_1, name_2, description_3, ProductDefinitional, partOfProductDefinitidorviRia_5);
+                  _ = new IfcShapeAspect(other, ifcId_, shapeRepresentations_1, name_2, description_3, ProductDefinitional, partOfProductDefinitionShape_5);
             }
             public override void SpawnDeepCopyTo(Dictionary<IfcId, IfcId> map, Dictionary<IfcId, List<IfcId>> thisAddOns, IfcDatabase target, Dictionary<IfcId, List<IfcId>> targetAddOns) {
                   // An entity already in the map has been copied or matched before. Returning
@@ -153,9 +153,9 @@ namespace NotIfc.Ifc4 {
                         var shapeRepresentations_1 = ShapeRepresentations.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
                         var name_2 = Name.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
                         var description_3 = Description.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
-                        var partOfProductDefinitidorviRia_5 = PartOfProductDefinitidorviRia.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
-                        var contentHash = ComputeContentHash(shapeRepresentations_1, name_2, description_3, ProductDefinitional, partOfProductDefinitidorviRia_5);
-                        var dup = new IfcShapeAspect(null, IfcId.Null, shapeRepresentations_1, name_2, description_3, ProductDefinitional, partOfProductDefinitidorviRia_5, contentHash);
+                        var partOfProductDefinitionShape_5 = PartOfProductDefinitionShape.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
+                        var contentHash = ComputeContentHash(shapeRepresentations_1, name_2, description_3, ProductDefinitional, partOfProductDefinitionShape_5);
+                        var dup = new IfcShapeAspect(null, IfcId.Null, shapeRepresentations_1, name_2, description_3, ProductDefinitional, partOfProductDefinitionShape_5, contentHash);
                         var existingIds = target.ExistingIfcId(dup);
                         if (existingIds != null) {
                               // Candidates are tried in ascending id order, so when several stored
@@ -172,7 +172,7 @@ namespace NotIfc.Ifc4 {
                                     }
                               }
                         }
-                        var result = new IfcShapeAspect(target, new IfcId(target.MaxIfcId() + 1), shapeRepresentations_1, name_2, description_3, ProductDefinitional, partOfProductDefinitidorviRia_5, dup.ContentHash);
+                        var result = new IfcShapeAspect(target, new IfcId(target.MaxIfcId() + 1), shapeRepresentations_1, name_2, description_3, ProductDefinitional, partOfProductDefinitionShape_5, dup.ContentHash);
                         result.AddToDatabase();
                         // The new id is mapped before the add-ons are spawned, so add-ons that
                         // refer back to this entity resolve to the copy instead of spawning it
@@ -197,7 +197,7 @@ namespace NotIfc.Ifc4 {
                         var shapeRepresentations_1 = ShapeRepresentations.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
                         var name_2 = Name.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
                         var description_3 = Description.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
-                        // As an add-on, the aspect's PartOfProductDefinitidorviRia is not copied
+                        // As an add-on, the aspect's PartOfProductDefinitionShape is not copied
                         // but replaced by hookId, the already spawned owner in the target. Spawn
                         // then reuses any aspect with equal content hash in the target instead of
                         // creating a second one.
@@ -218,10 +218,10 @@ namespace NotIfc.Ifc4 {
                   // IfcShapeRepresentation uses the express-set variant. Each equality must match
                   // the way its ComputeContentHash adds the same field, or equal entities could
                   // land under different hashes.
-                  if (item is IfcShapeAspect ifcShapeAspect && ShapeRepresentations.ContentEquals(ifcShapeAspect.ShapeRepresentations) && Name == ifcShapeAspect.Name && Description == ifcShapeAspect.Description && ProductDefinitional == ifcShapeAspect.ProductDefinitional && PartOfProductDefinitidorviRia == ifcShapeAspect.PartOfProductDefinitidorviRia) return true;
+                  if (item is IfcShapeAspect ifcShapeAspect && ShapeRepresentations.ContentEquals(ifcShapeAspect.ShapeRepresentations) && Name == ifcShapeAspect.Name && Description == ifcShapeAspect.Description && ProductDefinitional == ifcShapeAspect.ProductDefinitional && PartOfProductDefinitionShape == ifcShapeAspect.PartOfProductDefinitionShape) return true;
                   return false;
             }
-            private static uint ComputeContentHash(Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitidorviRia_5) {
+            private static uint ComputeContentHash(Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitionShape_5) {
                   var crc32 = new Crc32();
                   // The fields are fed to the CRC in a fixed order. Every caller goes through this
                   // method, so stored hashes and lookup hashes stay comparable.
@@ -229,19 +229,19 @@ namespace NotIfc.Ifc4 {
                   ImportIO.Add(crc32, name_2);
                   ImportIO.Add(crc32, description_3);
                   ImportIO.Add(crc32, productDefinitional_4);
-                  ImportIO.Add(crc32, partOfProductDefinitidorviRia_5);
+                  ImportIO.Add(crc32, partOfProductDefinitionShape_5);
                   // The inverted CRC is the value stored as the content hash and compared by
                   // ExistingIfcId.
                   return crc32.Inverse;
             }
             public override IEnumerable<IfcId> AddOnTo() {
-                  // An aspect counts as an add-on of its PartOfProductDefinitidorviRia. A null or
+                  // An aspect counts as an add-on of its PartOfProductDefinitionShape. A null or
                   // unset owner gives an empty sequence, so such an aspect is treated as
                   // free-standing.
-                  if (PartOfProductDefinitidorviRia.Data == DataEntry.Value) {
-                        var it = PartOfProductDefinitidorviRia.Value;
+                  if (PartOfProductDefinitionShape.Data == DataEntry.Value) {
+                        var it = PartOfProductDefinitionShape.Value;
                         if (!it.IsNull) {
-                              return new[] { PartOfProductDefinitidorviRia.Value };
+                              return new[] { PartOfProductDefinitionShape.Value };
                         }
                   }
                   return Enumerable.Empty<IfcId>();
@@ -256,7 +256,7 @@ namespace NotIfc.Ifc4 {
                   // the owner the hash is being built from, and including it would tie the
                   // aspect's hash to that owner's identity rather than to its own content.
                   if (!callAsAddOn) {
-                        ImportDeepComparison.AddDeepHash(crc32, Database, PartOfProductDefinitidorviRia, addOns);
+                        ImportDeepComparison.AddDeepHash(crc32, Database, PartOfProductDefinitionShape, addOns);
                   }
                   // The entity's own add-ons are part of its deep hash, so two aspects that differ
                   // only in attached add-ons hash differently. A missing entry or a null
@@ -278,7 +278,7 @@ namespace NotIfc.Ifc4 {
                   // The owner reference is skipped as an add-on for the same reason as in
                   // DeepHash; the two methods must skip the same fields or equal aspects could
                   // hash differently.
-                  if (!callAsAddOn && !ImportDeepComparison.DeepEquals(Database, PartOfProductDefinitidorviRia, thisAddOns, other.Database, other.PartOfProductDefinitidorviRia, itemAddOns)) return false;
+                  if (!callAsAddOn && !ImportDeepComparison.DeepEquals(Database, PartOfProductDefinitionShape, thisAddOns, other.Database, other.PartOfProductDefinitionShape, itemAddOns)) return false;
                   // A missing add-on entry is passed as null on both sides, so an entity with no
                   // add-ons equals one whose add-on list is absent.
                   var thisList = thisAddOns != null && thisAddOns.TryGetValue(IfcId, out var thisFound) ? thisFound : null;

@@ -175,7 +175,7 @@ namespace NotIfc.Ifc4
     {
     }
 
-    /// <summary>SELECT type IfcProductRepresentationSelect: IfcProductDefinitidorviRia or IfcRepresentationMap.</summary>
+    /// <summary>SELECT type IfcProductRepresentationSelect: IfcProductDefinitionShape or IfcRepresentationMap.</summary>
     public interface IIfcProductRepresentationSelect
     {
     }

@@ -226,7 +226,7 @@ namespace NotIfc.Ifc4x3Add2
 
 			// IfcProductRepresentation - ABSTRACT, derived
 			IfcMaterialDefinitionRepresentation.TryMaterialDefinitionRepresentationFromIfcString,
-			IfcProductDefinitidorviRia.TryProductDefinitidorviRiaFromIfcString,
+			IfcProductDefinitionShape.TryProductDefinitionShapeFromIfcString,
 			IfcProfileDef.TryProfileDefFromIfcString,
 			IfcArbitraryClosedProfileDef.TryArbitraryClosedProfileDefFromIfcString,
 			IfcArbitraryProfileDefWithVoids.TryArbitraryProfileDefWithVoidsFromIfcString,

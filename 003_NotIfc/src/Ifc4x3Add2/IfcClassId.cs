@@ -523,7 +523,7 @@ namespace NotIfc.Ifc4x3Add2
         IfcTextStyle,
         IfcProductRepresentation,
         IfcMaterialDefinitionRepresentation,
-        IfcProductDefinitidorviRia,
+        IfcProductDefinitionShape,
         IfcProfileDef,
         IfcArbitraryClosedProfileDef,
         IfcArbitraryProfileDefWithVoids,

@@ -9,20 +9,20 @@ namespace NotIfc.Ifc4x3Add2
     /// <summary>
     /// Defines the shape relevant information of a product. Multiple shape representations of the same product, for different purposes or representation types, may be given.
     /// </summary>
-    public sealed class IfcProductDefinitidorviRia : IfcProductRepresentation, IIfcProductRepresentationSelect
+    public sealed class IfcProductDefinitionShape : IfcProductRepresentation, IIfcProductRepresentationSelect
     {
         /// <summary>
         /// Reused class ids rely on this exact value, so subclasses of IfcProductRepresentation
         /// each report their own.
         /// </summary>
-        public override IfcClassId ClassId() => IfcClassId.IfcProductDefinitidorviRia;
+        public override IfcClassId ClassId() => IfcClassId.IfcProductDefinitionShape;
 
         #region Constructors
 
         /// <param name="name">IfcLabel [Optional]</param>
         /// <param name="description">IfcText [Optional]</param>
         /// <param name="representations">IfcRepresentation List[1:?]</param>
-        public IfcProductDefinitidorviRia(IfcDatabase database, IfcId id, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3) : this(database, id, name_1, description_2, representations_3, ComputeContentHash(name_1, description_2, representations_3))
+        public IfcProductDefinitionShape(IfcDatabase database, IfcId id, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3) : this(database, id, name_1, description_2, representations_3, ComputeContentHash(name_1, description_2, representations_3))
         {
             // Only the public constructor registers itself; the private one builds a detached
             // probe that Spawn uses for lookup without adding it to any database.
@@ -36,7 +36,7 @@ namespace NotIfc.Ifc4x3Add2
         /// Takes a precomputed hash so Spawn can hash once and reuse the same value for the probe
         /// and for the new record.
         /// </summary>
-        private IfcProductDefinitidorviRia(IfcDatabase database, IfcId id, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3, uint contentHash) : base(database, id, name_1, description_2, representations_3, contentHash)
+        private IfcProductDefinitionShape(IfcDatabase database, IfcId id, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3, uint contentHash) : base(database, id, name_1, description_2, representations_3, contentHash)
         {
         }
         #endregion
@@ -48,21 +48,21 @@ namespace NotIfc.Ifc4x3Add2
         /// 
         /// The definition of semantic equality is entity-specific and may be customized. The default behaviour is to check for equality in any attributes.
         /// </summary>
-        public static IfcProductDefinitidorviRia Spawn(IfcDatabase db, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3)
+        public static IfcProductDefinitionShape Spawn(IfcDatabase db, Entry<IfcId> name_1, Entry<IfcId> description_2, Entry<ReadOnlyCollection<IfcId>> representations_3)
         {
             // The hash is computed once up front and passed to both the probe and the created
             // record, so both always agree.
             var contentHash = ComputeContentHash(name_1, description_2, representations_3);
             // The probe has no database and a null id; it exists only to ask the database for
             // records with matching content.
-            var candidates = db.ExistingIfcId(new IfcProductDefinitidorviRia(null, IfcId.Null, name_1, description_2, representations_3, contentHash));
+            var candidates = db.ExistingIfcId(new IfcProductDefinitionShape(null, IfcId.Null, name_1, description_2, representations_3, contentHash));
             // When several records match, the lowest id is returned, so repeated calls with the
             // same content always pick the same record.
             if (candidates != null)
-                return (IfcProductDefinitidorviRia)db.GetObject(new IfcId(candidates.Select(x => x.Id).Min()));
+                return (IfcProductDefinitionShape)db.GetObject(new IfcId(candidates.Select(x => x.Id).Min()));
             // A new id is one above the current maximum, so ids are never reused within the
             // database.
-            var result = new IfcProductDefinitidorviRia(db, new IfcId(db.MaxIfcId() + 1), name_1, description_2, representations_3, contentHash);
+            var result = new IfcProductDefinitionShape(db, new IfcId(db.MaxIfcId() + 1), name_1, description_2, representations_3, contentHash);
             result.AddToDatabase();
             return result;
         }
@@ -72,7 +72,7 @@ namespace NotIfc.Ifc4x3Add2
         /// own; any field that fails to parse is logged, replaced by a Null entry and turns the
         /// first result false, while the record is still created and registered.
         /// </summary>
-        public static (bool, IfcBase) TryProductDefinitidorviRiaFromIfcString(IfcDatabase database, IfcId id, QGuid c, List<string> data)
+        public static (bool, IfcBase) TryProductDefinitionShapeFromIfcString(IfcDatabase database, IfcId id, QGuid c, List<string> data)
         {
             string s;
             var isGood = true;
@@ -80,26 +80,26 @@ namespace NotIfc.Ifc4x3Add2
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> a0))
             {
                 isGood = false;
-                Messages.Handle(Messages.Type.Error, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcProductDefinitionShape " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 a0 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 1 < data.Count ? data[1] : "$";
             if(!ImportIO.TryFromIfcString(s, out Entry<IfcId> a1))
             {
                 isGood = false;
-                Messages.Handle(Messages.Type.Error, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcProductDefinitionShape " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s);
                 a1 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null);
             }
             s = 2 < data.Count ? data[2] : "$";
             if(!ImportIO.TryFromIfcString(s, out Entry<ReadOnlyCollection<IfcId>> a2))
             {
                 isGood = false;
-                Messages.Handle(Messages.Type.Error, "IfcProductDefinitidorviRia " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
+                Messages.Handle(Messages.Type.Error, "IfcProductDefinitionShape " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<ReadOnlyCollection<IfcId>> from " + s);
                 // A failed list falls back to a Null entry with an empty collection rather than a
                 // null one, so later readers of Value need not check for null.
                 a2 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection);
             }
-            return (isGood, new IfcProductDefinitidorviRia(database, id, a0, a1, a2));
+            return (isGood, new IfcProductDefinitionShape(database, id, a0, a1, a2));
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace NotIfc.Ifc4x3Add2
         /// </summary>
         public override string ToString()
         {
-            return ImportIO.ToIfcString(IfcId) + "= IFCPRODUCTDEFINITIDORVIRIA("
+            return ImportIO.ToIfcString(IfcId) + "= IFCPRODUCTDEFINITIONSHAPE("
                 + ImportIO.SelectToIfcString(Name, Database) + ","
                 + ImportIO.SelectToIfcString(Description, Database) + ","
                 + ImportIO.ToIfcString(Representations) + ");";
@@ -134,7 +134,7 @@ namespace NotIfc.Ifc4x3Add2
             var a1 = Name.IfcIdCopy(map);
             var a2 = Description.IfcIdCopy(map);
             var a3 = Representations.IfcIdCopy(map);
-            new IfcProductDefinitidorviRia(other, a0, a1, a2, a3);
+            new IfcProductDefinitionShape(other, a0, a1, a2, a3);
         }
 
         #endregion
@@ -156,7 +156,7 @@ namespace NotIfc.Ifc4x3Add2
         {
             if (item == null)
                 return false;
-            if(!(item is IfcProductDefinitidorviRia t))
+            if(!(item is IfcProductDefinitionShape t))
                 return false;
             if (Name != t.Name)
                 return false;
@@ -214,7 +214,7 @@ namespace NotIfc.Ifc4x3Add2
         {
             if (item == null)
                 return false;
-            if (!(item is IfcProductDefinitidorviRia t))
+            if (!(item is IfcProductDefinitionShape t))
                 return false;
             if (!Database.DeepEquals(Name, thisAddOns, t.Database, t.Name, itemAddOns))
                 return false;
@@ -237,7 +237,7 @@ namespace NotIfc.Ifc4x3Add2
         /// <summary>
         /// Reference to IfcShapeAspect
         /// </summary>
-        public IEnumerable<IfcShapeAspect> HasShapeAspects => Database.GetAllEntitiesOfType(IfcClassId.IfcShapeAspect).Select(x => (IfcShapeAspect)x).Where(x => x.PartOfProductDefinitidorviRia.Data == DataEntry.Value && x.PartOfProductDefinitidorviRia.Value == IfcId);
+        public IEnumerable<IfcShapeAspect> HasShapeAspects => Database.GetAllEntitiesOfType(IfcClassId.IfcShapeAspect).Select(x => (IfcShapeAspect)x).Where(x => x.PartOfProductDefinitionShape.Data == DataEntry.Value && x.PartOfProductDefinitionShape.Value == IfcId);
 
         #endregion
     }

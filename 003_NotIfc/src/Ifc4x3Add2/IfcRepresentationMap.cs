@@ -147,7 +147,7 @@ namespace NotIfc.Ifc4x3Add2
 		{
 			get
 			{
-				return Database.GetAllEntitiesOfType(IfcClassId.IfcShapeAspect).Select(x => (IfcShapeAspect)x).Where(x => x.PartOfProductDefinitidorviRia.Data == DataEntry.Value && x.PartOfProductDefinitidorviRia.Value == IfcId);
+				return Database.GetAllEntitiesOfType(IfcClassId.IfcShapeAspect).Select(x => (IfcShapeAspect)x).Where(x => x.PartOfProductDefinitionShape.Data == DataEntry.Value && x.PartOfProductDefinitionShape.Value == IfcId);
 			}
 		}
 

@@ -16,31 +16,31 @@ namespace NotIfc.Ifc4x3Add2 {
     public readonly Entry<IfcId> Name;
     public readonly Entry<IfcId> Description;
     public readonly Entry<LOGICAL> ProductDefinitional;
-    public readonly Entry<IfcId> PartOfProductDefinitidorviRia;
+    public readonly Entry<IfcId> PartOfProductDefinitionShape;
     public override IfcClassId ClassId() {
       return IfcClassId.IfcShapeAspect;
     }
-    public IfcShapeAspect(IfcDatabase database, IfcId id, Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitidorviRia_5) : this(database, id, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5, ComputeContentHash(shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5)) {
+    public IfcShapeAspect(IfcDatabase database, IfcId id, Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitionShape_5) : this(database, id, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5, ComputeContentHash(shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5)) {
       AddToDatabase();
     }
-    private IfcShapeAspect(IfcDatabase database, IfcId id, Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitidorviRia_5, uint contentHash) : base(database, id, contentHash) {
+    private IfcShapeAspect(IfcDatabase database, IfcId id, Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitionShape_5, uint contentHash) : base(database, id, contentHash) {
       this.ShapeRepresentations = shapeRepresentations_1;
       this.Name = name_2;
       this.Description = description_3;
       this.ProductDefinitional = productDefinitional_4;
-      this.PartOfProductDefinitidorviRia = partOfProductDefinitidorviRia_5;
+      this.PartOfProductDefinitionShape = partOfProductDefinitionShape_5;
     }
-    public static IfcShapeAspect Spawn(IfcDatabase db, Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitidorviRia_5) {
-      uint contentHash = ComputeContentHash(shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5);
+    public static IfcShapeAspect Spawn(IfcDatabase db, Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitionShape_5) {
+      uint contentHash = ComputeContentHash(shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5);
       // A temporary, unregistered entity with a null id is built only to look up existing entities
       // with equal content.
-      IEnumerable<IfcId> candidates = db.ExistingIfcId(new IfcShapeAspect(null, IfcId.Null, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5, contentHash));
+      IEnumerable<IfcId> candidates = db.ExistingIfcId(new IfcShapeAspect(null, IfcId.Null, shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5, contentHash));
       if (candidates != null) {
         // When several equal entities exist, the one with the lowest id is returned, so repeated
         // spawns give the same result.
         return (IfcShapeAspect) db.GetObject(new IfcId(candidates.Select(x => x.Id).Min()));
       } else {
-        IfcShapeAspect newEntity = new IfcShapeAspect(db, new IfcId(db.MaxIfcId() + 1), shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitidorviRia_5, contentHash);
+        IfcShapeAspect newEntity = new IfcShapeAspect(db, new IfcId(db.MaxIfcId() + 1), shapeRepresentations_1, name_2, description_3, productDefinitional_4, partOfProductDefinitionShape_5, contentHash);
         // The private constructor does not register the entity, so it is added to the database
         // here explicitly.
         newEntity.AddToDatabase();
@@ -83,15 +83,15 @@ namespace NotIfc.Ifc4x3Add2 {
       bool res4 = true;
       // This attribute is a select value, so it is parsed against the database rather than as a
       // plain reference.
-      if (!ImportIO.TrySelectFromIfcString(item4, database, out Entry<IfcId> parsed_partOfProductDefinitidorviRia_5_)) {
+      if (!ImportIO.TrySelectFromIfcString(item4, database, out Entry<IfcId> parsed_partOfProductDefinitionShape_5_)) {
         res4 = false;
         Messages.Handle(Messages.Type.Warning, "IfcShapeAspect " + id.ToIfcString() + " : Cannot parse Entry<SELECT (IfcId)> from " + item4);
-        parsed_partOfProductDefinitidorviRia_5_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
+        parsed_partOfProductDefinitionShape_5_ = new Entry<IfcId>(DataEntry.Null, IfcId.Null);
       }
-      return (res0 && res1 && res2 && res3 && res4, new IfcShapeAspect(database, id, parsed_shapeRepresentations_1_, parsed_name_2_, parsed_description_3_, parsed_productDefinitional_4_, parsed_partOfProductDefinitidorviRia_5_));
+      return (res0 && res1 && res2 && res3 && res4, new IfcShapeAspect(database, id, parsed_shapeRepresentations_1_, parsed_name_2_, parsed_description_3_, parsed_productDefinitional_4_, parsed_partOfProductDefinitionShape_5_));
     }
     public override string ToString() {
-      return (((((IfcId.ToIfcString() + "= IFCSHAPEASPECT(" + this.ShapeRepresentations.ToIfcString() + ",") + this.Name.SelectToIfcString(this.Database) + ",") + this.Description.SelectToIfcString(this.Database) + ",") + this.ProductDefinitional.ToIfcString() + ",") + this.PartOfProductDefinitidorviRia.SelectToIfcString(this.Database) + ");");
+      return (((((IfcId.ToIfcString() + "= IFCSHAPEASPECT(" + this.ShapeRepresentations.ToIfcString() + ",") + this.Name.SelectToIfcString(this.Database) + ",") + this.Description.SelectToIfcString(this.Database) + ",") + this.ProductDefinitional.ToIfcString() + ",") + this.PartOfProductDefinitionShape.SelectToIfcString(this.Database) + ");");
     }
     /// <summary>
     /// Yields only set, non-null references. ProductDefinitional is a logical value and is never
@@ -109,8 +109,8 @@ namespace NotIfc.Ifc4x3Add2 {
       if (this.Description.Data == DataEntry.Value && !this.Description.Value.IsNull) {
         yield return this.Description.Value;
       }
-      if (this.PartOfProductDefinitidorviRia.Data == DataEntry.Value && !this.PartOfProductDefinitidorviRia.Value.IsNull) {
-        yield return this.PartOfProductDefinitidorviRia.Value;
+      if (this.PartOfProductDefinitionShape.Data == DataEntry.Value && !this.PartOfProductDefinitionShape.Value.IsNull) {
+        yield return this.PartOfProductDefinitionShape.Value;
       }
       yield break;
     }
@@ -119,8 +119,8 @@ namespace NotIfc.Ifc4x3Add2 {
       Entry<ReadOnlyCollection<IfcId>> parsed_shapeRepresentations_1_ = this.ShapeRepresentations.IfcIdCopy(map);
       Entry<IfcId> parsed_name_2_ = this.Name.IfcIdCopy(map);
       Entry<IfcId> parsed_description_3_ = this.Description.IfcIdCopy(map);
-      Entry<IfcId> parsed_partOfProductDefinitidorviRia_5_ = this.PartOfProductDefinitidorviRia.IfcIdCopy(map);
-      new IfcShapeAspect(other, id, parsed_shapeRepresentations_1_, parsed_name_2_, parsed_description_3_, this.ProductDefinitional, parsed_partOfProductDefinitidorviRia_5_);
+      Entry<IfcId> parsed_partOfProductDefinitionShape_5_ = this.PartOfProductDefinitionShape.IfcIdCopy(map);
+      new IfcShapeAspect(other, id, parsed_shapeRepresentations_1_, parsed_name_2_, parsed_description_3_, this.ProductDefinitional, parsed_partOfProductDefinitionShape_5_);
     }
     /// <summary>
     /// There is no global id or owner history, so data equality is the same as content equality.
@@ -129,18 +129,18 @@ namespace NotIfc.Ifc4x3Add2 {
       return this.SameContent(item);
     }
     public override bool SameContent(IIfcBase item) {
-      if (item != null && item is IfcShapeAspect otherIfcShapeAspect && this.ShapeRepresentations.ContentEquals(otherIfcShapeAspect.ShapeRepresentations) && this.Name == otherIfcShapeAspect.Name && this.Description == otherIfcShapeAspect.Description && this.ProductDefinitional == otherIfcShapeAspect.ProductDefinitional && this.PartOfProductDefinitidorviRia == otherIfcShapeAspect.PartOfProductDefinitidorviRia) {
+      if (item != null && item is IfcShapeAspect otherIfcShapeAspect && this.ShapeRepresentations.ContentEquals(otherIfcShapeAspect.ShapeRepresentations) && this.Name == otherIfcShapeAspect.Name && this.Description == otherIfcShapeAspect.Description && this.ProductDefinitional == otherIfcShapeAspect.ProductDefinitional && this.PartOfProductDefinitionShape == otherIfcShapeAspect.PartOfProductDefinitionShape) {
         return true;
       }
       return false;
     }
-    private static uint ComputeContentHash(Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitidorviRia_5) {
+    private static uint ComputeContentHash(Entry<ReadOnlyCollection<IfcId>> shapeRepresentations_1, Entry<IfcId> name_2, Entry<IfcId> description_3, Entry<LOGICAL> productDefinitional_4, Entry<IfcId> partOfProductDefinitionShape_5) {
       Crc32 crc32 = new Crc32();
       crc32.Add(shapeRepresentations_1);
       crc32.Add(name_2);
       crc32.Add(description_3);
       crc32.Add(productDefinitional_4);
-      crc32.Add(partOfProductDefinitidorviRia_5);
+      crc32.Add(partOfProductDefinitionShape_5);
       return crc32.Inverse;
     }
     /// <summary>
@@ -148,8 +148,8 @@ namespace NotIfc.Ifc4x3Add2 {
     /// set.
     /// </summary>
     public override IEnumerable<IfcId> AddOnTo() {
-      if (((PartOfProductDefinitidorviRia.Data == DataEntry.Value) && !(PartOfProductDefinitidorviRia.Value.IsNull))) {
-        return new IfcId[]{PartOfProductDefinitidorviRia.Value};
+      if (((PartOfProductDefinitionShape.Data == DataEntry.Value) && !(PartOfProductDefinitionShape.Value.IsNull))) {
+        return new IfcId[]{PartOfProductDefinitionShape.Value};
       }
       return Enumerable.Empty<IfcId>();
     }
@@ -162,7 +162,7 @@ namespace NotIfc.Ifc4x3Add2 {
       // When hashed as an add-on of its parent, the back reference to that parent is skipped;
       // following it would recurse back into the parent.
       if (!callAsAddOn) {
-        ImportDeepComparison.AddDeepHash(bytes, this.Database, this.PartOfProductDefinitidorviRia, addOns);
+        ImportDeepComparison.AddDeepHash(bytes, this.Database, this.PartOfProductDefinitionShape, addOns);
       }
       List<IfcId> addOnIds = addOns != null && addOns.TryGetValue(this.IfcId, out List<IfcId> found) ? found : null;
       bytes.Add(SharedDeepComparison.DeepHashExpressSet(this.Database, addOnIds, addOns, true));
@@ -189,7 +189,7 @@ namespace NotIfc.Ifc4x3Add2 {
       }
       // Skipped for add-on calls for the same reason as in DeepHash; both methods must skip it
       // together.
-      if (!callAsAddOn && !ImportDeepComparison.DeepEquals(this.Database, this.PartOfProductDefinitidorviRia, thisAddOns, other.Database, other.PartOfProductDefinitidorviRia, itemAddOns)) {
+      if (!callAsAddOn && !ImportDeepComparison.DeepEquals(this.Database, this.PartOfProductDefinitionShape, thisAddOns, other.Database, other.PartOfProductDefinitionShape, itemAddOns)) {
         return false;
       }
       List<IfcId> thisAddOnIds = thisAddOns != null && thisAddOns.TryGetValue(this.IfcId, out List<IfcId> thisFound) ? thisFound : null;

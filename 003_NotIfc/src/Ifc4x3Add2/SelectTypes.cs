@@ -180,7 +180,7 @@ namespace NotIfc.Ifc4x3Add2
     {
     }
 
-    /// <summary>SELECT type IfcProductRepresentationSelect: IfcProductDefinitidorviRia or IfcRepresentationMap.</summary>
+    /// <summary>SELECT type IfcProductRepresentationSelect: IfcProductDefinitionShape or IfcRepresentationMap.</summary>
     public interface IIfcProductRepresentationSelect
     {
     }
