@@ -104,6 +104,24 @@ namespace NotIfc.Tests
             }
         }
 
+        [Theory]
+        [InlineData("wall-ifc2x3.ifc")]
+        [InlineData("wall-ifc4.ifc")]
+        [InlineData("wall-ifc4x3.ifc")]
+        public void AProductDefinitionShapeIsReadAndWrittenUnderItsIfcName(string name)
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(DataFile(name)).Replace("$,#21,$,", "$,#21,#41,").Replace("ENDSEC;\nEND", "#40=IFCSHAPEREPRESENTATION(#13,'Body','SweptSolid',(#25));\n#41=IFCPRODUCTDEFINITIONSHAPE($,$,(#40));\nENDSEC;\nEND"));
+                Assert.Contains(WrittenData(Read(path), path), l => l.EndsWith("= IFCPRODUCTDEFINITIONSHAPE($,$,(#40));"));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Fact]
         public void RealsWithAnExponentAreWrittenWithADecimalPoint()
         {
