@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace NotIfc.Tests
 {
-    // Jobs 7, 8, 9 and 12: read a STEP file into its schema database (IfcFileTools.ReadFile), write
+    // Read a STEP file into its schema database (IfcFileTools.ReadFile), write
     // it back (WriteFile), convert IFC2x3 to IFC4 and on to ADD2 TC1 (ConvertToIfc4 with
     // readyForExport, which runs Ifc4.Conversion.Run) and view its geometry through the
     // schema-neutral Geometry.Database. The files under Data hold a project, a site, a storey, a

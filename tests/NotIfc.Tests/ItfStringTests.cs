@@ -3,7 +3,7 @@ using NotIfc.ItfString;
 
 namespace NotIfc.Tests
 {
-    // Job 13: STEP string encoding and decoding.
+    // STEP string encoding and decoding.
     public class ItfStringTests
     {
         [Theory]

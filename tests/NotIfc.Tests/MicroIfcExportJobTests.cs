@@ -8,7 +8,7 @@ using Obtevia.Units;
 
 namespace NotIfc.Tests
 {
-    // Job 11: Ifc4.MicroIfcConversion.ExportContext writes the imported tables back as IFC4 entities.
+    // Ifc4.MicroIfcConversion.ExportContext writes the imported tables back as IFC4 entities.
     public partial class MicroIfcJobTests
     {
         private static Ifc4.IfcDatabase Export(IfcFileTools.IfcFile file)

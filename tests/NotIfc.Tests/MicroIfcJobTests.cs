@@ -8,7 +8,7 @@ using Obtevia.Units;
 
 namespace NotIfc.Tests
 {
-    // Jobs 10 and 11: Import.ExtractMicroIfcTables turns the file's objects, relations, properties
+    // Import.ExtractMicroIfcTables turns the file's objects, relations, properties
     // and units into MicroIfc tables, and Ifc4.MicroIfcConversion.ExportContext writes them back
     // as IFC4 entities.
     public partial class MicroIfcJobTests

@@ -14,7 +14,7 @@ using Teltazo.SolidsSharp.Surface;
 namespace Obtevia.Tests.Cycle;
 
 /// <summary>
-/// Job 17: the subtract procedure, run on a model opened for editing in the session, removes the
+/// The subtract procedure, run on a model opened for editing in the session, removes the
 /// tool's volume from the blank.
 /// </summary>
 public class BooleanProcedureTests

@@ -7,7 +7,7 @@ using Teltazo.SolidsSharp.Core;
 namespace Obtevia.Tests.Cycle;
 
 /// <summary>
-/// Job 22: constrained Delaunay triangulation of a square with a square hole.
+/// Constrained Delaunay triangulation of a square with a square hole.
 /// </summary>
 public class DelaunayTests
 {

@@ -9,7 +9,7 @@ using Teltazo.SolidsSharp.Core;
 namespace Obtevia.Tests.Cycle;
 
 /// <summary>
-/// Job 15: derived data (mesh table, LOD tree, geometry and snap-target caches) is written for a
+/// Derived data (mesh table, LOD tree, geometry and snap-target caches) is written for a
 /// model with one box, as the exporter writes it after the tables.
 /// </summary>
 public class DerivedDataTests

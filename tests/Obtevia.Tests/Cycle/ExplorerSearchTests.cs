@@ -11,7 +11,7 @@ namespace Obtevia.Tests.Cycle;
 using Model = Obtevia.Model;
 
 /// <summary>
-/// Job 19: an explorer search over a model's tables finds a product by its name.
+/// An explorer search over a model's tables finds a product by its name.
 /// </summary>
 public class ExplorerSearchTests
 {

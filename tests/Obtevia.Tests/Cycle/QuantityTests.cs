@@ -8,7 +8,7 @@ using static Obtevia.Quantities.QuantityCalculator;
 namespace Obtevia.Tests.Cycle;
 
 /// <summary>
-/// Job 18: the quantity calculators give a box's count, area, volume, mass and length.
+/// The quantity calculators give a box's count, area, volume, mass and length.
 /// </summary>
 public class QuantityTests
 {

@@ -13,7 +13,7 @@ using Teltazo.SolidsSharp.Curve;
 namespace Obtevia.Tests.Cycle;
 
 /// <summary>
-/// Job 20: a replay recorded from a kernel boolean plays back to the same result.
+/// A replay recorded from a kernel boolean plays back to the same result.
 /// </summary>
 public class ReplayTests
 {

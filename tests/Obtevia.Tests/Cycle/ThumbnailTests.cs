@@ -8,7 +8,7 @@ using Teltazo.SolidsSharp.Core;
 namespace Obtevia.Tests.Cycle;
 
 /// <summary>
-/// Job 16: CPURendering.GenerateThumbnails renders PNGs of a model that show its box.
+/// CPURendering.GenerateThumbnails renders PNGs of a model that show its box.
 /// </summary>
 public class ThumbnailTests
 {

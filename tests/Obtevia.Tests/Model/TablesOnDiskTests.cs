@@ -9,7 +9,7 @@ using static Obtevia.MicroIfc.RelationTable;
 namespace Obtevia.Tests.Model;
 
 /// <summary>
-/// Job 14: a model's tables staged to a disk storage load back equal.
+/// A model's tables staged to a disk storage load back equal.
 /// </summary>
 public class TablesOnDiskTests
 {

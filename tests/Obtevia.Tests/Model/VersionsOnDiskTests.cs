@@ -10,7 +10,7 @@ using Teltazo.SolidsSharp.Core;
 namespace Obtevia.Tests.Model;
 
 /// <summary>
-/// Job 14: an edit saved on a local database becomes a new version, which the model opens as its
+/// An edit saved on a local database becomes a new version, which the model opens as its
 /// last version; the first version stays as it was.
 /// </summary>
 public class VersionsOnDiskTests

@@ -10,7 +10,7 @@ using Teltazo.SolidsSharp.Core;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 24: union, intersection and difference of two 2 x 2 x 2 boxes that share a unit cube,
+/// Union, intersection and difference of two 2 x 2 x 2 boxes that share a unit cube,
 /// and of two coaxial cylinders that share part of their side surface.
 /// </summary>
 public class BooleanTests

@@ -8,7 +8,7 @@ using Teltazo.SolidsSharp.Polygon;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 27: in regular mode two overlapping boxes interpenetrate and share volume; two boxes apart
+/// In regular mode two overlapping boxes interpenetrate and share volume; two boxes apart
 /// do not clash (no clash, nothing in common). In binary mode the overlap is only reported as a clash.
 /// </summary>
 public class ClashTests

@@ -4,7 +4,7 @@ using OblaVio.BrepVariants;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 32: a box compares equal to its copy and unequal to a moved one.
+/// A box compares equal to its copy and unequal to a moved one.
 /// </summary>
 public class CompareTests
 {

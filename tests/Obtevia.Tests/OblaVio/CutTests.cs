@@ -7,7 +7,7 @@ using Teltazo.SolidsSharp.Core;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 24 (cut operations): a 2 x 2 x 2 box sliced by the plane x = 0.5 falls into a 2 volume part
+/// Cut operations: a 2 x 2 x 2 box sliced by the plane x = 0.5 falls into a 2 volume part
 /// behind the plane's normal and a 6 volume part in front of it, and nothing else.
 /// </summary>
 public class CutTests

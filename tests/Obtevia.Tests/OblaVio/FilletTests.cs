@@ -9,7 +9,7 @@ using Teltazo.SolidsSharp.Core;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 29: rounding one edge of a 2 x 2 x 2 box with radius 0.5 takes (r^2 - pi r^2 / 4) times
+/// Rounding one edge of a 2 x 2 x 2 box with radius 0.5 takes (r^2 - pi r^2 / 4) times
 /// the edge length off its volume.
 /// </summary>
 public class FilletTests

@@ -8,7 +8,7 @@ using Teltazo.SolidsSharp.Core;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 24 (intersection-graph booleans): union, intersection and subtraction of two 2 x 2 x 2
+/// Intersection-graph booleans: union, intersection and subtraction of two 2 x 2 x 2
 /// boxes that share a unit cube.
 /// </summary>
 public class IGBooleanTests

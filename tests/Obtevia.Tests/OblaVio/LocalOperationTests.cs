@@ -15,7 +15,7 @@ using Teltazo.SolidsSharp.Curve;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 33: offsetting every face of a 2 x 2 x 2 box outwards by 0.5 keeps its topology and gives a
+/// Offsetting every face of a 2 x 2 x 2 box outwards by 0.5 keeps its topology and gives a
 /// 3 x 3 x 3 box; offsetting one face (area 4) by 0.5 adds 4 x 0.5 to its volume. On a 4 x 3 x 2 box
 /// the direct offset of the face x = 4 (area 6) by 0.5 adds 3, and removing the three faces of a
 /// unit notch at a corner fills it back to the box.

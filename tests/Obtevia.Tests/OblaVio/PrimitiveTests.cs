@@ -8,7 +8,7 @@ using OblaVio.Creation;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 30: each primitive has its expected volume; the seamed ones (a full circle closes on
+/// Each primitive has its expected volume; the seamed ones (a full circle closes on
 /// itself) also validate, analytic and spline.
 /// </summary>
 public class PrimitiveTests

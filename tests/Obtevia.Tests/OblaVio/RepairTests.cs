@@ -5,7 +5,7 @@ using Teltazo.SolidsSharp.Brep;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 25: a box validates clean; with its solid marked void, validation reports it and repair
+/// A box validates clean; with its solid marked void, validation reports it and repair
 /// rebuilds the regions so it validates clean again; with a face deleted, the four edges
 /// around the hole are reported lamina.
 /// </summary>

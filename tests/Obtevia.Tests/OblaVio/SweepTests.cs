@@ -9,7 +9,7 @@ using Teltazo.SolidsSharp.Curve;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 28: a 2 x 1 rectangle swept 3 along a line gives a 6 volume prism; a unit square two away
+/// A 2 x 1 rectangle swept 3 along a line gives a 6 volume prism; a unit square two away
 /// from the axis (on either side) revolved by a quarter turn gives pi (2 pi times its centre's distance, over 4).
 /// Along an arc the volume is the profile area times the arc length (Pappus); along a slanted
 /// line it is the area times the height. A prism, the ring and the arc sweep validate without defects.

@@ -13,7 +13,7 @@ using Teltazo.SolidsSharp.Curve;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 26: a box, as a brep and as a polygonal brep, and a cylinder (its side closing on the
+/// A box, as a brep and as a polygonal brep, and a cylinder (its side closing on the
 /// seam), tessellate into closed triangle meshes with their areas.
 /// </summary>
 public class TessellationTests

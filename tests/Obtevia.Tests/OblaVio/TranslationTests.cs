@@ -9,7 +9,7 @@ using static OblaVio.BrepTranslation.ExternalToBrepTranslation;
 namespace Obtevia.Tests.OblaVio;
 
 /// <summary>
-/// Job 31: a tetrahedron given as planar faces bounded by shared straight edges, or as polygons,
+/// A tetrahedron given as planar faces bounded by shared straight edges, or as polygons,
 /// translates to a closed brep of volume 1/6.
 /// </summary>
 public class TranslationTests

@@ -17,8 +17,8 @@ using static OblaVio.BrepTranslation.ExternalToBrepTranslation;
 namespace Obtevia.Tests.Teltazo;
 
 /// <summary>
-/// Job 35 (breps and booleans through IwPrimitiveCreation, IwMerge and the mass properties) and
-/// job 36 (kernel objects written and read back with ReadWriteUtils).
+/// Breps and booleans through IwPrimitiveCreation, IwMerge and the mass properties, and kernel
+/// objects written and read back with ReadWriteUtils.
 /// </summary>
 public class BrepBooleanAndReadWriteTests
 {

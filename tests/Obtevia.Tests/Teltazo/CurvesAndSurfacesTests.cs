@@ -8,7 +8,7 @@ using Teltazo.SolidsSharp.Surface;
 namespace Obtevia.Tests.Teltazo;
 
 /// <summary>
-/// Job 34: NURBS and analytic curves and surfaces are created, evaluated and intersected by the
+/// NURBS and analytic curves and surfaces are created, evaluated and intersected by the
 /// kernel (Teltazo.SolidsSharp).
 /// </summary>
 public class CurvesAndSurfacesTests

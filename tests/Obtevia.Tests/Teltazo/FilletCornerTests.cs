@@ -9,7 +9,7 @@ using Teltazo.SolidsSharp.Core;
 namespace Obtevia.Tests.Teltazo;
 
 /// <summary>
-/// Job 29 on a corner: fillets of box edges meeting at a vertex.
+/// Fillets of box edges meeting at a vertex.
 /// </summary>
 public class FilletCornerTests
 {

@@ -11,7 +11,7 @@ using Teltazo.SolidsSharp.Fillet;
 namespace Obtevia.Tests.Teltazo;
 
 /// <summary>
-/// Job 29 (FilletCreator.FilletEdges) and the fillets of job 35 (IwFilletExecutive).
+/// Fillets through FilletCreator.FilletEdges and through IwFilletExecutive.
 /// </summary>
 public class FilletTests
 {

@@ -9,7 +9,7 @@ using Teltazo.SolidsSharp.Core;
 namespace Obtevia.Tests.Teltazo;
 
 /// <summary>
-/// Job 35 (tessellation, IwTriangulator through OblaVio's BrepTessellator): a brep tessellates
+/// Tessellation, IwTriangulator through OblaVio's BrepTessellator: a brep tessellates
 /// into a closed mesh; a sewn torus's seam edges give boundary points where their UV points are.
 /// </summary>
 public class TessellationTests
