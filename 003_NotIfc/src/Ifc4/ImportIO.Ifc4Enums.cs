@@ -7,7 +7,7 @@ namespace NotIfc
     /// IfcElectricGeneratorTypeEnum, written like the other enumeration parts of ImportIO: "$" (and
     /// INLINE(-1)) reads as a null entry, "*" as inherited, ".." as NOTDEFINED, any other token by its
     /// exact member name between dots; an unknown name gives an Invalid entry and false. NULL writes
-    /// as "$". (The IfcElectricGeneratorTypeEnum writer is ImportIO.25.cs's.)
+    /// as "$". (The IfcElectricGeneratorTypeEnum writer is in ImportIO.Ifc4.ElectricGeneratorTypeEnumWriter.cs.)
     /// </summary>
     public static partial class ImportIO
     {
