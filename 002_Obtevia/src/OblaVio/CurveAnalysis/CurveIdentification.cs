@@ -236,7 +236,7 @@ namespace OblaVio.CurveAnalysis
             // infinite.
             intervalTol = tol / inTan.Length();
 
-            // with data from #395893, we found that GlobalDrop with a tolerance always lets you drop off the ends of a NonPeriodic NURBS containing a circle
+            // We found that GlobalDrop with a tolerance always lets you drop off the ends of a NonPeriodic NURBS containing a circle
             outCurve.DropPoint(interval, inPt, default, tol, default, out bool isOnOut, out outPar, out _);
             if (isOnOut)
             {
