@@ -16,7 +16,7 @@ public partial class FaceClashDetector
     /// faces, in their interiors or on their edges; the solution then holds the point with its
     /// place on each face. A midpoint on a vertex does not count.
     /// </summary>
-    private static bool dmq(double param, IwPolyPointClass classOnA, IwPolyPointClass classOnB, ref IwSolution solution,
+    private static bool IsMidpointClash(double param, IwPolyPointClass classOnA, IwPolyPointClass classOnB, ref IwSolution solution,
         ref IntersectionSegment segment)
     {
         if (!IsOnFaceOrEdge(classOnA.PointClass) || !IsOnFaceOrEdge(classOnB.PointClass))
@@ -28,7 +28,7 @@ public partial class FaceClashDetector
     /// An end point of an interval of the intersection segment clashes when it lies on both
     /// faces, vertices included; the solution then holds the point with its place on each face.
     /// </summary>
-    private static bool dmr(double param, IwPolyPointClass classOnA, IwPolyPointClass classOnB, ref IwSolution solution,
+    private static bool IsEndpointClash(double param, IwPolyPointClass classOnA, IwPolyPointClass classOnB, ref IwSolution solution,
         ref IntersectionSegment segment)
     {
         if (!IsOnFace(classOnA.PointClass) || !IsOnFace(classOnB.PointClass))

@@ -628,7 +628,7 @@ public partial class FaceClashDetector
                 IwSolution newSolution = new IwSolution();
                 newSolution.m_eSolutionType = IwSolutionType.SingleValue;
 
-                if (dmq(itvlOutFaceA.m_vInterval.Mid, itvlOutFaceA.m_vMid, itvlOutFaceB.m_vMid, ref newSolution, ref a))
+                if (IsMidpointClash(itvlOutFaceA.m_vInterval.Mid, itvlOutFaceA.m_vMid, itvlOutFaceB.m_vMid, ref newSolution, ref a))
                 {
                     solution = newSolution;
                     return true;
@@ -639,8 +639,8 @@ public partial class FaceClashDetector
                 {
                     // Interval end results are kept only until a better one is found. The loop
                     // continues so a later midpoint result can still return at once.
-                    if (dmr(itvlOutFaceA.m_vInterval.Min, itvlOutFaceA.m_vStart, itvlOutFaceB.m_vStart, ref newSolution, ref a) ||
-                       dmr(itvlOutFaceA.m_vInterval.Max, itvlOutFaceA.m_vEnd, itvlOutFaceB.m_vEnd, ref newSolution, ref a))
+                    if (IsEndpointClash(itvlOutFaceA.m_vInterval.Min, itvlOutFaceA.m_vStart, itvlOutFaceB.m_vStart, ref newSolution, ref a) ||
+                       IsEndpointClash(itvlOutFaceA.m_vInterval.Max, itvlOutFaceA.m_vEnd, itvlOutFaceB.m_vEnd, ref newSolution, ref a))
                     {
                         solution = newSolution;
                         continue;
