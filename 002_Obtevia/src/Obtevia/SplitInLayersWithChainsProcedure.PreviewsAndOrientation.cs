@@ -112,7 +112,7 @@ namespace Obtevia
             /// Two states per product, one per side, with all models' groups merged so products in
             /// one group flip together.
             /// </summary>
-            private ProductState lww()
+            private ProductState GenerateProductState()
             {
                 var listOfGroups = new List<List<QGuid>>();
                 foreach ((Model model, var modelInfo) in this._modelInfos)

@@ -137,7 +137,7 @@ namespace Obtevia
             if (input.LastModifiedBy(SplitInLayersWithChainsInput.CompositionOrientationName) != ModifiedBy.User)
             {
                validatedInput = (SplitInLayersWithChainsInput)input.Clone();
-               validatedInput.Set(SplitInLayersWithChainsInput.CompositionOrientationName, lww(), modifiedBy: ModifiedBy.Procedure);
+               validatedInput.Set(SplitInLayersWithChainsInput.CompositionOrientationName, GenerateProductState(), modifiedBy: ModifiedBy.Procedure);
             }
 
             return new ProcedureValidation(validatedInput, true, parameterValidation: parameterValidations);
