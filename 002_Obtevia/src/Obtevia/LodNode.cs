@@ -396,8 +396,7 @@ namespace Obtevia
         {
             _prefetches.Add(node, () => 
             {
-                var tt = meshProvider.PreFetch(relativePath);
-                return tt; 
+                return meshProvider.PreFetch(relativePath);
             });
         }
 

@@ -62,8 +62,7 @@ namespace OblaVio.BrepCompare
         protected bool IsExactMatch()
         {
             // Only Exact qualifies; every tolerant level returns false.
-            var isTolerantOrAnaTol = MatchLevel == MatchLevelType.Exact;
-            return isTolerantOrAnaTol;
+            return MatchLevel == MatchLevelType.Exact;
         }
 
         #endregion // protected Member

@@ -516,8 +516,7 @@ namespace OblaVio.Creation
             // 0 up to z = height, matching the lids.
             msrf = CreateSurfaceOfExtrusion(genCurve!, IwVector3d.Zero, IwVector3d.UnitZ, height, geomType);
 
-            IwBrep brp = CreateRevolutionWithLids(height, radius, radius, msrf, tol, geomType);
-            return brp;
+            return CreateRevolutionWithLids(height, radius, radius, msrf, tol, geomType);
 
         }
 

@@ -83,8 +83,7 @@ namespace OblaVio.CurveAnalysis
         public Tolerance GetDefaultTolerance(double tol3d)
         {
             if (IsSimpleCurve()) {
-                var a = new Tolerance(tol3d, tol3d);
-                return a;
+                return new Tolerance(tol3d, tol3d);
             }
 
             // A copy of this is needed because a struct's this cannot be captured by the lambdas.

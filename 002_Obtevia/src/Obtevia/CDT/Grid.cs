@@ -173,8 +173,7 @@ namespace Obtevia.CDT
         {
             // Requires at least one split in each direction, otherwise the index 0 access throws.
             IwVector2d min = new IwVector2d(_x[0], _y[0]), max = new IwVector2d(_x[_x.Count - 1], _y[_y.Count - 1]);
-            IwExtent2d resT = new IwExtent2d(in min, in max);
-            return resT;
+            return new IwExtent2d(in min, in max);
         }
 
         // Get the i,j indexes of the node to which p belongs. Uses binary search, but returns the leftmost if p belongs to two nodes.
