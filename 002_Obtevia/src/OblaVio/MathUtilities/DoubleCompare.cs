@@ -13,7 +13,7 @@ namespace OblaVio.MathUtilities
         /// <summary>
         /// Returns 0 within tol, otherwise -1 or 1 as with CompareTo.
         /// </summary>
-        public static int TolerantCompareTo(this double d1, double d2, double tol = 1e-10)
+        public static int TolerantCompareTo(this double d1, double d2, double tol = EqualityDefaultThreshold)
         {
             if (d1.Equal(d2, tol))
             {
@@ -23,7 +23,7 @@ namespace OblaVio.MathUtilities
             return d1 < d2 ? -1 : 1;
         }
 
-        public static bool Equal(this double d1, double d2, double tol = 1e-10)
+        public static bool Equal(this double d1, double d2, double tol = EqualityDefaultThreshold)
         {
             return Math.Abs(d1 - d2) <= tol;
         }
@@ -32,32 +32,32 @@ namespace OblaVio.MathUtilities
         /// Strict comparisons need a margin larger than tol, so values within tol never count as
         /// less or greater.
         /// </summary>
-        public static bool Less(this double d1, double d2, double tol = 1e-10)
+        public static bool Less(this double d1, double d2, double tol = EqualityDefaultThreshold)
         {
             return d1 < d2 - tol;
         }
 
-        public static bool Greater(this double d1, double d2, double tol = 1e-10)
+        public static bool Greater(this double d1, double d2, double tol = EqualityDefaultThreshold)
         {
             return d1 > d2 + tol;
         }
 
-        public static bool LessOrEqual(this double d1, double d2, double tol = 1e-10)
+        public static bool LessOrEqual(this double d1, double d2, double tol = EqualityDefaultThreshold)
         {
             return d1 <= d2 + tol;
         }
 
-        public static bool GreaterOrEqual(this double d1, double d2, double tol = 1e-10)
+        public static bool GreaterOrEqual(this double d1, double d2, double tol = EqualityDefaultThreshold)
         {
             return d1 >= d2 - tol;
         }
 
-        public static bool Zero(this double d, double tol = 1e-10)
+        public static bool Zero(this double d, double tol = EqualityDefaultThreshold)
         {
             return Math.Abs(d) <= tol;
         }
 
-        public static bool Negative(this double d, double tol = 1e-10)
+        public static bool Negative(this double d, double tol = EqualityDefaultThreshold)
         {
             return d < -tol;
         }
@@ -66,17 +66,17 @@ namespace OblaVio.MathUtilities
         /// Unlike Negative, the bound here is strict, so exactly -tol is not counted as
         /// non-negative.
         /// </summary>
-        public static bool NonNegative(this double d, double tol = 1e-10)
+        public static bool NonNegative(this double d, double tol = EqualityDefaultThreshold)
         {
             return d > -tol;
         }
 
-        public static bool Positive(this double d, double tol = 1e-10)
+        public static bool Positive(this double d, double tol = EqualityDefaultThreshold)
         {
             return d > tol;
         }
 
-        public static bool NonPositive(this double d, double tol = 1e-10)
+        public static bool NonPositive(this double d, double tol = EqualityDefaultThreshold)
         {
             return d < tol;
         }
@@ -89,7 +89,7 @@ namespace OblaVio.MathUtilities
         /// <param name="l2"></param>
         /// <param name="tol"></param>
         /// <returns></returns>
-        public static bool ScrambledEqual(this List<double> l1, List<double> l2, double tol = 1e-10)
+        public static bool ScrambledEqual(this List<double> l1, List<double> l2, double tol = EqualityDefaultThreshold)
         {
             int nValues = l1.Count;
             if (l2.Count != nValues)
