@@ -37,12 +37,10 @@ namespace Obtevia
                     // Take the 10 % smallest geometries
                     var smallest = orderedNodes.Take(Math.Max(1, orderedNodes.Length / 10)).ToArray();
                     var averageSmallestSize = smallest.Select(n => n.MeshData.Bounds.Size.Length()).Sum() / smallest.Length;
-                    // orderedNodes is sorted ascending, so Last() is the largest node, despite the
-                    // name.
-                    var bigestSmall = orderedNodes.Last().MeshData.Bounds.Size.Length();
+                    var largestSize = orderedNodes.Last().MeshData.Bounds.Size.Length();
                     var max = averageSmallestSize * 10;
                     // If there is a jump in geometry sizes that is large enough, merge the very small outliers together in a separate Reduce call
-                    if (max < bigestSmall)
+                    if (max < largestSize)
                     {
                         var smallestNodes = new List<LodNode>();
                         int idx = 0;

@@ -63,9 +63,8 @@ namespace Obtevia
             // reported once any later version of this user is added.
             var lastConflictVersion = _versions.Values.Where(version => version.UserId == Session.UserId).OrderBy(version => version.TimeStamp).LastOrDefault();
             var currentConflictVersion = (lastConflictVersion?.State == VersionState.Conflict) ? lastConflictVersion : null;
-            // Despite the name, this list keeps dictionary order and is not sorted here.
-            var sortedVersions = _versions.Values.Where(v => v.IsPublic() || v.UserId == Session.UserId).ToList();
-            return new VersionHistorySnapshot(publicVersion, personalVersion, currentConflictVersion, sortedVersions);
+            var visibleVersions = _versions.Values.Where(v => v.IsPublic() || v.UserId == Session.UserId).ToList();
+            return new VersionHistorySnapshot(publicVersion, personalVersion, currentConflictVersion, visibleVersions);
         }
 
 

@@ -40,7 +40,7 @@ namespace OblaVio.Sweeping
             // is parameterized evenly along the sweep.
             var uIntv = new IwExtent1d(uvDomain.Min.x, uvDomain.Max.x, false);
 
-            bool DeviationOutOfTolAlongProfile(double startParam, double endParam)
+            bool DeviationWithinTolAlongProfile(double startParam, double endParam)
             {
                 // Only the middle of each interval is checked, since that is where the loft is
                 // furthest from its profile positions.
@@ -59,8 +59,6 @@ namespace OblaVio.Sweeping
                     // not fail the check.
                     if (sweepParameter == null) continue;
                     var point = calculateTransform.Invoke(sweepParameter.Value).TransformPoint(samples[i]);
-                    // Despite the name, this returns false when the deviation exceeds tolerance
-                    // and true when it is within it.
                     if (point.DistanceBetween(pointsOnSurface[i]) > tol)
                         return false;
                 }
@@ -74,7 +72,7 @@ namespace OblaVio.Sweeping
             {
                 // One interval out of tolerance triggers refinement of all intervals, so each pass
                 // about doubles the count: 51 becomes 101.
-                if (!DeviationOutOfTolAlongProfile(parameters[i], parameters[i + 1]))
+                if (!DeviationWithinTolAlongProfile(parameters[i], parameters[i + 1]))
                 {
                     needAdd = true;
                     break;

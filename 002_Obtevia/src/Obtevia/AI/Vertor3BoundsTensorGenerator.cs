@@ -79,21 +79,19 @@ namespace Obtevia.AI
         {
             var length = (float)bounds.Size.Length();
             var height = (float)bounds.Size.Z;
-            // Despite its name this is the XY diagonal, not an area; e.g. a 3 x 4 footprint gives
-            // 5.
-            var planArea = (float)Math.Sqrt(Math.Pow(bounds.Size.X, 2) + Math.Pow(bounds.Size.Y, 2));
+            var planDiagonal = (float)Math.Sqrt(Math.Pow(bounds.Size.X, 2) + Math.Pow(bounds.Size.Y, 2));
 
             writeTo[startIndex] = length;
             writeTo[startIndex + 1] = TensorTools.Compress(length);
             writeTo[startIndex + 2] = height;
             writeTo[startIndex + 3] = TensorTools.Compress(height);
-            writeTo[startIndex + 4] = planArea;
-            writeTo[startIndex + 5] = TensorTools.Compress(planArea);
+            writeTo[startIndex + 4] = planDiagonal;
+            writeTo[startIndex + 5] = TensorTools.Compress(planDiagonal);
             // A zero footprint writes 1 here instead of dividing by zero.
-            if (planArea == 0)
+            if (planDiagonal == 0)
                 writeTo[startIndex + 6] = 1;
             else
-                writeTo[startIndex + 6] = TensorTools.Compress(height / planArea);
+                writeTo[startIndex + 6] = TensorTools.Compress(height / planDiagonal);
             return startIndex + Length;
         }
     }

@@ -165,9 +165,8 @@ namespace Obtevia.Procedures
                 TransformSRT targetTransformSRT = TransformSRT.Identity();
                 Face targetFace = Face.Empty();
                 Vertex closestVertex = Vertex.Empty();
-                // Despite its name, this holds the smallest distance found so far. It starts at
-                // double.MaxValue so the first face with a vertex always wins.
-                double largestSegmentLength = double.MaxValue;
+                // It starts at double.MaxValue so the first face with a vertex always wins.
+                double smallestSegmentLength = double.MaxValue;
 
                 foreach (LabeledBrep labeledBrep in labeledBreps)
                 {
@@ -177,14 +176,14 @@ namespace Obtevia.Procedures
 
                     foreach (Face face in leadFaces)
                     {
-                        TransformSRT inverse = labeledBrep.Transformation;
+                        TransformSRT brepTransform = labeledBrep.Transformation;
                         IwSurface transformedSurf = targetSurface;
 
                         // The target surface is in model space and the face is in the brep's local
                         // space. Moving the surface into local space keeps the distance measure in
                         // one frame. The identity check skips a needless inversion.
-                        if (!inverse.IsIdentity)
-                            transformedSurf = inverse.Invert().GetTransformedSurface(targetSurface);
+                        if (!brepTransform.IsIdentity)
+                            transformedSurf = brepTransform.Invert().GetTransformedSurface(targetSurface);
 
                         Vertex closestFaceVertex = face.EnumerateVertices()
                             .OrderBy(vertex => SurfaceAnalysis.DistanceToPoint(transformedSurf, vertex.GetPoint(), true, false))
@@ -199,15 +198,14 @@ namespace Obtevia.Procedures
 
                         // Skips only strictly greater distances, so on a tie the face seen last
                         // replaces the earlier one.
-                        if (segmentLength > largestSegmentLength)
+                        if (segmentLength > smallestSegmentLength)
                             continue;
 
-                        largestSegmentLength = segmentLength;
+                        smallestSegmentLength = segmentLength;
                         targetFace = face;
                         closestVertex = closestFaceVertex;
-                        // This stores the brep's own transformation, not its inverse, despite the
-                        // variable name. The final direction is worked out in that brep's frame.
-                        targetTransformSRT = inverse;
+                        // The final direction is worked out in that brep's frame.
+                        targetTransformSRT = brepTransform;
                         artificialLeadDirection = targetFace
                             .GetFaceNormalInPoint(closestVertex.GetPoint(), closestVertex.GetTolerance());
                     }

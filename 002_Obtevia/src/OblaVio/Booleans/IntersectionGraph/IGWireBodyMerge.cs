@@ -192,19 +192,17 @@ namespace OblaVio.Booleans.IntersectionGraph
                             intersections.Add(intersection);
                         }
 
-                        // Despite its name, the flag is true when any solution is a range (an
-                        // overlap).
-                        var areSingleSolutions = false;
+                        var hasRangeSolution = false;
                         for (int i = 0; i < solutions.Count; i++)
                             if (solutions[i].m_eSolutionType == IwSolutionType.RangeOfValues) {
-                                areSingleSolutions = true;
+                                hasRangeSolution = true;
                                 break;
                             }
 
                         // End connections are searched only when the solver found nothing or found
                         // an overlap. Ends that touch within tolerance can be missed by the
                         // solver, and overlap ends need their own vertices.
-                        if (solutions.Count == 0 | areSingleSolutions) {
+                        if (solutions.Count == 0 | hasRangeSolution) {
                             foreach (var intersection in FindEndConnections(curve, otherCurve)) {
                                 AdjustIntervalsForTolerance(intersection, tolerance);
                                 intersections.Add(intersection);
