@@ -82,7 +82,7 @@ namespace Obtevia.MeshModel
         /// Number of triangles per bucket. It sets both how finely the selection culling works and
         /// how many triangles GetBucket scans for each bucket.
         /// </summary>
-        const int _numIndicesPerBucket = 1000;
+        const int _numTrianglesPerBucket = 1000;
 
 
         public IndexTriangleList IndexTriangles => _positionIndexTriangles;
@@ -90,10 +90,9 @@ namespace Obtevia.MeshModel
 
         /// <summary>
         /// Ceiling division without floating point. 0 triangles gives 0 buckets, 1000 gives 1 and
-        /// 1001 gives 2. The name mentions indices, but every bucket holds _numIndicesPerBucket
-        /// triangles.
+        /// 1001 gives 2.
         /// </summary>
-        public int NumBuckets => (IndexTriangles.Count - 1 + _numIndicesPerBucket) / _numIndicesPerBucket;
+        public int NumBuckets => (IndexTriangles.Count - 1 + _numTrianglesPerBucket) / _numTrianglesPerBucket;
 
         public static async Task<TriangleMesh> Read(BinaryReader reader, NatNumVector3Array positions)
         {
@@ -865,7 +864,7 @@ namespace Obtevia.MeshModel
 
         public Bucket GetBucket(int bucketIndex, NatNumVector3Array positions)
         {
-            int startIdx = bucketIndex * _numIndicesPerBucket;
+            int startIdx = bucketIndex * _numTrianglesPerBucket;
             // startIdx must fall inside the triangle list. The last bucket may be partial, but
             // never empty.
             if (startIdx >= IndexTriangles.Count)
@@ -888,7 +887,7 @@ namespace Obtevia.MeshModel
             }
 
             // The final bucket ends at Count. With 2500 triangles, bucket 2 covers 2000 to 2500.
-            int triangleEndIndex = Math.Min(startIdx + _numIndicesPerBucket, IndexTriangles.Count);
+            int triangleEndIndex = Math.Min(startIdx + _numTrianglesPerBucket, IndexTriangles.Count);
             var bounds = _bucketBounds[bucketIndex];
             minValue = bounds.Min;
             maxValue = bounds.Max;
