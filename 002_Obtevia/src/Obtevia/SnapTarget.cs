@@ -128,11 +128,11 @@ public class PlanarFaceSnapTarget : ISnapTarget
         var modelToGlobal = _instancePath.GeometryTable.GetModelToGlobalTransform();
         // Leaf-to-world and model-to-global are combined once here, while the edge and point
         // targets apply the two steps one at a time.
-        var foo = t.ConcatenateBefore(modelToGlobal);
-        points[0] = foo.TransformPoint(_data.A.GetVector3d());
-        points[1] = foo.TransformPoint(_data.B.GetVector3d());
-        points[2] = foo.TransformPoint(_data.C.GetVector3d());
-        points[3] = foo.TransformPoint(_data.D.GetVector3d());
+        var leafToGlobal = t.ConcatenateBefore(modelToGlobal);
+        points[0] = leafToGlobal.TransformPoint(_data.A.GetVector3d());
+        points[1] = leafToGlobal.TransformPoint(_data.B.GetVector3d());
+        points[2] = leafToGlobal.TransformPoint(_data.C.GetVector3d());
+        points[3] = leafToGlobal.TransformPoint(_data.D.GetVector3d());
         return points[0..4];
     }
 
