@@ -22,7 +22,7 @@ namespace Obtevia
             try
             {
                 // tolerance
-                 player!.Tolerance = (double)(double)root[ReplayUtils.SweepAttr]![ReplayUtils.ToleranceAttr]!;
+                 player!.Tolerance = (double)root[ReplayUtils.SweepAttr]![ReplayUtils.ToleranceAttr]!;
 
                 // The result depends on the scenario data parse. A missing tolerance throws and
                 // ends up as false.

@@ -22,7 +22,7 @@ namespace Obtevia
             try
             {
                 // tolerance
-                player!.Tolerance = (double)(double)root[ReplayUtils.OperationData]![ReplayUtils.ToleranceAttr]!;
+                player!.Tolerance = (double)root[ReplayUtils.OperationData]![ReplayUtils.ToleranceAttr]!;
 
                 // io format
                 root[ReplayUtils.OperationData]![ReplayUtils.DataFormat]!.ToString()
