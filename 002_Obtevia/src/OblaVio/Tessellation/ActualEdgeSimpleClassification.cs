@@ -172,9 +172,9 @@ namespace OblaVio.Tessellation
                 {
                     if (edgeVertListEntry.Item1 != edge.Item1 || edgeVertListEntry.Item2 != edge.Item2)
                     {
-                        double yawyaw;
-                        if (visibleTriMeshEdges.TryGetValue(edgeVertListEntry, out yawyaw))
-                            edgeVal = Math.Max(yawyaw, edgeVal);
+                        double neighbourVal;
+                        if (visibleTriMeshEdges.TryGetValue(edgeVertListEntry, out neighbourVal))
+                            edgeVal = Math.Max(neighbourVal, edgeVal);
                     }
                 }
 

@@ -838,11 +838,11 @@ namespace Obtevia.GeometryOperations
                 if (!DoubleCompare.Equal(point.Length(),
                     position.Move(new IwVector3d(xRadius * Math.Cos(param), yRadius * Math.Sin(param), 0)).Length()))
                 {
-                    double petta = 1e-8;
+                    double epsilon = 1e-8;
                     if (param < newInterval.Min)
-                        param += 2 * Math.PI + petta;
+                        param += 2 * Math.PI + epsilon;
                     if (param > newInterval.Max)
-                        param -= 2 * Math.PI - petta;
+                        param -= 2 * Math.PI - epsilon;
                 }
 
                 newInterval = new IwExtent1d(Math.Min(param, newInterval.Min), Math.Max(param, newInterval.Max));

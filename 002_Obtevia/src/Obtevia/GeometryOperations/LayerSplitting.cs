@@ -33,8 +33,8 @@ namespace Obtevia.GeometryOperations
 
             var result = brep.Get() switch
             {
-                IwBrep ib => SplitInLayers(ib, booleanBase.Surface, booleanBase.NormalIsOutward, lThicknesses).Select(bi => (new Brep(bi.Item1), owd(bi.Item2))).ToList(),
-                IwPolyBrep ibp => SplitInLayers(ibp, (booleanBase.Surface as IwPlane).Position.Origin, (booleanBase.Surface as IwPlane).Position.ZAxis, booleanBase.NormalIsOutward, lThicknesses).Select(bi => (new Brep(bi.Item1), owd(bi.Item2))).ToList(),
+                IwBrep ib => SplitInLayers(ib, booleanBase.Surface, booleanBase.NormalIsOutward, lThicknesses).Select(bi => (new Brep(bi.Item1), ToCallerLayerIndex(bi.Item2))).ToList(),
+                IwPolyBrep ibp => SplitInLayers(ibp, (booleanBase.Surface as IwPlane).Position.Origin, (booleanBase.Surface as IwPlane).Position.ZAxis, booleanBase.NormalIsOutward, lThicknesses).Select(bi => (new Brep(bi.Item1), ToCallerLayerIndex(bi.Item2))).ToList(),
                 _ => new List<(Brep, int)>()
             };
 
@@ -43,7 +43,7 @@ namespace Obtevia.GeometryOperations
 
             return result;
 
-            int owd(int index)
+            int ToCallerLayerIndex(int index)
             {
                 if (!booleanBase.OpposingChosen)
                     return index;

@@ -1271,16 +1271,16 @@ namespace Obtevia.MeshModel
                             {
                                 // Overlap cutting gets its own copy of the hole, so the shared
                                 // hole loop is unchanged for later pieces and materials.
-                                ObjectPooling.Get(out List<Vector2<uint>> holesao);
-                                if (holesao.Capacity < hole.Count) holesao.Capacity = hole.Count;
+                                ObjectPooling.Get(out List<Vector2<uint>> holeCopy);
+                                if (holeCopy.Capacity < hole.Count) holeCopy.Capacity = hole.Count;
 
                                 for (int o = 0; o < hole.Count; o++)
                                 {
-                                    holesao.Add(hole[o]);
+                                    holeCopy.Add(hole[o]);
                                 }
 
-                                Result innerResult = CutHoleOverlap(loop, holesao, target);
-                                ObjectPooling.Return(holesao);
+                                Result innerResult = CutHoleOverlap(loop, holeCopy, target);
+                                ObjectPooling.Return(holeCopy);
                                 ObjectPooling.Return(loop);
                                 if (innerResult == Result.Fail) result = Result.Fail;
                             }

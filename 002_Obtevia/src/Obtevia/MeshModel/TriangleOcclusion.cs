@@ -351,8 +351,8 @@ namespace Obtevia.MeshModel
                                 // Vertices common to all three occluders are excluded from the
                                 // inside test below, so a shared corner inside the occludee does
                                 // not reject the set.
-                                var puittt = o1p.Intersect(o2p).Intersect(o3p);
-                                if (new[] { occleeOccluder0.P1, occleeOccluder0.P2, occleeOccluder0.P3, occleeOccluder1.P1, occleeOccluder1.P2, occleeOccluder1.P3, occleeOccluder2.P1, occleeOccluder2.P2, occleeOccluder2.P3 }.Distinct().Except(puittt).Any(p => occludee.Contains(p, -1f)))
+                                var sharedCorners = o1p.Intersect(o2p).Intersect(o3p);
+                                if (new[] { occleeOccluder0.P1, occleeOccluder0.P2, occleeOccluder0.P3, occleeOccluder1.P1, occleeOccluder1.P2, occleeOccluder1.P3, occleeOccluder2.P1, occleeOccluder2.P2, occleeOccluder2.P3 }.Distinct().Except(sharedCorners).Any(p => occludee.Contains(p, -1f)))
                                     continue;
 
                                 if (!distinctOccludingTriangles.Any(t => t.Contains(occludee.Mid, 1)))

@@ -405,11 +405,11 @@ namespace Obtevia.Quantities
                 if (!orientationLive.HasValue && referenceFaces.Any())
                 {
                     var normal = referenceFaces.First().GetFaceNormal();
-                    var upDirWONQuatsch = UpDirection;
+                    var upDirection = UpDirection;
                     var transfNormal = localToGlobal.TransformVector(normal);
                     // Reference faces pointing up are the top of the slab; otherwise the opposing
                     // faces are taken as the top.
-                    if (upDirWONQuatsch.Dot(transfNormal) > 0)
+                    if (upDirection.Dot(transfNormal) > 0)
                     {
                         orientationLive = true;
                     }

@@ -240,7 +240,7 @@ namespace OblaVio.Booleans.IntersectionGraph
                 return;
             }
 
-            using var shellsScopeeee = ObjectPool.CheckoutHashSet<IwVertex>(16, out var vertices, region.EnumerateFaces().SelectMany(f => f.EnumerateVertices()));
+            using var verticesScope = ObjectPool.CheckoutHashSet<IwVertex>(16, out var vertices, region.EnumerateFaces().SelectMany(f => f.EnumerateVertices()));
             foreach (IwVertex vertex in vertices)
             {
                 using var shellsScope2 =  ObjectPool.CheckoutHashSet<IwShell>(16, out var shells, 
