@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -26,10 +27,10 @@ namespace Obtevia
 
         public override void AddLocalOperationReplayDataImpl(JObject result)
         {
-            // Distances must be set. Each value uses current-culture ToString, so the decimal mark
-            // follows the thread culture.
+            // Distances must be set. Each value is written with the invariant culture, so the
+            // decimal mark is always a point and the reader parses it the same way.
             string distances = string.Join(ReplayUtils.DefSeparator.ToString(),
-                Distances.Select(dist => dist.ToString()));
+                Distances.Select(dist => dist.ToString(CultureInfo.InvariantCulture)));
 
             JProperty distanceJson = new JProperty(ReplayUtils.DistanceAttr, distances);
             // Flags are stored as the strings "True" or "False", not as JSON booleans.

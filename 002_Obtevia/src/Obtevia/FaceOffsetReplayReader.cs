@@ -1,6 +1,7 @@
 namespace Obtevia
 {
   using System;
+  using System.Globalization;
   using System.Linq;
 
   public class FaceOffsetReplayReader : LocalOperationReplayReader
@@ -20,7 +21,7 @@ namespace Obtevia
       try
       {
         var distancesList = replay[ReplayUtils.OperationData].Value<string>(ReplayUtils.DistanceAttr);
-        player.Distances = distancesList.Split(ReplayUtils.DefSeparator).ToList().Select((s) => Convert.ToDouble(s)).ToList();
+        player.Distances = distancesList.Split(ReplayUtils.DefSeparator).ToList().Select((s) => Convert.ToDouble(s, CultureInfo.InvariantCulture)).ToList();
         // Value<bool> on a missing key yields false rather than throwing.
         player.AllowOpenEdges = replay[ReplayUtils.OperationData].Value<bool>(ReplayUtils.AllowOpenEdgesAttr);
         player.LocalOpAttrsWereExternallyAttached = replay[ReplayUtils.OperationData].Value<bool>(ReplayUtils.LocalOpAttrsWereExternallyAttachedAttr);

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using OblaVio.Booleans;
@@ -9,6 +11,7 @@ using OblaVio.Transformations;
 using Teltazo.SolidsSharp.BrepOperations;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
+using Newtonsoft.Json.Linq;
 
 namespace Obtevia.Tests.Cycle;
 
@@ -95,5 +98,29 @@ public class ReplayTests
         var player = reader.GetReplayPlayer(false);
         Assert.True(await player.RunReplay());
         Assert.True(player.ValidateResult());
+    }
+
+    /// <summary>
+    /// A face offset distance recorded under a comma-decimal culture reads back the same under a
+    /// point-decimal one.
+    /// </summary>
+    [Fact]
+    public void FaceOffsetDistancesReadBackUnderAnotherCulture()
+    {
+        var json = new JObject();
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            new FaceOffsetReplay(QLogLevel.Debug, QLogArea.SolidsKernel) { Distances = new List<double> { 0.5 } }.AddLocalOperationReplayDataImpl(json);
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            var reader = new FaceOffsetReplayReader(json);
+            Assert.True(reader.ParseImpl());
+            Assert.Equal(new[] { 0.5 }, ((FaceOffsetScenarioReplay)reader.GetReplayPlayer(false)).Distances);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
