@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Obtevia.CalculationBasis;
+using Obtevia.GeometryOperations;
 using Obtevia.MicroIfc;
 using Obtevia.Quantities;
 using Teltazo.SolidsSharp.Core;
@@ -89,5 +90,21 @@ public class QuantityTests
         var result = await new FloorAreaCalculator().Calculate(builder.Build(), new ScopeFilter(), new[] { slab }, walls, errors, () => Task.FromResult(false));
 
         Assert.Equal(24, result.TotalQuantity.Value.ToDouble(), 3);
+    }
+
+    /// <summary>
+    /// A candidate host measured from an empty list of opening edge samples ranks last, as with no
+    /// list at all.
+    /// </summary>
+    [Fact]
+    public async Task HostDistanceWithoutEdgeSamplesIsTheLargest()
+    {
+        var builder = new BoxModelBuilder();
+        var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+        var (leadSurfaces, hostBreps, error) = await LeadSurfaceCalc.GetLeadSurfacesWithBreps(wall, builder.Build(), new ScopeFilter());
+        Assert.Null(error);
+
+        var data = new OpeningAreaGeometryCalculation.CalculationData(leadSurfaces, hostBreps, hostBreps, false, new());
+        Assert.Equal(double.MaxValue, OpeningAreaGeometryCalculation.WeightedDistanceFromCandidateHost(in data, new IwExtent3d(new IwVector3d(2, 0.1, 1.5))));
     }
 }

@@ -18,7 +18,7 @@ namespace Obtevia.GeometryOperations
         /// </summary>
         public static double WeightedDistanceFromCandidateHost(in CalculationData calculationData, in IwExtent3d bbox)
         {
-            if (calculationData.OptOpeningEdgeSamples == null)
+            if (calculationData.OptOpeningEdgeSamples == null || calculationData.OptOpeningEdgeSamples.Count == 0)
             {
                 return double.MaxValue;
             }
@@ -47,8 +47,7 @@ namespace Obtevia.GeometryOperations
                 }
             }
 
-            // Each sample's distance is scaled by its weight; an empty sample list yields 0, not
-            // double.MaxValue.
+            // Each sample's distance is scaled by its weight.
             return calculationData.OptOpeningEdgeSamples.Aggregate(0d,
                 (tot, sample) => tot + sample.Item2 * OblaVio.SurfaceAnalysis.SurfaceAnalysis.DistanceToPoint(midSurface, sample.Item1, true));
         }
