@@ -454,7 +454,7 @@ public abstract class Graph<V, E>
 					// Priority is the known cost plus the estimate. With no estimation the order
 					// is by cost alone, as in Dijkstra. Example: cost 4, estimate 3 gives priority
 					// 7.
-					var priority = cost + (estimation != null ? estimation(vertex, neighbor) : 0d);
+					var priority = cost + (estimation != null ? estimation(neighbor, endVertex) : 0d);
 					queue.Enqueue(neighbor, priority);
 					cameFrom[neighbor] = (vertex, edge);
 				}
