@@ -14,7 +14,7 @@ namespace Obtevia.Library
             // deleted in one batch ends up removed.
             foreach (var task in libraryModifications.Data.Tasks)
             {
-                task.AddCopyTo(this);
+                CreateTask(task.Id, task.Name, task.StartTime, task.FinishTime, task.IsMilestone, task.IsCritical, task.ParentId, task.PredecessorTaskIds);
             }
             
             foreach (var deletedId in libraryModifications.DeletedItems)
