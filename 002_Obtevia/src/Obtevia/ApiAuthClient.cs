@@ -17,6 +17,11 @@ public abstract class ApiAuthClient : IAuthClient
     public abstract void OpenUrl(string url);
     
     public abstract string GetSecureStoragePath();
+
+    /// <summary>
+    /// How long the browser sign-in waits for the redirect before it gives up without a token.
+    /// </summary>
+    protected virtual TimeSpan SignInTimeout => TimeSpan.FromMinutes(10);
     
     public async Task SignIn(SignInOptions options)
     {
@@ -73,9 +78,13 @@ public abstract class ApiAuthClient : IAuthClient
             if (options.SignUp)
                 url += "&screen_hint=signup";
             OpenUrl(url);
-            // This waits for the first request on the listener without any timeout or
-            // cancellation.
-            var context = await http.GetContextAsync();
+            // This waits for the first request on the listener until SignInTimeout passes or the
+            // token is cancelled (the user closed the browser or never finished); then no token
+            // results and the finally stops the listener.
+            var contextTask = http.GetContextAsync();
+            if (await Task.WhenAny(contextTask, Task.Delay(SignInTimeout, cancellationToken)) != contextTask)
+                return null;
+            var context = await contextTask;
 
             // If the redirect carries an error instead of a code, code is null and the token
             // request is still sent.

@@ -89,6 +89,22 @@ namespace Obtevia.Tests.Client
         }
 
         /// <summary>
+        /// A user who closes the browser never comes back to the listener: the sign-in ends after its
+        /// timeout without a token instead of awaiting forever.
+        /// </summary>
+        [Fact]
+        public async Task SignInEndsWhenTheBrowserIsClosed()
+        {
+            var before = ApiClient.Token;
+            var client = new ClosedBrowserAuthClient();
+            var signIn = client.SignIn(new SignInOptions());
+            Assert.Same(signIn, await Task.WhenAny(signIn, Task.Delay(TimeSpan.FromSeconds(30))));
+            await signIn;
+            Assert.NotNull(client.OpenedUrl);
+            Assert.Same(before, ApiClient.Token);
+        }
+
+        /// <summary>
         /// A cancelled upload ends AwaitAllStagedWrites quietly (the add-in's cancel) and stores nothing.
         /// </summary>
         [Fact]
@@ -102,6 +118,18 @@ namespace Obtevia.Tests.Client
             storage.Cancel();
             await storage.AwaitAllStagedWrites();
             await Assert.ThrowsAsync<ArgumentException>(() => new HttpClientDataProvider(model.StorageUrl).GetDataByteArray("Versions/v1/a.bin"));
+        }
+
+        /// <summary>
+        /// The browser is opened but closed by the user without signing in.
+        /// </summary>
+        private class ClosedBrowserAuthClient : TestBrowserAuthClient
+        {
+            public string OpenedUrl;
+
+            public override void OpenUrl(string url) => OpenedUrl = url;
+
+            protected override TimeSpan SignInTimeout => TimeSpan.FromSeconds(1);
         }
     }
 }
