@@ -461,4 +461,22 @@ public class CurvesAndSurfacesTests
                     Assert.Equal(u == 0.0 ? 30.0 : 120.0, Math.Atan2(p.y, p.x) * 180.0 / Math.PI, 6);
             }
     }
+
+    [Theory]
+    [InlineData(0.1, 0.0, 0.0)]   // the gap lies between the same-point and averaging tolerances
+    [InlineData(0.0, 0.02, 0.1)]  // the gap lies between the line and blend tolerances
+    public void CurvesJoinedAcrossAGapInAnyToleranceBandMakeOneComposite(double dAverage, double dLine, double dBlend)
+    {
+        var curves = new List<IwCurve>
+        {
+            IwCurve.CreateLineSegment(3, true, new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0)),
+            IwCurve.CreateLineSegment(3, true, new IwVector3d(1.05, 0, 0), new IwVector3d(2, 0, 0)),
+        };
+        var composites = new List<IwCompositeCurve>();
+
+        IwCompositeCurve.BuildCompositesFromCurves(curves, false, 0.0, 0.01, dAverage, 0.0, dLine, dBlend, composites);
+
+        Assert.Equal(2, Assert.Single(composites).GetNumSegments());
+    }
+
 }

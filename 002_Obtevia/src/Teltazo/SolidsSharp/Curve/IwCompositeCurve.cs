@@ -94,9 +94,9 @@ namespace Teltazo.SolidsSharp.Curve
                     pNextItem = pItem.m_pNext;
                 };
 
-                // The gap thresholds are tested in order: near-zero gaps are recorded as is, and
-                // only gaps at or above both dDistanceToAverage and dDistanceToExtendTrim are
-                // bridged or recorded. Gaps between those bands add no entry.
+                // The gap thresholds are tested in order: gaps at or above dSamePointTolerance,
+                // dDistanceToAverage and dDistanceToExtendTrim but below dDistanceToCreateLine are
+                // bridged by a line; every other gap is recorded as is, one entry per curve.
                 if (pItem.m_DistToNext < dSamePointTolerance)
                 {
                     paGaps.Add(pItem.m_DistToNext);
@@ -115,10 +115,14 @@ namespace Teltazo.SolidsSharp.Curve
                         paSenses.Add(true);
                         paGaps.Add(0);
                     }
-                    else if (pItem.m_DistToNext >= dDistanceToCreateBlend)
+                    else
                     {
                         paGaps.Add(pItem.m_DistToNext);
                     };
+                }
+                else
+                {
+                    paGaps.Add(pItem.m_DistToNext);
                 };
 
                 if (bFlush)
