@@ -479,4 +479,11 @@ public class CurvesAndSurfacesTests
         Assert.Equal(2, Assert.Single(composites).GetNumSegments());
     }
 
+    [Fact]
+    public void QuaternionWithWRoundedAboveOneHasAFiniteAxis()
+    {
+        var q = new Quaternion(1e-9, 0.0, 0.0, 1.0 + 4e-16);
+
+        Assert.Equal(1e-9, q.Axis.x, 15);
+    }
 }

@@ -76,7 +76,6 @@ namespace Teltazo.SolidsSharp.Core {
 
 		public IwVector3d Axis {
 			get {
-				double num = Math.Sqrt(1.0 - W * W);
 				IwVector3d result = IwVector3d.Zero;
 				if (W > 1.0) {
 					X /= W;
@@ -84,6 +83,7 @@ namespace Teltazo.SolidsSharp.Core {
 					Z /= W;
 					W = 1.0;
 				}
+				double num = Math.Sqrt(1.0 - W * W);
 				Math.Acos(W);
 				// Near zero rotation the axis is ill-defined, so the raw vector part is returned
 				// undivided.
