@@ -537,4 +537,17 @@ public class BrepBooleanAndReadWriteTests
         Assert.True(ReadWriteUtils.ReadFromString<IwBrep>(text, out _));
         Assert.False(ReadWriteUtils.ReadFromString<IwCurve>(text, out _));
     }
+
+    [Fact]
+    public void SweepSewKeepsTheElementThatOnlyTheSweptOneLinksToTheSameImage()
+    {
+        List<IwVertex> vertices = MakeBox(new IwVector3d(0, 0, 0), 1, 1, 1).GetVertices();
+        var sweep = new IwTopologySweep(null);
+        sweep.SetSame(vertices[1], vertices[2]);
+        IwSewCallBack callBack = new IwSweepSewCallBack(sweep);
+
+        callBack.SelectTopologyToKeep(vertices[0], vertices[1], 0.0, out _, out bool bKeepFirst);
+
+        Assert.False(bKeepFirst);
+    }
 }

@@ -37,8 +37,10 @@ namespace Teltazo.SolidsSharp.Construction
             /// This method chooses which topology to keep when one end has a "To
             /// same" object and the other end doesn't.
             /// </summary>
-            public void SelectTopologyToKeep(IwTopology pTopologyElement1, IwTopology pTopologyElement2, bool rbKeepElement1)
+            public override void SelectTopologyToKeep(IwTopology pTopologyElement1, IwTopology pTopologyElement2,
+                  double dDistBetween, out double rdMaxDistance, out bool rbKeepElement1)
             {
+                  rdMaxDistance = dDistBetween;
                   rbKeepElement1 = true;
                   IwTopology pOriginalTopElem = pTopologyElement1;
                   IwTopology pSweepTopElem = pTopologyElement2;
