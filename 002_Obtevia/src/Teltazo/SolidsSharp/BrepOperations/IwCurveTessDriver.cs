@@ -192,10 +192,9 @@ namespace Teltazo.SolidsSharp.BrepOperations
 		catch
 		{ // ignore any exception thrown.
 			// On an exception the outputs keep whatever bisection wrote before it failed.
+			IwAssert.Message("Possible Problem"); IwAssert.Fails();
 			return;
 		}
-		// A successful bisection on this path still raises the assertion.
-		IwAssert.Message("Possible Problem"); IwAssert.Fails();
 	}
 	#endregion
 	
