@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Teltazo.SolidsSharp.Construction;
 using Teltazo.SolidsSharp.Core;
 using Teltazo.SolidsSharp.Curve;
+using Teltazo.SolidsSharp.Performance;
 using Teltazo.SolidsSharp.Surface;
 
 namespace Obtevia.Tests.Teltazo;
@@ -485,5 +486,23 @@ public class CurvesAndSurfacesTests
         var q = new Quaternion(1e-9, 0.0, 0.0, 1.0 + 4e-16);
 
         Assert.Equal(1e-9, q.Axis.x, 15);
+    }
+
+    [Fact]
+    public void QuarticSurfaceHierarchyExpandsIntoTheGridOnce()
+    {
+        // A leaf of degree above three never advanced the loop: it was added to the grid forever.
+        var points = new IwVector3d[5, 4];
+        for (int i = 0; i < 5; i++)
+            for (int j = 0; j < 4; j++)
+                points[i, j] = new IwVector3d(i, j, (i - 2) * (i - 2) * 0.1);
+        IwBSplineSurface.CreateCanonical(4, 3, points, new List<int> { 5, 5 }, new List<int> { 4, 4 }, new List<double> { 0, 1 }, new List<double> { 0, 1 },
+            IwKnotType.NurbsKnots, null, null, out IwBSplineSurface surface, true);
+        var cache = new IwSurfaceCacheRef(surface, surface.NaturalUVDomain, 0.01, 15.0, 0.0, 0.0, 0.0, 0.001);
+        var grid = new IwGrid(new IwExtent3d(new IwVector3d(-1, -1, -1), new IwVector3d(5, 4, 2)), new[] { 2, 2, 2 });
+
+        var expand = System.Threading.Tasks.Task.Run(() => new IwSurfaceHierarchyElement(surface, cache, 0.0).ExpandHierarchy(grid));
+
+        Assert.True(expand.Wait(TimeSpan.FromSeconds(10)), "the expansion did not end");
     }
 }

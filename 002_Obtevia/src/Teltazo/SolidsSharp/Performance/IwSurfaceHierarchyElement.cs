@@ -53,10 +53,9 @@ namespace Teltazo.SolidsSharp.Performance {
 					IwPolarBox polarBound = m_pSurfaceCache.GetNodePolarBox(nodeIndex);
 
 					IwSurface leafSurface = rPatch.GetSurface(m_pSurfaceCache);
-					// The loop only advances when both degrees are at most 3. For a higher-degree
-					// patch the same node is visited again and added again.
-					if (leafSurface.GetDegree(IwSrfParamType.UDirection) <= 3 && leafSurface.GetDegree(IwSrfParamType.VDirection) <= 3)
-						nodeIndex = pTree.GetNextLeafNode(nodeIndex);
+					// The patch is added once, whatever its degrees, and the loop moves on to the
+					// next leaf.
+					nodeIndex = pTree.GetNextLeafNode(nodeIndex);
 				}
 			}
 		}
