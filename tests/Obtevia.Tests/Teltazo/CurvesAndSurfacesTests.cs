@@ -489,6 +489,25 @@ public class CurvesAndSurfacesTests
     }
 
     [Fact]
+    public void PooledIsoCurveOffTheSurfaceLiesOnItsEdgeLikeANewOne()
+    {
+        // A reused pooled iso curve kept the iso value 5 on the U range [0, 1] and left the surface.
+        var points = new IwVector3d[4, 4];
+        for (int i = 0; i < 4; i++)
+            for (int j = 0; j < 4; j++)
+                points[i, j] = new IwVector3d(i, j, i * j);
+        IwBSplineSurface.CreateControlPointSurface(4, 4, points, out IwBSplineSurface surface);
+
+        for (int k = 0; k < 2; k++)
+            using (IwIsoCurve.PooledCreate(surface, IwSrfParamType.UDirection, 5.0, true, out IwIsoCurve iso))
+            {
+                double v = iso.NaturalInterval.Evaluate(0.5);
+                iso.EvaluatePoint(v, out IwVector3d p);
+                Assert.True(p.DistanceBetween(surface.EvaluatePoint(new IwVector2d(1.0, v))) < 1e-9, $"pass {k}");
+            }
+    }
+
+    [Fact]
     public void QuarticSurfaceHierarchyExpandsIntoTheGridOnce()
     {
         // A leaf of degree above three never advanced the loop: it was added to the grid forever.

@@ -204,13 +204,14 @@ namespace Teltazo.SolidsSharp.Curve
         }
 
         /// <summary>
-        /// Unlike the constructor, this does not clamp the iso value to the surface domain.
+        /// Like the constructor, this clamps the iso value to the surface domain.
         /// </summary>
         protected void PooledInit(IwSurface crSurface, IwSrfParamType eSurfParam, double dIsoParameter, bool bFromLeft)
         {
             m_crSurface = crSurface;
             m_eSurfParam = eSurfParam;
-            m_dIsoParameter = dIsoParameter;
+            IwExtent2d surfaceExtent = crSurface.NaturalUVDomain;
+            m_dIsoParameter = (eSurfParam == IwSrfParamType.UDirection ? surfaceExtent.GetXInterval() : surfaceExtent.GetYInterval()).ClampValue(dIsoParameter);
             m_bFromLeft = bFromLeft;
             m_paramMap = default;
             base.PooledInit((byte)3);
