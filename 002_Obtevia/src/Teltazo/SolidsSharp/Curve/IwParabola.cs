@@ -58,10 +58,8 @@ namespace Teltazo.SolidsSharp.Curve
 		/// </summary>
 		/// <param name="rOrigin">The r origin.</param>
 		/// <param name="rdFocalDist">The RD focal dist.</param>
-		public void GetCanonical(IwAxis2Placement rOrigin, double rdFocalDist)
+		public void GetCanonical(out IwAxis2Placement rOrigin, out double rdFocalDist)
 		{
-			// Both parameters are passed by value, so these assignments are not seen by the
-			// caller.
 			rOrigin = m_vPosition;
 			rdFocalDist = m_dFocalDist;
 		}
