@@ -19,10 +19,10 @@ namespace Teltazo.SolidsSharp.Fillet
         public override IwFilletSolverType SolverType => IwFilletSolverType.ConstRadiusAssisted;
 
         /// <summary>
-        /// rbFoundSolution and rTsectPnt are passed by value. The success flag never reaches the
-        /// caller, and only rTsectPnt's contents are written.
+        /// rbFoundSolution tells the caller whether a solution was found; only then are
+        /// rTsectPnt's contents written.
         /// </summary>
-        public void GuessPointOnPlaneSolve(IwVector3d crPlaneOrig, IwVector3d crPlaneNormal, IwExtent2d crUVDomain1, IwExtent2d crUVDomain2, IwVector2d rUV1, IwVector2d rUV2, bool rbFoundSolution, IwTsectPnt rTsectPnt)
+        public void GuessPointOnPlaneSolve(IwVector3d crPlaneOrig, IwVector3d crPlaneNormal, IwExtent2d crUVDomain1, IwExtent2d crUVDomain2, IwVector2d rUV1, IwVector2d rUV2, out bool rbFoundSolution, IwTsectPnt rTsectPnt)
         {
             using (var __checkout = ObjectPool.CheckoutList(GetJacobianSize(), out List<IwExtent1d> result))
             {
