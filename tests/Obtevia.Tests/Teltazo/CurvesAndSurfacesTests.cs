@@ -524,4 +524,17 @@ public class CurvesAndSurfacesTests
 
         Assert.True(expand.Wait(TimeSpan.FromSeconds(10)), "the expansion did not end");
     }
+
+    [Fact]
+    public void PlaneMaximizeOverASmallerDomainGivesThatDomainsFarthestCorner()
+    {
+        var plane = new IwPlane(IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), new IwVector2d(1, 1),
+            new IwExtent2d(new IwVector2d(-10, -10), new IwVector2d(10, 10)));
+        var solutions = new List<IwSolution>();
+        plane.GlobalPointSolve(new IwExtent2d(new IwVector2d(0, 0), new IwVector2d(2, 1)), IwSolverOperationType.Maximize,
+            new IwVector3d(0, 0, 5), 1e-6, null, IwSolutionRequestedType.All, solutions);
+        IwSolution farthest = Assert.Single(solutions);
+        Assert.Equal(2.0, farthest.m_vStart[0], 9);
+        Assert.Equal(1.0, farthest.m_vStart[1], 9);
+    }
 }

@@ -399,8 +399,8 @@ namespace Teltazo.SolidsSharp.Surface
             IwVector3d temp = testPoint;
             // On a plane the farthest point of a rectangular domain is always one of its corners,
             // so the maximum distance over the corners is the answer.
-            double num2 = NaturalUVDomain.EnumerateCorners().Max(uv => temp.DistanceBetween(EvaluatePoint(uv)));
-            foreach (IwVector2d corner in NaturalUVDomain.EnumerateCorners())
+            double num2 = uvDomain.EnumerateCorners().Max(uv => temp.DistanceBetween(EvaluatePoint(uv)));
+            foreach (IwVector2d corner in uvDomain.EnumerateCorners())
             {
                 double dist = testPoint.DistanceBetween(EvaluatePoint(corner));
                 // Every corner that ties with the maximum within the UV tolerance is kept. With
