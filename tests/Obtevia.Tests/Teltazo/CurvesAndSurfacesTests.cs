@@ -537,4 +537,21 @@ public class CurvesAndSurfacesTests
         Assert.Equal(2.0, farthest.m_vStart[0], 9);
         Assert.Equal(1.0, farthest.m_vStart[1], 9);
     }
+
+    [Fact]
+    public void SwappedSurfaceOfRevolutionTakesItsSTEPDomainGeneratorFirst()
+    {
+        var line = new IwLine(new IwVector3d(2, 0, 0), new IwVector3d(0, 0, 1), new IwExtent1d(0, 5), 1.0, 3);
+        var surface = new IwSurfOfRevolution(line, IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0),
+            new IwPeriodicUVDomain(new IwVector2d(0, 0), new IwVector2d(360, 5)), true);
+
+        // Swapped, u runs along the generator and v around the axis.
+        surface.AdjustSTEPUVDomain(new IwExtent2d(new IwVector2d(1, 0), new IwVector2d(4, 90)));
+
+        Assert.Equal(1.0, surface.GetGenCurve().NaturalInterval.Min, 9);
+        Assert.Equal(4.0, surface.GetGenCurve().NaturalInterval.Max, 9);
+        Assert.Equal(90.0, surface.EndAngleInDegrees, 9);
+        Assert.Equal(360.0, surface.PeriodicUVDomain.VInterval.Period);
+        Assert.Null(surface.PeriodicUVDomain.UInterval.Period);
+    }
 }

@@ -156,10 +156,14 @@ namespace Teltazo.SolidsSharp.Surface
 
             using var _ = new EditScoper(this);
             // Always corrected from the incoming domain and not from the curve's current interval,
-            // as the note above CorrectDomain explains.
-            m_vAnalUVDomain = CorrectDomain(crNewSTEPUVDomain);
-            // The generator interval is taken from the y side of the corrected domain.
-            IwExtent1d crNewInterval = new IwExtent1d(m_vAnalUVDomain.Min.y, m_vAnalUVDomain.Max.y);
+            // as the note above CorrectDomain explains. CorrectDomain takes the angle first, so a
+            // swapped domain is unswapped for it and swapped back afterwards.
+            m_vAnalUVDomain = CorrectDomain(SwapUVFlag ? crNewSTEPUVDomain.GetWithSwappedUV() : crNewSTEPUVDomain);
+            if (SwapUVFlag) {
+                m_vAnalUVDomain = m_vAnalUVDomain.GetWithSwappedUV();
+            }
+            // The generator interval is taken from the generator side of the corrected domain.
+            IwExtent1d crNewInterval = new IwExtent1d(GetGeneratorStartParam(), GetGeneratorEndParam());
             m_pGenCurve.AdjustSTEPInterval(crNewInterval);
         }
 
