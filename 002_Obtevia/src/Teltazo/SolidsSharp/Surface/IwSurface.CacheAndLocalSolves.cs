@@ -589,7 +589,7 @@ public abstract partial class IwSurface : IwAObject
         int lVIndex, 
         int[] lUIndices, 
         int[] lVIndices, 
-        int rlNumNeighbors)
+        out int rlNumNeighbors)
     {
         // Collects the up to four grid neighbours in the order -u, +u, -v, +v. The index arrays
         // need room for 4 entries.
