@@ -554,4 +554,22 @@ public class CurvesAndSurfacesTests
         Assert.Equal(360.0, surface.PeriodicUVDomain.VInterval.Period);
         Assert.Null(surface.PeriodicUVDomain.UInterval.Period);
     }
+
+    [Fact]
+    public void BoundaryEvaluationAndGridNeighboursReachTheCaller()
+    {
+        var plane = new IwPlane(IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), new IwVector2d(1, 1),
+            new IwExtent2d(new IwVector2d(-10, -5), new IwVector2d(10, 5)));
+        new IwSurfaceIsoBoundary(plane, 1e-6, 1).NormalizedEvaluate(0.25, out IwVector3d point, out IwVector3d inward, out IwVector2d uv);
+        Assert.True(point.DistanceBetween(new IwVector3d(10, -2.5, 0)) < 1e-9);
+        Assert.True(inward.Unit().DistanceBetween(new IwVector3d(-1, 0, 0)) < 1e-9);
+        Assert.True(uv.DistanceBetween(new IwVector2d(10, -2.5)) < 1e-9);
+
+        // An inner control point of a 5 x 4 net has all four neighbours.
+        IwBSplineSurface.CreateControlPointSurface(5, 4, new IwVector3d[5, 4], out IwBSplineSurface surface);
+        object[] args = { surface.NurbPointer, 2, 1, new int[4], new int[4], 0 };
+        typeof(IwSurface).GetMethod("my_find_my_neighbors", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+            .Invoke(plane, args);
+        Assert.Equal(4, args[5]);
+    }
 }

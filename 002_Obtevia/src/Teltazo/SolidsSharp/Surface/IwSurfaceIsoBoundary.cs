@@ -489,10 +489,10 @@ public class IwSurfaceIsoBoundary
     }
 
     /// <summary>
-    /// Out-of-place parameters are ordinary by-value arguments here, so the computed point,
-    /// derivative and UV do not reach the caller.
+    /// Returns the boundary point at the normalized parameter, the derivative across the boundary
+    /// pointing into the surface, and the UV of the point.
     /// </summary>
-    public void NormalizedEvaluate(double dNormalizedParameter, IwVector3d rPointOnBoundary, IwVector3d rInteriorBinormalDerivative, IwVector2d rUVPointOnBoundary)
+    public void NormalizedEvaluate(double dNormalizedParameter, out IwVector3d rPointOnBoundary, out IwVector3d rInteriorBinormalDerivative, out IwVector2d rUVPointOnBoundary)
     {
         IwVector3d rDerivVector = default;
         IwVector3d rDerivVector2 = default;
