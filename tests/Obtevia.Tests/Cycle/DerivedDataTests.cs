@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Numerics;
 using System.Threading.Tasks;
 using OblaVio.QColor;
 using Obtevia.MeshModel;
 using Obtevia.MicroIfc;
+using Obtevia.SystemNumericsExtensions;
 using Teltazo.SolidsSharp.Core;
 
 namespace Obtevia.Tests.Cycle;
@@ -86,5 +89,28 @@ public class DerivedDataTests
         Assert.Same(save, await Task.WhenAny(save, Task.Delay(60000)));
         await storage.AwaitAllStagedWrites();
         Assert.True(new FileInfo(storage.GetFullPath(StoragePaths.LodTree("v"))).Length > 0);
+    }
+
+    /// <summary>
+    /// A 4 x 3 rectangle cut at x = 2 halves like its source mesh: the halved mesh keeps the cut
+    /// bounds at twice the scale (halving a sectioned mesh once threw).
+    /// </summary>
+    [Fact]
+    public void HalvingASectionedMeshHalvesItsSourceMesh()
+    {
+        Vector3 a = new(0, 0, 0), b = new(4, 0, 0), c = new(4, 3, 0), d = new(0, 3, 0);
+        var triangles = new Dictionary<Material, List<RealNumVertexMaterialTriangle>>
+        {
+            [Material.White] = new() { RealNumVertexMaterialTriangle.Create(Material.White, a, b, c), RealNumVertexMaterialTriangle.Create(Material.White, a, c, d) },
+        };
+        var sectioned = MaterialMesh.Section(MaterialMesh.Create(triangles, Vector3Bounds.For(a, b, c, d), 0.001f),
+            new SectionPlanes(new[] { new SectionPlane(new Vector3Double(1, 0, 0), 2) }));
+
+        var halved = MaterialMesh.HalveAccuracy(sectioned);
+
+        Assert.Equal(2 * sectioned.Scale, halved.Scale, 6);
+        Assert.Equal(sectioned.Bounds.MinX, halved.Bounds.MinX, 0.01);
+        Assert.Equal(sectioned.Bounds.MaxX, halved.Bounds.MaxX, 0.01);
+        Assert.Equal(sectioned.Bounds.MaxY, halved.Bounds.MaxY, 0.01);
     }
 }

@@ -367,8 +367,8 @@ namespace Obtevia.MeshModel
         }
 
         /// <summary>
-        /// Only a MaterialMeshValue, either bare or directly under a transformation, is handled.
-        /// For any other mesh, v stays null.
+        /// A MaterialMeshValue, either bare or directly under a transformation, is halved here. A
+        /// sectioned mesh is halved through its source mesh, which the same planes then cut again.
         /// </summary>
         public static MaterialMesh HalveAccuracy(MaterialMesh mesh)
         {
@@ -382,6 +382,10 @@ namespace Obtevia.MeshModel
             }
             else if ((mesh as MaterialMeshValue) is MaterialMeshValue mv)
                 v = mv;
+
+            // The planes are in the source mesh's coordinates, which halving keeps.
+            if (v == null && (mesh is MaterialMeshTransformation tr ? tr.Mesh : mesh) is MaterialMeshSectioning s)
+                return HalveAccuracy(s.Mesh) is MaterialMesh halved ? Transform(Section(halved, s.Planes), transformation) : null;
 
             // also restore "center pivot'ed" transformation because of scaling
             var restoration = new Transformation(in Rotation.Identity, in Vector3Double.Zero, 2d);
