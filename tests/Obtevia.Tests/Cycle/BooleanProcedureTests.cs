@@ -335,6 +335,46 @@ public class BooleanProcedureTests
     }
 
     /// <summary>
+    /// Giving a 0.2 wall a 0.3 material with a per-product map whose entry is true (use the
+    /// reference side) moves the wall's faces as the reference side itself does.
+    /// </summary>
+    [Fact]
+    public async Task MaterialAssignedWithAMapOfTrueAdjustsTheReferenceSide()
+    {
+        async Task<IwExtent3d> Extents(bool byMap)
+        {
+            var builder = new BoxModelBuilder();
+            var wall = await builder.AddBox(IfcObjectDefinitionEnum.IfcWall, "Wall", 4, 0.2, 3, new IwVector3d(2, 0.1, 1.5));
+            var brick = builder.Materials.GetOrCreateMaterial(new LibraryDataId(Source.User, Guid.NewGuid(), default), "Brick", null, null, Color.White, null);
+            using var folder = new TempFolder();
+            var model = await OpenLocal(builder, folder, ModelAccess.Full);
+            var helper = new Procedures.MaterialAssignmentHelper(model);
+            var errors = new CalculationBasis.ErrorCollection("");
+            if (byMap)
+                await helper.AssignMaterial(new[] { wall }, brick, 0.3, new ScopeFilter(), errors, () => Task.FromResult(false), new Dictionary<QGuid, bool> { [wall] = true });
+            else
+                await helper.AssignMaterial(new[] { wall }, brick, 0.3, GeometryOperations.LeadSurfaceUse.Reference, new ScopeFilter(), errors, () => Task.FromResult(false));
+            Assert.True(errors.IsEmpty(), string.Join("; ", errors.Errors));
+            return (await (await model.GetGeometry()).GetExtents(wall)).Value;
+        }
+
+        Session.SetLocalTestUser();
+        try
+        {
+            var byReference = await Extents(false);
+            var byMap = await Extents(true);
+
+            Assert.Equal(0.3, byReference.Max.y - byReference.Min.y, 4);
+            Assert.Equal(byReference.Min.y, byMap.Min.y, 4);
+            Assert.Equal(byReference.Max.y, byMap.Max.y, 4);
+        }
+        finally
+        {
+            Session.Clear();
+        }
+    }
+
+    /// <summary>
     /// Stores the model as a local database with one public version and opens its last version,
     /// as the client opens a model.
     /// </summary>

@@ -678,7 +678,7 @@ namespace Obtevia.Procedures
 
       
       /// <summary>
-      /// A fixed side wins over the map. In the map, false means Reference and true means Opposing.
+      /// A fixed side wins over the map. In the map, true means Reference and false means Opposing.
       /// A product missing from the map throws.
       /// </summary>
       public LeadSurfaceUse GetSideToAdjust(QGuid product)
@@ -686,7 +686,7 @@ namespace Obtevia.Procedures
         if (_leadSurfaceUse.HasValue)
           return _leadSurfaceUse.Value;
 
-        if (_prodToRefSideUse![product] == false)
+        if (_prodToRefSideUse![product] == true)
           return LeadSurfaceUse.Reference;
 
         return LeadSurfaceUse.Opposing;
