@@ -55,4 +55,15 @@ public class TablesOnDiskTests
                 Directory.Delete(folder, true);
         }
     }
+
+    /// <summary>
+    /// The fitting types' declarations name the schema versions each type exists in: the cable
+    /// fitting type from Ifc4 on, the duct fitting type in all three.
+    /// </summary>
+    [Fact]
+    public void FittingTypeDeclarationsNameTheVersionsTheTypeExistsIn()
+    {
+        Assert.Equal(new IfcVersionTag(IfcVersion.Ifc4, IfcVersion.Ifc4x3), ObjectInfo.GetObjectDefInfo(IfcObjectDefinitionEnum.IfcCableFittingType).Presence);
+        Assert.Equal(IfcVersionTag.All, ObjectInfo.GetObjectDefInfo(IfcObjectDefinitionEnum.IfcDuctFittingType).Presence);
+    }
 }

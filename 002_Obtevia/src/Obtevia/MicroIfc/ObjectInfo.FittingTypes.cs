@@ -32,10 +32,10 @@ namespace Obtevia.MicroIfc {
 
       /// <summary>
       /// The descendant set holds only IfcCableFittingType, so these groups apply to no subtype.
-      /// The version tag lists Ifc2x3Final and Ifc4 but not Ifc2x3Tc1, unlike the other fitting
-      /// types in this file. The second tag is left at its default value.
+      /// The version tag lists Ifc4 and Ifc4x3 but not Ifc2x3, which has no cable fitting type,
+      /// unlike the other fitting types in this file. The second tag is left at its default value.
       /// </summary>
-      public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(_descendants, new IfcVersionTag(IfcVersion.Ifc2x3Final, IfcVersion.Ifc4), default(IfcVersionTag), _groups);
+      public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(_descendants, new IfcVersionTag(IfcVersion.Ifc4, IfcVersion.Ifc4x3), default(IfcVersionTag), _groups);
     }
     /// <summary>
     /// Holds the declaration data for IfcDuctFittingType. As in the class above, field order
@@ -55,10 +55,10 @@ namespace Obtevia.MicroIfc {
       };
 
       /// <summary>
-      /// The version tag covers Ifc2x3Tc1, Ifc2x3Final and Ifc4. The second tag is left at its
-      /// default value.
+      /// The version tag covers Ifc2x3, Ifc4 and Ifc4x3. The second tag is left at its default
+      /// value.
       /// </summary>
-      public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(_descendants, new IfcVersionTag(IfcVersion.Ifc2x3Tc1, IfcVersion.Ifc2x3Final, IfcVersion.Ifc4), default(IfcVersionTag), _groups);
+      public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(_descendants, new IfcVersionTag(IfcVersion.Ifc2x3, IfcVersion.Ifc4, IfcVersion.Ifc4x3), default(IfcVersionTag), _groups);
     }
     /// <summary>
     /// Holds the declaration data for IfcJunctionBoxType. Its descendant set contains only that
@@ -78,7 +78,7 @@ namespace Obtevia.MicroIfc {
         new ObjectId(IfcObjectDefinitionEnum.IfcJunctionBoxType)
       };
 
-      public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(_descendants, new IfcVersionTag(IfcVersion.Ifc2x3Tc1, IfcVersion.Ifc2x3Final, IfcVersion.Ifc4), default(IfcVersionTag), _groups);
+      public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(_descendants, new IfcVersionTag(IfcVersion.Ifc2x3, IfcVersion.Ifc4, IfcVersion.Ifc4x3), default(IfcVersionTag), _groups);
     }
     /// <summary>
     /// Holds the declaration data for IfcPipeFittingType. The shared groups carry the same
@@ -98,7 +98,7 @@ namespace Obtevia.MicroIfc {
         new ObjectId(IfcObjectDefinitionEnum.IfcPipeFittingType)
       };
 
-      public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(_descendants, new IfcVersionTag(IfcVersion.Ifc2x3Tc1, IfcVersion.Ifc2x3Final, IfcVersion.Ifc4), default(IfcVersionTag), _groups);
+      public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(_descendants, new IfcVersionTag(IfcVersion.Ifc2x3, IfcVersion.Ifc4, IfcVersion.Ifc4x3), default(IfcVersionTag), _groups);
     }
     /// <summary>
     /// Unlike the fitting types, this class has no entity paths and no group list.
@@ -117,11 +117,11 @@ namespace Obtevia.MicroIfc {
       };
 
       /// <summary>
-      /// The group list is null here, not empty, and both version tags name Ifc2x3Tc1, Ifc2x3Final
-      /// and Ifc4. A reader of this Info must handle a null group list alongside the non-null lists
+      /// The group list is null here, not empty, and both version tags name Ifc2x3, Ifc4 and
+      /// Ifc4x3. A reader of this Info must handle a null group list alongside the non-null lists
       /// built for the fitting types.
       /// </summary>
-      public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(_descendants, new IfcVersionTag(IfcVersion.Ifc2x3Tc1, IfcVersion.Ifc2x3Final, IfcVersion.Ifc4), new IfcVersionTag(IfcVersion.Ifc2x3Tc1, IfcVersion.Ifc2x3Final, IfcVersion.Ifc4), null);
+      public static readonly DeclarationTable.ObjectDefInfo Info = new DeclarationTable.ObjectDefInfo(_descendants, new IfcVersionTag(IfcVersion.Ifc2x3, IfcVersion.Ifc4, IfcVersion.Ifc4x3), new IfcVersionTag(IfcVersion.Ifc2x3, IfcVersion.Ifc4, IfcVersion.Ifc4x3), null);
     }
   }
 }
