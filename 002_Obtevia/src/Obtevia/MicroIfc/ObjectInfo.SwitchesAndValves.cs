@@ -395,8 +395,8 @@ namespace Obtevia.MicroIfc
         }
 
         /// <summary>
-        /// Lookup data for IfcFlowFitting and five fitting kinds listed in its descendant set; all
-        /// six share one identity list and one group list.
+        /// Lookup data for IfcFlowFitting; its descendant set also lists its five fitting
+        /// subtypes, whose own lookup data lies elsewhere.
         /// </summary>
         private static class IfcFlowFittingInfo
         {
@@ -529,8 +529,9 @@ namespace Obtevia.MicroIfc
                     ObjectDefConstraints.X4eebe940)]);
 
             /// <summary>
-            /// Every kind listed here gets the groups above; a kind added to this set also inherits
-            /// the version range below, so it must exist in each version named there.
+            /// The kind itself and its subtypes, which IsOfType matches as flow fittings. Each
+            /// subtype has its own entry with its own groups and version range, so subtypes that
+            /// Ifc2x3 lacks (the five here) are listed too, as in the other supertypes' sets.
             /// </summary>
             private static readonly HashSet<ObjectId> _descendants =
             [
