@@ -211,8 +211,8 @@ namespace Teltazo.SolidsSharp.BrepOperations
           m_pTargetBrep = rpResult;
         }
       }
-      // This overwrites the last TrimWithSurface output with m_pTargetBrep, which was not updated
-      // after the last trim.
+      // TrimWithSurface makes each trim result the target, so this is the last trim's result
+      // (the untouched target when no surface is given).
       rpResult = m_pTargetBrep;
     }
 
