@@ -77,6 +77,14 @@ namespace NotIfc.Tests
         }
 
         [Fact]
+        public void ADurationIsImportedAsADurationString()
+        {
+            var duration = ImportWith("#31=IFCPROPERTYSINGLEVALUE('Duration',$,IFCDURATION('P1D'),$);\n#32=IFCPROPERTYSET('2TT1_NXa0IrleG6woopoDz',#5,'Custom',$,(#31));\n" +
+                "#33=IFCRELDEFINESBYPROPERTIES('3TT1_NXa0IrleG6woopoDz',#5,$,$,(#26),#32);").StringProperties.GetAllProperties(Wall).Single(p => p.fppId.Name() == "Custom.Duration").data;
+            Assert.Equal((DefinedTypeEnum.IfcDuration, "P1D"), (duration.DefinedType, duration.Value));
+        }
+
+        [Fact]
         public void AnSIPrefixOfAnAreaOrVolumeUnitScalesTheMetre()
         {
             var path = Path.GetTempFileName();

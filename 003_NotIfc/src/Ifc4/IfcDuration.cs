@@ -7,8 +7,7 @@ using Obtevia.MicroIfc;
 namespace NotIfc.Ifc4
 {
   /// <summary>
-  /// Holds a duration as a referenced text entry; its DefinedType reports time measure, not a
-  /// duration-specific value.
+  /// Holds a duration as a referenced text entry; its DefinedType reports duration.
   /// </summary>
   public sealed class IfcDuration : IfcBase, IIfcInline, IIfcSimpleValue, IIfcValue, IIfcAppliedValueSelect,
     IIfcMetricValueSelect, IValue, IIfcTimeOrRatioSelect, IString
@@ -16,7 +15,7 @@ namespace NotIfc.Ifc4
     public readonly IfcId Value;
     public string String => Database.GetString(Value);
     public override IfcClassId ClassId() => IfcClassId.IfcDuration;
-    public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcTimeMeasure;
+    public DefinedTypeEnum DefinedType => DefinedTypeEnum.IfcDuration;
     public string GetData => String;
 
     /// <summary>
