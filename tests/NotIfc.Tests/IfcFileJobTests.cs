@@ -251,6 +251,28 @@ namespace NotIfc.Tests
             }
         }
 
+        // A material relationship copied through one of its materials (#41): the copy relates all
+        // the materials the source relates, not only the one copied first.
+        [Theory]
+        [InlineData(41)]
+        public void DeepCopiedMaterialRelationshipKeepsAllItsMaterials(int copied)
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(DataFile("wall-ifc4.ifc")).Replace("ENDSEC;\nEND", "#40=IFCMATERIAL('Mix',$,$);\n#41=IFCMATERIAL('Sand',$,$);\n#42=IFCMATERIAL('Lime',$,$);\n#43=IFCMATERIALRELATIONSHIP($,$,#40,(#41,#42),$);\nENDSEC;\nEND"));
+                var db = (Ifc4.IfcDatabase)Read(path).DataStorage;
+                var target = new Ifc4.IfcDatabase(BucketVersion.ServerCompressable);
+                db.GetObject(new IfcId(copied)).SpawnDeepCopyTo(new(), db.GetAddOns(), target, new());
+                var copy = Assert.Single(target.GetAllEntitiesOfType(Ifc4.IfcClassId.IfcMaterialRelationship).OfType<Ifc4.IfcMaterialRelationship>());
+                Assert.Equal(2, copy.RelatedMaterials.Value.Count);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Fact]
         public void MalformedLineIsReportedAndTheRestIsRead()
         {

@@ -217,13 +217,14 @@ namespace NotIfc.Ifc4
 				var helper_Name = Name.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
 				var helper_Description = Description.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
 				var helper_RelatingMaterial = RelatingMaterial.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
-				// Only the hook entity is recorded as a related material, so the copy hangs off
-				// the converted object in the target rather than off whatever it was related to in
-				// the source.
-				var helper_RelatedMaterials = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Value, new ReadOnlyCollection<IfcId>(new[] { hookId }));
+				// All related materials are copied, the hook among them (already mapped to
+				// hookId), since the map check above keeps the other hooks from adding theirs
+				// later. Copying another related material may copy this relationship already; Spawn
+				// then returns that copy, so the map entry is set rather than added.
+				var helper_RelatedMaterials = RelatedMaterials.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
 				var helper_Expression = Expression.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
 				IfcMaterialRelationship converted = IfcMaterialRelationship.Spawn(target, helper_Name, helper_Description, helper_RelatingMaterial, helper_RelatedMaterials, helper_Expression);
-				map.Add(IfcId, converted.IfcId);
+				map[IfcId] = converted.IfcId;
 				// Records the new object as an add-on of the hook in the target, creating the list
 				// on first use, so later deep comparisons in the target see it.
 				if (targetAddOns.TryGetValue(hookId, out List<IfcId> ids))
