@@ -251,10 +251,11 @@ namespace NotIfc.Tests
             }
         }
 
-        // A material relationship copied through one of its materials (#41): the copy relates all
-        // the materials the source relates, not only the one copied first.
+        // A material relationship copied through one of its materials (#41) or on its own (#43):
+        // the copy relates all the materials the source relates, not only the one copied first.
         [Theory]
         [InlineData(41)]
+        [InlineData(43)]
         public void DeepCopiedMaterialRelationshipKeepsAllItsMaterials(int copied)
         {
             var path = Path.GetTempFileName();

@@ -173,6 +173,11 @@ namespace NotIfc.Ifc4
 				var helper_RelatingMaterial = RelatingMaterial.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
 				var helper_RelatedMaterials = RelatedMaterials.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
 				var helper_Expression = Expression.IfcIdSpawn(Database, thisAddOns, target, targetAddOns, map);
+				// Copying a related material copies this relationship as its add-on and maps it.
+				if (map.ContainsKey(IfcId))
+				{
+					return;
+				}
 				var contentHash = ComputeContentHash(helper_Name, helper_Description, helper_RelatingMaterial, helper_RelatedMaterials, helper_Expression);
 
 				IEnumerable<IfcId> suspectedExisted = target.ExistingIfcId(new IfcMaterialRelationship(null, IfcId.Null, helper_Name, helper_Description, helper_RelatingMaterial, helper_RelatedMaterials, helper_Expression, contentHash));
