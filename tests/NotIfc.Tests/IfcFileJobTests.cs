@@ -274,6 +274,28 @@ namespace NotIfc.Tests
             }
         }
 
+        // Two second level space boundaries that correspond to each other are copied once each,
+        // each pointing at the other's copy.
+        [Fact]
+        public void DeepCopiesSpaceBoundariesThatCorrespond()
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(DataFile("wall-ifc4.ifc")).Replace("ENDSEC;\nEND", "#40=IFCRELSPACEBOUNDARY2NDLEVEL('0UT1_NXa0IrleG6woopoDz',#5,$,$,$,#26,$,.PHYSICAL.,.INTERNAL.,$,#41);\n#41=IFCRELSPACEBOUNDARY2NDLEVEL('0VT1_NXa0IrleG6woopoDz',#5,$,$,$,#26,$,.PHYSICAL.,.INTERNAL.,$,#40);\nENDSEC;\nEND"));
+                var db = (Ifc4.IfcDatabase)Read(path).DataStorage;
+                var target = new Ifc4.IfcDatabase(BucketVersion.ServerCompressable);
+                var map = new System.Collections.Generic.Dictionary<IfcId, IfcId>();
+                db.GetObject(new IfcId(40)).SpawnDeepCopyTo(map, db.GetAddOns(), target, new());
+                Assert.Equal(map[new IfcId(41)], ((Ifc4.IfcRelSpaceBoundary2ndLevel)target.GetObject(map[new IfcId(40)])).CorrespondingBoundary.Value);
+                Assert.Equal(map[new IfcId(40)], ((Ifc4.IfcRelSpaceBoundary2ndLevel)target.GetObject(map[new IfcId(41)])).CorrespondingBoundary.Value);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Fact]
         public void MalformedLineIsReportedAndTheRestIsRead()
         {

@@ -258,7 +258,9 @@ public override void SpawnDeepCopyTo(System.Collections.Generic.Dictionary<IfcId
     // Referenced objects are spawned first, so the new entry already holds target ids and its hash
     // and probe compare target content.
     Entry<IfcId> parentBoundary_8 = this.ParentBoundary.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
-    Entry<IfcId> correspondingBoundary_9 = this.CorrespondingBoundary.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
+    // A corresponding boundary not copied yet usually points back at this one, so it is copied
+    // only once this one is mapped (below); until then the entry stays Null.
+    Entry<IfcId> correspondingBoundary_9 = (this.CorrespondingBoundary.Data == DataEntry.Value && !map.ContainsKey(this.CorrespondingBoundary.Value)) ? new Entry<IfcId>(DataEntry.Null, IfcId.Null) : this.CorrespondingBoundary.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
     // A globally unique id that is already used in the target is replaced by a freshly spawned
     // one, so the copy never collides with it. Otherwise the source guid is kept.
     Obtevia.QGuid guid = (target.GetIfcIdForGuid(this.GlobalId) != null) ? target.SpawnGuid() : this.GlobalId;
@@ -290,6 +292,14 @@ public override void SpawnDeepCopyTo(System.Collections.Generic.Dictionary<IfcId
 	// The mapping is added before the add-ons are spawned, so an add-on that points back at this
 	// object finds its target id in the map instead of spawning it again.
 	map.Add(this.IfcId, spawned.IfcId);
+	// The deferred corresponding boundary is copied now and the copy remade under the same id
+	// to point at it.
+	Entry<IfcId> corresponding = this.CorrespondingBoundary.IfcIdSpawn(this.Database, thisAddOns, target, targetAddOns, map);
+	if (corresponding != correspondingBoundary_9)
+	{
+		target.RemoveObject(spawned.IfcId);
+		spawned = new IfcRelSpaceBoundary2ndLevel(target, spawned.IfcId, guid, ownerHistory_1, name_2, description_3, relatingSpace_4, relatedBuildingElement_5, connectionGeometry_6, PhysicalOrVirtualBoundary, InternalOrExternalBoundary, parentBoundary_8, corresponding);
+	}
 	List<IfcId> addOn;
 	if (thisAddOns.TryGetValue(this.IfcId, out addOn) && addOn != null)
   	{ 
