@@ -100,8 +100,8 @@ if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> attribute3)) { good = false; 
 s = 4 < data.Count ? data[4] : "$";
 if (!ImportIO.TrySelectFromIfcString(s, database, out Entry<ReadOnlyCollection<IfcId>> attribute4)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesConstraint " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<SELECT (IfcId)> from " + s); attribute4 = new Entry<ReadOnlyCollection<IfcId>>(DataEntry.Null, ImportIO.EmptyIfcIdCollection); }
 s = 5 < data.Count ? data[5] : "$";
-// Intent and relating constraint are parsed as plain ids, unlike the select-parsed name,
-// description and related objects.
+// Intent and relating constraint are parsed as plain ids, like the inline text of name and
+// description; only related objects are select-parsed.
 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> attribute5)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesConstraint " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); attribute5 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
 s = 6 < data.Count ? data[6] : "$";
 if (!ImportIO.TryFromIfcString(s, out Entry<IfcId> attribute6)) { good = false; Obtevia.Messages.Handle(Obtevia.Messages.Type.Error, "IfcRelAssociatesConstraint " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + s); attribute6 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
