@@ -71,7 +71,7 @@ namespace NotIfc.Ifc4x3Add2
         public static ValueTuple<bool, IfcBase> TryRelSpaceBoundary1stLevelFromIfcString(IfcDatabase database, IfcId id, QGuid globalId_1, List<string> data)
         {
             // A missing trailing position is read as "$". A field that fails to parse sets b to
-            // false, logs a Fatal message and becomes a Null entry. The entity is still built and
+            // false, logs an error message and becomes a Null entry. The entity is still built and
             // registered, so the caller must check the bool.
             var b = true; var t = data.Count > 1 ? data[1] : "$"; Entry<IfcId> ownerHistory_2; if (!ImportIO.TryFromIfcString(t, out ownerHistory_2)) { b = false; Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); ownerHistory_2 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
             t = data.Count > 2 ? data[2] : "$"; Entry<IfcId> name_3; if (!ImportIO.TryFromIfcString(t, out name_3)) { b = false; Messages.Handle(Messages.Type.Error, "IfcRelSpaceBoundary1stLevel " + ImportIO.ToIfcString(id) + " : Cannot parse Entry<IfcId> from " + t); name_3 = new Entry<IfcId>(DataEntry.Null, NotIfc.IfcId.Null); }
