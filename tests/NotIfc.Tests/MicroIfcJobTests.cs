@@ -122,6 +122,15 @@ namespace NotIfc.Tests
         }
 
         [Fact]
+        public void Ifc2x3PermeableCoveringFrameDepthIsALength()
+        {
+            var covering = ImportWith("#31=IFCPERMEABLECOVERINGPROPERTIES('2TT1_NXa0IrleG6woopoDz',#5,'Covering',$,.GRILL.,.MIDDLE.,80.,$,$);\n" +
+                "#32=IFCRELDEFINESBYPROPERTIES('3TT1_NXa0IrleG6woopoDz',#5,$,$,(#26),#31);", "wall-ifc2x3.ifc");
+            Assert.True(covering.DoubleProperties.TryGetValue(Wall, new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameDepth), out var depth));
+            Assert.Equal((DefinedTypeEnum.IfcPositiveLengthMeasure, 80.0, UnitName.Millimeter), (depth.DefinedType, depth.Value, depth.Unit.AsUnitName));
+        }
+
+        [Fact]
         public void AConversionBasedUnitIsNotTakenForASmallerUnit()
         {
             // A rod (5.0292 m) is no table unit; the fathom (1.8288 m) is the nearest smaller one.

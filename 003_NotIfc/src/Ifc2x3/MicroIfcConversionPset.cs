@@ -32,12 +32,12 @@ namespace NotIfc.Ifc2x3
 			diff.StringDiffs.Import(guids, panelPositionPath, panelPositionCode == 0 ? StringProperty.NoValue : StringProperty.Create(DefinedTypeEnum.IfcLabel, panelPositionStr));
 
 			FullPropertyPathId frameDepthPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameDepth);
-			// Both frame values are stored as normalised ratios in the default unit for that
+			// Both frame values are stored as positive lengths in the default unit for that
 			// measure. An unset value is written as NoValue.
-			diff.DoubleDiffs.Import(guids, frameDepthPath, source.FrameDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FrameDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, frameDepthPath, source.FrameDepth.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.FrameDepth.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
 
 			FullPropertyPathId frameThicknessPath = new FullPropertyPathId(PsetPropertyPathEnum.Pset_PermeableCoveringProperties_FrameThickness);
-			diff.DoubleDiffs.Import(guids, frameThicknessPath, source.FrameThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcNormalisedRatioMeasure, source.FrameThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcNormalisedRatioMeasure)) : DoubleProperty.NoValue);
+			diff.DoubleDiffs.Import(guids, frameThicknessPath, source.FrameThickness.HasValue ? new DoubleProperty(DefinedTypeEnum.IfcPositiveLengthMeasure, source.FrameThickness.Value, unitTable.DefaultUnit(DefinedTypeEnum.IfcPositiveLengthMeasure)) : DoubleProperty.NoValue);
 		}
 
 

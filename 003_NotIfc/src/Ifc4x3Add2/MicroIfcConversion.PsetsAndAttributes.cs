@@ -26,7 +26,7 @@ namespace NotIfc.Ifc4x3Add2
             // so an existing value on these guids is overwritten with an empty one.
             diff.StringDiffs.Import(guids, new FullPropertyPathId(fieldEnum_operationType), source.OperationType.HasValue && source.OperationType.Value != IfcPermeableCoveringOperationEnum.NULL ? StringProperty.Create(t_operationType, source.OperationType.Value.ToString()) : StringProperty.NoValue);
             diff.StringDiffs.Import(guids, new FullPropertyPathId(fieldEnum_panelPosition), source.PanelPosition.HasValue && source.PanelPosition.Value != IfcWindowPanelPositionEnum.NULL ? StringProperty.Create(t_panelPosition, source.PanelPosition.Value.ToString()) : StringProperty.NoValue);
-            // Depth and thickness share the DistanceMeasure type and the table's default unit for
+            // Depth and thickness share the PositiveLengthMeasure type and the table's default unit for
             // it. The raw number is passed on without conversion.
             diff.DoubleDiffs.Import(guids, new FullPropertyPathId(fieldEnum_frameDepth), source.FrameDepth.HasValue ? new DoubleProperty(t_frame, source.FrameDepth.Value, unitTable.DefaultUnit(t_frame)) : DoubleProperty.NoValue);
             diff.DoubleDiffs.Import(guids, new FullPropertyPathId(fieldEnum_frameThickness), source.FrameThickness.HasValue ? new DoubleProperty(t_frame, source.FrameThickness.Value, unitTable.DefaultUnit(t_frame)) : DoubleProperty.NoValue);
