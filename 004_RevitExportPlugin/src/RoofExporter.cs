@@ -30,8 +30,8 @@ namespace RevitExportPlugin
             exporter.SetName(roofId, name); 
             
             FullPropertyPathId predefinedTypePropertyPath = new FullPropertyPathId(EntityPropertyPathEnum.IfcRoof_PredefinedType);
-            // The predefined type is set to ROOF as a string value.
-            StringProperty typeAttrProp = StringProperty.Create(DefinedTypeEnum.IfcLabel, IfcSlabTypeEnum.ROOF.ToString());
+            // The roof's shape is not known here, so the predefined type is set to NOTDEFINED as a string value.
+            StringProperty typeAttrProp = StringProperty.Create(DefinedTypeEnum.IfcLabel, IfcRoofTypeEnum.NOTDEFINED.ToString());
             exporter.Properties.StringDiffs.Import(roofId, predefinedTypePropertyPath, typeAttrProp);
 
             exporter.ProductMapper.Add(roofId, data.GeometryId);

@@ -60,6 +60,18 @@ public class ExportRevitDBTests
     }
 
     [Fact]
+    public void RoofPredefinedTypeIsARoofType()
+    {
+        var exporter = new IxnoMex(TestDocuments.Building());
+
+        Assert.True(exporter.ExportRevitDB(percent => true));
+
+        QGuid roof = ByClass(exporter)[IfcObjectDefinitionEnum.IfcRoof].Single();
+        Assert.True(exporter.Properties.StringDiffs.TryGetValue(roof, new FullPropertyPathId(EntityPropertyPathEnum.IfcRoof_PredefinedType), out _, out var type));
+        Assert.Equal("NOTDEFINED", type.Value);
+    }
+
+    [Fact]
     public void NumberParametersAreStoredInTheirDisplayUnit()
     {
         var doc = new Document();
