@@ -54,10 +54,11 @@ namespace OblaVio.BrepValidation.PolyBody
                                     foreach (var edge in loop.EnumerateEdges())
                                     {
                                         // Radials include the other faces sharing this edge, which
-                                        // is how the walk crosses to neighbours.
+                                        // is how the walk crosses to neighbours; faces of another
+                                        // shell sharing the edge are left to that shell's walk.
                                         foreach (var radialEdge in edge.EnumerateAllRadials())
                                         {
-                                            if (!markerFaces.IsMarked(radialEdge.PolyFace))
+                                            if (radialEdge.PolyFace.PolyShell == shell && !markerFaces.IsMarked(radialEdge.PolyFace))
                                             {
                                                 queue.Enqueue(radialEdge.PolyFace);
                                             }
