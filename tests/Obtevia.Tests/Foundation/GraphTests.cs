@@ -25,4 +25,20 @@ public class GraphTests
             estimation: (vertex, goal) => Math.Abs(goal.Attribute - vertex.Attribute)));
         Assert.Equal(new[] { 0d, 9, 10 }, path.Select(v => v.Attribute));
     }
+
+    /// <summary>
+    /// A null start or end attribute, which no vertex is indexed under, adds no edge and gives null;
+    /// a null attribute deletes no vertex.
+    /// </summary>
+    [Fact]
+    public void AnEdgeByANullAttributeIsNotAdded()
+    {
+        var graph = new UndirectedGraph<string, string>();
+        graph.AddVertex("a");
+        graph.AddVertex(null);
+
+        Assert.Null(graph.AddEdgeByAttr(null, "a", 1, "edge"));
+        Assert.Null(graph.AddEdgeByAttr("a", null, 1, "edge"));
+        Assert.False(graph.DeleteVertexByAttr(null));
+    }
 }

@@ -646,12 +646,12 @@ public abstract class Graph<V, E>
 	/// <returns>Vertex on success, null otherwise</returns>
 	public int? AddEdgeByAttr(V start, V end, double weight, E attribute)
 	{
-		// Exactly one vertex must carry each attribute. With zero or several matches nothing is
-		// added and null is returned.
-		if (!_attributesToVertices.TryGetValue(start, out var startVertices) || startVertices.Count != 1)
+		// Exactly one vertex must carry each attribute. With zero or several matches, or a null
+		// attribute (never indexed), nothing is added and null is returned.
+		if (start is null || !_attributesToVertices.TryGetValue(start, out var startVertices) || startVertices.Count != 1)
 			return null;
 
-		if (!_attributesToVertices.TryGetValue(end, out var endVertices) || endVertices.Count != 1)
+		if (end is null || !_attributesToVertices.TryGetValue(end, out var endVertices) || endVertices.Count != 1)
 			return null;
 
 		return AddEdge(startVertices[0].Key, endVertices[0].Key, weight, attribute);
@@ -663,9 +663,9 @@ public abstract class Graph<V, E>
 	/// <param name="vertexAttributes">The attribute of the vertex, can be null</param>
 	public bool DeleteVertexByAttr(V vertexAttributes)
 	{
-		// Deletes only when the attribute maps to exactly one vertex, so an ambiguous attribute
-		// deletes nothing.
-		if (!_attributesToVertices.TryGetValue(vertexAttributes, out var vertices) || vertices.Count != 1)
+		// Deletes only when the attribute maps to exactly one vertex, so an ambiguous or null
+		// attribute deletes nothing.
+		if (vertexAttributes is null || !_attributesToVertices.TryGetValue(vertexAttributes, out var vertices) || vertices.Count != 1)
 			return false;
 
 		return DeleteVertex(vertices[0]);
