@@ -22,9 +22,9 @@ public static class GeomTableComparator
         // unit; e.g. a reference in millimeters (1000) against a comparison in meters (1) gives
         // 1000.
         double scaling = geomTableRef.OneMeter / geomTable.OneMeter;
-        // Tolerance of 1e-6 meters expressed in the comparison table's unit; with OneMeter 1000 it
-        // becomes 1e-3.
-        double scaledTolerance = geomTable.OneMeter * ToleranceBase;
+        // Tolerance of 1e-6 meters expressed in the reference table's unit, the unit the scaled
+        // comparison vertices are compared in; with OneMeter 1000 it becomes 1e-3.
+        double scaledTolerance = geomTableRef.OneMeter * ToleranceBase;
         // Differing counts can never pair one to one, so the work below is skipped.
         if (guids.Count != guidsRef.Count)
             return false;
@@ -91,14 +91,15 @@ public static class GeomTableComparator
                 refExtentTree.AddToSpatialTree(extCellRef.Value, guidRef);
         }
 
+        double scaling = geomTableRef.OneMeter / geomTable.OneMeter;
         foreach (var guid in guids)
         {
             var extCell = await geomTable.GetExtents(guid);
             if (extCell != null)
             {
                 // The candidate list is every reference whose extents overlap this product's
-                // extents.
-                yield return (guid, refExtentTree.EnumerateObjectsInBox(extCell.Value));
+                // extents, brought into the reference unit.
+                yield return (guid, refExtentTree.EnumerateObjectsInBox(new IwExtent3d(extCell.Value.Min * scaling, extCell.Value.Max * scaling)));
             }
         }
     }
