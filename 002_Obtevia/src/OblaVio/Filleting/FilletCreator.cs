@@ -13,9 +13,10 @@ namespace OblaVio.Filleting
     {
         /// <summary>
         /// Edges are filleted together in one executive; a replay records input, edge indices,
-        /// radius and result when logging is enabled.
+        /// radius and result when logging is enabled. Returns false, with no result recorded, when
+        /// the executive reports an error; the brep may then be partly changed.
         /// </summary>
-        public static void CreateFillets(this IwBrep brep, List<IwEdge> edges, double radius, bool usePureAnalytics)
+        public static bool CreateFillets(this IwBrep brep, List<IwEdge> edges, double radius, bool usePureAnalytics)
         {
             using var replay = ReplayFactory.MakeReplay(FilletReplay.Name, QLogLevel.Debug, QLogArea.SolidsExtensions) as FilletReplay;
 
@@ -69,9 +70,11 @@ namespace OblaVio.Filleting
             filletExecutive.CreateFilletCorners(false, error);
 
             // This call will create all the fillets
-            filletExecutive.DoFilleting(error);
-            
-            replay?.SetResult(brep);
+            bool filleted = filletExecutive.DoFilleting(error) == IwStatus.Success && error.m_lErrorCode == 0;
+
+            if (filleted)
+                replay?.SetResult(brep);
+            return filleted;
         }
 
         public static BrepVariants.Brep FilletEdges(this BrepVariants.Brep brep, List<int> edgeIndices,
@@ -85,11 +88,12 @@ namespace OblaVio.Filleting
             }
 
             // Filleting works on a copy, so the input brep stays unmodified; indices must be valid
-            // for the copy's edge list.
+            // for the copy's edge list. A failed filleting returns an empty brep.
             var iwBrep = new IwBrep(brep.Get<IwBrep>());
             var allEdges = iwBrep.GetEdges();
             var edges = edgeIndices.Select(i => allEdges[i]).ToList();
-            CreateFillets(iwBrep, edges, radius, true);
+            if (!CreateFillets(iwBrep, edges, radius, true))
+                return BrepVariants.Brep.Empty();
 
             return (BrepVariants.Brep)iwBrep;
         }
