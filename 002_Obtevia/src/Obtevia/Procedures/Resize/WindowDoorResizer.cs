@@ -45,10 +45,10 @@ public class WindowDoorResizer
                 // Paths without a computed result get an empty brep.
                 if (!results.TryGetValue(originalPath, out var outputBrep))
                     return OblaVio.BrepVariants.Brep.Empty();
-                // The result is in world coordinates. Applying the inverse of toWorld brings it
-                // back into the instance's local frame before it is written.
-                outputBrep.Transform(toWorld.Invert());
-                return outputBrep;
+                // The result is in world coordinates. A copy moved by the inverse of toWorld into
+                // the instance's local frame is written, so the caller's result stays in world
+                // coordinates.
+                return outputBrep.GetTransformedClone(toWorld.Invert());
             }, model, errors, detachMetadata: true);
         return true;
     }
