@@ -481,6 +481,21 @@ public class CurvesAndSurfacesTests
     }
 
     [Fact]
+    public void CompositeBoxOfAnIntervalInsideOneSegmentEndsAtTheEndBound()
+    {
+        var composite = new IwCompositeCurve(3, new List<IwCurve>
+        {
+            IwCurve.CreateLineSegment(3, true, new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0)),
+            IwCurve.CreateLineSegment(3, true, new IwVector3d(1, 0, 0), new IwVector3d(2, 0, 0)),
+        });
+
+        IwExtent3d box = composite.CalculateBoundingBox(new IwExtent1d(0.2, 0.6)).Value;
+
+        Assert.Equal(0.2, box.Min.x, 9);
+        Assert.Equal(0.6, box.Max.x, 9);
+    }
+
+    [Fact]
     public void QuaternionWithWRoundedAboveOneHasAFiniteAxis()
     {
         var q = new Quaternion(1e-9, 0.0, 0.0, 1.0 + 4e-16);

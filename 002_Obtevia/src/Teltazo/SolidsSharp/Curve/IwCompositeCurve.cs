@@ -696,6 +696,9 @@ namespace Teltazo.SolidsSharp.Curve
             {
                 peakSegmentTo = segmentTo;
                 toSegmentInterval = new(toSegment.NaturalInterval.Min, toPeakLocal);
+                // When both bounds fall in one segment, its start sub-interval ends at the end bound.
+                if (segmentTo == peakSegmentFrom)
+                    fromSegmentInterval = new(fromSegmentInterval.Value.Min, toPeakLocal);
             }
 
             int fromIndex = peakSegmentFrom ?? 0;
@@ -714,8 +717,8 @@ namespace Teltazo.SolidsSharp.Curve
             for (int index = segmentRangeResult.startSegment; index < segmentRangeResult.endSegment; index++)
             {
                 IwExtent3d? curveBBox;
-                // When the range is one segment, only the start sub-interval is applied and the
-                // end bound is ignored for that segment.
+                // When the range is one segment, its start sub-interval already ends at the end
+                // bound.
                 if (index == segmentRangeResult.startSegment && segmentRangeResult.startSegmentInterval is IwExtent1d startInter)
                 {
                     curveBBox = m_paSegments[index].m_pParentCurve.CalculateBoundingBox(startInter, tightBBox: tightBBox);
@@ -794,8 +797,8 @@ namespace Teltazo.SolidsSharp.Curve
             {
                 IwExtent1d componentInterval = m_paSegments[i].m_pParentCurve.NaturalInterval;
 
-                // Same start-before-end precedence as in CalculateBoundingBox, so a single-segment
-                // range is tessellated from the start bound to that segment's natural end.
+                // Same start-before-end precedence as in CalculateBoundingBox; a single-segment
+                // range is tessellated from the start bound to the end bound.
                 if (i == active.lStartSegment && active.oStartSegmentInterval is IwExtent1d oStart)
                 {
                     componentInterval = oStart;
