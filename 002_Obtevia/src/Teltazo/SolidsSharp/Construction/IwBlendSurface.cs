@@ -2517,8 +2517,9 @@ namespace Teltazo.SolidsSharp.Construction
         /// <summary>
         /// Blends two surfaces that meet along a shared side by stepping off from that side.
         /// </summary>
-        public bool StepOffBlendTwoSurfaces(IwBSplineSurface pSurface, IwBSplineSurface pOtherSurf, IwCrossBoundaryType eCrossBoundaryType, double dStepOffDist, double dBlendStrength, double dTolerance, IwBSplineSurface rpBlend)
+        public bool StepOffBlendTwoSurfaces(IwBSplineSurface pSurface, IwBSplineSurface pOtherSurf, IwCrossBoundaryType eCrossBoundaryType, double dStepOffDist, double dBlendStrength, double dTolerance, out IwBSplineSurface rpBlend)
         {
+            rpBlend = null;
             var vDomain = pSurface.NaturalUVDomain;
             var vOtherDomain = pOtherSurf.NaturalUVDomain;
             var vMin = vDomain.Min;
