@@ -99,7 +99,7 @@ public static class GeomTableComparator
             {
                 // The candidate list is every reference whose extents overlap this product's
                 // extents, brought into the reference unit.
-                yield return (guid, refExtentTree.EnumerateObjectsInBox(new IwExtent3d(extCell.Value.Min * scaling, extCell.Value.Max * scaling)));
+                yield return (guid, refExtentTree.EnumerateObjectsInBox(extCell.Value.Scale(scaling)));
             }
         }
     }
