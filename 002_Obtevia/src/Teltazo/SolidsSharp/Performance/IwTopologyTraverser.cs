@@ -250,13 +250,14 @@ namespace Teltazo.SolidsSharp.Performance
 
 
         /// <summary>
-        /// Removes the shell from its body's shells array. This does not destroy the shell's child objects.
+        /// Empties the shell by moving its children to another shell. This does not destroy the shell's child objects.
+        /// The shell stays in its region's shell list; the callers take it out of that list and dispose it afterwards.
         /// </summary>
         /// <param name="pShellToRemove">The shell to be removed. All of its children will be transferred to the other shell.</param>
         /// <param name="pShellToReplace">The shell that will receive the children of the removed shell.</param>
         public void RemoveShell(IwShell pShellToRemove, IwShell pShellToReplace)
         {
-            // Only the children move. The shell is not taken out of any body by the shown code.
+            // Only the children move. The shell keeps its region, which the callers still read.
             pShellToRemove.TransferChildrenTo(pShellToReplace, null);
 
             return;
