@@ -550,4 +550,27 @@ public class BrepBooleanAndReadWriteTests
 
         Assert.False(bKeepFirst);
     }
+
+    [Fact]
+    public void UpdatingAVertexHandsBackTheVertexThatSplitsTheSideEdge()
+    {
+        IwBrep box = MakeBox(new IwVector3d(0, 0, 0), 1, 1, 1);
+        IwVertex origin = box.GetVertices().Single(v => v.Point.DistanceBetween(IwVector3d.Zero) < 1e-9);
+        var edges = new List<IwEdge>();
+        origin.GetEdges(edges);
+        IwEdge alongX = edges.Single(e => e.GetOtherVertex(origin).Point.DistanceBetween(new IwVector3d(1, 0, 0)) < 1e-9);
+        var faces = new List<IwFace>();
+        box.GetFaces(faces);
+        IwFace sideFace = faces.Single(f => f.GetVertices().All(v => Math.Abs(v.Point.y) < 1e-9));
+        var cut = new IwPlane(new IwVector3d(0, 0, 0.5), new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), new IwVector2d(1, 1),
+            new IwExtent2d(new IwVector2d(-10, -10), new IwVector2d(10, 10)));
+        IwVertex moved = MakeBox(new IwVector3d(5, 5, 5), 1, 1, 1).GetVertices()[0];
+
+        IwFeatureExecutive.my_update_vertex(moved, origin, alongX, sideFace, cut, out IwVertex newVertex);
+
+        // The side edge of the y = 0 face that leaves the origin upwards is split where it meets the cut.
+        Assert.NotNull(newVertex);
+        Assert.True(newVertex.Point.DistanceBetween(new IwVector3d(0, 0, 0.5)) < 1e-9);
+        Assert.Contains(newVertex, box.GetVertices());
+    }
 }

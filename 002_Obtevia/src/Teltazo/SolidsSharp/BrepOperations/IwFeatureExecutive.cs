@@ -393,7 +393,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
     // This works for all the edges other than the start and end edges of a feature.
     // Those edges require special updates to the new vertex.
     public static void my_update_vertex(IwVertex pV, IwVertex pOrigV, IwEdge pOrigE,
-      IwFace pSideFace, IwSurface pNewSurface, IwVertex rpNewVertex)
+      IwFace pSideFace, IwSurface pNewSurface, out IwVertex rpNewVertex)
     {
       IwBrep pBrep = pSideFace.Brep;
       double dTol = pBrep.Tolerance;
@@ -441,8 +441,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
         double d = oSol.m_vStart[0];
         pCurve.EvaluatePoint(d, out oPos);
         pV.Point = oPos;
-        // rpNewVertex is a value parameter, so the vertex produced by the split does not reach the
-        // caller through it.
+        // The vertex produced by the split reaches the caller through rpNewVertex.
         pBrep.MakeVertexSplitEdge(pE, d, out IwEdge pE0, out IwEdge pE0C, out rpNewVertex);
       }
     }
