@@ -573,4 +573,29 @@ public class BrepBooleanAndReadWriteTests
         Assert.True(newVertex.Point.DistanceBetween(new IwVector3d(0, 0, 0.5)) < 1e-9);
         Assert.Contains(newVertex, box.GetVertices());
     }
+
+    [Fact]
+    public void FixupClearsMidPointClassesOnEdgesThatDoNotMatchTheRelatedEdge()
+    {
+        IwBrep brep = MakeBox(new IwVector3d(0, 0, 0), 1, 1, 1);
+        IwBrep other = MakeBox(new IwVector3d(0, 0, 0), 1, 1, 1);
+        IwEdge EdgeTo(IwBrep b, IwVector3d end) => b.GetEdges().Single(e =>
+            e.Vertex.Point.DistanceBetween(IwVector3d.Zero) + e.GetOtherVertex(e.Vertex).Point.DistanceBetween(end) < 1e-9 ||
+            e.Vertex.Point.DistanceBetween(end) + e.GetOtherVertex(e.Vertex).Point.DistanceBetween(IwVector3d.Zero) < 1e-9);
+        var intersector = new IwTopologyIntersector(brep, other, brep.Tolerance, IwMath.DegreesToRadians(20.0));
+        Assert.Equal(0, intersector.Relate(EdgeTo(brep, new IwVector3d(1, 0, 0)), EdgeTo(other, new IwVector3d(1, 0, 0))));
+        IwCurve line = IwCurve.CreateLineSegment(3, true, new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0));
+        var brepClass = new IwCurveClass(line, line.NaturalInterval, null, brep.Tolerance);
+        var otherClass = new IwCurveClass(line, line.NaturalInterval, null, brep.Tolerance);
+        brepClass.Intervals[0].MidPointClass.PointClass = IwPointClassType.Edge;
+        brepClass.Intervals[0].MidPointClass.ObjectUsed = EdgeTo(brep, new IwVector3d(1, 0, 0));
+        // The other side puts the middle on an edge that is not the one related to the brep's edge.
+        otherClass.Intervals[0].MidPointClass.PointClass = IwPointClassType.Edge;
+        otherClass.Intervals[0].MidPointClass.ObjectUsed = EdgeTo(other, new IwVector3d(0, 1, 0));
+
+        intersector.FixupClassifications(brepClass, otherClass);
+
+        Assert.Equal(IwPointClassType.Unknown, brepClass.Intervals[0].MidPointClass.PointClass);
+        Assert.Equal(IwPointClassType.Unknown, otherClass.Intervals[0].MidPointClass.PointClass);
+    }
 }

@@ -1578,7 +1578,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 							break;
 						}
 
-						FixMidPointClass(iwCurveInterval.MidPointClass, iwCurveInterval2.MidPointClass);
+						FixMidPointClass(ref iwCurveInterval.MidPointClass, ref iwCurveInterval2.MidPointClass);
 					}
 				}
 			}
@@ -1760,7 +1760,7 @@ namespace Teltazo.SolidsSharp.BrepOperations
 		/// one the other side reports. It also applies when one side is on a related edge and the
 		/// other side is not on an edge.
 		/// </summary>
-		public void FixMidPointClass(IwPointClass rPCBrep, IwPointClass rPCOther)
+		public void FixMidPointClass(ref IwPointClass rPCBrep, ref IwPointClass rPCOther)
 		{
 			if (rPCBrep.PointClass == IwPointClassType.Unknown || rPCOther.PointClass == IwPointClassType.Unknown)
 			{
