@@ -598,4 +598,25 @@ public class BrepBooleanAndReadWriteTests
         Assert.Equal(IwPointClassType.Unknown, brepClass.Intervals[0].MidPointClass.PointClass);
         Assert.Equal(IwPointClassType.Unknown, otherClass.Intervals[0].MidPointClass.PointClass);
     }
+
+    [Fact]
+    public void ATwoDimensionalUnionOfTwoSquaresLeavesEditingAsItWas()
+    {
+        IwBrep Square(double x, double y)
+        {
+            var corners = new[] { new IwVector3d(x, y, 0), new IwVector3d(x + 2, y, 0), new IwVector3d(x + 2, y + 2, 0), new IwVector3d(x, y + 2, 0) };
+            var sides = Enumerable.Range(0, 4).Select(i => IwCurve.CreateLineSegment(3, true, corners[i], corners[(i + 1) % 4])).ToList();
+            var square = new IwBrep();
+            square.EditingEnabled = true;
+            Assert.Equal(IwStatus.Success, square.CreatePlanarFaceWith3DCurves(square.InfiniteRegion, sides, square.Tolerance, out _));
+            square.EditingEnabled = false;
+            return square;
+        }
+        IwBrep first = Square(0, 0);
+
+        IwPrimitiveCreation.Boolean2D(first, Square(1, 1), Iw2DBooleanOperationType.Union2D, out IwBrep result);
+
+        Assert.Same(first, result);
+        Assert.False(first.EditingEnabled);
+    }
 }

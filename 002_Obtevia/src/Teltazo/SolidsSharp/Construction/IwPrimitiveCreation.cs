@@ -646,7 +646,7 @@ namespace Teltazo.SolidsSharp.Construction
                 }
                 rpResult = pBrepA;
             }
-            catch
+            finally
             {
                 pBrepA.EditingEnabled = editingEnabled;
             }
