@@ -587,4 +587,18 @@ public class CurvesAndSurfacesTests
             .Invoke(plane, args);
         Assert.Equal(4, args[5]);
     }
+
+    private sealed class FailingIntegrand : IwIntegFuncEvalObj
+    {
+        public override double Evaluate(double dT) => dT < 0.5 ? 1.0 : throw new InvalidOperationException("no value past 0.5");
+    }
+
+    [Fact]
+    public void AnIntegrandThatFailsMakesTheIntegrationFailInsteadOfGivingZero()
+    {
+        var integrator = new IwIntegrator(new FailingIntegrand());
+
+        Assert.Throws<InvalidOperationException>(() =>
+            integrator.IntegrateIt(0.0, 1.0, IwIntegratorAlgorithmType.RombergIntegration, 1e-6, out _));
+    }
 }

@@ -77,9 +77,9 @@ namespace Teltazo.SolidsSharp.Performance
                         }
                         catch
                         {
-                            // Any exception from the solver or the evaluator is turned into a
-                            // result of 0, so callers cannot tell a failure from a zero integral.
-                            rdResult = 0.0;
+                            // An exception from the solver or the evaluator reaches the caller, so
+                            // a failed integration is not taken for a zero integral.
+                            throw;
                         }
                     }
                 }
