@@ -601,4 +601,17 @@ public class CurvesAndSurfacesTests
         Assert.Throws<InvalidOperationException>(() =>
             integrator.IntegrateIt(0.0, 1.0, IwIntegratorAlgorithmType.RombergIntegration, 1e-6, out _));
     }
+
+    [Fact]
+    public void ConeGridKeepsTheTopRimArcsWithinTheMaximumSideLength()
+    {
+        // Bottom radius 2, top radius 5, a full turn and a height of 3; 30 degree steps give top arcs of about 2.6.
+        var cone = new IwCone(IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), 2, 5, 0, 360, 3);
+        var uKnots = new List<double>();
+        var vKnots = new List<double>();
+        typeof(IwCone).GetMethod("ComputeGridKnots", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+            .Invoke(cone, new object[] { new TessellationTolerances(0, Math.PI / 6, 1, 0, 0, 0), uKnots, vKnots });
+        for (int i = 1; i < uKnots.Count; i++)
+            Assert.True(5 * (uKnots[i] - uKnots[i - 1]) * Math.PI / 180 <= 1 + 1e-9, $"arc {i}");
+    }
 }

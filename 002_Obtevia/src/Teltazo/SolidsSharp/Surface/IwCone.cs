@@ -1088,9 +1088,9 @@ namespace Teltazo.SolidsSharp.Surface
 
                 // The step is rescaled by max/sideLenMax. The segment count is recomputed, but
                 // param0 is not updated here.
-                if (sideLenMax < pTolerances.MaximumSideLength3D)
+                if (sideLenMax > pTolerances.MaximumSideLength3D)
                 {
-                    //Base Radius, i.e, max radius, is too small to fail constraints guarantee. Must reset samples accordingly.
+                    //Base Radius, i.e, max radius, is too large to meet maxLen. Must reset samples accordingly.
                     double paramLenMax = param0 * pTolerances.MaximumSideLength3D / sideLenMax;
                     nNumSegments0 = (int)Math.Ceiling(dParamLength0 / paramLenMax);
                 }
