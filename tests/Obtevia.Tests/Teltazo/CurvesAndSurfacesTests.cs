@@ -614,4 +614,19 @@ public class CurvesAndSurfacesTests
         for (int i = 1; i < uKnots.Count; i++)
             Assert.True(5 * (uKnots[i] - uKnots[i - 1]) * Math.PI / 180 <= 1 + 1e-9, $"arc {i}");
     }
+
+    [Fact]
+    public void SwappedTorusGridKeepsEachRangeWithinTheAngleTolerance()
+    {
+        // A full turn one way and 80 degrees the other, sampled at most 10 degrees apart.
+        var torus = new IwTorus(IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0),
+            new IwPeriodicUVDomain(new IwPeriodicExtent1d(0, 360, 360), new IwPeriodicExtent1d(20, 100, 360)), 3, 1, true);
+        var uKnots = new List<double>();
+        var vKnots = new List<double>();
+        typeof(IwTorus).GetMethod("ComputeGridKnots", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+            .Invoke(torus, new object[] { new TessellationTolerances(0, Math.PI / 18, 0, 0, 0, 0), uKnots, vKnots });
+        foreach (var knots in new[] { uKnots, vKnots })
+            for (int i = 1; i < knots.Count; i++)
+                Assert.True(knots[i] - knots[i - 1] <= 10 + 1e-9, $"step {i} of {knots.Count - 1}");
+    }
 }

@@ -373,9 +373,6 @@ namespace Teltazo.SolidsSharp.Surface
           pTolerances.MinimumSideLength3D == 0.0 &&
           pTolerances.MinimumSideLengthRatioUV == 0.0)
       {
-        if (SwapUVFlag)
-          (ySegments, xSegments) = (xSegments, ySegments);
-
         NaturalUVDomain.GetXInterval().SampleIntervalUniformly(xSegments, uGridKnots);
         NaturalUVDomain.GetYInterval().SampleIntervalUniformly(ySegments, vGridKnots);
         return;
@@ -422,8 +419,6 @@ namespace Teltazo.SolidsSharp.Surface
         ySegments = System.Math.Min(ySegments, segments);
       }
 
-      if (SwapUVFlag)
-        (ySegments, xSegments) = (xSegments, ySegments);
       NaturalUVDomain.GetXInterval().SampleIntervalUniformly(xSegments, uGridKnots);
       NaturalUVDomain.GetYInterval().SampleIntervalUniformly(ySegments, vGridKnots);
     }
