@@ -629,4 +629,17 @@ public class CurvesAndSurfacesTests
             for (int i = 1; i < knots.Count; i++)
                 Assert.True(knots[i] - knots[i - 1] <= 10 + 1e-9, $"step {i} of {knots.Count - 1}");
     }
+
+    [Fact]
+    public void PlaneSTEPPointSolveOverASmallerDomainKeepsThePlanesDomain()
+    {
+        var plane = new IwPlane(IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), new IwVector2d(1, 1),
+            new IwExtent2d(new IwVector2d(-10, -10), new IwVector2d(10, 10)));
+        var solutions = new List<IwSolution>();
+        plane.GlobalPointSolveSTEP(new IwExtent2d(new IwVector2d(0, 0), new IwVector2d(2, 1)), IwSolverOperationType.Minimize,
+            new IwVector3d(1, 0.5, 3), 1e-6, null, IwSolutionRequestedType.All, solutions);
+        Assert.Equal(1.0, Assert.Single(solutions).m_vStart[0], 9);
+        Assert.Equal(-10.0, plane.NaturalUVDomain.Min.x, 9);
+        Assert.Equal(10.0, plane.NaturalUVDomain.Max.y, 9);
+    }
 }

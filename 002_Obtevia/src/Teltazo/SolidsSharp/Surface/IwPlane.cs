@@ -556,9 +556,8 @@ namespace Teltazo.SolidsSharp.Surface
           List<IwSolution> solutions)
         {
             IwAssert.IsTrue(solverOperation == IwSolverOperationType.Minimize || solverOperation == IwSolverOperationType.Maximize || (solverOperation == IwSolverOperationType.Normalize || solverOperation == IwSolverOperationType.Intersect));
-            // The analysis domain is made to match the requested one first, so the corners below
-            // and the surface domain agree.
-            AdjustSTEPUVDomain(analUVDomain);
+            // The plane is solved in closed form over analUVDomain itself, so its own domain is
+            // left as it is.
             switch (solverOperation)
             {
                 case IwSolverOperationType.Minimize:
