@@ -642,4 +642,17 @@ public class CurvesAndSurfacesTests
         Assert.Equal(-10.0, plane.NaturalUVDomain.Min.x, 9);
         Assert.Equal(10.0, plane.NaturalUVDomain.Max.y, 9);
     }
+
+    [Fact]
+    public void PlaneSTEPMaximizeCornersDeclareBothParameters()
+    {
+        var plane = new IwPlane(IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), new IwVector2d(1, 1),
+            new IwExtent2d(new IwVector2d(-10, -10), new IwVector2d(10, 10)));
+        var solutions = new List<IwSolution>();
+        plane.GlobalPointSolveSTEP(plane.NaturalUVDomain, IwSolverOperationType.Maximize,
+            new IwVector3d(3, 4, 0), 1e-6, null, IwSolutionRequestedType.All, solutions);
+        IwSolution farthest = Assert.Single(solutions);
+        Assert.Equal(2, farthest.m_lNumVariables);
+        Assert.Equal(-10.0, farthest.m_vStart[1], 9);
+    }
 }

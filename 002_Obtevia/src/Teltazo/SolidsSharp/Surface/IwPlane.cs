@@ -617,7 +617,7 @@ namespace Teltazo.SolidsSharp.Surface
                         {
                             m_eSolutionType = IwSolutionType.SingleValue,
                             m_lNumObjects = 1,
-                            m_lNumVariables = 1,
+                            m_lNumVariables = 2,
                             m_vStart = {
                 [0] = out_UCorners[out_memberIndices[index]].x,
                 [1] = out_UCorners[out_memberIndices[index]].y,
