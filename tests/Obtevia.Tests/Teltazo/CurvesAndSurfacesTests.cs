@@ -655,4 +655,25 @@ public class CurvesAndSurfacesTests
         Assert.Equal(2, farthest.m_lNumVariables);
         Assert.Equal(-10.0, farthest.m_vStart[1], 9);
     }
+
+    [Fact]
+    public void CrossBoundaryDerivativeOfAVEdgeIsTheVPartialAlongIt()
+    {
+        // The V edge took the U partial, with the edge value as u: (3, 0, 0.9 t) instead of (0, 3, 0.9 t).
+        var points = new IwVector3d[4, 4];
+        for (int i = 0; i < 4; i++)
+            for (int j = 0; j < 4; j++)
+                points[i, j] = new IwVector3d(i, j, 0.1 * i * j);
+        IwBSplineSurface.CreateControlPointSurface(4, 4, points, out IwBSplineSurface surface);
+        object[] args = { IwSrfParamType.VDirection, false, null };
+        typeof(IwNurbsSurface).GetMethod("CalculateCrossBoundaryDerivative", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+            .Invoke(surface.NurbPointer, args);
+
+        var derivative = new IwBSplineCurve(3, (IwNurbsCurve)args[2]);
+        foreach (double t in new[] { 0.0, 0.4, 1.0 })
+        {
+            derivative.EvaluatePoint(t, out IwVector3d d);
+            Assert.True(d.DistanceBetween(new IwVector3d(0, 3, 0.9 * t)) < 1e-9, $"t = {t}: {d}");
+        }
+    }
 }

@@ -251,8 +251,7 @@ namespace Teltazo.SolidsSharp.Surface
 				}
 				else if (surfDir == IwSrfParamType.VDirection)
 				{
-					// Both branches evaluate the U partial with edgeParam placed as u.
-					EvaluateUPartial(new IwVector2d(edgeParam, parameters[i]),
+					EvaluateVPartial(new IwVector2d(parameters[i], edgeParam),
 							out IwVector3d derivAlongPara);
 					locations.Add(derivAlongPara);
 				}
