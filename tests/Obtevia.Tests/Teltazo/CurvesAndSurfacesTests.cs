@@ -676,4 +676,19 @@ public class CurvesAndSurfacesTests
             Assert.True(d.DistanceBetween(new IwVector3d(0, 3, 0.9 * t)) < 1e-9, $"t = {t}: {d}");
         }
     }
+
+    [Fact]
+    public void NetWhoseFirstAndLastURowsMeetIsClosedInUOnly()
+    {
+        // The U direction compared the first and last V columns, so the answers were swapped.
+        var points = new IwVector3d[4, 4];
+        for (int i = 0; i < 4; i++)
+            for (int j = 0; j < 4; j++)
+                points[i, j] = new IwVector3d(i == 3 ? 0 : i, j, i * (3 - i));
+        IwBSplineSurface.CreateControlPointSurface(4, 4, points, out IwBSplineSurface surface);
+        var isClosed = typeof(IwNurbsSurface).GetMethod("IsClosed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!;
+
+        Assert.True((bool)isClosed.Invoke(surface.NurbPointer, new object[] { IwSrfParamType.UDirection })!);
+        Assert.False((bool)isClosed.Invoke(surface.NurbPointer, new object[] { IwSrfParamType.VDirection })!);
+    }
 }

@@ -423,12 +423,12 @@ namespace Teltazo.SolidsSharp.Surface
         }
 
         /// <summary>
-        /// The U direction compares the first and last V columns for each u; the other direction
+        /// The V direction compares the first and last V columns for each u; the U direction
         /// compares the first and last U rows. The points must match exactly, with no tolerance.
         /// </summary>
         internal bool IsClosed(IwSrfParamType direction)
         {
-            if (direction == IwSrfParamType.UDirection)
+            if (direction == IwSrfParamType.VDirection)
             {
                 for (int i = 0; i < NumUCtrlPts; i++)
                 {
