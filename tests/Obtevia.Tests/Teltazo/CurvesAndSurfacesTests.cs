@@ -691,4 +691,19 @@ public class CurvesAndSurfacesTests
         Assert.True((bool)isClosed.Invoke(surface.NurbPointer, new object[] { IwSrfParamType.UDirection })!);
         Assert.False((bool)isClosed.Invoke(surface.NurbPointer, new object[] { IwSrfParamType.VDirection })!);
     }
+
+    [Fact]
+    public void SwappedSurfaceOfRevolutionHasItsAngleKnotsAndFullTurnContinuityInV()
+    {
+        // Swapped, V got the generator's knots 0, 5 and a full turn was only C0 at its ends.
+        var line = new IwLine(new IwVector3d(2, 0, 0), new IwVector3d(0, 0, 1), new IwExtent1d(0, 5), 1.0, 3);
+        var surface = new IwSurfOfRevolution(line, IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0),
+            new IwPeriodicUVDomain(new IwVector2d(0, 0), new IwVector2d(360, 5)), true);
+        var knots = new List<double>();
+        surface.GetKnots(IwSrfParamType.VDirection, knots, null);
+        surface.CalculateContinuities(IwSrfParamType.VDirection, out IwContinuityType continuity, new List<IwContinuityType>());
+
+        Assert.Equal(new[] { 0.0, 360.0 }, knots);
+        Assert.Equal(IwContinuityType.GeometricContinuity1, continuity);
+    }
 }

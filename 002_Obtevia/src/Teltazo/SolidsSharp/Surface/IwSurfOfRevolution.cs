@@ -511,11 +511,14 @@ namespace Teltazo.SolidsSharp.Surface
             rKnots.Clear();
             pKnotMultiplicities?.Clear();
 
-            // The revolution direction has only its two end knots, each with multiplicity 1,
-            // whatever the swap state.
+            if (SwapUVFlag) {
+                IwSrfParamTypeUtils.Swap(ref eSurfParam);
+            }
+
+            // The revolution direction has only its two end knots, each with multiplicity 1.
             if (eSurfParam == IwSrfParamType.UDirection) {
-                rKnots.Add(m_vAnalUVDomain.Min.x);
-                rKnots.Add(m_vAnalUVDomain.Max.x);
+                rKnots.Add(StartAngleInDegrees);
+                rKnots.Add(EndAngleInDegrees);
 
                 if (pKnotMultiplicities != null) {
                     pKnotMultiplicities.Add(1);
@@ -960,7 +963,7 @@ namespace Teltazo.SolidsSharp.Surface
             if (surfParam == IwSrfParamType.UDirection) {
                 // A full turn joins its ends with tangent continuity; a partial turn is only C0
                 // there. The value is added once for each end knot.
-                minContinuityInSurfaceKnot = PeriodicUVDomain.UInterval.IsFullPeriod ?
+                minContinuityInSurfaceKnot = (SwapUVFlag ? PeriodicUVDomain.VInterval : PeriodicUVDomain.UInterval).IsFullPeriod ?
                   IwContinuityType.GeometricContinuity1 : IwContinuityType.MathContinuity0;
 
                 continuitiesAtKnots.Add(minContinuityInSurfaceKnot);
