@@ -733,8 +733,8 @@ namespace Teltazo.SolidsSharp.Surface
         {
             base.WriteFields(writer, opts);
             writer.Write(m_dOffsetDistance);
-            // The reference type records ownership, so a reloaded offset owns its base surface
-            // exactly when the saved one did.
+            // The reference type is not stored, so ownership is not saved: a reloaded offset keeps
+            // its initial m_bOwnsSurface of true, also when the saved one shared its base surface.
             writer.WriteReference(m_crSurface, m_bOwnsSurface ? ERefType.DeletionRef : ERefType.TypedRef);
         }
 
