@@ -706,4 +706,18 @@ public class CurvesAndSurfacesTests
         Assert.Equal(new[] { 0.0, 360.0 }, knots);
         Assert.Equal(IwContinuityType.GeometricContinuity1, continuity);
     }
+
+    [Fact]
+    public void MirrorOfASwappedSurfaceOfRevolutionKeepsItsAngleRange()
+    {
+        // The mirror took the generator interval 0..5 of the swapped domain as its angle range.
+        var line = new IwLine(new IwVector3d(2, 0, 0), new IwVector3d(0, 0, 1), new IwExtent1d(0, 5), 1.0, 3);
+        var surface = new IwSurfOfRevolution(line, IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0),
+            new IwPeriodicUVDomain(new IwVector2d(0, 0), new IwVector2d(90, 5)), true);
+
+        var mirror = (IwSurfOfRevolution)surface.CreateMirrorSurface(new IwAxis2Placement(new IwVector3d(0, 0, 10), new IwVector3d(0, 0, 1)));
+
+        Assert.Equal(90.0, mirror.EndAngleInDegrees - mirror.StartAngleInDegrees, 9);
+        Assert.Equal(5.0, mirror.GetGeneratorEndParam() - mirror.GetGeneratorStartParam(), 9);
+    }
 }

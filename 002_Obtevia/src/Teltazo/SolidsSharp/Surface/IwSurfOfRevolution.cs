@@ -914,7 +914,7 @@ namespace Teltazo.SolidsSharp.Surface
             var periodicUVDomain = PeriodicUVDomain;
             // Mirroring the curve can reverse its parameter, but the angle range is kept as it
             // was.
-            var udom = periodicUVDomain.UInterval;
+            var udom = SwapUVFlag ? periodicUVDomain.VInterval : periodicUVDomain.UInterval;
 
             var mirroredVKnot = new IwPeriodicExtent1d(mirroredGenerCurve.NaturalInterval);
             var surfParsDomain = new IwPeriodicUVDomain(udom, mirroredVKnot);
