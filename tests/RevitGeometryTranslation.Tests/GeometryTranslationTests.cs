@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using OblaVio.BrepAnalysis;
@@ -162,6 +163,31 @@ public class KernelToRevitTests
         var (breps, _) = GeometryDispatcher.Translate((GeometryObject)new Brep(PrimitiveCreation.CreateCone(1, 1, 0)).TranslateToRevit());
 
         Assert.Equal(Math.PI / 3, Assert.Single(breps).CalculateVolume(), 6);
+    }
+
+    [Fact]
+    public void QuadraticSplineEdgeWithAnInteriorKnotKeepsItsDegree()
+    {
+        Curve Spline(double z) => NurbSpline.CreateCurve(2, new double[] { 0, 0, 0, 0.5, 1, 1, 1 },
+            new[] { new XYZ(0, 0, z), new XYZ(0.5, -1, z), new XYZ(1.5, -1, z), new XYZ(2, 0, z) });
+        XYZ a0 = new XYZ(0, 0, 0), b0 = new XYZ(2, 0, 0), a1 = new XYZ(0, 0, 1), b1 = new XYZ(2, 0, 1);
+        Curve bottom = Spline(0), top = Spline(1);
+        var edges = new List<Curve>
+        {
+            Line.CreateBound(b0, a0), Line.CreateBound(b1, a1), bottom, top, Line.CreateBound(a0, a1), Line.CreateBound(b0, b1),
+        };
+        Solid prism = RevitSolids.Build(edges,
+            new RevitSolids.FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 0, -1), a0), (0, true), (2, true)),
+            new RevitSolids.FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 0, 1), a1), (3, false), (1, false)),
+            new RevitSolids.FaceSpec(Plane.CreateByNormalAndOrigin(new XYZ(0, 1, 0), a0), (4, false), (1, true), (5, true), (0, false)),
+            new RevitSolids.FaceSpec(RuledSurface.Create(bottom, top), (2, false), (5, false), (3, true), (4, true)));
+        var (breps, _) = GeometryDispatcher.Translate((GeometryObject)prism);
+
+        Solid solid = Assert.Single(breps).TranslateToRevit();
+
+        var splines = solid.Edges.Cast<Edge>().Select(e => e.AsCurve()).OfType<NurbSpline>().ToList();
+        Assert.Equal(2, splines.Count);
+        Assert.All(splines, s => Assert.Equal(2, s.Degree));
     }
 
     [Fact]

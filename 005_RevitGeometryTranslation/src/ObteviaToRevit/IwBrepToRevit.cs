@@ -619,11 +619,11 @@ namespace RevitGeometryTranslation.ObteviaToRevit
 
             // Check if the spline's ends are clamped
             bool endsClamped = knotMultiplicities[0] == degree + 1 && knotMultiplicities[knotMultiplicities.Count - 1] == degree + 1;
-            // Interior knots may repeat at most degree minus 2 times; more would be treated as not
+            // Interior knots may repeat at most degree times; more would be treated as not
             // clamped and sent through approximation.
             for (int i = 1; i < knotMultiplicities.Count - 1; i++)
             {
-                endsClamped &= knotMultiplicities[i] <= degree - 2;
+                endsClamped &= knotMultiplicities[i] <= degree;
             }
 
             // If the spline is not clamped, approximate it to produce a clamped spline
