@@ -185,12 +185,13 @@ namespace RevitExportPlugin
             {
                 foreach ((QGuid guid, Geometry geometry) in _productToGeometryMap)
                 {
+                    DirectShape ds = null;
                     try
                     {
-                        // A product whose conversion throws is skipped, with no shape set and no
-                        // report, and the loop goes on with the next one.
+                        // A product whose conversion throws is skipped: its DirectShape is deleted,
+                        // the error is logged, and the loop goes on with the next one.
                         ElementId catId = new ElementId(BuiltInCategory.OST_GenericModel);
-                        DirectShape ds = DirectShape.CreateElement(_doc, catId);
+                        ds = DirectShape.CreateElement(_doc, catId);
                         ds.Name = guid.ToString();
 
                         // The transform is applied to a copy of each brep, since the breps may be
@@ -216,6 +217,11 @@ namespace RevitExportPlugin
                     }
                     catch (Exception e)
                     {
+                        if (ds != null)
+                        {
+                            _doc.Delete(ds.Id);
+                        }
+                        QLog.LogError()?.Message($"Cannot import product {guid}: {e}");
                     }
                 }
             }

@@ -117,6 +117,36 @@ public class CloudTests
     }
 
     [Fact]
+    public async Task ImporterLeavesNoEmptyDirectShapeForAProductItCannotConvert()
+    {
+        // One wall is a box, the other an empty brep, which gives no Revit solid.
+        var geometry = new MutableGeometryTable(IwVector3d.Zero, 1);
+        var declarations = DeclarationTableModifications.Empty();
+        foreach (var brep in new[] { PrimitiveCreation.CreateBox(1, 2, 1), new Teltazo.SolidsSharp.Brep.IwBrep() })
+        {
+            var wall = QGuid.NewQGuid();
+            declarations.IncludeAddition(wall, new ObjectId(IfcObjectDefinitionEnum.IfcWall));
+            await geometry.RegisterExternalReference(geometry.CreateGeometry(new OblaVio.BrepVariants.Brep(brep)), wall);
+        }
+        var state = new DeclarationTableState();
+        state.ApplyModifications(declarations);
+        string folder = Path.Combine(Path.GetTempPath(), "obtevia-" + Guid.NewGuid().ToString("N"));
+        var storage = new DiskDataStorage(folder);
+        Assert.True(await storage.Initialize());
+        await new Model(state, new RelationTableState(), new PropertyTableState(), geometry, new GeometryMetaDataTable(),
+            new ClassificationTable(), new MaterialTable(), new MutableUnitTable()).Save(storage, DataProvider.For(folder), "v", null);
+        var doc = new Document();
+        var importer = new ObteviaImporter(doc);
+
+        await importer.ReadFromDisk(folder, "v");
+        importer.ImportRevitDB();
+
+        var shape = Assert.Single(new FilteredElementCollector(doc).WherePasses(new ElementIsElementTypeFilter(true)).OfType<DirectShape>());
+        Assert.NotNull(shape.get_Geometry(new Options()));
+        Directory.Delete(folder, true);
+    }
+
+    [Fact]
     public async Task DashboardOpensTheModelsPageOfTheChosenProject()
     {
         ExportCommand.ProjectId = null;

@@ -26,6 +26,20 @@ namespace Autodesk.Revit.DB
 
         public Units GetUnits() => m_units;
 
+        /// <summary>Removes the element from the document inside the open transaction; it returns with a rollback.</summary>
+        public ICollection<ElementId> Delete(ElementId elementId)
+        {
+            CheckModifiable();
+            int id = elementId.IntegerValue;
+            if (!m_elements.TryGetValue(id, out Element element))
+            {
+                throw new ArgumentException("The element is not in the document.");
+            }
+            m_elements.Remove(id);
+            RecordUndo(() => m_elements[id] = element);
+            return new List<ElementId> { elementId };
+        }
+
         /// <summary>Brings elements created or changed in the open transaction up to date (e.g. the geometry of new parts).</summary>
         public void Regenerate()
         {
