@@ -154,9 +154,10 @@ namespace Obtevia {
         }
 
         /// <summary>
-        /// Nodes are never changed in place. Each deletion rebuilds the path from the deleted node
-        /// up to the root and leaves the former tree untouched. Later entries in delete still refer
-        /// to the former tree's parents.
+        /// Each deletion rebuilds the path from the deleted node up to the root. The former tree's
+        /// child lists stay as they were, but every rebuilt node takes over its children's Parent
+        /// links and a promoted single survivor is detached, so later entries in delete climb
+        /// through the tree built so far.
         /// </summary>
         public static LodTree RemoveNodes(LodTree former, List<LodNode> delete) {
             if (delete is null || delete.Count == 0 || former?.Root is null) return former; // Do nothing
