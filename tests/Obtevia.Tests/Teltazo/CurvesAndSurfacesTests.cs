@@ -720,4 +720,25 @@ public class CurvesAndSurfacesTests
         Assert.Equal(90.0, mirror.EndAngleInDegrees - mirror.StartAngleInDegrees, 9);
         Assert.Equal(5.0, mirror.GetGeneratorEndParam() - mirror.GetGeneratorStartParam(), 9);
     }
+
+    [Fact]
+    public void IsoSteppingBlendOfASquareReachesTheCaller()
+    {
+        IwLine Line(double x0, double y0, double x1, double y1, byte dimension) =>
+            new IwLine(new IwVector3d(x0, y0, 0), new IwVector3d(x1 - x0, y1 - y0, 0), new IwExtent1d(0, 1), 1.0, dimension);
+        IwBlendSection Side(double x0, double y0, double x1, double y1) =>
+            new IwBlendSection(Line(x0, y0, x1, y1, 3), null, IwSrfParamType.UDirection, false);
+        var plane = new IwPlane(IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0), new IwVector2d(1, 1),
+            new IwExtent2d(new IwVector2d(0, 0), new IwVector2d(10, 10)));
+        var left = new IwBlendSection(Line(0, 0, 0, 10, 2), plane, Line(0, 0, 0, 10, 3).GetNURBS(false), IwSrfParamType.VDirection,
+            IwCrossBoundaryType.GeometricContinuity0);
+        var blend = new IwBlendSurface(left, Side(10, 0, 10, 10), Side(0, 0, 10, 0), Side(0, 10, 10, 10), 1e-4, 1.0);
+
+        blend.CreateIsoSteppingBlend(out IwBSplineSurface surface);
+
+        Assert.NotNull(surface);
+        // The blend starts at the corner shared by the left rail and the bottom profile.
+        surface.EvaluatePoint(surface.NaturalUVDomain.Min, out IwVector3d corner);
+        Assert.True(corner.DistanceBetween(IwVector3d.Zero) < 1e-6, $"corner is at {corner.x}, {corner.y}, {corner.z}");
+    }
 }

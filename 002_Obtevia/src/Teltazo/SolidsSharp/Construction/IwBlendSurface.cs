@@ -1801,7 +1801,7 @@ namespace Teltazo.SolidsSharp.Construction
         /// <summary>
         /// Create a blending surface between the bottom profile and the top profile.
         /// </summary>
-        public void CreateIsoSteppingBlend(IwBSplineSurface rpBlendingSurface)
+        public void CreateIsoSteppingBlend(out IwBSplineSurface rpBlendingSurface)
         {
             CreateIsoSteppingProfileCurves();
             CreateSurface(null, out rpBlendingSurface);
