@@ -1524,7 +1524,7 @@ namespace Teltazo.SolidsSharp.Construction
         /// </summary>
         public void ApproximateIsoBoundaryCurve(IwBlendSection pSec1,
             int lNumberDivisions,
-            IwBSplineCurve rpSec1Curve,
+            out IwBSplineCurve rpSec1Curve,
             out IwBSplineCurve rpSec1UVCurve,
             out double rdAccuracy)
         {
@@ -1674,15 +1674,19 @@ namespace Teltazo.SolidsSharp.Construction
             }
         }
 
-        public void ApproximateIsoSteppingBoundaryCurves(IwBlendSection pSec1, IwBlendSection pSec2, int lNumberSteps, IwBSplineCurve rpSec1Curve, IwBSplineCurve rpSec2Curve, IwBSplineCurve rpSec1UVCurve, IwBSplineCurve rpSec2UVCurve)
+        public void ApproximateIsoSteppingBoundaryCurves(IwBlendSection pSec1, IwBlendSection pSec2, int lNumberSteps, out IwBSplineCurve rpSec1Curve, out IwBSplineCurve rpSec2Curve, out IwBSplineCurve rpSec1UVCurve, out IwBSplineCurve rpSec2UVCurve)
         {
+            rpSec1Curve = null;
+            rpSec2Curve = null;
+            rpSec1UVCurve = null;
+            rpSec2UVCurve = null;
             // Each retry adds another m_lNumberRailSteps divisions.
             int lNumSteps = m_lNumberRailSteps;
 
             for (int cur = 0; cur < lNumberSteps; cur++)
             {
-                ApproximateIsoBoundaryCurve(pSec1, lNumSteps, rpSec1Curve, out rpSec1UVCurve, out var dAccuracy);
-                ApproximateIsoBoundaryCurve(pSec2, lNumSteps, rpSec2Curve, out rpSec2UVCurve, out var dAccuracy2);
+                ApproximateIsoBoundaryCurve(pSec1, lNumSteps, out rpSec1Curve, out rpSec1UVCurve, out var dAccuracy);
+                ApproximateIsoBoundaryCurve(pSec2, lNumSteps, out rpSec2Curve, out rpSec2UVCurve, out var dAccuracy2);
                 if (dAccuracy <= m_d3DTolerance && dAccuracy2 <= m_d3DTolerance)
                     break;
                 if (cur <= 9)
@@ -1811,7 +1815,7 @@ namespace Teltazo.SolidsSharp.Construction
         /// Create knots-stepping blending surface by interpolating cross-curves
         /// at linear-segment knots of left rail and right rail.
         /// </summary>
-        public void CreateKnotsSteppingBlend(IwBSplineSurface rpBlendingSurface)
+        public void CreateKnotsSteppingBlend(out IwBSplineSurface rpBlendingSurface)
         {
             CreateKnotsSteppingProfileCurves();
             CreateSurface(null, out rpBlendingSurface);
@@ -2423,7 +2427,7 @@ namespace Teltazo.SolidsSharp.Construction
         /// <summary>
         /// Create a tangent oriented sweep body.
         /// </summary>
-        public void CreateTangentOrientedSweep(bool bAdjustNormal, IwBSplineSurface rpBlendingSurface)
+        public void CreateTangentOrientedSweep(bool bAdjustNormal, out IwBSplineSurface rpBlendingSurface)
         {
             // An oriented sweep uses no profile steps.
             m_lNumberProfileSteps = 0;
