@@ -741,4 +741,23 @@ public class CurvesAndSurfacesTests
         surface.EvaluatePoint(surface.NaturalUVDomain.Min, out IwVector3d corner);
         Assert.True(corner.DistanceBetween(IwVector3d.Zero) < 1e-6, $"corner is at {corner.x}, {corner.y}, {corner.z}");
     }
+
+    [Fact]
+    public void CompositeTrimStartingBeforeItsStartKeepsTheParametersOfTheRemainingPoints()
+    {
+        // The offset became the requested -1 though nothing was cut, so the rest ran over -1..0.5.
+        var composite = new IwCompositeCurve(3, new List<IwCurve>
+        {
+            IwCurve.CreateLineSegment(3, true, new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0)),
+            IwCurve.CreateLineSegment(3, true, new IwVector3d(1, 0, 0), new IwVector3d(2, 0, 0)),
+        });
+        var trim = new IwExtent1d(-1, 1.5);
+
+        composite.Trim(ref trim);
+
+        Assert.Equal(0.0, trim.Min, 9);
+        Assert.Equal(1.5, trim.Max, 9);
+        composite.EvaluatePoint(1.5, out IwVector3d end);
+        Assert.Equal(1.5, end.x, 9);
+    }
 }

@@ -1251,7 +1251,9 @@ namespace Teltazo.SolidsSharp.Curve
             int? peakSegmentFrom = null;
             IwExtent1d? fromSegmentInterval = null;
 
-            if (GetSegmentByParam(trimInterval.Min) is (IwCurve fromSegment, double fromPeakLocal, var segmentFrom))
+            // A start before the curve's start cuts nothing, so the curve's start is kept.
+            double start = Math.Max(trimInterval.Min, interval.Min);
+            if (GetSegmentByParam(start) is (IwCurve fromSegment, double fromPeakLocal, var segmentFrom))
             {
                 peakSegmentFrom = segmentFrom;
                 fromSegmentInterval = new(fromPeakLocal, fromSegment.NaturalInterval.Max);
@@ -1285,10 +1287,10 @@ namespace Teltazo.SolidsSharp.Curve
                 m_paSegments[m_lNumSegments - 1].m_pParentCurve.Trim(ref endInter);
             }
 
-            // After trimming the curve still starts at the requested parameter, so callers keep
-            // the same parameters for unchanged points. The caller's interval is replaced with the
-            // resulting natural interval.
-            _compositeIntervalOffset = trimInterval.Min;
+            // After trimming the curve starts at the requested parameter, or at its old start when
+            // the request begins before it, so callers keep the same parameters for unchanged
+            // points. The caller's interval is replaced with the resulting natural interval.
+            _compositeIntervalOffset = start;
             trimInterval = NaturalInterval;
         }
 
