@@ -760,4 +760,25 @@ public class CurvesAndSurfacesTests
         composite.EvaluatePoint(1.5, out IwVector3d end);
         Assert.Equal(1.5, end.x, 9);
     }
+
+    [Fact]
+    public void NURBSOfATrimmedCompositeTakesTheCompositesParameters()
+    {
+        // The spline kept the joined parameters 0.5..2 of the remaining segments, not 1.5..3.
+        var composite = new IwCompositeCurve(3, new List<IwCurve>
+        {
+            IwCurve.CreateLineSegment(3, true, new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0)),
+            IwCurve.CreateLineSegment(3, true, new IwVector3d(1, 0, 0), new IwVector3d(2, 0, 0)),
+            IwCurve.CreateLineSegment(3, true, new IwVector3d(2, 0, 0), new IwVector3d(3, 0, 0)),
+        });
+        var trim = new IwExtent1d(1.5, 3.0);
+        composite.Trim(ref trim);
+
+        IwBSplineCurve spline = composite.GetNURBS(true);
+
+        Assert.Equal(1.5, spline.NaturalInterval.Min, 9);
+        Assert.Equal(3.0, spline.NaturalInterval.Max, 9);
+        spline.EvaluatePoint(2.5, out IwVector3d point);
+        Assert.Equal(2.5, point.x, 9);
+    }
 }

@@ -11,8 +11,8 @@ namespace Teltazo.SolidsSharp.Curve
 
         /// <summary>
         /// A composite of the curves (dimension the largest of theirs) whose joined NURBS
-        /// (MakeCompositeNurb, GetNURBS) gives the segments parameter lengths chosen by the knot
-        /// generation type.
+        /// (MakeCompositeNurb) gives the segments parameter lengths chosen by the knot generation
+        /// type; GetNURBS scales these lengths alike onto the composite interval.
         /// </summary>
         public IwCompositeCurve(IwKnotVectorGenerationType eKnotGeneration, List<IwCurve> crCurves, bool bIsClosed = false,
             List<bool> cpSenses = null)

@@ -1174,13 +1174,14 @@ namespace Teltazo.SolidsSharp.Curve
         }
 
         /// <summary>
-        /// Returns a NURBS representation of the curve.
+        /// Returns a NURBS representation of the curve, over the composite interval as in PooledGetNURBS.
         /// </summary>
         /// <param name="bAnalytic">TRUE: Computed exactly with no error. FALSE: Approximated from the control polygon/Bezier segments.</param>
         /// <returns>The NURBS representation of the curve.</returns>
         public override IwBSplineCurve GetNURBS(bool bAnalytic)
         {
             this.MakeCompositeNurb(out var newNURBS);
+            newNURBS?.EditParameterization(NaturalInterval);
 
             return newNURBS;
         }
