@@ -781,4 +781,23 @@ public class CurvesAndSurfacesTests
         spline.EvaluatePoint(2.5, out IwVector3d point);
         Assert.Equal(2.5, point.x, 9);
     }
+
+    [Fact]
+    public void SplitOfASwappedSurfaceOfRevolutionAlongItsGeneratorKeepsTheAngleRangeAndTheSwap()
+    {
+        // Swapped, U is the generator; the split refused U and took the generator range 0..5 as
+        // the halves' angle range, unswapped.
+        var line = new IwLine(new IwVector3d(2, 0, 0), new IwVector3d(0, 0, 1), new IwExtent1d(0, 5), 1.0, 3);
+        var surface = new IwSurfOfRevolution(line, IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0),
+            new IwPeriodicUVDomain(new IwVector2d(0, 0), new IwVector2d(90, 5)), true);
+
+        surface.SplitAt(2.0, IwSrfParamType.UDirection, out IwSurface left, out IwSurface right);
+
+        var lower = Assert.IsType<IwSurfOfRevolution>(left);
+        var upper = Assert.IsType<IwSurfOfRevolution>(right);
+        Assert.True(lower.SwapUVFlag && upper.SwapUVFlag);
+        Assert.Equal(90.0, lower.EndAngleInDegrees - lower.StartAngleInDegrees, 9);
+        Assert.Equal(2.0, lower.GetGeneratorEndParam(), 9);
+        Assert.Equal(2.0, upper.GetGeneratorStartParam(), 9);
+    }
 }

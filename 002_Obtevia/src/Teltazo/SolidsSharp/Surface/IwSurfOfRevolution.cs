@@ -805,8 +805,9 @@ namespace Teltazo.SolidsSharp.Surface
             rpLeftSurface = null;
             rpRightSurface = null;
 
-            if (eSurfParam == IwSrfParamType.UDirection) {
-                // Only the generator direction can be split; both outputs stay null for U.
+            if ((eSurfParam == IwSrfParamType.UDirection) != SwapUVFlag) {
+                // Only the generator direction can be split; both outputs stay null for the angle
+                // direction (U, or V when swapped).
                 IwAssert.Fails("Not implemented yet");
                 return;
             }
@@ -814,13 +815,12 @@ namespace Teltazo.SolidsSharp.Surface
             m_pGenCurve.Copy(out var firstHalfCurve);
             firstHalfCurve.CreateBySplitCurve(dParam, out var secondHalfCurve);
 
-            // Each half keeps the full angle range and its own curve interval, and is always built
-            // unswapped.
+            // Each half keeps the full angle range, its own curve interval and this surface's swap.
             var splittedRevSurf = new IwCurve[2] { firstHalfCurve, secondHalfCurve }.Select(
                     c => new IwSurfOfRevolution(c, m_vPosition.Origin, m_vPosition.XAxis, m_vPosition.YAxis,
                         new IwPeriodicUVDomain(
-                            new IwVector2d(m_vAnalUVDomain.Min.x, c.STEPInterval.Min),
-                            new IwVector2d(m_vAnalUVDomain.Max.x, c.STEPInterval.Max), null, null), false, m_insideOut)).ToArray();
+                            new IwVector2d(StartAngleInDegrees, c.STEPInterval.Min),
+                            new IwVector2d(EndAngleInDegrees, c.STEPInterval.Max), null, null), SwapUVFlag, m_insideOut)).ToArray();
             rpLeftSurface = splittedRevSurf[0];
             rpRightSurface = splittedRevSurf[1];
 
