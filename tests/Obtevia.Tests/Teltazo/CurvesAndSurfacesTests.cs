@@ -800,4 +800,18 @@ public class CurvesAndSurfacesTests
         Assert.Equal(2.0, lower.GetGeneratorEndParam(), 9);
         Assert.Equal(2.0, upper.GetGeneratorStartParam(), 9);
     }
+
+    [Fact]
+    public void RotationOfASwappedSurfaceOfRevolutionAboutItsAxisKeepsItsAngleRange()
+    {
+        // The swapped domain was handed on as if unswapped, so the copy swapped it a second time.
+        var line = new IwLine(new IwVector3d(2, 0, 0), new IwVector3d(0, 0, 1), new IwExtent1d(0, 5), 1.0, 3);
+        var surface = new IwSurfOfRevolution(line, IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0),
+            new IwPeriodicUVDomain(new IwVector2d(0, 0), new IwVector2d(90, 5)), true);
+
+        surface.RotationAboutAxisZ(30.0, out IwSurfOfRevolution rotated);
+
+        Assert.Equal(90.0, rotated.EndAngleInDegrees - rotated.StartAngleInDegrees, 9);
+        Assert.Equal(5.0, rotated.GetGeneratorEndParam() - rotated.GetGeneratorStartParam(), 9);
+    }
 }

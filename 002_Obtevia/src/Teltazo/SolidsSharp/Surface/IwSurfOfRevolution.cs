@@ -796,9 +796,9 @@ namespace Teltazo.SolidsSharp.Surface
             var new2Pos = new IwAxis2Placement(false);
             m_vPosition.TransformAxis2Placement(auxRot, ref new2Pos);
             // The rotated generator is stored as its NURBS form, with the same domain and flags as
-            // this surface.
+            // this surface; the constructor takes the domain unswapped.
             rpNewSurf = new IwSurfOfRevolution((IwCurve)newGenCircle.GetNURBS(true),
-                new2Pos.Origin, new2Pos.XAxis, new2Pos.YAxis, m_vAnalUVDomain, SwapUVFlag, m_insideOut);
+                new2Pos.Origin, new2Pos.XAxis, new2Pos.YAxis, SwapUVFlag ? m_vAnalUVDomain.GetWithSwappedUV() : m_vAnalUVDomain, SwapUVFlag, m_insideOut);
         }
 
         public override void SplitAt(double dParam, IwSrfParamType eSurfParam, out IwSurface rpLeftSurface, out IwSurface rpRightSurface) {
