@@ -814,4 +814,19 @@ public class CurvesAndSurfacesTests
         Assert.Equal(90.0, rotated.EndAngleInDegrees - rotated.StartAngleInDegrees, 9);
         Assert.Equal(5.0, rotated.GetGeneratorEndParam() - rotated.GetGeneratorStartParam(), 9);
     }
+
+    [Fact]
+    public void ReversingVOfASwappedSurfaceOfRevolutionReversesItsAngleAndNotItsGenerator()
+    {
+        // Swapped, V is the angle, but V reversed the generator: (1, 30) gave (2.42, 1.4, 4), not the old (1, 90) = (0, 2.2, 1).
+        var line = new IwLine(new IwVector3d(2, 0, 0), new IwVector3d(0.2, 0, 1), new IwExtent1d(0, 5), 1.0, 3);
+        var surface = new IwSurfOfRevolution(line, IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0),
+            new IwPeriodicUVDomain(new IwVector2d(30, 0), new IwVector2d(90, 5)), true);
+        surface.EvaluatePoint(new IwVector2d(1, 90), out IwVector3d expected);
+
+        surface.Reverse(IwSrfParamType.VDirection);
+
+        surface.EvaluatePoint(new IwVector2d(1, 30), out IwVector3d point);
+        Assert.True(point.DistanceBetween(expected) < 1e-9, $"point is at {point.x}, {point.y}, {point.z}");
+    }
 }

@@ -861,14 +861,14 @@ namespace Teltazo.SolidsSharp.Surface
         }
 
         /// <summary>
-        /// Reverse the U direction with a rigid body transformation
+        /// Reverse the angle direction (U, or V when swapped) with a rigid body transformation
         /// </summary>
         private void ReverseUDirection() {
             m_insideOut = !m_insideOut;
 
             // Sum of the angle bounds: a range of [30, 90] gives a rotation of 120 degrees,
             // applied together with the inside-out flip.
-            double prevBox = m_vAnalUVDomain.Max.x + m_vAnalUVDomain.Min.x;
+            double prevBox = EndAngleInDegrees + StartAngleInDegrees;
 
             var tTotOne = IwAxis2Placement.Translation(-m_vPosition.Origin);
             var tRo = IwAxis2Placement.Rotation(prevBox, m_vPosition.ZAxis);
@@ -883,7 +883,7 @@ namespace Teltazo.SolidsSharp.Surface
         }
 
         /// <summary>
-        /// Reverse the V direction with a rigid body transformation
+        /// Reverse the generator direction (V, or U when swapped) with a rigid body transformation
         /// </summary>
         protected void ReverseVDirection() {
             m_pGenCurve.ReverseParameterization();
@@ -895,7 +895,7 @@ namespace Teltazo.SolidsSharp.Surface
         public override void Reverse(IwSrfParamType surfParam) {
             using var _ = new EditScoper(this); 
 
-            if (surfParam == IwSrfParamType.UDirection) {
+            if ((surfParam == IwSrfParamType.UDirection) != SwapUVFlag) {
                 ReverseUDirection();
             } else {
                 ReverseVDirection();
