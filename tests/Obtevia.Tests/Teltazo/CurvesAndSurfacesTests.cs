@@ -829,4 +829,18 @@ public class CurvesAndSurfacesTests
         surface.EvaluatePoint(new IwVector2d(1, 30), out IwVector3d point);
         Assert.True(point.DistanceBetween(expected) < 1e-9, $"point is at {point.x}, {point.y}, {point.z}");
     }
+
+    [Fact]
+    public void ReversingTheGeneratorOfASwappedSurfaceOfRevolutionKeepsItsAngleRange()
+    {
+        // Swapped, the generator interval 0..5 was written over the angle range 30..90.
+        var line = new IwLine(new IwVector3d(2, 0, 0), new IwVector3d(0.2, 0, 1), new IwExtent1d(0, 5), 1.0, 3);
+        var surface = new IwSurfOfRevolution(line, IwVector3d.Zero, new IwVector3d(1, 0, 0), new IwVector3d(0, 1, 0),
+            new IwPeriodicUVDomain(new IwVector2d(30, 0), new IwVector2d(90, 5)), true);
+
+        surface.Reverse(IwSrfParamType.UDirection);
+
+        Assert.Equal(30.0, surface.StartAngleInDegrees, 9);
+        Assert.Equal(90.0, surface.EndAngleInDegrees, 9);
+    }
 }

@@ -888,8 +888,8 @@ namespace Teltazo.SolidsSharp.Surface
         protected void ReverseVDirection() {
             m_pGenCurve.ReverseParameterization();
 
-            // The v side of the domain is refreshed from the reversed curve's interval.
-            m_vAnalUVDomain = m_vAnalUVDomain.GetWithNewInterval( 1, m_pGenCurve.NaturalInterval.Min, m_pGenCurve.NaturalInterval.Max);
+            // The generator side of the domain is refreshed from the reversed curve's interval.
+            m_vAnalUVDomain = m_vAnalUVDomain.GetWithNewInterval( SwapUVFlag ? 0 : 1, m_pGenCurve.NaturalInterval.Min, m_pGenCurve.NaturalInterval.Max);
         }
 
         public override void Reverse(IwSrfParamType surfParam) {
