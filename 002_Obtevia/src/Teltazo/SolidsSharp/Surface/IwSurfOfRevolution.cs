@@ -61,8 +61,9 @@ namespace Teltazo.SolidsSharp.Surface
             // Every accessor that picks the angle or the generator parameter from m_vAnalUVDomain
             // reads this flag, so it must agree with the swap done just above.
             SwapUVFlag = bSwapUV;
-            // Assumed planar until one of the two checks below fails; with no generator it stays
-            // true.
+            // Assumed planar until one of the two checks below fails. A generator is required:
+            // CorrectDomain above already reads it, as does nearly every member, and the reader
+            // uses the parameterless constructor instead.
             m_bPlanarGenerator = true;
             m_insideOut = insideOut;
 
