@@ -843,4 +843,22 @@ public class CurvesAndSurfacesTests
         Assert.Equal(30.0, surface.StartAngleInDegrees, 9);
         Assert.Equal(90.0, surface.EndAngleInDegrees, 9);
     }
+
+    [Fact]
+    public void CompositeTrimWithBothBoundsInOneSegmentKeepsTheStartCut()
+    {
+        // The end trim started at the segment's old start, so the cut [1.5, 2] came back as [1.5, 2.5].
+        var composite = new IwCompositeCurve(3, new List<IwCurve>
+        {
+            IwCurve.CreateLineSegment(3, true, new IwVector3d(0, 0, 0), new IwVector3d(1, 0, 0)),
+            IwCurve.CreateLineSegment(3, true, new IwVector3d(1, 0, 0), new IwVector3d(2, 0, 0)),
+        });
+        var trim = new IwExtent1d(1.5, 2.0);
+
+        composite.Trim(ref trim);
+
+        Assert.Equal(2.0, trim.Max, 9);
+        composite.EvaluatePoint(1.5, out IwVector3d start);
+        Assert.Equal(1.5, start.x, 9);
+    }
 }

@@ -1265,7 +1265,8 @@ namespace Teltazo.SolidsSharp.Curve
             if (GetSegmentByParam(trimInterval.Max, true) is (IwCurve toSegment, double toPeakLocal, var segmentTo))
             {
                 peakSegmentTo = segmentTo;
-                toSegmentInterval = new(toSegment.NaturalInterval.Min, toPeakLocal);
+                // When both bounds fall in one segment, the end trim keeps the start trim's start.
+                toSegmentInterval = new(segmentTo == peakSegmentFrom ? fromSegmentInterval.Value.Min : toSegment.NaturalInterval.Min, toPeakLocal);
             }
 
             int fromIndex = peakSegmentFrom ?? 0;
@@ -1277,7 +1278,8 @@ namespace Teltazo.SolidsSharp.Curve
             m_paSegments = m_paSegments.Skip(fromIndex).Take(m_lNumSegments).ToArray();
 
             // The start and end trims are applied to the shared segment curve objects in place.
-            // When both bounds fall in one segment, both trims are applied to it in turn.
+            // When both bounds fall in one segment, both trims are applied to it in turn, and the
+            // end trim starts where the start trim cut.
             if (fromSegmentInterval is IwExtent1d startInter)
             {
                 m_paSegments[0].m_pParentCurve.Trim(ref startInter);
